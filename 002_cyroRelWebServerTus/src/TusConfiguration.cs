@@ -1,0 +1,66 @@
+namespace cyroRel.Web.Server.Tus
+{
+    using System;
+    using System.Threading.Tasks;
+    using cyroRel.Web.Domain.Services;
+    using Microsoft.Extensions.DependencyInjection;
+    using tusdotnet.Interfaces;
+    using tusdotnet.Models;
+    using tusdotnet.Models.Configuration;
+    using tusdotnet.Models.Expiration;
+    using tusdotnet.Stores;
+
+    public class TusConfiguration : DefaultTusConfiguration
+    {
+        public TusOptions? TusOptions { get; set; }
+    }
+
+    public static class TusConfigurationExtensions
+    {
+        public enum UploadMode
+        {
+            CreateDocument,
+            ModifyDocument
+        }
+
+        /// <summary>
+        /// Builds one configuration shared by all requests; the callbacks in Events are filled in
+        /// per request by UseTusConfiguration.
+        /// </summary>
+        public static TusConfiguration CreateTusConfiguration(IServiceProvider serviceProvider, TusOptions options)
+        {
+            if (options == null) throw new ArgumentNullException(nameof(options));
+
+            var tusConfiguration = new TusConfiguration
+            {
+                TusOptions = options,
+                Store = new TusDiskStore(options.TusTempDir, true),
+                UrlPath = options.UploadRoute,
+                Expiration = new SlidingExpiration(TimeSpan.FromMinutes(options.ExpirationMinutes)),
+                Events = new Events()
+            };
+
+            return tusConfiguration;
+        }
+
+        /// <summary>
+        /// Reassigns the event handlers on the shared singleton every request so they use the
+        /// scoped worker of that request; concurrent requests overwrite each other's handlers.
+        /// </summary>
+        public static Task<DefaultTusConfiguration> UseTusConfiguration(Microsoft.AspNetCore.Http.HttpContext httpContext)
+        {
+            if (httpContext == null) throw new ArgumentNullException(nameof(httpContext));
+
+            var tusConfiguration = httpContext.RequestServices.GetRequiredService<TusConfiguration>();
+            var tusWorker = httpContext.RequestServices.GetRequiredService<ITusWorker>();
+           
+            tusConfiguration.Events.OnAuthorizeAsync = tusWorker.OnAuthorizeAsync;
+            tusConfiguration.Events.OnBeforeCreateAsync = tusWorker.OnBeforeCreateAsync;
+            tusConfiguration.Events.OnFileCompleteAsync = tusWorker.OnFileCompleteAsync;
+            tusConfiguration.Events.OnCreateCompleteAsync = tusWorker.OnCreateCompleteAsync;
+            tusConfiguration.Events.OnDeleteCompleteAsync = tusWorker.OnDeleteCompleteAsync;
+
+            return Task.FromResult<DefaultTusConfiguration>(tusConfiguration);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace cyroRel.Forms.Controls.Admin
+{
+	/// <summary>
+	/// Drag-and-drop list for reordering command entries.
+	/// </summary>
+	public class CommandActionsListBox : DragAndDropListBox<CustomActionVisual>
+	{
+		public CommandActionsListBox()
+		{
+		}
+	}
+}

@@ -1,0 +1,62 @@
+using System.Windows;
+using Aga.Controls.Tree;
+using cyroRel.API;
+using cyroRel.API.WCF.NET;
+using cyroRel.Resources;
+using cyroRel.ShPg.BOL;
+using cyroRel.ShPg.BOL.Predefined;
+using cyroRel.SharedRibbon;
+using cyroRel.Utils;
+using cyroRel.Utils.Cmd;
+using cyroRel.Utils.DataAccessorFlags;
+using cyroRel.Utils.Interop.XmlSerializer;
+using cyroRel.Utils.Localization;
+using cyroRel.Utils.Predefined;
+using cyroRel.Utils.Privileges;
+using log4net;
+using Microsoft.Win32;
+using Nornenia.Unify.Common;
+using Nornenia.Unify.Common.Classifications;
+using Nornenia.Unify.Common.Structures;
+using Nornenia.Unify.Common.Units;
+using System;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.Diagnostics.CodeAnalysis;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Controls;
+using System.Windows.Diagnostics;
+using System.Reflection.Metadata;
+using System.Xml.XPath;
+using Curion.WPF.Windows;
+
+namespace cyroRel.Forms.Controls.Classification.Plugins
+{
+    /// <summary>
+    /// Looks up the plugin configuration that matches the MEF "Name" export metadata on a plugin's
+    /// class.
+    /// </summary>
+    public static class Helpers
+    {
+        /// <summary>
+        /// Returns null when the class has no "Name" metadata or when no enabled plugin of that
+        /// name exists in the element format.
+        /// </summary>
+        public static ElementFormatPluginInfo? GetPluginInfo(object @class, ElementFormat elementFormat)
+        {
+            // Only the first "Name" attribute counts; any others are ignored.
+            var pluginNameAttribute = ((ExportMetadataAttribute[])Attribute.GetCustomAttributes(@class.GetType(), typeof(ExportMetadataAttribute))).Where(a => a.Name == "Name").FirstOrDefault();
+            if (pluginNameAttribute == null)
+            {
+                return null;
+            }
+            var info = elementFormat.Plugins.GetFirstEnabledPlugin(pluginNameAttribute.Value.ToString());
+            if (info != null)
+            {
+                return info;
+            }
+            return null;
+        }
+    }
+}

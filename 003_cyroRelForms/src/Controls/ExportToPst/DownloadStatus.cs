@@ -1,0 +1,10 @@
+namespace cyroRel.Forms.Controls.ExportToPst;
+
+/// <summary>
+/// Result of one download while exporting.
+/// </summary>
+public enum DownloadStatus
+{
+    Ok,
+    Error
+}

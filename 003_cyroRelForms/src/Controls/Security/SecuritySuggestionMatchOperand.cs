@@ -1,0 +1,10 @@
+namespace cyroRel.Forms.Controls.Security;
+
+/// <summary>
+/// How suggestion criteria combine.
+/// </summary>
+public enum SecuritySuggestionMatchOperand
+{
+    AND,
+    OR
+}

@@ -1,0 +1,14 @@
+using System.Windows;
+
+namespace cyroRel.Forms.Controls.Skype
+{
+    public partial class SkypeSetUserWindow : Window
+    {
+        /// <summary>
+        /// InitializeComponent is not called, so the window shows no XAML content.
+        /// </summary>
+        public SkypeSetUserWindow()
+        {
+        }
+    }
+}

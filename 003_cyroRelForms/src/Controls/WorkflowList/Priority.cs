@@ -1,0 +1,11 @@
+namespace cyroRel.Forms.Controls.WorkflowList;
+
+/// <summary>
+/// Workflow priority, ordered from High to Low.
+/// </summary>
+public enum Priority
+{
+    High,
+    Normal,
+    Low
+}

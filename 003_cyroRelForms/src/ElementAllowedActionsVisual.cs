@@ -1,0 +1,14 @@
+namespace cyroRel.Forms
+{
+    /// <summary>
+    /// Explicit numeric values keep each permission stable if members are added or reordered.
+    /// </summary>
+    public enum ElementAllowedActionsVisual
+    {
+        Read = 0,
+        CreateNewChildDocuments = 1,
+        CreateNewChildElements = 2,
+        DeleteChildElements = 3,
+        DeleteChildDocuments = 4,
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Data;
+
+namespace cyroRel.Common.WPF.Converters
+{
+    /// <summary>
+    /// Positive counts hide the element but keep its layout space. Zero, negative and null show it.
+    /// Non-null values must be boxed ints or the cast throws.
+    /// </summary>
+    public class ZeroToVisibleHiddenConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value != null && (int) value > 0)
+            {
+                return Visibility.Hidden;
+            }
+            
+            return Visibility.Visible;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace cyroRel.DORMELIA.CMIS.Common;
+
+public enum ReturnVersion
+{
+    @this,
+
+    latest,
+
+    latestmajor
+}

@@ -1,0 +1,9 @@
+namespace cyroRel.DORMELIA.CMIS.Common;
+
+public enum Updatability
+{
+	@readonly,
+	readwrite,
+	    whencheckedout,
+	    oncreate
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace cyroRel.Core.API.Client
+{
+    /// <summary>
+    /// A delegate to ExceptionFactory method
+    /// </summary>
+    public delegate Exception ExceptionFactory(string methodName, IApiResponse response);
+}

@@ -1,0 +1,11 @@
+using cyroRel.Common;
+using System.Threading.Tasks;
+
+namespace cyroRel.API.Breadcrumb {
+    public interface IBreadcrumbProviderEx {
+        /// <summary>
+        /// includeDeletedDetails controls whether details about deleted items are included.
+        /// </summary>
+        Task<HierarchyProviderResult<BreadcrumbData>> BreadCrumb_GetDataExAsync(string itemUri, bool includeDeletedDetails);
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using cyroRel.API.Result;
+using cyroRel.API.Service;
+using cyroRel.API.WCF;
+using Nornenia.Security;
+using Nornenia.Unify.Common;
+using Nornenia.Unify.CommonItemURI;
+
+namespace cyroRel.API;
+public partial class HierarchyProvider
+{
+    public async Task<HierarchyProviderResult> Security_RepositorySetSecurityRuleAsync(string itemUri, SecurityRule rule, List<AssignedRights> rights)
+    {
+        using NorneniaStopWatch psw = StartStopWatch("Security_RepositorySetSecurityRuleAsync");
+        // Built as a local function so the property collection is only created when a log or
+        // result actually needs it; only itemUri is added on top of the base properties.
+        NameValueCollectionEx Properties() => new NameValueCollectionEx(GetProperties()) { { "itemUri", itemUri } };
+        _log.MyDebug(Properties, methodTag: "Security_RepositorySetSecurityRuleAsync");
+        // Always goes through WCF here, with no gRPC branch; the rule and rights are passed
+        // through unchanged.
+        HierarchyProviderResult result = (await WcfAsync(client => client.Security_RepositorySetSecurityRuleAsync(itemUri, rule, rights), Properties, "Security_RepositorySetSecurityRuleAsync")).ToHierarchyProviderResult(Properties());
+        _log.MyDebug(() => result, "", "Security_RepositorySetSecurityRuleAsync");
+        return result;
+    }
+}

@@ -1,0 +1,10 @@
+namespace cyroRel.API;
+
+public enum HierarchyProviderOperationResult
+{
+    /// <summary>
+    /// Failure is zero, so a default value reads as failure.
+    /// </summary>
+    Failure,
+    Success
+}

@@ -1,0 +1,48 @@
+using System;
+using cyroRel.Core.AdminAPI.Client;
+
+namespace cyroRel.Core.AdminAPI.Extensions.ClientProvider
+{
+    /// <summary>
+    /// Marked obsolete with error set to true, so any use fails to compile. Every member throws
+    /// NotImplementedException.
+    /// </summary>
+    [Obsolete("Not used any more! Will be removed 2022.1", true)]
+    public class NotImplementedSynchronousClient : ISynchronousClient
+    {
+        public ApiResponse<T> Delete<T>(string path, RequestOptions options, IReadableConfiguration configuration = null)
+        {
+            throw new NotImplementedException();
+        }
+
+        public ApiResponse<T> Get<T>(string path, RequestOptions options, IReadableConfiguration configuration = null)
+        {
+            throw new NotImplementedException();
+        }
+
+        public ApiResponse<T> Head<T>(string path, RequestOptions options, IReadableConfiguration configuration = null)
+        {
+            throw new NotImplementedException();
+        }
+
+        public ApiResponse<T> Options<T>(string path, RequestOptions options, IReadableConfiguration configuration = null)
+        {
+            throw new NotImplementedException();
+        }
+
+        public ApiResponse<T> Patch<T>(string path, RequestOptions options, IReadableConfiguration configuration = null)
+        {
+            throw new NotImplementedException();
+        }
+
+        public ApiResponse<T> Post<T>(string path, RequestOptions options, IReadableConfiguration configuration = null)
+        {
+            throw new NotImplementedException();
+        }
+
+        public ApiResponse<T> Put<T>(string path, RequestOptions options, IReadableConfiguration configuration = null)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace cyroRel.Web.Domain.ConfigDTO;
+
+/// <summary>
+/// Kinds of card; the member name is what a string enum converter writes.
+/// </summary>
+public enum CardType
+{
+    Rec,
+
+    Fav,
+
+    Task,
+
+    Action,
+
+    Subscription,
+
+    Lock,
+
+    Share,
+
+    Reminder
+}

@@ -1,0 +1,11 @@
+namespace cyroRel.Web.Domain.ConfigDTO;
+
+/// <summary>
+/// Sort key for sidebar entries: configured order or title.
+/// </summary>
+public enum SidebarConfigSortBy
+{
+    Order,
+
+    Title
+}

@@ -1,0 +1,13 @@
+namespace cyroRel.Web.Domain.ConfigDTO;
+
+/// <summary>
+/// Lower case names, so the text form equals the view name.
+/// </summary>
+public enum ViewName
+{
+    folder,
+
+    flat,
+
+    mailbox
+}

@@ -1,0 +1,17 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace cyroRel.Web.Domain.DTO;
+
+/// <summary>
+/// Written to JSON as the member name string.
+/// </summary>
+[JsonConverter(typeof(StringEnumConverter))]
+public enum ListViewMode
+{
+    Thumbnails,
+    List,
+    Grid,
+    Map,
+    Calendar
+}

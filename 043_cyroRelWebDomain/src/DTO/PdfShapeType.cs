@@ -1,0 +1,10 @@
+namespace cyroRel.Web.Domain.DTO;
+
+/// <summary>
+/// Unknown is the zero default.
+/// </summary>
+public enum PdfShapeType
+{
+    Unknown,
+    Rectangle
+}

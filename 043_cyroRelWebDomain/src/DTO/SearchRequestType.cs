@@ -1,0 +1,20 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace cyroRel.Web.Domain.DTO;
+
+/// <summary>
+/// Like SearchItemType, with Url and Lookup added.
+/// </summary>
+public enum SearchRequestType
+{
+    Favorite,
+
+    Recent,
+
+    Freetext,
+
+    Form,
+    Url,
+    Lookup,
+}

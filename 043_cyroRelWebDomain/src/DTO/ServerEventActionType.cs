@@ -1,0 +1,15 @@
+namespace cyroRel.Web.Domain.DTO;
+
+/// <summary>
+/// Action reported by a server event; notSet is the zero default.
+/// </summary>
+public enum ServerEventActionType
+{
+    notSet,
+    add,
+    modify,
+    edit,
+    delete,
+    refresh,
+    view
+}

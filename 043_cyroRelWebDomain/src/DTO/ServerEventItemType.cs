@@ -1,0 +1,25 @@
+namespace cyroRel.Web.Domain.DTO;
+
+/// <summary>
+/// Kind of item a server event refers to.
+/// </summary>
+public enum ServerEventItemType
+{
+    document,
+
+    folder,
+
+    activity,
+
+    task,
+
+    search,
+
+    favorite,
+
+    subscription,
+
+    offline,
+
+    toast
+}

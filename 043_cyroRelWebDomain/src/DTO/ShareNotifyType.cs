@@ -1,0 +1,18 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using System.Runtime.Serialization;
+
+namespace cyroRel.Web.Domain.DTO;
+
+/// <summary>
+/// JSON text is lower case: "updated", "all", "none".
+/// </summary>
+[JsonConverter(typeof(StringEnumConverter))]
+public enum ShareNotifyType
+{
+    [EnumMember(Value = "updated")] Updated,
+
+    [EnumMember(Value = "all")] All,
+
+    [EnumMember(Value = "none")] None
+}

@@ -1,0 +1,10 @@
+namespace cyroRel.Web.Domain.Extensions;
+
+/// <summary>
+/// Joins conditions.
+/// </summary>
+public enum LogicalOperator
+{
+    And,
+    Or
+}

@@ -1,0 +1,10 @@
+namespace cyroRel.Web.Domain.Helpers;
+
+/// <summary>
+/// Field name namespaces.
+/// </summary>
+public enum FieldNamespace
+{
+    ip,
+    ea
+}

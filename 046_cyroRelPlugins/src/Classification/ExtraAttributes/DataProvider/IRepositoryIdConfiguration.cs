@@ -1,0 +1,10 @@
+namespace cyroRel.Plugins.Classification.ExtraAttributes.DataProvider
+{
+    public interface IRepositoryIdConfiguration
+    {
+        /// <summary>
+        /// Id of the repository that this configuration reads.
+        /// </summary>
+        int RepositoryId { get; }
+    }
+}

@@ -1,0 +1,48 @@
+using GongSolutions.Wpf.DragDrop;
+using Infragistics.Controls.Charts;
+using System.Windows;
+
+namespace cyroRel.Plugins.Classification.LayoutEditor
+{
+		// Original drop-handler was static.
+		public class DropHnd : IDropTarget
+		{
+			/// <summary>
+			/// Static and set once, so every DropHnd forwards drops to the first GuiEditor passed
+			/// in.
+			/// </summary>
+			private static GuiEditor _instance;
+
+			/// <summary>
+			/// Ctor creates a singleton.
+			/// </summary>
+			public DropHnd(GuiEditor instance)
+			{
+				if (_instance == null)
+				{
+					_instance = instance;
+				}
+			}
+
+			public void DragOver(DropInfo dropInfo)
+			{
+				dropInfo.DropTargetAdorner = DropTargetAdorners.Highlight;
+				dropInfo.Effects = DragDropEffects.Move;
+			}
+
+			public void Drop(DropInfo dropInfo)
+			{
+				// The target must be a XamDiagram and the data a toolbox item. Content and Tag are
+				// copied so addItem can find the template.
+				XamDiagram xam = (XamDiagram)dropInfo.VisualTarget;
+				DiagramToolboxItem data = (DiagramToolboxItem)dropInfo.Data;
+
+				DiagramNode node = new DiagramNode();
+				node.Content = data.Item.Content;
+				node.Tag = data.Item.Tag;
+				xam.Items.Add(node);
+
+				_instance.addItem(xam, node, false);
+			}
+		}
+}

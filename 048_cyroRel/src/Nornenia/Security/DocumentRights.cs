@@ -1,0 +1,60 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Nornenia.Security;
+
+/// <summary>
+/// Each right is one bit, and rights combine with bitwise OR. FullAccess sets all 32 bits, so it
+/// also covers bits that have no named right yet.
+/// </summary>
+[DataContract(Name = "DocumentRights", Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.Security")]
+[Flags]
+public enum DocumentRights : uint
+{
+	[EnumMember]
+	DeleteAllowed = 1u,
+	[EnumMember]
+	ModifyAllowed = 2u,
+	[EnumMember]
+	ModifyAnnotation = 4u,
+	[EnumMember]
+	PrintAllowed = 8u,
+	[EnumMember]
+	SaveIsAllowed = 0x10u,
+	[EnumMember]
+	SendByEmailIsAllowed = 0x20u,
+	[EnumMember]
+	ViewContents = 0x40u,
+	[EnumMember]
+	ViewAnnotation = 0x80u,
+	[EnumMember]
+	OcrAllowed = 0x100u,
+	[EnumMember]
+	ViewPdf = 0x200u,
+	[EnumMember]
+	ViewTiff = 0x400u,
+	[EnumMember]
+	Create = 0x800u,
+	[EnumMember]
+	Read = 0x1000u,
+	[EnumMember]
+	ChangePermission = 0x2000u,
+	[EnumMember]
+	CopyIsAllowed = 0x4000u,
+	[EnumMember]
+	CutIsAllowed = 0x8000u,
+	[EnumMember]
+	StartWorkflow = 0x10000u,
+	[EnumMember]
+	SetReminder = 0x20000u,
+	[EnumMember]
+	Share = 0x40000u,
+	/// <summary>
+	/// Zero means no bit is set, so a HasFlag(NoAccess) test is always true; test for equality with
+	/// NoAccess instead.
+	/// </summary>
+	[EnumMember]
+	NoAccess = 0u,
+	[EnumMember]
+	FullAccess = uint.MaxValue
+}

@@ -1,0 +1,15 @@
+namespace Nornenia.Unify.Common;
+
+/// <summary>
+/// The numbers follow declaration order, so Undefined is 0 and the default.
+/// </summary>
+public enum ElementType
+{
+	Undefined,
+	Root,
+	Organization,
+	Department,
+	Shelf,
+	Folder,
+	Register
+}

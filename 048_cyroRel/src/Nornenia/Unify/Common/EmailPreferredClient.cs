@@ -1,0 +1,11 @@
+namespace Nornenia.Unify.Common;
+
+/// <summary>
+/// Prompt is 0 and therefore the default.
+/// </summary>
+public enum EmailPreferredClient
+{
+	Prompt,
+	Outlook,
+	Notes
+}

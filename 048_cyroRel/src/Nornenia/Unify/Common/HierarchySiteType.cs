@@ -1,0 +1,31 @@
+using System.Runtime.Serialization;
+
+
+namespace Nornenia.Unify.Common
+{
+    /// <summary>
+    /// implements specified hierarchy site types
+    /// </summary>
+    [DataContract]
+    public enum HierarchySiteType
+    {
+        /// <summary>
+        /// The members after NotSet take consecutive values 1 to 6 in declaration order, so keep
+        /// that order.
+        /// </summary>
+        [EnumMember]
+        NotSet = 0,
+        [EnumMember]
+        GlobalSites,
+        [EnumMember]
+        MySites,
+        [EnumMember]
+        SharedSites,
+        [EnumMember]
+        RecycleBin,
+        [EnumMember]
+        MailBox,
+        [EnumMember]
+        AUSites
+    }
+}

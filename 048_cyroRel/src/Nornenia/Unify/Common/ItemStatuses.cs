@@ -1,0 +1,33 @@
+using System;
+
+namespace Nornenia.Unify.Common;
+
+/// <summary>
+/// Each status is one bit, so one item can carry several statuses at once.
+/// </summary>
+[Flags]
+public enum ItemStatuses
+{
+	Nothing = 0,
+	Reminder = 1,
+	Share = 2,
+	Relation = 4,
+	PDF = 8,
+	WFReport = 0x10,
+	Note = 0x20,
+	Link = 0x40,
+	MailHasAttachment = 0x80,
+	MailReplied = 0x100,
+	MailForwarded = 0x200,
+	Locked = 0x400,
+	Template = 0x800,
+	Subscribed = 0x1000,
+	CloudSync = 0x2000,
+	AnyParentDeleted = 0x4000,
+	/// <summary>
+	/// The negative masks are int bit patterns with the high bits set. Combine them with AND, since
+	/// they are not single statuses.
+	/// </summary>
+	CopyDocumentMask = -31872,
+	MoveDocumentMask = -22540
+}

@@ -1,0 +1,45 @@
+using System.Runtime.Serialization;
+
+namespace Nornenia.Unify.Common.Job
+{
+    /// <summary>
+    /// Values are serialized as data contract members, so renumbering breaks stored or sent jobs.
+    /// </summary>
+    [DataContract]
+    public enum JobTypes
+    {
+        [EnumMember]
+        NotSet = 0,
+
+        [EnumMember]
+        RelocationJob = 1,
+
+        [EnumMember]
+        CreateFromTemplate = 2,
+
+        [EnumMember]
+        DeleteRequestFromSearch = 3,
+    }
+
+    [DataContract]
+    public enum JobStatus
+    {
+        // NOTE: currently only used in the client!!!
+        [EnumMember]
+        NotSet = 0,
+
+        // NOTE: currently only used in the client!!!
+        [EnumMember]
+        InProgress = 1,
+
+        /// <summary>
+        /// End states are negative and the running states are zero or positive, so a value below
+        /// zero means the job is done.
+        /// </summary>
+        [EnumMember]
+        Finished = -1,
+
+        [EnumMember]
+        FinishedWithErrors = -2,
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+
+namespace Nornenia.Unify.Common
+{
+    /// <summary>
+    /// Numbers are explicit; keep them stable if stored.
+    /// </summary>
+    public enum MailField
+    {
+        NotSet = 0,
+        ReceivedDate = 1,
+        SentDate = 2,
+        From = 3,
+        Subject = 4,
+        To = 5,
+        CC = 6,
+        BCC = 7,
+        AttachmentCount = 8,
+        Version= 9,
+        ModifiedDate = 10,
+        FileSize = 11
+    }
+}

@@ -1,0 +1,27 @@
+using System.Runtime.Serialization;
+
+namespace Nornenia.Unify.Common;
+
+/// <summary>
+/// NotSet is zero and the default; the other numbers are serialized.
+/// </summary>
+[DataContract]
+public enum MyUserResourceItem
+{
+	[EnumMember]
+	NotSet = 0,
+	[EnumMember]
+	Recent = 1,
+	[EnumMember]
+	Favorite = 2,
+	[EnumMember]
+	Task = 3,
+	[EnumMember]
+	Subscription = 4,
+	[EnumMember]
+	Reminder = 5,
+	[EnumMember]
+	Lock = 6,
+	[EnumMember]
+	Share = 7
+}

@@ -1,0 +1,21 @@
+using System.Runtime.Serialization;
+
+namespace Nornenia.Unify.Common;
+
+/// <summary>
+/// NotSet is zero and the default.
+/// </summary>
+[DataContract]
+public enum MyUserResourceType
+{
+	[EnumMember]
+	NotSet = 0,
+	[EnumMember]
+	Folder = 1,
+	[EnumMember]
+	Document = 2,
+	[EnumMember]
+	Search = 3,
+	[EnumMember]
+	Task = 4
+}

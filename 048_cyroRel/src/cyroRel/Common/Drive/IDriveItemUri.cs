@@ -1,0 +1,7 @@
+namespace cyroRel.Common.Drive
+{
+    public interface IDriveItemUri : IDriveBreadcrumb
+    {
+        string ItemUri { get; }
+    }
+}

@@ -1,0 +1,43 @@
+using ProtoBuf;
+using System.Collections.Generic;
+
+namespace cyroRel.Common.Hints
+{
+    public enum QueryTableType
+    {
+        NotSet = 0,
+        Folder = 1,
+        Link = 2,
+        ArchiveUnit = 3,
+        Permission = 4
+    }
+
+    public enum ResultSize
+    {
+        NotSet = 0,
+        Small = 1,
+        Large = 2
+    }
+
+    /// <summary>
+    /// Members after NotSet count up implicitly: List is 1, Position 2, Count 3. Inserting a member
+    /// renumbers the ones after it.
+    /// </summary>
+    public enum DBSearchQueryType
+    {
+        NotSet = 0,
+        List,
+        Position,
+        Count,
+    }
+
+    public enum QueryBlockName
+    {
+        NotSet = 0,
+        Main,
+        Permission,
+        Paging,
+        Count,
+        Position
+    }
+}

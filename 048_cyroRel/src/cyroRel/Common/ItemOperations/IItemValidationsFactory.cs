@@ -1,0 +1,18 @@
+using System.Dynamic;
+using System.Text.Json;
+using cyroRel.Common.ItemOperations.Configuration;
+using cyroRel.Common.ItemOperations.ErrorHandling;
+using cyroRel.Common.MetadataStore;
+using cyroRel.Common.Services;
+using Nornenia.Security;
+
+namespace cyroRel.Common.ItemOperations;
+
+public interface IItemValidationsFactory
+{
+    /// <summary>
+    /// Like IItemOperationUtilsFactory.Build but without the operation helpers. The payload binds
+    /// at run time.
+    /// </summary>
+    public (IItemValidations, IItemValidationUtils) Build(dynamic payload);
+}

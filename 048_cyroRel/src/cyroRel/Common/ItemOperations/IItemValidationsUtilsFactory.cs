@@ -1,0 +1,16 @@
+using System.Dynamic;
+using System.Text.Json;
+using cyroRel.Common.ItemOperations.Configuration;
+using cyroRel.Common.ItemOperations.ErrorHandling;
+using cyroRel.Common.MetadataStore;
+using cyroRel.Common.Services;
+
+namespace cyroRel.Common.ItemOperations;
+
+public interface IItemValidationsUtilsFactory
+{
+    /// <summary>
+    /// Builds only the validation utilities; the payload binds at run time.
+    /// </summary>
+    IItemValidationUtils Build(dynamic payload);
+}

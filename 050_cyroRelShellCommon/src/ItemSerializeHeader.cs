@@ -1,0 +1,60 @@
+using System.IO;
+
+namespace cyroRel.Shell.Common
+{
+    /// <summary>
+    /// A binary header written before each serialized item: a short item type, then a version byte.
+    /// </summary>
+    public class ItemSerializeHeader
+    {
+        public ItemType TypeOfItem { get; private set; }
+        public byte Version { get; private set; }
+
+        private const string NoValue = "<!>";
+
+        public static string ReadString(BinaryReader reader, string defaultValue = null)
+        {
+            var result = reader.ReadString();
+            // The "<!>" marker stands for null or empty, so empty strings read back as
+            // defaultValue, and a real value of "<!>" cannot be stored.
+            return string.Equals(result, NoValue) ? defaultValue : result;
+        }
+
+        public static void WriteString(BinaryWriter writer, string value)
+        {
+            if (string.IsNullOrEmpty(value))
+            {
+                writer.Write(NoValue);
+            }
+            else
+            {
+                writer.Write(value);
+            }
+        }
+
+        public static void WriteHeader(BinaryWriter writer, IcyroRelNSEItem item)
+        {
+            writer.Write((short)item.TypeOfItem);
+            writer.Write(item.SerializeVersion);
+        }
+
+        public static ItemSerializeHeader ReadHeader(BinaryReader reader)
+        {
+            var result = new ItemSerializeHeader();
+            result.TypeOfItem = (ItemType)reader.ReadInt16();
+            // The version byte is only read for Element, Document and Root, while WriteHeader
+            // always writes it; other types have Version 0.
+            if (result.TypeOfItem == ItemType.Element || result.TypeOfItem == ItemType.Document || result.TypeOfItem == ItemType.Root)
+            {
+                result.Version = reader.ReadByte();
+            }
+
+            return result;
+        }
+
+        public override string ToString()
+        {
+            return $"Type: {TypeOfItem},Version: {Version}";
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace cyroRel.Shell.Metadata
+{
+    /// <summary>
+    /// Common document properties exposed to the shell regardless of where they are stored.
+    /// </summary>
+    public interface IDocumentMetadata
+    {
+        string FileName { get; set; }
+        long FileSize { get; set; }
+        DateTime? Modified { get; set; }
+        string Author { get; set; }
+        int Version { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+
+namespace cyroRel.Utils.VirtualDataPresenter;
+
+public interface IDataProvider : IDataProviderBase
+{
+	Task<VirtualPresenterPageResult> GetPage(VirtualPresenterPageRequest request);
+}

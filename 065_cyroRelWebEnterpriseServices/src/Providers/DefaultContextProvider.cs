@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using cyroRel.Web.Domain.DTO;
+using cyroRel.Web.Domain.Providers;
+using Serilog;
+using static cyroRel.Web.EnterpriseServices.Extensions.HierarchyProviderExtensions;
+using static cyroRel.Web.Domain.LogExtensions;
+
+namespace cyroRel.Web.EnterpriseServices.Providers;
+
+/// <summary>
+/// Fills the basic document and folder flags every other context provider depends on.
+/// </summary>
+public class DefaultContextProvider : AbstractContextProvider
+{
+    private static readonly ILogger logger = Log.ForContext<DefaultContextProvider>();
+    private readonly IProvider provider;
+
+    public DefaultContextProvider(IProvider provider)
+    {
+        this.provider = provider;
+    }
+
+    public override bool ShouldProvide(ItemContexts contexts, ItemContextResponseDTO response)
+    {
+        // Runs for every request, since later providers need IsDoc.
+        return true;
+    }
+
+    public override ICollection<ItemContextKey> Provides =>
+        new List<ItemContextKey>
+            { ItemContextKey.IsDoc, ItemContextKey.IsFlatAu, ItemContextKey.IsFlatAuOrMailbox };
+
+    public override ICollection<ItemContextKey> Requires => new List<ItemContextKey> { ItemContextKey.Uri };
+
+    public override async Task<ItemContextResponseDTO> Provide(ItemContextResponseDTO response,
+        ItemContextRequestDTO request, CancellationToken cancellationToken = default)
+    {
+        response = await base.Provide(response, request, cancellationToken);
+
+        logger.LogTrace("{ns}.{method} Provide default context", nameof(DefaultContextProvider),
+            nameof(Provide));
+
+        var itemUri = response.GetValueAs<string>(ItemContextKey.Uri);
+
+        // Computed once because it feeds both IsFlatAu and IsFlatAuOrMailbox.
+        var isFlatAu = provider.U.IsFlatAU(itemUri);
+
+        response[ItemContextKey.IsDoc] = await provider.U.IsDoc(itemUri);
+        response[ItemContextKey.IsFlatAu] = isFlatAu;
+        // The mailbox check only runs when the item is not a flat AU.
+        response[ItemContextKey.IsFlatAuOrMailbox] =
+            isFlatAu ||
+            provider.U.IsMailbox(itemUri);
+
+        return response;
+    }
+}

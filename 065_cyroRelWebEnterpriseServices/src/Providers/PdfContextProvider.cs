@@ -1,0 +1,65 @@
+using cyroRel.Web.Domain;
+using cyroRel.Web.Domain.ConfigDTO;
+using cyroRel.Web.Domain.DTO;
+using cyroRel.Web.Domain.Extensions;
+using cyroRel.Web.Domain.Providers;
+using cyroRel.Web.Domain.Services;
+
+namespace cyroRel.Web.EnterpriseServices.Providers;
+
+/// <summary>
+/// Sets PDF flags for documents when the Pdf context is asked for.
+/// </summary>
+public class PdfContextProvider : AbstractContextProvider
+{
+    private readonly IConfigService configService;
+
+    public PdfContextProvider(IConfigService configService)
+    {
+        this.configService = configService;
+    }
+
+    public override ICollection<ItemContextKey> Provides => new List<ItemContextKey>
+    {
+        ItemContextKey.IS_CAN_CONVERT_DOCUMENT_TO_PDF,
+        ItemContextKey.IS_DOCUMENT_NEED_CONVERT_TO_PDF,
+        ItemContextKey.IS_PDF
+    };
+
+    public override ICollection<ItemContextKey> Requires => new List<ItemContextKey>
+    {
+        ItemContextKey.ELEMENT_NAME,
+        ItemContextKey.IS_DOCUMENT
+    };
+
+    public override bool ShouldProvide(ItemContexts contexts, ItemContextResponseDTO response)
+    {
+        ArgumentNullException.ThrowIfNull(contexts, nameof(contexts));
+        ArgumentNullException.ThrowIfNull(response, nameof(response));
+        return response.GetValueAs(ItemContextKey.IS_DOCUMENT, false)
+               && contexts.HasFlag(ItemContexts.Pdf);
+    }
+
+    public override async Task<ItemContextResponseDTO> Provide(
+        ItemContextResponseDTO response,
+        ItemContextRequestDTO request,
+        CancellationToken cancellationToken = default)
+    {
+        response = await base.Provide(response, request, cancellationToken);
+        var name = response.GetValueAs<string>(ItemContextKey.ELEMENT_NAME);
+        // With no status present, StatusNone is used, so the item counts as not needing
+        // conversion.
+        var statuses = response.GetValueAs(ItemContextKey.ELEMENT_STATUSES, ItemStatusesDTO.StatusNone);
+        response[ItemContextKey.IS_DOCUMENT_NEED_CONVERT_TO_PDF] =
+            statuses.HasFlag(ItemStatusesDTO.StatusNotInPdf);
+        // ELEMENT_NAME is compared whole, ignoring case, so only a value equal to ".pdf" counts as
+        // PDF.
+        response[ItemContextKey.IS_PDF] = name.Equals(".pdf", StringComparison.OrdinalIgnoreCase);
+        // A leading dot is stripped before the case-insensitive lookup, so ".DOCX" and "docx"
+        // match the same configured entry.
+        response[ItemContextKey.IS_CAN_CONVERT_DOCUMENT_TO_PDF] =
+            configService.GeneralConfig.GetConversionExtensions()
+                .Contains(name.TrimStart('.'), StringComparer.OrdinalIgnoreCase);
+        return response;
+    }
+}

@@ -1,0 +1,63 @@
+using System.Windows;
+using cyroRel.API;
+using cyroRel.API.Events;
+using cyroRel.API.Plugins;
+using cyroRel.Common.WPF;
+using cyroRel.Plugins.Classification.ExtraAttributes;
+using Nornenia.Unify.Common;
+using Nornenia.Unify.Common.Metadata;
+using Prism.Events;
+
+namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes
+{
+    [ExportClassificationWpfAttribute(typeof(DocViewModel))]
+    public class DocViewModelWPF : ViewModelWPF
+    {
+        /// <summary>
+        /// Each method sets Scope first, so Scope follows the current format and item even when no
+        /// control is returned.
+        /// </summary>
+        public override object GetEditAttributesControl(ElementFormat elementFormat, HierarchyItem hierarchyItem)
+        {
+            Scope.CurrentElementFormat = elementFormat;
+            Scope.CurrentHierarchyItem = hierarchyItem;
+
+            // Elements get no control here; only other hierarchy items show the extra attribute
+            // groups.
+            if (hierarchyItem is HierarchyElement)
+            {
+                return null;
+            }
+
+            // The mode flags combine: extra attribute groups, shown as details, editable.
+            return CreateViewControl(elementFormat, hierarchyItem, ModelModes.ExtraAttributeGroups | ModelModes.Details | ModelModes.Edit);
+        }
+
+        public override object GetCreateNewControl(HierarchyElement parentHierarchyElement, ElementFormat elementFormat, HierarchyItem hierarchyItem)
+        {
+            Scope.CurrentElementFormat = elementFormat;
+            Scope.CurrentHierarchyItem = hierarchyItem;
+
+            if (hierarchyItem is HierarchyElement)
+            {
+                return null;
+            }
+
+            // New marks a create form for an item under the parent element.
+            return CreateViewControl(elementFormat, hierarchyItem, ModelModes.ExtraAttributeGroups | ModelModes.New | ModelModes.Edit);
+        }
+
+        public override object GetViewControl(ElementFormat elementFormat, HierarchyItem hierarchyItem)
+        {
+            Scope.CurrentElementFormat = elementFormat;
+            Scope.CurrentHierarchyItem = hierarchyItem;
+
+            if (hierarchyItem is HierarchyElement)
+            {
+                return null;
+            }
+
+            return CreateViewControl(elementFormat, hierarchyItem, ModelModes.ExtraAttributeGroups | ModelModes.Details | ModelModes.View);
+        }
+    }
+}

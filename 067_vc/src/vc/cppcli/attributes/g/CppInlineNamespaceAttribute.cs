@@ -1,0 +1,15 @@
+using System;
+
+namespace vc.cppcli.attributes.g
+{
+	/// <summary>
+	/// Marker attribute; the name is discarded.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+	internal class CppInlineNamespaceAttribute : Attribute
+	{
+		public CppInlineNamespaceAttribute(string name)
+		{
+		}
+	}
+}
