@@ -129,9 +129,9 @@ namespace cyroRel.Registry
 
 		internal static void VerifyRegEditPathStart(this string regEditPath)
 		{
-			if (regEditPath?.Length > 0 && Path.DirectorySeparatorChar == regEditPath[0])
+			if (regEditPath?.Length > 0 && '\\' == regEditPath[0])
 			{
-				throw new InvalidOperationException($"Invalid registry path {regEditPath.FormatPath()}: Path cannot start with '{Path.DirectorySeparatorChar}'!");
+				throw new InvalidOperationException($"Invalid registry path {regEditPath.FormatPath()}: Path cannot start with '\\'!");
 			}
 		}
 
@@ -141,7 +141,7 @@ namespace cyroRel.Registry
 		private static string SplitDirectoryPrefix(this string regEditPath)
 		{
 			// Removes just one leading separator, e.g. "\Software" becomes "Software".
-			if (regEditPath?.Length > 0 && Path.DirectorySeparatorChar == regEditPath[0])
+			if (regEditPath?.Length > 0 && '\\' == regEditPath[0])
 			{
 				return regEditPath.Substring(1);
 			}

@@ -13,7 +13,7 @@ namespace cyroRel.Registry.Win32
     /// return null or default instead of throwing, apart from the throwOnErrors paths and
     /// GetOrCreateKey.
     /// </summary>
-    public sealed class RegistryUtil : IRegistryUtilAsync, IRegistryUtilSetterAsync, IRegistryUtil, IIRegistryUtilInternal
+    public sealed partial class RegistryUtil : IRegistryUtilAsync, IRegistryUtilSetterAsync, IRegistryUtil, IIRegistryUtilInternal
     {
         [Obsolete("WIP: Maybe the wrong way - don't use this interface!", true)]
         public Task<string[]> GetKeyNamesAsync(ILogger log, RegistryPath registryPath, RegistryView registryView = RegistryView.Default)

@@ -9,7 +9,7 @@ namespace Nornenia
 	/// <summary>
 	/// Support uploading/downloading files in chunks.
 	/// </summary>
-	public class ChunkingHelper : IDisposable
+	public partial class ChunkingHelper : IDisposable
 	{
 
 		#region Delete functions

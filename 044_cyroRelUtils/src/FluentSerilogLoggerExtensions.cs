@@ -356,7 +356,7 @@ namespace cyroRel.Utils
                     tryPascalCasing);
             }
 
-            if (arguments.GetType().IsAnonymousType())
+            if (FormatExtensions.IsAnonymousType(arguments.GetType()))
             {
                 var values = arguments.ToDynamic().GetParameters();
 

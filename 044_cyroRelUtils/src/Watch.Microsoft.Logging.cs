@@ -74,12 +74,12 @@ namespace cyroRel.Utils
                 _loggingParameters = new Lazy<ValueTuple<string, object[]>>( () =>
                     FluentSerilogLoggerExtensions.SplitForLogging(
                         anonymousArgumentsObject,
-                        exceptionsAreLoggers: true,
-                        anonymousArgumentsObjectFormatter: null,
-                        formatAll: false,
-                        openSeparator: ":",
-                        multipleValueSeparator: ", ",
-                        writeOpenCloseTags: false
+                        withVariableNames: true,
+                        cultureInfo: null,
+                        quoteIdentitfier: false,
+                        keyValueSeparatorOnTop: ":",
+                        separator: ", "
+                        // writeOpenCloseTags: false (SplitForLogging has no such parameter)
                     )
                 );
                 Messages = new[] { message };

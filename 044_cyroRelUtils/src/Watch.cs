@@ -81,12 +81,12 @@ namespace cyroRel.Utils
                 _loggingParameters = new Lazy<ValueTuple<string, object[]>>( () =>
                     FluentSerilogLoggerExtensions.SplitForLogging(
                         anonymousArgumentsObject,
-                        exceptionsAreLoggers: true,
-                        anonymousArgumentsObjectFormatter: null,
-                        formatAll: false,
-                        openSeparator: ":",
-                        multipleValueSeparator: ", ",
-                        writeOpenCloseTags: true
+                        withVariableNames: true,
+                        cultureInfo: null,
+                        quoteIdentitfier: false,
+                        keyValueSeparatorOnTop: ":",
+                        separator: ", "
+                        // writeOpenCloseTags: true (SplitForLogging has no such parameter)
                     )
                 );
                 Messages = new[] { message };

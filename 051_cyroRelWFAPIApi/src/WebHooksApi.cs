@@ -31,6 +31,13 @@ namespace cyroRel.WF.API.Api
         IReadableConfiguration Configuration { get; set; }
     }
 
+    /// <summary>
+    /// Older in-file copies of IWebHooksApiSync (a repeat of IWebHooksApiSync.cs) and IWebHooksApiAsync
+    /// (a subset of IWebHooksApiAsync.cs, which WebHooksApi and the web server use): nested here so they
+    /// do not clash with the separate files; nothing uses them.
+    /// </summary>
+    internal static class SupersededWebHooksApiInterfaces
+    {
     public interface IWebHooksApiSync : IApiAccessor
     {
         #region Synchronous Operations
@@ -330,6 +337,8 @@ namespace cyroRel.WF.API.Api
         /// <returns>Task of ApiResponse</returns>
         System.Threading.Tasks.Task<ApiResponse<Object>> PublishWithHttpInfoAsync(string name, string? apiVersion = default, Object? body = default, string? impersonationUid = default, System.Threading.CancellationToken cancellationToken = default);
         #endregion Asynchronous Operations
+    }
+
     }
 
     public class WebHooksApi : IWebHooksApi

@@ -13,7 +13,6 @@ using System.Web;
 using System.ComponentModel.DataAnnotations;
 
 using cyroRel.WF.API.Client;
-using cyroRel.WF.API.Model;
 using cyroRel.WF.API.ClientProvider;
 
 namespace cyroRel.WF.API.Api

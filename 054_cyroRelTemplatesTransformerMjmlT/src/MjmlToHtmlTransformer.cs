@@ -18,7 +18,7 @@ namespace cyroRel.Templates.Transformer.MjmlToHtml
             mjmlOptions = options ?? new MjmlOptions()
             {
                 Beautify = false,
-                Validator = Validators.StrictValidator.Instance
+                ValidatorFactory = Mjml.Net.Validators.StrictValidatorFactory.Instance
             };
         }
 
@@ -68,8 +68,8 @@ namespace cyroRel.Templates.Transformer.MjmlToHtml
                                 $"Error while rendering MJML to HTML: {e.Error}",
                                 null,
                                 source,
-                                e.Position.LineNumber,
-                                e.Position.LinePosition)));
+                                e.Line,
+                                e.Column)));
                     }
 
                     // Output goes back to the same place the source came from.

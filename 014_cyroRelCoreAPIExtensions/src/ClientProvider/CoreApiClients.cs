@@ -36,7 +36,7 @@ namespace cyroRel.Core.API.Extensions.ClientProvider
         /// Both URLs must be non-blank; a null or whitespace value throws ArgumentNullException
         /// before anything is built.
         /// </summary>
-        public CoreApiClients(string cyroRelCore, string cyroRelIdentity, ILogger log)
+        public CoreApiClients(string cyroRelCore, string cyroRelIdentity, ILogger log, string clientId = null, string clientSecret = null)
         {
             if (string.IsNullOrWhiteSpace(cyroRelCore))
                 throw new ArgumentNullException(nameof(cyroRelCore), "Missing cyroRelCore URL!");
@@ -44,7 +44,7 @@ namespace cyroRel.Core.API.Extensions.ClientProvider
             if (string.IsNullOrWhiteSpace(cyroRelIdentity))
                 throw new ArgumentNullException(nameof(cyroRelIdentity), "Missing cyroRelIdentity URL!");
 
-            var fetcher = new AccessTokenFetcher(logger: log, authority: cyroRelIdentity);
+            var fetcher = new AccessTokenFetcher(log, cyroRelIdentity, clientId: clientId, clientSecret: clientSecret);
 
             config = new Configuration()
             {

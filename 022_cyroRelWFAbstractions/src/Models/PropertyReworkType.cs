@@ -8,6 +8,8 @@ namespace cyroRel.WF.Abstractions.Models
     {
         None,
         FillWithUserLanguage,
-        TrimDictionaryValues
+        TrimDictionaryValues,
+        Variable,
+        Localization
     }
 }

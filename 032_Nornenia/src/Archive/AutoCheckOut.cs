@@ -1,5 +1,4 @@
 using System;
-using com.lormezo.logging;
 using Serilog;
 namespace Nornenia.Archive;
 

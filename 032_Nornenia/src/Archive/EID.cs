@@ -1,12 +1,10 @@
 using System;
 using System.Text;
-using System.Web.Security;
 using System.Linq;
 using System.Diagnostics;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
-using cyroRel.Archive.API.Helpers;
 using Oracle.ManagedDataAccess.Client;
 using Nornenia.Archive;
 

@@ -6,13 +6,9 @@ using System.ComponentModel;
 using System.Data;
 using System.Runtime.Serialization;
 using Serilog;
-using System.Web.Security;
-using cyroRel.Archive.API.Helpers;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Win32;
-using Nornenia.Archive.Json;
 using Nornenia.Archive;
-using Nornenia.Archive.Filing;
 
 namespace Nornenia.Archive
 {

@@ -2,7 +2,7 @@ using Nornenia.API;
 using Nornenia.Archive.API;
 using Nornenia.Archive.API.Paging;
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Security.Cryptography;
-using com.lormezo.logging;
 using Nornenia.Utils;
 using Serilog;
 

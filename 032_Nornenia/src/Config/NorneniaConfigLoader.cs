@@ -10,7 +10,6 @@ namespace Nornenia.Config {
     using System.Text;
     using System.Threading;
     using System.Xml;
-    using cyroRel.Archive.API.Utils;
 
     /// <summary>
     /// Generic class to load app.config.

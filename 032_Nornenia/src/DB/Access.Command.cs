@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Globalization;
-using System.Runtime.Remoting.Metadata.W3cXsd2001;
 
 using System.Data;
 using Oracle.ManagedDataAccess.Client;

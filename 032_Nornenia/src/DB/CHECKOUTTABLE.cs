@@ -1,5 +1,3 @@
-using Nornenia.Common;
-using Nornenia.DBAccess;
 using System;
 using System.Data;
 

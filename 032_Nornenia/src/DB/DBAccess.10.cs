@@ -5,11 +5,7 @@ using System.Data.OracleClient;
 using System.Diagnostics;
 using System.Linq;
 using System.Web;
-using cyroRel.Archive.API;
-using cyroRel.Archive.NorneniaFileProcessing;
-using cyroRel.Nornenia.API.Utils;
 using Oracle.ManagedDataAccess.Client;
-using Nornenia.TableSchema;
 using Serilog;
 
 namespace Nornenia.DB

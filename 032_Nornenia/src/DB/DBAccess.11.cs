@@ -9,7 +9,7 @@ using System.Runtime.InteropServices;
 using System.Reflection;
 using System.Data.Common;
 using System.Xml.Serialization;
-#if !(ORACLE11) && NET45
+#if !(ORACLE11)
 using Oracle.ManagedDataAccess.Client;
 #elif !(ORACLE11)
 using Oracle.DataAccess.Client;

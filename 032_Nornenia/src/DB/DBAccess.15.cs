@@ -1,5 +1,4 @@
 using Oracle.ManagedDataAccess.Client;
-using Nornenia.Util;
 using NorneniaStopWatch;
 using Serilog;
 using System;

@@ -10,7 +10,7 @@ namespace Nornenia.DB
     /// Deriving from MarshalByRefObject lets instances be used through a proxy from another
     /// AppDomain. GetColumnDataType is static, so calls to it run in the caller's own domain.
     /// </summary>
-    public class DBAccess : System.MarshalByRefObject
+    public partial class DBAccess : System.MarshalByRefObject
     {
         // 
         // Intent of method to map database datatype to fieldFypes defined in code generator.

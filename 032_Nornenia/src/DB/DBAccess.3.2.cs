@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.Remoting.Lifetime;
 
 using Serilog;
 using Serilog.Core;

@@ -4,7 +4,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.IO.Compression;
-using System.Net.Configuration;
 using System.Reflection;
 using System.Security;
 using System.Xml;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Web;
-using System.Web.Security;
 using System.Xml.Schema;
 using System.Security.Cryptography;
 namespace Nornenia.DB

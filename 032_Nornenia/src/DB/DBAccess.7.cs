@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Reflection;
-using Nornenia.DB.Functions;
-using Nornenia.DB.Metadata;
-using Nornenia.DB.Query;
 
 
 namespace Nornenia.DB

@@ -11,16 +11,12 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using Oracle.ManagedDataAccess.Client;
-using Nornenia.DB.Logging;
-using Nornenia.DB.Util;
 
 #endregion
 
 #region INTER-NAMESPACES CLASSES
 
-using NorneniaDBFunc;
 
-using DBCom;
 
 #endregion
 

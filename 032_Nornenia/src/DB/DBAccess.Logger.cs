@@ -2,7 +2,6 @@
 
 using System.Data;
 
-using cyroRel.DAT.Oracle;
 
 using Serilog;
 using Serilog.Context;

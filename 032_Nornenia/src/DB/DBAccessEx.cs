@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.Data.OracleClient;
-using System.Runtime.Remoting.Lifetime;
 using Oracle.ManagedDataAccess.Client;
 
 using System.Text;

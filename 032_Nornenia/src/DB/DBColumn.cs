@@ -1,4 +1,4 @@
-using DBAccess;
+using static Nornenia.DB.DBAccess;
 using NorneniaUtils.Consts;
 using NorneniaUtils.Lang;
 

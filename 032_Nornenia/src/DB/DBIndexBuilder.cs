@@ -1,4 +1,4 @@
-using DBAccess;
+using static Nornenia.DB.DBAccess;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,5 +1,3 @@
-using Nornenia.Abstract;
-using Nornenia.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using Nornenia.Common;
 using System;
 using System.Data;
 

@@ -6,7 +6,7 @@ using System;
 using System.Reflection;
 using System.Linq;
 
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 
 namespace Nornenia.DB
 {

@@ -1,7 +1,7 @@
 using System.Data;
 
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 
 namespace Schema
 {

@@ -3,7 +3,7 @@ using System.Reflection;
 using System.Resources;
 using Microsoft.Extensions.Logging;
 
-using static cyroRel.Utils.Logging.FluentLoggerExtensions;
+using static cyroRel.Utils.FluentLoggerExtensions;
 
 namespace cyroRel.Utils.Localizations
 {

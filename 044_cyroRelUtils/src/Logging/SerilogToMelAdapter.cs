@@ -53,7 +53,7 @@ namespace cyroRel.Utils.Logging
         /// <param name="exception">The exception (if any) to log.</param>
         /// <param name="formatter">Function to create a <see cref="string"/> from a <paramref name="state"/> and <paramref name="exception"/>.</param>
         /// <exception cref="ArgumentNullException"></exception>
-        public void Log<TState>(LogLevel logLevel, EventId eventId, TState state, Exception exception, Func<TState, Exception, string> formatter)
+        public void Log<TState>(LogLevel logLevel, Microsoft.Extensions.Logging.EventId eventId, TState state, Exception exception, Func<TState, Exception, string> formatter)
         {
             if (formatter == null) throw new ArgumentNullException(nameof(formatter));
 

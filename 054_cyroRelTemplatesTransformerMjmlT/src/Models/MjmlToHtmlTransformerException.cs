@@ -9,5 +9,11 @@ namespace cyroRel.Templates.Transformer.MjmlToHtml.Models
         /// The MJML source that failed to transform.
         /// </summary>
         public string Mjml { get; private set; } = null!;
+
+        public MjmlToHtmlTransformerException(string mjml, string? message = null, Exception? innerException = null)
+            : base(ExceptionLocation.Transformer, message, innerException, mjml)
+        {
+            Mjml = mjml;
+        }
     }
 }

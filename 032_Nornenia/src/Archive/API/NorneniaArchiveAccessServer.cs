@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using Nornenia.Utils;
 using System.Data;
 

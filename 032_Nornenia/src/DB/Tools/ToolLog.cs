@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 using System.Data;
 
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using Schema;
 
 namespace Nornenia.DB.Tools

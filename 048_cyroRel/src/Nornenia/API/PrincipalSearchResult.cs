@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Runtime.Serialization;
-using Nornenia.Core;
 using cyroRel.Utils;
 
 namespace Nornenia.API

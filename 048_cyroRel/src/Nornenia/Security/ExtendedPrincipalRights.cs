@@ -1,4 +1,3 @@
-using ArchiveApi.Database.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -19,7 +19,10 @@ public static class ServiceCollectionExtensions
     
     // The factory defers construction until the first resolve, and the single instance is shared
     // by every consumer for the container's lifetime.
-    services.AddSingleton<ICoreApiClients>(_ => new CoreApiClients(cyroRelCore, cyroRelIdentity));
+    // The identity client id and secret come from configuration (urls:IdentityClientId / urls:IdentityClientSecret).
+    var clientId = configuration["urls:IdentityClientId"];
+    var clientSecret = configuration["urls:IdentityClientSecret"];
+    services.AddSingleton<ICoreApiClients>(_ => new CoreApiClients(cyroRelCore, cyroRelIdentity, null, clientId, clientSecret));
     return services;
   }
 }

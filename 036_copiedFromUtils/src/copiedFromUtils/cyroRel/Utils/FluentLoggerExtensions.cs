@@ -265,7 +265,7 @@ static class FluentLoggerExtensions
                     // Dictionaries and key-value lists were handled above; only anonymous objects
                     // are split into named parts here, anything else is logged as a single value
                     // with its type.
-                    if (arguments?.GetType().IsAnonymousType() == true)
+                    if (FormatExtensions.IsAnonymousType(arguments?.GetType()))
                     {
                         return arguments.ToDynamic().GetParameters().FormatKeyValuePairs(cultureInfo, quoteIdentitfier, keyValueSeparatorOnTop, separator, withVariableNames);
                     }

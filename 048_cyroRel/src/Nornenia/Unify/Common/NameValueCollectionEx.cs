@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Text;
-using Nornenia.Unify.CommonHelper;
 using Nornenia.Unify.CommonItemURI;
 
 #nullable enable

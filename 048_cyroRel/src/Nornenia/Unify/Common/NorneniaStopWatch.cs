@@ -6,7 +6,6 @@ using System.Text;
 using System.Threading;
 using System.Xml;
 
-using Nornenia.Unify.CommonHelper;
 
 using Serilog;
 using Serilog.Events;

@@ -1,8 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 
-using cyroRel.Archive.API.ObjectModel;
-using cyroRel.ObjectModel;
 using System.Xml.Serialization;
 
 namespace Nornenia.Unify.Common

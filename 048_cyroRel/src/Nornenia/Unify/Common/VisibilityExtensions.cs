@@ -1,5 +1,4 @@
 using System;
-using Nornenia.Unify.Contracts;
 
 namespace Nornenia.Unify.Common
 {

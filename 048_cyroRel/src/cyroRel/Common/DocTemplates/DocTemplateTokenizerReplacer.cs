@@ -1,6 +1,3 @@
-using cyroRel.Common.Interface;
-using cyroRel.Model.Folders;
-using NORNENIA.DAL.Interfaces;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
 using Serilog;

@@ -7,7 +7,6 @@ using Nornenia.Unify.CommonItemURI;
 using cyroRel.Common.Drive;
 using Nornenia.Unify.Common;
 using DriveMetadata = cyroRel.Common.Drive.Metadata;
-using cyroRel.Common.SoapClients;
 using global::cyroRel.Archive.API;
 using global::cyroRel.Archive_copy.API;
 

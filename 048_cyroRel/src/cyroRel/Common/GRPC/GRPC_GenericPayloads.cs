@@ -1,6 +1,5 @@
 using Nornenia.API;
 using Nornenia.Archive.API;
-using Nornenia.D2D;
 using Nornenia.Unify.Common;
 using Nornenia.Security;
 using Nornenia.Unify.CommonItemURI;

@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Globalization;
 using System.Linq;
-using cyroRel.Common.Collections;
-using cyroRel.Common.Events;
 using Nornenia.Unify.CommonItemURI;
 using cyroRel.Utils;
 using Nornenia.Unify;
-using Nornenia.Unify.HierarchyItems;
-using Nornenia.Unify.ObjectModel;
 
 namespace cyroRel.Common.HierarchyItemUtils
 {

@@ -1,5 +1,4 @@
 using System;
-using cyroRel.Common.ItemOperations.Configuration;
 using Nornenia.Unify.Common;
 using System.Collections.Generic;
 using Nornenia.Security;

@@ -1,7 +1,6 @@
 using System;
 using Nornenia.Unify.CommonItemURI;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.WebGui.Common.Dto;
 using System.Threading.Tasks;
 
 namespace cyroRel.Common.ItemOperations;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.WebGui.Common.Dto;
 
 namespace cyroRel.Common.ItemOperations;
 

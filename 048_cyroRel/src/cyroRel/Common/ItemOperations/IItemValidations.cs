@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.Validation;
 
 namespace cyroRel.Common.ItemOperations;
 

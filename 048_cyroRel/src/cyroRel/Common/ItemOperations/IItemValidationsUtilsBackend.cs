@@ -1,15 +1,11 @@
 using System;
 using cyroRel.Common.Hints;
-using cyroRel.Common.ItemOperations.ErrorHandling;
 using Nornenia.Security;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.WebGui.Common.Dto;
-using Nornenia.Unify.WebServices;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Nornenia.Unify.Common.Exceptions;
 
 namespace cyroRel.Common.ItemOperations;
 

@@ -1,8 +1,5 @@
 using System.Dynamic;
 using System.Text.Json;
-using cyroRel.Common.ItemOperations.Configuration;
-using cyroRel.Common.ItemOperations.ErrorHandling;
-using cyroRel.Common.MetadataStore;
 using cyroRel.Common.Services;
 
 namespace cyroRel.Common.ItemOperations;

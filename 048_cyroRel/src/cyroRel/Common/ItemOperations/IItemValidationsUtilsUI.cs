@@ -1,10 +1,5 @@
-using cyroRel.Common.Dialogs;
-using cyroRel.Common.Dialogs.ViewModels;
-using cyroRel.Common.Hierarchy;
-using cyroRel.Common.ItemOperations.ErrorHandling;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.WebGui.Common.Dto;
 
 namespace cyroRel.Common.ItemOperations;
 

@@ -1,8 +1,6 @@
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
 using Serilog;
-using cyroRel.Common.Constants;
-using cyroRel.Common.DataAccessLayer.Unify;
 using cyroRel.Common.Resources;
 using cyroRel.Utils;
 using System;

@@ -1,4 +1,3 @@
-using cyroRel.Common.Converters;
 using Nornenia.Unify.CommonItemURI;
 using Nornenia.Unify.Common;
 using System;

@@ -1,5 +1,4 @@
 using Nornenia.Unify.Common;
-using Nornenia.Unify.WebGui.Common.Dto;
 
 namespace cyroRel.Common.ItemOperations;
 

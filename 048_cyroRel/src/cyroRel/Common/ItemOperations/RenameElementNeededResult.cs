@@ -1,5 +1,4 @@
 using System;
-using cyroRel.Common.Converters;
 using Nornenia.Unify.Common;
 
 namespace cyroRel.Common.ItemOperations

@@ -12,5 +12,9 @@ namespace cyroRel.Common.Pagination
         {
 
         }
+
+        public BrowseCursorSegment(List<CursorField> cursorFields, BrowseSelector selector) : base(cursorFields, selector)
+        {
+        }
     }
 }

@@ -8,7 +8,6 @@ using Nornenia;
 using Nornenia.DB;
 using Nornenia.Unify.Common;
 using ProtoBuf;
-using SqlOperator = Nornenia.Unify.Common.SqlOperator;
 using TreeItem = Nornenia.Unify.Common.TreeItem;
 
 namespace cyroRel.Common.Pagination

@@ -7,7 +7,6 @@ using Nornenia;
 using Nornenia.DB;
 using Nornenia.Unify.Common;
 using ProtoBuf;
-using SqlOperator = Nornenia.Unify.Common.SqlOperator;
 
 namespace cyroRel.Common.Pagination
 {
@@ -15,12 +14,14 @@ namespace cyroRel.Common.Pagination
     /// Kind of content a browse request pages through; each value may appear in only one selector
     /// per request.
     /// </summary>
+#if DUPLICATE_BROWSETYPE // second declaration of BrowseType (Pagination/BrowseType.cs is the one built)
     public enum BrowseType
     {
         Folders,
         Categories,
         Data
     }
+#endif
 
     /// <summary>
     /// Carries no members of its own; the selector type is serialized through the SelectorBase

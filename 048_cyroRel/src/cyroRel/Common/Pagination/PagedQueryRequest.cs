@@ -6,7 +6,6 @@ using Nornenia;
 using Nornenia.DB;
 using Nornenia.Unify.Common;
 using ProtoBuf;
-using SqlOperator = Nornenia.Unify.Common.SqlOperator;
 
 namespace cyroRel.Common.Pagination
 {

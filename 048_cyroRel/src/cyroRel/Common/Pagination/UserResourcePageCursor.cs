@@ -1,7 +1,6 @@
 using System.Xml.Schema;
 using Nornenia.Unify.Common;
 using ProtoBuf;
-using SqlOperator = Nornenia.Unify.Common.SqlOperator;
 
 namespace cyroRel.Common.Pagination
 {

@@ -1082,6 +1082,7 @@ namespace cyroRel.Common.Purge
     }
 }
 
+#if DUPLICATE_BROWSE_CURSOR // older copy of Pagination/BrowseCursorSegment.cs and Pagination/BrowsePageCursor.cs (those are built)
 namespace cyroRel.Common.Pagination
 {
     using System;
@@ -1168,3 +1169,4 @@ namespace cyroRel.Common.Pagination
         }
     }
 }
+#endif

@@ -37,7 +37,7 @@ namespace cyroRel.Core.API.Common
 			HasApiAccess = requestApiAccess;
 			HasAdminApiAccess = requestAdminApiAccess;
 			ClientId = clientId ?? "cyroRel.Core.AdminAPI.Client";
-			ClientSecret = clientSecret ?? "CLIENT_SECRET_PLACEHOLDER";
+			ClientSecret = clientSecret;
 			_identityUtils = identityUtils;
 			_logLevelForRetries = logLevelForRetries;
 			_systemClock = systemClockForTesting ?? new SystemClock();

@@ -25,7 +25,7 @@ namespace cyroRel.Core.API.Common
 		{
 			this.Log = log;
 			this.ClientId = clientId ?? "cyroRel.Core.AdminAPI.Client";
-			this._clientSecret = clientSecret ?? "CLIENT_SECRET_PLACEHOLDER";
+			this._clientSecret = clientSecret;
 
 			this._cache = new Dictionary<Key, IAccessTokenFetcher>();
 			_identityUtils = identityUtils;

@@ -1,7 +1,5 @@
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using cyroRel.Archive.API.ObjectModel;
-using cyroRel.ObjectModel;
 using Newtonsoft.Json;
 
 namespace Nornenia.Unify.Common.Search

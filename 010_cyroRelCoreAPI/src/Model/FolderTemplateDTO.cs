@@ -1,0 +1,90 @@
+// Written for the build recovery: this generated model was missing from the first commit; members from its callers.
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using System.Text;
+using Newtonsoft.Json;
+
+namespace cyroRel.Core.API.Model
+{
+    /// <summary>
+    /// FolderTemplateDTO
+    /// </summary>
+    [DataContract(Name = "FolderTemplateDTO")]
+    public partial class FolderTemplateDTO
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FolderTemplateDTO" /> class.
+        /// </summary>
+        [JsonConstructor]
+        public FolderTemplateDTO()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FolderTemplateDTO" /> class.
+        /// </summary>
+        public FolderTemplateDTO(int id = default(int), string name = default(string), string description = default(string), string itemUri = default(string), int formatId = default(int))
+        {
+            this.Id = id;
+            this.Name = name;
+            this.Description = description;
+            this.ItemUri = itemUri;
+            this.FormatId = formatId;
+        }
+
+        /// <summary>
+        /// Gets or Sets Id
+        /// </summary>
+        [DataMember(Name = "id", EmitDefaultValue = true)]
+        public int Id { get; set; }
+
+        /// <summary>
+        /// Gets or Sets Name
+        /// </summary>
+        [DataMember(Name = "name", EmitDefaultValue = true)]
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Gets or Sets Description
+        /// </summary>
+        [DataMember(Name = "description", EmitDefaultValue = true)]
+        public string Description { get; set; }
+
+        /// <summary>
+        /// Gets or Sets ItemUri
+        /// </summary>
+        [DataMember(Name = "itemUri", EmitDefaultValue = true)]
+        public string ItemUri { get; set; }
+
+        /// <summary>
+        /// Gets or Sets FormatId
+        /// </summary>
+        [DataMember(Name = "formatId", EmitDefaultValue = true)]
+        public int FormatId { get; set; }
+
+        /// <summary>
+        /// Returns the string presentation of the object
+        /// </summary>
+        public override string ToString()
+        {
+            var sb = new StringBuilder();
+            sb.Append("class FolderTemplateDTO {\n");
+            sb.Append("  Id: ").Append(Id).Append("\n");
+            sb.Append("  Name: ").Append(Name).Append("\n");
+            sb.Append("  Description: ").Append(Description).Append("\n");
+            sb.Append("  ItemUri: ").Append(ItemUri).Append("\n");
+            sb.Append("  FormatId: ").Append(FormatId).Append("\n");
+            sb.Append("}\n");
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Returns the JSON string presentation of the object
+        /// </summary>
+        public virtual string ToJson()
+        {
+            return JsonConvert.SerializeObject(this, Formatting.Indented);
+        }
+    }
+}

@@ -1,0 +1,90 @@
+// Written for the build recovery: this generated model was missing from the first commit; members from its callers.
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using System.Text;
+using Newtonsoft.Json;
+
+namespace cyroRel.Core.API.Model
+{
+    /// <summary>
+    /// UserRequestDTO
+    /// </summary>
+    [DataContract(Name = "UserRequestDTO")]
+    public partial class UserRequestDTO
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="UserRequestDTO" /> class.
+        /// </summary>
+        [JsonConstructor]
+        public UserRequestDTO()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="UserRequestDTO" /> class.
+        /// </summary>
+        public UserRequestDTO(string name = default(string), string fullName = default(string), string email = default(string), string language = default(string), bool? isActive = default(bool?))
+        {
+            this.Name = name;
+            this.FullName = fullName;
+            this.Email = email;
+            this.Language = language;
+            this.IsActive = isActive;
+        }
+
+        /// <summary>
+        /// Gets or Sets Name
+        /// </summary>
+        [DataMember(Name = "name", EmitDefaultValue = true)]
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Gets or Sets FullName
+        /// </summary>
+        [DataMember(Name = "fullName", EmitDefaultValue = true)]
+        public string FullName { get; set; }
+
+        /// <summary>
+        /// Gets or Sets Email
+        /// </summary>
+        [DataMember(Name = "email", EmitDefaultValue = true)]
+        public string Email { get; set; }
+
+        /// <summary>
+        /// Gets or Sets Language
+        /// </summary>
+        [DataMember(Name = "language", EmitDefaultValue = true)]
+        public string Language { get; set; }
+
+        /// <summary>
+        /// Gets or Sets IsActive
+        /// </summary>
+        [DataMember(Name = "isActive", EmitDefaultValue = true)]
+        public bool? IsActive { get; set; }
+
+        /// <summary>
+        /// Returns the string presentation of the object
+        /// </summary>
+        public override string ToString()
+        {
+            var sb = new StringBuilder();
+            sb.Append("class UserRequestDTO {\n");
+            sb.Append("  Name: ").Append(Name).Append("\n");
+            sb.Append("  FullName: ").Append(FullName).Append("\n");
+            sb.Append("  Email: ").Append(Email).Append("\n");
+            sb.Append("  Language: ").Append(Language).Append("\n");
+            sb.Append("  IsActive: ").Append(IsActive).Append("\n");
+            sb.Append("}\n");
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Returns the JSON string presentation of the object
+        /// </summary>
+        public virtual string ToJson()
+        {
+            return JsonConvert.SerializeObject(this, Formatting.Indented);
+        }
+    }
+}

@@ -1,0 +1,39 @@
+// Written for the build recovery: the cyroRel.Core.AdminAPI.Client namespace was missing; this is the generated interface, as in cyroRel.Core.API.Client.
+namespace cyroRel.Core.AdminAPI.Client
+{
+    /// <summary>
+    /// http methods supported by swagger
+    /// </summary>
+    public enum HttpMethod
+    {
+        /// <summary>
+        /// HTTP GET request.
+        /// </summary>
+        Get,
+        /// <summary>
+        /// HTTP POST request.
+        /// </summary>
+        Post,
+        /// <summary>
+        /// HTTP PUT request.
+        /// </summary>
+        Put,
+        /// <summary>
+        /// HTTP DELETE request.
+        /// </summary>
+        Delete,
+        /// <summary>
+        /// HTTP HEAD request.
+        /// </summary>
+        Head,
+        /// <summary>
+        /// HTTP OPTIONS request.
+        /// </summary>
+        Options,
+        /// <summary>
+        /// HTTP PATCH request.
+        /// </summary>
+        Patch
+    }
+
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace cyroRel.Utils
+{
+    public interface ILineReader : IDisposable
+    {
+        string ReadLine(Action<LineReader> eofAction = null);
+
+        string ReadRemainingData();
+    }
+}

@@ -1,0 +1,252 @@
+// Added for the build: Nornenia.Unify.Common model types that the callers across the repo use and no
+// part declares (Reminder, ItemLink, MessageRecipientById, share infos, Layout, MailBoxDocument, ...).
+// Members are the ones the callers read and write; the wire attributes follow 048's model classes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+using cyroRel.Utils;
+using Nornenia.Security;
+using ProtoBuf;
+
+namespace Nornenia.Unify.Common
+{
+    [ProtoContract, DataContract]
+    public class ItemLink
+    {
+        [DataMember, ProtoMember(1)] public string Source { get; set; }
+        [DataMember, ProtoMember(2)] public string Target { get; set; }
+        [DataMember, ProtoMember(3)] public string LinkItemUri { get; set; }
+        [DataMember, ProtoMember(4)] public ItemLinkType LinkType { get; set; }
+
+        public override string ToString() => $"ItemLink: Source='{Source.ToStringEx()}', Target='{Target.ToStringEx()}', LinkItemUri='{LinkItemUri.ToStringEx()}', LinkType='{LinkType}'";
+    }
+
+    /// <summary>A user or group addressed by id (recipients, template owners and target users).</summary>
+    [Serializable, ProtoContract, DataContract]
+    public class MessageRecipientById : IEquatable<MessageRecipientById>
+    {
+        [DataMember, ProtoMember(1)] public int Id { get; set; }
+        [DataMember, ProtoMember(2)] public RecipientType Type { get; set; }
+
+        public MessageRecipientById() { }
+        public MessageRecipientById(int id, RecipientType type) { Id = id; Type = type; }
+
+        public bool Equals(MessageRecipientById other) => other is not null && Id == other.Id && Type == other.Type;
+        public override bool Equals(object obj) => Equals(obj as MessageRecipientById);
+        public override int GetHashCode() => Id.GetHashCode() ^ Type.GetHashCode();
+        public override string ToString() => $"MessageRecipientById: Id='{Id}', Type='{Type}'";
+    }
+
+    [ProtoContract, DataContract]
+    public class Reminder
+    {
+        [Flags]
+        public enum FillOptions { None = 0, FillUser = 1, FillBreadcrumb = 2, FillItemName = 4, All = FillUser | FillBreadcrumb | FillItemName }
+
+        public enum CustomFilter { None = 0, OnlyWithCustomAction = 1, OnlyWithoutCustomAction = 2 }
+
+        public enum CustomActionState
+        {
+            None = 0, Triggered, Running, Suspended, Succeeded, Completed, Failed, Error, Expired,
+            ActionNotFound, ActionContractMismatch, INVALID, FAILED, ABORTED
+        }
+
+        [DataMember, ProtoMember(1)] public int? ReminderID { get; set; }
+        [DataMember, ProtoMember(2)] public string ItemUri { get; set; }
+        [DataMember, ProtoMember(3)] public DateTime ReminderDate { get; set; }
+        [DataMember, ProtoMember(4)] public ReminderPriority Priority { get; set; }
+        [DataMember, ProtoMember(5)] public string Reason { get; set; }
+        [DataMember, ProtoMember(6)] public bool IsCheckedMail { get; set; }
+        [DataMember, ProtoMember(7)] public bool IsCheckedCalendar { get; set; }
+        [DataMember, ProtoMember(8)] public bool IsCheckedTask { get; set; }
+        [DataMember, ProtoMember(9)] public string NotificationMessageID { get; set; }
+        [DataMember, ProtoMember(10)] public DateTime CreationDate { get; set; }
+        [DataMember, ProtoMember(11)] public DateTime LastModifiedDate { get; set; }
+        [DataMember, ProtoMember(12)] public int CreatorID { get; set; }
+        [DataMember, ProtoMember(13)] public string CreatorUserDisplayName { get; set; }
+        [DataMember, ProtoMember(14)] public int? LastModifiedUserId { get; set; }
+        [DataMember, ProtoMember(15)] public string LastModifiedUserDisplayName { get; set; }
+        [DataMember, ProtoMember(16)] public int? RecipientUserId { get; set; }
+        [DataMember, ProtoMember(17)] public int? RecipientGroupId { get; set; }
+        [DataMember, ProtoMember(18)] public string RecipientDisplayName { get; set; }
+        [DataMember, ProtoMember(19)] public string Breadcrumb { get; set; }
+        [DataMember, ProtoMember(20)] public string ItemName { get; set; }
+        [DataMember, ProtoMember(21)] public string OutlookCalendarEntryID { get; set; }
+        [DataMember, ProtoMember(22)] public string OutlookTaskID { get; set; }
+        [DataMember, ProtoMember(23)] public string ActionId { get; set; }
+        [DataMember, ProtoMember(24)] public string ActionDisplayName { get; set; }
+        [DataMember, ProtoMember(25)] public CustomActionState ActionState { get; set; }
+        [DataMember, ProtoMember(26)] public DateTime? ActionExecutedDate { get; set; }
+        [DataMember, ProtoMember(27)] public string ActionError { get; set; }
+        [DataMember, ProtoMember(28)] public bool ActiveForCurrentUser { get; set; }
+
+        /// <summary>Same value as ItemUri (older callers spell it ItemURI).</summary>
+        [IgnoreDataMember]
+        public string ItemURI { get => ItemUri; set => ItemUri = value; }
+
+        public Reminder Clone() => (Reminder)MemberwiseClone();
+
+        public override string ToString() => $"Reminder: ReminderID='{ReminderID}', ItemUri='{ItemUri.ToStringEx()}', ReminderDate='{ReminderDate}', Priority='{Priority}', Reason='{Reason.ToStringEx()}'";
+    }
+
+    [ProtoContract, DataContract]
+    public class ElementShareInfo
+    {
+        [DataMember, ProtoMember(1)] public string ItemUri { get; set; }
+        [DataMember, ProtoMember(2)] public string SharedName { get; set; }
+        [DataMember, ProtoMember(3)] public DateTime? SharedUntil { get; set; }
+        [DataMember, ProtoMember(4)] public Dictionary<UnifyUser, ElementAllowedActions> UserPermissions { get; set; } = new Dictionary<UnifyUser, ElementAllowedActions>();
+        [DataMember, ProtoMember(5)] public Dictionary<UnifyGroup, ElementAllowedActions> GroupPermissions { get; set; } = new Dictionary<UnifyGroup, ElementAllowedActions>();
+        [DataMember, ProtoMember(6)] public Dictionary<Nornenia.API.UserDetails, ElementAllowedActions> UserDetailsPermissions { get; set; } = new Dictionary<Nornenia.API.UserDetails, ElementAllowedActions>();
+        [DataMember, ProtoMember(7)] public Dictionary<Nornenia.API.GroupDetails, ElementAllowedActions> GroupDetailsPermissions { get; set; } = new Dictionary<Nornenia.API.GroupDetails, ElementAllowedActions>();
+
+        public bool EqualsTo(ElementShareInfo other)
+        {
+            if (other == null) return false;
+            return ItemUri == other.ItemUri && SharedName == other.SharedName && SharedUntil == other.SharedUntil
+                && DictEquals(UserPermissions, other.UserPermissions) && DictEquals(GroupPermissions, other.GroupPermissions)
+                && DictEquals(UserDetailsPermissions, other.UserDetailsPermissions) && DictEquals(GroupDetailsPermissions, other.GroupDetailsPermissions);
+        }
+
+        internal static bool DictEquals<TK, TV>(Dictionary<TK, TV> a, Dictionary<TK, TV> b)
+        {
+            a ??= new Dictionary<TK, TV>(); b ??= new Dictionary<TK, TV>();
+            return a.Count == b.Count && a.All(kv => b.TryGetValue(kv.Key, out var v) && EqualityComparer<TV>.Default.Equals(kv.Value, v));
+        }
+    }
+
+    [ProtoContract, DataContract]
+    public class DocumentShareInfo
+    {
+        [DataMember, ProtoMember(1)] public string ItemUri { get; set; }
+        [DataMember, ProtoMember(2)] public string SharedName { get; set; }
+        [DataMember, ProtoMember(3)] public DateTime? SharedUntil { get; set; }
+        [DataMember, ProtoMember(4)] public Dictionary<UnifyUser, DocumentAllowedActions> UserPermissions { get; set; } = new Dictionary<UnifyUser, DocumentAllowedActions>();
+        [DataMember, ProtoMember(5)] public Dictionary<UnifyGroup, DocumentAllowedActions> GroupPermissions { get; set; } = new Dictionary<UnifyGroup, DocumentAllowedActions>();
+        [DataMember, ProtoMember(6)] public Dictionary<Nornenia.API.UserDetails, DocumentAllowedActions> UserDetailsPermissions { get; set; } = new Dictionary<Nornenia.API.UserDetails, DocumentAllowedActions>();
+        [DataMember, ProtoMember(7)] public Dictionary<Nornenia.API.GroupDetails, DocumentAllowedActions> GroupDetailsPermissions { get; set; } = new Dictionary<Nornenia.API.GroupDetails, DocumentAllowedActions>();
+
+        public bool EqualsTo(DocumentShareInfo other)
+        {
+            if (other == null) return false;
+            return ItemUri == other.ItemUri && SharedName == other.SharedName && SharedUntil == other.SharedUntil
+                && ElementShareInfo.DictEquals(UserPermissions, other.UserPermissions) && ElementShareInfo.DictEquals(GroupPermissions, other.GroupPermissions)
+                && ElementShareInfo.DictEquals(UserDetailsPermissions, other.UserDetailsPermissions) && ElementShareInfo.DictEquals(GroupDetailsPermissions, other.GroupDetailsPermissions);
+        }
+    }
+
+    /// <summary>A stored grid/form layout of a format or user.</summary>
+    [ProtoContract, DataContract]
+    public class Layout
+    {
+        [DataMember, ProtoMember(1)] public int TenantId { get; set; }
+        [DataMember, ProtoMember(2)] public int HierarchyId { get; set; }
+        [DataMember, ProtoMember(3)] public int SiteId { get; set; }
+        [DataMember, ProtoMember(4)] public int FormatId { get; set; }
+        [DataMember, ProtoMember(5)] public LayoutType Type { get; set; }
+        [DataMember, ProtoMember(6)] public int UserId { get; set; }
+        [DataMember, ProtoMember(7)] public DateTime Modified { get; set; }
+        [DataMember, ProtoMember(8)] public int ModifiedBy { get; set; }
+        [DataMember, ProtoMember(9)] public string ItemUri { get; set; }
+        [DataMember, ProtoMember(10)] public string Data { get; set; }
+    }
+
+    [ProtoContract, DataContract]
+    public class MailBoxDocument
+    {
+        [DataMember, ProtoMember(1)] public string ItemURI { get; set; }
+        [DataMember, ProtoMember(2)] public string WebDavName { get; set; }
+        [DataMember, ProtoMember(3)] public string DocName { get; set; }
+        [DataMember, ProtoMember(4)] public DateTime? Mail_ReceivedDate { get; set; }
+        [DataMember, ProtoMember(5)] public string Mail_Subject { get; set; }
+        [DataMember, ProtoMember(6)] public string Mail_FROM { get; set; }
+        [DataMember, ProtoMember(7)] public string Mail_TO { get; set; }
+        [DataMember, ProtoMember(8)] public string Mail_CC { get; set; }
+        [DataMember, ProtoMember(9)] public string Mail_BCC { get; set; }
+        [DataMember, ProtoMember(10)] public int AttachmentCount { get; set; }
+        [DataMember, ProtoMember(11)] public int Version { get; set; }
+        [DataMember, ProtoMember(12)] public DateTime ModifiedDate { get; set; }
+        [DataMember, ProtoMember(13)] public long FileSize { get; set; }
+        [DataMember, ProtoMember(14)] public int ArchiveID { get; set; }
+        [DataMember, ProtoMember(15)] public ItemStatuses ItemStatus { get; set; }
+    }
+
+    [ProtoContract, DataContract]
+    public class GlobalSite
+    {
+        [DataMember, ProtoMember(1)] public string Name { get; set; }
+        [DataMember, ProtoMember(2)] public string ItemUri { get; set; }
+        [DataMember, ProtoMember(3)] public string Repository { get; set; }
+        [DataMember, ProtoMember(4)] public string Options { get; set; }
+        [DataMember, ProtoMember(5)] public List<int> Users { get; set; } = new List<int>();
+        [DataMember, ProtoMember(6)] public List<int> Groups { get; set; } = new List<int>();
+    }
+
+    [ProtoContract, DataContract]
+    public class BreadcrumbItem
+    {
+        [DataMember, ProtoMember(1)] public string ItemUri { get; set; }
+        [DataMember, ProtoMember(2)] public string Name { get; set; }
+        [DataMember, ProtoMember(3)] public bool Deleted { get; set; }
+        [DataMember, ProtoMember(4)] public bool AnyParentDeleted { get; set; }
+    }
+
+    [ProtoContract, DataContract]
+    public class ServiceVersion
+    {
+        [DataMember, ProtoMember(1)] public int Major { get; set; }
+        [DataMember, ProtoMember(2)] public int Minor { get; set; }
+        [DataMember, ProtoMember(3)] public int Build { get; set; }
+        [DataMember, ProtoMember(4)] public int Revision { get; set; }
+
+        public ServiceVersion() { }
+        public ServiceVersion(Version version) { Major = version.Major; Minor = version.Minor; Build = Math.Max(version.Build, 0); Revision = Math.Max(version.Revision, 0); }
+        public Version ToVersion() => new Version(Major, Minor, Build, Revision);
+        public override string ToString() => $"{Major}.{Minor}.{Build}.{Revision}";
+    }
+
+    [ProtoContract, DataContract]
+    public class Workflow
+    {
+        [DataMember, ProtoMember(1)] public string Name { get; set; }
+        [DataMember, ProtoMember(2)] public string Description { get; set; }
+        [DataMember, ProtoMember(3)] public string StartLink { get; set; }
+
+        /// <summary>The start URL of the workflow for an item: StartLink with the item URI appended as query value.</summary>
+        public string GetWorkflowStartURL(string itemUri)
+        {
+            if (string.IsNullOrEmpty(itemUri) || string.IsNullOrEmpty(StartLink))
+                return StartLink;
+            var separator = StartLink.Contains('?') ? "&" : "?";
+            return StartLink + separator + "itemUri=" + Uri.EscapeDataString(itemUri);
+        }
+
+        public override string ToString() => $"Workflow: Name='{Name.ToStringEx()}', StartLink='{StartLink.ToStringEx()}'";
+    }
+
+    [ProtoContract, DataContract]
+    public class ListDocumentVersionsRequest
+    {
+        [DataMember, ProtoMember(1)] public string ItemUri { get; set; }
+        [DataMember, ProtoMember(2)] public int PageSize { get; set; }
+        [DataMember, ProtoMember(3)] public string ContinueId { get; set; }
+    }
+
+    [ProtoContract, DataContract]
+    public class InitProviderResult
+    {
+        [DataMember, ProtoMember(1)] public UnifyUser User { get; set; }
+        [DataMember, ProtoMember(2)] public UnifyUserData UserData { get; set; }
+        [DataMember, ProtoMember(3)] public List<MailFieldViewSettings> MailFields { get; set; }
+        [DataMember, ProtoMember(4)] public ServiceVersion ServiceVersion { get; set; }
+    }
+
+    [ProtoContract, DataContract]
+    public class FormField
+    {
+        [DataMember, ProtoMember(1)] public string FieldName { get; set; }
+        [DataMember, ProtoMember(2)] public string FieldCommonName { get; set; }
+        [DataMember, ProtoMember(3)] public Dictionary<string, string> FieldDescriptions { get; set; } = new Dictionary<string, string>();
+    }
+}

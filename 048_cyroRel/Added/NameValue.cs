@@ -1,0 +1,46 @@
+// Added for the build: Nornenia.Unify.CommonItemURI.NameValue, the base of NameValueEx, declared in no part.
+// Name/Value pair; Value is typed object, so protobuf carries it through an AnyType field like SearchParam does.
+using System;
+using System.Runtime.Serialization;
+using System.Xml.Serialization;
+using cyroRel.Common;
+using ProtoBuf;
+
+namespace Nornenia.Unify.CommonItemURI
+{
+    [Serializable()]
+    [ProtoContract, ProtoInclude(100, typeof(NameValueEx))]
+    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API")]
+    [KnownType(typeof(DBNull)), KnownType(typeof(NameValueEx))]
+    public class NameValue
+    {
+        [DataMember, ProtoMember(1)]
+        public string Name { get; set; }
+
+        [DataMember]
+        public object Value { get; set; }
+
+        [ProtoMember(2)]
+        [XmlIgnore, IgnoreDataMember]
+        public AnyType GrpcValue
+        {
+            get => Value.ToAnyType();
+            set => Value = value.FromAnyType(null);
+        }
+
+        public NameValue()
+        {
+        }
+
+        public NameValue(string name, object value)
+        {
+            Name = name;
+            Value = value;
+        }
+
+        public override string ToString()
+        {
+            return string.Format("{0}={1}", Name, Value);
+        }
+    }
+}

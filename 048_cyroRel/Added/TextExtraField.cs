@@ -1,0 +1,53 @@
+// Added for the build: Nornenia.Unify.Common.TextExtraField, the text sibling of DateTimeExtraField and
+// NumberExtraField (listed in HierarchyItemExtraField's ProtoInclude 200 / KnownType), declared in no part.
+using System;
+using System.Runtime.Serialization;
+using cyroRel.Utils;
+using ProtoBuf;
+
+namespace Nornenia.Unify.Common
+{
+    [ProtoContract]
+    [DataContract]
+    public class TextExtraField : HierarchyItemExtraField, IEquatable<TextExtraField>
+    {
+        public TextExtraField() : base()
+        {
+        }
+
+        public TextExtraField(string value) : base()
+        {
+            Value = value;
+        }
+
+        [DataMember, ProtoMember(1)]
+        public string Value { get; set; }
+
+        public override object GetValue()
+        {
+            return Value;
+        }
+
+        public override string ToString()
+        {
+            return String.Format("{0}: Value='{1}'", "TextExtraField", Value.ToStringEx());
+        }
+
+        public bool Equals(TextExtraField toCompare)
+        {
+            if (toCompare == null)
+                return false;
+            return Value == toCompare.Value;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as TextExtraField);
+        }
+
+        public override int GetHashCode()
+        {
+            return Value.SafeHashCodeIfNotNull();
+        }
+    }
+}

@@ -1,0 +1,57 @@
+// Added for the build: UnifyUserData with its ServerSettings / ClientSettings parts, declared in no part.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+using Nornenia.Unify.CommonItemURI;
+using ProtoBuf;
+
+namespace Nornenia.Unify.Common
+{
+    [ProtoContract, DataContract]
+    public class UnifyUserData
+    {
+        [DataMember, ProtoMember(1)] public ServerSettings ServerSettings { get; set; }
+        [DataMember, ProtoMember(2)] public ClientSettings ClientSettings { get; set; }
+    }
+
+    [ProtoContract, DataContract]
+    public class ClientSettings
+    {
+        [DataMember, ProtoMember(1)] public string Language { get; set; }
+        [DataMember, ProtoMember(2)] public List<OfflineItem> OfflineItems { get; set; } = new List<OfflineItem>();
+    }
+
+    [ProtoContract, DataContract]
+    public class ServerSettings
+    {
+        /// <summary>Archive options that apply below one global site.</summary>
+        [ProtoContract, DataContract]
+        public class ArchiveOptions
+        {
+            [DataMember, ProtoMember(1)] public string SiteItemUri { get; set; }
+            [DataMember, ProtoMember(2)] public string ArchiveName { get; set; }
+            [DataMember, ProtoMember(3)] public string ArchiveUnitName { get; set; }
+            [DataMember, ProtoMember(4)] public int RetentionMonths { get; set; }
+        }
+
+        [DataMember, ProtoMember(1)] public List<ArchiveOptions> GlobalSiteArchiveOptions { get; set; }
+
+        /// <summary>Fills every property that was not sent with its default (empty lists).</summary>
+        public void SetUndefinedPropertiesToDefaults()
+        {
+            GlobalSiteArchiveOptions ??= new List<ArchiveOptions>();
+        }
+
+        /// <summary>The archive options of the global site the item belongs to, or null.</summary>
+        public ArchiveOptions ArchiveOptionFind(ItemURI itemUri)
+        {
+            if (itemUri == null || GlobalSiteArchiveOptions == null)
+                return null;
+            var siteUri = itemUri.GetSiteItemUriOriginal();
+            if (string.IsNullOrEmpty(siteUri))
+                return null;
+            return GlobalSiteArchiveOptions.FirstOrDefault(o => siteUri.ItemURIEquals(o.SiteItemUri));
+        }
+    }
+}
