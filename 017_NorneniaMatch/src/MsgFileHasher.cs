@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using OutlookStorage;
 using System.Security.Cryptography;
 
 namespace Nornenia.Match;

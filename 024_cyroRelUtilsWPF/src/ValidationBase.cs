@@ -70,7 +70,7 @@ public abstract class ValidationBase<TViewModel> : IValidateBase, IDisposable wh
                 $"      TViewModel: {typeof(TViewModel).FullName}",
                 $"     used method: {format(nonUnique.Value.Take(1))}",
                 $" ignored methods: {format(nonUnique.Value.Skip(1))}"
-            ));
+            ), null);
     }
 
     private static KeyValuePair<string, MethodInfo[]>[] findByNameValidations(Type instanceType) {

@@ -137,7 +137,7 @@ namespace cyroRel.Core.AdminAPI.ClientSDK
                 RecipientAddress = user.EmailAddress,
                 Subject = subject,
                 Body = message,
-                Priority = Priority._3,
+                Priority = Priority.Medium,
                 Html = true
             });
         }
@@ -160,10 +160,10 @@ namespace cyroRel.Core.AdminAPI.ClientSDK
         private async Task validateUserIsActive(NorneniaUser norneniaUser)
         {
             // Need to check if user is disabled or deleted
-            PrincipalSearchResults principalSearchResults = await _adminApiClients.Users.FindPrincipalsAsync(new PrincipalSearchOptions()
+            PrincipalSearchResult principalSearchResults = await _adminApiClients.Users.FindPrincipalsAsync(new PrincipalSearchOptions()
             {
                 // search user with status enabled
-                DeletedStates = new List<UserDeletionState>(){ UserDeletionState.No },
+                DeletedStates = new List<UserDeletionState>(){ UserDeletionState.Active },
                 IncludeUsers = true,
                 IDs = new List<int>(){ norneniaUser.Id.Value }
             }, norneniaUser.TenantId);
@@ -262,7 +262,7 @@ namespace cyroRel.Core.AdminAPI.ClientSDK
                             } },
                             {linkName, link }
                         },
-                    Priority = Priority._3
+                    Priority = Priority.Medium
                 }
             );
         }

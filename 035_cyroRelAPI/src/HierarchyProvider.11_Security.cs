@@ -1,15 +1,11 @@
 using cyroRel.API.GRPC;
-using cyroRel.API.GRPC.Utils;
 using cyroRel.API.Service;
-using cyroRel.API.Service.Data;
 using cyroRel.Common;
-using cyroRel.Configuration.Abstractions;
 using cyroRel.Registry.Win32;
 using cyroRel.Utils;
 using Microsoft.Extensions.Logging;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.nLog;
 
 // ReSharper disable once CheckNamespace
 namespace cyroRel.API;

@@ -4,7 +4,6 @@ using Microsoft.Win32;
 using Newtonsoft.Json;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.Utils.Services;
 using System;
 using System.Collections.Generic;
 using System.Configuration;

@@ -1,14 +1,9 @@
 using Nornenia;
 using Nornenia.API;
 using Nornenia.Archive;
-using Nornenia.ExecutionLog;
-using Nornenia.Logging;
-using Nornenia.Logging.ExecutionLog;
-using Nornenia.Script;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.CommonProtoMethods;
 using Nornenia.WCF;
 using System;
 using System.Collections.Generic;

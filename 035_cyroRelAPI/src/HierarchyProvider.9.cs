@@ -5,19 +5,12 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using cyroRel.API.Breadcrumb;
 using cyroRel.API.GRPC;
-using cyroRel.API.IHierarchyProviders;
 using cyroRel.API.Service;
 using cyroRel.Common;
-using cyroRel.HostProvider.PluginLoadContext;
 using Microsoft.Extensions.Logging;
-using Nornenia.Computer;
-using Nornenia.Reporing;
 using Nornenia.Security;
-using Nornenia.Template;
-using Nornenia.Unify.Collection;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.Hierarchy;
 using Prism.Events;
 
 namespace cyroRel.API

@@ -1,6 +1,4 @@
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.ServerSettings;
-using Nornenia.Utility;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;

@@ -1,8 +1,6 @@
-using cyroRel.Common.Converters;
 using cyroRel.Common.Pagination;
 using cyroRel.Configuration;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.ServerSettings;
 using Nornenia.Unify.CommonItemURI;
 using System;
 using System.Diagnostics.CodeAnalysis;

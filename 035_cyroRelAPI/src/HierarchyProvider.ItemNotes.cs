@@ -7,14 +7,11 @@ using cyroRel.API.GRPC;
 using cyroRel.API.Service;
 using cyroRel.API.UnifyWcfService;
 using cyroRel.Common.Notes;
-using cyroRel.Services.GRPC;
 using HierarchyCommon;
-using HierarchyCommon.DS;
 using Newtonsoft.Json;
 using Nornenia.API;
 using Nornenia.Unify.CommonItemURI;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.CommonUtils.AttachmentStorage;
 using static cyroRel.API.HierarchyProvider;
 
 namespace cyroRel.API

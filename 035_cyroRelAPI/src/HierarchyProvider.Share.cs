@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using cyroRel.API.Result;
 using cyroRel.API.Service;
 using cyroRel.API.UnifyWcfService;
 using Nornenia.Unify.Common;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using cyroRel.API.Result;
 using cyroRel.API.Service;
-using cyroRel.API.WCF;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
 

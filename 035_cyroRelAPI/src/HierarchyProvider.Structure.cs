@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using cyroRel.API.Result;
 using Nornenia.Unify.Common;
 
 namespace cyroRel.API;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.NotificationCenter.Common.Entities;
 
 namespace cyroRel.API;
 public class UserAddToGroupCompletedEventArgs : HierarchyProviderEventArgs

@@ -7,21 +7,15 @@ using Grpc.Core;
 using HierarchyCommon;
 using cyroRel.API.Service;
 using cyroRel.API.UnifyWcfService;
-using cyroRel.Common.Admin;
 using cyroRel.Common.Notes;
 using cyroRel.Common.Pagination;
 using Microsoft.Extensions.Logging;
 using Nornenia.API;
-using Nornenia.API.Lookup;
-using Nornenia.Messages;
 using Nornenia.Security;
 using Nornenia.Unify.CommonItemURI;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.Lookup;
 using Nornenia.Unify.Common.Search;
 using Nornenia.WCF;
-using UnifyGrpc;
-using UnifyGrpc.Grpc;
 
 namespace cyroRel.API
 {

@@ -1,10 +1,7 @@
 using cyroRel.API.Cache;
-using cyroRel.API.Internal;
-using cyroRel.API.WCF;
 using cyroRel.Common.FolderTemplates;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.Common.FolderTemplates.Command;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Nornenia.Unify.Common;
-using cyroRel.API.WCF;
 using System.Collections.Generic;
 using Nornenia.Unify.CommonItemURI;
 

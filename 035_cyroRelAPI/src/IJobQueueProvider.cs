@@ -1,6 +1,5 @@
 using Nornenia.Unify.Common.Job;
 using System.Threading.Tasks;
-using cyroRel.API.WCF;
 
 namespace cyroRel.API
 {

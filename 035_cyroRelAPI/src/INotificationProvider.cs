@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Nornenia.Unify.Common;
-using cyroRel.API.WCF;
 
 namespace cyroRel.API
 {

@@ -1,4 +1,3 @@
-using cyroRel.API.WCF;
 using Nornenia.Unify.WCF;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,6 +1,4 @@
-using cyroRel.API.WCF;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.Purge;
 using Nornenia.Unify.Common.Search;
 using Nornenia.Unify.CommonItemURI;
 using System;

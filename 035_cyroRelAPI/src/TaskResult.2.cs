@@ -1,6 +1,5 @@
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.Content.Activities.Integration;
 using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;

@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 using System.Text;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Expressions;
 
 namespace cyroRel.API;
 

@@ -5,7 +5,6 @@ using System.IO;
 using System.Runtime.Versioning;
 using System.Timers;
 using System.Xml.Serialization;
-using cyroRel.API.Contracts.Configuration;
 using cyroRel.API.Events;
 using cyroRel.Utils;
 using Microsoft.Win32;

@@ -27,7 +27,7 @@ namespace cyroRel.Core.AdminAPI.Extensions
         ///     <see cref="ServiceJobProvider" />SortFilter() to make sure that request contain correct sorting and filtering
         ///     vectors.
         /// </summary>
-        (ServiceJobFilterSort, int?, int?) ToApiRequest(VirtualPresenterPageRequest request);
+        (ServiceJobFilterSort filterSort, int? pageSize, int? requestedIndex) ToApiRequest(VirtualPresenterPageRequest request);
 
         /// <summary>
         ///     Convert from generic filter and sort to api dto.

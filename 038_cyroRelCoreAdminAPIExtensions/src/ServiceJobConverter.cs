@@ -175,7 +175,7 @@ namespace cyroRel.Core.AdminAPI.Extensions
             // Time >= value becomes the start date; a negated filter is not translated because the
             // API has no exclusion.
             if (!string.Equals(propertyName, "Time", StringComparison.OrdinalIgnoreCase) ||
-                filter.Operator != VirtualPresenterFilterOperator.GreaterThanOrEqual ||
+                filter.Operator != VirtualPresenterFilterOperator.GreaterOrEqual ||
                 filter.Not)
             {
                 return false;
@@ -202,7 +202,7 @@ namespace cyroRel.Core.AdminAPI.Extensions
         {
             // Time < value becomes the end date, so the end bound is exclusive.
             if (!string.Equals(propertyName, "Time", StringComparison.OrdinalIgnoreCase) ||
-                filter.Operator != VirtualPresenterFilterOperator.LessThan ||
+                filter.Operator != VirtualPresenterFilterOperator.Less ||
                 filter.Not)
             {
                 return false;

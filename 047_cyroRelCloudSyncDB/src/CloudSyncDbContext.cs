@@ -28,7 +28,7 @@ namespace cyroRel.CloudSync.DB
     public class MsSqlCloudSyncDbContext : CloudSyncDbContext
     {
         public MsSqlCloudSyncDbContext()
-            : base(DbContextFactory.GetDefaultConfig(DatabaseType.SqlServer))
+            : base(DbContextFactory.GetDefaultConfig(DatabaseType.MsSql))
         {
         }
         public MsSqlCloudSyncDbContext(DBConfig dBConfig) : base(dBConfig)
@@ -134,7 +134,7 @@ namespace cyroRel.CloudSync.DB
                 CloudSyncDbContext.UseSqlite(db, builder);
             }
 
-            if (db.Type == DatabaseType.SqlServer)
+            if (db.Type == DatabaseType.MsSql)
             {
                 CloudSyncDbContext.UseSqlServer(db, builder);
             }

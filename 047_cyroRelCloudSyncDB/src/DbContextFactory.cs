@@ -22,7 +22,7 @@ namespace cyroRel.CloudSync.DB
                 case DatabaseType.Sqlite:
                     CloudSyncDbContext.UseSqlite(config, builder);
                     break;
-                case DatabaseType.SqlServer:
+                case DatabaseType.MsSql:
                     CloudSyncDbContext.UseSqlServer(config, builder);
                     break;
                 case DatabaseType.Oracle:
@@ -50,7 +50,7 @@ namespace cyroRel.CloudSync.DB
             // needed here.
             switch (database)
             {
-                case DatabaseType.SqlServer:
+                case DatabaseType.MsSql:
                     dbContext = new MsSqlCloudSyncDbContext(config);
                     break;
                 case DatabaseType.Oracle:

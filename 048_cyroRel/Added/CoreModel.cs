@@ -7,6 +7,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using cyroRel.Utils;
 using Nornenia.Security;
+using Nornenia.Unify.CommonItemURI;
 using ProtoBuf;
 
 namespace Nornenia.Unify.Common
@@ -14,10 +15,16 @@ namespace Nornenia.Unify.Common
     [ProtoContract, DataContract]
     public class ItemLink
     {
-        [DataMember, ProtoMember(1)] public string Source { get; set; }
-        [DataMember, ProtoMember(2)] public string Target { get; set; }
-        [DataMember, ProtoMember(3)] public string LinkItemUri { get; set; }
+        [DataMember] public ItemURI Source { get; set; }
+        [DataMember] public ItemURI Target { get; set; }
+        [DataMember] public ItemURI LinkItemUri { get; set; }
         [DataMember, ProtoMember(4)] public ItemLinkType LinkType { get; set; }
+        [DataMember, ProtoMember(5)] public string Description { get; set; }
+
+        // ItemURI is no ProtoContract: protobuf carries the three URIs as their text.
+        [ProtoMember(1), IgnoreDataMember] private string SourceText { get => Source?.ToString(); set => Source = string.IsNullOrEmpty(value) ? null : new ItemURI(value); }
+        [ProtoMember(2), IgnoreDataMember] private string TargetText { get => Target?.ToString(); set => Target = string.IsNullOrEmpty(value) ? null : new ItemURI(value); }
+        [ProtoMember(3), IgnoreDataMember] private string LinkItemUriText { get => LinkItemUri?.ToString(); set => LinkItemUri = string.IsNullOrEmpty(value) ? null : new ItemURI(value); }
 
         public override string ToString() => $"ItemLink: Source='{Source.ToStringEx()}', Target='{Target.ToStringEx()}', LinkItemUri='{LinkItemUri.ToStringEx()}', LinkType='{LinkType}'";
     }
@@ -90,24 +97,21 @@ namespace Nornenia.Unify.Common
         public override string ToString() => $"Reminder: ReminderID='{ReminderID}', ItemUri='{ItemUri.ToStringEx()}', ReminderDate='{ReminderDate}', Priority='{Priority}', Reason='{Reason.ToStringEx()}'";
     }
 
+    /// <summary>Share settings of an item; SharedForever marks a share without end.</summary>
     [ProtoContract, DataContract]
-    public class ElementShareInfo
+    [ProtoInclude(100, typeof(ElementShareInfo)), ProtoInclude(200, typeof(DocumentShareInfo))]
+    [KnownType(typeof(ElementShareInfo)), KnownType(typeof(DocumentShareInfo))]
+    public class HierarchyItemShareInfo
     {
+        public static readonly DateTime SharedForever = new DateTime(9999, 12, 31);
+
         [DataMember, ProtoMember(1)] public string ItemUri { get; set; }
         [DataMember, ProtoMember(2)] public string SharedName { get; set; }
-        [DataMember, ProtoMember(3)] public DateTime? SharedUntil { get; set; }
-        [DataMember, ProtoMember(4)] public Dictionary<UnifyUser, ElementAllowedActions> UserPermissions { get; set; } = new Dictionary<UnifyUser, ElementAllowedActions>();
-        [DataMember, ProtoMember(5)] public Dictionary<UnifyGroup, ElementAllowedActions> GroupPermissions { get; set; } = new Dictionary<UnifyGroup, ElementAllowedActions>();
-        [DataMember, ProtoMember(6)] public Dictionary<Nornenia.API.UserDetails, ElementAllowedActions> UserDetailsPermissions { get; set; } = new Dictionary<Nornenia.API.UserDetails, ElementAllowedActions>();
-        [DataMember, ProtoMember(7)] public Dictionary<Nornenia.API.GroupDetails, ElementAllowedActions> GroupDetailsPermissions { get; set; } = new Dictionary<Nornenia.API.GroupDetails, ElementAllowedActions>();
+        [DataMember, ProtoMember(3)] public DateTime SharedUntil { get; set; } = SharedForever;
+        [DataMember, ProtoMember(4)] public string Breadcrumb { get; set; }
 
-        public bool EqualsTo(ElementShareInfo other)
-        {
-            if (other == null) return false;
-            return ItemUri == other.ItemUri && SharedName == other.SharedName && SharedUntil == other.SharedUntil
-                && DictEquals(UserPermissions, other.UserPermissions) && DictEquals(GroupPermissions, other.GroupPermissions)
-                && DictEquals(UserDetailsPermissions, other.UserDetailsPermissions) && DictEquals(GroupDetailsPermissions, other.GroupDetailsPermissions);
-        }
+        protected bool BaseEquals(HierarchyItemShareInfo other) =>
+            other != null && ItemUri == other.ItemUri && SharedName == other.SharedName && SharedUntil == other.SharedUntil;
 
         internal static bool DictEquals<TK, TV>(Dictionary<TK, TV> a, Dictionary<TK, TV> b)
         {
@@ -117,23 +121,31 @@ namespace Nornenia.Unify.Common
     }
 
     [ProtoContract, DataContract]
-    public class DocumentShareInfo
+    public class ElementShareInfo : HierarchyItemShareInfo
     {
-        [DataMember, ProtoMember(1)] public string ItemUri { get; set; }
-        [DataMember, ProtoMember(2)] public string SharedName { get; set; }
-        [DataMember, ProtoMember(3)] public DateTime? SharedUntil { get; set; }
-        [DataMember, ProtoMember(4)] public Dictionary<UnifyUser, DocumentAllowedActions> UserPermissions { get; set; } = new Dictionary<UnifyUser, DocumentAllowedActions>();
-        [DataMember, ProtoMember(5)] public Dictionary<UnifyGroup, DocumentAllowedActions> GroupPermissions { get; set; } = new Dictionary<UnifyGroup, DocumentAllowedActions>();
-        [DataMember, ProtoMember(6)] public Dictionary<Nornenia.API.UserDetails, DocumentAllowedActions> UserDetailsPermissions { get; set; } = new Dictionary<Nornenia.API.UserDetails, DocumentAllowedActions>();
-        [DataMember, ProtoMember(7)] public Dictionary<Nornenia.API.GroupDetails, DocumentAllowedActions> GroupDetailsPermissions { get; set; } = new Dictionary<Nornenia.API.GroupDetails, DocumentAllowedActions>();
+        [DataMember, ProtoMember(1)] public Dictionary<UnifyUser, ElementAllowedActions> UserPermissions { get; set; } = new Dictionary<UnifyUser, ElementAllowedActions>();
+        [DataMember, ProtoMember(2)] public Dictionary<UnifyGroup, ElementAllowedActions> GroupPermissions { get; set; } = new Dictionary<UnifyGroup, ElementAllowedActions>();
+        [DataMember, ProtoMember(3)] public Dictionary<Nornenia.API.UserDetails, ElementAllowedActions> UserDetailsPermissions { get; set; } = new Dictionary<Nornenia.API.UserDetails, ElementAllowedActions>();
+        [DataMember, ProtoMember(4)] public Dictionary<Nornenia.API.GroupDetails, ElementAllowedActions> GroupDetailsPermissions { get; set; } = new Dictionary<Nornenia.API.GroupDetails, ElementAllowedActions>();
 
-        public bool EqualsTo(DocumentShareInfo other)
-        {
-            if (other == null) return false;
-            return ItemUri == other.ItemUri && SharedName == other.SharedName && SharedUntil == other.SharedUntil
-                && ElementShareInfo.DictEquals(UserPermissions, other.UserPermissions) && ElementShareInfo.DictEquals(GroupPermissions, other.GroupPermissions)
-                && ElementShareInfo.DictEquals(UserDetailsPermissions, other.UserDetailsPermissions) && ElementShareInfo.DictEquals(GroupDetailsPermissions, other.GroupDetailsPermissions);
-        }
+        public bool EqualsTo(ElementShareInfo other) =>
+            BaseEquals(other)
+            && DictEquals(UserPermissions, other.UserPermissions) && DictEquals(GroupPermissions, other.GroupPermissions)
+            && DictEquals(UserDetailsPermissions, other.UserDetailsPermissions) && DictEquals(GroupDetailsPermissions, other.GroupDetailsPermissions);
+    }
+
+    [ProtoContract, DataContract]
+    public class DocumentShareInfo : HierarchyItemShareInfo
+    {
+        [DataMember, ProtoMember(1)] public Dictionary<UnifyUser, DocumentAllowedActions> UserPermissions { get; set; } = new Dictionary<UnifyUser, DocumentAllowedActions>();
+        [DataMember, ProtoMember(2)] public Dictionary<UnifyGroup, DocumentAllowedActions> GroupPermissions { get; set; } = new Dictionary<UnifyGroup, DocumentAllowedActions>();
+        [DataMember, ProtoMember(3)] public Dictionary<Nornenia.API.UserDetails, DocumentAllowedActions> UserDetailsPermissions { get; set; } = new Dictionary<Nornenia.API.UserDetails, DocumentAllowedActions>();
+        [DataMember, ProtoMember(4)] public Dictionary<Nornenia.API.GroupDetails, DocumentAllowedActions> GroupDetailsPermissions { get; set; } = new Dictionary<Nornenia.API.GroupDetails, DocumentAllowedActions>();
+
+        public bool EqualsTo(DocumentShareInfo other) =>
+            BaseEquals(other)
+            && DictEquals(UserPermissions, other.UserPermissions) && DictEquals(GroupPermissions, other.GroupPermissions)
+            && DictEquals(UserDetailsPermissions, other.UserDetailsPermissions) && DictEquals(GroupDetailsPermissions, other.GroupDetailsPermissions);
     }
 
     /// <summary>A stored grid/form layout of a format or user.</summary>
@@ -247,6 +259,32 @@ namespace Nornenia.Unify.Common
     {
         [DataMember, ProtoMember(1)] public string FieldName { get; set; }
         [DataMember, ProtoMember(2)] public string FieldCommonName { get; set; }
-        [DataMember, ProtoMember(3)] public Dictionary<string, string> FieldDescriptions { get; set; } = new Dictionary<string, string>();
+        [DataMember, ProtoMember(3)] public List<ElementFormatFieldDescription> FieldDescriptions { get; set; } = new List<ElementFormatFieldDescription>();
+    }
+}
+
+namespace Nornenia.Unify.Common
+{
+    /// <summary>An entry of the user's own resources (favorites, recents, shares, subscriptions).</summary>
+    [ProtoContract, DataContract]
+    public class MyUserResource
+    {
+        [DataMember, ProtoMember(1)] public string Key { get; set; }
+        [DataMember, ProtoMember(2)] public long ID { get; set; }
+        [DataMember, ProtoMember(3)] public MyUserResourceItem ResourceItem { get; set; }
+        [DataMember, ProtoMember(4)] public MyUserResourceType ResourceType { get; set; }
+        [DataMember, ProtoMember(5)] public string ItemUri { get; set; }
+        [DataMember, ProtoMember(6)] public string Name { get; set; }
+        [DataMember, ProtoMember(7)] public string Description { get; set; }
+        [DataMember, ProtoMember(8)] public string Breadcrumb { get; set; }
+        [DataMember, ProtoMember(9)] public HierarchySiteType SiteType { get; set; }
+        [DataMember, ProtoMember(10)] public DateTime? Date { get; set; }
+        [DataMember, ProtoMember(11)] public byte[] Image { get; set; }
+        /// <summary>The stored search (JSON) of a search resource.</summary>
+        [DataMember, ProtoMember(12)] public string Search { get; set; }
+        /// <summary>Hit count of a search resource, when known.</summary>
+        [DataMember, ProtoMember(13)] public int? Count { get; set; }
+
+        public override string ToString() => $"MyUserResource: Key='{Key.ToStringEx()}', ResourceItem='{ResourceItem}', ResourceType='{ResourceType}', ItemUri='{ItemUri.ToStringEx()}', Name='{Name.ToStringEx()}'";
     }
 }

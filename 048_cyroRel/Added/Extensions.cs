@@ -13,7 +13,7 @@ namespace Nornenia.Unify.Common
     public static class Extensions
     {
         /// <summary>
-        /// Null-safe ToString for logging: null gives "null", a string is returned as is, a dictionary
+        /// Null-safe ToString for logging: null gives "<null>", a string is returned as is, a dictionary
         /// gives "{key=value, ...}", any other sequence gives "[a, b, ...]" (elements formatted the same
         /// way), everything else its ToString().
         /// </summary>
@@ -22,7 +22,7 @@ namespace Nornenia.Unify.Common
             switch (value)
             {
                 case null:
-                    return "null";
+                    return "<null>";
                 case string s:
                     return s;
                 case IDictionary dictionary:
@@ -90,6 +90,88 @@ namespace Nornenia.Unify.Common
             if (string.IsNullOrWhiteSpace(text))
                 return defaultValue;
             return Enum.TryParse<TEnum>(text.Trim(), true, out var result) ? result : defaultValue;
+        }
+        /// <summary>The first moment of the day (00:00:00.0000000).</summary>
+        public static DateTime AbsoluteStart(this DateTime value) => value.Date;
+
+        /// <summary>The last moment of the day (23:59:59.9999999).</summary>
+        public static DateTime AbsoluteEnd(this DateTime value) => value.Date.AddDays(1).AddTicks(-1);
+
+        /// <summary>
+        /// The span [from, to] (whole days, local time) a relative date stands for, counted from today;
+        /// weeks start on Monday. NotSet gives [MinValue, MaxValue].
+        /// </summary>
+        public static void ResolveRelativeDate(this RelativeDate relativeDate, out DateTime from, out DateTime to)
+        {
+            var today = DateTime.Today;
+            int sinceMonday = ((int)today.DayOfWeek + 6) % 7;
+            var weekStart = today.AddDays(-sinceMonday);
+            var monthStart = new DateTime(today.Year, today.Month, 1);
+            var yearStart = new DateTime(today.Year, 1, 1);
+            switch (relativeDate)
+            {
+                case RelativeDate.Today: from = today; to = today.AbsoluteEnd(); break;
+                case RelativeDate.Yesterday: from = today.AddDays(-1); to = today.AddDays(-1).AbsoluteEnd(); break;
+                case RelativeDate.ThisWeek: from = weekStart; to = weekStart.AddDays(6).AbsoluteEnd(); break;
+                case RelativeDate.LastWeek: from = weekStart.AddDays(-7); to = weekStart.AddDays(-1).AbsoluteEnd(); break;
+                case RelativeDate.ThisMonth: from = monthStart; to = monthStart.AddMonths(1).AddTicks(-1); break;
+                case RelativeDate.LastMonth: from = monthStart.AddMonths(-1); to = monthStart.AddTicks(-1); break;
+                case RelativeDate.ThisYear: from = yearStart; to = yearStart.AddYears(1).AddTicks(-1); break;
+                case RelativeDate.LastYear: from = yearStart.AddYears(-1); to = yearStart.AddTicks(-1); break;
+                default: from = DateTime.MinValue; to = DateTime.MaxValue; break;
+            }
+        }
+
+        /// <summary>Joins the items' ToStringEx with the separator; a null sequence gives null.</summary>
+        public static string ToStringJoin(this IEnumerable values, string separator = ", ")
+        {
+            if (values == null)
+                return null;
+            return string.Join(separator, values.Cast<object>().Select(ToStringEx));
+        }
+
+        /// <summary>Splits "a;b;;c" into the non-empty, trimmed parts (a, b, c); null gives none.</summary>
+        public static IEnumerable<string> ExtractFromSemicolonSeperated(this string values)
+        {
+            if (string.IsNullOrEmpty(values))
+                return Enumerable.Empty<string>();
+            return values.Split(';').Select(v => v.Trim()).Where(v => v.Length > 0).ToList();
+        }
+
+        /// <summary>UTF-8 bytes of the text; null gives null.</summary>
+        public static byte[] GetBytes(this string value) => value == null ? null : Encoding.UTF8.GetBytes(value);
+
+        /// <summary>Text of UTF-8 bytes; null gives null.</summary>
+        public static string GetString(this byte[] value) => value == null ? null : Encoding.UTF8.GetString(value);
+    }
+}
+
+namespace cyroRel.Utils
+{
+    /// <summary>Overloads of cyroRel.Utils helpers that 048 calls and 044 does not have.</summary>
+    public static class CommonUtilsExtensions
+    {
+        /// <summary>Null-safe hash code (0 for null), as an extension (CommonHelper.SafeGetHashCode).</summary>
+        public static int SafeGetHashCode<T>(this T value) => CommonHelper.SafeGetHashCode(value);
+
+        /// <summary>Rotates the bits of a hash code left (CommonHelper.ROL), as an extension.</summary>
+        public static int ROL(this int value, int count) => CommonHelper.ROL(value, count);
+
+        /// <summary>Runs the action for every item.</summary>
+        public static void Foreach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            if (items == null) return;
+            foreach (var item in items) action(item);
+        }
+
+        /// <summary>Joins the non-empty strings with ", ".</summary>
+        public static string JoinNotNullOrEmpty(this IEnumerable<string> self) => self.JoinNotNullOrEmpty(", ");
+
+        /// <summary>"TypeName(v1, v2, ...)" with each value formatted by FormatValue.</summary>
+        public static string FormatToString(this object self, object firstValue, params object[] moreValues)
+        {
+            var values = new[] { firstValue }.Concat(moreValues ?? Array.Empty<object>());
+            return self.GetType().Name + "(" + string.Join(", ", values.Select(v => v.FormatValue())) + ")";
         }
     }
 }

@@ -38,6 +38,17 @@ namespace Nornenia.Unify.CommonItemURI
             Value = value;
         }
 
+        /// <summary>Name and value from a member expression, e.g. () => item.Name gives ("Name", item.Name).</summary>
+        public NameValue(System.Linq.Expressions.Expression<Func<object>> expression)
+        {
+            var nv = Nornenia.Unify.Common.ExpressionHelper.GetNameValue(expression);
+            Name = nv.Name;
+            Value = nv.Value;
+        }
+
+        /// <summary>A copy with the same name and value (the value object itself is shared).</summary>
+        public NameValue Clone() => new NameValue(Name, Value);
+
         public override string ToString()
         {
             return string.Format("{0}={1}", Name, Value);

@@ -74,7 +74,7 @@ namespace Nornenia.Unify.Common.Search
     }
 
     [ProtoContract, DataContract]
-    public class ResultBucket
+    public class Bucket
     {
         [DataMember, ProtoMember(1)] public string Value { get; set; }
         [DataMember, ProtoMember(2)] public long Count { get; set; }
@@ -85,6 +85,20 @@ namespace Nornenia.Unify.Common.Search
     {
         [DataMember, ProtoMember(1)] public string Name { get; set; }
         [DataMember, ProtoMember(2)] public TypeEnum FieldType { get; set; }
-        [DataMember, ProtoMember(3)] public List<ResultBucket> Buckets { get; set; } = new List<ResultBucket>();
+        [DataMember, ProtoMember(3)] public List<Bucket> Buckets { get; set; } = new List<Bucket>();
+    }
+}
+
+namespace Nornenia.Unify.Common
+{
+    /// <summary>A field of an element format as offered for search forms (caption, type, format).</summary>
+    [ProtoContract, DataContract]
+    public class ElementFormatFieldDescription
+    {
+        [DataMember, ProtoMember(1)] public int ElementFormatID { get; set; }
+        [DataMember, ProtoMember(2)] public string ElementFormatCaption { get; set; }
+        [DataMember, ProtoMember(3)] public TypeEnum FieldType { get; set; }
+        [DataMember, ProtoMember(4)] public CustomFormats Format { get; set; }
+        [DataMember, ProtoMember(5)] public int LocalizationID { get; set; }
     }
 }

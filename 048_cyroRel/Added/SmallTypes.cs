@@ -40,6 +40,7 @@ namespace Nornenia.API.Loader
     /// <summary>A loadable component that other components can depend on (see DependentObjectList).</summary>
     public interface IComponent
     {
+        int ID { get; set; }
         string ComponentID { get; set; }
         string InternalID { get; set; }
         bool RemoveDependency(IComponent component);
@@ -63,18 +64,22 @@ namespace cyroRel.Common.DocTemplates
 
     /// <summary>A 1-based line/column position in a template text (plus the 0-based character offset).</summary>
     [DataContract, ProtoContract]
-    public struct TextPosition : IEquatable<TextPosition>
+    public class TextPosition : IEquatable<TextPosition>
     {
         [DataMember, ProtoMember(1)] public int Line { get; set; }
         [DataMember, ProtoMember(2)] public int Column { get; set; }
         [DataMember, ProtoMember(3)] public int Offset { get; set; }
 
+        public TextPosition() { }
         public TextPosition(int line, int column, int offset = 0) { Line = line; Column = column; Offset = offset; }
 
-        public bool Equals(TextPosition other) => Line == other.Line && Column == other.Column && Offset == other.Offset;
-        public override bool Equals(object obj) => obj is TextPosition other && Equals(other);
+        public bool Equals(TextPosition other) => other is not null && Line == other.Line && Column == other.Column && Offset == other.Offset;
+        public override bool Equals(object obj) => Equals(obj as TextPosition);
         public override int GetHashCode() => HashCode.Combine(Line, Column, Offset);
-        public override string ToString() => $"({Line},{Column})";
+        public override string ToString() => ToString(false);
+
+        /// <summary>"line 3, column 7" when verbose, else "3,7".</summary>
+        public string ToString(bool verbose) => verbose ? $"line {Line}, column {Column}" : $"{Line},{Column}";
     }
 }
 
@@ -97,6 +102,44 @@ namespace cyroRel.Common.Hints
         public HintsCollection(IEnumerable<HintBase> hints) : base(hints) { }
 
         public HintsCollection Clone() => new HintsCollection(this.Select(h => h?.Clone()));
+
+        /// <summary>The hint of this collection equal to the given one, else null.</summary>
+        public HintBase this[HintBase hint] => hint == null ? null : this.FirstOrDefault(h => hint.Equals(h));
+
+        /// <summary>
+        /// The hint texts of the hints of type T joined with ", " (for table hints only those of the
+        /// given table type), e.g. "FORCESEEK, INDEX (IX_1)"; empty when there are none.
+        /// </summary>
+        public string GenerateString<T>(QueryTableType? tableType = null) where T : HintBase
+        {
+            var hints = this.OfType<T>();
+            if (tableType != null)
+                hints = hints.Where(h => h is not MSSQLTableHint table || table.TableType == tableType.Value);
+            return string.Join(", ", hints.Select(h => h.Hint()));
+        }
+
+        /// <summary>
+        /// The Oracle hint texts for one query block, joined with " ": statement hints of that block,
+        /// and table hints whose table type has an alias in tableAliases (the alias is set first).
+        /// </summary>
+        public string GenerateStringOracle(QueryBlockName queryBlockName, Dictionary<QueryTableType, string> tableAliases)
+        {
+            var texts = new List<string>();
+            foreach (var hint in this)
+            {
+                switch (hint)
+                {
+                    case Oracle.OracleStatementHint statement when statement.QueryBlockName == queryBlockName:
+                        texts.Add(statement.Hint());
+                        break;
+                    case Oracle.OracleTableHint table when tableAliases != null && tableAliases.TryGetValue(table.TableType, out var alias):
+                        table.SetTableAlias(alias);
+                        texts.Add(table.Hint());
+                        break;
+                }
+            }
+            return string.Join(" ", texts);
+        }
 
         /// <summary>True when every hint accepts the others of this collection.</summary>
         public bool CheckCompatibility() => this.All(h => h == null || h.CheckCompatibility(this));

@@ -50,7 +50,7 @@ public interface IItemFilterProcessorCoreInternal
 	bool? EndsWith(object having, object expected);
 	bool? In(object having, object expected);
 	bool? Between(object having, object expected);
-	(object Having, object Expected, bool Converted) ConvertCompatible(object having, object expected);
+	(object having, object expected, bool success) ConvertCompatible(object having, object expected);
 	/// <summary>
 	/// Follows the CompareTo sign convention: negative, zero or positive; null when the values
 	/// cannot be compared.

@@ -1,4 +1,4 @@
-using static cyroRel.Utils.VirtualDataPresenter.FluentLoggerExtensions;
+using static cyroRel.Utils.FluentLoggerExtensions;
 using System.ComponentModel;
 using System.Reflection;
 using Microsoft.Extensions.Logging;

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Globalization;
 using cyroRel.Utils.VirtualDataPresenter.CheckConverters;
 using Microsoft.Extensions.Logging;
-using static cyroRel.Utils.VirtualDataPresenter.FluentLoggerExtensions;
+using static cyroRel.Utils.FluentLoggerExtensions;
 
 // ReSharper disable TooWideLocalVariableScope
 

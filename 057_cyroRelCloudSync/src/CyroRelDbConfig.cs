@@ -52,7 +52,7 @@ namespace cyroRel.CloudSync
          var dbConfig = optionsConfig?.Value;
          // A DBConfig whose Type is undefined is ignored. That leaves config null, so the first
          // Config access fetches the settings from the admin server.
-         if (dbConfig != null && dbConfig.Type != DatabaseType.undefined)
+         if (dbConfig != null && dbConfig.Type != DatabaseType.NotSet)
             this.config = dbConfig;
 
          if (dbConfig == null && urlsConfig == null)
@@ -88,7 +88,7 @@ namespace cyroRel.CloudSync
                      case Core.AdminAPI.Model.DatabaseType.MSSQL:
                      case Core.AdminAPI.Model.DatabaseType.PostgreSQL:
                      case Core.AdminAPI.Model.DatabaseType.Firebird:
-                        fetchedConfig.Type = DatabaseType.standard;
+                        fetchedConfig.Type = DatabaseType.MsSql;
                         break;                   
                      case Core.AdminAPI.Model.DatabaseType.Oracle:
                         fetchedConfig.Type = DatabaseType.Oracle;

@@ -30,7 +30,7 @@ namespace cyroRel.CloudSync
          }
       }
 
-      public static TValue GetAdditionalDataOrDefault<TColl, TValue>(this ICollectionPage<TColl> page, string name, TValue defaultValue = default(TValue))
+      public static TValue GetAdditionalDataOrDefault<TColl, TValue>(this Microsoft.Kiota.Abstractions.Serialization.IAdditionalDataHolder page, string name, TValue defaultValue = default(TValue))
       {
          return GetAdditionalDataOrDefault(page?.AdditionalData, name, defaultValue);
       }

@@ -256,7 +256,7 @@ end;
 			var appliedWorkaround = false;
 			using var scope       = host.Services.CreateScope();
 			var factory           = new DbContextFactory();
-			var databaseConfig    = scope.ServiceProvider.GetRequiredService<IDatabaseConfiguration>().Config;
+			var databaseConfig    = scope.ServiceProvider.GetRequiredService<DatabaseConfiguration>().Config;
 			var context           = factory.CreateDbContext(databaseConfig.Type, databaseConfig.Scheme, databaseConfig.CreateConnectionString());
 			Console.WriteLine("AppliedMigrations:");
 			var appliedMigrations = context.Database.GetAppliedMigrations()?.ToList();
@@ -269,7 +269,7 @@ end;
 						// The schema is put into the SQL by formatting, not as a parameter, so
 						// only names passing IsSafeSchemeName are used. For any other name or
 						// database type no fix runs and the upgrade continues as normal.
-						if (databaseConfig.Type == DatabaseType.MicrosoftSqlServer && IsSafeSchemeName(databaseConfig.Scheme))
+						if (databaseConfig.Type == DatabaseType.MsSql && IsSafeSchemeName(databaseConfig.Scheme))
 						{
 							var wa = string.Format(CultureInfo.InvariantCulture, Program.workAroundMsSql, databaseConfig.Scheme);
 							context.Database.ExecuteSqlRaw(wa);
@@ -340,7 +340,7 @@ end;
 		{
 			using var scope    = host.Services.CreateScope();
 			var factory        = new DbContextFactory();
-			var databaseConfig = scope.ServiceProvider.GetRequiredService<IDatabaseConfiguration>().Config;
+			var databaseConfig = scope.ServiceProvider.GetRequiredService<DatabaseConfiguration>().Config;
 			var context        = factory.CreateDbContext(databaseConfig.Type, databaseConfig.Scheme, databaseConfig.CreateConnectionString());
 			Console.WriteLine("Exporting Scripts");
 			string dbScript = string.Empty;

@@ -60,10 +60,10 @@ namespace cyroRel.CloudSync
             {
                 Dictionary<string, object> headers = await _coreApi.Docs.UpdateDocContentAsync(
                     itemUri: itemUri,
-                    version: md5,
-                    impersonationUser: cyroRelUser,
-                    metadata: extra,
-                    data: content)
+                    xContentMD5: md5,
+                    xImpersonation: cyroRelUser,
+                    fields: extra,
+                    content: content)
                     .ConfigureAwait(false);
                 // A value of 0 means no retention. The server may return a new item URI after the
                 // content update, and the retention must then be set on that URI.
@@ -94,10 +94,8 @@ namespace cyroRel.CloudSync
             {
                 await _coreApi.Docs.UpdateDocFieldsAsync(
                     itemUri: itemUri,
-                    fields: extra,
-                    properties: null,
-                    impersonationUser: cyroRelUser,
-                    renew: false)
+                    requestBody: extra,
+                    xImpersonation: cyroRelUser)
                     .ConfigureAwait(false);
             }
             catch (Exception ex)
@@ -137,25 +135,27 @@ namespace cyroRel.CloudSync
                 groupId: groupId,
                 allowedRights: new System.Collections.Generic.List<ItemAllowedRights>
                 {
-                    ItemAllowedRights.ViewImmediately,
-                    ItemAllowedRights.DownloadAsOwner,
-                    ItemAllowedRights.RestoreAsOwner,
-                    ItemAllowedRights.PermanentlyDeleteAsOwner,
-                    ItemAllowedRights.RenameAsOwner,
-                    ItemAllowedRights.UpdateMetaDataAsOwner,
-                    ItemAllowedRights.Subscribe,
-                    ItemAllowedRights.UpdateContentDataAsOwner,
-                    ItemAllowedRights.AddChildDocument,
-                    ItemAllowedRights.AddChildFolder,
-                    ItemAllowedRights.RemoveChildDocument,
-                    ItemAllowedRights.RemoveChildFolder,
-                    ItemAllowedRights.SetLocation,
-                    ItemAllowedRights.ChangeRights,
-                    ItemAllowedRights.AddComment,
-                    ItemAllowedRights.EditAllCommentsAsOwner,
-                    ItemAllowedRights.EditOwnCommentsAsOwner,
-                    ItemAllowedRights.DeleteAllCommentsAsOwner,
-                    ItemAllowedRights.DeleteOwnCommentsAsOwner,
+                    // The rights of 010's ItemAllowedRights (the newer names of this list, e.g.
+                    // ViewImmediately or DownloadAsOwner, are not in the generated client): all but NoAccess.
+                    ItemAllowedRights.FolderRead,
+                    ItemAllowedRights.FolderCreate,
+                    ItemAllowedRights.FolderModify,
+                    ItemAllowedRights.FolderDelete,
+                    ItemAllowedRights.FolderShare,
+                    ItemAllowedRights.FolderChangePermissions,
+                    ItemAllowedRights.FolderEditReminder,
+                    ItemAllowedRights.FolderStartWorkflow,
+                    ItemAllowedRights.FolderChangeFormat,
+                    ItemAllowedRights.FolderCreateExternalUser,
+                    ItemAllowedRights.DocumentRead,
+                    ItemAllowedRights.DocumentCreate,
+                    ItemAllowedRights.DocumentModify,
+                    ItemAllowedRights.DocumentDelete,
+                    ItemAllowedRights.DocumentShare,
+                    ItemAllowedRights.DocumentChangePermissions,
+                    ItemAllowedRights.DocumentEditReminder,
+                    ItemAllowedRights.DocumentStartWorkflow,
+                    ItemAllowedRights.DocumentSendByEmail,
                 });
         }
 
@@ -167,8 +167,7 @@ namespace cyroRel.CloudSync
                 var result = await _coreApi.Folders.ExistsSubFolderWithHttpInfoAsync(
                     itemUri: itemUri,
                     name: name,
-                    matchFullName: false,
-                    impersonationUser: userName)
+                    xImpersonation: userName)
                     .ConfigureAwait(false);
                 // Any status other than OK, or an empty X-ItemUri header, counts as not found.
                 if (result.StatusCode == HttpStatusCode.OK)
@@ -178,9 +177,9 @@ namespace cyroRel.CloudSync
                     {
                         _logger.LogInformation("FindFolder: search for '{itemUri}' and '{name}' -> found '{itemUriFound}'", itemUri, name, folderUri);
                         return new FolderDto(
-                            itemUri: folderUri,
-                            name: result.Headers.GetHeaderOrDefault<string>("X-WebDavName")!,
-                            folderPath: result.Headers.GetHeaderOrDefault<string>("X-Breadcrumb")!);
+                            ItemUri: folderUri,
+                            FolderName: result.Headers.GetHeaderOrDefault<string>("X-WebDavName")!,
+                            FolderPath: result.Headers.GetHeaderOrDefault<string>("X-Breadcrumb")!);
                     }
                 }
             }
@@ -202,8 +201,7 @@ namespace cyroRel.CloudSync
                 var result = await _coreApi.Folders.ExistsSubFolderWithHttpInfoAsync(
                     itemUri: itemUri,
                     name: null,
-                    matchFullName: false,
-                    impersonationUser: userName)
+                    xImpersonation: userName)
                     .ConfigureAwait(false);
                 if (result.StatusCode == HttpStatusCode.OK)
                 {
@@ -212,9 +210,9 @@ namespace cyroRel.CloudSync
                     {
                         _logger.LogInformation("GetFolder: search for '{itemUri}' -> found '{itemUriFound}'", itemUri, folderUri);
                         return new FolderDto(
-                            itemUri: folderUri,
-                            name: result.Headers.GetHeaderOrDefault<string>("X-WebDavName")!,
-                            folderPath: result.Headers.GetHeaderOrDefault<string>("X-Breadcrumb")!);
+                            ItemUri: folderUri,
+                            FolderName: result.Headers.GetHeaderOrDefault<string>("X-WebDavName")!,
+                            FolderPath: result.Headers.GetHeaderOrDefault<string>("X-Breadcrumb")!);
                     }
                 }
             }
@@ -253,11 +251,10 @@ namespace cyroRel.CloudSync
             var tenantAdminName = $"IP_T{tenantId:0}_ADMIN";
 
             PrincipalSearchResult searchResult = await _coreAdminApi.Users.FindPrincipalsAsync(new PrincipalSearchOptions(
-                principalName: tenantAdminName,
+                searchCriteria: tenantAdminName,
                 includeUsers: false,
-                nameMatchExact: false,
                 includeGroups: true),
-                impersonationUser: impersonationUser)
+                tenantId)
                 .ConfigureAwait(false);
             // The name match is not exact, so the first matching group is taken as the admin
             // group.
@@ -312,9 +309,7 @@ namespace cyroRel.CloudSync
                     // later, so they run while the permissions are being resolved.
                     var parentFolderT = _coreApi.Folders.GetFolderSummaryAsync(
                         itemUri: itemUri,
-                        impersonationUser: userName,
-                        renew: false,
-                        properties: null);
+                        xImpersonation: userName);
                     var parentFolderInfoT = GetFolder(userName, itemUri);
                     if (setSecurity)
                     {
@@ -359,16 +354,15 @@ namespace cyroRel.CloudSync
                         parentUri: itemUri,
                         properties: metadata);
                     Dictionary<string, object> folderObject = await _coreApi.Folders.CreateFolderAsync(
-                        impersonationUser: userName,
-                        renew: false,
-                        createFolder: createFolder)
+                        xImpersonation: userName,
+                        createFolderRequestDTO: createFolder)
                         .ConfigureAwait(false);
 
                     var folderName = folderObject["Name"] as string;
                     result = new FolderDto(
-                        itemUri: folderObject["$ItemUri"] as string,
-                        name: folderName,
-                        folderPath: $"{parentFolderInfo.FolderPath}/{folderName}");
+                        ItemUri: folderObject["$ItemUri"] as string,
+                        FolderName: folderName,
+                        FolderPath: $"{parentFolderInfo.FolderPath}/{folderName}");
                     _logger.LogInformation("GetOrCreateFolder: Tenant: {tenantId}, ItemUri: {itemUri}, Name: {name} -> folder created {folderCreated}", tenantId, itemUri, name, result);
 
                     if (security is not null)
@@ -376,9 +370,8 @@ namespace cyroRel.CloudSync
                         var folderItemUri = result.ItemUri;
                         _coreApi.Rights.SetSecurityItem(
                             itemUri: folderItemUri,
-                            itemRightDtos: security,
-                            renew: false,
-                            impersonationUser: userName);
+                            itemRightDTO: security,
+                            xImpersonation: userName);
                         _logger.LogInformation("GetOrCreateFolder: Tenant: {tenantId}, ItemUri: {itemUri}, Name: {name} -> folder created {folderCreated}, security set", tenantId, itemUri, name, result);
                     }
                     created = true;
@@ -410,9 +403,8 @@ namespace cyroRel.CloudSync
                     var folderItemUri = folderInfo.ItemUri;
                     _coreApi.Rights.SetSecurityItem(
                         itemUri: folderItemUri,
-                        itemRightDtos: security,
-                        renew: false,
-                        impersonationUser: userName);
+                        itemRightDTO: security,
+                        xImpersonation: userName);
                     _logger.LogInformation("GetOrCreateFolder: Tenant: {tenantId}, ItemUri: {itemUri}, Name: {name} -> updated security {folderCreated}, security set", tenantId, itemUri, name, folderInfo);
                 }
             }
@@ -428,12 +420,10 @@ namespace cyroRel.CloudSync
             var userId = await _memoryCache.GetOrCreateAsync(cacheKey, async cacheEntry =>
             {
                 PrincipalSearchResult result = await _coreAdminApi.Users.FindPrincipalsAsync(new PrincipalSearchOptions(
-                    principalName: userMail,
+                    searchCriteria: userMail,
                     includeUsers: true,
-                    nameMatchExact: false,
                     includeGroups: false,
-                    includeAllTenants: false,
-                    principalScope: new() { PrincipalSearchScope.Local }),
+                    searchScope: new() { PrincipalSearchScope.Mail }),
                     tenant).ConfigureAwait(false);
                 int? userId = result?.Users?.FirstOrDefault()?.Id;
                 _logger.LogInformation("Fetch User from cyroRel by mail: {userMail}, Tenant {tenant} -> found userId: {userId}", userMail, tenant, userId);
@@ -450,12 +440,9 @@ namespace cyroRel.CloudSync
             var userId = await _memoryCache.GetOrCreateAsync(cacheKey, async cacheEntry =>
             {
                 var result = await _coreAdminApi.Users.FindPrincipalsAsync(new PrincipalSearchOptions(
-                    principalName: userName,
+                    searchCriteria: userName,
                     includeUsers: true,
-                    nameMatchExact: false,
-                    includeGroups: false,
-                    includeAllTenants: false,
-                    principalScope: new() { PrincipalSearchScope.Immediate }),
+                    includeGroups: false),
                     tenant).ConfigureAwait(false);
                 var userIdFound = result?.Users?.FirstOrDefault()?.Id;
                 _logger.LogInformation("Fetch User from cyroRel by name: {userName}, Tenant {tenant} -> found userId: {userId}", userName, tenant, userIdFound);
@@ -470,12 +457,10 @@ namespace cyroRel.CloudSync
             var groupId = await _memoryCache.GetOrCreateAsync(cacheKey, async cacheEntry =>
             {
                 var result = await _coreAdminApi.Users.FindPrincipalsAsync(new PrincipalSearchOptions(
-                    principalName: groupMail,
+                    searchCriteria: groupMail,
                     includeUsers: false,
-                    nameMatchExact: false,
                     includeGroups: true,
-                    includeAllTenants: false,
-                    principalScope: new() { PrincipalSearchScope.Local }),
+                    searchScope: new() { PrincipalSearchScope.Mail }),
                     tenant).ConfigureAwait(false);
                 int? groupIdFound = result?.Groups?.FirstOrDefault()?.Id;
                 _logger.LogInformation("Fetch Group from cyroRel by mail: {groupMail}, Tenant {tenant} -> found groupId: {groupId}", groupMail, tenant, groupIdFound);
@@ -592,13 +577,13 @@ namespace cyroRel.CloudSync
             try
             {
                 Dictionary<string, object> headers = await _coreApi.Docs.CreateDocAsync(
-                    folderItemUri: itemUri,
-                    version: md5,
-                    impersonationUser: cyroRelUser,
-                    properties: "$ItemUri",
-                    metadata: extra,
-                    data: content,
-                    name: name,
+                    itemUri: itemUri,
+                    xContentMD5: md5,
+                    xImpersonation: cyroRelUser,
+                    select: "$ItemUri",
+                    fields: extra,
+                    content: content,
+                    contentName: name,
                     size: size)
                     .ConfigureAwait(false);
                 string docUri = headers["$ItemUri"] as string;
@@ -624,9 +609,9 @@ namespace cyroRel.CloudSync
             try
             {
                 var result = await _coreApi.Docs.ExistsDocumentWithHttpInfoAsync(
-                     parentItemUri: folderItemUri,
-                     name: name,
-                     impersonationUser: cyroRelUser)
+                     itemUri: folderItemUri,
+                     documentName: name,
+                     xImpersonation: cyroRelUser)
                      .ConfigureAwait(false);
 
                 if (result.StatusCode == HttpStatusCode.NotFound)

@@ -11,14 +11,14 @@ public class SubscriptionSettingsTests
     public void Excludes_round_trips_default_none_and_custom_through_json()
     {
         var byDefault = RoundTrip(new SubscriptionSettings());
-        Assert.True(byDefault.ExcludeRegex.IsMatch("~WRL0001.TMP"));
-        Assert.False(byDefault.ExcludeRegex.IsMatch("report.docx"));
+        Assert.Matches(byDefault.ExcludeRegex, "~WRL0001.TMP");
+        Assert.DoesNotMatch(byDefault.ExcludeRegex, "report.docx");
 
         Assert.Null(RoundTrip(new SubscriptionSettings { Excludes = "" }).ExcludeRegex);
 
         var custom = RoundTrip(new SubscriptionSettings { Excludes = @"\.bak$" });
         Assert.Equal(@"\.bak$", custom.Excludes);
-        Assert.True(custom.ExcludeRegex.IsMatch("a.BAK"));
+        Assert.Matches(custom.ExcludeRegex, "a.BAK");
     }
 
     [Fact]

@@ -26,6 +26,7 @@ public class ApprovalWebDataTests
     {
         var json = "{\"$type\":\"System.Net.WebClient, System.Net.WebClient\"}";
 
-        Assert.Throws<JsonSerializationException>(() => ApprovalWebData.FromJson(json));
+        var ex = Assert.Throws<JsonSerializationException>(() => ApprovalWebData.FromJson(json));
+        Assert.Contains("is not allowed", ex.InnerException?.Message);
     }
 }

@@ -73,6 +73,19 @@ public class WfApiTests
     }
 
     [Fact]
+    public async Task InterfaceTypedResult_IsReadIntoItsClass()
+    {
+        using var server = new OneShotServer(200, "[{\"name\":\"restart\",\"embeddingInfo\":{\"inputTitle\":\"Why?\"}}]");
+
+        var actions = Clients(server.BaseUrl).WorkflowAdmin.GetWorkflowAdminActions("wf1");
+        await server.Served;
+
+        var action = Assert.IsType<WorkflowAction>(Assert.Single(actions));
+        Assert.Equal("restart", action.Name);
+        Assert.Equal("Why?", action.EmbeddingInfo.InputTitle);
+    }
+
+    [Fact]
     public async Task ErrorStatus_BecomesApiException()
     {
         using var server = new OneShotServer(404, "{\"title\":\"Not Found\"}");

@@ -6,7 +6,7 @@ namespace cyroRel.FileParsers.FileParsers
     using System.Linq;
     using cyroRel.Common;
     using cyroRel.Utils;
-    using Nornenia.Match.OutlookStorage;
+    using static Nornenia.Match.OutlookStorage;
     using Serilog;
 
     /// <summary>

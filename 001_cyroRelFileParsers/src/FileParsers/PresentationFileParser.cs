@@ -68,7 +68,7 @@ namespace cyroRel.FileParsers.FileParsers
                     {
                         // Only SlideId entries that carry a relationship id are resolved, and all
                         // other entries are skipped.
-                        if (list[slideId] is SlideId slideIdElement &&
+                        if (list.Value[slideId] is SlideId slideIdElement &&
                             slideIdElement.RelationshipId?.Value is string rId)
                         {
                             // The relationship id links to the slide's own part, which holds the

@@ -30,6 +30,6 @@ namespace cyroRel.FileParsers.ImageMetadata
         /// <summary>
         /// Yields the directory, tag, raw value and description of each tag that is still left.
         /// </summary>
-        IEnumerable<(Directory dir, Tag tag, (object, string description) value)> Remaining();
+        IEnumerable<(Directory Directory, Tag Tag, (object value, string valueRead) valueInfo)> Remaining();
     }
 }

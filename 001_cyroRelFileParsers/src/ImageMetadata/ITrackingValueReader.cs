@@ -11,7 +11,7 @@ namespace cyroRel.FileParsers.ImageMetadata
     {
         IReadOnlyList<Directory> Directories { get; }
 
-        (object, string) GetValues<T>(T directory, int tagType, bool consume = true) where T : Directory;
-        IEnumerable<(Directory dir, Tag tag, (object, string) value)> Remaining();
+        (object value, string valueRead) GetValues<T>(T directory, int tagType, bool consume = true) where T : Directory;
+        IEnumerable<(Directory Directory, Tag Tag, (object value, string valueRead) valueInfo)> Remaining();
     }
 }

@@ -5,7 +5,7 @@ namespace Nornenia.Audit.Config
     /// <summary>
     /// Configuration section for the audit manager
     /// </summary>
-    public class NorneniaAuditConfiguration : ConfigurationSection
+    public partial class NorneniaAuditConfiguration : ConfigurationSection
     {
         /// <summary>
         /// Constructor

@@ -171,7 +171,11 @@ namespace Nornenia.Audit.Config
         private string getFrameworkSuppliedConfigurationFile()
         {
             // try the configuration filename we were supplied
+#if NETFRAMEWORK
             return AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+#else
+            return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).FilePath;
+#endif
         }
 
         /// <summary>

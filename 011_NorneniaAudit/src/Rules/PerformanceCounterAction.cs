@@ -43,7 +43,7 @@ namespace Nornenia.Audit.Rules
                 // The instance name is taken from the first entry handled. Every later entry
                 // updates that same instance.
                 string performanceCounterInstanceName = actionConfig.Parameters.Contains("InstanceName")
-                                                            ? logEntry.SerializeValue(actionConfig, "InstanceName")
+                                                            ? logEntry.GetValue(actionConfig, "InstanceName")
                                                             : "";
 
                 LogHelper.MyDebug(_log, delegate() { return "Creating new Performance Counter - Category Name=" + performanceCounterCategoryName + " Counter Name=" + performanceCounterCounterName + " Instance Name=" + performanceCounterInstanceName; });
@@ -55,7 +55,7 @@ namespace Nornenia.Audit.Rules
            
             // ValueEdit is resolved against each entry, so the amount can change from one entry to
             // the next.
-            string valueEditExpression = logEntry.SerializeValue(actionConfig, "ValueEdit");
+            string valueEditExpression = logEntry.GetValue(actionConfig, "ValueEdit");
 
             if (String.IsNullOrEmpty(valueEditExpression))
             {

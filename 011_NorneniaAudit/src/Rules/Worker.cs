@@ -133,7 +133,7 @@ namespace Nornenia.Audit.Rules
             {
                 // This is cleared on every entry, matched or not, so a value left from an earlier
                 // rule or action never survives into this evaluation.
-                logEntry.LastMatch = null;
+                logEntry.Match = null;
                 var matching = matchLogEntry(ruleConfig.Filters, logEntry);
                 LogHelper.MyDebugThread(Logger, () => $"Rule {ruleConfig.Name} matched = {matching}");
                 if (matching)
@@ -161,7 +161,7 @@ namespace Nornenia.Audit.Rules
                             {
                                 // Only regex matches with capture groups are kept. A later
                                 // matching parameter or filter overwrites an earlier one.
-                                logEntry.LastMatch = regexpFilter.LastMatch;
+                                logEntry.Match = regexpFilter.LastMatch;
                             }
                         }
                     }

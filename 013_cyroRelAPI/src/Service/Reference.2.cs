@@ -1,5 +1,6 @@
 namespace cyroRel.API.Service {
 
+#if DUPLICATE_OF_059 // repeat of the 059 type (the built copy)
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [global::System.SerializableAttribute()]
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -108,6 +109,7 @@ namespace cyroRel.API.Service {
             }
         }
     }
+#endif
 
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [global::System.SerializableAttribute()]
@@ -173,6 +175,7 @@ namespace cyroRel.API.Service {
         }
     }
 
+#if DUPLICATE_OF_059 // repeat of the 059 type (the built copy)
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [global::System.ServiceModel.MessageContractAttribute(WrapperName="FileDownloadPartAndCheckSum", WrapperNamespace="http://www.storage-vendor.example/webservices/NORNENIA-STORAGE/", IsWrapped=true)]
@@ -230,4 +233,5 @@ namespace cyroRel.API.Service {
             this.checkSum = checkSum;
         }
     }
+#endif
 }

@@ -105,6 +105,7 @@ namespace cyroRel.API.Service {
         Yearly = 100,
     }
     
+#if DUPLICATE_OF_059 // repeat of the 059 type (the built copy)
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="PrincipalSource", Namespace="http://schemas.datacontract.org/2004/07/Nornenia.API")]
     public enum PrincipalSource {
@@ -121,6 +122,7 @@ namespace cyroRel.API.Service {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         External = 3,
     }
+#endif
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="LenType", Namespace="http://schemas.datacontract.org/2004/07/Nornenia.DB")]
@@ -139,6 +141,7 @@ namespace cyroRel.API.Service {
         precAndScale = 3,
     }
     
+#if DUPLICATE_OF_059 // repeat of the 059 type (the built copy)
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.FlagsAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="PrincipalSearchScope", Namespace="http://schemas.datacontract.org/2004/07/Nornenia.API")]
@@ -165,6 +168,7 @@ namespace cyroRel.API.Service {
         [System.Runtime.Serialization.EnumMemberAttribute()]
         DownlevelLogonName = 32,
     }
+#endif
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.FlagsAttribute()]

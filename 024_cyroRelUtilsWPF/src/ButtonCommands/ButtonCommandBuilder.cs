@@ -1,6 +1,4 @@
 using cyroRel.Utils.WPF.Commands;
-using cyroRel.Utils.WPF.Commands.TextCommands;
-using cyroRel.Utils.WPF.Extensions;
 using cyroRel.Utils.WPF.Resources;
 using cyroRel.Utils.WPF.Messages;
 using cyroRel.Utils.WPF.Converters;

@@ -4,8 +4,7 @@ using System.Linq;
 using System.Threading;
 
 namespace cyroRel.Utils.WPF.Converters {
-  using Windows.Data;
-  using Windows.Resources;
+  using System.Windows.Data;
   using static System.Threading.Thread;
 
   /// <summary>

@@ -1,4 +1,3 @@
-using cyroRel.Messages;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Globalization;

@@ -7,7 +7,6 @@ using System.Windows.Media;
 
 namespace cyroRel.Utils.WPF.Converters {
   using Messages;
-  using Windows.Resources;
 
   [ValueConversion(typeof(MessageBoxImage), typeof(ImageSource))]
   public class MessageBoxImageConverter : IValueConverter {

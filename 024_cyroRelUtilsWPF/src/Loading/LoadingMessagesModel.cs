@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using cyroRel.Utils.WPF.MVVM;
 
 namespace cyroRel.Utils.WPF.Loading
 {

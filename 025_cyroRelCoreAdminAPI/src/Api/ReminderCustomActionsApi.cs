@@ -38,8 +38,8 @@ namespace cyroRel.Core.AdminAPI.Api
             // The global instance and a configuration holding only the given base path are merged.
             // A null basePath, as passed by the parameterless constructor, leaves the base path to
             // what the merge takes from the global instance.
-            this.Configuration = Client.Configuration.MergeConfigurations(
-                Client.GlobalConfiguration.Instance,
+            this.Configuration = cyroRel.Core.AdminAPI.Client.Configuration.MergeConfigurations(
+                cyroRel.Core.AdminAPI.Client.GlobalConfiguration.Instance,
                 new Client.Configuration { BasePath = basePath }
             );
             // Both clients are built once from the merged base path. Later changes to
@@ -48,7 +48,7 @@ namespace cyroRel.Core.AdminAPI.Api
             // The asynchronous calls use this second, separate client instance. Replacing Client
             // alone leaves the asynchronous methods on the old one.
             this.AsynchronousClient = new Client.ApiClient(Configuration.BasePath);
-            this.ExceptionFactory = Client.Configuration.DefaultExceptionFactory;
+            this.ExceptionFactory = cyroRel.Core.AdminAPI.Client.Configuration.DefaultExceptionFactory;
         }
 
         /// <summary>
@@ -65,13 +65,13 @@ namespace cyroRel.Core.AdminAPI.Api
             // The caller's configuration is merged with the global instance instead of being used
             // alone. The result is a new object, so later edits to the passed instance are not
             // seen by this API.
-            this.Configuration = Client.Configuration.MergeConfigurations(
+            this.Configuration = cyroRel.Core.AdminAPI.Client.Configuration.MergeConfigurations(
                 cyroRel.Core.AdminAPI.Client.GlobalConfiguration.Instance,
                 configuration
             );
             this.Client = new Client.ApiClient(Configuration.BasePath);
             this.AsynchronousClient = new Client.ApiClient(Configuration.BasePath);
-            ExceptionFactory = Client.Configuration.DefaultExceptionFactory;
+            ExceptionFactory = cyroRel.Core.AdminAPI.Client.Configuration.DefaultExceptionFactory;
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace cyroRel.Core.AdminAPI.Api
             this.Configuration = configuration;
             // The default factory is installed even when the clients are injected, so error
             // responses still raise exceptions.
-            this.ExceptionFactory = Client.Configuration.DefaultExceptionFactory;
+            this.ExceptionFactory = cyroRel.Core.AdminAPI.Client.Configuration.DefaultExceptionFactory;
         }
 
         /// <summary>

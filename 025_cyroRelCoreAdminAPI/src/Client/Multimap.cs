@@ -82,9 +82,12 @@ namespace cyroRel.Core.AdminAPI.Client
 
         public bool TryGetValue(TKey key, out IList<TValue> value) => _dictionary.TryGetValue(key, out value);
 
+        /// <summary>
+        /// The values of the key; null when the key is absent (callers read optional response headers this way).
+        /// </summary>
         public IList<TValue> this[TKey key]
         {
-            get => _dictionary[key];
+            get => _dictionary.TryGetValue(key, out var values) ? values : null;
             set => _dictionary[key] = value;
         }
 

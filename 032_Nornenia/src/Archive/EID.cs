@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
-using Oracle.ManagedDataAccess.Client;
 using Nornenia.Archive;
 
 namespace Nornenia.Archive

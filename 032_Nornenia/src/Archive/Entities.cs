@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Runtime.Serialization;
 using Serilog;
-using Oracle.ManagedDataAccess.Client;
 using Microsoft.Win32;
 using Nornenia.Archive;
 

@@ -18,6 +18,7 @@ namespace Nornenia.Archive
         public static string HtmlWrapPrefix = "<HTML><pre><TEXTAREA rows=60 cols=160 style=\"width: 95%; font-family: inherit; border: none; overflow: auto\">";
         public static string HtmlWrapSuffix = "</TEXTAREA></pre></HTML>";
 
+#if NETFRAMEWORK
         #region hot code
 
         /// <summary>
@@ -295,6 +296,7 @@ namespace Nornenia.Archive
             }
         }
 
+#endif
 
         /// <summary>
         /// Picks an encoding from the byte order mark in the first bytes and rewinds the stream to

@@ -10,6 +10,7 @@ namespace Nornenia.Config {
     using System.Text;
     using System.Threading;
     using System.Xml;
+    using cyroRel.Archive.API.Utils;
 
     /// <summary>
     /// Generic class to load app.config.
@@ -182,7 +183,11 @@ namespace Nornenia.Config {
                     if (string.IsNullOrEmpty(baseConfigFile)) {
                         // A relative path with no base file is resolved against the application's
                         // own configuration file directory.
+#if NETFRAMEWORK
                         baseConfigFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+#else
+                        baseConfigFile = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).FilePath;
+#endif
                     }
                     configFile = Path.Combine(Path.GetDirectoryName(baseConfigFile), configFile);
                     // GetFullPath collapses segments such as "..\", so equal files give equal

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using static Nornenia.DB.DBAccess;
 
 namespace Nornenia.DB
 {  

@@ -87,7 +87,7 @@ namespace Nornenia.DB
 			/// Starts the setup-initial script. The DbNoDdl and Default modes only store versions
 			/// and never open a transaction here.
 			/// </summary>
-			internal override IScriptLogger BeginRegularScript()
+			internal override IScriptLogger BeginScript()
 			{
 				switch (ConnectionLogger.DatabaseMode)
 				{
@@ -139,7 +139,7 @@ namespace Nornenia.DB
 
 				// The base call must come after SetAsDelayedScript so the base logger registers a
 				// delayed script.
-				IScriptLogger delayedScript = base.BeginRegularScript();
+				IScriptLogger delayedScript = base.BeginScript();
 
 				// The counter is overwritten by each call; only its last value is carried into the
 				// replay loop.

@@ -6,7 +6,6 @@ using System.Data.Common;
 using System.Linq;
 using System.Text;
 using Oracle.ManagedDataAccess.Client;
-using static Nornenia.CodeContracts;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Nornenia.Archive;

@@ -581,7 +581,7 @@ namespace Nornenia.DB
 
 			public string OracleMakeArrayParameter<T>(IDbTransaction dbTran, string scheme, DbType dbType, T[] data)
 			{
-				using (NorneniaStopWatch.Create(cLog, "OracleMakeArrayParameter", scheme, dbType))
+				using (NorneniaStopWatch.NorneniaStopWatch.Create(cLog, "OracleMakeArrayParameter", scheme, dbType))
 				{
 					string suffixType = DbTypeSuffix(dbType);
 					string fullTypeName = scheme + ".typ" + suffixType;

@@ -43,7 +43,7 @@ namespace Nornenia.DB {
 			if (String.IsNullOrEmpty(connectionString)) {
 				// The same log text is used for the timing, and the connection string is filtered
 				// only when that logger is enabled, which avoids the filtering cost otherwise.
-				using (NorneniaStopWatch.Create(c32bc6ec5fb0eb743930fd11d85233f33, Strings.IDMSG_CONNSTRING, c32bc6ec5fb0eb743930fd11d85233f33.Enabled() ? FilterForLogging(connectionString) : String.Empty, typeOfDb)) {
+				using (NorneniaStopWatch.NorneniaStopWatch.Create(c32bc6ec5fb0eb743930fd11d85233f33, Strings.IDMSG_CONNSTRING, c32bc6ec5fb0eb743930fd11d85233f33.Enabled() ? FilterForLogging(connectionString) : String.Empty, typeOfDb)) {
 					switch (typeOfDb) {
 					case DatabaseType.SQLSERVER:
 						return new SqlConnection();
@@ -59,7 +59,7 @@ namespace Nornenia.DB {
 					}
 				}
 			} else {
-				using (NorneniaStopWatch.Create(c32bc6ec5fb0eb743930fd11d85233f33, Strings.IDMSG_CONNSTRING, c32bc6ec5fb0eb743930fd11d85233f33.Enabled() ? FilterForLogging(connectionString) : String.Empty, typeOfDb)) {
+				using (NorneniaStopWatch.NorneniaStopWatch.Create(c32bc6ec5fb0eb743930fd11d85233f33, Strings.IDMSG_CONNSTRING, c32bc6ec5fb0eb743930fd11d85233f33.Enabled() ? FilterForLogging(connectionString) : String.Empty, typeOfDb)) {
 					DbConnection connection;
 
 

@@ -3,7 +3,7 @@ namespace Nornenia.DB
     using System.Collections.Generic;
     using System.Linq;
 
-    public class DBTable : DBTableBase, IDDLStatement
+    public partial class DBTable : DBTableBase, IDDLStatement
     {
         // Constructors
         public DBTable(string owner, string name, DDLStatementType ddlStatementType, ObjectCreationFlag objectCreationFlag)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using System.Xml.Serialization;
-using static Nornenia.Common.NorneniaEnums;
 
 namespace Nornenia.DB
 {

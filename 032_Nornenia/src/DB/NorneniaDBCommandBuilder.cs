@@ -15,7 +15,6 @@ namespace Nornenia.DB
     {
         public static partial class NorneniaDBCommandBuilder
         {
-            [Serializable]
             public partial class Delete : Base
             {
                 /// <summary>

@@ -92,7 +92,7 @@ namespace Nornenia.Utils
         /// </summary>
         public static Md5Value CreateMD5(Stream file)
         {
-            using (NorneniaStopWatch.Create(norneniaLog, nameof(CreateMD5)))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, nameof(CreateMD5)))
             {
                 // Always set the stream to position 0, so the complete file is hashed.
                 if (file.Position != 0)
@@ -125,7 +125,7 @@ namespace Nornenia.Utils
         {
             // Timed under the synchronous method's name, so both variants show up together in the
             // timing log.
-            using (NorneniaStopWatch.Create(norneniaLog, nameof(CreateMD5)))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, nameof(CreateMD5)))
             {
                 // Always set the stream to position 0, so the complete file is hashed.
                 if (file.Position != 0)
@@ -148,7 +148,7 @@ namespace Nornenia.Utils
         }
         public static Md5Value CopyWithMD5(Stream source, Stream target)
         {
-            using (NorneniaStopWatch.Create(norneniaLog, nameof(CopyWithMD5)))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, nameof(CopyWithMD5)))
             {
                 // Always set the stream to position 0, so the target will get the complete file
                 if (source.Position != 0)
@@ -176,7 +176,7 @@ namespace Nornenia.Utils
 
         public static async Task<Md5Value> CopyWithMD5Async(Stream source, Stream target)
         {
-            using (NorneniaStopWatch.Create(norneniaLog, nameof(CopyWithMD5)))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, nameof(CopyWithMD5)))
             {
                 // Always set the stream to position 0, so the target will get the complete file
                 if (source.Position != 0)

@@ -103,7 +103,7 @@ namespace Nornenia.WCF
                 // Datei auf Stream legen
                 Stream srcStream;
                 Int64 size;
-                String checkSum = norneniaSrc.CheckSum;
+                Md5Value checkSum = norneniaSrc.CheckSum;
 
 
                 if (norneniaSrc.InlineBytes != null)

@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using cyroRel.Common;
 using cyroRel.Common.DocTemplates;
-using cyroRel.Common.Converters;
 using cyroRel.Utils;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Logging;

@@ -15,8 +15,6 @@ using ProtoBuf.Grpc.Client;
 
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.DocHandlingOptions.Nornenia;
-using Nornenia.Unify.DocHandlingOptions.Utils;
 using Nornenia.WCF;
 
 using Nornenia.API.Result;
@@ -24,15 +22,9 @@ using cyroRel.API.Service;
 
 using cyroRel.Archive_copy;
 using cyroRel.Archive_copy.API;
-using cyroRel.Archive_copy.API.Protobuf;
 
 using cyroRel.Common;
-using cyroRel.Common.API.GRPC.WcfGrpcConnectedServices;
-using cyroRel.Common.API.GRPC;
 using cyroRel.Common.GRPC;
-using cyroRel.Common.GRPC.ConnectedServices;
-using cyroRel.Common.Mapping;
-using cyroRel.Common.Mapping.Protobuf;
 using IGrpcApiAuthenticatedClient = cyroRel.Common.GRPC.IGrpcApiAuthenticated;
 
 using Microsoft.AspNetCore.JsonPatch.Operations;

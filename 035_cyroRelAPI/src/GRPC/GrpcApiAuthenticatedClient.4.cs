@@ -1,8 +1,6 @@
 using Google.Protobuf;
 using Grpc.Core;
-using cyroRel.API.WCF.Interfaces;
 using cyroRel.Common;
-using cyroRel.Common.Auth;
 using cyroRel.Common.GRPC;
 using cyroRel.Common.Notes;
 using cyroRel.Common.Pagination;

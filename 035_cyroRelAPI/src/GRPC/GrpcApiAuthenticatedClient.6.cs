@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Grpc.Core;
 using Grpc.Net.Client;
 using cyroRel.Common.GRPC;
-using cyroRel.Common.Hierarchy;
 using cyroRel.Common.Templates;
 using Nornenia.API;
 using Nornenia.Unify.Common;

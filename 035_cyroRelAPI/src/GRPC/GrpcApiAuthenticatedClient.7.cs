@@ -7,12 +7,10 @@ using cyroRel.Common.DocTemplates;
 using cyroRel.Common.GRPC;
 using cyroRel.Common.Templates;
 using cyroRel.Templates;
-using cyroRel.WCF.API;
 
 using Microsoft.Extensions.Logging;
 
 using Nornenia.Unify.Common;
-using Nornenia.WCF.DocumentDeleteResult;
 
 using ProtoBuf.Grpc;
 using ProtoBuf.Grpc.Client;

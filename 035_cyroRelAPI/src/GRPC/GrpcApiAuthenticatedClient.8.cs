@@ -3,7 +3,6 @@ using Grpc.Core;
 using Grpc.Core.Interceptors;
 using Grpc.Net.Client;
 using cyroRel.Common;
-using cyroRel.Common.Extensions;
 using cyroRel.Common.GRPC;
 using cyroRel.Utils;
 using Microsoft.Extensions.Caching.Memory;

@@ -1,4 +1,3 @@
-using cyroRel.API.Models;
 using Nornenia.Unify.CommonItemURI;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using cyroRel.Common;
 using cyroRel.Common.ItemOperations;
-using cyroRel.PublicationPortal.API.Common;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
 

@@ -1,4 +1,3 @@
-using cyroRel.API.Models.FolderTemplate;
 using Prism.Events;
 using System.Collections.Generic;
 using System.Threading;

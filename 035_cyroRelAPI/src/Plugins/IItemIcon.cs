@@ -1,4 +1,3 @@
-using cyroRel.API.Models.ClassificationTable;
 
 namespace cyroRel.API.Plugins
 {

@@ -1,4 +1,3 @@
-using cyroRel.API.WCF.Contracts;
 
 namespace cyroRel.API.PurgeRequest
 {

@@ -1,4 +1,3 @@
-using cyroRel.API.WCF.Contracts;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
 

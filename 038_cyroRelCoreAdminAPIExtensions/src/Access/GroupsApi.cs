@@ -3,7 +3,6 @@ using cyroRel.Core.AdminAPI.Client;
 using cyroRel.Core.AdminAPI.Model;
 using cyroRel.Core.API.Common;
 using Microsoft.Extensions.Logging;
-using PollyExtensions;
 using RestSharp;
 using System.Collections.Generic;
 using System.Threading;
@@ -14,7 +13,7 @@ namespace cyroRel.Core.AdminAPI.Extensions.Access;
 /// <summary>
 /// Represents a collection of functions to interact with the API endpoints
 /// </summary>
-public class GroupsApi : BaseAPI<IGroupsApi>, IGroupsApi
+public class GroupsApi : BaseAPI<Api.IGroupsApi>, IGroupsApi
 {
     /// <summary>
     /// Standard constructor

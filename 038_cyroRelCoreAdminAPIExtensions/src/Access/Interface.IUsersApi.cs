@@ -18,7 +18,7 @@ public interface IUsersApi
     /// <summary>
     /// Also returns the filter clause as it was, next to the user.
     /// </summary>
-    System.Threading.Tasks.Task<(cyroRel.Core.AdminAPI.Model.UserDetails Result, string OriginalFilterClause)> AdminWhoAmIExAsync();
+    System.Threading.Tasks.Task<(cyroRel.Core.AdminAPI.Model.UserDetails Response, string AppVersion)> AdminWhoAmIExAsync();
 
     System.Threading.Tasks.Task<cyroRel.Core.AdminAPI.Model.UserDetails> AdminCreateUserAsync(cyroRel.Core.AdminAPI.Model.UserDetails userDetails);
 

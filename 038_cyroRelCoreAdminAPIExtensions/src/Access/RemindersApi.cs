@@ -11,7 +11,7 @@ namespace cyroRel.Core.AdminAPI.Extensions.Access
     /// Wraps the generated reminders client so every call runs through WithApi and carries this
     /// instance's ImpersonationUser.
     /// </summary>
-    public class RemindersApi : BaseAPI<IRemindersApi>, IRemindersApi
+    public class RemindersApi : BaseAPI<Api.IRemindersApi>, IRemindersApi
     {
         public RemindersApi(ILogger log, Client.Configuration configuration, IAccessTokenFetcher accessTokenFetcher = null, string impersonationUser = null) : base(log, configuration, new Api.RemindersApi(configuration), accessTokenFetcher, impersonationUser)
         { }

@@ -11,7 +11,7 @@ namespace cyroRel.Core.AdminAPI.Extensions.Access
     /// Wraps the generated service jobs client; each call goes through WithApi with this instance's
     /// ImpersonationUser.
     /// </summary>
-    public class ServiceJobsApi : BaseAPI<IServiceJobsApi>, IServiceJobsApi
+    public class ServiceJobsApi : BaseAPI<Api.IServiceJobsApi>, IServiceJobsApi
     {
         public ServiceJobsApi(ILogger log, Client.Configuration configuration, IAccessTokenFetcher accessTokenFetcher = null, string impersonationUser = null) : base(log, configuration, new Api.ServiceJobsApi(configuration), accessTokenFetcher, impersonationUser)
         { }

@@ -13,7 +13,7 @@ namespace cyroRel.Core.AdminAPI.Extensions.Access
     /// Wraps the generated settings client; calls run through WithApi under this instance's
     /// ImpersonationUser.
     /// </summary>
-    public class SettingsApi : BaseAPI<ISettingsApi>, ISettingsApi
+    public class SettingsApi : BaseAPI<Api.ISettingsApi>, ISettingsApi
     {
         public SettingsApi(ILogger log, Client.Configuration configuration, IAccessTokenFetcher accessTokenFetcher = null, string impersonationUser = null) : base(log, configuration, new Api.SettingsApi(configuration), accessTokenFetcher, impersonationUser)
         { }

@@ -10,7 +10,7 @@ namespace cyroRel.Core.AdminAPI.Extensions.Access;
 /// Wraps the generated text template client so every call runs through the shared BaseAPI handler
 /// and carries the impersonation user of this instance.
 /// </summary>
-public class TextTemplatesApi : BaseAPI<ITextTemplatesApi>, ITextTemplatesApi
+public class TextTemplatesApi : BaseAPI<Api.ITextTemplatesApi>, ITextTemplatesApi
 {
     public TextTemplatesApi(ILogger log, Configuration configuration, IAccessTokenFetcher? accessTokenFetcher = null, string? impersonationUser = null) :
         base(log, configuration, new AdminAPI.Api.TextTemplatesApi(configuration), accessTokenFetcher, impersonationUser)

@@ -10,7 +10,7 @@ namespace cyroRel.Core.AdminAPI.Extensions.Access;
 /// <summary>
 /// Represents a collection of functions to interact with the API endpoints
 /// </summary>
-public class UsersApi : BaseAPI<IUsersApi>, IUsersApi
+public class UsersApi : BaseAPI<Api.IUsersApi>, IUsersApi
 {
     public UsersApi(ILogger log, Configuration configuration, IAccessTokenFetcher? accessTokenFetcher = null, string? impersonationUser = null) :
         base(log, configuration, new AdminAPI.Api.UsersApi(configuration), accessTokenFetcher, impersonationUser)

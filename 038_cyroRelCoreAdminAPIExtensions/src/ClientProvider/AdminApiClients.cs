@@ -149,7 +149,7 @@ namespace cyroRel.Core.AdminAPI.Extensions.ClientProvider
         /// Both URLs must be non-blank, or ArgumentNullException is thrown before any configuration
         /// is built.
         /// </summary>
-        public AdminApiClients(string cyroRelCore, string cyroRelIdentity, ILogger log)
+        public AdminApiClients(string cyroRelCore, string cyroRelIdentity, ILogger log, string clientId = null, string clientSecret = null)
         {
             if (string.IsNullOrWhiteSpace(cyroRelCore))
             {
@@ -159,7 +159,7 @@ namespace cyroRel.Core.AdminAPI.Extensions.ClientProvider
             {
                 throw new ArgumentNullException("cyroRelIdentity", "Missing cyroRelIdentity URL!");
             }
-            var accessTokenFetcher = new AccessTokenFetcher(null, cyroRelIdentity, true, true, null, null, null,
+            var accessTokenFetcher = new AccessTokenFetcher(log, cyroRelIdentity, true, true, clientId, clientSecret, null,
                 LogLevel.Debug, null);
             config = new Configuration {BasePath = cyroRelCore};
             // Merges with GlobalConfiguration.Instance so that global settings also apply; the

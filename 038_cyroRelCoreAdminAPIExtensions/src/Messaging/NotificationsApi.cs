@@ -3,7 +3,6 @@ using cyroRel.Core.AdminAPI.Client;
 using cyroRel.Core.AdminAPI.Model;
 using cyroRel.Core.API.Common;
 using Microsoft.Extensions.Logging;
-using PollyExtensions;
 using RestSharp;
 using System;
 using System.Threading.Tasks;
@@ -13,7 +12,7 @@ namespace cyroRel.Core.AdminAPI.Extensions.Messaging;
 /// <summary>
 /// Represents a collection of functions to interact with the API endpoints
 /// </summary>
-public class NotificationsApi : BaseAPI<INotificationsApi>, INotificationsApi
+public class NotificationsApi : Access.BaseAPI<Api.INotificationsApi>, Access.INotificationsApi
 {
     /// <summary>
     /// Standard constructor

@@ -3,7 +3,6 @@ using cyroRel.Core.AdminAPI.Client;
 using cyroRel.Core.AdminAPI.Model;
 using cyroRel.Core.API.Common;
 using Microsoft.Extensions.Logging;
-using PollyExtensions;
 using RestSharp;
 using System;
 using System.Collections.Generic;
@@ -14,7 +13,7 @@ namespace cyroRel.Core.AdminAPI.Extensions.Messaging;
 /// <summary>
 /// Represents a collection of functions to interact with the API endpoints
 /// </summary>
-public class ReminderCustomActionsApi : BaseAPI<IReminderCustomActionsApi>, IReminderCustomActionsApi
+public class ReminderCustomActionsApi : Access.BaseAPI<Api.IReminderCustomActionsApi>, Access.IReminderCustomActionsApi
 {
     /// <summary>
     /// Standard constructor

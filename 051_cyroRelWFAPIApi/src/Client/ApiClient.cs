@@ -25,7 +25,7 @@ namespace cyroRel.WF.API.Client
         public JsonSerializerSettings SerializerSettings { get; set; } = new JsonSerializerSettings
         {
             ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
-            ContractResolver = new DefaultContractResolver
+            ContractResolver = new InterfaceContractResolver
             {
                 NamingStrategy = new CamelCaseNamingStrategy { OverrideSpecifiedNames = false }
             }

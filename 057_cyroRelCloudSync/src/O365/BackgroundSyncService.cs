@@ -13,6 +13,8 @@ using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using Microsoft.Graph;
+using Microsoft.Graph.Models;
+using PermissionsRequestBuilder = Microsoft.Graph.Drives.Item.Items.Item.Permissions.PermissionsRequestBuilder;
 
 namespace cyroRel.CloudSync.O365
 {
@@ -99,7 +101,7 @@ namespace cyroRel.CloudSync.O365
 		private void ClearEmptyFolder(ISubscriptionStore subStore, IGraphService client, SyncRequest syncRequest, CancellationToken cancellationToken)
 		{
 			bool foundLinkedSubscription = false;
-			foreach (var cloud in subStore.ListClouds().Where(c => c.Type == CloudType.Office365))
+			foreach (var cloud in subStore.ListClouds().Where(c => c.Type == CloudType.O365))
 			{
 				var subscriptionO365Dtos = subStore.ListSubscription(cloud.CloudId);
 				foreach (var sub in subscriptionO365Dtos )
@@ -295,7 +297,7 @@ namespace cyroRel.CloudSync.O365
 			// Subscriptions expiring before now plus one hour are renewed; with the hourly timer
 			// each one is renewed before its 24 hour lifetime runs out.
 			var expiredPeriod = DateTime.UtcNow.AddHours(1);
-			foreach (var cloud in subStore.ListClouds().Where(c => c.Type == CloudType.Office365))
+			foreach (var cloud in subStore.ListClouds().Where(c => c.Type == CloudType.O365))
 			{
 				var subscriptionO365Dtos = subStore.ListSubscription(cloud.CloudId, expiredPeriod);
 				foreach (var sub in subscriptionO365Dtos)
@@ -417,7 +419,7 @@ namespace cyroRel.CloudSync.O365
 		
 		void SyncAll(ISubscriptionStore subStore, IGraphService client, CancellationToken cancellationToken)
 		{
-			foreach (CloudDto cloud in subStore.ListClouds().Where(c => c.Type == CloudType.Office365))
+			foreach (CloudDto cloud in subStore.ListClouds().Where(c => c.Type == CloudType.O365))
 			{
 				var subscriptionO365Dtos = subStore.ListSubscription(cloud.CloudId);
 				foreach (SubscriptionO365Dto sub in subscriptionO365Dtos )
@@ -902,10 +904,10 @@ namespace cyroRel.CloudSync.O365
 
 		private static async Task<FolderPermissions> FindFolderPermissionByPath(IGraphService client, string driveId, string itemPath, ILogger<BackgroundSyncService> logger)
 		{
-			return await FindFolderPermission(await client.GraphClient.Drives[driveId].Root.ItemWithPath(itemPath).Permissions.Request().Select("inheritedFrom,grantedToV2,roles,id").GetAsync().ConfigureAwait(false), driveId, itemPath, logger).ConfigureAwait(false);
+			return await FindFolderPermission(client, await client.GraphClient.Drives[driveId].Root.ItemWithPath(itemPath).Permissions.GetAsync(rc => rc.QueryParameters.Select = "inheritedFrom,grantedToV2,roles,id".Split(',')).ConfigureAwait(false), driveId, itemPath, logger).ConfigureAwait(false);
 		}
 
-		private static async Task<FolderPermissions> FindFolderPermission(IDriveItemPermissionsCollectionPage? folderPerm, string driveId, string pathOrId, ILogger<BackgroundSyncService> logger)
+		private static async Task<FolderPermissions> FindFolderPermission(IGraphService client, PermissionCollectionResponse? folderPerm, string driveId, string pathOrId, ILogger<BackgroundSyncService> logger)
 		{
 			var users = new Dictionary<string, Roles>();
 			var mailGroups = new Dictionary<string, Roles>();
@@ -914,7 +916,7 @@ namespace cyroRel.CloudSync.O365
 			bool allInherited = true;
 			do
 			{
-				foreach (Permission p in folderPerm!)
+				foreach (Permission p in folderPerm!.Value)
 				{
 					if (p.InheritedFrom == null)
 					{
@@ -965,8 +967,8 @@ namespace cyroRel.CloudSync.O365
 				}
 
 				// All pages of the permission collection are read before the result is built.
-				var folderPermPage = folderPerm.NextPageRequest;
-				folderPerm = folderPermPage == null ? null : await folderPermPage.GetAsync().ConfigureAwait(false);
+				var folderPermPage = folderPerm.OdataNextLink;
+				folderPerm = folderPermPage == null ? null : await new PermissionsRequestBuilder(folderPermPage, client.GraphClient.RequestAdapter).GetAsync().ConfigureAwait(false);
 			} while (folderPerm != null);
 
 			if (allInherited)
@@ -996,7 +998,7 @@ namespace cyroRel.CloudSync.O365
 				throw new ArgumentNullException(nameof(logger));
 			}
 			
-			return await FindFolderPermission(await client.GraphClient.Drives[driveId].Items[itemId].Permissions.Request().Select("inheritedFrom,grantedToV2,roles,id").GetAsync().ConfigureAwait(false), driveId, itemId, logger).ConfigureAwait(false);
+			return await FindFolderPermission(client, await client.GraphClient.Drives[driveId].Items[itemId].Permissions.GetAsync(rc => rc.QueryParameters.Select = "inheritedFrom,grantedToV2,roles,id".Split(',')).ConfigureAwait(false), driveId, itemId, logger).ConfigureAwait(false);
 		}
 
 		/// <summary>
@@ -1059,7 +1061,7 @@ namespace cyroRel.CloudSync.O365
 			
 			// Clouds are unsubscribed in parallel; a failure in one cloud is logged and does not
 			// stop the others.
-			subStore.ListClouds().Where(c => c.Type == CloudType.Office365).AsParallel().ForAll(cloud =>
+			subStore.ListClouds().Where(c => c.Type == CloudType.O365).AsParallel().ForAll(cloud =>
 			{
 				try {
 					var subscriptionO365Dtos = subStore.ListSubscription(cloud.CloudId);

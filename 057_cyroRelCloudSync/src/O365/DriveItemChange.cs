@@ -1,8 +1,9 @@
 using rd = System.Runtime.CompilerServices.RuntimeHelpers;
-using en = System.Collections.Generic.EqualityComparer<Microsoft.Graph.DriveItem>;
+using en = System.Collections.Generic.EqualityComparer<Microsoft.Graph.Models.DriveItem>;
 using eb = System.Collections.Generic.EqualityComparer<bool>;
 using sb = System.Text.StringBuilder;
 using Microsoft.Graph;
+using Microsoft.Graph.Models;
 
 namespace cyroRel.CloudSync.O365;
 

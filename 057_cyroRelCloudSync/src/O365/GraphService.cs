@@ -7,7 +7,13 @@ using System.Text.Json;
 using System.Web;
 using Microsoft.Extensions.Options;
 using Microsoft.Graph;
+using Microsoft.Graph.Models;
+using Microsoft.Graph.Models.ODataErrors;
 using Microsoft.Identity.Client;
+using Microsoft.Kiota.Abstractions;
+using Microsoft.Kiota.Abstractions.Authentication;
+using DeltaRequestBuilder = Microsoft.Graph.Drives.Item.Items.Item.Delta.DeltaRequestBuilder;
+using ChildrenRequestBuilder = Microsoft.Graph.Drives.Item.Items.Item.Children.ChildrenRequestBuilder;
 
 namespace cyroRel.CloudSync.O365;
 
@@ -47,10 +53,10 @@ public class GraphService : IGraphService
         CancellationToken cancellationToken)
     {
         var childrenPage = await this.GetFolderChildrenRequest(driveId, itemId)
-            .GetAsync(cancellationToken)
+            .GetAsync(GetFolderChildrenSelect, cancellationToken)
             .ConfigureAwait(false);
         {
-            foreach (var driveItem in childrenPage)
+            foreach (var driveItem in childrenPage.Value)
             {
                 if (cancellationToken.IsCancellationRequested)
                     return;
@@ -68,10 +74,10 @@ public class GraphService : IGraphService
             }
         }
 
-        while (childrenPage.NextPageRequest != null)
+        while (childrenPage.OdataNextLink != null)
         {
-            childrenPage = await childrenPage.NextPageRequest.GetAsync(cancellationToken).ConfigureAwait(false);
-            foreach (var driveItem in childrenPage)
+            childrenPage = await new ChildrenRequestBuilder(childrenPage.OdataNextLink, this.GraphClient.RequestAdapter).GetAsync(cancellationToken: cancellationToken).ConfigureAwait(false);
+            foreach (var driveItem in childrenPage.Value)
             {
                 if (cancellationToken.IsCancellationRequested)
                     return;
@@ -101,9 +107,9 @@ public class GraphService : IGraphService
         Action<DriveItemChange>? action,
         CancellationToken cancellationToken)
     {
-        var queryOptions = new List<QueryOption>(1);
+        var queryOptions = new List<KeyValuePair<string, string>>(1);
         if (!string.IsNullOrEmpty(deltaToken))
-            queryOptions.Add(new QueryOption("token", deltaToken));
+            queryOptions.Add(new KeyValuePair<string, string>("token", deltaToken));
 
         {
             // With no callback given, each change is only written to the console.
@@ -116,12 +122,12 @@ public class GraphService : IGraphService
         }
 
         var deltaRequest = this.GetDeltaRequest(resourcePath, queryOptions);
-        IDriveItemDeltaCollectionPage page;
+        Microsoft.Graph.Drives.Item.Items.Item.Delta.DeltaGetResponse page;
         try
         {
-            page = await deltaRequest.GetAsync(cancellationToken).ConfigureAwait(false);
+            page = await deltaRequest.GetAsDeltaGetResponseAsync(AddPreferDeltaHeader, cancellationToken).ConfigureAwait(false);
         }
-        catch (ServiceException ex) when (string.Equals(ex.Error?.Code, "resyncRequired", StringComparison.Ordinal))
+        catch (ODataError ex) when (string.Equals(ex.Error?.Code, "resyncRequired", StringComparison.Ordinal))
         {
             this._logger.LogWarning(
                 "FindChanges: Path: {resourcePath} Token: {deltaToken} failed - do full sync!",
@@ -130,15 +136,15 @@ public class GraphService : IGraphService
             // Clearing the token makes isInitial true, so callers treat every item from this run
             // as part of a full sync.
             deltaToken = null;
-            queryOptions = new List<QueryOption>(1);
+            queryOptions = new List<KeyValuePair<string, string>>(1);
             deltaRequest = this.GetDeltaRequest(resourcePath, queryOptions);
-            page = await deltaRequest.GetAsync(cancellationToken).ConfigureAwait(false);
+            page = await deltaRequest.GetAsDeltaGetResponseAsync(AddPreferDeltaHeader, cancellationToken).ConfigureAwait(false);
         }
 
         if (cancellationToken.IsCancellationRequested)
             return null;
         var isInitial = string.IsNullOrEmpty(deltaToken);
-        foreach (var driveItem in page)
+        foreach (var driveItem in page.Value)
         {
             if (cancellationToken.IsCancellationRequested)
                 return null;
@@ -148,16 +154,15 @@ public class GraphService : IGraphService
 
         // The delta link is only expected on the last page; it is read again for each page, so the
         // value kept comes from the final page.
-        string? deltaLink = page?.GetAdditionalDataOrDefault<DriveItem, string>("@odata.deltaLink", "");
-        while (page?.NextPageRequest != null)
+        string? deltaLink = page?.OdataDeltaLink ?? "";
+        while (page?.OdataNextLink != null)
         {
-            deltaRequest = page.NextPageRequest;
+            deltaRequest = new DeltaRequestBuilder(page.OdataNextLink, this.GraphClient.RequestAdapter);
             // Next-page requests are built from the service's link and do not carry the first
             // request's headers, so the Prefer options are added again.
-            deltaRequest.Headers.Add(GetPreferDeltaHeader());
-            page = await deltaRequest.GetAsync(cancellationToken).ConfigureAwait(false);
-            deltaLink = page?.GetAdditionalDataOrDefault<DriveItem, string>("@odata.deltaLink", "");
-            foreach (var driveItem in page!)
+            page = await deltaRequest.GetAsDeltaGetResponseAsync(AddPreferDeltaHeader, cancellationToken).ConfigureAwait(false);
+            deltaLink = page?.OdataDeltaLink ?? "";
+            foreach (var driveItem in page!.Value)
             {
                 if (cancellationToken.IsCancellationRequested)
                     return null;
@@ -186,9 +191,9 @@ public class GraphService : IGraphService
         this._logger.LogInformation("Unsubscribe {subscriptionId}", subscriptionId);
         try
         {
-            await this.GraphClient.Subscriptions[subscriptionId].Request().DeleteAsync().ConfigureAwait(false);
+            await this.GraphClient.Subscriptions[subscriptionId].DeleteAsync().ConfigureAwait(false);
         }
-        catch (ServiceException ex)
+        catch (ODataError ex)
         {
             if (string.Equals(ex?.Error?.Code, "ResourceNotFound", StringComparison.Ordinal))
             {
@@ -225,8 +230,8 @@ public class GraphService : IGraphService
                     ExpirationDateTime = expiration ?? DateTime.UtcNow.AddHours(24)
                 };
 
-                subscription = await this.GraphClient.Subscriptions[subscriptionId].Request()
-                    .UpdateAsync(subscriptionParam).ConfigureAwait(false);
+                subscription = await this.GraphClient.Subscriptions[subscriptionId]
+                    .PatchAsync(subscriptionParam).ConfigureAwait(false);
                 // The renewed subscription is kept only if it still points at the same resource
                 // with the same client state; otherwise it is deleted and replaced.
                 if (string.Equals(subscription.Resource, resourcePath, StringComparison.Ordinal)
@@ -239,9 +244,9 @@ public class GraphService : IGraphService
                 this._logger.LogWarning(
                     "Subscribe found a different Subscription '{subscriptionId}', remove and re-create it.",
                     subscriptionId);
-                await this.GraphClient.Subscriptions[subscriptionId].Request().DeleteAsync().ConfigureAwait(false);
+                await this.GraphClient.Subscriptions[subscriptionId].DeleteAsync().ConfigureAwait(false);
             }
-            catch (ServiceException ex)
+            catch (ODataError ex)
             {
                 // Any failure to renew or delete is logged and not thrown, and a new subscription
                 // is created below.
@@ -269,7 +274,7 @@ public class GraphService : IGraphService
 
         // The id returned here replaces any id that was passed in, so callers must store the
         // returned value.
-        var result = await this.GraphClient.Subscriptions.Request().AddAsync(newSubscription).ConfigureAwait(false);
+        var result = await this.GraphClient.Subscriptions.PostAsync(newSubscription).ConfigureAwait(false);
 
         subscriptionId = result.Id;
         this._logger.LogInformation(
@@ -283,7 +288,7 @@ public class GraphService : IGraphService
 
     public async Task<string> GetFileLinkAsync(string driveId, string fileId, bool forEdit)
     {
-        var item = await this.GraphClient.Drives[driveId].Items[fileId].Request()
+        var item = await this.GraphClient.Drives[driveId].Items[fileId]
             .GetAsync()
             .ConfigureAwait(false);
 
@@ -294,9 +299,8 @@ public class GraphService : IGraphService
     public async Task<FileDownload> GetStreamAsync(string driveId, string fileId, CancellationToken cancellationToken)
     {
         var fileInfo = await this.GraphClient.Drives[driveId].Items[fileId]
-            .Request()
-            .Select("WebDavUrl,WebUrl,CTag,File,Size,Content,content.downloadUrl,@microsoft.graph.downloadUrl")
-            .GetAsync().ConfigureAwait(false);
+            .GetAsync(rc => rc.QueryParameters.Select = "WebDavUrl,WebUrl,CTag,File,Size,Content,content.downloadUrl,@microsoft.graph.downloadUrl".Split(','))
+            .ConfigureAwait(false);
         // The pre-authenticated download URL is not a typed property and arrives through
         // AdditionalData.
         if (!fileInfo.AdditionalData.TryGetValue("@microsoft.graph.downloadUrl", out var downloadToken))
@@ -347,7 +351,6 @@ public class GraphService : IGraphService
             Replace('/', '_').
             Replace('+', '-');
         var item = await this.GraphClient.Shares[encodedUrl].DriveItem
-            .Request()
             .GetAsync()
             .ConfigureAwait(false);
 
@@ -356,7 +359,7 @@ public class GraphService : IGraphService
 
     public async Task<DriveItem> GetDriveItem(string driveId, string itemId)
     {
-        var item = await this.GraphClient.Drives[driveId].Items[itemId].Request()
+        var item = await this.GraphClient.Drives[driveId].Items[itemId]
             .GetAsync()
             .ConfigureAwait(false);
 
@@ -369,18 +372,19 @@ public class GraphService : IGraphService
     /// </summary>
     public async Task<bool> DeleteItem(string driveId, string itemId, string? tag)
     {
-        var request = this.GraphClient.Drives[driveId].Items[itemId].Request();
+        var request = this.GraphClient.Drives[driveId].Items[itemId];
         // With a tag, the delete only happens if the item's current etag equals it; without one it
         // is unconditional.
-        if (!string.IsNullOrEmpty(tag))
-            request.Headers.Add(new HeaderOption("if-match", tag));
-
         try
         {
-            await request.DeleteAsync().ConfigureAwait(false);
+            await request.DeleteAsync(rc =>
+            {
+                if (!string.IsNullOrEmpty(tag))
+                    rc.Headers.Add("if-match", tag);
+            }).ConfigureAwait(false);
             return true;
         }
-        catch (ServiceException e) when (e.StatusCode == System.Net.HttpStatusCode.PreconditionFailed)
+        catch (ApiException e) when (e.ResponseStatusCode == (int)System.Net.HttpStatusCode.PreconditionFailed)
         {
             return false;
         }
@@ -434,55 +438,75 @@ public class GraphService : IGraphService
         }
 
         // Runs before every Graph request; MSAL returns a cached app token until it needs renewal.
-        async Task AuthenticateRequestAsyncDelegate(HttpRequestMessage requestMessage)
+        async Task AuthenticateRequestAsyncDelegate(RequestInformation requestMessage)
         {
             // Retrieve an access token for Microsoft Graph (gets a fresh token if needed).
             var scopes = new[] { "https://graph.microsoft.com/.default" };
             var authResult = await app.AcquireTokenForClient(scopes).ExecuteAsync().ConfigureAwait(false);
 
             // Add the access token in the Authorization header of the API request.
-            requestMessage.Headers.Authorization =
-                new AuthenticationHeaderValue("Bearer", authResult.AccessToken);
+            requestMessage.Headers.Add("Authorization",
+                new AuthenticationHeaderValue("Bearer", authResult.AccessToken).ToString());
         }
 
         return new GraphServiceClient(new DelegateAuthenticationProvider(AuthenticateRequestAsyncDelegate));
     }
 
     /// <summary>
+    /// Graph SDK 5 (Kiota) has no DelegateAuthenticationProvider of its own; this one runs the
+    /// given delegate on every request, as the v4 provider did.
+    /// </summary>
+    private sealed class DelegateAuthenticationProvider(Func<RequestInformation, Task> authenticateRequest) : IAuthenticationProvider
+    {
+        public Task AuthenticateRequestAsync(RequestInformation request, Dictionary<string, object>? additionalAuthenticationContext = null, CancellationToken cancellationToken = default)
+            => authenticateRequest(request);
+    }
+
+    /// <summary>
     /// Only the fields needed to build DriveItemFolder and the tags are requested.
     /// </summary>
-    private IDriveItemChildrenCollectionRequest GetFolderChildrenRequest(string driveId, string itemId)
+    private ChildrenRequestBuilder GetFolderChildrenRequest(string driveId, string itemId)
     {
-        return this.GraphClient.Drives[driveId].Items[itemId].Children.Request()
-            .Select("childCount,name,LastModifiedDateTime,folder,id,etag,ctag");
+        return this.GraphClient.Drives[driveId].Items[itemId].Children;
+    }
+
+    private static void GetFolderChildrenSelect(RequestConfiguration<ChildrenRequestBuilder.ChildrenRequestBuilderGetQueryParameters> request)
+    {
+        request.QueryParameters.Select = "childCount,name,LastModifiedDateTime,folder,id,etag,ctag".Split(',');
     }
 
     /// <summary>
     /// The URL is built by plain concatenation, so resourcePath must start with "/", e.g.
     /// "/drives/{id}/root".
     /// </summary>
-    private IDriveItemDeltaRequest GetDeltaRequest(string resourcePath, List<QueryOption> queryOptions)
+    private DeltaRequestBuilder GetDeltaRequest(string resourcePath, List<KeyValuePair<string, string>> queryOptions)
     {
-        var request =
-            new DriveItemDeltaRequest(
-                this.GraphClient.BaseUrl + resourcePath + "/microsoft.graph.delta",
-                this.GraphClient,
-                queryOptions);
-        request.Headers.Add(GetPreferDeltaHeader());
         // "*" keeps the default fields, and webDavUrl is added because it is not returned by
         // default.
-        request.QueryOptions.Add(new QueryOption("select", "*,webDavUrl"));
+        queryOptions.Add(new KeyValuePair<string, string>("$select", "*,webDavUrl"));
+        var request =
+            new DeltaRequestBuilder(
+                this.GraphClient.RequestAdapter.BaseUrl + resourcePath + "/microsoft.graph.delta?" +
+                string.Join("&", queryOptions.Select(q => q.Key + "=" + Uri.EscapeDataString(q.Value))),
+                this.GraphClient.RequestAdapter);
 
         return request;
+    }
+
+    private static void AddPreferDeltaHeader<T>(RequestConfiguration<T> request)
+        where T : class, new()
+    {
+        var header = GetPreferDeltaHeader();
+        request.Headers.Add(header.Key, header.Value);
     }
 
     /// <summary>
     /// Asks delta to report removed items as deleted, include items under permission gaps, and
     /// report sharing changes hierarchically.
     /// </summary>
-    internal static HeaderOption GetPreferDeltaHeader()
+    internal static KeyValuePair<string, string> GetPreferDeltaHeader()
     {
-        return new HeaderOption(
+        return new KeyValuePair<string, string>(
             "Prefer",
             "deltashowremovedasdeleted,deltatraversepermissiongaps,deltashowsharingchanges,hierarchicalsharing");
     }

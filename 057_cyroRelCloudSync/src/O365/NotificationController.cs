@@ -90,11 +90,11 @@ namespace cyroRel.CloudSync.O365
                     // camelCase strings or as plain integers.
                     var opt = new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
                     opt.Converters.Add(new JsonStringEnumConverter(JsonNamingPolicy.CamelCase, allowIntegerValues: true));
-                    var collection = await JsonSerializer.DeserializeAsync<Microsoft.Graph.ChangeNotificationCollection>(
+                    var collection = await JsonSerializer.DeserializeAsync<Microsoft.Graph.Models.ChangeNotificationCollection>(
                         Request.Body, opt);
                     // Each notification in the batch becomes its own request. If parsing fails
                     // partway, the items already enqueued stay queued.
-                    foreach (Microsoft.Graph.ChangeNotification notification in collection.Value)
+                    foreach (Microsoft.Graph.Models.ChangeNotification notification in collection.Value)
                     {
                         // The "d" format gives the hyphenated 36-character Guid text, for example
                         // "00000000-0000-0000-0000-000000000000". A null SubscriptionId stays

@@ -4,14 +4,14 @@ using Microsoft.Graph;
 
 namespace cyroRel.CloudSync.Permissions;
 
-public static class PermissionHelper
+public static partial class PermissionHelper
 {
     /// <summary>
     /// Extension to convert Permission.Roles list as Roles Enum
     /// </summary>
     /// <param name="perm"></param>
     /// <returns></returns>
-    public static Roles GetRolesAsEnum(this global::Microsoft.Graph.Permission perm)
+    public static Roles GetRolesAsEnum(this global::Microsoft.Graph.Models.Permission perm)
     {
         if (perm == null)
             return Roles.None;

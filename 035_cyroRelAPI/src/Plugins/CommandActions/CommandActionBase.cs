@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using cyroRel.API.Plugins.CommandHelpers;
-using cyroRel.PublicationPortal.API.Common;
 using cyroRel.Utils;
 using log4net;
 using Prism.Events;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using cyroRel.PublicationPortal.API.Common;
 using Prism.Events;
 
 namespace cyroRel.API.Plugins.CommandActions

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using cyroRel.API.Plugins.CommandHelpers;
-using cyroRel.PublicationPortal.API.Common;
 using Nornenia.Unify.Common;
 using Prism.Events;
 

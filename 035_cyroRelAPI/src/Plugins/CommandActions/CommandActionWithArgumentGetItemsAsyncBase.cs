@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
-using cyroRel.PublicationPortal.API.Common;
 using Prism.Events;
 
 namespace cyroRel.API.Plugins.CommandActions

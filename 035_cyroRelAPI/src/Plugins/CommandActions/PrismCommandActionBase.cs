@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using cyroRel.API.Plugins.CommandHelpers;
-using cyroRel.PublicationPortal.API.Common;
 using cyroRel.Utils;
 using log4net;
 using Nornenia.Unify.Common;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
-using cyroRel.PublicationPortal.API.Common;
 using Prism.Events;
 
 namespace cyroRel.API.Plugins.CommandActions

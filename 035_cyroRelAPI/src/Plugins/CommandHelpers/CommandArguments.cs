@@ -1,4 +1,3 @@
-using cyroRel.PublicationPortal.API.Common;
 using System;
 using System.Linq;
 

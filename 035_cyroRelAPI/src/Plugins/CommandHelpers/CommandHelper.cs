@@ -1,6 +1,5 @@
 using System;
 using cyroRel.Common.ItemOperations;
-using cyroRel.PublicationPortal.API.Common;
 using Nornenia.Unify.Common;
 
 namespace cyroRel.API.Plugins.CommandHelpers

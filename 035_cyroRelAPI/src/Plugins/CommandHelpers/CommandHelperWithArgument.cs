@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using cyroRel.PublicationPortal.API.Common;
 using Nornenia.Unify.Common;
 
 namespace cyroRel.API.Plugins.CommandHelpers

@@ -82,7 +82,7 @@ namespace cyroRel.CloudSync.DB.Migrations.Oracle
                         .HasColumnName("CLOUD_ID");
 
                     // Identity starts at 1 and steps by 1.
-                    OracleModelBuilderExtensions.UseIdentityColumn(b.Property<int>("CloudId"), 1L, 1);
+                    OraclePropertyBuilderExtensions.UseIdentityColumn(b.Property<int>("CloudId"), 1L, 1);
 
                     b.Property<int>("ArchiveId")
                         .HasColumnType("NUMBER(10)")
@@ -133,7 +133,7 @@ namespace cyroRel.CloudSync.DB.Migrations.Oracle
                         .HasColumnType("NUMBER(10)")
                         .HasColumnName("ID");
 
-                    OracleModelBuilderExtensions.UseIdentityColumn(b.Property<int>("Id"), 1L, 1);
+                    OraclePropertyBuilderExtensions.UseIdentityColumn(b.Property<int>("Id"), 1L, 1);
 
                     b.Property<string>("ClientState")
                         .HasMaxLength(300)
@@ -191,7 +191,7 @@ namespace cyroRel.CloudSync.DB.Migrations.Oracle
                         .HasColumnType("NUMBER(10)")
                         .HasColumnName("ID");
 
-                    OracleModelBuilderExtensions.UseIdentityColumn(b.Property<int>("Id"), 1L, 1);
+                    OraclePropertyBuilderExtensions.UseIdentityColumn(b.Property<int>("Id"), 1L, 1);
 
                     b.Property<int>("CloudId")
                         .HasColumnType("NUMBER(10)")

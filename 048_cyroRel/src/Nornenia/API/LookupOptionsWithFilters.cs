@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Text;
+using cyroRel.Common;
 using cyroRel.Common.GRPC;
 using ProtoBuf;
 

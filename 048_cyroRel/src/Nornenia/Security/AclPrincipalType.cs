@@ -22,6 +22,7 @@ namespace Nornenia.Security
         MaileDiscovery = 30,
 
         [EnumMember]
-        DelegatedMailboxUser = 40
+        DelegatedMailboxUser = 40,
+        None = NotSet
     }
 }

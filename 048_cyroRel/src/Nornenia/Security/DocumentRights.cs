@@ -56,5 +56,6 @@ public enum DocumentRights : uint
 	[EnumMember]
 	NoAccess = 0u,
 	[EnumMember]
-	FullAccess = uint.MaxValue
+	FullAccess = uint.MaxValue,
+	None = NoAccess
 }

@@ -44,8 +44,8 @@ namespace Nornenia.Security
                 UserId = userId.GetValueOrDefault(0),
                 GroupId = groupId.GetValueOrDefault(0),
 
-                FolderRights = readOnly == true ? AssignedRights.GetReadOnlyFolderRights() : new HashSet<FolderRights> { FolderRights.FullAccess},
-                DocumentRights = readOnly == true ? AssignedRights.GetReadOnlyDocumentRights() : new HashSet<DocumentRights> { DocumentRights.FullAccess }
+                FolderRights = readOnly == true ? AssignedRights.GetReadOnlyFolderRights() : new HashSet<FolderRights> { Nornenia.Security.FolderRights.FullAccess},
+                DocumentRights = readOnly == true ? AssignedRights.GetReadOnlyDocumentRights() : new HashSet<DocumentRights> { Nornenia.Security.DocumentRights.FullAccess }
             };
             return extendedRights;
         }

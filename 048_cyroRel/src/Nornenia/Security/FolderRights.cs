@@ -40,5 +40,6 @@ public enum FolderRights : uint
 	/// FullAccess.
 	/// </summary>
 	[EnumMember]
-	FullAccess = uint.MaxValue
+	FullAccess = uint.MaxValue,
+	None = NoAccess
 }

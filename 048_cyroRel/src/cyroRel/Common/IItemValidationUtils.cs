@@ -24,7 +24,7 @@ namespace cyroRel.Common
         /// <summary>
         /// Verify if Link exists, when source URI starts with doc
         /// </summary>
-        Task<(bool isOK, List<ItemLink> Links)> VerifyLinkAlreadyExists(ItemURI targetFolderItemURI,
+        Task<(bool HasConflict, List<ItemLink> ItemLinksInFolder)> VerifyLinkAlreadyExists(ItemURI targetFolderItemURI,
                                                                          EID documentEID,
                                                                          string sourceDocumentName);
 
@@ -33,7 +33,7 @@ namespace cyroRel.Common
         /// <summary>
         /// Verify if Link exists, when source URI starts with elem
         /// </summary>
-        Task<(bool isOK, List<ItemLink> Links)> VerifyLinkAlreadyExists(ItemURI targetFolderItemURI,
+        Task<(bool HasConflict, List<ItemLink> ItemLinksInFolder)> VerifyLinkAlreadyExists(ItemURI targetFolderItemURI,
                                                                          ItemURI sourceFolderItemURI,
                                                                          string sourceFolderName);
 
@@ -112,7 +112,7 @@ namespace cyroRel.Common
         /// <summary>
         /// Check if name is unique for document
         /// </summary>
-        Task<(bool isOK, NameUnique unique)> CheckUniqueDocumentName(string sourceDocumentName,
+        Task<(bool HasError, NameUnique NameUnique)> CheckUniqueDocumentName(string sourceDocumentName,
                                                                      ItemURI targetElementItemURI);
 
 
@@ -120,7 +120,7 @@ namespace cyroRel.Common
         /// <summary>
         /// Check if name is unique for element
         /// </summary>
-        Task<(bool isOK, NameUnique unique)> CheckUniqueElementName(string sourceElementName,
+        Task<(bool HasError, NameUnique NameUnique)> CheckUniqueElementName(string sourceElementName,
                                                                     int sourceElementFormatId,
                                                                     ItemURI targetElementItemURI);
 

@@ -22,7 +22,10 @@ namespace Microsoft.Extensions.DependencyInjection
 
             // One factory instance is shared by the whole container; the two addresses are read
             // once and later configuration changes are not picked up.
-            _ = services.AddSingleton<ClientProvider.IAdminApiClients>(_ => new ClientProvider.AdminApiClients(cyroRelCore, cyroRelIdentity));
+            // The identity client id and secret come from configuration (urls:IdentityClientId / urls:IdentityClientSecret).
+            var clientId = configuration["urls:IdentityClientId"];
+            var clientSecret = configuration["urls:IdentityClientSecret"];
+            _ = services.AddSingleton<ClientProvider.IAdminApiClients>(_ => new ClientProvider.AdminApiClients(cyroRelCore, cyroRelIdentity, null, clientId, clientSecret));
 
             return services;
         }

@@ -79,5 +79,6 @@ public enum DocumentField
 	ItemStatus = 69,
 	CustomStatus = 70,
 	CheckoutId = 71,
-	CheckoutDate = 72
+	CheckoutDate = 72,
+	Unknown = NotSet
 }

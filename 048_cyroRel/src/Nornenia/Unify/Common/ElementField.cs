@@ -78,5 +78,8 @@ public enum ElementField
 	[Obsolete("Not supported anymore", true)]
 	ParentWebDavName = 64,
 	ItemStatus = 65,
-	CustomStatus = 66
+	CustomStatus = 66,
+	FileSize = 67,
+	DisplayPath = 68,
+	Unknown = NotSet
 }

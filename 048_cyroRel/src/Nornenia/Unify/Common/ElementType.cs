@@ -11,5 +11,6 @@ public enum ElementType
 	Department,
 	Shelf,
 	Folder,
-	Register
+	Register,
+	ETDummy
 }

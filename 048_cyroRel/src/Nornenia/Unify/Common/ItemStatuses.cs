@@ -29,5 +29,6 @@ public enum ItemStatuses
 	/// they are not single statuses.
 	/// </summary>
 	CopyDocumentMask = -31872,
-	MoveDocumentMask = -22540
+	MoveDocumentMask = -22540,
+	Undefined = Nothing
 }

@@ -1,4 +1,5 @@
 using System;
+using cyroRel.Utils;
 using System.Diagnostics;
 using ProtoBuf;
 namespace Nornenia.Unify.Common;

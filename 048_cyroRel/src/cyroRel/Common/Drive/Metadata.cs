@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using cyroRel.Utils;
 
 using cyroRel.Common.GRPC;
 

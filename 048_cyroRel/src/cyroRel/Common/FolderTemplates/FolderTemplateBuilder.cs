@@ -22,7 +22,7 @@ namespace cyroRel.Common.FolderTemplates
         }
 
         [Obsolete("Replaced by IFolderTemplateCreator.Build()")]
-        public FolderTemplate Build(
+        public cyroRel.Plugins.CommandAction.FolderTemplates.FolderTemplate Build(
             string name = null,
             string description = null,
             HierarchyElementRecursive folder = null,
@@ -33,7 +33,7 @@ namespace cyroRel.Common.FolderTemplates
         {
             // Recipient and owner lists are never null in the result. A null folder gives a null
             // icon.
-            return new FolderTemplate()
+            return new cyroRel.Plugins.CommandAction.FolderTemplates.FolderTemplate()
             {
                 Name = name,
                 Description = description,

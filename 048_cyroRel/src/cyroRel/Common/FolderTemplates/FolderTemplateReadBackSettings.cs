@@ -26,6 +26,8 @@ namespace cyroRel.Common.FolderTemplates
         /// Only load folders.
         /// </summary>
         [EnumMember]
-        Short
+        Short,
+        [EnumMember]
+        None
     }
 }

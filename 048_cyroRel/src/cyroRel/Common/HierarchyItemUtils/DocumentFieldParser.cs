@@ -1,5 +1,6 @@
 using Nornenia.Unify.Common;
 using System;
+using cyroRel.Utils;
 using System.Collections.Generic;
 using System.Linq;
 

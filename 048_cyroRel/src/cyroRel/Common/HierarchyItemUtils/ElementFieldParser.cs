@@ -1,4 +1,5 @@
 using System;
+using cyroRel.Utils;
 using System.Collections.Generic;
 using System.Linq;
 using Nornenia.Unify.Common;

@@ -9,7 +9,9 @@ namespace cyroRel.Common.Hints
         Folder = 1,
         Link = 2,
         ArchiveUnit = 3,
-        Permission = 4
+        Permission = 4,
+        None = NotSet,
+        Unknown = NotSet
     }
 
     public enum ResultSize
@@ -29,6 +31,8 @@ namespace cyroRel.Common.Hints
         List,
         Position,
         Count,
+        Sort,
+        Sort_Filter
     }
 
     public enum QueryBlockName
@@ -38,6 +42,7 @@ namespace cyroRel.Common.Hints
         Permission,
         Paging,
         Count,
-        Position
+        Position,
+        Unknown = NotSet
     }
 }

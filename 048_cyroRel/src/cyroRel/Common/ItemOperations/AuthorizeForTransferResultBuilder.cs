@@ -518,7 +518,7 @@ public class AuthorizeForTransferResultBuilder : IAuthorizeForTransferResultBuil
     {
         // Only DIRECTLY_DELETED and INDIRECTLY_DELETED count as deleted. UNKNOWN, the default,
         // selects the non-deleted variants.
-        var isDeleted = deleted.IsAny(BreadcrumbDataDeletedValues.DIRECTLY_DELETED, BreadcrumbDataDeletedValues.INDIRECTLY_DELETED);
+        var isDeleted = Nornenia.Unify.Common.EnumExtensions.IsAny(deleted, BreadcrumbDataDeletedValues.DIRECTLY_DELETED, BreadcrumbDataDeletedValues.INDIRECTLY_DELETED);
 
         if (tooManyLevels)
         {
@@ -562,7 +562,7 @@ public class AuthorizeForTransferResultBuilder : IAuthorizeForTransferResultBuil
                 {
                     // Membership is decided by RecursiveReasons alone. A reason added there
                     // changes grouping here and in RemoveDuplicates together.
-                    if (result.Reason.IsAny(RecursiveReasons))
+                    if (Nornenia.Unify.Common.EnumExtensions.IsAny(result.Reason, RecursiveReasons))
                     {
                         var found = false;
 

@@ -23,8 +23,8 @@ public interface IItemValidationUtils
     /// Both overloads also return the links in the target folder. The document form matches by EID
     /// and the folder form by ItemURI.
     /// </summary>
-    public Task<(bool, List<ItemLink>)> VerifyLinkAlreadyExists(ItemURI targetFolderItemURI, EID documentEID, string sourceDocumentName);
-    public Task<(bool, List<ItemLink>)> VerifyLinkAlreadyExists(ItemURI targetFolderItemURI, ItemURI sourceFolderItemURI, string sourceFolderName);
+    public Task<(bool linkError, List<ItemLink> linkItems)> VerifyLinkAlreadyExists(ItemURI targetFolderItemURI, EID documentEID, string sourceDocumentName);
+    public Task<(bool linkError, List<ItemLink> linkItems)> VerifyLinkAlreadyExists(ItemURI targetFolderItemURI, ItemURI sourceFolderItemURI, string sourceFolderName);
     public bool VerifyHierarchyForCopy(ItemURI sourceItemURI, ItemURI targetItemURI);
     public bool VerifyHierarchyForMove(ItemURI sourceItemURI, ItemURI targetItemURI);
     public bool VerifySiteForMove(ItemURI sourceItemURI, ItemURI targetElementItemURI);
@@ -44,8 +44,8 @@ public interface IItemValidationUtils
     /// The element check needs the source format id, mirroring Element_ValidateNameForCreateAsync.
     /// The document check does not.
     /// </summary>
-    public Task<(bool, NameUnique)> CheckUniqueDocumentName(string sourceDocumentName, ItemURI targetElementItemURI);
-    public Task<(bool, NameUnique)> CheckUniqueElementName(string sourceElementName, int sourceElementFormatId, ItemURI targetElementItemURI);
+    public Task<(bool Error, NameUnique NameUnique)> CheckUniqueDocumentName(string sourceDocumentName, ItemURI targetElementItemURI);
+    public Task<(bool Error, NameUnique NameUnique)> CheckUniqueElementName(string sourceElementName, int sourceElementFormatId, ItemURI targetElementItemURI);
 
     public Task<HierarchyDocument> FetchHierarchyDocument(ItemURI itemUri, string itemUriName);
     public Task<HierarchyElement> FetchHierarchyElement(ItemURI itemUri, string itemUriName);

@@ -11,5 +11,5 @@ public interface IItemValidationsFactory
     /// Like IItemOperationUtilsFactory.Build but without the operation helpers. The payload binds
     /// at run time.
     /// </summary>
-    public (IItemValidations, IItemValidationUtils) Build(dynamic payload);
+    public (IItemValidations Validations, IItemValidationUtils Utils) Build(dynamic payload);
 }

@@ -28,18 +28,18 @@ public interface IItemValidationsUtilsBackend
 	public Task<(List<ItemLink>, Exception)> ItemLinks_GetLinksInFolder(ItemURI targetFolderItemUriOrLink);
 	public Task<(int itemLinkId, Exception)> ItemLink_CreateAsync(string description, string sourceItemUriOrLink, string targetItemUriOrLink, ItemLinkType linkType);
 
-	public Task<(int, Exception)> Element_GetLevelCountAsync(string itemUri);
+	public Task<(int Result, Exception Exception)> Element_GetLevelCountAsync(string itemUri);
 
 	/// <summary>
 	/// The element check also needs the format id, because element names are validated per format
 	/// and document names are not.
 	/// </summary>
-	public Task<(NameUnique, Exception)> Document_ValidateNameForCreateAsync(string webDavName, string parentElementItemUri);
-	public Task<(NameUnique, Exception)> Element_ValidateNameForCreateAsync(string webDavName, string parentElementItemUri, int elementFormatId);
+	public Task<(NameUnique Result, Exception Exception)> Document_ValidateNameForCreateAsync(string webDavName, string parentElementItemUri);
+	public Task<(NameUnique Result, Exception Exception)> Element_ValidateNameForCreateAsync(string webDavName, string parentElementItemUri, int elementFormatId);
 
-	public Task<(HierarchyDocument, Exception)> Document_GetByItemUriAsync(string documentItemUri, bool returnDeleted = false);
-	public Task<(HierarchyElement, Exception)> Element_GetAsync(string itemUri);
-	public Task<(ElementFormat, Exception)> ElementFormat_GetByIdAsync(int ownerFormatId);
+	public Task<(HierarchyDocument Result, Exception Exception)> Document_GetByItemUriAsync(string documentItemUri, bool returnDeleted = false);
+	public Task<(HierarchyElement Result, Exception Exception)> Element_GetAsync(string itemUri);
+	public Task<(ElementFormat Result, Exception Exception)> ElementFormat_GetByIdAsync(int ownerFormatId);
 
 	public Task<(string, Exception)> Document_MoveAsync(HierarchyDocument sourceDocument, string targetItemUri);
 	public Task<(string, Exception)> Document_CopyAsync(HierarchyDocument sourceDocument, string targetItemUri);

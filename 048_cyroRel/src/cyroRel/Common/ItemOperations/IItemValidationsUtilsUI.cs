@@ -9,8 +9,8 @@ public interface IItemValidationsUtilsUI
 	/// Unlike IItemValidationUtils.ShowWarning, each call here also takes a caption and a payload
 	/// bound at run time.
 	/// </summary>
-	public void ShowWarning(string message, string caption, dynamic payload);
-	public void ShowFailure(string message, string caption, dynamic payload);
-	public void ShowNoRight(FolderRights folderRight, string caption, dynamic payload);
-	public void ShowNoRight(DocumentRights documentRight, string caption, dynamic payload);
+	public void ShowWarning(string message, string caption = null, dynamic payload = null);
+	public void ShowFailure(string message, string caption = null, dynamic payload = null);
+	public void ShowNoRight(FolderRights folderRight, string caption = null, dynamic payload = null);
+	public void ShowNoRight(DocumentRights documentRight, string caption = null, dynamic payload = null);
 }

@@ -17,6 +17,7 @@ namespace cyroRel.Common.ItemOperations
         TooManyLevels,
         NameAlreadyInUse,
         LinkAlreadyExists,
-        FailedToCreateLink
+        FailedToCreateLink,
+        WrongOperation
     }
 }

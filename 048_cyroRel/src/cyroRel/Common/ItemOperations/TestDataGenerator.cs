@@ -136,7 +136,7 @@ public class TestDataGenerator
             Builder.BuildSourceIsLinkItself(sourceParentFolderUri),
             Builder.BuildCanNotFetchElement(sourceUriAlt, UiItemType.SourceElement),
             Builder.BuildCanNotFetchFormat(sourceHierarchyItem, UiItemType.SourceElement),
-            Builder.BuildLinkAlreadyExists(targetUri, itemByEidLink: itemWithOnlyAdministratorEid, itemWebdavName: sourceHierarchyDocument.WebDavName),
+            Builder.BuildLinkAlreadyExists(targetUri, itemWithOnlyAdministratorEid, sourceHierarchyDocument.WebDavName),
             Builder.BuildLinkAlreadyExists(targetUri, new ItemURI(sourceUri), "sourceElementWebDavName"),
             Builder.BuildChildTypeIsNotAllowed(targetHierarchyElement, targetHierarchyElement2),
             Builder.BuildSameFolder(sourceParentFolderUri, targetParentFolderUri),

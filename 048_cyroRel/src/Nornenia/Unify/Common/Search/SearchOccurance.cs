@@ -35,6 +35,8 @@ namespace Nornenia.Unify.Common.Search
         /// Numbering starts at 1, so default(SearchOccurance), which is 0, is not a named member.
         /// </summary>
         [EnumMember]
-        Filter = 4
+        Filter = 4,
+        [EnumMember]
+        None = 0
     };
 }

@@ -132,6 +132,7 @@ namespace Nornenia.Unify.Common.Search
         /// Use this operator to search for documents/folders matching a custom DSL expression.
         /// </summary>
         [EnumMember]
-        Script = 20
+        Script = 20,
+        None = 0
     }
 }

@@ -67,7 +67,7 @@ public class SearchQueryContinue : IEquatable<SearchQueryContinue>, ICloneable
 		if (other is null) { return false; }
 
 		if (!string.Equals(Id, other.Id)) { return false; }
-		return CommonHelper.ArrayEquals(LastKeys ?? new List<object?>(), other.LastKeys ?? new List<object?>());
+		return (LastKeys ?? new List<object?>()).ArrayEquals(other.LastKeys ?? new List<object?>());
 	}
 	public override bool Equals(object? obj) => Equals(obj as SearchQueryContinue);
 

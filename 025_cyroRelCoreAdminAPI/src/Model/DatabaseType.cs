@@ -1,0 +1,27 @@
+// Written for the build recovery: this generated model was missing from the first commit; members from its callers.
+using System.Runtime.Serialization;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace cyroRel.Core.AdminAPI.Model
+{
+    /// <summary>
+    /// Defines DatabaseType
+    /// </summary>
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum DatabaseType
+    {
+        [EnumMember(Value = "MSSQL")]
+        MSSQL = 1,
+        [EnumMember(Value = "Oracle")]
+        Oracle = 2,
+        [EnumMember(Value = "PostgreSQL")]
+        PostgreSQL = 3,
+        [EnumMember(Value = "Firebird")]
+        Firebird = 4,
+        [EnumMember(Value = "MySql")]
+        MySql = 5,
+        /// <summary>Older name of MSSQL, used by the CMIS part (006).</summary>
+        MSQL = MSSQL
+    }
+}

@@ -1,0 +1,30 @@
+// Added for the build (issue 12): content change types of INorneniaArchive (AddContent, ChangeDoc),
+// declared nowhere in the repo. Members are those 062 uses.
+using System.Collections.Generic;
+
+namespace Nornenia.Archive
+{
+    /// <summary>A content to add: its properties and its file.</summary>
+    public class ContentSimple
+    {
+        public IDescValue[] Properties { get; set; }
+        public NorneniaFileInfoSimple ContentFile { get; set; }
+    }
+
+    /// <summary>One change of a document's contents (create, remove or change the content Conid).</summary>
+    public class ContentChange
+    {
+        public enum ChangeType
+        {
+            cCreate,
+            cRemove,
+            cChange
+        }
+
+        public ChangeType Type { get; set; }
+        public string Conid { get; set; }
+        public ContentSimple Content { get; set; }
+        public IList<NorneniaFileInfoSimple> Annotations { get; set; }
+    }
+
+}

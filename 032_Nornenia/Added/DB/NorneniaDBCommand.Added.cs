@@ -1,0 +1,176 @@
+// Added for the build (issue 12): NorneniaDBCommand comes from several decompile passes, so one
+// member has different names in different partial files. The names used but declared nowhere are
+// pointed here at the readable member they stand for (declared in DBAccess.3.2.cs,
+// DBAccess.14.cs, Access.Command.cs, DBAccess.NorneniaDBCommand.cs); members with no readable twin
+// are declared with the behaviour their callers need.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Text;
+using Serilog;
+
+namespace Nornenia.DB
+{
+    public partial class DBAccess
+    {
+        public partial class NorneniaDBCommand
+        {
+            // --- the wrapped provider command (dbComm), connection (dbConn) and statement ---
+            private IDbCommand _cmd { get => dbComm; set => dbComm = value; }
+            private IDbCommand command { get => dbComm; set => dbComm = value; }
+            private IDbCommand sqlCommand => dbComm;
+            private IDbCommand c341e68cb9c87377d105e185057de8732 => dbComm;
+            internal IDbCommand oc => dbComm;
+            /// <summary>The provider command, for data adapters.</summary>
+            internal System.Data.Common.DbCommand InnerObject => dbCommandCommon;
+            private IDbConnection _dbConnection { get => dbConn; set => dbConn = value; }
+            private DatabaseType _dbType => typeOfDb;
+            private string _sSQLCommandName => commandText;
+            /// <summary>The statement text, for error reports.</summary>
+            private string strInsert => commandText;
+            /// <summary>The connection without credentials, for error reports.</summary>
+            private string SQLBatchStatement => DatabaseConnection;
+            private NorneniaDBParameterCollection _params { get => sqlParams; set => sqlParams = value; }
+            private DBConnectionLogger dbLogger { get => logger; set => logger = value; }
+
+            // --- parameter naming: autoParamPrefix and the command type ---
+            private bool insertLogEnabled => autoParamPrefix;
+            private bool convertToAtParameters => autoParamPrefix;
+            private bool PrefixeParamName => IsStoredProcedure;
+            private bool isMSSQL => IsMSSQL;
+
+            // --- logging ---
+            private static ILogger Log => logBackup;
+            private static ILogger log => logBackup;
+            private static ILogger s_logger => logBackup;
+            private static NorneniaStopWatch.SwLog logStopwatch => sw1;
+
+            /// <summary>Set when ExecuteNonQuery is to be refused (statements must be logged through the logger).</summary>
+            private bool _forceLoggingCheck;
+
+            /// <summary>The command text, named in the log of a refused ExecuteNonQuery.</summary>
+            private string UsedCommands => commandText;
+
+            // --- helpers with a readable twin ---
+            private Exception Check_and_RethrowDBError(Exception ex, string callerName) => CreateDBException(ex, callerName);
+
+            private IDbDataParameter NewStandardParameter(ref string name, DbType dbType, ParameterDirection direction, object value, int maxLen)
+                => CreateParameter(ref name, dbType, direction, value, maxLen);
+
+            private void SetLongDataType(IDbDataParameter param, DbType dbType) => FixParameterToDbType(param, dbType);
+
+            private void SetParameterValue(object value, DbType dbType, IDbDataParameter param) => SetParamValue(value, dbType, param);
+
+            private void WrappInitialLONGFetchSizeCommand(int value) => ApplyInitialLONGFetchSize(value);
+
+            private static HashSet<string> cReservedNamesMSSQL => ReservedWords.Mssql;
+            private static HashSet<string> cReservedNamesORACLE => ReservedWords.Oracle;
+
+            // --- CSV export (ExecuteReaderToCsv) ---
+
+            /// <summary>
+            /// A CSV cell: null and DBNull are empty; text is quoted with stringChar (doubled
+            /// inside) when it holds the quote, a separator or a space; other values use the
+            /// invariant culture.
+            /// </summary>
+            private static string ToStringSpecial(object value, string stringChar, char colSep, char rowSep)
+            {
+                if (value == null || value == DBNull.Value)
+                    return string.Empty;
+                string s = value is IFormattable f ? f.ToString(null, CultureInfo.InvariantCulture) : value.ToString();
+                if (string.IsNullOrEmpty(stringChar))
+                    return s;
+                if (s.IndexOf(stringChar, StringComparison.Ordinal) >= 0 || s.IndexOf(colSep) >= 0 || s.IndexOf(rowSep) >= 0 || s.IndexOf(' ') >= 0)
+                    return stringChar + s.Replace(stringChar, stringChar + stringChar) + stringChar;
+                return s;
+            }
+
+            /// <summary>A CSV cell through the caller's converter; null and DBNull are empty.</summary>
+            private static string Default(object value, Func<object, string> customToString)
+            {
+                if (value == null || value == DBNull.Value)
+                    return string.Empty;
+                return customToString(value) ?? string.Empty;
+            }
+
+            /// <summary>One more row of the hex union that carries a long binary value (see BinaryToHexString).</summary>
+            private static void AppendHexChunk(StringBuilder sb, string chunk, string tableAlias)
+            {
+                sb.AppendLine();
+                sb.Append("select '");
+                sb.Append(chunk);
+                sb.Append("' as Data from dual union ");
+            }
+
+            /// <summary>The reader returned when the queried object does not exist: it has no rows.</summary>
+            public class ObjectNotFoundReader : NorneniaDataEmptyReaderBase
+            {
+            }
+        }
+    }
+
+    /// <summary>An empty result (no columns, no rows) for a query on an object that does not exist.</summary>
+    public class NorneniaDataEmptyReader : DBAccess.NorneniaDBCommand.ObjectNotFoundReader
+    {
+    }
+
+    /// <summary>An IDataReader without columns and rows.</summary>
+    public abstract class NorneniaDataEmptyReaderBase : IDataReader
+    {
+        private bool closed;
+        public object this[int i] => throw new IndexOutOfRangeException();
+        public object this[string name] => throw new IndexOutOfRangeException(name);
+        public int Depth => 0;
+        public bool IsClosed => closed;
+        public int RecordsAffected => 0;
+        public int FieldCount => 0;
+        public void Close() => closed = true;
+        public void Dispose() => closed = true;
+        public bool GetBoolean(int i) => throw new IndexOutOfRangeException();
+        public byte GetByte(int i) => throw new IndexOutOfRangeException();
+        public long GetBytes(int i, long fieldOffset, byte[] buffer, int bufferoffset, int length) => throw new IndexOutOfRangeException();
+        public char GetChar(int i) => throw new IndexOutOfRangeException();
+        public long GetChars(int i, long fieldoffset, char[] buffer, int bufferoffset, int length) => throw new IndexOutOfRangeException();
+        public IDataReader GetData(int i) => throw new IndexOutOfRangeException();
+        public string GetDataTypeName(int i) => throw new IndexOutOfRangeException();
+        public DateTime GetDateTime(int i) => throw new IndexOutOfRangeException();
+        public decimal GetDecimal(int i) => throw new IndexOutOfRangeException();
+        public double GetDouble(int i) => throw new IndexOutOfRangeException();
+        public Type GetFieldType(int i) => throw new IndexOutOfRangeException();
+        public float GetFloat(int i) => throw new IndexOutOfRangeException();
+        public Guid GetGuid(int i) => throw new IndexOutOfRangeException();
+        public short GetInt16(int i) => throw new IndexOutOfRangeException();
+        public int GetInt32(int i) => throw new IndexOutOfRangeException();
+        public long GetInt64(int i) => throw new IndexOutOfRangeException();
+        public string GetName(int i) => throw new IndexOutOfRangeException();
+        public int GetOrdinal(string name) => throw new IndexOutOfRangeException(name);
+        public DataTable GetSchemaTable() => new DataTable();
+        public string GetString(int i) => throw new IndexOutOfRangeException();
+        public object GetValue(int i) => throw new IndexOutOfRangeException();
+        public int GetValues(object[] values) => 0;
+        public bool IsDBNull(int i) => throw new IndexOutOfRangeException();
+        public bool NextResult() => false;
+        public bool Read() => false;
+    }
+
+    /// <summary>Formats of values written as SQL literals into logged scripts.</summary>
+    internal static class NorneniaStringFormator
+    {
+        public const string NullString = "NULL";
+        public const string numberFormatInfoLong = "0";
+        public const string numberFormatInfoDecimalPoint = "R";
+        public const string dateTimeFormatInfo = "yyyy-MM-dd HH:mm:ss";
+        public const string utsFormatInfo = "yyyy-MM-dd HH:mm:ss.fff";
+    }
+
+    /// <summary>SQL snippets of the logged scripts.</summary>
+    internal static class Resources
+    {
+        public const string ConstSQLTrue = "1";
+        public const string ConstSQLFalse = "0";
+        public const string ToDateText = "TO_DATE('{0}', 'YYYY-MM-DD HH24:MI:SS')";
+        public const string ToUTSDateTimeText = "TO_TIMESTAMP('{0}', 'YYYY-MM-DD HH24:MI:SS.FF3')";
+        public const string BinaryPrepend = "(select 'x01' as Data from dual union select '";
+    }
+}

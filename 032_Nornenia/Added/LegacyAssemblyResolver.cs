@@ -1,0 +1,53 @@
+// Added for the build (issue 12): the assembly resolver that NorneniaConfigLoader attaches,
+// declared nowhere in the repo. It answers the legacy names of this assembly ("nornenia.utils",
+// "pamutils"), as NorneniaConfigLoader.AssemblyResolve does, so configuration sections typed
+// with the old assembly names still load.
+using System;
+using System.Reflection;
+
+namespace cyroRel.Archive.API.Utils
+{
+    public static class LegacyAssemblyResolver
+    {
+        public static Assembly AssemblyResolve(object sender, ResolveEventArgs args)
+        {
+            AssemblyName asmName = new AssemblyName(args.Name);
+            byte[] publicKeyToken = asmName.GetPublicKeyToken();
+            bool isNotStrongNamed = publicKeyToken == null || publicKeyToken.Length == 0;
+            if (isNotStrongNamed &&
+                (string.Equals(asmName.Name, "nornenia.utils", StringComparison.InvariantCultureIgnoreCase) ||
+                 string.Equals(asmName.Name, "pamutils", StringComparison.InvariantCultureIgnoreCase)))
+                return typeof(LegacyAssemblyResolver).Assembly;
+            return null;
+        }
+    }
+}
+
+namespace Nornenia.Config
+{
+    using System.Configuration;
+    using System.Threading;
+
+    public partial class NorneniaConfigLoader<ConfigSection>
+    {
+        /// <summary>
+        /// Runs a configuration read or write, retrying up to <paramref name="retries"/> times
+        /// with <paramref name="waitMs"/> ms pauses while another writer holds the file
+        /// (ConfigurationErrorsException or IOException); the last failure is thrown.
+        /// </summary>
+        private static T GetReaderWriterLock<T>(Func<T> action, int retries, int waitMs)
+        {
+            for (int attempt = 1; ; attempt++)
+            {
+                try
+                {
+                    return action();
+                }
+                catch (Exception ex) when ((ex is ConfigurationErrorsException || ex is System.IO.IOException) && attempt < retries)
+                {
+                    Thread.Sleep(waitMs);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,78 @@
+// Added for the build (issue 12): the stop watch that times DB and archive operations
+// (namespace NorneniaStopWatch, used as NorneniaStopWatch.NorneniaStopWatch.Create(swLog, info, args)
+// and NorneniaStopWatch.SwLog); declared nowhere in the repo. 048's Nornenia.Unify.Common
+// NorneniaStopWatch is a later, different API.
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using Serilog;
+using Serilog.Events;
+
+namespace NorneniaStopWatch
+{
+    /// <summary>The log a stop watch writes to ("PSW." + name), at Debug level.</summary>
+    public class SwLog
+    {
+        public SwLog(string name)
+        {
+            Name = name;
+        }
+
+        public SwLog(Type type) : this(type.FullName)
+        {
+        }
+
+        public string Name { get; }
+
+        public ILogger Logger => Log.ForContext("SourceContext", "PSW." + Name);
+
+        /// <summary>True when the log writes Debug events, so callers can skip costly arguments.</summary>
+        public bool Enabled() => Logger.IsEnabled(LogEventLevel.Debug);
+    }
+
+    /// <summary>
+    /// Times a block: <c>using (NorneniaStopWatch.Create(swLog, "info", args)) { ... }</c> logs the
+    /// start and, on Dispose, the elapsed milliseconds with the info and arguments.
+    /// </summary>
+    public class NorneniaStopWatch : IDisposable
+    {
+        private static long s_id = (long)Process.GetCurrentProcess().Id << 32;
+        private readonly SwLog log;
+        private readonly string info;
+        private readonly object[] args;
+        private readonly Stopwatch watch;
+        private readonly long id;
+        private bool disposed;
+
+        protected NorneniaStopWatch(SwLog log, string info, object[] args)
+        {
+            this.log = log;
+            this.info = info;
+            this.args = args ?? new object[0];
+            id = Interlocked.Increment(ref s_id);
+            if (log != null && log.Enabled())
+                log.Logger.Debug("{Id:X} start {Info} {Args}", id, info, Text(this.args));
+            watch = Stopwatch.StartNew();
+        }
+
+        public static NorneniaStopWatch Create(SwLog log, string info, params object[] args)
+        {
+            return new NorneniaStopWatch(log, info, args);
+        }
+
+        public TimeSpan Elapsed => watch.Elapsed;
+
+        private static string Text(object[] args) => string.Join(", ", args.Select(a => a?.ToString() ?? "null"));
+
+        public void Dispose()
+        {
+            if (disposed)
+                return;
+            disposed = true;
+            watch.Stop();
+            if (log != null && log.Enabled())
+                log.Logger.Debug("{Id:X} {Ms} ms {Info} {Args}", id, watch.ElapsedMilliseconds, info, Text(args));
+        }
+    }
+}

@@ -1,0 +1,86 @@
+// Added for the build (issue 12): WCF transfer objects of namespace Nornenia.WCF that
+// NorneniaArchiveWcf maps to and from, declared nowhere in the repo. Shaped after the generated
+// client copy in 059 (VersionControllingCalss.cs) and 048's clone (Archive_copy/API/ArchiveHelpers.cs).
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using Nornenia.Archive;
+
+namespace Nornenia.WCF
+{
+    [DataContract]
+    public class NameValue
+    {
+        public NameValue()
+        {
+        }
+
+        public NameValue(string name, object value)
+        {
+            Name = name;
+            Value = value;
+        }
+
+        [DataMember]
+        public string Name { get; set; }
+
+        [DataMember]
+        public object Value { get; set; }
+
+        /// <summary>False when the value is null or DBNull.</summary>
+        public bool HasValue => Value != null && !(Value is DBNull);
+
+        public override string ToString() => Name + "=" + (Value ?? "null");
+    }
+
+    [DataContract]
+    public class ArchiveOptions
+    {
+        [DataMember]
+        public int? ExplicitRetentionTimeMonths { get; set; }
+
+        [DataMember]
+        public int ExplicitStorageSchemeId { get; set; }
+
+        [DataMember]
+        public bool RawMode { get; set; }
+    }
+
+    [DataContract]
+    public class NorneniaDocument
+    {
+        /// <summary>Travels as <see cref="EidText"/>.</summary>
+        [IgnoreDataMember]
+        public EID Eid { get; set; }
+
+        [DataMember(Name = "Eid")]
+        public string EidText
+        {
+            get => Eid?.TextEid;
+            set => Eid = string.IsNullOrEmpty(value) ? null : new EID(value);
+        }
+
+        [DataMember] public int Version { get; set; }
+        [DataMember] public string Name { get; set; }
+        [DataMember] public List<NameValue> Desc { get; set; }
+        [DataMember] public List<NorneniaContent> Contents { get; set; }
+        [DataMember] public CheckOutStatus CheckOutStatus { get; set; }
+        [DataMember] public string CheckOutUser { get; set; }
+        [DataMember] public string CheckOutMachine { get; set; }
+        [DataMember] public int? CheckOutUserId { get; set; }
+        [DataMember] public DateTime? CheckOutDate { get; set; }
+        [DataMember] public string LastModifiedMachine { get; set; }
+        [DataMember] public string LastModifiedUser { get; set; }
+        [DataMember] public int LastModifiedId { get; set; }
+        [DataMember] public DateTime LastModifiedDate { get; set; }
+        [DataMember] public string CreatorName { get; set; }
+        [DataMember] public int CreatorId { get; set; }
+        [DataMember] public DateTime CreationDate { get; set; }
+        [DataMember] public bool IsShelvedVersion { get; set; }
+        [DataMember] public int DeletedState { get; set; }
+        [DataMember] public DocumentType DocumentType { get; set; }
+        [DataMember] public int ContentCount { get; set; }
+
+        public override string ToString() => string.Format("NorneniaDocument:{0}|{1}", Eid == null ? "<new>" : Eid.ToString(), Version);
+    }
+}

@@ -1,0 +1,18 @@
+// Added for the build: declared nowhere in the first commit. The editor-control configs mark their
+// properties with [PropertySortOrder(n)] so property editors list them in that order.
+using System;
+
+namespace Nornenia.Unify.Common
+{
+    /// <summary>Position of a configuration property when the properties are listed (lower first).</summary>
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
+    public sealed class PropertySortOrderAttribute : Attribute
+    {
+        public PropertySortOrderAttribute(int order)
+        {
+            Order = order;
+        }
+
+        public int Order { get; }
+    }
+}

@@ -1,0 +1,14 @@
+namespace cyroRel.Utils.VirtualDataPresenter;
+
+// Written for the build (the first commit lost them), from AdditionalFilterProvider(.2).cs.
+/// <summary>
+/// A data provider that adds an additional filter to every request it hands on to its base provider.
+/// </summary>
+public interface IAdditionalFilterProvider : IDataProvider, IAdditionalFilterProviderBase
+{
+}
+
+/// <inheritdoc cref="IAdditionalFilterProvider" />
+public interface IAdditionalFilterProvider<T> : IDataProvider<T>, IAdditionalFilterProviderBase
+{
+}

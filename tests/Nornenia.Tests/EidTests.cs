@@ -1,0 +1,37 @@
+using Nornenia;
+using Nornenia.Archive;
+
+namespace Nornenia.Tests;
+
+public class EidTests
+{
+    private const string DocId = "DOC0000000000000000001"; // 22 chars (20..30 allowed)
+
+    [Fact]
+    public void Parses_text_form_with_hex_location_and_archive_and_decimal_unit()
+    {
+        var eid = new EID("00000180-a00-019-" + DocId);
+        Assert.Equal(0x180, eid.Location);
+        Assert.Equal(0xa00, eid.Archive);
+        Assert.Equal(19, eid.ArchiveUnit);
+        Assert.Equal(DocId, eid.DocID);
+        Assert.Equal(eid.Prefix() + "-" + DocId, eid.TextEid);
+    }
+
+    [Fact]
+    public void TryParse_reads_the_compact_form_and_rejects_bad_input()
+    {
+        var eid = EID.TryParse("00000180a00019" + DocId);
+        Assert.NotNull(eid);
+        Assert.Equal(19, eid.ArchiveUnit);
+        Assert.Null(EID.TryParse("00000180-a00-019-SHORT"));      // doc id below 20 chars
+        Assert.Null(EID.TryParse("00000180-a00-1000-" + DocId)); // unit above 999
+        Assert.Null(EID.TryParse("0000018z-a00-019-" + DocId));  // location not hex
+    }
+
+    [Fact]
+    public void Invalid_text_throws_NorneniaArgumentException()
+    {
+        Assert.Throws<NorneniaArgumentException>(() => new EID("00000180-a00-019"));
+    }
+}

@@ -1,0 +1,134 @@
+using System.Net;
+using cyroRel.CloudSync.API;
+using cyroRel.CloudSync.DB;
+using cyroRel.CloudSync.O365;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging.Abstractions;
+
+namespace cyroRel.CloudSync.Tests;
+
+public class CloudSyncTests
+{
+    [Fact]
+    public void DbUpgrade_CreatesTables_AndTheStoreKeepsASubscription()
+    {
+        using var env = new TestEnvironment();
+        Assert.Equal(0, Program.Main(new[] { "/dbUpgrade" }));
+
+        using var context = env.CreateContext();
+        var store = new SubscriptionStoreDB(NullLogger<SubscriptionStoreDB>.Instance, context);
+        var cloudId = store.AddCloud(new CloudDto { Type = CloudType.O365, Name = "c1", CyroRelTenant = 3, TenantCloud = "t", ArchiveId = 5 });
+        var settings = new SubscriptionSettings { DeleteOnArchive = true, Extra = new() { ["n"] = 5 } };
+        store.AddSubscription(cloudId, new SubscriptionO365Dto { SubscriptionId = "s1", Resource = "/drives/d/root", FolderUri = @"a\,b", Settings = settings, Expiration = DateTime.UtcNow.AddHours(2) });
+        store.AddSubscription(cloudId, new SubscriptionO365Dto { SubscriptionId = "s2", Resource = "/drives/d/root", Expiration = DateTime.UtcNow.AddHours(-2) });
+
+        var (cloud, sub) = store.FindSubscription("s1");
+        Assert.Equal(CloudType.O365, cloud.Type);
+        Assert.True(sub.Settings.DeleteOnArchive);
+        Assert.Equal(5m, sub.Settings.Extra["n"]);
+        Assert.Equal(1, sub.ParentFolderLevel);
+        // Only subscriptions expiring after the given time are listed.
+        Assert.Equal(new[] { "s1" }, store.ListSubscription(cloudId, DateTime.UtcNow).Select(s => s.SubscriptionId));
+        Assert.Equal((null, null), store.FindSubscription("unknown"));
+    }
+
+    [Fact]
+    public void Config_AddsCloudAndSubscription_AndRejectsAMissingArgument()
+    {
+        using var env = new TestEnvironment();
+        Assert.Equal(0, Program.Main(new[] { "/dbUpgrade" }));
+        Assert.Equal(0, Program.Main(new[] { "/CONFIG", "/AddCloud", "/Name", "c1", "/Tenant", "3", "/ArchiveId", "5", "/TenantCloud", "t1" }));
+        // With a single cloud, /CloudId may be left out.
+        Assert.Equal(0, Program.Main(new[] { "/CONFIG", "/AddSubscription", "/Resource", "/drives/d/root", "/RetentionMonths", "-1" }));
+        Assert.Equal(1, Program.Main(new[] { "/CONFIG", "/AddCloud", "/Tenant", "3", "/ArchiveId", "5" }));
+
+        using var context = env.CreateContext();
+        var store = new SubscriptionStoreDB(NullLogger<SubscriptionStoreDB>.Instance, context);
+        var cloud = Assert.Single(store.ListClouds());
+        Assert.Equal((CloudType.O365, 3, 5, "t1"), (cloud.Type, cloud.CyroRelTenant, cloud.ArchiveId, cloud.TenantCloud));
+        var sub = Assert.Single(store.ListSubscription(cloud.CloudId));
+        Assert.Equal(("/drives/d/root", -1, false), (sub.Resource, sub.Settings.RetentionMonths, sub.Settings.DeleteOnArchive));
+    }
+
+    [Fact]
+    public async Task Host_OnLoopback_AnswersRoot_AndTheValidationHandshake()
+    {
+        using var env = new TestEnvironment();
+        Assert.Equal(0, Program.Main(new[] { "/dbUpgrade" }));
+        using var host = Program.CreateHostBuilder(Array.Empty<string>()).Build();
+        await host.StartAsync();
+        try
+        {
+            using var handler = new HttpClientHandler { ServerCertificateCustomValidationCallback = HttpClientHandler.DangerousAcceptAnyServerCertificateValidator };
+            using var http = new HttpClient(handler) { BaseAddress = new Uri($"https://127.0.0.1:{env.Port}/") };
+
+            Assert.Equal("cyroRel.CloudSync is running!\r\n", await http.GetStringAsync(""));
+
+            // Graph's handshake: the token comes back as the body (HTML-encoded).
+            var reply = await http.PostAsync("api/notification?validationToken=" + Uri.EscapeDataString("tok<1>"), null);
+            Assert.Equal(HttpStatusCode.OK, reply.StatusCode);
+            Assert.Equal("tok&lt;1&gt;", await reply.Content.ReadAsStringAsync());
+
+            // A notification without a token is queued and accepted.
+            var notification = new StringContent("{\"value\":[{\"subscriptionId\":\"0b3a3c9e-1111-2222-3333-444444444444\",\"clientState\":\"cs\",\"resource\":\"drives/x\"}]}", System.Text.Encoding.UTF8, "application/json");
+            Assert.Equal(HttpStatusCode.Accepted, (await http.PostAsync("api/notification", notification)).StatusCode);
+        }
+        finally
+        {
+            await host.StopAsync();
+        }
+    }
+
+    [Fact]
+    public async Task BackgroundQueue_RunsTheQueuedTasks()
+    {
+        using var env = new TestEnvironment(o365Disabled: false);
+        Assert.Equal(0, Program.Main(new[] { "/dbUpgrade" }));
+        int subId;
+        using (var context = env.CreateContext())
+        {
+            var store = new SubscriptionStoreDB(NullLogger<SubscriptionStoreDB>.Instance, context);
+            var cloudId = store.AddCloud(new CloudDto { Type = CloudType.O365, Name = "c1", TenantCloud = "t" });
+            subId = store.AddSubscription(cloudId, new SubscriptionO365Dto { SubscriptionId = "", Resource = "/drives/d/root", Settings = new() });
+        }
+
+        var graph = new FakeGraphService();
+        using var host = Program.CreateHostBuilder(Array.Empty<string>())
+            .ConfigureServices(s => s.AddScoped<IGraphService>(_ => graph))
+            .Build();
+        var worker = host.Services.GetServices<IHostedService>().OfType<BackgroundSyncService>().Single();
+        await worker.StartAsync(CancellationToken.None);
+        try
+        {
+            // The start queues a full sync: it reads the changes and subscribes.
+            var sub = await WaitFor(env, subId, s => s.SubscriptionId == "graph-sub-1");
+            Assert.Equal("delta-1", sub.Delta);
+            Assert.False(string.IsNullOrEmpty(sub.ClientState));
+
+            // A change notification for that subscription stores the next delta.
+            host.Services.GetRequiredService<ISyncCloudTaskQueue>().Enqueue(new SyncRequest(SyncType.SyncSubscription) { SubscriptionId = "graph-sub-1" });
+            await WaitFor(env, subId, s => s.Delta == "delta-2");
+        }
+        finally
+        {
+            await worker.StopAsync(CancellationToken.None);
+        }
+
+        Assert.Equal(new[] { "graph-sub-1" }, graph.Unsubscribed);
+    }
+
+    private static async Task<SubscriptionO365Dto> WaitFor(TestEnvironment env, int subId, Func<SubscriptionO365Dto, bool> condition)
+    {
+        for (var i = 0; i < 100; i++)
+        {
+            using var context = env.CreateContext();
+            var sub = new SubscriptionStoreDB(NullLogger<SubscriptionStoreDB>.Instance, context).ListSubscription(1).Single(s => s.Id == subId);
+            if (condition(sub))
+                return sub;
+            await Task.Delay(100);
+        }
+
+        throw new TimeoutException("the queued task did not run");
+    }
+}
