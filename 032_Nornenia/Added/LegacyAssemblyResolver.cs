@@ -20,6 +20,17 @@ namespace cyroRel.Archive.API.Utils
                 return typeof(LegacyAssemblyResolver).Assembly;
             return null;
         }
+
+        /// <summary>The same legacy names for reflection-only loads (plug-in inspection).</summary>
+        public static Assembly AssemblyResolveReflectionOnly(object sender, ResolveEventArgs args)
+        {
+            Assembly own = AssemblyResolve(sender, args);
+#if NETFRAMEWORK
+            return own == null ? null : Assembly.ReflectionOnlyLoadFrom(own.Location);
+#else
+            return own;
+#endif
+        }
     }
 }
 

@@ -47,6 +47,14 @@ namespace Nornenia.WCF
     }
 
     [DataContract]
+    public class RetrieveOptions
+    {
+        /// <summary>Deliver the stored bytes without conversion.</summary>
+        [DataMember]
+        public bool RawMode { get; set; }
+    }
+
+    [DataContract]
     public class NorneniaDocument
     {
         /// <summary>Travels as <see cref="EidText"/>.</summary>

@@ -85,8 +85,6 @@ namespace cyroRel.API.Service
     [DataContract(Name = "SearchParam", Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.Archive")]
     public partial class SearchParam { [DataMember] public string Name { get; set; } [DataMember] public string Value { get; set; } [DataMember] public SearchOperator Operator { get; set; } }
 
-    [DataContract(Name = "NameValue", Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API")]
-    public partial class NameValue { [DataMember] public string Name { get; set; } [DataMember] public object Value { get; set; } }
 
     [DataContract(Name = "NameValue", Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.DB")]
     public partial class NameValue1 { [DataMember] public string Name { get; set; } [DataMember] public object Value { get; set; } }

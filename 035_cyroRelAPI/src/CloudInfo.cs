@@ -1,4 +1,5 @@
 using Nornenia.Unify.Common;
+using cyroRel.Utils;
 using ProtoBuf;
 using System;
 using System.Collections.Generic;
@@ -76,8 +77,8 @@ namespace cyroRel.API
             // Any non-empty dictionary yields an instance, even one with neither key; missing keys
             // become empty strings.
             return new CloudInfo {
-                WebUrl    = cloudItem.GetOrDefault(CloudInfo.Cloud_Url, ""),
-                WebdavUrl = cloudItem.GetOrDefault(CloudInfo.Cloud_Webdav, "")
+                WebUrl    = cloudItem.GetOrDefault(CloudInfo.Cloud_Url, _ => ""),
+                WebdavUrl = cloudItem.GetOrDefault(CloudInfo.Cloud_Webdav, _ => "")
             };
         }
     }

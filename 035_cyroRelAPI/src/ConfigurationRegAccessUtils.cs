@@ -29,7 +29,7 @@ namespace cyroRel.API
         /// should persist them (true only when a default was created, null when read from the
         /// registry).
         /// </summary>
-        public (Dictionary<string, EnvironmentAddress> environments, bool SelectedEnvironment, string selectedEnvironmentValue, bool? SaveInFile) LoadOrCreateCyroRelEnvironment()
+        public (Dictionary<string, EnvironmentAddress>, bool b1WafAuth, string defaultEnvironmentName, bool? disableDataAccess) LoadOrCreateCyroRelEnvironment()
         {
             Dictionary<string, EnvironmentAddress> environments;
             bool envFound;

@@ -42,7 +42,7 @@ namespace cyroRel.API
         /// Same contract as ConfigurationRegAccessUtils: a default is built only when the base key
         /// is missing, and only a single environment is auto-selected.
         /// </summary>
-        public (Dictionary<string, EnvironmentAddress> environments, bool SelectedEnvironment, string selectedEnvironmentValue, bool? SaveInFile) LoadOrCreateCyroRelEnvironment()
+        public (Dictionary<string, EnvironmentAddress>, bool b1WafAuth, string defaultEnvironmentName, bool? disableDataAccess) LoadOrCreateCyroRelEnvironment()
         {
             Dictionary<string, EnvironmentAddress> environments;
             bool envFound;
@@ -133,7 +133,7 @@ namespace cyroRel.API
             }
             else
             {
-                return Registry.LocalMachine.OpenSubKey(cyroRelEnvironment);
+                return Microsoft.Win32.Registry.LocalMachine.OpenSubKey(cyroRelEnvironment);
             }
         }
         private static string cyroRelEnvironment
@@ -215,7 +215,7 @@ namespace cyroRel.API
             }
             else
             {
-                return Registry.LocalMachine.OpenSubKey((IntPtr.Size == 4) ? @"Software\ZenneBex\cyroRel" : @"Software\Wow6432Node\ZenneBex\cyroRel");
+                return Microsoft.Win32.Registry.LocalMachine.OpenSubKey((IntPtr.Size == 4) ? @"Software\ZenneBex\cyroRel" : @"Software\Wow6432Node\ZenneBex\cyroRel");
             }
         }
         private string GetDefaultWebRootUri(RegistryKey cyroRelLocalMachine)

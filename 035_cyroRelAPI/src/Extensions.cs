@@ -19,7 +19,7 @@ namespace cyroRel.API
     /// Conversion and helper extensions between hierarchy records, NorneniaDocument name/value lists,
     /// service results and WCF transfer types.
     /// </summary>
-    public static class Extensions
+    public static partial class Extensions
     {
         private static readonly log4net.ILog _log = log4net.LogManager.GetLogger(typeof(Extensions));
         #region conversion norneniaDocument and hierarchyDocument
@@ -816,7 +816,7 @@ namespace cyroRel.API
 
         #region Extensions methods for Hierarchies und ItemUri
 
-        public static HierarchySiteType GetSpecialAreas(string itemUri)
+        public static HierarchySiteType GetSpecialAreas(this string itemUri)
         {
             if (itemUri?.EqualsItemUri("shareddocuments") == true)
                 return HierarchySiteType.SharedDocuments;

@@ -14,6 +14,10 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using UserDetails = Nornenia.API.UserDetails;
+using NorneniaFileHandle = cyroRel.Common.NorneniaFileHandle;
+using LookupOptions = Nornenia.API.LookupOptions;
+using LookupOptionsWithFilters = Nornenia.API.LookupOptionsWithFilters;
 
 namespace cyroRel.API
 {

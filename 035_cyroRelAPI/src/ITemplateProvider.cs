@@ -7,7 +7,7 @@ namespace cyroRel.API {
         /// <summary>
         /// Renders a template with the given context.
         /// </summary>
-        Task<HierarchyProviderResult<TemplateRenderResult>> Template_RenderAsync(TemplatsyroVia context);
+        Task<HierarchyProviderResult<TemplateRenderResult>> Template_RenderAsync(TemplateContext context);
         /// <summary>
         /// Adds a template under an id and culture.
         /// </summary>

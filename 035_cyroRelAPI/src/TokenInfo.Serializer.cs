@@ -276,7 +276,7 @@ namespace cyroRel.API
 		[System.Runtime.Versioning.SupportedOSPlatform("windows7.0")]
 		private static ITokenInfoSerializer CreateWindowsFallback(Serilog.ILogger log)
 		{
-			return new TokenInfoSerializer(log);
+			return new TokenInfoSerializer(); // the fallback logs through its own log4net logger (it takes a log4net ILog, not the Serilog one)
 		}
 	}
 

@@ -184,15 +184,25 @@ namespace Nornenia.Unify.Common
         [DataMember, ProtoMember(15)] public ItemStatuses ItemStatus { get; set; }
     }
 
+    public enum HierarchyPropertiesGlobalSiteType
+    {
+        NotSet = 0,
+        GLOBALSITE = 1,
+    }
+
+    /// <summary>A global site (top folder shared by a group of owners) with its archive options.</summary>
     [ProtoContract, DataContract]
     public class GlobalSite
     {
         [DataMember, ProtoMember(1)] public string Name { get; set; }
         [DataMember, ProtoMember(2)] public string ItemUri { get; set; }
+        /// <summary>WebDavName of the site the global site is created in.</summary>
         [DataMember, ProtoMember(3)] public string Repository { get; set; }
-        [DataMember, ProtoMember(4)] public string Options { get; set; }
-        [DataMember, ProtoMember(5)] public List<int> Users { get; set; } = new List<int>();
-        [DataMember, ProtoMember(6)] public List<int> Groups { get; set; } = new List<int>();
+        [DataMember, ProtoMember(4)] public HierarchyPropertiesGlobalSiteType Site { get; set; }
+        [DataMember, ProtoMember(5)] public ServerSettings.ArchiveOptions Options { get; set; }
+        [DataMember, ProtoMember(6)] public List<UnifyUser> Users { get; set; } = new List<UnifyUser>();
+        [DataMember, ProtoMember(7)] public List<UnifyGroup> Groups { get; set; } = new List<UnifyGroup>();
+        [DataMember, ProtoMember(8)] public List<Nornenia.API.UserDetails> UserDetails { get; set; } = new List<Nornenia.API.UserDetails>();
     }
 
     [ProtoContract, DataContract]

@@ -59,14 +59,24 @@ namespace Nornenia.Unify.Common
         }
 
         /// <summary>
-        /// Item URIs are compared case-insensitively (the scheme and keys may be written in any case);
-        /// two nulls are equal, null and a value are not.
+        /// Item URIs are equal when their texts match, or when both parse to the same ItemURI (the
+        /// parsed form is normalised: short/long form, paging ignored). Two nulls are equal, null and
+        /// a value are not; text that does not parse only equals itself.
         /// </summary>
         public static bool ItemURIEquals(this string itemUri, string other)
         {
             if (itemUri == null || other == null)
                 return itemUri == null && other == null;
-            return string.Equals(itemUri, other, StringComparison.OrdinalIgnoreCase);
+            if (string.Equals(itemUri, other, StringComparison.Ordinal))
+                return true;
+            try
+            {
+                return new Nornenia.Unify.CommonItemURI.ItemURI(itemUri).Equals(new Nornenia.Unify.CommonItemURI.ItemURI(other));
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         public static bool EqualsItemUri(this string itemUri, string other) => itemUri.ItemURIEquals(other);

@@ -30,9 +30,10 @@ namespace Nornenia.Unify.Common
         public class ArchiveOptions
         {
             [DataMember, ProtoMember(1)] public string SiteItemUri { get; set; }
-            [DataMember, ProtoMember(2)] public string ArchiveName { get; set; }
-            [DataMember, ProtoMember(3)] public string ArchiveUnitName { get; set; }
-            [DataMember, ProtoMember(4)] public int RetentionMonths { get; set; }
+            /// <summary>Id of the storage scheme new documents of the site are archived with.</summary>
+            [DataMember, ProtoMember(2)] public int StorageScheme { get; set; }
+            /// <summary>Retention in months; null = not set, -1 = keep forever.</summary>
+            [DataMember, ProtoMember(3)] public int? RetentionTimeMonth { get; set; }
         }
 
         [DataMember, ProtoMember(1)] public List<ArchiveOptions> GlobalSiteArchiveOptions { get; set; }

@@ -4,7 +4,6 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using cyroRel.Web.Domain;
-using cyroRel.Web.Domain.Exceptions;
 using cyroRel.Web.Domain.Helpers;
 using cyroRel.Web.Domain.Services;
 using Microsoft.Extensions.Caching.Memory;

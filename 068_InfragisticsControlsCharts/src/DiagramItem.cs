@@ -486,7 +486,7 @@ namespace Infragistics.Controls.Charts
 				IsEnabled)
 			{
 				if (Diagram != null &&
-					Diagram.SelectionMode != SelectionMode.None)
+					Diagram.SelectionMode != DiagramSelectionMode.None)
 					Diagram.SelectDiagramItem(this, false);
 			}
 
@@ -1386,7 +1386,7 @@ namespace Infragistics.Controls.Charts
 
 			// In Hover mode the connection points are left alone while editing. EndEdit shows them
 			// again only in that mode.
-			if (Diagram.ConnectionPointsDisplayMode != ConnectionPointsDisplayMode.Hover)
+			if (Diagram.ConnectionPointsDisplayMode != DiagramConnectionPointsDisplayMode.MouseOver)
 				HideConnectionPointPresenters();
 
 			DiagramEditModeEnteredEventArgs argsEntered =
@@ -1443,10 +1443,10 @@ namespace Infragistics.Controls.Charts
 			// proceeds.
 			if (Diagram != null && !this.forceExitEditMode)
 			{
-                DiagramEditModeExitingEventArgs args = new DiagramEditModeExitingEventArgs(this);
-                Diagram.RaiseEditModeExiting(args);
+                DiagramEditModeExitingEventArgs exitingArgs = new DiagramEditModeExitingEventArgs(this);
+                Diagram.RaiseEditModeExiting(exitingArgs);
 
-                if (args.Cancel)
+                if (exitingArgs.Cancel)
                     return;
 			}
 
@@ -1486,7 +1486,7 @@ namespace Infragistics.Controls.Charts
 
 				VisualStateManager.GoToState(this, "Normal", false);
 
-				if (Diagram.ConnectionPointsDisplayMode == ConnectionPointsDisplayMode.Hover)
+				if (Diagram.ConnectionPointsDisplayMode == DiagramConnectionPointsDisplayMode.MouseOver)
 					ShowConnectionPointPresenters();
 			}
 

@@ -458,12 +458,12 @@ namespace Infragistics.Controls.Charts
 					{
 						if (sdic[0] is DiagramNode)
 						{
-							this.HandlesManager.MoveHandles(this, this.Diagram.View.HandlesLayer);
+							HandlesManager.MoveHandles(this, this.Diagram.View.HandlesLayer);
 						}
 					}
 					else if (1 < sdic.Count)
 					{
-						this.HandlesManager.PositionHandles((sdic).ToList(), this.Diagram.View.HandlesLayer);
+						HandlesManager.PositionHandles((sdic).ToList(), this.Diagram.View.HandlesLayer);
 					}
 					else
 					{
@@ -617,7 +617,7 @@ namespace Infragistics.Controls.Charts
 			{
 				// On Add, a presenter is shown only in AllNodes mode. In the other modes,
 				// presenters appear when ShowConnectionPointPresenters runs.
-				if (this.Diagram != null && this.Diagram.ConnectionPointsDisplayMode == ConnectionPointsDisplayMode.AllNodes && this.Diagram.View.ConnectionPointsLayer != null)
+				if (this.Diagram != null && this.Diagram.ConnectionPointsDisplayMode == DiagramConnectionPointsDisplayMode.Always && this.Diagram.View.ConnectionPointsLayer != null)
 				{
 					this.ShowConnectionPointPresenter((DiagramConnectionPoint)e.NewItems[0]);
 				}
@@ -843,7 +843,7 @@ namespace Infragistics.Controls.Charts
 			this.Position = new Point(x, y);
 
 			// Presenters are hidden while moving unless every node displays them permanently.
-			if (this.Diagram != null && this.Diagram.ConnectionPointsDisplayMode != ConnectionPointsDisplayMode.AllNodes)
+			if (this.Diagram != null && this.Diagram.ConnectionPointsDisplayMode != DiagramConnectionPointsDisplayMode.Always)
 				this.HideConnectionPointPresenters();
 		}
 		#endregion // Move
@@ -1681,7 +1681,7 @@ namespace Infragistics.Controls.Charts
 
 		internal override void UpdateResizeHandles()
 		{
-			this.HandlesManager.AddResizeHandles(this, this.Diagram.View.HandlesLayer);
+			HandlesManager.AddResizeHandles(this, this.Diagram.View.HandlesLayer);
 		}
 		#endregion // UpdateResizeHandles
 
@@ -1759,7 +1759,7 @@ namespace Infragistics.Controls.Charts
 					break;
 			}
 
-			if (this.Diagram != null && this.Diagram.ConnectionPointsDisplayMode != ConnectionPointsDisplayMode.AllNodes)
+			if (this.Diagram != null && this.Diagram.ConnectionPointsDisplayMode != DiagramConnectionPointsDisplayMode.Always)
 				this.HideConnectionPointPresenters();
 		}
 		#endregion // Resize
@@ -1812,7 +1812,7 @@ namespace Infragistics.Controls.Charts
 			// ones.
 			if (this._connectorPointControls.Count > 0)
 				this.HideConnectionPointPresenters();
-			if (this.Diagram != null && this.Diagram.ConnectionPointsDisplayMode == ConnectionPointsDisplayMode.AllNodes)
+			if (this.Diagram != null && this.Diagram.ConnectionPointsDisplayMode == DiagramConnectionPointsDisplayMode.Always)
 				this.ShowConnectionPointPresenters();
 		}
 		#endregion // RefreshConnectionPointPresenters

@@ -1,5 +1,4 @@
 using Infragistics.Controls.Charts;
-using Infragistics.Controls.Charts.Util;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Markup;

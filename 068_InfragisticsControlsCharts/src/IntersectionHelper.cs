@@ -228,10 +228,10 @@ namespace Infragistics.Controls.Charts
             bool isStartPoint = comparer.Equals(firstPoint, connection.StartPosition);
             bool isEndPoint = comparer.Equals(secondPoint, connection.EndPosition);
 
-            if (isStartPoint && connection.StartCapType != DiagramConnectionCap.None)
+            if (isStartPoint && connection.StartCapType != DiagramConnectionCapType.None)
                 firstPoint = GetPointAtOffset(firstPoint, secondPoint, connection.StartCapSize.Width);
 
-            if (isEndPoint && connection.EndCapType != DiagramConnectionCap.None)
+            if (isEndPoint && connection.EndCapType != DiagramConnectionCapType.None)
                 secondPoint = GetPointAtOffset(secondPoint, firstPoint, connection.EndCapSize.Width);
         }
 

@@ -11,16 +11,11 @@ using Infragistics.Collections;
 using System.Windows.Input;
 using System.Windows.Media;
 using Infragistics.Controls.Charts.Primitives;
-using Infragistics.Windows.Themes;
 using Infragistics.Themes;
-using Infragistics.Shared;
 using Infragistics.Windows.Controls;
 using System.Windows.Markup;
 using Infragistics.Undo;
-using Infragistics.Controls.Layouts.Primitives.Events;
-using Infragistics.Controls.Layouts;
 using System.Windows.Threading;
-using Infragistics.Controls.Layouts.Primitives;
 using System.ComponentModel.DataAnnotations;
 
 namespace Infragistics.Controls.Charts

@@ -13,7 +13,6 @@ using System.Windows.Markup;
 using Infragistics;
 using Infragistics.Controls.Charts.DraggingControllers;
 using Infragistics.Controls.Charts.Primitives;
-using Infragistics.Controls.Charts.Util;
 using Infragistics.Undo;
 using Infragistics.Controls.Charts.VisualData;
 using Infragistics.Windows;

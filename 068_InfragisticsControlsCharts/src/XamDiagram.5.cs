@@ -447,7 +447,7 @@ namespace Infragistics.Controls.Charts
 		{
 			if (null != View.HandlesLayer)
 			{
-                this.HandlesManager.RemoveAllHandles(View.HandlesLayer);
+                HandlesManager.RemoveAllHandles(View.HandlesLayer);
 			
 				List<DiagramItem> selectedOnes = _selectedItems.ToList();
 				int count = selectedOnes.Count;
@@ -458,16 +458,16 @@ namespace Infragistics.Controls.Charts
                 {
                     if (selectedOnes[0] is DiagramNode)
                     {
-                        this.HandlesManager.AddResizeHandles(selectedOnes[0], View.HandlesLayer);
+                        HandlesManager.AddResizeHandles(selectedOnes[0], View.HandlesLayer);
                     }
                     else if (selectedOnes[0] is DiagramConnection)
                     {
-                        this.HandlesManager.AddConnectionResizeHandles(selectedOnes[0], View.HandlesLayer);
+                        HandlesManager.AddConnectionResizeHandles(selectedOnes[0], View.HandlesLayer);
                     }
                 }
                 else if ( 1 <= count )
                 {
-                    this.HandlesManager.AddBoundingRectangle(selectedOnes, View.HandlesLayer);
+                    HandlesManager.AddBoundingRectangle(selectedOnes, View.HandlesLayer);
                 }
 			}
 		}
@@ -546,7 +546,7 @@ namespace Infragistics.Controls.Charts
 			Point worldPoint = ViewportToWorld(point);
 
 			// crate a mouse rect around that point
-			Rect mouseRect = this.GetInflatedRectFromPoint(worldPoint, MinimumConnectionPointsHighlightDistance);
+			Rect mouseRect = GetInflatedRectFromPoint(worldPoint, MinimumConnectionPointsHighlightDistance);
 
 			// get a list of nodes from among the diagram items whose bounds intersects the mouse rect
 			var nodesCloseToMousePoint = from n in Items.OfType<DiagramNode>() let nodeBounds = n.Bounds where nodeBounds.IntersectsWith(mouseRect) select n;

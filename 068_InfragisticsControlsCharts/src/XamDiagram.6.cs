@@ -14,12 +14,8 @@ using System.Windows.Input;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
 using System.Xml.Serialization;
-using Infragistics.Controls.Charts.Automation.Peers;
 using Infragistics.Controls.Charts.Primitives;
-using Infragistics.Controls.Charts.Util;
-using Infragistics.Windows.DragDrop;
 using Infragistics.Windows.Licensing;
-using Infragistics.Windows.Undo;
 using System.Reflection;
 
 namespace Infragistics.Controls.Charts

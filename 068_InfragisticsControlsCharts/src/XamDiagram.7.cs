@@ -276,7 +276,7 @@ namespace Infragistics.Controls.Charts
         /// <param name="item"></param>
         internal bool AddDiagramItem(DiagramItem item)
         {
-            EventHandler<EventArgs> contentChangedHandler = (o, e) => this.DiagramItemContentChanged(item, content: null, loadedContent: item.Content);
+            EventHandler<EventArgs> contentChangedHandler = (o, e) => this.DiagramItemContentChanged(item, oldValue: null, newValue: item.Content);
             if (this._isUsingItemsSource)
             {
                 item.ContentChanged += contentChangedHandler;

@@ -16,7 +16,6 @@ using System.Windows.Media.Effects;
 using System.Windows.Markup;
 using System.Windows.Controls.Primitives;
 using Infragistics.Collections;
-using Infragistics.Controls.Primitives;
 using System.Windows.Media;
 using Infragistics.Undo;
 using Infragistics.Windows;
@@ -247,7 +246,7 @@ internal static string GetString(string name, params object[] args) { return SR.
 /// When line jumps are off, paths are recomputed only when forceUpdate is true. Nothing is done
 /// before the control is loaded.
 /// </summary>
-internal void UpdateAllConnectionPaths(bool forceUpdate) { if (!IsLoaded || (ConnectionLineJumps == CalloutLineJumpsMode.None && !forceUpdate)) { return; }
+internal void UpdateAllConnectionPaths(bool forceUpdate) { if (!IsLoaded || (ConnectionLineJumps == ConnectionLineJumps.None && !forceUpdate)) { return; }
  foreach (var connection in Items.OfType<DiagramConnection>()) { connection.UpdateMiddlePoints(); }
  UpdateCollisionsForAllConnections(); }
 #region IOverviewPlusDetailControl Members

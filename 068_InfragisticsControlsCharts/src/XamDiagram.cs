@@ -181,16 +181,17 @@ namespace Infragistics.Controls.Charts
         /// exception while reading a resource surfaces as a TypeInitializationException on first
         /// use of the type, not where the cursor is used.
         /// </summary>
-        private static readonly Cursor s_simpleCrossCursor = new Cursor(new MemoryStream(Properties.Resources.SimpleCross));
+        private static readonly Cursor s_simpleCrossCursor; // loaded in the static constructor (XamDiagram.2.cs)
 
-        private static readonly Cursor s_magnifierCursor = new Cursor(new MemoryStream(Properties.Resources.Magnifier));
+        private static readonly Cursor s_magnifierCursor; // loaded in the static constructor (XamDiagram.2.cs)
 
-        internal static readonly Cursor s_connectionDrawCursor = new Cursor(new MemoryStream(Properties.Resources.ConnectionCursor));
+        internal static readonly Cursor s_connectionDrawCursor; // loaded in the static constructor (XamDiagram.2.cs)
 
         internal static readonly string s_assemblyName = "Infragistics.WPF.Controls.Charts.XamDiagram";
 
         #endregion //Cursors and Masks
 
+#if XAMDIAGRAM_BUBBLE_ROUTED_EVENTS // older copy of the routed events (Bubble, custom delegates); the product's handlers match XamDiagram.2.cs
         #region Routed Events
 
         #region ItemAdding
@@ -445,6 +446,15 @@ namespace Infragistics.Controls.Charts
         #endregion // CommandExecuted
 
         #endregion // Routed Events
+#else
+        // XamDiagram.2.cs declares and registers the routed events (Direct, EventHandler<T>); these six are declared here only.
+        public static readonly RoutedEvent EditModeEnteringEvent;
+        public static readonly RoutedEvent EditModeEnteredEvent;
+        public static readonly RoutedEvent EditModeExitingEvent;
+        public static readonly RoutedEvent EditModeExitedEvent;
+        public static readonly RoutedEvent CommandExecutingEvent;
+        public static readonly RoutedEvent CommandExecutedEvent;
+#endif
 
         #region Constructor
 
@@ -548,9 +558,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="ItemsSource"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty ItemsSourceProperty =
-            DependencyProperty.Register(ItemsSourcePropertyName, typeof(IEnumerable), typeof(XamDiagram),
-                new PropertyMetadata((d, e) => ((XamDiagram)d).OnItemsSourceChanged(e)));
+        public static readonly DependencyProperty ItemsSourceProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // ItemsSource
 
@@ -564,9 +572,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="ConnectionsSource"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty ConnectionsSourceProperty =
-            DependencyProperty.Register(ConnectionsSourcePropertyName, typeof(IEnumerable), typeof(XamDiagram),
-                new PropertyMetadata((d, e) => ((XamDiagram)d).OnConnectionsSourceChanged(e)));
+        public static readonly DependencyProperty ConnectionsSourceProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // ConnectionsSource
 
@@ -580,9 +586,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="NodeDefinitions"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty NodeDefinitionsProperty =
-            DependencyProperty.Register(NodeDefinitionsPropertyName, typeof(NodeDefinitionCollection), typeof(XamDiagram),
-                new PropertyMetadata((d, e) => ((XamDiagram)d).OnNodeDefinitionsChanged(e)));
+        public static readonly DependencyProperty NodeDefinitionsProperty; // registered in the static constructor (XamDiagram.2.cs)
         #endregion // NodeDefinitions
 
         #region ConnectionDefinitions
@@ -595,9 +599,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="ConnectionDefinitions"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty ConnectionDefinitionsProperty =
-            DependencyProperty.Register(ConnectionDefinitionsPropertyName, typeof(ConnectionDefinitionCollection), typeof(XamDiagram),
-                new PropertyMetadata((d, e) => ((XamDiagram)d).OnConnectionDefinitionsChanged(e)));
+        public static readonly DependencyProperty ConnectionDefinitionsProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // ConnectionDefinitions
 
@@ -611,9 +613,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="ConnectionPointDefinitions"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty ConnectionPointDefinitionsProperty =
-            DependencyProperty.Register(ConnectionPointDefinitionsPropertyName, typeof(ConnectionPointDefinitionCollection), typeof(XamDiagram),
-                new PropertyMetadata((d, e) => ((XamDiagram)d).OnConnectionPointDefinitionsChanged(e)));
+        public static readonly DependencyProperty ConnectionPointDefinitionsProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // ConnectionPointDefinitions
 
@@ -625,9 +625,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="Layout"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty LayoutProperty =
-            DependencyProperty.Register("Layout", typeof(ILayout), typeof(XamDiagram),
-                new PropertyMetadata((d, e) => ((XamDiagram)d).OnLayoutChanged(e)));
+        public static readonly DependencyProperty LayoutProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // Layout
 
@@ -639,9 +637,7 @@ namespace Infragistics.Controls.Charts
         /// Read-only: only code holding this key can set WorldRect. Its change callback is the
         /// static OnWorldRectChanged, unlike the instance lambdas used by the other properties.
         /// </summary>
-        private static readonly DependencyPropertyKey WorldRectPropertyKey =
-            DependencyProperty.RegisterReadOnly(WorldRectPropertyName, typeof(Rect),
-            typeof(XamDiagram), new PropertyMetadata(OnWorldRectChanged));
+        private static readonly DependencyPropertyKey WorldRectPropertyKey; // registered in the static constructor (XamDiagram.2.cs)
 
         /// <summary>
         /// Identifies the <see cref="WorldRect"/> WPF dependency property.
@@ -649,8 +645,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="WorldRect"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty WorldRectProperty =
-            WorldRectPropertyKey.DependencyProperty;
+        public static readonly DependencyProperty WorldRectProperty; // registered in the static constructor (XamDiagram.2.cs)
         #endregion // WorldRect
 
         #region WindowRect
@@ -663,9 +658,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="WindowRect"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty WindowRectProperty =
-            DependencyProperty.Register(WindowRectPropertyName, typeof(Rect), typeof(XamDiagram),
-                new PropertyMetadata((d, e) => ((XamDiagram)d).OnWindowRectChanged(e)));
+        public static readonly DependencyProperty WindowRectProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // WindowRect
 
@@ -679,9 +672,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="PreviewRect"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty PreviewRectProperty =
-            DependencyProperty.Register(PreviewRectPropertyName, typeof(Rect), typeof(XamDiagram),
-                new PropertyMetadata((d, e) => ((XamDiagram)d).OnPreviewRectChanged(e)));
+        public static readonly DependencyProperty PreviewRectProperty; // registered in the static constructor (XamDiagram.2.cs)
         #endregion // PreviewRect
 
         #region ViewportRect
@@ -704,9 +695,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="NavigationPaneHorizontalAlignment"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty NavigationPaneHorizontalAlignmentProperty =
-            DependencyProperty.Register("NavigationPaneHorizontalAlignment", typeof(HorizontalAlignment), typeof(XamDiagram),
-                new PropertyMetadata((d, e) => ((XamDiagram)d).OnNavigationPaneHorizontalAlignmentChanged(e)));
+        public static readonly DependencyProperty NavigationPaneHorizontalAlignmentProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // NavigationPaneHorizontalAlignment
 
@@ -718,9 +707,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="NavigationPaneVerticalAlignment"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty NavigationPaneVerticalAlignmentProperty =
-            DependencyProperty.Register("NavigationPaneVerticalAlignment", typeof(VerticalAlignment), typeof(XamDiagram),
-                new PropertyMetadata((d, e) => ((XamDiagram)d).OnNavigationPaneVerticalAlignmentChanged(e)));
+        public static readonly DependencyProperty NavigationPaneVerticalAlignmentProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // NavigationPaneVerticalAlignment
 
@@ -732,9 +719,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="NavigationPaneVisibility"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty NavigationPaneVisibilityProperty =
-            DependencyProperty.Register("NavigationPaneVisibility", typeof(Visibility), typeof(XamDiagram),
-                new PropertyMetadata((d, e) => ((XamDiagram)d).OnNavigationPaneVisibilityChanged(e)));
+        public static readonly DependencyProperty NavigationPaneVisibilityProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // NavigationPaneVisibility
 
@@ -748,9 +733,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="OptionsPaneVisibility"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty OptionsPaneVisibilityProperty =
-            DependencyProperty.Register(OptionsPaneVisibilityPropertyName, typeof(Visibility), typeof(XamDiagram),
-                new PropertyMetadata(Visibility.Collapsed, (d, e) => ((XamDiagram)d).OnOptionsPaneVisibilityChanged(e)));
+        public static readonly DependencyProperty OptionsPaneVisibilityProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // OptionsPaneVisibility
 
@@ -764,9 +747,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="OptionsPanePlacement"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty OptionsPanePlacementProperty =
-            DependencyProperty.Register(OptionsPanePlacementPropertyName, typeof(Dock), typeof(XamDiagram),
-                new PropertyMetadata(Dock.Left, (d, e) => ((XamDiagram)d).OnOptionsPanePlacementChanged(e)));
+        public static readonly DependencyProperty OptionsPanePlacementProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // OptionsPanePlacement
 
@@ -783,9 +764,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="SelectedDataItems"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty SelectedDataItemsProperty =
-            DependencyProperty.Register(SelectedDataItemsPropertyName, typeof(IList), typeof(XamDiagram),
-                new PropertyMetadata((d, e) => ((XamDiagram)d).OnSelectedDataItemsChanged(e)));
+        public static readonly DependencyProperty SelectedDataItemsProperty; // registered in the static constructor (XamDiagram.2.cs)
         #endregion // SelectedDataItems
 
         #region SelectionMode
@@ -798,11 +777,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="SelectionMode"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty SelectionModeProperty = DependencyProperty.Register(
-                                    SelectionModePropertyName,
-                                    typeof(DiagramSelectionMode),
-                                    typeof(XamDiagram),
-                                    new PropertyMetadata(DiagramSelectionMode.SingleSelect, (d, e) => ((XamDiagram)d).OnSelectionModeChanged(e)));
+        public static readonly DependencyProperty SelectionModeProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // SelectionMode
 
@@ -816,11 +791,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="DefaultDragInteraction"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty DefaultDragInteractionProperty = DependencyProperty.Register(
-                                    DefaultDragInteractionPropertyName,
-                                    typeof(DiagramInteractionMode),
-                                    typeof(XamDiagram),
-                                    new PropertyMetadata(DiagramInteractionMode.Pan, (d, e) => ((XamDiagram)d).OnDefaultDragInteractionChanged(e)));
+        public static readonly DependencyProperty DefaultDragInteractionProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // DefaultDragInteraction
 
@@ -834,9 +805,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="Tool"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty ToolProperty =
-            DependencyProperty.Register(ToolPropertyName, typeof(IEditingTool), typeof(XamDiagram),
-                new PropertyMetadata((d, e) => ((XamDiagram)d).OnToolChanged(e)));
+        public static readonly DependencyProperty ToolProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // Tool
 
@@ -850,9 +819,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="ConnectionPointsDisplayMode"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty ConnectionPointsDisplayModeProperty =
-            DependencyProperty.Register(ConnectionPointsDisplayModePropertyName, typeof(ConnectionPointsDisplayMode), typeof(XamDiagram),
-                new PropertyMetadata(ConnectionPointsDisplayMode.SelectedAndHover, (d, e) => ((XamDiagram)d).OnConnectionPointsDisplayModeChanged(e)));
+        public static readonly DependencyProperty ConnectionPointsDisplayModeProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // ConnectionPointsDisplayMode
 
@@ -866,9 +833,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="UndoManager"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty UndoManagerProperty =
-            DependencyProperty.Register(UndoManagerPropertyName, typeof(UndoManager), typeof(XamDiagram),
-                new PropertyMetadata(null, (d, e) => ((XamDiagram)d).OnUndoManagerChanged(e)));
+        public static readonly DependencyProperty UndoManagerProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // UndoManager
 
@@ -882,9 +847,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="IsUndoEnabled"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty IsUndoEnabledProperty =
-            DependencyProperty.Register(IsUndoEnabledPropertyName, typeof(bool), typeof(XamDiagram),
-                new PropertyMetadata(false, (d, e) => ((XamDiagram)d).OnIsUndoEnabledChanged(e)));
+        public static readonly DependencyProperty IsUndoEnabledProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // IsUndoEnabled
 
@@ -895,8 +858,7 @@ namespace Infragistics.Controls.Charts
         /// Registered with no metadata, so the default is false, the default of bool, and no change
         /// callback runs.
         /// </summary>
-        private static readonly DependencyPropertyKey IsDraggingPropertyKey =
-            DependencyProperty.RegisterReadOnly("IsDragging", typeof(bool), typeof(XamDiagram), null);
+        private static readonly DependencyPropertyKey IsDraggingPropertyKey; // registered in the static constructor (XamDiagram.2.cs)
 
         /// <summary>
         /// Identifies the <see cref="IsDragging"/> WPF dependency property. 
@@ -904,8 +866,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="IsDragging"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty IsDraggingProperty =
-            IsDraggingPropertyKey.DependencyProperty;
+        public static readonly DependencyProperty IsDraggingProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // IsDragging
 
@@ -919,9 +880,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="AllowEdit"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty AllowEditProperty =
-            DependencyProperty.Register("AllowEdit", typeof(bool), typeof(XamDiagram),
-                new PropertyMetadata(true, (d, e) => ((XamDiagram)d).OnAllowEditChanged(e)));
+        public static readonly DependencyProperty AllowEditProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // AllowEdit
 
@@ -935,9 +894,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="AllowDelete"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty AllowDeleteProperty =
-            DependencyProperty.Register("AllowDelete", typeof(bool), typeof(XamDiagram),
-                new PropertyMetadata(true, (d, e) => ((XamDiagram)d).OnAllowDeleteChanged(e)));
+        public static readonly DependencyProperty AllowDeleteProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // AllowDelete
 
@@ -951,9 +908,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="AllowResize"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty AllowResizeProperty =
-            DependencyProperty.Register("AllowResize", typeof(bool), typeof(XamDiagram),
-                new PropertyMetadata(true, (d, e) => ((XamDiagram)d).OnAllowResizeChanged(e)));
+        public static readonly DependencyProperty AllowResizeProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // AllowResize
 
@@ -967,9 +922,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="EnterKeyBehavior"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty EnterKeyBehaviorProperty =
-            DependencyProperty.Register(EnterKeyBehaviorName, typeof(EnterKeyBehavior), typeof(XamDiagram),
-                new PropertyMetadata(EnterKeyBehavior.ChangesValueAndBeginsEdit, (d, e) => ((XamDiagram)d).OnEnterKeyBehaviorChanged(e)));
+        public static readonly DependencyProperty EnterKeyBehaviorProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion //EnterKeyBehavior
 
@@ -983,9 +936,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="ConnectionLineJumps"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty ConnectionLineJumpsProperty =
-            DependencyProperty.Register(ConnectionLineJumpsName, typeof(bool), typeof(XamDiagram),
-                new PropertyMetadata(false, (d, e) => ((XamDiagram)d).OnConnectionLineJumpsChanged(e)));
+        public static readonly DependencyProperty ConnectionLineJumpsProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // ConnectionLineJumps
 
@@ -999,9 +950,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="SupportDataErrorInfo"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty SupportDataErrorInfoProperty =
-            DependencyProperty.Register("SupportDataErrorInfo", typeof(DiagramSupportDataErrorInfo), typeof(XamDiagram),
-                new PropertyMetadata(DiagramSupportDataErrorInfo.Default, (d, e) => ((XamDiagram)d).OnSupportDataErrorInfoChanged(e)));
+        public static readonly DependencyProperty SupportDataErrorInfoProperty; // registered in the static constructor (XamDiagram.2.cs)
         #endregion // SupportDataErrorInfo
 
         #region Control
@@ -1010,9 +959,7 @@ namespace Infragistics.Controls.Charts
         /// Attached and internal. Plain PropertyMetadata carries no Inherits option, so the value
         /// is seen only on the element it is set on, not on its descendants.
         /// </summary>
-        internal static readonly DependencyProperty ControlProperty =
-            DependencyProperty.RegisterAttached("Control", typeof(XamDiagram), typeof(XamDiagram),
-                new PropertyMetadata(null));
+        internal static readonly DependencyProperty ControlProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // Control
 
@@ -1026,9 +973,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="MinimumZoomLevel"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty MinimumZoomLevelProperty =
-            DependencyProperty.Register(MinimumZoomLevelPropertyName, typeof(double), typeof(XamDiagram),
-                new PropertyMetadata(0.1d, (d, e) => ((XamDiagram)d).OnMinimumZoomLevelChanged(e)));
+        public static readonly DependencyProperty MinimumZoomLevelProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // MinimumZoomLevel
 
@@ -1042,9 +987,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="MaximumZoomLevel"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty MaximumZoomLevelProperty =
-            DependencyProperty.Register(MaximumZoomLevelPropertyName, typeof(double), typeof(XamDiagram),
-                new PropertyMetadata(5d, (d, e) => ((XamDiagram)d).OnMaximumZoomLevelChanged(e)));
+        public static readonly DependencyProperty MaximumZoomLevelProperty; // registered in the static constructor (XamDiagram.2.cs)
 
         #endregion // MaximumZoomLevel
 

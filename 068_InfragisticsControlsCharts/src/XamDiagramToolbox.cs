@@ -1,6 +1,5 @@
 using Infragistics.AutomationPeers;
 using Infragistics.Controls.Charts;
-using Infragistics.Controls.Charts.Util;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

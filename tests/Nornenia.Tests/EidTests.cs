@@ -35,3 +35,21 @@ public class EidTests
         Assert.Throws<NorneniaArgumentException>(() => new EID("00000180-a00-019"));
     }
 }
+
+public class FileIdTests
+{
+    [Fact]
+    public void FileId_text_form_round_trips_hsm_and_hybrid_store_ids()
+    {
+        FileID hybrid = HybridStoreFile.CreateFileId(4711, 7);
+        string text = FileID.ConvertToString(hybrid);
+
+        FileID back = FileID.ConvertFromString(text);
+
+        Assert.DoesNotContain('+', text);
+        Assert.DoesNotContain('/', text);
+        Assert.Equal(4711, HybridStoreFile.GetHsFileId(back));
+        Assert.Equal(7, ((HybridStoreFile)back.OtherID).Archive);
+        Assert.Equal(123L, FileID.ConvertFromString(FileID.ConvertToString(new FileID(123L))).HsmID);
+    }
+}

@@ -1,4 +1,4 @@
-namespace Query;
+namespace cyroRel.DORMELIA.CMIS.Query;
 
 /// <summary>
 /// Keeps column alias name to use in "SELECT" clause of search query.

@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 
-namespace Query
+namespace cyroRel.DORMELIA.CMIS.Query
 {
     public enum SearchConditionsOperator
     {

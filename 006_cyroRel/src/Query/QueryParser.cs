@@ -10,7 +10,7 @@ using Query.com.calitha.commons;
 using Query.com.calitha.goldparser;
 using Microsoft.Extensions.Logging;
 
-namespace Query
+namespace cyroRel.DORMELIA.CMIS.Query
 {
 	public class QueryParser : IQueryParser {
         private LALRParser parser;

@@ -1,6 +1,6 @@
 using Query;
 
-namespace Query;
+namespace cyroRel.DORMELIA.CMIS.Query;
 
 /// <summary>
 /// Defines extension method to <see cref="IQueryParser"/> interface.

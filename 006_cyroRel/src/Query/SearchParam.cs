@@ -1,7 +1,7 @@
 using System.Globalization;
 using System.Runtime.Serialization;
 
-namespace Query;
+namespace cyroRel.DORMELIA.CMIS.Query;
 
 /// <summary>
 /// Represents search condition that is used in "WHERE" clause of search query.

@@ -41,7 +41,8 @@ namespace Nornenia.DB
             private bool isMSSQL => IsMSSQL;
 
             // --- logging ---
-            private static ILogger Log => logBackup;
+            /// <summary>The global Serilog logger (so the static logBackup/logCounter initialisers and Log.InfoFormat calls both bind here).</summary>
+            private static ILogger Log => Serilog.Log.Logger;
             private static ILogger log => logBackup;
             private static ILogger s_logger => logBackup;
             private static NorneniaStopWatch.SwLog logStopwatch => sw1;

@@ -6,7 +6,7 @@ namespace Nornenia.Archive
 {
     [Serializable]
     [DataContract(Namespace = "http://vendor.example/Nornenia.Archive")]
-    public struct FileID: IComparable<FileID>
+    public partial struct FileID: IComparable<FileID>
     {
         [DataMember(Order = 1)]
         internal long hsmID;

@@ -10,7 +10,7 @@ namespace Nornenia.Archive
 {
 	[Serializable]
   [DataContract(Namespace = "http://lormezo.com/Nornenia.Archive")]
-  internal class InternalCont : IContent
+  internal partial class InternalCont : IContent
 	{
     [DataMember(Order = 1)] private string _conId;
     [DataMember(Order = 2)] private INorneniaFileInfo _file;

@@ -14,7 +14,7 @@ namespace Nornenia.Archive
     /// This class the API for the server.
     /// There you can connect to a INorneniaArchive.
     /// </summary>
-	public abstract class NorneniaArchiveAccess : MarshalByRefObject
+	public abstract partial class NorneniaArchiveAccess : MarshalByRefObject
     {
         /// <summary>
         /// A null lease makes this remoted object live until its AppDomain ends, so it never

@@ -123,7 +123,7 @@ namespace Nornenia.Archive
     /// Metadata of a document: its identity, its version, its check-out state, retention data and
     /// user properties.
     /// </summary>
-    public interface IDocumentDescription
+    public partial interface IDocumentDescription
     {
         EID Eid { get; }
 

@@ -11,7 +11,7 @@ namespace Nornenia.DB
     /// that text and do not consult DataType.
     /// </summary>
     [Serializable]
-    public class ColumnInfo
+    public partial class ColumnInfo
     {
         public string Name;//字段名
         public string Type;//类型(可以直接反应数据库类型。例如SQLServer的字段类型：Int,NVarChar)

@@ -266,7 +266,7 @@ namespace Nornenia.DB
             private (int setupVersionId, string stmt) LogSetupVersionToDB()
             {
                 // check if the setup version already exists, if so, do nothing and return the id
-                SetupVersion existingSetupVersion = ConnectionLogger.GetLastSetupVersionFromDB(setupVersion: this.SetupVersion);
+                SetupVersion existingSetupVersion = ConnectionLogger.GetLastSetupVersionFromDB(version: this.SetupVersion);
                 if (existingSetupVersion != null)
                 {
                     this.SetupVersion.Status = existingSetupVersion.Status;

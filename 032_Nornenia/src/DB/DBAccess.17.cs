@@ -432,9 +432,11 @@ namespace Nornenia.DB
                         this.dbType = dbType;
                         this.dataAdapter = new SqlDataAdapter();
                         break;
+#if NETFRAMEWORK // System.Data.OracleClient (MS_ORACLE) exists on .NET Framework only
                     case DatabaseType.MS_ORACLE:
                         this.dbType = dbType;
                         this.dataAdapter = new System.Data.OracleClient.OracleDataAdapter();
+#endif
                         break;
                     case DatabaseType.ORA_ORACLE:
                     case DatabaseType.ORACLE:
@@ -500,9 +502,11 @@ namespace Nornenia.DB
                     case DatabaseType.SQLSERVER:
                         this.dataAdapter = new SqlDataAdapter("", connection.UnderlyingDbConnection() as SqlConnection);
                         break;
+#if NETFRAMEWORK // System.Data.OracleClient (MS_ORACLE) exists on .NET Framework only
                     case DatabaseType.MS_ORACLE:
                         this.dataAdapter = new System.Data.OracleClient.OracleDataAdapter("", (System.Data.OracleClient.OracleConnection)connection.UnderlyingDbConnection());
                         break;
+#endif
                     case DatabaseType.ORA_ORACLE:
                     case DatabaseType.ORACLE:
                         InitOracleDataAdapter("", connection);

@@ -16,7 +16,7 @@ namespace Nornenia.DB
 		/// <summary>
 		/// One installed setup component version with its four-part number, status and database id.
 		/// </summary>
-		public class SetupVersion
+		public partial class SetupVersion
 		{
 			public          int    Major     { get; private set; }
 			public          int    Minor     { get; private set; }

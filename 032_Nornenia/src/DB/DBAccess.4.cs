@@ -47,8 +47,10 @@ namespace Nornenia.DB {
 					switch (typeOfDb) {
 					case DatabaseType.SQLSERVER:
 						return new SqlConnection();
+#if NETFRAMEWORK // System.Data.OracleClient (MS_ORACLE) exists on .NET Framework only
 					case DatabaseType.MS_ORACLE:
 						return new OracleConnection();
+#endif
 					case DatabaseType.ORA_ORACLE:
 					case DatabaseType.ORACLE:
 						return GetOracleManagedConnection(null);
@@ -67,9 +69,11 @@ namespace Nornenia.DB {
 					case DatabaseType.SQLSERVER:
 						connection = new SqlConnection(connectionString);
 						break;
+#if NETFRAMEWORK // System.Data.OracleClient (MS_ORACLE) exists on .NET Framework only
 					case DatabaseType.MS_ORACLE:
 						connection = new OracleConnection(connectionString);
 						break;
+#endif
 					case DatabaseType.ORA_ORACLE:
 					case DatabaseType.ORACLE:
 						connection = GetOracleManagedConnection(connectionString);

@@ -113,7 +113,7 @@ namespace Nornenia.DB
                         SortByColumn column = indexInfo.SortColumns[n];
                         // Oracle has no INCLUDE clause, so on Oracle included columns become
                         // ordinary key columns and the index grows.
-                        if (column.Role == IndexColumnRole.Normal || IsOracle)
+                        if (column.Role == IndexColumnRole.Key || IsOracle)
                         {
                             if (keyColumns.Length == 0)
                                 keyColumns.Append("(");

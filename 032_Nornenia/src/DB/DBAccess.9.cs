@@ -30,7 +30,7 @@ namespace Nornenia.DB
 				}
 			}
 
-			public class LoggerFactory
+			public partial class LoggerFactory
 			{
 				private DBConnectionLogger connection = null;
 
@@ -177,7 +177,7 @@ namespace Nornenia.DB
 		public class ScriptInfo
 		{
 			private int? scriptId = null;
-			private readonly ScriptType scriptType = ScriptType.Undefined;
+			private readonly ScriptType scriptType = ScriptType.NotSet;
 			private readonly string customScriptTypeName = null;
 
 			private SetupVersion setupVersion = null;
@@ -187,7 +187,7 @@ namespace Nornenia.DB
 			{
                 // Undefined is always rejected. Custom must go through the constructor that takes
                 // a custom type name and file name.
-                if (scriptType == Nornenia.DB.ScriptType.Undefined)
+                if (scriptType == Nornenia.DB.ScriptType.NotSet)
                 {
                     throw new ArgumentException("You have to define a ScriptType unless ScriptTyp=Custom.");
                 }

@@ -195,7 +195,7 @@ namespace Nornenia.DB {
 				if(ce63a9efc5a0edc6097d0babcaa03a9f2 == null) {
 					return string.Empty;
 				}
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.CreateExecutableSqlStatement(isIndented: false);
+				return ce63a9efc5a0edc6097d0babcaa03a9f2.CreateExecutableSqlStatement(false);
 			}
 		}
 
@@ -634,7 +634,7 @@ namespace Nornenia.DB {
 				bool isSetupType =
 						System.Enum.TryParse(setupType, true, out SetupType setupType_parsed)
 						&& !string.Equals(
-								nameof(SetupType.Setup), // for legacy reasons
+								nameof(Nornenia.DB.SetupType.Setup), // for legacy reasons
 								A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(41744/*"setup"*/),
 								System.StringComparison.InvariantCultureIgnoreCase);
 				return (isSetupType, isNotAllowedCallingAssemblyName, isLegacyApi);

@@ -97,8 +97,10 @@ namespace Nornenia.DB
                 if ((TypeOfDb == DatabaseType.ORA_ORACLE) || (TypeOfDb == DatabaseType.ORACLE))
                     FixOralceParameterForCursors(param);
 
+#if NETFRAMEWORK // System.Data.OracleClient (MS_ORACLE) exists on .NET Framework only
                 if (TypeOfDb == DatabaseType.MS_ORACLE)
                     ((OracleParameter)param).OracleType = OracleType.Cursor;
+#endif
 
                 int i = command.Parameters.Add(param);
                 return param.ParameterName;
@@ -225,6 +227,7 @@ namespace Nornenia.DB
                 {
                     FixParameterToDbTypeORA(parameter, dbType);
                 }
+#if NETFRAMEWORK // System.Data.OracleClient (MS_ORACLE) exists on .NET Framework only
                 else if (this.TypeOfDb == DatabaseType.MS_ORACLE)
                 {
                     var oraParam = (System.Data.OracleClient.OracleParameter)parameter;
@@ -260,6 +263,7 @@ namespace Nornenia.DB
 
                     }
                 }
+#endif
             }
 
 

@@ -45,7 +45,7 @@ namespace Nornenia.DB
             /// ObjectBrowserに表示する順番になっていないといけないので注意
             /// </summary>
             [Serializable]
-            public abstract class Base : IDisposable
+            public abstract partial class Base : IDisposable
             {
                 protected bool prepared = false;
                 protected bool prepareMultipleUse = false;

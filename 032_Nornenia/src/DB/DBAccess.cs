@@ -73,6 +73,7 @@ namespace Nornenia.DB
                     // ORACLE setting yields 0 here.
                     return TryGetOraManagedErrorCode(ex);
                     
+#if NETFRAMEWORK // System.Data.OracleClient (MS_ORACLE) exists on .NET Framework only
                 case DatabaseType.MS_ORACLE:
                     var msOraErr = ex as System.Data.OracleClient.OracleException;
                     if (msOraErr != null)
@@ -80,6 +81,7 @@ namespace Nornenia.DB
                         return msOraErr.Code;
                     }
                     break;
+#endif
 
                 case DatabaseType.OLEDB:
                     var oledbErr = ex as System.Data.OleDb.OleDbException;
@@ -95,8 +97,10 @@ namespace Nornenia.DB
             // still yields a code.
             if (ex is System.Data.SqlClient.SqlException)
                 return ((System.Data.SqlClient.SqlException)ex).Number;
+#if NETFRAMEWORK // System.Data.OracleClient (MS_ORACLE) exists on .NET Framework only
             if (ex is System.Data.OracleClient.OracleException)
                 return ((System.Data.OracleClient.OracleException)ex).Code;
+#endif
             if (ex is System.Data.OleDb.OleDbException)
                 return ((System.Data.OleDb.OleDbException)ex).ErrorCode;
 
@@ -211,6 +215,7 @@ namespace Nornenia.DB
                     // and the chain walk continues.
                     return TryGetOras5ErrorCode(ex);
 
+#if NETFRAMEWORK // System.Data.OracleClient (MS_ORACLE) exists on .NET Framework only
                 case DatabaseType.MS_ORACLE:
                     var msOraErr = ex as System.Data.OracleClient.OracleException;
                     if (msOraErr != null)
@@ -218,6 +223,7 @@ namespace Nornenia.DB
                         return msOraErr.Code;
                     }
                     break;
+#endif
 
                 case DatabaseType.OLEDB:
                     var oledbErr = ex as System.Data.OleDb.OleDbException;
@@ -255,11 +261,13 @@ namespace Nornenia.DB
             else
             {
                 // Oracle Client, MSOracle especially.
+#if NETFRAMEWORK // System.Data.OracleClient (MS_ORACLE) exists on .NET Framework only
                 var msOraErr = ex as System.Data.OracleClient.OracleException;
                 if (msOraErr != null)
                 {
                     return (msOraErr.Code == err);
                 }
+#endif
             }
             return false;
         }
@@ -586,6 +594,7 @@ namespace Nornenia.DB
                 return DbTypeFromManagedProviderType(providerType);
             }
 
+#if NETFRAMEWORK // System.Data.OracleClient (MS_ORACLE) exists on .NET Framework only
             // Values not listed fall through to String.
             switch ((System.Data.OracleClient.OracleType)providerType)
             {
@@ -615,6 +624,7 @@ namespace Nornenia.DB
                 case System.Data.OracleClient.OracleType.Float: return System.Data.DbType.Single;
                 case System.Data.OracleClient.OracleType.Double: return System.Data.DbType.Double;
             }
+#endif
             return System.Data.DbType.String;
         }
 

@@ -31,8 +31,10 @@ namespace Nornenia.DB
                 {
                     case DatabaseType.SQLSERVER:
                         return new SqlParameter(name, value);
+#if NETFRAMEWORK // System.Data.OracleClient (MS_ORACLE) exists on .NET Framework only
                     case DatabaseType.MS_ORACLE:
                         return new System.Data.OracleClient.OracleParameter(name, value);
+#endif
                     case DatabaseType.ORA_ORACLE:
                     case DatabaseType.ORACLE:
                         return new Oracle.ManagedDataAccess.Client.OracleParameter(name, value);

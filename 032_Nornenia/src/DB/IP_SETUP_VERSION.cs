@@ -7,7 +7,7 @@ namespace Nornenia.DB
     /// Column set read by DBTableBuilder.FromNorneniaDBTableInfo; renaming a field renames the
     /// column.
     /// </summary>
-    public class IP_SETUP_VERSION : NorneniaDBTableInfo
+    public partial class IP_SETUP_VERSION : NorneniaDBTableInfo
     {
         public ColumnInfo ID = new ColumnInfo(nameof(ID), DbType.Int32, "NUMBER", LenType.prec, 10, 0, false);
         public ColumnInfo SETUP_TYPE = new ColumnInfo(nameof(SETUP_TYPE), DbType.AnsiString, "VARCHAR2", LenType.len, 100, 0, false);

@@ -12,6 +12,10 @@ namespace Nornenia.DB
         none,
         len,
         prec,
-        precAndScale
+        precAndScale,
+        // names of the older API that 056 uses
+        fixed_len = prec,
+        not_fixed_len = len,
+        no_len = none
     }
 }

@@ -538,9 +538,9 @@ namespace Nornenia.DB
                 /// </summary>
                 protected override void PrepareCommand()
                 {
-                    sqlName.Append(") ");
+                    sqlName.Append(") VALUES");
                     sqlName.Append(sqlValues);
-                    sqlName.Append(" ");
+                    sqlName.Append(") ");
 
                     // SQL Server reads the new key from @@identity in a second statement. Oracle
                     // uses a RETURNING ... INTO clause on the key column. Both write the key into

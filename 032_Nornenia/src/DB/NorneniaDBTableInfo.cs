@@ -103,7 +103,7 @@ namespace Nornenia.DB
       {
         string schemaName, tableName;
 
-        DBAccess.DBAccess.SplitObjectName(tablName, out schemaName, out tableName);
+        DBAccess.SplitObjectName(tablName, out schemaName, out tableName);
 
         List<ColumnInfo> columns = dbConn.ReadTableColums(null, tablName);
         if (columns == null || columns.Count == 0)
@@ -134,7 +134,7 @@ namespace Nornenia.DB
           if (includeDto)
           {
             string name = MakeName(column.Name, true, true);
-            string typeName = DBAccess.DBAccess.SimplifiedNameFromType(DBAccess.DBAccess.TypeFromDBType(column.DataType));
+            string typeName = DBAccess.SimplifiedNameFromType(DBAccess.TypeFromDBType(column.DataType));
             sbClass.AppendFormat("\t public {0} {1}; // column {2}\r\n", typeName, name, "");
 
             // database initlializes integers allways with zero
@@ -191,7 +191,7 @@ namespace Nornenia.DB
       foreach (string table in tablesUsed)
       {
         string schemaName, tableName;
-        DBAccess.DBAccess.SplitObjectName(table, out schemaName, out tableName);
+        DBAccess.SplitObjectName(table, out schemaName, out tableName);
         usedSchemas[schemaName] = "// Included";
 
         sbScript.AppendFormat("\tDBTable {1} = DBTable.FromNorneniaDBTableInfo({0});\r\n", tableName, MakeName(tableName, false, false));
@@ -217,7 +217,7 @@ namespace Nornenia.DB
       foreach (string table in tablesUsed)
       {
         string schemaName, tableName;
-        DBAccess.DBAccess.SplitObjectName(table, out schemaName, out tableName);
+        DBAccess.SplitObjectName(table, out schemaName, out tableName);
         string alias = usedSchemas[schemaName];
         sbScript.AppendFormat("\tDBTable {0} = {1}.FromNorneniaDBTableInfo({2}.{3});\r\n", MakeName(tableName, false, false), tableName, alias, tableName);
       }

@@ -28,6 +28,8 @@ namespace Nornenia.DB
         LogFirstXOnly = 15,         // Script that will only log its first X (=100)  statements because it is typically executed very often (Type X)
         Config = 16,                // Script that contains configuration logic, i.e. for HOST config or MASTER config or similar (Type 8)
         ServerSettings = 17,        // Script that contains ServerSetting definitions and content (Type X)
+        Login = 18,                 // Script run on behalf of a login/plug-in registration (named by 056)
+        Script = Custom,            // older name of Custom (named by 056)
     }
 
     public enum SetupType
@@ -37,6 +39,7 @@ namespace Nornenia.DB
         HybridStore = 2,
         Admin = 3,
         ScriptPackage = 4,
+        Setup = 5, // named (nameof) by the logger for legacy setup rows
     }
 
     /// <summary>
@@ -48,6 +51,7 @@ namespace Nornenia.DB
         Executed = 0,
         Failed = 1,
         RepairedOnRetryObjectNotFound = 2,
+        Interrupted = 3, // set to run again in the next batch
     }
 
     /// <summary>
@@ -70,5 +74,6 @@ namespace Nornenia.DB
         CommitPackage = 11,
         SetAsFailedPackage = 12,
         CustomStatement = 13,
+        SetIdentitySequenceOfView = 13, // bound of the logger's own types: types below it are not counted
     }
 }

@@ -16,6 +16,10 @@ namespace Nornenia.DB
         NVarchar,
         Binary,
         DateTime,
-        Xml
+        Xml,
+        // names of the older API that 056 uses
+        String = NVarchar,
+        AnsiString = Varchar,
+        Boolean = Bool
     }
 }

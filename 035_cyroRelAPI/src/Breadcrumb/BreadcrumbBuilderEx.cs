@@ -91,7 +91,7 @@ namespace cyroRel.API.Breadcrumb
 		}
 
 
-		async Task<(BreadcrumbData content, Exception parentReadException)> IIBreadcrumbBuilderExInternal.BreadCrumb_GetDataExAsync(string itemUri, bool includeDeletedDetails)
+		async Task<(BreadcrumbData result, Exception ex)> IIBreadcrumbBuilderExInternal.BreadCrumb_GetDataExAsync(string itemUri, bool includeDeletedDetails)
 		{
 			HierarchyProviderResult<BreadcrumbData> readParent = await Backend.BreadCrumb_GetDataExAsync(itemUri, includeDeletedDetails);
 

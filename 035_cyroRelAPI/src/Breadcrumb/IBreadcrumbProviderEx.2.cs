@@ -2,7 +2,7 @@ using cyroRel.Common;
 using System.Threading.Tasks;
 
 namespace cyroRel.API.Breadcrumb {
-    public interface IBreadcrumbProviderEx {
+    public partial interface IBreadcrumbProviderEx {
         /// <summary>
         /// includeDeletedDetails controls whether details about deleted items are included.
         /// </summary>

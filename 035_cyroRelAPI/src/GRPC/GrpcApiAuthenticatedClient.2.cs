@@ -28,6 +28,10 @@ using cyroRel.Common.GRPC;
 using IGrpcApiAuthenticatedClient = cyroRel.Common.GRPC.IGrpcApiAuthenticated;
 
 using Microsoft.AspNetCore.JsonPatch.Operations;
+using DocumentDeleteResult = Nornenia.WCF.DocumentDeleteResult;
+using NorneniaFileHandle = cyroRel.Common.NorneniaFileHandle;
+using RetrieveAsPdfResult = Nornenia.WCF.RetrieveAsPdfResult;
+using DavHierarchyItem = Nornenia.API.Result.DavHierarchyItem;
 
 namespace cyroRel.API.GRPC
 {

@@ -14,6 +14,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using CustomAction = Nornenia.API.CustomAction;
 
 
 namespace cyroRel.API.GRPC

@@ -44,7 +44,7 @@ namespace cyroRel.API.ItemValidations
             return ((ISecurityProvider)_hierarchyProvider).Security_IsAllowed(itemUri, right);
         }
 
-        public async Task<(List<ItemLink> result, Exception exception)> ItemLinks_GetLinksInFolder(ItemURI targetFolderItemUriOrLink)
+        public async Task<(List<ItemLink>, Exception)> ItemLinks_GetLinksInFolder(ItemURI targetFolderItemUriOrLink)
         {
             // ConfigureAwait(false) lets the continuation run without the captured context, for
             // example off the UI thread. Only this method and ItemLink_CreateAsync do so.
@@ -57,7 +57,7 @@ namespace cyroRel.API.ItemValidations
             return (default, itemLinks?.Exception);
         }
 
-        public async Task<(int result, Exception exception)> ItemLink_CreateAsync(string description, string sourceItemUriOrLink, string targetItemUriOrLink, ItemLinkType linkType)
+        public async Task<(int itemLinkId, Exception)> ItemLink_CreateAsync(string description, string sourceItemUriOrLink, string targetItemUriOrLink, ItemLinkType linkType)
         {
             HierarchyProviderResult<int> createdItemLink = await _hierarchyProvider.ItemLink_CreateAsync(description, sourceItemUriOrLink, targetItemUriOrLink, linkType).ConfigureAwait(false);
             if (createdItemLink.IsSuccess)
@@ -68,7 +68,7 @@ namespace cyroRel.API.ItemValidations
             return (default, createdItemLink.Exception);
         }
 
-        public async Task<(int result, Exception exception)> Element_GetLevelCountAsync(string itemUri)
+        public async Task<(int Result, Exception Exception)> Element_GetLevelCountAsync(string itemUri)
         {
             // Returns (0, null) without calling the provider. That is the same shape as a
             // successful count of zero.
@@ -86,7 +86,7 @@ namespace cyroRel.API.ItemValidations
             return (default, siblingNames.Exception);
         }
 
-        public async Task<(NameUnique result, Exception exception)> Document_ValidateNameForCreateAsync(string webDavName, string parentElementItemUri)
+        public async Task<(NameUnique Result, Exception Exception)> Document_ValidateNameForCreateAsync(string webDavName, string parentElementItemUri)
         {
             HierarchyProviderResult<NameUnique> uniqueName = await _hierarchyProvider.Document_ValidateNameForCreateAsync(webDavName, parentElementItemUri);
             if (uniqueName.IsSuccess)
@@ -97,7 +97,7 @@ namespace cyroRel.API.ItemValidations
             return (default, uniqueName.Exception);
         }
 
-        public async Task<(NameUnique result, Exception exception)> Element_ValidateNameForCreateAsync(string webDavName, string parentElementItemUri, int elementFormatId)
+        public async Task<(NameUnique Result, Exception Exception)> Element_ValidateNameForCreateAsync(string webDavName, string parentElementItemUri, int elementFormatId)
         {
             HierarchyProviderResult<NameUnique> uniqueName = await _hierarchyProvider.Element_ValidateNameForCreateAsync(webDavName, parentElementItemUri, elementFormatId);
             if (uniqueName.IsSuccess)
@@ -108,7 +108,7 @@ namespace cyroRel.API.ItemValidations
             return (default, uniqueName.Exception);
         }
 
-        public async Task<(HierarchyDocument result, Exception exception)> Document_GetByItemUriAsync(string documentItemUri, bool returnDeleted = false)
+        public async Task<(HierarchyDocument Result, Exception Exception)> Document_GetByItemUriAsync(string documentItemUri, bool returnDeleted = false)
         {
             HierarchyProviderResult<HierarchyDocument> sourceDocument = await ((IDocument_GetByItemUriAsync)_hierarchyProvider).Document_GetByItemUriAsync(documentItemUri, returnDeleted);
             if (sourceDocument.IsSuccess)
@@ -119,7 +119,7 @@ namespace cyroRel.API.ItemValidations
             return (default, sourceDocument.Exception);
         }
 
-        public async Task<(HierarchyElement result, Exception exception)> Element_GetAsync(string itemUri)
+        public async Task<(HierarchyElement Result, Exception Exception)> Element_GetAsync(string itemUri)
         {
             HierarchyProviderResult<HierarchyElement> sourceFolder = await _hierarchyProvider.Element_GetAsync(itemUri);
             if (sourceFolder.IsSuccess)
@@ -130,7 +130,7 @@ namespace cyroRel.API.ItemValidations
             return (default, sourceFolder.Exception);
         }
 
-        public async Task<(ElementFormat result, Exception exception)> ElementFormat_GetByIdAsync(int ownerFormatId)
+        public async Task<(ElementFormat Result, Exception Exception)> ElementFormat_GetByIdAsync(int ownerFormatId)
         {
             HierarchyProviderResult<ElementFormat> targetFolderFormat = await ((IElementFormatProvider)_hierarchyProvider).ElementFormat_GetByIdAsync(ownerFormatId);
             if (targetFolderFormat.IsSuccess)
@@ -141,7 +141,7 @@ namespace cyroRel.API.ItemValidations
             return (default, targetFolderFormat.Exception);
         }
 
-        public async Task<(string result, Exception exception)> Document_MoveAsync(HierarchyDocument sourceDocument, string targetItemUri)
+        public async Task<(string, Exception)> Document_MoveAsync(HierarchyDocument sourceDocument, string targetItemUri)
         {
             HierarchyProviderResult<string> targetItemUriMove = await _hierarchyProvider.Document_MoveAsync(sourceDocument, targetItemUri);
             if (targetItemUriMove.IsSuccess)
@@ -152,7 +152,7 @@ namespace cyroRel.API.ItemValidations
             return (default, targetItemUriMove.Exception);
         }
 
-        public async Task<(string result, Exception exception)> Document_CopyAsync(HierarchyDocument sourceDocument, string targetItemUri)
+        public async Task<(string, Exception)> Document_CopyAsync(HierarchyDocument sourceDocument, string targetItemUri)
         {
             HierarchyProviderResult<string> targetItemUriCopy = await _hierarchyProvider.Document_CopyAsync(sourceDocument, targetItemUri);
             if (targetItemUriCopy.IsSuccess)
@@ -164,7 +164,7 @@ namespace cyroRel.API.ItemValidations
         }
 
 
-        public async Task<(string result, Exception exception)> Element_MoveAsync(HierarchyElement sourceFolder, HierarchyElement targetFolder)
+        public async Task<(string, Exception)> Element_MoveAsync(HierarchyElement sourceFolder, HierarchyElement targetFolder)
         {
             HierarchyProviderResult<string> targetItemUriMove = await _hierarchyProvider.Element_MoveAsync(sourceFolder, targetFolder);
             if (targetItemUriMove.IsSuccess)
@@ -179,7 +179,7 @@ namespace cyroRel.API.ItemValidations
 		/// Equivalent to AuthorizeForTransfer with TransferType.Move.
 		/// </summary>
 		[Obsolete("Replaced by see AuthorizeForTransfer(string, string, TransferType)")]
-        public async Task<(List<AuthorizeForTransferResult> result, Exception exception)> Element_AuthorizeForMove(string sourceUri, string targetUri)
+        public async Task<(List<AuthorizeForTransferResult>, Exception)> Element_AuthorizeForMove(string sourceUri, string targetUri)
         {
             var authorizeForMoveResult = await ((IElementProvider)_hierarchyProvider).AuthorizeForTransfer(sourceUri, targetUri, TransferType.Move, null);
             if (authorizeForMoveResult.IsSuccess)
@@ -190,7 +190,7 @@ namespace cyroRel.API.ItemValidations
             return (default, authorizeForMoveResult.Exception);
         }
 
-		public async Task<(List<AuthorizeForTransferResult> result, Exception exception)> AuthorizeForTransfer(string sourceUri, string targetUri, TransferType transferType)
+		public async Task<(List<AuthorizeForTransferResult>, Exception)> AuthorizeForTransfer(string sourceUri, string targetUri, TransferType transferType)
 		{
 			// The transfer type is passed through unchanged, and null fills the provider's fourth
 			// parameter.

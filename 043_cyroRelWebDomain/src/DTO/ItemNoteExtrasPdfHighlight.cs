@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using cyroRel.Web.Domain.Extensions;
-using cyroRel.Web.Domain.PdfShapes;
 using Newtonsoft.Json.Converters;
 
 namespace cyroRel.Web.Domain.DTO

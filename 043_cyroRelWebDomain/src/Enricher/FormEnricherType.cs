@@ -11,6 +11,15 @@ public enum FormEnricherType
 
     Folder = 2,
 
-    Search = 3
+    Search = 3,
+
+    // Members of the newer enum that 002 and 065 name (version skew in the first commit):
+    // None in a request selects every enricher; Multiple and FORM_DEFINITION enrichers serve
+    // several form kinds and so match like Any.
+    None = -1,
+
+    Multiple = Any,
+
+    FORM_DEFINITION = Any
 
 }

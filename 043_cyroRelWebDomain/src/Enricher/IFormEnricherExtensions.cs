@@ -9,7 +9,7 @@ namespace cyroRel.Web.Domain.Enricher;
 
 public static class IFormEnricherExtensions
 {
-    public static IEnumerable<IFormEnricher> OfTypes(this IEnumerable<IFormEnricher> formEnrichers, IEnumerable<FormEnricherType> formTypes)
+    public static IEnumerable<IFormEnricher> OfTypes(this IEnumerable<IFormEnricher> formEnrichers, params IEnumerable<FormEnricherType> formTypes)
     {
         if(formEnrichers == null) return null;
 

@@ -1,6 +1,6 @@
 using System.Data;
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 
 namespace Database
 {

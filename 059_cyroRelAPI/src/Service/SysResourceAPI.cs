@@ -1,6 +1,7 @@
 namespace cyroRel.API.Service {
     using System.Runtime.Serialization;
     using cyroRel.API.UnifyWcfService;
+    using NameValue = Nornenia.Unify.CommonItemURI.NameValue;
     
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]

@@ -5,7 +5,6 @@ using cyroRel.API;
 using cyroRel.Web.Domain.DTO;
 using Nornenia.Unify.Common;
 using System.Security.Claims;
-using Nornenia.Unify.DMS.API;
 
 namespace cyroRel.Web.EnterpriseServices.Extensions
 {

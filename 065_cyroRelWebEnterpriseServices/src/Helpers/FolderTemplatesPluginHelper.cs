@@ -6,13 +6,11 @@ using System.Threading.Tasks;
 using cyroRel.API;
 using cyroRel.API.FolderTemplates;
 using cyroRel.Common.FolderTemplates;
-using cyroRel.CommonManager;
 using cyroRel.Web.Domain;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.FolderTemplates;
 using Nornenia.Unify.Common.Job;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.Launcher;
 
 namespace cyroRel.Web.EnterpriseServices.Helpers;
 

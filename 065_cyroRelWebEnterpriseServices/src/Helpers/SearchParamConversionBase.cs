@@ -1,7 +1,6 @@
 using System.Globalization;
 using cyroRel.API;
 using cyroRel.Utils;
-using cyroRel.Utils.Extensions;
 using cyroRel.Web.Domain.DTO;
 using cyroRel.Web.EnterpriseServices.Extensions;
 using Nornenia.Unify.Common;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using cyroRel.API;
 using cyroRel.Plugins;
-using cyroRel.Web.Common.Helpers;
 using cyroRel.Web.Domain;
 using cyroRel.Web.Domain.DTO;
 using Newtonsoft.Json.Linq;

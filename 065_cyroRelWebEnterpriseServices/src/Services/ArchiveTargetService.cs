@@ -10,7 +10,6 @@ using cyroRel.Web.EnterpriseServices.Extensions;
 using cyroRel.Web.EnterpriseServices.Helpers;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.Constants;
 using Serilog;
 
 namespace cyroRel.Web.EnterpriseServices.Services;

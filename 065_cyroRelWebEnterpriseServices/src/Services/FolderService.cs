@@ -28,7 +28,6 @@ using cyroRel.Web.Domain.Services;
 using cyroRel.Web.EnterpriseServices.Extensions;
 using cyroRel.Web.EnterpriseServices.Helpers;
 using cyroRel.Web.Secure.DI;
-using MedallionShell;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.FileProviders;

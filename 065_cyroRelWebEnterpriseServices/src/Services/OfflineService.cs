@@ -11,7 +11,6 @@ using Microsoft.FeatureManagement;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.CsEdCommon;
 using Serilog;
 using System;
 using System.Collections.Generic;

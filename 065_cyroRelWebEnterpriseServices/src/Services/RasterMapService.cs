@@ -1,4 +1,3 @@
-using Foundatio.Storage;
 
 using cyroRel.API;
 using cyroRel.Utils;
@@ -11,7 +10,6 @@ using cyroRel.Web.EnterpriseServices.Extensions;
 
 using Microsoft.AspNetCore.Hosting;
 
-using Nornenia.Framework;
 
 using Serilog;
 

@@ -4,8 +4,6 @@ using cyroRel.Web.Domain;
 using cyroRel.Web.Domain.ConfigDTO;
 using cyroRel.Web.Domain.DTO;
 using cyroRel.Web.EnterpriseServices.Extensions;
-using cyroRel.Web.Domain.ConfigDTO.ActionDynamicSettingsDTO;
-using cyroRel.Web.Domain.DTO.LookupRequests;
 using cyroRel.Web.Domain.Extensions;
 using cyroRel.Web.Domain.Helpers;
 using cyroRel.Web.Domain.Services;

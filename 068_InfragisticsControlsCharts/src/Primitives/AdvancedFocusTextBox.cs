@@ -102,7 +102,7 @@ namespace Infragistics.Controls.Charts.Primitives
 				// Enter confirms the edit only under the Confirm behavior and with no Shift key
 				// held. Shift+Enter, or any other behavior, falls through and inserts a newline,
 				// because AcceptsReturn is true.
-				if (s.Item != null && s.Item.Diagram != null && s.Item.Diagram.EnterKeyBehavior == XamDiagramEnterKeyBehavior.Confirm && !Keyboard.IsKeyDown(Key.LeftShift) && !Keyboard.IsKeyDown(Key.RightShift))
+				if (s.Item != null && s.Item.Diagram != null && s.Item.Diagram.EnterKeyBehavior == EnterKeyBehavior.Confirm && !Keyboard.IsKeyDown(Key.LeftShift) && !Keyboard.IsKeyDown(Key.RightShift))
 				{
 					// Marked handled before EndEdit, so the TextBox never inserts the newline.
 					e.Handled = true;

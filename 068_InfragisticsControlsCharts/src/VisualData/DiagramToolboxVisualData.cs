@@ -1,4 +1,4 @@
-using Infragistics.Controls.Charts.DiagramToolboxItemsPanel;
+using static Infragistics.Controls.Charts.DiagramToolboxItemsPanel;
 using System.Collections.Generic;
 using System.Windows;
 

@@ -32,8 +32,10 @@ namespace cyroRel.Web.Common.Utils.Config
       if (sectionName == null)
       {
         sectionName = typeof(T).Name;
-        if (sectionName.EndsWith("Config", StringComparison.Ordinal) && sectionName.Length > "Config".Length)
-          sectionName = sectionName.Substring(0, sectionName.Length - "Config".Length);
+        // "UrlsConfigExtended" (031) reads "Urls" like "UrlsConfig".
+        var configIndex = sectionName.IndexOf("Config", StringComparison.Ordinal);
+        if (configIndex > 0)
+          sectionName = sectionName.Substring(0, configIndex);
       }
 
       var value = configuration.GetSection(sectionName).Get<T>();

@@ -20,9 +20,19 @@ namespace Curion.WPF.Controls.Form
 #endif
 {
   /// <summary>Makes the column factory for member propName of obj (header: its display name).</summary>
-  public delegate BaseColumnFactory CreateControl(object obj, string header, string propName);
+  public delegate IMakeControl CreateControl(object obj, string header, string propName);
 
-  public abstract class BaseColumnFactory
+  /// <summary>A field of a generated form: its label, binding path and the control it creates.</summary>
+  public interface IMakeControl
+  {
+    string Header { get; set; }
+    string Path { get; set; }
+    bool SuppressHeading { get; set; }
+    bool Stretch { get; set; }
+    FrameworkElement CreateControl(ItemForm form);
+  }
+
+  public abstract class BaseColumnFactory : IMakeControl
   {
     /// <summary>Label text of the field.</summary>
     public string Header { get; set; }

@@ -32,7 +32,7 @@ namespace Curion.WPF.Controls.Form
       nameof(ExtraContent), typeof(object), typeof(ItemForm), new PropertyMetadata(null));
 
     private readonly Dictionary<string, FrameworkElement> _controls = new Dictionary<string, FrameworkElement>(StringComparer.OrdinalIgnoreCase);
-    private readonly List<BaseColumnFactory> _columns = new List<BaseColumnFactory>();
+    private readonly List<IMakeControl> _columns = new List<IMakeControl>();
     private IMakeHeader _headerMaker;
     private IMakeForm _formMaker;
     private IMakeColumns _columnMaker;
@@ -107,7 +107,7 @@ namespace Curion.WPF.Controls.Form
     }
 
     /// <summary>The columns of the last generated form.</summary>
-    public IReadOnlyList<BaseColumnFactory> Columns => _columns;
+    public IReadOnlyList<IMakeControl> Columns => _columns;
 
     public bool HasErrors => _errorCount > 0;
 
@@ -149,10 +149,10 @@ namespace Curion.WPF.Controls.Form
     }
 
     /// <summary>The column of a member (by member name or path).</summary>
-    public BaseColumnFactory get_Column(string name) => FormLayout.Find(_columns, name);
+    public IMakeControl get_Column(string name) => FormLayout.Find(_columns, name);
 
     /// <summary>Creates the control of one column and remembers it for GetControl.</summary>
-    public FrameworkElement CreateField(BaseColumnFactory column)
+    public FrameworkElement CreateField(IMakeControl column)
     {
       var control = column.CreateControl(this);
       if (!string.IsNullOrEmpty(column.Path))

@@ -25,19 +25,19 @@ namespace Curion.WPF.Controls.Form
   public interface IMakeColumns
   {
     /// <summary>The column factories for the members of obj.</summary>
-    IList<BaseColumnFactory> MakeColumns(object obj);
+    IList<IMakeControl> MakeColumns(object obj);
   }
 
   public interface IMakeHeader
   {
     /// <summary>The label of a column.</summary>
-    FrameworkElement MakeHeader(ItemForm form, BaseColumnFactory column);
+    FrameworkElement MakeHeader(ItemForm form, IMakeControl column);
   }
 
   public interface IMakeForm
   {
     /// <summary>Arranges the labels and controls of the columns.</summary>
-    FrameworkElement MakeForm(ItemForm form, IList<BaseColumnFactory> columns);
+    FrameworkElement MakeForm(ItemForm form, IList<IMakeControl> columns);
   }
 
   /// <summary>
@@ -49,9 +49,9 @@ namespace Curion.WPF.Controls.Form
   {
     public Dictionary<string, CreateControl> ColumnMapperExceptions { get; } = new Dictionary<string, CreateControl>(StringComparer.OrdinalIgnoreCase);
 
-    public IList<BaseColumnFactory> MakeColumns(object obj)
+    public IList<IMakeControl> MakeColumns(object obj)
     {
-      var columns = new List<BaseColumnFactory>();
+      var columns = new List<IMakeControl>();
       if (obj == null) return columns;
       foreach (var (name, type) in GetMembers(obj))
       {
@@ -65,7 +65,7 @@ namespace Curion.WPF.Controls.Form
       return columns;
     }
 
-    private static BaseColumnFactory DefaultColumn(object obj, string header, string name, Type type)
+    private static IMakeControl DefaultColumn(object obj, string header, string name, Type type)
     {
       type = Nullable.GetUnderlyingType(type ?? typeof(object)) ?? type ?? typeof(object);
       if (type == typeof(bool)) return new BooleanCheckBoxColumnFactory();
@@ -89,7 +89,7 @@ namespace Curion.WPF.Controls.Form
   /// <summary>A TextBlock label (defaults "Form.Column.SimpleHeader.Alignment/Padding/Width").</summary>
   public class MakeSimpleHeader : IMakeHeader
   {
-    public FrameworkElement MakeHeader(ItemForm form, BaseColumnFactory column)
+    public FrameworkElement MakeHeader(ItemForm form, IMakeControl column)
     {
       var label = new TextBlock { Text = column.Header ?? string.Empty, TextWrapping = TextWrapping.Wrap, VerticalAlignment = VerticalAlignment.Top };
       if (mGlobal.Defaults.TryGetValue("Form.Column.SimpleHeader.Alignment", out var alignment) && alignment is HorizontalAlignment horizontal)
@@ -105,8 +105,8 @@ namespace Curion.WPF.Controls.Form
   /// <summary>Every column on its own row.</summary>
   public class MakeSimpleForm : IMakeForm
   {
-    public FrameworkElement MakeForm(ItemForm form, IList<BaseColumnFactory> columns) =>
-      FormLayout.MakeRows(form, columns.Select(c => (IList<BaseColumnFactory>)new[] { c }));
+    public FrameworkElement MakeForm(ItemForm form, IList<IMakeControl> columns) =>
+      FormLayout.MakeRows(form, columns.Select(c => (IList<IMakeControl>)new[] { c }));
   }
 
   /// <summary>One row per line of LayoutText; the line names the fields of the row, separated by commas.</summary>
@@ -114,7 +114,7 @@ namespace Curion.WPF.Controls.Form
   {
     public string LayoutText { get; set; }
 
-    public FrameworkElement MakeForm(ItemForm form, IList<BaseColumnFactory> columns) => FormLayout.MakeCsv(form, columns, LayoutText);
+    public FrameworkElement MakeForm(ItemForm form, IList<IMakeControl> columns) => FormLayout.MakeCsv(form, columns, LayoutText);
   }
 
   /// <summary>
@@ -125,13 +125,13 @@ namespace Curion.WPF.Controls.Form
   {
     public string LayoutXML { get; set; }
 
-    public FrameworkElement MakeForm(ItemForm form, IList<BaseColumnFactory> columns)
+    public FrameworkElement MakeForm(ItemForm form, IList<IMakeControl> columns)
     {
       var root = XElement.Parse(LayoutXML ?? "<layout/>");
       return Build(form, columns, root);
     }
 
-    private static FrameworkElement Build(ItemForm form, IList<BaseColumnFactory> columns, XElement element)
+    private static FrameworkElement Build(ItemForm form, IList<IMakeControl> columns, XElement element)
     {
       var name = element.Name.LocalName.ToLowerInvariant();
       if (name == "csv") return FormLayout.MakeCsv(form, columns, element.Value);
@@ -154,9 +154,9 @@ namespace Curion.WPF.Controls.Form
 
   internal static class FormLayout
   {
-    public static FrameworkElement MakeCsv(ItemForm form, IList<BaseColumnFactory> columns, string text)
+    public static FrameworkElement MakeCsv(ItemForm form, IList<IMakeControl> columns, string text)
     {
-      var rows = new List<IList<BaseColumnFactory>>();
+      var rows = new List<IList<IMakeControl>>();
       foreach (var line in (text ?? string.Empty).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
       {
         var row = line.Split(',', ';')
@@ -171,12 +171,12 @@ namespace Curion.WPF.Controls.Form
     }
 
     /// <summary>The column whose member name (path without brackets) or header is name.</summary>
-    public static BaseColumnFactory Find(IEnumerable<BaseColumnFactory> columns, string name) =>
+    public static IMakeControl Find(IEnumerable<IMakeControl> columns, string name) =>
       columns.FirstOrDefault(c => string.Equals(c.Path?.Trim('[', ']'), name, StringComparison.OrdinalIgnoreCase))
       ?? columns.FirstOrDefault(c => string.Equals(c.Header, name, StringComparison.OrdinalIgnoreCase));
 
     /// <summary>A grid: label column + field column; further fields of a row follow inline with their labels.</summary>
-    public static FrameworkElement MakeRows(ItemForm form, IEnumerable<IList<BaseColumnFactory>> rows)
+    public static FrameworkElement MakeRows(ItemForm form, IEnumerable<IList<IMakeControl>> rows)
     {
       var grid = new Grid();
       grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });

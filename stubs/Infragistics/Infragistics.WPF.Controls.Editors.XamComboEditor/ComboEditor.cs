@@ -62,7 +62,7 @@ namespace Infragistics.Controls.Editors
     public class ComboItemFilter
     {
         public string FieldName { get; set; }
-        public ConditionCollection Conditions { get; } = new ConditionCollection();
+        public Infragistics.ConditionCollection Conditions { get; } = new Infragistics.ConditionCollection();
     }
 
     public class ItemFilterCollection : ObservableCollection<ComboItemFilter> { }
@@ -216,5 +216,13 @@ namespace Infragistics.Controls.Editors
 
             return current;
         }
+    }
+}
+
+namespace Infragistics.Controls.Editors
+{
+    /// <summary>The text box of a combo editor's edit area.</summary>
+    public class SpecializedTextBox : System.Windows.Controls.TextBox
+    {
     }
 }

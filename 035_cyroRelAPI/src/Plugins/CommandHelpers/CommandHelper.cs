@@ -23,7 +23,7 @@ namespace cyroRel.API.Plugins.CommandHelpers
 			return IsValidFolder().IsFolder;
 		}
 
-		public (Boolean IsFolder, HierarchyElement selected) IsValidFolder()
+		public (bool, HierarchyElement) IsValidFolder()
 		{
 			var selected = SelectedHierarchyElement?.Item;
 			return (ItemValidationsUtils.IsValidFolderItemUri(selected), selected);

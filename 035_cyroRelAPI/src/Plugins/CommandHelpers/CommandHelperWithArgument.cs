@@ -21,7 +21,7 @@ namespace cyroRel.API.Plugins.CommandHelpers
 			Command = command ?? throw new ArgumentNullException(nameof(command));
 		}
 
-		public (Boolean IsFolder, HierarchyElement selected) IsValidFolder(Object argument)
+		public (bool, HierarchyElement) IsValidFolder(Object argument)
 		{
 			var selected = SelectedHierarchyElement(argument)?.Item;
 			return (IsValidFolderItemUri(selected), selected);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Nornenia.Unify.Common;
 using System;
+using cyroRel.Utils;
 
 namespace cyroRel.Plugins.ArchiveSuggestion.Sys
 {

@@ -1,4 +1,3 @@
-using cyroRel.Plugins.Common;
 using cyroRel.Plugins.Helpers;
 using Serilog;
 using System;

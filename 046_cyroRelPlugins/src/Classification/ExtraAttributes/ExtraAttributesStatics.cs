@@ -6,7 +6,6 @@ using Nornenia.Unify.Common;
 
 namespace cyroRel.Plugins.Classification.ExtraAttributes;
 
-using Obsolete = ObsoleteAttribute;
 
 /// <summary>
 /// Static access to one process-wide scope. Every member except ModuleCache throws

@@ -16,6 +16,7 @@ namespace cyroRel.Common
         [EnumMember]
         INDIRECTLY_DELETED,
         [EnumMember]
-        DIRECTLY_DELETED
+        DIRECTLY_DELETED,
+        None = UNKNOWN
     }
 }

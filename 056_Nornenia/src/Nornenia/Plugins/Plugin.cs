@@ -12,7 +12,7 @@ using System.Runtime.CompilerServices;
 using Database;
 using Nornenia.DB;
 using Nornenia.DB.Data;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 
 namespace Nornenia.Plugins
 {

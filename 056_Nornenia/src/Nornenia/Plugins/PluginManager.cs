@@ -4,7 +4,8 @@ using System.Data;
 using System.Runtime.InteropServices;
 using Database;
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
+using Nornenia.DB.Data;
+using static Nornenia.DB.DBAccess;
 
 namespace Nornenia.Plugins
 {

@@ -19,6 +19,8 @@ namespace Infragistics.Windows.DataPresenter
     {
         public FieldLength(double pixels) : this(pixels, FieldLengthUnitType.Pixel) { }
 
+        public FieldLength(FieldLength other) : this(other.Value, other.UnitType) { }
+
         public FieldLength(double value, FieldLengthUnitType unitType)
         {
             if (double.IsNaN(value) || double.IsInfinity(value) || value < 0)
@@ -82,7 +84,7 @@ namespace Infragistics.Windows.DataPresenter
     {
         None = 0, FieldExtent = 1, FieldPosition = 2, GroupingAndSorting = 4, RecordFilters = 8, Summaries = 16,
         FixedRecordOrder = 32, CustomSize = 64, Settings = 128, CrossFieldFiltering = 256,
-        GroupBy = GroupingAndSorting, Sorting = GroupingAndSorting, Filtering = RecordFilters, FieldLayout = FieldPosition,
+        GroupBy = GroupingAndSorting, RecordFilter = RecordFilters, Sorting = GroupingAndSorting, Filtering = RecordFilters, FieldLayout = FieldPosition,
         All = FieldExtent | FieldPosition | GroupingAndSorting | RecordFilters | Summaries | FixedRecordOrder | CustomSize | Settings | CrossFieldFiltering,
     }
 

@@ -116,6 +116,13 @@ namespace Infragistics.Windows.DataPresenter
             this.Label = label;
         }
 
+        public Field(string name, Type dataType, object label)
+        {
+            this.Name = name;
+            this.DataType = dataType;
+            this.Label = label;
+        }
+
         /// <summary>The field's own settings (created on first use).</summary>
         public FieldSettings Settings
         {

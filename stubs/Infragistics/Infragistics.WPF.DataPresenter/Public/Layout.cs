@@ -142,6 +142,9 @@ namespace Infragistics.Windows.DataPresenter
 
         internal SummaryDefinitionCollection SummaryDefinitionsIfAllocated => this._summaryDefinitions;
 
+        /// <summary>True when the layout is grouped by at least one field.</summary>
+        public bool HasGroupBySortFields => this._sortedFields.Any(s => s.IsGroupBy);
+
         public SummaryDefinitionCollection SummaryDefinitions => this._summaryDefinitions ??= new SummaryDefinitionCollection();
 
         /// <summary>True when the presenter shows the layout as a tree (the stand-in has no tree view).</summary>

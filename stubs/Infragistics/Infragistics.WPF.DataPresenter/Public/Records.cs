@@ -1,6 +1,7 @@
 // Stand-in for Infragistics WPF DataPresenter (Infragistics.WPF.DataPresenter), not served by any registry: records and cells.
 namespace Infragistics.Windows.DataPresenter
 {
+    using System;
     using System.Collections;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
@@ -154,6 +155,33 @@ namespace Infragistics.Windows.DataPresenter
         {
             if (this.updateCount > 0)
                 this.updateCount--;
+        }
+
+        /// <summary>Sorts the records again by their layout's sorted fields.</summary>
+        public void RefreshSort()
+        {
+            var layout = this.Inner.FirstOrDefault()?.FieldLayout;
+            var sorts = layout?.SortedFields.Where(s => !s.IsGroupBy).ToList();
+            if (sorts == null || sorts.Count == 0)
+                return;
+            IOrderedEnumerable<Record> ordered = null;
+            foreach (var s in sorts)
+            {
+                var field = layout.Fields[s.FieldName];
+                Func<Record, object> key = r => r is DataRecord d ? d.GetCellValue(field) : (r as GroupByRecord)?.Value;
+                var cmp = Comparer<object>.Create((a, b) => a == null ? (b == null ? 0 : -1) : b == null ? 1 : a is IComparable c && a.GetType() == b.GetType() ? c.CompareTo(b) : string.Compare(a.ToString(), b.ToString(), StringComparison.CurrentCulture));
+                ordered = ordered == null
+                    ? (s.Direction == System.ComponentModel.ListSortDirection.Ascending ? this.Inner.OrderBy(key, cmp) : this.Inner.OrderByDescending(key, cmp))
+                    : (s.Direction == System.ComponentModel.ListSortDirection.Ascending ? ordered.ThenBy(key, cmp) : ordered.ThenByDescending(key, cmp));
+            }
+
+            var list = ordered.ToList();
+            for (int i = 0; i < list.Count; i++)
+            {
+                int old = this.Inner.IndexOf(list[i]);
+                if (old != i)
+                    this.Inner.Move(old, i);
+            }
         }
 
         internal void AddRecord(Record record)

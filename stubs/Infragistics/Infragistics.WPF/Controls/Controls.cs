@@ -267,6 +267,14 @@ namespace Infragistics.DragDrop
         public UIElement DragSource { get; }
         public UIElement DropTarget { get; }
         public object Data { get; set; }
+
+        internal DragEventArgs DragEventArgs { get; set; }
+
+        /// <summary>The mouse position relative to <paramref name="relativeTo"/>.</summary>
+        public Point GetPosition(IInputElement relativeTo)
+        {
+            return this.DragEventArgs != null ? this.DragEventArgs.GetPosition(relativeTo) : Mouse.GetPosition(relativeTo);
+        }
     }
 
     public class DropEventArgs : DragDropEventArgs
@@ -281,7 +289,36 @@ namespace Infragistics.DragDrop
 
         public object DataObject { get; set; }
 
+        public DataTemplate DragTemplate { get; set; }
+
+        public DataTemplate MoveCursorTemplate { get; set; }
+
+        public DataTemplate CopyCursorTemplate { get; set; }
+
+        public DataTemplate DropNotAllowedCursorTemplate { get; set; }
+
         public event EventHandler<DropEventArgs> Drop;
+
+        public event EventHandler<DragDropStartEventArgs> DragStart;
+
+        public event EventHandler<DragDropCancelEventArgs> DragEnter;
+
+        public event EventHandler<DragDropEventArgs> DragLeave;
+
+        public event EventHandler<DragDropEventArgs> DragEnd;
+
+        /// <summary>Raises DragStart; false when a handler cancelled the drag.</summary>
+        internal bool RaiseDragStart(DragDropStartEventArgs args)
+        {
+            this.DragStart?.Invoke(args.DragSource, args);
+            return !args.Cancel;
+        }
+
+        internal void RaiseDragEnter(DragDropCancelEventArgs args) => this.DragEnter?.Invoke(args.DragSource, args);
+
+        internal void RaiseDragLeave(DragDropEventArgs args) => this.DragLeave?.Invoke(args.DragSource, args);
+
+        internal void RaiseDragEnd(DragDropEventArgs args) => this.DragEnd?.Invoke(args.DragSource, args);
 
         internal void RaiseDrop(DropEventArgs args) => this.Drop?.Invoke(args.DragSource, args);
     }
@@ -301,6 +338,9 @@ namespace Infragistics.DragDrop
             DependencyProperty.RegisterAttached("DropTarget", typeof(DropTarget), typeof(DragDropManager), new PropertyMetadata(null, OnDropTargetChanged));
 
         private const string DataFormat = "Infragistics.DragDrop.DragSourceElement";
+
+        /// <summary>The popup that shows the DragTemplate while dragging.</summary>
+        public static System.Windows.Controls.Primitives.Popup DragPopup { get; } = new System.Windows.Controls.Primitives.Popup { AllowsTransparency = true, IsHitTestVisible = false };
 
         public static DragSource GetDragSource(DependencyObject element) => (DragSource)element.GetValue(DragSourceProperty);
 
@@ -325,9 +365,15 @@ namespace Infragistics.DragDrop
             if (d is UIElement element)
             {
                 element.Drop -= OnTargetDrop;
+                element.DragEnter -= OnTargetDragEnter;
+                element.DragLeave -= OnTargetDragLeave;
                 element.AllowDrop = e.NewValue is DropTarget t && t.IsDropTarget;
                 if (e.NewValue != null)
+                {
                     element.Drop += OnTargetDrop;
+                    element.DragEnter += OnTargetDragEnter;
+                    element.DragLeave += OnTargetDragLeave;
+                }
             }
         }
 
@@ -337,9 +383,45 @@ namespace Infragistics.DragDrop
             var source = GetDragSource(element);
             if (source == null || !source.IsDraggable || e.LeftButton != MouseButtonState.Pressed)
                 return;
+            if (!source.RaiseDragStart(new DragDropStartEventArgs(e.OriginalSource, element)))
+                return;
             var data = new DataObject(DataFormat, element);
             data.SetData(DataFormat + ".Original", e.OriginalSource);
-            System.Windows.DragDrop.DoDragDrop(element, data, DragDropEffects.Copy | DragDropEffects.Move);
+            if (source.DragTemplate != null)
+            {
+                DragPopup.Child = new System.Windows.Controls.ContentPresenter { ContentTemplate = source.DragTemplate, Content = source.DataObject };
+                DragPopup.IsOpen = true;
+            }
+
+            try
+            {
+                System.Windows.DragDrop.DoDragDrop(element, data, DragDropEffects.Copy | DragDropEffects.Move);
+            }
+            finally
+            {
+                DragPopup.IsOpen = false;
+                DragPopup.Child = null;
+                source.RaiseDragEnd(new DragDropEventArgs(e.OriginalSource, element, null));
+            }
+        }
+
+        private static void OnTargetDragEnter(object sender, DragEventArgs e)
+        {
+            if (!(e.Data.GetData(DataFormat) is UIElement sourceElement))
+                return;
+            var args = new DragDropCancelEventArgs(e.Data.GetData(DataFormat + ".Original") ?? sourceElement, sourceElement, (UIElement)sender) { DragEventArgs = e };
+            GetDragSource(sourceElement)?.RaiseDragEnter(args);
+            if (args.Cancel)
+            {
+                e.Effects = DragDropEffects.None;
+                e.Handled = true;
+            }
+        }
+
+        private static void OnTargetDragLeave(object sender, DragEventArgs e)
+        {
+            if (e.Data.GetData(DataFormat) is UIElement sourceElement)
+                GetDragSource(sourceElement)?.RaiseDragLeave(new DragDropEventArgs(e.Data.GetData(DataFormat + ".Original") ?? sourceElement, sourceElement, (UIElement)sender) { DragEventArgs = e });
         }
 
         private static void OnTargetDrop(object sender, DragEventArgs e)
@@ -350,8 +432,27 @@ namespace Infragistics.DragDrop
                 return;
             var source = GetDragSource(sourceElement);
             object original = e.Data.GetData(DataFormat + ".Original") ?? sourceElement;
-            source?.RaiseDrop(new DropEventArgs(original, sourceElement, target) { Data = source.DataObject });
+            source?.RaiseDrop(new DropEventArgs(original, sourceElement, target) { Data = source.DataObject, DragEventArgs = e });
             e.Handled = true;
         }
+    }
+}
+
+namespace Infragistics.DragDrop
+{
+    using System.Windows;
+
+    public class DragDropStartEventArgs : DragDropEventArgs
+    {
+        public DragDropStartEventArgs(object originalDragSource, UIElement dragSource) : base(originalDragSource, dragSource, null) { }
+
+        public bool Cancel { get; set; }
+    }
+
+    public class DragDropCancelEventArgs : DragDropEventArgs
+    {
+        public DragDropCancelEventArgs(object originalDragSource, UIElement dragSource, UIElement dropTarget) : base(originalDragSource, dragSource, dropTarget) { }
+
+        public bool Cancel { get; set; }
     }
 }

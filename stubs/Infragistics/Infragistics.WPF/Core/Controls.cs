@@ -14,7 +14,7 @@ namespace Infragistics.Windows.Controls
     {
     }
 
-    public enum ToolWindowStartupLocation { Manual, CenterOwnerScreen, CenterOwnerWindow, CenterScreen }
+    public enum ToolWindowStartupLocation { Manual, CenterOwnerScreen, CenterOwnerWindow, CenterScreen, RelativeToParent }
 
     /// <summary>A floating tool window (the data presenter's field chooser opens in one).</summary>
     public class ToolWindow : ContentControl
@@ -62,6 +62,7 @@ namespace Infragistics.Windows.Controls
         None = 0, Equals = 1, NotEquals = 2, GreaterThan = 4, GreaterThanOrEquals = 8, LessThan = 16, LessThanOrEquals = 32,
         Like = 64, NotLike = 128, Match = 256, DoesNotMatch = 512, StartsWith = 1024, NotStartsWith = 2048, EndsWith = 4096,
         NotEndsWith = 8192, Contains = 16384, NotContains = 32768, Is = 65536, IsNot = 131072, In = 262144, NotIn = 524288,
+        GreaterThanOrEqualTo = GreaterThanOrEquals, LessThanOrEqualTo = LessThanOrEquals,
     }
 
     public enum LogicalOperator { And, Or }
@@ -169,7 +170,7 @@ namespace Infragistics
     /// <summary>The filter condition interface of the Infragistics.Controls family (combo editor item filters).</summary>
     public interface IFilterCondition
     {
-        bool CaseSensitive { get; set; }
+        bool? CaseSensitive { get; set; }
     }
 
     public enum ComparisonOperator
@@ -180,14 +181,14 @@ namespace Infragistics
 
     public class ComparisonCondition : IFilterCondition
     {
-        public bool CaseSensitive { get; set; }
+        public bool? CaseSensitive { get; set; }
         public ComparisonOperator Operator { get; set; }
         public object FilterValue { get; set; }
 
         /// <summary>True when <paramref name="value"/> passes the comparison with <see cref="FilterValue"/>.</summary>
         public bool IsMatch(object value)
         {
-            var cmpType = this.CaseSensitive ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase;
+            var cmpType = this.CaseSensitive == true ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase;
             string a = Convert.ToString(value) ?? string.Empty;
             string b = Convert.ToString(this.FilterValue) ?? string.Empty;
             switch (this.Operator)

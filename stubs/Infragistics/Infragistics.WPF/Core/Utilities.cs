@@ -61,6 +61,25 @@ namespace Infragistics.Windows
             }
         }
 
+        /// <summary>A cursor from a resource of <paramref name="type"/>'s assembly; null when the assembly has no such resource.</summary>
+        public static System.Windows.Input.Cursor LoadCursor(Type type, string resourcePath)
+        {
+            try
+            {
+                var uri = new Uri("pack://application:,,,/" + type.Assembly.GetName().Name + ";component/" + resourcePath, UriKind.Absolute);
+                var info = Application.GetResourceStream(uri);
+                return info == null ? null : new System.Windows.Input.Cursor(info.Stream);
+            }
+            catch (System.IO.IOException)
+            {
+                return null;
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
+        }
+
         /// <summary>Checks the licence of <paramref name="type"/> through its LicenseProvider; throws LicenseException when none is granted.</summary>
         public static License ValidateLicense(Type type, object instance)
         {

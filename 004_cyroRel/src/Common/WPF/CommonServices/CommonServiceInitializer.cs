@@ -1,5 +1,4 @@
 using cyroRel.Common.WPF.CommonServices;
-using cyroRel.Configurations;
 using Serilog;
 using System;
 using System.Windows.Threading;

@@ -1,9 +1,5 @@
 using System.Collections.Generic;
 
-using cyroRel.API.Config;
-using cyroRel.Core.AdminAPI.Config;
-using cyroRel.Core.AdminAPI.Query;
-using cyroRel.Core.API.Logging;
 
 using log4net;
 
@@ -11,7 +7,6 @@ using Microsoft.Extensions.Configuration;
 
 using Serilog;
 
-using LogContext = cyroRel.Core.AdminAPI.LogContext;
 
 namespace cyroRel.DORMELIA.CMIS;
 

@@ -1,10 +1,16 @@
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using cyroRel.DORMELIA.CMIS.Common;
-using cyroRel.Web.Common.Logging.Serilog;
-using cyroRel.Web.Common.ServiceRegistration;
 using Microsoft.AspNetCore.HttpLogging;
 using Microsoft.OpenApi.Models;
+using cyroRel.DORMELIA.CMIS.Authentication;
+using cyroRel.DORMELIA.CMIS.DB;
+using cyroRel.DORMELIA.CMIS.Query;
+using cyroRel.DORMELIA.CMIS.Security;
+using cyroRel.Web.Common.Config.HostCertificate;
+using cyroRel.Web.Common.Utils.Config;
+using Microsoft.AspNetCore.Authentication;
+using Microsoft.AspNetCore.Server.Kestrel.Core;
 
 namespace cyroRel.DORMELIA.CMIS
 {
@@ -25,6 +31,50 @@ namespace cyroRel.DORMELIA.CMIS
         public Startup(IConfiguration configuration)
         {
             this.Configuration = configuration;
+        }
+
+        /// <summary>
+        /// Registers the services the code asks for (missing from the first commit): controllers
+        /// with the CMIS JSON options and exception filter, Swagger, HTTP logging, Basic
+        /// authentication, the settings, the query parser, the repository database factory, the
+        /// WCF access, the virus scanner, the memory cache and the Core/Admin API clients.
+        /// </summary>
+        public void ConfigureServices(IServiceCollection services)
+        {
+            services.AddControllers(options => options.Filters.Add<CmisExceptionFilterAttribute>())
+                    .AddJsonOptions(ConfigureJsonOptions);
+            services.AddEndpointsApiExplorer();
+            services.AddSwaggerGen(c =>
+            {
+                c.SwaggerDoc("v1", new OpenApiInfo { Title = "cyroRel.DORMELIA.CMIS", Version = "v1" });
+                // Several actions share a route and differ only by cmisselector/cmisaction.
+                c.ResolveConflictingActions(descriptions => descriptions.First());
+            });
+            services.AddHttpLogging(options => options.LoggingFields = HttpLoggingFields.RequestPropertiesAndHeaders | HttpLoggingFields.ResponseStatusCode);
+
+            services.AddAuthentication(BasicAuthenticationHandler.AuthenticationScheme)
+                    .AddScheme<AuthenticationSchemeOptions, BasicAuthenticationHandler>(BasicAuthenticationHandler.AuthenticationScheme, null);
+            services.AddAuthorization();
+            services.AddSingleton<IBasicAuthenticationService, BasicAuthenticationService>();
+
+            // AppSettings.Settings is bound from the section "cyroRel.DORMELIA.CMIS".
+            services.Configure<AppSettings>(Configuration);
+
+            services.AddTransient<IQueryParser, QueryParser>();
+            services.AddSingleton<IRepositoryDatabaseFactory, RepositoryDatabaseFactory>();
+            services.AddSingleton<ICyroRelWcf, WcfServerAccess>();
+            services.AddSingleton<IVirusScanner, AmsiScanner>();
+            services.AddMemoryCache();
+            services.AddCoreApiClients(Configuration);
+            services.AddAdminApiClients(Configuration);
+
+            // A development certificate made at start ("Host:Certificates:Default:Ephemeral") is
+            // unknown to Kestrel's own configuration: HTTPS gets it here.
+            if (Configuration.GetSection(ConfigurationUtils.DefaultCertificateSection).Get<HostCertificateConfig>()?.Ephemeral == true)
+            {
+                services.Configure<KestrelServerOptions>(options =>
+                    options.ConfigureHttpsDefaults(https => https.ServerCertificate ??= ConfigurationUtils.GetEphemeralCertificate()));
+            }
         }
 
         /// <summary>

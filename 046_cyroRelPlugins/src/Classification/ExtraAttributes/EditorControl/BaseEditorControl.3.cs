@@ -16,7 +16,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
     /// class finds the matching WPF view, evaluates default-value tokens, and evaluates the
     /// read-only and required rules.
     /// </summary>
-    public abstract class BaseEditorControl : BaseServices, IExtraAttributeEditor
+    public abstract partial class BaseEditorControl : BaseServices, IExtraAttributeEditor
     {
         #region 'Static Instances and Initializers
 

@@ -19,7 +19,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
         "",
         typeof(GridEditorControlConfig))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class GridEditorControl : BaseEditorControl, IExtraAttributeRowsEditor
+    public partial class GridEditorControl : BaseEditorControl, IExtraAttributeRowsEditor
     {
         internal HierarchyItem BaseHierarchyItem => _hierarchyItem;
         internal IUIStateService BaseUIStateInstance => _uiStateInstance;

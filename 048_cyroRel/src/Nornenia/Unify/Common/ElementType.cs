@@ -12,5 +12,6 @@ public enum ElementType
 	Shelf,
 	Folder,
 	Register,
-	ETDummy
+	ETDummy,
+	All
 }

@@ -26,6 +26,15 @@ namespace Nornenia.Unify.Common
         [EnumMember]
         MailBox,
         [EnumMember]
-        AUSites
+        AUSites,
+
+        // client-side special areas (035 Extensions.GetSpecialAreas / OpenItemURIsRequestedData); not sent over the wire
+        SharedDocuments = 100,
+        DeletedDocuments = 101,
+        Favorits = 102,
+        Normal = NotSet,
+        Unknown = NotSet,
+        Share = SharedDocuments,
+        Recycleddocuments = DeletedDocuments
     }
 }

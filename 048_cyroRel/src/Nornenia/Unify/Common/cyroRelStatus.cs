@@ -94,8 +94,14 @@ namespace Nornenia.Unify.Common
         /// <summary>
         /// This block starts at 601; 600 itself has no member.
         /// </summary>
-        SearchValueExpansionLimitReached = 602
+        SearchValueExpansionLimitReached = 602,
 
         #endregion
+
+        // members 035 (TaskResult fault mapping) uses:
+        GeneralError = UnknownError,
+        NotAuthenticated = Unauthenticated,
+        NotAuthorized = NotAllowed,
+        EDocumentNotCheckedOut = 403,
     }
 }

@@ -17,5 +17,9 @@ namespace cyroRel.Common.GRPC
         /// ignore MetadataETag of service and return metadata every time this method is called
         /// </summary>
         Always,
+        /// <summary>
+        /// return metadata together with the content only when the content matches (used by IDriveProvider.Drive_DownloadFile)
+        /// </summary>
+        ReturnMetadataOnContentMatch,
     }
 }

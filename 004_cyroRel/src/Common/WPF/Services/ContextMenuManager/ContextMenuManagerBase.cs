@@ -1,6 +1,6 @@
 using cyroRel.API;
 using cyroRel.Utils;
-using Nornenia.Unify.Common.NorneniaStopWatch;
+using static Nornenia.Unify.Common.NorneniaStopWatch;
 using Prism.Events;
 using Serilog;
 using System;

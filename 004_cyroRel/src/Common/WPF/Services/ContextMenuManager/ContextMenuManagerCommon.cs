@@ -8,7 +8,7 @@ using cyroRel.API;
 using cyroRel.API.Plugins;
 using cyroRel.Common.WPF.Services.ContextMenuManager;
 using cyroRel.Utils;
-using Nornenia.Unify.Common.NorneniaStopWatch;
+using static Nornenia.Unify.Common.NorneniaStopWatch;
 using Prism.Events;
 using Serilog;
 using Control = System.Windows.Controls.Control;

@@ -37,4 +37,7 @@ public enum CmisErrorType
 	runtime = 200,
 	// non-standard CMIS errors for our purposes
 	InvalidConfiguration = 201,
+	// used by RepositoryApi.Data (unknown property) and RepositoryDatabaseFactory (repository not usable)
+	propertyNotDefined = 202,
+	serviceUnavailable = 203,
 }

@@ -1,5 +1,3 @@
-using cyroRel.Core.API.AdminAPI.Enum;
-using cyroRel.Types.Core;
 
 namespace cyroRel.DORMELIA.CMIS.Common
 {

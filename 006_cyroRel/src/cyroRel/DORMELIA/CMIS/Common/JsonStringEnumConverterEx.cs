@@ -18,8 +18,15 @@ public class JsonStringEnumConverterEx<TEnum> : JsonConverter<TEnum> where TEnum
     private readonly Dictionary<TEnum, string> _enumToString;
     private readonly Dictionary<string, TEnum> _stringToEnum;
 
-    public JsonStringEnumConverterEx(bool ignoreCase = false)
+    /// <summary>
+    /// False: a null or unknown string is a <see cref="JsonException"/> instead of reading as the
+    /// zero (default) member.
+    /// </summary>
+    private readonly bool _useDefaultMember = true;
+
+    public JsonStringEnumConverterEx(bool ignoreCase = false, bool useDefaultMember = true)
     {
+        _useDefaultMember = useDefaultMember;
         _enumToString = new Dictionary<TEnum, string>();    
         if (ignoreCase)
         {
@@ -66,6 +73,8 @@ public class JsonStringEnumConverterEx<TEnum> : JsonConverter<TEnum> where TEnum
     { 
         // GetString throws on tokens that are not strings or null, such as numbers.
         string? value = reader.GetString();
+        if (value == null && !_useDefaultMember)
+            throw new JsonException($"null is not a value of {typeof(TEnum).Name}.");
         if (value == null)
         {
             // Both a null and an unknown string read as the zero value of the enum, not as an
@@ -77,6 +86,8 @@ public class JsonStringEnumConverterEx<TEnum> : JsonConverter<TEnum> where TEnum
             return returnValue;
         }
 
+        if (!_useDefaultMember)
+            throw new JsonException($"'{value}' is not a value of {typeof(TEnum).Name}.");
         return default(TEnum);
     }
 

@@ -9,6 +9,9 @@ namespace cyroRel.DORMELIA.CMIS.Common
 {
   public class PropertyDefinition
   {
+    /// <summary>Member-wise copy (the callers change Inherited on the copy, not on a cached definition).</summary>
+    public PropertyDefinition CreateCopy() => (PropertyDefinition)MemberwiseClone();
+
     private string id = string.Empty;
 
     [JsonIgnore]

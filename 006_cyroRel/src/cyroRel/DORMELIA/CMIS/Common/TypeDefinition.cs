@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Serialization;
-using cyroRel.Core.API.AdminAPI;
-using cyroRel.Core.API.AdminAPI.Enum;
 
 namespace cyroRel.DORMELIA.CMIS.Common
 {

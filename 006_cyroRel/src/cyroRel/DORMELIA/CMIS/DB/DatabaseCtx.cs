@@ -1,4 +1,4 @@
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using System;
 using System.Data;
 

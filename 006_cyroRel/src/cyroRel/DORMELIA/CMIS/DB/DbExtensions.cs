@@ -8,15 +8,15 @@ namespace cyroRel.DORMELIA.CMIS.DB
     internal static class DbExtensions
     {
         /// <summary>
-        /// Oracle maps to the MySql type as well; a null or any other value throws
+        /// Oracle maps to Nornenia.DB's Oracle provider; a null or any other value throws
         /// NotImplementedException.
         /// </summary>
         public static DatabaseType ToDatabaseType(this Core.AdminAPI.Model.DatabaseType? dbType) 
             => dbType switch
             {
-                Core.AdminAPI.Model.DatabaseType.MSQL => DatabaseType.SQLSrv,
-                Core.AdminAPI.Model.DatabaseType.MySql => DatabaseType.MySql,
-                Core.AdminAPI.Model.DatabaseType.Oracle => DatabaseType.MySql,
+                Core.AdminAPI.Model.DatabaseType.MSSQL => DatabaseType.SQLSERVER,
+                // Nornenia.DB has no MySQL provider: MySql falls to the not-supported branch below.
+                Core.AdminAPI.Model.DatabaseType.Oracle => DatabaseType.ORACLE,
                 _ => throw new NotImplementedException($"The database type '{dbType}' is not supported.")
             };
 

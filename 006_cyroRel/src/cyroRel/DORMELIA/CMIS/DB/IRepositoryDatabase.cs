@@ -37,8 +37,8 @@ public interface IRepositoryDatabase
     CmisFolderRow FindFolderByPath(string path, DatabaseCtx dbCtx = null);
     long CreateFolder(CmisFolderRow folderRow, DatabaseCtx dbCtx = null);
     List<TypeInfo> GetAllowedTypes(long folderId, DatabaseCtx dbCtx = null);
-    (List<CmisFolderRow> folders, int totalCount) FindFolderChildren(long folderId, int skip, int count, string sort, DatabaseCtx dbCtx = null, bool fetchTotalCount = false);
-    (List<CmisDocumentDetailRow> documents, int totalCount) FindFolderDocuments(long folderId, int skip, int count, string sort, DatabaseCtx dbCtx = null, bool fetchTotalCount = false);
+    (List<CmisFolderRow> Rows, int TotalCount) FindFolderChildren(long folderId, int skip, int count, string sort, DatabaseCtx dbCtx = null, bool fetchTotalCount = false);
+    (List<CmisDocumentDetailRow> Rows, int TotalCount) FindFolderDocuments(long folderId, int skip, int count, string sort, DatabaseCtx dbCtx = null, bool fetchTotalCount = false);
     /// <summary>
     /// Paging here is by key, not offset: pass the last document of the previous page as lastDoc to
     /// get the next count ids.

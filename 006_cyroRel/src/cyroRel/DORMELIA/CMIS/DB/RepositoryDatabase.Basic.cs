@@ -1,9 +1,12 @@
 using cyroRel.DORMELIA.CMIS.Common;
 using cyroRel.DORMELIA.CMIS.Query;
+using SearchOrder = cyroRel.DORMELIA.CMIS.Query.SearchOrder;
+using SearchParam = cyroRel.DORMELIA.CMIS.Query.SearchParam;
+using SearchOperator = cyroRel.DORMELIA.CMIS.Query.SearchOperator;
 using Microsoft.Extensions.Logging;
 using Nornenia.Archive;
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using System.Data;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
@@ -812,7 +815,7 @@ public class RepositoryDatabase : IRepositoryDatabase
             throw;
         }
 
-        return ins.GetAutoKeyValue<int>();
+        return ins.GetAutoKeyValue<int>(0);
     }
 
     public void UpdateDocument(CmisDocumentRow docRow, bool createVersion, DatabaseCtx? dbCtx = null)
@@ -1024,7 +1027,7 @@ public class RepositoryDatabase : IRepositoryDatabase
             if (rdr.Read())
             {
                 CmisDocumentDetailRow tr = new(false);
-                tr.ReadVersion(rdr);
+                tr.ReadVersion(rdr, isOlderVersion: true);
                 return tr;
             }
         }
@@ -1085,7 +1088,7 @@ public class RepositoryDatabase : IRepositoryDatabase
             throw;
         }
 
-        return ins.GetAutoKeyValue<int>();
+        return ins.GetAutoKeyValue<int>(0);
     }
 
     public void UpdateFolder(CmisFolderRow folderRow, DatabaseCtx? ctx = null)
@@ -1378,7 +1381,7 @@ public class RepositoryDatabase : IRepositoryDatabase
 
             if (insertBool)
             {
-                where.Append(sp.Condition == LogicalCondition.And ? "and " : "or ");
+                where.Append(sp.Condition == SearchConditionsOperator.And ? "and " : "or ");
             }
 
             if (sp.Not)

@@ -1,6 +1,6 @@
 using Microsoft.Extensions.Logging;
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using System;
 using System.Collections.Generic;
 using cyroRel.DORMELIA.CMIS.Common;

@@ -24,6 +24,9 @@ namespace cyroRel.DORMELIA.CMIS.Routing
             this.fallbackParameter = fallbackParameter;
         }
 
+        /// <summary>A further cmisselector value that selects this action as well.</summary>
+        public string? AddName { get; set; }
+
         /// <inheritdoc/>
         public bool Accept(ActionConstraintContext context)
         {
@@ -38,7 +41,7 @@ namespace cyroRel.DORMELIA.CMIS.Routing
             // ignoring case, and the fallback is never consulted.
             if(request.Query.TryGetValue("cmisselector", out StringValues selectors))
             {
-                return selectors.Count == 1 && string.Equals(selectors[0], this.cmisselector, StringComparison.OrdinalIgnoreCase);
+                return selectors.Count == 1 && (string.Equals(selectors[0], this.cmisselector, StringComparison.OrdinalIgnoreCase) || (AddName != null && string.Equals(selectors[0], AddName, StringComparison.OrdinalIgnoreCase)));
             }
 
             // A form post carrying cmisaction belongs to the action constraint, so the fallback

@@ -5,7 +5,6 @@ using cyroRel.API;
 using cyroRel.Web.Common.Config;
 using cyroRel.Web.Common.Utils.IP;
 using cyroRel.Web.Domain;
-using cyroRel.Web.Domain.Health;
 using cyroRel.Web.Domain.Salesforce;
 using cyroRel.Web.Domain.Services;
 using cyroRel.Web.Secure;

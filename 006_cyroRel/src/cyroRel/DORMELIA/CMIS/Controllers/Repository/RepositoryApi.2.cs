@@ -2,7 +2,6 @@ using cyroRel.DORMELIA.CMIS.Common;
 using cyroRel.DORMELIA.CMIS.DB;
 using Microsoft.AspNetCore.Mvc;
 using Nornenia.Archive;
-using ServiceStack;
 using System.Text.Json;
 
 namespace cyroRel.DORMELIA.CMIS.Controllers.Repository;
@@ -253,7 +252,7 @@ public partial record RepositoryApi
 										propsPwc, 
 										pwcDocument.DeltaProps, 
 										res.TypeDefinition,
-										secondaryTypesCreator: secondaryTypesCreator);
+										false, fetchTypes: secondaryTypesCreator);
 								}
 								var updatedData = DataSerialize(propsPwc, res.TypeDefinition, null, newSecondaryTypes);
 								if (docRow != null)

@@ -4,7 +4,7 @@ using cyroRel.DORMELIA.CMIS.Security;
 using System.Xml;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 
 namespace cyroRel.DORMELIA.CMIS.Controllers.Repository;
 
@@ -483,7 +483,7 @@ public partial record RepositoryApi
         VerifyBaseType(typeObj, BaseObjectTypeId.CmisItem);
 
         var now = DateTime.UtcNow;
-        var name = metadata.GetRequired<string>("cmis:name");
+        var name = metadata.GetSingleValueOrError("cmis:name", () => new CmisException(CmisErrorType.invalidArgument, $"Unable to create an item because the name is not set. (Repository: {this.Name}, argument: 'cmis:name' missing or empty)!"));
 
         // Children of the root get "/name" so the path never starts with a double slash.
         var folderPath = (folder.Id == 0) ? "/" + name : folder.FullPath + "/" + name;

@@ -36,7 +36,7 @@ public partial record RepositoryApi
             throw new ArgumentNullException(nameof(cmisEID));
         }
         WriteDocumentVersionCallback writeDocument = writeDocumentFile ?? throw new ArgumentNullException(nameof(writeDocumentFile));
-        using DatabaseCtx dbCtx = repDb.CreateDbContext(dbCtxShared, update: true);
+        using DatabaseCtx dbCtx = repDb.CreateDbContext(dbCtxShared, startTransaction: true);
         List<TypeDefinition> iEnumerableSecTypes;
         // Without DocRowData, the stored data is fully deserialized and re-serialized. With it,
         // only the changed properties are serialized, as a delta.
@@ -52,7 +52,7 @@ public partial record RepositoryApi
             iEnumerableSecTypes = FetchSecondaryTypes(doc.DocRowData, repDb, dbCtx);
             doc.DocRowData["cmis:checkinComment"] = checkinComment;
             doc.SetExistingProperty("cmis:checkinComment", checkinComment);
-            doc.DocRow.Data = DataSerialize(doc.DocRowData, doc.TypeDefinition, null, iEnumerableSecTypes, deltaProps: true);
+            doc.DocRow.Data = DataSerialize(doc.DocRowData, doc.TypeDefinition, null, iEnumerableSecTypes, ignoreUntyped: true);
         }
         // The WebDAV name is passed to the writer only when the row has one.
         Dictionary<string, object> webdavDict = new Dictionary<string, object>();
@@ -94,7 +94,7 @@ public partial record RepositoryApi
         };
         // Nothing is committed before this point, so an exception above leaves the database rows
         // unchanged.
-        repDb.UpdateDocument(documentRow, checkCacheVersion: true, dbCtx);
+        repDb.UpdateDocument(documentRow, createVersion: true, dbCtx);
         dbCtx.Commit();
         return version;
     }
@@ -109,7 +109,7 @@ public partial record RepositoryApi
         {
             throw new ArgumentNullException(nameof(objectDetails));
         }
-        using DatabaseCtx dbCtx = repDb.CreateDbContext(dbCtxShared, update: false);
+        using DatabaseCtx dbCtx = repDb.CreateDbContext(dbCtxShared, startTransaction: false);
         long objIdLng = ToFolderId(objectId);
         CmisFolderRow cmisFolderRow = repDb.FindFolder(objIdLng, dbCtx) ?? throw new CmisException(CmisErrorType.objectNotFound, "Unable to find the folder with id '" + objectId + "'.");
         if (cmisFolderRow.BaseTypeId.GetValueOrDefault() != TypeDefinition.PredefinedType.Folder)
@@ -139,7 +139,7 @@ public partial record RepositoryApi
             throw new ArgumentNullException(nameof(objectId));
         }
         List<CmisObject> results = new List<CmisObject>();
-        using (DatabaseCtx dbCtx = repDb.CreateDbContext(dbCtxShared, update: false))
+        using (DatabaseCtx dbCtx = repDb.CreateDbContext(dbCtxShared, startTransaction: false))
         {
             CmisObject orgDoc = GetDocument(repDb, objectId, objectDetails, includeDataRow: true, dbCtxShared, forceNoPwc: false, null, false);
             var checkOut = orgDoc.GetValue<bool>("cmis:isVersionSeriesCheckedOut", false);
@@ -185,7 +185,7 @@ public partial record RepositoryApi
         CmisEID objectId = objectIdArg ?? throw new ArgumentNullException(nameof(objectIdArg));
         CmisObject pwcObj = null;
         CmisEID cmisEIDPwcOrg = null;
-        using DatabaseCtx dbCtx = repDb.CreateDbContext(dbCtxShared, update: false);
+        using DatabaseCtx dbCtx = repDb.CreateDbContext(dbCtxShared, startTransaction: false);
         CmisDocumentDetailRow docRow = repDb.FindDocument(objectId.DocID, dbCtx);
         bool isCurrentVersion = true;
         // A request for an older version loads that version's row. isCurrentVersion then stays

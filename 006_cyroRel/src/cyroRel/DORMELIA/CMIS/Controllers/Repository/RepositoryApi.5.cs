@@ -2,11 +2,10 @@ using cyroRel.Core.API.Extensions.ClientProvider;
 using cyroRel.Core.API.Model;
 using cyroRel.DORMELIA.CMIS.Common;
 using cyroRel.DORMELIA.CMIS.DB;
-using cyroRel.DORMELIA.CMIS.Extensions;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 using Nornenia.Archive;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,7 +37,7 @@ public  partial record RepositoryApi
 
         // The context must be writable because it may be shared with a caller that commits
         // changes.
-        using var dbCtx = repDb.CreateDbContext(dbCtxShared, readOnly: false);
+        using var dbCtx = repDb.CreateDbContext(dbCtxShared, startTransaction: true);
 
         // A row supplied by the caller saves a second lookup, and the database is queried only
         // when none is given.
@@ -148,7 +147,7 @@ public  partial record RepositoryApi
         if (eid == null)
             throw new ArgumentNullException(nameof(eid));
 
-        using var dbCtx = repDb.CreateDbContext(dbCtxShared, readOnly: true);
+        using var dbCtx = repDb.CreateDbContext(dbCtxShared, startTransaction: false);
 
         if (documentProps == null)
         {
@@ -173,7 +172,7 @@ public  partial record RepositoryApi
         var docType = GetType(doc.ObjectTypeId, repDb, dbCtx);
 
         // Security check, do not let the client change the object type.
-        var newTypeId = documentProps.GetSingleValue(CmisConstant.Property.ObjectTypeId, "");
+        var newTypeId = documentProps.GetSingleValue(CommonProperties.ObjectTypeId, "");
         // An empty or missing type id counts as no change. Only a different non-empty id is
         // rejected.
         if (!string.IsNullOrEmpty(newTypeId) && newTypeId != docType.Id)
@@ -187,13 +186,13 @@ public  partial record RepositoryApi
         doc.Doclastmodifieddate = now;
 
         // Let us overwrite the name/description if the passed properties contains those properties.
-        var name = documentProps.GetSingleValue(CmisConstant.Property.Description, null);
+        var name = documentProps.GetSingleValue(CommonProperties.Name, null);
         if (!string.IsNullOrEmpty(name))
         {
             doc.Docname = name;
         }
 
-        var description = documentProps.GetSingleValue(CmisConstant.Property.Name, null);
+        var description = documentProps.GetSingleValue(CommonProperties.Description, null);
         if (!string.IsNullOrEmpty(description))
         {
             doc.Webdavname = description;
@@ -250,7 +249,7 @@ public  partial record RepositoryApi
 
         RemoveOldSecondaryTypes(docData, newSecondaryTypes.Item2!, eid);
 
-        doc.Data = DataSerialize(docData, docType, customProps: null, secondaryTypes: secondaryTypes);
+        doc.Data = DataSerialize(docData, docType, forCreate: null, additionalTypes: secondaryTypes);
 
         // Write it back to the database unless the document is checked out by the current user.
         if (!IsSelfCheckOut(doc))
@@ -368,11 +367,11 @@ public  partial record RepositoryApi
                 throw new ArgumentNullException(nameof(coreApi));
 
             var fields = coreApi.Formats.GetFormatDocument(ItemUri);
-            var docName = fields.FirstOrDefault(f => f.Field == DocumentField.DOCNAME);
-            var docIndexKeys = fields.FirstOrDefault(f => f.Field == DocumentField.INDEXKEYS);
+            // The Core API client (010) returns the document formats without their fields (no Field/CommonName,
+            // no DocumentField DOCNAME/INDEXKEYS), so no document name field is known here.
             // When the format defines no document name field, fixed column names are used instead.
-            _nameField = docName?.CommonName ?? "WEBDAVNAME";
-            _descField = docName?.CommonName ?? "DOCNAME";
+            _nameField = "WEBDAVNAME";
+            _descField = "DOCNAME";
         }
 
         return (_nameField, _descField);
@@ -526,7 +525,7 @@ public  partial record RepositoryApi
 
         var pageSize = 10000;
 
-        var docs = repDb.FindFolderDocumentIds(objectId, pageSize, dbCtx: dbCtx);
+        var docs = repDb.FindFolderDocumentIds(objectId, pageSize, lastDoc: null, dbCtx: dbCtx);
         var lastDoc = docs.LastOrDefault();
 
         // Pages of at most pageSize document ids are handled until a page comes back empty. Each

@@ -43,7 +43,7 @@ public partial record RepositoryApi
 			{
 				Name = folderName,
 				ParentId = parentFolderId,
-				Description = folderProps.GetSingleValue("cmis:description"),
+				Description = folderProps.GetSingleValue("cmis:description", null),
 				ObjectTypeId = typeDef.IdDb,
 				CreatedBy = 1,
 				CreationDate = now,

@@ -12,17 +12,14 @@ using System.Text.Json;
 
 using cyroRel.DORMELIA.CMIS.Common;
 using cyroRel.DORMELIA.CMIS.DB;
-using cyroRel.DORMELIA.CMIS.Domain;
-using cyroRel.DORMELIA.CMIS.Extensions;
 using cyroRel.DORMELIA.CMIS.Security;
 
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Logging;
 
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 
-using ServiceStack;
 
 namespace cyroRel.DORMELIA.CMIS.Controllers.Repository {
     public partial record RepositoryApi {

@@ -1,5 +1,4 @@
 using cyroRel.DORMELIA.CMIS.Common;
-using cyroRel.DORMELIA.CMIS.Services;
 using Nornenia;
 using Nornenia.Archive;
 

@@ -256,7 +256,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
 			// selected. maxItems and skipCount are handed to QueryInternal for paging, and
 			// repository post-processing is turned off for this query.
 			var result = QueryInternal(repositoryId, $"select * from cmis:document where IN_FOLDER ('{objectId}') AND DOCCHECKOUTSTATUS = 1 order by {orderBy}", 
-				queryParser, details, maxItems, skipCount, repositoryPostProcessing: false);
+				queryParser, details, maxItems, skipCount);
 
 			// A null query result becomes an empty Objects list, so the client always gets a page
 			// object and never null.
@@ -325,7 +325,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
 			// Same query as GetCheckedOutDocs but without IN_FOLDER, so checked-out documents are
 			// collected from the whole repository.
 			var result = QueryInternal(repositoryId, $"select * from cmis:document where DOCCHECKOUTSTATUS = 1 order by {orderBy}", 
-				queryParser, details, maxItems, skipCount, repositoryPostProcessing: false);
+				queryParser, details, maxItems, skipCount);
 
 			return new CmisObjectPageResult<CmisObject>()
 			{

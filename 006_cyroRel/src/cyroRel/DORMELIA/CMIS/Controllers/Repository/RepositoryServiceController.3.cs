@@ -1,5 +1,3 @@
- using cyroRel.API.WCF.NET;
-using cyroRel.Common.Auth;
 using cyroRel.DORMELIA.CMIS.Common;
 using cyroRel.DORMELIA.CMIS.DB;
 using cyroRel.DORMELIA.CMIS.Routing;
@@ -11,13 +9,11 @@ using Microsoft.Extensions.FileProviders;
 using Microsoft.Extensions.Primitives;
 using Nornenia.Archive;
 using Nornenia.Unify.Common;
-using Query;
+using cyroRel.DORMELIA.CMIS.Query;
+using SearchOrder = cyroRel.DORMELIA.CMIS.Query.SearchOrder;
 
 namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
 {
-    [Route("api/cmis/1.1/browser")]
-    [ApiController]
-    [Authorize]
     public partial class RepositoryServiceController : ControllerBase
     {
         #region CMIS >> Navigation Services
@@ -253,14 +249,14 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
                     if (sorted == null)
                     {
                         sorted = sort.Ascending
-                            ? objects.OrderBy(x => x[sort.PropertyName])
-                            : objects.OrderByDescending(x => x[sort.PropertyName]);
+                            ? objects.OrderBy(x => x.GetValue<object>(sort.Column, null))
+                            : objects.OrderByDescending(x => x.GetValue<object>(sort.Column, null));
                     }
                     else
                     {
                         sorted = sort.Ascending
-                            ? sorted.ThenBy(x => x[sort.PropertyName])
-                            : sorted.ThenByDescending(x => x[sort.PropertyName]);
+                            ? sorted.ThenBy(x => x.GetValue<object>(sort.Column, null))
+                            : sorted.ThenByDescending(x => x.GetValue<object>(sort.Column, null));
                     }
                 }
             }
@@ -278,8 +274,8 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
         /// </summary>
         private static List<SearchOrder>? CreateSort(string? orderBy)
             => orderBy?.Split(',', StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries)
-                .Select(x => ParseSearchOrder(x))
-                .ToList() is { Count: > 0 } orderParsed ? orderParsed : [new SearchOrder("cmis:name", Ascending: true)];
+                .Select(x => ParseSortOrder(x))
+                .ToList() is { Count: > 0 } orderParsed ? orderParsed : [new SearchOrder("cmis:name", ascending: true)];
 
         [HttpGet("{repositoryId}/folder")]
         [ProducesResponseType(404, Type = typeof(CmisErrorStatus))]
@@ -309,7 +305,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
             var fFilter = ResultFilter.TryCreateFilter(filter);
             using var dbCtx = repoInfo.CreateDbContext();
 
-            var result = GetDescendants(repositoryId, objectId, filter, includeRelationships, renditionFilter, includeAllowableActions, includePathSegment, repoApi, repoInfo, maxDepth, dbCtx, fFilter);
+            var result = GetDocumentsTreeLevel(repositoryId, objectId, filter, includeRelationships, renditionFilter, includeAllowableActions, includePathSegment, repoApi, repoInfo, maxDepth, dbCtx, fFilter);
             return result;
         }
 
@@ -342,7 +338,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
             if (maxDepth == -1) maxDepth = int.MaxValue;
             using var dbCtx = repoInfo.CreateDbContext();
 
-            var result = GetDescendants(repositoryId, objectId, filter, includeRelationships, renditionFilter, details, includePathSegment, repoApi, repoInfo, maxDepth, dbCtx, fFilter, details);
+            var result = GetFolderTreeItems(repositoryId, objectId, filter, includeRelationships, renditionFilter, details, includePathSegment, repoApi, repoInfo, maxDepth, dbCtx, fFilter, details);
             return result;
         }
 

@@ -1,27 +1,17 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Net;
-using cyroRel.API.WCF.NET;
-using cyroRel.DORMELIA.API.Config;
-using cyroRel.DORMELIA.API.DocFilter;
-using cyroRel.DORMELIA.CMIS.ACLMapper;
 using cyroRel.DORMELIA.CMIS.Common;
-using cyroRel.DORMELIA.CMIS.Config;
 using cyroRel.DORMELIA.CMIS.Routing;
-using cyroRel.DORMELIA.CMIS.Services;
-using cyroRel.DORMELIA.CMIS.XmlNS;
 using cyroRel.Common;
 using cyroRel.Core.API.Extensions.ClientProvider;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Nornenia.Archive;
 using Nornenia.Unify.CommonItemURI;
+using EID = Nornenia.Archive.EID;
 using System.ServiceModel;
 using cyroRel.DORMELIA.CMIS.DB;
 using Microsoft.AspNetCore.Http.Features;
-using Nornenia.CrossCutting.ActivityContext;
-using MetadataDefinition = cyroRel.DORMELIA.CMIS.Config.MetadataDefinition;
-using cyroRel.DORMELIA.CMIS.ACLMapper.Model;
-using cyroRel.Common.Helpers.Config;
 
 namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
 {
@@ -275,7 +265,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
 
             // The item is created and read back inside one transaction. Commit is reached only
             // when both succeed, so an exception ends the scope uncommitted.
-            using var dbCtx = repDb.CreateDbContext(createTransaction:true);
+            using var dbCtx = repDb.CreateDbContext(startTransaction: true);
             var createdId = await repInfo.CreateItem(repDb, objectId, values, dbCtx).ConfigureAwait(false);
             // The created item is read back with the same context, so the response shows the
             // uncommitted row of this transaction.
@@ -314,7 +304,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
 
             var (repInfo, repDb) = GetRepository(repositoryId);
 
-            using var dbCtx = repDb.CreateDbContext(createTransaction: true);
+            using var dbCtx = repDb.CreateDbContext(startTransaction: true);
             var createdId = await repInfo.CreateItem(repDb, objectId, values, dbCtx).ConfigureAwait(false);
             var result = repInfo.GetFolder(repDb, createdId, objectDetails, dbCtx, false);
             dbCtx.Commit();
@@ -353,7 +343,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
             var (repInfo, repDb) = GetRepository(repositoryId);
 
             var objectDetails = CmisObjectDetails.Create(succinct, null, null);
-            using var dbCtx = repDb.CreateDbContext(createTransaction: true);
+            using var dbCtx = repDb.CreateDbContext(startTransaction: true);
             // Unlike CreateItem, the parent id is passed through without a "-1" default, so a
             // missing objectId reaches CreateFolder as null.
             var createdFolderId = repInfo.CreateFolder(repDb, objectId, values, dbCtx);
@@ -474,7 +464,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
 
             var (repInfo, repDb) = GetRepository(repositoryId);
 
-            using var dbCtx = repDb.CreateDbContext(createTransaction: true);
+            using var dbCtx = repDb.CreateDbContext(startTransaction: true);
             // The callback stores the content in the archive and returns its item URI. Any failure
             // in it propagates before Commit, so no database record is committed for a document
             // the archive did not take.
@@ -489,7 +479,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
                 // The WebDAV name is sent only when the name field is "NAME". Otherwise null is
                 // passed.
                 var webdavname = nameField == "NAME" ? name : null;
-                var description = documentProps.GetSingleValue("cmis:description");
+                var description = documentProps.GetSingleValue("cmis:description", null);
                 using var read = content?.OpenReadStream();
                 var metadata = new Dictionary<string, object?> { { nameField, name } };
                 // The description is added only when it is not empty, so no blank value is written
@@ -548,7 +538,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
             _logger.LogInformation("{Repository}: {Method:l} folder {objectId}, source: {sourceId}, metadata: {@metadata}", repositoryId, GetMethodName(nameof(CreateDocumentFromSource)), objectId, sourceId, values);
 
             var (repInfo, repDb) = GetRepository(repositoryId);
-            using var dbCtx = repDb.CreateDbContext(createTransaction: true);
+            using var dbCtx = repDb.CreateDbContext(startTransaction: true);
 
             var eid = await repInfo.CreateDocument(repDb, objectId, values, versioningState, null, sourceId, async (f, eid, docName) =>
             {

@@ -1,11 +1,8 @@
-using Nornenia.Unify.ApplicationServer.Services;
 using cyroRel.Core.API.Api;
 using cyroRel.Core.API.Extensions.ClientProvider;
 using Nornenia.Unify.CommonItemURI;
 using cyroRel.DORMELIA.CMIS.Common;
 using cyroRel.DORMELIA.CMIS.DB;
-using cyroRel.DORMELIA.CMIS.DB.Tables;
-using cyroRel.DORMELIA.CMIS.Models.Types;
 using cyroRel.DORMELIA.CMIS.Routing;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
@@ -38,7 +35,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
             var (repInfo, repDb) = GetRepository(repositoryId);
 
             var eid = CmisEID.TryParse(objectId);
-            using (var db = repDb.CreateDbContext(forceUTC: true))
+            using (var db = repDb.CreateDbContext())
             {
                 CmisObject result;
                 // Ids that do not parse as an EID are treated as folder ids; the folder may get a
@@ -91,7 +88,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
 
             var eid = CmisEID.TryParse(objectId) ?? throw new CmisException(CmisErrorType.invalidArgument, "The object with the id '" + objectId + "' was not found!");
 
-            using (var db = repDb.CreateDbContext(forceUTC: true))
+            using (var db = repDb.CreateDbContext())
             {
                 var doc = repInfo.GetDocument(repDb, eid, objDetails, true);
                 // Appending is only allowed on a private working copy; checked-in versions are
@@ -111,7 +108,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
                     async () =>
                     {
                         var itemUri = repInfo.ItemUri + "@eid=" + eid.EidAsString;
-                        var stream = await coreApi.Docs.DownloadDocumentAsync(itemUri, ignoreContentType: null, redlines: null, overrideUserName: repInfo.UserName).ConfigureAwait(false);
+                        var stream = await coreApi.Docs.DownloadDocumentAsync(itemUri, xImpersonation: repInfo.UserName).ConfigureAwait(false);
                         return stream;
                     })
                     .ConfigureAwait(false);
@@ -150,7 +147,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
 
             var eid = CmisEID.TryParse(objectId) ?? throw new CmisException(CmisErrorType.invalidArgument, "The object with the id '" + objectId + "' was not found!");
 
-            using (var db = repDb.CreateDbContext(forceUTC: true))
+            using (var db = repDb.CreateDbContext())
             {
                 var doc = repInfo.GetDocument(repDb, eid, objDetails, true);
                 if (doc.IsPwcDocument == false)
@@ -185,7 +182,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
 
             var eid = CmisEID.TryParse(objectId) ?? throw new CmisException(CmisErrorType.invalidArgument, "The object with the id '" + objectId + "' was not found!");
 
-            using (var db = repDb.CreateDbContext(forceUTC: true))
+            using (var db = repDb.CreateDbContext())
             {
                 var doc = repInfo.GetDocument(repDb, eid, objDetails, true);
                 if (doc.IsPwcDocument == false)
@@ -220,7 +217,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
 
             var objDetails = CmisObjectDetails.Create(succinct);
 
-            using (var db = repDb.CreateDbContext(forceUTC: true))
+            using (var db = repDb.CreateDbContext())
             {
                 // Moves first, then reads the object back; a non-EID id is read as a folder,
                 // otherwise as a document.
@@ -256,7 +253,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
             var (repInfo, repDb) = GetRepository(repositoryId);
             var fullUri = repInfo.ItemUri + "@eid=" + eid.EidAsString;
 
-            using (var dbCtx = repDb.CreateDbContext(forceUTC: true))
+            using (var dbCtx = repDb.CreateDbContext())
             {
 
                 var dbDoc = repDb.FindDocument(eid.DocID, dbCtx) ?? throw new CmisException(CmisErrorType.objectNotFound, "Unable to find the document with id '" + objectId + "'.");
@@ -328,12 +325,12 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
             if (major == false)
                 throw new CmisException(CmisErrorType.invalidArgument, "Minor check-ins are not supported!");
 
-            var objectDetails = CmisObjectDetails.Create(succinctness: succinct);
+            var objectDetails = CmisObjectDetails.Create(succinct: succinct);
             var eid = CmisEID.TryParse(objectId) ?? throw new CmisException(CmisErrorType.invalidArgument,
                 "Unable to checkout the document, the id '" + objectId + "' is not a document id!");
             var (repInfo, repDb) = GetRepository(repositoryId);
 
-            using (var dbCtx = repDb.CreateDbContext(forceUTC: true))
+            using (var dbCtx = repDb.CreateDbContext())
             {
                 CmisObject? doc = null;
                 // UpdateDocument is called only when the form carried metadata. If it returns null
@@ -383,8 +380,8 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
                         // With no stream only fields are updated; with a stream the content is
                         // replaced as well. Both calls ask Core to create a new version.
                         var response = strm == null
-                                         ? await coreApi.Docs.UpdateDocFieldsWithHttpInfoAsync(fullUri, data, overrideUserName: repInfo.UserName, createNewVersion: true).ConfigureAwait(false)
-                                         : await coreApi.Docs.UpdateDocContentWithHttpInfoAsync(fullUri, overrideUserName: repInfo.UserName, createNewVersion: true, fields: data, fileContent: strm).ConfigureAwait(false);
+                                         ? await coreApi.Docs.UpdateDocFieldsWithHttpInfoAsync(fullUri, data, xImpersonation: repInfo.UserName).ConfigureAwait(false)
+                                         : await coreApi.Docs.UpdateDocContentWithHttpInfoAsync(fullUri, xImpersonation: repInfo.UserName, fields: data, content: strm).ConfigureAwait(false);
 
                         if (!response.StatusCode.IsSuccessStatusCode())
                         {
@@ -404,7 +401,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
                         else
                         {
                             var loc = response.Headers["Location"].First();
-                            var link = Web.HttpUtility.ParseQueryString(new UriBuilder(loc).Query);
+                            var link = System.Web.HttpUtility.ParseQueryString(new UriBuilder(loc).Query);
                             var itemUri = new ItemURI(link["itemUri"]);
                             docVersion = itemUri.EidVersion;
                         }
@@ -414,7 +411,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
                     dbCtx)
                     .ConfigureAwait(false);
 
-                var eidNoVersion = eid.ToVersionSeries();
+                eid.ToVersionSeries();
                 // The lock is released and the working copy removed only after the new version
                 // exists. If version creation throws, the document stays checked out with its PWC
                 // intact.

@@ -403,7 +403,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
             var requestDetails = new CmisObjectDetails(true, false, includeAllowableActions.GetValueOrDefault());
 
             //сначала получаем папки и объекты в папке
-            var children = repInfo.GetFolderChildren(repDb, objectId ?? "root", requestDetails, 0, -1, null, false, dbCtx).xmlDocuments;
+            var children = repInfo.GetFolderChildren(repDb, objectId ?? "root", requestDetails, 0, -1, null, false, dbCtx).Result;
 
             var includePath = includePathSegment.GetValueOrDefault();
             if (depthInt > 0)
@@ -438,7 +438,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
                 }
 
                 //потом получаем документы вложенные в папку
-                var documents = repInfo.GetFolderDocuments(repDb, objectId ?? "root", requestDetails, 0, -1, null, dbCtx).xmlDocuments;
+                var documents = repInfo.GetFolderDocuments(repDb, objectId ?? "root", requestDetails, 0, -1, null, dbCtx).objects;
 
                 var results = documents.Select(item => CmisObjectTreeResultItem.Create(ResultFilter.Apply(resultFilter, item, requestDetails), includePath));
                 result.AddRange(results);
@@ -453,7 +453,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
                 // this includes the sub folders because this is in fact the .GetChildren() implementation.
 
                 // get the children
-                var documents = repInfo.GetFolderDocuments(repDb, objectId ?? "root", requestDetails, 0, -1, null, dbCtx).xmlDocuments;
+                var documents = repInfo.GetFolderDocuments(repDb, objectId ?? "root", requestDetails, 0, -1, null, dbCtx).objects;
 
                 return children.Concat(documents).OrderBy(item => item.FindName()).Select(item => CmisObjectTreeResultItem.Create(ResultFilter.Apply(resultFilter, item, requestDetails), includePath)).ToList();
             }

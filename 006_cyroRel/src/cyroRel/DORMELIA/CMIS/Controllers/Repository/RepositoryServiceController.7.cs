@@ -19,10 +19,8 @@ using Microsoft.AspNetCore.Routing;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Microsoft.VisualBasic;
-using cyroRel.API.WCF.NET;
 using cyroRel.DORMELIA.CMIS.Common;
 using cyroRel.DORMELIA.CMIS.DB;
-using cyroRel.Core.API.Core;
 using cyroRel.Core.API.Extensions.ClientProvider;
 using Nornenia;
 using Nornenia.Archive;
@@ -284,7 +282,7 @@ END;
             if (doc.IsPwcDocument)
             {
                 // V případě PWC dokumentu dohledáme soubor na disku
-                FileStream? pwcContent = repInfo.PwcFindContent(eid, onlyCheckOutCopy: true);
+                FileStream? pwcContent = repInfo.PwcFindContent(eid);
 
                 if (pwcContent != null)
                 {
@@ -309,7 +307,7 @@ END;
 
             // The returned stream is handed to File, which disposes it after the response is
             // written.
-            Stream webContent = await coreApi.Docs.DownloadDocumentAsync(baseServiceUri, userName: repInfo.UserName).ConfigureAwait(false);
+            Stream webContent = await coreApi.Docs.DownloadDocumentAsync(baseServiceUri, xImpersonation: repInfo.UserName).ConfigureAwait(false);
 
             return File(webContent, mimeType, filename, true);
         }

@@ -145,7 +145,7 @@ public partial class RepositoryServiceController : ControllerBase
         description.AppendLine(CultureInfo.InvariantCulture, $", Version: {asm.GetName().Version}");
         // Reading the assembly file time can fail, for example when the assembly has no file
         // location, so the error message goes into the description instead of failing the request.
-        try { description.AppendLine(CultureInfo.InvariantCulture, $", Date:    {File.GetCreationTime(this.GetType().Assembly.Location):s}"); }
+        try { description.AppendLine(CultureInfo.InvariantCulture, $", Date:    {System.IO.File.GetCreationTime(this.GetType().Assembly.Location):s}"); }
         catch (Exception e) { description.AppendLine(CultureInfo.InvariantCulture, $"Error:   {e.Message}"); }
         description.AppendLine(CultureInfo.InvariantCulture, $", ItemUri: {rp.Value.ItemUri}");
 

@@ -1,0 +1,31 @@
+// Added for the build (issue 12): the reader extensions of namespace Nornenia.DB.Data that 056
+// (Plugin.cs) calls as rd.GetValue<T>("column") and rd.ConvertValue<T>("column"); declared nowhere.
+// They hand on to DBAccess.ConvertValue<T>(IDataRecord, string).
+using System.Data;
+
+namespace Nornenia.DB.Data
+{
+    public static class DataRecordExtensions
+    {
+        /// <summary>The column value converted to T (DBNull gives default(T)).</summary>
+        public static T GetValue<T>(this IDataRecord record, string columnName) => Nornenia.DB.DBAccess.ConvertValue<T>(record, columnName);
+
+        public static T ConvertValue<T>(this IDataRecord record, string columnName) => Nornenia.DB.DBAccess.ConvertValue<T>(record, columnName);
+    }
+}
+
+namespace Nornenia.DB.Data
+{
+    public static class DataRecordExtensions2
+    {
+        /// <summary>The column value converted to T, or <paramref name="defaultValue"/> for DBNull.</summary>
+        public static T GetValue<T>(this IDataRecord record, string columnName, T defaultValue) => Nornenia.DB.DBAccess.ConvertValue<T>(record, columnName, defaultValue);
+
+        /// <summary>An enum stored by name; DBNull, empty or unknown names give <paramref name="defaultValue"/>.</summary>
+        public static T GetStringEnum<T>(this IDataRecord record, string columnName, T defaultValue) where T : struct
+        {
+            string text = Nornenia.DB.DBAccess.ConvertValue<string>(record, columnName, null);
+            return !string.IsNullOrEmpty(text) && System.Enum.TryParse(text, true, out T value) ? value : defaultValue;
+        }
+    }
+}

@@ -1,0 +1,106 @@
+// log4net (ILog) logging helpers that cyroRel.API calls on its loggers (_log.MyDebug(...), Extensions.Exception(_log, ex)...)
+// and that no part declares. They mirror 048's Log4NetCompat (the same helpers for Serilog): the message is built only
+// when the level is enabled, and the calling member's name is put in front where Log4NetCompat does so.
+using System;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Runtime.CompilerServices;
+using log4net;
+
+namespace cyroRel.API
+{
+    public static partial class Extensions
+    {
+        private static string Text<T>(Func<T> messageFunc) => messageFunc == null ? string.Empty : messageFunc()?.ToString() ?? string.Empty;
+
+        private static string FormatExpressions(Expression<Func<object>>[] expressions)
+        {
+            if (expressions == null || expressions.Length == 0) return string.Empty;
+            return string.Join(", ", expressions.Select(e =>
+            {
+                var body = e.Body is UnaryExpression u && u.NodeType == ExpressionType.Convert ? u.Operand : e.Body;
+                var name = body is MemberExpression m ? m.Member.Name : body.ToString();
+                object value;
+                try { value = e.Compile()(); } catch (Exception ex) { value = "<" + ex.GetType().Name + ">"; }
+                return name + "=" + (value?.ToString() ?? "null");
+            }));
+        }
+
+        public static void MyDebug(this ILog log, string message, [CallerMemberName] string methodName = "")
+        {
+            if (log.IsDebugEnabled) log.Debug(methodName + ": " + message);
+        }
+
+        public static void MyDebug<T>(this ILog log, Func<T> messageFunc, string prefix = "", [CallerMemberName] string methodName = "")
+        {
+            if (log.IsDebugEnabled) log.Debug(methodName + ": " + prefix + Text(messageFunc));
+        }
+
+        public static void MyDebug(this ILog log, Expression<Func<object>>[] expressions, string prefix = "", [CallerMemberName] string methodName = "")
+        {
+            if (log.IsDebugEnabled) log.Debug(methodName + ": " + prefix + FormatExpressions(expressions));
+        }
+
+        public static void MyInfo(this ILog log, string message, [CallerMemberName] string methodName = "")
+        {
+            if (log.IsInfoEnabled) log.Info(methodName + ": " + message);
+        }
+
+        public static void MyInfo<T>(this ILog log, Func<T> messageFunc, string prefix = "", [CallerMemberName] string methodName = "")
+        {
+            if (log.IsInfoEnabled) log.Info(methodName + ": " + prefix + Text(messageFunc));
+        }
+
+        public static void MyError(this ILog log, string message, Exception exception = null, [CallerMemberName] string methodName = "")
+        {
+            if (log.IsErrorEnabled) log.Error(methodName + ": " + message, exception);
+        }
+
+        public static void MyError<T>(this ILog log, Func<T> messageFunc, string prefix, Exception exception, [CallerMemberName] string methodName = "")
+        {
+            if (log.IsErrorEnabled) log.Error(methodName + ": " + prefix + " " + Text(messageFunc), exception);
+        }
+
+        public static void DebugFunc(this ILog log, Func<string> formattingCallback)
+        {
+            if (log.IsDebugEnabled) log.Debug(Text(formattingCallback));
+        }
+
+        /// <summary>Same as DebugFunc; no caller name is added.</summary>
+        public static void DebugCmn(this ILog log, Func<string> formattingCallback)
+        {
+            if (log.IsDebugEnabled) log.Debug(Text(formattingCallback));
+        }
+
+        public static void InfoFunc(this ILog log, Func<string> formattingCallback)
+        {
+            if (log.IsInfoEnabled) log.Info(Text(formattingCallback));
+        }
+
+        public static void InfoCmn(this ILog log, Func<string> formattingCallback, [CallerMemberName] string methodName = "")
+        {
+            if (log.IsInfoEnabled) log.Info(methodName + ": " + Text(formattingCallback));
+        }
+
+        public static void WarnFunc(this ILog log, Func<string> formattingCallback)
+        {
+            if (log.IsWarnEnabled) log.Warn(Text(formattingCallback));
+        }
+
+        public static void ErrorFunc(this ILog log, Func<string> formattingCallback)
+        {
+            if (log.IsErrorEnabled) log.Error(Text(formattingCallback));
+        }
+
+        public static void ErrorFunc(this ILog log, Func<string> formattingCallback, Exception exception)
+        {
+            if (log.IsErrorEnabled) log.Error(Text(formattingCallback), exception);
+        }
+
+        /// <summary>Logs the exception at Error level; a null message logs an empty one.</summary>
+        public static void Exception(this ILog log, Exception exception, string optionalMessage = "")
+        {
+            if (log.IsErrorEnabled) log.Error(optionalMessage ?? string.Empty, exception);
+        }
+    }
+}

@@ -1,0 +1,36 @@
+// Added for the build: member-level merge for Localization. The built designer is
+// Localization.2.Designer.cs (622 keys); the other version, Localization.Designer.cs (76 keys, not
+// built), has three keys the built one lacks and ModuleCacheExtensions.cs uses. They are copied here
+// (values in Localization.resx, from the designer comments).
+namespace cyroRel.Plugins {
+    
+    public partial class Localization {
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Could not load the repository (uri identifier {0})..
+        /// </summary>
+        public static string ModuleCache_CouldNotLoadRepository {
+            get {
+                return ResourceManager.GetString("ModuleCache_CouldNotLoadRepository", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to You need pick a repository..
+        /// </summary>
+        public static string ModuleCache_PleaseSelectRepository {
+            get {
+                return ResourceManager.GetString("ModuleCache_PleaseSelectRepository", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Unknown repository (uri identifier {0})..
+        /// </summary>
+        public static string ModuleCache_UnknownRepository {
+            get {
+                return ResourceManager.GetString("ModuleCache_UnknownRepository", resourceCulture);
+            }
+        }
+    }
+}

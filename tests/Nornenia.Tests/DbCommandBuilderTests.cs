@@ -1,0 +1,65 @@
+using System.Data;
+using System.Data.SqlClient;
+using Nornenia.DB;
+using static Nornenia.DB.DBAccess;
+
+namespace Nornenia.Tests;
+
+public class DbCommandBuilderTests
+{
+    // A connection object that is never opened: the builders only need it to create commands.
+    private static NorneniaDBConnection Connection(DatabaseType type)
+    {
+        var conn = new NorneniaDBConnection(type);
+        conn.Connection = type == DatabaseType.SQLSERVER
+            ? new SqlConnection()
+            : new Oracle.ManagedDataAccess.Client.OracleConnection();
+        return conn;
+    }
+
+    [Fact]
+    public void Insert_is_parameterised_with_at_markers_on_SQL_Server()
+    {
+        using var insert = new NorneniaDBCommandBuilder.Insert(Connection(DatabaseType.SQLSERVER), null, "dbo", "DOCS");
+        insert.AddValue("NAME", DbType.String, "O'Brien; DROP TABLE DOCS", 50);
+        insert.AddValue("PAGES", DbType.Int32, 7);
+
+        NorneniaDBCommand cmd = insert.CreateCommand();
+
+        Assert.Equal(" INSERT INTO dbo.DOCS (NAME,PAGES) VALUES (@NAME,@PAGES) ", cmd.CommandText);
+        Assert.Equal("O'Brien; DROP TABLE DOCS", ((IDbDataParameter)cmd.Parameters["@NAME"]).Value);
+        Assert.Equal(7, ((IDbDataParameter)cmd.Parameters["@PAGES"]).Value);
+    }
+
+    [Fact]
+    public void Oracle_uses_colon_markers_and_quotes_reserved_column_names()
+    {
+        using var insert = new NorneniaDBCommandBuilder.Insert(Connection(DatabaseType.ORACLE), null, "ARCH.DOCS");
+        insert.AddValue("NAME", DbType.String, "x", 50);
+        insert.AddValue("SIZE", DbType.Int32, 3);
+
+        Assert.Equal(" INSERT INTO ARCH.DOCS (NAME,\"SIZE\") VALUES (:NAME,:SIZE_) ", insert.CreateCommand().CommandText);
+    }
+
+    [Fact]
+    public void Delete_condition_binds_the_value_instead_of_inlining_it()
+    {
+        using var delete = new NorneniaDBCommandBuilder.Delete(Connection(DatabaseType.ORACLE), null, "ARCH.DOCS");
+        delete.AddConditionEqual("DOCID", DbType.AnsiString, "1' OR '1'='1", 30);
+
+        NorneniaDBCommand cmd = delete.CreateCommand();
+
+        Assert.Equal("delete from ARCH.DOCS where DOCID=:DOCID", cmd.CommandText);
+        Assert.Equal("1' OR '1'='1", ((IDbDataParameter)cmd.Parameters[0]).Value);
+    }
+
+    [Theory]
+    [InlineData(DatabaseType.SQLSERVER, false, "@ID")]
+    [InlineData(DatabaseType.ORACLE, false, ":ID")]
+    [InlineData(DatabaseType.ORACLE, true, "@ID")]
+    [InlineData(DatabaseType.OLEDB, false, "?")]
+    public void Parameter_names_follow_the_dialect(DatabaseType type, bool storedProc, string expected)
+    {
+        Assert.Equal(expected, BuildParamName("ID", storedProc, type));
+    }
+}

@@ -1,0 +1,69 @@
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using cyroRel.Utils;
+using cyroRel.Utils.WPF;
+
+namespace cyroRel.Utils.WPF.Tests;
+
+public class ValidationTests
+{
+    private sealed class InlineDispatcher : IDispatcher
+    {
+        public bool CheckAccess() => true;
+        public void Invoke(Action callback) => callback();
+        public TResult Invoke<TResult>(Func<TResult> callback) => callback();
+        public object Dispatcher => this;
+        public Thread Thread => Thread.CurrentThread;
+    }
+
+    public sealed class NameModel : ValidatingViewModelBase
+    {
+        private string _name;
+        public string Name { get => _name; set { _name = value; OnChanged(); } }
+        private void OnChanged([CallerMemberName] string p = null) => RaisePropertyChanged(p);
+    }
+
+    // A validator as the view models write them: one method per property, chosen by attribute.
+    private sealed class NameValidator : ValidationBase<NameModel>
+    {
+        public NameValidator(NameModel model) : base(model) { }
+
+        [ValidationMethod(nameof(NameModel.Name))]
+        private void ValidateName(string propertyName) =>
+            ValidateAndSetErrors(propertyName, Model.Name, NotNullOrWhiteSpace, LetterOrDigit);
+
+        protected override void LogError(Func<string> message, Exception exception = null) { }
+    }
+
+    public ValidationTests() => DispatcherHelper.UpdateUIDispatcher(new InlineDispatcher());
+
+    [Fact]
+    public void Property_change_runs_the_attributed_validator_and_sets_the_model_errors()
+    {
+        var model = new NameModel();
+        using var validator = new NameValidator(model);
+
+        model.Name = "a b";
+        Assert.True(validator.HasErrors);
+        Assert.Contains("letters", string.Join(" ", model.GetErrors(nameof(NameModel.Name)).Cast<string>()));
+
+        model.Name = "ab1";
+        Assert.False(validator.HasErrors);
+    }
+
+    [Fact]
+    public void Collector_has_errors_when_any_validator_has_and_relays_their_events()
+    {
+        var bad = new NameModel();
+        var good = new NameModel { Name = "ok" };
+        using var collector = new ValidationCollector(new NameValidator(good), null, new NameValidator(bad));
+        var changed = new List<string>();
+        collector.ErrorsChanged += (s, e) => changed.Add(e.PropertyName);
+
+        collector.Validate();
+
+        Assert.True(collector.HasErrors);
+        Assert.Contains(nameof(NameModel.Name), changed);
+        Assert.Equal(2, collector.Validators.Length);
+    }
+}
