@@ -3,6 +3,7 @@ using cyroRel.Common.WPF;
 using cyroRel.API;
 using cyroRel.API.Plugins;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Forms.Services;
 using cyroRel.Forms.Controls.DocumentGrid;
 using cyroRel.Utils;

@@ -12,7 +12,6 @@ using cyroRel.API;
 using cyroRel.API.WCF.NET;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Resources;
-using cyroRel.ShPg.DAL.Interfaces;
 using cyroRel.SharedRibbon;
 using cyroRel.Utils;
 using cyroRel.Utils.ValuesWithSource;

@@ -1,5 +1,4 @@
 using cyroRel.Resources;
-using Nornenia.Era.Common;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
 using Prism.Mvvm;

@@ -1,10 +1,10 @@
 using cyroRel.API.Service;
-using cyroRel.Common.Converters;
 using cyroRel.Forms.ViewModel;
 using cyroRel.Resources;
 using Nornenia.API;
 using Nornenia.Unify.Common;
 using System.Diagnostics;
+using UserDetails = cyroRel.API.Service.UserDetails;
 using UserType = cyroRel.API.Service.UserType;
 
 namespace cyroRel.Forms

@@ -170,6 +170,11 @@ namespace Nornenia
         {
         }
 
+        public NorneniaKeyNotFoundException(Exception inner, LangString message)
+            : base(null, inner, MakeArgs(message))
+        {
+        }
+
         public override string Message => (args[0] as LangString)?.Get() ?? args[0]?.ToString();
     }
 }

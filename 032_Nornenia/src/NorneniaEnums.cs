@@ -6,7 +6,10 @@ namespace Nornenia
     {
         Pending,
         Enabled,
-        Disabled
+        Disabled,
+        // older names of Enabled that 062 (Nornenia.Archive) uses
+        Active = Enabled,
+        Online = Enabled
     }
 }
 namespace Nornenia.API

@@ -1,11 +1,13 @@
 // Provider interfaces that HierarchyProvider / IHierarchyProvider list as bases but that no part declares.
-// Members: the ones HierarchyProvider implements, in the signatures it implements them with.
+// Members: the ones HierarchyProvider implements, in the signatures it implements them with, and (ElementFormat, BreadCrumb_Get,
+// Document_Download/ValidateNameForCreate) the ones most callers use, typed as the callers read them. The other members the repo
+// calls (about 80 more Document_*/ElementLink_*/CustomMenuAction_*) are to be added with the HierarchyProvider facade.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
-using cyroRel.API.Service;
+using cyroRel.Common;
 using Nornenia.Unify.Common;
 
 namespace cyroRel.API
@@ -14,6 +16,9 @@ namespace cyroRel.API
     {
         /// <summary>The path of breadcrumb items from the root to the item.</summary>
         Task<HierarchyProviderResult<List<BreadcrumbItem>>> BreadCrumb_GetPathAsync(string? itemUri);
+
+        /// <summary>The breadcrumb text of the item (callers read it as a string result).</summary>
+        Task<HierarchyProviderResult<string>> BreadCrumb_GetAsync(string itemUri);
     }
 
     public interface IDocumentProvider
@@ -27,14 +32,46 @@ namespace cyroRel.API
         Task<HierarchyProviderResult<string>> Document_GetWebDavHttpUrlAsync(string itemUri, bool? identityAuthentication = null);
 
         Task<HierarchyProviderResult> Document_ModifyContentAndAttributesAsync(HierarchyDocument document, string filepath, IProgress<int> progress = null, CancellationToken? cancelToken = null);
+
+        /// <summary>Downloads the document's content to targetPath (a temp file when none is given); the result is the file path.</summary>
+        Task<HierarchyProviderResult<string>> Document_DownloadAsync(string itemUri, string targetPath = null);
+
+        Task<HierarchyProviderResult<NameUnique>> Document_ValidateNameForCreateAsync(string webDavName, string parentItemUri);
     }
 
     public interface IElementLinkProvider
     {
     }
 
+    // Members as their callers use them; the UnifyWCF operations they go through are named after each member.
     public interface IElementFormatProvider
     {
+        /// <summary>GetElementFormat(ownerFormatId)</summary>
+        Task<HierarchyProviderResult<ElementFormat>> ElementFormat_GetByIdAsync(int formatId);
+
+        /// <summary>GetElementFormatByItemUri(itemURI)</summary>
+        Task<HierarchyProviderResult<ElementFormat>> ElementFormat_GetByItemUriAsync(string itemUri);
+
+        /// <summary>ListElementFormatsHierarchy(type, siteId, hierarchyId)</summary>
+        Task<HierarchyProviderResult<List<ElementFormatInfo>>> ElementFormat_ListMultipleAsync(ElementType type, int siteId, int hierarchyId);
+
+        /// <summary>ListElementFormatsForElement(element, type, listAllElementTypes)</summary>
+        Task<HierarchyProviderResult<List<ElementFormatInfoWithCount>>> ElementFormat_ListMultipleForElementAsync(HierarchyElement element, ElementType type, bool listAllElementTypes);
+
+        /// <summary>CreateElementFormat(elementFormat): the new format id</summary>
+        Task<HierarchyProviderResult<int>> ElementFormat_CreateAsync(ElementFormat elementFormat);
+
+        /// <summary>ModifyElementFormat(format)</summary>
+        Task<HierarchyProviderResult<bool>> ElementFormat_ModifyAsync(ElementFormat format);
+
+        /// <summary>DeleteElementFormat(elementFormatId)</summary>
+        Task<HierarchyProviderResult<int>> ElementFormat_DeleteAsync(int elementFormatId);
+
+        /// <summary>ApplyElementFormat(element, scope, formatInfo): ids of the changed elements</summary>
+        Task<HierarchyProviderResult<List<int>>> ElementFormat_ApplyAsync(HierarchyElement element, ElementFormatScope scope, ElementFormatInfo formatInfo);
+
+        /// <summary>GetMailFieldViewSettings()</summary>
+        Task<HierarchyProviderResult<List<MailFieldViewSettings>>> ElementFormat_GetMailFieldViewSettings();
     }
 
     public interface ICustomMenuActionProvider

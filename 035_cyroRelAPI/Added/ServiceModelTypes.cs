@@ -1,6 +1,7 @@
 // Model types that the NorneniaWCF/UnifyWCF contracts (059 proxies) and the gRPC client name in the
 // Nornenia.* namespaces but that no part declares. Written here for cyroRel.API; they belong with the
-// shared model (048 cyroRel.Common) and can move there.
+// shared model (048 cyroRel.Common) and can move there. (Nornenia.API.PagingOptions and Nornenia.API.Result.*
+// are in 048_cyroRel/src/Added035/, because 048's gRPC contract names them.)
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
@@ -45,34 +46,5 @@ namespace Nornenia.Unify.CommonItemURI
         [DataMember, ProtoMember(1)] public string Name { get; set; }
         [DataMember, ProtoMember(2)] public string Value { get; set; }
         [DataMember, ProtoMember(3)] public string Type { get; set; }
-    }
-}
-
-namespace Nornenia.API
-{
-    [DataContract, ProtoContract]
-    public class PagingOptions
-    {
-        [DataMember, ProtoMember(1)] public int? PageNum { get; set; }
-        [DataMember, ProtoMember(2)] public int? PageSize { get; set; }
-    }
-}
-
-namespace Nornenia.API.Result
-{
-    [DataContract, ProtoContract]
-    public class DavHierarchyItem
-    {
-        [DataMember, ProtoMember(1)] public string Uri { get; set; }
-        [DataMember, ProtoMember(2)] public string WebDavName { get; set; }
-    }
-
-    [DataContract, ProtoContract]
-    public class WebDavDocument
-    {
-        [DataMember, ProtoMember(1)] public int ContentCount { get; set; }
-        [DataMember, ProtoMember(2)] public short DeletedState { get; set; }
-        [DataMember, ProtoMember(3)] public string DocumentName { get; set; }
-        [DataMember, ProtoMember(4)] public string Eid { get; set; }
     }
 }

@@ -229,6 +229,7 @@ namespace cyroRel.API
             return result;
         }
         
+#if OLDER_VERSION_OF_ITEMNOTES_MODIFY // HierarchyProvider.ItemNotes.cs holds the built ItemNotes_ModifyAsync(string, UserNote)
         /// <summary>
         /// Modifies an existing item note.
         /// </summary>
@@ -272,6 +273,7 @@ namespace cyroRel.API
 
             return result;
         }
+#endif
         #endregion
     }
 }

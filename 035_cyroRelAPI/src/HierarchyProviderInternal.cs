@@ -23,6 +23,7 @@ namespace cyroRel.API
     {
         #region Misc
 
+#if OLDER_VERSION_OF_GETUSERRESOURCES // HierarchyProvider.General.cs holds the built GetUserResources (the one IHierarchyProvider declares)
         /// <summary>
         /// This is the only call in this file that goes through the async WCF/gRPC helper. The
         /// first lambda builds the parameter set used for logging the call.
@@ -33,6 +34,7 @@ namespace cyroRel.API
                 bus => bus.GetUserResources(request, State)
             );
         }
+#endif
 
         #endregion
 

@@ -18,6 +18,7 @@ using UserDetails = Nornenia.API.UserDetails;
 using NorneniaFileHandle = cyroRel.Common.NorneniaFileHandle;
 using LookupOptions = Nornenia.API.LookupOptions;
 using LookupOptionsWithFilters = Nornenia.API.LookupOptionsWithFilters;
+using RepositoryField = HierarchyCommon.RepositoryField;
 
 namespace cyroRel.API
 {

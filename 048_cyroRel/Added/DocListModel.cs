@@ -22,6 +22,10 @@ namespace Nornenia.Unify.Common
         public AnyType GrpcValue { get => Value.ToAnyType(); set => Value = value.FromAnyType(null); }
 
         public override string ToString() => $"DocListFilter: {PropertyName} {(Not ? "NOT " : "")}{Operator} '{Value}'";
+
+        /// <summary>Value equality: PagedQueryRequest.IsCompatibleWithCursor compares a decoded cursor's filters with the request's by SequenceEqual.</summary>
+        public override bool Equals(object obj) => obj is DocListFilter o && PropertyName == o.PropertyName && Operator == o.Operator && Not == o.Not && Equals(Value, o.Value);
+        public override int GetHashCode() => System.HashCode.Combine(PropertyName, Operator, Not, Value);
     }
 
     [ProtoContract, DataContract]
@@ -31,6 +35,10 @@ namespace Nornenia.Unify.Common
         [DataMember, ProtoMember(2)] public ListSortDirection Direction { get; set; }
 
         public override string ToString() => $"DocListSort: {PropertyName} {Direction}";
+
+        /// <summary>Value equality (see DocListFilter.Equals).</summary>
+        public override bool Equals(object obj) => obj is DocListSort o && PropertyName == o.PropertyName && Direction == o.Direction;
+        public override int GetHashCode() => System.HashCode.Combine(PropertyName, Direction);
     }
 
     [ProtoContract, DataContract]

@@ -1,7 +1,4 @@
-using Nornenia.Client;
 using Nornenia.DB;
-using Nornenia.PKinds;
-using Nornenia.TextMining;
 using System;
 using System.ComponentModel;
 using System.Configuration;

@@ -6,20 +6,11 @@ using NORNENIA = Nornenia;
 using Nornenia.Audit;
 using Nornenia.Match;
 using Nornenia.DB;
-using Nornenia.DB.Operators;
-using Nornenia.DB.DBAccess;
-using NORNENIAAccess = PAMAFALib;
-using PAMFIF = PAMFIFLib;
+using static Nornenia.DB.DBAccess;
 using Nornenia.Archive.API;
-using Nornenia.Archive.API.Authorization;
-using Nornenia.Archive.Service.Common.Instrumentation;
-using NORNENIAFormat = PAMHSMTSV;
 using Nornenia.Archive.Audit;
-using Nornenia.Archive.Plugins;
 using System.Collections;
 using System.Text.RegularExpressions;
-using Nornenia.NorneniaStopWatch;
-using Nornenia.Archive.API.Configuration;
 
 namespace Nornenia.Archive
 {

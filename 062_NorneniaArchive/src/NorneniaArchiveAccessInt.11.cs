@@ -8,24 +8,11 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Lifetime;
 
 using Nornenia;
-using Nornenia.AccessInt;
-using Nornenia.ServiceUrl;
 using Nornenia.DB;
-using Nornenia.LibFsInfoClient;
 using Nornenia.API;
-using Nornenia.Server.Plugins;
-using Nornenia.Server.SysDB;
-using Nornenia.Server.Config;
-using Nornenia.ChangeFeedClient;
-using Nornenia.AppContext.Current;
-using Nornenia.Localization;
 using log4net;
 using Nornenia.Archive.API;
 using Nornenia.Archive.Audit;
-using Nornenia.Archive.Locking;
-using Nornenia.Archive.Plugins;
-using Nornenia.Messaging;
-using Nornenia.Archive.NativeFormat.API;
 using NorneniaDBCommand = Nornenia.DB.DBAccess.NorneniaDBCommand;
 
 namespace Nornenia.Archive
@@ -134,7 +121,7 @@ namespace Nornenia.Archive
 
       public List<RecycleBinEntry> ListRecycleBinAllRoot(short archive)
       {
-        using (NorneniaStopWatch.Create(s_swLog, "AccessInt.ListRecycleBinAllRoot(archive:{0},TenantId:{1})",
+        using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, "AccessInt.ListRecycleBinAllRoot(archive:{0},TenantId:{1})",
         new Object[] { archive, TenantId }))
         {
           // Root-only listing for the session's tenant, across all users.
@@ -144,7 +131,7 @@ namespace Nornenia.Archive
 
       public List<RecycleBinEntry> ListRecycleBinAll(short archive)
       {
-        using (NorneniaStopWatch.Create(s_swLog, "AccessInt.ListRecycleBinAll(archive:{0},tenantId:{1})",
+        using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, "AccessInt.ListRecycleBinAll(archive:{0},tenantId:{1})",
           new Object[] { archive, TenantId }))
         {
           // All recycle-bin entries of the session's tenant, across all users.
@@ -160,7 +147,7 @@ namespace Nornenia.Archive
         }
         else
         {
-          using (NorneniaStopWatch.Create(s_swLog, "AccessInt.ListRecycleBinSelf(archive:{0},UserId:{1} TenantId:{2})",
+          using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, "AccessInt.ListRecycleBinSelf(archive:{0},UserId:{1} TenantId:{2})",
              new Object[] { archive, UserId, TenantId }))
           {
             return ListRecycleBinInt(archive, UserId, TenantId, false);
@@ -169,7 +156,7 @@ namespace Nornenia.Archive
       }
       public List<RecycleBinEntry> ListRecycleBin(short archive, string userName)
       {
-        using (NorneniaStopWatch.Create(s_swLog, "AccessInt.ListRecycleBin(archive:{0},userName:{1})",
+        using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, "AccessInt.ListRecycleBin(archive:{0},userName:{1})",
          new Object[] { archive, userName}))
         {
           using (var conn = GetArchiveDbForAccess(archive))
@@ -193,7 +180,7 @@ namespace Nornenia.Archive
         using (new UseReaderLockMaxWait(m_lock, MAX_WAIT))
         {
           // performance monitoring
-          using (NorneniaStopWatch.Create(s_swLog, "AccessInt.DeleteLogical({0})", new Object[] { eid.Prefix() }))
+          using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, "AccessInt.DeleteLogical({0})", new Object[] { eid.Prefix() }))
           {
             using (ArchiveActiveDatabase db = GetArchiveDbForAccess(eid))
             {
@@ -275,7 +262,7 @@ namespace Nornenia.Archive
         using (new UseReaderLockMaxWait(m_lock, MAX_WAIT))
         {
           // performance monitoring
-          using (NorneniaStopWatch.Create(s_swLog, "AccessInt.RestoreLogical({0})", new Object[] { eid.Prefix() }))
+          using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, "AccessInt.RestoreLogical({0})", new Object[] { eid.Prefix() }))
           {
             using (ArchiveActiveDatabase conn = GetArchiveDbForAccess(eid))
             {
@@ -323,7 +310,7 @@ namespace Nornenia.Archive
         using(new UseReaderLockMaxWait(m_lock, MAX_WAIT))
         {
           // performance monitoring
-          using(NorneniaStopWatch.Create(s_swLog, "AccessInt.Delete({0})", new Object[] { eid.Prefix() }))
+          using(NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, "AccessInt.Delete({0})", new Object[] { eid.Prefix() }))
           {
             // DeleteInt does not commit, so the commit here applies all of its deletes together.
             using(ArchiveActiveDatabase db = GetArchiveDbForAccess(eid))

@@ -8,9 +8,8 @@ using System.Xml;
 using Nornenia.Archive.API;
 using Nornenia.Archive.Audit;
 using Nornenia.Audit;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using Nornenia.Utils;
-using Nornenia.Util;
 
 namespace Nornenia.Archive
 {
@@ -75,7 +74,7 @@ namespace Nornenia.Archive
 			{
 				using (new ReadLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
 				{
-					using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, Strings.NORNENIA_ARCHIVE_ACCESS_API_FINDCONTENT_BY_DESC, new object[] { docProp, conProp }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, Strings.NORNENIA_ARCHIVE_ACCESS_API_FINDCONTENT_BY_DESC, new object[] { docProp, conProp }))
 					{
 						ArchiveUnit.Information information;
 						ArchiveUnit.Information.ContainmentTable ct;
@@ -163,7 +162,7 @@ namespace Nornenia.Archive
 			{
 				using (new ReadLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
 				{
-					using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, Strings.NORNENIA_ARCHIVE_ACCESS_API_FINDCONTENT, new object[] { conId }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, Strings.NORNENIA_ARCHIVE_ACCESS_API_FINDCONTENT, new object[] { conId }))
 					{
 						ArchiveUnit.Information information;
 						ArchiveUnit.Information.ContainmentTable ct;
@@ -433,7 +432,7 @@ namespace Nornenia.Archive
 
 			public IDocument TryUnshelve(EID eid)
 			{
-				NorneniaStopWatch norneniaStopWatch = NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, Strings.NORNENIA_ARCHIVE_ACCESS_API_TRY_UNSHELVE, new object[] { eid.Prefix() });
+				NorneniaStopWatch.NorneniaStopWatch norneniaStopWatch = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, Strings.NORNENIA_ARCHIVE_ACCESS_API_TRY_UNSHELVE, new object[] { eid.Prefix() });
 				IDocument result;
 				try
 				{
@@ -454,7 +453,7 @@ namespace Nornenia.Archive
 				IDocumentDescription result;
 				using (new ReadLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
 				{
-					using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, Strings.NORNENIA_ARCHIVE_ACCESS_API_RETRIEVE_DESC, new object[]
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, Strings.NORNENIA_ARCHIVE_ACCESS_API_RETRIEVE_DESC, new object[]
 					{
 						eid.Prefix(),
 						version
@@ -491,7 +490,7 @@ namespace Nornenia.Archive
 			{
 				using (new ReadLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
 				{
-					using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, Strings.NORNENIA_ARCHIVE_ACCESS_API_RETRIEVE_DESC, new object[] { eid.Prefix() }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, Strings.NORNENIA_ARCHIVE_ACCESS_API_RETRIEVE_DESC, new object[] { eid.Prefix() }))
 					{
 						using (NorneniaArchiveAccessInt.NorneniaArchiveConnection.ContainmentSession containmentSession = new NorneniaArchiveAccessInt.NorneniaArchiveConnection.ContainmentSession(eid, this))
 						{

@@ -6,25 +6,13 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
-using Nornenia.NorneniaArchiveAccess;
-using Nornenia.Archive.ServerCacheManager.UserData;
-using Nornenia.NorneniaLock;
-using Nornenia.NorneniaPathUtils;
-using Nornenia.WindowsFileSharingUtility;
 using System.IO;
 using Nornenia.Archive.API;
 using Nornenia.Archive.API.Paging;
-using Nornenia.Wlan;
 using System.Runtime.Remoting;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Generic;
-using Nornenia.NorneniaIni;
-using cyroRel.Archive.Licensing;
-using cyroRel.Archive.Audit;
-using cyroRel.Match;
 using log4net;
-using Nornenia.Archive.DatabaseMirroring;
-using Nornenia.ArchiveTransfers;
 namespace Nornenia.Archive
 {
   ///<summary>This class is the internal implementation of the Archive object model.
@@ -64,7 +52,7 @@ namespace Nornenia.Archive
         // sc_iLockTimeout, so calls on this connection are serialized. The stopwatch and the
         // LogContext are created inside the lock, so only time spent holding it is measured.
         using (new AccessTotalExecutionGuard(readerWriterLock, sc_iLockTimeout))
-        using (NorneniaStopWatch spw = NorneniaStopWatch.Create(SwLog, "Retrievie: Exec: eid={0}", eid.Prefix()))
+        using (NorneniaStopWatch.NorneniaStopWatch spw = NorneniaStopWatch.NorneniaStopWatch.Create(SwLog, "Retrievie: Exec: eid={0}", eid.Prefix()))
         {
           using (LogContext lc = new LogContext(eid, this))
           {
@@ -89,7 +77,7 @@ namespace Nornenia.Archive
       public IDocument Retrieve(EID eid, int version)
       {
         using (new AccessTotalExecutionGuard(readerWriterLock, sc_iLockTimeout))
-        using (NorneniaStopWatch.Create(SwLog, "Retrievie: Exec: eid={0}:{1}", eid.Prefix(), version))
+        using (NorneniaStopWatch.NorneniaStopWatch.Create(SwLog, "Retrievie: Exec: eid={0}:{1}", eid.Prefix(), version))
         {
           using (LogContext lc = new LogContext(eid, this))
           {
@@ -122,7 +110,7 @@ namespace Nornenia.Archive
       public IDocument RetrieveByDesc(short archive, short archiveUnit, DescValue[] docDesc)
       {
         using (new AccessTotalExecutionGuard(readerWriterLock, sc_iLockTimeout))
-        using (NorneniaStopWatch.Create(SwLog, "RetrieviByDesc: Exec: a:au={0}:{1}", archive, archiveUnit))
+        using (NorneniaStopWatch.NorneniaStopWatch.Create(SwLog, "RetrieviByDesc: Exec: a:au={0}:{1}", archive, archiveUnit))
         {
           // A search context has no document number, so the EID is built with number 0 and only
           // archive and archive unit set.
@@ -154,7 +142,7 @@ namespace Nornenia.Archive
       public IList<IDocumentDescription> SearchDocumentsDesc(short archive, short archiveUnit, DescValue[] docDesc)
       {
         using (new AccessTotalExecutionGuard(readerWriterLock, sc_iLockTimeout))
-        using (NorneniaStopWatch spw = NorneniaStopWatch.Create(SwLog, "SearchDocumentsDesc: Exec: a:au={0}:{1}", archive, archiveUnit))
+        using (NorneniaStopWatch.NorneniaStopWatch spw = NorneniaStopWatch.NorneniaStopWatch.Create(SwLog, "SearchDocumentsDesc: Exec: a:au={0}:{1}", archive, archiveUnit))
         {
           // create LogContext
           using (var lc = new LogContext(new EID(0, archive, archiveUnit), this))
@@ -225,7 +213,7 @@ namespace Nornenia.Archive
 
       public IDictionary<string, IList<EID>> ListShelvedEidsForAll(short archive, short archiveUnit)
       {
-        using (NorneniaStopWatch.Create(SwLog, "ListShelvedEidsForAll: Exec: a:au={0}:{1}", archive, archiveUnit))
+        using (NorneniaStopWatch.NorneniaStopWatch.Create(SwLog, "ListShelvedEidsForAll: Exec: a:au={0}:{1}", archive, archiveUnit))
         {
           var result = new Dictionary<string, IList<EID>>();
           // With the shelf disabled, an empty dictionary is returned, so callers never have to
@@ -258,7 +246,7 @@ namespace Nornenia.Archive
 
       public IList<EID> ListShelvedEids(short archive, short archiveUnit)
       {
-        using (NorneniaStopWatch.Create(SwLog, "ListShelvedEids: Exec: a:au={0}:{1}", archive, archiveUnit))
+        using (NorneniaStopWatch.NorneniaStopWatch.Create(SwLog, "ListShelvedEids: Exec: a:au={0}:{1}", archive, archiveUnit))
         {
           if (m_archiveConfig.UseShelf == false)
             return new List<EID>();
@@ -276,7 +264,7 @@ namespace Nornenia.Archive
       public IList<EID> SearchEids(Int16 archive, Int16 archiveUnit, SearchParam[] docDesc, int maxItems, out bool moreData)
       {
         using (new AccessTotalExecutionGuard(readerWriterLock, sc_iLockTimeout))
-        using (NorneniaStopWatch.Create(SwLog, "SearchDocuments: Exec: a:au={0}:{1}", archive, archiveUnit))
+        using (NorneniaStopWatch.NorneniaStopWatch.Create(SwLog, "SearchDocuments: Exec: a:au={0}:{1}", archive, archiveUnit))
         using (var lc = new LogContext(new EID(0, archive, archiveUnit), this))
         {
           // moreData is set by the search when more than maxItems matches exist.
@@ -292,7 +280,7 @@ namespace Nornenia.Archive
       public IList<EID> SearchEidsVersion(Int16 archive, Int16 archiveUnit, SearchParam[] docDesc, int maxItems, out bool moreData)
       {
         using (new AccessTotalExecutionGuard(readerWriterLock, sc_iLockTimeout))
-        using (NorneniaStopWatch spw = NorneniaStopWatch.Create(SwLog, "SearchDocuments: Exec: a:au={0}:{1}", archive, archiveUnit))
+        using (NorneniaStopWatch.NorneniaStopWatch spw = NorneniaStopWatch.NorneniaStopWatch.Create(SwLog, "SearchDocuments: Exec: a:au={0}:{1}", archive, archiveUnit))
         {
           using (var lc = new LogContext(new EID(0, archive, archiveUnit), this))
           {
@@ -309,7 +297,7 @@ namespace Nornenia.Archive
       public IList<IDocument> SearchDocumentsAll(short archive, short archiveUnit, DescValue[] docDesc)
       {
         using (new AccessTotalExecutionGuard(readerWriterLock, sc_iLockTimeout))
-        using (NorneniaStopWatch spw = NorneniaStopWatch.Create(SwLog, "SearchDocumentsAll: Exec: a:au={0}:{1}", archive, archiveUnit))
+        using (NorneniaStopWatch.NorneniaStopWatch spw = NorneniaStopWatch.NorneniaStopWatch.Create(SwLog, "SearchDocumentsAll: Exec: a:au={0}:{1}", archive, archiveUnit))
         {
           using (var lc = new LogContext(new EID(0, archive, archiveUnit), this))
           {
@@ -333,7 +321,7 @@ namespace Nornenia.Archive
       public IList<IDocumentDescription> SearchDocumentsDesc(short archive, short archiveUnit, SearchParam[] docDesc, int maxItems, out bool moreData)
       {
         using (new AccessTotalExecutionGuard(readerWriterLock, sc_iLockTimeout))
-        using (NorneniaStopWatch spw = NorneniaStopWatch.Create(SwLog, "SearchDocumentsDesc: Exec: a:au={0}:{1}", archive, archiveUnit))
+        using (NorneniaStopWatch.NorneniaStopWatch spw = NorneniaStopWatch.NorneniaStopWatch.Create(SwLog, "SearchDocumentsDesc: Exec: a:au={0}:{1}", archive, archiveUnit))
         using (var lc = new LogContext(new EID(0, archive, archiveUnit), this))
         {
           // The null argument means no allowed-document-id filter is applied. The false flag asks
@@ -350,7 +338,7 @@ namespace Nornenia.Archive
       public IList<IDocument> SearchDocumentsAll(short archive, short archiveUnit, SearchParam[] docDesc, int maxItems, out bool moreData)
       {
         using (new AccessTotalExecutionGuard(readerWriterLock, sc_iLockTimeout))
-        using (NorneniaStopWatch spw = NorneniaStopWatch.Create(SwLog, "SearchDocumentsAll: Exec: a:au={0}:{1}", archive, archiveUnit))
+        using (NorneniaStopWatch.NorneniaStopWatch spw = NorneniaStopWatch.NorneniaStopWatch.Create(SwLog, "SearchDocumentsAll: Exec: a:au={0}:{1}", archive, archiveUnit))
         using (var lc = new LogContext(new EID(0, archive, archiveUnit), this))
         {
           var bacthDocs = lc.SearchDocumentsDeskLC(docDesc, maxItems, true, null, out moreData);
@@ -370,7 +358,7 @@ namespace Nornenia.Archive
       public IList<IDocument> SearchDocumentsAll(short archive, short archiveUnit, SearchParam[] docDesc, List<string> allowedDocIds, int maxItems, out bool moreData)
       {
         using (new AccessTotalExecutionGuard(readerWriterLock, sc_iLockTimeout))
-        using (NorneniaStopWatch spw = NorneniaStopWatch.Create(SwLog, "SearchDocumentsAll: Exec: a:au={0}:{1}", archive, archiveUnit))
+        using (NorneniaStopWatch.NorneniaStopWatch spw = NorneniaStopWatch.NorneniaStopWatch.Create(SwLog, "SearchDocumentsAll: Exec: a:au={0}:{1}", archive, archiveUnit))
         using (var lc = new LogContext(new EID(0, archive, archiveUnit), this))
         {
           // allowedDocIds restricts the results to the given document ids in addition to the
@@ -393,7 +381,7 @@ namespace Nornenia.Archive
       public IList<IDocumentDescription> VersionListDesc(EID eid)
       {
         using (new AccessTotalExecutionGuard(readerWriterLock, sc_iLockTimeout))
-        using (NorneniaStopWatch spw = NorneniaStopWatch.Create(SwLog, "VersionListSimple: Exec: eid={0}", eid.Prefix()))
+        using (NorneniaStopWatch.NorneniaStopWatch spw = NorneniaStopWatch.NorneniaStopWatch.Create(SwLog, "VersionListSimple: Exec: eid={0}", eid.Prefix()))
         using (var lc = new LogContext(eid, this))
         {
           if (lc.AC.ArchiveAccess.AccessSettingsInt.IsAuditingEnabled)
@@ -418,7 +406,7 @@ namespace Nornenia.Archive
       public IList<IDocument> VersionListAll(EID eid)
       {
         using (new AccessTotalExecutionGuard(readerWriterLock, sc_iLockTimeout))
-        using (NorneniaStopWatch spw = NorneniaStopWatch.Create(SwLog, "VersionListAll: Exec: eid={0}", eid.Prefix()))
+        using (NorneniaStopWatch.NorneniaStopWatch spw = NorneniaStopWatch.NorneniaStopWatch.Create(SwLog, "VersionListAll: Exec: eid={0}", eid.Prefix()))
         using (var lc = new LogContext(eid, this))
         {
           if (lc.AC.ArchiveAccess.AccessSettingsInt.IsAuditingEnabled)
@@ -441,7 +429,7 @@ namespace Nornenia.Archive
       public IPointerPagedResult<IDocument> VersionListSearch(EID eid, SearchPointerPaging searchPointerPaging, bool includeContentInfo)
       {
         using (new AccessTotalExecutionGuard(readerWriterLock, sc_iLockTimeout))
-        using (NorneniaStopWatch spw = NorneniaStopWatch.Create(SwLog, "VersionListAll: Exec: eid={0}", eid.Prefix()))
+        using (NorneniaStopWatch.NorneniaStopWatch spw = NorneniaStopWatch.NorneniaStopWatch.Create(SwLog, "VersionListAll: Exec: eid={0}", eid.Prefix()))
         using (var lc = new LogContext(eid, this))
         {
           if (lc.AC.ArchiveAccess.AccessSettingsInt.IsAuditingEnabled)
@@ -482,7 +470,7 @@ namespace Nornenia.Archive
         // The latest version number doubles as the count of versions, so this counts versions by
         // number rather than listing them.
         using (new AccessTotalExecutionGuard(readerWriterLock, sc_iLockTimeout))
-        using (NorneniaStopWatch spw = NorneniaStopWatch.Create(SwLog, "VersionCount: Exec: eid={0}", eid.Prefix()))
+        using (NorneniaStopWatch.NorneniaStopWatch spw = NorneniaStopWatch.NorneniaStopWatch.Create(SwLog, "VersionCount: Exec: eid={0}", eid.Prefix()))
         using (var lc = new LogContext(eid, this))
         {
           // check prime version (latest)

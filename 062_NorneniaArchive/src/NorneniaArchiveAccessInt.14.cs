@@ -11,22 +11,8 @@ using System.Text;
 using System.Security.Cryptography.X509Certificates;
 
 using Nornenia.Archive.API;
-using Nornenia.Archive.Query;
-using Nornenia.Archive.Match;
-using Nornenia.Archive.Plugins;
-using Nornenia.Archive.Security;
-using Nornenia.Archive.Settings;
-using Nornenia.Archive.NorneniaAudit;
 using Nornenia.DB;
-using Nornenia.Jobs;
-using Nornenia.Timers;
-using Nornenia.Serialize;
-using Nornenia.Users;
 using Nornenia.Utils;
-using Nornenia.Logging;
-using Nornenia.Threading;
-using Nornenia.PMC;
-using Nornenia.Serialize.XML;
 
 using log4net;
 using PipeMethodCalls;

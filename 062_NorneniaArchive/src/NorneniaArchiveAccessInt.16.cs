@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Nornenia.Utils;
-using Nornenia.Exceptions;
 using Nornenia.Archive.API;
 using Nornenia.Archive.API.Paging;
 

@@ -7,7 +7,7 @@ using System.Text;
 using System.Threading;
 using Nornenia.Archive.API;
 using Nornenia.Audit;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using Nornenia.Match;
 using Nornenia.Match.OutlookStorage;
 using Nornenia.Utils;

@@ -1,18 +1,11 @@
-using cyroRel.DataAccess;
 using log4net;
 using Nornenia.Archive.API;
 using Nornenia.Archive.Config;
 using Nornenia.Archive.Config.Client;
-using Nornenia.Archive.Info;
-using Nornenia.ArchiveCommon;
 using Nornenia.ArchiveFileAccess;
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
-using Nornenia.DWH.Config;
-using Nornenia.Log;
-using Nornenia.NorneniaStopWatch;
+using static Nornenia.DB.DBAccess;
 using PipeMethodCalls;
-using PipeMethodCalls.NetDataContractSerializer;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -21,17 +14,7 @@ using System.Reflection;
 using System.Runtime.Remoting;
 using System.Threading;
 using System.Xml.Xsl;
-using Nornenia.Archive.Config.Interfaces;
 using Nornenia.Plugins;
-using Nornenia.Log.Client;
-using cyroRel.Log.OTLP;
-using Nornenia.Archive.FileServer;
-using Nornenia.Archive.Config.Files;
-using Nornenia.Archive.Config.FileServer;
-using Nornenia.Archive.Config.FileServer.Client;
-using Nornenia.ArchiveFileAccess.Interfaces;
-using Nornenia.DWH.Config.FileServer.Client;
-using paminfo;
 
 namespace Nornenia.Archive
 {

@@ -13,7 +13,7 @@ using cyroRel.Archive.API.Utils;
 using Nornenia.Archive.API;
 using Nornenia.Config;
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using Nornenia.Plugins;
 
 namespace Nornenia.Archive
@@ -35,7 +35,7 @@ namespace Nornenia.Archive
             {
                 c97b7c7fd22f323b66c62cfa0180ce662.Info("Start of archive reloading configuration with hash code: " + (cbd7be0005e8a99b88d11f77de3380989 == null ? null : cbd7be0005e8a99b88d11f77de3380989.ConfigHashCode) + ".");
 
-                using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Reload"))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Reload"))
                 {
                     NorneniaArchiveConfigSection.DBConnectionSettings currDBConnection = null;
                     // The current connection settings are captured before the configuration is
@@ -379,7 +379,7 @@ namespace Nornenia.Archive
 
                 try
                 {
-                    using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Reset"))
+                    using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Reset"))
                     {
                         //
                         // Stops plug-ins, frees all cached objects
@@ -484,7 +484,7 @@ namespace Nornenia.Archive
             /// </summary>
             internal static NorneniaArchiveConfigSection Load(string fileName, bool isBackendNoDb, NorneniaDBConnection conn = null, IDbTransaction transaction = null)
             {
-                using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Load"))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Load"))
                 {
                     NorneniaConfigLoader configLoader = new NorneniaConfigLoader();
                     NorneniaConfigSection configSection = configLoader.Load(fileName, false);

@@ -42,7 +42,7 @@ using log4net;
             /// <returns>Die EID des archivierten Dokuments</returns>
             public EID Archive(IDocument docIn) {
                 using (new LockScope(rootLock, LockTimeoutMs)) {
-                    using (NorneniaStopWatch.Create(_ArchiveAccessIntStopWatch, A.StringTable.Get(68600), new object[] { docIn.Eid.Prefix() })) {
+                    using (NorneniaStopWatch.NorneniaStopWatch.Create(_ArchiveAccessIntStopWatch, A.StringTable.Get(68600), new object[] { docIn.Eid.Prefix() })) {
                         // Archiving is refused on a server connection.
                         if (this.IsServerConnection) {
                             throw new NorneniaArgumentException(A.StringTable.Get(68615), LangString.CreateOwnRes(A.StringTable.Get(68656), Array.Empty<object>()));
@@ -72,7 +72,7 @@ using log4net;
             /// <param name="eid">Die EID des Dokuments</param>
             /// <returns>Die Versionsnummer</returns>
             public int GetCurrentVersion(EID eid) {
-                using (NorneniaStopWatch.Create(_ArchiveAccessIntStopWatch, A.StringTable.Get(68687), new object[] { eid })) {
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(_ArchiveAccessIntStopWatch, A.StringTable.Get(68687), new object[] { eid })) {
                     using (ArchiveContext context = obtain(eid)) {
                         A.DocTech cfg = context.Cfg;
                         DB.DBAccess.NorneniaDBCommand com = context.TransConnection();
@@ -125,7 +125,7 @@ using log4net;
             /// <returns>Die EID des neuen Dokuments</returns>
             public EID CopyDocument(EID old, short archive, short unit, IEnumerable<DescValue> additionalDesc, DocumentArchiveOptions options) {
                 using (new LockScope(rootLock, LockTimeoutMs)) {
-                    using (NorneniaStopWatch.Create(_ArchiveAccessIntStopWatch, A.StringTable.Get(68793), new object[] { old.Prefix(), archive, unit })) {
+                    using (NorneniaStopWatch.NorneniaStopWatch.Create(_ArchiveAccessIntStopWatch, A.StringTable.Get(68793), new object[] { old.Prefix(), archive, unit })) {
                         using (ArchiveContext context_old = obtain(old)) {
                             using (ArchiveContext context_new = obtain(archive, unit)) {
                                 InternalDoc doc = ((InternalDoc)(DocTemplate(archive, unit)));
@@ -194,7 +194,7 @@ using log4net;
             /// <returns></returns>
             public IContent CopyContent(IContent oldCont, short archive, short unit, bool includeExtensions) {
                 using (new LockScope(rootLock, LockTimeoutMs)) {
-                    using (NorneniaStopWatch.Create(_ArchiveAccessIntStopWatch, A.StringTable.Get(68818), new object[] { oldCont.ConId, archive, unit })) {
+                    using (NorneniaStopWatch.NorneniaStopWatch.Create(_ArchiveAccessIntStopWatch, A.StringTable.Get(68818), new object[] { oldCont.ConId, archive, unit })) {
                         IContent cont = ConTemplate(archive, unit);
                         cont.ColdformFile = oldCont.ColdformFile;
                         IDescValue dv;

@@ -19,7 +19,7 @@ namespace Nornenia.Archive
                 bool parentOnly = false,
                 string newDocId = null)
             {
-                using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, NorneniaArchiveMessageStrings.MessageNr(NorneniaArchiveMessageStrings.STOPWATCH_Archive), annotation.Eid.Archive, annotation.Eid.ArchiveUnit))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, NorneniaArchiveMessageStrings.MessageNr(NorneniaArchiveMessageStrings.STOPWATCH_Archive), annotation.Eid.Archive, annotation.Eid.ArchiveUnit))
                 {
                     using (DisposableStreamList streams = new DisposableStreamList())
                     {

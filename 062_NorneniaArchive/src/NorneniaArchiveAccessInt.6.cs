@@ -7,36 +7,17 @@ using System.IO.Compression;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using Nornenia.DB.DBAccess.Aux;
 using Nornenia.DB.DBAccess.DataClasses;
-using Nornenia.DB.Exceptions;
-using Nornenia.DbExprParser;
 using Nornenia.Match;
 using Nornenia.Plugins;
 using Nornenia.Utils;
-using Nornenia.Attribs;
-using Nornenia.Archive.API.DB;
 using Nornenia.Audit;
-using Nornenia.DB.DataParser;
-using Nornenia.Utils.SafeConvert;
 using System.Collections.Concurrent;
-using Nornenia.DB.DataParser.Engine;
 using System.Data.Common;
-using Nornenia.ScriptLanguage.Runtime;
-using Nornenia.Archive.Plugins.VersionInformation;
-using Nornenia.SchemaMapper;
-using Nornenia.ScriptNode;
-using cyroRel.Archive.API.Extensions;
-using Nornenia.ScriptLanguage;
-using archive.UI.Common.Model.Entities.Archive.StaticStorageInformation;
-using archive.UI.Common.Model.Entities.StaticStorage;
 using Nornenia;
 using Nornenia.Archive.API;
-using Nornenia.Archive.CD;
-using Nornenia.Archive.DB;
-using cyroRel.Archive.Plugins;
-using Nornenia.Archive.API.Extensions;
 namespace Nornenia.Archive
 {
 	public sealed partial class NorneniaArchiveAccessInt : NorneniaArchiveAccessServer

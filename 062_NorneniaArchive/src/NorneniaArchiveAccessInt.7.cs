@@ -400,7 +400,7 @@ namespace Nornenia.Archive
             /// </summary>
             private void UpdateFileId(AfterContentLoadedInfo fileDataStorage, EID document, ICollection<IContent> files, int fileNameCodes, DateTime? lastModifiedDate, int filterChartSize, IList<FileID> fileIds)
             {
-                using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, NorneniaArchiveAccessClient.Translate(70844), new Object[] { fileDataStorage.Storages, files.Count }))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, NorneniaArchiveAccessClient.Translate(70844), new Object[] { fileDataStorage.Storages, files.Count }))
                 {
                     try
                     {

@@ -256,7 +256,7 @@ namespace Nornenia.Archive
                 // bounded by c_lockTimeout.
                 using (new ULockLock(m_Lock, c_lockTimeout))
                 {
-                    using (NorneniaStopWatch.Create(m_swLog, "GetColdForm", archive, archiveUnit))
+                    using (NorneniaStopWatch.NorneniaStopWatch.Create(m_swLog, "GetColdForm", archive, archiveUnit))
                     {
                         NorneniaArchive norneniaArchive;
                         NorneniaArchive1 Archive1;
@@ -278,7 +278,7 @@ namespace Nornenia.Archive
             {
                 using (new ULockLock(m_Lock, c_lockTimeout))
                 {
-                    using (NorneniaStopWatch.Create(m_swLog, "GetColdForm", archive, archiveUnit))
+                    using (NorneniaStopWatch.NorneniaStopWatch.Create(m_swLog, "GetColdForm", archive, archiveUnit))
                     {
                         NorneniaArchive norneniaArchive;
                         NorneniaArchive1 Archive1;

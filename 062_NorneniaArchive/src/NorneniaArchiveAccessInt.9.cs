@@ -10,25 +10,13 @@ using System.Data.Common;
 using System.Xml.Linq;
 using PAMFIFLib;
 using System.IO;
-using Nornenia.Framework;
 using System.Net.Mail;
 using System.Xml;
 using System.Xml.Xsl;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using Nornenia.Utils;
 using System.ServiceModel;
-using Nornenia.Match.V3;
-using Nornenia.NorneniaStopWatch;
-using Nornenia.BaseAppStatus.V30;
-using OPR = Nornenia.FtsAccess.PKP;
-using FTS = Nornenia.FtsAccess.PKP;
-using Nornenia.RemoteLogAccess;
-using Nornenia.FtsAccess;
-using Nornenia.Ftx.ArchiveFileAccess;
 using Nornenia.Archive.API;
-using Nornenia.Archive.Plugins;
-using Nornenia.Audit.V30;
-using Nornenia.Ftx;
 
 namespace Nornenia.Archive
 {

@@ -4,19 +4,15 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 
-using Nornenia.Data;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using Nornenia.DB.DBAccess.Sat;
-using Nornenia.SATExport;
 using Nornenia.Utils;
 using Nornenia.Archive.API;
 using Nornenia.Archive.Audit;
 
-using Nornenia.Archive.InternalAPI;
 
 using System.Runtime.Remoting.Lifetime;
 
-using Nornenia.Archive.Plugins;
 
 namespace Nornenia.Archive
 {

@@ -1,20 +1,10 @@
-using cyroRel.API.Archive.V5;
-using Nornenia.Archive.HostExecution;
 using Nornenia.ArchiveFileAccess;
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using Nornenia.DB.DBAccess.csDB;
-using Nornenia.DB.DBAccessFactory;
 using Nornenia.Match;
-using Nornenia.NorneniaScriptExecution;
-using Nornenia.InterProcess.Memory;
-using Nornenia.Archive.Exceptions;
-using Nornenia.InterProcess.PipeMethodCalls;
 using log4net;
 using Microsoft.Win32;
-using Nornenia.NorneniaStopWatch;
-using Nornenia.Regi;
-using Nornenia.XmlConfigAccess;
 using PipeMethodCalls;
 using System;
 using System.Collections.Generic;
@@ -25,8 +15,6 @@ using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
 using Nornenia.Archive.API;
-using Nornenia.Archive.Properties;
-using Nornenia.Client.NorneniaService.Archive;
 
 namespace Nornenia.Archive
 {
@@ -49,7 +37,7 @@ namespace Nornenia.Archive
 			private void ArchiveContent_old(EID eid, Int16 archive, Int16 unit, String sDefaultRetention)
 			{
 				using (var autonomousLock = new AutoWriteLock2(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-				using (NorneniaStopWatch sw = NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
+				using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
 						Strings.Archiving_content,
 						new Object[] { archive, unit, sDefaultRetention }))
 				{
@@ -179,7 +167,7 @@ namespace Nornenia.Archive
 			private void ArchiveContent(EID eid, Int16 archive, Int16 unit, String sDefaultRetention, IExtension in_ext)
 			{
 				using (var autonomousLock = new AutoWriteLock2(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-				using (NorneniaStopWatch sw = NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
+				using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
 						Strings.Archiving_content,
 						new Object[] { archive, unit, sDefaultRetention }))
 				{
@@ -340,7 +328,7 @@ namespace Nornenia.Archive
             public FileOut GetFileByConID(Int16 archive, Int16 unit, String conId)
 			{
                 using (new AutoWriteLock2(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch sw = NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
+                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
                         Strings.Getting_document,
                         new object[] { conId }))
                 {
@@ -357,7 +345,7 @@ namespace Nornenia.Archive
 			public DateTime? GetFileRetention(FileID fileID)
 			{
                 using (new AutoWriteLock2(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch sw = NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
+                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
                         Strings.Getting_file_retention,
                         new Object[] { fileID.IsHsm() }))
                 {
@@ -387,7 +375,7 @@ namespace Nornenia.Archive
 			public IDictionary<string, string> GetFileInfo(FileID fileID)
 			{
                 using (new AutoWriteLock2(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch sw = NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
+                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
                         Strings.Getting_file_info,
                         new Object[] { fileID.IsHsm() }))
                 {
@@ -521,7 +509,7 @@ namespace Nornenia.Archive
             public FileOut GetFile(FileID fileID)
             {
                 using (new AutoWriteLock2(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch sw = NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
+                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
                         Strings.Getting_file,
                         new Object[] { fileID.IsHsm() }))
                 {
@@ -538,7 +526,7 @@ namespace Nornenia.Archive
             public FileOut GetFileRange(FileID fileID, long position, long length)
             {
                 using (new AutoWriteLock2(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch sw = NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
+                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
                         Strings.Getting_file,
                         new Object[] { fileID.IsHsm() }))
                 {
@@ -610,7 +598,7 @@ namespace Nornenia.Archive
             public int Purge(EID eid, Func<PurgeFileInfo, bool> callback, DateTime? lastModified)
             {
                 using (new AutoWriteLock2(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch sw = NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, 
+                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, 
                     Strings.Purging,
                     new object[] { eid.Prefix() }))
                 {

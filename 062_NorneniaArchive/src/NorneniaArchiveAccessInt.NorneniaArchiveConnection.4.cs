@@ -5,7 +5,6 @@ using System.IO;
 using System.Text;
 using Nornenia.Archive.Audit;
 using Nornenia.DB;
-using Nornenia.NORNENIAArchive;
 using Nornenia.Utils;
 using A;
 

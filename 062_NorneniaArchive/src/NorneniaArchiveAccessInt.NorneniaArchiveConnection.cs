@@ -7,11 +7,7 @@ using System.Linq;
 using log4net;
 using Nornenia.Archive.API;
 using Nornenia.Config;
-using Nornenia.Constants;
-using Nornenia.DB.DBAccess;
-using Nornenia.DB.QueryColumns;
-using Nornenia.IO;
-using Nornenia.LogHelper;
+using static Nornenia.DB.DBAccess;
 using Nornenia.Utils;
 
 namespace Nornenia.Archive
@@ -257,7 +253,7 @@ namespace Nornenia.Archive
             public AnnotationRights AnnotationRightsForUser(short archive, short archiveUnit)
             {
                 using (var lck = new NorneniaLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Nornenia.Archive.NorneniaArchiveAccessInt.AnnotationRightsForUser({0}/{1})", archive, archiveUnit))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Nornenia.Archive.NorneniaArchiveAccessInt.AnnotationRightsForUser({0}/{1})", archive, archiveUnit))
                 {
                     NorneniaArchiveCaching.ConnectionInfo conInfo = c8b49656df0b7f64cc38ae56c504b17f8.GetConnectionInfo();
 
@@ -321,7 +317,7 @@ namespace Nornenia.Archive
             public IList<Stamp> AvailableStampsForUser(short archive, short archiveUnit)
             {
                 using (var lck = new NorneniaLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Nornenia.Archive.NorneniaArchiveAccessInt.AvailableStampsForUser({0}/{1})", archive, archiveUnit))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Nornenia.Archive.NorneniaArchiveAccessInt.AvailableStampsForUser({0}/{1})", archive, archiveUnit))
                 {
                     NorneniaArchiveCaching.ConnectionInfo conInfo = c8b49656df0b7f64cc38ae56c504b17f8.GetConnectionInfo();
 
@@ -401,7 +397,7 @@ namespace Nornenia.Archive
             public IList<Stamp> AvailableStampsForAll(short archive, short archiveUnit)
             {
                 using (var lck = new NorneniaLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Nornenia.Archive.NorneniaArchiveAccessInt.AvailableStampsForAll({0}/{1})", archive, archiveUnit))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Nornenia.Archive.NorneniaArchiveAccessInt.AvailableStampsForAll({0}/{1})", archive, archiveUnit))
                 {
                     NorneniaArchiveCaching.ConnectionInfo conInfo = c8b49656df0b7f64cc38ae56c504b17f8.GetConnectionInfo();
 

@@ -5,7 +5,6 @@ using System.Text;
 using Nornenia.Archive;using A=Nornenia.Archive.ValidColumnNames;using Nornenia.Archive.Audit;
 using Nornenia.Audit;
 using Nornenia.DB;
-using Nornenia.Util;
 using Nornenia.Utils;
 
 namespace Nornenia.Archive

@@ -5,7 +5,6 @@ using Nornenia.DB;
 using Nornenia.Utils;
 using Nornenia.Archive.API;
 using  Nornenia.Archive.ValidColumnNames;
-using Nornenia.Archive.Plugins;
 
 namespace Nornenia.Archive
 {

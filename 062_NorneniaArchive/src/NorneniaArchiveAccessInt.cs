@@ -7,7 +7,7 @@ using System.Data;
 using log4net;
 using Nornenia.Archive.API;
 using Nornenia.Plugins;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using Nornenia.ArchiveFileAccess;
 
 namespace Nornenia.Archive

@@ -5,24 +5,11 @@ using System.Data.SqlClient;
 using System.Data;
 using System.Collections;
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
-using Nornenia.Queuing;
-using Nornenia.Logging;
+using static Nornenia.DB.DBAccess;
 using System.ServiceModel.Channels;
-using Nornenia.DirMon;
-using cyroRel.Match;
 using Nornenia.Match;
-using Nornenia.Singleton;
-using Nornenia.Archive.PipeMethodCalls;
-using Nornenia.Archive.Plugins.NorneniaStdArchivePlugin;
-using Nornenia.Archive.Plugins;
-using Nornenia.Archive.Plugins.Extensions;
 using Nornenia.Archive.API;
 using Nornenia.ArchiveFileAccess;
-using Nornenia.Timer;
-using Nornenia.Archive.Plugins.StandardPluginGlobals;
-using Nornenia.NorneniaProcess;
-using Nornenia.Archive.Plugins.NorneniaUsers;
 
 
 using Nornenia;
@@ -42,7 +29,7 @@ namespace Nornenia.Archive
 			{
 				using (new AccessLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
 				{
-					using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84372), new object[] { eid }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84372), new object[] { eid }))
 					{
 						IDocument doc = Retrieve(eid);
 						using (AutoCheckOut checkout = new AutoCheckOut(eid, doc, this))
@@ -103,7 +90,7 @@ namespace Nornenia.Archive
 			internal bool ChangeRetention(EID doc, int retentionMonthsFromNow, DateTime? retentionDate)
 			{
 				using (new AccessLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-				using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84533), new object[] { doc.Prefix(), retentionMonthsFromNow, retentionDate }))
+				using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84533), new object[] { doc.Prefix(), retentionMonthsFromNow, retentionDate }))
 				{
 					int retentionMonththsToUse;
 					DateTime retentionDateToUse;
@@ -243,7 +230,7 @@ namespace Nornenia.Archive
 			{
 				using (new AccessLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
 				{
-					using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84928), new object[] { eid.Prefix() }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84928), new object[] { eid.Prefix() }))
 					{
 						Archiver.ArchiveSettings settings;
 						Archiver.ArchiveSettings.ArchiveConfig config;
@@ -293,7 +280,7 @@ namespace Nornenia.Archive
 			{
 				using (new AccessLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
 				{
-					using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84947), new object[] { eid.Prefix() }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84947), new object[] { eid.Prefix() }))
 					{
 						IDocument doc = Retrieve(eid);
 						using (AutoCheckOut checkout = new AutoCheckOut(eid, doc, this))
@@ -337,7 +324,7 @@ namespace Nornenia.Archive
 			{
 				using (new AccessLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
 				{
-					using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84968), new object[] { eid }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84968), new object[] { eid }))
 					{
 						IDocument doc = Retrieve(eid);
 						using (AutoCheckOut checkout = new AutoCheckOut(eid, doc, this))
@@ -375,7 +362,7 @@ namespace Nornenia.Archive
 			{
 				using (new AccessLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
 				{
-					using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84989), new object[] { eid.Prefix() }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84989), new object[] { eid.Prefix() }))
 					{
 						using (NorneniaArchiveRequestContext ctx = CreateNorneniaArchiveRequestContext(eid))
 						{
@@ -424,7 +411,7 @@ namespace Nornenia.Archive
 			{
 				using (new AccessLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
 				{
-					using (NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(85021), new object[] { eid.Prefix() }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(85021), new object[] { eid.Prefix() }))
 					{
 						using (NorneniaArchiveRequestContext ctx = CreateNorneniaArchiveRequestContext(eid))
 						{

@@ -5,22 +5,13 @@ using System.Data;
 using System.Linq;
 using System.Text;
 
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using Nornenia;
-using Nornenia.AuditClient;
-using cyroRel.Archive.Plugins;
 using Nornenia.Archive.API;
 
-using Audit.LogClient;
-using LSDocument=LSUtil;
-using Nornenia.Archive.Documented;
 using System.Net.Sockets;
 using static Nornenia.Archive.NorneniaArchiveAccessInt;
-using Nornenia.OrgStructs.KOS;
-using Match;
 using Nornenia.Archive.API.Paging;
-using Nornenia.Archive.Plugins.v29.API;
-using NorneniaUnifiedPaging;
 using System.Security.Cryptography;
 
 namespace Nornenia.Archive

@@ -20,7 +20,7 @@ namespace Nornenia.Archive
                 TableNames tn = GetTableName(eid.Archive, eid.ArchiveUnit);
 
                 using (new AppDomainDataLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (Nornenia.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "NORNENIA Archive > CleanVersion > {0}", eid.Prefix()))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "NORNENIA Archive > CleanVersion > {0}", eid.Prefix()))
                 using (NorneniaArchiveAccessInt.ArchiveDbAccess dbd = GetDBAccess(eid))
                 using (VersionCommand cmdUpd11 = VersionCommand.Create(dbd, eid, tn.DescV, NorneniaDBS.DocId, NorneniaDBS.Vers))
                 using (VersionCommand cmdUpd12 = VersionCommand.Create(dbd, eid, tn.Desc, NorneniaDBS.DocId, NorneniaDBS.Vers))
@@ -357,7 +357,7 @@ namespace Nornenia.Archive
                 int explicitScheme, System.Collections.Generic.IList<DescValue> additionalDesc)
             {
                 using (new AppDomainDataLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (Nornenia.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "NORNENIA Archive > RewriteDocument > {0}", eid.Prefix()))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "NORNENIA Archive > RewriteDocument > {0}", eid.Prefix()))
                 using (NorneniaArchiveAccessInt.ArchiveDbAccess dbd = GetDBAccess(eid))
                 using (InternalDocLoader docLoader = new InternalDocLoader(eid, this, dbd))
                 using (InternalDocLoader loader2 = new InternalDocLoader(eid, this, dbd))

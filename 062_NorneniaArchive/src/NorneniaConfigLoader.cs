@@ -1,6 +1,5 @@
 using Nornenia.Archive;
 using Nornenia.Config;
-using ServiceConfiguration.Events;
 
 namespace Nornenia.Archive
 {

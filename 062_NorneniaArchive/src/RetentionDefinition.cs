@@ -1,7 +1,4 @@
-using AutoArchive;
-using Nornenia.Archive.DB;
 using Nornenia.DB;
-using ServiceConfiguration;
 using System;
 using System.Text;
 
@@ -12,7 +9,7 @@ namespace Nornenia.Archive
     /// database query, optionally written as a keep-until date into a user property.
     /// </summary>
     [Serializable]
-    public class RetentionDefinition
+    public partial class RetentionDefinition
     {
         public string Column;       
         public string Command;       

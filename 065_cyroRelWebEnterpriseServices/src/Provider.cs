@@ -478,7 +478,7 @@ public partial class Provider : IProvider, IDisposable
     /// Unlike favourites, a back-end failure here is logged and yields an empty list instead of
     /// throwing.
     /// </summary>
-    public async Task<List<(RecentSearchItem, SearchQuery searchQuery, int count)>?> GetUserRecentSearches(
+    public async Task<List<(RecentSearchItem RecentSearchItem, SearchQuery SearchQuery, int count)>?> GetUserRecentSearches(
         System.Security.Claims.ClaimsPrincipal user)
     {
         var result = new List<(RecentSearchItem, SearchQuery, int)>();
@@ -519,7 +519,7 @@ public partial class Provider : IProvider, IDisposable
         return result;
     }
 
-    public async Task<List<(FavoriteSearchItem, SearchQuery searchQuery, int count)>?> GetUserFavoriteSearches(
+    public async Task<List<(FavoriteSearchItem FavoriteSearchItem, SearchQuery SearchQuery, int count)>?> GetUserFavoriteSearches(
         System.Security.Claims.ClaimsPrincipal user)
     {
         var result = new List<(FavoriteSearchItem, SearchQuery, int)>();

@@ -5,6 +5,7 @@ using cyroRel.Forms.Controls.AdminSite;
 using cyroRel.Forms.Controls.ElementTree;
 using cyroRel.Forms.Services;
 using cyroRel.WPF;
+using ProgressDialog = cyroRel.WPF.ProgressDialog;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
 using System;

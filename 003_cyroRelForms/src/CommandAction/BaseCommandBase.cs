@@ -9,7 +9,6 @@ using System;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Enums;
 using System.Collections.Generic;
-using cyroRel.Common.Dnd;
 
 namespace cyroRel.Forms.CommandAction
 {

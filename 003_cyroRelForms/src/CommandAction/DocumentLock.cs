@@ -1,6 +1,5 @@
 using cyroRel.API;
 using cyroRel.API.Plugins;
-using cyroRel.Common.WPF.Commands;
 using cyroRel.Forms.Services;
 using cyroRel.Resources;
 using cyroRel.WPF.ProgressDialog;

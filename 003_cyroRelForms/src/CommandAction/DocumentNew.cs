@@ -1,8 +1,6 @@
 using cyroRel.API;
 using cyroRel.API.Plugins;
-using cyroRel.Common.WPF.Commands;
 using cyroRel.Forms.Controls.Import;
-using cyroRel.Forms.DataGridControl;
 using cyroRel.Resources;
 using Microsoft.Win32;
 using Nornenia.Security;

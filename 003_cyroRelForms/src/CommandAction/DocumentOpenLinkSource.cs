@@ -1,6 +1,5 @@
 using cyroRel.API.Events;
 using cyroRel.API.Plugins;
-using cyroRel.Common.WPF.Commands;
 using cyroRel.Resources;
 using Nornenia.Unify.CommonItemURI;
 using System.ComponentModel;

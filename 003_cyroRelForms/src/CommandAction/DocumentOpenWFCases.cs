@@ -1,5 +1,4 @@
 using cyroRel.API.Plugins;
-using cyroRel.Common.WPF.Commands;
 using cyroRel.Resources;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;

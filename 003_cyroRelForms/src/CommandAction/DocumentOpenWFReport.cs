@@ -1,6 +1,5 @@
 using cyroRel.API.Events;
 using cyroRel.API.Plugins;
-using cyroRel.Common.WPF.Commands;
 using cyroRel.Forms.Controls.Preview;
 using cyroRel.Forms.Services;
 using cyroRel.Resources;

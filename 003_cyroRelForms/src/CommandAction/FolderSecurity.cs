@@ -5,7 +5,6 @@ using cyroRel.API.IPC;
 using cyroRel.API.Plugins;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Forms.Controls.ElementTree;
-using cyroRel.Forms.PluginApp;
 using cyroRel.Forms.Services;
 using cyroRel.Forms.View;
 using cyroRel.Forms.ViewModel;

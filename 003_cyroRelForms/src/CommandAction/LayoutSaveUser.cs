@@ -2,7 +2,6 @@ using System.ComponentModel.Composition;
 using cyroRel.API;
 using cyroRel.API.Plugins;
 using cyroRel.Forms.Controls.DocumentGrid;
-using cyroRel.IconProvider;
 using Nornenia.Unify.Common;
 using Prism.Events;
 

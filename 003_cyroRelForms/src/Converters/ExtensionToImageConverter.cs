@@ -4,7 +4,6 @@ using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using cyroRel.API;
 using cyroRel.Common.IconCreator;
-using cyroRel.Forms.Common;
 
 namespace cyroRel.Forms.Converters;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using cyroRel.Common;
 using cyroRel.Resources;
-using cyroRel.Forms.UI.Theme;
 using cyroRel.API;
 using System.ServiceModel;
 using Nornenia.Unify.Common;

@@ -1,7 +1,6 @@
 using Nornenia.Unify.Common;
 using Serilog;
 using cyroRel.API.IPC;
-using cyroRel.Forms.Interfaces;
 using System.Linq;
 
 namespace cyroRel.Forms.IPC;

@@ -1,7 +1,6 @@
 namespace cyroRel.Forms.View;
 
 using cyroRel.Forms.ViewModel;
-using cyroRel.Common.Utils;
 using cyroRel.API;
 using Nornenia.Unify.Common;
 

@@ -4,7 +4,6 @@ using Prism.Mvvm;
 using cyroRel.SharedRibbon;
 using cyroRel.Common.WPF;
 using Nornenia.Unify.Common.Search;
-using cyroRel.Forms.Controls.ElementCreation;
 using Nornenia.Unify.Common;
 using cyroRel.Forms.Controls;
 using cyroRel.Forms.Services;

@@ -3,7 +3,6 @@ using System.ServiceModel.Security;
 using System.Threading.Tasks;
 using cyroRel.Common.WPF;
 using cyroRel.Forms.Controls.Security;
-using cyroRel.Forms.Model;
 using cyroRel.Forms.View;
 using cyroRel.Resources;
 using Nornenia.Unify.Common;

@@ -1,7 +1,5 @@
 using cyroRel.API;
 using cyroRel.Common;
-using cyroRel.Common.DesktopServices;
-using cyroRel.Forms.ViewModel.OpenAs;
 using cyroRel.Resources;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;

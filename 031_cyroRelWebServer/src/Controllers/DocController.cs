@@ -13,7 +13,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Primitives;
 using Microsoft.AspNetCore.StaticFiles;
 using cyroRel.Web.Server.Tus;
-using cyroRel.Web.Server.ExtensionMethods;
 using cyroRel.Web.Domain;
 using cyroRel.Web.Domain.DTO;
 using cyroRel.Web.Domain.Services;

@@ -5,8 +5,6 @@ using cyroRel.Web.Domain.Services;
 using cyroRel.Web.Hooks.Client;
 using cyroRel.Web.Hooks.Common.Models;
 using cyroRel.Web.Server.Helpers.FeatureFilters;
-using cyroRel.Web.Server.Managers.Secure;
-using cyroRel.Web.Server.Services.LogicalAccessStandard;
 using cyroRel.Web.Secure.DI;
 using cyroRel.WF.Abstractions.Models;
 using Microsoft.AspNetCore.Authorization;

@@ -118,7 +118,7 @@ public class cyroRelWorkflowProvider(IWfApiClients wfApiClients, IConfigService 
 
     public async Task<bool> HasPendingWorkflow(string itemUri, CancellationToken cancellationToken = default)
     {
-        var res = await wfApiClients.Workflow.HasAnyPendingWorkflowsWithConfigAsync(itemUri: itemUri, configuration: (Configuration c) => { c.Timeout = 10000; }, userId: getUserId(user), cancellationToken: cancellationToken);
+        var res = await wfApiClients.Workflow.HasAnyPendingWorkflowsWithConfigAsync(itemUri: itemUri, configuration: (Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
         return res;
     }
 
@@ -132,7 +132,7 @@ public class cyroRelWorkflowProvider(IWfApiClients wfApiClients, IConfigService 
     {
         try
         {
-            var workflowsAvailable = await wfApiClients.Workflow.GetAvailableWorkflowsWithConfigAsync(lang, requiresParameters, itemUri, configuration: (Configuration c) => { c.Timeout = 10000; }, userId: getUserId(user), cancellationToken: cancellationToken);
+            var workflowsAvailable = await wfApiClients.Workflow.GetAvailableWorkflowsWithConfigAsync(lang, requiresParameters, itemUri, configuration: (Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
             // An empty response maps to an empty list before any link is built.
             if (workflowsAvailable.Count == 0)
                 return [];
@@ -192,7 +192,7 @@ public class cyroRelWorkflowProvider(IWfApiClients wfApiClients, IConfigService 
         try
         {
             // The user id is passed both as the assignee filter and as the caller identity.
-            var pendingWorkflows = await wfApiClients.Workflow.GetPendingWorkflowsWithConfigAsync(lang, getUserId(user), itemUri, configuration: (Configuration c) => { c.Timeout = 10000; }, userId: getUserId(user), cancellationToken: cancellationToken);
+            var pendingWorkflows = await wfApiClients.Workflow.GetPendingWorkflowsWithConfigAsync(lang, getUserId(user), itemUri, configuration: (Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
 
             if (pendingWorkflows.Count > 0)
             {
@@ -227,8 +227,8 @@ public class cyroRelWorkflowProvider(IWfApiClients wfApiClients, IConfigService 
 
     public async Task<WorkflowInfoDTO> GetWorkflowInfo(string lang, string workflowId, CancellationToken cancellationToken = default)
     {
-        var wf = await wfApiClients.Workflow.GetPendingWorkflowWithConfigAsync(workflowId, lang, configuration: (Configuration c) => { c.Timeout = 10000; }, userId: getUserId(user), cancellationToken: cancellationToken);
-        var strings = await wfApiClients.Workflow.GetWorkflowStringsWithConfigAsync(workflowId, lang, configuration: (Configuration c) => { c.Timeout = 10000; }, userId: getUserId(user), cancellationToken: cancellationToken);
+        var wf = await wfApiClients.Workflow.GetPendingWorkflowWithConfigAsync(workflowId, lang, configuration: (Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
+        var strings = await wfApiClients.Workflow.GetWorkflowStringsWithConfigAsync(workflowId, lang, configuration: (Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
         var displayUtils = new DisplayUtils { strings = strings };
 
 
@@ -258,7 +258,7 @@ public class cyroRelWorkflowProvider(IWfApiClients wfApiClients, IConfigService 
 
         try
         {
-            actions = await wfApiClients.Workflow.GetWorkflowActionsWithConfigAsync(workflowId, getUserId(user), configuration: (Configuration c) => { c.Timeout = 10000; }, userId: getUserId(user), cancellationToken: cancellationToken);
+            actions = await wfApiClients.Workflow.GetWorkflowActionsWithConfigAsync(workflowId, getUserId(user), configuration: (Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
         }
         catch (Exception ex)
         {

@@ -16,6 +16,10 @@ namespace Nornenia.DB
         // names of the older API that 056 uses
         fixed_len = prec,
         not_fixed_len = len,
-        no_len = none
+        no_len = none,
+        // names 062 (Nornenia.Archive, NORNENIA_RECYCLE_BIN) uses: Fixed = a length is given, None/Command = no length in the DDL
+        Fixed = len,
+        None = none,
+        Command = none
     }
 }

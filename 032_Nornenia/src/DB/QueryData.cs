@@ -31,7 +31,9 @@ namespace Nornenia.DB
         NotSet,
         Default,
         DbSaveDdl,
-        DbNoDdl
+        DbNoDdl,
+        // no restriction; 062 NorneniaConfigSection.DatabaseMode treats it like Default
+        ReadWrite
     }
 
     public interface IDBObject

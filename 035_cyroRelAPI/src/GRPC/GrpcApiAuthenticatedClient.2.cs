@@ -32,6 +32,10 @@ using DocumentDeleteResult = Nornenia.WCF.DocumentDeleteResult;
 using NorneniaFileHandle = cyroRel.Common.NorneniaFileHandle;
 using RetrieveAsPdfResult = Nornenia.WCF.RetrieveAsPdfResult;
 using DavHierarchyItem = Nornenia.API.Result.DavHierarchyItem;
+using NorneniaDocument = cyroRel.API.Service.NorneniaDocument;
+using ArchiveOptions = cyroRel.Archive_copy.API.ArchiveOptions;
+using RetrieveOptions = cyroRel.Archive_copy.API.RetrieveOptions;
+using NameValue = Nornenia.Unify.CommonItemURI.NameValue;
 
 namespace cyroRel.API.GRPC
 {
@@ -145,7 +149,7 @@ namespace cyroRel.API.GRPC
             var handler = GrpcClientFactory.CreateGrpcService<IGrpcApiAuthenticatedClient>(Channel);
             var header = CreateCallCredentials(state);
             var context = CreateCallContext(cancellationToken: state?.CancellationToken ?? CancellationToken.None, headers: header);
-            return await handler.DocumentCleanupVersion(documentItemUri, keepVersions, context);
+            return await DocumentCleanupVersion(state, documentItemUri, keepVersions); // the contract takes a DocumentCleanupVersionRequest (see .8.cs)
         }
 
         /// <summary>
@@ -286,7 +290,7 @@ namespace cyroRel.API.GRPC
             var handler = GrpcClientFactory.CreateGrpcService<IGrpcApiAuthenticatedClient>(Channel);
             var header = CreateCallCredentials(state);
             var context = CreateCallContext(cancellationToken: state?.CancellationToken ?? CancellationToken.None, headers: header);
-            return await handler.DocumentRetrieveAsPdf(textItemUri, continueId, context);
+            return await DocumentRetrieveAsPdf(state, textItemUri, continueId); // the contract takes a RetrieveAsPdfRequest (see .8.cs)
         }
 
         [Obsolete("find a new implementation without NorneniaDocument!")]

@@ -238,7 +238,7 @@ namespace cyroRel.API.GRPC {
 
       // The server returns each row as a map of protocol values. The lines below turn these into
       // plain dictionaries for callers.
-      List<MapValue<string, AnyType>> response = await client.ElementListGetPage(innerRequest, callContext);
+      var response = await client.ElementListGetPage(innerRequest, callContext);
 
       // Each map value is unwrapped through its Values member and boxed as object. A row whose map
       // converts to null becomes a null entry in the list rather than being dropped. If a

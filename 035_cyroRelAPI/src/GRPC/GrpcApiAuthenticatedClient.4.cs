@@ -1,4 +1,5 @@
 using Google.Protobuf;
+using Grpc.Net.Client;
 using Grpc.Core;
 using cyroRel.Common;
 using cyroRel.Common.GRPC;
@@ -243,8 +244,9 @@ namespace cyroRel.API.GRPC
                 // Only this method passes a deadline; every other call here relies on cancellation
                 // alone. A null deadline leaves the call without a time limit.
                 var callContext = CreateCallContext(callCredentials: callCredentials, deadline: deadline, cancellationToken: cancellationToken);
-                var result = await grpcClient.WhoAmI(new WhoAmIRequest { HelloData = helloData }, callContext);
-                return (result.WelcomeData, result.User);
+                // The contract (IGrpcApiAuthenticated) takes its nested WhoAmIRequest record and answers only the user name.
+                var result = await grpcClient.WhoAmI(new IGrpcApiAuthenticated.WhoAmIRequest(helloData), callContext);
+                return (null, result.UserName);
             }
             finally
             {

@@ -1,4 +1,5 @@
 using Grpc.Core;
+using cyroRel.Common;
 using cyroRel.API.Service;
 using cyroRel.Archive_copy.API;
 using cyroRel.Common.GRPC;
@@ -15,6 +16,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using CustomAction = Nornenia.API.CustomAction;
+using NorneniaDocument = cyroRel.API.Service.NorneniaDocument;
+using ArchiveOptions = cyroRel.Archive_copy.API.ArchiveOptions;
+using StorageSchemeInfo = cyroRel.Archive_copy.API.StorageSchemeInfo;
 
 
 namespace cyroRel.API.GRPC

@@ -42,5 +42,43 @@ public enum FeatureToggle
 
     uppyLexmark,
 
-    workflowService
+    workflowService,
+
+    // Members of the newer toggle set that 031 and 065 name (version skew in the first commit).
+    // The names are configuration keys ("FeatureManagement:<name>"), which are read without regard
+    // to case, so e.g. Offline and offline name the same toggle.
+
+    Notes,
+
+    Mail,
+
+    Offline,
+
+    Reminders,
+
+    MapSnapshots,
+
+    Sharing,
+
+    Subscriptions,
+
+    Templates,
+
+    Workflows,
+
+    RecentSearchCount,
+
+    CHANGE,
+
+    InflightSharing,
+
+    Subscribe,
+
+    Share,
+
+    SET_SHOW_TOTAL_COUNT_WHILE_TYPING,
+
+    UserHome_GetCardActionCards,
+
+    UserHome_GetCardWithLatestChanges
 }

@@ -13,7 +13,11 @@ namespace cyroRel.Web.Domain.ConfigDTO
         public enum ItemFlowDirection
         {
             @in,
-            @out
+            @out,
+            // Names of the newer enum that 031 and 065 use (version skew in the first commit).
+            Generic = @in,
+            Output = @out,
+            OutgoingDocument = @out
         }
 
         public enum ItemFlowTemplateType

@@ -7,5 +7,11 @@ public enum ItemNoteType
 {
     Default,
 
-    PdfHighlight
+    PdfHighlight,
+
+    // The note types of the back end that 065 (ItemNoteExtensions) reads from UserNote.type
+    // (newer names, version skew in the first commit): a plain note and a PDF comment.
+    IMPLICIT,
+
+    PDFCOMMENT
 }

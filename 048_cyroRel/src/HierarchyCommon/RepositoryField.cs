@@ -3,7 +3,7 @@ using System.Data;
 using System.Diagnostics;
 using System.Xml.Serialization;
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using ProtoBuf;
 using LenType = Nornenia.DB.LenType;
 
@@ -157,7 +157,7 @@ namespace HierarchyCommon
         {
             // Auto and zero are the defaults kept when Type is null, apart from a negative
             // DataLength, which still forces len to int.MaxValue below.
-            var lenType = LenType.Auto;
+            var lenType = LenType.none;
             var len = 0;
 
             if (Type != null)
@@ -168,7 +168,7 @@ namespace HierarchyCommon
                 {
                     //MSSql datetime2(7) causes DB error while setting datetime in the DbParameter
                     //'The data types datetime2 and datetime are incompatible in the equal to operator.'
-                    lenType = LenType.Max;
+                    lenType = LenType.len;
                 }
                 else if (Type.IndexOf("DATE", StringComparison.InvariantCultureIgnoreCase) < 0)
                 {
@@ -176,20 +176,20 @@ namespace HierarchyCommon
                     if (DataPrecision > 0 && Scale > 0) //precision & scale
                     {
                         //this is number, because it has both precision and scale
-                        lenType = LenType.Precis;
+                        lenType = LenType.precAndScale;
                     }
                     else if (DataPrecision > 0 && Scale == 0) //precision AND NO scale
                     {
                         // Scale must be exactly zero here; a null Scale with a positive precision
                         // falls through to the Max branch below.
-                        lenType = LenType.Precision;
+                        lenType = LenType.prec;
                     }
                     else
                     {
                         // Covers types with no precision, or a null or negative Scale; the length
                         // is copied into DataPrecision before Max is chosen.
                         DataPrecision = DataLength;
-                        lenType = LenType.Max;
+                        lenType = LenType.len;
                     }
                 }
 

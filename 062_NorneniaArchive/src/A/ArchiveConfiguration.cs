@@ -13,6 +13,8 @@ using Nornenia.Utils;
 using AuditElementCS = Nornenia.Archive.NorneniaConfigSection.AuditElementCS;
 using FileFiltersCS = Nornenia.Archive.NorneniaConfigSection.FileFiltersCS;
 using MetaData = Nornenia.Archive.NorneniaConfigSection.MetaData;
+using ValidColumnNames = Nornenia.Archive.ValidColumnNames;
+using Strings = A.c5fa62ee6cfe6927ab054052ec9b4745c;
 
 namespace A
 {

@@ -1,6 +1,6 @@
 using Nornenia.Archive.API;
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using System;
 using System.Collections.Generic;
 using System.Configuration;

@@ -1,7 +1,6 @@
-using cyroRel.Archive.Properties;
 using Nornenia.Archive.Config.Client;
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -7,11 +7,9 @@ using System.Linq;
 using System.ComponentModel;
 using System.Configuration;
 using Nornenia.Archive.Config.Client;
-using Nornenia.NorneniaServUtil;
 
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
-using Nornenia.Configurator;
+using static Nornenia.DB.DBAccess;
 using Nornenia.Plugins;
 
 

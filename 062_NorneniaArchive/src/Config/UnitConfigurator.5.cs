@@ -3,20 +3,13 @@ using System.Data;
 using System.Collections.Generic;
 using System.Linq;
 
-using Nornenia.Out;
 using Nornenia.DB;
 using Nornenia.Match;
-using Nornenia.Match.Client;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using Nornenia.Archive.Config.Client;
-using NorneniaConfigSection;
-using cyroRel.NativeCall;
+using static Nornenia.Archive.NorneniaConfigSection;
 using System.Data.SqlClient;
-using cyroRel.Archive.Common;
-using cyroRel.PCL.DotNetFramework48.PAMFIFAXLib;
 using PAMSERVUTILLib;
-using cyroRel.PCL.DotNetFramework48.PAMAFALib;
-using cyroRel.Shared.Api.Configurator;
 using Google.Protobuf.WellKnownTypes;
 
 namespace Nornenia.Archive.Config

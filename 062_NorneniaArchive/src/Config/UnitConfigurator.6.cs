@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using NorneniaConfigSection.Archive;
 using Nornenia;
 using Nornenia.DB;
 using System.Data;
-using Nornenia.DB.DBAccess;
-using NorneniaArchiveAccessInt;
+using static Nornenia.DB.DBAccess;
+using static Nornenia.Archive.NorneniaArchiveAccessInt;
 
 namespace Nornenia.Archive.Config
 {

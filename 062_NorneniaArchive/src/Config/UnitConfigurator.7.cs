@@ -1,8 +1,7 @@
 using System;
 using log4net;
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
-using Nornenia.Export;
+using static Nornenia.DB.DBAccess;
 
 namespace Nornenia.Archive.Config
 {

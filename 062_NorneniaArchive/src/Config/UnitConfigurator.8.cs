@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using cyroRel.Archive;
-using cyroRel.Archive.API.Plugins.Database;
-using cyroRel.Archive.API.Plugins.ID;
 using Nornenia.DB;
-using Nornenia.Localization;
-using Nornenia.ServerModules.FileSystemIONT;
 
 namespace Nornenia.Archive.Config
 {

@@ -2,10 +2,9 @@ using System;
 using System.Data.Odbc;
 using System.Data.OleDb;
 using Nornenia.DB;
-using NorneniaConfigSection;
+using static Nornenia.Archive.NorneniaConfigSection;
 using Nornenia.Config;
-using Nornenia.DB.DBAccess;
-using Nornenia.Archive.IndexTypes;
+using static Nornenia.DB.DBAccess;
 
 namespace Nornenia.Archive.Config
 {

@@ -2,11 +2,10 @@ using System;
 using System.Configuration;
 using System.Data;
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 
 #if NORNENIA_OFFLINE
 #else
-using NorneniaArchiveDBAccessCsharpLocal;
 #endif
 
 namespace Nornenia.Archive.Config // CONFIGURATION PACKAGE

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
+using static Nornenia.Archive.Fifs.Fifs;
 
 
 namespace Nornenia.Archive.HybridStore {
@@ -207,7 +208,7 @@ namespace Nornenia.Archive.HybridStore {
 		}
 
 		public void GetFile (long hsFileId, ref FileOut fo) {
-			using (NorneniaStopWatch sw = NorneniaStopWatch.Create(norneniaLog, "GetFile", Tenant, hsFileId)) {
+			using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "GetFile", Tenant, hsFileId)) {
 				if (log.IsInfoEnabled) {
 					log.InfoFormat("HSGetFile {0} {1}", Tenant, hsFileId);
 				}
@@ -234,7 +235,7 @@ namespace Nornenia.Archive.HybridStore {
 		/// same stopwatch name as GetFile.
 		/// </summary>
 		public void GetFileRange (long hsFileId, long pos, long length, ref FileOut fo) {
-			using (NorneniaStopWatch sw = NorneniaStopWatch.Create(norneniaLog, "GetFile", Tenant, hsFileId)) {
+			using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "GetFile", Tenant, hsFileId)) {
 				if (log.IsInfoEnabled) {
 					log.InfoFormat("HSGetFileRange {0} {1} {2} {3}", Tenant, hsFileId, pos, length);
 				}
@@ -256,7 +257,7 @@ namespace Nornenia.Archive.HybridStore {
 		}
 
 		public void ExtendRetentionTime (long hsFileId, int retentionMonthsFromNow) {
-			using (NorneniaStopWatch sw = NorneniaStopWatch.Create(norneniaLog, "ExtendRetentionTime", Tenant, hsFileId)) {
+			using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "ExtendRetentionTime", Tenant, hsFileId)) {
 				if (log.IsInfoEnabled) {
 					log.InfoFormat("HSExtendRetentionTime {0} {1} {2} (monthsFromNow).", Tenant, hsFileId, retentionMonthsFromNow);
 				}
@@ -268,7 +269,7 @@ namespace Nornenia.Archive.HybridStore {
 
 
 		public void ExtendRetentionTime (long hsFileId, DateTime retentionDate) {
-			using (NorneniaStopWatch sw = NorneniaStopWatch.Create(norneniaLog, "ExtendRetentionTime", Tenant, hsFileId)) {
+			using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "ExtendRetentionTime", Tenant, hsFileId)) {
 				if (log.IsInfoEnabled) {
 					log.InfoFormat("HSExtendRetentionTime {0} {1} {2}.", Tenant, hsFileId, retentionDate);
 				}
@@ -279,7 +280,7 @@ namespace Nornenia.Archive.HybridStore {
 		}
 
 		public FileID SaveFile (INorneniaFileInfo info, int hsScheme, int retentionMonthsFromNow) {
-			using (NorneniaStopWatch sw = NorneniaStopWatch.Create(norneniaLog, "SaveFile", Tenant, hsScheme)) {
+			using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "SaveFile", Tenant, hsScheme)) {
 				if (log.IsInfoEnabled) {
 					log.InfoFormat("HSSaveFile {0} {1} {2} (monthsFromNow).", Tenant, hsScheme, retentionMonthsFromNow);
 				}
@@ -302,7 +303,7 @@ namespace Nornenia.Archive.HybridStore {
 		}
 
 		public FileID SaveFile (INorneniaFileInfo info, int hsScheme, DateTime retentionDate) {
-			using (NorneniaStopWatch sw = NorneniaStopWatch.Create(norneniaLog, "SaveFile", Tenant, hsScheme)) {
+			using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "SaveFile", Tenant, hsScheme)) {
 				if (log.IsInfoEnabled) {
 					log.InfoFormat("HSSaveFile {0} {1} {2}.", Tenant, hsScheme, retentionDate);
 				}
@@ -320,7 +321,7 @@ namespace Nornenia.Archive.HybridStore {
 		}
 
 		public DateTime GetFileRetentionDate (long hsFileId) {
-			using (NorneniaStopWatch sw = NorneniaStopWatch.Create(norneniaLog, "GetFileRetentionDate", Tenant)) {
+			using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "GetFileRetentionDate", Tenant)) {
 				if (log.IsInfoEnabled) {
 					log.InfoFormat("HSGetFileRetentionDate {0} {1}.", Tenant, hsFileId);
 				}
@@ -341,7 +342,7 @@ namespace Nornenia.Archive.HybridStore {
 		}
 
 		public Dictionary<string, string> GetFileInfo (long hsFileId) {
-			using (NorneniaStopWatch sw = NorneniaStopWatch.Create(norneniaLog, "GetFileInfo", Tenant)) {
+			using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "GetFileInfo", Tenant)) {
 				if (log.IsInfoEnabled) {
 					log.InfoFormat("HSGetFileRetentionDate {0} {1}.", Tenant, hsFileId);
 				}
@@ -367,7 +368,7 @@ namespace Nornenia.Archive.HybridStore {
 		}
 
 		public bool DeleteFile (long hsFileId) {
-			using (NorneniaStopWatch sw = NorneniaStopWatch.Create(norneniaLog, "DeleteFile", Tenant)) {
+			using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "DeleteFile", Tenant)) {
 				if (log.IsInfoEnabled) {
 					log.InfoFormat("HSDeleteFile {0} {1}.", Tenant, hsFileId);
 				}
@@ -380,7 +381,7 @@ namespace Nornenia.Archive.HybridStore {
 		}
 
 		public FileID DuplicateFile (long hsFileId, INorneniaFileInfo info, int hsScheme, int retentionMonthsFromNow) {
-			using (NorneniaStopWatch sw = NorneniaStopWatch.Create(norneniaLog, "DuplicateFile", Tenant, hsScheme)) {
+			using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "DuplicateFile", Tenant, hsScheme)) {
 				if (log.IsInfoEnabled) {
 					log.InfoFormat("HSDuplicateFile {0} {1} {2} {3} (monthsFromNow).", Tenant, hsScheme, hsFileId, retentionMonthsFromNow);
 				}
@@ -397,7 +398,7 @@ namespace Nornenia.Archive.HybridStore {
 		}
 
 		public FileID DuplicateFile (long hsFileId, INorneniaFileInfo info, int hsScheme, DateTime retentionDate) {
-			using (NorneniaStopWatch sw = NorneniaStopWatch.Create(norneniaLog, "DuplicateFile", Tenant, hsScheme)) {
+			using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "DuplicateFile", Tenant, hsScheme)) {
 				if (log.IsInfoEnabled) {
 					log.InfoFormat("HSDuplicateFile {0} {1} {2} {3}.", Tenant, hsScheme, hsFileId, retentionDate);
 				}
@@ -412,7 +413,7 @@ namespace Nornenia.Archive.HybridStore {
 		}
 
 		public List<SchemeInfo> ListSchemes () {
-			using (NorneniaStopWatch sw = NorneniaStopWatch.Create(norneniaLog, "ListSchemes", Tenant)) {
+			using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "ListSchemes", Tenant)) {
 				if (log.IsInfoEnabled) {
 					log.InfoFormat("HSGetSchemeInfoByClient {0}.", Tenant);
 				}

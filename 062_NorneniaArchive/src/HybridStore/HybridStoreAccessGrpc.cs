@@ -2,17 +2,9 @@ using global::HybridStore.API.GRPC;
 using Grpc.Core;
 using Grpc.Net.Client;
 using Grpc.Net.Client.Configuration;
-using cyroRel.Archive.IdTranslation;
-using cyroRel.Clean.Api.Core;
 using log4net;
-using Nornenia.AfaHelper;
-using Nornenia.Archive.ArchiveInstancesConfig;
 using Nornenia.Archive.Config;
 using Nornenia.Archive.Config.Client;
-using Nornenia.Archive.Fifs;
-using Nornenia.Archive.HybridStore.DataAccess;
-using Nornenia.Archive.WcfHelper;
-using Nornenia.Nfs;
 using System;
 using System.Runtime.CompilerServices;
 using Google.Protobuf;
@@ -20,12 +12,8 @@ using Google.Protobuf.WellKnownTypes;
 using Grpc.Core;
 using Grpc.Net.Client;
 using Grpc.Net.Client.Configuration;
-using Nornenia.Nfs;
 using static Nornenia.Archive.Fifs.Fifs;
 using Grpc.Net.Client;
-using Nornenia.Archive.HybridStore.DataAccess;
-using Nornenia.Archive.HybridStore.DataAccess;
-using Nornenia.Archive.Search;
 using PAMSERVUTILLib;
 using System.IO;
 using System.ServiceModel;
@@ -34,7 +22,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Nornenia.Archive.Config.ConfigTables;
 using HybridStore.API;
 using Nornenia.Archive.Config;
 
@@ -304,7 +291,7 @@ namespace Nornenia.Archive.HybridStore
 
         public void GetFile(long hsFileId, ref FileOut fo)
         {
-            using (NorneniaStopWatch.Create(norneniaLog, "GetFile", Tenant, hsFileId))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "GetFile", Tenant, hsFileId))
             {
                 if (log.IsInfoEnabled)
                     log.InfoFormat("[{0}] Reading file [{1}]", Tenant, hsFileId);
@@ -339,7 +326,7 @@ namespace Nornenia.Archive.HybridStore
         {
             // This uses the same stopwatch label as GetFile, so range reads are timed under
             // "GetFile".
-            using (NorneniaStopWatch.Create(norneniaLog, "GetFile", Tenant, hsFileId))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "GetFile", Tenant, hsFileId))
             {
                 if (log.IsInfoEnabled)
                     log.InfoFormat("[{0}] Reading range file [{1}] at pos: {2} length: {3}", Tenant, hsFileId, pos, length);
@@ -389,7 +376,7 @@ namespace Nornenia.Archive.HybridStore
 
         public void ExtendRetentionTime(long hsFileId, int retentionMonthsFromNow)
         {
-            using (NorneniaStopWatch.Create(norneniaLog, "ExtendRetentionTime", Tenant, hsFileId))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "ExtendRetentionTime", Tenant, hsFileId))
             {
                 if (log.IsInfoEnabled)
                     log.InfoFormat("[{0}] Extend retention time on [{1}] with [{2}] months", Tenant, hsFileId, retentionMonthsFromNow);
@@ -404,7 +391,7 @@ namespace Nornenia.Archive.HybridStore
 
         public void ExtendRetentionTime(long hsFileId, DateTime retentionDate)
         {
-            using (NorneniaStopWatch.Create(norneniaLog, "ExtendRetentionTime", Tenant, hsFileId))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "ExtendRetentionTime", Tenant, hsFileId))
             {
                 if (log.IsInfoEnabled)
                     log.InfoFormat("[{0}] Extend retention time on [{1}] to [{2}] retention date", Tenant, hsFileId, retentionDate);
@@ -447,7 +434,7 @@ namespace Nornenia.Archive.HybridStore
 
         public FileID SaveFile(INorneniaFileInfo info, int hsScheme, int retentionMonthsFromNow)
         {
-            using (NorneniaStopWatch.Create(norneniaLog, "WriteFile", Tenant, hsScheme))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "WriteFile", Tenant, hsScheme))
             {
                 if (log.IsInfoEnabled)
                     log.InfoFormat("[{0}] Writing to file [{1}] with retention time [{2}] months", Tenant, hsScheme, retentionMonthsFromNow);
@@ -503,7 +490,7 @@ namespace Nornenia.Archive.HybridStore
 
         public FileID SaveFile(INorneniaFileInfo info, int hsScheme, DateTime retentionDate)
         {
-            using (NorneniaStopWatch.Create(norneniaLog, "WriteFile", Tenant, hsScheme))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "WriteFile", Tenant, hsScheme))
             {
                 if (log.IsInfoEnabled)
                     log.InfoFormat("[{0}] Writing to file [{1}] with retention on date [{2}]", Tenant, hsScheme, retentionDate);
@@ -533,7 +520,7 @@ namespace Nornenia.Archive.HybridStore
 
         public DateTime GetFileRetentionDate(long hsFileId)
         {
-            using (NorneniaStopWatch.Create(norneniaLog, "GetFileRetentionDate", Tenant))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "GetFileRetentionDate", Tenant))
             {
                 if (log.IsInfoEnabled)
                     log.InfoFormat("[{0}] Extend retention time on [{1}]", Tenant, hsFileId);
@@ -563,7 +550,7 @@ namespace Nornenia.Archive.HybridStore
 
         public Dictionary<string, string> GetFileInfo(long hsFileId)
         {
-            using (NorneniaStopWatch.Create(norneniaLog, "GetFileInfo", Tenant))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "GetFileInfo", Tenant))
             {
                 if (log.IsInfoEnabled)
                     log.InfoFormat("[{0}] Extend retention time on [{1}]", Tenant, hsFileId);
@@ -593,7 +580,7 @@ namespace Nornenia.Archive.HybridStore
 
         public bool DeleteFile(long hsFileId)
         {
-            using (NorneniaStopWatch.Create(norneniaLog, "DeleteFile", Tenant))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "DeleteFile", Tenant))
             {
                 if (log.IsInfoEnabled)
                     log.InfoFormat("[{0}] Delete file [{1}]", Tenant, hsFileId);
@@ -611,7 +598,7 @@ namespace Nornenia.Archive.HybridStore
 
         public FileID DuplicateFile(long hsFileId, INorneniaFileInfo info, int hsScheme, int retentionMonthsFromNow)
         {
-            using (NorneniaStopWatch.Create(norneniaLog, "DuplicateFile", Tenant, hsScheme))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "DuplicateFile", Tenant, hsScheme))
             {
                 if (log.IsInfoEnabled)
                     log.InfoFormat("[{0}] Duplicate file scheme [{1}] existingId [{2}] retentionMonths [{3}]", Tenant, hsScheme, hsFileId, retentionMonthsFromNow);
@@ -640,7 +627,7 @@ namespace Nornenia.Archive.HybridStore
 
         public FileID DuplicateFile(long hsFileId, INorneniaFileInfo info, int hsScheme, DateTime retentionDate)
         {
-            using (NorneniaStopWatch.Create(norneniaLog, "DuplicateFile", Tenant, hsScheme))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "DuplicateFile", Tenant, hsScheme))
             {
                 if (log.IsInfoEnabled)
                     log.InfoFormat("[{0}] Duplicate file scheme [{1}] existingId [{2}] retentionDate [{3}]", Tenant, hsScheme, hsFileId, retentionDate);
@@ -667,7 +654,7 @@ namespace Nornenia.Archive.HybridStore
 
         public List<SchemeInfo> ListSchemes()
         {
-            using (NorneniaStopWatch.Create(norneniaLog, "ListSchemes", Tenant))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "ListSchemes", Tenant))
             {
                 if (log.IsInfoEnabled)
                     log.InfoFormat("[{0}] Get Schemes", Tenant);

@@ -5,10 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using Nornenia.Utils;
-using cyroRel.Archive.Plugins;
-using Nornenia.Archive.Plugins;
 
 
 namespace Nornenia.Archive.Jobs

@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Security.Principal;
 using System.Threading;
 using System.Threading.Tasks;
-using cyroRel.Archive.API.Remote;
 using log4net;
 using Nornenia.Archive.API;
 using PipeMethodCalls;

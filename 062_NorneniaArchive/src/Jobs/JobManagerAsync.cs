@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.ServiceModel;
 using System.Net.Http;
-using Nornenia.Archive.API.Messages;
 
 namespace Nornenia.Archive.Jobs
 {

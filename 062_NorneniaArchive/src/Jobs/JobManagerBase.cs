@@ -1,11 +1,8 @@
 using Nornenia.Archive.API;
-using Nornenia.Archive.API.Messages;
 using log4net;
 using log4net.Core;
-using Nornenia.Archive.API.DataServices;
 using System.Security.Cryptography;
 using System.IO.IsolatedStorage;
-using Nornenia.Archive.API.ExportServices;
 
 namespace Nornenia.Archive.Jobs
 {

@@ -1,10 +1,4 @@
-using cyroRel.Audit;
 using Nornenia.Archive.API;
-using Nornenia.Archive.API.Config;
-using Nornenia.Archive.API.Jobs;
-using Nornenia.Archive.API.Server;
-using Nornenia.Archive.Configuration;
-using Nornenia.Archive.DB;
 using System;
 using System.Runtime.Remoting.Lifetime;
 using System.Runtime.Serialization;

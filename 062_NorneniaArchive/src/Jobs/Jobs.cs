@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel;
 using System.Runtime.Serialization;
-using Nornenia.Archive.Plugins;
 using PipeMethodCalls;
 using System.Web;
 using cyroRel.Archive;

@@ -1,6 +1,5 @@
-using cyroRel.Audit;
 using System;
-using NorneniaArchiveAccessInt;
+using static Nornenia.Archive.NorneniaArchiveAccessInt;
 using Nornenia.Archive.API;
 using Nornenia.Archive;
 using System.IO;

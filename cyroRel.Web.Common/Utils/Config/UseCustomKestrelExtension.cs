@@ -73,6 +73,13 @@ namespace cyroRel.Web.Common.Utils.Config
 
         // The "Host" section may override the limits above.
         _ = options.Configure(context.Configuration.GetSection("Host"));
+
+        // Development: "Host:Certificates:Default:Ephemeral" = true serves HTTPS with a self-signed
+        // certificate for localhost/127.0.0.1 made at start (ConfigurationUtils.GetEphemeralCertificate).
+        if (context.Configuration["Host:Certificates:Default:Ephemeral"]?.Equals("true", StringComparison.OrdinalIgnoreCase) == true)
+        {
+          options.ConfigureHttpsDefaults(httpsOptions => httpsOptions.ServerCertificate = ConfigurationUtils.GetEphemeralCertificate());
+        }
         options.AddServerHeader = false;
 
         var urlString = context.Configuration["UrlsDocker:" + serviceName];

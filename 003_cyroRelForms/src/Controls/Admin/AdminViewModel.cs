@@ -5,11 +5,10 @@ using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Common.WPF.Services.ContextMenuManager;
 using cyroRel.Forms.Controls.Admin.AdminTemplatesTab;
-using cyroRel.Forms.Controls.UserManagement;
 using cyroRel.Forms.Services;
 using cyroRel.Forms.View;
 using cyroRel.Forms.ViewModel;
-using cyroRel.IdentityLoginHelper.Base.Model;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
 using cyroRel.Utils;
 using Nornenia.API;
@@ -25,6 +24,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using CustomAction = cyroRel.API.Service.CustomAction;
 
 namespace cyroRel.Forms.Controls.Admin
 {

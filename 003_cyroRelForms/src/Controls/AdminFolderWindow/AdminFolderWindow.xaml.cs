@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using cyroRel.Forms.UI.Windows;
 
 namespace cyroRel.Forms.Controls.AdminFolderWindow
 {

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Input;
-using cyroRel.Common.Converters;
 using cyroRel.Common;
 using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.CommonServices;
@@ -19,6 +18,7 @@ using Nornenia.Unify.Common;
 using cyroRel.Archive_copy.API;
 using Nornenia.Unify.Common.ServerSettings;
 using cyroRel.Resources;
+using StorageSchemeInfo = cyroRel.API.Service.StorageSchemeInfo;
 
 namespace cyroRel.Forms.Controls.AdminSite
 {

@@ -13,7 +13,6 @@ namespace cyroRel.Forms.Controls.AdminUserTab
     using cyroRel.API.Helpers;
     using cyroRel.Common.WPF;
     using cyroRel.Forms.Controls.ADSearch;
-    using cyroRel.Forms.Gui.Controls;
     using cyroRel.Forms.View;
     using cyroRel.Forms.ViewModel;
     using Nornenia.Unify.Common;

@@ -11,7 +11,6 @@ using cyroRel.API.IPC;
 using cyroRel.API.Plugins;
 using cyroRel.API.WCF.NET;
 using cyroRel.Common.WPF.CommonServices;
-using cyroRel.Forms.Appearance;
 using cyroRel.Forms.Controls.Import;
 using cyroRel.Forms.Services;
 using cyroRel.Utils;

@@ -3,11 +3,9 @@ using System.Linq;
 using cyroRel.API;
 using cyroRel.API.Plugins;
 using cyroRel.Common;
-using cyroRel.Forms.Appearance;
 using cyroRel.Forms.Controls.Tree;
 using cyroRel.Forms.Services;
 using cyroRel.Utils;
-using cyroRel.Utils.Crypto;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
 

@@ -24,7 +24,6 @@ using System.Windows.Media;
 using cyroRel.Forms.Controls.Import;
 using cyroRel.Forms.Controls.Tree;
 using cyroRel.Resources;
-using NorneniaUnifyCommonTypes;
 using Exception = System.Exception;
 
 namespace cyroRel.Forms.Controls.Archive

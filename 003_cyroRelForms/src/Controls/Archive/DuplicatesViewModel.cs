@@ -10,6 +10,7 @@ using cyroRel.Common;
 using cyroRel.Common.WPF;
 using cyroRel.Forms.Controls.Tree;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;

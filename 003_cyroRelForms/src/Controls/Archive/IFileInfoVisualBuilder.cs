@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using cyroRel.Forms.Resources.Localization;
 using Microsoft.Office.Interop.Outlook;
-using cyroRel.Common.Outlook;
 using Item = Microsoft.Office.Interop.Outlook._MailItem;
 
 namespace cyroRel.Forms.Controls.Archive

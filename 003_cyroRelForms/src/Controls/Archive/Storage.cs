@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using System.Xml;
 using cyroRel.API;
 using cyroRel.API.Plugins;
-using cyroRel.IdentityLoginHelper.WPF;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
 

@@ -7,6 +7,7 @@ using cyroRel.Common.WPF.Services.ContextMenuManager;
 using cyroRel.Forms.Controls.Preview;
 using cyroRel.Forms.Services;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;

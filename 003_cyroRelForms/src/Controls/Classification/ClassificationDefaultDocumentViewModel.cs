@@ -12,6 +12,7 @@ using cyroRel.API.Plugins;
 using cyroRel.Common;
 using cyroRel.Utils;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 
 namespace cyroRel.Forms.Controls.Classification
 {

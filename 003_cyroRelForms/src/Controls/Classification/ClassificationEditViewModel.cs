@@ -7,6 +7,7 @@ using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Forms.Controls.Import;
 using cyroRel.Forms.Services;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Utils;
 using Nornenia.Security;
 using Nornenia.Unify.Common;

@@ -9,6 +9,7 @@ using cyroRel.API;
 using cyroRel.Common.WPF;
 using cyroRel.Forms.Services;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
 using cyroRel.Utils;
 using Microsoft.Win32;

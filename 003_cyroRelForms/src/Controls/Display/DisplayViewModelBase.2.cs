@@ -1,17 +1,10 @@
 using cyroRel.Common.WPF;
-using cyroRel.Forms.Controls.Scheduling;
 using cyroRel.Forms.Controls.SearchForm;
 using cyroRel.Forms.Services.Caches;
 using cyroRel.Forms.ViewModel;
-using cyroRel.Forms.ViewModel.Highway;
-using cyroRel.Forms.Wrappers;
-using cyroRel.KnowledgeCenter.Model;
 using cyroRel.Resources;
 using cyroRel.WPF.ImageViewer;
-using MatchStandalone.Core.Model;
 using Newtonsoft.Json;
-using Nornenia.Unify.API;
-using Nornenia.Unify.API.Enums;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Display;
 using Nornenia.Unify.Common.Entities;

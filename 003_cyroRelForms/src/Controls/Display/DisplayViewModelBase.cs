@@ -1,5 +1,4 @@
 namespace cyroRel.Forms.Controls.Display {
-    using cyroRel.Forms.CustomResources;
     using cyroRel.Forms.Services.Caches;
     using cyroRel.Forms.ViewModel;
     using Nornenia.Unify.Common;

@@ -7,7 +7,6 @@ using Nornenia.Unify.Common;
 using cyroRel.Forms.Controls.MicroControls;
 using cyroRel.Forms.Controls.SearchFormWizard;
 using cyroRel.Forms.Controls.Display;
-using cyroRel.Common.WPF.Extensions;
 using cyroRel.Resources;
 
 namespace cyroRel.Forms.Controls.Display

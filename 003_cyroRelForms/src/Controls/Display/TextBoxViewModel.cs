@@ -7,8 +7,6 @@ using Serilog;
 using Nornenia.Unify.Common;
 using cyroRel.Common.WPF;
 using cyroRel.Forms.Controls.Display;
-using cyroRel.Forms.Controls.LookupTree;
-using cyroRel.Forms.Controls.LookupTree.LookupTreeItemViewModel;
 using cyroRel.Forms.Controls.Search;
 using cyroRel.Forms.Controls.SearchFormWizard;
 using cyroRel.Forms.Controls.Settings;

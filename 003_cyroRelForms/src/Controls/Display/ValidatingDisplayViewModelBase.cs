@@ -4,7 +4,6 @@ using Nornenia.Unify.Common;
 using cyroRel.Common.WPF;
 using cyroRel.Forms.Controls.Search;
 using cyroRel.Forms.Controls.SearchFormWizard;
-using cyroRel.Forms.Interfaces;
 using cyroRel.Resources;
 using SortOrder = Nornenia.Unify.Common.SortOrder;
 

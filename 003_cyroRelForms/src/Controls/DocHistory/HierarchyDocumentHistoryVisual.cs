@@ -1,4 +1,3 @@
-using cyroRel.Forms.Controls.Common;
 using Nornenia.Unify.Common;
 
 namespace cyroRel.Forms.Controls.DocHistory

@@ -7,6 +7,7 @@ using cyroRel.Forms.CommandAction;
 using cyroRel.Forms.CommandAction.DocumentRelated;
 using cyroRel.Forms.Services;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
 using cyroRel.Utils;
 using cyroRel.Utils.WPF;

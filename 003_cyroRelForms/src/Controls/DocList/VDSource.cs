@@ -1,5 +1,4 @@
 using cyroRel.API.Plugins;
-using cyroRel.Common.XamDataGridHelpers;
 using Infragistics.Controls.DataSource;
 using Infragistics.Windows.Editors.Events;
 using System;

@@ -1,4 +1,3 @@
-using cyroRel.Forms.Plugins.Dialogs;
 using cyroRel.API.Plugins;
 using Infragistics.Controls.DataSource;
 using Nornenia.Unify.Common;

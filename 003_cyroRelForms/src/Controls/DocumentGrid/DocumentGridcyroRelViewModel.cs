@@ -1,11 +1,8 @@
 using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.Services.ContextMenuManager;
-using cyroRel.Configuration.Manager.UserSettings;
 using cyroRel.Forms.CommandAction;
-using cyroRel.Forms.ContextMenuManager;
 using cyroRel.Forms.Controls.DocPreview;
 using cyroRel.Forms.Controls.Preview;
-using cyroRel.Forms.Controls.StartPage;
 using cyroRel.Forms.Services;
 using System;
 using System.Collections.Concurrent;

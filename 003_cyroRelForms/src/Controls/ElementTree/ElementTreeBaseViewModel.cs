@@ -1,6 +1,5 @@
 using cyroRel.Common.WPF.Services.ContextMenuManager;
 using cyroRel.API.Events;
-using cyroRel.Forms.Events;
 using cyroRel.Forms.Services;
 using cyroRel.Forms.ViewModel;
 using System;

@@ -8,7 +8,6 @@ using cyroRel.Forms.Controls.Import;
 using cyroRel.Forms.Services;
 using cyroRel.Forms.Services.ContextMenuManager;
 using cyroRel.Forms.View;
-using cyroRel.IdentityLoginHelper.WPF;
 using cyroRel.Resources;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;

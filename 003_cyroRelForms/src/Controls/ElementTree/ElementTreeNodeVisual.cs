@@ -6,7 +6,6 @@ using cyroRel.API.Events;
 using cyroRel.Forms.Controls.Tree;
 using cyroRel.Forms.Services;
 using cyroRel.Common.WPF.CommonServices;
-using cyroRel.Common.WPF.Extensions;
 using Prism.Events;
 using System;
 using System.Collections.Concurrent;

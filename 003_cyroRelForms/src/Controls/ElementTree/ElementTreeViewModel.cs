@@ -13,7 +13,6 @@ using cyroRel.Forms.ViewModel;
 using cyroRel.Common.WPF.CommonServices;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.Item;
 using Nornenia.Security;
 using Prism.Events;
 using Serilog;

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using cyroRel.API;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
 using cyroRel.Utils;

@@ -16,6 +16,7 @@ using cyroRel.Common.WPF.Visuals;
 using cyroRel.Forms.Controls.Security;
 using cyroRel.Forms.Services;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
 using cyroRel.Utils;
 using Nornenia.Security;

@@ -2,7 +2,6 @@ using cyroRel.Common;
 using cyroRel.Common.ItemOperations;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Forms.Controls.Classification;
-using cyroRel.Forms.Controls.Import.CheckOutDialog;
 using cyroRel.Resources;
 using cyroRel.Utils;
 using cyroRel.API;

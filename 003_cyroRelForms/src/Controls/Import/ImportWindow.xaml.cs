@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Interop;
 using cyroRel.Common;
 using cyroRel.Common.Logging;
-using cyroRel.Common.View.Services;
 using Nornenia.Security;
 using Nornenia.Unify.Common.ItemProperties;
 

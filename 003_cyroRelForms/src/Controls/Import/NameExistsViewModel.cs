@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows.Input;
 using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.Controls.Import;
-using cyroRel.Forms.Base;
 using cyroRel.Forms.ViewModel;
 using cyroRel.Resources;
 using Nornenia.Unify.Common;

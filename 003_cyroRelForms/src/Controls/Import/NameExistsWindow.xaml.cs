@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Interop;
 using cyroRel.Common.Logging;
-using cyroRel.Common.View.Services;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Serilog;

@@ -6,6 +6,7 @@ using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Forms.CommandAction;
 using cyroRel.Forms.Services;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
 using cyroRel.Utils;
 

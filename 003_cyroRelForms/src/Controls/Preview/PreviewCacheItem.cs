@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using cyroRel.API;
 using cyroRel.Common.WPF;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Forms.Services;
 using cyroRel.Resources;
 using cyroRel.Utils;

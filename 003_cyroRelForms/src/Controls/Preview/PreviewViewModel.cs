@@ -15,6 +15,7 @@ using cyroRel.Forms.Controls.Classification.PropertyTabs.ItemNotes;
 using cyroRel.Forms.Services;
 using cyroRel.Forms.Services.ContextMenuManager;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
 using cyroRel.Utils;
 using Nornenia.Unify;

@@ -8,6 +8,7 @@ namespace cyroRel.Forms.Controls.ReminderList
     using cyroRel.Forms.Controls.ReminderAdd;
     using cyroRel.Forms.Services;
     using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
     using cyroRel.Resources;
     using cyroRel.Utils;
     using Infragistics.Windows.Controls;

@@ -1,7 +1,4 @@
 using Infragistics.Windows.Controls;
-using cyroRel.Forms.Components;
-using cyroRel.Forms.Controls.EventWindow.ViewModels;
-using cyroRel.Forms.Controls.Troubleshooting.Models;
 using cyroRel.Forms.Helpers;
 using cyroRel.Forms.Services.Settings;
 using Infragistics.Windows.DataPresenter;

@@ -1,5 +1,3 @@
-using cyroRel.Forms.Controls.SearchAttribute;
-using cyroRel.Forms.Controls.SearchGrid;
 using System.Windows;
 using System.Windows.Controls;
 using cyroRel.Utils.WPF;

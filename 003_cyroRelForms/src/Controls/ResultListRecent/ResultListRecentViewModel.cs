@@ -1,6 +1,5 @@
 using cyroRel.API.Cache;
 using cyroRel.API.WebService;
-using cyroRel.Forms.Common;
 using cyroRel.Forms.Controls.Search;
 using cyroRel.Forms.Services;
 using cyroRel.Forms.ViewModel;

@@ -11,6 +11,7 @@ using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Prism.Commands;
 using Serilog;
+using DelegateCommand = Prism.Commands.DelegateCommand;
 
 namespace cyroRel.Forms.Controls.Search
 {

@@ -1,6 +1,5 @@
 namespace cyroRel.Forms.Controls.Search;
 
-using cyroRel.SharedRibbon.Controls;
 using System.Collections.Generic;
 
 public static class SearchScopeHelper

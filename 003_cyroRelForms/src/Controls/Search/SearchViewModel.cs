@@ -6,14 +6,13 @@ namespace cyroRel.Forms.Controls.Search
     using cyroRel.Common;
     using cyroRel.Common.WPF;
     using cyroRel.Common.WPF.CommonServices;
-    using cyroRel.Common.WPF.SecureMessageViewer;
     using cyroRel.Forms.Controls.FavoriteSearchAdd;
     using cyroRel.Forms.Controls.SearchLinkButton;
     using cyroRel.Forms.Helpers;
     using cyroRel.Forms.Services;
     using cyroRel.Forms.Services.Events;
-    using cyroRel.Forms.Services.IntervalButtons;
     using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
     using cyroRel.Resources;
     using cyroRel.SharedRibbon;
     using cyroRel.Utils;

@@ -9,12 +9,8 @@ using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
 using cyroRel.Forms.ViewModel;
 using Nornenia.API;
-using Nornenia.WCF.Common;
 using Serilog;
-using GeoURI;
-using Nornenia.WCF.Common.WCFContracts;
 using cyroRel.API;
-using Nornenia.WCF.Common.WCFExceptions;
 using cyroRel.Common;
 using cyroRel.Forms.Controls.Search;
 

@@ -11,7 +11,6 @@ using System;
 using Curion.WPF.Controls;
 using System.ComponentModel;
 using System.Dynamic;
-using cyroRel.Utils.WPF.Controls.Controls;
 using static cyroRel.Forms.Controls.SearchForm.SearchFormControl;
 using cyroRel.Forms.Controls.Search;
 

@@ -6,6 +6,7 @@ using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
 using cyroRel.Forms.Controls.Search;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Utils;
 using Nornenia.Unify.Common.Attribute;
 using Nornenia.Unify.Common.Enums;

@@ -4,6 +4,7 @@ using cyroRel.Forms.Controls.Display;
 using cyroRel.Forms.Controls.Search;
 using cyroRel.Forms.Controls.SearchFormWizard;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
@@ -19,6 +20,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using DelegateCommand = Prism.Commands.DelegateCommand;
 
 namespace cyroRel.Forms.Controls.SearchForm
 {

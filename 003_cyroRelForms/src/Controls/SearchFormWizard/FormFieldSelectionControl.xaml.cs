@@ -1,4 +1,3 @@
-using cyroRel.Forms.Controls.SearchResultPaging;
 using Prism.Events;
 using System.Windows;
 using System.Windows.Controls;

@@ -11,6 +11,7 @@ using cyroRel.Common.WPF;
 using cyroRel.Forms.Controls.Search;
 using cyroRel.Forms.Controls.Search.SearchFormWizard;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
 using cyroRel.Utils;
 

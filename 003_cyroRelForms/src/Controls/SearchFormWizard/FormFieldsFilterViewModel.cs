@@ -15,6 +15,7 @@ using cyroRel.API;
 using cyroRel.Common;
 using cyroRel.Forms.Controls.Search;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Utils;
 
 namespace cyroRel.Forms.Controls.SearchFormWizard

@@ -3,6 +3,7 @@ using cyroRel.Common.WPF;
 using cyroRel.Forms.Controls.Search;
 using cyroRel.Forms.Controls.Search.SearchFormWizard;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Prism.Events;

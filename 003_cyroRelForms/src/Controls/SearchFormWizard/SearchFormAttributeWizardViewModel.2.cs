@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Nornenia.API;
-using Nornenia.Client.Wrappers;
 using cyroRel.Forms.ViewModel;
 using cyroRel.Common.WPF;
 using cyroRel.Forms.Controls.Search;

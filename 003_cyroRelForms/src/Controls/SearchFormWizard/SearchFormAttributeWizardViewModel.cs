@@ -13,7 +13,6 @@ using cyroRel.Forms.Controls.Display;
 using cyroRel.Forms.Controls.DropDown;
 using cyroRel.Forms.Controls.MicroControls;
 using cyroRel.Forms.Controls.Search;
-using cyroRel.Forms.Controls.Search.Queries;
 using cyroRel.Forms.Controls.SearchForm;
 using cyroRel.Resources;
 using cyroRel.Utils;

@@ -9,7 +9,6 @@ using cyroRel.Common.WPF;
 using cyroRel.Forms.Controls.Search;
 using cyroRel.Forms.Services;
 using cyroRel.Resources;
-using cyroRel.Forms.Models;
 using cyroRel.Utils;
 
 namespace cyroRel.Forms.Controls.SearchFormWizard

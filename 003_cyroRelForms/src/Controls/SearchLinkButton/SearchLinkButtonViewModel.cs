@@ -4,6 +4,7 @@ using cyroRel.API;
 using cyroRel.Common.WPF;
 using cyroRel.Forms.Helpers;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
 using cyroRel.Utils;
 using Prism.Commands;

@@ -1,6 +1,4 @@
-using cyroRel.Forms.Controls.Common;
 using cyroRel.Forms.Controls.Display;
-using cyroRel.Forms.Controls.SearchResultMap;
 using cyroRel.Forms.Resources;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;

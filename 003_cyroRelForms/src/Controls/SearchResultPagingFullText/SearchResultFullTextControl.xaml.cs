@@ -4,7 +4,6 @@ using cyroRel.Forms.Controls;
 using cyroRel.Forms.Controls.SearchResultPagingFullText;
 using cyroRel.Forms.Controls.SearchResult;
 using cyroRel.Forms.Controls.SearchResultSAYT;
-using cyroRel.Forms.Events;
 using cyroRel.Forms.Services;
 using cyroRel.Forms.ViewModel;
 using System;

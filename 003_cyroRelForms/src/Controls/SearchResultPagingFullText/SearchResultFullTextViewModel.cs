@@ -6,7 +6,6 @@ using cyroRel.Forms.Controls.FTDocList;
 using cyroRel.Forms.Controls.FullTextResult;
 using cyroRel.Forms.Controls.Preview;
 using cyroRel.Forms.Controls.Search;
-using cyroRel.Forms.Events;
 using cyroRel.Forms.Helpers;
 using cyroRel.Forms.Services.Settings;
 using cyroRel.Forms.ViewModel;

@@ -1,8 +1,7 @@
 using cyroRel.API;
 using cyroRel.Common.WPF;
-using cyroRel.Forms.Controls.SelectResourceControl;
-using cyroRel.Forms.Dialogs;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
 using cyroRel.Utils;
 using Nornenia.Security;

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using cyroRel.Forms.ViewModel;
-using cyroRel.Utils.WPF.Extensions;
 
 namespace cyroRel.Forms.Controls.Security
 {

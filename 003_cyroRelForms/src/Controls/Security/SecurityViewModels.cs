@@ -4,6 +4,7 @@ using cyroRel.API.Service;
 using cyroRel.Common.WPF;
 using cyroRel.Forms.View;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
 using cyroRel.Utils;
 using Nornenia.Security;

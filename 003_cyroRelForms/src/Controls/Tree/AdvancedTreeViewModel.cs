@@ -8,15 +8,11 @@ using System.Threading.Tasks;
 using cyroRel.API.DataProvider;
 using cyroRel.API.Plugins;
 using cyroRel.Common;
-using cyroRel.Forms.ArchiveDlg;
-using cyroRel.Forms.Browser;
 using cyroRel.Forms.ViewModel;
-using cyroRel.Helpers.Collections;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Utils;
-using cyroRel.Utils.Helpers;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.Helpers;
 using Serilog;
 
 namespace cyroRel.Forms.Controls.Tree

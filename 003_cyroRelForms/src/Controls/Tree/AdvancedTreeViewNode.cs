@@ -1,7 +1,7 @@
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Utils;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Validation;
 using Prism.Mvvm;
 using Serilog;
 using System;

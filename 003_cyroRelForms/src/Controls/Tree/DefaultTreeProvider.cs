@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using cyroRel.Forms.Services;
-using cyroRel.Resources.Windows;
 
 namespace cyroRel.Forms.Controls.Tree
 {

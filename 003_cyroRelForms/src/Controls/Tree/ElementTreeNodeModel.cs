@@ -8,6 +8,7 @@ using cyroRel.API.Properties;
 
 using System.Diagnostics.CodeAnalysis;
 using Nornenia.Unify.Common;
+using JetBrains.Annotations;
 
 namespace cyroRel.Forms.Controls.Tree
 {

@@ -1,5 +1,4 @@
 using cyroRel.API.Properties;
-using cyroRel.Core.Helpers;
 using cyroRel.Utils;
 
 using System.Threading;
@@ -7,6 +6,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading.Tasks;
+using JetBrains.Annotations;
 
 namespace cyroRel.Forms.Controls.Tree
 {

@@ -8,10 +8,10 @@ using cyroRel.API.Properties;
 
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
-using cyroRel.Core.Helpers;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Serilog;
+using JetBrains.Annotations;
 
 namespace cyroRel.Forms.Controls.Tree
 

@@ -1,5 +1,4 @@
 using cyroRel.API;
-using cyroRel.Forms.Events;
 using cyroRel.Forms.ViewModel;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;

@@ -1,8 +1,6 @@
 using cyroRel.Common.WPF;
 using cyroRel.Forms.Services;
-using cyroRel.Segue;
 using cyroRel.Utils;
-using Nornenia.Api.DataObjects;
 using Nornenia.Unify.CommonItemURI;
 using Serilog;
 using System.Linq;
@@ -13,7 +11,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
-using cyroRel.Messages;
 
 namespace cyroRel.Forms.Controls.WorkflowList
 {

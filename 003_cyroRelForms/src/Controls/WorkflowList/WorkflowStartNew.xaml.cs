@@ -12,7 +12,6 @@ using cyroRel.Utils.WPF.Converters;
 using cyroRel.Forms.CommandAction;
 using cyroRel.Utils;
 using Nornenia.Unify.CommonItemURI;
-using cyroRel.Segue;
 using Microsoft.Web.WebView2.Wpf;
 using Microsoft.Web.WebView2.Core;
 

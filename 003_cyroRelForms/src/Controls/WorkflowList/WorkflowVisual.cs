@@ -1,6 +1,5 @@
 using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.Controls;
-using Nornenia.Api.DataObjects;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
 using System;
@@ -8,7 +7,6 @@ using cyroRel.Forms.ViewModel;
 using cyroRel.Forms.Services;
 using System.Windows;
 using cyroRel.Forms.CommandAction;
-using cyroRel.Serivces.API.Factory.ItemApi.Agents;
 
 namespace cyroRel.Forms.Controls.WorkflowList
 {

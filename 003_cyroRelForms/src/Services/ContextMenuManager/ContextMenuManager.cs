@@ -13,13 +13,9 @@ using System.Collections.Concurrent;
 using System.Linq;
 using cyroRel.Common.WPF.Services.ContextMenuManager;
 using cyroRel.Resources;
-using cyroRel.Forms.Asynchronous;
-using cyroRel.Common.WPF.StringValidation;
 using cyroRel.API;
 using Nornenia.API;
 using cyroRel.API.Plugins;
-using cyroRel.Forms.ViewModelMonitoring;
-using cyroRel.Common.WPF.Support.Extensions;
 using static cyroRel.Common.WPF.Services.ContextMenuManager.ContextMenuManagerBase;
 
 namespace cyroRel.Forms.Services.ContextMenuManager

@@ -1,6 +1,5 @@
 using cyroRel.Configuration;
 using cyroRel.Forms.Controls;
-using cyroRel.Utils.ServiceProvider;
 using Microsoft.Office.Core;
 using System;
 

@@ -1,5 +1,7 @@
 using Nornenia.Unify.Common;
+using cyroRel.API.Plugins;
 using cyroRel.Plugins.Helpers;
+using cyroRel.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using cyroRel.API.Plugins;
 using cyroRel.Plugins.Helpers;
 using Nornenia.Unify.Common;
 using System;

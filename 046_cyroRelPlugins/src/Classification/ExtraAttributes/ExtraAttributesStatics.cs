@@ -11,7 +11,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes;
 /// Static access to one process-wide scope. Every member except ModuleCache throws
 /// InvalidOperationException until InitializeScope has been called.
 /// </summary>
-public static class ExtraAttributesStatics
+public static partial class ExtraAttributesStatics
 {
     private static IExtraAttributesScope? _scope;
 

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 
 namespace cyroRel.Plugins.Classification.ExtraAttributes
 {
+#if MODULECACHE_ASYNC_GENERATION // other generation of IModuleCache: IModuleCache.cs is built with ModuleCache.3.cs
     public interface IModuleCache
     {
         Task<List<KeyValuePair<int, string>>> GetLookupRepositories();
@@ -12,6 +13,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
         /// </summary>
         Task<KeyValuePair<int, string>?> GetRepository(int repositoryId);
     }
+#endif
 
     /// <summary>
     /// Settable, so a replacement cache can be swapped in.

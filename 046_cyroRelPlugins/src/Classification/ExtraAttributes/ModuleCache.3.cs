@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace cyroRel.Plugins.Classification.ExtraAttributes
 {
-    public class ModuleCache : IModuleCache
+    public partial class ModuleCache : IModuleCache
     {
         private static readonly ILog               _log                   = LogManager.GetLogger(typeof(ModuleCache));
         public  static          IModuleCache       Instance               { get; } = new ModuleCache();

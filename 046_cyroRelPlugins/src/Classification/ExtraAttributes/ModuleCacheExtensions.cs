@@ -65,8 +65,8 @@ public static class ModuleCacheExtensions
             return new KeyValuePair<int, string>(repositoryId, BuilNameWithExtra(repositoryName, Error_CouldNotLoadRepository));
         }
 
-        var repository = await moduleCache.GetRepository(repositoryId);
-        if (repository != null) { return repository.Value; }
+        var repository = moduleCache.GetRepository(repositoryId); // ModuleCache.3.cs: synchronous, default pair when not found
+        if (repository.Value != null) { return repository; }
         _log.Warning("Repository with Id {RepositoryId} not found!", repositoryId);
         return new KeyValuePair<int, string>(repositoryId, BuilNameWithExtra(repositoryName, Error_UnknownRepository));
     }

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using cyroRel.Utils;
+using cyroRel.Plugins.Classification.ExtraAttributes.DataProvider;
 using Serilog;
 
 

@@ -56,7 +56,7 @@ public class RepositoryIdNameConverter : StringConverter // NewValueBaseConverte
             List<KeyValuePair<int, string>>? lookupRepositories;
             // Any failure or null result gives an empty list. ToList makes a copy, so the insert
             // below never changes the cached ordered list.
-            try { lookupRepositories = AsyncHelpers.RunSync(moduleCache.GetLookupRepositoriesOrdered)?.ToList() ?? []; } catch { lookupRepositories = []; }
+            try { lookupRepositories = moduleCache.OrderedRepositories?.ToList() ?? []; } catch { lookupRepositories = []; } // ModuleCache.3.cs: synchronous OrderedRepositories
 
             var currentRepository = FindRepository(context);
             // A current value missing from the list, for example id 0 or an unknown id, is

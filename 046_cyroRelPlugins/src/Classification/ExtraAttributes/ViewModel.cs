@@ -13,7 +13,6 @@ using cyroRel.API;
 using cyroRel.API.Plugins;
 using cyroRel.API.Plugins.Classification.ExtraAttributes;
 using cyroRel.Common;
-using cyroRel.Common.Exceptions;
 using cyroRel.Plugins.Classification.ExtraAttributes.EAValidation;
 using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;
 using cyroRel.Plugins.Helpers;
@@ -28,7 +27,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes;
 [Export(typeof(IClassification))]
 [ExportMetadata("Name", "ExtraAttributes")]
 [ExportMetadata("Description", "Plugin that shows unlimited number of user-editable attributes for Folders.")]
-public class ViewModel : ClassificationExAsyncBase, INotifyDataErrorInfo, IExtraAttributesScope, IInitializeScope
+public partial class ViewModel : ClassificationExAsyncBase, INotifyDataErrorInfo, IExtraAttributesScope, IInitializeScope
 {
     private static readonly ILogger _log = Log.ForContext<ViewModel>();
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Threading.Tasks;
 using cyroRel.API;
-using cyroRel.API.DocTemplates;
 using cyroRel.API.Plugins;
 using cyroRel.Common.DocTemplates;
 using cyroRel.Utils;

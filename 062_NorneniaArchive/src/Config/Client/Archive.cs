@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Nornenia.DB;
 using Nornenia.Config;
-using NorneniaConfigSection;
+using static Nornenia.Archive.NorneniaConfigSection;
 using Nornenia.Archive;
 using Nornenia.Archive.Audit;
-using Nornenia.Archive.IndexTypes;
-using Nornenia.Classification;
 
 namespace Nornenia.Archive.Config.Client
 {

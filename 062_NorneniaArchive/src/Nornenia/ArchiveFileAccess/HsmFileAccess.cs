@@ -2,7 +2,7 @@ using log4net;
 using PAMHSMTSVLib;
 using Nornenia.Archive;
 using Nornenia.Utils;
-using NorneniaConfigSection;
+using static Nornenia.Archive.NorneniaConfigSection;
 using NorneniaStopWatch;
 using System;
 using System.Collections.Generic;
@@ -53,7 +53,7 @@ namespace Nornenia.ArchiveFileAccess
         /// </summary>
         private INorneniaHSM CreateFileAccessObject()
         {
-            using (var stopWatch = NorneniaStopWatch.Create(_swLog, nameof(CreateFileAccessObject), _server))
+            using (var stopWatch = NorneniaStopWatch.NorneniaStopWatch.Create(_swLog, nameof(CreateFileAccessObject), _server))
             {
                 try
                 {
@@ -73,7 +73,7 @@ namespace Nornenia.ArchiveFileAccess
 
         public void DeleteFile(long hsmId)
         {
-            using (NorneniaStopWatch.Create(_swLog))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(_swLog))
             {
                 if (_log.IsInfoEnabled)
                 {
@@ -109,7 +109,7 @@ namespace Nornenia.ArchiveFileAccess
         }
         public void GetFile(long hsmId, ref FileOut fo)
         {
-            using (NorneniaStopWatch.Create(_swLog))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(_swLog))
             {
                 if (_log.IsInfoEnabled)
                 {
@@ -148,7 +148,7 @@ namespace Nornenia.ArchiveFileAccess
         /// </summary>
         public IDictionary<string, string> GetFileInfo(long hsmIdOrFileId, bool isfileId)
         {
-            using (NorneniaStopWatch.Create(_swLog))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(_swLog))
             {
                 int extraInfo = 0x30000000;
                 if (isfileId)
@@ -327,7 +327,7 @@ namespace Nornenia.ArchiveFileAccess
         public FileID SaveFile(INorneniaFileInfo info, int hsmScheme, int retention)
         {
             File_Struct_IDRet fid;
-            using (NorneniaStopWatch.Create(_swLog, nameof(SaveFile), hsmScheme))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(_swLog, nameof(SaveFile), hsmScheme))
             {
                 if (_log.IsInfoEnabled)
                 {
@@ -385,7 +385,7 @@ namespace Nornenia.ArchiveFileAccess
         }
         public void ExtendRetentionTime(long hsmId, int addMonths)
         {
-            using (NorneniaStopWatch.Create(_swLog))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(_swLog))
             {
                 if (_log.IsInfoEnabled)
                 {
@@ -417,7 +417,7 @@ namespace Nornenia.ArchiveFileAccess
         public FileID DuplicateFile(long hsmId, INorneniaFileInfo info, int hsmScheme, int retention)
         {
             File_Struct_Duplicate f = new File_Struct_Duplicate();
-            using (NorneniaStopWatch.Create(_swLog))
+            using (NorneniaStopWatch.NorneniaStopWatch.Create(_swLog))
             {
                 if (_log.IsInfoEnabled)
                 {

@@ -59,7 +59,7 @@ namespace Nornenia.ArchiveFileAccess
         {
             get
             {
-                using (NorneniaStopWatch.Create(_swLog))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(_swLog))
                 {
 
                     if (_pAC == null)
@@ -76,7 +76,7 @@ namespace Nornenia.ArchiveFileAccess
 
         public void GetFile(Nornenia3File file, ref FileOut fo)
         {
-            using(NorneniaStopWatch.Create(_swLog))
+            using(NorneniaStopWatch.NorneniaStopWatch.Create(_swLog))
             {
                 _log.InfoFormat("GetFile: file={0}", file);
                 NorneniaAFAccess norneniaAFAccess = this.NorneniaAFAccessInstance;

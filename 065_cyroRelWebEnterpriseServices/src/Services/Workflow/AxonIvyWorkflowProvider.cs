@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using cyroRel.API;
 using cyroRel.Web.Domain.DTO;
 using cyroRel.Web.Domain.Services;
+using IWorkflowProvider = cyroRel.Web.Domain.Services.IWorkflowProvider;
 
 using ivyAPI = cyroRel.API;
 using System.Globalization;

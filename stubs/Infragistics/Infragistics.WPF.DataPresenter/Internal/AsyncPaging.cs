@@ -38,40 +38,6 @@ namespace Infragistics.Windows.Internal
     using System.Linq;
     using Infragistics.Controls.DataSource;
 
-    public static class CoreUtilities
-    {
-        public static object GetWeakReferenceTargetSafe(WeakReference reference)
-        {
-            try
-            {
-                return reference?.Target;
-            }
-            catch (InvalidOperationException)
-            {
-                return null;
-            }
-        }
-
-        /// <summary>True when both arrays hold the same items in the same order.</summary>
-        public static bool AreEqual<T>(T[] x, T[] y)
-        {
-            if (ReferenceEquals(x, y))
-                return true;
-            if (x == null || y == null || x.Length != y.Length)
-                return false;
-            for (int i = 0; i < x.Length; i++)
-                if (!Equals(x[i], y[i]))
-                    return false;
-            return true;
-        }
-
-        public static void ValidateNotNull(object value, string paramName)
-        {
-            if (value == null)
-                throw new ArgumentNullException(paramName);
-        }
-    }
-
     /// <summary>A list whose slots are filled on demand with placeholders made by <see cref="CreatePlaceholderCallback"/>.</summary>
     public class AsyncPagingDataSourceSparseArray : IEnumerable
     {

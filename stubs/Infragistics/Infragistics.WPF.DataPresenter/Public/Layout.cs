@@ -10,6 +10,7 @@ namespace Infragistics.Windows.DataPresenter
     using System.Windows.Threading;
     using Infragistics.Windows.DataPresenter.Internal;
 
+    [System.Windows.Markup.ContentProperty(nameof(Fields))]
     public partial class FieldLayout
     {
         public static readonly DependencyProperty DescriptionProperty =

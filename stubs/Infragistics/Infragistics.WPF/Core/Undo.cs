@@ -18,6 +18,15 @@ namespace Infragistics.Undo
         public abstract void Execute(bool isUndo);
     }
 
+    /// <summary>A step of the undo history.</summary>
+    public class UndoHistoryItem
+    {
+        public UndoHistoryItem(UndoUnit unit) => this.Unit = unit;
+
+        /// <summary>The recorded change (for a transaction of one change, that change).</summary>
+        public UndoUnit Unit { get; }
+    }
+
     /// <summary>What an undo or redo step is running in.</summary>
     public class UndoExecuteContext
     {
@@ -35,7 +44,7 @@ namespace Infragistics.Undo
     /// <summary>Changes grouped into one undo step.</summary>
     public class UndoTransaction : UndoUnit
     {
-        private readonly UndoManager owner;
+        private UndoManager owner;
 
         internal UndoTransaction(UndoManager owner, UndoTransaction parent, string description, string detailedDescription)
         {
@@ -45,7 +54,16 @@ namespace Infragistics.Undo
             this.DetailedDescription = detailedDescription;
         }
 
-        internal UndoTransaction Parent { get; }
+        /// <summary>A transaction started later with <see cref="UndoManager.StartTransaction(UndoTransaction)"/>.</summary>
+        protected UndoTransaction(string description, string detailedDescription)
+        {
+            this.DescriptionText = description;
+            this.DetailedDescription = detailedDescription;
+        }
+
+        internal UndoTransaction Parent { get; set; }
+
+        internal UndoManager Owner { get => this.owner; set => this.owner = value; }
 
         internal List<UndoUnit> Units { get; } = new List<UndoUnit>();
 
@@ -124,6 +142,18 @@ namespace Infragistics.Undo
                 this.undoStack.Add(unit);
                 this.redoStack.Clear();
             }
+        }
+
+        /// <summary>The last recorded step (what Undo would revert), or null.</summary>
+        public UndoHistoryItem CurrentHistoryItem => this.undoStack.Count == 0 ? null : new UndoHistoryItem(this.undoStack[this.undoStack.Count - 1]);
+
+        /// <summary>Opens <paramref name="transaction"/> (created by the caller) as the current transaction.</summary>
+        public UndoTransaction StartTransaction(UndoTransaction transaction)
+        {
+            transaction.Owner = this;
+            transaction.Parent = this.CurrentTransaction;
+            this.CurrentTransaction = transaction;
+            return transaction;
         }
 
         public UndoTransaction StartTransaction(string description, string detailedDescription)

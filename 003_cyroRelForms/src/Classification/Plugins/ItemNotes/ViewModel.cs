@@ -1,6 +1,5 @@
 using cyroRel.API;
 using cyroRel.API.Plugins;
-using cyroRel.Forms.Controls.Classification.Plugin;
 using cyroRel.Forms.Controls.Classification.PropertyTabs.ItemNotes;
 using Nornenia.Unify.Common;
 using Prism.Events;

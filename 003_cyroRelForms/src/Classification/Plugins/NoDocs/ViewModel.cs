@@ -1,7 +1,6 @@
 using cyroRel.API;
 using cyroRel.API.Plugins;
 using cyroRel.Common.WPF.CommonServices;
-using cyroRel.Forms.Controls.Classification.Plugin;
 using cyroRel.Resources;
 using Nornenia.Unify.Common;
 using Prism.Events;

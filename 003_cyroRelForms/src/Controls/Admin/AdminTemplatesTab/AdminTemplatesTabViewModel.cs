@@ -6,6 +6,7 @@ using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Common.WPF.Visuals;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;

@@ -1,18 +1,9 @@
 using System.Windows;
-using Aga.Controls.Tree;
 using cyroRel.API;
 using cyroRel.API.WCF.NET;
 using cyroRel.Resources;
-using cyroRel.ShPg.BOL;
-using cyroRel.ShPg.BOL.Predefined;
 using cyroRel.SharedRibbon;
 using cyroRel.Utils;
-using cyroRel.Utils.Cmd;
-using cyroRel.Utils.DataAccessorFlags;
-using cyroRel.Utils.Interop.XmlSerializer;
-using cyroRel.Utils.Localization;
-using cyroRel.Utils.Predefined;
-using cyroRel.Utils.Privileges;
 using log4net;
 using Microsoft.Win32;
 using Nornenia.Unify.Common;
@@ -29,7 +20,6 @@ using System.Windows.Controls;
 using System.Windows.Diagnostics;
 using System.Reflection.Metadata;
 using System.Xml.XPath;
-using Curion.WPF.Windows;
 
 namespace cyroRel.Forms.Controls.Classification.Plugins
 {

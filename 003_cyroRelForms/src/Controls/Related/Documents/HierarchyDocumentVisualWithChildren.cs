@@ -1,6 +1,5 @@
 using cyroRel.API;
 using cyroRel.Common.WPF;
-using cyroRel.Controls.Documents;
 using cyroRel.Forms.Controls.Preview;
 using cyroRel.Forms.Controls.Related.Utils;
 using Nornenia.Unify.Common;

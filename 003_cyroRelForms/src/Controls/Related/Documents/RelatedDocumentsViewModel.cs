@@ -6,6 +6,7 @@ using cyroRel.Common.WPF.Services.ContextMenuManager;
 using cyroRel.Forms.Controls.Related.Utils;
 using cyroRel.Forms.Services;
 using cyroRel.Forms.ViewModel;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Utils;
 using Nornenia.Unify.CommonItemURI;
 using Prism.Events;

@@ -5,7 +5,6 @@ using cyroRel.API;
 using cyroRel.Common.WPF;
 using cyroRel.Resources;
 using cyroRel.Utils;
-using cyroRel.Forms.Controls.Groups;
 using Microsoft.Win32;
 using Nornenia.Unify.Common;
 using Prism.Events;

@@ -15,19 +15,14 @@ using cyroRel.API.Icons;
 using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Common.WPF.Services.ContextMenuManager;
-using cyroRel.Forms.API.DocumentProcessWindow.Workflow.GeneratedDocument;
 using cyroRel.Forms.Controls.Classification;
 using cyroRel.Forms.Controls.FullTextResult;
-using cyroRel.Forms.Controls.HierarchyTree;
 using cyroRel.Forms.Controls.Preview;
 using cyroRel.Forms.Controls.Related.Utils;
 using cyroRel.Forms.Services;
 using cyroRel.Utils;
-using cyroRel.Utils.CollectionExtensions;
-using cyroRel.Utils.Comparing;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.Diagram.Infragistics.Extensions;
 using Prism.Mvvm;
 
 #nullable enable

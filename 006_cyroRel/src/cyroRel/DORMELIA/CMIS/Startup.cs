@@ -17,7 +17,7 @@ namespace cyroRel.DORMELIA.CMIS
     /// <summary>
     /// Startup class.
     /// </summary>
-    public class Startup
+    public partial class Startup
     {
         /// <summary>
         /// The configuration of the application.
@@ -49,6 +49,8 @@ namespace cyroRel.DORMELIA.CMIS
                 c.SwaggerDoc("v1", new OpenApiInfo { Title = "cyroRel.DORMELIA.CMIS", Version = "v1" });
                 // Several actions share a route and differ only by cmisselector/cmisaction.
                 c.ResolveConflictingActions(descriptions => descriptions.First());
+                // Public helpers without an HTTP method attribute (e.g. GetContentStream) are not API operations.
+                c.DocInclusionPredicate((_, description) => description.HttpMethod != null);
             });
             services.AddHttpLogging(options => options.LoggingFields = HttpLoggingFields.RequestPropertiesAndHeaders | HttpLoggingFields.ResponseStatusCode);
 
@@ -62,7 +64,7 @@ namespace cyroRel.DORMELIA.CMIS
 
             services.AddTransient<IQueryParser, QueryParser>();
             services.AddSingleton<IRepositoryDatabaseFactory, RepositoryDatabaseFactory>();
-            services.AddSingleton<ICyroRelWcf, WcfServerAccess>();
+            AddWcfAccess(services);
             services.AddSingleton<IVirusScanner, AmsiScanner>();
             services.AddMemoryCache();
             services.AddCoreApiClients(Configuration);

@@ -12,7 +12,7 @@ using cyroRel.API.Plugins;
 
 namespace cyroRel.Plugins.Classification.ExtraAttributes.DataProvider
 {
-    public abstract class BaseDataProvider : IExtraAttributeDataProvider
+    public abstract partial class BaseDataProvider : IExtraAttributeDataProvider
     {
         private static readonly ILogger sLog = Serilog.Log.ForContext<BaseDataProvider>();
         private readonly ILogger iLog;

@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 using cyroRel.API;
 using cyroRel.API.Plugins;
 using cyroRel.Common;
-using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl.GridEditorControl;
+using static cyroRel.Plugins.Classification.ExtraAttributes.EditorControl.GridEditorControl;
 using cyroRel.Plugins.Helpers;
 using Nornenia.API;
 using Nornenia.WCF;
@@ -16,8 +16,6 @@ using System.Threading.Tasks;
 using System.Linq.Expressions;
 using System.Xml.Serialization;
 using System.ComponentModel.Composition;
-using cyroRel.Plugins.Helpers.Converters;
-using Nornenia.Unify.Common.Services;
 using System.Collections.ObjectModel;
 using Serilog;
 

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using cyroRel.API;
-using cyroRel.API.Items;
 using cyroRel.API.Plugins;
 using cyroRel.Utils;
 using log4net;

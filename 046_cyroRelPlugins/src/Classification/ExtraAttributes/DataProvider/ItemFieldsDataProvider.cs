@@ -1,6 +1,5 @@
 using cyroRel.API;
 using cyroRel.API.Plugins;
-using cyroRel.API.Support;
 using Nornenia.Unify.Common;
 using System;
 using System.Collections.Generic;

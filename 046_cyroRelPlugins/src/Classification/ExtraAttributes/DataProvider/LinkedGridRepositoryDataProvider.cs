@@ -1,6 +1,6 @@
 using cyroRel.API;
 using cyroRel.API.Plugins;
-using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl.GridEditorControl;
+using static cyroRel.Plugins.Classification.ExtraAttributes.EditorControl.GridEditorControl;
 using cyroRel.Plugins.Helpers;
 using Nornenia.API;
 using Nornenia.Unify.Common;

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel.Composition;
 using cyroRel.API.Plugins.Classification.ExtraAttributes;
 using cyroRel.Utils;
+using Nornenia.Unify.Common;
 
 namespace cyroRel.Plugins.Classification.ExtraAttributes.EAValidation
 {

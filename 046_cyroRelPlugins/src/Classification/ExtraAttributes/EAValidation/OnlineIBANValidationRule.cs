@@ -4,6 +4,7 @@ using System.Net.Http;
 using cyroRel.API.Plugins.Classification.ExtraAttributes;
 using cyroRel.Plugins.Helpers;
 using cyroRel.Utils;
+using Nornenia.Unify.Common;
 using static cyroRel.Plugins.Helpers.Stuff;
 
 namespace cyroRel.Plugins.Classification.ExtraAttributes.EAValidation

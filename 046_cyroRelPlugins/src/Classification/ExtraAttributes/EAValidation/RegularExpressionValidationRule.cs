@@ -2,6 +2,7 @@ using System.ComponentModel.Composition;
 using System.Text.RegularExpressions;
 using cyroRel.API.Plugins.Classification.ExtraAttributes;
 using cyroRel.Utils;
+using Nornenia.Unify.Common;
 
 namespace cyroRel.Plugins.Classification.ExtraAttributes.EAValidation
 {

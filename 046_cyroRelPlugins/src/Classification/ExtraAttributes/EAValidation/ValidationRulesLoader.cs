@@ -7,6 +7,7 @@ using System.Linq;
 using cyroRel.API;
 using cyroRel.API.Plugins.Classification.ExtraAttributes;
 using cyroRel.Utils;
+using Nornenia.Unify.Common;
 using Prism.Events;
 
 namespace cyroRel.Plugins.Classification.ExtraAttributes.EAValidation

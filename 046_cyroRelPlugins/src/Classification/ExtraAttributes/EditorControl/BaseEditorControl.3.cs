@@ -1,6 +1,5 @@
 using cyroRel.API;
 using cyroRel.API.Plugins;
-using cyroRel.Plugins.Base;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using log4net;

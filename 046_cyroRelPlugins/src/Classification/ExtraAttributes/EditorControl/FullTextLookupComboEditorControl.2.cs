@@ -1,6 +1,5 @@
 using cyroRel.API;
 using cyroRel.API.Plugins;
-using cyroRel.Plugins.Classification.Properties;
 using Nornenia.Unify.Common;
 using System;
 using System.ComponentModel;

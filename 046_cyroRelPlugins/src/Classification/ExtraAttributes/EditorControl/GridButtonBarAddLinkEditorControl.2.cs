@@ -1,8 +1,6 @@
 using HierarchyCommon;
 using cyroRel.API;
 using cyroRel.API.Plugins;
-using cyroRel.Plugins.Classification.ExtraAttributes.View;
-using cyroRel.Plugins.Classification.Properties;
 using cyroRel.Utils;
 using log4net;
 using Nornenia.Unify.Common;

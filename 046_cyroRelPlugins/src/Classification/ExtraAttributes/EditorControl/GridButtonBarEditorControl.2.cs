@@ -1,6 +1,5 @@
 using cyroRel.API.Plugins;
 using cyroRel.Plugins.Classification.ExtraAttributes;
-using cyroRel.Plugins.Classification.Properties;
 using Nornenia.Unify.Common;
 using System.Linq;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using cyroRel.API;
 using cyroRel.API.Plugins;
-using cyroRel.API.UI.WPF.Unified.DocumentGrid;
 using Nornenia.Unify.Common;
 
 namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl

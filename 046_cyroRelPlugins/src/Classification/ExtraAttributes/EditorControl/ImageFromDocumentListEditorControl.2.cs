@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using cyroRel.API;
 using cyroRel.API.Plugins;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.Editors;
 namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
 {
 	/// <summary>

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.ComponentModel.Composition;
 using cyroRel.API.Plugins;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.Editors;
 namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
 {
 	[ExportExtraAttributeEditorControl("Link", "", new Type[] { typeof(LinkEditorControlConfig) })]

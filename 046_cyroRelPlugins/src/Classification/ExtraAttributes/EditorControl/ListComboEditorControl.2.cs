@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.Editors;
 using cyroRel.API.Plugins;
 namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
 {

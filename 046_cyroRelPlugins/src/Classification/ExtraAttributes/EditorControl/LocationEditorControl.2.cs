@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.ComponentModel.Composition;
 using cyroRel.API.Plugins;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.Editors;
 namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
 {
 	[ExportExtraAttributeEditorControl("Location", "Stores GPS Location with pcyrorel capabilities", new Type[] { typeof(LocationEditorControlConfig) })]

@@ -11,8 +11,8 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
 
-using ExportExtraAttributeEditorControlAttribute = cyroRel.API.Plugins.ExportExtraAttributeEditorControlAttribute;
-using IExportExtraAttributeEditorControl = cyroRel.API.Plugins.IExportExtraAttributeEditorControl;
+using ExportExtraAttributeEditorControlAttribute = cyroRel.API.Plugins.ExportExtraAttributeEditorControl;
+using IExportExtraAttributeEditorControl = cyroRel.API.Plugins.IExtraAttributeEditorMetadata;
 
 namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;
 

@@ -5,8 +5,8 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq;
 
-using ExportExtraAttributeEditorControlAttribute = cyroRel.API.Plugins.ExportExtraAttributeEditorControlAttribute;
-using IExportExtraAttributeEditorControl = cyroRel.API.Plugins.IExportExtraAttributeEditorControl;
+using ExportExtraAttributeEditorControlAttribute = cyroRel.API.Plugins.ExportExtraAttributeEditorControl;
+using IExportExtraAttributeEditorControl = cyroRel.API.Plugins.IExtraAttributeEditorMetadata;
 
 namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;
 

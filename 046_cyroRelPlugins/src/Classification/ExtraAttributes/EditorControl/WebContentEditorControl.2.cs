@@ -3,8 +3,8 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
 
-using ExportExtraAttributeEditorControlAttribute = cyroRel.API.Plugins.ExportExtraAttributeEditorControlAttribute;
-using IExportExtraAttributeEditorControl = cyroRel.API.Plugins.IExportExtraAttributeEditorControl;
+using ExportExtraAttributeEditorControlAttribute = cyroRel.API.Plugins.ExportExtraAttributeEditorControl;
+using IExportExtraAttributeEditorControl = cyroRel.API.Plugins.IExtraAttributeEditorMetadata;
 
 namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;
 

@@ -10,6 +10,8 @@ namespace Nornenia.Unify.Common
         List = 0,
         Grid = 1,
         Map = 2,
-        Calendar = 3
+        Calendar = 3,
+        // the default layout (0) under the name SearchFormResult.IsDefault uses
+        Id = List
     }
 }

@@ -6,6 +6,7 @@ using System.IO.Compression;
 using ProtoBuf;
 using Nornenia.Archive;
 using Nornenia.Unify.CommonItemURI;
+using EID = Nornenia.Unify.CommonItemURI.EID;
 
 namespace cyroRel.Archive_copy.API
 {

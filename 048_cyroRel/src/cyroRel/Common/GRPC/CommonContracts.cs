@@ -708,7 +708,7 @@ namespace cyroRel.Common.GRPC
         /// a TransferType.
         /// </summary>
         [ProtoMember(3)]
-        public global::cyroRel.Archive.API.TransferType TransferType { get; set; }
+        public global::cyroRel.Common.TransferType TransferType { get; set; }
         [ProtoMember(4)]
         public List<string> Patch { get; set; }
     }

@@ -6,6 +6,7 @@ namespace cyroRel.Common.Pagination
     /// Has no ProtoContract of its own; protobuf-net relies on the ProtoInclude on CursorSegment to
     /// reach it.
     /// </summary>
+    [ProtoContract] // protobuf-net 3 does not reach a subtype without its own contract ("No serializer for type BrowseCursorSegment")
     public class BrowseCursorSegment : CursorSegment<BrowseSelector, BrowseType>
     {
         public BrowseCursorSegment() : base()

@@ -39,6 +39,10 @@ namespace cyroRel.Common.Pagination
         {
 
         }
+
+        // value equality like UserResourceSelector: IsCompatibleWithCursor compares the decoded cursor's selectors by SequenceEqual
+        public override bool Equals(object? obj) => obj is BrowseSelector other && this.SelectorType == other.SelectorType;
+        public override int GetHashCode() => this.SelectorType.GetHashCode();
     }
 
     /// <summary>

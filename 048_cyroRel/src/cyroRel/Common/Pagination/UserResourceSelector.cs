@@ -3,6 +3,7 @@ using Nornenia.Archive.API;
 using Nornenia.DB;
 using Nornenia.Unify.Common;
 using ProtoBuf;
+using cyroRel.Utils;
 
 namespace cyroRel.Common.Pagination
 {
@@ -32,17 +33,17 @@ namespace cyroRel.Common.Pagination
             // throws.
             UserResourceSelector result = (linkType, linkItemType) switch
             {
-                (LinkType.Share, LinkItemType.Folder) => new UserResourceSelector(MyUserResourceItem.Share, MyUserResourceType.Folder),
+                (LinkType.Share, LinkItemType.Item) => new UserResourceSelector(MyUserResourceItem.Share, MyUserResourceType.Folder),
                 (LinkType.Share, LinkItemType.Document) => new UserResourceSelector(MyUserResourceItem.Share, MyUserResourceType.Document),
-                (LinkType.Favorite, LinkItemType.Folder) => new UserResourceSelector(MyUserResourceItem.Favorite, MyUserResourceType.Folder),
+                (LinkType.Favorite, LinkItemType.Item) => new UserResourceSelector(MyUserResourceItem.Favorite, MyUserResourceType.Folder),
                 (LinkType.Favorite, LinkItemType.Document) => new UserResourceSelector(MyUserResourceItem.Favorite, MyUserResourceType.Document),
-                (LinkType.Favorite, LinkItemType.Search) => new UserResourceSelector(MyUserResourceItem.Favorite, MyUserResourceType.Search),
-                (LinkType.Recent, LinkItemType.Folder) => new UserResourceSelector(MyUserResourceItem.Recent, MyUserResourceType.Folder),
+                (LinkType.Favorite, LinkItemType.SearchForm) => new UserResourceSelector(MyUserResourceItem.Favorite, MyUserResourceType.Search),
+                (LinkType.Recent, LinkItemType.Item) => new UserResourceSelector(MyUserResourceItem.Recent, MyUserResourceType.Folder),
                 (LinkType.Recent, LinkItemType.Document) => new UserResourceSelector(MyUserResourceItem.Recent, MyUserResourceType.Document),
-                (LinkType.Recent, LinkItemType.Search) => new UserResourceSelector(MyUserResourceItem.Recent, MyUserResourceType.Search),
-                (LinkType.Subscription, LinkItemType.Folder) => new UserResourceSelector(MyUserResourceItem.Subscription, MyUserResourceType.Folder),
+                (LinkType.Recent, LinkItemType.SearchForm) => new UserResourceSelector(MyUserResourceItem.Recent, MyUserResourceType.Search),
+                (LinkType.Subscription, LinkItemType.Item) => new UserResourceSelector(MyUserResourceItem.Subscription, MyUserResourceType.Folder),
                 (LinkType.Subscription, LinkItemType.Document) => new UserResourceSelector(MyUserResourceItem.Subscription, MyUserResourceType.Document),
-                (LinkType.Subscription, LinkItemType.Search) => new UserResourceSelector(MyUserResourceItem.Subscription, MyUserResourceType.Search),
+                (LinkType.Subscription, LinkItemType.SearchForm) => new UserResourceSelector(MyUserResourceItem.Subscription, MyUserResourceType.Search),
                 _ => throw new InvalidOperationException($"Unsupported link type and item type combination: {linkType}, {linkItemType}")
             };
             return result;

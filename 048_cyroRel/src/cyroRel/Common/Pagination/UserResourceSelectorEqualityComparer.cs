@@ -1,6 +1,7 @@
 using System.Xml.Schema;
 using Nornenia.Unify.Common;
 using ProtoBuf;
+using cyroRel.Utils;
 
 namespace cyroRel.Common.Pagination
 {

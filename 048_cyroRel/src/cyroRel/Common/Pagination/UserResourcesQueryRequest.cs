@@ -57,7 +57,7 @@ namespace cyroRel.Common.Pagination
         /// a lazy query, so it is re-run over selectors each time duplicateSelectors is enumerated;
         /// a single-use sequence would come back empty on the second pass.
         /// </summary>
-        internal static bool HasDuplicateSelectors(IEnumerable<UserResourceSelector> selectors, out IEnumerable<(MyUserResourceType, MyUserResourceItem)> duplicateSelectors)
+        internal static bool HasDuplicateSelectors(IEnumerable<UserResourceSelector> selectors, out IEnumerable<(MyUserResourceType type, MyUserResourceItem item)> duplicateSelectors)
         {
             duplicateSelectors = selectors.GroupBy(s => (s.SelectorType, s.SelectorItem)).Where(g => g.Count() > 1).Select(g => g.Key);
 

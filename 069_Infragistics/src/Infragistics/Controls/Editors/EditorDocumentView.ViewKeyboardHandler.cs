@@ -64,7 +64,7 @@ namespace Infragistics.Controls.Editors
             var editor = this.SyntaxEditor;
             var document = editor.Document;
 
-            ImeDebugHelpers.WriteImeDebugMessage("@@@@   In ViewKeyboardHandler.OnKeyDown. Key = '" + e.Key.ToString() + "'", documentView.Presenter.DebugId);
+            ImeDebugHelpers.WriteImeDebugMessage("@@@@   In ViewKeyboardHandler.OnKeyDown. Key = '" + e.Key.ToString() + "'", ((IImeEditor)documentView.Presenter).DebugId);
 
             #region Early exit if composition
 

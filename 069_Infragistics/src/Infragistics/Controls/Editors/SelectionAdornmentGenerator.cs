@@ -1,6 +1,6 @@
 using Infragistics.Controls.Editors.Primitives;
 using Infragistics.Documents;
-
+using Infragistics.Documents.Parsing;
 
 using System;
 using System.ComponentModel;

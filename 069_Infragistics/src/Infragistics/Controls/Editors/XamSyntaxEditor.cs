@@ -1305,7 +1305,7 @@ namespace Infragistics.Controls.Editors
             if (document != null)
             {
                 document.PropertyChanged += new PropertyChangedEventHandler(document_PropertyChanged);
-                document.TextChanged += new EventHandler<TextChangedEventArgs>(document_TextChanged);
+                document.TextChanged += new EventHandler<Infragistics.Documents.TextChangedEventArgs>(document_TextChanged);
                 document.TextChanging += new EventHandler<TextChangingEventArgs>(this.document_TextChanging);
                 document.TextLoaded += new EventHandler<EventArgs>(document_TextLoaded);
             }
@@ -1320,7 +1320,7 @@ namespace Infragistics.Controls.Editors
 			if ( null != document )
 			{
 				document.PropertyChanged -= new PropertyChangedEventHandler( document_PropertyChanged );
-				document.TextChanged -= new EventHandler<TextChangedEventArgs>(document_TextChanged);
+				document.TextChanged -= new EventHandler<Infragistics.Documents.TextChangedEventArgs>(document_TextChanged);
                 document.TextChanging -= new EventHandler<TextChangingEventArgs>(this.document_TextChanging);
 				document.TextLoaded -= new EventHandler<EventArgs>( document_TextLoaded );
 			}
@@ -1658,7 +1658,7 @@ namespace Infragistics.Controls.Editors
 
 		#region document_TextChanged
 		
-		private void document_TextChanged(object sender, TextChangedEventArgs e)
+		private void document_TextChanged(object sender, Infragistics.Documents.TextChangedEventArgs e)
 		{
             // A text change can alter which commands are available, for example undo, so command
             // sources are re-queried.

@@ -1,7 +1,6 @@
 using cyroRel.API.UnifyWcfService;
 using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.CommonServices;
-using cyroRel.Common.WPF.Controls.IconedTextBox;
 using cyroRel.Resources;
 using Newtonsoft.Json;
 using Prism.Mvvm;

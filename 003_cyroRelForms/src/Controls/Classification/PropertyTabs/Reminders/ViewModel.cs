@@ -1,10 +1,8 @@
 using Infragistics.Controls.Editors;
-using Nornenia.Resource.WebDavResource;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
 using cyroRel.API;
 using cyroRel.API.Plugins;
-using cyroRel.Common.Collections;
 using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Forms.Controls.ReminderAdd;

@@ -4,7 +4,6 @@ using cyroRel.Forms.Controls.Share;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.DataAccessLayer.DataAccessObject;
 using Prism.Events;
 using Prism.Mvvm;
 using Serilog;

@@ -1,8 +1,6 @@
-using Infragistics.Controls.Editors.Local;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Presenters;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 

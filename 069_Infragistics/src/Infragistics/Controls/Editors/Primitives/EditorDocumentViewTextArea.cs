@@ -1,11 +1,9 @@
-using Infragistics.Controls.Editors.Local;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Microsoft.Win32.SafeHandles;
 using System.ComponentModel.Design;
-using Infragistics.Documents.Text;
 using System.Linq;
 
 namespace Infragistics.Controls.Editors.Primitives

@@ -8,7 +8,6 @@ using cyroRel.Forms.CommandAction;
 using cyroRel.Forms.Controls.DocList;
 using cyroRel.Forms.Controls.DocumentGrid;
 using cyroRel.Forms.Controls.IPDocList;
-using cyroRel.Forms.Controls.TextFilter;
 using cyroRel.Forms.Services;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;

@@ -1,0 +1,21 @@
+// Added for the build: two types of the extra-attributes configuration model, declared nowhere.
+// - ExtraAttributeDefinitionCollection: the XML root under which Config serializes its attribute
+//   list ("Attributes" entry of the plug-in config) and ConfigParser reads it back.
+// - ExtraAttributeNOCONFIG: the config object of editors without settings (Boolean, Email); the
+//   config window hides the Config property for it.
+using System;
+using System.Collections.Generic;
+
+namespace Nornenia.Unify.Common
+{
+    [Serializable]
+    public class ExtraAttributeDefinitionCollection
+    {
+        public List<ExtraAttributeDefinition> Attributes { get; set; } = new List<ExtraAttributeDefinition>();
+    }
+
+    [Serializable]
+    public class ExtraAttributeNOCONFIG : ExtraAttributeConfigBase
+    {
+    }
+}

@@ -1,0 +1,39 @@
+// Added for the build: Nornenia.API paging and WebDAV result contracts that 048's IGrpcApiAuthenticated
+// (and 035's NorneniaWCF/UnifyWCF proxies) name but no part declares. Members follow the WCF data contracts
+// of the same names in 059 (UnifyDoc_WCF.cs PagingOptions, SysResourceAPI.cs DavHierarchyItem/WebDavDocument;
+// namespaces http://schemas.datacontract.org/2004/07/Nornenia.API and .../Nornenia.API.Result).
+// One declaration each: 035 uses these (its own copy in 035/Added/ServiceModelTypes.cs was dropped).
+using System.Runtime.Serialization;
+using Nornenia.Archive;
+using ProtoBuf;
+
+namespace Nornenia.API
+{
+    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API"), ProtoContract]
+    public class PagingOptions
+    {
+        [DataMember, ProtoMember(1)] public int? PageNum { get; set; }
+        [DataMember, ProtoMember(2)] public int? PageSize { get; set; }
+    }
+}
+
+namespace Nornenia.API.Result
+{
+    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API.Result"), ProtoContract]
+    public class DavHierarchyItem
+    {
+        [DataMember, ProtoMember(1)] public string Uri { get; set; }
+        [DataMember, ProtoMember(2)] public string WebDavName { get; set; }
+    }
+
+    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API.Result"), ProtoContract]
+    public class WebDavDocument
+    {
+        [DataMember, ProtoMember(1)] public int ContentCount { get; set; }
+        [DataMember, ProtoMember(2)] public short DeletedState { get; set; }
+        [DataMember, ProtoMember(3)] public CheckOutStatus DocCheckOutStatus { get; set; }
+        [DataMember, ProtoMember(4)] public string DocumentName { get; set; }
+        [DataMember, ProtoMember(5)] public string Eid { get; set; }
+        [DataMember, ProtoMember(6)] public string WebDavName { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+// Added for the build (issue 14): what RetentionDefinition.GetValue needs to run its retention
+// query: a source of new, open connections to the archive database. Declared nowhere in the repo.
+namespace Nornenia.Archive
+{
+    public interface INorneniaConnectionSource
+    {
+        /// <summary>A new connection the caller owns and disposes.</summary>
+        Nornenia.DB.DBAccess.NorneniaDBConnection CreateNewConnection();
+    }
+}

@@ -1,0 +1,37 @@
+// Added for the build (issue 14): unit creation options and table kinds used by the unit
+// configurator (Config/UnitConfigurator*, DBUtility FeatureColumn, ConfigurationService);
+// declared nowhere in the repo. UnitCreationOptions is a flag set: callers combine options and
+// test them with HasFlag / UnitCreationOptionsHelper.HasOption.
+using System;
+
+namespace Nornenia.Archive.Config
+{
+    [Flags]
+    public enum UnitCreationOptions
+    {
+        None = 0,
+        normal = 1,
+        NORNENIA4_Basic = 1 << 1,
+        DocHash = 1 << 2,
+        Thumbnails = 1 << 3,
+        EForms = 1 << 4,
+        AttachmentSplit = 1 << 5,
+        SAP = 1 << 6,
+        SAP_ERPatNORNENIA = 1 << 7,
+        SAP_ERPatNORNENIA_Only = 1 << 8,
+        HybridStore = 1 << 9,
+        NorneniaLocalStorage = 1 << 10,
+        cyroRelFlatAU = 1 << 11,
+        AUWithoutPrefix = 1 << 12,
+    }
+
+    /// <summary>The tables of a unit: description (documents), content, extension and info.</summary>
+    public enum TableType
+    {
+        None,
+        Description,
+        Content,
+        Extension,
+        Info,
+    }
+}
