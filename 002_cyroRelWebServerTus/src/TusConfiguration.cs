@@ -47,7 +47,7 @@ namespace cyroRel.Web.Server.Tus
         /// Reassigns the event handlers on the shared singleton every request so they use the
         /// scoped worker of that request; concurrent requests overwrite each other's handlers.
         /// </summary>
-        public static Task<DefaultTusConfiguration> UseTusConfiguration(Microsoft.AspNetCore.Http.HttpContext httpContext)
+        public static Task<DefaultTusConfiguration> UseTusConfiguration(this Microsoft.AspNetCore.Http.HttpContext httpContext)
         {
             if (httpContext == null) throw new ArgumentNullException(nameof(httpContext));
 

@@ -9,7 +9,6 @@ using System.Windows;
 using IdentityModel.OidcClient;
 using IdentityModel.OidcClient.Browser;
 using cyroRel.API;
-using cyroRel.API.WCF.NET;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Resources;
 using cyroRel.SharedRibbon;
@@ -38,7 +37,7 @@ namespace cyroRel.Forms
         private static IncrementScope _lock = new(1);
 
         private IBrowser Browser { get; }
-        private ValuesWithSource.StringSource IdentityUrl { get;  }
+        private StringSource IdentityUrl { get;  }
         private IHierarchyProvider Provider { get; }
         private Window? Owner { get; }
 

@@ -22,8 +22,6 @@ using cyroRel.API.Cache;
 using cyroRel.API.Events;
 using cyroRel.API.IPC;
 using cyroRel.API.Plugins;
-using cyroRel.API.WPF;
-using cyroRel.API.WPF.ViewModel;
 using cyroRel.Common;
 using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.CommonServices;
@@ -51,7 +49,6 @@ using cyroRel.Forms.Services.Settings;
 using cyroRel.Forms.View;
 using cyroRel.Forms.ViewModel;
 using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
-using cyroRel.Match;
 using cyroRel.Resources;
 using cyroRel.SharedRibbon;
 using cyroRel.Utils;
@@ -63,19 +60,20 @@ using Nornenia.Unify.Common.Search;
 using Prism.Events;
 using Prism.Mvvm;
 using Serilog;
+using SearchViewModel = cyroRel.Forms.Controls.Search.SearchViewModel;
 using Application = System.Windows.Forms.Application;
 using Binding = System.Windows.Data.Binding;
 using DataFormats = System.Windows.DataFormats;
 using DataObject = System.Windows.DataObject;
 using DragDropEffects = System.Windows.DragDropEffects;
 using DragEventArgs = System.Windows.DragEventArgs;
-using FileDrop = cyroRel.Forms.View.FileDrop;
 using MailItem = Microsoft.Office.Interop.Outlook.MailItem;
 using Point = System.Windows.Point;
 using ProcessHelper = cyroRel.Common.ProcessHelper;
 
 namespace cyroRel.Forms
 {
+    using NorneniaStopWatch = Nornenia.Unify.Common.NorneniaStopWatch;
     public partial class MainViewModel : ViewModelBase
     {
         private new static readonly ILogger _log = Log.ForContext<MainViewModel>();

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using cyroRel.API.WCF.NET.Lib.API;
 using cyroRel.Common.Templates;
 using cyroRel.Forms.Services;
 using cyroRel.Resources;

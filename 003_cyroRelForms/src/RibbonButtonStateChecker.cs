@@ -1,6 +1,5 @@
 using cyroRel.API;
 using cyroRel.API.Cache;
-using cyroRel.API.Commands;
 using cyroRel.API.Events;
 using cyroRel.API.Plugins;
 using cyroRel.Forms.CommandAction;
@@ -14,7 +13,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 #if PluginMatch
-using cyroRel.Match;
 #endif
 
 namespace cyroRel.Forms

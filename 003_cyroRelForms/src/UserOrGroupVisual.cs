@@ -4,6 +4,9 @@ using cyroRel.Resources;
 using Nornenia.API;
 using Nornenia.Unify.Common;
 using System.Diagnostics;
+using PrincipalSource = cyroRel.API.Service.PrincipalSource;
+using PrincipalType = cyroRel.API.Service.PrincipalType;
+using GroupDetails = cyroRel.API.Service.GroupDetails;
 using UserDetails = cyroRel.API.Service.UserDetails;
 using UserType = cyroRel.API.Service.UserType;
 

@@ -375,7 +375,7 @@ namespace cyroRel.Web.Server
                 endpoints.MapControllers();
 
                 // Hub
-                endpoints.MapHub<Services.Notification.GlobalHub>(ConfigDTO.GeneralConfigDefaults.HubBaseUrl + Services.Notification.GlobalHub.HubNotificationsUrl);
+                endpoints.MapHub<Services.Notification.GlobalHub>(Domain.ConfigDTO.GeneralConfigDefaults.HubBaseUrl + Services.Notification.GlobalHub.HubNotificationsUrl);
             });
         }
 

@@ -61,6 +61,12 @@ namespace NorneniaStopWatch
             return new NorneniaStopWatch(log, info, args);
         }
 
+        /// <summary>Times a block under the log's own name (062 HsmFileAccess / Nornenia3FileAccess).</summary>
+        public static NorneniaStopWatch Create(SwLog log)
+        {
+            return new NorneniaStopWatch(log, log?.Name, null);
+        }
+
         public TimeSpan Elapsed => watch.Elapsed;
 
         private static string Text(object[] args) => string.Join(", ", args.Select(a => a?.ToString() ?? "null"));

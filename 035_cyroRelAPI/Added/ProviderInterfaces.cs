@@ -15,10 +15,14 @@ namespace cyroRel.API
     public interface IBreadcrumbProvider
     {
         /// <summary>The path of breadcrumb items from the root to the item.</summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<BreadcrumbItem>>> BreadCrumb_GetPathAsync(string? itemUri);
+#endif
 
         /// <summary>The breadcrumb text of the item (callers read it as a string result).</summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> BreadCrumb_GetAsync(string itemUri);
+#endif
     }
 
     public interface IDocumentProvider
@@ -34,9 +38,13 @@ namespace cyroRel.API
         Task<HierarchyProviderResult> Document_ModifyContentAndAttributesAsync(HierarchyDocument document, string filepath, IProgress<int> progress = null, CancellationToken? cancelToken = null);
 
         /// <summary>Downloads the document's content to targetPath (a temp file when none is given); the result is the file path.</summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> Document_DownloadAsync(string itemUri, string targetPath = null);
+#endif
 
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<NameUnique>> Document_ValidateNameForCreateAsync(string webDavName, string parentItemUri);
+#endif
     }
 
     public interface IElementLinkProvider
@@ -47,31 +55,49 @@ namespace cyroRel.API
     public interface IElementFormatProvider
     {
         /// <summary>GetElementFormat(ownerFormatId)</summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<ElementFormat>> ElementFormat_GetByIdAsync(int formatId);
+#endif
 
         /// <summary>GetElementFormatByItemUri(itemURI)</summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<ElementFormat>> ElementFormat_GetByItemUriAsync(string itemUri);
+#endif
 
         /// <summary>ListElementFormatsHierarchy(type, siteId, hierarchyId)</summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<ElementFormatInfo>>> ElementFormat_ListMultipleAsync(ElementType type, int siteId, int hierarchyId);
+#endif
 
         /// <summary>ListElementFormatsForElement(element, type, listAllElementTypes)</summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<ElementFormatInfoWithCount>>> ElementFormat_ListMultipleForElementAsync(HierarchyElement element, ElementType type, bool listAllElementTypes);
+#endif
 
         /// <summary>CreateElementFormat(elementFormat): the new format id</summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<int>> ElementFormat_CreateAsync(ElementFormat elementFormat);
+#endif
 
         /// <summary>ModifyElementFormat(format)</summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<bool>> ElementFormat_ModifyAsync(ElementFormat format);
+#endif
 
         /// <summary>DeleteElementFormat(elementFormatId)</summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<int>> ElementFormat_DeleteAsync(int elementFormatId);
+#endif
 
         /// <summary>ApplyElementFormat(element, scope, formatInfo): ids of the changed elements</summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<int>>> ElementFormat_ApplyAsync(HierarchyElement element, ElementFormatScope scope, ElementFormatInfo formatInfo);
+#endif
 
         /// <summary>GetMailFieldViewSettings()</summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<MailFieldViewSettings>>> ElementFormat_GetMailFieldViewSettings();
+#endif
     }
 
     public interface ICustomMenuActionProvider

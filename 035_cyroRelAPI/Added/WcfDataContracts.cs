@@ -93,10 +93,10 @@ namespace cyroRel.API.Service
     public partial class LocalizationValue { [DataMember] public string Key { get; set; } [DataMember] public string Value { get; set; } [DataMember] public string Language { get; set; } [DataMember] public string Area { get; set; } }
 
     [DataContract(Name = "UserInfo", Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API")]
-    public partial class UserInfo { [DataMember] public int Id { get; set; } [DataMember] public string Name { get; set; } [DataMember] public string FullName { get; set; } [DataMember] public string Email { get; set; } [DataMember] public int TenantId { get; set; } }
+    public partial class UserInfo { [DataMember] public int Id { get; set; } [DataMember] public string Name { get; set; } [DataMember] public string DisplayName { get; set; } [DataMember] public string FullName { get; set; } [DataMember] public string Email { get; set; } [DataMember] public int TenantId { get; set; } }
 
     [DataContract(Name = "GroupInfo", Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API")]
-    public partial class GroupInfo { [DataMember] public int Id { get; set; } [DataMember] public string Name { get; set; } [DataMember] public string Description { get; set; } [DataMember] public string Email { get; set; } [DataMember] public int TenantId { get; set; } }
+    public partial class GroupInfo { [DataMember] public int Id { get; set; } [DataMember] public string Name { get; set; } [DataMember] public string DisplayName { get; set; } [DataMember] public string Description { get; set; } [DataMember] public string Email { get; set; } [DataMember] public int TenantId { get; set; } }
 
     [DataContract(Name = "LookupRepository", Namespace = "http://schemas.datacontract.org/2004/07/HierarchyCommon")]
     public partial class LookupRepository { [DataMember] public int Id { get; set; } [DataMember] public string Name { get; set; } [DataMember] public string Description { get; set; } [DataMember] public int TenantId { get; set; } }

@@ -839,6 +839,7 @@ namespace cyroRel.API
         /// <param name="workflow"></param>Workflow
         /// <param name="optionalItemUris">Additionals ItemUri which shoud be put in the url query</param>auch als ItemUri1, ItemUri2, ...
         /// <returns></returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public static string GetWorkflowStartURL(this Workflow workflow, 
             IHierarchyProvider hierarchyProvider, List<string> optionalItemUris = null)
         {
@@ -911,6 +912,7 @@ namespace cyroRel.API
                 return wfUri.ToString();
             }
         }
+#endif
         #endregion
 
         #region Methods for conversation
@@ -980,6 +982,7 @@ namespace cyroRel.API
         /// first called, and the process service gets the same registry instance that the registry
         /// factory returns.
         /// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         [SupportedOSPlatform("windows7.0")]
         public static void EnsureCommonServiceInitialized()
         {
@@ -991,6 +994,7 @@ namespace cyroRel.API
                 Common.Services.CommonService.Initialize(() => registryUtil.Value, () => processService.Value);
             }
         }
+#endif
 
         #endregion
     }

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Nornenia.Security;
+using AclInfo = Nornenia.Security.AclInfo;
 
 namespace cyroRel.API
 {
@@ -14,6 +15,7 @@ namespace cyroRel.API
     public partial class HierarchyProvider : IHierarchyProvider
     {
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<AssignedRights>>> Security_RepositoryGetAssignedRightsAsync(int aclId)
         {
 	        // The stopwatch is disposed only after the return value is produced, so the timing
@@ -38,7 +40,9 @@ namespace cyroRel.API
 		        return result;
 	        }
         }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<SecurityRule>>> Security_RepositoryGetElementFormatSecurityRuleAsync(int formatId)
         {
 	        using (StartStopWatch("Security_RepositoryGetElementFormatSecurityRuleAsync"))
@@ -51,11 +55,13 @@ namespace cyroRel.API
 		        return result;
 	        }
         }
+#endif
 
         /// <summary>
         /// itemType and itemUri go through unchanged to whichever channel is active, and tenantId
         /// selects the tenant on the remote side.
         /// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<ExtendedAcl>> Security_RepositoryGetExtendedSecurityAsync(int tenantId, ItemType itemType, string itemUri)
         {
 	        using (StartStopWatch("Security_RepositoryGetExtendedSecurityAsync"))
@@ -70,7 +76,9 @@ namespace cyroRel.API
 		        return result;
 	        }
         }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<SecurityRule>>> Security_RepositoryGetItemSecurityRuleAsync(string itemUri)
         {
 	        using (StartStopWatch("Security_RepositoryGetItemSecurityRuleAsync"))
@@ -83,7 +91,9 @@ namespace cyroRel.API
 		        return result;
 	        }
         }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<AclInfo>> Security_RepositoryGetSecurityAsync(string itemUri)
         {
 	        using (StartStopWatch("Security_RepositoryGetSecurityAsync"))
@@ -96,11 +106,13 @@ namespace cyroRel.API
 		        return result;
 	        }
         }
+#endif
 
         /// <summary>
         /// Returns the non-generic result because assigning a rule yields no payload, only success
         /// or failure. The format's rule is applied to the item given by itemUri.
         /// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult> Security_RepositorySetItemSecurityRuleAsync(string itemUri, int formatId)
         {
 	        using (StartStopWatch("Security_RepositorySetItemSecurityRuleAsync"))
@@ -115,5 +127,6 @@ namespace cyroRel.API
 		        return result;
 	        }
         }
+#endif
     }
 }

@@ -28,6 +28,7 @@ namespace cyroRel.API
 
     public partial class HierarchyProvider
     {
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<Tuple<List<TreeItem>, HierarchyDocument>>> 
             ShellExtension_GetTreeItemsAndDocumentAsync(string path)
         {
@@ -53,6 +54,7 @@ namespace cyroRel.API
 
             return result;
         }
+#endif
     }
 }
 
@@ -76,6 +78,7 @@ namespace cyroRel.API
         /// <returns>
         /// A <see cref="HierarchyProviderResult{TResult}"/> containing a list of <see cref="MyUserResource"/>.
         /// </returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<MyUserResource>>> 
             User_GetMyResources(MyUserResourceItem[] resourceItems, MyUserResourceType[] resourceTypes, bool includeImages, bool includeSearchCounts)
         {
@@ -103,6 +106,7 @@ namespace cyroRel.API
 
             return result;
         }
+#endif
 
         #endregion
 
@@ -112,6 +116,7 @@ namespace cyroRel.API
         /// Item1 marks failure, Item2 is the group, Item3 the exception if any; a group missing
         /// from the result sets Item1 with no exception.
         /// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         private async Task<(bool, UnifyGroup, Exception)> UserGroup_GetGroupsAndUsersByGroupIdGrpc(int groupId, Func<NameValueCollectionEx> parameters)
         {
             (bool, UnifyGroup, Exception) result = (false, null, null);
@@ -169,6 +174,7 @@ namespace cyroRel.API
 
             return result;
         }
+#endif
 
         #endregion
     }
@@ -184,6 +190,7 @@ namespace cyroRel.API
     {
         #region WCF
 
+#if OLDER_WCFUNIFYASYNC // another generation (raw result, BuildChannelInfo/ShouldRetry exist nowhere); the TaskResult-shaped WcfUnifyAsync the other partial files await is built
         /// <summary>
         /// Asynchronous wrapper and logging of WCF Calls with retry.
         /// </summary>
@@ -222,6 +229,7 @@ namespace cyroRel.API
             }
         }
 
+#endif
         #endregion
     }
 }
@@ -241,6 +249,7 @@ namespace cyroRel.API
             HierarchyProvider  = hierarchyProvider  ?? throw new ArgumentNullException(nameof(hierarchyProvider));
         }
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<TaskResult<BreadcrumbData>> GetBreadcrumbDataWithDeleted(ItemURI itemURI)
         {
             var parts = new List<String>();
@@ -322,7 +331,9 @@ namespace cyroRel.API
                 return ex.NewFailureTaskResult<BreadcrumbData>();
             }
         }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         private BreadcrumbDataDeletedValues CalculateBreadcrumbDeleted(BreadcrumbItem p1)
         {
             // Deleted takes precedence over AnyParentDeleted.
@@ -338,6 +349,7 @@ namespace cyroRel.API
 
             return BreadcrumbDataDeletedValues.NotDeleted;
         }
+#endif
 
         private ItemURI CreateItemURI(string itemUri, bool doNotThrow = false)
         {

@@ -18,18 +18,16 @@ using System.Runtime.Versioning;
 using System.ServiceModel;
 using System.Threading;
 using System.Threading.Tasks;
-using static cyroRel.API.HierarchyOperationResult;
 using cyroRel.API.Breadcrumb;
 using cyroRel.API.Service;
 using cyroRel.Utils;
 using cyroRel.Registry;
-using ItemPermission = Nornenia.Unify.Common.ItemPermission;
 using log4net;
 using ThreadState = System.Threading.ThreadState;
-using static cyroRel.API.ShareResources;
 
 namespace cyroRel.API
 {
+    using NorneniaStopWatch = Nornenia.Unify.Common.NorneniaStopWatch; // the global namespace NorneniaStopWatch (032) hides the type
     public partial class HierarchyProvider : IHierarchyProvider
     {
         #region Element
@@ -40,6 +38,7 @@ namespace cyroRel.API
         /// <param name="modifiedElement">The modified element.</param>
         /// <param name="document">The document.</param>
         /// <returns>A Task containing a HierarchyProviderResult of HierarchyElement.</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         [SupportedOSPlatform("windows7.0")]
         public async Task<HierarchyProviderResult<HierarchyElement>> Element_ModifyAsync(HierarchyElement modifiedElement, HierarchyDocument document = null)
         {
@@ -169,6 +168,7 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
+#endif
 
         /// <summary>
         /// Modifies the image of an element asynchronously.
@@ -177,6 +177,7 @@ namespace cyroRel.API
         /// <param name="image">The new image.</param>
         /// <param name="imagePath">The path of the image.</param>
         /// <returns>A Task containing a HierarchyProviderResult.</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         [SupportedOSPlatform("windows7.0")]
         private async Task<HierarchyProviderResult> Element_ModifyImageAsync(string docItemUri, Image image, string imagePath)
         {
@@ -252,6 +253,7 @@ namespace cyroRel.API
             _log.MyDebug(() => modifyDocument);
             return modifyDocument;
         }
+#endif
 
         /// <summary>
         /// Renames an element asynchronously.
@@ -303,6 +305,7 @@ namespace cyroRel.API
         /// <param name="image">The image.</param>
         /// <param name="imagePath">The path of the image.</param>
         /// <returns>A Task containing a HierarchyProviderResult of CreateDocumentResult.</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         [SupportedOSPlatform("windows7.0")]
         private async Task<HierarchyProviderResult<CreateDocumentResult>> Element_SetImageAsync(HierarchyElement element, Image image, string imagePath)
         {
@@ -356,6 +359,7 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
+#endif
 
         /// <summary>
         /// Clears the contents of an element asynchronously.
@@ -426,6 +430,7 @@ namespace cyroRel.API
         /// </summary>
         /// <param name="newSite">The new global site.</param>
         /// <returns>A Task containing a HierarchyProviderResult of string.</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<string>> GlobalSite_CreateAsync(GlobalSite newSite)
         {
             Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => newSite);
@@ -448,12 +453,14 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
+#endif
 
         /// <summary>
         /// Modifies a global site asynchronously.
         /// </summary>
         /// <param name="modifySite">The global site to modify.</param>
         /// <returns>A Task containing a HierarchyProviderResult.</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult> GlobalSite_ModifyAsync(GlobalSite modifySite)
         {
             Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => modifySite);
@@ -473,6 +480,7 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
+#endif
 
         /// <summary>
         /// Gets a global site asynchronously.
@@ -502,6 +510,7 @@ namespace cyroRel.API
         /// </summary>
         /// <param name="result">The task result to fix.</param>
         /// <returns>The fixed task result.</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         private TaskResult<GlobalSite> FixResult(TaskResult<GlobalSite> result, [System.Runtime.CompilerServices.CallerMemberName] string memberName = null)
         {
             // Failed or empty results are returned untouched. Only a received site has its users
@@ -513,6 +522,7 @@ namespace cyroRel.API
 
             return result;
         }
+#endif
 
         #endregion GlobalSite
     }

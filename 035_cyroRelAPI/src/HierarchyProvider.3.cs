@@ -23,13 +23,10 @@ using System.Security.Cryptography;
 using System.Text.Json;
 using System.Threading.Tasks;
 using static cyroRel.API.Breadcrumb.IBreadcrumbProviderEx;
-using static cyroRel.API.HierarchyResults;
-using static cyroRel.API.INotifier;
-using static cyroRel.Api.UserGroup;
-using static Nornenia.Unify.Common.DocListPagingOptionEx;
 
 namespace cyroRel.API
 {
+    using NorneniaStopWatch = Nornenia.Unify.Common.NorneniaStopWatch; // the global namespace NorneniaStopWatch (032) hides the type
   public partial class HierarchyProvider : IBreadcrumbProviderEx, IHierarchyProvider, IDocumentProvider, IDocument_GetByItemUriAsync, IElementProvider, IItemLinkProvider, IElementLinkProvider, IElementFormatProvider, ICustomMenuActionProvider, IFolderItemProvider, ILayoutProvider, INotificationProvider, IPluginProvider, IReminderProvider, ISearchProvider, ISecurityProvider, ISettingProvider, IShareProvider, IShellExtensionProvider, ITreeItemProvider, IUserGroupProvider, IWorkflowProvider, ILocalizationProvider, ILookupProvider, ISqlProvider, IJobQueueProvider, IItemNoteProvider, IBreadcrumbProvider, ITemplateProvider, IPurgeRequestProvider, IFolderTemplateProvider, IDisposable, IStreamHierarchyProvider, INotifyPropertyChanged<IHierarchyProviderState>, System.ComponentModel.INotifyPropertyChanged, IHierarchyProviderInternal, IPluginProviderInternal
   {
     /// <summary>
@@ -140,9 +137,11 @@ namespace cyroRel.API
         Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => uri, () => desiredProperties);
         using NorneniaStopWatch psw = StartStopWatch(_provider, "DocListGetSchemaAsync");
         _log.MyDebug(parameters, "", "DocListGetSchemaAsync");
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         TaskResult<DocListSchema> taskResult = gRpcActive
           ? await GrpcAsync<DocListSchema>(a => a.DocListGetSchema(uri, desiredProperties, State), parameters, "DocListGetSchemaAsync")
           : await WcfUnifyAsync<DocListSchema>(a => a.DocListGetSchemaAsync((object)uri, desiredProperties), parameters, "DocListGetSchemaAsync");
+#endif
         HierarchyProviderResult<DocListSchema> result = taskResult.ToHierarchyProviderResult<DocListSchema>((Collection<NameValue>)parameters());
         _log.MyDebug(() => result, "", "DocListGetSchemaAsync");
         return result;
@@ -201,6 +200,7 @@ namespace cyroRel.API
         _hierarchyProvider = hierarchyProvider ?? throw new ArgumentNullException(nameof(hierarchyProvider));
       }
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public string? CurrentUserDisplayName
       {
         get
@@ -209,7 +209,9 @@ namespace cyroRel.API
           return _hierarchyProvider.GetCurrentUserSync()?.DisplayName;
         }
       }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public async Task<HierarchyElement> fetchHierarchyElement(string itemUriOrLink, Action<string, Exception>? addError = null)
       {
         try
@@ -228,20 +230,26 @@ namespace cyroRel.API
           throw;
         }
       }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public async Task<HierarchyDocument?> fetchHierarchyDocument(string itemUri)
       {
         var documentResult = await _hierarchyProvider.Document_GetByItemUriAsync(itemUri, false);
         return documentResult.Result;
       }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public async Task<ElementFormat> fetchElementFormat(string itemUriOrLink)
       {
         var result = await _hierarchyProvider.ElementFormat_GetByItemUriAsync(new ItemURI(itemUriOrLink));
         if (result.Result is not null) return result.Result;
         throw new Exception("ElementFormat not found but got not error? itemUriOrLink=$" + itemUriOrLink);
       }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public async Task<DocTemplate?> fetchDocTemplate(string pluginVersion, string templateId)
       {
         var templatesResult = await _hierarchyProvider.DocTemplate_FindAsync(new DocTemplateFilter
@@ -252,6 +260,7 @@ namespace cyroRel.API
         // templates share the ID.
         return templatesResult.Result?.SingleOrDefault();
       }
+#endif
     }
 
     /// <summary>
@@ -328,6 +337,7 @@ namespace cyroRel.API
         }
       }
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       private async Task<HierarchyElement> fetchHierarchyElement(string itemUri)
       {
         var hierarchyElementResult = await _hierarchyProvider.Element_GetAsync(itemUri);
@@ -335,6 +345,7 @@ namespace cyroRel.API
         // value.
         return hierarchyElementResult.Result;
       }
+#endif
     }
 
     internal partial class ElementListProvider : IItemListProvider

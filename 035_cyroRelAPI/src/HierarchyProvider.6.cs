@@ -29,6 +29,7 @@ namespace cyroRel.API
         /// <param name="itemUri">Item URI used to resolve the matching archive options entry.</param>
         /// <param name="refresh">Whether the cached server settings should be refreshed first.</param>
         /// <returns>The archive options for the requested item URI.</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<Nornenia.Unify.Common.ServerSettings.ArchiveOptions>> GlobalSite_FindArchiveOptionsAsync(string itemUri, bool refresh)
         {
             // refresh is passed to the stopwatch, so the timing entry can tell a refreshed lookup
@@ -60,6 +61,7 @@ namespace cyroRel.API
 
             return result.ToHierarchyProviderResult();
         }
+#endif
 
         #region Item Notes
 
@@ -69,6 +71,7 @@ namespace cyroRel.API
         /// <param name="itemUri">The itemUri.</param>
         /// <param name="comment_id">The note Id</param>
         /// <returns>Whether the note was deleted.</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<bool>> ItemNotes_DeleteAsync(string itemUri, long comment_id)
         {
             using var __s = StartStopWatch("ItemNotes_DeleteAsync");
@@ -98,12 +101,14 @@ namespace cyroRel.API
 
             return result;
         }
+#endif
 
         /// <summary>
         /// Lists item notes.
         /// </summary>
         /// <param name="request">The request.</param>
         /// <returns>The notes.</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<ListItemNotesResult>> ItemNotes_ListAsync(
             ListItemNotesRequest request)
         {
@@ -139,6 +144,7 @@ namespace cyroRel.API
 
             return result;
         }
+#endif
 
 
         /// <summary>
@@ -147,6 +153,7 @@ namespace cyroRel.API
         /// <param name="itemUri">The itemUri.</param>
         /// <param name="newUserNote">The note.</param>
         /// <returns>Note's content.</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<UserNote>> ItemNotes_CreateAsync(string itemUri,
             UserNote newUserNote)
         {
@@ -187,6 +194,7 @@ namespace cyroRel.API
             
             return result;
         }
+#endif
 
         /// <summary>
         /// Adds a new item note.
@@ -194,6 +202,7 @@ namespace cyroRel.API
         /// <param name="itemUri">The itemUri.</param>
         /// <param name="itemNote">The note.</param>
         /// <returns>Note's content.</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<ItemNote>> ItemNotes_CreateAsync(string itemUri,
             ItemNote itemNote)
         {
@@ -228,6 +237,7 @@ namespace cyroRel.API
 
             return result;
         }
+#endif
         
 #if OLDER_VERSION_OF_ITEMNOTES_MODIFY // HierarchyProvider.ItemNotes.cs holds the built ItemNotes_ModifyAsync(string, UserNote)
         /// <summary>

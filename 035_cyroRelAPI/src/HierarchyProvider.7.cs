@@ -19,7 +19,9 @@ using Nornenia.API;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
 using Nornenia.WCF;
-using static Nornenia.API.Http.ProxyHelper;
+using LookupOptions = Nornenia.API.LookupOptions;
+using LookupOptionsWithFilters = Nornenia.API.LookupOptionsWithFilters;
+using LookupUpdateMultipleRows = Nornenia.WCF.LookupUpdateMultipleRows;
 using PurgeCommon = cyroRel.Common.Purge.Common;
 
 
@@ -40,6 +42,7 @@ namespace cyroRel.API
         /// <param name="linkRepID">Link repository id.</param>
         /// <param name="linkRepValue">Used to filter master repository rows which have links to given link row.</param>
         /// <param name="lookupOptions">Lookup filters etc.</param>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<Dictionary<string, object>>>> Lookup_GetFilteredMasterLinkRowsAsync(int masterRepID, int linkRepID, string linkRepValue, LookupOptions lookupOptions)
         {
             // The using declaration disposes the stopwatch when the method returns, on the gRPC
@@ -70,12 +73,14 @@ namespace cyroRel.API
             Extensions.MyDebug(_log, () => result);
             return result;
         }
+#endif
 
         /// <summary>
         /// Async rows lookup.
         /// </summary>
         /// <param name="repositoryId">Repository id.</param>
         /// <param name="lookupOptions">Lookup filters etc.</param>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<Dictionary<string, object>>>> Lookup_GetRowsFiltered(int repositoryId, LookupOptionsWithFilters lookupOptions)
         {
             using var stopwatch = StartStopWatch();
@@ -107,10 +112,12 @@ namespace cyroRel.API
             Extensions.MyDebug(_log, () => result);
             return result;
         }
+#endif
 
         /// <summary>
         /// Async update of multiple lookup rows.
         /// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<LookupUpdateMultipleRows>>> Lookup_UpdateMultipleRowsAsync(string itemUriText, int repositoryId, List<Dictionary<string, object>> values)
         {
             using var stopwatch = StartStopWatch();
@@ -140,6 +147,7 @@ namespace cyroRel.API
             Extensions.MyDebug(_log, () => result);
             return result;
         }
+#endif
 
         #endregion
 
@@ -148,6 +156,7 @@ namespace cyroRel.API
         /// Ensures all things needed for Purge Module. Ensures Lookup Repository for Purge Request.
         /// </summary>
         /// <returns></returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult> PurgeRequest_EnsureLookupsAsync()
         {
             using var _ = StartStopWatch();
@@ -191,5 +200,6 @@ namespace cyroRel.API
             Extensions.MyDebug(_log, () => result);
             return result;
         }
+#endif
     }
 }

@@ -5,6 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Security.Cryptography.X509Certificates;
 using System.ServiceModel;
 using System.Threading.Tasks;
+using Nornenia.Unify.CommonItemURI;
 using Grpc.Core;
 using cyroRel.API.Breadcrumb;
 using cyroRel.API.GRPC;
@@ -39,7 +40,8 @@ namespace cyroRel.API
 		/// Builds a search query from key/value pairs, each applied in list order. An empty list
 		/// yields the default query as a success.
 		/// </summary>
-		private async Task<HierarchyProviderResult<SearchQuery>> Search_ConvertUri(IList<KeyValuePair<string, string>> data,
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
+		public async Task<HierarchyProviderResult<SearchQuery>> Search_ConvertUri(IList<KeyValuePair<string, string>> data,
 		                                                                           IAllFormFieldsCache cache)
 		{
 			// Disposing the stopwatch at the end of the method times the whole conversion,
@@ -91,12 +93,14 @@ namespace cyroRel.API
 			_log.MyDebug(() => result, methodName: "Search_ConvertUri");
 			return result;
 		}
+#endif
 
 		/// <summary>
 		/// Loads one search form by id. Failures come back inside the result rather than as
 		/// exceptions.
 		/// </summary>
-		async Task<HierarchyProviderResult<SearchForm>> IHierarchyProvider.Search_GetFormAsync(int formId)
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
+		async Task<HierarchyProviderResult<SearchForm>> ISearchProvider.Search_GetFormAsync(int formId)
 		{
 			using var stopWatch = StartStopWatch("Search_GetFormAsync");
 
@@ -135,6 +139,7 @@ namespace cyroRel.API
 			_log.MyDebug(() => result, methodName: "Search_GetFormAsync");
 			return result;
 		}
+#endif
 
 		#region Security
 
@@ -142,7 +147,8 @@ namespace cyroRel.API
 		/// Reads the rights the current caller holds on one document. Both transports take the item
 		/// URI unchanged.
 		/// </summary>
-		internal async Task<HierarchyProviderResult<DocumentRightList>> Security_GetDocumentRights(string itemUri)
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
+		public async Task<HierarchyProviderResult<DocumentRightList>> Security_GetDocumentRights(string itemUri)
 		{
 			using var stopWatch = StartStopWatch("Security_GetDocumentRights");
 			_log.MyDebug(() => new NameValueCollectionEx
@@ -174,12 +180,14 @@ namespace cyroRel.API
 			_log.MyDebug(() => result, methodName: "Security_GetDocumentRights");
 			return result;
 		}
+#endif
 
 		/// <summary>
 		/// Reads folder-level document rights for the item URI, with the same transport switch and
 		/// result wrapping as the document variant.
 		/// </summary>
-		internal async Task<HierarchyProviderResult<FolderDocumentRights>> Security_GetFolderRights(string itemUri)
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
+		public async Task<HierarchyProviderResult<FolderDocumentRights>> Security_GetFolderRights(string itemUri)
 		{
 			using var stopWatch = StartStopWatch("Security_GetFolderRights");
 			_log.MyDebug(() => new NameValueCollectionEx
@@ -211,11 +219,13 @@ namespace cyroRel.API
 			_log.MyDebug(() => result, methodName: "Security_GetFolderRights");
 			return result;
 		}
+#endif
 
 		/// <summary>
 		/// Asks the server whether a single right is granted on a document URI or link; the answer
 		/// is the boolean inside the result, and a failed call is not the same as false.
 		/// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		async Task<HierarchyProviderResult<bool>> ISecurityProvider.Security_IsAllowedAsync(string docUriOrLink, DocumentRights right)
 		{
 			using var stopWatch = StartStopWatch("Security_IsAllowedAsync");
@@ -253,12 +263,14 @@ namespace cyroRel.API
 			_log.MyDebug(() => result, methodName: "Security_IsAllowedAsync");
 			return result;
 		}
+#endif
 
 		/// <summary>
 		/// Overload that also sends a property list to the extended check. The properties are
 		/// passed to the server but are left out of the logged and returned parameters, so logs
 		/// show only the URI and the right.
 		/// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		async Task<HierarchyProviderResult<bool>> ISecurityProvider.Security_IsAllowedAsync(string docUriOrLink, DocumentRights right,
 		                                                                                    List<NameValue> properties)
 		{
@@ -297,6 +309,7 @@ namespace cyroRel.API
 			_log.MyDebug(() => result, methodName: "Security_IsAllowedAsync");
 			return result;
 		}
+#endif
 
 		#endregion
 	}

@@ -25,6 +25,7 @@ namespace cyroRel.API
     {
         #region SecurityService
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<bool>> Security_IsAllowedAsync(string itemUri, FolderRights right)
         {
             // parameters is a local function rather than a value, so a fresh name/value collection
@@ -53,7 +54,9 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<bool>> Security_IsAllowedAsync(string itemUri, FolderRights right, List<NameValue> properties)
         {
             // Only itemUri and right are recorded here. The properties list reaches the server but
@@ -74,7 +77,9 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<bool>> Security_RepositoryAssignRulesAsync(string itemUri, int formatId, Dictionary<SecurityRule, List<AssignedRights>> rulesRights)
         {
             // rulesRights travels to the server but is not recorded. Only the target item and
@@ -93,11 +98,13 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
+#endif
 
         /// <summary>
         /// The int result carries the server's value for the newly created rule. The returned
         /// result wraps it together with the logged inputs.
         /// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<int>> Security_RepositoryCreateItemSecurityRuleAsync(string itemUri, string name, string desc)
         {
             NameValueCollectionEx parameters() => new() { { "itemUri", itemUri }, { "name", name }, { "desc", desc } };
@@ -110,7 +117,9 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult> Security_RepositoryDefineSecurityRuleParametersAsync(string itemUri, int ruleId, List<SecurityRuleParam> secparam)
         {
             NameValueCollectionEx parameters() => new() { { "itemUri", itemUri }, { "secparam", secparam } };
@@ -121,7 +130,9 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult> Security_RepositoryDeleteItemSecurityRuleAsync(string itemUri, int ruleId)
         {
             NameValueCollectionEx parameters() => new() { { "itemUri", itemUri }, { "ruleId", ruleId } };
@@ -132,11 +143,13 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
+#endif
 
         /// <summary>
         /// This takes only an ACL id and no item URI, so the logged parameters hold nothing but
         /// that id.
         /// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<AssignedRights>>> Security_RepositoryGetAclRulesRightsAsync(int aclId)
         {
             NameValueCollectionEx parameters() => new() { { "aclId", aclId } };
@@ -153,6 +166,7 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
+#endif
         #endregion
     }
 }

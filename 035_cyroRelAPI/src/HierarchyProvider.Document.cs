@@ -15,6 +15,7 @@ namespace cyroRel.API
 		/// <summary>
 		/// Move a document/file from old location to new location
 		/// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		public async Task<HierarchyProviderResult<string>> Document_MoveAsync(HierarchyDocument sourceDocument, string targetItemUri)
 		{
 			using (StartStopWatch("Document_MoveAsync"))
@@ -110,10 +111,12 @@ namespace cyroRel.API
 				return result;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Move an element/folder from old location to new location
 		/// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		public async Task<HierarchyProviderResult<string>> Element_MoveAsync(HierarchyElement sourceFolder, HierarchyElement targetFolder)
 		{
 			using (StartStopWatch("Element_MoveAsync"))
@@ -175,5 +178,6 @@ namespace cyroRel.API
 				return result;
 			}
 		}
+#endif
 	}
 }

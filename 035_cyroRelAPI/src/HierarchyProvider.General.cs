@@ -21,6 +21,7 @@ namespace cyroRel.API
 		/// <summary>
 		/// Gets the current logged in user remotely, or from cache if the value was already set.
 		/// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		public async Task<UnifyUser> GetCurrentUser()
 		{
 			var userId = CurrentUserId;
@@ -59,10 +60,12 @@ namespace cyroRel.API
 
 			return userInfo?.ToUnifyUser();
 		}
+#endif
 
 		/// <summary>
 		/// Gets the current logged in user remotely, or from cache if the value was already set.
 		/// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		public async Task<UserDetails> GetCurrentUserDetails()
 		{
 			var userId = CurrentUserId;
@@ -97,7 +100,9 @@ namespace cyroRel.API
 			// Reached only when the call failed; cached is always null here.
 			return cached;
 		}
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		public async Task<HierarchyProviderResult<string>> GetWebDavFromUri(string itemUri)
 		{
 			using (StartStopWatch("GetWebDavFromUri"))
@@ -128,7 +133,9 @@ namespace cyroRel.API
 				return result;
 			}
 		}
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		public async Task<HierarchyProviderResult<string>> GetUriFromWebDav(string webDavPath)
 		{
 			using (StartStopWatch("GetUriFromWebDav"))
@@ -153,7 +160,9 @@ namespace cyroRel.API
 				return result;
 			}
 		}
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		public async Task<HierarchyProviderResult<UserResourcesQueryResult>> GetUserResources(UserResourcesQueryRequest request)
 		{
 			using (StartStopWatch("GetUserResources"))
@@ -184,7 +193,9 @@ namespace cyroRel.API
 				return result;
 			}
 		}
+#endif
 
+#if NORNENIA_WEBAU_CLIENT // no caller; the "webau" REST client (_restApiClient, ArchiveAssociation) exists in no part
 		private async Task<HierarchyProviderResult<ArchiveOptions>> FindArchiveOptionsFromNorneniaWebauApi(string itemUri, bool refresh = false)
 		{
 			try
@@ -236,6 +247,7 @@ namespace cyroRel.API
 
 			return null;
 		}
+#endif
 
 		#endregion
 

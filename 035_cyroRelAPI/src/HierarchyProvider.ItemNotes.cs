@@ -13,6 +13,9 @@ using Nornenia.API;
 using Nornenia.Unify.CommonItemURI;
 using Nornenia.Unify.Common;
 using static cyroRel.API.HierarchyProvider;
+using UserNote = Nornenia.API.UserNote;
+using LookupOptions = Nornenia.API.LookupOptions;
+using RepositoryField = HierarchyCommon.RepositoryField;
 
 namespace cyroRel.API
 {
@@ -58,6 +61,7 @@ namespace cyroRel.API
         /// Reads notes of one item; comment_id, pageSize and pageNum are passed through unchanged,
         /// including null.
         /// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<UserNote>>> ItemNotes_ReadAsync(
             string itemUri, long? comment_id, int? pageSize, int? pageNum)
         {
@@ -101,10 +105,12 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
+#endif
         /// <summary>
         /// Deletes the given rows of a lookup table and, on success, drops this repository's cached
         /// lookup data.
         /// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<bool>> Lookup_DeleteRowsAsync(
             string itemUriText, int repositoryId, List<int> seqId)
         {
@@ -136,7 +142,9 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<RepositoryField>>> Lookup_GetFieldsAsync(int repositoryId)
         {
             NameValueCollectionEx GetArgs() => new NameValueCollectionEx
@@ -165,11 +173,13 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
+#endif
 
         /// <summary>
         /// Reads master values for a linked lookup value; nothing from this call is put in the
         /// lookup cache.
         /// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<Dictionary<string, object>>>>
             Lookup_GetMasterFieldValuesAsync(
                 int masterRepID, int linkRepID, string linkRepValue, LookupOptions lookupOptions)
@@ -199,7 +209,9 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<ItemNote>> ItemNotes_ModifyAsync(string itemUri,
             ItemNote itemNote)
         {
@@ -235,7 +247,9 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<UserNote>> ItemNotes_ModifyAsync(string itemUri,
             UserNote toModifyUserNote)
         {
@@ -269,5 +283,6 @@ namespace cyroRel.API
             _log.MyDebug(()=>result);
             return result;
         }
+#endif
     }
 }

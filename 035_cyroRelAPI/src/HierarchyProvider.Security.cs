@@ -7,8 +7,10 @@ using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
 
 namespace cyroRel.API;
+using NorneniaStopWatch = Nornenia.Unify.Common.NorneniaStopWatch; // the global namespace NorneniaStopWatch (032) hides the type
 public partial class HierarchyProvider
 {
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
     public async Task<HierarchyProviderResult> Security_RepositorySetSecurityRuleAsync(string itemUri, SecurityRule rule, List<AssignedRights> rights)
     {
         using NorneniaStopWatch psw = StartStopWatch("Security_RepositorySetSecurityRuleAsync");
@@ -22,4 +24,5 @@ public partial class HierarchyProvider
         _log.MyDebug(() => result, "", "Security_RepositorySetSecurityRuleAsync");
         return result;
     }
+#endif
 }

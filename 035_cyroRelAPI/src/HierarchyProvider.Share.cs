@@ -6,8 +6,10 @@ using cyroRel.API.UnifyWcfService;
 using Nornenia.Unify.Common;
 
 namespace cyroRel.API;
+using NorneniaStopWatch = Nornenia.Unify.Common.NorneniaStopWatch; // the global namespace NorneniaStopWatch (032) hides the type
 public partial class HierarchyProvider
 {
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
     public async Task<HierarchyProviderResult<List<DocumentShareInfo>>> Share_GetShareInfosDocumentsAsync(string itemUri, int? shareId, bool withoutPermissions, bool calculateBreadCrumb)
     {
         using NorneniaStopWatch psw = StartStopWatch("Share_GetShareInfosDocumentsAsync");
@@ -23,11 +25,13 @@ public partial class HierarchyProvider
         _log.MyDebug(() => result, methodTag: "Share_GetShareInfosDocumentsAsync");
         return result;
     }
+#endif
 
     /// <summary>
     /// Mirrors the document variant but returns element share infos; keep the two methods in step
     /// when changing parameters or transport selection.
     /// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
     public async Task<HierarchyProviderResult<List<ElementShareInfo>>> Share_GetShareInfosElementsAsync(string itemUri, int? shareId, bool withoutPermissions, bool calculateBreadCrumb)
     {
         using NorneniaStopWatch psw = StartStopWatch("Share_GetShareInfosElementsAsync");
@@ -40,5 +44,6 @@ public partial class HierarchyProvider
         _log.MyDebug(() => result, methodTag: "Share_GetShareInfosElementsAsync");
         return result;
     }
+#endif
 
 }

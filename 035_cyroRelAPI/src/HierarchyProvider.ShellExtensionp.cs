@@ -9,8 +9,10 @@ using Nornenia.Unify.CommonItemURI;
 
 namespace cyroRel.API;
 
+using NorneniaStopWatch = Nornenia.Unify.Common.NorneniaStopWatch; // the global namespace NorneniaStopWatch (032) hides the type
 public partial class HierarchyProvider
 {
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
     public async Task<HierarchyProviderResult<string>> ShellExtension_GetItemUriFromPathAsync(string path)
     {
         using NorneniaStopWatch psw = StartStopWatch("ShellExtension_GetItemUriFromPathAsync");
@@ -26,7 +28,9 @@ public partial class HierarchyProvider
         _log.MyDebug(() => result, methodTag: "ShellExtension_GetItemUriFromPathAsync");
         return result;
     }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
     public async Task<HierarchyProviderResult<string>> ShellExtension_GetPathFromItemUriAsync(string rootPath, string itemUri, bool pathOnDisk)
     {
         using NorneniaStopWatch psw = StartStopWatch("ShellExtension_GetPathFromItemUriAsync");
@@ -77,5 +81,6 @@ public partial class HierarchyProvider
         _log.MyDebug(() => result, methodTag: "ShellExtension_GetPathFromItemUriAsync");
         return result;
     }
+#endif
 
 }

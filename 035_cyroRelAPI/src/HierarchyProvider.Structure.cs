@@ -4,8 +4,10 @@ using System.Threading.Tasks;
 using Nornenia.Unify.Common;
 
 namespace cyroRel.API;
+using NorneniaStopWatch = Nornenia.Unify.Common.NorneniaStopWatch; // the global namespace NorneniaStopWatch (032) hides the type
 public partial class HierarchyProvider
 {
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
     public async Task<HierarchyProviderResult<Tuple<List<TreeItem>, HierarchyDocument>>> Treeitem_GetRepositoryItemsFromPathAsync(string path)
     {
         using NorneniaStopWatch psw = StartStopWatch("Treeitem_GetRepositoryItemsFromPathAsync");
@@ -15,5 +17,6 @@ public partial class HierarchyProvider
         HierarchyProviderResult<Tuple<List<TreeItem>, HierarchyDocument>> result = taskResult.ToHierarchyProviderResultNotNull(s => s, PropertyBag);
         return result;
     }
+#endif
 
 }

@@ -23,8 +23,8 @@ using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
-using static Nornenia.Unify.Common.NorneniaWaitCursor;
 using static Nornenia.Unify.Common.Extensions;
+using CustomAction = Nornenia.API.CustomAction;
 
 
 namespace cyroRel.API
@@ -149,6 +149,7 @@ namespace cyroRel.API
             return res;
         }
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         private bool tryGetDocListCache(out List<DocTemplate> docTemplates, DocTemplateFilter searchFilter)
         {
             // The cache is keyed by the current tenant, so a tenant switch never serves another
@@ -156,6 +157,8 @@ namespace cyroRel.API
             docTemplates = Cache.GetDocTemplates(this.GetCurrentTenantIdSync().Value, searchFilter);
             return docTemplates != null;
         }
+#endif
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         private List<DocTemplate> putDocListCache(List<DocTemplate> docTemplates, DocTemplateFilter searchFilter)
         {
             // Entries are stored with the token of the current source. They are dropped by
@@ -163,10 +166,13 @@ namespace cyroRel.API
             Cache.SetDocTemplates(this.GetCurrentTenantIdSync().Value, searchFilter, docTemplates, _allDocTemplatesCancellationTokenSource.Token);
             return docTemplates;
         }
+#endif
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         private void flushDocListCache()
         {
             CacheReset(ref _allDocTemplatesCancellationTokenSource, "AllDocTemplates");
         }
+#endif
 
 
         public async Task<HierarchyProviderResult<List<DocTemplate>>> DocTemplate_FindAllAsync()
@@ -274,6 +280,7 @@ namespace cyroRel.API
             _log.MyDebug(() => res);
             return res;
         }
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<string>> DocTemplate_CalculateTargetDocumentName(DocTemplate template, string targetElementItemUri, IAutoIdGenerator autoIdGenerator)
         {
             // A template without a document name succeeds with a null name and makes no server
@@ -305,6 +312,7 @@ namespace cyroRel.API
 
             return TaskResultTools.NewSuccessHierarchyProviderResult(_document_result.Result.Value);
         }
+#endif
 
     }
 }

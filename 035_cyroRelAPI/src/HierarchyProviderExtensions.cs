@@ -26,6 +26,7 @@ namespace cyroRel.API
       /// <param name="formatDocumentLockedError">A method that presents a nice message if the document is locked (checked out). The document given as a parameter is only refreshed for its CheckedOutDate and CheckedOutStatus property. If this parameter is null, there is no special handling for checked out documents.</param>
       /// <param name="formatDocumentNoAccessError">A method that presents a nice message if the document could be created here but because of the parent folder access not. If this parameter is null, a general error message is presented to the user..</param>
       /// <returns>Formatted message presented to the user.</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static async Task<string> VerifyCheckOutError(this IHierarchyProvider hierarchyProvider, TaskResult failedResult, HierarchyDocument hierarchyDocument, string initialMessage, Func<HierarchyDocument, string> formatDocumentLockedError = null, Func<string> formatDocumentNoAccessError = null)
       {
          if (hierarchyProvider == null)
@@ -136,6 +137,7 @@ namespace cyroRel.API
          }
          return initialMessage;
       }
+#endif
 
       /// <summary>
       /// Verifies the error when saving a document.
@@ -144,6 +146,7 @@ namespace cyroRel.API
       /// <param name="formatDocumentLockedError">A method that presents a nice message if the document is locked (checked out).</param>
       /// <param name="formatDocumentNoAccessError">A method that presents a nice message if the access was denied.</param>
       /// <returns>Formatted message presented to the user.</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       [Obsolete("This method might not work correctly - use the overload with TaskResult!", true)]
       public static async Task<string> VerifyCheckOutError(this IHierarchyProvider hierarchyProvider, Exception exception, HierarchyDocument hierarchyDocument, string initialMessage, Func<HierarchyDocument, string> formatDocumentLockedError = null, Func<string> formatDocumentNoAccessError = null)
       {
@@ -237,6 +240,7 @@ namespace cyroRel.API
          }
          return initialMessage;
       }
+#endif
 
       /// <summary>
       /// Gets the main site item for an item (special folder, document).
@@ -260,6 +264,7 @@ namespace cyroRel.API
       /// <param name="hierarchyProvider"></param>
       /// <param name="itemURI">item uri</param>
       /// <returns></returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static HierarchySiteType GetArea(this IHierarchyProvider hierarchyProvider, ItemURI itemURI)
       {
          if (hierarchyProvider == null)
@@ -282,7 +287,9 @@ namespace cyroRel.API
          // A HierarchyID with no configured site item falls through to None.
          return HierarchySiteType.None;
       }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static bool HasSiteItemSync(this IHierarchyProvider hierarchyProvider, HierarchySiteType siteType, string itemUri)
       {
          // A null provider, a type filter with no match or an unknown URI all give false.
@@ -291,7 +298,9 @@ namespace cyroRel.API
             .ByItemUri(itemUri);
          return siteItem != null; // for folders that are not archived returns false
       }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static bool HasSiteItemSync(this IHierarchyProvider hierarchyProvider, HierarchySiteType siteType, int hierarchyId)
       {
          var siteItem = hierarchyProvider?
@@ -300,6 +309,7 @@ namespace cyroRel.API
             .ByHierarchyId(hierarchyId);
          return siteItem != null; // for folders that are not archived returns false
       }
+#endif
 
       /// <summary>
       /// Gets an item (Hierarchy site) for different type
@@ -466,15 +476,19 @@ namespace cyroRel.API
          return (await hp.GetCurrentUser())?.ID ?? 0;
       }
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static int? GetCurrentUserIdSync(this IHierarchyProvider hp)
       {
          return hp?.GetCurrentUserSync()?.ID;
       }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static int GetCurrentUserIdOrAnonymousSync(this IHierarchyProvider hp)
       {
          return hp?.GetCurrentUserSync()?.ID ?? 0;
       }
+#endif
 
       public static async Task<int?> GetCurrentTenantId(this IHierarchyProvider hp)
       {
@@ -494,15 +508,19 @@ namespace cyroRel.API
          return (await hp.GetCurrentUser())?.TenantId ?? 0;
       }
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static int? GetCurrentTenantIdSync(this IHierarchyProvider hp)
       {
          return hp?.GetCurrentUserSync()?.TenantId;
       }
+#endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static int GetCurrentTenantIdOrSystemSync(this IHierarchyProvider hp)
       {
          // 0 stands for the system tenant when there is no provider or user.
          return hp?.GetCurrentUserSync()?.TenantId ?? 0;
       }
+#endif
    }
 }

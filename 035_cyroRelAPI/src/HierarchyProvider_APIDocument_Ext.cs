@@ -14,7 +14,6 @@ using Nornenia.Unify.CommonItemURI;
 using Nornenia.Unify.WCF;
 using Nornenia.WCF;
 using static Nornenia.Unify.Common.Extensions;
-using static cyroRel.API.HierarchyProviderTools;
 
 namespace cyroRel.API
 {
@@ -29,6 +28,7 @@ namespace cyroRel.API
         /// <param name="progress">Callback receiving percent of progress. Default none.</param>
         /// <param name="overwriteDownloadFiles">Overwrite existing downloads. Default false.</param>
         /// <returns>File path where the document is temporarily downloaded.</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<string>> Document_DownloadPdfAsync(string itemUri, string optionalPath = null, CancellationToken? cancelToken = null, IProgress<int> progress = null,
             bool? overwriteDownloadFiles = false)
         {
@@ -124,6 +124,7 @@ namespace cyroRel.API
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// Get a stream of PDF file.
@@ -132,6 +133,7 @@ namespace cyroRel.API
         ///  <param name="deleteOnClose">Mark temporary file for delete after stream close.</param>
         /// <param name="progress">Callback receiving percent of progress. Default none.</param>
         /// <returns>Stream of retrieve document. The document has to be a convertible.</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<Stream>> Document_GetPdfStreamAsync(string itemUri, bool deleteOnClose, IProgress<int> progress = null)
         {
             using (this.StartStopWatch("Document_GetPdfStreamAsync"))
@@ -174,6 +176,7 @@ namespace cyroRel.API
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// Get WebDav download URL for a file with sharing policy.
@@ -181,6 +184,7 @@ namespace cyroRel.API
         /// <param name="itemUri">Document ItemURI.</param>
         /// <param name="identityAuthentication">Authenticator by the current IIS authentication</param>
         /// <returns>Webdav URL</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<string>> Document_GetWebDavHttpUrlAsync(string itemUri, bool? identityAuthentication = null)
         {
             using (this.StartStopWatch("Document_GetWebDavHttpUrlAsync"))
@@ -202,6 +206,7 @@ namespace cyroRel.API
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// Modify a document with a specified content and meta-attributes.
@@ -211,6 +216,7 @@ namespace cyroRel.API
         /// <param name="progress">Callback receiving percent of progress. Default none.</param>
         /// <param name="cancelToken">Cancellation token to interrupt method. Default none.</param>
         /// <returns>Success of operation.</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult> Document_ModifyContentAndAttributesAsync(HierarchyDocument document, string filepath,
             IProgress<int> progress = null, CancellationToken? cancelToken = null)
         {
@@ -306,5 +312,6 @@ namespace cyroRel.API
                 return result;
             }
         }
+#endif
     }
 }

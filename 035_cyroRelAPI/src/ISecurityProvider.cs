@@ -24,7 +24,9 @@ namespace cyroRel.API
 		/// 	The caller is responsible to display a message, why the user is not allowed for some action.
 		/// 	
 		/// </remarks>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		bool Security_IsAllowed(string docUriOrLink, DocumentRights right);
+#endif
 
 		/// <summary>Checks the user's access right of a particular folder or page.</summary>
 		/// <param name="itemUri"> The item URI or link.</param>
@@ -35,7 +37,9 @@ namespace cyroRel.API
 		/// 	The caller is responsible to display a message, why the user is not allowed for some action.
 		/// 	
 		/// </remarks>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		bool Security_IsAllowed(string itemUri, FolderRights right);
+#endif
 
 		// FootPrint Async API
 
@@ -122,7 +126,9 @@ namespace cyroRel.API
 		/// Reset Security by deleting all rules and inheriting rule
 		/// </summary>
 		/// <param name="itemUri">The item URI.</param>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Security_RepositoryResetSecurityAsync(string itemUri);
+#endif
 
 		/// <summary>
 		/// Compile error on use. Rights are now passed per rule through
@@ -160,26 +166,36 @@ namespace cyroRel.API
 		/// <param name="itemUri">The item URI.</param>
 		/// <param name="rights">The rights.</param>
 		/// <param name="overwriteChildAcls">if set to <c>true</c> [overwrite child acls].</param>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Security_RepositorySetSecurityAsync(string itemUri, List<AssignedRights> rights, bool overwriteChildAcls);
+#endif
 
 		/// <summary>
 		/// Write counterpart of Security_RepositoryGetExtendedSecurityAsync. It takes the whole
 		/// ExtendedAcl instead of separate arguments.
 		/// </summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Security_RepositorySetExtendedSecurityAsync(ExtendedAcl extendedAcl);
+#endif
 
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Security_RepositoryReevaluateSecurityAsync(string itemUri);
+#endif
 
 		/// <summary>
 		/// Format-rule variant. It needs the format id as well as the URI.
 		/// </summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Security_RepositoryReevaluateFormatRuleSecurityAsync(string itemUri, int formatId);
+#endif
 
 		/// <summary>
 		/// Compile error on use. Ordering is no longer a separate call.
 		/// </summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		[Obsolete("This method was replaced with RepositoryAssignRules! Will be removed after 2024.1!", true)]
 		Task<HierarchyProviderResult<bool>> Security_RepositorySetRulesOrder(string itemUri, List<int> ruleIdsInOrder);
+#endif
 
 		/// <summary>
 		/// Replaces the obsolete create, set, define-parameter and set-order members. Keys are
@@ -188,6 +204,8 @@ namespace cyroRel.API
 		/// </summary>
 		Task<HierarchyProviderResult<bool>> Security_RepositoryAssignRulesAsync(string itemUri, int formatId, Dictionary<SecurityRule, List<AssignedRights>> rulesRights);
 
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<string>>> Security_ListAdministrableSitesAsync();
+#endif
 	}
 }

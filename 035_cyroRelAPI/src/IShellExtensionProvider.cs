@@ -14,11 +14,15 @@ namespace cyroRel.API
         /// ShellExtension_GetPathFromItemUriAsync.
         /// </summary>
         Task<HierarchyProviderResult<string>> ShellExtension_GetItemUriFromPathAsync(string path);
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> ShellExtension_GetPathFromItemUriAsync(string itemUri);
+#endif
         /// <summary>
         /// Maps an item URI to a path under the given root on disk, not to a shell path.
         /// </summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> ShellExtension_GetPathOnDiskFromItemUriAsync(string rootPath, string itemUri);
+#endif
         /// <summary>
         /// Returns the tree items for a path together with the document it belongs to, in one call.
         /// </summary>

@@ -89,7 +89,7 @@ public static class LogExtensions
   /// <summary>
   /// Logs the name as a structured "method" property instead of formatting it into the text.
   /// </summary>
-  public static void LogMethodTrace(this ILogger logger, string methodName)
+  public static void LogMethodTrace(this ILogger logger, [System.Runtime.CompilerServices.CallerMemberName] string methodName = "")
   {
     logger?.Verbose("{method}", methodName);
   }

@@ -81,6 +81,10 @@ namespace Nornenia.Unify.Common
 
         public static bool EqualsItemUri(this string itemUri, string other) => itemUri.ItemURIEquals(other);
 
+        /// <summary>WebDAV names are file-system names: compared ordinal, ignoring case (035 SiteItem.ByWebDavName).</summary>
+        public static bool EqualsWebDavName(this string webDavName, string other)
+            => string.Equals(webDavName, other, StringComparison.OrdinalIgnoreCase);
+
         public static bool StartsWithItemUri(this string itemUri, string prefix)
         {
             if (itemUri == null || prefix == null)

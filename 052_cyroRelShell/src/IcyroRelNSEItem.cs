@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using LogicNP.EZNamespaceExtensions;
 
 namespace cyroRel.Shell
 {

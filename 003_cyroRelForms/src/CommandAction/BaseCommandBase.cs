@@ -7,7 +7,6 @@ using Prism.Mvvm;
 using Serilog;
 using System;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.Enums;
 using System.Collections.Generic;
 
 namespace cyroRel.Forms.CommandAction

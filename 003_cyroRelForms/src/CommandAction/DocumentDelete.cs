@@ -6,7 +6,6 @@ using cyroRel.Forms.Controls.ElementTree;
 using cyroRel.Resources;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.WPF.Controls.Folder.Elements.Items;
 using Nornenia.Unify.CommonItemURI;
 using Nornenia.Security;
 using Prism.Events;

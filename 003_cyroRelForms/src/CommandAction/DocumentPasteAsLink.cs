@@ -7,7 +7,6 @@ using cyroRel.Common.WPF.CommonServices;
 using cyroRel.API.ItemValidations;
 using cyroRel.API.Events;
 using cyroRel.API.Plugins;
-using cyroRel.API.Utils;
 using cyroRel.Resources;
 using cyroRel.Utils;
 using cyroRel.WPF.ProgressDialog;
@@ -17,6 +16,8 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.ServiceModel;
 using System.Windows;
+using IItemValidations = cyroRel.Common.IItemValidations;
+using IItemValidationUtils = cyroRel.Common.IItemValidationUtils;
 
 namespace cyroRel.Forms.CommandAction
 {

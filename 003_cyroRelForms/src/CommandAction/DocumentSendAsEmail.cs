@@ -1,5 +1,4 @@
 using cyroRel.API.Plugins;
-using cyroRel.API.Utils;
 using cyroRel.Utils;
 using System.ComponentModel.Composition;
 using System.Linq;

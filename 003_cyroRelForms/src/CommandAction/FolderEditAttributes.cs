@@ -1,5 +1,4 @@
 using cyroRel.API;
-using cyroRel.API.AttributEngine;
 using cyroRel.API.Plugins;
 using cyroRel.API.Events;
 using cyroRel.Forms.Controls.Classification;

@@ -7,7 +7,6 @@ using cyroRel.API;
 using cyroRel.API.PurgeRequest;
 using cyroRel.API.Events;
 using cyroRel.API.Plugins;
-using cyroRel.API.Utils;
 using cyroRel.Common;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Utils;

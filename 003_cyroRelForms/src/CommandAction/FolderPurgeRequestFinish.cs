@@ -4,7 +4,6 @@ using System.ComponentModel.Composition;
 using cyroRel.API;
 using cyroRel.API.PurgeRequest;
 using cyroRel.API.Plugins;
-using cyroRel.API.Utils;
 using cyroRel.Common;
 using cyroRel.Common.WPF.CommonServices;
 using Nornenia.Unify.Common;

@@ -153,7 +153,7 @@ namespace cyroRel.Forms.CommandAction
 
             using (ManualResetEventSlim outlookIsAlive = new ManualResetEventSlim())
             using (ManualResetEventSlim standaloneIsAlive = new ManualResetEventSlim())
-            using (Helper ipcHelperReceive = new Helper(ChannelNames.ClientAliveChannelPrefix))
+            using (cyroRel.API.IPC.Helper ipcHelperReceive = new cyroRel.API.IPC.Helper(ChannelNames.ClientAliveChannelPrefix))
             {
                 // The listener is attached before the ping is sent, so a fast reply is not missed.
                 PingWhoIsAlive(outlookIsAlive, standaloneIsAlive, ipcHelperReceive);
@@ -192,7 +192,7 @@ namespace cyroRel.Forms.CommandAction
             }
         }
 
-        private void PingWhoIsAlive(ManualResetEventSlim outlookIsAlive, ManualResetEventSlim standaloneIsAlive, Helper ipcHelperReceive)
+        private void PingWhoIsAlive(ManualResetEventSlim outlookIsAlive, ManualResetEventSlim standaloneIsAlive, cyroRel.API.IPC.Helper ipcHelperReceive)
         {
             // Replies arrive on the "client_Alive" channel with exactly one data entry naming the
             // client, "Outlook" or "Standalone"; anything else is ignored.
@@ -223,7 +223,7 @@ namespace cyroRel.Forms.CommandAction
                 }
             };
 
-            using (Helper ipcHelperPing = new Helper()) // session-local is fine here
+            using (cyroRel.API.IPC.Helper ipcHelperPing = new cyroRel.API.IPC.Helper()) // session-local is fine here
             {
                 string channelName = ChannelNames.MakeLocalSessionName("WhoIsAlive");
                 _log.Debug("Pinging WhoIsAlive to {LocalChannel} and listening on {ChannelName}...", channelName, ipcHelperReceive.ChannelName);
@@ -236,7 +236,7 @@ namespace cyroRel.Forms.CommandAction
             // either outlook or standalone is alive, just tell selected client to open document
 
             // standalone does not need to restart
-            using (Helper ipcHelperSend = new Helper())
+            using (cyroRel.API.IPC.Helper ipcHelperSend = new cyroRel.API.IPC.Helper())
             {
                 _log.Debug("Sending {Command:l}-Command to {PreferredClient}", IPCMessageCommands.OpenClientLink, preferredClient);
                 // All items go in one message, addressed by the client name in the data array.

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using cyroRel.API;
-using cyroRel.API.Logic;
 using cyroRel.API.Plugins;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Forms.Controls.SelectPreferredClient;

@@ -1,5 +1,4 @@
 using Nornenia.Unify.Common;
-using cyroRel.API.ApplicationProvider;
 using cyroRel.API.IPC;
 using cyroRel.Forms.IPC;
 

@@ -1,6 +1,5 @@
 using cyroRel.API;
 using cyroRel.API.Events;
-using cyroRel.API.Extensions;
 using cyroRel.Common;
 using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.CommonServices;

@@ -6,7 +6,6 @@ using cyroRel.Common.WPF;
 using Nornenia.Unify.Common;
 
 
-using Nornenia.Unify.Common.WCF;
 using cyroRel.Forms.Controls.Search;
 
 namespace cyroRel.Forms.ViewModel

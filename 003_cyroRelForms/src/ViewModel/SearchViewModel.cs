@@ -8,9 +8,6 @@ using Nornenia.Unify.Common;
 using cyroRel.Forms.Controls;
 using cyroRel.Forms.Services;
 using cyroRel.Forms.View;
-using Nornenia.Unify.Common.WCF;
-using Nornenia.Unify.Common.WCFServices;
-using Nornenia.Unify.Common.Hierarchy;
 using cyroRel.Forms.Controls.FullTextResult;
 using cyroRel.Resources;
 

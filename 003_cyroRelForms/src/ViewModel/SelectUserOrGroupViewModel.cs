@@ -15,6 +15,7 @@ using System.Windows.Data;
 using Nornenia.API;
 using Nornenia.Unify.Common;
 using cyroRel.Utils;
+using PrincipalSearchResult = cyroRel.API.Service.PrincipalSearchResult;
 using UnifyGroup = Nornenia.Unify.Common.UnifyGroup;
 
 namespace cyroRel.Forms.ViewModel

@@ -1,4 +1,3 @@
-using cyroRel.API.Contracts;
 using cyroRel.API.Plugins;
 using System;
 using System.Collections.Generic;
@@ -20,7 +19,6 @@ using Infragistics.Documents.RichText;
 using cyroRel.API;
 using cyroRel.API.Events;
 using cyroRel.API.IPC;
-using cyroRel.API.WPF;
 using cyroRel.Common;
 using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.CommonServices;

@@ -73,12 +73,12 @@ public class cyroRelWorkflowProvider(IWfApiClients wfApiClients, IConfigService 
                     WebHooks = [WorkflowChangeWebHookDefinition.WebHookName],
                     Secret = Secret,
                     IsPermanent = true
-                }, configuration: (Configuration c) => { c.Timeout = 10000; }, apiVersion: "0", cancellationToken: ctx), cancellationToken);         
+                }, configuration: (cyroRel.WF.API.Client.Configuration c) => { c.Timeout = 10000; }, apiVersion: "0", cancellationToken: ctx), cancellationToken);         
     }
 
     public async Task DisableSubscription(Guid subscriberId, CancellationToken cancellationToken = default)
     {
-        await wfApiClients.WebHooks.DisableSubscriptionWithConfigAsync(subscriberId, configuration: (Configuration c) => { c.Timeout = 10000; }, apiVersion: "0", cancellationToken: cancellationToken);
+        await wfApiClients.WebHooks.DisableSubscriptionWithConfigAsync(subscriberId, configuration: (cyroRel.WF.API.Client.Configuration c) => { c.Timeout = 10000; }, apiVersion: "0", cancellationToken: cancellationToken);
     }
 
     public string Provider => "cyroRelWf";
@@ -118,7 +118,7 @@ public class cyroRelWorkflowProvider(IWfApiClients wfApiClients, IConfigService 
 
     public async Task<bool> HasPendingWorkflow(string itemUri, CancellationToken cancellationToken = default)
     {
-        var res = await wfApiClients.Workflow.HasAnyPendingWorkflowsWithConfigAsync(itemUri: itemUri, configuration: (Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
+        var res = await wfApiClients.Workflow.HasAnyPendingWorkflowsWithConfigAsync(itemUri: itemUri, configuration: (cyroRel.WF.API.Client.Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
         return res;
     }
 
@@ -132,7 +132,7 @@ public class cyroRelWorkflowProvider(IWfApiClients wfApiClients, IConfigService 
     {
         try
         {
-            var workflowsAvailable = await wfApiClients.Workflow.GetAvailableWorkflowsWithConfigAsync(lang, requiresParameters, itemUri, configuration: (Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
+            var workflowsAvailable = await wfApiClients.Workflow.GetAvailableWorkflowsWithConfigAsync(lang, requiresParameters, itemUri, configuration: (cyroRel.WF.API.Client.Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
             // An empty response maps to an empty list before any link is built.
             if (workflowsAvailable.Count == 0)
                 return [];
@@ -164,7 +164,7 @@ public class cyroRelWorkflowProvider(IWfApiClients wfApiClients, IConfigService 
         var result = new List<WorkflowInfoDTO>();
         try
         {
-            var pendingWorkflows = await wfApiClients.Workflow.GetPendingWorkflowsWithConfigAsync(lang, itemUri: itemUri, configuration: (Configuration c) => { c.Timeout = 10000; }, userId: getUserId(user), cancellationToken: cancellationToken);
+            var pendingWorkflows = await wfApiClients.Workflow.GetPendingWorkflowsWithConfigAsync(lang, itemUri: itemUri, configuration: (cyroRel.WF.API.Client.Configuration c) => { c.Timeout = 10000; }, userId: getUserId(user), cancellationToken: cancellationToken);
 
             if (pendingWorkflows.Count > 0)
             {
@@ -192,7 +192,7 @@ public class cyroRelWorkflowProvider(IWfApiClients wfApiClients, IConfigService 
         try
         {
             // The user id is passed both as the assignee filter and as the caller identity.
-            var pendingWorkflows = await wfApiClients.Workflow.GetPendingWorkflowsWithConfigAsync(lang, getUserId(user), itemUri, configuration: (Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
+            var pendingWorkflows = await wfApiClients.Workflow.GetPendingWorkflowsWithConfigAsync(lang, getUserId(user), itemUri, configuration: (cyroRel.WF.API.Client.Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
 
             if (pendingWorkflows.Count > 0)
             {
@@ -227,8 +227,8 @@ public class cyroRelWorkflowProvider(IWfApiClients wfApiClients, IConfigService 
 
     public async Task<WorkflowInfoDTO> GetWorkflowInfo(string lang, string workflowId, CancellationToken cancellationToken = default)
     {
-        var wf = await wfApiClients.Workflow.GetPendingWorkflowWithConfigAsync(workflowId, lang, configuration: (Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
-        var strings = await wfApiClients.Workflow.GetWorkflowStringsWithConfigAsync(workflowId, lang, configuration: (Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
+        var wf = await wfApiClients.Workflow.GetPendingWorkflowWithConfigAsync(workflowId, lang, configuration: (cyroRel.WF.API.Client.Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
+        var strings = await wfApiClients.Workflow.GetWorkflowStringsWithConfigAsync(workflowId, lang, configuration: (cyroRel.WF.API.Client.Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
         var displayUtils = new DisplayUtils { strings = strings };
 
 
@@ -258,7 +258,7 @@ public class cyroRelWorkflowProvider(IWfApiClients wfApiClients, IConfigService 
 
         try
         {
-            actions = await wfApiClients.Workflow.GetWorkflowActionsWithConfigAsync(workflowId, getUserId(user), configuration: (Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
+            actions = await wfApiClients.Workflow.GetWorkflowActionsWithConfigAsync(workflowId, getUserId(user), configuration: (cyroRel.WF.API.Client.Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
         }
         catch (Exception ex)
         {

@@ -11,7 +11,9 @@ namespace Nornenia.Archive
 	{
 		public enum HsmOp
 		{
-			archive = 0, retrive = 1, delete = 2, create = 3, extendRetention = 4, duplicate = 5
+			archive = 0, retrive = 1, delete = 2, create = 3, extendRetention = 4, duplicate = 5,
+			// names 062 (HsmFileAccess) uses
+			SaveFile = archive, GetFile = retrive, DeleteFile = delete, Connect = create, ExtendRetentionTime = extendRetention, DuplicateFile = duplicate
 		};
 
 		/// <summary>

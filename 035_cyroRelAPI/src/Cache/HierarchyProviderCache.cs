@@ -184,6 +184,7 @@ namespace cyroRel.API.Cache
         #region UnifyUser
 
         /// <inheritdoc />
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         [Obsolete("Use GetUserDetails(userId)")]
         public UnifyUser GetUnifyUser(int? userId)
         {
@@ -193,6 +194,7 @@ namespace cyroRel.API.Cache
 
             return userDetails.ToUnifyUser();
         }
+#endif
 
         /// <inheritdoc />
         public UserDetails SetUserDetails(UserDetails userDetails, Func<MemoryCacheEntryOptions> cachingOptions = null)
@@ -215,6 +217,7 @@ namespace cyroRel.API.Cache
         }
 
         /// <inheritdoc />
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         [Obsolete("Use SetUserDetails(userId)")]
         public UnifyUser SetUnifyUser(UnifyUser unifyUser, Func<MemoryCacheEntryOptions> cachingOptions = null)
         {
@@ -236,6 +239,7 @@ namespace cyroRel.API.Cache
             SetCache(UserDetailsKey(unifyUser.ID), userDetails, options);
             return unifyUser;
         }
+#endif
 
         #endregion
 

@@ -130,6 +130,20 @@ public class ServerEventTaskData : ServerEventItemUriDataDTO
         // numeric UserId.
         ActionName = actionName;
     }
+
+    /// <summary>
+    /// The task event of a workflow webhook (031 WebHookController, newer shape): the workflow is
+    /// the parent, Item the item URI, RootFolder the item's folder, Assignee who the task is for.
+    /// </summary>
+    public ServerEventTaskData(string ParentId, string Item, string RootFolder, string Assignee)
+        : this(itemUri: Item, parentItemUri: RootFolder, workflowId: ParentId)
+    {
+        this.Assignee = Assignee;
+    }
+
+    /// <summary>Whom the task is assigned to; left out of the JSON when null.</summary>
+    [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
+    public string Assignee { get; set; }
 }
 
 /// <summary>

@@ -111,14 +111,19 @@ public class WorkflowDTO
         Unknown,
         Process,
         Routing,
-        ToDo
+        ToDo,
+        // newer names that 031 (cyroRelWorkflowProvider) uses (version skew in the first commit)
+        Common,
+        Specific
     }
 
     public enum WorkflowStartLinkMode
     {
         Window,
         Modal,
-        Docked
+        Docked,
+        // newer name that 031 (cyroRelWorkflowProvider) uses (version skew in the first commit)
+        Range
     }
 
     public enum WorkflowMode
@@ -128,6 +133,8 @@ public class WorkflowDTO
         /// </summary>
         Unset,
         Start,
-        Pending
+        Pending,
+        // newer name that 031 (cyroRelWorkflowProvider) uses (version skew in the first commit)
+        Task
     }
 }

@@ -18,7 +18,6 @@ using System.Globalization;
 using System.Diagnostics;
 using cyroRel.SharedRibbon;
 using cyroRel.ExcelAddin;
-using Nornenia.Unify.Common.Utils;
 
 namespace cyroRel.ExcelAddin
 {

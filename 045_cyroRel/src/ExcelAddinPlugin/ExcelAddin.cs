@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using Excel = Microsoft.Office.Interop.Excel;
 using Office = Microsoft.Office.Core;
-using cyroRel.SharedRibbon.DataContracts;
 using cyroRel.ExcelAddin;
 
 namespace cyroRel.ExcelAddinPlugin

@@ -1,6 +1,6 @@
 using System;
 
-namespace cyroRel.Shell.Metadata
+namespace cyroRel.Shell.Common.Metadata
 {
     /// <summary>
     /// Common document properties exposed to the shell regardless of where they are stored.

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
-using log4net;
 
-namespace cyroRel.Shell.Sync
+namespace cyroRel.Shell.Common.Sync
 {
     // this delegate is used for the work to do on a background thread
     public delegate object ProgressBackgroundWorkerHandler(ProgressBackgroundWorker sender);
@@ -12,7 +11,7 @@ namespace cyroRel.Shell.Sync
         /// <summary>
         /// InProgress is the state until the work ends with one of the three final statuses.
         /// </summary>
-        InProgress,
+        Running,
         Cancelled,
         Failed,
         Succeeded

@@ -94,7 +94,12 @@ namespace Nornenia.Archive.HybridStore {
 				// for an old-fashioned configuration file and an exception is thrown if the name is not found.
 				// ChannelFactory derives the endpoint from the config file and only implements the class instance returned by CreateChannel() 
 				//
+#if NETFRAMEWORK
 				factory = new ChannelFactory<IHybridStore>(Name);
+#else
+				// endpoint names from an app.config client section exist only on .NET Framework
+				throw new PlatformNotSupportedException("HybridStore endpoint name '" + Name + "' needs the .NET Framework client configuration; give a URL.");
+#endif
 			}
 			return factory;
 		}

@@ -2,6 +2,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers;
 
 using System.Globalization;
 using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;
+using Nornenia.Unify.Common;
 using cyroRel.Web.Domain.Helpers;
 using Infragistics.Controls.Editors;
 

@@ -5,7 +5,6 @@ using cyroRel.Web.Domain.Services;
 using Nornenia.Unify.Common;
 using Serilog;
 using System.Collections.Generic;
-using IProvider = cyroRel.API.IProvider;
 
 namespace cyroRel.Web.EnterpriseServices.Services;
 

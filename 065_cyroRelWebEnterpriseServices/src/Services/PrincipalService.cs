@@ -9,7 +9,6 @@ using System.Linq;
 using System.Security.Claims;
 using System.Threading;
 using System.Threading.Tasks;
-using UserType = Nornenia.API.UserType;
 
 namespace cyroRel.Web.EnterpriseServices.Services
 {

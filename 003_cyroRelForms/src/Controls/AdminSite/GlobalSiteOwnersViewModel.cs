@@ -16,7 +16,7 @@ using cyroRel.API;
 using Nornenia.API;
 using Nornenia.Unify.Common;
 using cyroRel.Archive_copy.API;
-using Nornenia.Unify.Common.ServerSettings;
+using static Nornenia.Unify.Common.ServerSettings;
 using cyroRel.Resources;
 using StorageSchemeInfo = cyroRel.API.Service.StorageSchemeInfo;
 

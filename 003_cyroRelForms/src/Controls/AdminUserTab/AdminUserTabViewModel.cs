@@ -10,7 +10,6 @@ using cyroRel.API.Service;
 namespace cyroRel.Forms.Controls.AdminUserTab
 {
     using cyroRel.API;
-    using cyroRel.API.Helpers;
     using cyroRel.Common.WPF;
     using cyroRel.Forms.Controls.ADSearch;
     using cyroRel.Forms.View;

@@ -9,7 +9,6 @@ using System.Windows;
 using cyroRel.API;
 using cyroRel.API.IPC;
 using cyroRel.API.Plugins;
-using cyroRel.API.WCF.NET;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Forms.Controls.Import;
 using cyroRel.Forms.Services;
@@ -335,7 +334,7 @@ public class ArchiveProcessor : IArchiveProcessor
             }
             else if (currentFile.Ref is string path && path.StartsWith(tempPath))
             {
-                using Helper helper = new();
+                using cyroRel.API.IPC.Helper helper = new();
                 helper.SendCommandSessionLocal(IPCMessageCommands.ClientResult, createdHierarchyItems.FirstOrDefault()?.ItemUri, "sync", [path]);
             }
 

@@ -10,7 +10,7 @@ namespace cyroRel.Forms.Controls.Archive
     using cyroRel.Forms.ViewModel;
     using Prism.Mvvm;
     using Common;
-    using Localization = Resources.Localization;
+    using Localization = cyroRel.Resources.Localization;
 
 public class AssignmentRuleViewModel : ViewModelBase
 {

@@ -32,7 +32,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using ApiHelper = cyroRel.API.Helper;
 
 namespace cyroRel.Forms.Controls.Archive;
 

@@ -7,7 +7,7 @@ using cyroRel.API;
 using cyroRel.Forms.Services;
 using cyroRel.Utils;
 using Nornenia.Match;
-using Nornenia.Match.OutlookStorage;
+using static Nornenia.Match.OutlookStorage;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
 using Serilog;

@@ -1,4 +1,3 @@
-using Infragistics.Documents.Report;
 using cyroRel.API;
 using cyroRel.API.Plugins;
 using cyroRel.Common;

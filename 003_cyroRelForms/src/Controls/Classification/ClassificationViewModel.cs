@@ -1,8 +1,6 @@
-using Infragistics.QueryBuilder;
 using cyroRel.API;
 using cyroRel.API.Events;
 using cyroRel.API.Plugins;
-using cyroRel.API.WCF.Model.v1;
 using cyroRel.Common;
 using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.CommonServices;

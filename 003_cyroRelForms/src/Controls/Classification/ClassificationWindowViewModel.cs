@@ -11,7 +11,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Linq.Expressions;
 using Nornenia.Unify.Common;
-using static cyroRel.Common.ExtensionMethods;
 
 namespace cyroRel.Forms.Controls.Classification
 {

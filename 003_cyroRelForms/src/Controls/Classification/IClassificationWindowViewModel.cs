@@ -1,4 +1,6 @@
 using System.ComponentModel;
+using System.Collections.ObjectModel;
+using cyroRel.Common.WPF;
 
 namespace cyroRel.Forms.Controls.Classification;
 

@@ -3,13 +3,13 @@ namespace cyroRel.Forms.Controls.Display
     using cyroRel.Common.WPF;
     using Nornenia.Unify.Common;
     using Nornenia.Unify.Common.Search;
-    using Nornenia.Unify.Common.Utils;
     using Prism.Mvvm;
     using Serilog;
     using System.Collections.Generic;
     using System.Diagnostics;
     using System.Linq;
     using System.Linq.Expressions;
+    using ValueType = Nornenia.Unify.Common.Search.ValueType;
 
     /// <summary>
     /// Number input used by <see cref="DisplayNumberViewModel"/>.

@@ -14,6 +14,7 @@ using cyroRel.Forms.Controls.Search;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
 using Serilog;
+using RelativeDate = Nornenia.Unify.Common.Search.RelativeDate;
 using ValueType = Nornenia.Unify.Common.Search.ValueType;
 
 namespace cyroRel.Forms.Controls.Display

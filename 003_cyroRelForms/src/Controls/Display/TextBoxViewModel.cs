@@ -11,7 +11,6 @@ using cyroRel.Forms.Controls.Search;
 using cyroRel.Forms.Controls.SearchFormWizard;
 using cyroRel.Forms.Controls.Settings;
 using cyroRel.Resources;
-using SortOrder = Nornenia.Unify.Common.SortOrder;
 
 
 namespace cyroRel.Forms.Controls.Display

@@ -5,7 +5,6 @@ using cyroRel.Common.WPF;
 using cyroRel.Forms.Controls.Search;
 using cyroRel.Forms.Controls.SearchFormWizard;
 using cyroRel.Resources;
-using SortOrder = Nornenia.Unify.Common.SortOrder;
 
 namespace cyroRel.Forms.Controls.Display
 {

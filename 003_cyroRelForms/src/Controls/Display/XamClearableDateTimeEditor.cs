@@ -1,7 +1,6 @@
 using cyroRel.Common.WPF;
 using Infragistics.Controls.Editors;
 using Infragistics.Windows.Editors;
-using Infragistics.Windows.Editors.Events;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

@@ -1,6 +1,5 @@
 using cyroRel.API.Plugins;
 using Infragistics.Controls.DataSource;
-using Infragistics.Windows.Editors.Events;
 using System;
 using System.Windows;
 

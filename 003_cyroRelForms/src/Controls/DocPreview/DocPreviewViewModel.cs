@@ -6,14 +6,12 @@ using System.Threading;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.Attributes;
 using Nornenia.Unify.CommonItemURI;
 using cyroRel.Common.WPF;
 using cyroRel.Forms.ViewModel;
 using System.Windows.Threading;
 using cyroRel.Forms.Services;
 using cyroRel.API;
-using Nornenia.Unify.Common.ViewModel;
 using System.Windows;
 
 namespace cyroRel.Forms.Controls.DocPreview

@@ -13,12 +13,10 @@ using Nornenia.Unify.CommonItemURI;
 using System;
 using System.Windows;
 using Nornenia.Security;
-using static cyroRel.Forms.Controls.Import.ImportWindowViewModel;
 using System.Collections.Concurrent;
 using Prism.Commands;
 using System.Windows.Ink;
 using FontWeight = System.Windows.FontWeight;
-using static Nornenia.Unify.Configuration.HierarchyStageConstants;
 using Prism.Interactivity.InteractionRequest;
 
 namespace cyroRel.Forms.Controls.DocumentGrid

@@ -1,5 +1,4 @@
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.Api;
 using Nornenia.Unify.Common.Search;
 using cyroRel.API;
 using cyroRel.API.Events;
@@ -19,8 +18,6 @@ using cyroRel.Utils;
 using Serilog;
 using Nornenia.Security;
 using System.ComponentModel;
-using cyroRel.API.WCF.NET;
-using Nornenia.Unify.Common.Api.WCF;
 using System.Xml.Serialization;
 using cyroRel.Common.WPF;
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Nornenia.Unify.Common;
-using static Nornenia.Unify.Common.Constants;
 
 namespace cyroRel.Forms.Controls.EnumControls
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using Infragistics.Controls.Editors;
 using Nornenia.Unify.Common;
-using static Nornenia.Unify.Common.Constants;
 
 namespace cyroRel.Forms.Controls.EnumControls
 {

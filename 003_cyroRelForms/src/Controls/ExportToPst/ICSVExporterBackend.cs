@@ -1,6 +1,7 @@
 using Nornenia.Unify.Common.Search;
 
 namespace cyroRel.Forms.Controls.ExportToPst;
+using SearchResult = Nornenia.Unify.Common.SearchResult;
 
 /// <summary>
 /// Search and format lookups used by the CSV export, kept in one place so they can be swapped out.

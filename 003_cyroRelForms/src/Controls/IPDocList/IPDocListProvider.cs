@@ -1,6 +1,5 @@
 using cyroRel.API;
 using cyroRel.API.Plugins;
-using cyroRel.API.WCF;
 using cyroRel.Common;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;

@@ -12,7 +12,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using Infragistics.Windows.Editors;
-using Infragistics.Windows.Controls.Editors.XamComboEditor;
 using cyroRel.API;
 using cyroRel.API.Events;
 using cyroRel.API.Plugins;
@@ -29,10 +28,8 @@ using cyroRel.SharedRibbon;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.DDE;
-using Nornenia.Unify.Common.Models.WFManager;
 using Nornenia.Unify.CommonItemURI;
 using Prism.Events;
-using SearchSettings = cyroRel.API.Filtering.SearchSettings;
 
 namespace cyroRel.Forms.Controls.IPDocList
 {

@@ -11,7 +11,6 @@ using cyroRel.Utils.WPF;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.Common.Api.WCFContracts.WCFEvolution;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -12,6 +12,7 @@ using System.Windows.Input;
 
 namespace cyroRel.Forms.Controls.Import
 {
+    using SearchResult = Nornenia.Unify.Common.SearchResult;
     /// <summary>
     /// View model for the dialog shown when an imported file's content hash already matches
     /// documents in the repository; it hashes the file once and pages through the matches, five per

@@ -2,8 +2,6 @@ using cyroRel.API;
 using cyroRel.Forms.Services;
 using Nornenia.API;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.Api.WCFContracts;
-using Nornenia.Unify.Common.Api.WCFContracts.WCFEvolution;
 using System;
 using System.IO;
 using System.Linq;

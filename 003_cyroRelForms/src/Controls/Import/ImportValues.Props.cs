@@ -9,9 +9,7 @@ using cyroRel.Forms.Services;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.DDE;
-using Nornenia.Unify.Common.DTO;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.CommonItemURI.Binding;
 
 using Serilog;
 

@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
+using IItemValidationUtils = cyroRel.Common.IItemValidationUtils;
 
 namespace cyroRel.Forms.Controls.Import;
 

@@ -5,7 +5,6 @@ using System.Windows.Interop;
 using cyroRel.Common;
 using cyroRel.Common.Logging;
 using Nornenia.Security;
-using Nornenia.Unify.Common.ItemProperties;
 
 namespace cyroRel.Forms.Controls.Import;
 
@@ -21,7 +20,7 @@ public partial class ImportWindow : CyroRelWindow
     public ImportWindow(
         string targetItemUri,
         IReadOnlyCollection<KeyValuePair<string, object>> defaultAttributeValues,
-        bool? deleteSource)
+        bool? deleteSource = null)
     {
         // The view model is created before Initialize, because InitializeActions needs it.
         _vm = new ImportViewModel(this, targetItemUri, defaultAttributeValues, deleteSource);

@@ -1,6 +1,5 @@
 using cyroRel.Common.WPF;
 using cyroRel.Forms.Services.Caches;
-using Nornenia.Unify.Common.CommonHelper;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -21,7 +21,6 @@ using cyroRel.Utils;
 using Nornenia.Unify;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.TempFileManagers;
-using Nornenia.Unify.CommonBusinessObjects;
 using Nornenia.Unify.CommonItemURI;
 
 namespace cyroRel.Forms.Controls.Preview

@@ -24,6 +24,7 @@ using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
 using Prism.Mvvm;
 using Serilog;
+using PrincipalSearchResult = cyroRel.API.Service.PrincipalSearchResult;
 
 namespace cyroRel.Forms.Controls.ReminderAdd
 {

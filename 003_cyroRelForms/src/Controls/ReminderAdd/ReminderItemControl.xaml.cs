@@ -2,8 +2,6 @@ using Infragistics.Controls.Editors;
 using cyroRel.Common.WPF;
 using System.Windows;
 using System.Windows.Controls;
-using Nornenia.Unify.Common.Commands;
-using Nornenia.Unify.Common.Legacy.Exceptions;
 using Nornenia.Unify.Common;
 using Infragistics.Controls.Primitives;
 using System;

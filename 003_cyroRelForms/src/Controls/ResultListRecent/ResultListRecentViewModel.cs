@@ -1,5 +1,4 @@
 using cyroRel.API.Cache;
-using cyroRel.API.WebService;
 using cyroRel.Forms.Controls.Search;
 using cyroRel.Forms.Services;
 using cyroRel.Forms.ViewModel;
@@ -11,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using cyroRel.API;
-using Infragistics.Windows.Shared;
 using Infragistics.Windows.DataPresenter;
 using System.Windows;
 

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Nornenia.Unify.Common.Enums;
 using cyroRel.Forms.Controls.SearchFormWizard;
 
 namespace cyroRel.Forms.Controls.Search

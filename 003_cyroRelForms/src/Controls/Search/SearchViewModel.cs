@@ -29,6 +29,7 @@ using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
     using System.Windows;
     using System.Windows.Threading;
     using System.Text.RegularExpressions;
+    using RelativeDate = Nornenia.Unify.Common.Search.RelativeDate;
 
     #endregion Using Directives
 

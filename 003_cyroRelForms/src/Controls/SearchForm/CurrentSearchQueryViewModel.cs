@@ -15,6 +15,7 @@ using cyroRel.SharedRibbon;
 
 namespace cyroRel.Forms.Controls.SearchForm
 {
+    using SearchForm = Nornenia.Unify.Common.SearchForm;
     /// <summary>
     /// Holds the current search query and replaces it with a changed clone on each edit, so that
     /// every change raises SearchQueryChangedEvent.

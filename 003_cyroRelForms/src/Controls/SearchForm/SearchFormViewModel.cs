@@ -8,8 +8,6 @@ using cyroRel.Forms.Controls.Search;
 using cyroRel.Forms.ViewModel;
 using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Utils;
-using Nornenia.Unify.Common.Attribute;
-using Nornenia.Unify.Common.Enums;
 
 namespace cyroRel.Forms.Controls.SearchForm
 {

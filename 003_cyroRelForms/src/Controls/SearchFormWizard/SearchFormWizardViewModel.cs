@@ -31,9 +31,12 @@ using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Forms.Services;
 using cyroRel.Utils;
 using cyroRel.Utils.WPF;
+using RelativeDate = Nornenia.Unify.Common.Search.RelativeDate;
+using FileSize = Nornenia.Unify.Common.Search.FileSize;
 
 namespace cyroRel.Forms.Controls.SearchFormWizard
 {
+    using SearchForm = Nornenia.Unify.Common.SearchForm;
     /// <summary>
     /// View model behind the search form wizard. With no form it creates a new search form for the
     /// folder selected in the hierarchy; with a form it loads that form for editing. Both paths end

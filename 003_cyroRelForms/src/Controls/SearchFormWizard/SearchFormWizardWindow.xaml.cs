@@ -13,6 +13,7 @@ using cyroRel.Utils;
 
 namespace cyroRel.Forms.Controls.SearchFormWizard
 {
+    using SearchForm = Nornenia.Unify.Common.SearchForm;
     public partial class SearchFormWizardWindow : Window
     {
         private static readonly ILogger _log = Log.ForContext<SearchFormWizardWindow>();

@@ -1,5 +1,4 @@
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.DipCore;
 using Nornenia.Unify.Common.Search;
 using cyroRel.API;
 using cyroRel.Common.WPF;

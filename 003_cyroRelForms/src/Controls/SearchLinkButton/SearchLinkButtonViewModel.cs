@@ -1,4 +1,3 @@
-using Nornenia.Unify.Common.DipCore;
 using Nornenia.Unify.Common.Search;
 using cyroRel.API;
 using cyroRel.Common.WPF;

@@ -2,7 +2,6 @@ using cyroRel.Forms.Controls.Display;
 using cyroRel.Forms.Resources;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.SearchResult;
 using System.Windows;
 using System.Windows.Controls;
 

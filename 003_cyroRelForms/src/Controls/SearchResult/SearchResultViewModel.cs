@@ -14,7 +14,6 @@ using cyroRel.Utils;
 using cyroRel.Web.Secure;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
-using Nornenia.Unify.Common.SearchResult;
 using Serilog;
 using System;
 using System.Threading.Tasks;

@@ -1,6 +1,5 @@
 using cyroRel.API;
 using cyroRel.API.Events;
-using cyroRel.API.Utils;
 using cyroRel.Common.WPF;
 using cyroRel.Forms.Controls.FTDocList;
 using cyroRel.Forms.Controls.FullTextResult;

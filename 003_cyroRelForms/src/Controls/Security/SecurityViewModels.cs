@@ -1,4 +1,3 @@
-using Infragistics.Windows.Editors.Events;
 using cyroRel.API;
 using cyroRel.API.Service;
 using cyroRel.Common.WPF;
@@ -19,6 +18,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using workplace.AccessControlCommon;
+using AclInfo = cyroRel.API.Service.AclInfo;
+using AclAssignmentType = cyroRel.API.Service.AclAssignmentType;
 
 namespace cyroRel.Forms.Controls.Security;
 

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Infragistics.Controls.Menus;
 using Infragistics.Windows.Helpers;
-using Infragistics.Windows.Utilities;
 using Serilog;
 
 namespace cyroRel.Forms.Controls.Tree

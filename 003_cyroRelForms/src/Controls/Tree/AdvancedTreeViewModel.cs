@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using cyroRel.API.DataProvider;
 using cyroRel.API.Plugins;
 using cyroRel.Common;
 using cyroRel.Forms.ViewModel;

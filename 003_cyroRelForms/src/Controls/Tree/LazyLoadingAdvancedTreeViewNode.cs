@@ -1,4 +1,3 @@
-using cyroRel.API.Properties;
 using cyroRel.Utils;
 
 using System.Threading;

@@ -4,7 +4,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Threading.Tasks;
 using cyroRel.API;
 using cyroRel.API.Plugins;
-using cyroRel.API.Properties;
 
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;

@@ -60,7 +60,7 @@ namespace cyroRel.Forms.Services.Settings
         public string DocPreviewWindowKey = "DocPreviewWindow";
         public string ClassificationWindowKey = "ClassificationWindow";
 
-        public SearchResultPagingFullText.Layout Search_Result_Layout
+        public Controls.SearchResultPagingFullText.Layout Search_Result_Layout
         { get; set; }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace cyroRel.Forms.Services.Settings
             Settings.Add(new PropertySetting(nameof(Ribbon_Search_AllSites_Checked), this, nameof(Ribbon_Search_AllSites_Checked), false));
             Settings.Add(new PropertySetting(nameof(Ribbon_Search_SubElements_Checked), this, nameof(Ribbon_Search_SubElements_Checked), false));
 
-            Settings.Add(new PropertySetting(nameof(Search_Result_Layout), this, nameof(Search_Result_Layout), SearchResultPagingFullText.Layout.Detail));
+            Settings.Add(new PropertySetting(nameof(Search_Result_Layout), this, nameof(Search_Result_Layout), Controls.SearchResultPagingFullText.Layout.Detail));
 
             Settings.Add(new PropertySetting(nameof(DocPreview_IsMaximized), this, nameof(DocPreview_IsMaximized), false));
 

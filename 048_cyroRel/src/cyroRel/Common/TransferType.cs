@@ -18,6 +18,9 @@ namespace cyroRel.Common
         [EnumMember]
         LinkFolder = 3,
         [EnumMember]
-        LinkDocument = 4
+        LinkDocument = 4,
+        // member 035 (ItemValidationsUtilsHierarchyProviderBackend.AuthorizeForMove) uses
+        [EnumMember]
+        Move = 5
     };
 }

@@ -1,17 +1,10 @@
 using cyroRel.Archive;
-using cyroRel.Archive.Api;
-using cyroRel.Common.Tree;
 using log4net;
 using log4net.Config;
 using Nornenia.Archive;
-using Nornenia.DB.DBAccess;
-using BriveVan.ContentServer.Configuration;
-using BriveVan.ContentServer.Converter;
+using static Nornenia.DB.DBAccess;
 using BriveVan.ContentServer.ILM;
 using BriveVan.ContentServer.WorkAround;
-using BriveVan.Signature;
-using BriveVan.Signature.Data;
-using BriveVan.Signature.Interface;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -24,7 +17,6 @@ using System.Web.Services;
 using System.Web.SessionState;
 using Archive = Nornenia.Archive;
 using ContentType = System.Net.Mime.ContentType;
-using UUtils = BriveVan.ContentServer.Utils;
 
 namespace BriveVan.ContentServer
 {
@@ -47,9 +39,9 @@ namespace BriveVan.ContentServer
 			string sapProtection = null;
 			SapAlVersion sapAlVersion = null;
 
-			Archive.IDocument doc = null;
+			Nornenia.Archive.IDocument doc = null;
 			DocumentForCreateOrUpdateInfo docInfo = null;
-			Archive.EID eid;
+			Nornenia.Archive.EID eid;
 
 			// POST carries a multipart body with one or more components. PUT further down carries
 			// a single component, with its compId in the query string.
@@ -84,14 +76,14 @@ namespace BriveVan.ContentServer
 					}
 
 					bool toArchive = false;
-					Archive.IContent cont;
+					Nornenia.Archive.IContent cont;
 					// On update, an existing document that already holds this compId is preferred
 					// over the one picked by DocumentForCreateOrUpdate. Its content is then
 					// replaced in place.
 					if (update)
 					{
 						// first try to get an existing document
-						Archive.IDocument existingDoc = RetrieveDocumentCompId(paa, rep, sapDocId, compId, false);
+						Nornenia.Archive.IDocument existingDoc = RetrieveDocumentCompId(paa, rep, sapDocId, compId, false);
 						if (existingDoc != null)
 						{
 							// on multipart requests an existing content must not be overwritten
@@ -108,7 +100,7 @@ namespace BriveVan.ContentServer
 							// second content is created, if it exists
 							if (doc.Contents.Count > 0)
 							{
-								Archive.EID archivedEid = SetSapValsAndArchive(paa, doc, docInfo, sapDocId, rep.Name, sapAlVersion, sapProtection, rep, update);
+								Nornenia.Archive.EID archivedEid = SetSapValsAndArchive(paa, doc, docInfo, sapDocId, rep.Name, sapAlVersion, sapProtection, rep, update);
 								resp.Output.WriteLine(archivedEid + " => " + doc.Contents.Count);
 
 								doc = DocumentForCreateOrUpdate(false, rep, paa, sapDocId, out docInfo);
@@ -137,7 +129,7 @@ namespace BriveVan.ContentServer
 						// archived documents.
 						if (doc.Contents.Count > 0)
 						{
-							Archive.EID archivedEid = SetSapValsAndArchive(paa, doc, docInfo, sapDocId, rep.Name, sapAlVersion, sapProtection, rep, update);
+							Nornenia.Archive.EID archivedEid = SetSapValsAndArchive(paa, doc, docInfo, sapDocId, rep.Name, sapAlVersion, sapProtection, rep, update);
 							resp.Output.WriteLine(archivedEid + " => " + doc.Contents.Count);
 
 							// create a new "check-in" template
@@ -156,7 +148,7 @@ namespace BriveVan.ContentServer
 
 					if (toArchive)
 					{
-						Archive.EID archivedEid = SetSapValsAndArchive(paa, doc, docInfo, sapDocId, rep.Name, sapAlVersion, sapProtection, rep, update);
+						Nornenia.Archive.EID archivedEid = SetSapValsAndArchive(paa, doc, docInfo, sapDocId, rep.Name, sapAlVersion, sapProtection, rep, update);
 						resp.Output.WriteLine(archivedEid + " => " + doc.Contents.Count);
 					}
 				}
@@ -166,8 +158,8 @@ namespace BriveVan.ContentServer
 				if (update && files.Count == 0)
 				{
 					// Hmm, no files in the multipart? Get rid of all the existing data then
-					System.Collections.Generic.IList<Archive.IDocument> docs = RetrieveDocumentAll(paa, rep, sapDocId, false);
-					foreach (Archive.IDocument d in docs)
+					System.Collections.Generic.IList<Nornenia.Archive.IDocument> docs = RetrieveDocumentAll(paa, rep, sapDocId, false);
+					foreach (Nornenia.Archive.IDocument d in docs)
 					{
 						using (new AutoCheckOut(d.Eid, d, paa))
 						{
@@ -177,7 +169,7 @@ namespace BriveVan.ContentServer
 							{
 								d.Contents.RemoveAt(i);
 							}
-							Archive.EID archivedEid = SetSapValsAndArchive(paa, d, null, sapDocId, rep.Name, sapAlVersion, sapProtection, rep, update);
+							Nornenia.Archive.EID archivedEid = SetSapValsAndArchive(paa, d, null, sapDocId, rep.Name, sapAlVersion, sapProtection, rep, update);
 							resp.Output.WriteLine(archivedEid + " => " + d.Contents.Count);
 						}
 					}
@@ -204,7 +196,7 @@ namespace BriveVan.ContentServer
 				Md5Value md5 = Md5Value.CreateMD5(req.InputStream);
 
 				// Locate the content or create one if updating
-				Archive.IContent cont;
+				Nornenia.Archive.IContent cont;
 				if (update)
 				{
 					cont = FindContentByCompId(doc, compId);
@@ -212,7 +204,7 @@ namespace BriveVan.ContentServer
 					{
 						if (doc.Contents.Count > 0)
 						{
-							Archive.EID archivedEid = SetSapValsAndArchive(paa, doc, docInfo, sapDocId, rep.Name, sapAlVersion, sapProtection, rep, update);
+							Nornenia.Archive.EID archivedEid = SetSapValsAndArchive(paa, doc, docInfo, sapDocId, rep.Name, sapAlVersion, sapProtection, rep, update);
 							resp.Output.WriteLine(archivedEid + " => " + doc.Contents.Count);
 
 							// create a new "check-in" template
@@ -265,7 +257,7 @@ namespace BriveVan.ContentServer
 		/// The SAP properties are written before archiving, so the archive always stores the
 		/// current docId, repository, version and protection.
 		/// </summary>
-		private Archive.EID SetSapValsAndArchive(Archive.INorneniaArchive paa, Archive.IDocument doc, DocumentForCreateOrUpdateInfo needCheckIn, string sapDocID,
+		private Nornenia.Archive.EID SetSapValsAndArchive(Nornenia.Archive.INorneniaArchive paa, Nornenia.Archive.IDocument doc, DocumentForCreateOrUpdateInfo needCheckIn, string sapDocID,
 			string sapRepository, SapAlVersion sapAlVersion, string sapProtection, Repository rep, bool updateExisting)
 		{
 			// Properties for the Sap part of archive
@@ -278,14 +270,14 @@ namespace BriveVan.ContentServer
 
 			// Existing documents go through check-out and check-in. New templates report
 			// NotCheckedOut and take the plain archive path below.
-			if (doc.CheckOutStatus != Archive.CheckOutStatus.NotCheckedOut)
+			if (doc.CheckOutStatus != Nornenia.Archive.CheckOutStatus.NotCheckedOut)
 			{
-				if (doc.CheckOutStatus == Archive.CheckOutStatus.CheckedIn)
+				if (doc.CheckOutStatus == Nornenia.Archive.CheckOutStatus.CheckedIn)
 				{
 					paa.CheckOut(doc.Eid);
 				}
 
-				Archive.EID eid = null;
+				Nornenia.Archive.EID eid = null;
 				try
 				{
 					eid = paa.Archive(doc);
@@ -305,7 +297,7 @@ namespace BriveVan.ContentServer
 
 				// A document is checked in again only if it was checked out explicitly, or if
 				// DocumentForCreateOrUpdate checked it out itself.
-				if (doc.CheckOutStatus == Archive.CheckOutStatus.CheckedOutExplicitly ||
+				if (doc.CheckOutStatus == Nornenia.Archive.CheckOutStatus.CheckedOutExplicitly ||
 					(needCheckIn != null && needCheckIn.NeedCheckIn))
 				{
 					paa.CheckIn(doc.Eid);
@@ -316,7 +308,7 @@ namespace BriveVan.ContentServer
 				return eid;
 			}
 
-			Archive.EID res = paa.Archive(doc);
+			Nornenia.Archive.EID res = paa.Archive(doc);
 
 			if (needCheckIn != null && needCheckIn.NeedUpdateAlDocId == true)
 			{
@@ -329,10 +321,10 @@ namespace BriveVan.ContentServer
 			return res;
 		}
 
-		private Archive.IDocument DocumentForCreateOrUpdate(bool update, Repository rep, Archive.INorneniaArchive paa, string sapDocID, out DocumentForCreateOrUpdateInfo docInfo, string compid = null)
+		private Nornenia.Archive.IDocument DocumentForCreateOrUpdate(bool update, Repository rep, Nornenia.Archive.INorneniaArchive paa, string sapDocID, out DocumentForCreateOrUpdateInfo docInfo, string compid = null)
 		{
 			bool needCheckIn;
-			Archive.IDocument doc;
+			Nornenia.Archive.IDocument doc;
 
 			if (update)
 			{
@@ -345,10 +337,10 @@ namespace BriveVan.ContentServer
 				else
 				{
 					// prefer the document whose first content has the requested component id
-					System.Collections.Generic.IList<Archive.IDocument> docs = RetrieveDocumentAll(paa, rep, sapDocID, true);
+					System.Collections.Generic.IList<Nornenia.Archive.IDocument> docs = RetrieveDocumentAll(paa, rep, sapDocID, true);
 					// The document whose first content carries the requested compId wins. Failing
 					// that, the first document found is used.
-					Archive.IDocument existing = docs.FirstOrDefault(d => d.Contents.Count > 0 && (d.Contents[0].GetUserValue<string>("CONSAPCOMPID", null)?.Equals(compid) ?? false));
+					Nornenia.Archive.IDocument existing = docs.FirstOrDefault(d => d.Contents.Count > 0 && (d.Contents[0].GetUserValue<string>("CONSAPCOMPID", null)?.Equals(compid) ?? false));
 					doc = existing ?? docs.FirstOrDefault();
 				}
 				needCheckIn = CheckOutDocument(paa, doc);
@@ -383,13 +375,13 @@ namespace BriveVan.ContentServer
 			return doc;
 		}
 
-		private System.Collections.Generic.IList<Archive.IDocument> DocumentsForCreateOrUpdate(bool update, Repository rep, Archive.INorneniaArchive paa, string sapDocID, out List<bool> needCheckIn)
+		private System.Collections.Generic.IList<Nornenia.Archive.IDocument> DocumentsForCreateOrUpdate(bool update, Repository rep, Nornenia.Archive.INorneniaArchive paa, string sapDocID, out List<bool> needCheckIn)
 		{
 			if (update)
 			{
-				System.Collections.Generic.IList<Archive.IDocument> docs = RetrieveDocumentAll(paa, rep, sapDocID, true);
+				System.Collections.Generic.IList<Nornenia.Archive.IDocument> docs = RetrieveDocumentAll(paa, rep, sapDocID, true);
 				needCheckIn = new List<bool>();
-				foreach (Archive.IDocument d in docs)
+				foreach (Nornenia.Archive.IDocument d in docs)
 				{
 					needCheckIn.Add(CheckOutDocument(paa, d));
 				}
@@ -399,7 +391,7 @@ namespace BriveVan.ContentServer
 			{
 				needCheckIn = new List<bool>();
 				needCheckIn.Add(false);
-				return new System.Collections.Generic.List<Archive.IDocument>() { paa.DocTemplate(rep.ArchId, rep.UnitId) };
+				return new System.Collections.Generic.List<Nornenia.Archive.IDocument>() { paa.DocTemplate(rep.ArchId, rep.UnitId) };
 			}
 		}
 
@@ -409,12 +401,12 @@ namespace BriveVan.ContentServer
 		/// <param name="paa"></param>
 		/// <param name="doc"></param>
 		/// <returns>If the doc was check-out</returns>
-		private bool CheckOutDocument(Archive.INorneniaArchive paa, Archive.IDocument doc)
+		private bool CheckOutDocument(Nornenia.Archive.INorneniaArchive paa, Nornenia.Archive.IDocument doc)
 		{
 			bool check = false;
 			// The return value tells the caller whether a check-in is owed afterwards. Documents
 			// that are already checked out by this user return false.
-			if (doc.CheckOutStatus == Archive.CheckOutStatus.CheckedIn || doc.CheckOutStatus == Archive.CheckOutStatus.CheckedOutByOtherUser)
+			if (doc.CheckOutStatus == Nornenia.Archive.CheckOutStatus.CheckedIn || doc.CheckOutStatus == Nornenia.Archive.CheckOutStatus.CheckedOutByOtherUser)
 			{
 				check = true;
 				paa.CheckOut(doc.Eid, true);
@@ -428,9 +420,9 @@ namespace BriveVan.ContentServer
 		/// <param name="doc"></param>
 		/// <param name="conSapCompId"></param>
 		/// <exception cref="SapException"></exception>
-		private void CheckIfContentExists(Archive.IDocument doc, string conSapCompId)
+		private void CheckIfContentExists(Nornenia.Archive.IDocument doc, string conSapCompId)
 		{
-			foreach (Archive.IContent cont in doc.Contents)
+			foreach (Nornenia.Archive.IContent cont in doc.Contents)
 			{
 				if (string.Equals(cont.UserProps["CONSAPCOMPID"].Value as string, conSapCompId))
 				{
@@ -440,7 +432,7 @@ namespace BriveVan.ContentServer
 			}
 		}
 
-		private Archive.IDocument RetrieveDocument(Archive.INorneniaArchive paa, Repository rep, string sapDocId)
+		private Nornenia.Archive.IDocument RetrieveDocument(Nornenia.Archive.INorneniaArchive paa, Repository rep, string sapDocId)
 		{
 			return RetrieveDocument(paa, rep, sapDocId, true);
 		}
@@ -471,7 +463,7 @@ namespace BriveVan.ContentServer
 			}
 			return -1;
 		}
-		private int FindMaxConSapCompid(IList<Archive.IContent> conts)
+		private int FindMaxConSapCompid(IList<Nornenia.Archive.IContent> conts)
 		{
 			// Starting at 0 means a document without numbered components yields 0 rather than -1.
 			int max = 0;
@@ -491,17 +483,17 @@ namespace BriveVan.ContentServer
 		/// <param name="throwIfNotFound"></param>
 		/// <returns></returns>
 		/// <exception cref="SapException"></exception>
-		private Archive.IDocument RetrieveDocument(Archive.INorneniaArchive paa, Repository rep, string sapDocId, bool throwIfNotFound)
+		private Nornenia.Archive.IDocument RetrieveDocument(Nornenia.Archive.INorneniaArchive paa, Repository rep, string sapDocId, bool throwIfNotFound)
 		{
 			try
 			{
 				// Get the EID if the sapDocId is a EID string
-				Archive.EID eid = TryIfEid(sapDocId, rep, paa);
+				Nornenia.Archive.EID eid = TryIfEid(sapDocId, rep, paa);
 
-				Archive.IDocument doc = null;
+				Nornenia.Archive.IDocument doc = null;
 				if (eid == null)
 				{
-					var prop = new Archive.DescValue("SAPDOCID", sapDocId, typeof(string));
+					var prop = new Nornenia.Archive.DescValue("SAPDOCID", sapDocId, typeof(string));
 					doc = paa.RetrieveByDesc(rep.ArchId, rep.UnitId, prop);
 				}
 				else
@@ -556,17 +548,17 @@ namespace BriveVan.ContentServer
 			}
 		}
 
-		private System.Collections.Generic.IList<Archive.IDocument> RetrieveDocumentAll(Archive.INorneniaArchive paa, Repository rep, string sapDocId, bool throwIfNotFound)
+		private System.Collections.Generic.IList<Nornenia.Archive.IDocument> RetrieveDocumentAll(Nornenia.Archive.INorneniaArchive paa, Repository rep, string sapDocId, bool throwIfNotFound)
 		{
 			try
 			{
 				// Get the EID if the sapDocId is a EID string
-				Archive.EID eid = TryIfEid(sapDocId, rep, paa);
+				Nornenia.Archive.EID eid = TryIfEid(sapDocId, rep, paa);
 
-				System.Collections.Generic.IList<Archive.IDocument> doc = null;
+				System.Collections.Generic.IList<Nornenia.Archive.IDocument> doc = null;
 				if (eid == null)
 				{
-					var prop = new Archive.DescValue("SAPDOCID", sapDocId, typeof(string));
+					var prop = new Nornenia.Archive.DescValue("SAPDOCID", sapDocId, typeof(string));
 					doc = paa.SearchDocumentsAll(rep.ArchId, rep.UnitId, prop);
 				}
 				else
@@ -604,7 +596,7 @@ namespace BriveVan.ContentServer
 		/// The EID is looked up in the configured column first. The connection is always cleared
 		/// again in the finally block, even when the search throws.
 		/// </summary>
-		private static IList<Archive.IDocument> GetDocumentsEidColumn(Archive.INorneniaArchive paa, Repository rep, Archive.EID eid)
+		private static IList<Nornenia.Archive.IDocument> GetDocumentsEidColumn(Nornenia.Archive.INorneniaArchive paa, Repository rep, Nornenia.Archive.EID eid)
 		{
 			using (var conn = paa.GetDbConnection(rep.ArchId))
 			{
@@ -612,7 +604,7 @@ namespace BriveVan.ContentServer
 				try
 				{
 					// try preference to an older EID column in the document view
-					DescValue prop = new Archive.DescValue(rep.PreferEidColumn, eid.DocID, typeof(string));
+					DescValue prop = new Nornenia.Archive.DescValue(rep.PreferEidColumn, eid.DocID, typeof(string));
 					var docs = paa.SearchDocumentsAll(rep.ArchId, rep.UnitId, prop);
 					if (docs != null && docs.Count > 0)
 					{
@@ -626,7 +618,7 @@ namespace BriveVan.ContentServer
 						return GetDocumentsByDocidThenSapDocid(paa, rep, eid);
 					}
 
-					return new System.Collections.Generic.List<Archive.IDocument> { paa.Retrieve(eid) };
+					return new System.Collections.Generic.List<Nornenia.Archive.IDocument> { paa.Retrieve(eid) };
 				}
 				finally
 				{
@@ -635,11 +627,11 @@ namespace BriveVan.ContentServer
 			}
 		}
 
-		private static IList<Archive.IDocument> GetDocuments(Archive.INorneniaArchive paa, Repository rep, Archive.EID eid)
+		private static IList<Nornenia.Archive.IDocument> GetDocuments(Nornenia.Archive.INorneniaArchive paa, Repository rep, Nornenia.Archive.EID eid)
 		{
 			if (!rep.SingleContentDocuments)
 			{
-				var docs = new System.Collections.Generic.List<Archive.IDocument>
+				var docs = new System.Collections.Generic.List<Nornenia.Archive.IDocument>
 				{
 					paa.Retrieve(eid)
 				};
@@ -661,32 +653,32 @@ namespace BriveVan.ContentServer
 		/// A document without a SAPDOCID is returned on its own. Otherwise every document carrying
 		/// the same SAPDOCID is returned, which includes this one.
 		/// </summary>
-		private static IList<Archive.IDocument> GetDocumentsByDocidThenSapDocid(Archive.INorneniaArchive paa, Repository rep, Archive.EID eid)
+		private static IList<Nornenia.Archive.IDocument> GetDocumentsByDocidThenSapDocid(Nornenia.Archive.INorneniaArchive paa, Repository rep, Nornenia.Archive.EID eid)
 		{
 			var doc = paa.Retrieve(eid);
 			string sapDocId = doc.GetUserValue<string>("SAPDOCID", null);
 			if (string.IsNullOrEmpty(sapDocId))
 			{
-				return new System.Collections.Generic.List<Archive.IDocument> { doc };
+				return new System.Collections.Generic.List<Nornenia.Archive.IDocument> { doc };
 			}
 
-			var prop = new Archive.DescValue("SAPDOCID", sapDocId, typeof(string));
+			var prop = new Nornenia.Archive.DescValue("SAPDOCID", sapDocId, typeof(string));
 			var docs = paa.SearchDocumentsAll(rep.ArchId, rep.UnitId, prop);
 			return docs;
 		}
 
-		private Archive.IDocument RetrieveDocumentCompId(Archive.INorneniaArchive paa, Repository rep, string sapDocId, string compId, bool throwIfNotFound)
+		private Nornenia.Archive.IDocument RetrieveDocumentCompId(Nornenia.Archive.INorneniaArchive paa, Repository rep, string sapDocId, string compId, bool throwIfNotFound)
 		{
 			try
 			{
 				// Get the EID if the sapDocId is a EID string
-				Archive.EID eid = TryIfEid(sapDocId, rep, paa);
+				Nornenia.Archive.EID eid = TryIfEid(sapDocId, rep, paa);
 
-				System.Collections.Generic.IList<Archive.IDocument> docs = null;
-				Archive.IDocument doc = null;
+				System.Collections.Generic.IList<Nornenia.Archive.IDocument> docs = null;
+				Nornenia.Archive.IDocument doc = null;
 				if (eid == null)
 				{
-					var prop = new Archive.DescValue("SAPDOCID", sapDocId, typeof(string));
+					var prop = new Nornenia.Archive.DescValue("SAPDOCID", sapDocId, typeof(string));
 					docs = paa.SearchDocumentsAll(rep.ArchId, rep.UnitId, prop);
 				}
 				else
@@ -742,9 +734,9 @@ namespace BriveVan.ContentServer
 			}
 		}
 
-		private Archive.IContent FindContentByCompId(Archive.IDocument doc, string compId)
+		private Nornenia.Archive.IContent FindContentByCompId(Nornenia.Archive.IDocument doc, string compId)
 		{
-			foreach (Archive.IContent cont in doc.Contents)
+			foreach (Nornenia.Archive.IContent cont in doc.Contents)
 			{
 				if (string.Equals(cont.UserProps["CONSAPCOMPID"].Value as string, compId))
 				{
@@ -754,9 +746,9 @@ namespace BriveVan.ContentServer
 			return null;
 		}
 
-		private Archive.IContent GetContentByCompId(Archive.IDocument doc, string compId)
+		private Nornenia.Archive.IContent GetContentByCompId(Nornenia.Archive.IDocument doc, string compId)
 		{
-			Archive.IContent cont = FindContentByCompId(doc, compId);
+			Nornenia.Archive.IContent cont = FindContentByCompId(doc, compId);
 			if (cont == null)
 			{
 				throw new SapException(HttpStatusCode.NotFound, "The document '{0}' does not have a component '{1}'.", doc.Eid, compId);
@@ -828,7 +820,7 @@ namespace BriveVan.ContentServer
 			}
 		}
 
-		private void SetContentType(Archive.IContent cont, ContentType contentType)
+		private void SetContentType(Nornenia.Archive.IContent cont, ContentType contentType)
 		{
 			if (contentType != null)
 			{
@@ -842,7 +834,7 @@ namespace BriveVan.ContentServer
 			}
 		}
 
-		private void SetPropertyIfExists<T>(Archive.IDocument doc, string name, T value)
+		private void SetPropertyIfExists<T>(Nornenia.Archive.IDocument doc, string name, T value)
 		{
 			IDescValue prop;
 			if (doc.UserProps.TryGetValue(name, out prop))
@@ -866,7 +858,7 @@ namespace BriveVan.ContentServer
 			return value;
 		}
 
-		private static cyroRel.Templates.Abstractions.Models.TokenResolverResult WebdavNameResolve(cyroRel.Templates.Abstractions.Models.IToken token, cyroRel.Templates.Abstractions.Models.ITemplateContext context, Archive.IDocument doc, Repository rep)
+		private static cyroRel.Templates.Abstractions.Models.TokenResolverResult WebdavNameResolve(cyroRel.Templates.Abstractions.Models.IToken token, cyroRel.Templates.Abstractions.Models.ITemplateContext context, Nornenia.Archive.IDocument doc, Repository rep)
 		{
 			// Empty segments are dropped, so "EID:" is handled like "EID". "A:B:C" is rejected.
 			string[] tokenParts = token.Name.Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
@@ -894,11 +886,11 @@ namespace BriveVan.ContentServer
 					break;
 				case "DOCCONTENTCOUNT":
 					// INTERNAL USAGE!! DO NOT EXTRACT!!
-					value = doc.Contents.Count(c => c.ContentType == Archive.ContentType.Usr);
+					value = doc.Contents.Count(c => c.ContentType == Nornenia.Archive.ContentType.Usr);
 					found = true;
 					break;
 				case "CONIMPORTNAME":
-					Archive.IContent cont = doc.Contents.FirstOrDefault();
+					Nornenia.Archive.IContent cont = doc.Contents.FirstOrDefault();
 					value = cont?.File.Name;
 					found = true;
 					break;

@@ -13,21 +13,15 @@ using System.Security.Principal;
 using System.Text;
 using System.Web;
 using System.Web.Services;
-using cyroRel.Management;
 using cyroRel.Templates.Engine;
-using cyroRel.Unify;
 using cyroRel.Web.Secure;
 using log4net;
 using Microsoft.Extensions.DependencyInjection;
 using Nornenia;
-using Nornenia.ARC;
 using Nornenia.Archive;
-using Nornenia.CacheUtils;
-using Nornenia.DB.DBAccess;
-using Nornenia.Framework;
+using static Nornenia.DB.DBAccess;
 using Nornenia.Unify.CommonItemURI;
 using Nornenia.Utils;
-using BriveVan.Signature;
 using EID = Nornenia.Archive.EID;
 
 namespace BriveVan.ContentServer {

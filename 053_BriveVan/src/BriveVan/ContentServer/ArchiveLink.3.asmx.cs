@@ -14,7 +14,6 @@ using cyroRel.Templates.Engine;
 using Nornenia.Archive;
 using Nornenia.Archive.Annotation;
 using BriveVan.ContentServer.ILM;
-using BriveVan.Signature;
 
 namespace BriveVan.ContentServer
 {
@@ -612,6 +611,7 @@ namespace BriveVan.ContentServer
 
 		#region Navigator access
 
+#if SAPDESC_SECOND_COPY // the nested SapDesc* types are built once, from ArchiveLink.asmx.cs (its SapDescSplitLine/Extract callers)
 		private struct SapDescData
 		{
 			public string Offset;
@@ -706,6 +706,7 @@ namespace BriveVan.ContentServer
 				return $"Key: {Offset}|{Len}|{Name}";
 			}
 		}
+#endif
 
 		internal class ArchiveDocumentResponse
 		{
@@ -714,6 +715,7 @@ namespace BriveVan.ContentServer
 			public string ErrorDescription { get; set; }
 		}
 
+#if SAPDESC_SECOND_COPY // the nested SapDesc* types are built once, from ArchiveLink.asmx.cs (its SapDescSplitLine/Extract callers)
 		private enum SapDescType
 		{
 			Prolog = 1,
@@ -722,6 +724,7 @@ namespace BriveVan.ContentServer
 			Epilog = 4,
 			Other = 5
 		}
+#endif
 
 		#endregion Navigator access
 

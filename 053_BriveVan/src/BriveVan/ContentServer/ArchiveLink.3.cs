@@ -16,21 +16,14 @@ using System.Web.Security;
 using System.Web.Services;
 using Microsoft.Win32;
 using cyroRel.Archive.API;
-using cyroRel.Archive.API.Index;
-using cyroRel.Archive.API.Index.Config;
-using cyroRel.Archive.API.Index.Index;
-using cyroRel.Archive.API.Index.Query.Simple;
 using log4net;
 using Nornenia.Archive;
 using Nornenia.Archive.Annotation;
 using Nornenia.Archive.Config;
-using Nornenia.Common.Utilities.Xml;
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using BriveVan.ContentServer.ILM;
-using BriveVan.ContentServer.ILM.WebDAV;
 using BriveVan.ContentServer.WorkAround;
-using BriveVan.Signature;
 
 namespace BriveVan.ContentServer;
 

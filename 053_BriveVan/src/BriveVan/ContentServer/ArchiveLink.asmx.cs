@@ -27,7 +27,6 @@ using log4net.Repository.Hierarchy;
 using Nornenia.Archive;
 using Nornenia.Archive.Annotation;
 using BriveVan.ContentServer.WorkAround;
-using BriveVan.Signature;
 
 namespace BriveVan.ContentServer
 {

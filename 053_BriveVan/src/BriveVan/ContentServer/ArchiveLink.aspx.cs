@@ -12,20 +12,13 @@ using System.Runtime.Serialization.Json;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using cyroRel.Archive.API;
-using cyroRel.Archive.API.NorneniaManager;
-using cyroRel.Archive.API.NorneniaManager.ComponentsCopies;
-using cyroRel.Archive.Connector.Webservices.Builder;
-using cyroRel.Archive.Connector.Webservices.Common;
 using cyroRel.Web.Secure;
 using log4net;
 using Nornenia.Archive;
 using Nornenia.Archive.Annotation;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using Nornenia.Unify.CommonItemURI;
-using BriveVan.ContentServer.Annotations;
-using BriveVan.ContentServer.Helpers;
-using BriveVan.ContentServer.InfoArchive;
-using BriveVan.Signature;
+using EID = Nornenia.Archive.EID;
 
 namespace BriveVan.ContentServer
 {

@@ -28,7 +28,7 @@ using Microsoft.Extensions.DependencyInjection;
 
 using Nornenia.Archive;
 using Nornenia.Config;
-using Nornenia.NorneniaStopWatch;
+using NorneniaStopWatch;
 using Nornenia.Utils;
 
 namespace BriveVan.ContentServer {
@@ -174,7 +174,7 @@ namespace BriveVan.ContentServer {
 		}
 
 		public static void ReadCertificate() {
-			using ( new NorneniaStopWatch(norneniaLog, "ReadCertificate") ) {
+			using ( new NorneniaStopWatch.NorneniaStopWatch(norneniaLog, "ReadCertificate") ) {
 				// The writer lock keeps GetSignatureCheck from returning a Signature while it is
 				// being disposed and replaced.
 				repositoriesLock.AcquireWriterLock(int.MaxValue);
@@ -518,7 +518,7 @@ namespace BriveVan.ContentServer {
 			}
 
 			try {
-				using ( new NorneniaStopWatch(norneniaLog, function) ) {
+				using ( new NorneniaStopWatch.NorneniaStopWatch(norneniaLog, function) ) {
 					if ( log.IsInfoEnabled ) {
 						LogQueryParams(context, function);
 					}
@@ -756,7 +756,7 @@ namespace BriveVan.ContentServer {
 				}
 
 				const string name = "CheckUrlSignature";
-				using ( new NorneniaStopWatch(norneniaLog, name, request.QueryString[0]) ) {
+				using ( new NorneniaStopWatch.NorneniaStopWatch(norneniaLog, name, request.QueryString[0]) ) {
 					if ( checkAccess ) {
 						string accessModeParam = GetQueryString(request, "accessMode", false);
 						if ( !ContainsMode(accessModeParam, accessMode) ) {

@@ -12,7 +12,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Security.AccessControl;
 using System.Net;
 using Nornenia.Archive;
-using BriveVan.ContentServer.Properties;
 
 namespace BriveVan.ContentServer
 {

@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System.Configuration;
 using Nornenia.Archive;
 using Nornenia.Config;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using Nornenia.Unify.CommonItemURI;
+using EID = Nornenia.Archive.EID;
 using ConfigurationException = System.Configuration.ConfigurationException;
 
 namespace BriveVan.ContentServer

@@ -2,7 +2,7 @@ using log4net;
 using Nornenia;
 using Nornenia.Archive;
 using Nornenia.DB;
-using Nornenia.DB.DBAccess;
+using static Nornenia.DB.DBAccess;
 using Nornenia.Config;
 using BriveVan.ContentServer;
 using System;
@@ -84,7 +84,7 @@ namespace BriveVan.SapWsUpdate
             {
                 try
                 {
-                    using (new NorneniaStopWatch(pswLog, "UpdateWsFromSap", contRep.Name))
+                    using (new NorneniaStopWatch.NorneniaStopWatch(pswLog, "UpdateWsFromSap", contRep.Name))
                     {
                         UpdateWsFromRepository(norneniaArch, contRep);
                     }
@@ -172,7 +172,7 @@ namespace BriveVan.SapWsUpdate
 
                     // get all SapDocIds
                     using (IDbTransaction idbTrans = dbConn.BeginTransaction())
-                    using (new NorneniaStopWatch(pswLog, "UpdateWsFromRepository(UpdateSelectDb)", contRep.Name, bulkSize))
+                    using (new NorneniaStopWatch.NorneniaStopWatch(pswLog, "UpdateWsFromRepository(UpdateSelectDb)", contRep.Name, bulkSize))
                     {
                         dbCommLock.Transaction = idbTrans;
                         dbCommSelDb.Transaction = idbTrans;
@@ -213,7 +213,7 @@ namespace BriveVan.SapWsUpdate
                     }
 
                     using (IDbTransaction idbTrans = dbConn.BeginTransaction())
-                    using (new NorneniaStopWatch(pswLog, "UpdateWsFromRepository(UpdateDb)", contRep.Name, bulkSize))
+                    using (new NorneniaStopWatch.NorneniaStopWatch(pswLog, "UpdateWsFromRepository(UpdateDb)", contRep.Name, bulkSize))
                     {
                         #region WsUpdateProcessing
                         dbCommSetDeprecated.Transaction = idbTrans;
@@ -221,7 +221,7 @@ namespace BriveVan.SapWsUpdate
                         dbCommClearAll.Transaction = idbTrans;
 
                         // geting the index data from the sap system
-                        using (new NorneniaStopWatch(pswLog, "UpdateWsFromRepository(WS)", contRep.Name, wsUpdates.Count))
+                        using (new NorneniaStopWatch.NorneniaStopWatch(pswLog, "UpdateWsFromRepository(WS)", contRep.Name, wsUpdates.Count))
                         {
                             wsUpdates = GetWsUpdate(contRep, sapDocIds);
                         }
@@ -323,7 +323,7 @@ namespace BriveVan.SapWsUpdate
                         }
 
                         // do statistic on bad sap ex. document is really no longer in sap, remove all matching sapdocids first.
-                        using (new NorneniaStopWatch(pswLog, "UpdateWsFromRepository(RemoveBad)", contRep.Name))
+                        using (new NorneniaStopWatch.NorneniaStopWatch(pswLog, "UpdateWsFromRepository(RemoveBad)", contRep.Name))
                         {
                             foreach (string sapDocId in sapDocIds.Keys)
                             {

@@ -473,13 +473,13 @@ namespace Nornenia.ArchiveFileAccess
 #pragma warning restore CS0612 // Type or member is obsolete
             }
         }
-        public IList<Config.Client.SchemeInfo> ListSchemes()
+        public IList<Archive.Config.Client.SchemeInfo> ListSchemes()
         {
             INorneniaHSM fileAccessObject = FileAccessObject;
-            List<Config.Client.SchemeInfo> result = new List<Config.Client.SchemeInfo>();
+            List<Archive.Config.Client.SchemeInfo> result = new List<Archive.Config.Client.SchemeInfo>();
             foreach (HsmSchemeInfo schemLsi in fileAccessObject.ListSchemes())
             {
-                result.Add(new Config.Client.SchemeInfo(schemLsi.SchemeID, schemLsi.schemeName, schemLsi.storeName, true));
+                result.Add(new Archive.Config.Client.SchemeInfo(schemLsi.SchemeID, schemLsi.schemeName, schemLsi.storeName, true));
             }
             return result;
         }

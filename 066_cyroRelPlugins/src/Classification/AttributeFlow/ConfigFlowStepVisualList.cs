@@ -2,7 +2,6 @@ using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.Visuals;
 using System.Collections.Generic;
 using System.ComponentModel;
-using cyroRel.API.WCF;
 using System.Collections.ObjectModel;
 using Nornenia.Unify.Common;
 using System.Windows;

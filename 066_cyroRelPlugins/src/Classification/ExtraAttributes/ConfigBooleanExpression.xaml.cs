@@ -19,7 +19,6 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
     using Nornenia.Unify.Common;
 
     using Infragistics.Controls.Editors;
-    using Nornenia.Data;
     using System.Collections.Specialized;
 
     /// <summary>

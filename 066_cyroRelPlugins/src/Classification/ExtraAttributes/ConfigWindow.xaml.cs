@@ -1,4 +1,3 @@
-using Melriria.Unify;
 using GTranslate.Translators;
 using cyroRel.API;
 using cyroRel.API.Plugins;
@@ -6,12 +5,10 @@ using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.Controls;
 using cyroRel.Common.WPF.Visuals;
 using cyroRel.Plugins.Classification.LayoutEditor;
-using cyroRel.Plugins.Helpers.Expressions;
 using cyroRel.Utils;
 using cyroRel.WPF.ProgressDialog;
 using Microsoft.Win32;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Validation;
 using Serilog;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using cyroRel.Plugins.Classification.LayoutEditor.Baseclasses;
 using cyroRel.Plugins.Classification.LayoutEditor.Node;
-using cyroRel.Plugins.Classification.LayoutEditor.NodeNotifyProperties;
 using cyroRel.Plugins.Classification.LayoutEditor.NodeProperties;
 
 namespace cyroRel.Plugins.Classification.LayoutEditor;

@@ -348,7 +348,7 @@ public class DesignerModel : IClearable
 		if (rootDiag != toWichDiag)
 		{
 			// this should resize the parent box
-			double currentSizeParent = ((DiagramControl)((FrameworkElement)toWichDiag.Parent).TemplatedParent).Height;
+			double currentSizeParent = ((DiagramNode)((FrameworkElement)toWichDiag.Parent).TemplatedParent).Height;
 			
 			// An unset (auto) height is NaN, so 30 serves as the base before the new node's height
 			// is added.
@@ -359,7 +359,7 @@ public class DesignerModel : IClearable
 
 			var t = currentSizeParent + node.Height;
 
-			((DiagramControl)((FrameworkElement)toWichDiag.Parent).TemplatedParent).Height = t;
+			((DiagramNode)((FrameworkElement)toWichDiag.Parent).TemplatedParent).Height = t;
 		}
 		// Updates Node-Management state: use to rebuild a model
 		nManager.Add(new CNode(node, null, null, key));

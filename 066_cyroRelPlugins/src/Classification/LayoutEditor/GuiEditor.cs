@@ -387,7 +387,7 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
         private void RefreshButton_Click(object sender, RoutedEventArgs e)
         {
             List<NodeVisual> nodeList = this.NodeList;
-            Dictionary<string, Control> loaded = this.controller.activeDesign.nManager.Loaded;
+            bool loaded = this.controller.activeDesign.nManager.Loaded;
             // Makes bindings re-read NodeList.
             this.NotifyPropertyChanged("NodeList");
             controller.ForceRefreshLayout();

@@ -23,7 +23,7 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
         public NodeVisual nv;
         public bool isShadow;
 
-        public CNode(DiagramNode diagramNode, NodeProperties.NodeProperties properties, ContentControl control, DesignerControlType controlType, bool shadowNode)
+        public CNode(DiagramNode diagramNode, NodeProperties.NodeProperties properties, ContentControl control, DesignerControlType controlType, bool shadowNode = false)
         {
             if (diagramNode != null && diagramNode.Tag != null)
             {

@@ -62,8 +62,8 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
                                 // only the separate diagram. Keep both switches in step.
                                 switch (grprops.Type)
                                 {
-                                    case (GroupTypes.normal):
-                                    case (GroupTypes.tabbed):
+                                    case (GroupTypes.groupbox): case (GroupTypes.expander):
+                                    case (GroupTypes.Tab): case (GroupTypes.TabItem):
                                         {
                                             return "Visible";
                                         }
@@ -78,8 +78,8 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
                             {
                                 switch (grprops.Type)
                                 {
-                                    case (GroupTypes.normal):
-                                    case (GroupTypes.tabbed):
+                                    case (GroupTypes.groupbox): case (GroupTypes.expander):
+                                    case (GroupTypes.Tab): case (GroupTypes.TabItem):
                                         {
                                             return "Hidden";
                                         }

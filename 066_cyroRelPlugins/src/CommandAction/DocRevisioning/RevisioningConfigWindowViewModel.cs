@@ -1,5 +1,5 @@
 using cyroRel.API;
-using cyroRel.API.Extensions;
+using static cyroRel.API.Extensions;
 using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.Visuals;
 using cyroRel.Plugins.Classification.AttributeFlow;
@@ -10,7 +10,7 @@ using Nornenia.API;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.Common.Extensions;
+using static Nornenia.Unify.Common.Extensions;
 using Prism.Mvvm;
 using Serilog;
 using System;

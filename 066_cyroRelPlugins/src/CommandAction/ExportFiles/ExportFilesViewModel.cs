@@ -16,7 +16,6 @@ using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Prism.Mvvm;
 using Window = System.Windows.Window;
-using cyroRel.Resources.Icons;
 using System.Collections.Generic;
 using System.Linq;
 using log4net;

@@ -1,5 +1,9 @@
+using System.Diagnostics;
+using System.Xml.Serialization;
 using cyroRel.Common.DocTemplates;
 using cyroRel.Common.FolderTemplates;
+using cyroRel.API;
+using Nornenia.Unify.CommonItemURI;
 
 namespace cyroRel.Plugins.CommandAction.ExportImport;
 

@@ -1,5 +1,4 @@
 using cyroRel.API;
-using cyroRel.API.Exceptions;
 using cyroRel.Common;
 using cyroRel.Common.FolderTemplates;
 using cyroRel.Utils;

@@ -1,9 +1,6 @@
 using cyroRel.Common.FolderTemplates;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using cyroRel.Plugins.Api.Mod;
-using cyroRel.PluginsWpf;
-using Settings.Client;
 
 namespace cyroRel.Plugins.CommandAction.ExportImport;
 
@@ -44,5 +41,5 @@ public interface IFolderTemplatesTools
     /// <summary>
     /// includeAll controls whether allAvailableTemplates is filled as well as existingTemplates.
     /// </summary>
-    Task<(List<FolderTemplate> existingTemplates, List<FolderTemplate> allAvailableTemplates)> LoadAvailableFolderTemplates(HierarchyDetails currentHierarchy, bool includeAll);
+    Task<(List<FolderTemplate> all, List<FolderTemplate> existing)> LoadAvailableFolderTemplates(HierarchyDetails currentHierarchy, bool includeAll);
 }

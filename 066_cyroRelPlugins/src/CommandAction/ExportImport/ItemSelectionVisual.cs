@@ -1,5 +1,10 @@
+using System.Diagnostics;
+using System.Windows;
+using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using cyroRel.Common.IconCreator;
+using cyroRel.Common.FolderTemplates;
+using cyroRel.Utils;
 using cyroRel.Plugins.WPF;
 using cyroRel.Plugins.WPF.CommandAction.DocTemplates;
 

@@ -1,3 +1,7 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
 using Infragistics.Controls.Editors;
 
 namespace cyroRel.Plugins.CommandAction.ExportImport;

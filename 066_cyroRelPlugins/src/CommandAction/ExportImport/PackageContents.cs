@@ -1,3 +1,6 @@
+using cyroRel.API.Service;
+using cyroRel.Plugins.CommandAction.FolderTemplates;
+
 namespace cyroRel.Plugins.CommandAction.ExportImport;
 
 /// <summary>

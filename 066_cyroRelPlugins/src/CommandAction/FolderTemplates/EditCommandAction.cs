@@ -8,17 +8,12 @@ using cyroRel.API;
 using cyroRel.API.FolderTemplates;
 using cyroRel.API.Plugins;
 using cyroRel.Common.FolderTemplates;
-using cyroRel.Common.Groups;
-using cyroRel.Common.Plugins;
-using cyroRel.Common.Users;
-using cyroRel.Common.UserSettings;
 using cyroRel.Plugins.Helpers;
 using cyroRel.Utils;
 using cyroRel.WPF.ProgressDialog;
 using Nornenia.Unify.Common.FolderTemplates;
 using cyroRel.Common;
 using cyroRel.Common.WPF;
-using cyroRel.WPF.ProgressDialog.ModalDialog;
 using CommonHelper = Nornenia.Unify.Common.CommonHelper;
 
 namespace cyroRel.Plugins.CommandAction.FolderTemplates

@@ -1,10 +1,8 @@
 using cyroRel.API;
-using cyroRel.API.WCF;
 using cyroRel.Common.FolderTemplates;
 using cyroRel.Common.WPF.Visuals;
 using cyroRel.Plugins.WPF;
 using cyroRel.Utils;
-using Nornenia.Common.Extensions;
 using Nornenia.Unify.Common;
 using System;
 using System.Linq;

@@ -2,7 +2,6 @@ using cyroRel.API;
 using cyroRel.Common.WPF.Visuals;
 using cyroRel.Plugins.WPF;
 using cyroRel.Utils;
-using Nornenia.Common.Extensions;
 using System;
 using System.Linq;
 

@@ -1,6 +1,5 @@
 using cyroRel.API;
 using cyroRel.API.Plugins;
-using Nornenia.Localization;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
 using Prism.Events;
@@ -9,9 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Windows;
-using cyroRel.Widgets.PropertyEditor;
-using Nornenia.Utils.Common;
-using PropertyGridAttributes;
 
 namespace cyroRel.Plugins.CommandAction.SendAsEmailTemplate
 {

@@ -74,7 +74,7 @@ public static class WpfStuff
     /// The lookup waits for Loaded because the named border exists only after the template is
     /// applied; a missing name is ignored.
     /// </summary>
-    public static void SetIGBorderStyle(System.Windows.Controls.Control ctl, string borderName)
+    public static void SetIGBorderStyle(this System.Windows.Controls.Control ctl, string borderName = "BgBorder")
     {
         ctl.Loaded += (s, e) =>
         {

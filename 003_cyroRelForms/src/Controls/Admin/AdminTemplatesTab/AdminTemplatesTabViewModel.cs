@@ -1,6 +1,5 @@
 using cyroRel.API;
 using cyroRel.API.Service;
-using cyroRel.API.WCF;
 using cyroRel.Common;
 using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.CommonServices;

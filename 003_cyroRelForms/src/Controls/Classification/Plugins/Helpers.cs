@@ -1,15 +1,11 @@
 using System.Windows;
 using cyroRel.API;
-using cyroRel.API.WCF.NET;
 using cyroRel.Resources;
 using cyroRel.SharedRibbon;
 using cyroRel.Utils;
 using log4net;
 using Microsoft.Win32;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.Classifications;
-using Nornenia.Unify.Common.Structures;
-using Nornenia.Unify.Common.Units;
 using System;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;

@@ -9,7 +9,6 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using Infragistics.Controls.Charts;
 using cyroRel.API;
-using cyroRel.API.Controls;
 using cyroRel.API.Events;
 using cyroRel.API.Icons;
 using cyroRel.Common.WPF;

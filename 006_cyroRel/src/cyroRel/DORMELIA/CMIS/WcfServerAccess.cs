@@ -4,6 +4,7 @@ using cyroRel.API;
 using cyroRel.API.Service;
 using cyroRel.Core.API.Extensions.ClientProvider;
 using Nornenia.WCF;
+using DocumentDeleteResult = Nornenia.WCF.DocumentDeleteResult;
 using System.ServiceModel;
 
 namespace cyroRel.DORMELIA.CMIS

@@ -80,5 +80,18 @@ public enum DocumentField
 	CustomStatus = 70,
 	CheckoutId = 71,
 	CheckoutDate = 72,
+	// members 035 (Extensions, ItemsFetcher) uses: new fields take new numbers, the upper-case names are the older names of existing fields
+	DocumentName = 73,
+	DocumentUrl = 74,
+	DocumentShortText = 75,
+	DocumentPriority = 76,
+	DocumentFlags = 77,
+	DocumentEncryptionState = 78,
+	DocumentContentType = 79,
+	DocumentApprovalStatus = 80,
+	DocumentApprover = 81,
+	DOC_WEBDAV_NAME = WebDavName,
+	EXTENSION = Extension,
+	FILESIZE = FileSize,
 	Unknown = NotSet
 }

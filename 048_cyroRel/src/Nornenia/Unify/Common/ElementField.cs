@@ -81,5 +81,16 @@ public enum ElementField
 	CustomStatus = 66,
 	FileSize = 67,
 	DisplayPath = 68,
+	// members 035 (Extensions, ItemsFetcher) uses: new fields take new numbers, the others are older names of existing fields
+	Virtual = 69,
+	Name = 70,
+	DisplayName = 71,
+	Rank = 72,
+	WorkItemID = 73,
+	ParentWorkItemID = 74,
+	CreationUser = CreatorName,
+	LastModificationUser = ModifiedName,
+	LastModificationDate = ModifiedDate,
+	WEBDAV_NAME = WebDavName,
 	Unknown = NotSet
 }

@@ -35,6 +35,14 @@ namespace Nornenia.Unify.Common
         Normal = NotSet,
         Unknown = NotSet,
         Share = SharedDocuments,
-        Recycleddocuments = DeletedDocuments
+        Recycleddocuments = DeletedDocuments,
+        // members 035 (HierarchyProviderExtensions, ItemsFetcher) uses
+        [EnumMember]
+        RoleShare = 7,
+        [EnumMember]
+        FolderShareUser = 8,
+        None = NotSet,
+        Mailbox = MailBox,
+        Shared = SharedSites
     }
 }

@@ -30,5 +30,7 @@ public enum ItemStatuses
 	/// </summary>
 	CopyDocumentMask = -31872,
 	MoveDocumentMask = -22540,
-	Undefined = Nothing
+	Undefined = Nothing,
+	// member 035 (HierarchyProviderExtensions) uses
+	Deleted = 0x8000
 }

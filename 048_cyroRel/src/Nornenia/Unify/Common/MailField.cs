@@ -18,6 +18,9 @@ namespace Nornenia.Unify.Common
         AttachmentCount = 8,
         Version= 9,
         ModifiedDate = 10,
-        FileSize = 11
+        FileSize = 11,
+        // members 035 (ItemsFetcher) uses
+        MESSAGECLASS = 12,
+        DOC_EXTENSION = 13
     }
 }

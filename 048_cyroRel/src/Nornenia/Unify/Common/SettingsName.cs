@@ -266,5 +266,11 @@ namespace Nornenia.Unify.Common
         [SettingInfo("True to use the alternate(short) path for long paths in the cyroRel.Mirror.", SettingsLevel.Admin | SettingsLevel.Tenant | SettingsLevel.User, false)]
         AlternateMirrorForLongPathNames = 72,
 
+        // members 035 (AlternativeMirrorForLongPathNamesReader, Extensions) uses
+        [SettingInfo("The alternate mirror setting for long path names that the cyroRel archive display reads.", SettingsLevel.Admin | SettingsLevel.Tenant | SettingsLevel.User, false)]
+        cyroRelArchiveDisplayFilesLongPathAlternateMirror = 73,
+        [SettingInfo("The base url of the cyroRel web api.", SettingsLevel.Admin | SettingsLevel.Tenant, false)]
+        cyroRelWebApiUrl = 74,
+
     }
 }

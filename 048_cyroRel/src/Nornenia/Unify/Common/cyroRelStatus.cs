@@ -103,5 +103,8 @@ namespace Nornenia.Unify.Common
         NotAuthenticated = Unauthenticated,
         NotAuthorized = NotAllowed,
         EDocumentNotCheckedOut = 403,
+        // members 035 (HierarchyProviderExtensions) uses
+        ACCESS_DENIED = NotAllowed,
+        REQESTED_VERSION_NOT_FOUND = 108,
     }
 }

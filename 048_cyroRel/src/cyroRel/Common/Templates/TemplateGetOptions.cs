@@ -13,6 +13,12 @@ namespace cyroRel.Common.Templates
         /// Return content for this names for other cultures.
         /// Request culture is not received.
         /// </summary>
-        OtherCultures = 1
+        OtherCultures = 1,
+        /// <summary>
+        /// Members 035 (GetOptionsExtensions) maps the template abstractions' GetOptions to: Default
+        /// tries the cultures given, OnlyAvailableCultures returns only the cultures the template exists in.
+        /// </summary>
+        Default = None,
+        OnlyAvailableCultures = 2
     }
 }

@@ -1,4 +1,3 @@
-using cyroRel.Logging;
 using Nornenia;
 using Nornenia.Archive;
 using Nornenia.Archive.API;
@@ -1120,7 +1119,7 @@ namespace BriveVan.ContentServer.ILM
         /// </remarks>
         public Md5Value CopyWithMD5(Stream source, Stream target)
         {
-            using (var sw = new NorneniaStopWatch(log, "CopyWithMD5: Copy a file, create MD5"))
+            using (var sw = new NorneniaStopWatch.NorneniaStopWatch(log, "CopyWithMD5: Copy a file, create MD5"))
             {
                 var md5c = MD5.Create();
                 var buffer = new byte[32768];

@@ -1,8 +1,6 @@
 using cyroRel.API.Plugins;
 using System.Windows;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.HtmlUtils;
-using Nornenia.Unify.Common.Services;
 
 namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction;
 

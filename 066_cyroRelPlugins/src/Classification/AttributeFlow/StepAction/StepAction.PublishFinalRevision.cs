@@ -9,7 +9,6 @@ using Prism.Events;
 using cyroRel.API.Events;
 using cyroRel.Plugins.CommandAction.DocRevisioning;
 using Nornenia.Unify.CommonItemURI;
-using cyroRel.API.WebDAV;
 using cyroRel.Plugins.WPF;
 using System.IO;
 using System.Linq;

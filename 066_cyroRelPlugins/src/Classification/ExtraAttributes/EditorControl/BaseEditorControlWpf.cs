@@ -1,7 +1,6 @@
 namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
 {
     using cyroRel.API.Plugins;
-    using cyroRel.Common.Reflection;
     using Serilog;
     using System;
     using System.Windows.Controls;

@@ -1,6 +1,5 @@
 namespace cyroRel.Plugins.WPF.ArchiveSuggestion.Sys
 {
-	using cyroRel.API.BLL;
 	using cyroRel.Plugins.ArchiveSuggestion.Sys;
 	using log4net;
 	using Microsoft.Office.Interop.Outlook;

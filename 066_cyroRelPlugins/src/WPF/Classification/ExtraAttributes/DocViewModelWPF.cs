@@ -5,7 +5,6 @@ using cyroRel.API.Plugins;
 using cyroRel.Common.WPF;
 using cyroRel.Plugins.Classification.ExtraAttributes;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.Metadata;
 using Prism.Events;
 
 namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes

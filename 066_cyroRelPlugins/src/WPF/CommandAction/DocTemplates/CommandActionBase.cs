@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using cyroRel.API;
 using cyroRel.API.Plugins;
-using cyroRel.API.Services.Commands;
 using cyroRel.Common.DocTemplates;
 using cyroRel.Utils;
 using Prism.Events;

@@ -1,17 +1,9 @@
 using System.Collections.Immutable;
 using System.ComponentModel.Composition;
-using cyroRel.PluginsWpf;
 using cyroRel.Templates.Abstractions;
 using Microsoft.CSharp.RuntimeBinder;
 using Microsoft.Extensions.Logging;
-using Nornenia.Unify.BusinessObjects.Messages;
-using Nornenia.Unify.Common.DocTemplate;
 using Nornenia.Unify.Common.FolderTemplates;
-using Nornenia.Unify.Common.General;
-using Nornenia.Unify.Common.Services;
-using cyroRel.Plugins.Api;
-using cyroRel.Plugins.Api.Mod;
-using Settings.Client;
 
 namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates;
 

@@ -11,5 +11,5 @@ public interface IDocumentFromTemplateCreator
     /// Returns the created path on success; otherwise error or validationErrors hold the reason.
     /// Progress is reported through ctx.
     /// </summary>
-    Task<(string path, string error, ErrorValuesList validationErrors)> createDocAsync(Window window, IProgressDialogContext ctx, string templateId, string targetDocumentName, string targetElementItemUri, bool detailedErrorMessages);
+    Task<(string targetFullPath, string targetFileName, ErrorValuesList errors)> createDocAsync(Window window, IProgressDialogContext ctx, string templateId, string targetDocumentName, string targetElementItemUri, bool detailedErrorMessages);
 }

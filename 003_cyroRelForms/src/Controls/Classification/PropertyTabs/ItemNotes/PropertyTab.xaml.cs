@@ -1,6 +1,5 @@
 using cyroRel.Common.WPF;
 using Infragistics.Controls.Menus;
-using Infragistics.Windows.Editors.Events;
 using cyroRel.Resources;
 using System;
 using System.Windows;

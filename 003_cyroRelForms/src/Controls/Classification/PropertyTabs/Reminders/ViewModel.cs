@@ -8,7 +8,6 @@ using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Forms.Controls.ReminderAdd;
 using cyroRel.Resources;
 using cyroRel.Utils;
-using NORNENIA.Foundation.Service_Proxy.Contracts;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Mvvm;
@@ -19,7 +18,6 @@ using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Threading.Tasks;
 using System.Windows;
-using ContentDoc = Nornenia.Unify.Common.DataAggregate<Nornenia.Unify.CommonItemURI.ItemURI, Nornenia.Unify.Common.MetadataDictionary>;
 
 namespace cyroRel.Forms.Controls.Classification.PropertyTabs.Reminders
 {

@@ -19,6 +19,9 @@ namespace Nornenia.Unify.Common.Job
 
         [EnumMember]
         DeleteRequestFromSearch = 3,
+
+        // member 035 (FolderTemplateAccess) uses
+        CreateFromTemplateJob = CreateFromTemplate,
     }
 
     [DataContract]

@@ -28,7 +28,13 @@ namespace Nornenia.Unify.Common.Search
         /// Search within the current folder.
         /// </summary>
         [EnumMember]
-        CurrentFolder = 2
+        CurrentFolder = 2,
+
+        /// <summary>
+        /// Search within the current site (035 FavoriteSearchesCache).
+        /// </summary>
+        [EnumMember]
+        Site = 3
     }
 
     /// <summary>

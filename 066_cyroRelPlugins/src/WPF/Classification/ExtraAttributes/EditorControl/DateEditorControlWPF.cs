@@ -12,7 +12,6 @@ using System.Windows.Controls;
 using cyroRel.Plugins;
 using cyroRel.API.Plugins;
 using Infragistics.Documents.RichText;
-using Infragistics.Windows.Framework;
 
 namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
 {

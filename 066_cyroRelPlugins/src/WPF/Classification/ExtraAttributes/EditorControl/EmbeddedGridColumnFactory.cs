@@ -26,7 +26,6 @@ using CheckBox = System.Windows.Controls.CheckBox;
 using DataGridColumn = System.Windows.Controls.DataGridColumn;
 using DataGridLength = System.Windows.Controls.DataGridLength;
 using DataGridRow = System.Windows.Controls.DataGridRow;
-using DataGridRowHeaderPresenter = System.Windows.Controls.Primitives.DataGridRowHeaderPresenter;
 using DataGridTemplateColumn = System.Windows.Controls.DataGridTemplateColumn;
 using Grid = System.Windows.Controls.Grid;
 using Image = System.Windows.Controls.Image;

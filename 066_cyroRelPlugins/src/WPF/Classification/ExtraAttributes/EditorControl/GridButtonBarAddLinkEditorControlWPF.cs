@@ -11,7 +11,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System;
 using System.Windows.Controls;
-using cyroRel.API.Plugins.DataViews;
 using static cyroRel.Plugins.Classification.ExtraAttributes.EditorControl.GridButtonBarAddLinkEditorControl;
 
 namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl

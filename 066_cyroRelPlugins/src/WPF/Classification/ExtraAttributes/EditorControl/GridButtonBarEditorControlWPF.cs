@@ -3,7 +3,6 @@ using cyroRel.API.Plugins.Classification.ExtraAttributes;
 using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;
 using Curion.WPF.Controls.Form;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.DAM;
 using System.ComponentModel.Composition;
 using System.Windows;
 using cyroRel.Plugins.WPF.WpfHelpers;

@@ -8,8 +8,7 @@ using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Plugins.Classification.ExtraAttributes;
 using Plugins.Classification.ExtraAttributes.EditorControl;
-using Plugins.Classification.ExtraAttributes.EditorControl.GridEditorControl;
-using Plugins.Classification.HelperClasses;
+using static Plugins.Classification.ExtraAttributes.EditorControl.GridEditorControl;
 using Plugins.WPF.CommandAction.DocTemplates;
 
 /// <summary>

@@ -2,18 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.Windows.Controls;
-using Curion.Global.Infragistics.Linq;
-using cyroRel.Api;
-using cyroRel.Data.Document;
-using cyroRel.Data.Types;
 using log4net;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.ExtraAttributes.DataObject;
-using Nornenia.Unify.Common.ExtraAttributes.Values;
-using Nornenia.Unify.Common.FormElements;
-using Nornenia.Unify.Common.General;
 using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;
-using Settings.Client;
 
 namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl;
 

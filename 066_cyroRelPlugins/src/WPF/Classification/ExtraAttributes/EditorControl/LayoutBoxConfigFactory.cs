@@ -1,6 +1,5 @@
 using Curion.WPF.Controls;
 using Curion.WPF.Controls.Form;
-using Infragistics.Controls.Layouts;
 using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;
 using cyroRel.Plugins.WPF.WpfHelpers;
 using Serilog;

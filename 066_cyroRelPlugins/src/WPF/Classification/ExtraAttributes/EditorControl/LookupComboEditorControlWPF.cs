@@ -1,7 +1,6 @@
 using Infragistics.Controls.Editors;
 using cyroRel.API;
 using cyroRel.API.Plugins;
-using cyroRel.Match;
 using cyroRel.Plugins.Classification.ExtraAttributes;
 using cyroRel.Plugins.Classification.ExtraAttributes.DataProvider;
 using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;

@@ -1,7 +1,6 @@
 using cyroRel.API;
 using cyroRel.API.Events;
 using cyroRel.API.Plugins;
-using cyroRel.API.WCF.NET.Security;
 using cyroRel.Common.WPF.Services.ContextMenuManager;
 using cyroRel.Configuration;
 using cyroRel.Forms.CommandAction;
@@ -11,7 +10,6 @@ using cyroRel.Forms.Controls.IPDocList;
 using cyroRel.Forms.Services;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.CommonContract.Hierarchy;
 using Nornenia.Unify.CommonItemURI;
 using System.Collections.Concurrent;
 using System.Collections.ObjectModel;

@@ -1,0 +1,19 @@
+// Missing own types of the Office COM loader contract ("Mandatory Ole Hooks"): the loader creates the add-in (a CyroRelExcelAddin),
+// calls its CreateRibbonExtensibilityObject(Application) and hands the returned OfficeRibbonBase (also an IRibbonExtensibility)
+// to Excel, which then calls the ribbon callbacks named in the ribbon XML by name (IDispatch), so the ribbon object is COM-visible.
+using System.Runtime.InteropServices;
+
+namespace cyroRel.ExcelAddin
+{
+    /// <summary>Base of the ribbon objects the loader hands to Office.</summary>
+    [ComVisible(true)]
+    public abstract class OfficeRibbonBase
+    {
+    }
+
+    /// <summary>Base of the Excel plug-ins the loader creates.</summary>
+    [ComVisible(true)]
+    public abstract class CyroRelExcelAddin
+    {
+    }
+}

@@ -1,0 +1,58 @@
+// Support for the ItemURI source of 048 compiled into this net48 assembly (see the csproj):
+// the NameValue base (048 keeps it in its Added/NameValue.cs with a gRPC AnyType member that needs 048's cyroRel.Common)
+// and the nullable attributes .NET Framework lacks.
+using System;
+using System.Runtime.Serialization;
+using ProtoBuf;
+
+namespace Nornenia.Unify.CommonItemURI
+{
+	[Serializable()]
+	[ProtoContract, ProtoInclude(100, typeof(NameValueEx))]
+	[DataContract(Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API")]
+	[KnownType(typeof(DBNull)), KnownType(typeof(NameValueEx))]
+	public class NameValue
+	{
+		[DataMember, ProtoMember(1)]
+		public string Name { get; set; }
+
+		[DataMember]
+		public object Value { get; set; }
+
+		public NameValue()
+		{
+		}
+
+		public NameValue(string name, object value)
+		{
+			Name = name;
+			Value = value;
+		}
+
+		public NameValue Clone() => new NameValue(Name, Value);
+
+		public override string ToString()
+		{
+			return string.Format("{0}={1}", Name, Value);
+		}
+	}
+}
+
+namespace System.Diagnostics.CodeAnalysis
+{
+	[AttributeUsage(AttributeTargets.Method | AttributeTargets.Property, AllowMultiple = true, Inherited = false)]
+	internal sealed class MemberNotNullWhenAttribute : Attribute
+	{
+		public MemberNotNullWhenAttribute(bool returnValue, string member) { ReturnValue = returnValue; Members = new[] { member }; }
+		public MemberNotNullWhenAttribute(bool returnValue, params string[] members) { ReturnValue = returnValue; Members = members; }
+		public bool ReturnValue { get; }
+		public string[] Members { get; }
+	}
+
+	[AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.ReturnValue, AllowMultiple = true, Inherited = false)]
+	internal sealed class NotNullIfNotNullAttribute : Attribute
+	{
+		public NotNullIfNotNullAttribute(string parameterName) { ParameterName = parameterName; }
+		public string ParameterName { get; }
+	}
+}

@@ -1,0 +1,27 @@
+// Added for the build: the other half of the partial class OutlookFunctions (WPF/WpfHelpers/WpfHelpers.generated.cs),
+// which calls CheckOutlook() before each Outlook call but is declared nowhere.
+using System;
+
+namespace cyroRel.Plugins.WPF.WpfHelpers
+{
+    public partial class OutlookFunctions
+    {
+        /// <summary>
+        /// Fills the cached Outlook instance when there is none yet and Outlook runs in this session;
+        /// otherwise it stays null, so CallWithOutlookRetry returns its "no Outlook" value.
+        /// Outlook is single-instance: creating "Outlook.Application" hands back the running one.
+        /// </summary>
+        private static void CheckOutlook()
+        {
+            if (_outlookApp != null || !IsOutlookOpen())
+            {
+                return;
+            }
+            Type type = Type.GetTypeFromProgID("Outlook.Application");
+            if (type != null)
+            {
+                _outlookApp = (Microsoft.Office.Interop.Outlook.Application)Activator.CreateInstance(type);
+            }
+        }
+    }
+}

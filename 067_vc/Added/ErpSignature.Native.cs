@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+
+namespace BriveVan
+{
+	/// <summary>
+	/// The members of ErpSignature that were native code (SSF calls); lost with the C++/CLI source.
+	/// They call the SSF entry points of the sapnwrfc stand-in, which report that the library is missing.
+	/// </summary>
+	public partial class ErpSignature
+	{
+		private readonly List<X509Certificate2> m_Certificates;
+
+		/// <summary>certFile: the certificate store (PSE) of the content server; certs: the users' certificates.</summary>
+		public unsafe ErpSignature(string certFile, IEnumerable<X509Certificate2> certs)
+		{
+			m_szCertStore = (sbyte*)Marshal.StringToHGlobalAnsi(certFile ?? string.Empty);
+			m_Certificates = certs == null ? new List<X509Certificate2>() : new List<X509Certificate2>(certs);
+		}
+
+		/// <summary>Verifies the detached signature of data; a failing SSF call throws with its result text.</summary>
+		public unsafe ErpSignatureStatus Verify(byte[] signature, string data)
+		{
+			int rc = Module1.SsfVerify(m_szCertStore, signature, Encoding.UTF8.GetBytes(data ?? string.Empty));
+			if (rc != 0)
+			{
+				throw new InvalidOperationException(GetVerifyResult(rc));
+			}
+			return ErpSignatureStatus.Valid;
+		}
+
+		private unsafe void ReleaseUnmanaged()
+		{
+			if (m_szCertStore != null)
+			{
+				Marshal.FreeHGlobal((IntPtr)m_szCertStore);
+				m_szCertStore = null;
+			}
+		}
+	}
+}

@@ -1,0 +1,30 @@
+using System.ComponentModel.Composition.Hosting;
+using cyroRel.API.Plugins;
+using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;
+
+namespace cyroRel.Plugins.Tests;
+
+public class PluginManagerTests
+{
+    [Fact]
+    public void PluginManager_loads_the_editor_and_archive_suggestion_exports_of_the_plugin_assembly_from_a_folder()
+    {
+        var folder = Directory.CreateTempSubdirectory("plugins");
+        try
+        {
+            var assembly = typeof(TextEditorControl).Assembly.Location;
+            // lower-case name: on Linux the host's "*plugin*.dll" pattern is case-sensitive (see notes)
+            File.Copy(assembly, Path.Combine(folder.FullName, Path.GetFileName(assembly).ToLowerInvariant()));
+
+            var manager = new PluginManager();
+            manager.AddToCatalog(new DirectoryCatalog(folder.FullName, "*plugin*.dll"));
+            manager.LoadCatalog();
+
+            var editors = manager.extraAttributeEditorPlugins.GetPluginNames().ToList();
+            Assert.Contains("Text", editors);
+            Assert.Contains("Date", editors);
+            Assert.Contains("EmailHashSearchSuggestion", manager.archiveSuggestionPlugins.GetPluginNames());
+        }
+        finally { folder.Delete(true); }
+    }
+}

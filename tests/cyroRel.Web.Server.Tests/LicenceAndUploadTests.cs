@@ -1,0 +1,117 @@
+using System.Net;
+using System.Security.Claims;
+using cyroRel.Web.Domain.DTO;
+using cyroRel.Web.Domain.Services;
+using cyroRel.Web.EnterpriseServices.Services;
+using cyroRel.Web.Server.Services;
+using cyroRel.Web.Server.Tus;
+using cyroRel.Web.Server.Tus.Abstractions;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using tusdotnet;
+using tusdotnet.Models.Configuration;
+
+namespace cyroRel.Web.Server.Tests;
+
+/// <summary>
+/// The licence verify and the upload path as the server registers them (Startup: AddLicenseVerify
+/// with the General section, LicensingService, AddTusServices, UseTus with UseTusConfiguration).
+/// </summary>
+public sealed class LicenceAndUploadTests : IAsyncLifetime
+{
+    private readonly string tempDir = Path.Combine(Path.GetTempPath(), "cyroRel.Web.Server.Tests-" + Guid.NewGuid().ToString("N"));
+    private WebApplication app = null!;
+    private HttpClient client = null!;
+
+    /// <summary>Documents are not reached on the refused paths; any call would fail the test.</summary>
+    private sealed class NoDocuments : ITusDocumentHandler
+    {
+        public Task<bool> Create(string fileName, CreateNewDocRequestDTO dto, Stream stream, CancellationToken cancellationToken = default) => throw new InvalidOperationException("no document expected");
+        public Task<bool> Update(string fileName, string itemUri, Stream stream, CancellationToken cancellationToken = default) => throw new InvalidOperationException("no document expected");
+    }
+
+    public async Task InitializeAsync()
+    {
+        var builder = WebApplication.CreateBuilder();
+        builder.WebHost.UseUrls("http://127.0.0.1:0");
+        builder.Configuration.AddInMemoryCollection(new Dictionary<string, string?> { ["General:LicenseFile"] = Path.Combine(tempDir, "none.license") });
+        builder.Services.AddLicenseVerify(builder.Configuration.GetSection("General"));
+        builder.Services.AddSingleton<ILicensingService, LicensingService>();
+        builder.Services.AddTusServices(new TusOptions { TusTempDir = Path.Combine(tempDir, "tus"), UseAmsi = false });
+        builder.Services.AddScoped<ITusDocumentHandler, NoDocuments>();
+        builder.Services.AddSingleton<IDirectory, DirectoryWrapper>();
+        app = builder.Build();
+        app.UseLicenseVerify();
+        app.UseTus(httpContext => httpContext.UseTusConfiguration());
+        await app.StartAsync();
+        var address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First();
+        client = new HttpClient { BaseAddress = new Uri(address) };
+    }
+
+    public async Task DisposeAsync()
+    {
+        client.Dispose();
+        await app.StopAsync();
+        await app.DisposeAsync();
+        try { Directory.Delete(tempDir, true); } catch (IOException) { }
+    }
+
+    [Fact]
+    public async Task Licence_verify_refuses_without_a_licence()
+    {
+        var licensing = app.Services.GetRequiredService<ILicensingService>();
+
+        Assert.False(await licensing.IsValid());
+        Assert.False(await licensing.AllowEdit());
+        Assert.Equal(Guid.Empty, await licensing.GetLicenseId());
+    }
+
+    [Fact]
+    public void A_licence_file_that_cannot_be_verified_is_refused()
+    {
+        Directory.CreateDirectory(tempDir);
+        var file = Path.Combine(tempDir, "some.license");
+        File.WriteAllText(file, "{\"LicenseId\":\"" + Guid.NewGuid() + "\",\"Signature\":\"AAAA\"}");
+
+        var verify = new LicenseVerifyService(file);
+
+        Assert.False(verify.IsValid);
+        Assert.Equal(Guid.Empty, verify.LicenseId);
+    }
+
+    [Fact]
+    public async Task Upload_is_refused_for_a_signed_in_user_when_the_licence_is_not_valid()
+    {
+        using var scope = app.Services.CreateScope();
+        var worker = scope.ServiceProvider.GetRequiredService<ITusWorker>();
+        var context = new AuthorizeContext
+        {
+            Intent = IntentType.CreateFile,
+            HttpContext = new DefaultHttpContext { User = new ClaimsPrincipal(new ClaimsIdentity(new[] { new Claim("sub", "7") }, "Bearer")) }
+        };
+
+        await worker.OnAuthorizeAsync(context);
+
+        Assert.True(context.HasFailed);
+        Assert.Equal(HttpStatusCode.Unauthorized, context.StatusCode);
+    }
+
+    [Fact]
+    public async Task Tus_endpoint_refuses_an_upload_and_stores_nothing()
+    {
+        var request = new HttpRequestMessage(HttpMethod.Post, "/__up");
+        request.Headers.Add("Tus-Resumable", "1.0.0");
+        request.Headers.Add("Upload-Length", "5");
+        request.Headers.Add("Upload-Metadata", "name " + Convert.ToBase64String("a.txt"u8.ToArray()));
+
+        var response = await client.SendAsync(request);
+
+        Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
+        Assert.Empty(Directory.GetFiles(Path.Combine(tempDir, "tus")));
+    }
+}
