@@ -35,7 +35,7 @@ namespace cyroRel.Standalone
                 throw new InvalidOperationException("Application has no dispatcher set.");
 
             // Initialize unified logging.
-            LoggingInitializer.InitializeOnce(true, null, false);
+            SerilogInitializer.InitializeOnce(true, null, includeDebugConfig: false);
 
             // Initialize cyroRel.Forms helper with the UI Dispatcher.
             if (!Helper.InitializeCommonService(disp))

@@ -12,7 +12,7 @@ using cyroRel.Forms.ViewModel;
 using cyroRel.Resources;
 using cyroRel.SharedRibbon;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.Common.Extensions;
+using static Nornenia.Unify.Common.Extensions;
 using Nornenia.Unify.Common.Search;
 using Nornenia.Unify.Common.TempFileManagers;
 using System;

@@ -27,15 +27,25 @@ namespace cyroRel.API
 
     public interface IDocumentProvider
     {
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> Document_MoveAsync(HierarchyDocument sourceDocument, string targetItemUri);
+#endif
 
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> Document_DownloadPdfAsync(string itemUri, string optionalPath = null, CancellationToken? cancelToken = null, IProgress<int> progress = null, bool? overwriteDownloadFiles = false);
+#endif
 
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<Stream>> Document_GetPdfStreamAsync(string itemUri, bool deleteOnClose, IProgress<int> progress = null);
+#endif
 
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> Document_GetWebDavHttpUrlAsync(string itemUri, bool? identityAuthentication = null);
+#endif
 
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> Document_ModifyContentAndAttributesAsync(HierarchyDocument document, string filepath, IProgress<int> progress = null, CancellationToken? cancelToken = null);
+#endif
 
         /// <summary>Downloads the document's content to targetPath (a temp file when none is given); the result is the file path.</summary>
 #if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)

@@ -982,19 +982,17 @@ namespace cyroRel.API
         /// first called, and the process service gets the same registry instance that the registry
         /// factory returns.
         /// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         [SupportedOSPlatform("windows7.0")]
         public static void EnsureCommonServiceInitialized()
         {
             if (!Common.Services.CommonService.HasRegistryUtil || !Common.Services.CommonService.HasProcessService)
             {
                 var registryUtil = new Lazy<Registry.Win32.RegistryUtil>(() => new Registry.Win32.RegistryUtil());
-                var processService = new Lazy<Common.Services.ProcessService>(() => new Common.Services.ProcessService(new LogWrapper(log4net.LogManager.GetLogger(typeof(Common.Services.ProcessService))),
+                var processService = new Lazy<Common.Services.ProcessService>(() => new Common.Services.ProcessService(Serilog.Log.ForContext<Common.Services.ProcessService>() /* 048 ProcessService logs through Serilog */,
                                                                                                 registryUtil.Value, null));
                 Common.Services.CommonService.Initialize(() => registryUtil.Value, () => processService.Value);
             }
         }
-#endif
 
         #endregion
     }

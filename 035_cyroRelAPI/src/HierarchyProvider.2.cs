@@ -487,6 +487,7 @@ namespace cyroRel.API
         /// </summary>
         /// <param name="itemUri">The item URI of the global site.</param>
         /// <returns>A Task containing a HierarchyProviderResult of GlobalSite.</returns>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<GlobalSite>> GlobalSite_GetAsync(string itemUri)
         {
             Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => itemUri);
@@ -504,6 +505,7 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
+#endif
 
         /// <summary>
         /// Fixes the result of a global site operation.

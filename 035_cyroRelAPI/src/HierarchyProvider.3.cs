@@ -132,6 +132,7 @@ namespace cyroRel.API
       public Task<HierarchyProviderResult<DocListSchema>> GetSchemaAsync(string uri, List<string> desiredProperties)
         => DocListGetSchemaAsync(uri, desiredProperties);
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       private async Task<HierarchyProviderResult<DocListSchema>> DocListGetSchemaAsync(string uri, List<string> desiredProperties)
       {
         Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => uri, () => desiredProperties);
@@ -146,6 +147,7 @@ namespace cyroRel.API
         _log.MyDebug(() => result, "", "DocListGetSchemaAsync");
         return result;
       }
+#endif
 
       [Obsolete("Use GetPositionForSelectAsync(DocListPageRequest request, string selectUri) instead. Will be removed 2026.1!", true)]
       public Task<HierarchyProviderResult<int>> GetPositionForSelectAsync(DocListPageRequest request, object selectUri)
@@ -186,6 +188,7 @@ namespace cyroRel.API
       }
     }
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
     /// <summary>
     /// Gives the document template replacer access to elements, documents, formats, templates and
     /// the current user through the hierarchy provider.
@@ -262,6 +265,7 @@ namespace cyroRel.API
       }
 #endif
     }
+#endif
 
     /// <summary>
     /// Each Create call returns a new generator that has no value until Initialize is awaited.
@@ -308,6 +312,7 @@ namespace cyroRel.API
         _hierarchyProvider = hierarchyProvider ?? throw new ArgumentNullException(nameof(hierarchyProvider));
       }
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public async Task Initialize(AutoIdSource? source)
       {
         _hierarchyElementItemUri = source?.HierarchyElementItemUri;
@@ -319,6 +324,7 @@ namespace cyroRel.API
         // false in both cases.
         NumberExtraField = HierarchyElement?.GetExtraField(_elementField) as Nornenia.Unify.Common.NumberExtraField;
       }
+#endif
 
       public async Task Initialize(IAutoIdGenerator? source)
       {

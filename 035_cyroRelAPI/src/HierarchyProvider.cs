@@ -109,6 +109,7 @@ namespace cyroRel.API
             get;
         }
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<DocTemplateInfoFull>> DocTemplate_CreateOrGetAsync(string documentItemUri)
         {
             var parameters = new Func<NameValueCollectionEx>(() => new NameValueCollectionEx(new Expression<Func<object>>[] { () => documentItemUri }));
@@ -128,6 +129,7 @@ namespace cyroRel.API
             _log.MyDebug(() => res);
             return res;
         }
+#endif
         public async Task<HierarchyProviderResult<DocTemplate>> DocTemplate_GetByTemplateIdAsync(string templateId)
         {
             var parameters = new Func<NameValueCollectionEx>(() => new NameValueCollectionEx(new Expression<Func<object>>[] { () => templateId }));
@@ -175,6 +177,7 @@ namespace cyroRel.API
 #endif
 
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<DocTemplate>>> DocTemplate_FindAllAsync()
         {
             // On a cache miss this goes through DocTemplate_FindAsync(null), which fills the cache
@@ -193,6 +196,8 @@ namespace cyroRel.API
                 return ret;
             }
         }
+#endif
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<DocTemplate>>> DocTemplate_FindAsync(DocTemplateFilter searchFilter)
         {
             var parameters = new Func<NameValueCollectionEx>(() => new NameValueCollectionEx(new Expression<Func<object>>[] { () => searchFilter }));
@@ -215,6 +220,7 @@ namespace cyroRel.API
             _log.MyDebug(() => res);
             return res;
         }
+#endif
 
         public async Task<HierarchyProviderResult<DocTemplateInfoFull>> DocTemplate_UpdateAsync(DocTemplate template)
         {
@@ -225,6 +231,7 @@ namespace cyroRel.API
             _log.MyDebug(() => res);
             return res;
         }
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<DocTemplateChanges>> DocTemplate_DeleteAsync(string templateId)
         {
             var parameters = new Func<NameValueCollectionEx>(() => new NameValueCollectionEx(new Expression<Func<object>>[] { () => templateId }));
@@ -238,6 +245,7 @@ namespace cyroRel.API
             _log.MyDebug(() => res);
             return res;
         }
+#endif
         public async Task<HierarchyProviderResult<CreateDocumentResponse>> DocTemplate_CreateDocumentAsync(CreateDocumentRequest request)
         {
             var parameters = new Func<NameValueCollectionEx>(() => new NameValueCollectionEx(new Expression<Func<object>>[] { () => request }));

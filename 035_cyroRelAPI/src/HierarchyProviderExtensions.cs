@@ -459,22 +459,26 @@ namespace cyroRel.API
       /// <summary>
       /// Returns null both for a null provider and when no current user is returned.
       /// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static async Task<int?> GetCurrentUserId(this IHierarchyProvider hp)
       {
          if (hp == null)
             return null;
          return (await hp.GetCurrentUser())?.ID;
       }
+#endif
 
       /// <summary>
       /// A missing provider or user maps to 0, which stands for anonymous here.
       /// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static async Task<int> GetCurrentUserIdOrAnonymous(this IHierarchyProvider hp)
       {
          if (hp == null)
             return 0;
          return (await hp.GetCurrentUser())?.ID ?? 0;
       }
+#endif
 
 #if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static int? GetCurrentUserIdSync(this IHierarchyProvider hp)
@@ -490,23 +494,27 @@ namespace cyroRel.API
       }
 #endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static async Task<int?> GetCurrentTenantId(this IHierarchyProvider hp)
       {
          if (hp == null)
             return null;
          return (await hp.GetCurrentUser())?.TenantId;
       }
+#endif
 
       /// <summary>
       /// The return type is nullable, but the result is never null: a missing provider or user
       /// gives 0, the system tenant.
       /// </summary>
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static async Task<int?> GetCurrentTenantIdOrSystem(this IHierarchyProvider hp)
       {
          if (hp == null)
             return 0;
          return (await hp.GetCurrentUser())?.TenantId ?? 0;
       }
+#endif
 
 #if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static int? GetCurrentTenantIdSync(this IHierarchyProvider hp)

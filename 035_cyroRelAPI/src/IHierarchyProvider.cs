@@ -157,15 +157,19 @@ namespace cyroRel.API
         /// <param name="modifiedElement">The element with the modified values.  You can add the following HierarchyElement properties (WebDavName, ElementFormatID) here.</param>
         /// <param name="document">A referenced document that contains new image for the element(small element, large element, element info image)</param>
         /// <returns></returns>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [System.Runtime.Versioning.SupportedOSPlatform("windows7.0")]
         Task<HierarchyProviderResult<HierarchyElement>> Element_ModifyAsync(HierarchyElement modifiedElement, HierarchyDocument document = null);
+#endif
 
         /// <summary>
         /// Moves the source folder to the target folder.
         /// </summary>
         /// <param name="sourceFolder">the folder to be moved to the target folder.</param>
         /// <param name="targetFolder">the folder to move the source folder to.</param>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> Element_MoveAsync(HierarchyElement sourceFolder, HierarchyElement targetFolder);
+#endif
 
         /// <summary>
         /// Renames the element.
@@ -186,20 +190,26 @@ namespace cyroRel.API
         /// </summary>
         /// <param name="newSite">object of the new site</param>
         /// <returns></returns>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> GlobalSite_CreateAsync(GlobalSite newSite);
+#endif
 
         /// <summary>
         /// Modifies attributes of a site
         /// </summary>
         /// <param name="modifySite">Modified Site Object</param>
         /// <returns></returns>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> GlobalSite_ModifyAsync(GlobalSite modifySite);
+#endif
 
         /// <summary>
         /// Gets a site object including all site element's attributes such as Archive options or Bundle options.
         /// </summary>
         /// <param name="itemUri">Site's item URI</param>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<GlobalSite>> GlobalSite_GetAsync(string itemUri);
+#endif
 
         /// <summary>
         /// Gets the archive options from the site if there are any and null if not.
@@ -207,7 +217,9 @@ namespace cyroRel.API
         /// <param name="itemUri"></param>
         /// <param name="refresh">forces new ReadSite call</param>
         /// <returns></returns>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<Nornenia.Unify.Common.ServerSettings.ArchiveOptions>> GlobalSite_FindArchiveOptionsAsync(string itemUri, bool refresh = false);
+#endif
     }
 
     /// <summary>
@@ -420,8 +432,12 @@ namespace cyroRel.API
         /// Both filters are arrays. The two flags decide whether images and search counts are
         /// included in the result.
         /// </summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<MyUserResource>>> User_GetMyResources(MyUserResourceItem[] resourceItems, MyUserResourceType[] resourceTypes, bool includeImages, bool includeSearchCounts);
+#endif
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<UserResourcesQueryResult>> GetUserResources(UserResourcesQueryRequest request);
+#endif
 
         IItemListProvider DocList { get; }
 
@@ -449,8 +465,12 @@ namespace cyroRel.API
         /// Each user getter comes as an async and a Sync pair. The Sync forms suit callers that
         /// cannot await.
         /// </summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<UnifyUser> GetCurrentUser();
+#endif
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<UserDetails> GetCurrentUserDetails();
+#endif
 
 #if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         UnifyUser GetCurrentUserSync();
@@ -689,8 +709,10 @@ namespace cyroRel.API
     /// </summary>
     public interface IItemNoteProvider
     {
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Migrate to use ItemNote: Use ItemNotes_CreateAsync(ItemNote), Will be removed 2026.1")]
         Task<HierarchyProviderResult<UserNote>> ItemNotes_CreateAsync(string itemUri, UserNote newUserNote);
+#endif
 
         /// <summary>
         /// With an int or a null comment_id this overload wins over the long? one below, since int?
@@ -705,17 +727,21 @@ namespace cyroRel.API
             int? pageSize = null,
             int? pageNum = null);
 #endif
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Migrate to use ItemNote: Use ItemNotes_ListAsync, Will be removed 2026.1")]
         Task<HierarchyProviderResult<List<UserNote>>> ItemNotes_ReadAsync(
             string itemUri,
             long? comment_id = null,
             int? pageSize = null,
             int? pageNum = null);
+#endif
 
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Migrate to use ItemNote: Use ItemNotes_ModifyAsync(ItemNote), Will be removed 2026.1")]
         Task<HierarchyProviderResult<UserNote>> ItemNotes_ModifyAsync(
             string itemUri,
             UserNote toModifyUserNote);
+#endif
         /// <summary>
         /// An int comment id binds to this obsolete overload rather than
         /// ItemNotes_DeleteAsync(string, long), because int matches exactly. Pass a long value such
@@ -731,15 +757,23 @@ namespace cyroRel.API
         /// The ItemNote overloads of create and modify are told apart from the obsolete UserNote
         /// ones only by the type of the second argument.
         /// </summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<ItemNote>> ItemNotes_CreateAsync(string itemUri, ItemNote itemNote);
+#endif
         /// <summary>
         /// Listing takes one request object instead of the old separate itemUri, comment id,
         /// pageSize and pageNum arguments.
         /// </summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<ListItemNotesResult>> ItemNotes_ListAsync(
             ListItemNotesRequest request);
+#endif
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<ItemNote>> ItemNotes_ModifyAsync(string itemUri, ItemNote itemNote);
+#endif
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<bool>> ItemNotes_DeleteAsync(string itemUri, long commentId);
+#endif
 
     }
 
@@ -803,27 +837,33 @@ namespace cyroRel.API
     /// </summary>
     public interface ILookupProvider
     {
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<Dictionary<string, object>>>> Lookup_GetFilteredMasterLinkRowsAsync(
           int masterRepID,
           int linkRepID,
           string linkRepValue,
           LookupOptions lookupOptions = null);
+#endif
 
         /// <summary>
         /// Returns one result per row written, typed by the Nornenia.WCF contract.
         /// </summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<Nornenia.WCF.LookupUpdateMultipleRows>>> Lookup_UpdateMultipleRowsAsync(
             string itemUriText,
             int repositoryId,
             List<Dictionary<string, object>> values);
+#endif
 
         /// <summary>
         /// Rows are removed by their seqId values from the given repository.
         /// </summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<bool>> Lookup_DeleteRowsAsync(
             string itemUriText,
             int repositoryId,
             List<int> seqId);
+#endif
 
         /// <summary>
         /// Each Cached member has a non-cached twin right after it. Use the non-cached one when
@@ -832,7 +872,9 @@ namespace cyroRel.API
 #if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<RepositoryField>>> Lookup_GetFieldsCachedAsync(int repositoryId);
 #endif
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<RepositoryField>>> Lookup_GetFieldsAsync(int repositoryId);
+#endif
         /// <summary>
         /// Returns a Task like its Async siblings, despite the missing suffix.
         /// </summary>
@@ -841,9 +883,11 @@ namespace cyroRel.API
             int repositoryId,
             LookupOptionsWithFilters lookupOptions);
 #endif
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<Dictionary<string, object>>>> Lookup_GetRowsFiltered(
             int repositoryId,
             LookupOptionsWithFilters lookupOptions);
+#endif
     }
 
     /// <summary>

@@ -18,7 +18,9 @@ namespace cyroRel.API
 		Task<HierarchyProviderResult> Search_DeleteFormAsync(int formId);
 #endif
 
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<SearchForm>> Search_GetFormAsync(int formId);
+#endif
 
 #if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<FormField>>> Search_GetFormFieldsAsync();
@@ -44,7 +46,9 @@ namespace cyroRel.API
 		/// This method has no Async suffix but still returns a Task and must be awaited. The cache
 		/// argument is optional.
 		/// </summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<SearchQuery>> Search_ConvertUri(IList<KeyValuePair<string, string>> data, IAllFormFieldsCache cache=null);
+#endif
 
 #if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<TreeItem>>> Search_FreeTextLevelAsync(SearchQuery query, int level);

@@ -19,11 +19,15 @@ namespace cyroRel.API
 	{
 		// Finds the documents, which belong to the share given share. If not shareId is given, all shared (not link only) documents the user has access to are returned.
 		// Documents that are shared with a user contain user since identifiers etc..
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<DocumentShareInfo>>> Share_GetShareInfosDocumentsAsync(string itemUri = null, int? shareId = null, bool withoutPermissions = false, bool calculateBreadCrumb = true);
+#endif
 
 		// Finds the elements, which belong to the share given share. If not shareId is given, all shared (not link only) elements the user has access to are returned.
 		// Elements that are shared with a user contain user since identifiers etc.
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<ElementShareInfo>>> Share_GetShareInfosElementsAsync(string itemUri = null, int? shareId = null, bool withoutPermissions = false, bool calculateBreadCrumb = true);
+#endif
 
 		// Finds the sharess, which the user has access to. That means:
 		// 1) Shares he created

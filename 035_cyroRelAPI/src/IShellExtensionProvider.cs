@@ -7,13 +7,19 @@ namespace cyroRel.API
 {
     public interface IShellExtensionProvider
     {
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> GetWebDavFromUri(string itemUri);
+#endif
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> GetUriFromWebDav(string webDavPath);
+#endif
         /// <summary>
         /// Maps a shell path back to an item URI; this is the inverse of
         /// ShellExtension_GetPathFromItemUriAsync.
         /// </summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> ShellExtension_GetItemUriFromPathAsync(string path);
+#endif
 #if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> ShellExtension_GetPathFromItemUriAsync(string itemUri);
 #endif
@@ -26,6 +32,8 @@ namespace cyroRel.API
         /// <summary>
         /// Returns the tree items for a path together with the document it belongs to, in one call.
         /// </summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<Tuple<List<TreeItem>, HierarchyDocument>>> ShellExtension_GetTreeItemsAndDocumentAsync(string path);
+#endif
     }
 }

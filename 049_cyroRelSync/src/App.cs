@@ -49,7 +49,7 @@ namespace cyroRel.Sync
 
     static App()
     {
-      LoggingInitializer.InitializeOnce(true);
+      SerilogInitializer.InitializeOnce(true);
       Log = Serilog.Log.ForContext<App>();
       cyroRelIPCData = new IPCMessageHelper(Log);
 

@@ -1,8 +1,6 @@
 using cyroRel.API;
-using cyroRel.API.Attributes;
 using cyroRel.Resources;
 using cyroRel.Shell.Common;
-using cyroRel.Shell.Common.IPC;
 using cyroRel.Shell.Common.Metadata;
 using cyroRel.Shell.Common.Sync;
 using cyroRel.Utils;

@@ -6,7 +6,6 @@ using cyroRel.Shell.Common;
 using cyroRel.Shell.Common.Metadata;
 using cyroRel.Shell.Common.Sync;
 using cyroRel.Shell.PropertySheets;
-using cyroRel.Shell.Views;
 using cyroRel.Utils;
 using LogicNP.EZNamespaceExtensions;
 using Serilog;

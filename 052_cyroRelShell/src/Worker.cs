@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using cyroRel.Common;
 using cyroRel.API;
 using Serilog;
-using cyroRel.Common.Net;
 using Nornenia.Unify.Common;
 using cyroRel.Common.WPF;
 using cyroRel.Shell.Common;

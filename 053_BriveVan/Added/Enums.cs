@@ -24,8 +24,10 @@ namespace BriveVan.ContentServer
 	/// Header X-IP-RetentionUpdateType values Database/Storage/StorageAndWait.</summary>
 	public enum RetentionUpdateType
 	{
-		DatabaseOnly = 0,
-		Database = DatabaseOnly,
+		/// <summary>Database only, the caller (header X-IP-RetentionUpdateType) may override.</summary>
+		Database = 0,
+		/// <summary>Database only, not overridable.</summary>
+		DatabaseOnly,
 		Storage,
 		StorageAndWait,
 	}

@@ -1,4 +1,5 @@
 using System;
+using Nornenia.Archive.API;
 using Nornenia.Config;
 
 namespace Nornenia.Archive
@@ -13,7 +14,8 @@ namespace Nornenia.Archive
 	{
 		public const string ObjectUri = "NorneniaArchiveAccess";
 
-		private readonly string url;
+		private readonly string configFile;
+		private string url;
 		private readonly object sync = new object();
 		private NorneniaArchiveAccess access;
 
@@ -25,10 +27,21 @@ namespace Nornenia.Archive
 		/// <param name="url">remoting URL of the archive; null = built from the section</param>
 		public NorneniaClient(string configFile, string url)
 		{
-			this.url = url ?? UrlFromConfig(configFile);
+			this.configFile = configFile;
+			this.url = url;
 		}
 
-		public string Url => url;
+		/// <summary>The remoting URL (read from the config on first use).</summary>
+		public string Url
+		{
+			get
+			{
+				lock (sync)
+				{
+					return url ?? (url = UrlFromConfig(configFile));
+				}
+			}
+		}
 
 		private static string UrlFromConfig(string configFile)
 		{
@@ -46,13 +59,29 @@ namespace Nornenia.Archive
 		{
 			get
 			{
+				string target = Url;
 				lock (sync)
 				{
 					if (access == null)
-						access = (NorneniaArchiveAccess)Activator.GetObject(typeof(NorneniaArchiveAccess), url);
+						access = (NorneniaArchiveAccess)Activator.GetObject(typeof(NorneniaArchiveAccess), target);
 					return access;
 				}
 			}
+		}
+
+		/// <summary>The archive user of the current Windows user.</summary>
+		public PAUser NorneniaUser => NorneniaArchive.GetCurrentUser();
+
+		/// <summary>Raw connection (no user rights applied) as the server, anonymous.</summary>
+		public INorneniaArchive ConnectRaw()
+		{
+			return NorneniaArchive.ConnectRawForServerAnonymous();
+		}
+
+		/// <summary>Connects as the given archive user from this machine.</summary>
+		public INorneniaArchive Connect(PAUser user)
+		{
+			return NorneniaArchive.Connect(user, Environment.MachineName);
 		}
 
 		/// <summary>Connects as the current Windows user from this machine.</summary>

@@ -27,3 +27,16 @@ namespace Microsoft.Office.Core
         string Tag { get; }
     }
 }
+
+namespace Microsoft.Office.Core
+{
+    /// <summary>Where a custom task pane is docked.</summary>
+    public enum MsoCTPDockPosition
+    {
+        msoCTPDockPositionLeft = 0,
+        msoCTPDockPositionTop = 1,
+        msoCTPDockPositionRight = 2,
+        msoCTPDockPositionBottom = 3,
+        msoCTPDockPositionFloating = 4,
+    }
+}

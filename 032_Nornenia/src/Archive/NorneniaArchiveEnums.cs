@@ -22,7 +22,8 @@ namespace Nornenia.Archive
         CheckedOut,
         CheckedIn,
         CheckedOutDiffMachine,
-        CheckedOutByOther
+        CheckedOutByOther,
+        CheckOut = CheckedOut, CheckedOutExplicitly = CheckedOut, NotCheckedOut = CheckedIn, CheckedOutByOtherUser = CheckedOutByOther, ColCheckedOutLocalWorkingCopy = CheckedOutDiffMachine // names 053 (BriveVan) uses
     }
 
     public enum ConRetrieveActions
@@ -42,7 +43,8 @@ namespace Nornenia.Archive
         Normal = 0,
         UserNote = -1,
         Metadata = -2,
-        Hidden = -3
+        Hidden = -3,
+        Content = Normal, Usr = UserNote // names 053 (BriveVan) uses
     }
 
     /// <summary>

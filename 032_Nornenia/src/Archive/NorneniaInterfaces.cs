@@ -565,6 +565,7 @@ namespace Nornenia.Archive
         /// </summary>
         GroupBeginOr = 100,
         GroupBeginAnd,
-        GroupEnd
+        GroupEnd,
+        IsLike = Like // name 053 (BriveVan) uses
     }
 }

@@ -23,7 +23,8 @@ namespace Nornenia.DB
         MS_ORACLE,
         ORA_ORACLE,
         OLEDB,
-        ORACLE
+        ORACLE,
+        Sql = SQLSERVER, SqlServer = SQLSERVER, MSSQL = SQLSERVER // names 053 (BriveVan) uses
     }
 
     public enum DbMode

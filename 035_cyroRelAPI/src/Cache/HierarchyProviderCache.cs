@@ -184,7 +184,6 @@ namespace cyroRel.API.Cache
         #region UnifyUser
 
         /// <inheritdoc />
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         [Obsolete("Use GetUserDetails(userId)")]
         public UnifyUser GetUnifyUser(int? userId)
         {
@@ -194,7 +193,6 @@ namespace cyroRel.API.Cache
 
             return userDetails.ToUnifyUser();
         }
-#endif
 
         /// <inheritdoc />
         public UserDetails SetUserDetails(UserDetails userDetails, Func<MemoryCacheEntryOptions> cachingOptions = null)
@@ -217,7 +215,6 @@ namespace cyroRel.API.Cache
         }
 
         /// <inheritdoc />
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         [Obsolete("Use SetUserDetails(userId)")]
         public UnifyUser SetUnifyUser(UnifyUser unifyUser, Func<MemoryCacheEntryOptions> cachingOptions = null)
         {
@@ -239,7 +236,6 @@ namespace cyroRel.API.Cache
             SetCache(UserDetailsKey(unifyUser.ID), userDetails, options);
             return unifyUser;
         }
-#endif
 
         #endregion
 

@@ -14,6 +14,8 @@ namespace cyroRel.Shell.Common.Sync
         Running,
         Cancelled,
         Failed,
-        Succeeded
+        Succeeded,
+        // the name 052's Root uses for a finished run
+        eCompleted = Succeeded
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+// using cyroRel.Forms.Resources.Localization; -- not built: names what exists nowhere (issue 18)
 using Microsoft.Office.Interop.Outlook;
+// using cyroRel.Common.Outlook; -- not built: names what exists nowhere (issue 18)
 using Item = Microsoft.Office.Interop.Outlook._MailItem;
 
 namespace cyroRel.Forms.Controls.Archive

@@ -20,6 +20,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Nornenia;
 using Nornenia.Archive;
 using static Nornenia.DB.DBAccess;
+using Nornenia.DB;
 using Nornenia.Unify.CommonItemURI;
 using Nornenia.Utils;
 using EID = Nornenia.Archive.EID;

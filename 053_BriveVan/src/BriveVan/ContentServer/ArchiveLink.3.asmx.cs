@@ -605,6 +605,7 @@ namespace BriveVan.ContentServer
 			Update = 2,
 			Create = 3,
 			Delete = 4,
+			CheckOut = Update, CheckIn = Create, // mcreate/update of an existing (CheckOut) or new (CheckIn) document
 		}
 
 		#endregion Some helper function

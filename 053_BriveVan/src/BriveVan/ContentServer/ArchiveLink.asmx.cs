@@ -215,7 +215,7 @@ namespace BriveVan.ContentServer
         /// </summary>
         internal static CachedFile GetFile(FileID fid, INorneniaArchive paa, long startPos, long endPos)
         {
-            Trace.WriteLine(string.Format("GetFile: {0},{1},{2},{3}", fid.HsmID, paa == null, startPos, endPos));
+            System.Diagnostics.Trace.WriteLine(string.Format("GetFile: {0},{1},{2},{3}", fid.HsmID, paa == null, startPos, endPos));
             if (startPos == 0 && endPos < 0)
             {
                 var wfile = paa.GetFile(fid);
@@ -490,7 +490,7 @@ namespace BriveVan.ContentServer
             var contentType = CreateContentType(request.ContentType);
 
             var files = MultiPartHelper.LoadMultiPart(request, contentType.Boundary, rep.TrimHeaderValues);
-            var paa = this.Connect();
+            var paa = Connect();
             var doc = paa.DocTemplate(rep.ArchId, rep.UnitId);
 
             response.ContentType = PlainText;

@@ -56,7 +56,7 @@ namespace BriveVan.ContentServer {
 		/// </summary>
 		static ArchiveLink() {
 			try {
-				log4NetConfig.Configure();
+				Log4netConfigurator.Configure(null);
 				log.Info("Startup of ArchiveLink");
 
 				// should be much faster to have a always connected client in a static variable)
@@ -174,7 +174,7 @@ namespace BriveVan.ContentServer {
 		}
 
 		public static void ReadCertificate() {
-			using ( new NorneniaStopWatch.NorneniaStopWatch(norneniaLog, "ReadCertificate") ) {
+			using ( NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, "ReadCertificate") ) {
 				// The writer lock keeps GetSignatureCheck from returning a Signature while it is
 				// being disposed and replaced.
 				repositoriesLock.AcquireWriterLock(int.MaxValue);
@@ -518,7 +518,7 @@ namespace BriveVan.ContentServer {
 			}
 
 			try {
-				using ( new NorneniaStopWatch.NorneniaStopWatch(norneniaLog, function) ) {
+				using ( NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, function) ) {
 					if ( log.IsInfoEnabled ) {
 						LogQueryParams(context, function);
 					}
@@ -756,7 +756,7 @@ namespace BriveVan.ContentServer {
 				}
 
 				const string name = "CheckUrlSignature";
-				using ( new NorneniaStopWatch.NorneniaStopWatch(norneniaLog, name, request.QueryString[0]) ) {
+				using ( NorneniaStopWatch.NorneniaStopWatch.Create(norneniaLog, name, request.QueryString[0]) ) {
 					if ( checkAccess ) {
 						string accessModeParam = GetQueryString(request, "accessMode", false);
 						if ( !ContainsMode(accessModeParam, accessMode) ) {

@@ -1,4 +1,5 @@
 using System;
+using BriveVan.ContentServer.Properties;
 using System.Linq;
 using System.Web;
 using System.Web.UI;

@@ -112,7 +112,7 @@ namespace BriveVan.IdxUpdate
          {
             try
             {
-               using (NorneniaStopWatch psw = new NorneniaStopWatch.NorneniaStopWatch(pswLog, "UpdateIndexFromSap", contRep.Name))
+               using (NorneniaStopWatch.NorneniaStopWatch psw = NorneniaStopWatch.NorneniaStopWatch.Create(pswLog, "UpdateIndexFromSap", contRep.Name))
                   UpdateIndexFromRepository(paa, contRep);
             }
             catch (Exception ex)
@@ -201,7 +201,7 @@ namespace BriveVan.IdxUpdate
                count = all;
                docIds.Clear();
                using (IDbTransaction trans = dbConnect.BeginTransaction())
-               using (new NorneniaStopWatch.NorneniaStopWatch(pswLog, "UpdateIndexFromRepository(UpdateSelectDb)", contRep.Name, rowCount))
+               using (NorneniaStopWatch.NorneniaStopWatch.Create(pswLog, "UpdateIndexFromRepository(UpdateSelectDb)", contRep.Name, rowCount))
                {
                   dbCommAll.Transaction = trans;
                   dbCommRet.Transaction = trans;
@@ -234,13 +234,13 @@ namespace BriveVan.IdxUpdate
                if (docIds.Count > 0)
                {
                   using (IDbTransaction trans = dbConnect.BeginTransaction())
-                  using (new NorneniaStopWatch.NorneniaStopWatch(pswLog, "UpdateIndexFromRepository(UpdateDb)", contRep.Name, rowCount))
+                  using (NorneniaStopWatch.NorneniaStopWatch.Create(pswLog, "UpdateIndexFromRepository(UpdateDb)", contRep.Name, rowCount))
                   {
                      dbUpdSel.Transaction = trans;
                      updOk.Transaction = trans;
                      updErr.Transaction = trans;
 
-                     using (new NorneniaStopWatch.NorneniaStopWatch(pswLog, "UpdateIndexFromRepository(RFC)", contRep.Name, updates.Count))
+                     using (NorneniaStopWatch.NorneniaStopWatch.Create(pswLog, "UpdateIndexFromRepository(RFC)", contRep.Name, updates.Count))
                      {
                         if (log.IsDebugEnabled)
                            log.Debug("UpdateIndexFromRepository " + contRep.Name + " -> Function: '" + contRep.IdxUpdateFunction + "', DOCIDs: '" + string.Join(";", docIds) + "'");
@@ -323,7 +323,7 @@ namespace BriveVan.IdxUpdate
                            }
                         }
                      }
-                     using (new NorneniaStopWatch.NorneniaStopWatch(pswLog, "UpdateIndexFromRepository(RemoveBad)", contRep.Name))
+                     using (NorneniaStopWatch.NorneniaStopWatch.Create(pswLog, "UpdateIndexFromRepository(RemoveBad)", contRep.Name))
                      {
                         // Ids the ERP did not return count as warnings and lose 99, so they stay
                         // pending with one more failure.

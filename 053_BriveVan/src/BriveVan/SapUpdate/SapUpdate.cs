@@ -116,7 +116,7 @@ namespace BriveVan.SapUpdate
          {
             try
             {
-               using (NorneniaStopWatch psw = new NorneniaStopWatch.NorneniaStopWatch(pswLog, "SendToRepository", contRep.Name))
+               using (NorneniaStopWatch.NorneniaStopWatch psw = NorneniaStopWatch.NorneniaStopWatch.Create(pswLog, "SendToRepository", contRep.Name))
                   SendToRepository(paa, contRep);
             }
             catch (Exception ex)
@@ -195,7 +195,7 @@ namespace BriveVan.SapUpdate
                   // The list is cleared on every pass, so an empty read ends the loop.
                   rfcInfos.Clear();
                   using (IDbTransaction trans = dbConnect.BeginTransaction())
-                  using (new NorneniaStopWatch.NorneniaStopWatch(pswLog, "SendToRepository(UpdateDb)", contRep.Name, rowCount))
+                  using (NorneniaStopWatch.NorneniaStopWatch.Create(pswLog, "SendToRepository(UpdateDb)", contRep.Name, rowCount))
                   {
                      updOk.Transaction = trans;
                      updErr.Transaction = trans;
@@ -239,11 +239,11 @@ namespace BriveVan.SapUpdate
                         IList<SapInfoError> rfcErrors;
                         // make rfc call
                         all += rfcInfos.Count;
-                        using (new NorneniaStopWatch.NorneniaStopWatch(pswLog, "SendToRepository(RFC)", contRep.Name, rfcInfos.Count))
+                        using (NorneniaStopWatch.NorneniaStopWatch.Create(pswLog, "SendToRepository(RFC)", contRep.Name, rfcInfos.Count))
                            rfcErrors = rfc.SendUpdates(contRep.SapFunctionModule, rfcInfos);
 
                         updOk.Execute();
-                        using (new NorneniaStopWatch.NorneniaStopWatch(pswLog, "SendToRepository(RemoveBad)", contRep.Name, rfcErrors.Count))
+                        using (NorneniaStopWatch.NorneniaStopWatch.Create(pswLog, "SendToRepository(RemoveBad)", contRep.Name, rfcErrors.Count))
                         {
                            foreach (SapInfoError err in rfcErrors)
                            {

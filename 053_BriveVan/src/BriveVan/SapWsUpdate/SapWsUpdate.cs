@@ -84,7 +84,7 @@ namespace BriveVan.SapWsUpdate
             {
                 try
                 {
-                    using (new NorneniaStopWatch.NorneniaStopWatch(pswLog, "UpdateWsFromSap", contRep.Name))
+                    using (NorneniaStopWatch.NorneniaStopWatch.Create(pswLog, "UpdateWsFromSap", contRep.Name))
                     {
                         UpdateWsFromRepository(norneniaArch, contRep);
                     }
@@ -172,7 +172,7 @@ namespace BriveVan.SapWsUpdate
 
                     // get all SapDocIds
                     using (IDbTransaction idbTrans = dbConn.BeginTransaction())
-                    using (new NorneniaStopWatch.NorneniaStopWatch(pswLog, "UpdateWsFromRepository(UpdateSelectDb)", contRep.Name, bulkSize))
+                    using (NorneniaStopWatch.NorneniaStopWatch.Create(pswLog, "UpdateWsFromRepository(UpdateSelectDb)", contRep.Name, bulkSize))
                     {
                         dbCommLock.Transaction = idbTrans;
                         dbCommSelDb.Transaction = idbTrans;
@@ -213,7 +213,7 @@ namespace BriveVan.SapWsUpdate
                     }
 
                     using (IDbTransaction idbTrans = dbConn.BeginTransaction())
-                    using (new NorneniaStopWatch.NorneniaStopWatch(pswLog, "UpdateWsFromRepository(UpdateDb)", contRep.Name, bulkSize))
+                    using (NorneniaStopWatch.NorneniaStopWatch.Create(pswLog, "UpdateWsFromRepository(UpdateDb)", contRep.Name, bulkSize))
                     {
                         #region WsUpdateProcessing
                         dbCommSetDeprecated.Transaction = idbTrans;
@@ -221,7 +221,7 @@ namespace BriveVan.SapWsUpdate
                         dbCommClearAll.Transaction = idbTrans;
 
                         // geting the index data from the sap system
-                        using (new NorneniaStopWatch.NorneniaStopWatch(pswLog, "UpdateWsFromRepository(WS)", contRep.Name, wsUpdates.Count))
+                        using (NorneniaStopWatch.NorneniaStopWatch.Create(pswLog, "UpdateWsFromRepository(WS)", contRep.Name, wsUpdates.Count))
                         {
                             wsUpdates = GetWsUpdate(contRep, sapDocIds);
                         }
@@ -323,7 +323,7 @@ namespace BriveVan.SapWsUpdate
                         }
 
                         // do statistic on bad sap ex. document is really no longer in sap, remove all matching sapdocids first.
-                        using (new NorneniaStopWatch.NorneniaStopWatch(pswLog, "UpdateWsFromRepository(RemoveBad)", contRep.Name))
+                        using (NorneniaStopWatch.NorneniaStopWatch.Create(pswLog, "UpdateWsFromRepository(RemoveBad)", contRep.Name))
                         {
                             foreach (string sapDocId in sapDocIds.Keys)
                             {
@@ -471,7 +471,7 @@ namespace BriveVan.SapWsUpdate
 
             // findOld is a LIKE pattern, for example "sapdocid|%", so it matches all position
             // copies of one document but not the document itself.
-            SearchParam search = new SearchParam(Barcode.SapDocId.PropertyName, (SearchOperator.Like), findOld);
+            SearchParam search = new SearchParam(Barcode.SapDocId.PropertyName, false, (SearchOperator.Like), findOld);
 
             bool moreDocuments = false;
             IList<IDocument> documents = paa.SearchDocumentsAll(contRep.ArchId, contRep.UnitId, new SearchParam[] { search }, 0, out moreDocuments);

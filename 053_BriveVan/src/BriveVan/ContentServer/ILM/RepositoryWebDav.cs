@@ -26,7 +26,7 @@ namespace BriveVan.ContentServer.ILM
     /// ILM Repository access implementation
     ///
     /// </summary>
-    public class RepositoryWebDav
+    public partial class RepositoryWebDav
     {
         public static readonly WebDav.resourcetype ResourceTypeFolder = new WebDav.resourcetype() { collection = new WebDav.collection() };
 
@@ -1119,7 +1119,7 @@ namespace BriveVan.ContentServer.ILM
         /// </remarks>
         public Md5Value CopyWithMD5(Stream source, Stream target)
         {
-            using (var sw = new NorneniaStopWatch.NorneniaStopWatch(log, "CopyWithMD5: Copy a file, create MD5"))
+            using (var sw = NorneniaStopWatch.NorneniaStopWatch.Create(new NorneniaStopWatch.SwLog(log.Logger.Name), "CopyWithMD5: Copy a file, create MD5"))
             {
                 var md5c = MD5.Create();
                 var buffer = new byte[32768];

@@ -68,7 +68,7 @@ namespace BriveVan.ContentServer.ILM
                 var archiveTemp = string.IsNullOrEmpty(section.TempDirectory) ? Path.Combine(Path.GetTempPath(), "BriveVan") : Path.Combine(section.TempDirectory, "BriveVan");
                 // The chunking helper is shared by every repository, including those created again
                 // after a config reload.
-                chunker = new ChunkingHelper(archiveTemp, cacheDuration: 30, singleChunk: 1024 * 1024);
+                chunker = new ChunkingHelper(archiveTemp, keepMinutes: 30, maxDownloadSizeKb: 1024);
 
                 ReadContentRepositories(section);
 

@@ -1,0 +1,5 @@
+// Added for the build: cyroRel.API (035 Extensions.EnsureCommonServiceInitialized) constructs the internal
+// ProcessService(ILogger, IRegistryUtil, IProcessServiceInternal) of this assembly.
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("cyroRel.API")]

@@ -1,0 +1,23 @@
+// Stand-in for Microsoft.VisualStudio.Tools.Applications.Runtime (VSTO runtime): StartupObjectAttribute marks the add-in's entry class;
+// ICachedDataHost is the document data cache (Outlook add-ins have none: DataHost stays null there).
+using System;
+
+namespace Microsoft.VisualStudio.Tools.Applications.Runtime
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class StartupObjectAttribute : Attribute
+    {
+        public StartupObjectAttribute(int index) { Index = index; }
+        public int Index { get; }
+    }
+
+    public interface ICachedDataHost
+    {
+        bool IsCacheInitialized { get; }
+        void FillCachedData(object hostObject);
+        void StartCaching(object hostObject, string memberName);
+        void StopCaching(object hostObject, string memberName);
+        bool IsCached(object hostObject, string memberName);
+        bool NeedsFill(object hostObject, string memberName);
+    }
+}
