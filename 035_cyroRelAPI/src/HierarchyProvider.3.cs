@@ -124,13 +124,17 @@ namespace cyroRel.API
         return result;
       }
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       [Obsolete("Use GetSchemaAsync(string uri, List<string> desiredProperties) instead. Will be removed 2026.1!", true)]
       public Task<HierarchyProviderResult<DocListSchema>> GetSchemaAsync(object uri, List<string> desiredProperties)
         => DocListGetSchemaAsync(uri as string, desiredProperties);
+#endif
 
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public Task<HierarchyProviderResult<DocListSchema>> GetSchemaAsync(string uri, List<string> desiredProperties)
         => DocListGetSchemaAsync(uri, desiredProperties);
+#endif
 
 #if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       private async Task<HierarchyProviderResult<DocListSchema>> DocListGetSchemaAsync(string uri, List<string> desiredProperties)
@@ -267,6 +271,7 @@ namespace cyroRel.API
     }
 #endif
 
+#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
     /// <summary>
     /// Each Create call returns a new generator that has no value until Initialize is awaited.
     /// </summary>
@@ -353,6 +358,7 @@ namespace cyroRel.API
       }
 #endif
     }
+#endif
 
     internal partial class ElementListProvider : IItemListProvider
     {

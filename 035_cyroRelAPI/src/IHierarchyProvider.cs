@@ -677,10 +677,14 @@ namespace cyroRel.API
         /// Same as the object overload of GetCountAsync: the compile error hits only arguments
         /// typed as object, and strings go to the overload below.
         /// </summary>
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Use GetSchemaAsync(string uri, List<string> desiredProperties) " +
             "instead. Will be removed 2026.1!", true)]
         Task<HierarchyProviderResult<DocListSchema>> GetSchemaAsync(object uri, List<string> desiredProperties);
+#endif
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<DocListSchema>> GetSchemaAsync(string uri, List<string> desiredProperties);
+#endif
 
         /// <summary>
         /// Only a selectUri typed as object binds here and fails to compile; a string selects the
