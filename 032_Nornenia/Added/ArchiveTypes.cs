@@ -11,12 +11,8 @@ using Nornenia.API;
 namespace Nornenia.Archive
 {
     /// <summary>A file read from the archive: its stream, MD5 and size. Disposing closes the stream.</summary>
-    public class FileOut : IDisposable
+    public struct FileOut : IDisposable
     {
-        public FileOut()
-        {
-        }
-
         public FileOut(Stream file, Md5Value md5, long fileSize)
         {
             File = file;

@@ -32,7 +32,7 @@ namespace cyroRel.API
         }
 
         public LazyHierarchyElement(IHierarchyProvider hierarchyProvider, string itemUri, HierarchyElement element = null, ElementFormat elementFormat = null)
-            : this(hierarchyProvider, itemUri ?? element?.ItemUri, element?.Status, null, null)
+            : this(hierarchyProvider, itemUri ?? element?.ItemUri, element?.ItemStatus, null, null)
         {
             _element = element;
             _elementFormat = elementFormat;

@@ -102,5 +102,11 @@ namespace cyroRel.API
         {
             if (log.IsErrorEnabled) log.Error(optionalMessage ?? string.Empty, exception);
         }
+
+        /// <summary>Serilog-style argument order (exception first) for log4net: logs the message with the exception at Error level.</summary>
+        public static void Error(this ILog log, Exception exception, string message)
+        {
+            if (log.IsErrorEnabled) log.Error(message, exception);
+        }
     }
 }

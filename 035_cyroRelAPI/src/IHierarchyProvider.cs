@@ -59,9 +59,7 @@ namespace cyroRel.API
         /// Gets the whole element object including each helpful or informative attributes, such as related link items.
         /// </summary>
         /// <param name="itemUri">itemUri of the item to get.</param>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<HierarchyElement>> Element_GetAsync(string itemUri);
-#endif
 
         /// <summary>
         /// Gets the childs of an element.
@@ -909,11 +907,7 @@ namespace cyroRel.API
 #if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> Plugin_SetDataAsync(string key, List<byte> dataBytes);
 #endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         string Plugin_GetCentralPluginFolder();   // Falls CentralPlugins = true dann der Pfad auf den Server
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         string Plugin_GetActivePath();            // Im Plugin Manager angezeigt, welche Dateien im Verzeichnis aktiv sind, die von PF gezogen werden.
-#endif
     }
 }

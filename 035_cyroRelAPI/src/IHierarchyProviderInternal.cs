@@ -12,8 +12,6 @@ namespace cyroRel.API
         /// </summary>
         /// <param name="webResponse">The web response to read.</param>
         /// <returns>The content of the response</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         string TryGetResponseString(WebResponse webResponse);
-#endif
     }
 }

@@ -14,25 +14,19 @@ namespace cyroRel.API
         /// Gets the frameworks suffix based on the build configuration
         /// </summary>
         /// <returns>The frameworks suffix</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         string Plugin_GetFrameworkSuffix();
-#endif
 
         /// <summary>
         /// Gets the versions suffix including the frameworks suffix based on the build configuration
         /// </summary>
         /// <returns>The suffixed version number</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         string Plugin_GetVersionWithSuffix();
-#endif
 
         /// <summary>
         /// Gets all matching PluginInfos for a given version string.
         /// </summary>
         /// <param name="thisVersionWithSuffix">The framework string to find matching plugins for.</param>
         /// <returns>List of matching plugins.</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<PluginInfo>>> GetPluginInfosForVersionAsync(string thisVersionWithSuffix);
-#endif
     }
 }

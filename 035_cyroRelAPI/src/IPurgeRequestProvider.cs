@@ -47,9 +47,7 @@ namespace cyroRel.API
         /// <param name="purgeId">Guid of the purge request</param>
         /// <returns>The result of the delete operation.
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> PurgeRequest_DeleteAsync(string purgeId);
-#endif
 
         /// <summary>
         /// Adds elements to specified purge request. The purge request has to be in 'Prepare' state to add items.<br/>

@@ -145,6 +145,11 @@ namespace Nornenia.Unify.Common
 
         public string ItemUri { get => _itemUri; set => _itemUri = value; }
 
+        /// <summary>Drops cached state so the next read reloads it; the base caches nothing (050/052 subclasses override it).</summary>
+        public virtual void refresh()
+        {
+        }
+
         public static void SerializeObject<T>(T value, string fileName)
         {
             var directory = Path.GetDirectoryName(fileName);
@@ -231,26 +236,58 @@ namespace Nornenia.Unify.Common
         public double Height { get; set; }
         public string ValidationRule { get; set; }
         public string ValidationRuleParam { get; set; }
-        public Dictionary<string, string> Localizations { get; set; } = new Dictionary<string, string>();
+        /// <summary>Header per culture name (046 ConfigWindow: TryGetValue/indexer, grid binding Localizations[culture]).</summary>
+        public LocalizationDictionary Localizations { get; set; } = new LocalizationDictionary();
 
         /// <summary>The current value of the attribute in the form (not part of the definition's configuration).</summary>
         [field: NonSerialized]
         public object Value { get; set; }
 
-        public bool IsStringValue => Value is string;
+        public override string ToString() => $"ExtraAttributeDefinition: Name='{Name.ToStringEx()}', Format='{Format.ToStringEx()}', DataSourceName='{DataSourceName.ToStringEx()}'";
+    }
 
-        /// <summary>The header in the current UI language (from Localizations), else Header, else Name.</summary>
-        public string GetDisplayName()
+    /// <summary>
+    /// Culture name to text, readable by XmlSerializer (a plain Dictionary is not):
+    /// &lt;Localizations&gt;&lt;Localization Culture="de"&gt;text&lt;/Localization&gt;...&lt;/Localizations&gt;.
+    /// </summary>
+    [Serializable]
+    public class LocalizationDictionary : Dictionary<string, string>, System.Xml.Serialization.IXmlSerializable
+    {
+        System.Xml.Schema.XmlSchema System.Xml.Serialization.IXmlSerializable.GetSchema() => null;
+
+        void System.Xml.Serialization.IXmlSerializable.ReadXml(XmlReader reader)
         {
-            var culture = System.Globalization.CultureInfo.CurrentUICulture;
-            if (Localizations != null)
+            Clear();
+            if (reader.IsEmptyElement)
             {
-                if (Localizations.TryGetValue(culture.Name, out var text) && !string.IsNullOrEmpty(text)) return text;
-                if (Localizations.TryGetValue(culture.TwoLetterISOLanguageName, out text) && !string.IsNullOrEmpty(text)) return text;
+                reader.Read();
+                return;
             }
-            return !string.IsNullOrEmpty(Header) ? Header : Name;
+            reader.ReadStartElement();
+            while (reader.MoveToContent() == XmlNodeType.Element)
+            {
+                if (reader.LocalName == "Localization")
+                {
+                    var culture = reader.GetAttribute("Culture") ?? string.Empty;
+                    this[culture] = reader.ReadElementContentAsString();
+                }
+                else
+                {
+                    reader.Skip();
+                }
+            }
+            reader.ReadEndElement();
         }
 
-        public override string ToString() => $"ExtraAttributeDefinition: Name='{Name.ToStringEx()}', Format='{Format.ToStringEx()}', DataSourceName='{DataSourceName.ToStringEx()}'";
+        void System.Xml.Serialization.IXmlSerializable.WriteXml(XmlWriter writer)
+        {
+            foreach (var pair in this)
+            {
+                writer.WriteStartElement("Localization");
+                writer.WriteAttributeString("Culture", pair.Key);
+                writer.WriteString(pair.Value ?? string.Empty);
+                writer.WriteEndElement();
+            }
+        }
     }
 }

@@ -12,6 +12,12 @@ namespace Nornenia.Unify.Common
 {
     public static class Extensions
     {
+        /// <summary>Logs the exception with its message at error level (046/060 call it on log4net loggers).</summary>
+        public static void Exception(this log4net.ILog log, Exception exception, string message)
+        {
+            log?.Error(message, exception);
+        }
+
         /// <summary>
         /// Null-safe ToString for logging: null gives "<null>", a string is returned as is, a dictionary
         /// gives "{key=value, ...}", any other sequence gives "[a, b, ...]" (elements formatted the same

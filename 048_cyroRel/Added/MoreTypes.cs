@@ -94,4 +94,13 @@ namespace Nornenia.Unify.Common
 
         public override string ToString() => $"cyroRelFault: ErrorCode='{ErrorCode}', ErrorMessage='{ErrorMessage}', Type='{Type}'";
     }
+
+    /// <summary>
+    /// Fault kinds under the names 031 (ApiExceptionFilter) compares cyroRelFault.ErrorCode with.
+    /// ErrorCode stays a cyroRelStatus (035 switches on its members), so these are its values.
+    /// </summary>
+    public static class cyroRelFaultType
+    {
+        public const cyroRelStatus AccessException = cyroRelStatus.ACCESS_DENIED;
+    }
 }

@@ -15,7 +15,7 @@ namespace Nornenia.DB
         internal const string ADO_CONNECTION_TIMEOUT_PARAMETER_NAME = "Nornenia Command Timeout";
 
         /// <summary>Connection-string key and machine environment variable that set the DbMode restriction.</summary>
-        internal const string DBGLOBAL_ACCESS_PARAMETER_NAME = "NORNENIA_DB_MODE";
+        internal const string DBGLOBAL_ACCESS_PARAMETER_NAME = "DatabaseMode";
 
         /// <summary>The connection string split into the driver part, the command timeout and the DbMode (absent = Default).</summary>
         internal static (string commonConnectionString, int overrideTimeout, DbMode dbMode) ExtractAdditionalParams(string connectionString)

@@ -80,10 +80,10 @@ namespace cyroRel.API.Plugins
             }
 
             (name, description) = ExportClassificationWpfAttribute.FindNameAndDescription<ExportExtraAttributeEditorControl>(
-                                        type: baseEditorType, 
+                                        baseType: baseEditorType, 
                                         name: name, 
                                         description: description, 
-                                        wpfDescriptionSuffix: " (WPF)"
+                                        extension: " (WPF)"
                                         );
 
             // The name check runs after the lookup, so a null name can still come from the base

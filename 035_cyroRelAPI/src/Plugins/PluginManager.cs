@@ -19,6 +19,7 @@ using Nornenia.Unify.WCF;
 using cyroRel.API.Plugins;
 
 namespace cyroRel.API.Plugins;
+using NorneniaStopWatch = Nornenia.Unify.Common.NorneniaStopWatch; // the global namespace NorneniaStopWatch (032) hides the type
 public class PluginManager : IPluginManager
 {
     private static readonly ILog _log = LogManager.GetLogger(typeof(PluginManager));
@@ -173,11 +174,11 @@ public class PluginManager : IPluginManager
 
             if (Directory.Exists(pluginFolder))
             {
-                using var sw = new NorneniaStopWatch(_log, $"InitializePlugins.DirectoryCatalog");
+                using var sw = new NorneniaStopWatch(nameof(PluginManager), $"InitializePlugins.DirectoryCatalog");
                 try
                 {
-                    string searchPattern = "*plugin*.dll";
-                    string searchPatternWpf = excludeUI ? "*plugin*wpf*.dll" : "*";
+                    string searchPattern = "*lugin*.dll";
+                    string searchPatternWpf = excludeUI ? "*lugin*pf*.dll" : "*";
 
                     foreach (var folder in Directory.EnumerateDirectories(pluginFolder, "*", SearchOption.AllDirectories))
                     {
@@ -230,7 +231,7 @@ public class PluginManager : IPluginManager
         }
         try
         {
-            using var sw = new NorneniaStopWatch(_log, "LoadCatalog");
+            using var sw = new NorneniaStopWatch(nameof(PluginManager), "LoadCatalog");
             LoadCatalog();
         }
         catch (Exception ex)

@@ -17,7 +17,7 @@ namespace cyroRel.API.Plugins.CommandActions
 	/// implementing <see cref="ICommandAction">ICommandAction</see>, reimplementing <see cref="INotifyPropertyChanged">INotifyPropertyChanged</see>
 	/// and providing additional abstract methods for MVVM architectures.
 	/// </summary>
-	public abstract class PrismCommandActionBase : BindableBase, ICommandAction
+	public abstract class PrismCommandActionBase : BindableBase, ICommandAction, ICommandActionEnvironment
 	{
 		/// <summary>
 		/// Mirrors CommandActionBase but derives from BindableBase, so property change notification

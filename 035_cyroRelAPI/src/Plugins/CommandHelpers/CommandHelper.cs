@@ -23,7 +23,7 @@ namespace cyroRel.API.Plugins.CommandHelpers
 			return IsValidFolder().IsFolder;
 		}
 
-		public (bool, HierarchyElement) IsValidFolder()
+		public (bool IsFolder, HierarchyElement) IsValidFolder()
 		{
 			var selected = SelectedHierarchyElement?.Item;
 			return (ItemValidationsUtils.IsValidFolderItemUri(selected), selected);

@@ -37,7 +37,7 @@ namespace cyroRel.API.Plugins.CommandHelpers
 			return selected is not null
 				&& selected.ItemUri?.StartsWithItemUri("nornenia-item://") == true
 				&& selected.ItemUri.StartsWithItemUri("nornenia-item://hierarchy=0@sf=") == false
-				&& selected.ElementType != HierarchyElementTypes.Document;
+				&& selected.ElementType != ElementType.ETDummy;
 		}
 
 		public Boolean HasValidFolderItemUris(Object argument)

@@ -14,7 +14,7 @@ namespace cyroRel.API.Plugins.CommandHelpers
     /// Checks whether the current selection is a valid folder.
     /// </summary>
     bool IsValidFolderItemUri();
-    (bool, HierarchyElement) IsValidFolder();
+    (bool IsFolder, HierarchyElement) IsValidFolder();
     bool IsValidStringFolderItemUri();
     HierarchySiteType SelectedHierarchySiteType { get; }
     LazyHierarchyElement SelectedHierarchyElement { get; }

@@ -57,5 +57,7 @@ public enum DocumentRights : uint
 	NoAccess = 0u,
 	[EnumMember]
 	FullAccess = uint.MaxValue,
-	None = NoAccess
+	None = NoAccess,
+	// name 066 (DocTemplates CommandActionBase) uses for the read right
+	ReadFile = Read
 }

@@ -43,6 +43,11 @@ namespace Nornenia.Unify.Common
         FolderShareUser = 8,
         None = NotSet,
         Mailbox = MailBox,
-        Shared = SharedSites
+        Shared = SharedSites,
+        // singular names 003/046/050 use
+        GlobalSite = GlobalSites,
+        MySite = MySites,
+        SharedSite = SharedSites,
+        Unspecified = NotSet
     }
 }

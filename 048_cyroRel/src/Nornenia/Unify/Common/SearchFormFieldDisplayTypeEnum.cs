@@ -68,6 +68,8 @@ namespace Nornenia.Unify.Common
         GeoAreaIntersect = 24,
         GeoAreaWithin = 25,
         GeoAreaPoint = 26,
-        ContextorContains = 27
+        ContextorContains = 27,
+        // exact match under the name 065 (SearchParamConversion) uses
+        Exact = Equals
     }
 }

@@ -12,6 +12,8 @@ namespace Nornenia.Unify.Common
         Map = 2,
         Calendar = 3,
         // the default layout (0) under the name SearchFormResult.IsDefault uses
-        Id = List
+        Id = List,
+        // 003 SearchFormWizard: the default (folder) layout, stored without a Result when it has no columns
+        FolderLayout = List
     }
 }

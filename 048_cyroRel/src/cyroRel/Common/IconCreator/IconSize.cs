@@ -8,6 +8,9 @@ namespace cyroRel.Common.IconCreator
     public enum IconSize
     {
         Large,
-        Small
+        Small,
+        // names 003 (IconReader) and 066 (ItemSelectionVisual) use for the small icon
+        SmallIconSize = Small,
+        IndexSmall = Small
     }
 }

@@ -133,6 +133,9 @@ namespace Nornenia.Unify.Common.Search
         /// </summary>
         [EnumMember]
         Script = 20,
-        None = 0
+        None = 0,
+        // prefix match under the names 003 and 065 use
+        StartsWith = SearchAsYouTypeStartsWith,
+        BeginsWith = SearchAsYouTypeStartsWith
     }
 }

@@ -1,0 +1,84 @@
+// Added for the build: the IPluginProvider/IPluginProviderInternal/IHierarchyProviderInternal members PluginManager calls
+// (written from PluginManager and 046 ImageUtils/CommandActionLoader: the central folder receives the downloaded plug-ins of the
+// environment, the active path is the shadow copy the application loads from, '...\Plugins\{Name}').
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Threading.Tasks;
+using Nornenia.Unify.Common;
+using Nornenia.Unify.WCF;
+using Nornenia.Unify.CommonItemURI;
+
+namespace cyroRel.API
+{
+  public partial class HierarchyProvider
+  {
+    private static string PluginRoot =>
+      Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "cyroRel");
+
+    public string Plugin_GetCentralPluginFolder()
+      => Path.Combine(PluginRoot, "CentralPlugins", Configuration?.CurrentEnvironment?.Name ?? "Default");
+
+    public string Plugin_GetActivePath()
+      => Path.Combine(PluginRoot, "Plugins", System.Reflection.Assembly.GetEntryAssembly()?.GetName().Name ?? "Default");
+
+    public string Plugin_GetFrameworkSuffix()
+      => $"-net{Environment.Version.Major}.{Environment.Version.Minor}";
+
+    public string Plugin_GetVersionWithSuffix()
+      => FileVersion + Plugin_GetFrameworkSuffix();
+
+    public async Task<HierarchyProviderResult<List<PluginInfo>>> GetPluginInfosForVersionAsync(string thisVersionWithSuffix)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => thisVersionWithSuffix);
+      using var psw = StartStopWatch(this, nameof(GetPluginInfosForVersionAsync));
+      TaskResult<List<PluginInfo>> taskResult = gRpcActive
+        ? await GrpcAsync(a => a.GetPluginInfosForVersion(thisVersionWithSuffix, State), parameters, nameof(GetPluginInfosForVersionAsync))
+        : await WcfUnifyAsync(a => a.GetPluginInfosForVersionAsync(thisVersionWithSuffix), parameters, nameof(GetPluginInfosForVersionAsync));
+      return taskResult.ToHierarchyProviderResultNotNull<List<PluginInfo>, List<PluginInfo>>(a => a ?? new List<PluginInfo>(), parameters());
+    }
+
+    public string TryGetResponseString(WebResponse webResponse)
+    {
+      try
+      {
+        using var stream = webResponse?.GetResponseStream();
+        if (stream == null) return null;
+        using var reader = new StreamReader(stream);
+        return reader.ReadToEnd();
+      }
+      catch (Exception ex)
+      {
+        _log.Exception(ex, nameof(TryGetResponseString));
+        return null;
+      }
+    }
+  }
+}
+
+namespace cyroRel.API
+{
+  public partial class HierarchyProvider
+  {
+    /// <summary>Deletes a purge request (UnifyWCF PurgeJob_Delete; the gRPC contract has no purge operation).</summary>
+    public async Task<HierarchyProviderResult> PurgeRequest_DeleteAsync(string purgeId)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => purgeId);
+      using var psw = StartStopWatch(this, nameof(PurgeRequest_DeleteAsync));
+      TaskResult taskRes = await WcfUnifyAsync(a => a.PurgeJob_DeleteAsync(purgeId), parameters, nameof(PurgeRequest_DeleteAsync));
+      return new HierarchyProviderResult(taskRes, parameters());
+    }
+
+    /// <summary>Gets the whole element (gRPC GetHierarchyElement, else UnifyWCF GetHierarchyElement).</summary>
+    public async Task<HierarchyProviderResult<HierarchyElement>> Element_GetAsync(string itemUri)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => itemUri);
+      using var psw = StartStopWatch(this, nameof(Element_GetAsync));
+      TaskResult<HierarchyElement> taskResult = gRpcActive
+        ? await GrpcAsync(a => a.GetHierarchyElement(itemUri, State), parameters, nameof(Element_GetAsync))
+        : await WcfUnifyAsync(a => a.GetHierarchyElementAsync(itemUri), parameters, nameof(Element_GetAsync));
+      return taskResult.ToHierarchyProviderResult<HierarchyElement>((System.Collections.ObjectModel.Collection<NameValue>)parameters());
+    }
+  }
+}
