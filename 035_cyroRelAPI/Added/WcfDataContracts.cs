@@ -146,7 +146,7 @@ namespace cyroRel.API.UnifyWcfService
     [DataContract(Name = "ConfigurationFileManager.LoadingStateValue", Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.Unify.Common")]
     public enum ConfigurationFileManagerLoadingStateValue { [EnumMember] NotLoaded = 0, [EnumMember] Loading = 1, [EnumMember] Loaded = 2, [EnumMember] Failed = 3 }
 
-    [System.Runtime.Serialization.DataContractAttribute(Name="DbType")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="DbType", Namespace="http://schemas.datacontract.org/2004/07/System.Data")]
     public enum DbType : int {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -231,7 +231,7 @@ namespace cyroRel.API.UnifyWcfService
         DateTimeOffset = 27,
     }
 
-    [System.Runtime.Serialization.DataContractAttribute(Name="DBAccessFieldType")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="DBAccess.FieldType", Namespace="http://schemas.datacontract.org/2004/07/Nornenia.DB")]
     public enum DBAccessFieldType : int {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
