@@ -60,14 +60,6 @@ namespace cyroRel.Web.IdentityServer
                 });
             }
 
-            // A development certificate made at start is not known to Kestrel's own configuration:
-            // it serves HTTPS with the same certificate that signs the tokens.
-            if (Configuration.GetSection(ConfigurationUtils.DefaultCertificateSection).Get<HostCertificateConfig>()?.Ephemeral == true)
-            {
-                services.Configure<KestrelServerOptions>(options =>
-                    options.ConfigureHttpsDefaults(https => https.ServerCertificate ??= configService.Certificate));
-            }
-
             services.AddLocalization();
             // The code base builds with nullable annotations on; as in the code's own (nullable-free)
             // setting, a non-nullable string is not implicitly a required field.
