@@ -207,7 +207,7 @@ namespace cyroRel.Forms
                         searchQuery.CurrentItemUri = val;
                         // The site type comes from the first known site whose URI starts the given
                         // URI, otherwise Unknown.
-                        searchQuery.SiteType = _hierarchyProvider.GetSiteItemsSync().Find(site => searchQuery.CurrentItemUri.StartsWithItemUri(site.ItemUri))?.SiteType ?? HierarchySiteType.Unknown;
+                        searchQuery.SiteType = _hierarchyProvider.GetSiteItemsSync().Find(site => searchQuery.CurrentItemUri.StartsWithItemUri(site.ItemUri))?.SiteType ?? HierarchySiteType.NotSet;
                         continue;
 
                     default:

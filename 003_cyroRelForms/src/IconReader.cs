@@ -24,14 +24,14 @@ namespace cyroRel.Forms
         /// <summary>
         /// Only the extension of the name matters, so "a.docx" and "b.docx" share one cached icon.
         /// </summary>
-        public static BitmapSource GetIconFromFileName(string name, IconSize iconSize = IconSize.SmallIconSize, bool linkOverlay = false) 
+        public static BitmapSource GetIconFromFileName(string name, IconSize iconSize = IconSize.Small, bool linkOverlay = false) 
             => GetIconFromExtension(Path.GetExtension(name), iconSize, linkOverlay);
 
         /// <summary>
         /// Extensions with and without a leading dot map to the same key, so ".pdf" and "pdf" share
         /// one entry.
         /// </summary>
-        public static BitmapSource GetIconFromExtension(string extension, IconSize iconSize = IconSize.SmallIconSize, bool linkOverlay = false) 
+        public static BitmapSource GetIconFromExtension(string extension, IconSize iconSize = IconSize.Small, bool linkOverlay = false) 
         {
             if (extension.StartsWith("."))
                 extension = extension.Substring(1);

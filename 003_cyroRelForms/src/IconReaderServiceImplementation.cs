@@ -11,7 +11,7 @@ namespace cyroRel.Forms
     {
         internal IconReaderServiceImplementation() { }
 
-        public BitmapSource GetIconFromExtension(string extension, IconSize iconSize = IconSize.SmallIconSize)
+        public BitmapSource GetIconFromExtension(string extension, IconSize iconSize = IconSize.Small)
             => IconReader.GetIconFromExtension(extension, iconSize);
     }
 }

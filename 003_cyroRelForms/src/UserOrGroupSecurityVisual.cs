@@ -168,7 +168,7 @@ namespace cyroRel.Forms
                 NonVisibleDocumentRights.Add(DocumentRights.ModifyAnnotation);
 
             if (allowedActions.Doc_NoAccessIsAllowed)
-                NonVisibleDocumentRights.Add(DocumentRights.None);
+                NonVisibleDocumentRights.Add(DocumentRights.NoAccess);
 
             if (allowedActions.Doc_PrintIsAllowed)
                 NonVisibleDocumentRights.Add(DocumentRights.Print);

@@ -292,7 +292,7 @@ public partial class MessageBoxTestWindow : Window
 			: null;
 		var hiddenDeleted = this.CbxHidden.IsChecked == true
 			? (BreadcrumbDataDeletedValues)CbxHiddenDeleted.SelectedItem
-			: BreadcrumbDataDeletedValues.None;
+			: BreadcrumbDataDeletedValues.UNKNOWN;
 		var (bcData, errorString) = GetBreadcrumbData(itemUri, this.CbxDeleted.IsChecked == true, hiddenWebDavName, hiddenDeleted);
 		// A fresh empty value is assigned first so the control always sees a change, even when
 		// bcData equals the current value.

@@ -45,6 +45,7 @@ namespace cyroRel.API
             ImpersonationUser = impersonationUser;
             AllowFactoryCache = allowFactoryCache;
             _state = HierarchyProviderState.Create((bearerToken, 0, Configuration?.Language));
+            DocList = new DocListProvider(this); // the getter-only DocList of HierarchyProvider.cs (was never set)
             if (initializeWcf)
                 InitializeWcf();
         }
@@ -64,7 +65,7 @@ namespace cyroRel.API
         /// <summary>File version of cyroRel.API, sent to the server as client/plugin version.</summary>
         public static string FileVersion { get; } =
             System.Diagnostics.FileVersionInfo.GetVersionInfo(typeof(HierarchyProvider).Assembly.Location).FileVersion;
-        public string ImpersonationUser { get; }
+        public string ImpersonationUser { get; private set; }
         public bool AllowFactoryCache { get; }
 
         internal NorneniaWcf NorneniaWcf { get; private set; }

@@ -15,99 +15,114 @@ namespace cyroRel.API
     public interface IBreadcrumbProvider
     {
         /// <summary>The path of breadcrumb items from the root to the item.</summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<BreadcrumbItem>>> BreadCrumb_GetPathAsync(string? itemUri);
-#endif
 
         /// <summary>The breadcrumb text of the item (callers read it as a string result).</summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> BreadCrumb_GetAsync(string itemUri);
-#endif
     }
 
     public interface IDocumentProvider
     {
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> Document_MoveAsync(HierarchyDocument sourceDocument, string targetItemUri);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> Document_DownloadPdfAsync(string itemUri, string optionalPath = null, CancellationToken? cancelToken = null, IProgress<int> progress = null, bool? overwriteDownloadFiles = false);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<Stream>> Document_GetPdfStreamAsync(string itemUri, bool deleteOnClose, IProgress<int> progress = null);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> Document_GetWebDavHttpUrlAsync(string itemUri, bool? identityAuthentication = null);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> Document_ModifyContentAndAttributesAsync(HierarchyDocument document, string filepath, IProgress<int> progress = null, CancellationToken? cancelToken = null);
-#endif
 
-        /// <summary>Downloads the document's content to targetPath (a temp file when none is given); the result is the file path.</summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
-        Task<HierarchyProviderResult<string>> Document_DownloadAsync(string itemUri, string targetPath = null);
-#endif
+        /// <summary>Downloads the document's content to targetPath (a temp file when none is given); the result is the file path.
+        /// Callers pass (uri, path, cancellationToken, progress, forceDownload) positionally and by name.</summary>
+        Task<HierarchyProviderResult<string>> Document_DownloadAsync(string itemUri, string targetPath = null, CancellationToken? cancelToken = null,
+            IProgress<int> progress = null, bool forceDownload = false);
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<NameUnique>> Document_ValidateNameForCreateAsync(string webDavName, string parentItemUri);
-#endif
+
+        // Members the repo calls (003, 046, 049, 052, 065, 066), typed as the callers read them; operations named in HierarchyProvider.Document2.cs.
+        Task<HierarchyProviderResult<List<HierarchyDocument>>> Document_GetVersionsAsync(string documentItemUri);
+        Task<HierarchyProviderResult<List<HierarchyDocument>>> Document_GetMultipleAsync(List<string> itemUris, bool returnDeleted = false, bool returnRemaining = false);
+        Task<HierarchyProviderResult<List<HierarchyDocument>>> Document_GetWithLinksAsync(string elementItemUri);
+        Task<HierarchyProviderResult<List<MailBoxDocument>>> Document_GetMailBoxDocumentsAsync(string itemUri);
+        Task<HierarchyProviderResult<MailBoxDocument>> Document_GetMailBoxDocumentAsync(string itemUri);
+        Task<HierarchyProviderResult<List<HierarchyDocument>>> Document_GetRelatedAsync(string hash);
+        Task<HierarchyProviderResult<byte[]>> Document_GetThumbnailAsync(string itemUri);
+        Task<HierarchyProviderResult<NameUnique>> Document_ValidateNameForUpdateAsync(string newWebDavName, string documentItemUri);
+        Task<HierarchyProviderResult> Document_LockAsync(string itemUri, string userMachineName = null);
+        Task<HierarchyProviderResult> Document_UnlockAsync(string itemUri);
+        Task<HierarchyProviderResult> Document_DeleteAsync(List<string> itemUris);
+        Task<HierarchyProviderResult> Document_UnDeleteElementAsync(List<string> itemUris);
+        Task<HierarchyProviderResult<Nornenia.WCF.DocumentDeleteResult>> Document_DeleteDefiniteAsync(List<string> itemUris);
+        Task<HierarchyProviderResult<Nornenia.WCF.DocumentDeleteResult.FailedPurgedItem>> Document_DeleteVersionsAsync(string documentItemUri, List<int> keepVersions);
+        Task<HierarchyProviderResult<List<HierarchyDocument>>> Document_GetSharedAsync();
+        Task<HierarchyProviderResult<List<HierarchyDocument>>> Document_GetBasketAsync();
+        Task<HierarchyProviderResult<bool>> Document_ClearBasketAsync();
+        Task<HierarchyProviderResult<string>> Document_CopyAsync(HierarchyDocument sourceDocument, string targetItemUri);
+        Task<HierarchyProviderResult<string>> Document_ModifyAttributesAsync(HierarchyDocument document);
+        Task<HierarchyProviderResult> Document_ModifyContentAsync(string itemUri, string filePath, IProgress<int> progress = null, CancellationToken? cancelToken = null);
+        Task<HierarchyProviderResult<Stream>> Document_GetStreamAsync(string itemUri, bool deleteOnClose, IProgress<int> progress = null);
+        Task<HierarchyProviderResult<byte[]>> Document_GetByteArrayAsync(string itemUri);
+        Task<HierarchyProviderResult<List<cyroRel.Archive_copy.API.StorageSchemeInfo>>> Document_ListStorageSchemes(string itemUri);
+        Task<HierarchyProviderResult<bool>> Document_DocumentRestoreVersionAsync(string documentItemUriWithVersion);
+        Task<HierarchyProviderResult<bool>> Document_CopyMultipleAsync(List<string> sourceItemUris, string targetFolderItemUri);
+        Task<HierarchyProviderResult<bool>> Document_MoveMultipleAsync(List<string> sourceItemUris, string targetFolderItemUri);
+        Task<HierarchyProviderResult<HierarchyDocument>> Document_GetByWebDavNameAsync(string parentItemUri, string webDavName);
+        Task<HierarchyProviderResult<HierarchyDocument>> Document_GetByWebDavPathAsync(string webDavPath);
+        Task<HierarchyProviderResult> Document_AddToBasketAsync(Dictionary<string, string> documents);
+        Task<HierarchyProviderResult<CloudInfo>> Document_GetCloudInfoAsync(string itemUri);
+        Task<HierarchyProviderResult<Stream>> Document_DownloadRemoteStreamAsync(string itemUri);
+        Task<HierarchyProviderResult<string>> Document_DownloadAndOpenAsync(string itemUri, string fileName, CancellationToken? cancelToken = null, IProgress<int> progress = null);
     }
 
     public interface IElementLinkProvider
     {
+        // Members the repo calls, typed as the callers read them (HierarchyProvider.Document2.cs).
+        Task<HierarchyProviderResult<bool>> ElementLink_AddFavoriteAsync(string itemUri, string name);
+        Task<HierarchyProviderResult<bool>> ElementLink_RemoveFavoriteAsync(string itemUri);
+        Task<HierarchyProviderResult<bool>> ElementLink_AddRecentAsync(string itemUri, string name);
+        Task<HierarchyProviderResult<List<string>>> ElementLink_GetFavoriteItemUrisAsync();
+        Task<HierarchyProviderResult<List<HierarchyElement>>> ElementLink_GetFolderFavoritesWithLinksAsync();
+        Task<HierarchyProviderResult<List<RecentHierarchyItem>>> ElementLink_GetRecentFoldersWithLinksAsync();
+        Task<HierarchyProviderResult<List<RecentSearchItem>>> ElementLink_GetRecentSearchTermsAsync(int count = 20);
+        Task<HierarchyProviderResult<List<FavoriteSearchItem>>> ElementLink_GetFavoriteSearchTermsAsync(int? count = null);
+        Task<HierarchyProviderResult<int>> ElementLink_SaveSearchTermAsRecentAsync(string term);
+        Task<HierarchyProviderResult<int>> ElementLink_SaveSearchTermAsFavoriteAsync(string term, string name);
+        Task<HierarchyProviderResult> ElementLink_RemoveSearchTermFromFavoritesAsync(int linkId);
+        Task<HierarchyProviderResult<List<cyroRel.Common.ElementLink>>> ElementLink_GetSubscriptions();
+        Task<HierarchyProviderResult<bool>> ElementLink_AddUserSubscription(string itemUri, string name);
+        Task<HierarchyProviderResult<bool>> ElementLink_RemoveSubscription(int linkId);
     }
 
     // Members as their callers use them; the UnifyWCF operations they go through are named after each member.
     public interface IElementFormatProvider
     {
         /// <summary>GetElementFormat(ownerFormatId)</summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<ElementFormat>> ElementFormat_GetByIdAsync(int formatId);
-#endif
 
         /// <summary>GetElementFormatByItemUri(itemURI)</summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<ElementFormat>> ElementFormat_GetByItemUriAsync(string itemUri);
-#endif
 
         /// <summary>ListElementFormatsHierarchy(type, siteId, hierarchyId)</summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<ElementFormatInfo>>> ElementFormat_ListMultipleAsync(ElementType type, int siteId, int hierarchyId);
-#endif
 
         /// <summary>ListElementFormatsForElement(element, type, listAllElementTypes)</summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<ElementFormatInfoWithCount>>> ElementFormat_ListMultipleForElementAsync(HierarchyElement element, ElementType type, bool listAllElementTypes);
-#endif
 
         /// <summary>CreateElementFormat(elementFormat): the new format id</summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<int>> ElementFormat_CreateAsync(ElementFormat elementFormat);
-#endif
 
         /// <summary>ModifyElementFormat(format)</summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<bool>> ElementFormat_ModifyAsync(ElementFormat format);
-#endif
 
         /// <summary>DeleteElementFormat(elementFormatId)</summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<int>> ElementFormat_DeleteAsync(int elementFormatId);
-#endif
 
         /// <summary>ApplyElementFormat(element, scope, formatInfo): ids of the changed elements</summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<int>>> ElementFormat_ApplyAsync(HierarchyElement element, ElementFormatScope scope, ElementFormatInfo formatInfo);
-#endif
 
         /// <summary>GetMailFieldViewSettings()</summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<MailFieldViewSettings>>> ElementFormat_GetMailFieldViewSettings();
-#endif
     }
 
     public interface ICustomMenuActionProvider
@@ -117,5 +132,13 @@ namespace cyroRel.API
         Task<HierarchyProviderResult> CustomMenuAction_ResetAsync(string pagelet, int tenantId);
 
         Task<HierarchyProviderResult> CustomMenuAction_UpdateAsync(Nornenia.API.CustomAction action);
+
+        Task<HierarchyProviderResult<Nornenia.API.CustomActionList>> CustomMenuAction_GetAsync(string pagelet, int userId = 0, int tenantId = 0);
+
+        Task<HierarchyProviderResult<Nornenia.API.CustomActionList>> CustomMenuAction_GetMultipleAsync(List<string> pagelets, int userId = 0);
+
+        Task<HierarchyProviderResult<int>> CustomMenuAction_CreateAsync(Nornenia.API.CustomAction action);
+
+        Task<HierarchyProviderResult> CustomMenuAction_DeleteAsync(Nornenia.API.CustomAction action);
     }
 }

@@ -84,7 +84,7 @@ namespace cyroRel.API
 
             // The semaphore allows one entry, so only one sync runs at a time per reader. The 30
             // passed here is taken as given.
-            _lock = new SemaphoreHandler(_logger, "AlternativeMirrorForLongPathNamesReader", 1, 30d);
+            _lock = new SemaphoreHandler(Serilog.Log.ForContext<AlternativeMirrorForLongPathNamesReader>(), "AlternativeMirrorForLongPathNamesReader", 1, 30d); // 044 SemaphoreHandler logs through Serilog
             // Waiting on the lock is cancelled after 90 seconds, so a stuck holder can't block
             // callers forever.
             _semaphoreTimeOut = TimeSpan.FromSeconds(90);

@@ -39,9 +39,9 @@ namespace cyroRel.API
             nameValues.SetValueOrNull(element, ElementField.Id);
             nameValues.SetValueOrNull(element, ElementField.ParentId);
             nameValues.SetValueOrNull(element, ElementField.CreationDate);
-            nameValues.SetValueOrNull(element, ElementField.CreationUser);
-            nameValues.SetValueOrNull(element, ElementField.LastModificationDate);
-            nameValues.SetValueOrNull(element, ElementField.LastModificationUser);
+            nameValues.SetValueOrNull(element, ElementField.CreatorName);
+            nameValues.SetValueOrNull(element, ElementField.ModifiedDate);
+            nameValues.SetValueOrNull(element, ElementField.ModifiedName);
             nameValues.SetValueOrNull(element, ElementField.Name);
             nameValues.SetValueOrNull(element, ElementField.DisplayName);
 
@@ -79,9 +79,9 @@ namespace cyroRel.API
             nameValues.SetValueOrNull(element, ElementField.Id);
             nameValues.SetValueOrNull(element, ElementField.ParentId);
             nameValues.SetValueOrNull(element, ElementField.CreationDate);
-            nameValues.SetValueOrNull(element, ElementField.CreationUser);
-            nameValues.SetValueOrNull(element, ElementField.LastModificationDate);
-            nameValues.SetValueOrNull(element, ElementField.LastModificationUser);
+            nameValues.SetValueOrNull(element, ElementField.CreatorName);
+            nameValues.SetValueOrNull(element, ElementField.ModifiedDate);
+            nameValues.SetValueOrNull(element, ElementField.ModifiedName);
             nameValues.SetValueOrNull(element, ElementField.Name);
             nameValues.SetValueOrNull(element, ElementField.DisplayName);
 
@@ -542,7 +542,7 @@ namespace cyroRel.API
         /// Builds a new document. Name stays unset when hdoc's name is blank or not a string. Desc
         /// gets one entry per listed field and per extra field, in call order.
         /// </summary>
-        public static NorneniaDocument CreateNorneniaDocument(HierarchyDocument hdoc)
+        public static NorneniaDocument CreateNorneniaDocument(this HierarchyDocument hdoc)
         {
             var norneniaDoc = new NorneniaDocument();
             norneniaDoc.Desc = new List<NameValue>();
@@ -829,7 +829,7 @@ namespace cyroRel.API
                 || itemUri?.StartsWithItemUri("nornenia-item://hierarchy=0@sf=") == true)
                 return HierarchySiteType.Favorits;
 
-            return HierarchySiteType.Normal;
+            return HierarchySiteType.NotSet;
         }
 
 

@@ -15,7 +15,6 @@ namespace cyroRel.API
     public partial class HierarchyProvider : IHierarchyProvider
     {
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<AssignedRights>>> Security_RepositoryGetAssignedRightsAsync(int aclId)
         {
 	        // The stopwatch is disposed only after the return value is produced, so the timing
@@ -30,7 +29,7 @@ namespace cyroRel.API
 		        // affects the next request without recreating the provider. Both branches pass the
 		        // same name string, so timing, log and transport entries for one call can be
 		        // matched.
-		        TaskResult<List<AssignedRights>> taskResult = gRpcActive ? await GrpcAsync(apiClient => apiClient.Security.RepositoryGetAssignedRightsAsync(aclId), Parameters, "Security_RepositoryGetAssignedRightsAsync") : await WcfAsync(wcf => wcf.Security_RepositoryGetAssignedRightsAsync(aclId), Parameters, "Security_RepositoryGetAssignedRightsAsync");
+		        TaskResult<List<AssignedRights>> taskResult = gRpcActive ? await GrpcAsync(apiClient => apiClient.RepositoryGetAssignedRights(aclId, State), Parameters, "Security_RepositoryGetAssignedRightsAsync") : await WcfAsync(wcf => wcf.RepositoryGetAssignedRightsAsync(aclId), Parameters, "Security_RepositoryGetAssignedRightsAsync");
 		        // Parameters() is called again here, so the result carries its own collection
 		        // rather than one shared with the logging or transport calls.
 		        HierarchyProviderResult<List<AssignedRights>> result = taskResult.ToHierarchyProviderResult(Parameters());
@@ -40,28 +39,24 @@ namespace cyroRel.API
 		        return result;
 	        }
         }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<SecurityRule>>> Security_RepositoryGetElementFormatSecurityRuleAsync(int formatId)
         {
 	        using (StartStopWatch("Security_RepositoryGetElementFormatSecurityRuleAsync"))
 	        {
 		        NameValueCollectionEx Parameters() => new NameValueCollectionEx();
 		        _log.MyDebug(Parameters, "", "Security_RepositoryGetElementFormatSecurityRuleAsync");
-		        TaskResult<List<SecurityRule>> taskResult = gRpcActive ? await GrpcAsync(apiClient => apiClient.Security.RepositoryGetElementFormatSecurityRuleAsync(formatId), Parameters, "Security_RepositoryGetElementFormatSecurityRuleAsync") : await WcfAsync(wcf => wcf.Security_RepositoryGetElementFormatSecurityRuleAsync(formatId), Parameters, "Security_RepositoryGetElementFormatSecurityRuleAsync");
+		        TaskResult<List<SecurityRule>> taskResult = gRpcActive ? await GrpcAsync(apiClient => apiClient.RepositoryGetElementFormatSecurityRules(formatId, State), Parameters, "Security_RepositoryGetElementFormatSecurityRuleAsync") : await WcfAsync(wcf => wcf.RepositoryGetElementFormatSecurityRulesAsync(formatId), Parameters, "Security_RepositoryGetElementFormatSecurityRuleAsync");
 		        HierarchyProviderResult<List<SecurityRule>> result = taskResult.ToHierarchyProviderResult(Parameters());
 		        _log.MyDebug(() => result, "", "Security_RepositoryGetElementFormatSecurityRuleAsync");
 		        return result;
 	        }
         }
-#endif
 
         /// <summary>
         /// itemType and itemUri go through unchanged to whichever channel is active, and tenantId
         /// selects the tenant on the remote side.
         /// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<ExtendedAcl>> Security_RepositoryGetExtendedSecurityAsync(int tenantId, ItemType itemType, string itemUri)
         {
 	        using (StartStopWatch("Security_RepositoryGetExtendedSecurityAsync"))
@@ -70,43 +65,38 @@ namespace cyroRel.API
 		        _log.MyDebug(Parameters, "", "Security_RepositoryGetExtendedSecurityAsync");
 		        // Extended security is returned as a single ExtendedAcl rather than a list, unlike
 		        // the rule lookups.
-		        TaskResult<ExtendedAcl> taskResult = gRpcActive ? await GrpcAsync(apiClient => apiClient.Security.RepositoryGetExtendedSecurityAsync(tenantId, itemType, itemUri), Parameters, "Security_RepositoryGetExtendedSecurityAsync") : await WcfAsync(wcf => wcf.Security_RepositoryGetExtendedSecurityAsync(tenantId, itemType, itemUri), Parameters, "Security_RepositoryGetExtendedSecurityAsync");
+		        TaskResult<ExtendedAcl> taskResult = gRpcActive ? await GrpcAsync(apiClient => apiClient.Security_Get(State, tenantId, itemType, itemUri), Parameters, "Security_RepositoryGetExtendedSecurityAsync") : await WcfAsync(wcf => wcf.RepositoryGetExtendedSecurityAsync(tenantId, itemType, itemUri), Parameters, "Security_RepositoryGetExtendedSecurityAsync");
 		        HierarchyProviderResult<ExtendedAcl> result = taskResult.ToHierarchyProviderResult(Parameters());
 		        _log.MyDebug(() => result, "", "Security_RepositoryGetExtendedSecurityAsync");
 		        return result;
 	        }
         }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<SecurityRule>>> Security_RepositoryGetItemSecurityRuleAsync(string itemUri)
         {
 	        using (StartStopWatch("Security_RepositoryGetItemSecurityRuleAsync"))
 	        {
 		        NameValueCollectionEx Parameters() => new NameValueCollectionEx();
 		        _log.MyDebug(Parameters, "", "Security_RepositoryGetItemSecurityRuleAsync");
-		        TaskResult<List<SecurityRule>> taskResult = gRpcActive ? await GrpcAsync(apiClient => apiClient.Security.RepositoryGetItemSecurityRuleAsync(itemUri), Parameters, "Security_RepositoryGetItemSecurityRuleAsync") : await WcfAsync(wcf => wcf.Security_RepositoryGetItemSecurityRuleAsync(itemUri), Parameters, "Security_RepositoryGetItemSecurityRuleAsync");
+		        TaskResult<List<SecurityRule>> taskResult = gRpcActive ? await GrpcAsync(apiClient => apiClient.RepositoryGetItemSecurityRules(itemUri, State), Parameters, "Security_RepositoryGetItemSecurityRuleAsync") : await WcfAsync(wcf => wcf.RepositoryGetItemSecurityRulesAsync(itemUri), Parameters, "Security_RepositoryGetItemSecurityRuleAsync");
 		        HierarchyProviderResult<List<SecurityRule>> result = taskResult.ToHierarchyProviderResult(Parameters());
 		        _log.MyDebug(() => result, "", "Security_RepositoryGetItemSecurityRuleAsync");
 		        return result;
 	        }
         }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<AclInfo>> Security_RepositoryGetSecurityAsync(string itemUri)
         {
 	        using (StartStopWatch("Security_RepositoryGetSecurityAsync"))
 	        {
 		        NameValueCollectionEx Parameters() => new NameValueCollectionEx();
 		        _log.MyDebug(Parameters, "", "Security_RepositoryGetSecurityAsync");
-		        TaskResult<AclInfo> taskResult = gRpcActive ? await GrpcAsync(apiClient => apiClient.Security.RepositoryGetSecurityAsync(itemUri), Parameters, "Security_RepositoryGetSecurityAsync") : await WcfAsync(wcf => wcf.Security_RepositoryGetSecurityAsync(itemUri), Parameters, "Security_RepositoryGetSecurityAsync");
+		        TaskResult<AclInfo> taskResult = gRpcActive ? await GrpcAsync(apiClient => apiClient.RepositoryGetSecurity(itemUri, State), Parameters, "Security_RepositoryGetSecurityAsync") : await WcfAsync(wcf => wcf.RepositoryGetSecurityAsync(itemUri), Parameters, "Security_RepositoryGetSecurityAsync");
 		        HierarchyProviderResult<AclInfo> result = taskResult.ToHierarchyProviderResult(Parameters());
 		        _log.MyDebug(() => result, "", "Security_RepositoryGetSecurityAsync");
 		        return result;
 	        }
         }
-#endif
 
         /// <summary>
         /// Returns the non-generic result because assigning a rule yields no payload, only success

@@ -78,7 +78,6 @@ namespace cyroRel.API
         /// <returns>
         /// A <see cref="HierarchyProviderResult{TResult}"/> containing a list of <see cref="MyUserResource"/>.
         /// </returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<MyUserResource>>> 
             User_GetMyResources(MyUserResourceItem[] resourceItems, MyUserResourceType[] resourceTypes, bool includeImages, bool includeSearchCounts)
         {
@@ -98,15 +97,14 @@ namespace cyroRel.API
 
             var result = ( gRpcActive
                 ? await GrpcAsync(
-                        client => client.User_GetMyResources(resourceItems.ToGrpcMyUserResourceItem(), resourceTypes.ToGrpcMyUserResourceType()), Parameters)
-                : await WcfUnifyAsync(wcfClient => wcfClient.User_GetMyResourcesAsync(resourceItems, resourceTypes), Parameters) )
+                        client => client.GetMyUserResources(resourceItems?.ToList(), resourceTypes?.ToList(), includeImages, includeSearchCounts, State), Parameters)
+                : await WcfUnifyAsync(wcfClient => wcfClient.GetMyUserResourcesAsync(resourceItems?.ToList(), resourceTypes?.ToList(), includeImages, includeSearchCounts), Parameters) )
                 .ToHierarchyProviderResult(Parameters());
 
             Extensions.MyDebug(_log, () => result);
 
             return result;
         }
-#endif
 
         #endregion
 
@@ -116,14 +114,13 @@ namespace cyroRel.API
         /// Item1 marks failure, Item2 is the group, Item3 the exception if any; a group missing
         /// from the result sets Item1 with no exception.
         /// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         private async Task<(bool, UnifyGroup, Exception)> UserGroup_GetGroupsAndUsersByGroupIdGrpc(int groupId, Func<NameValueCollectionEx> parameters)
         {
             (bool, UnifyGroup, Exception) result = (false, null, null);
             // Both the group and the user lookup are limited to active users.
             var active = new List<UserDeletionState> { UserDeletionState.Active };
 
-            var groupsResult = await GrpcAsync(client => client.UserGroup_GetGroupsAndUsersByGroupIds([groupId], active), parameters);
+            var groupsResult = await UserGroup_ListAsync(new PrincipalSearchOptions { IDs = [groupId], IncludeGroups = true, IncludeReferences = true, DeletedStates = active });
             if (groupsResult.IsFailure || groupsResult.Result == null)
             {
                 result.Item1 = true;
@@ -146,13 +143,12 @@ namespace cyroRel.API
                 result.Item2.Users = new List<UnifyUser>();
                 // Null user ids are dropped and duplicates removed before the user lookup.
                 var userIDs = groupsResult.Result.UserReferences
-                    .Where(reference => reference.UserId.HasValue)
+                    .Where(reference => reference.UserId != 0)
                     .Select(reference => reference.UserId)
-                    .Cast<int>()
                     .Distinct()
                     .ToList();
 
-                var usersResult = await GrpcAsync(client => client.UserGroup_GetUsersByIds(userIDs, active), parameters);
+                var usersResult = await UserGroup_ListAsync(new PrincipalSearchOptions { IDs = userIDs, IncludeUsers = true, DeletedStates = active });
                 // The group in Item2 is already set here, so a caller gets it with an empty user
                 // list alongside the failure flag.
                 if (usersResult.IsFailure)
@@ -174,7 +170,6 @@ namespace cyroRel.API
 
             return result;
         }
-#endif
 
         #endregion
     }
@@ -249,7 +244,6 @@ namespace cyroRel.API
             HierarchyProvider  = hierarchyProvider  ?? throw new ArgumentNullException(nameof(hierarchyProvider));
         }
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<TaskResult<BreadcrumbData>> GetBreadcrumbDataWithDeleted(ItemURI itemURI)
         {
             var parts = new List<String>();
@@ -321,9 +315,9 @@ namespace cyroRel.API
             try
             {
                 // Only the site lookup is wrapped; a missing site item gives
-                // HierarchySiteType.Undefined.
+                // HierarchySiteType.NotSet.
                 var siteItem = await HierarchyProvider.Provider_FindSiteItemAsync(itemURI);
-                return BreadcrumbData.New(parts.JoinNotNullOrEmpty("/"), itemURI, siteItemType: siteItem?.SiteType ?? HierarchySiteType.Undefined, deleted: deleted.ToArray())
+                return BreadcrumbData.New(parts.JoinNotNullOrEmpty("/"), itemURI, siteType: siteItem?.SiteType ?? HierarchySiteType.NotSet, deleted: deleted.ToArray())
                     .NewSuccessTaskResult();
             }
             catch (Exception ex)
@@ -331,25 +325,22 @@ namespace cyroRel.API
                 return ex.NewFailureTaskResult<BreadcrumbData>();
             }
         }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         private BreadcrumbDataDeletedValues CalculateBreadcrumbDeleted(BreadcrumbItem p1)
         {
             // Deleted takes precedence over AnyParentDeleted.
             if (p1.Deleted)
             {
-                return BreadcrumbDataDeletedValues.Deleted;
+                return BreadcrumbDataDeletedValues.DIRECTLY_DELETED;
             }
 
             if (p1.AnyParentDeleted)
             {
-                return BreadcrumbDataDeletedValues.DeletedInParents;
+                return BreadcrumbDataDeletedValues.INDIRECTLY_DELETED;
             }
 
-            return BreadcrumbDataDeletedValues.NotDeleted;
+            return BreadcrumbDataDeletedValues.NOT_DELETED;
         }
-#endif
 
         private ItemURI CreateItemURI(string itemUri, bool doNotThrow = false)
         {

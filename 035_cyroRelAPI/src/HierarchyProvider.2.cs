@@ -430,7 +430,6 @@ namespace cyroRel.API
         /// </summary>
         /// <param name="newSite">The new global site.</param>
         /// <returns>A Task containing a HierarchyProviderResult of string.</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<string>> GlobalSite_CreateAsync(GlobalSite newSite)
         {
             Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => newSite);
@@ -453,14 +452,12 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
-#endif
 
         /// <summary>
         /// Modifies a global site asynchronously.
         /// </summary>
         /// <param name="modifySite">The global site to modify.</param>
         /// <returns>A Task containing a HierarchyProviderResult.</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult> GlobalSite_ModifyAsync(GlobalSite modifySite)
         {
             Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => modifySite);
@@ -480,14 +477,12 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
-#endif
 
         /// <summary>
         /// Gets a global site asynchronously.
         /// </summary>
         /// <param name="itemUri">The item URI of the global site.</param>
         /// <returns>A Task containing a HierarchyProviderResult of GlobalSite.</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<GlobalSite>> GlobalSite_GetAsync(string itemUri)
         {
             Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => itemUri);
@@ -505,14 +500,12 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
-#endif
 
         /// <summary>
         /// Fixes the result of a global site operation.
         /// </summary>
         /// <param name="result">The task result to fix.</param>
         /// <returns>The fixed task result.</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         private TaskResult<GlobalSite> FixResult(TaskResult<GlobalSite> result, [System.Runtime.CompilerServices.CallerMemberName] string memberName = null)
         {
             // Failed or empty results are returned untouched. Only a received site has its users
@@ -524,7 +517,6 @@ namespace cyroRel.API
 
             return result;
         }
-#endif
 
         #endregion GlobalSite
     }

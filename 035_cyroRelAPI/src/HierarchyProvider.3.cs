@@ -124,34 +124,26 @@ namespace cyroRel.API
         return result;
       }
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       [Obsolete("Use GetSchemaAsync(string uri, List<string> desiredProperties) instead. Will be removed 2026.1!", true)]
       public Task<HierarchyProviderResult<DocListSchema>> GetSchemaAsync(object uri, List<string> desiredProperties)
         => DocListGetSchemaAsync(uri as string, desiredProperties);
-#endif
 
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public Task<HierarchyProviderResult<DocListSchema>> GetSchemaAsync(string uri, List<string> desiredProperties)
         => DocListGetSchemaAsync(uri, desiredProperties);
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       private async Task<HierarchyProviderResult<DocListSchema>> DocListGetSchemaAsync(string uri, List<string> desiredProperties)
       {
         Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => uri, () => desiredProperties);
         using NorneniaStopWatch psw = StartStopWatch(_provider, "DocListGetSchemaAsync");
         _log.MyDebug(parameters, "", "DocListGetSchemaAsync");
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         TaskResult<DocListSchema> taskResult = gRpcActive
-          ? await GrpcAsync<DocListSchema>(a => a.DocListGetSchema(uri, desiredProperties, State), parameters, "DocListGetSchemaAsync")
+          ? await GrpcAsync<DocListSchema>(a => a.GetDocListSchema(uri, desiredProperties, State), parameters, "DocListGetSchemaAsync")
           : await WcfUnifyAsync<DocListSchema>(a => a.DocListGetSchemaAsync((object)uri, desiredProperties), parameters, "DocListGetSchemaAsync");
-#endif
         HierarchyProviderResult<DocListSchema> result = taskResult.ToHierarchyProviderResult<DocListSchema>((Collection<NameValue>)parameters());
         _log.MyDebug(() => result, "", "DocListGetSchemaAsync");
         return result;
       }
-#endif
 
       [Obsolete("Use GetPositionForSelectAsync(DocListPageRequest request, string selectUri) instead. Will be removed 2026.1!", true)]
       public Task<HierarchyProviderResult<int>> GetPositionForSelectAsync(DocListPageRequest request, object selectUri)

@@ -29,7 +29,6 @@ namespace cyroRel.API
         /// <param name="itemUri">Item URI used to resolve the matching archive options entry.</param>
         /// <param name="refresh">Whether the cached server settings should be refreshed first.</param>
         /// <returns>The archive options for the requested item URI.</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<Nornenia.Unify.Common.ServerSettings.ArchiveOptions>> GlobalSite_FindArchiveOptionsAsync(string itemUri, bool refresh)
         {
             // refresh is passed to the stopwatch, so the timing entry can tell a refreshed lookup
@@ -61,7 +60,6 @@ namespace cyroRel.API
 
             return result.ToHierarchyProviderResult();
         }
-#endif
 
         #region Item Notes
 
@@ -71,7 +69,6 @@ namespace cyroRel.API
         /// <param name="itemUri">The itemUri.</param>
         /// <param name="comment_id">The note Id</param>
         /// <returns>Whether the note was deleted.</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<bool>> ItemNotes_DeleteAsync(string itemUri, long comment_id)
         {
             using var __s = StartStopWatch("ItemNotes_DeleteAsync");
@@ -88,9 +85,9 @@ namespace cyroRel.API
             itemUri = itemUri.ToNonShareItemUri();
 
             TaskResult<bool> taskResult = gRpcActive
-                ? await GrpcAsync((client) => client.ItemNotes_DeleteAsync(CurrentLogin, itemUri, comment_id), af,
+                ? await GrpcAsync((client) => client.ItemNotes_Delete(itemUri, comment_id, State), af,
                     "ItemNotes_DeleteAsync")
-                : await WcfUnifyAsync((client) => client.ItemNotes_DeleteAsync(CurrentLogin, itemUri, comment_id), af,
+                : await WcfUnifyAsync((client) => client.ItemNotes_DeleteAsync(itemUri, comment_id), af,
                     "ItemNotes_DeleteAsync");
 
             // af() is evaluated here, after the URI conversion, so the result carries the
@@ -101,14 +98,12 @@ namespace cyroRel.API
 
             return result;
         }
-#endif
 
         /// <summary>
         /// Lists item notes.
         /// </summary>
         /// <param name="request">The request.</param>
         /// <returns>The notes.</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<ListItemNotesResult>> ItemNotes_ListAsync(
             ListItemNotesRequest request)
         {
@@ -117,16 +112,16 @@ namespace cyroRel.API
             // happens at least once below, when the result is built.
             Func<NameValueCollectionEx> af = () => new NameValueCollectionEx
             {
-                { "request", request.ToJsonCache() }
+                { "request", Newtonsoft.Json.JsonConvert.SerializeObject(request) }
             };
 
             _log.MyDebug(af);
 
             TaskResult<ListItemNotesResult> taskResult = gRpcActive
                 ? await GrpcAsync((client) =>
-                    client.ItemNotes_ListAsync(CurrentLogin, request), af, "ItemNotes_ListAsync")
+                    client.ItemNotes_List(request, State), af, "ItemNotes_ListAsync")
                 : await WcfUnifyAsync((client) =>
-                    client.ItemNotes_ListAsync(CurrentLogin, request), af, "ItemNotes_ListAsync");
+                    client.ItemNotes_ListAsync(request), af, "ItemNotes_ListAsync");
 
             var result = WrapResult(taskResult, af());
 
@@ -144,7 +139,6 @@ namespace cyroRel.API
 
             return result;
         }
-#endif
 
 
         /// <summary>
@@ -202,7 +196,6 @@ namespace cyroRel.API
         /// <param name="itemUri">The itemUri.</param>
         /// <param name="itemNote">The note.</param>
         /// <returns>Note's content.</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<ItemNote>> ItemNotes_CreateAsync(string itemUri,
             ItemNote itemNote)
         {
@@ -220,9 +213,9 @@ namespace cyroRel.API
 
             TaskResult<ItemNote> taskResult = gRpcActive
                 ? await GrpcAsync((client) =>
-                    client.ItemNotes_CreateAsync(CurrentLogin, itemUri, itemNote), af, "ItemNotes_CreateAsync")
+                    client.ItemNotes_Create(itemUri, itemNote, State), af, "ItemNotes_CreateAsync")
                 : await WcfUnifyAsync((client) =>
-                    client.ItemNotes_CreateAsync(CurrentLogin, itemUri, itemNote), af, "ItemNotes_CreateAsync");
+                    client.ItemNotes_CreateNoteAsync(itemUri, itemNote), af, "ItemNotes_CreateAsync");
 
             var result = WrapResult(taskResult, af());
 
@@ -237,7 +230,6 @@ namespace cyroRel.API
 
             return result;
         }
-#endif
         
 #if OLDER_VERSION_OF_ITEMNOTES_MODIFY // HierarchyProvider.ItemNotes.cs holds the built ItemNotes_ModifyAsync(string, UserNote)
         /// <summary>

@@ -42,7 +42,6 @@ namespace cyroRel.API
         /// <param name="linkRepID">Link repository id.</param>
         /// <param name="linkRepValue">Used to filter master repository rows which have links to given link row.</param>
         /// <param name="lookupOptions">Lookup filters etc.</param>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<Dictionary<string, object>>>> Lookup_GetFilteredMasterLinkRowsAsync(int masterRepID, int linkRepID, string linkRepValue, LookupOptions lookupOptions)
         {
             // The using declaration disposes the stopwatch when the method returns, on the gRPC
@@ -62,25 +61,23 @@ namespace cyroRel.API
             {
                 // ToHierarchyProviderResultNotNull maps a null payload to an empty list, so
                 // callers of a successful result can enumerate Result without a null check.
-                result = (await GrpcAsync(c => c.LookupGetFilteredMasterLinkRowsAsync(masterRepID, linkRepID, linkRepValue, lookupOptions), LogParams))
+                result = (await GrpcAsync(c => c.LookupGetFilteredMasterLinkRows(masterRepID, linkRepID, linkRepValue, lookupOptions, State), LogParams))
                     .ToHierarchyProviderResultNotNull(r => r ?? new List<Dictionary<string, object>>(), LogParams());
 
             }
             else
-                result = (await WcfAsync(c => c.Lookup_GetFilteredMasterLinkRowsAsync(masterRepID, linkRepID, linkRepValue, lookupOptions), LogParams, "Lookup_GetFilteredMasterLinkRowsAsync"))
+                result = (await WcfAsync(c => c.LookupGetFilteredMasterLinkRowsAsync(masterRepID, linkRepID, linkRepValue, lookupOptions), LogParams, "Lookup_GetFilteredMasterLinkRowsAsync"))
                     .ToHierarchyProviderResultNotNull(r => r ?? new List<Dictionary<string, object>>(), LogParams());
 
             Extensions.MyDebug(_log, () => result);
             return result;
         }
-#endif
 
         /// <summary>
         /// Async rows lookup.
         /// </summary>
         /// <param name="repositoryId">Repository id.</param>
         /// <param name="lookupOptions">Lookup filters etc.</param>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<Dictionary<string, object>>>> Lookup_GetRowsFiltered(int repositoryId, LookupOptionsWithFilters lookupOptions)
         {
             using var stopwatch = StartStopWatch();
@@ -92,12 +89,12 @@ namespace cyroRel.API
             HierarchyProviderResult<List<Dictionary<string, object>>> result;
             if (gRpcActive)
             {
-                result = (await GrpcAsync(c => c.LookupGetRowsFiltered(repositoryId, lookupOptions), LogParams))
+                result = (await GrpcAsync(c => c.LookupGetRowsFiltered(repositoryId, lookupOptions, State), LogParams))
                     .ToHierarchyProviderResultNotNull(r => r ?? new List<Dictionary<string, object>>(), LogParams());
 
             }
             else
-                result = (await WcfAsync(c => c.Lookup_GetRowsFilteredAsync(repositoryId, lookupOptions), LogParams, "Lookup_GetRowsFiltered"))
+                result = (await WcfAsync(c => c.LookupGetRowsFilteredAsync(repositoryId, lookupOptions), LogParams, "Lookup_GetRowsFiltered"))
                     .ToHierarchyProviderResultNotNull(r => r ?? new List<Dictionary<string, object>>(), LogParams());
 
             // The cache is written only on success. A failed call leaves any earlier cached map
@@ -112,12 +109,10 @@ namespace cyroRel.API
             Extensions.MyDebug(_log, () => result);
             return result;
         }
-#endif
 
         /// <summary>
         /// Async update of multiple lookup rows.
         /// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<LookupUpdateMultipleRows>>> Lookup_UpdateMultipleRowsAsync(string itemUriText, int repositoryId, List<Dictionary<string, object>> values)
         {
             using var stopwatch = StartStopWatch();
@@ -129,12 +124,12 @@ namespace cyroRel.API
             HierarchyProviderResult<List<LookupUpdateMultipleRows>> result;
             if (gRpcActive)
             {
-                result = (await GrpcAsync(c => c.LookupUpdateMultipleRowsAsync(itemUriText, repositoryId, values), LogParams))
+                result = (await GrpcAsync(c => c.LookupUpdateMultipleRows(itemUriText, repositoryId, values, State), LogParams))
                     .ToHierarchyProviderResultNotNull(r => r ?? new List<LookupUpdateMultipleRows>(), LogParams());
 
             }
             else
-                result = (await WcfAsync(c => c.Lookup_UpdateMultipleRowsAsync(itemUriText, repositoryId, values), LogParams, "Lookup_UpdateMultipleRowsAsync"))
+                result = (await WcfAsync(c => c.LookupUpdateMultipleRowsAsync(itemUriText, repositoryId, values), LogParams, "Lookup_UpdateMultipleRowsAsync"))
                     .ToHierarchyProviderResultNotNull(r => r ?? new List<LookupUpdateMultipleRows>(), LogParams());
 
             // After a successful update, every cached map of this repository is dropped, not just
@@ -147,7 +142,6 @@ namespace cyroRel.API
             Extensions.MyDebug(_log, () => result);
             return result;
         }
-#endif
 
         #endregion
 

@@ -99,7 +99,6 @@ namespace cyroRel.API
 		/// Loads one search form by id. Failures come back inside the result rather than as
 		/// exceptions.
 		/// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		async Task<HierarchyProviderResult<SearchForm>> ISearchProvider.Search_GetFormAsync(int formId)
 		{
 			using var stopWatch = StartStopWatch("Search_GetFormAsync");
@@ -116,14 +115,14 @@ namespace cyroRel.API
 			{
 				// The WCF path goes through the Unify client and its extended form call with the
 				// two extra arguments left null, while the gRPC path takes only the form id.
-				taskResult = await WcfUnifyAsync(c => c.Search_GetFormExAsync(formId, null, null), () => new NameValueCollectionEx
+				taskResult = await WcfUnifyAsync(c => c.GetSearchFormAsync(formId), () => new NameValueCollectionEx
 				{
 					{ "formId", formId.ToString() }
 				}, "Search_GetFormAsync");
 			}
 			else
 			{
-				taskResult = await GrpcAsync(c => c.Search_GetFormAsync(formId), () => new NameValueCollectionEx
+				taskResult = await GrpcAsync(c => c.GetSearchForm(formId, State), () => new NameValueCollectionEx
 				{
 					{ "formId", formId.ToString() }
 				}, "Search_GetFormAsync");
@@ -139,7 +138,6 @@ namespace cyroRel.API
 			_log.MyDebug(() => result, methodName: "Search_GetFormAsync");
 			return result;
 		}
-#endif
 
 		#region Security
 
@@ -147,7 +145,6 @@ namespace cyroRel.API
 		/// Reads the rights the current caller holds on one document. Both transports take the item
 		/// URI unchanged.
 		/// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		public async Task<HierarchyProviderResult<DocumentRightList>> Security_GetDocumentRights(string itemUri)
 		{
 			using var stopWatch = StartStopWatch("Security_GetDocumentRights");
@@ -159,14 +156,14 @@ namespace cyroRel.API
 			TaskResult<DocumentRightList> taskResult;
 			if (!gRpcActive)
 			{
-				taskResult = await WcfAsync(c => c.Security_GetDocumentRightsAsync(itemUri), () => new NameValueCollectionEx
+				taskResult = await WcfAsync(c => c.DocumentRightsAsync(itemUri), () => new NameValueCollectionEx
 				{
 					{ "itemUri", itemUri }
 				}, "Security_GetDocumentRights");
 			}
 			else
 			{
-				taskResult = await GrpcAsync(c => c.Security_GetDocumentRightsAsync(itemUri), () => new NameValueCollectionEx
+				taskResult = await GrpcAsync(c => c.DocumentRights(itemUri, State), () => new NameValueCollectionEx
 				{
 					{ "itemUri", itemUri }
 				}, "Security_GetDocumentRights");
@@ -180,13 +177,11 @@ namespace cyroRel.API
 			_log.MyDebug(() => result, methodName: "Security_GetDocumentRights");
 			return result;
 		}
-#endif
 
 		/// <summary>
 		/// Reads folder-level document rights for the item URI, with the same transport switch and
 		/// result wrapping as the document variant.
 		/// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		public async Task<HierarchyProviderResult<FolderDocumentRights>> Security_GetFolderRights(string itemUri)
 		{
 			using var stopWatch = StartStopWatch("Security_GetFolderRights");
@@ -198,14 +193,14 @@ namespace cyroRel.API
 			TaskResult<FolderDocumentRights> taskResult;
 			if (!gRpcActive)
 			{
-				taskResult = await WcfAsync(c => c.Security_GetFolderRightsAsync(itemUri), () => new NameValueCollectionEx
+				taskResult = await WcfAsync(c => c.HierarchyFolderRightsAsync(itemUri), () => new NameValueCollectionEx
 				{
 					{ "itemUri", itemUri }
 				}, "Security_GetFolderRights");
 			}
 			else
 			{
-				taskResult = await GrpcAsync(c => c.Security_GetFolderRightsAsync(itemUri), () => new NameValueCollectionEx
+				taskResult = await GrpcAsync(c => c.HierarchyFolderRights(itemUri, State), () => new NameValueCollectionEx
 				{
 					{ "itemUri", itemUri }
 				}, "Security_GetFolderRights");
@@ -219,13 +214,11 @@ namespace cyroRel.API
 			_log.MyDebug(() => result, methodName: "Security_GetFolderRights");
 			return result;
 		}
-#endif
 
 		/// <summary>
 		/// Asks the server whether a single right is granted on a document URI or link; the answer
 		/// is the boolean inside the result, and a failed call is not the same as false.
 		/// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		async Task<HierarchyProviderResult<bool>> ISecurityProvider.Security_IsAllowedAsync(string docUriOrLink, DocumentRights right)
 		{
 			using var stopWatch = StartStopWatch("Security_IsAllowedAsync");
@@ -239,7 +232,7 @@ namespace cyroRel.API
 			TaskResult<bool> taskResult;
 			if (!gRpcActive)
 			{
-				taskResult = await WcfAsync(c => c.Security_IsAllowedAsync(docUriOrLink, right), () => new NameValueCollectionEx
+				taskResult = await WcfAsync(c => c.IsDocumentOperationAllowedAsync(null, right, docUriOrLink, null), () => new NameValueCollectionEx
 				{
 					{ "docUriOrLink", docUriOrLink },
 					{ "right", right.ToString() }
@@ -247,7 +240,7 @@ namespace cyroRel.API
 			}
 			else
 			{
-				taskResult = await GrpcAsync(c => c.Security_IsAllowedAsync(docUriOrLink, right), () => new NameValueCollectionEx
+				taskResult = await GrpcAsync(c => c.IsDocumentOperationAllowed(null, right, docUriOrLink, null, State), () => new NameValueCollectionEx
 				{
 					{ "docUriOrLink", docUriOrLink },
 					{ "right", right.ToString() }
@@ -263,14 +256,12 @@ namespace cyroRel.API
 			_log.MyDebug(() => result, methodName: "Security_IsAllowedAsync");
 			return result;
 		}
-#endif
 
 		/// <summary>
 		/// Overload that also sends a property list to the extended check. The properties are
 		/// passed to the server but are left out of the logged and returned parameters, so logs
 		/// show only the URI and the right.
 		/// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		async Task<HierarchyProviderResult<bool>> ISecurityProvider.Security_IsAllowedAsync(string docUriOrLink, DocumentRights right,
 		                                                                                    List<NameValue> properties)
 		{
@@ -285,7 +276,7 @@ namespace cyroRel.API
 			TaskResult<bool> taskResult;
 			if (!gRpcActive)
 			{
-				taskResult = await WcfAsync(c => c.Security_IsAllowedExAsync(docUriOrLink, right, properties), () => new NameValueCollectionEx
+				taskResult = await WcfAsync(c => c.IsDocumentOperationAllowedAsync(null, right, docUriOrLink, properties), () => new NameValueCollectionEx
 				{
 					{ "docUriOrLink", docUriOrLink },
 					{ "right", right.ToString() }
@@ -293,7 +284,7 @@ namespace cyroRel.API
 			}
 			else
 			{
-				taskResult = await GrpcAsync(c => c.Security_IsAllowedExAsync(docUriOrLink, right, properties), () => new NameValueCollectionEx
+				taskResult = await GrpcAsync(c => c.IsDocumentOperationAllowed(null, right, docUriOrLink, properties, State), () => new NameValueCollectionEx
 				{
 					{ "docUriOrLink", docUriOrLink },
 					{ "right", right.ToString() }
@@ -309,7 +300,6 @@ namespace cyroRel.API
 			_log.MyDebug(() => result, methodName: "Security_IsAllowedAsync");
 			return result;
 		}
-#endif
 
 		#endregion
 	}

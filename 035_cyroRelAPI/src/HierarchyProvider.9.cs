@@ -25,7 +25,6 @@ namespace cyroRel.API
     {
         #region SecurityService
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<bool>> Security_IsAllowedAsync(string itemUri, FolderRights right)
         {
             // parameters is a local function rather than a value, so a fresh name/value collection
@@ -42,9 +41,9 @@ namespace cyroRel.API
             // the next request. Both branches pass the same parameters and method name, so logging
             // and the result look the same whichever transport served the call.
             if (gRpcActive)
-                taskResult = await GrpcAsync(async b => await b.Security_IsAllowedAsync(itemUri, right), parameters, nameof(Security_IsAllowedAsync));
+                taskResult = await GrpcAsync(async b => await b.IsItemOperationAllowed(null, right, itemUri, null, State), parameters, nameof(Security_IsAllowedAsync));
             else
-                taskResult = await WcfAsync(async b => (await b.Security_IsAllowedAsync(itemUri, right)), parameters, nameof(Security_IsAllowedAsync));
+                taskResult = await WcfAsync(async b => (await b.IsItemOperationAllowedAsync(null, right, itemUri, null)), parameters, nameof(Security_IsAllowedAsync));
 
             // The result gets its own copy of the call inputs, so a caller can report which item
             // and right a failure was about.
@@ -54,9 +53,7 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<bool>> Security_IsAllowedAsync(string itemUri, FolderRights right, List<NameValue> properties)
         {
             // Only itemUri and right are recorded here. The properties list reaches the server but
@@ -69,17 +66,15 @@ namespace cyroRel.API
             // compiler's definite-assignment check catches a branch that forgets to.
             TaskResult<bool> taskResult;
             if (gRpcActive)
-                taskResult = await GrpcAsync(async b => await b.Security_IsAllowedAsync(itemUri, right, properties), parameters, nameof(Security_IsAllowedAsync));
+                taskResult = await GrpcAsync(async b => await b.IsItemOperationAllowed(null, right, itemUri, properties, State), parameters, nameof(Security_IsAllowedAsync));
             else
-                taskResult = await WcfAsync(async b => (await b.Security_IsAllowedAsync(itemUri, right, properties)), parameters, nameof(Security_IsAllowedAsync));
+                taskResult = await WcfAsync(async b => (await b.IsItemOperationAllowedAsync(null, right, itemUri, properties)), parameters, nameof(Security_IsAllowedAsync));
 
             var result = taskResult.ToHierarchyProviderResult(parameters());
             _log.MyDebug(() => result);
             return result;
         }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<bool>> Security_RepositoryAssignRulesAsync(string itemUri, int formatId, Dictionary<SecurityRule, List<AssignedRights>> rulesRights)
         {
             // rulesRights travels to the server but is not recorded. Only the target item and
@@ -90,21 +85,19 @@ namespace cyroRel.API
 
             TaskResult<bool> taskResult;
             if (gRpcActive)
-                taskResult = await GrpcAsync(async b => await b.Security_RepositoryAssignRulesAsync(itemUri, formatId, rulesRights), parameters, nameof(Security_RepositoryAssignRulesAsync));
+                taskResult = await GrpcAsync(async b => await b.RepositoryAssignRules(itemUri, formatId, rulesRights, State), parameters, nameof(Security_RepositoryAssignRulesAsync));
             else
-                taskResult = await WcfAsync(async b => (await b.Security_RepositoryAssignRulesAsync(itemUri, formatId, rulesRights)), parameters, nameof(Security_RepositoryAssignRulesAsync));
+                taskResult = await WcfAsync(async b => (await b.RepositoryAssignRulesAsync(itemUri, formatId, rulesRights)), parameters, nameof(Security_RepositoryAssignRulesAsync));
 
             var result = taskResult.ToHierarchyProviderResult(parameters());
             _log.MyDebug(() => result);
             return result;
         }
-#endif
 
         /// <summary>
         /// The int result carries the server's value for the newly created rule. The returned
         /// result wraps it together with the logged inputs.
         /// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<int>> Security_RepositoryCreateItemSecurityRuleAsync(string itemUri, string name, string desc)
         {
             NameValueCollectionEx parameters() => new() { { "itemUri", itemUri }, { "name", name }, { "desc", desc } };
@@ -113,37 +106,32 @@ namespace cyroRel.API
 
             // Create, define and delete always go through WCF, even when gRPC is active. Changing
             // one of them to follow gRpcActive also needs a matching gRPC backend call.
-            var result = (await WcfAsync(async b => (await b.Security_RepositoryCreateItemSecurityRuleAsync(itemUri, name, desc)), parameters, nameof(Security_RepositoryCreateItemSecurityRuleAsync))).ToHierarchyProviderResult(parameters());
+            var result = (await WcfAsync(async b => (await b.RepositoryCreateItemSecurityRuleAsync(itemUri, name, desc)), parameters, nameof(Security_RepositoryCreateItemSecurityRuleAsync))).ToHierarchyProviderResult(parameters());
             _log.MyDebug(() => result);
             return result;
         }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult> Security_RepositoryDefineSecurityRuleParametersAsync(string itemUri, int ruleId, List<SecurityRuleParam> secparam)
         {
             NameValueCollectionEx parameters() => new() { { "itemUri", itemUri }, { "secparam", secparam } };
             using var sw = StartStopWatch();
             _log.MyDebug(parameters);
 
-            var result = (await WcfAsync(async b => await b.Security_RepositoryDefineSecurityRuleParametersAsync(itemUri, ruleId, secparam), parameters, nameof(Security_RepositoryDefineSecurityRuleParametersAsync))).ToHierarchyProviderResult(parameters());
+            var result = (await WcfAsync(async b => await b.RepositoryDefineSecurityRuleParametersAsync(itemUri, ruleId, secparam), parameters, nameof(Security_RepositoryDefineSecurityRuleParametersAsync))).ToHierarchyProviderResult(parameters());
             _log.MyDebug(() => result);
             return result;
         }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult> Security_RepositoryDeleteItemSecurityRuleAsync(string itemUri, int ruleId)
         {
             NameValueCollectionEx parameters() => new() { { "itemUri", itemUri }, { "ruleId", ruleId } };
             using var sw = StartStopWatch();
             _log.MyDebug(parameters);
 
-            var result = (await WcfAsync(async b => await b.Security_RepositoryDeleteItemSecurityRuleAsync(itemUri, ruleId), parameters, nameof(Security_RepositoryDeleteItemSecurityRuleAsync))).ToHierarchyProviderResult(parameters());
+            var result = (await WcfAsync(async b => await b.RepositoryDeleteItemSecurityRuleAsync(itemUri, ruleId), parameters, nameof(Security_RepositoryDeleteItemSecurityRuleAsync))).ToHierarchyProviderResult(parameters());
             _log.MyDebug(() => result);
             return result;
         }
-#endif
 
         /// <summary>
         /// This takes only an ACL id and no item URI, so the logged parameters hold nothing but

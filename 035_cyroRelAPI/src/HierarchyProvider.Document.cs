@@ -15,7 +15,6 @@ namespace cyroRel.API
 		/// <summary>
 		/// Move a document/file from old location to new location
 		/// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		public async Task<HierarchyProviderResult<string>> Document_MoveAsync(HierarchyDocument sourceDocument, string targetItemUri)
 		{
 			using (StartStopWatch("Document_MoveAsync"))
@@ -42,7 +41,7 @@ namespace cyroRel.API
 				// the transport differs.
 				if (gRpcActive)
 				{
-					var grpcResult = await GrpcAsync(client => client.DocumentMoveAsync(pamdoc, targetItemUri, archiveOptions), () => new NameValueCollectionEx
+					var grpcResult = await GrpcAsync(client => client.DocumentMove(sourceDocument.ItemUri, targetItemUri, pamdoc, archiveOptions, State), () => new NameValueCollectionEx
 					{
 						{ "ItemUri", sourceDocument.ItemUri },
 						{ "FileName", sourceDocument.FileName },
@@ -73,7 +72,7 @@ namespace cyroRel.API
 				}
 				else
 				{
-					var wcfResult = await WcfAsync(client => client.DocumentMoveAsync(pamdoc, targetItemUri, archiveOptions), () => new NameValueCollectionEx
+					var wcfResult = await WcfAsync(client => client.DocumentMoveAsync(sourceDocument.ItemUri, targetItemUri, pamdoc, cyroRel.Archive_copy.API.ArchiveOptionsExtension2.ToWcfArchiveOptions(archiveOptions)), () => new NameValueCollectionEx
 					{
 						{ "ItemUri", sourceDocument.ItemUri },
 						{ "FileName", sourceDocument.FileName },
@@ -111,12 +110,10 @@ namespace cyroRel.API
 				return result;
 			}
 		}
-#endif
 
 		/// <summary>
 		/// Move an element/folder from old location to new location
 		/// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		public async Task<HierarchyProviderResult<string>> Element_MoveAsync(HierarchyElement sourceFolder, HierarchyElement targetFolder)
 		{
 			using (StartStopWatch("Element_MoveAsync"))
@@ -135,7 +132,7 @@ namespace cyroRel.API
 
 				if (gRpcActive)
 				{
-					var grpcResult = await GrpcAsync(client => client.ElementMoveAsync(sourceFolder.FolderItemUri, targetFolder.FolderItemUri), () => new NameValueCollectionEx
+					var grpcResult = await GrpcAsync(client => client.RepositoryMoveItem(sourceFolder.FolderItemUri, targetFolder.FolderItemUri, new(), State), () => new NameValueCollectionEx
 					{
 						{ "Source FolderItemUri", sourceFolder.FolderItemUri },
 						{ "Source FolderName", sourceFolder.FolderName },
@@ -153,7 +150,7 @@ namespace cyroRel.API
 				}
 				else
 				{
-					var wcfResult = await WcfAsync(client => client.ElementMoveAsync(sourceFolder.FolderItemUri, targetFolder.FolderItemUri), () => new NameValueCollectionEx
+					var wcfResult = await WcfAsync(client => client.RepositoryMoveItemAsync(sourceFolder.FolderItemUri, targetFolder.FolderItemUri, new()), () => new NameValueCollectionEx
 					{
 						{ "Source FolderItemUri", sourceFolder.FolderItemUri },
 						{ "Source FolderName", sourceFolder.FolderName },
@@ -178,6 +175,5 @@ namespace cyroRel.API
 				return result;
 			}
 		}
-#endif
 	}
 }

@@ -21,7 +21,6 @@ namespace cyroRel.API
 		/// <summary>
 		/// Gets the current logged in user remotely, or from cache if the value was already set.
 		/// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		public async Task<UnifyUser> GetCurrentUser()
 		{
 			var userId = CurrentUserId;
@@ -60,12 +59,10 @@ namespace cyroRel.API
 
 			return userInfo?.ToUnifyUser();
 		}
-#endif
 
 		/// <summary>
 		/// Gets the current logged in user remotely, or from cache if the value was already set.
 		/// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		public async Task<UserDetails> GetCurrentUserDetails()
 		{
 			var userId = CurrentUserId;
@@ -100,9 +97,7 @@ namespace cyroRel.API
 			// Reached only when the call failed; cached is always null here.
 			return cached;
 		}
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		public async Task<HierarchyProviderResult<string>> GetWebDavFromUri(string itemUri)
 		{
 			using (StartStopWatch("GetWebDavFromUri"))
@@ -133,9 +128,7 @@ namespace cyroRel.API
 				return result;
 			}
 		}
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		public async Task<HierarchyProviderResult<string>> GetUriFromWebDav(string webDavPath)
 		{
 			using (StartStopWatch("GetUriFromWebDav"))
@@ -160,9 +153,7 @@ namespace cyroRel.API
 				return result;
 			}
 		}
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		public async Task<HierarchyProviderResult<UserResourcesQueryResult>> GetUserResources(UserResourcesQueryRequest request)
 		{
 			using (StartStopWatch("GetUserResources"))
@@ -179,7 +170,7 @@ namespace cyroRel.API
 					throw new NotImplementedException("GetUserResources is only implemented for gRPC, which is only available for .NET 8 and later!");
 				}
 
-				var grpcResult = await GrpcAsync(client => client.GetUserResources(request), () => new NameValueCollectionEx {
+				var grpcResult = await GrpcAsync(client => client.GetUserResources(request, State), () => new NameValueCollectionEx {
 						{ "request", request.ToString() },
 				});
 
@@ -193,7 +184,6 @@ namespace cyroRel.API
 				return result;
 			}
 		}
-#endif
 
 #if NORNENIA_WEBAU_CLIENT // no caller; the "webau" REST client (_restApiClient, ArchiveAssociation) exists in no part
 		private async Task<HierarchyProviderResult<ArchiveOptions>> FindArchiveOptionsFromNorneniaWebauApi(string itemUri, bool refresh = false)

@@ -110,7 +110,6 @@ namespace cyroRel.API
         /// Deletes the given rows of a lookup table and, on success, drops this repository's cached
         /// lookup data.
         /// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<bool>> Lookup_DeleteRowsAsync(
             string itemUriText, int repositoryId, List<int> seqId)
         {
@@ -118,18 +117,18 @@ namespace cyroRel.API
             {
                 {nameof(itemUriText), itemUriText},
                 {nameof(repositoryId), repositoryId},
-                {nameof(seqId), cyroRel.Utils.Common.FormatJson<List<int>>(seqId)},
+                {nameof(seqId), JsonConvert.SerializeObject(seqId)},
             };
             _log.MyDebug(GetArgs, "");
             using var sw = StartStopWatch();
             var result = (await (
                     gRpcActive
                         ? GrpcAsync(
-                            g => g.Lookup_DeleteRowsAsync(
-                                GrpcSerializers.LookupDeleteRowsRequest.WithRequest(itemUriText, repositoryId, seqId)),
+                            g => g.LookupDeleteRows(
+                                itemUriText, repositoryId, seqId, State),
                             GetArgs)
                         : WcfAsync(
-                            c => c.Service.Lookup_DeleteRowsAsync(itemUriText, repositoryId, seqId),
+                            c => c.LookupDeleteRowsAsync(itemUriText, repositoryId, seqId),
                             GetArgs))
                 .ConfigureAwait(false))
                 .ToHierarchyProviderResult(GetArgs());
@@ -142,9 +141,7 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<RepositoryField>>> Lookup_GetFieldsAsync(int repositoryId)
         {
             NameValueCollectionEx GetArgs() => new NameValueCollectionEx
@@ -156,11 +153,11 @@ namespace cyroRel.API
             var result = (await (
                     gRpcActive
                         ? GrpcAsync(
-                            g => g.Lookup_GetFieldsAsync(
-                                GrpcSerializers.LookupGetFieldsRequest.WithRequest(repositoryId)),
+                            g => g.LookupGetFields(
+                                repositoryId, State),
                             GetArgs)
                         : WcfAsync(
-                            c => c.Service.Lookup_GetFieldsAsync(repositoryId),
+                            c => c.LookupGetFieldsAsync(repositoryId),
                             GetArgs))
                 .ConfigureAwait(false))
                 .ToHierarchyProviderResultNotNull(a => a?? new List<RepositoryField>(), GetArgs());
@@ -173,7 +170,6 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
-#endif
 
         /// <summary>
         /// Reads master values for a linked lookup value; nothing from this call is put in the
@@ -211,7 +207,6 @@ namespace cyroRel.API
         }
 #endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<ItemNote>> ItemNotes_ModifyAsync(string itemUri,
             ItemNote itemNote)
         {
@@ -229,11 +224,11 @@ namespace cyroRel.API
             // the other calls.
             var result = WrapResult(await (
                     gRpcActive
-                        ? GrpcAsync(g => g.ItemNotes_ModifyAsync(
-                            GrpcSerializers.ItemNotesModifyRequest.WithRequest(itemUri, itemNote)),
+                        ? GrpcAsync(g => g.ItemNotes_Modify(
+                            itemUri, itemNote, State),
                             GetArgs)
                         : WcfUnifyAsync(async service =>
-                            await service.ItemNotes_ModifyAsync(await itemUri.FromString(), itemNote), GetArgs))
+                            await service.ItemNotes_ModifyNoteAsync(itemUri, itemNote), GetArgs))
                 .ConfigureAwait(false), GetArgs());
 
             // ReSharper disable once InvertIf
@@ -247,7 +242,6 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
-#endif
 
 #if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<UserNote>> ItemNotes_ModifyAsync(string itemUri,

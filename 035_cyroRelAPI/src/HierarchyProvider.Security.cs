@@ -10,19 +10,17 @@ namespace cyroRel.API;
 using NorneniaStopWatch = Nornenia.Unify.Common.NorneniaStopWatch; // the global namespace NorneniaStopWatch (032) hides the type
 public partial class HierarchyProvider
 {
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
     public async Task<HierarchyProviderResult> Security_RepositorySetSecurityRuleAsync(string itemUri, SecurityRule rule, List<AssignedRights> rights)
     {
         using NorneniaStopWatch psw = StartStopWatch("Security_RepositorySetSecurityRuleAsync");
         // Built as a local function so the property collection is only created when a log or
         // result actually needs it; only itemUri is added on top of the base properties.
-        NameValueCollectionEx Properties() => new NameValueCollectionEx(GetProperties()) { { "itemUri", itemUri } };
-        _log.MyDebug(Properties, methodTag: "Security_RepositorySetSecurityRuleAsync");
+        NameValueCollectionEx Properties() => new NameValueCollectionEx { { "itemUri", itemUri } };
+        _log.MyDebug(Properties, methodName: "Security_RepositorySetSecurityRuleAsync");
         // Always goes through WCF here, with no gRPC branch; the rule and rights are passed
         // through unchanged.
-        HierarchyProviderResult result = (await WcfAsync(client => client.Security_RepositorySetSecurityRuleAsync(itemUri, rule, rights), Properties, "Security_RepositorySetSecurityRuleAsync")).ToHierarchyProviderResult(Properties());
+        HierarchyProviderResult result = (await WcfAsync(client => client.RepositorySetSecurityRuleAsync(itemUri, rule, rights), Properties, "Security_RepositorySetSecurityRuleAsync")).ToHierarchyProviderResult(Properties());
         _log.MyDebug(() => result, "", "Security_RepositorySetSecurityRuleAsync");
         return result;
     }
-#endif
 }

@@ -12,12 +12,11 @@ namespace cyroRel.API;
 using NorneniaStopWatch = Nornenia.Unify.Common.NorneniaStopWatch; // the global namespace NorneniaStopWatch (032) hides the type
 public partial class HierarchyProvider
 {
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
     public async Task<HierarchyProviderResult<string>> ShellExtension_GetItemUriFromPathAsync(string path)
     {
         using NorneniaStopWatch psw = StartStopWatch("ShellExtension_GetItemUriFromPathAsync");
         NameValueCollectionEx Properties() => new NameValueCollectionEx(GetProperties()) { { "path", path } };
-        _log.MyDebug(Properties, methodTag: "ShellExtension_GetItemUriFromPathAsync");
+        _log.MyDebug(Properties, methodName: "ShellExtension_GetItemUriFromPathAsync");
         // Splits on both slash kinds, so mixed separators in a shell path are accepted.
         List<string> segments = [.. path.Split(['/', '\\'])];
         // Drops the first segment, for example "X:\\Site\\Folder" becomes "Site/Folder"; an empty
@@ -25,17 +24,15 @@ public partial class HierarchyProvider
         segments.RemoveAt(0);
         string urlPath = string.Join("/", segments);
         HierarchyProviderResult<string> result = (await WebDavResolveFullPathToUri(urlPath, Properties)).ToHierarchyProviderResult(Properties());
-        _log.MyDebug(() => result, methodTag: "ShellExtension_GetItemUriFromPathAsync");
+        _log.MyDebug(() => result, methodName: "ShellExtension_GetItemUriFromPathAsync");
         return result;
     }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
     public async Task<HierarchyProviderResult<string>> ShellExtension_GetPathFromItemUriAsync(string rootPath, string itemUri, bool pathOnDisk)
     {
         using NorneniaStopWatch psw = StartStopWatch("ShellExtension_GetPathFromItemUriAsync");
         NameValueCollectionEx Properties() => new NameValueCollectionEx(GetProperties()) { { "itemUri", itemUri } };
-        _log.MyDebug(Properties, methodTag: "ShellExtension_GetPathFromItemUriAsync");
+        _log.MyDebug(Properties, methodName: "ShellExtension_GetPathFromItemUriAsync");
         ItemURI uri = new ItemURI(itemUri).GetLinkedItemUri();
 
         TaskResult<string> taskResult = await WebDavResolveUriToFullPath(uri.ShortUrl, Properties);
@@ -52,15 +49,15 @@ public partial class HierarchyProvider
             {
                 // Site items may be cached; on a miss the cache is cleared and reloaded once
                 // before giving up.
-                SiteItem? siteItem = (await GetSiteItems()).Find((SiteItem s) => (s.Id == uri.SiteId));
+                SiteItem? siteItem = (await GetSiteItems()).Find((SiteItem s) => (s.HierarchyId == uri.HierarchyID));
                 if (siteItem == null)
                 {
                     _siteItems = null;
-                    siteItem = (await GetSiteItems()).Find((SiteItem s) => (s.Id == uri.SiteId));
+                    siteItem = (await GetSiteItems()).Find((SiteItem s) => (s.HierarchyId == uri.HierarchyID));
                 }
                 // Count >= 0 always holds; indexing segments[0] and segments[1] requires at least
                 // two segments.
-                if (siteItem != null && siteItem.SiteType == HierarchySiteType.Global && pathOnDisk && segments.Count >= 0)
+                if (siteItem != null && siteItem.SiteType == HierarchySiteType.GlobalSites && pathOnDisk && segments.Count >= 0)
                 {
                     segments[0] = "GLOBALSITE";   // Global
                     if (!"GLOBALSITE".Equals(siteItem.WebDavName, StringComparison.InvariantCultureIgnoreCase))
@@ -78,9 +75,8 @@ public partial class HierarchyProvider
                 result.SetSuccess(Path.Combine(rootPath, fullPath));
             }
         }
-        _log.MyDebug(() => result, methodTag: "ShellExtension_GetPathFromItemUriAsync");
+        _log.MyDebug(() => result, methodName: "ShellExtension_GetPathFromItemUriAsync");
         return result;
     }
-#endif
 
 }

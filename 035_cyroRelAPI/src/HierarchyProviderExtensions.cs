@@ -81,7 +81,7 @@ namespace cyroRel.API
             var messageToShow = cyroRelFault?.ErrorMessage ?? ex3.Message;
             switch (cyroRelFault?.ErrorCode)
             {
-               case cyroRelStatus.ACCESS_DENIED:
+               case cyroRelStatus.NotAllowed:
                   {
                      if (!string.IsNullOrEmpty(messageToShow))
                      {
@@ -192,7 +192,7 @@ namespace cyroRel.API
             var messageToShow = cyroRelFaultException.Detail?.ErrorMessage ?? cyroRelFaultException.Message;
             switch (cyroRelFaultException.Detail?.ErrorCode)
             {
-               case cyroRelStatus.ACCESS_DENIED:
+               case cyroRelStatus.NotAllowed:
                   {
                      if (!string.IsNullOrEmpty(messageToShow))
                      {
@@ -253,7 +253,7 @@ namespace cyroRel.API
          // Special areas resolved from the URI string take precedence and skip loading the site
          // items.
          var special = Extensions.GetSpecialAreas(itemUri);
-         if (special != HierarchySiteType.None)
+         if (special != HierarchySiteType.NotSet)
             return special;
 
          return GetArea(hierarchyProvider, new ItemURI(itemUri));
@@ -264,7 +264,6 @@ namespace cyroRel.API
       /// <param name="hierarchyProvider"></param>
       /// <param name="itemURI">item uri</param>
       /// <returns></returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static HierarchySiteType GetArea(this IHierarchyProvider hierarchyProvider, ItemURI itemURI)
       {
          if (hierarchyProvider == null)
@@ -278,18 +277,16 @@ namespace cyroRel.API
          // The shared area is matched by the URI's ShareHierarchyId, before the plain HierarchyID
          // lookup below.
          if (itemURI.ShareHierarchyId == siteItems.GetSharedSiteItem()?.HierarchyId)
-            return HierarchySiteType.Shared;
+            return HierarchySiteType.SharedSites;
 
          var result = siteItems.ByHierarchyId(itemURI.HierarchyID);
          if (result != null) // for folders that are not archived returns false
             return result.SiteType == HierarchySiteType.RoleShare ? HierarchySiteType.FolderShareUser : result.SiteType;
 
          // A HierarchyID with no configured site item falls through to None.
-         return HierarchySiteType.None;
+         return HierarchySiteType.NotSet;
       }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static bool HasSiteItemSync(this IHierarchyProvider hierarchyProvider, HierarchySiteType siteType, string itemUri)
       {
          // A null provider, a type filter with no match or an unknown URI all give false.
@@ -298,9 +295,7 @@ namespace cyroRel.API
             .ByItemUri(itemUri);
          return siteItem != null; // for folders that are not archived returns false
       }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static bool HasSiteItemSync(this IHierarchyProvider hierarchyProvider, HierarchySiteType siteType, int hierarchyId)
       {
          var siteItem = hierarchyProvider?
@@ -309,7 +304,6 @@ namespace cyroRel.API
             .ByHierarchyId(hierarchyId);
          return siteItem != null; // for folders that are not archived returns false
       }
-#endif
 
       /// <summary>
       /// Gets an item (Hierarchy site) for different type
@@ -319,7 +313,7 @@ namespace cyroRel.API
       public static SiteItem GetSharedSiteItem(this IEnumerable<SiteItem> siteItems)
       {
          // If several shared items exist, the first one in list order wins.
-         return siteItems?.FirstOrDefault(x => x.SiteType == HierarchySiteType.Shared);
+         return siteItems?.FirstOrDefault(x => x.SiteType == HierarchySiteType.SharedSites);
       }
       /// <summary>
       /// Gets an item (Hierarchy site) for different type
@@ -328,7 +322,7 @@ namespace cyroRel.API
       /// <returns></returns>
       public static SiteItem GetSharedSiteItem(this List<SiteItem> siteItems)
       {
-         return siteItems?.Find(x => x.SiteType == HierarchySiteType.Shared);
+         return siteItems?.Find(x => x.SiteType == HierarchySiteType.SharedSites);
       }
 
       /// <summary>
@@ -459,76 +453,60 @@ namespace cyroRel.API
       /// <summary>
       /// Returns null both for a null provider and when no current user is returned.
       /// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static async Task<int?> GetCurrentUserId(this IHierarchyProvider hp)
       {
          if (hp == null)
             return null;
          return (await hp.GetCurrentUser())?.ID;
       }
-#endif
 
       /// <summary>
       /// A missing provider or user maps to 0, which stands for anonymous here.
       /// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static async Task<int> GetCurrentUserIdOrAnonymous(this IHierarchyProvider hp)
       {
          if (hp == null)
             return 0;
          return (await hp.GetCurrentUser())?.ID ?? 0;
       }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static int? GetCurrentUserIdSync(this IHierarchyProvider hp)
       {
          return hp?.GetCurrentUserSync()?.ID;
       }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static int GetCurrentUserIdOrAnonymousSync(this IHierarchyProvider hp)
       {
          return hp?.GetCurrentUserSync()?.ID ?? 0;
       }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static async Task<int?> GetCurrentTenantId(this IHierarchyProvider hp)
       {
          if (hp == null)
             return null;
          return (await hp.GetCurrentUser())?.TenantId;
       }
-#endif
 
       /// <summary>
       /// The return type is nullable, but the result is never null: a missing provider or user
       /// gives 0, the system tenant.
       /// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static async Task<int?> GetCurrentTenantIdOrSystem(this IHierarchyProvider hp)
       {
          if (hp == null)
             return 0;
          return (await hp.GetCurrentUser())?.TenantId ?? 0;
       }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static int? GetCurrentTenantIdSync(this IHierarchyProvider hp)
       {
          return hp?.GetCurrentUserSync()?.TenantId;
       }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static int GetCurrentTenantIdOrSystemSync(this IHierarchyProvider hp)
       {
          // 0 stands for the system tenant when there is no provider or user.
          return hp?.GetCurrentUserSync()?.TenantId ?? 0;
       }
-#endif
    }
 }

@@ -14,6 +14,8 @@ using Nornenia.Unify.CommonItemURI;
 using Nornenia.Unify.WCF;
 using Nornenia.WCF;
 using static Nornenia.Unify.Common.Extensions;
+using static cyroRel.API.Extensions;
+using static cyroRel.API.TaskResultTools;
 
 namespace cyroRel.API
 {
@@ -28,7 +30,6 @@ namespace cyroRel.API
         /// <param name="progress">Callback receiving percent of progress. Default none.</param>
         /// <param name="overwriteDownloadFiles">Overwrite existing downloads. Default false.</param>
         /// <returns>File path where the document is temporarily downloaded.</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<string>> Document_DownloadPdfAsync(string itemUri, string optionalPath = null, CancellationToken? cancelToken = null, IProgress<int> progress = null,
             bool? overwriteDownloadFiles = false)
         {
@@ -42,7 +43,7 @@ namespace cyroRel.API
                 try
                 {
 
-                    NorneniaFileHandle fileId = null;
+                    Nornenia.WCF.NorneniaFileHandle fileId = null;
                     string continueId = null;
                     // Polls up to 900 times with a wait of about one second after each unfinished
                     // answer, so a conversion can take roughly fifteen minutes plus call time. If
@@ -52,8 +53,8 @@ namespace cyroRel.API
                         // Both lambdas capture continueId by reference, so each attempt sends the
                         // id returned by the previous call. The first call sends null to start the
                         // conversion.
-                        Func<cyroRel.API.GRPC.GrpcApiAuthenticatedClient, Task<Nornenia.WCF.RetrieveAsPdfResult>> funcGrpc = (client) => client.Document_RetrieveAsPdfAsync(itemUri, continueId);
-                        Func<Service.INorneniaWCF, Task<Nornenia.WCF.RetrieveAsPdfResult>> funcWCF = (client) => client.Document_RetrieveAsPdfAsync(itemUri, continueId);
+                        Func<cyroRel.API.GRPC.GrpcApiAuthenticatedClient, Task<Nornenia.WCF.RetrieveAsPdfResult>> funcGrpc = (client) => client.DocumentRetrieveAsPdf(itemUri, continueId, State);
+                        Func<Service.INorneniaWCF, Task<Nornenia.WCF.RetrieveAsPdfResult>> funcWCF = (client) => client.DocumentRetrieveAsPdfAsync(itemUri, continueId);
                         var taskFileDownload = gRpcActive switch
                         {
                             true => (await GrpcAsync(funcGrpc, parameters, "Document_DownloadPdfAsync")),
@@ -100,7 +101,7 @@ namespace cyroRel.API
                             optionalPath;
                         // Downloads from offset 0, so any existing file at the path is handled by
                         // overwriteDownloadFiles rather than resumed.
-                        var taskHierarchyProviderDownloadResult = await DownloadFirstContentInfoTempFileAsync(fileId, optionalPath, offset: 0L, cancelToken: cancelToken, progress: progress, overwriteDownloadFiles: overwriteDownloadFiles);
+                        var taskHierarchyProviderDownloadResult = await DownloadFirstContentInfoTempFileAsync(fileId, optionalPath, fileSize: 0L, cancelToken: cancelToken, progress: progress, overwriteDownloadFiles: overwriteDownloadFiles);
                         if (taskHierarchyProviderDownloadResult.IsSuccess)
                         {
                             SetSuccess(result, taskHierarchyProviderDownloadResult.Result);
@@ -124,7 +125,6 @@ namespace cyroRel.API
                 return result;
             }
         }
-#endif
 
         /// <summary>
         /// Get a stream of PDF file.
@@ -133,7 +133,6 @@ namespace cyroRel.API
         ///  <param name="deleteOnClose">Mark temporary file for delete after stream close.</param>
         /// <param name="progress">Callback receiving percent of progress. Default none.</param>
         /// <returns>Stream of retrieve document. The document has to be a convertible.</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<Stream>> Document_GetPdfStreamAsync(string itemUri, bool deleteOnClose, IProgress<int> progress = null)
         {
             using (this.StartStopWatch("Document_GetPdfStreamAsync"))
@@ -176,7 +175,6 @@ namespace cyroRel.API
                 return result;
             }
         }
-#endif
 
         /// <summary>
         /// Get WebDav download URL for a file with sharing policy.
@@ -184,7 +182,6 @@ namespace cyroRel.API
         /// <param name="itemUri">Document ItemURI.</param>
         /// <param name="identityAuthentication">Authenticator by the current IIS authentication</param>
         /// <returns>Webdav URL</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<string>> Document_GetWebDavHttpUrlAsync(string itemUri, bool? identityAuthentication = null)
         {
             using (this.StartStopWatch("Document_GetWebDavHttpUrlAsync"))
@@ -194,8 +191,8 @@ namespace cyroRel.API
                 // An explicit argument wins; null falls back to the provider-wide setting.
                 var officeAuth = identityAuthentication ?? IsIdentityAuthentication;
                 Func<UnifyWcfService.IUnifyWcf, Task<string>> funcWcf
-                    = (client) => client.Document_GetWebDavLinkAsync(itemUri, officeAuth);
-                Func<GRPC.GrpcApiAuthenticatedClient, Task<string>> funcGrpc = (client) => client.Document_GetWebDavLinkAsync(itemUri, officeAuth);
+                    = (client) => client.GetWebDavHttpPathAsync(itemUri, officeAuth);
+                Func<GRPC.GrpcApiAuthenticatedClient, Task<string>> funcGrpc = (client) => client.GetWebDavHttpPath(itemUri, officeAuth, State);
                 var resultStep = gRpcActive switch
                 {
                     true => await GrpcAsync(funcGrpc, parameters, "Document_GetWebDavHttpUrlAsync"),
@@ -206,7 +203,6 @@ namespace cyroRel.API
                 return result;
             }
         }
-#endif
 
         /// <summary>
         /// Modify a document with a specified content and meta-attributes.
@@ -216,7 +212,6 @@ namespace cyroRel.API
         /// <param name="progress">Callback receiving percent of progress. Default none.</param>
         /// <param name="cancelToken">Cancellation token to interrupt method. Default none.</param>
         /// <returns>Success of operation.</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult> Document_ModifyContentAndAttributesAsync(HierarchyDocument document, string filepath,
             IProgress<int> progress = null, CancellationToken? cancelToken = null)
         {
@@ -234,7 +229,7 @@ namespace cyroRel.API
                     if (norneniaDocument.ContentCount == 1)
                     {
                         long length = 0L;
-                        NorneniaFileHandle fileHandle = null;
+                        cyroRel.Common.NorneniaFileHandle fileHandle = null;
                         string md5 = null;
                         try
                         {
@@ -259,12 +254,12 @@ namespace cyroRel.API
 
                         // Marks the existing content for replacement and links it to the uploaded
                         // file through its handle and the checksum computed during upload.
-                        content.File.Action = Service.NorneniaFile.ActionFlag.Replace;
+                        content.File.Action = Service.NorneniaFile.ActionFlag.upload;
                         content.File.CheckSum = md5;
                         content.File.ExternalId.ExternalId = fileHandle?.ToWcfNorneniaFileHandle();
                         content.File.ExternalId.Size = length;
                         content.File.FileName = document.WebDavName;
-                        var docFileSizeName = HierarchyDocument.ColumnName(DocumentField.Size);
+                        var docFileSizeName = HierarchyDocument.ColumnName(DocumentField.FileSize);
 
                         // The size attribute is only updated if the retrieved description already
                         // contains it. It is never added.
@@ -277,12 +272,12 @@ namespace cyroRel.API
                         // onto the same object that is sent to the server.
                         norneniaDocument.ChangeNorneniaDocument(document);
 
-                        Func<NameValueCollectionEx> documentParameters = () => new NameValueCollectionEx { { nameof(norneniaDocument), norneniaDocument?.ItemURI } };
+                        Func<NameValueCollectionEx> documentParameters = () => new NameValueCollectionEx { { nameof(norneniaDocument), norneniaDocument?.Eid } };
                         // Archive options are looked up for this item so the modify call uses the
                         // server-configured settings.
                         var optionsData = FindArchiveOptionsFromServerSettings(document.ItemUri, false);
-                        Func<cyroRel.API.GRPC.GrpcApiAuthenticatedClient, Task> funcGrpc = (client) => client.Document_ModifyContentAndAttributesAsync(norneniaDocument, optionsData);
-                        Func<Service.INorneniaWCF, Task> funcWCF = (client) => client.Document_ModifyContentAndAttributesAsync(norneniaDocument, optionsData);
+                        Func<cyroRel.API.GRPC.GrpcApiAuthenticatedClient, Task> funcGrpc = (client) => client.DocumentModify(document.ItemUri, norneniaDocument, optionsData, State);
+                        Func<Service.INorneniaWCF, Task> funcWCF = (client) => client.DocumentModifyAsync(document.ItemUri, norneniaDocument, cyroRel.Archive_copy.API.ArchiveOptionsExtension2.ToWcfArchiveOptions(optionsData));
                         var taskModifyDocument = gRpcActive switch
                         {
                             true => await GrpcAsync(funcGrpc, documentParameters, "Document_ModifyContentAndAttributesAsync"),
@@ -312,6 +307,5 @@ namespace cyroRel.API
                 return result;
             }
         }
-#endif
     }
 }

@@ -18,9 +18,7 @@ namespace cyroRel.API
         /// Gets the defined limit per element type for folder templates from the server.
         /// </summary>
         /// <returns>A dictionary that has the element type as key and the defined limit as value.</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<Dictionary<string, int>>> GetFolderTemplateLimits();
-#endif
 
         /// <summary>
         /// Gets a set of folder templates from the server.
@@ -28,9 +26,7 @@ namespace cyroRel.API
         /// </summary>
         /// <param name="filter"></param>
         /// <returns>A list of all found folder templates</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<FolderTemplateResult>> GetFolderTemplates(FolderTemplateFilter filter);
-#endif
 
         /// <summary>
         /// Creates a new folderTemplate on the server
@@ -38,9 +34,7 @@ namespace cyroRel.API
         /// <param name="template">The FolderTemplate object to create</param>
         /// <param name="readBack">Defines how the result of the command should contain added data</param>
         /// <returns>The result of the create operation and its created folder templates (if read back enabled)</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<FolderTemplateResult>> CreateFolderTemplate(FolderTemplate template, FolderTemplateReadBackSettings? readBack = null);
-#endif
 
         /// <summary>
         /// Updates an existing folderTemplate on the server
@@ -48,9 +42,7 @@ namespace cyroRel.API
         /// <param name="template">The FolderTemplate object to update</param>
         /// <param name="readBack">Defines how the result of the command should contain added data</param>
         /// <returns>The result of the update operation and its updated folder templates (if read back enabled)</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<FolderTemplateResult>> UpdateFolderTemplate(FolderTemplate template, FolderTemplateReadBackSettings? readBack = null);
-#endif
 
         /// <summary>
         /// Deletes an existing folder template
@@ -58,8 +50,6 @@ namespace cyroRel.API
         /// <param name="folderTemplateId">The identifier of the folder template to remove</param>
         /// <param name="readBack">Defines how the result of the command should contain added data</param>
         /// <returns>The result of the remove operation and its removed folder templates (if read back enabled)</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<FolderTemplateResult>> DeleteFolderTemplate(Guid folderTemplateId, FolderTemplateReadBackSettings? readBack = null);
-#endif
     }
 }

@@ -44,9 +44,7 @@ namespace cyroRel.API
         /// </summary>
         /// <param name="itemUri">the uri of the element to be deleted.</param>
         /// <param name="deleteDependentObjects">if set to <c>true</c> [delete dependent objects].</param>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<bool>> Element_DeleteAsync(string itemUri, bool deleteDependentObjects = true);
-#endif
 
         /// <summary>
         /// Deletes all permanent contents within an element, but keeping the element empty after the operation.
@@ -70,26 +68,20 @@ namespace cyroRel.API
         /// <param name="start">Skip amount of items. (The start position (that is skipped). Useful for pagination.)</param>
         /// <param name="count">Take amount of items. (The amount of items that will be returned. Useful for pagination.)</param>
         /// <returns></returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<GetChildsResult>> Element_GetChildsWithLinksAsync(string itemUriOrLink, int? start = null, int? count = null);
-#endif
 
         /// <summary>
         /// gets what the name says
         /// </summary>
         /// <param name="siteType">only gets sites of this type</param>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<HierarchyElement>>> Element_GetFirstLevelChildsWithLinksAsync(HierarchySiteType siteType);
-#endif
 
         /// <summary>
         /// Gets the height of the subtree that has the itemUri item as a root. One means only one level, i.e., only the children of the root is taken into account. 
         /// </summary>
         /// <param name="itemUri">ItemURI of the root of the subtree. Note that the results differ greatly when itemUri refers to the root directly or indirectly(i.e. by including an element higher in the hierarchy). Please use directly whenever possible. E.g. using site://4.s.%252forg%252fd.1.e.%252forg%252f (note double escape %25 is needed) does not return any result, whereas using site://4.s.%252forg%252f (that is the direct uri of the root, with the main structure, the default subtree, this root is given as site/organization, that gets returned by the server as site://4.s.%252forg%252f) as the itemUri gives the result.</param>
         /// <returns></returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<int>> Element_GetLevelCountAsync(string itemUri);
-#endif
 
         /// <summary>
         /// AUTHORIZEs the transfer of the document from and into the specified folders, and the desired transfer type(type will be obsolete in the future). Is just a check that copies can be done between the folders in the specified direction. If not, an exception is thrown.
@@ -106,9 +98,7 @@ namespace cyroRel.API
         /// this please refer to the <see cref="TransferType" />.
         /// For internal use only
         /// </returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<AuthorizeForTransferResult>>> AuthorizeForTransfer(string sourceUri, string targetUri, TransferType transferType, List<Operation> patch = null);
-#endif
 
         /// <summary>
         /// PERFORM/DO the transfer of the document from and into the specified folders, and the desired transfer type(type will be obsolete in the future). Also an AUTHORIZE check will be done.
@@ -124,9 +114,7 @@ namespace cyroRel.API
         /// Content lineage), which needs to be created in a later step. For more information about
         /// this please refer to the <see cref="TransferType" />.
         /// </returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<AuthorizeAndTransferResult>> AuthorizeAndTransfer(string sourceUri, string targetUri, TransferType transferType, List<Operation> patch = null);
-#endif
 
         /// <summary>
         /// Validate the Name for an new element(a folder or a sub-site).
@@ -135,9 +123,7 @@ namespace cyroRel.API
         /// <param name="parentElementItemUri">The uri of the parent element (folder-Site-SubSite).</param>
         /// <param name="elementFormatId">The element format ID.</param>
         /// <returns></returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<NameUnique>> Element_ValidateNameForCreateAsync(string webDavName, string parentElementItemUri, int elementFormatId);
-#endif
 
         /// <summary>
         /// Always use this method for validation before changing an element name(specified in the ChangeItemName).
@@ -145,9 +131,7 @@ namespace cyroRel.API
         /// <param name="newWebDavName">The new name for the element.</param>
         /// <param name="elementItemUri">The uri of the element.</param>
         /// <returns></returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<NameUnique>> Element_ValidateNameForUpdateAsync(string newWebDavName, string elementItemUri);
-#endif
 
         /// <summary>
         /// Modifies an element. Only in NORNENIA SERVER version 2016.
@@ -165,9 +149,7 @@ namespace cyroRel.API
         /// </summary>
         /// <param name="sourceFolder">the folder to be moved to the target folder.</param>
         /// <param name="targetFolder">the folder to move the source folder to.</param>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> Element_MoveAsync(HierarchyElement sourceFolder, HierarchyElement targetFolder);
-#endif
 
         /// <summary>
         /// Renames the element.
@@ -188,26 +170,20 @@ namespace cyroRel.API
         /// </summary>
         /// <param name="newSite">object of the new site</param>
         /// <returns></returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> GlobalSite_CreateAsync(GlobalSite newSite);
-#endif
 
         /// <summary>
         /// Modifies attributes of a site
         /// </summary>
         /// <param name="modifySite">Modified Site Object</param>
         /// <returns></returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> GlobalSite_ModifyAsync(GlobalSite modifySite);
-#endif
 
         /// <summary>
         /// Gets a site object including all site element's attributes such as Archive options or Bundle options.
         /// </summary>
         /// <param name="itemUri">Site's item URI</param>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<GlobalSite>> GlobalSite_GetAsync(string itemUri);
-#endif
 
         /// <summary>
         /// Gets the archive options from the site if there are any and null if not.
@@ -215,9 +191,7 @@ namespace cyroRel.API
         /// <param name="itemUri"></param>
         /// <param name="refresh">forces new ReadSite call</param>
         /// <returns></returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<Nornenia.Unify.Common.ServerSettings.ArchiveOptions>> GlobalSite_FindArchiveOptionsAsync(string itemUri, bool refresh = false);
-#endif
     }
 
     /// <summary>
@@ -229,18 +203,14 @@ namespace cyroRel.API
         /// Gets a specific item inside a structure.
         /// </summary>
         /// <param name="itemUriOrLink">The ItemURI of the item to get.</param>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<TreeItem>> FolderItem_GetWithLinksAsync(string itemUriOrLink);
-#endif
 
         /// <summary>
         /// Gets multiple specific items inside a structure. Ignores unreachable items.
         /// </summary>
         /// <param name="itemUriOrLink">The ItemURI of the item to get.</param>
         /// <returns>The items, ignoring unreachable items</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<TreeItem>>> FolderItem_GetMultipleWithLinksAsync(string itemUriOrLink);
-#endif
     }
 
     /// <summary>
@@ -279,6 +249,7 @@ namespace cyroRel.API
         ITemplateProvider,
         IPurgeRequestProvider,
         IFolderTemplateProvider,
+        cyroRel.Common.Drive.IStorageIdResolver, // DriveStorageIdToolsHelperService passes the provider as its resolver (issue 5)
         IDisposable
     {
 
@@ -290,9 +261,7 @@ namespace cyroRel.API
         /// <param name="newCacheMode">(IntegratedChannel - not possible when you give a token (metadata!))</param>
         /// <param name="newCancellationToken">CancellationToken</param>
         /// <returns>Another instance that you have to use - DON'T forget to call Dispose() :-)</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<IHierarchyProvider> Create(TokenInfo newBearerToken = null, CacheMode? newCacheMode = null, CancellationToken? newCancellationToken = null);
-#endif
         
         /// <summary>
         /// Interface members are public by default, so the modifier has no effect. StateChanged
@@ -305,15 +274,9 @@ namespace cyroRel.API
         /// SetIdentityLoginHelper has to be called before this, as its own contract requires.
         /// Otherwise token refresh is not wired to the helper.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task Initialize(string impersonationUser = null, TokenInfo bearerToken = null);
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         IIdentityLoginHelper IdentityLoginHelper { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task SaveNewTokenAndInitialize(TokenInfo newToken);
-#endif
 
         /// <summary>
         /// gRPC state is reported as four flags; gRpcAvailableReason gives the text behind
@@ -323,35 +286,19 @@ namespace cyroRel.API
         string gRpcAvailableReason { get; }
         bool gRpcActive { get; }
         bool gRpcDisabled { get; }
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         bool IsUserNotFoundError(Exception ex);
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Exception LastConnectionException { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         event EventHandler InitializationCompleted;
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         event EventHandler<ProviderConnectionState> IsProviderConnectedChanged;
-#endif
         /// <summary>
         /// These four methods replace the obsolete SharedDocumentsElement,
         /// RecycledDocumentsElement, FavoritesRootElement and FavoritesSearchRootElement properties
         /// further down. New code should call these instead.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         HierarchyElement GetSharedDocumentsElement();
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         HierarchyElement GetRecycledDocumentsElement();
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         HierarchyElement GetFavoritesRootElement();
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         HierarchyElement GetFavoritesSearchRootElement();
-#endif
 #if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         string DecryptItemUri(string itemUri, bool force, bool failOnError);
 #endif
@@ -362,15 +309,11 @@ namespace cyroRel.API
         /// <remarks>See the WebClient/RichClient implementation the provider as an example.</remarks>
         /// <param name="identityLoginHelper">The new <see cref="IIdentityLoginHelper" />
         /// implementation.</param>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         IIdentityLoginHelper SetIdentityLoginHelper(IIdentityLoginHelper identityLoginHelper);
-#endif
         /// <summary>
         /// Connection teardown. Dispose comes separately from IDisposable.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         void Disconnect();
-#endif
         /// <summary>
         /// error is set to true, so every call is a compile error. Version_GetServiceVersionExAsync
         /// returns the same flag and version plus an extra string.
@@ -383,17 +326,13 @@ namespace cyroRel.API
         /// <summary>
         /// Gets the version numbers of the installed services.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<ValueTuple<bool, ServiceVersion, string>>> Version_GetServiceVersionExAsync();
-#endif
         /// <summary>
         /// Gets the ToolTip Data for object
         /// </summary>
         /// <param name="itemURI">ItemURI</param>
         /// <returns>The ToolTip Data</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<ToolTipData>> GetToolTipDataAsync(string itemURI);
-#endif
 
         /// <summary>
         /// This call is the first required call to communicate with the service.
@@ -402,40 +341,26 @@ namespace cyroRel.API
         /// </summary>
         /// <param name="slim">don't call docTypes, cL...</param>
         /// <returns>The server informations and the SessionId of the current session.</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<InitProviderResult>> Bundle_InitProviderAsync(bool slim = false);
-#endif
 
         /// <summary>
         /// Reloads the site list read by GetSiteItems and the obsolete SiteItems property.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> Provider_UpdateSiteItemsAsync();
-#endif
         /// <summary>
         /// Unlike most members, this returns the bare SiteItem with no HierarchyProviderResult
         /// wrapper, so the caller gets no result status with it.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<SiteItem> Provider_FindSiteItemAsync(Nornenia.Unify.CommonItemURI.ItemURI itemUri);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<Tenant>>> Admin_GetTenantsAsync();
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<HierarchyInfo>>> Admin_GetAllHierarchiesAsync(int? tenantId = null, int? repositoryId = null);
-#endif
         /// <summary>
         /// Both filters are arrays. The two flags decide whether images and search counts are
         /// included in the result.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<MyUserResource>>> User_GetMyResources(MyUserResourceItem[] resourceItems, MyUserResourceType[] resourceTypes, bool includeImages, bool includeSearchCounts);
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<UserResourcesQueryResult>> GetUserResources(UserResourcesQueryRequest request);
-#endif
 
         IItemListProvider DocList { get; }
 
@@ -443,69 +368,37 @@ namespace cyroRel.API
         /// Pass null only on the first call, because a null paging info resets the service's
         /// pagination context. Any later call that leaves it null starts paging over.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         IItemListProvider ElementList(int elementFormatId, IPagingInfo pagingInfo = null/* = null Default for first call to reset the Service's pagination context ONLY!!!*/);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         bool IsIdentityAuthentication { get; }
-#endif
         UnifyConfiguration Configuration { get; }
         /// <summary>
         /// Obsolete only as a warning, so existing callers still compile. GetCurrentUser and
         /// GetCurrentUserSync are the replacements.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Use GetCurrentUser() instead,")]
         UnifyUser CurrentUser { get; }
-#endif
         /// <summary>
         /// Each user getter comes as an async and a Sync pair. The Sync forms suit callers that
         /// cannot await.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<UnifyUser> GetCurrentUser();
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<UserDetails> GetCurrentUserDetails();
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         UnifyUser GetCurrentUserSync();
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         UserDetails GetCurrentUserDetailsSync();
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         List<string> FavoriteItemUris { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         List<string> AdministrableSites { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         List<MailFieldViewSettings> MailFields { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         bool HasFavoriteSearchesCache { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         FavoriteSearchesCache FavoriteSearchesCache { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Use GetFavoritesRootElement() instead.")]
         HierarchyElement FavoritesRootElement { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Use GetFavoritesSearchRootElement() instead.")]
         HierarchyElement FavoritesSearchRootElement { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         bool IsConnected { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         bool IsInitialized { get; }
-#endif
 #if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         bool IsTenantAdmin { get; }
 #endif
@@ -515,105 +408,61 @@ namespace cyroRel.API
 #if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         bool IsMailboxAdminSync();
 #endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         bool IsCompatible { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         bool OverwriteDownloadFiles { get; set; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         bool HasRecentSearchesCache { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         RecentSearchesCache RecentSearchesCache { get; }/*returns RecentSearchesCache[_CurrentUser if available]*/
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Use GetRecycledDocumentsElement() instead.")]
         HierarchyElement RecycledDocumentsElement { get; }
-#endif
         /// <summary>
         /// Obsolete as a warning only. The message points to Setting_GetServerSettingsCachedAsync.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Use Setting_GetServerSettingsCachedAsync instead.")]
         UnifyUserData ServerSettings { get; }
-#endif
         /// <summary>
         /// Obsolete as a warning only. The message points to Setting_GetClientSettingsCachedAsync.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Use Setting_GetClientSettingsCachedAsync instead.")]
         UnifyUserData ClientSettings { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Use GetSharedDocumentsElement() instead.")]
         HierarchyElement SharedDocumentsElement { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Use GetSiteItems")]
-#endif
         /// <summary>
         /// Use this property to get the list of available sites. It is populated by FetchSiteItems, or alternatively Provider_UpdateSiteItems. This will be changed to an async Getter in the future. BUT
         /// You will ALWAYS need the 2017 api version to get site icons 
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         List<SiteItem> SiteItems { get; }
-#endif
         /// <summary>
         /// Replacements for the obsolete SiteItems property: an async getter and a Sync variant.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<List<SiteItem>> GetSiteItems();
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         List<SiteItem> GetSiteItemsSync();
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         ISettingsProvider iHierarchySettingsProvider { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         bool HasHierarchySettingsProvider { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         SettingsProvider HierarchySettingsProvider { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         List<SearchFormInfo> SearchForms { get; }
-#endif
 #if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         DatabaseTypeServer DatabaseType { get; }
 #endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         ITemplateEngine LocalTemplateEngine { get; }
-#endif
         /// <summary>
         /// Downloads into a temp file and returns its path in the result. Progress is reported as
         /// int, and cancellation is optional.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> DownloadFirstContentInfoTempFileAsync(NorneniaFileHandle fileHandle, 
             string expectedOriginalFilePath,
             long fileSize,
             CancellationToken? cancelToken = null,
             IProgress<int> progress = null,
             bool? overwriteDownloadFiles = null);
-#endif
         /// <summary>
         /// Two overloads: one takes an OpenItemURIsRequestedData, the other a plain item uri
         /// string.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<AreaDetails>> GetAreaDetailsAsync(OpenItemURIsRequestedData openData);
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<AreaDetails>> GetAreaDetailsAsync(string itemUri);
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         RequireOutlookDataForDragAndDropResult RequireOutlookDataForDragAndDrop();
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         string CalculateLocalMirrorRoot(string localMirrorRootSetting);
-#endif
     }
 
     /// <summary>
@@ -675,14 +524,10 @@ namespace cyroRel.API
         /// Same as the object overload of GetCountAsync: the compile error hits only arguments
         /// typed as object, and strings go to the overload below.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Use GetSchemaAsync(string uri, List<string> desiredProperties) " +
             "instead. Will be removed 2026.1!", true)]
         Task<HierarchyProviderResult<DocListSchema>> GetSchemaAsync(object uri, List<string> desiredProperties);
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<DocListSchema>> GetSchemaAsync(string uri, List<string> desiredProperties);
-#endif
 
         /// <summary>
         /// Only a selectUri typed as object binds here and fails to compile; a string selects the
@@ -711,71 +556,53 @@ namespace cyroRel.API
     /// </summary>
     public interface IItemNoteProvider
     {
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Migrate to use ItemNote: Use ItemNotes_CreateAsync(ItemNote), Will be removed 2026.1")]
         Task<HierarchyProviderResult<UserNote>> ItemNotes_CreateAsync(string itemUri, UserNote newUserNote);
-#endif
 
         /// <summary>
         /// With an int or a null comment_id this overload wins over the long? one below, since int?
         /// is the better conversion. A call with only the item uri fits only the long? overload,
         /// because comment_id has no default here.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Migrate to use ItemNote: Use ItemNotes_ListAsync(), Will be removed 2026.1")]
         Task<HierarchyProviderResult<List<UserNote>>> ItemNotes_ReadAsync(
             string itemUri,
             int? comment_id,
             int? pageSize = null,
             int? pageNum = null);
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Migrate to use ItemNote: Use ItemNotes_ListAsync, Will be removed 2026.1")]
         Task<HierarchyProviderResult<List<UserNote>>> ItemNotes_ReadAsync(
             string itemUri,
             long? comment_id = null,
             int? pageSize = null,
             int? pageNum = null);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Migrate to use ItemNote: Use ItemNotes_ModifyAsync(ItemNote), Will be removed 2026.1")]
         Task<HierarchyProviderResult<UserNote>> ItemNotes_ModifyAsync(
             string itemUri,
             UserNote toModifyUserNote);
-#endif
         /// <summary>
         /// An int comment id binds to this obsolete overload rather than
         /// ItemNotes_DeleteAsync(string, long), because int matches exactly. Pass a long value such
         /// as 42L to reach the newer overload.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Migrate to use ItemNote: Use ItemNotes_DeleteAsync(string,long), Will be removed 2026.1")]
         Task<HierarchyProviderResult<bool>> ItemNotes_DeleteAsync(string itemUri, int comment_id);
-#endif
 
 
         /// <summary>
         /// The ItemNote overloads of create and modify are told apart from the obsolete UserNote
         /// ones only by the type of the second argument.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<ItemNote>> ItemNotes_CreateAsync(string itemUri, ItemNote itemNote);
-#endif
         /// <summary>
         /// Listing takes one request object instead of the old separate itemUri, comment id,
         /// pageSize and pageNum arguments.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<ListItemNotesResult>> ItemNotes_ListAsync(
             ListItemNotesRequest request);
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<ItemNote>> ItemNotes_ModifyAsync(string itemUri, ItemNote itemNote);
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<bool>> ItemNotes_DeleteAsync(string itemUri, long commentId);
-#endif
 
     }
 
@@ -785,52 +612,38 @@ namespace cyroRel.API
     /// </summary>
     public interface ILocalizationProvider
     {
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<int>> Localization_SetAsync(
             int id, // -1 New, >0 Update
             string area,
             string language,
             string value);
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<
             List<LocalizationValue>>> Localization_SetAllAsync(
             string area,
             string language,
             List<LocalizationValue> localizations);
-#endif
         /// <summary>
         /// Looks up the area a single localization id belongs to.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> Localization_GetAreaAsync(int localizationId);
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> Localization_GetAsync(
            int id,
            string language,
            bool allowDefault);
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<
             List<LocalizationValue>>> Localization_GetAllAsync(
             string area,
             string language,
             bool allowDefault
             );
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> Localization_DeleteAsync(string area, string language);
-#endif
         /// <summary>
         /// Returns one LocalizationCopy per copied entry from the source area to the target area.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<
             List<LocalizationCopy>>> Localization_CopyAreaAsync(
             string sourceArea,
             string targetArea);
-#endif
     }
 
     /// <summary>
@@ -839,57 +652,43 @@ namespace cyroRel.API
     /// </summary>
     public interface ILookupProvider
     {
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<Dictionary<string, object>>>> Lookup_GetFilteredMasterLinkRowsAsync(
           int masterRepID,
           int linkRepID,
           string linkRepValue,
           LookupOptions lookupOptions = null);
-#endif
 
         /// <summary>
         /// Returns one result per row written, typed by the Nornenia.WCF contract.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<Nornenia.WCF.LookupUpdateMultipleRows>>> Lookup_UpdateMultipleRowsAsync(
             string itemUriText,
             int repositoryId,
             List<Dictionary<string, object>> values);
-#endif
 
         /// <summary>
         /// Rows are removed by their seqId values from the given repository.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<bool>> Lookup_DeleteRowsAsync(
             string itemUriText,
             int repositoryId,
             List<int> seqId);
-#endif
 
         /// <summary>
         /// Each Cached member has a non-cached twin right after it. Use the non-cached one when
         /// fresh data matters.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<RepositoryField>>> Lookup_GetFieldsCachedAsync(int repositoryId);
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<RepositoryField>>> Lookup_GetFieldsAsync(int repositoryId);
-#endif
         /// <summary>
         /// Returns a Task like its Async siblings, despite the missing suffix.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<Dictionary<string, object>>>> Lookup_GetRowsFilteredCached(
             int repositoryId,
             LookupOptionsWithFilters lookupOptions);
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<Dictionary<string, object>>>> Lookup_GetRowsFiltered(
             int repositoryId,
             LookupOptionsWithFilters lookupOptions);
-#endif
     }
 
     /// <summary>
@@ -901,12 +700,8 @@ namespace cyroRel.API
         /// <summary>
         /// Data comes back as a List of bytes, not an array; the setter takes the same shape.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<byte>>> Plugin_GetDataAsync(string key);
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> Plugin_SetDataAsync(string key, List<byte> dataBytes);
-#endif
         string Plugin_GetCentralPluginFolder();   // Falls CentralPlugins = true dann der Pfad auf den Server
         string Plugin_GetActivePath();            // Im Plugin Manager angezeigt, welche Dateien im Verzeichnis aktiv sind, die von PF gezogen werden.
     }

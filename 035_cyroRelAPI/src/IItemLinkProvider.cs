@@ -29,9 +29,7 @@ namespace cyroRel.API
         /// <returns>The database ID of the link</returns>
         /// <exception cref="System.ArgumentNullException" />
         /// <exception cref="cyroRel.API.WCF.UnexpectedAPIErrorException" />
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<int>> ItemLink_CreateAsync(string description, string sourceItemUriOrLink, string targetItemUriOrLink, ItemLinkType linkType);
-#endif
         /// <summary>
         ///  Deletes an existing item link relation in the database, if it exists.
         /// </summary>
@@ -39,9 +37,7 @@ namespace cyroRel.API
         /// <returns>True if the link has been successfully deleted. Otherwise false.</returns>
         /// <exception cref="System.ArgumentNullException" />
         /// <exception cref="cyroRel.API.WCF.UnexpectedAPIErrorException" />
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<bool>> ItemLink_DeleteAsync(ItemLink link);
-#endif
         /// <summary>
         ///  Deletes an existing item link relation in the database, if it exists.
         /// </summary>
@@ -51,9 +47,7 @@ namespace cyroRel.API
         /// <returns>True if the link has been successfully deleted. Otherwise false.</returns>
         /// <exception cref="System.ArgumentNullException" />
         /// <exception cref="cyroRel.API.WCF.UnexpectedAPIErrorException" />
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<bool>> ItemLink_DeleteAsync(string sourceItemUri, string targetItemUri, ItemLinkType linkType);
-#endif
         /// <summary>
         /// Gets relations in the database where the given item URI is the target.
         /// </summary>
@@ -62,9 +56,7 @@ namespace cyroRel.API
         /// <returns>A list of item link objects, where the given Item URI is the target.</returns>
         /// <exception cref="System.ArgumentNullException" />
         /// <exception cref="cyroRel.API.WCF.UnexpectedAPIErrorException" />
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<ItemLink>>> ItemLink_GetLinksFromSourceAsync(string itemUri, ItemLinkType? itemType = null);
-#endif
         /// <summary>
         /// Gets relations in the database where the given item URI is the source.
         /// </summary>
@@ -73,26 +65,20 @@ namespace cyroRel.API
         /// <returns>A list of item link objects, where the given Item URI is the source.</returns>
         /// <exception cref="System.ArgumentNullException" />
         /// <exception cref="cyroRel.API.WCF.UnexpectedAPIErrorException" />
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<ItemLink>>> ItemLink_GetLinksToTargetAsync(string itemUri, ItemLinkType? itemType = null);
-#endif
         /// <summary>
         /// Returns all links where the given item-URI or item-link is the target
         /// </summary>
         /// <param name="targetFolderItemUriOrLink">The target item-URI or strong-link to the target</param>
         /// <returns>A list of links which are found</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<ItemLink>>> ItemLinks_GetLinksInFolder(ItemURI targetFolderItemUriOrLink);
-#endif
 
         /// <summary>
         /// Returns all links where the given item-URI or item-link is the target
         /// </summary>
         /// <param name="targetFolderItemURIorLink">The target item-URI or strong-link to the target</param>
         /// <returns>A list of links which are found</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<ItemLink>>> ItemLinks_GetLinksInFolder(string targetFolderItemURIorLink);
-#endif
 
     }
 }

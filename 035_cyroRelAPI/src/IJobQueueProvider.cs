@@ -16,9 +16,7 @@ namespace cyroRel.API
         /// <param name="settings">Serialized job settings as byte array</param>
         /// <returns>The creation result with its according job id.
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<int>> JobQueue_AddAsync(string jobType, string itemOrLinkUri, byte[] settings);
-#endif
 
         /// <summary>
         /// Gets all found jobs for a given job type and item URI
@@ -27,9 +25,7 @@ namespace cyroRel.API
         /// <param name="itemOrLinkUri">The item or link URI the job is meant for</param>
         /// <returns>A list of found jobs. If there are no jobs null will be returned.
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<System.Collections.Generic.List<cyroRelJob>>> JobQueue_FindJobAsync(string jobType, string itemOrLinkUri);
-#endif
 
         /// <summary>
         /// Gets the latest job stored in the job queue for a given job type and item or link URI.
@@ -38,9 +34,7 @@ namespace cyroRel.API
         /// <param name="itemOrLinkUri">The item or link URI the job is meant for</param>
         /// <returns>The latest found job. If there is no job null will returned.
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<cyroRelJob>> JobQueue_FindJobLatestAsync(string jobType, string itemOrLinkUri);
-#endif
 
         /// <summary>
         /// Gets a specific job by its id.
@@ -48,8 +42,6 @@ namespace cyroRel.API
         /// <param name="jobId">The id of the job to query.</param>
         /// <returns>The found job entity.
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<cyroRelJob>> JobQueue_GetJobAsync(int jobId);
-#endif
     }
 }

@@ -16,9 +16,7 @@ namespace cyroRel.API
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
         /// <exception cref="System.ArgumentNullException" />
         /// <exception cref="cyroRel.API.WCF.UnexpectedAPIErrorException" />
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> Layout_SaveAsDefaultAsync(Layout layout);
-#endif
 
         /// <summary>
         /// Saves the given layout parameter as default layout for the current user.
@@ -28,9 +26,7 @@ namespace cyroRel.API
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
         /// <exception cref="System.ArgumentNullException" />
         /// <exception cref="cyroRel.API.WCF.UnexpectedAPIErrorException" />
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> Layout_SaveAsDefaultUserAsync(Layout layout);
-#endif
 
         /// <summary>
         /// Saves the given layout parameter as local default layout for the current user.
@@ -40,9 +36,7 @@ namespace cyroRel.API
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
         /// <exception cref="System.ArgumentNullException" />
         /// <exception cref="cyroRel.API.WCF.UnexpectedAPIErrorException" />
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> Layout_CreateOrUpdateUserAsync(Layout layout);
-#endif
 
         /// <summary>
         /// Gets a layout for a specified item uri
@@ -52,9 +46,7 @@ namespace cyroRel.API
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
         /// <exception cref="System.ArgumentNullException" />
         /// <exception cref="cyroRel.API.WCF.UnexpectedAPIErrorException" />
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<Layout>> Layout_GetForItemUriAsync(string itemUri);
-#endif
 
         /// <summary>
         /// Deletes all layouts in the system that have the specified format ID in their format Uri.
@@ -62,17 +54,13 @@ namespace cyroRel.API
         /// <param name="formatId">The Id of the format whose appearances are searched in layouts to delete.</param>
         /// <returns>The result of the operation.
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> Layout_DeleteAllFormatIdAsync(int formatId);
-#endif
 
         /// <summary>
         /// Deletes all Layouts of the current user, wich are available via the system service.
         /// </summary>
         /// <returns>The result of hese operations.
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> Layout_DeleteAllUserAsync();
-#endif
     }
 }

@@ -17,9 +17,7 @@ namespace cyroRel.API
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
         /// <exception cref="System.ArgumentNullException" />
         /// <exception cref="cyroRel.API.WCF.UnexpectedAPIErrorException" />
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<Guid>> Notification_CreateForRecipientsByIdAsync(NotificationMessage message);
-#endif
         /// <summary>
         /// Create a reminder  notification message in the database.
         /// </summary>
@@ -28,9 +26,7 @@ namespace cyroRel.API
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
         /// <exception cref="System.ArgumentNullException" />
         /// <exception cref="cyroRel.API.WCF.UnexpectedAPIErrorException" />
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<Guid>> Notification_CreateForReminderAsync(Reminder reminder);
-#endif
         /// <summary>
         /// Delete a notification from the database.
         /// </summary>
@@ -38,9 +34,7 @@ namespace cyroRel.API
         /// <returns>A result indicating whether the deletion was successful.
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
         /// <exception cref="cyroRel.API.WCF.UnexpectedAPIErrorException" />
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> Notification_DeleteAsync(Guid notificationMessageGuid);
-#endif
 
         /// <summary>
         /// Send Documents as attachment via Notification manager.
@@ -55,8 +49,6 @@ namespace cyroRel.API
         /// <returns>Returns notification result of the sent document, which could be used for further tracking.
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
         /// <exception cref="cyroRel.API.WCF.UnexpectedAPIErrorException" />
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<Guid>> Notification_SendDocumentsAsAttachment(string senderName, string senderAddress, string recipients, string title, string body, string[] textItemUris, bool sendPdfExtension);
-#endif
     }
 }

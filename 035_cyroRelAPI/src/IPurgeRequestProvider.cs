@@ -17,9 +17,7 @@ namespace cyroRel.API
         /// </summary>
         /// <returns>The global unique ID of the purge request ("&lt;guid>")</returns>
         /// <exception cref="UnexpectedAPIErrorException" />
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<string>> PurgeRequest_FindForUser();
-#endif
         /// <summary>
         /// Creates a purge request which is set to initial state.
         /// Filled items are required to deal with created purge request.
@@ -36,10 +34,8 @@ namespace cyroRel.API
         /// The creation result with its according id.
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
         /// <include file='./CyroRelComments.xml' path='CyroRelAPI/Provider/cyroRelProvider/Comment[@for="PurgeRequest_CreateAsync"]' />
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [System.Runtime.Versioning.SupportedOSPlatform("windows7.0")]
         Task<HierarchyProviderResult<string>> PurgeRequest_CreateAsync(string name, string description, bool recursive = false, ItemURI auditLocation = null, ElementType elementType = ElementType.All, ItemURI requestFolder = null);
-#endif
 
         /// <summary>
         /// Deletes the specified purge request.
@@ -58,9 +54,7 @@ namespace cyroRel.API
         /// <param name="uris">List of Item URIs to add</param>
         /// <returns>The result of the add operation.
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> PurgeRequest_AddItemsAsync(string purgeId, List<string> uris);
-#endif
 
         /// <summary>
         /// Schedules a job to add Items based on the provided search query to the specified purge request.
@@ -73,9 +67,7 @@ namespace cyroRel.API
         /// <returns>The result and ID of the created job.
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
         /// <exception cref="UnexpectedAPIErrorException">An unexpected error occured while processing the request on the server.</exception>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<int>> PurgeRequest_AddItemsByQueryJobAsync(string purgeId, SearchQuery searchQuery);
-#endif
 
         /// <summary>
         /// Ensures the events are registered and the needed lookups are created.<br/>
@@ -95,8 +87,6 @@ namespace cyroRel.API
         /// If this parameter is set to true the evaluation and purge job will be performed immediately without workflow.</param>
         /// <returns>The result of the purge operation.
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> PurgeRequest_FinishAsync(string purgeId, bool withoutWorkflow = false);
-#endif
     }
 }

@@ -12,64 +12,46 @@ namespace cyroRel.API
 	/// </summary>
 	public interface IReminderProvider
 	{
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<int>> Reminder_CreateUpdateAsync(Nornenia.Unify.Common.Reminder toCreateUpdate);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Reminder_DeleteAsync(Nornenia.Unify.Common.Reminder reminder);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Reminder_DeleteTaskCalendarNotificationAsync(Reminder reminder);
-#endif
 
 		/// <summary>
 		/// This overload needs a collection of URIs. The other overload takes one optional ItemURI,
 		/// so a call that passes only named filters resolves to the other one.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<Nornenia.Unify.Common.Reminder>>> Reminder_GetAsync(IEnumerable<string> itemURIs, bool itemIncludeSubtree = false,
 				int? creatorId = null, int? recipientUserId = null, int? recipientGroupId = null, DateTime? reminderDateFrom = null,
 				Nornenia.Unify.Common.Reminder.FillOptions fillOptions = Reminder.FillOptions.FillUser,
 				Nornenia.Unify.Common.Reminder.CustomFilter filter = Reminder.CustomFilter.None);
-#endif
 
 		/// <summary>
 		/// With no arguments only this overload applies, because the first one requires itemURIs.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<Nornenia.Unify.Common.Reminder>>> Reminder_GetAsync(int? creatorId = null, int? recipientUserId = null,
 				int? recipientGroupId = null, DateTime? reminderDateFrom = null, Nornenia.Unify.CommonItemURI.ItemURI itemUri = null,
 				bool itemIncludeSubtree = false, Nornenia.Unify.Common.Reminder.FillOptions fillOptions = Reminder.FillOptions.FillUser,
 				Nornenia.Unify.Common.Reminder.CustomFilter filter = Reminder.CustomFilter.None);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<Nornenia.Unify.Common.Reminder>>> Reminder_GetActiveForUserAndItemURIAsync(ItemURI itemURI);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<Nornenia.Unify.Common.Reminder>>> Reminder_GetActiveFromUserAndItemURIAsync(ItemURI itemURI);
-#endif
 
 
 		/// <summary>
 		/// Takes the same filters as this overload of Reminder_GetAsync, without fill options or a
 		/// custom filter.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<int>> Reminder_GetCountAsync(int? creatorId = null, int? recipientUserId = null,
 				int? recipientGroupId = null, DateTime? reminderDateFrom = null, Nornenia.Unify.CommonItemURI.ItemURI itemUri = null,
 				bool itemIncludeSubtree = false);
-#endif
 
 		/// <summary>
 		/// useWcfWorkaround is on unless the caller passes false.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<string>> Reminder_GetAsCalendarAsync(bool includeReminders = false, int searchformId = 0, string searchCommonName = null,
 				Dictionary<string, object> searchFields = null, Nornenia.Unify.Common.Search.SearchQuery searchQuery = null, bool useWcfWorkaround = true);
-#endif
 	}
 }

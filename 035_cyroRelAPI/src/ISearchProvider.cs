@@ -10,37 +10,21 @@ namespace cyroRel.API
 	/// </summary>
 	public interface ISearchProvider
 	{
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<int>> Search_CreateFormAsync(SearchForm form);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Search_DeleteFormAsync(int formId);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<SearchForm>> Search_GetFormAsync(int formId);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<FormField>>> Search_GetFormFieldsAsync();
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<SearchFormInfo>>> Search_ListFormsInfoAsync();
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Search_UpdateFormAsync(SearchForm form);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<SearchResult>> Search_FreeTextAsync(SearchQuery query);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<ResultBuckets>>> Search_TermsAggregationAsync(SearchQuery query, List<NamedField> fields);
-#endif
 
 		/// <summary>
 		/// This method has no Async suffix but still returns a Task and must be awaited. The cache
@@ -50,16 +34,10 @@ namespace cyroRel.API
 		Task<HierarchyProviderResult<SearchQuery>> Search_ConvertUri(IList<KeyValuePair<string, string>> data, IAllFormFieldsCache cache=null);
 #endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<TreeItem>>> Search_FreeTextLevelAsync(SearchQuery query, int level);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<SearchResultFormat>>> Search_FreeTextFormatsAsync(SearchQuery query);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<SearchResultCustom>> Search_FreeTextCustomAsync(SearchQuery query, List<string> names);
-#endif
 	}
 }

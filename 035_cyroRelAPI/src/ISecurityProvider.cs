@@ -24,9 +24,7 @@ namespace cyroRel.API
 		/// 	The caller is responsible to display a message, why the user is not allowed for some action.
 		/// 	
 		/// </remarks>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		bool Security_IsAllowed(string docUriOrLink, DocumentRights right);
-#endif
 
 		/// <summary>Checks the user's access right of a particular folder or page.</summary>
 		/// <param name="itemUri"> The item URI or link.</param>
@@ -37,9 +35,7 @@ namespace cyroRel.API
 		/// 	The caller is responsible to display a message, why the user is not allowed for some action.
 		/// 	
 		/// </remarks>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		bool Security_IsAllowed(string itemUri, FolderRights right);
-#endif
 
 		// FootPrint Async API
 
@@ -52,17 +48,13 @@ namespace cyroRel.API
 		/// 	The caller is responsible to display a message, why the user is not allowed for some action.
 		/// 	
 		/// </remarks>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<bool>> Security_IsAllowedAsync(string docUriOrLink, Nornenia.Security.DocumentRights right);
-#endif
 
 		/// <summary>
 		/// Same document check as the overload above, with a list of NameValue properties sent
 		/// along.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<bool>> Security_IsAllowedAsync(string docUriOrLink, Nornenia.Security.DocumentRights right, List<NameValue> properties);
-#endif
 
 		/// <summary>Checks the user's access right of a particular folder or page.</summary>
 		/// <param name="itemUri"> The item URI or link.</param>
@@ -73,16 +65,12 @@ namespace cyroRel.API
 		/// 	The caller is responsible to display a message, why the user is not allowed for some action.
 		/// 	
 		/// </remarks>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<bool>> Security_IsAllowedAsync(string itemUri, Nornenia.Security.FolderRights right);
-#endif
 
 		/// <summary>
 		/// Folder counterpart of the properties overload above.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<bool>> Security_IsAllowedAsync(string itemUri, Nornenia.Security.FolderRights right, List<NameValue> properties);
-#endif
 
 		/// <summary>Gets the user's access right of a particular document or link.</summary>
 		/// <param name="itemUri"> The item uri.</param>
@@ -92,9 +80,7 @@ namespace cyroRel.API
 		/// 	The caller is responsible to display a message, why the user is not allowed for some action.
 		/// 	
 		/// </remarks>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<DocumentRightList>> Security_GetDocumentRights(string itemUri);
-#endif
 
 		/// <summary>Gets the user's access right of a particular folder.</summary>
 		/// <param name="itemUri"> The item URI or link.</param>
@@ -104,91 +90,69 @@ namespace cyroRel.API
 		/// 	The caller is responsible to display a message, why the user is not allowed for some action.
 		/// 	
 		/// </remarks>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<FolderDocumentRights>> Security_GetFolderRights(string itemUri);
-#endif
 
 		/// <summary>
 		/// Gets the folder's access control list.
 		/// </summary>
 		/// <param name="itemUri">The item URI.</param>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<Nornenia.Security.AclInfo>> Security_RepositoryGetSecurityAsync(string itemUri);
-#endif
 
 		/// <summary>
 		/// Unlike the other security getters, this one takes a tenant id and an item type in
 		/// addition to the URI.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<Nornenia.Security.ExtendedAcl>> Security_RepositoryGetExtendedSecurityAsync(int tenantId, Nornenia.Security.ItemType itemType, string itemUri);
-#endif
 
 		/// <summary>
 		/// Obsolete with error set to true, so any call fails to compile. Implementers still have
 		/// to provide it while it stays on the interface. Security_RepositoryAssignRulesAsync is
 		/// the replacement.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		[Obsolete("This method was replaced with RepositoryAssignRules! Will be removed after 2024.1!", true)]
 		Task<HierarchyProviderResult> Security_RepositoryDeleteItemSecurityRuleAsync(string itemUri, int ruleId);
-#endif
 
 		/// <summary>
 		/// Compile error on use, like the member above.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		[Obsolete("This method was replaced with RepositoryAssignRules! Will be removed after 2024.1!", true)]
 		Task<HierarchyProviderResult<int>> Security_RepositoryCreateItemSecurityRuleAsync(string itemUri, string name, string desc);
-#endif
 
 		/// <summary>
 		/// Reset Security by deleting all rules and inheriting rule
 		/// </summary>
 		/// <param name="itemUri">The item URI.</param>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Security_RepositoryResetSecurityAsync(string itemUri);
-#endif
 
 		/// <summary>
 		/// Compile error on use. Rights are now passed per rule through
 		/// Security_RepositoryAssignRulesAsync.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		[Obsolete("This method was replaced with RepositoryAssignRules! Will be removed after 2024.1!", true)]
 		Task<HierarchyProviderResult> Security_RepositorySetSecurityRuleAsync(string itemUri, SecurityRule rule, List<AssignedRights> rights);
-#endif
 
 		/// <summary>
 		/// Compile error on use, like the other rule members marked obsolete.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		[Obsolete("This method was replaced with RepositoryAssignRules! Will be removed after 2024.1!", true)]
 		Task<HierarchyProviderResult> Security_RepositoryDefineSecurityRuleParametersAsync(string itemUri, int ruleId, List<SecurityRuleParam> secparam);
-#endif
 
 		/// <summary>
 		/// Returns all defined rules af an item. If the item does not have a rule, an empty collection is returned.
 		/// </summary>
 		/// <param name="itemUri">The item URI.</param>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<Nornenia.Security.SecurityRule>>> Security_RepositoryGetItemSecurityRuleAsync(string itemUri);
-#endif
 
 		/// <summary>
 		/// Looks up rules by format id instead of by item URI.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<Nornenia.Security.SecurityRule>>> Security_RepositoryGetElementFormatSecurityRuleAsync(int formatId);
-#endif
 
 		/// <summary>
 		/// Returns a security rule's rights.
 		/// </summary>
 		/// <param name="aclId">The ACL id.</param>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<Nornenia.Security.AssignedRights>>> Security_RepositoryGetAssignedRightsAsync(int aclId);
-#endif
 
 		/// <summary>
 		/// Sets the security (ACL and Rule).
@@ -196,48 +160,34 @@ namespace cyroRel.API
 		/// <param name="itemUri">The item URI.</param>
 		/// <param name="rights">The rights.</param>
 		/// <param name="overwriteChildAcls">if set to <c>true</c> [overwrite child acls].</param>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Security_RepositorySetSecurityAsync(string itemUri, List<AssignedRights> rights, bool overwriteChildAcls);
-#endif
 
 		/// <summary>
 		/// Write counterpart of Security_RepositoryGetExtendedSecurityAsync. It takes the whole
 		/// ExtendedAcl instead of separate arguments.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Security_RepositorySetExtendedSecurityAsync(ExtendedAcl extendedAcl);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Security_RepositoryReevaluateSecurityAsync(string itemUri);
-#endif
 
 		/// <summary>
 		/// Format-rule variant. It needs the format id as well as the URI.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Security_RepositoryReevaluateFormatRuleSecurityAsync(string itemUri, int formatId);
-#endif
 
 		/// <summary>
 		/// Compile error on use. Ordering is no longer a separate call.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		[Obsolete("This method was replaced with RepositoryAssignRules! Will be removed after 2024.1!", true)]
 		Task<HierarchyProviderResult<bool>> Security_RepositorySetRulesOrder(string itemUri, List<int> ruleIdsInOrder);
-#endif
 
 		/// <summary>
 		/// Replaces the obsolete create, set, define-parameter and set-order members. Keys are
 		/// SecurityRule objects, so SecurityRule equality decides whether two rules count as the
 		/// same key.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<bool>> Security_RepositoryAssignRulesAsync(string itemUri, int formatId, Dictionary<SecurityRule, List<AssignedRights>> rulesRights);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<string>>> Security_ListAdministrableSitesAsync();
-#endif
 	}
 }

@@ -12,25 +12,15 @@ namespace cyroRel.API
 	/// </summary>
 	public interface ISettingProvider
 	{
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<UnifyUserData>> Setting_GetServerSettingsAsync();
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<UnifyUserData>> Setting_GetServerSettingsCachedAsync();
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<UnifyUserData>> Setting_GetClientSettingsAsync();
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<UnifyUserData>> Setting_GetClientSettingsCachedAsync();
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Setting_SetServerSettingsAsync(ServerSettings serverSettings);
-#endif
 
 #if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Setting_SetClientSettingsAsync(ClientSettings clientSettings);
@@ -40,72 +30,44 @@ namespace cyroRel.API
 		/// The offline-status members use the Settings_ prefix, not Setting_. They are keyed by a
 		/// Guid item id rather than by a URI.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Settings_SetOfflineStatus(Guid itemID, OfflineItemStatus status);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Settings_RemoveOfflineStatus(Guid itemID);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<OfflineItemStatus>> Settings_GetOfflineStatus(Guid itemID);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<byte[]>> Setting_GetUserCustomDataAsync(string key);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Setting_SetUserCustomDataAsync(string key, byte[] data);
-#endif
 
 		/// <summary>
 		/// The override ids default to null and exactFolderMatch to false. maxLevel limits which
 		/// levels are collected.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<CascadingSetting>>> Setting_GetAllSettingsAsync(List<SettingsName> names,
 									SettingsLevel maxLevel, int hierarchyId, int siteId, int formatId, string itemUri,
 									int? overrideUserId = null, int? overrideTenantId = null, bool exactFolderMatch = false);
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<Setting>> Setting_GetAsync(SettingsName name, int hierarchyId, int siteId, int formatId, string itemUri);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<string>> Setting_GetValueAsync(SettingsName name, int hierarchyId, int siteId, int formatId, string itemUri);
-#endif
 
 		/// <summary>
 		/// Unlike Setting_GetAsync, this lookup requires an explicit tenant and user id.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<Setting>> Setting_GetExactAsync(SettingsName name, int tenantId, int hierarchyId, int siteId, int userId, int formatId, string itemUri);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<Dictionary<string, string>>> Setting_GetValuesAsync(List<SettingsName> names, int hierarchyId, int siteId, int formatId, string itemUri);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<int>> Setting_SetAsync(Setting setting);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Setting_DeleteByIdAsync(int id);
-#endif
 
 		/// <summary>
 		/// The parameter is spelled formatid here but formatId elsewhere. Callers that use named
 		/// arguments must match this spelling.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Setting_DeleteByNameAsync(SettingsName name, SettingsLevel level, int tenantId, int hierarchyId, int siteId, int formatid, int userId, string itemUri);
-#endif
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Setting_DeleteExactAsync(SettingsName name, SettingsLevel level, int tenantId, int hierarchyId, int siteId, int formatid, int userId, string itemUri);
-#endif
 	}
 }

@@ -19,33 +19,23 @@ namespace cyroRel.API
 	{
 		// Finds the documents, which belong to the share given share. If not shareId is given, all shared (not link only) documents the user has access to are returned.
 		// Documents that are shared with a user contain user since identifiers etc..
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<DocumentShareInfo>>> Share_GetShareInfosDocumentsAsync(string itemUri = null, int? shareId = null, bool withoutPermissions = false, bool calculateBreadCrumb = true);
-#endif
 
 		// Finds the elements, which belong to the share given share. If not shareId is given, all shared (not link only) elements the user has access to are returned.
 		// Elements that are shared with a user contain user since identifiers etc.
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<List<ElementShareInfo>>> Share_GetShareInfosElementsAsync(string itemUri = null, int? shareId = null, bool withoutPermissions = false, bool calculateBreadCrumb = true);
-#endif
 
 		// Finds the sharess, which the user has access to. That means:
 		// 1) Shares he created
 		// 2) Shares that contain him directly or indirectly
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		[Obsolete("Will be removed after 2025.1! Use GetShareInfosElements and GetShareInfosDocuments instead!",true)]
 		Task<HierarchyProviderResult<Tuple<List<ElementShareInfo>, List<DocumentShareInfo>>>> Share_GetShareInfosAsync();
-#endif
 		
 		// Finds the document locks and returns those as document lock infos, which have links belonging to them the user currently has access to.
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<Nornenia.Unify.WCF.DocumentLockInfos>> Share_GetLockInfosWithLinksAsync(PagingOptions paging = null);
-#endif
 
 		// Checks if the webdav name is unique in the folder.
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<cyroRel.Common.NameUnique>> Share_CheckUniqueNameAsync(string itemUri, string webDavName);
-#endif
 		
 
 
@@ -58,19 +48,13 @@ namespace cyroRel.API
 		/// <param name="notificationUsers"> List of User IDs that shall be notified.</param>
         /// <param name="notificationGroups"> List of Usergroup IDs that shall be notified.</param>
 		/// <returns>Returns the share link for the user in the gui (the users himself will not be informed).</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<string>> Share_CreateShareDocumentAsync(DocumentShareInfo shareInfo, bool disableMailNotification = false, List<int> notificationUsers = null, List<int> notificationGroups = null);
-#endif
 
 		/// <summary>Creates the share element.</summary>
 		/// <param name="shareInfo">The share information.</param>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<string>> Share_CreateShareElementAsync(ElementShareInfo shareInfo, bool disableMailNotification = false, List<int> notificationUsers = null, List<int> notificationGroups = null);
-#endif
 
 		// Removes a share.
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Share_RemoveShareAsync(string shareUri);
-#endif
 	}
 }

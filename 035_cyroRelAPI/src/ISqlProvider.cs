@@ -10,20 +10,14 @@ namespace cyroRel.API
         /// Runs a stored statement by id with named arguments and returns a single value as an
         /// untyped object.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<object>> Sql_ExecutePredefinedScalarAsync(string statementId, List<NameValue1> arguments);
-#endif
         /// <summary>
         /// The int result is the statement's own count.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<int>> Sql_ExecutePredefinedNonQueryAsync(string statementId, List<NameValue1> arguments);
-#endif
         /// <summary>
         /// Returns the rows as a NorneniaResultTable.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<NorneniaResultTable>> Sql_ExecutePredefinedReaderAsync(string statementId, List<NameValue1> arguments);
-#endif
     }
 }

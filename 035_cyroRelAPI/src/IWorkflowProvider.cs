@@ -9,17 +9,11 @@ namespace cyroRel.API
         /// <summary>
         /// Lists the tasks of the current user.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<WorkflowTask>>> Workflow_GetUserTasksAsync();
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<List<Workflow>>> Workflow_GetUserWorkflowsAsync();
-#endif
         /// <summary>
         /// Reports whether the workflow feature is shown to the current user.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<bool>> Workflow_VisibleForUserAsync();
-#endif
     }
 }

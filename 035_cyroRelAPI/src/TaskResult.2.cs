@@ -117,7 +117,7 @@ public class TaskResult
                 var type = exDetails?.Type;
                 var message = exDetails?.Message;
 
-                cyroRelStatus status = cyroRelStatus.GeneralError;
+                cyroRelStatus status = cyroRelStatus.UnknownError;
                 // Known service exception type names map straight to a status. Any other type
                 // falls back to parsing the message, which leaves GeneralError when nothing
                 // matches.
@@ -127,11 +127,11 @@ public class TaskResult
                         status = cyroRelStatus.EDocumentNotCheckedOut;
                         break;
                     case "Nornenia.API.NotAuthenticatedException":
-                        status = cyroRelStatus.NotAuthenticated;
+                        status = cyroRelStatus.Unauthenticated;
                         break;
                     case "System.UnauthorizedAccessException":
                     case "Nornenia.API.NotAuthorizedException":
-                        status = cyroRelStatus.NotAuthorized;
+                        status = cyroRelStatus.NotAllowed;
                         break;
                     default:
                         // lets see if we can find an error type with a matching name in the cyroRelStatus
@@ -166,7 +166,7 @@ public class TaskResult
                 // Non-fault exceptions are always GeneralError; their message is not parsed.
                 FaultDetails = new cyroRelFault()
                 {
-                    ErrorCode = cyroRelStatus.GeneralError,
+                    ErrorCode = cyroRelStatus.UnknownError,
                     ErrorMessage = exception.Message,
                     ExceptionMessage = exception.Message
                 };
@@ -177,7 +177,7 @@ public class TaskResult
     private static bool TryParseCyrorelStatus(string? errorMessage, out cyroRelStatus cyroRelStatus)
     {
         // The out value is GeneralError whenever false is returned.
-        cyroRelStatus = cyroRelStatus.GeneralError;
+        cyroRelStatus = cyroRelStatus.UnknownError;
 
         if (string.IsNullOrEmpty(errorMessage))
             return false;

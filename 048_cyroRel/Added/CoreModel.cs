@@ -212,6 +212,8 @@ namespace Nornenia.Unify.Common
         [DataMember, ProtoMember(2)] public string Name { get; set; }
         [DataMember, ProtoMember(3)] public bool Deleted { get; set; }
         [DataMember, ProtoMember(4)] public bool AnyParentDeleted { get; set; }
+        /// <summary>The name 035's BreadcrumbBuilder reads (the breadcrumb part of the item).</summary>
+        [IgnoreDataMember] public string WebDavName { get => Name; set => Name = value; }
     }
 
     [ProtoContract, DataContract]
@@ -234,6 +236,8 @@ namespace Nornenia.Unify.Common
         [DataMember, ProtoMember(1)] public string Name { get; set; }
         [DataMember, ProtoMember(2)] public string Description { get; set; }
         [DataMember, ProtoMember(3)] public string StartLink { get; set; }
+        // Added (issue 5): the workflow's request path (003 WorkflowList/…StartWFQuick, 035 PurgeRequestFinish filter workflows by it).
+        [DataMember, ProtoMember(4)] public string FullRequestPath { get; set; }
 
         /// <summary>The start URL of the workflow for an item: StartLink with the item URI appended as query value.</summary>
         public string GetWorkflowStartURL(string itemUri)

@@ -82,6 +82,17 @@ namespace Nornenia.Unify.Common
                     default: return GetExtraField(field)?.GetValue();
                 }
             }
+            set => HierarchyItemFieldValues.Set(this, field, Type(field), ExtraFields ??= new Dictionary<DocumentField, HierarchyItemExtraField>(), value);
+        }
+
+        /// <summary>Value of the field that the format names <paramref name="commonName"/> (046 Stuff.GetStatusAttribute); null if the format has no such field.</summary>
+        public object this[string commonName, ElementFormat elementFormat]
+        {
+            get
+            {
+                var settings = elementFormat.GetDocumentSettings(commonName);
+                return settings == null ? null : this[settings.Field];
+            }
         }
 
         /// <summary>Column name of a field, as the view settings name it (see VisibilityMaskBuilder.Initialize).</summary>

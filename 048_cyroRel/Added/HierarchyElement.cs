@@ -33,6 +33,12 @@ namespace Nornenia.Unify.Common
         [XmlIgnore, IgnoreDataMember]
         public System.Drawing.Image Image { get; set; }
 
+        /// <summary>The element is the folder: its own URI and name (035 Element_MoveAsync reads the folder's FolderItemUri/FolderName).</summary>
+        [XmlIgnore, IgnoreDataMember]
+        public string FolderItemUri => ItemUri;
+        [XmlIgnore, IgnoreDataMember]
+        public string FolderName => WebDavName;
+
         public HierarchyElement()
         {
             ExtraFields = new Dictionary<ElementField, HierarchyItemExtraField>();
@@ -77,6 +83,7 @@ namespace Nornenia.Unify.Common
                     default: return GetExtraField(field)?.GetValue();
                 }
             }
+            set => HierarchyItemFieldValues.Set(this, field, Type(field), ExtraFields ??= new Dictionary<ElementField, HierarchyItemExtraField>(), value);
         }
 
         /// <summary>Column name of a field, as the view settings name it (see VisibilityMaskBuilder.Initialize).</summary>

@@ -15,7 +15,6 @@ namespace Nornenia.API
         [EnumMember] DisplayName = 1,
         [EnumMember] Fqdn = 2,
         [EnumMember] Mail = 4,
-        [EnumMember] Email = Mail,
         [EnumMember] Guid = 8,
         [EnumMember] Sid = 16,
         [EnumMember] DownlevelLogonName = 32,
@@ -65,6 +64,13 @@ namespace Nornenia.Unify.Common.FolderTemplates
                 SkipRootFolder = skipRootFolder;
                 SkipSecurity = skipSecurity;
             }
+
+            /// <summary>The job payload: UTF-8 JSON, as DeleteRequestFromSearchJob.Settings.ToBytes writes its settings.</summary>
+            public byte[] ToBytes()
+            {
+                var data = SerializationHelper.ToJSON(this);
+                return data != null ? System.Text.Encoding.UTF8.GetBytes(data) : null;
+            }
         }
     }
 }
@@ -78,6 +84,9 @@ namespace cyroRel.Common.Breadcrumb
 
         public BreadCrumb_GetExResult() { }
         public BreadCrumb_GetExResult(BreadcrumbData data) { bcData = data; }
+        /// <summary>True when the item and its first parent could not be read (035 BreadcrumbBuilderEx climbs to the next readable ancestor).</summary>
+        public bool ParentNotFound { get; set; }
+        public BreadCrumb_GetExResult(BreadcrumbData data, bool parentNotFound) { bcData = data; ParentNotFound = parentNotFound; }
     }
 }
 
@@ -101,6 +110,6 @@ namespace Nornenia.Unify.Common
     /// </summary>
     public static class cyroRelFaultType
     {
-        public const cyroRelStatus AccessException = cyroRelStatus.ACCESS_DENIED;
+        public const cyroRelStatus AccessException = cyroRelStatus.NotAllowed;
     }
 }

@@ -527,7 +527,7 @@ namespace cyroRel.Sync
                     path = pathOnDiskResult.Result;
                     
                     
-                    var sitetype = HierarchySiteType.None;
+                    var sitetype = HierarchySiteType.NotSet;
                     var pathSplit = path.Split('\\');
                     // The first path segment is the site's WebDav name; it decides whether
                     // documents are read as mailbox mails or as normal documents.

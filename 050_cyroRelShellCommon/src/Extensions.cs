@@ -12,17 +12,17 @@ namespace cyroRel.Shell.Common
             switch (elementRootType)
             {
                 case ElementRootType.GlobalSite:
-                    return HierarchySiteType.GlobalSite;
+                    return HierarchySiteType.GlobalSites;
                 case ElementRootType.MailBox:
                     return HierarchySiteType.MailBox;
                 case ElementRootType.MySite:
-                    return HierarchySiteType.MySite;
+                    return HierarchySiteType.MySites;
                 case ElementRootType.SharedSite:
-                    return HierarchySiteType.SharedSite;
+                    return HierarchySiteType.SharedSites;
                 case ElementRootType.RecycleBin:
                     return HierarchySiteType.RecycleBin;
                 default:
-                    return HierarchySiteType.Unspecified;
+                    return HierarchySiteType.NotSet;
             }
         }
 
@@ -34,13 +34,13 @@ namespace cyroRel.Shell.Common
         {
             switch (hierarchySiteType)
             {
-                case HierarchySiteType.GlobalSite:
+                case HierarchySiteType.GlobalSites:
                     return ElementRootType.GlobalSite;
                 case HierarchySiteType.MailBox:
                     return ElementRootType.MailBox;
-                case HierarchySiteType.MySite:
+                case HierarchySiteType.MySites:
                     return ElementRootType.MySite;
-                case HierarchySiteType.SharedSite:
+                case HierarchySiteType.SharedSites:
                     return ElementRootType.SharedSite;
                 case HierarchySiteType.RecycleBin:
                     return ElementRootType.RecycleBin;

@@ -143,7 +143,7 @@ namespace cyroRel.Shell
 
                         // Rename, delete and link are allowed for the global site root type, and
                         // for personal-site folders below level 2.
-                        if ((this.elementMetadata.Level > 2 && this.elementMetadata.Element.SiteType == HierarchySiteType.MySite) || this.elementMetadata.Element.SiteType == HierarchySiteType.GlobalSite_Root)
+                        if ((this.elementMetadata.Level > 2 && this.elementMetadata.Element.SiteType == HierarchySiteType.MySites) || this.elementMetadata.Element.SiteType == HierarchySiteType.GlobalSite_Root)
                         {
                             at |= NSEItemAttributes.CanLink | NSEItemAttributes.CanRename | NSEItemAttributes.CanDelete;
                         }
@@ -2272,7 +2272,7 @@ namespace cyroRel.Shell
                             {
                                 eltype = ElementRootType.MailBoxRoot;
                             }
-                            else if (this.elementMetadata.Element.SiteType == HierarchySiteType.MySite)
+                            else if (this.elementMetadata.Element.SiteType == HierarchySiteType.MySites)
                             {
                                 eltype = ElementRootType.MySiteRoot;
                             }

@@ -12,15 +12,15 @@ namespace cyroRel.Shell
 				case ElementRootType.GlobalSite:
 					return Nornenia.Unify.Common.HierarchySiteType.Global;
 				case ElementRootType.MailBox:
-					return Nornenia.Unify.Common.HierarchySiteType.Mailbox;
+					return Nornenia.Unify.Common.HierarchySiteType.MailBox;
 				case ElementRootType.MySite:
-					return Nornenia.Unify.Common.HierarchySiteType.MySite;
+					return Nornenia.Unify.Common.HierarchySiteType.MySites;
 				case ElementRootType.SharedSite:
-					return Nornenia.Unify.Common.HierarchySiteType.Shared;
+					return Nornenia.Unify.Common.HierarchySiteType.SharedSites;
 				case ElementRootType.RecycleBin:
 					return Nornenia.Unify.Common.HierarchySiteType.RecycleBin;
 				default:
-					return Nornenia.Unify.Common.HierarchySiteType.Unknown;
+					return Nornenia.Unify.Common.HierarchySiteType.NotSet;
 			}
 		}
 
@@ -34,11 +34,11 @@ namespace cyroRel.Shell
 			{
 				case Nornenia.Unify.Common.HierarchySiteType.Global:
 					return ElementRootType.GlobalSite;
-				case Nornenia.Unify.Common.HierarchySiteType.Mailbox:
+				case Nornenia.Unify.Common.HierarchySiteType.MailBox:
 					return ElementRootType.MailBox;
-				case Nornenia.Unify.Common.HierarchySiteType.MySite:
+				case Nornenia.Unify.Common.HierarchySiteType.MySites:
 					return ElementRootType.MySite;
-				case Nornenia.Unify.Common.HierarchySiteType.Shared:
+				case Nornenia.Unify.Common.HierarchySiteType.SharedSites:
 					return ElementRootType.SharedSite;
 				case Nornenia.Unify.Common.HierarchySiteType.RecycleBin:
 					return ElementRootType.RecycleBin;

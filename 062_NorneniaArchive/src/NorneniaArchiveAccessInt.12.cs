@@ -20,7 +20,7 @@ namespace Nornenia.Archive
 			public Dictionary<string, object> RetrieveMetaData(EID eid, string condid)
 			{
 				Dictionary<string, object> dictionary = new Dictionary<string, object>();
-				using (new ReadLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
+				using (new ReadLock(readerWriterLock, sc_iLockTimeout))
 				{
 					using (NorneniaArchiveAccessInt.NorneniaArchiveConnection.ContainmentSession containmentSession = new NorneniaArchiveAccessInt.NorneniaArchiveConnection.ContainmentSession(eid, this))
 					{
@@ -31,7 +31,7 @@ namespace Nornenia.Archive
 						// name would make Add throw.
 						if (!c5c8690082be1a7616736cbb34cfaa3c7.RetrieveEmbeddedMetadata(this, containmentSession.Permissions, internalDoc, content, ref dictionary))
 						{
-							List<ArchiveUnit.Information.ContainmentTable.MetadataTask> metadataTasks = this.c8b49656df0b7f64cc38ae56c504b17f8.mArchiveMap[(int)eid.Archive].Units[(int)eid.ArchiveUnit].MetadataTasks;
+							List<ArchiveUnit.Information.ContainmentTable.MetadataTask> metadataTasks = this.config.mArchiveMap[(int)eid.Archive].Units[(int)eid.ArchiveUnit].MetadataTasks;
 							if (metadataTasks != null)
 							{
 								foreach (ArchiveUnit.Information.ContainmentTable.MetadataTask metadataTask in metadataTasks)
@@ -72,13 +72,13 @@ namespace Nornenia.Archive
 
 			public IContent FindContentByDesc(short archive, short unit, DescValue docProp, DescValue conProp, bool excludeExtension)
 			{
-				using (new ReadLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
+				using (new ReadLock(readerWriterLock, sc_iLockTimeout))
 				{
-					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, Strings.NORNENIA_ARCHIVE_ACCESS_API_FINDCONTENT_BY_DESC, new object[] { docProp, conProp }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, Strings.NORNENIA_ARCHIVE_ACCESS_API_FINDCONTENT_BY_DESC, new object[] { docProp, conProp }))
 					{
 						ArchiveUnit.Information information;
 						ArchiveUnit.Information.ContainmentTable ct;
-						this.c8b49656df0b7f64cc38ae56c504b17f8.GetUnitInfo(archive, unit, out information, out ct);
+						this.config.GetUnitInfo(archive, unit, out information, out ct);
 						InternalCont internalCont = null;
 						NorneniaArchiveAccessInt.NorneniaArchiveConnection.ContainmentSession containmentSession = new NorneniaArchiveAccessInt.NorneniaArchiveConnection.ContainmentSession(information, ct, this, this.RawMode);
 						InternalCont result;
@@ -121,11 +121,11 @@ namespace Nornenia.Archive
 									// store on and 3 fields the index is 13 + 2 + 3 = 18.
 									int num2 = 13 + num + ct.FieldList.Count;
 									string @string = dataReader.GetString(num2);
-									eid = new EID(this.c8b49656df0b7f64cc38ae56c504b17f8.mServerHash, archive, unit, @string);
+									eid = new EID(this.config.mServerHash, archive, unit, @string);
 									// Check-out status is passed as a delegate, so it is looked up
 									// only if ReadContainment asks for it, using the eid read from
 									// this row.
-									Func<CheckOutStatus> retrieveCoStatus = () => this.c8b49656df0b7f64cc38ae56c504b17f8.RetrieveCheckOutStatus(eid, containmentSession.Permissions);
+									Func<CheckOutStatus> retrieveCoStatus = () => this.config.RetrieveCheckOutStatus(eid, containmentSession.Permissions);
 									internalCont = ReadContainment(ct, eid, dataReader, null, retrieveCoStatus, 1, false);
 								}
 								if (!excludeExtension)
@@ -160,13 +160,13 @@ namespace Nornenia.Archive
 
 			public IContent RetrieveContent(short archive, short unit, string conId)
 			{
-				using (new ReadLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
+				using (new ReadLock(readerWriterLock, sc_iLockTimeout))
 				{
-					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, Strings.NORNENIA_ARCHIVE_ACCESS_API_FINDCONTENT, new object[] { conId }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, Strings.NORNENIA_ARCHIVE_ACCESS_API_FINDCONTENT, new object[] { conId }))
 					{
 						ArchiveUnit.Information information;
 						ArchiveUnit.Information.ContainmentTable ct;
-						this.c8b49656df0b7f64cc38ae56c504b17f8.GetUnitInfo(archive, unit, out information, out ct);
+						this.config.GetUnitInfo(archive, unit, out information, out ct);
 						InternalCont internalCont = null;
 						NorneniaArchiveAccessInt.NorneniaArchiveConnection.ContainmentSession containmentSession = new NorneniaArchiveAccessInt.NorneniaArchiveConnection.ContainmentSession(information, ct, this, this.RawMode);
 						InternalCont result;
@@ -188,8 +188,8 @@ namespace Nornenia.Archive
 									// columns, 1 or 2 store columns, then the field columns.
 									int num2 = 13 + num + ct.FieldList.Count;
 									string @string = dataReader.GetString(num2);
-									eid = new EID(this.c8b49656df0b7f64cc38ae56c504b17f8.mServerHash, archive, unit, @string);
-									Func<CheckOutStatus> retrieveCoStatus = () => this.c8b49656df0b7f64cc38ae56c504b17f8.RetrieveCheckOutStatus(eid, containmentSession.Permissions);
+									eid = new EID(this.config.mServerHash, archive, unit, @string);
+									Func<CheckOutStatus> retrieveCoStatus = () => this.config.RetrieveCheckOutStatus(eid, containmentSession.Permissions);
 									internalCont = ReadContainment(ct, eid, dataReader, null, retrieveCoStatus, 1, false);
 								}
 								// The command and its parameter 0 are reused for the extension
@@ -217,14 +217,14 @@ namespace Nornenia.Archive
 
 			private InternalDoc CheckOutProtection(EID eid)
 			{
-				if (this.c8b49656df0b7f64cc38ae56c504b17f8.mUseExternalCheckOutStorage)
+				if (this.config.mUseExternalCheckOutStorage)
 				{
 					try
 					{
 						// A server connection searches the storage tree for the document's folder.
 						// Other connections build the folder path from the storage file name. A
 						// null path means there is no shelved copy.
-						string text = (this.IsServerConnection ? this.GetCOStoragePath(eid) : Path.Combine(this.c8b49656df0b7f64cc38ae56c504b17f8.mExternalCheckOutStoragePath, this.GetStorageFilename(eid)));
+						string text = (this.IsServerConnection ? this.GetCOStoragePath(eid) : Path.Combine(this.config.mExternalCheckOutStoragePath, this.GetStorageFilename(eid)));
 						if (text == null)
 						{
 							return null;
@@ -239,7 +239,7 @@ namespace Nornenia.Archive
 					}
 					catch (Exception ex)
 					{
-						c97b7c7fd22f323b66c62cfa0180ce662.Error(string.Format(Strings.ARCH_UNHANDLED_EXCEPTION, eid, this.cb432a89bb7bacf79d28e95ec85165acd), ex);
+						log.Error(string.Format(Strings.ARCH_UNHANDLED_EXCEPTION, eid, this.userName), ex);
 					}
 				}
 				return null;
@@ -350,12 +350,12 @@ namespace Nornenia.Archive
 
 			private string GetCOStoragePath(EID eid)
 			{
-				if (this.c8b49656df0b7f64cc38ae56c504b17f8.mUseExternalCheckOutStorage)
+				if (this.config.mUseExternalCheckOutStorage)
 				{
 					// Server hash 0 is used so the folder pattern depends only on archive, unit
 					// and document id. Only the first matching folder is returned.
 					EID eid2 = new EID(0, eid.Archive, eid.ArchiveUnit, eid.DocID);
-					foreach (string text in Directory.GetDirectories(this.c8b49656df0b7f64cc38ae56c504b17f8.mExternalCheckOutStoragePath, eid2.PathFormat(), SearchOption.AllDirectories))
+					foreach (string text in Directory.GetDirectories(this.config.mExternalCheckOutStoragePath, eid2.PathFormat(), SearchOption.AllDirectories))
 					{
 						return text;
 					}
@@ -386,8 +386,8 @@ namespace Nornenia.Archive
 							// Without a database row, the copy counts as opened by this
 							// connection's own user and machine.
 							internalDoc.CheckOutStatus = ((doc == null) ? CheckOutStatus.SelfOpen : doc.CheckOutStatus);
-							internalDoc.CheckOutUser = ((doc == null) ? this.cb432a89bb7bacf79d28e95ec85165acd : doc.CheckOutUser);
-							internalDoc.CheckOutMachine = ((doc == null) ? this.ca4ca075f446a6ad6e60ea1060e391597 : doc.CheckOutMachine);
+							internalDoc.CheckOutUser = ((doc == null) ? this.userName : doc.CheckOutUser);
+							internalDoc.CheckOutMachine = ((doc == null) ? this.userMachine : doc.CheckOutMachine);
 						}
 						return internalDoc;
 					}
@@ -409,7 +409,7 @@ namespace Nornenia.Archive
 			{
 				ArchiveUnit.Information information;
 				ArchiveUnit.Information.ContainmentTable containmentTable;
-				this.c8b49656df0b7f64cc38ae56c504b17f8.GetUnitInfo(shelvedDoc.Archive, shelvedDoc.ArchiveUnit, out information, out containmentTable);
+				this.config.GetUnitInfo(shelvedDoc.Archive, shelvedDoc.ArchiveUnit, out information, out containmentTable);
 				this.SetCOStatus(shelvedDoc.UserProps, containmentTable.DocumentFields, containmentTable.DocumentProperties, null);
 				foreach (IContent content in shelvedDoc.Contents)
 				{
@@ -432,7 +432,7 @@ namespace Nornenia.Archive
 
 			public IDocument TryUnshelve(EID eid)
 			{
-				NorneniaStopWatch.NorneniaStopWatch norneniaStopWatch = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, Strings.NORNENIA_ARCHIVE_ACCESS_API_TRY_UNSHELVE, new object[] { eid.Prefix() });
+				NorneniaStopWatch.NorneniaStopWatch norneniaStopWatch = NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, Strings.NORNENIA_ARCHIVE_ACCESS_API_TRY_UNSHELVE, new object[] { eid.Prefix() });
 				IDocument result;
 				try
 				{
@@ -451,9 +451,9 @@ namespace Nornenia.Archive
 			public IDocumentDescription RetrieveDesc(EID eid, int version)
 			{
 				IDocumentDescription result;
-				using (new ReadLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
+				using (new ReadLock(readerWriterLock, sc_iLockTimeout))
 				{
-					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, Strings.NORNENIA_ARCHIVE_ACCESS_API_RETRIEVE_DESC, new object[]
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, Strings.NORNENIA_ARCHIVE_ACCESS_API_RETRIEVE_DESC, new object[]
 					{
 						eid.Prefix(),
 						version
@@ -488,9 +488,9 @@ namespace Nornenia.Archive
 
 			public IDocumentDescription RetrieveDesc(EID eid)
 			{
-				using (new ReadLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
+				using (new ReadLock(readerWriterLock, sc_iLockTimeout))
 				{
-					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, Strings.NORNENIA_ARCHIVE_ACCESS_API_RETRIEVE_DESC, new object[] { eid.Prefix() }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, Strings.NORNENIA_ARCHIVE_ACCESS_API_RETRIEVE_DESC, new object[] { eid.Prefix() }))
 					{
 						using (NorneniaArchiveAccessInt.NorneniaArchiveConnection.ContainmentSession containmentSession = new NorneniaArchiveAccessInt.NorneniaArchiveConnection.ContainmentSession(eid, this))
 						{

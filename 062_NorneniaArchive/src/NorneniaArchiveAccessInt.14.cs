@@ -152,7 +152,7 @@ namespace Nornenia.Archive
 					catch (DescValue.DescValueInvalidTypeException ex)
 					{
 						LangString err = LangString.CreateOwnRes("PAMRES_ARCHIVE_SQL_NODESCRIPTORCOLTYPE", ex.ValueName, ex.ValueType);
-						c97b7c7fd22f323b66c62cfa0180ce662.Fatal(err, ex);
+						log.Fatal(err, ex);
 						throw new NorneniaArgumentException(ex, cols.Key(i), err);
 					}
 				}
@@ -186,9 +186,9 @@ namespace Nornenia.Archive
 					// The user and then the machine are compared case-insensitively with this
 					// connection's values. A matching user on another machine is reported
 					// separately from another user.
-					if (checkOutUser != null && String.Compare(cf21f1780484290d996cdb9249f9e9d99, checkOutUser, true) == 0)
+					if (checkOutUser != null && String.Compare(userName, checkOutUser, true) == 0)
 					{
-						if (checkOutMachine != null && String.Compare(cce5892ce084658b175d663664126b37a, checkOutMachine, true) == 0)
+						if (checkOutMachine != null && String.Compare(userMachine, checkOutMachine, true) == 0)
 						{
 							return CheckOutStatus.CheckedOut;
 						}
@@ -233,7 +233,7 @@ namespace Nornenia.Archive
 			/// <param name="warn">List of required columns that were not found.</param>
 			static internal void GetEquipmentInfo(string tableName, DBAccess.NorneniaDBConnection c, IDbTransaction t, string[] reqColumns, out NameCollection<DescColumn> cols, out HashSet<string> pkCols, out List<string> warn)
 			{
-				c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("Loading columns for table {0}.", tableName);
+				log.InfoFormat("Loading columns for table {0}.", tableName);
 
 				using (var cmds = c.CreateCommand(t))
 				using (var cmdc = c.CreateCommand(t))
@@ -270,7 +270,7 @@ namespace Nornenia.Archive
 					// joined with dots into one qualified name.
 					if (list.Count == 0)
 					{
-						c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("No schema found for table {0}.", tableName);
+						log.InfoFormat("No schema found for table {0}.", tableName);
 						res = "dbo";
 					}
 					else
@@ -349,11 +349,11 @@ namespace Nornenia.Archive
 								cols.Add(name, descColumn);
 								if (descColumn.IsPrimaryKey)
 								{
-									c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("{0}: added column {1}, Index={2}, Type={3}, C Type={4} (Primary key).", tableName, name, (idx < 0) ? ("<Missing, Required>") : "<Required>", descColumn.Type.ToString(), fieldType.ToString());
+									log.InfoFormat("{0}: added column {1}, Index={2}, Type={3}, C Type={4} (Primary key).", tableName, name, (idx < 0) ? ("<Missing, Required>") : "<Required>", descColumn.Type.ToString(), fieldType.ToString());
 								}
 								else
 								{
-									c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("{0}: added column {1}, Index={2}, Type={3}, C Type={4}.", tableName, name, (idx < 0) ? ("<Missing, Required>") : "<Required>", descColumn.Type.ToString(), fieldType.ToString());
+									log.InfoFormat("{0}: added column {1}, Index={2}, Type={3}, C Type={4}.", tableName, name, (idx < 0) ? ("<Missing, Required>") : "<Required>", descColumn.Type.ToString(), fieldType.ToString());
 								}
 							}
 							else
@@ -361,7 +361,7 @@ namespace Nornenia.Archive
 								bool res2 = warn.Remove(name);
 							}
 						}
-						c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("Columns for table {0} loaded.", tableName);
+						log.InfoFormat("Columns for table {0} loaded.", tableName);
 					}
 				}
 			}
@@ -401,7 +401,7 @@ namespace Nornenia.Archive
 				}
 				catch (Exception ex)
 				{
-					c97b7c7fd22f323b66c62cfa0180ce662.ErrorFormat("Getting all primary key columns for '{0}'.\n{1}", tblName, ex.Message);
+					log.ErrorFormat("Getting all primary key columns for '{0}'.\n{1}", tblName, ex.Message);
 				}
 
 				return result;
@@ -450,7 +450,7 @@ namespace Nornenia.Archive
 				}
 				catch (Exception ex)
 				{
-					c97b7c7fd22f323b66c62cfa0180ce662.ErrorFormat("Getting all primary key columns for '{0}'.\n{1}", tblName, ex.Message);
+					log.ErrorFormat("Getting all primary key columns for '{0}'.\n{1}", tblName, ex.Message);
 				}
 
 				return result;

@@ -85,7 +85,7 @@ namespace Nornenia.Archive
 
       internal static Dictionary<TField, System.Data.DbType> GetColumnTypes<TField>(string table, NorneniaDBConnection c, IDbTransaction t)
       {
-        c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("Start finding table column types of {0}", (object)table);
+        log.InfoFormat("Start finding table column types of {0}", (object)table);
         Dictionary<TField, System.Data.DbType> dictionary = new Dictionary<TField, System.Data.DbType>();
         string[] names = Enum.GetNames(typeof(TField));
         using (NorneniaDBCommand norneniaDBCommand = c.CreateCommand(t))
@@ -124,7 +124,7 @@ namespace Nornenia.Archive
             object firstValue = null;
             if (list.Count == 0)
             {
-              c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("Empty set of columns of {0} table found!", (object)table);
+              log.InfoFormat("Empty set of columns of {0} table found!", (object)table);
               firstValue = DBNull.Value;
             }
             else
@@ -155,7 +155,7 @@ namespace Nornenia.Archive
                   // query would fail here.
                   dictionary.Add((TField)Enum.Parse(typeof(TField), names[num]), dbType);
                   string arg = dataReader2.GetFieldType(j).ToString();
-                  c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("'{1}' column of '{0}' table is of '{2}' type (precision '{3}', provider dependent type '{4}')", new object[5]
+                  log.InfoFormat("'{1}' column of '{0}' table is of '{2}' type (precision '{3}', provider dependent type '{4}')", new object[5]
                   {
                     table,
                     text,
@@ -165,7 +165,7 @@ namespace Nornenia.Archive
                   });
                 }
               }
-              c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("Finished finding table column types of {0}", (object)table);
+              log.InfoFormat("Finished finding table column types of {0}", (object)table);
               return dictionary;
             }
             finally
@@ -279,7 +279,7 @@ namespace Nornenia.Archive
                       // set.
                       if (flag)
                       {
-                        c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("PersistObject in desc version \"{0}\" found ticketsEnabled flag of \"{1}\" description table.", value.DescVersion, value2.TableName);
+                        log.InfoFormat("PersistObject in desc version \"{0}\" found ticketsEnabled flag of \"{1}\" description table.", value.DescVersion, value2.TableName);
                         value2.JoinStr += ",TEXTHIT";
                         value2.CastForeignEProps += ",TEXTHIT";
                         if (value2.LastArchDateContVersions.ContainsKey("LASTAPPENDIX"))
@@ -316,7 +316,7 @@ namespace Nornenia.Archive
       /// </summary>
       internal static TableNames PersistObjLastArchDate(NorneniaArchive.ArchDescVersion ver, short ArchiveDateID, string tablename, NorneniaDBConnection conn = null, IDbTransaction transaction = null)
       {
-        c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("PersistObject call: ARCHDATEVERSION: {0}, ArchiveDateId: {1}", (object)ver.DescVersion, (object)tablename);
+        log.InfoFormat("PersistObject call: ARCHDATEVERSION: {0}, ArchiveDateId: {1}", (object)ver.DescVersion, (object)tablename);
         TableNames result = new TableNames();
         using (DBContext dBContext = ArchiveDBContextFactory.GetDBContext(conn, transaction, false, ver))
         {
@@ -333,7 +333,7 @@ namespace Nornenia.Archive
               object obj = norneniaDBCommand.ExecuteScalar();
               if (obj == null)
               {
-                c97b7c7fd22f323b66c62cfa0180ce662.Info(arg + " returns null.");
+                log.Info(arg + " returns null.");
                 result.SetToDefault(tablename, ver.ArcDateVersion);
               }
               else
@@ -356,7 +356,7 @@ namespace Nornenia.Archive
                   }
                   else
                   {
-                    c97b7c7fd22f323b66c62cfa0180ce662.Info(arg);
+                    log.Info(arg);
                     result.SetToDefault(tablename, ver.ArcDateVersion);
                   }
                 }
@@ -369,7 +369,7 @@ namespace Nornenia.Archive
             }
             catch (Exception ex)
             {
-              c97b7c7fd22f323b66c62cfa0180ce662.Info(arg, ex);
+              log.Info(arg, ex);
               result.SetToDefault(tablename, ver.ArcDateVersion);
             }
           }

@@ -9,7 +9,7 @@ using Nornenia.Archive.API;
 using Nornenia.Audit;
 using static Nornenia.DB.DBAccess;
 using Nornenia.Match;
-using Nornenia.Match.OutlookStorage;
+using static Nornenia.Match.OutlookStorage;
 using Nornenia.Utils;
 
 namespace Nornenia.Archive

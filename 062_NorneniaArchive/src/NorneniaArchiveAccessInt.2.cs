@@ -15,6 +15,7 @@ using System.Runtime.Remoting;
 using System.Threading;
 using System.Xml.Xsl;
 using Nornenia.Plugins;
+using NorneniaStopWatch;
 
 namespace Nornenia.Archive
 {
@@ -158,7 +159,7 @@ namespace Nornenia.Archive
             {
                 get
                 {
-                    return this.cf21f1780484290d996cdb9249f9e9d99;
+                    return this.userName;
                 }
             }
 
@@ -187,7 +188,7 @@ namespace Nornenia.Archive
             {
                 get
                 {
-                    return this.c84634a700d5dc0490a104c8d4f7b3e9d;
+                    return this.tenantId;
                 }
             }
 
@@ -198,7 +199,7 @@ namespace Nornenia.Archive
             {
                 get
                 {
-                    return this.cce5892ce084658b175d663664126b37a;
+                    return this.userMachine;
                 }
             }
 
@@ -209,7 +210,7 @@ namespace Nornenia.Archive
             {
                 get
                 {
-                    return this.c3946994ee3c1266d7948df05559127e1;
+                    return this.location;
                 }
             }
 
@@ -220,7 +221,7 @@ namespace Nornenia.Archive
             {
                 get
                 {
-                    return cbd7be0005e8a99b88d11f77de3380989.cf6f7d2ceb64d4b0fc93ffd45f17ca9ee;
+                    return sharedConfig.cf6f7d2ceb64d4b0fc93ffd45f17ca9ee;
                 }
             }
 
@@ -243,7 +244,7 @@ namespace Nornenia.Archive
             {
                 get
                 {
-                    NorneniaArchiveConfig.c28c667ba620207e67271b8f80ba3b587 archiveConfig = cbd7be0005e8a99b88d11f77de3380989.c0528d548ad18c4ca9730e9c106352dc6();
+                    NorneniaArchiveConfig.c28c667ba620207e67271b8f80ba3b587 archiveConfig = sharedConfig.c0528d548ad18c4ca9730e9c106352dc6();
                     // An empty string, never null, is returned when no config is found for the
                     // default archive.
                     return archiveConfig != null ? archiveConfig.c3f5fd7132cc440209e46effe68c9e8de : string.Empty;
@@ -254,7 +255,7 @@ namespace Nornenia.Archive
             {
                 // The config lookup result is used directly, so an unknown archive id fails here
                 // instead of returning an empty scheme.
-                return cbd7be0005e8a99b88d11f77de3380989.c9eb434a81e2c14cf2983730f119a8126(archiveId).c3f5fd7132cc440209e46effe68c9e8de;
+                return sharedConfig.c9eb434a81e2c14cf2983730f119a8126(archiveId).c3f5fd7132cc440209e46effe68c9e8de;
             }
 
             /// <summary>
@@ -264,19 +265,19 @@ namespace Nornenia.Archive
             {
                 get
                 {
-                    return this.c8b49656df0b7f64cc38ae56c504b17f8.c32baa1d36a218ac8007d962004ed2107;
+                    return this.config.c32baa1d36a218ac8007d962004ed2107;
                 }
             }
 
             public string UserInfo()
             {
-                if(string.IsNullOrEmpty(this.cf21f1780484290d996cdb9249f9e9d99)
-                    || string.IsNullOrEmpty(this.cce5892ce084658b175d663664126b37a))
+                if(string.IsNullOrEmpty(this.userName)
+                    || string.IsNullOrEmpty(this.userMachine))
                 {
                     return "(?)";
                 }
                 // Example: login "CORP\jsmith" on machine "PC01" gives "(CORP\jsmith;PC01)".
-                return string.Format(@"({0};{1})", this.cf21f1780484290d996cdb9249f9e9d99, this.cce5892ce084658b175d663664126b37a);
+                return string.Format(@"({0};{1})", this.userName, this.userMachine);
             }
 
             public bool IsServerConnection
@@ -285,7 +286,7 @@ namespace Nornenia.Archive
                 {
                     // Both the login and the machine must be exactly null. Empty strings mark a
                     // user connection with unknown data, not a server connection.
-                    return this.cf21f1780484290d996cdb9249f9e9d99 == null && this.cce5892ce084658b175d663664126b37a == null;
+                    return this.userName == null && this.userMachine == null;
                 }
             }
 
@@ -297,7 +298,7 @@ namespace Nornenia.Archive
             {
                 get
                 {
-                    return this.c8b49656df0b7f64cc38ae56c504b17f8.c9739aa1af340516db02a78610df1e17d;
+                    return this.config.c9739aa1af340516db02a78610df1e17d;
                 }
             }
 
@@ -306,7 +307,7 @@ namespace Nornenia.Archive
                 get
                 {
                     // Static and null-safe: yields null while the static config field is not set.
-                    return cbd7be0005e8a99b88d11f77de3380989?.ConfigHashCode;
+                    return sharedConfig?.ConfigHashCode;
                 }
             }
 
@@ -316,7 +317,7 @@ namespace Nornenia.Archive
                 {
                     // Hash of the config held by this connection. It can differ from the static
                     // ConfigHash once the shared config has been reloaded.
-                    return this.c8b49656df0b7f64cc38ae56c504b17f8?.ConfigHashCode;
+                    return this.config?.ConfigHashCode;
                 }
             }
 
@@ -324,7 +325,7 @@ namespace Nornenia.Archive
             {
                 Nornenia.Archive.NorneniaArchiveConfig.c28c667ba620207e67271b8f80ba3b587 archiveConfig;
                 Nornenia.Archive.NorneniaArchiveConfig.c28c667ba620207e67271b8f80ba3b587.c03caa467233c453495193768fd149b20 unitConfig;
-                this.c8b49656df0b7f64cc38ae56c504b17f8.cbffdd42bd2485f075662c26088207453(archive, unit, out archiveConfig, out unitConfig);
+                this.config.cbffdd42bd2485f075662c26088207453(archive, unit, out archiveConfig, out unitConfig);
 
                 // A unit with no file rule object accepts every file name and size. Rules are only
                 // applied when one is configured.
@@ -384,7 +385,7 @@ namespace Nornenia.Archive
                 {
                     // The list is created lazily and sized to the number of configured archives,
                     // which is the most entries it can hold when keys are archive ids.
-                    c2fb1445bed07e0fe2c4d70788d174172 = new SortedList<short, DBConnectionAndTransation<NorneniaDBConnection>>(this.c8b49656df0b7f64cc38ae56c504b17f8.c32baa1d36a218ac8007d962004ed2107.Count);
+                    c2fb1445bed07e0fe2c4d70788d174172 = new SortedList<short, DBConnectionAndTransation<NorneniaDBConnection>>(this.config.c32baa1d36a218ac8007d962004ed2107.Count);
                 }
                 // An existing entry for the same archive is overwritten without being closed. The
                 // stored connection and transaction are left to the caller to dispose.
@@ -398,7 +399,7 @@ namespace Nornenia.Archive
             {
                 if(c0aee40ee06926e720da74d20e8150677 == null)
                 {
-                    c0aee40ee06926e720da74d20e8150677 = new SortedList<short, DBConnectionAndTransation<DBConnectionLogger>>(this.c8b49656df0b7f64cc38ae56c504b17f8.c32baa1d36a218ac8007d962004ed2107.Count);
+                    c0aee40ee06926e720da74d20e8150677 = new SortedList<short, DBConnectionAndTransation<DBConnectionLogger>>(this.config.c32baa1d36a218ac8007d962004ed2107.Count);
                 }
                 c0aee40ee06926e720da74d20e8150677[archiveId] = new DBConnectionAndTransation<DBConnectionLogger>() { ConnectionaCompatible = dbConnection, Transaction = transaction };
             }
@@ -476,7 +477,7 @@ namespace Nornenia.Archive
                 // The config dictionary is keyed by int, so the short id is widened. An unknown id
                 // throws KeyNotFoundException with the id in the message, not a generic lookup
                 // error.
-                if(!this.c8b49656df0b7f64cc38ae56c504b17f8.c32baa1d36a218ac8007d962004ed2107.TryGetValue((int)archiveId, out archiveConfig))
+                if(!this.config.c32baa1d36a218ac8007d962004ed2107.TryGetValue((int)archiveId, out archiveConfig))
                 {
                     throw new KeyNotFoundException(string.Format(@"Archive with id {0} not found", archiveId));
                 }
@@ -511,16 +512,16 @@ namespace Nornenia.Archive
                 NorneniaArchiveConfig.c28c667ba620207e67271b8f80ba3b587 archiveConfig;
                 NorneniaArchiveConfig.c28c667ba620207e67271b8f80ba3b587 systemArchiveConfig;
 
-                if(!this.c8b49656df0b7f64cc38ae56c504b17f8.c32baa1d36a218ac8007d962004ed2107.TryGetValue((int)archiveId, out archiveConfig))
+                if(!this.config.c32baa1d36a218ac8007d962004ed2107.TryGetValue((int)archiveId, out archiveConfig))
                 {
                     throw new KeyNotFoundException(string.Format(@"Archive with id {0} not found", archiveId));
                 }
                 // A logger connection also needs the config of the archive whose id is read from
                 // the same field as the default archive. If that id is missing from the
                 // dictionary, this throws even when the requested archive exists.
-                if(!this.c8b49656df0b7f64cc38ae56c504b17f8.c32baa1d36a218ac8007d962004ed2107.TryGetValue((int)this.c8b49656df0b7f64cc38ae56c504b17f8.cf6f7d2ceb64d4b0fc93ffd45f17ca9ee, out systemArchiveConfig))
+                if(!this.config.c32baa1d36a218ac8007d962004ed2107.TryGetValue((int)this.config.cf6f7d2ceb64d4b0fc93ffd45f17ca9ee, out systemArchiveConfig))
                 {
-                    throw new KeyNotFoundException(string.Format(@"Archive with id {0} not found", this.c8b49656df0b7f64cc38ae56c504b17f8.cf6f7d2ceb64d4b0fc93ffd45f17ca9ee));
+                    throw new KeyNotFoundException(string.Format(@"Archive with id {0} not found", this.config.cf6f7d2ceb64d4b0fc93ffd45f17ca9ee));
                 }
 
                 // Authorization is checked before either connection method on the archive config
@@ -544,7 +545,7 @@ namespace Nornenia.Archive
             /// </summary>
             public NorneniaDBConnection GetDbConnectionDefaultArchive()
             {
-                return GetDbConnection(this.c8b49656df0b7f64cc38ae56c504b17f8.cf6f7d2ceb64d4b0fc93ffd45f17ca9ee);
+                return GetDbConnection(this.config.cf6f7d2ceb64d4b0fc93ffd45f17ca9ee);
             }
 
             /// <summary>
@@ -552,7 +553,7 @@ namespace Nornenia.Archive
             /// </summary>
             public DBConnectionLogger GetDbConnectionLoggerDefaultArchive(SetupType setupType)
             {
-                return GetDbConnectionLogger(setupType, this.c8b49656df0b7f64cc38ae56c504b17f8.cf6f7d2ceb64d4b0fc93ffd45f17ca9ee);
+                return GetDbConnectionLogger(setupType, this.config.cf6f7d2ceb64d4b0fc93ffd45f17ca9ee);
             }
 
             /// <summary>
@@ -560,7 +561,7 @@ namespace Nornenia.Archive
             /// </summary>
             public DBConnectionLogger GetDbConnectionLoggerDefaultArchive(string customSetupType)
             {
-                return GetDbConnectionLogger(customSetupType, this.c8b49656df0b7f64cc38ae56c504b17f8.cf6f7d2ceb64d4b0fc93ffd45f17ca9ee);
+                return GetDbConnectionLogger(customSetupType, this.config.cf6f7d2ceb64d4b0fc93ffd45f17ca9ee);
             }
 
             /// <summary>
@@ -592,7 +593,7 @@ namespace Nornenia.Archive
             /// </summary>
             public TableNames GetTableName(short archive, short unit)
             {
-                return this.c8b49656df0b7f64cc38ae56c504b17f8.cbffdd42bd2485f075662c26088207453(archive, unit).c8f4fd063d7c3f01a41f764228b40ef48;
+                return this.config.cbffdd42bd2485f075662c26088207453(archive, unit).c8f4fd063d7c3f01a41f764228b40ef48;
             }
 
             /// <summary>
@@ -657,7 +658,7 @@ namespace Nornenia.Archive
             {
                 NorneniaArchiveConfig.c28c667ba620207e67271b8f80ba3b587 archiveConfig;
                 NorneniaArchiveConfig.c28c667ba620207e67271b8f80ba3b587.c03caa467233c453495193768fd149b20 unitConfig;
-                this.c8b49656df0b7f64cc38ae56c504b17f8.cbffdd42bd2485f075662c26088207453(archive, unit, out archiveConfig, out unitConfig);
+                this.config.cbffdd42bd2485f075662c26088207453(archive, unit, out archiveConfig, out unitConfig);
 
                 List<StorageSchemeInfo> schemesToRetrieve = new List<StorageSchemeInfo>();
 
@@ -693,7 +694,7 @@ namespace Nornenia.Archive
                     }
                     else
                     {
-                        foreach(SchemeInfo scheme in this.c16ff5209c6e9a99f4f2baf867396f04f.ListSchemes())
+                        foreach(SchemeInfo scheme in this.hsmFileAccess.ListSchemes())
                         {
                             schemesToRetrieve.Add(new StorageSchemeInfo()
                             {
@@ -706,7 +707,7 @@ namespace Nornenia.Archive
                 }
                 else
                 {
-                    foreach(SchemeInfo scheme in this.c16ff5209c6e9a99f4f2baf867396f04f.ListSchemes())
+                    foreach(SchemeInfo scheme in this.hsmFileAccess.ListSchemes())
                     {
                         schemesToRetrieve.Add(new StorageSchemeInfo()
                         {
@@ -727,7 +728,7 @@ namespace Nornenia.Archive
             {
                 NorneniaArchiveConfig.c28c667ba620207e67271b8f80ba3b587 archiveConfig;
                 NorneniaArchiveConfig.c28c667ba620207e67271b8f80ba3b587.c03caa467233c453495193768fd149b20 unitConfig;
-                this.c8b49656df0b7f64cc38ae56c504b17f8.cbffdd42bd2485f075662c26088207453(archive, unit, out archiveConfig, out unitConfig);
+                this.config.cbffdd42bd2485f075662c26088207453(archive, unit, out archiveConfig, out unitConfig);
 
                 // The value is returned as stored in the unit config; no check is made that a
                 // scheme with this id exists.
@@ -740,7 +741,7 @@ namespace Nornenia.Archive
             public short GetArchiveID(string name)
             {
                 // A negative result means the name was not found. Zero is accepted as a valid id.
-                short archiveID = this.c8b49656df0b7f64cc38ae56c504b17f8.c1250cfe8228f335886766e5630460156(name);
+                short archiveID = this.config.c1250cfe8228f335886766e5630460156(name);
                 if(archiveID < 0)
                 {
                     throw new NorneniaKeyNotFoundException(LangString.CreateOwnRes("The archive {0} could not be found by its name. Check archive.cfg and make sure the entry for FileServer is ok", name));
@@ -755,12 +756,12 @@ namespace Nornenia.Archive
             {
                 // Unit names are only unique within one archive, so the archive id is part of the
                 // lookup. A negative result means not found.
-                short archiveUnitID = this.c8b49656df0b7f64cc38ae56c504b17f8.cec344b10a8bba3c7844096d5fc061772(archiveID, name);
+                short archiveUnitID = this.config.cec344b10a8bba3c7844096d5fc061772(archiveID, name);
                 if(archiveUnitID < 0)
                 {
                     // The archive name in the message is looked up by id, so an archive id that
                     // does not exist can fail here before this exception is built.
-                    throw new NorneniaKeyNotFoundException(LangString.CreateOwnRes("The Archive Unit {0} could not be found within Archive {1}. Check archive.cfg and make sure the UnitName exists in the Archive", name, this.c8b49656df0b7f64cc38ae56c504b17f8.c9eb434a81e2c14cf2983730f119a8126(archiveID).c960af83b80c6711521f676a4680717ca));
+                    throw new NorneniaKeyNotFoundException(LangString.CreateOwnRes("The Archive Unit {0} could not be found within Archive {1}. Check archive.cfg and make sure the UnitName exists in the Archive", name, this.config.c9eb434a81e2c14cf2983730f119a8126(archiveID).c960af83b80c6711521f676a4680717ca));
                 }
                 return archiveUnitID;
             }
@@ -770,7 +771,7 @@ namespace Nornenia.Archive
             /// </summary>
             public string GetArchiveName(short archiveID)
             {
-                return this.c8b49656df0b7f64cc38ae56c504b17f8.c9eb434a81e2c14cf2983730f119a8126(archiveID).c960af83b80c6711521f676a4680717ca;
+                return this.config.c9eb434a81e2c14cf2983730f119a8126(archiveID).c960af83b80c6711521f676a4680717ca;
             }
 
             /// <summary>
@@ -780,7 +781,7 @@ namespace Nornenia.Archive
             {
                 NorneniaArchiveConfig.c28c667ba620207e67271b8f80ba3b587 archiveConfig;
                 NorneniaArchiveConfig.c28c667ba620207e67271b8f80ba3b587.c03caa467233c453495193768fd149b20 unitConfig;
-                this.c8b49656df0b7f64cc38ae56c504b17f8.cbffdd42bd2485f075662c26088207453(archiveID, unitID, out archiveConfig, out unitConfig);
+                this.config.cbffdd42bd2485f075662c26088207453(archiveID, unitID, out archiveConfig, out unitConfig);
                 return unitConfig.c960af83b80c6711521f676a4680717ca;
             }
 
@@ -791,7 +792,7 @@ namespace Nornenia.Archive
             {
                 // The archive check is made first, so when both names are wrong, only the archive
                 // error is reported.
-                this.c8b49656df0b7f64cc38ae56c504b17f8.c046d08634e33248f6581595d817c7955(archiveName, archiveUnit, out archiveID, out archiveUnitID);
+                this.config.c046d08634e33248f6581595d817c7955(archiveName, archiveUnit, out archiveID, out archiveUnitID);
 
                 if(archiveID < 0)
                 {

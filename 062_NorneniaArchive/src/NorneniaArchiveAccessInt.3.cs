@@ -33,9 +33,9 @@ namespace Nornenia.Archive
             /// </summary>
             internal static void Reload(string fileName, bool watch, bool useSingleDb, bool isBackendNoDb, NorneniaDBConnection conn = null, IDbTransaction transaction = null)
             {
-                c97b7c7fd22f323b66c62cfa0180ce662.Info("Start of archive reloading configuration with hash code: " + (cbd7be0005e8a99b88d11f77de3380989 == null ? null : cbd7be0005e8a99b88d11f77de3380989.ConfigHashCode) + ".");
+                log.Info("Start of archive reloading configuration with hash code: " + (sharedConfig == null ? null : sharedConfig.ConfigHashCode) + ".");
 
-                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Reload"))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, "Reload"))
                 {
                     NorneniaArchiveConfigSection.DBConnectionSettings currDBConnection = null;
                     // The current connection settings are captured before the configuration is
@@ -43,37 +43,37 @@ namespace Nornenia.Archive
                     // captured when a compiled output transform exists for the current output
                     // format; otherwise currDBConnection stays null and the comparison at the end
                     // runs against null.
-                    if (cbd7be0005e8a99b88d11f77de3380989 != null && cbd7be0005e8a99b88d11f77de3380989.TransOutXslCompiled.ContainsKey((int)cbd7be0005e8a99b88d11f77de3380989.OutTransFormat))
-                        currDBConnection = cbd7be0005e8a99b88d11f77de3380989.NewDBConnection();
+                    if (sharedConfig != null && sharedConfig.TransOutXslCompiled.ContainsKey((int)sharedConfig.OutTransFormat))
+                        currDBConnection = sharedConfig.NewDBConnection();
 
                     // Must be locked to prevent threads inside RECAPTURE overlapping PLUG INs
                     lock (ced2a660c411e1b1ca731f851746f93d6)
                     {
                         // The previous loader is unloaded first so that it stops watching before
                         // it is reused or replaced.
-                        if (ca9c53a5ac5015cae4eef25cf7d94dee8 != null)
-                            ca9c53a5ac5015cae4eef25cf7d94dee8.Unload();
+                        if (configLoader != null)
+                            configLoader.Unload();
 
                         NorneniaConfigSection newNorneniaConfigSection;
                         if (watch)
                         {
                             // The loader and its ConfigChanged subscription are created only once,
                             // so repeated watched reloads do not attach the handler again.
-                            if (ca9c53a5ac5015cae4eef25cf7d94dee8 == null)
+                            if (configLoader == null)
                             {
                                 // Create new ConfigLoader
-                                ca9c53a5ac5015cae4eef25cf7d94dee8 = new NorneniaConfigLoader();
+                                configLoader = new NorneniaConfigLoader();
                                 // Register an event so I can reload the configuration when the config file changes
-                                ca9c53a5ac5015cae4eef25cf7d94dee8.ConfigChanged += OnConfigModified;
+                                configLoader.ConfigChanged += OnConfigModified;
                             }
-                            newNorneniaConfigSection = ca9c53a5ac5015cae4eef25cf7d94dee8.LoadAndWatch(fileName);
+                            newNorneniaConfigSection = configLoader.LoadAndWatch(fileName);
                         }
                         else
                         {
                             // Without watching, a new loader is made on every call and no change
                             // event is registered.
-                            ca9c53a5ac5015cae4eef25cf7d94dee8 = new NorneniaConfigLoader();
-                            newNorneniaConfigSection = ca9c53a5ac5015cae4eef25cf7d94dee8.Load(fileName);
+                            configLoader = new NorneniaConfigLoader();
+                            newNorneniaConfigSection = configLoader.Load(fileName);
                         }
 
                         // Load also initializes the database for the new configuration, using the
@@ -82,7 +82,7 @@ namespace Nornenia.Archive
                         var newDBConnection = NewConfig.NewDBConnection();
                         // The new configuration must be stored before Reset runs, because
                         // InitPlugins reads it to build the plug-in context and connections.
-                        cbd7be0005e8a99b88d11f77de3380989 = NewConfig;
+                        sharedConfig = NewConfig;
 
                         // Create new empty fields
                         c9402e4e639be96a0659fd1177ed21dc6 = new Dictionary<string, XslCompiledTransform>();
@@ -109,7 +109,7 @@ namespace Nornenia.Archive
                     }
                 }
 
-                c97b7c7fd22f323b66c62cfa0180ce662.Info("End of archive reloading configuration with hash code: " + cbd7be0005e8a99b88d11f77de3380989?.ConfigHashCode + ".");
+                log.Info("End of archive reloading configuration with hash code: " + sharedConfig?.ConfigHashCode + ".");
             }
 
             /// <summary>
@@ -135,17 +135,17 @@ namespace Nornenia.Archive
                     return Assembly.Load("cyroRel.Audit");
 
                 // Try to resolve legacy plugins if there are any
-                if (cb1a1535f53019a94e144812c455c7fe2 != null)
+                if (pluginContext != null)
                 {
-                    if (!string.IsNullOrEmpty(cb1a1535f53019a94e144812c455c7fe2.PluginDirectory))
+                    if (!string.IsNullOrEmpty(pluginContext.PluginDirectory))
                     {
-                        if (!string.IsNullOrEmpty(cda532263e81997afcf314fd4c9083c68))
+                        if (!string.IsNullOrEmpty(bridgePath))
                         {
                             // A rooted module path is used as is; a relative one is taken under
                             // the plug-in directory.
-                            string baseDir = Path.IsPathRooted(cda532263e81997afcf314fd4c9083c68)
-                                ? cda532263e81997afcf314fd4c9083c68
-                                : Path.Combine(cb1a1535f53019a94e144812c455c7fe2.PluginDirectory, cda532263e81997afcf314fd4c9083c68);
+                            string baseDir = Path.IsPathRooted(bridgePath)
+                                ? bridgePath
+                                : Path.Combine(pluginContext.PluginDirectory, bridgePath);
 
                             // The requested name is mapped to the name of its newer file, and that
                             // file is loaded only if it exists in the module folder.
@@ -175,25 +175,25 @@ namespace Nornenia.Archive
                 {
                     FrameworkRuntime currRuntime = PluginManager.GetCurrentRuntime();
 
-                    foreach (Plugin plugin_plugin_current in PluginManager.GetPluginsNoDbChange(conn, cb1a1535f53019a94e144812c455c7fe2).Values)
+                    foreach (Plugin plugin_plugin_current in PluginManager.GetPluginsNoDbChange(conn, pluginContext).Values)
                     {
-                        c97b7c7fd22f323b66c62cfa0180ce662.DebugFormat("GetPlugins: searching plugins with given ID {0} / {1}, active: {2}, {3}", plugin_plugin_current.Name, plugin_plugin_current.ID, plugin_plugin_current.Active, plugin_plugin_current.Runtime);
+                        log.DebugFormat("GetPlugins: searching plugins with given ID {0} / {1}, active: {2}, {3}", plugin_plugin_current.Name, plugin_plugin_current.ID, plugin_plugin_current.Active, plugin_plugin_current.Runtime);
 
                         // A module whose runtime does not match is only logged and skipped, even
                         // when it is active.
                         if (!plugin_plugin_current.IsRuntimeCompatible(currRuntime))
-                            c97b7c7fd22f323b66c62cfa0180ce662.DebugFormat("Plugin cannot be loaded into runtime {3}: {0} / {1}, active: {2}, {3}", plugin_plugin_current.Name, plugin_plugin_current.ID, plugin_plugin_current.Active, plugin_plugin_current.Runtime, currRuntime);
+                            log.DebugFormat("Plugin cannot be loaded into runtime {3}: {0} / {1}, active: {2}, {3}", plugin_plugin_current.Name, plugin_plugin_current.ID, plugin_plugin_current.Active, plugin_plugin_current.Runtime, currRuntime);
 
                         else if (plugin_plugin_current.Active)
                         {
                             // When no path is stored, a default is built. Example: Name "Foo", ID
                             // 3 in directory D gives D\Foo_plugin3.
                             if (string.IsNullOrEmpty(plugin_plugin_current.Path))
-                                plugin_plugin_current.Path = Path.Combine(cb1a1535f53019a94e144812c455c7fe2.PluginDirectory, plugin_plugin_current.Name + "_plugin" + plugin_plugin_current.ID);
+                                plugin_plugin_current.Path = Path.Combine(pluginContext.PluginDirectory, plugin_plugin_current.Name + "_plugin" + plugin_plugin_current.ID);
 
                             // The resolver reads this field to find dependency files of the module
                             // now being loaded; it is cleared in finally.
-                            cda532263e81997afcf314fd4c9083c68 = plugin_plugin_current.Path;
+                            bridgePath = plugin_plugin_current.Path;
 
                             Plugin_plugin_copy newPluginCopy = new Plugin_plugin_copy();
                             newPluginCopy._plugin = plugin_plugin_current;
@@ -208,21 +208,21 @@ namespace Nornenia.Archive
                             }
                             catch (Exception ex)
                             {
-                                c97b7c7fd22f323b66c62cfa0180ce662.Error(string.Format("Plugin {0} / {1} is not compatible with this version of application => discarding it.", plugin_plugin_current.Name, plugin_plugin_current.ID), ex);
+                                log.Error(string.Format("Plugin {0} / {1} is not compatible with this version of application => discarding it.", plugin_plugin_current.Name, plugin_plugin_current.ID), ex);
                                 GetData(conn, null, plugin_plugin_current, newPluginCopy, true);
                             }
 
                             // A module with no instances is still cached; only an error is logged.
                             if (newPluginCopy._objPlugins.Count == 0)
-                                c97b7c7fd22f323b66c62cfa0180ce662.Error(string.Format("There are no instances of plugin {0}", plugin_plugin_current.Name));
+                                log.Error(string.Format("There are no instances of plugin {0}", plugin_plugin_current.Name));
 
-                            c97b7c7fd22f323b66c62cfa0180ce662.DebugFormat("GetPlugins: Setting HotRefreshFilePath for plug-in with given Name {0}, Id {1} to {2}", plugin_plugin_current.Name, plugin_plugin_current.ID, plugin_plugin_current.ConfigFile);
+                            log.DebugFormat("GetPlugins: Setting HotRefreshFilePath for plug-in with given Name {0}, Id {1} to {2}", plugin_plugin_current.Name, plugin_plugin_current.ID, plugin_plugin_current.ConfigFile);
                             newPluginCopy._HotRefreshFilePath = plugin_plugin_current.ConfigFile;
 
                             newPluginCopy._otherFilesOnly = new List<string>();
                             foreach (PluginFile p_plugin in plugin_plugin_current.OtherFilesOnly)
                             {
-                                c97b7c7fd22f323b66c62cfa0180ce662.DebugFormat("GetPlugins: Adding file that will not be hot-refreshed for plug-in with given Name {0}, Id {1}: {2}", plugin_plugin_current.Name, plugin_plugin_current.ID, p_plugin.FileFullname);
+                                log.DebugFormat("GetPlugins: Adding file that will not be hot-refreshed for plug-in with given Name {0}, Id {1}: {2}", plugin_plugin_current.Name, plugin_plugin_current.ID, p_plugin.FileFullname);
                                 newPluginCopy._otherFilesOnly.Add(p_plugin.FileFullname);
                             }
 
@@ -241,7 +241,7 @@ namespace Nornenia.Archive
                 }
                 finally
                 {
-                    cda532263e81997afcf314fd4c9083c68 = null;
+                    bridgePath = null;
                     AppDomain.CurrentDomain.AssemblyResolve -= ResolveHandler;
                 }
             }
@@ -254,15 +254,15 @@ namespace Nornenia.Archive
             {
                 try
                 {
-                    plugin_plugin_current.Load(conn, transaction, cb1a1535f53019a94e144812c455c7fe2, doNotFailOnMissingPlugInObject);
+                    plugin_plugin_current.Load(conn, transaction, pluginContext, doNotFailOnMissingPlugInObject);
 
-                    foreach (string pluginClass in plugin_plugin_current.GetAvailableTypes(conn, cb1a1535f53019a94e144812c455c7fe2, true, typeof(Nornenia.Archive.API.IPlugIn)))
+                    foreach (string pluginClass in plugin_plugin_current.GetAvailableTypes(conn, pluginContext, true, typeof(Nornenia.Archive.API.IPlugIn)))
                         newPluginCopy._objPlugins.Add(plugin_plugin_current.GetObject<Nornenia.Archive.API.IPlugIn>(pluginClass));
 
                 }
                 catch (Exception ex)
                 {
-                    c97b7c7fd22f323b66c62cfa0180ce662.Warn("[CyroRel Error] Unable to get data from the plug-in " + plugin_plugin_current.Name + ", Path: " + plugin_plugin_current.Path, ex);
+                    log.Warn("[CyroRel Error] Unable to get data from the plug-in " + plugin_plugin_current.Name + ", Path: " + plugin_plugin_current.Path, ex);
                     throw;
                 }
             }
@@ -280,7 +280,7 @@ namespace Nornenia.Archive
                     return;
 
                 // The plugin context might already be initialized in case Reload() has been called before this method
-                if (cb1a1535f53019a94e144812c455c7fe2 == null)
+                if (pluginContext == null)
                 {
                     // Determine the plugin directory: it is the parent of the current archive directory
                     string pluginDirectory = "Unknown";
@@ -296,11 +296,11 @@ namespace Nornenia.Archive
                             pluginDirectory = pluginDirectory.Substring(0, pluginDirectory.Length - 4); // Remove '\bin' part at the end
                         pluginDirectory = Path.Combine(pluginDirectory, "plugin");
 
-                        c97b7c7fd22f323b66c62cfa0180ce662.Info("[CyroRel] Using plug-in directory: " + pluginDirectory);
-                        cb1a1535f53019a94e144812c455c7fe2 = new PluginContext(cbd7be0005e8a99b88d11f77de3380989.NewDBConnection().Name, string.Empty, pluginDirectory);
+                        log.Info("[CyroRel] Using plug-in directory: " + pluginDirectory);
+                        pluginContext = new PluginContext(sharedConfig.NewDBConnection().Name, string.Empty, pluginDirectory);
                         c932babf816e8d5d671ba953dfd43c976 = new Dictionary<int, Plugin_plugin_copy>();
 
-                        using (DBConnectionLogger dbConnectionLogger = cbd7be0005e8a99b88d11f77de3380989.NewDBConnection().CreateConnectionLogger(SetupType.DataBackend, cbd7be0005e8a99b88d11f77de3380989.NewDBConnection()))
+                        using (DBConnectionLogger dbConnectionLogger = sharedConfig.NewDBConnection().CreateConnectionLogger(SetupType.DataBackend, sharedConfig.NewDBConnection()))
                         {
                             // The first time we only need to select the plugins from the db, no need to create a new connection and transaction.
                             try
@@ -314,7 +314,7 @@ namespace Nornenia.Archive
                             {
                                 using (var norneniaContextLogger = dbConnectionLogger.CreateContextLogger())
                                 {
-                                    PluginManager.UpdateTables(norneniaContextLogger, cb1a1535f53019a94e144812c455c7fe2);
+                                    PluginManager.UpdateTables(norneniaContextLogger, pluginContext);
                                     LoadPlugins(dbConnectionLogger);
                                 }
                             }
@@ -330,12 +330,12 @@ namespace Nornenia.Archive
                                 var newObjPluginV2 = newObjPlugin as IPlugIn2;
                                 if (newObjPluginV2 != null)
                                 {
-                                    c97b7c7fd22f323b66c62cfa0180ce662.DebugFormat("Auto-starting plug-in implementing {0} - Name:{1}, ID:{2}", typeof(Nornenia.Archive.API.IPlugIn2).Name, newPluginCopy?._plugin.Name, newPluginCopy?._plugin.ID);
+                                    log.DebugFormat("Auto-starting plug-in implementing {0} - Name:{1}, ID:{2}", typeof(Nornenia.Archive.API.IPlugIn2).Name, newPluginCopy?._plugin.Name, newPluginCopy?._plugin.ID);
                                     newObjPluginV2.Start(Single, newPluginCopy._HotRefreshFilePath, newPluginCopy._otherFilesOnly);
                                 }
                                 else
                                 {
-                                    c97b7c7fd22f323b66c62cfa0180ce662.DebugFormat("Auto-starting plug-in not implementing {0} - Name:{1}, ID:{2}", typeof(Nornenia.Archive.API.IPlugIn2).Name, newPluginCopy?._plugin.Name, newPluginCopy?._plugin.ID);
+                                    log.DebugFormat("Auto-starting plug-in not implementing {0} - Name:{1}, ID:{2}", typeof(Nornenia.Archive.API.IPlugIn2).Name, newPluginCopy?._plugin.Name, newPluginCopy?._plugin.ID);
                                     newObjPlugin.Start(Single);
                                 }
                             }
@@ -348,7 +348,7 @@ namespace Nornenia.Archive
                     }
                     catch (Exception ex)
                     {
-                        c97b7c7fd22f323b66c62cfa0180ce662.Error("Unable to initialize plug-ins (Current plugin folder is: " + pluginDirectory + ")", ex);
+                        log.Error("Unable to initialize plug-ins (Current plugin folder is: " + pluginDirectory + ")", ex);
                         throw;
                     }
                 }
@@ -375,11 +375,11 @@ namespace Nornenia.Archive
             {
                 // Everything below runs under the writer lock, including the reload done by
                 // InitPlugins, so readers never see a half-built cache.
-                c664e32a204b8ae4ecbf29ee282695256.AcquireWriterLock(caeb32ce2195ab099feaed5995f3a3e36);
+                readerWriterLock.AcquireWriterLock(sc_iLockTimeout);
 
                 try
                 {
-                    using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Reset"))
+                    using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, "Reset"))
                     {
                         //
                         // Stops plug-ins, frees all cached objects
@@ -393,7 +393,7 @@ namespace Nornenia.Archive
                         {
                             foreach (Plugin_plugin_copy newPluginCopy in c932babf816e8d5d671ba953dfd43c976.Values)
                             {
-                                c97b7c7fd22f323b66c62cfa0180ce662.DebugFormat("Stopping plug-in Name:{0}, ID:{1}", newPluginCopy?._plugin.Name, newPluginCopy?._plugin.ID);
+                                log.DebugFormat("Stopping plug-in Name:{0}, ID:{1}", newPluginCopy?._plugin.Name, newPluginCopy?._plugin.ID);
                                 newPluginCopy._objPlugins.ForEach(p => p.Stop());
                                 newPluginCopy._plugin.Stop();
                             }
@@ -401,7 +401,7 @@ namespace Nornenia.Archive
 
                         // Clearing the context and the cache is what makes InitPlugins load
                         // everything again; without it InitPlugins would return early.
-                        cb1a1535f53019a94e144812c455c7fe2 = null;
+                        pluginContext = null;
                         c932babf816e8d5d671ba953dfd43c976 = null;
 
                         // Initialize new data - lazy loading - needed when configuration has changed
@@ -412,7 +412,7 @@ namespace Nornenia.Archive
                 }
                 finally
                 {
-                    c664e32a204b8ae4ecbf29ee282695256.ReleaseWriterLock();
+                    readerWriterLock.ReleaseWriterLock();
                 }
             }
 
@@ -426,7 +426,7 @@ namespace Nornenia.Archive
                 EventArgs e
             )
             {
-                c664e32a204b8ae4ecbf29ee282695256.AcquireWriterLock(caeb32ce2195ab099feaed5995f3a3e36);
+                readerWriterLock.AcquireWriterLock(sc_iLockTimeout);
                 try
                 {
                     Plugin oldPlugin = sender as Plugin;
@@ -439,7 +439,7 @@ namespace Nornenia.Archive
                 }
                 finally
                 {
-                    c664e32a204b8ae4ecbf29ee282695256.ReleaseWriterLock();
+                    readerWriterLock.ReleaseWriterLock();
                 }
             }
 
@@ -453,7 +453,7 @@ namespace Nornenia.Archive
                 EventArgs e
             )
             {
-                c664e32a204b8ae4ecbf29ee282695256.AcquireWriterLock(caeb32ce2195ab099feaed5995f3a3e36);
+                readerWriterLock.AcquireWriterLock(sc_iLockTimeout);
                 try
                 {
                     Plugin oldPlugin = sender as Plugin;
@@ -464,9 +464,9 @@ namespace Nornenia.Archive
                         if (c932babf816e8d5d671ba953dfd43c976.TryGetValue(oldPlugin.ID, out oldPlugin_copy))
                         {
                             oldPlugin_copy._objPlugins = new List<Nornenia.Archive.API.IPlugIn>();
-                            using (NorneniaDBConnection conn = cbd7be0005e8a99b88d11f77de3380989.NewDBConnection().NewConnection())
+                            using (NorneniaDBConnection conn = sharedConfig.NewDBConnection().NewConnection())
                             {
-                                foreach (string pluginClass in oldPlugin.GetAvailableTypes(conn, cb1a1535f53019a94e144812c455c7fe2, true, typeof(Nornenia.Archive.API.IPlugIn)))
+                                foreach (string pluginClass in oldPlugin.GetAvailableTypes(conn, pluginContext, true, typeof(Nornenia.Archive.API.IPlugIn)))
                                     oldPlugin_copy._objPlugins.Add(oldPlugin.GetObject<Nornenia.Archive.API.IPlugIn>(pluginClass));
                             }
                         }
@@ -474,7 +474,7 @@ namespace Nornenia.Archive
                 }
                 finally
                 {
-                    c664e32a204b8ae4ecbf29ee282695256.ReleaseWriterLock();
+                    readerWriterLock.ReleaseWriterLock();
                 }
             }
 
@@ -484,7 +484,7 @@ namespace Nornenia.Archive
             /// </summary>
             internal static NorneniaArchiveConfigSection Load(string fileName, bool isBackendNoDb, NorneniaDBConnection conn = null, IDbTransaction transaction = null)
             {
-                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Load"))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, "Load"))
                 {
                     NorneniaConfigLoader configLoader = new NorneniaConfigLoader();
                     NorneniaConfigSection configSection = configLoader.Load(fileName, false);
@@ -492,9 +492,9 @@ namespace Nornenia.Archive
                     // A loader path that differs from fileName means the loader used its default
                     // file, and this is logged.
                     if (fileName == configLoader.FilePath)
-                        c97b7c7fd22f323b66c62cfa0180ce662.Info(string.Format("Loading archive configuration from file {0}.", configLoader.FilePath));
+                        log.Info(string.Format("Loading archive configuration from file {0}.", configLoader.FilePath));
                     else
-                        c97b7c7fd22f323b66c62cfa0180ce662.Info(string.Format("Loading archive configuration from default file {0}.", configLoader.FilePath));
+                        log.Info(string.Format("Loading archive configuration from default file {0}.", configLoader.FilePath));
 
                     // A missing section is a FileNotFoundException when the default file was used,
                     // and a ConfigurationErrorsException otherwise.
@@ -506,7 +506,7 @@ namespace Nornenia.Archive
                         throw new ConfigurationErrorsException(string.Format("Configuration section {0} could not be loaded from {1}.", NorneniaConfigSection.SectionName, string.IsNullOrEmpty(configLoader.FilePath) ? "application configuration" : configLoader.FilePath));
                     }
 
-                    NorneniaArchiveConfigSection newConfig = NorneniaArchiveConfigSection.Create(configSection, isBackendNoDb, c97b7c7fd22f323b66c62cfa0180ce662);
+                    NorneniaArchiveConfigSection newConfig = NorneniaArchiveConfigSection.Create(configSection, isBackendNoDb, log);
                     InitializeDatabase(newConfig, conn, transaction);
                     return newConfig;
                 }

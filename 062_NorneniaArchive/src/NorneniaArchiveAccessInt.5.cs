@@ -19,7 +19,7 @@ namespace Nornenia.Archive
                 bool parentOnly = false,
                 string newDocId = null)
             {
-                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, NorneniaArchiveMessageStrings.MessageNr(NorneniaArchiveMessageStrings.STOPWATCH_Archive), annotation.Eid.Archive, annotation.Eid.ArchiveUnit))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, NorneniaArchiveMessageStrings.MessageNr(NorneniaArchiveMessageStrings.STOPWATCH_Archive), annotation.Eid.Archive, annotation.Eid.ArchiveUnit))
                 {
                     using (DisposableStreamList streams = new DisposableStreamList())
                     {
@@ -242,12 +242,12 @@ namespace Nornenia.Archive
                 // The leading 0 replaces the first EID component, so the path depends only on
                 // archive, archive unit and document ID.
                 var ps = new EID(0, eid.Archive, eid.ArchiveUnit, eid.DocID);
-                var res = Path.Combine(PathEncoder.Encode(cb432a89bb7bacf79d28e95ec85165acd), ps.PathFormat());
+                var res = Path.Combine(PathEncoder.Encode(userName), ps.PathFormat());
                 return res;
             }
             private string GetArchiveUnitAndDirForPath()
             {
-                return PathEncoder.Encode(cb432a89bb7bacf79d28e95ec85165acd);
+                return PathEncoder.Encode(userName);
             }
             /// <summary>
             /// Zum Shelven darf eine FileId nicht neu erzeugt und es dürfen nicht die Files in den Pfad, welcher durch FileId festgelegt ist,
@@ -261,7 +261,7 @@ namespace Nornenia.Archive
             {
                 // The copy goes under the temporary ID directly in the shelved store. It is not
                 // placed at a path derived from a FileId.
-                FileStream ostr = new FileStream(Path.Combine(c8b49656df0b7f64cc38ae56c504b17f8.ShelvedStoreDirectory, temporaryFileId), FileMode.Create);
+                FileStream ostr = new FileStream(Path.Combine(config.ShelvedStoreDirectory, temporaryFileId), FileMode.Create);
                 using (ostr)
                 {
                     Md5Value md5c = Nornenia.Utils.Helper.CopyWithMD5(current.ClientFile, ostr);
@@ -295,7 +295,7 @@ namespace Nornenia.Archive
                 }
                 else
                 {
-                    currentPath = Path.Combine(c8b49656df0b7f64cc38ae56c504b17f8.ShelvedStoreDirectory, GetArchiveUnitAndDirForPath(eid));
+                    currentPath = Path.Combine(config.ShelvedStoreDirectory, GetArchiveUnitAndDirForPath(eid));
                 }
                 // A missing folder is skipped silently.
                 if (currentPath != null && Directory.Exists(currentPath))
@@ -338,11 +338,11 @@ namespace Nornenia.Archive
                         // only logged at Info level, every other failure at Warn.
                         if (e.HResult == -2147024751) //0x80070091
                         {
-                            c97b7c7fd22f323b66c62cfa0180ce662.Info(string.Format(NorneniaArchiveMessageStrings.LOG_DirectoryNotDeletedContentsDeleted, eid, currentPath), e);
+                            log.Info(string.Format(NorneniaArchiveMessageStrings.LOG_DirectoryNotDeletedContentsDeleted, eid, currentPath), e);
                         }
                         else
                         {
-                            c97b7c7fd22f323b66c62cfa0180ce662.Warn(string.Format(NorneniaArchiveMessageStrings.LOG_DirectoryNotDeletedContentsDeleted, eid, currentPath), e);
+                            log.Warn(string.Format(NorneniaArchiveMessageStrings.LOG_DirectoryNotDeletedContentsDeleted, eid, currentPath), e);
                         }
                         // The contents are already gone at this point, so a failed delete of the
                         // directory itself is reported through the return value and is not
@@ -368,7 +368,7 @@ namespace Nornenia.Archive
                     if (pfi.Id.IsShelved())
                     {
                         FileIdSheleved id = (FileIdSheleved)pfi.Id.OtherID;
-                        Stream ostr = new FileStream(Path.Combine(c8b49656df0b7f64cc38ae56c504b17f8.ShelvedStoreDirectory, id.FilePath), FileMode.Open, FileAccess.Read);
+                        Stream ostr = new FileStream(Path.Combine(config.ShelvedStoreDirectory, id.FilePath), FileMode.Open, FileAccess.Read);
                         pfi.ChangeClientFile(ostr, ostr.Length, id.Md5);
                         streams.Add(ostr);
                     }

@@ -8,8 +8,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using static Nornenia.DB.DBAccess;
-using Nornenia.DB.DBAccess.Aux;
-using Nornenia.DB.DBAccess.DataClasses;
 using Nornenia.Match;
 using Nornenia.Plugins;
 using Nornenia.Utils;
@@ -92,9 +90,9 @@ namespace Nornenia.Archive
 			{
 				get
 				{
-					if (!string.IsNullOrEmpty(cf21f1780484290d996cdb9249f9e9d99))
+					if (!string.IsNullOrEmpty(userName))
 					{
-						return cf21f1780484290d996cdb9249f9e9d99;
+						return userName;
 					}
 					
 					return Translator.GetString(70421);
@@ -105,9 +103,9 @@ namespace Nornenia.Archive
 			{
 				get
 				{
-					if (!string.IsNullOrEmpty(cce5892ce084658b175d663664126b37a))
+					if (!string.IsNullOrEmpty(userMachine))
 					{
-						return cce5892ce084658b175d663664126b37a;
+						return userMachine;
 					}
 					
 					return Translator.GetString(70421);

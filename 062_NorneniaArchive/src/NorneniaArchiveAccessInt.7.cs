@@ -121,14 +121,14 @@ namespace Nornenia.Archive
             {
                
                 doc.LastModifiedDate = DateTime.Now;
-                doc.LastModifiedUser = cb432a89bb7bacf79d28e95ec85165acd;
-                doc.LastModifiedMachine = ca4ca075f446a6ad6e60ea1060e391597;
+                doc.LastModifiedUser = userName;
+                doc.LastModifiedMachine = userMachine;
                 doc.LastModifiedId = UserIdOrNull;
 
                 if (docCreation == true)
                 {
                     doc.CheckOutStatus = CheckOutStatus.ReadWrite;
-                    doc.Creator = cb432a89bb7bacf79d28e95ec85165acd;
+                    doc.Creator = userName;
 
                     // A creation date that is already set is kept; only the default value is
                     // replaced by the modification time.
@@ -141,8 +141,8 @@ namespace Nornenia.Archive
                 else
                 {
                     doc.CheckOutStatus = CheckOutStatus.Lock;
-                    doc.CheckOutUser = cf21f1780484290d996cdb9249f9e9d99;
-                    doc.CheckOutMachine = cce5892ce084658b175d663664126b37a;
+                    doc.CheckOutUser = userName;
+                    doc.CheckOutMachine = userMachine;
 
                     // A shelved version keeps its document version; content versions are raised
                     // separately further down.
@@ -400,7 +400,7 @@ namespace Nornenia.Archive
             /// </summary>
             private void UpdateFileId(AfterContentLoadedInfo fileDataStorage, EID document, ICollection<IContent> files, int fileNameCodes, DateTime? lastModifiedDate, int filterChartSize, IList<FileID> fileIds)
             {
-                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, NorneniaArchiveAccessClient.Translate(70844), new Object[] { fileDataStorage.Storages, files.Count }))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, NorneniaArchiveAccessClient.Translate(70844), new Object[] { fileDataStorage.Storages, files.Count }))
                 {
                     try
                     {
@@ -459,7 +459,7 @@ namespace Nornenia.Archive
                     }
                     catch (Exception ex)
                     {
-                        c97b7c7fd22f323b66c62cfa0180ce662.Error(string.Format(NorneniaArchiveAccessClient.Translate(70875), document), ex);
+                        log.Error(string.Format(NorneniaArchiveAccessClient.Translate(70875), document), ex);
                         RollbackPre(fileDataStorage, fileIds);
                         throw;
                     }
@@ -495,7 +495,7 @@ namespace Nornenia.Archive
 
                 // The duplicate-check properties are written only when duplicate checking is
                 // enabled.
-                if (c8b49656df0b7f64cc38ae56c504b17f8.UseDupFileCheck)
+                if (config.UseDupFileCheck)
                 {
                     SetUserProp(file.UserProps, NorneniaArchiveAccessClient.Translate(70958),
                                NorneniaArchiveAccessClient.Translate(70339));

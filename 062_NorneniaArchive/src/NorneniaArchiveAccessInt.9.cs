@@ -48,11 +48,11 @@ namespace Nornenia.Archive
             {
                 if (ArchType == -1)
                 {
-                    if (string.IsNullOrEmpty(c8b49656df0b7f64cc38ae56c504b17f8.SessionKey))
+                    if (string.IsNullOrEmpty(config.SessionKey))
                         throw new ArgumentException("ci_CurrentAction.SessionKey is null or empty, but ArchType is " + (-1).ToString() + ". Calling Client must use BeginSave before.", "ArchType");
                     if (!context.EnvironmentInfo.usevfs)
                         throw new ArgumentException("m_Parent.EnvironmentInfo.usevfs is true, but ArchType is " + (-1).ToString() + ". Calling Client must use BeginSave before.", "ArchType");
-                    var fileId = c4f9bb1476172610cb0850cc9731c7a3a.SaveFile(eid, extern_filename, file);
+                    var fileId = localStorageAccess.SaveFile(eid, extern_filename, file);
                     file.SetServerFile(fileId.otherID);
                 }
                 else if (context.EnvironmentInfo.HybridStoreEnabled
@@ -65,7 +65,7 @@ namespace Nornenia.Archive
                 }
                 else
                 {
-                    c16ff5209c6e9a99f4f2baf867396f04f.SaveFile(file, (int)ArchType, fileNum);
+                    hsmFileAccess.SaveFile(file, (int)ArchType, fileNum);
                 }
 
             }
@@ -80,7 +80,7 @@ namespace Nornenia.Archive
                     if (source.FileID.HsmID != 0 && ArchType > 0 && context.EnvironmentInfo.UsingStorageType == 0)
                     {
                         // ha volt archivum fajl akkor azt hasznaljuk forrasnak
-                        dest.SetServerFile(c16ff5209c6e9a99f4f2baf867396f04f.DuplicateFile(source.FileID.HsmID, dest, ArchType, fileNum).HsmID);
+                        dest.SetServerFile(hsmFileAccess.DuplicateFile(source.FileID.HsmID, dest, ArchType, fileNum).HsmID);
                     }
                     else
                     {
@@ -134,9 +134,9 @@ namespace Nornenia.Archive
                 if (string.IsNullOrEmpty(param))
                     param = "unit.xml";
 
-                if (c97b7c7fd22f323b66c62cfa0180ce662.IsInfoEnabled)
+                if (log.IsInfoEnabled)
                 {
-                    c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("Get_XslCompiledTransformation_PathFunction started for XSL {0}.", param);
+                    log.InfoFormat("Get_XslCompiledTransformation_PathFunction started for XSL {0}.", param);
                 }
 
                 XslCompiledTransform retval;
@@ -144,12 +144,12 @@ namespace Nornenia.Archive
                 {
                     if (!c9402e4e639be96a0659fd1177ed21dc6.TryGetValue(param, out retval))
                     {
-                        using (var stopWatch = NorneniaStopWatchWrapper.Create(c86971bc67b94f73d2fa7f760c10477e0, "NorneniaArchive.XslTransform",
+                        using (var stopWatch = NorneniaStopWatchWrapper.Create(s_swLog, "NorneniaArchive.XslTransform",
                                                                             new object[] { param }))
                         {
-                            if (c97b7c7fd22f323b66c62cfa0180ce662.IsInfoEnabled)
+                            if (log.IsInfoEnabled)
                             {
-                                c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("Get_XslCompiledTransformation_PathFunction started for XSL {0}. First time this XSL will load, then stored in memory cache.",
+                                log.InfoFormat("Get_XslCompiledTransformation_PathFunction started for XSL {0}. First time this XSL will load, then stored in memory cache.",
                                                      param);
                             }
                             retval = new XslCompiledTransform();
@@ -158,7 +158,7 @@ namespace Nornenia.Archive
                             var setXslt = new XsltSettings();
                             setXslt.EnableDocumentFunction = true;
                             setXslt.EnableScript = true;
-                            using (XmlReader reader = XmlReader.Create(GetXslFilePath(c8b49656df0b7f64cc38ae56c504b17f8.CustomXslMode, param), settings))
+                            using (XmlReader reader = XmlReader.Create(GetXslFilePath(config.CustomXslMode, param), settings))
                             {
                                 retval.Load(reader, setXslt, new XmlUrlResolver());
                             }
@@ -194,12 +194,12 @@ namespace Nornenia.Archive
                     return;
                 }
 
-                using (var stopWatch = NorneniaStopWatchWrapper.Create(c86971bc67b94f73d2fa7f760c10477e0, "NorneniaArchive.Get_FileOut_Transfomed",
+                using (var stopWatch = NorneniaStopWatchWrapper.Create(s_swLog, "NorneniaArchive.Get_FileOut_Transfomed",
                                                                             new object[] { RAF_instance }))
                 {
-                    if (c97b7c7fd22f323b66c62cfa0180ce662.IsInfoEnabled)
+                    if (log.IsInfoEnabled)
                     {
-                        c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("Get_FileOut_Transfomed started for {0}. XML transformation may happen.", RAF_instance.ToString());
+                        log.InfoFormat("Get_FileOut_Transfomed started for {0}. XML transformation may happen.", RAF_instance.ToString());
                     }
                     // XSL betöltése fájlból
                     var xslt = Get_XslCompiledTransformation_PathFunction(RAF_instance.Param);
@@ -208,13 +208,13 @@ namespace Nornenia.Archive
                     {
                         using (XmlWriter writer = XmlWriter.Create(outputStream, xslt.OutputSettings))
                         {
-                            if (c97b7c7fd22f323b66c62cfa0180ce662.IsInfoEnabled)
+                            if (log.IsInfoEnabled)
                             {
-                                c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("Get_FileOut_Transfomed started for {0}. XML transformation may happen.", RAF_instance.ToString());
+                                log.InfoFormat("Get_FileOut_Transfomed started for {0}. XML transformation may happen.", RAF_instance.ToString());
                             }
                             XsltArgumentList xslParam = new XsltArgumentList();
                             xslParam.AddParam("hsmId", "", RAF_instance.FileID.hsmID);
-                            xslParam.AddParam("unitXPath", "", c8b49656df0b7f64cc38ae56c504b17f8.Unit_XPath);
+                            xslParam.AddParam("unitXPath", "", config.Unit_XPath);
                             // Itt hajtódik végre a transzformáció
                             xslt.Transform(reader, xslParam, writer);
                             retval.File = outputStream;
@@ -244,12 +244,12 @@ namespace Nornenia.Archive
             /// Létezik-e az adott kiterjesztés?
             public bool HasExtension(EID eid, ExtensionType extensionType)
             {
-                using (ConnectionLocker lck = new ConnectionLocker(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
+                using (ConnectionLocker lck = new ConnectionLocker(readerWriterLock, sc_iLockTimeout))
                 {
-                    using (var stopWatch = NorneniaStopWatchWrapper.Create(c86971bc67b94f73d2fa7f760c10477e0, "NorneniaArchive.INorneniaArchive.HasExtension",
+                    using (var stopWatch = NorneniaStopWatchWrapper.Create(s_swLog, "NorneniaArchive.INorneniaArchive.HasExtension",
                                                                             new object[] { eid.Archive, eid.ArchiveUnit, eid.DocID }))
                     {
-                        c8b49656df0b7f64cc38ae56c504b17f8.GetArchData(eid, out var archive, out var def);
+                        config.GetArchData(eid, out var archive, out var def);
 
                         InternalDoc doc = GetDocument(eid);
                         if (doc != null)
@@ -310,12 +310,12 @@ namespace Nornenia.Archive
             /// Az adott eid-jű rekord hozzázendelt kiterjesztéseinek típusának lekérése
             public List<ExtensionType> GetExtensionTypes(EID eid)
             {
-                using (ConnectionLocker lck = new ConnectionLocker(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
+                using (ConnectionLocker lck = new ConnectionLocker(readerWriterLock, sc_iLockTimeout))
                 {
-                    using (var stopWatch = NorneniaStopWatchWrapper.Create(c86971bc67b94f73d2fa7f760c10477e0, "NorneniaArchive.GetExtensionTypes",
+                    using (var stopWatch = NorneniaStopWatchWrapper.Create(s_swLog, "NorneniaArchive.GetExtensionTypes",
                                                                             new object[] { eid.Archive, eid.ArchiveUnit, eid.DocID }))
                     {
-                        c8b49656df0b7f64cc38ae56c504b17f8.GetArchData(eid, out var archive, out var def);
+                        config.GetArchData(eid, out var archive, out var def);
 
                         // collection
                         List<ExtensionType> olRet = new List<ExtensionType>();

@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 
 using static Nornenia.DB.DBAccess;
-using Nornenia.DB.DBAccess.Sat;
 using Nornenia.Utils;
 using Nornenia.Archive.API;
 using Nornenia.Archive.Audit;
@@ -44,13 +43,13 @@ namespace Nornenia.Archive
 						insert.AddValue(Syntax.ALPTMXASSCCF, DbType.Date, importDate);
 						insert.AddValue(Syntax.ALPTMXASSCDF, DbType.Date, importDate);
 						insert.AddValue(ColumnNames.Extension.LASTMODIFIEDID, context.Archive.GetDbType(ValidColumnNames.ExtensionField.Exclude.EXTLASTMODIFIEDID), UserIdOrNull);
-                        insert.AddValue(ColumnNames.Extension.LASTMODIFIEDNAME, context.Archive.GetDbType(ValidColumnNames.ExtensionField.Exclude.EXTLASTMODIFIEDNAME), cb432a89bb7bacf79d28e95ec85165acd, 260);
-                        insert.AddValue(ColumnNames.Extension.LASTMODIFIEDMACHINE, context.Archive.GetDbType(ValidColumnNames.ExtensionField.Exclude.EXTLASTMODIFIEDMACHINE), ca4ca075f446a6ad6e60ea1060e391597, 260);
+                        insert.AddValue(ColumnNames.Extension.LASTMODIFIEDNAME, context.Archive.GetDbType(ValidColumnNames.ExtensionField.Exclude.EXTLASTMODIFIEDNAME), userName, 260);
+                        insert.AddValue(ColumnNames.Extension.LASTMODIFIEDMACHINE, context.Archive.GetDbType(ValidColumnNames.ExtensionField.Exclude.EXTLASTMODIFIEDMACHINE), userMachine, 260);
 						// A newly inserted attachment always starts at version 1.
 						insert.AddValue(Syntax.ALPTMXASSCFE, DbType.Int32, 1);
 						insert.AddValue(Syntax.ALPTMXASSCBE, DbType.Int32, documentVersion);
 						insert.AddValue(Syntax.ALPTMXASSCBC, DbType.Int64, extension.File.Id.HsmID);
-                        if (c8b49656df0b7f64cc38ae56c504b17f8.DBOracle)
+                        if (config.DBOracle)
                         {
                             insert.AddValue(ColumnNames.Extension.STORE_ID, context.Archive.GetDbType(ValidColumnNames.ExtensionField.Exclude.EXTSTOREID), Syntax.XPUPHQTROPP, 50);
                         }
@@ -89,12 +88,12 @@ namespace Nornenia.Archive
 						update.AddSet(ColumnNames.Extension.FILE_NAME, context.Archive.GetDbType(ValidColumnNames.ExtensionField.Exclude.EXTIMPORTNAME), extension.File.Name, 260);
 						update.AddSet(Syntax.ALPTMXASSCDF, DbType.Date, importDate);
 						update.AddSet(ColumnNames.Extension.LASTMODIFIEDID, context.Archive.GetDbType(ValidColumnNames.ExtensionField.Exclude.EXTLASTMODIFIEDID), UserIdOrNull);
-                        update.AddSet(ColumnNames.Extension.LASTMODIFIEDNAME, context.Archive.GetDbType(ValidColumnNames.ExtensionField.Exclude.EXTLASTMODIFIEDNAME), cb432a89bb7bacf79d28e95ec85165acd, 260);
-                        update.AddSet(ColumnNames.Extension.LASTMODIFIEDMACHINE, context.Archive.GetDbType(ValidColumnNames.ExtensionField.Exclude.EXTLASTMODIFIEDMACHINE), ca4ca075f446a6ad6e60ea1060e391597, 260);
+                        update.AddSet(ColumnNames.Extension.LASTMODIFIEDNAME, context.Archive.GetDbType(ValidColumnNames.ExtensionField.Exclude.EXTLASTMODIFIEDNAME), userName, 260);
+                        update.AddSet(ColumnNames.Extension.LASTMODIFIEDMACHINE, context.Archive.GetDbType(ValidColumnNames.ExtensionField.Exclude.EXTLASTMODIFIEDMACHINE), userMachine, 260);
 						update.AddSet(Syntax.ALPTMXASSCFE, DbType.Int32, extensionVersion);
 						update.AddSet(Syntax.ALPTMXASSCBE, DbType.Int32, documentVersion);
 						update.AddSet(Syntax.ALPTMXASSCBC, DbType.Int64, extension.File.Id.HsmID);
-                        if (c8b49656df0b7f64cc38ae56c504b17f8.DBOracle)
+                        if (config.DBOracle)
                         {
                             update.AddSet(ColumnNames.Extension.STORE_ID, context.Archive.GetDbType(ValidColumnNames.ExtensionField.Exclude.EXTSTOREID), Syntax.XPUPHQTROPP, 50);
                             // On Oracle an updated attachment also has its archive version,

@@ -1,7 +1,6 @@
 using Nornenia.ArchiveFileAccess;
 using Nornenia.DB;
 using static Nornenia.DB.DBAccess;
-using Nornenia.DB.DBAccess.csDB;
 using Nornenia.Match;
 using log4net;
 using Microsoft.Win32;
@@ -36,14 +35,14 @@ namespace Nornenia.Archive
 			/// <param name="unit">Enheten:s nummer</param>
 			private void ArchiveContent_old(EID eid, Int16 archive, Int16 unit, String sDefaultRetention)
 			{
-				using (var autonomousLock = new AutoWriteLock2(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-				using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
+				using (var autonomousLock = new AutoWriteLock2(readerWriterLock, sc_iLockTimeout))
+				using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog,
 						Strings.Archiving_content,
 						new Object[] { archive, unit, sDefaultRetention }))
 				{
                     ArchiveServerConfig.ArchiveInfo ar;
                     ArchiveServerConfig.ArchiveInfo.UnitInfo dbUnit;
-                    this.c8b49656df0b7f64cc38ae56c504b17f8.GetArchiveAndUnit(archive, unit, out ar, out dbUnit);
+                    this.config.GetArchiveAndUnit(archive, unit, out ar, out dbUnit);
 
 					using (var context = NorneniaArchiveContext.Create(ar, dbUnit, this, this.RawMode))
 					{
@@ -146,7 +145,7 @@ namespace Nornenia.Archive
 								}
 								catch (Exception ex)
 								{
-									c97b7c7fd22f323b66c62cfa0180ce662.WarnFormat(Strings.Archive_extra_deleted, eid, fid, ex.Message);
+									log.WarnFormat(Strings.Archive_extra_deleted, eid, fid, ex.Message);
 								}
 							}
 							#endregion
@@ -166,8 +165,8 @@ namespace Nornenia.Archive
 			#region ArchiveContent
 			private void ArchiveContent(EID eid, Int16 archive, Int16 unit, String sDefaultRetention, IExtension in_ext)
 			{
-				using (var autonomousLock = new AutoWriteLock2(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-				using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
+				using (var autonomousLock = new AutoWriteLock2(readerWriterLock, sc_iLockTimeout))
+				using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog,
 						Strings.Archiving_content,
 						new Object[] { archive, unit, sDefaultRetention }))
 				{
@@ -188,7 +187,7 @@ namespace Nornenia.Archive
 
 					ArchiveServerConfig.ArchiveInfo ar;
 					ArchiveServerConfig.ArchiveInfo.UnitInfo dbUnit;
-					this.c8b49656df0b7f64cc38ae56c504b17f8.GetArchiveAndUnit(archive, unit, out ar, out dbUnit);
+					this.config.GetArchiveAndUnit(archive, unit, out ar, out dbUnit);
 
 					using (NorneniaArchiveContext context = NorneniaArchiveContext.Create(ar, dbUnit, this, this.RawMode))
 					{
@@ -261,7 +260,7 @@ namespace Nornenia.Archive
 									oldFileStatus = DBAccess.ConvertValue(dr, 1, 0);
 									if (eid == null)
 									{
-										eid = new EID(c8b49656df0b7f64cc38ae56c504b17f8.SystemId, ar.Number, dbUnit.Number, sDocID);
+										eid = new EID(config.SystemId, ar.Number, dbUnit.Number, sDocID);
 									}
 								}
 								else
@@ -286,13 +285,13 @@ namespace Nornenia.Archive
 						// kind of copy never existed.
 						if (oldHsmID != 0)
 						{
-							c16ff5209c6e9a99f4f2baf867396f04f.DeleteFile(oldHsmID);
+							hsmFileAccess.DeleteFile(oldHsmID);
 						}
 
 						if (!string.IsNullOrEmpty(hashCode))
 						{
 							var localStorage = NorneniaLocalStorage.CreateFromSaved(eid, iExt.ExtId, hashCode, shortCode, "");
-							c4f9bb1476172610cb0850cc9731c7a3a.DeleteFile(localStorage);
+							localStorageAccess.DeleteFile(localStorage);
 						}
 
 
@@ -327,8 +326,8 @@ namespace Nornenia.Archive
             /// <param name="conId">Innehållets id</param>
             public FileOut GetFileByConID(Int16 archive, Int16 unit, String conId)
 			{
-                using (new AutoWriteLock2(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
+                using (new AutoWriteLock2(readerWriterLock, sc_iLockTimeout))
+                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog,
                         Strings.Getting_document,
                         new object[] { conId }))
                 {
@@ -344,8 +343,8 @@ namespace Nornenia.Archive
 			/// </summary>
 			public DateTime? GetFileRetention(FileID fileID)
 			{
-                using (new AutoWriteLock2(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
+                using (new AutoWriteLock2(readerWriterLock, sc_iLockTimeout))
+                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog,
                         Strings.Getting_file_retention,
                         new Object[] { fileID.IsHsm() }))
                 {
@@ -354,12 +353,12 @@ namespace Nornenia.Archive
                     // store, and every other kind returns null.
                     if (fileID.IsHsm())
                     {
-                        return HsmFileAccess.TryGetRetentionDate(c16ff5209c6e9a99f4f2baf867396f04f.GetFileInfo(fileID.HsmID));
+                        return HsmFileAccess.TryGetRetentionDate(hsmFileAccess.GetFileInfo(fileID.HsmID));
                     }
                     else if (fileID.OtherID.GetType() == typeof(HybridStoreFile))
                     {
                         var hybridFile = (HybridStoreFile)fileID.OtherID;
-                        retentionDate = c8b49656df0b7f64cc38ae56c504b17f8.GetArchive(hybridFile.ArchiveId)
+                        retentionDate = config.GetArchive(hybridFile.ArchiveId)
                             .HybridStore.GetFileRetentionDate(hybridFile.HsFileId);
                     }
 
@@ -374,25 +373,25 @@ namespace Nornenia.Archive
 			/// <returns>Returns the file info as an <see cref="IDictionary{string, string}"/></returns>
 			public IDictionary<string, string> GetFileInfo(FileID fileID)
 			{
-                using (new AutoWriteLock2(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
+                using (new AutoWriteLock2(readerWriterLock, sc_iLockTimeout))
+                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog,
                         Strings.Getting_file_info,
                         new Object[] { fileID.IsHsm() }))
                 {
                     if (fileID.IsHsm())
                     {
-                        return c16ff5209c6e9a99f4f2baf867396f04f.GetFileInfo(fileID.HsmID);
+                        return hsmFileAccess.GetFileInfo(fileID.HsmID);
                     }
                     else if (fileID.OtherID != null && fileID.OtherID.GetType() == typeof(HybridStoreFile))
                     {
                         var hybridFile = (HybridStoreFile)fileID.OtherID;
-                        return c8b49656df0b7f64cc38ae56c504b17f8.GetArchive(hybridFile.ArchiveId)
+                        return config.GetArchive(hybridFile.ArchiveId)
                             .HybridStore.GetFileInfo(hybridFile.HsFileId);
                     }
                     else if (fileID.OtherID != null && fileID.OtherID.GetType() == typeof(NorneniaLocalStorage))
                     {
                         var localStorage = (NorneniaLocalStorage)fileID.OtherID;
-                        return c4f9bb1476172610cb0850cc9731c7a3a.GetFileInfo(localStorage);
+                        return localStorageAccess.GetFileInfo(localStorage);
                     }
                     else
                     {
@@ -418,14 +417,14 @@ namespace Nornenia.Archive
             {
                 if (fileID.IsHsm())
                 {
-                    c16ff5209c6e9a99f4f2baf867396f04f.GetFile(fileID.HsmID, ref fileOut);
+                    hsmFileAccess.GetFile(fileID.HsmID, ref fileOut);
                     return;
                 }
 
                 var hybridFile = fileID.OtherID as HybridStoreFile;
                 if(hybridFile != null)
                 {
-                    c8b49656df0b7f64cc38ae56c504b17f8.GetArchive(hybridFile.ArchiveId)
+                    config.GetArchive(hybridFile.ArchiveId)
                         .HybridStore.GetFile(hybridFile.HsFileId, ref fileOut);
                     return;
                 }
@@ -433,7 +432,7 @@ namespace Nornenia.Archive
                 var localStorage = fileID.OtherID as NorneniaLocalStorage;
                 if (localStorage != null)
                 {
-                    fileOut = c4f9bb1476172610cb0850cc9731c7a3a.GetFile(localStorage);
+                    fileOut = localStorageAccess.GetFile(localStorage);
                     return;
                 }
 
@@ -470,7 +469,7 @@ namespace Nornenia.Archive
                 {
                     // The stream is opened with FileShare.Delete so the shelved file can still be
                     // removed while it is being read. The stream belongs to the returned FileOut.
-                    var fs = new FileStream(Path.Combine(c8b49656df0b7f64cc38ae56c504b17f8.ShelvedFilesPath, fileIdSheleved.FilePath), FileMode.Open, FileAccess.Read, FileShare.Read | FileShare.Delete);
+                    var fs = new FileStream(Path.Combine(config.ShelvedFilesPath, fileIdSheleved.FilePath), FileMode.Open, FileAccess.Read, FileShare.Read | FileShare.Delete);
                     fileOut = new FileOut(fs, fileIdSheleved.Md5, fs.Length);
                     return;
                 }
@@ -508,8 +507,8 @@ namespace Nornenia.Archive
             /// <returns>Returns a FileOut with the requested file.</returns>
             public FileOut GetFile(FileID fileID)
             {
-                using (new AutoWriteLock2(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
+                using (new AutoWriteLock2(readerWriterLock, sc_iLockTimeout))
+                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog,
                         Strings.Getting_file,
                         new Object[] { fileID.IsHsm() }))
                 {
@@ -525,8 +524,8 @@ namespace Nornenia.Archive
 
             public FileOut GetFileRange(FileID fileID, long position, long length)
             {
-                using (new AutoWriteLock2(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0,
+                using (new AutoWriteLock2(readerWriterLock, sc_iLockTimeout))
+                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog,
                         Strings.Getting_file,
                         new Object[] { fileID.IsHsm() }))
                 {
@@ -537,7 +536,7 @@ namespace Nornenia.Archive
                     var hybridFile = fileID.OtherID as HybridStoreFile;
                     if (hybridFile != null)
                     {
-                        c8b49656df0b7f64cc38ae56c504b17f8.GetArchive(hybridFile.ArchiveId)
+                        config.GetArchive(hybridFile.ArchiveId)
                             .HybridStore.GetFileRange(hybridFile.HsFileId, position, length, ref fileOut);
                     }
                     else
@@ -562,7 +561,7 @@ namespace Nornenia.Archive
             /// <param name="fileID">Array med referenser till respektive fil</param>
             public FileOut[] GetFile(FileID[] fileID)
             {
-                using (new AutoWriteLock2(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
+                using (new AutoWriteLock2(readerWriterLock, sc_iLockTimeout))
                 {
                     // Results keep the order of the input. One failing id throws, and none of the
                     // results are returned.
@@ -597,8 +596,8 @@ namespace Nornenia.Archive
             /// <returns>The number of deleted jobs</returns>
             public int Purge(EID eid, Func<PurgeFileInfo, bool> callback, DateTime? lastModified)
             {
-                using (new AutoWriteLock2(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, 
+                using (new AutoWriteLock2(readerWriterLock, sc_iLockTimeout))
+                using (NorneniaStopWatch.NorneniaStopWatch sw = NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, 
                     Strings.Purging,
                     new object[] { eid.Prefix() }))
                 {

@@ -85,24 +85,24 @@ namespace Nornenia.Archive
             {
                 // Double-checked initialisation: the field is read once without the lock, and only
                 // when it is null is it rechecked and, if needed, built under the lock.
-                NorneniaArchiveCaching local = cbd7be0005e8a99b88d11f77de3380989;
+                NorneniaArchiveCaching local = sharedConfig;
                 if (local == null)
                 {
                     lock (ced2a660c411e1b1ca731f851746f93d6)
                     {
-                        if (cbd7be0005e8a99b88d11f77de3380989 == null)
+                        if (sharedConfig == null)
                         {
                             // Also rebuilds the cache when the other static field is null, not
                             // only when the cache itself is missing.
-                            if (ca9c53a5ac5015cae4eef25cf7d94dee8 == null || cbd7be0005e8a99b88d11f77de3380989 == null)
+                            if (configLoader == null || sharedConfig == null)
                             {
-                                InitCaches(ca9c53a5ac5015cae4eef25cf7d94dee8?.FilePath, true, c77d5375b3d3331bd11503f4ea1ef4ce6, cef13647107e12ccfb5f28b4c6e79d907, null, null);
+                                InitCaches(configLoader?.FilePath, true, c77d5375b3d3331bd11503f4ea1ef4ce6, cef13647107e12ccfb5f28b4c6e79d907, null, null);
                             }
-                            local = cbd7be0005e8a99b88d11f77de3380989;
+                            local = sharedConfig;
                         }
                         else
                         {
-                            local = cbd7be0005e8a99b88d11f77de3380989;
+                            local = sharedConfig;
                         }
                     }
                 }
@@ -252,10 +252,10 @@ namespace Nornenia.Archive
             /// <returns></returns>
             public AnnotationRights AnnotationRightsForUser(short archive, short archiveUnit)
             {
-                using (var lck = new NorneniaLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Nornenia.Archive.NorneniaArchiveAccessInt.AnnotationRightsForUser({0}/{1})", archive, archiveUnit))
+                using (var lck = new NorneniaLock(readerWriterLock, sc_iLockTimeout))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, "Nornenia.Archive.NorneniaArchiveAccessInt.AnnotationRightsForUser({0}/{1})", archive, archiveUnit))
                 {
-                    NorneniaArchiveCaching.ConnectionInfo conInfo = c8b49656df0b7f64cc38ae56c504b17f8.GetConnectionInfo();
+                    NorneniaArchiveCaching.ConnectionInfo conInfo = config.GetConnectionInfo();
 
                     using (worker_connect wck = worker_connect.Create(conInfo, null, this, RawMode))
                     {
@@ -263,7 +263,7 @@ namespace Nornenia.Archive
                         // value.
                         if (!wck.dbConnection.TableExists(conInfo.ArcSchema, "ARCUSERANNOTYPERIGHT", wck.transaction))
                         {
-                            c97b7c7fd22f323b66c62cfa0180ce662.Info("ARCUSERANNOTYPERIGHT table does not exist, returning no rights");
+                            log.Info("ARCUSERANNOTYPERIGHT table does not exist, returning no rights");
                             return new AnnotationRights();
                         }
 
@@ -276,7 +276,7 @@ namespace Nornenia.Archive
                             object result = cmd.ExecuteScalarIgnoreNoObject();
                             if (result == null)
                             {
-                                c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("User '{0}' not found in ARCUSER, returning no rights", UserNameWithoutDomain);
+                                log.InfoFormat("User '{0}' not found in ARCUSER, returning no rights", UserNameWithoutDomain);
                                 return new AnnotationRights();
                             }
                             userId = Convert.ToInt32(result);
@@ -316,10 +316,10 @@ namespace Nornenia.Archive
             /// <returns></returns>
             public IList<Stamp> AvailableStampsForUser(short archive, short archiveUnit)
             {
-                using (var lck = new NorneniaLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Nornenia.Archive.NorneniaArchiveAccessInt.AvailableStampsForUser({0}/{1})", archive, archiveUnit))
+                using (var lck = new NorneniaLock(readerWriterLock, sc_iLockTimeout))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, "Nornenia.Archive.NorneniaArchiveAccessInt.AvailableStampsForUser({0}/{1})", archive, archiveUnit))
                 {
-                    NorneniaArchiveCaching.ConnectionInfo conInfo = c8b49656df0b7f64cc38ae56c504b17f8.GetConnectionInfo();
+                    NorneniaArchiveCaching.ConnectionInfo conInfo = config.GetConnectionInfo();
 
                     // Reads the full stamp list first; each entry is then checked against the
                     // user's rights in the loop further down.
@@ -370,9 +370,9 @@ namespace Nornenia.Archive
                         }
                         catch (NorneniaDBException ex)
                         {
-                            if (c97b7c7fd22f323b66c62cfa0180ce662.IsDebugEnabled)
+                            if (log.IsDebugEnabled)
                             {
-                                c97b7c7fd22f323b66c62cfa0180ce662.DebugFormat("Reading the stamp rights of user '{0}' (id {1}) failed", User, userId);
+                                log.DebugFormat("Reading the stamp rights of user '{0}' (id {1}) failed", User, userId);
                             }
                             // If the rights table itself cannot be found, the user is treated as
                             // unrestricted and gets every stamp; any other database failure
@@ -396,10 +396,10 @@ namespace Nornenia.Archive
             /// <returns></returns>
             public IList<Stamp> AvailableStampsForAll(short archive, short archiveUnit)
             {
-                using (var lck = new NorneniaLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "Nornenia.Archive.NorneniaArchiveAccessInt.AvailableStampsForAll({0}/{1})", archive, archiveUnit))
+                using (var lck = new NorneniaLock(readerWriterLock, sc_iLockTimeout))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, "Nornenia.Archive.NorneniaArchiveAccessInt.AvailableStampsForAll({0}/{1})", archive, archiveUnit))
                 {
-                    NorneniaArchiveCaching.ConnectionInfo conInfo = c8b49656df0b7f64cc38ae56c504b17f8.GetConnectionInfo();
+                    NorneniaArchiveCaching.ConnectionInfo conInfo = config.GetConnectionInfo();
 
                     List<Stamp> stamps = new List<Stamp>();
                     using (worker_connect wck = GetNorneniaArchiveConnection(archive, archiveUnit))
@@ -436,7 +436,7 @@ namespace Nornenia.Archive
                     throw new NorneniaArgumentException("Shelving document", LangString.CreateOwnRes("The given document is not valid."));
                 }
 
-                if (!c8b49656df0b7f64cc38ae56c504b17f8.IsShelvingEnabled)
+                if (!config.IsShelvingEnabled)
                 {
                     throw new NotSupportedException("shelving is not allowed because the command line switch /NoShelve is set");
                 }
@@ -451,16 +451,16 @@ namespace Nornenia.Archive
                 // The modification stamp is set on every shelve, for new and existing documents
                 // alike.
                 doc.LastModifiedDate = DateTime.Now;
-                doc.LastModifiedUser = this.cb432a89bb7bacf79d28e95ec85165acd;
-                doc.LastModifiedMachine = this.ca4ca075f446a6ad6e60ea1060e391597;
+                doc.LastModifiedUser = this.userName;
+                doc.LastModifiedMachine = this.userMachine;
                 doc.LastModifiedId = this.UserIdOrNull;
                 if (isNewDocument)
                 {
                     // new document
                     doc.CheckOutStatus = CheckOutStatus.Available;
-                    doc.CheckOutUser = this.cb432a89bb7bacf79d28e95ec85165acd;
-                    doc.CheckOutMachine = this.ca4ca075f446a6ad6e60ea1060e391597;
-                    doc.Creator = this.cb432a89bb7bacf79d28e95ec85165acd;
+                    doc.CheckOutUser = this.userName;
+                    doc.CheckOutMachine = this.userMachine;
+                    doc.Creator = this.userName;
                     doc.CreationDate = doc.LastModifiedDate;
                     doc.Version = 1;
                     doc.DocID = CreateID();
@@ -482,7 +482,7 @@ namespace Nornenia.Archive
                 // calculate the ArchiveUnit here to share the connection
                 if (conInfo == null)
                 {
-                    c8b49656df0b7f64cc38ae56c504b17f8.GetArchiveUnitPath(doc.Archive, doc.ArchiveUnit, out NorneniaArchiveCaching.ConnectionInfo arcUnitInfo, out conInfo);
+                    config.GetArchiveUnitPath(doc.Archive, doc.ArchiveUnit, out NorneniaArchiveCaching.ConnectionInfo arcUnitInfo, out conInfo);
                 }
 
                 this.checkContents(conInfo, doc);
@@ -490,7 +490,7 @@ namespace Nornenia.Archive
 
                 // All files of one shelve go into a folder named from the communication number,
                 // which is created if absent.
-                string pathAbs = Path.Combine(c8b49656df0b7f64cc38ae56c504b17f8.DataPath, com);
+                string pathAbs = Path.Combine(config.DataPath, com);
                 if (!Directory.Exists(pathAbs))
                 {
                     Directory.CreateDirectory(pathAbs);
@@ -560,8 +560,8 @@ namespace Nornenia.Archive
                     {
                         cont.LastModifiedDate = DateTime.Now;
                         cont.LastModifiedId = this.UserIdOrNull;
-                        cont.LastModifiedUser = this.cb432a89bb7bacf79d28e95ec85165acd;
-                        cont.LastModifiedMachine = this.ca4ca075f446a6ad6e60ea1060e391597;
+                        cont.LastModifiedUser = this.userName;
+                        cont.LastModifiedMachine = this.userMachine;
 
                         // set internal parameters
                         if (string.IsNullOrEmpty(cont.ConId))
@@ -625,8 +625,8 @@ namespace Nornenia.Archive
                         {
                             ext.LastModifiedDate = DateTime.Now;
                             ext.LastModifiedId = this.UserIdOrNull;
-                            ext.LastModifiedUser = this.cb432a89bb7bacf79d28e95ec85165acd;
-                            ext.LastModifiedMachine = this.ca4ca075f446a6ad6e60ea1060e391597;
+                            ext.LastModifiedUser = this.userName;
+                            ext.LastModifiedMachine = this.userMachine;
 
                             if (string.IsNullOrEmpty(ext.ExtId))
                             {

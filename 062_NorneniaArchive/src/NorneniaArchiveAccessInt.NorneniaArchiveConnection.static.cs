@@ -49,7 +49,7 @@ namespace Nornenia.Archive
                             var ret = IsDocCheckedOutExternalized(context, objId, true);
                             if (ret.CheckedOut && !raiseAudit)
                             {
-                                ret.RaiseDocumentLocked(new EID(c8b49656df0b7f64cc38ae56c504b17f8.InformationArchiveId, context.ConnectionInformation.DocArchiveId, context.NonVersionedKeyDoc.DocId, objId));
+                                ret.RaiseDocumentLocked(new EID(config.InformationArchiveId, context.ConnectionInformation.DocArchiveId, context.NonVersionedKeyDoc.DocId, objId));
                             }
 
                             // A state of CheckingOut is finalized in both directions, on checkout
@@ -71,10 +71,10 @@ namespace Nornenia.Archive
                         if (checkout)
                         {
                             lnState = (int)CheckOutStatus.CheckedOut;
-                            lsName = cf21f1780484290d996cdb9249f9e9d99;
+                            lsName = userName;
                             // An empty or null machine name falls back to this connection's own
                             // machine value.
-                            lsMachine = string.IsNullOrEmpty(pcMachine) ? cce5892ce084658b175d663664126b37a : pcMachine;
+                            lsMachine = string.IsNullOrEmpty(pcMachine) ? userMachine : pcMachine;
                             lsWhereName = lsName;
                         }
                         else
@@ -84,7 +84,7 @@ namespace Nornenia.Archive
                             lsMachine = null;
                             // The old name is lowered here to match the LOWER() comparison in the
                             // check-in statement below.
-                            lsWhereName = cf21f1780484290d996cdb9249f9e9d99.ToLower();
+                            lsWhereName = userName.ToLower();
                         }
 
                         var isOracle = com.IsOracle;
@@ -110,7 +110,7 @@ namespace Nornenia.Archive
                                     // locked.
                                     if (DBAccess.ConvertValue<int>(lockCom.ExecuteScalar(), 0) == 1)
                                     {
-                                        throw new DocumentLockedException(this, new EID(c8b49656df0b7f64cc38ae56c504b17f8.InformationArchiveId, context.ConnectionInformation.DocArchiveId, context.NonVersionedKeyDoc.DocId, objId).TextEid);
+                                        throw new DocumentLockedException(this, new EID(config.InformationArchiveId, context.ConnectionInformation.DocArchiveId, context.NonVersionedKeyDoc.DocId, objId).TextEid);
                                     }
                                 }
                             }
@@ -222,9 +222,9 @@ namespace Nornenia.Archive
             /// </summary>
             public IDocument DocTemplate(short archive, short archiveUnit)
             {
-                using (new ReadLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
+                using (new ReadLock(readerWriterLock, sc_iLockTimeout))
                 {
-                    c8b49656df0b7f64cc38ae56c504b17f8.Resolve(archive, archiveUnit, out _, out var unitDef);
+                    config.Resolve(archive, archiveUnit, out _, out var unitDef);
 
                     var doc = new InternalDoc();
                     doc.Archive = archive;
@@ -243,18 +243,18 @@ namespace Nornenia.Archive
             /// </summary>
             public IContent ConTemplate(short archive, short archiveUnit)
             {
-                using (new ReadLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
+                using (new ReadLock(readerWriterLock, sc_iLockTimeout))
                 {
-                    c8b49656df0b7f64cc38ae56c504b17f8.Resolve(archive, archiveUnit, out _, out var unitDef);
+                    config.Resolve(archive, archiveUnit, out _, out var unitDef);
 
                     var con = new InternalCont();
                     con.UserProps = Transform(unitDef.ConUserProps);
                     con.ExtensionsEx = new ListWithDelete<IExtension>();
                     con.File = new NorneniaFileInfo();
                     con.LastModifiedId = UserIdOrNull;
-                    con.LastModifiedUser = cb432a89bb7bacf79d28e95ec85165acd;
+                    con.LastModifiedUser = userName;
                     con.LastModifiedDate = DateTime.Now;
-                    con.LastModifiedMachine = ca4ca075f446a6ad6e60ea1060e391597;
+                    con.LastModifiedMachine = userMachine;
 
                     c5c8690082be1a7616736cbb34cfaa3c7.AddContentMetaDataUserProps(this, con.UserProps, true);
                     return con;
@@ -280,20 +280,20 @@ namespace Nornenia.Archive
             /// </summary>
             internal ArchiveContext CreateArchiveContext(EID eid)
             {
-                c8b49656df0b7f64cc38ae56c504b17f8.Resolve(eid, out var archiveDef, out var unitDef);
+                config.Resolve(eid, out var archiveDef, out var unitDef);
                 return ArchiveContext.Create(archiveDef, unitDef, this, RawMode);
             }
 
 
             internal ArchiveContext CreateArchiveContext(short arch, short archUnit)
             {
-                c8b49656df0b7f64cc38ae56c504b17f8.Resolve(arch, archUnit, out var archiveDef, out var unitDef);
+                config.Resolve(arch, archUnit, out var archiveDef, out var unitDef);
                 return ArchiveContext.Create(archiveDef, unitDef, this, RawMode);
             }
 
             internal ArchiveContext CreateArchiveContext(short archiveId)
             {
-               return ArchiveContext.Create(c8b49656df0b7f64cc38ae56c504b17f8.GetArchive(archiveId), null, this, RawMode);
+               return ArchiveContext.Create(config.GetArchive(archiveId), null, this, RawMode);
             }
             #endregion
 
@@ -324,7 +324,7 @@ namespace Nornenia.Archive
                     UserId = log.UserId,
                 };
 
-                c8b49656df0b7f64cc38ae56c504b17f8.Resolve(eid, out _, out var unitDef);
+                config.Resolve(eid, out _, out var unitDef);
 
                 if (
                     ((log.Action == (ArchiveAuditEvents.DocumentSendByEmail.ToString()))

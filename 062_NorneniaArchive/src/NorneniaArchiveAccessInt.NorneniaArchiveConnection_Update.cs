@@ -235,8 +235,8 @@ namespace Nornenia.Archive
 					db.AddValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(57402), DbType.Int32, (Int32)cont.Version);
 					db.AddValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(57446), DbType.Date, now);
 					db.AddValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(49740), cx.c782a0e8ac603fee8621d06c7793b0f73.caaecc0e8498592ea0b5b75d9b1e060bb(ContField.Exclude.CONLASTMODIFIEDID), UserIdOrNull);
-					db.AddValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(50577), cx.c782a0e8ac603fee8621d06c7793b0f73.caaecc0e8498592ea0b5b75d9b1e060bb(ContField.Exclude.CONLASTMODIFIEDNAME), cb432a89bb7bacf79d28e95ec85165acd, 260);
-					db.AddValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(50503), cx.c782a0e8ac603fee8621d06c7793b0f73.caaecc0e8498592ea0b5b75d9b1e060bb(ContField.Exclude.CONLASTMODIFIEDMACHINE), ca4ca075f446a6ad6e60ea1060e391597, 260);
+					db.AddValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(50577), cx.c782a0e8ac603fee8621d06c7793b0f73.caaecc0e8498592ea0b5b75d9b1e060bb(ContField.Exclude.CONLASTMODIFIEDNAME), userName, 260);
+					db.AddValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(50503), cx.c782a0e8ac603fee8621d06c7793b0f73.caaecc0e8498592ea0b5b75d9b1e060bb(ContField.Exclude.CONLASTMODIFIEDMACHINE), userMachine, 260);
 					db.AddValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(16382), DbType.Int32, (int)cont.ColdformFile);
 					db.AddValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(57485), DbType.Int32, cont.ExtensionCount);
 					db.AddValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(57622), DbType.Int64, cont.File.Id.HsmID, 19);

@@ -295,7 +295,7 @@ namespace Nornenia.Archive
 					this.user = user;
 				}
 				this.isRaw = isRaw;
-				c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(90314), new object[]{this.userName,
+				log.InfoFormat(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(90314), new object[]{this.userName,
 					this.userMachine,
 					location,
 					isRaw});
@@ -341,7 +341,7 @@ namespace Nornenia.Archive
 		{
 			get
 			{
-				NorneniaConfigLoader loader = NorneniaArchiveConnection.ca9c53a5ac5015cae4eef25cf7d94dee8;
+				NorneniaConfigLoader loader = NorneniaArchiveConnection.configLoader;
 				if (loader == null)
 				{
 					return null;
@@ -372,7 +372,7 @@ namespace Nornenia.Archive
 		/// </summary>
 		public static NorneniaArchiveAccess ConnectConfiguration(string configFile)
 		{
-			NorneniaConfigLoader loader = NorneniaArchiveConnection.ca9c53a5ac5015cae4eef25cf7d94dee8;
+			NorneniaConfigLoader loader = NorneniaArchiveConnection.configLoader;
 			string currentFile = loader == null ? null : loader.FilePath;
 			if (!string.IsNullOrEmpty(currentFile))
 			{

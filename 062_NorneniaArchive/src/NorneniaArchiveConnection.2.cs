@@ -27,9 +27,9 @@ namespace Nornenia.Archive
 			/// </summary>
 			public void MoveContent(EID eid, int oldIndex, int newIndex, bool forceShelf)
 			{
-				using (new AccessLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
+				using (new AccessLock(readerWriterLock, sc_iLockTimeout))
 				{
-					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84372), new object[] { eid }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84372), new object[] { eid }))
 					{
 						IDocument doc = Retrieve(eid);
 						using (AutoCheckOut checkout = new AutoCheckOut(eid, doc, this))
@@ -89,8 +89,8 @@ namespace Nornenia.Archive
 			/// </summary>
 			internal bool ChangeRetention(EID doc, int retentionMonthsFromNow, DateTime? retentionDate)
 			{
-				using (new AccessLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-				using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84533), new object[] { doc.Prefix(), retentionMonthsFromNow, retentionDate }))
+				using (new AccessLock(readerWriterLock, sc_iLockTimeout))
+				using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84533), new object[] { doc.Prefix(), retentionMonthsFromNow, retentionDate }))
 				{
 					int retentionMonththsToUse;
 					DateTime retentionDateToUse;
@@ -140,7 +140,7 @@ namespace Nornenia.Archive
 					// still goes through.
 					if (retentionMonththsToUse == 0 && retentionDate == null)
 					{
-						c97b7c7fd22f323b66c62cfa0180ce662.WarnFormat(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84566), doc, retentionMonththsToUse, retentionDateToUse);
+						log.WarnFormat(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84566), doc, retentionMonththsToUse, retentionDateToUse);
 						return false;
 					}
 
@@ -201,18 +201,18 @@ namespace Nornenia.Archive
 			{
 				if (fileid.IsHsm())
 				{
-					c16ff5209c6e9a99f4f2baf867396f04f.ExtendRetentionTime(fileid.HsmID, retentionMonths);
+					hsmFileAccess.ExtendRetentionTime(fileid.HsmID, retentionMonths);
 				}
 				else if (fileid.OtherID != null && fileid.OtherID.GetType() == typeof(HybridStoreFile))
 				{
 					HybridStoreFile hsfile = (HybridStoreFile)fileid.OtherID;
-					c8b49656df0b7f64cc38ae56c504b17f8.Archive(hsfile.ArchiveId).fHybridStoreAccess.ExtendRetentionTime(hsfile.HsFileId, retentionDate);
+					config.Archive(hsfile.ArchiveId).fHybridStoreAccess.ExtendRetentionTime(hsfile.HsFileId, retentionDate);
 				}
 				else
 				{
 					object o = fileid.OtherID;
 					// The log names the type of OtherID, or uses a fixed text when it is null.
-					c97b7c7fd22f323b66c62cfa0180ce662.WarnFormat(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84742), o, o == null ? A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(28890) : o.GetType().Name);
+					log.WarnFormat(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84742), o, o == null ? A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(28890) : o.GetType().Name);
 				}
 			}
 
@@ -228,13 +228,13 @@ namespace Nornenia.Archive
 			/// </summary>
 			public void ChangeDoc(EID eid, DescValue[] docDesc, ContentChange[] conChanges, bool forceShelf)
 			{
-				using (new AccessLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
+				using (new AccessLock(readerWriterLock, sc_iLockTimeout))
 				{
-					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84928), new object[] { eid.Prefix() }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84928), new object[] { eid.Prefix() }))
 					{
 						Archiver.ArchiveSettings settings;
 						Archiver.ArchiveSettings.ArchiveConfig config;
-						c8b49656df0b7f64cc38ae56c504b17f8.GetArchiveSettings(eid, out settings, out config);
+						config.GetArchiveSettings(eid, out settings, out config);
 						IDocument doc = Retrieve(eid);
 						using (AutoCheckOut checkout = new AutoCheckOut(eid, doc, this))
 						{
@@ -278,9 +278,9 @@ namespace Nornenia.Archive
 			/// </summary>
 			public void AddContent(EID eid, ContentSimple[] desc, bool forceShelf)
 			{
-				using (new AccessLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
+				using (new AccessLock(readerWriterLock, sc_iLockTimeout))
 				{
-					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84947), new object[] { eid.Prefix() }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84947), new object[] { eid.Prefix() }))
 					{
 						IDocument doc = Retrieve(eid);
 						using (AutoCheckOut checkout = new AutoCheckOut(eid, doc, this))
@@ -322,9 +322,9 @@ namespace Nornenia.Archive
 			/// </summary>
 			public void DelContent(EID eid, string[] conids, bool forceShelf)
 			{
-				using (new AccessLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
+				using (new AccessLock(readerWriterLock, sc_iLockTimeout))
 				{
-					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84968), new object[] { eid }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84968), new object[] { eid }))
 					{
 						IDocument doc = Retrieve(eid);
 						using (AutoCheckOut checkout = new AutoCheckOut(eid, doc, this))
@@ -360,9 +360,9 @@ namespace Nornenia.Archive
 			/// </summary>
 			public CheckOutStatus CheckOut(EID eid, string overrideMachine, bool throwOnError, bool forDelete)
 			{
-				using (new AccessLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
+				using (new AccessLock(readerWriterLock, sc_iLockTimeout))
 				{
-					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84989), new object[] { eid.Prefix() }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(84989), new object[] { eid.Prefix() }))
 					{
 						using (NorneniaArchiveRequestContext ctx = CreateNorneniaArchiveRequestContext(eid))
 						{
@@ -409,9 +409,9 @@ namespace Nornenia.Archive
 			/// </summary>
 			public void CheckIn(EID eid)
 			{
-				using (new AccessLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
+				using (new AccessLock(readerWriterLock, sc_iLockTimeout))
 				{
-					using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(85021), new object[] { eid.Prefix() }))
+					using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(85021), new object[] { eid.Prefix() }))
 					{
 						using (NorneniaArchiveRequestContext ctx = CreateNorneniaArchiveRequestContext(eid))
 						{

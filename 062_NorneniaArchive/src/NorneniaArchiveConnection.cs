@@ -19,8 +19,8 @@ namespace Nornenia.Archive
                 CheckOutResult oldStatus = default;
                 TableNames tn = GetTableName(eid.Archive, eid.ArchiveUnit);
 
-                using (new AppDomainDataLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "NORNENIA Archive > CleanVersion > {0}", eid.Prefix()))
+                using (new AppDomainDataLock(readerWriterLock, sc_iLockTimeout))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, "NORNENIA Archive > CleanVersion > {0}", eid.Prefix()))
                 using (NorneniaArchiveAccessInt.ArchiveDbAccess dbd = GetDBAccess(eid))
                 using (VersionCommand cmdUpd11 = VersionCommand.Create(dbd, eid, tn.DescV, NorneniaDBS.DocId, NorneniaDBS.Vers))
                 using (VersionCommand cmdUpd12 = VersionCommand.Create(dbd, eid, tn.Desc, NorneniaDBS.DocId, NorneniaDBS.Vers))
@@ -76,19 +76,19 @@ namespace Nornenia.Archive
                             System.Collections.Generic.List<InternalDoc> keep = new System.Collections.Generic.List<InternalDoc>();
                             System.Collections.Generic.List<InternalDoc> clean = new System.Collections.Generic.List<InternalDoc>();
 
-                            if (c97b7c7fd22f323b66c62cfa0180ce662.IsDebugEnabled)
+                            if (log.IsDebugEnabled)
                             {
                                 var alldative = DumpDocumentVersions(allVersions);
-                                c97b7c7fd22f323b66c62cfa0180ce662.DebugFormat("CleanVersion: allVersions=\n{0}\n", alldative);
+                                log.DebugFormat("CleanVersion: allVersions=\n{0}\n", alldative);
                             }
 
                             //sort all into keep/clean bucket
                             foreach (var doc in allVersions)
                             {
                                 var mustKeep = keepVersions.Contains(doc.Version);
-                                if (c97b7c7fd22f323b66c62cfa0180ce662.IsDebugEnabled)
+                                if (log.IsDebugEnabled)
                                 {
-                                    c97b7c7fd22f323b66c62cfa0180ce662.Debug(string.Format("docver: {0}/{1}, keeping: {2}", eid, doc.Version, mustKeep ? "keep" : "DELETE"));
+                                    log.Debug(string.Format("docver: {0}/{1}, keeping: {2}", eid, doc.Version, mustKeep ? "keep" : "DELETE"));
                                 }
                                 if (mustKeep)
                                 {
@@ -105,7 +105,7 @@ namespace Nornenia.Archive
                             // release a checkout.
                             if (clean.Count == 0)
                             {
-                                c97b7c7fd22f323b66c62cfa0180ce662.DebugFormat("{0} clean is empty, nothing to get rid of", eid);
+                                log.DebugFormat("{0} clean is empty, nothing to get rid of", eid);
                                 return;
                             }
                             // Every existing version would be deleted, which means the requested
@@ -114,7 +114,7 @@ namespace Nornenia.Archive
                             if (keep.Count == 0)
                             {
                                 var erm1 = string.Format("Requested to keep versions {1} of {0}, but those do not exist", eid, string.Join(", ", keepVersions));
-                                c97b7c7fd22f323b66c62cfa0180ce662.ErrorFormat("!!! CleanVersion: " + erm1);
+                                log.ErrorFormat("!!! CleanVersion: " + erm1);
                                 throw new System.ArgumentException(erm1);
                             }
 
@@ -252,16 +252,16 @@ namespace Nornenia.Archive
                                 }
                             }
 
-                            if (c97b7c7fd22f323b66c62cfa0180ce662.IsDebugEnabled)
+                            if (log.IsDebugEnabled)
                             {
                                 var remainertext2 = DumpDocumentVersions(docLoader.IterateUnfinished(true));
-                                c97b7c7fd22f323b66c62cfa0180ce662.DebugFormat("After Clean: KeptVersions=\n{0}\n", remainertext2);
+                                log.DebugFormat("After Clean: KeptVersions=\n{0}\n", remainertext2);
                             }
                         }
                     }
                     catch (Exception ex)
                     {
-                        c97b7c7fd22f323b66c62cfa0180ce662.Error(string.Format("CleanVersion: Exception for DocI={{{0}}}, failed on i( v{1}).", eid, dbgver, ex));
+                        log.Error(string.Format("CleanVersion: Exception for DocI={{{0}}}, failed on i( v{1}).", eid, dbgver, ex));
                         throw;
                     }
                     finally
@@ -356,8 +356,8 @@ namespace Nornenia.Archive
             public EID RewriteDocument(EID eid, System.Collections.Generic.List<int> keepVersions, int? explicitRetention,
                 int explicitScheme, System.Collections.Generic.IList<DescValue> additionalDesc)
             {
-                using (new AppDomainDataLock(c664e32a204b8ae4ecbf29ee282695256, caeb32ce2195ab099feaed5995f3a3e36))
-                using (NorneniaStopWatch.NorneniaStopWatch.Create(c86971bc67b94f73d2fa7f760c10477e0, "NORNENIA Archive > RewriteDocument > {0}", eid.Prefix()))
+                using (new AppDomainDataLock(readerWriterLock, sc_iLockTimeout))
+                using (NorneniaStopWatch.NorneniaStopWatch.Create(s_swLog, "NORNENIA Archive > RewriteDocument > {0}", eid.Prefix()))
                 using (NorneniaArchiveAccessInt.ArchiveDbAccess dbd = GetDBAccess(eid))
                 using (InternalDocLoader docLoader = new InternalDocLoader(eid, this, dbd))
                 using (InternalDocLoader loader2 = new InternalDocLoader(eid, this, dbd))
@@ -495,8 +495,8 @@ namespace Nornenia.Archive
                             if (additionalDesc != null && additionalDesc.Count > 0)
                             {
                                 newDoc.LastModifiedDate = DateTime.Now;
-                                newDoc.LastModifiedMachine = ca4ca075f446a6ad6e60ea1060e391597;
-                                newDoc.LastModifiedUser = cb432a89bb7bacf79d28e95ec85165acd;
+                                newDoc.LastModifiedMachine = userMachine;
+                                newDoc.LastModifiedUser = userName;
                                 newDoc.Version++;
                                 foreach (var dv in additionalDesc)
                                 {
@@ -520,7 +520,7 @@ namespace Nornenia.Archive
                     {
                         // Only the message is logged and the exception is rethrown as it is. The
                         // surrounding using blocks dispose the access object without a commit.
-                        c97b7c7fd22f323b66c62cfa0180ce662.ErrorFormat("!!! RewriteDocument: Exception for DocI={{{0}}}: {1}.", eid, ex.Message);
+                        log.ErrorFormat("!!! RewriteDocument: Exception for DocI={{{0}}}: {1}.", eid, ex.Message);
                         throw;
                     }
                 }

@@ -129,7 +129,7 @@ namespace cyroRel.Web.EnterpriseServices {
 		/// <param name="itemUri"></param>
 		/// <param name="scopeLevel"></param>
 		/// <returns></returns>
-		Task<SettingsProvider> GetScopedSettings(ClaimsPrincipal user, SettingsName[] settingsNames, string itemUri, SettingsLevel scopeLevel = SettingsLevel.ServerScope);
+		Task<SettingsProvider> GetScopedSettings(ClaimsPrincipal user, SettingsName[] settingsNames, string itemUri, SettingsLevel scopeLevel = SettingsLevel.Admin);
 
 		/// <summary>
 		/// Gets the cyroRel Elements aggregations.

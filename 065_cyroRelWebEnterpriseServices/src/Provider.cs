@@ -297,7 +297,7 @@ public partial class Provider : IProvider, IDisposable
     }
 
     public async Task<SettingsProvider> GetScopedSettings(System.Security.Claims.ClaimsPrincipal user,
-        SettingsName[] settingsNames, string? itemUri, SettingsLevel scopeLevel = SettingsLevel.Sys)
+        SettingsName[] settingsNames, string? itemUri, SettingsLevel scopeLevel = SettingsLevel.Admin)
     {
         var sp = new SettingsProvider(this[user], scopeLevel, settingsNames, itemUri: itemUri);
         await sp.InitializeAsync();

@@ -91,7 +91,7 @@ public abstract class SubscribeBase : BaseCommandWithArgument
   {
     // Only Site, GlobalSite and PublicationAdmin are accepted. Every other site type gives false.
     var selectedSiteTypeType = SelectedHierarchySiteTypes(argument);
-    if (selectedSiteTypeType != HierarchySiteType.Site && selectedSiteTypeType != HierarchySiteType.GlobalSite && selectedSiteTypeType != HierarchySiteType.PublicationAdmin)
+    if (selectedSiteTypeType != HierarchySiteType.Site && selectedSiteTypeType != HierarchySiteType.GlobalSites && selectedSiteTypeType != HierarchySiteType.PublicationAdmin)
       return false;
     return true;
   }

@@ -118,11 +118,11 @@ namespace cyroRel.Forms.Helpers
                 {
                     HierarchySiteType.Global => D.SearchFullText_Description_InSiteAllFolders_GlobalSites,
                     HierarchySiteType.My => D.SearchFullText_Description_InSiteAllFolders_MySites,
-                    HierarchySiteType.Shared => D.SearchFullText_Description_InSiteAllFolders_SharedSites,
+                    HierarchySiteType.SharedSites => D.SearchFullText_Description_InSiteAllFolders_SharedSites,
                     HierarchySiteType.Trash => D.SearchFullText_Description_InSiteAllFolders_RecycleBin,
                     HierarchySiteType.MailBox => D.SearchFullText_Description_InSiteAllFolders_MailBox,
                     HierarchySiteType.System => $"Search in {siteType}?",
-                    HierarchySiteType.Unknown => $"Search in {siteType}?",
+                    HierarchySiteType.NotSet => $"Search in {siteType}?",
                     _ => $"Search in unknown SiteType {siteType}?"
                 },
                 SearchScope.InSiteCurrentFolder => string.IsNullOrEmpty(currentItemUri)

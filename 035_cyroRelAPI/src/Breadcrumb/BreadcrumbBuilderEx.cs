@@ -26,7 +26,7 @@ namespace cyroRel.API.Breadcrumb
 			Me = meForTest ?? this;
 		}
 
-		public async Task<BreadCrumb_GetExResult> BreadCrumb_GetExAsync(string itemUri, string webDavName, BreadcrumbDataDeletedValues isDeleted = BreadcrumbDataDeletedValues.None)
+		public async Task<BreadCrumb_GetExResult> BreadCrumb_GetExAsync(string itemUri, string webDavName, BreadcrumbDataDeletedValues isDeleted = BreadcrumbDataDeletedValues.UNKNOWN)
 		{
 			(BreadcrumbData content, Exception parentReadException) readParent = await Me.BreadCrumb_GetDataExAsync(itemUri, true);
 

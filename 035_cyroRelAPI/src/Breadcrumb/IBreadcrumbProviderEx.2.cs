@@ -6,8 +6,6 @@ namespace cyroRel.API.Breadcrumb {
         /// <summary>
         /// includeDeletedDetails controls whether details about deleted items are included.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult<BreadcrumbData>> BreadCrumb_GetDataExAsync(string itemUri, bool includeDeletedDetails);
-#endif
     }
 }

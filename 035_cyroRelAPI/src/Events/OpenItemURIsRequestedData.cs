@@ -68,7 +68,7 @@ public class OpenItemURIsRequestedData
 
         // The first string with a known special area wins and becomes the folder, even if other
         // strings point elsewhere.
-        var mainSearchArea = unifyItems.Where(a => a.siteType != HierarchySiteType.Unknown).FirstOrDefault();
+        var mainSearchArea = unifyItems.Where(a => a.siteType != HierarchySiteType.NotSet).FirstOrDefault();
         // Only parsed items with an Eid are passed as documents.
         if (mainSearchArea != null) return new OpenItemURIsRequestedData(mainSearchArea.uri, mainSearchArea.siteType, mainSearchArea.URI, unifyItems.Select(a => a.URI).Where(a => a?.HasEid == true).Cast<ItemURI>());
 
@@ -79,7 +79,7 @@ public class OpenItemURIsRequestedData
     public static OpenItemURIsRequestedData Create(ICollection<ItemURI> itemUris)
     {
         string uri = null;
-        var siteType = HierarchySiteType.Unknown;
+        var siteType = HierarchySiteType.NotSet;
 
         var fileAll = (itemUris?.Where(a => a != null) ?? []).ToArray();
 
@@ -100,7 +100,7 @@ public class OpenItemURIsRequestedData
                 allWithoutEid = new ItemURI((string)current) { Eid = null };
 
                 if (allWithoutEid.IsShare)
-                    siteType = HierarchySiteType.Share;
+                    siteType = HierarchySiteType.SharedDocuments;
 
             }
         }
@@ -140,7 +140,7 @@ public class OpenItemURIsRequestedData
         if (details.HasSameVisual && details.OriginalItemUri == FolderUri)
             return new OpenItemURIsRequestedData(FolderUri, details.OriginalSiteType, FolderURI, Documents, updateWasCalled: true);
 
-        if (details.VisibleSiteType == HierarchySiteType.Recycleddocuments)
+        if (details.VisibleSiteType == HierarchySiteType.DeletedDocuments)
         {
             // The literal "recycleddocuments" root is kept as is; any other root is replaced by
             // its linked item URI.

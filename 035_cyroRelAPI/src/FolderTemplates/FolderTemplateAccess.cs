@@ -199,7 +199,7 @@ public class FolderTemplateAccess : IFolderTemplateAccess
     {
         // The job type is the handler name plus the template job type, joined by a colon; null
         // settings send a null payload.
-        var result = await HierarchyProvider.JobQueue_AddAsync($"{nameof(JobsQueueHandlerJob)}:{JobTypes.CreateFromTemplateJob}", itemOrLinkUri, settings?.ToBytes());
+        var result = await HierarchyProvider.JobQueue_AddAsync($"{nameof(JobsQueueHandlerJob)}:{JobTypes.CreateFromTemplate}", itemOrLinkUri, settings?.ToBytes());
 
         if (result.IsSuccess)
             return result.Result;

@@ -305,19 +305,19 @@ namespace cyroRel.API.ItemsFetcher
         if(elementFormat.IsSuccess && elementFormat.Result != null)
         {
           var format = elementFormat.Result;
-          string webDavName = format.GetDocumentFieldCommonName(DocumentField.DOC_WEBDAV_NAME);
+          string webDavName = format.GetDocumentFieldCommonName(DocumentField.WebDavName);
           if (webDavName != null && !string.IsNullOrEmpty(webDavName))
           {
             properties.Item1.Add(webDavName);
           }
 
-          string extensionName = format.GetDocumentFieldCommonName(DocumentField.EXTENSION);
+          string extensionName = format.GetDocumentFieldCommonName(DocumentField.Extension);
           if (extensionName != null && !string.IsNullOrEmpty(extensionName))
           {
             properties.Item1.Add(extensionName);
           }
 
-          string fileSizeName = format.GetDocumentFieldCommonName(DocumentField.FILESIZE);
+          string fileSizeName = format.GetDocumentFieldCommonName(DocumentField.FileSize);
           if (fileSizeName != null && !string.IsNullOrEmpty(fileSizeName))
           {
             properties.Item1.Add(fileSizeName);
@@ -335,7 +335,7 @@ namespace cyroRel.API.ItemsFetcher
     {
       // A site that is not found counts as not a mailbox.
       var site = Provider.GetSiteItemsSync().ByHierarchyId(itemURI.HierarchyID);
-      return HierarchySiteType.Mailbox == (HierarchySiteType?)site?.SiteType;
+      return HierarchySiteType.MailBox == (HierarchySiteType?)site?.SiteType;
     }
 
     /// <summary>
@@ -484,7 +484,7 @@ namespace cyroRel.API.ItemsFetcher
       ElementFormat format = null;
 
       // Both branches currently load element format 0.
-      if(HierarchySiteType.Mailbox == siteItems.Find(a => a.HierarchyId == itemUri.HierarchyID)?.SiteType)
+      if(HierarchySiteType.MailBox == siteItems.Find(a => a.HierarchyId == itemUri.HierarchyID)?.SiteType)
       {
         var elementFormat = await Provider.ElementFormat_GetByIdAsync(0);
         if(elementFormat.IsSuccess && elementFormat.Result != null)
@@ -503,7 +503,7 @@ namespace cyroRel.API.ItemsFetcher
 
       if(format != null)
       {
-        string webNameDAV = format.GetElementFieldCommonName(ElementField.WEBDAV_NAME);
+        string webNameDAV = format.GetElementFieldCommonName(ElementField.WebDavName);
         if(webNameDAV == null || string.IsNullOrEmpty(webNameDAV))
         {
           return null;

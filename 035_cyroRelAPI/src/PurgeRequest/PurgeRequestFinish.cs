@@ -19,7 +19,7 @@ namespace cyroRel.API.PurgeRequest
             }
 
             // An empty setting skips the workflow lookup entirely.
-            var wfRequestPath = hierarchyProvider.HierarchySettingsProvider.Convert(SettingsName.PurgeRequest_WorkflowRequestPath, string.Empty);
+            var wfRequestPath = hierarchyProvider.HierarchySettingsProvider.Convert(SettingsName.PurgeRequestWorkflow, string.Empty);
             Workflow workflow = null!;
             // Stays null when no path is configured; the finish call then gets true as its second
             // argument.
@@ -66,7 +66,7 @@ namespace cyroRel.API.PurgeRequest
             {
                 // When there is no selection or no configured folder, nothing counts as inside a
                 // purge request.
-                var prUri = hierarchyProvider.HierarchySettingsProvider[SettingsName.PurgeRequest_FolderUri];
+                var prUri = hierarchyProvider.HierarchySettingsProvider[SettingsName.PurgeRequestFolder];
                 if (!string.IsNullOrEmpty(prUri))
                 {
                     var prFolder = new ItemURI(prUri);

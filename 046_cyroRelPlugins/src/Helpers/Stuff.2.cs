@@ -149,7 +149,7 @@ namespace cyroRel.Plugins.Helpers
         public static bool IsGlobalSiteFolderItemUri(IUIStateService uiStateService, IHierarchyProvider hierarchyProvider)
         {
             return !string.IsNullOrEmpty(uiStateService.SelectedHierarchyElementStringItemUri) &&
-                   !hierarchyProvider.HasSiteItemSync(HierarchySiteType.GlobalSite, uiStateService.SelectedHierarchyElementStringItemUri);
+                   !hierarchyProvider.HasSiteItemSync(HierarchySiteType.GlobalSites, uiStateService.SelectedHierarchyElementStringItemUri);
         }
 
         public static string GetStatusAttribute(HierarchyDocument doc, ElementFormat elementFormat, string attributeName)

@@ -153,7 +153,7 @@ namespace cyroRel.Plugins.Helpers
 
         public static bool IsValidFolderItemUri(IUIStateService uiStateService)
         {
-            return uiStateService.SelectedHierarchyElement != null && uiStateService.SelectedHierarchyElement.ElementType != ElementType.NULL && uiStateService.SelectedHierarchyElement.ItemUri != null && uiStateService.SelectedHierarchyElement.ItemUri.StartsWith("nornenia-item://") && !uiStateService.SelectedHierarchyElement.ItemUri.StartsWith("nornenia-item://hierarchy=0@sf=");
+            return uiStateService.SelectedHierarchyElement != null && uiStateService.SelectedHierarchyElement.ElementType != ElementType.Undefined && uiStateService.SelectedHierarchyElement.ItemUri != null && uiStateService.SelectedHierarchyElement.ItemUri.StartsWith("nornenia-item://") && !uiStateService.SelectedHierarchyElement.ItemUri.StartsWith("nornenia-item://hierarchy=0@sf=");
         }
 
         public static bool IsGlobalSiteFolderItemUri(IUIStateService uiStateService, IHierarchyProvider hierarchyProvider)

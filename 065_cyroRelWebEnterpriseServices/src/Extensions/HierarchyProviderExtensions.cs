@@ -318,7 +318,7 @@ namespace cyroRel.Web.EnterpriseServices.Extensions
             {
                 return HierarchySiteTypeDTO.Project;
             }
-            if (siteItems.Exists(x => x.SiteType == HierarchySiteType.Mailbox && x.HierarchyId == item.HierarchyID))
+            if (siteItems.Exists(x => x.SiteType == HierarchySiteType.MailBox && x.HierarchyId == item.HierarchyID))
             {
                 return HierarchySiteTypeDTO.Mailbox;
             }

@@ -448,7 +448,7 @@ public static class SearchExtensions
             // root folders and is filtered only by site type.
             searchQuery.Scope = SearchScope.Root;
             searchQuery.CurrentItemUri = null; // <-- searching root folders
-            searchQuery.SiteType = HierarchySiteType.Shared;
+            searchQuery.SiteType = HierarchySiteType.SharedSites;
             // scoped by site type only
             return;
         }

@@ -88,7 +88,7 @@ public class SearchFormConversion {
 			foreach (var param in searchForm.AdditionalParams) {
 				// A param is hidden only when it adds a new name; one overriding a form attribute
 				// passes null for hidden, and the override keeps the key's first position.
-				attributes[param.CommonName] = helper.ConvertAdditionalParameterToSearchFieldDefinitionDTO(param, i++, !attributes.ContainsKey(param.CommonName) ? true : null, SearchFormFieldDisplayTypeEnum.Exact);
+				attributes[param.CommonName] = helper.ConvertAdditionalParameterToSearchFieldDefinitionDTO(param, i++, !attributes.ContainsKey(param.CommonName) ? true : null, SearchFormFieldDisplayTypeEnum.Equals);
 			}
 		}
 

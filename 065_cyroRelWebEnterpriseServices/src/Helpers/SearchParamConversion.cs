@@ -51,7 +51,7 @@ public class SearchParamConversion : SearchParamConversionBase {
 	}
 
 	public override SearchFieldDefinitionDTO ConvertAdditionalParameterToSearchFieldDefinitionDTO(SearchParam searchParam, 
-		int id, bool? hidden, SearchFormFieldDisplayTypeEnum searchOperator = SearchFormFieldDisplayTypeEnum.Exact
+		int id, bool? hidden, SearchFormFieldDisplayTypeEnum searchOperator = SearchFormFieldDisplayTypeEnum.Equals
 			) {
 		// Values are turned into text before the base conversion. Integers become range fields and
 		// strings exact-match fields, whatever operator was passed.
@@ -62,7 +62,7 @@ public class SearchParamConversion : SearchParamConversionBase {
 			case ValueType.String:
 			case ValueType.Like:
 				searchParam.Values = searchParam.Values?.ToString();
-				return base.ConvertAdditionalParameterToSearchFieldDefinitionDTO(searchParam, id, hidden, SearchFormFieldDisplayTypeEnum.Exact);
+				return base.ConvertAdditionalParameterToSearchFieldDefinitionDTO(searchParam, id, hidden, SearchFormFieldDisplayTypeEnum.Equals);
 		}
 		// A null searchParam also ends up here, where reading CommonName throws before the
 		// ApiException is built.

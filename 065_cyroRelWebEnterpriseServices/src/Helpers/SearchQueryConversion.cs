@@ -87,7 +87,7 @@ public class SearchQueryConversion
                 {
                     SearchText      = searchRequest.SearchText?.ToString(),
                     Scope           = SearchScope.All,
-                    SiteType        = HierarchySiteType.Unknown,
+                    SiteType        = HierarchySiteType.NotSet,
                     AdvancedSearchText = false
                 };
                 searchQuery.AddScope(
@@ -153,7 +153,7 @@ public class SearchQueryConversion
                 {
                     SearchText      = searchText,
                     Scope           = SearchScope.All,
-                    SiteType        = HierarchySiteType.Unknown,
+                    SiteType        = HierarchySiteType.NotSet,
                     AdvancedSearchText = false
                 };
                 foreach(var sp in allSearchParams)
@@ -194,7 +194,7 @@ public class SearchQueryConversion
                 if (string.IsNullOrEmpty(searchRequest.ItemUri))
                 {
                     searchQuery.Scope = SearchScope.All;
-                    searchQuery.SiteType = HierarchySiteType.Unknown;
+                    searchQuery.SiteType = HierarchySiteType.NotSet;
                 }
                 else
                 {
@@ -274,7 +274,7 @@ public class SearchQueryConversion
                     // Stored search forms use prefix matching where a filter asks for contains.
                     if (searchRequest.SearchType == SearchRequestType.SearchForm && sparam.Operator == SearchOperator.Contains)
                     {
-                        sparam.Operator = SearchOperator.BeginsWith;
+                        sparam.Operator = SearchOperator.SearchAsYouTypeStartsWith;
                     }
 
                     searchQuery.AddSearchParam(sparam);
@@ -474,7 +474,7 @@ public class SearchQueryConversion
             // Site scope, else All.
             return !string.IsNullOrWhiteSpace(searchForm.ItemURI)
                     ? SearchScope.ItemID
-                    : searchForm.SiteType != HierarchySiteType.Unknown
+                    : searchForm.SiteType != HierarchySiteType.NotSet
                         ? SearchScope.Site
                         : SearchScope.All;
 

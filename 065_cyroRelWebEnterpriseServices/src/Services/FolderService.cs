@@ -1488,7 +1488,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                                         continue;
                                     }
 
-                                    if (docFieldViewSettings.Field is DocumentField.EXTERNALLINK or DocumentField.FILESIZE)
+                                    if (docFieldViewSettings.Field is DocumentField.EXTERNALLINK or DocumentField.FileSize)
                                     {
                                         colType = docFieldViewSettings.Field.ToString();
                                     }
@@ -1602,7 +1602,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                                     {
                                         if (vr != null)
                                         {
-                                            if (vr.Field == DocumentField.FILESIZE)
+                                            if (vr.Field == DocumentField.FileSize)
                                             {
                                                 resultValue = FileSizeConverter.Convert(row[colName]);
                                             }

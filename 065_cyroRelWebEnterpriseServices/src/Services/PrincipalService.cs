@@ -29,7 +29,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
         public async Task<UserPrincipalDTO> GetPrincipalByUserId(int userId, CancellationToken cancellationToken = default)
             => (await getUserDetails(userId))?.ToPrincipal();
         public async Task<UserPrincipalDTO> GetPrincipalByUserEmail(string email, CancellationToken cancellationToken = default)
-            => (await getUserDetails(email, PrincipalSearchScope.Email))?.ToPrincipal();
+            => (await getUserDetails(email, PrincipalSearchScope.Mail))?.ToPrincipal();
         public async Task<GroupPrincipalDTO> GetPrincipalByGroupId(int groupId, CancellationToken cancellationToken = default)
         {
             // A group is returned only on Success with a non-null result; any other outcome gives

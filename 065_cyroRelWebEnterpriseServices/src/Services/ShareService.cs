@@ -278,7 +278,7 @@ public class ShareService : IShareService
     {
         var originalItemUri = new Nornenia.Unify.CommonItemURI.ItemURI(itemUri).GetLinkedItemUri();
         // Documents carry no folder rights, so the value stays None on the document path.
-        var folderRights = Nornenia.Security.FolderRights.None;
+        var folderRights = Nornenia.Security.FolderRights.NoAccess;
 
         Nornenia.Security.DocumentRights rights;
 
@@ -294,7 +294,7 @@ public class ShareService : IShareService
                 return [];
             }
 
-            rights = documentRights?.Result?.Rights ?? Nornenia.Security.DocumentRights.None;
+            rights = documentRights?.Result?.Rights ?? Nornenia.Security.DocumentRights.NoAccess;
         }
         else
         {
@@ -306,8 +306,8 @@ public class ShareService : IShareService
                 return [];
             }
 
-            rights = folderRightsResult?.Result?.DocumentRightList?.Rights ?? Nornenia.Security.DocumentRights.None;
-            folderRights = folderRightsResult?.Result?.FolderItemRightList?.Rights ?? Nornenia.Security.FolderRights.None;
+            rights = folderRightsResult?.Result?.DocumentRightList?.Rights ?? Nornenia.Security.DocumentRights.NoAccess;
+            folderRights = folderRightsResult?.Result?.FolderItemRightList?.Rights ?? Nornenia.Security.FolderRights.NoAccess;
         }
 
         // A document's options depend only on its document rights. A folder's options combine its

@@ -207,7 +207,7 @@ namespace cyroRel.Forms.Controls.Archive
 				CommonName = "fileHashes",
 				NodeType = SearchNodeType.Property,
 				Occurance = SearchOccurance.Optional,
-				Operator = SearchOperator.StartsWith			// add wildcard as an addition to "HashedDocument"
+				Operator = SearchOperator.SearchAsYouTypeStartsWith			// add wildcard as an addition to "HashedDocument"
 			};
 			searchParam.SetValueList(hashes);
 

@@ -97,13 +97,13 @@ namespace cyroRel.Forms.Controls.Breadcrumb
             BreadcrumbsList.Clear();
 
             var parts = data?.Parts ?? Array.Empty<BreadcrumbData.PartValue>();
-            var siteType = data?.SiteType ?? HierarchySiteType.None;
+            var siteType = data?.SiteType ?? HierarchySiteType.NotSet;
 
             // Text with a slash has one part per path segment, and the first part names the site.
             if (data!.Text?.Contains('/') == true)
             {
                 // This is a "parts breadcrumb", try to figure out the site type
-                if (siteType == HierarchySiteType.None)
+                if (siteType == HierarchySiteType.NotSet)
                     siteType = GetSiteType(parts[0].WebDavName);
 
                 SiteImage = IconPaths.IconPathFromHierarchySiteType(siteType);
@@ -121,7 +121,7 @@ namespace cyroRel.Forms.Controls.Breadcrumb
             }
             else
             {
-                if (siteType == HierarchySiteType.None)
+                if (siteType == HierarchySiteType.NotSet)
                     siteType = GetSiteType(data?.Text?.TrimEnd());
 
                 SiteImage = IconPaths.IconPathFromHierarchySiteType(siteType);
@@ -145,7 +145,7 @@ namespace cyroRel.Forms.Controls.Breadcrumb
             var siteItem = _hierarchyProvider?.GetSiteItemsSync().Find(si => string.Equals(si.WebDavName, siteItemWebDavName, StringComparison.InvariantCultureIgnoreCase));
             if (siteItem is not null)
                 return siteItem.SiteType;
-            return Nornenia.Unify.Common.HierarchySiteType.None;
+            return Nornenia.Unify.Common.HierarchySiteType.NotSet;
         }
 
         private void ProcessItemUris(BreadcrumbData data)
@@ -248,7 +248,7 @@ namespace cyroRel.Forms.Controls.Breadcrumb
         }
 
         private OneBreadcrumbVisual(BreadcrumbViewModel viewModel, string name, ItemURI? itemURI = null, bool isLast = false, bool isEnabled = false,
-            BreadcrumbDataDeletedValues isDeleted = BreadcrumbDataDeletedValues.None, string? toolTip = null)
+            BreadcrumbDataDeletedValues isDeleted = BreadcrumbDataDeletedValues.UNKNOWN, string? toolTip = null)
         {
             this.ViewModel = viewModel;
             Button_Click = new(Button_Click_Execute, Button_Click_CanExecute);
@@ -257,7 +257,7 @@ namespace cyroRel.Forms.Controls.Breadcrumb
             IsLast = isLast;
             ItemUri = itemURI;
             IsEnabled = isEnabled;
-            IsDeleted = isDeleted.IsAny(BreadcrumbDataDeletedValues.Deleted, BreadcrumbDataDeletedValues.DeletedFromRecycler);
+            IsDeleted = isDeleted.IsAny(BreadcrumbDataDeletedValues.DIRECTLY_DELETED, BreadcrumbDataDeletedValues.DeletedFromRecycler);
             IsRecycler = isDeleted == BreadcrumbDataDeletedValues.DeletedFromRecycler;
             IsVisible = true;
             ForceToolTip = toolTip; // This will never update

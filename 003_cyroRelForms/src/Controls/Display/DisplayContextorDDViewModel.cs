@@ -74,7 +74,7 @@ namespace cyroRel.Forms.Controls.Display
             LostFocusCommand = null;
         }
 
-        public DisplayContextorDDViewModel(SearchFormAttribute attribute, CurrentSearchQueryViewModel searchUriVM, SearchOperator searchAsYouTypeOperator = SearchOperator.StartsWith)
+        public DisplayContextorDDViewModel(SearchFormAttribute attribute, CurrentSearchQueryViewModel searchUriVM, SearchOperator searchAsYouTypeOperator = SearchOperator.SearchAsYouTypeStartsWith)
             : base(attribute)
         {
             ViewModelInstanceName = "DisplayContextorDDViewModel";

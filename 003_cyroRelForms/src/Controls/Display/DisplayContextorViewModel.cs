@@ -16,7 +16,7 @@ namespace cyroRel.Forms.Controls.Display
 		public DisplayContextorViewModel(
 			SearchFormAttribute attribute,
 			cyroRel.Forms.Controls.SearchForm.CurrentSearchQueryViewModel searchUriVM,
-			SearchOperator searchAsYouTypeOperator = SearchOperator.BeginsWith)
+			SearchOperator searchAsYouTypeOperator = SearchOperator.SearchAsYouTypeStartsWith)
 			: base(true, attribute)
 		{
 			_contextorDD = new DisplayContextorDDViewModel(attribute, searchUriVM, searchAsYouTypeOperator);

@@ -101,7 +101,7 @@ namespace cyroRel.Forms.Controls.DocumentGrid
                         _norneniaViewModel?.IsVisible(false);
                     }
                     break;
-                case HierarchySiteType.Mailbox:
+                case HierarchySiteType.MailBox:
                     _norneniaViewModel = _norneniaViewModel ?? new DocumentGridNORNENIAViewModel(_mainViewModel, _control);
                     if (_selectedDocumentGrid != _norneniaViewModel)
                     {

@@ -237,7 +237,7 @@ namespace cyroRel.Forms.Controls.ElementTree
 
             // Checked after the rights check, so an unknown area falls back to the first site
             // without a message.
-            if (siteType == HierarchySiteType.Unknown)
+            if (siteType == HierarchySiteType.NotSet)
             {
                 Helper.CurrentDispatcher.Invoke(() => _eventAggregator.GetEvent<SelectFirstSite>().Publish(null));
                 return false;
@@ -331,13 +331,13 @@ namespace cyroRel.Forms.Controls.ElementTree
                 case HierarchySiteType.Enrichment:
                     await _elementTreeGlobalSiteViewModel.ReInitialize(selectFirstNode);
                     break;
-                case HierarchySiteType.MySite:
+                case HierarchySiteType.MySites:
                     await _elementTreeMySiteViewModel.ReInitialize(selectFirstNode);
                     break;
                 case HierarchySiteType.RecycleBin:
                     await _elementTreeRecycleBinViewModel.ReInitialize(selectFirstNode);
                     break;
-                case HierarchySiteType.SharedSite:
+                case HierarchySiteType.SharedSites:
                     await _elementTreeSharedSiteViewModel.ReInitialize(selectFirstNode);
                     break;
                 case HierarchySiteType.InfoSite:
@@ -355,7 +355,7 @@ namespace cyroRel.Forms.Controls.ElementTree
             (bool success, OpenItemURIsRequestedData openData, HierarchySiteType siteType) = await UpdateWithAreaDetails(openData0);
             if (!success) return false;
 
-            if (siteType == HierarchySiteType.Unknown) return false;
+            if (siteType == HierarchySiteType.NotSet) return false;
 
 
             await ChangeTree(siteType, false);
@@ -386,9 +386,9 @@ namespace cyroRel.Forms.Controls.ElementTree
                 // Same detach, select, reattach pattern as in OpenItemURIs so selecting the site
                 // does not trigger ChangeSite's first-node selection.
                 _eventAggregator.GetEvent<SelectedHierarchySiteTypeChangedEvent>().Unsubscribe(_selectedHierarchySiteTypeToken);
-                SiteSelectionViewModel.SelectHierarchySite(HierarchySiteType.MySite);
+                SiteSelectionViewModel.SelectHierarchySite(HierarchySiteType.MySites);
                 _selectedHierarchySiteTypeToken = RegisterSelectedHierarchySiteTypeChangedEvent();
-                await ChangeTree(HierarchySiteType.MySite, false);
+                await ChangeTree(HierarchySiteType.MySites, false);
                 if (SelectedElementTree != null)
                 {
                     await SelectedElementTree.TryOpenItemURIs(openData, forceUpdate, noErrorMessage);
@@ -410,9 +410,9 @@ namespace cyroRel.Forms.Controls.ElementTree
             else if (openData.FolderUri.Equals("shareddocuments"))
             {
                 _eventAggregator.GetEvent<SelectedHierarchySiteTypeChangedEvent>().Unsubscribe(_selectedHierarchySiteTypeToken);
-                SiteSelectionViewModel.SelectHierarchySite(HierarchySiteType.SharedSite);
+                SiteSelectionViewModel.SelectHierarchySite(HierarchySiteType.SharedSites);
                 _selectedHierarchySiteTypeToken = RegisterSelectedHierarchySiteTypeChangedEvent();
-                await ChangeTree(HierarchySiteType.SharedSite, false);
+                await ChangeTree(HierarchySiteType.SharedSites, false);
                 if (SelectedElementTree != null)
                 {
                     await SelectedElementTree.TryOpenItemURIs(openData, forceUpdate, noErrorMessage);
@@ -524,10 +524,10 @@ namespace cyroRel.Forms.Controls.ElementTree
                 case HierarchySiteType.Enrichment:
                     await _elementTreeGlobalSiteViewModel.RefreshTreeItem(shortItemUri, treeRefreshMode);
                     break;
-                case HierarchySiteType.MySite:
+                case HierarchySiteType.MySites:
                     await _elementTreeMySiteViewModel.RefreshTreeItem(shortItemUri, treeRefreshMode);
                     break;
-                case HierarchySiteType.SharedSite:
+                case HierarchySiteType.SharedSites:
                     await _elementTreeSharedSiteViewModel.RefreshTreeItem(shortItemUri, treeRefreshMode);
                     break;
                 case HierarchySiteType.InfoSite:
@@ -650,7 +650,7 @@ namespace cyroRel.Forms.Controls.ElementTree
                     await _elementTreeGlobalSiteViewModel.Initialize(selectFirstNode);
                     selectedElementTree = _elementTreeGlobalSiteViewModel;
                     break;
-                case HierarchySiteType.MySite:
+                case HierarchySiteType.MySites:
                     await _elementTreeMySiteViewModel.Initialize(selectFirstNode);
                     selectedElementTree = _elementTreeMySiteViewModel;
                     break;
@@ -658,7 +658,7 @@ namespace cyroRel.Forms.Controls.ElementTree
                     await _elementTreeRecycleBinViewModel.Initialize(selectFirstNode);
                     selectedElementTree = _elementTreeRecycleBinViewModel;
                     break;
-                case HierarchySiteType.SharedSite:
+                case HierarchySiteType.SharedSites:
                     await _elementTreeSharedSiteViewModel.Initialize(selectFirstNode);
                     selectedElementTree = _elementTreeSharedSiteViewModel;
                     break;

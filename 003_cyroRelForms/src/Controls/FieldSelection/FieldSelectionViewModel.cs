@@ -636,8 +636,8 @@ public class FieldSelectionViewModel : ViewModelBase, IDataErrorInfo, IFieldSele
                              }
                          }
 
-                         HierarchyProviderResult<List<TreeItem>> globalSitesTask = await _hierarchyProvider.TreeItem_GetFirstLevelChildsWithLinksAsync(HierarchySiteType.GlobalSite);
-                         HierarchyProviderResult<List<TreeItem>> mySitesTask =await _hierarchyProvider.TreeItem_GetFirstLevelChildsWithLinksAsync(HierarchySiteType.MySite);
+                         HierarchyProviderResult<List<TreeItem>> globalSitesTask = await _hierarchyProvider.TreeItem_GetFirstLevelChildsWithLinksAsync(HierarchySiteType.GlobalSites);
+                         HierarchyProviderResult<List<TreeItem>> mySitesTask =await _hierarchyProvider.TreeItem_GetFirstLevelChildsWithLinksAsync(HierarchySiteType.MySites);
 
                          if (globalSitesTask.IsFailure || mySitesTask.IsFailure || globalSitesTask.Result is null || mySitesTask.Result is null)
                          {
@@ -650,11 +650,11 @@ public class FieldSelectionViewModel : ViewModelBase, IDataErrorInfo, IFieldSele
                                                          {
                                                              foreach (TreeItem r in globalSitesTask.Result)
                                                              {
-                                                                 HierarchySites.Add(new FirstLevelItemVisual(r, HierarchySiteType.GlobalSite));
+                                                                 HierarchySites.Add(new FirstLevelItemVisual(r, HierarchySiteType.GlobalSites));
                                                              }
                                                              foreach (TreeItem r in mySitesTask.Result)
                                                              {
-                                                                 HierarchySites.Add(new FirstLevelItemVisual(r, HierarchySiteType.MySite));
+                                                                 HierarchySites.Add(new FirstLevelItemVisual(r, HierarchySiteType.MySites));
                                                              }
                                                          });
 
@@ -1102,7 +1102,7 @@ public class FieldSelectionViewModel : ViewModelBase, IDataErrorInfo, IFieldSele
     private string GetLocCaption(List<LocalizationValue> result, ElementField field)
     {
         if (result is null || result.Count < 1) return string.Empty;
-        if (field == ElementField.Unknown) return string.Empty;
+        if (field == ElementField.NotSet) return string.Empty;
 
         // This reverse lookup matches the dictionary value against the field name. When nothing
         // matches, FirstOrDefault yields a default pair with Key 0, which is treated as not found.
@@ -1118,7 +1118,7 @@ public class FieldSelectionViewModel : ViewModelBase, IDataErrorInfo, IFieldSele
     private string GetLocCaption(List<LocalizationValue> result, DocumentField field)
     {
         if (result is null || result.Count < 1) return string.Empty;
-        if (field == DocumentField.Unknown) return string.Empty;
+        if (field == DocumentField.NotSet) return string.Empty;
 
         // Same reverse lookup as the ElementField overload, here for DocumentField names.
         int id = _systemDefaultElementformat.FirstOrDefault(x => x.Value.Equals(field.ToString())).Key;

@@ -795,7 +795,7 @@ namespace cyroRel.Forms.Controls.IPDocList
 
                 // Applies the menus at once for a folder that is already selected, because the
                 // site type event for it has already fired.
-                if (UIStateService.Instance.SelectedHierarchySiteType != HierarchySiteType.None)
+                if (UIStateService.Instance.SelectedHierarchySiteType != HierarchySiteType.NotSet)
                 {
                     ChangeContextMenus(UIStateService.Instance.SelectedHierarchySiteType);
                 }

@@ -97,12 +97,12 @@ namespace cyroRel.Forms.Controls.Import
             var message = Builder.LocalizeMessage(item);
 
             // Insufficient Rights (folder or document)
-            if (item.DocumentRight != Nornenia.Security.DocumentRights.None)
+            if (item.DocumentRight != Nornenia.Security.DocumentRights.NoAccess)
             {
                 return CannotTransferElementVisual.Create(geBreadCrumb.bcData, message);
             }
 
-            if (item.FolderRight != Nornenia.Security.FolderRights.None)
+            if (item.FolderRight != Nornenia.Security.FolderRights.NoAccess)
             {
                 return CannotTransferElementVisual.Create(geBreadCrumb.bcData, message);
             }

@@ -238,7 +238,7 @@ using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
                         case HierarchySiteType.WCCRecycleBin:
                             return Localization.SearchFullText_Description_InSiteAllFolders_RecycleBin;
 
-                        case HierarchySiteType.Shared:
+                        case HierarchySiteType.SharedSites:
                             return Localization.SearchFullText_Description_InSiteAllFolders_SharedSites;
                     }
 

@@ -131,7 +131,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
                 _sortDescending = false;
 
                 if (itemURI == null ||
-                    siteType.HasAny(HierarchySiteType.RepositorySearch, HierarchySiteType.Undefined, HierarchySiteType.Root))
+                    siteType.HasAny(HierarchySiteType.RepositorySearch, HierarchySiteType.NotSet, HierarchySiteType.Root))
                 {
                     CommonService.MessageBoxHelper.ShowFailure(_owner, Resources.Localization.Failure_SelectValidFolder);
                     CloseWindow();
@@ -866,7 +866,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
             var resultLayout = FormResultSelectionViewModel.SelectedLayout;
             // The folder layout with no result columns is stored with no Result at all. Every
             // other layout always stores a Result, even one with no fields.
-            if (resultLayout != SearchResultLayout.FolderLayout || FormResultSelectionViewModel.Filter.SelectedFormFields?.Any() == true)
+            if (resultLayout != SearchResultLayout.List || FormResultSelectionViewModel.Filter.SelectedFormFields?.Any() == true)
             {
                 form.Result = new SearchFormResult()
                 {

@@ -237,7 +237,7 @@ namespace cyroRel.Forms.Controls.SearchResultPagingFullText
                     case HierarchySiteType.RecycleBin:
                         return Localization.SearchResultFullText_Description_InSiteAllFolders_RecycleBin;
 
-                    case HierarchySiteType.SharedSite:
+                    case HierarchySiteType.SharedSites:
                         return Localization.SearchResultFullText_Description_InSiteAllFolders_SharedSites;
 
                     default:
@@ -504,7 +504,7 @@ namespace cyroRel.Forms.Controls.SearchResultPagingFullText
                         strSearchScope = Localization.SearchFullText_Description_InSiteAllFolders_RecycleBin;
                         break;
 
-                    case HierarchySiteType.SharedSite:
+                    case HierarchySiteType.SharedSites:
                         strSearchScope = Localization.SearchFullText_Description_InSiteAllFolders_SharedSites;
                         break;
                 }

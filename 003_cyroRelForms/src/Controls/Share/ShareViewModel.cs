@@ -459,8 +459,8 @@ namespace cyroRel.Forms.Controls.Share
                }
                else
                {
-                  _userFolderRights = FolderRights.None;
-                  _userDocumentRights = DocumentRights.None;
+                  _userFolderRights = FolderRights.NoAccess;
+                  _userDocumentRights = DocumentRights.NoAccess;
                }
 
                _elementShareInfo = await CheckIfElementHasShareInfo(_itemURI);
@@ -502,7 +502,7 @@ namespace cyroRel.Forms.Controls.Share
                }
                else
                {
-                  _userDocumentRights = DocumentRights.None;
+                  _userDocumentRights = DocumentRights.NoAccess;
                }
 
                _documentShareInfo = await CheckIfDocumentHasShareInfo(_itemURI);

@@ -11,7 +11,7 @@ namespace cyroRel.Forms.Controls.SiteSelection
 {
     public class SiteSelectionViewModel : ViewModelBase
     {
-        HierarchySiteType _selectedHierarchySite = HierarchySiteType.None;
+        HierarchySiteType _selectedHierarchySite = HierarchySiteType.NotSet;
 
         public SiteSelectionViewModel()
         {
@@ -24,24 +24,24 @@ namespace cyroRel.Forms.Controls.SiteSelection
         void SelectFirst()
         {
             if (IsGlobalSiteInstalled)
-                SelectHierarchySite(HierarchySiteType.GlobalSite);
+                SelectHierarchySite(HierarchySiteType.GlobalSites);
             else if (IsMySiteInstalled)
-                SelectHierarchySite(HierarchySiteType.MySite);
+                SelectHierarchySite(HierarchySiteType.MySites);
             else if (IsSharedSiteInstalled)
-                SelectHierarchySite(HierarchySiteType.SharedSite);
+                SelectHierarchySite(HierarchySiteType.SharedSites);
             else if (IsRecycleBinInstalled)
                 SelectHierarchySite(HierarchySiteType.RecycleBin);
             else if (IsMailBoxInstalled)
                 SelectHierarchySite(HierarchySiteType.MailMessage);
             else
-                SelectHierarchySite(HierarchySiteType.None);
+                SelectHierarchySite(HierarchySiteType.NotSet);
         }
 
         public void InitializeSites()
         {
             // Selection is cleared and all flags reset before settings are read, so without a
             // settings provider every site button stays hidden.
-            SelectHierarchySite(HierarchySiteType.None);
+            SelectHierarchySite(HierarchySiteType.NotSet);
             IsMailBoxInstalled = false;
             IsMySiteInstalled = false;
             IsGlobalSiteInstalled = false;
@@ -95,7 +95,7 @@ namespace cyroRel.Forms.Controls.SiteSelection
 			{
                 // Each get returns a new command instance; every one selects its site only if that
                 // site is not already selected.
-                return new DelegateCommand(() => { SelectHierarchySite(HierarchySiteType.GlobalSite); });
+                return new DelegateCommand(() => { SelectHierarchySite(HierarchySiteType.GlobalSites); });
             }
 		}
 
@@ -103,7 +103,7 @@ namespace cyroRel.Forms.Controls.SiteSelection
 		{
 			get
 			{
-                return new DelegateCommand(() => { SelectHierarchySite(HierarchySiteType.MySite); });
+                return new DelegateCommand(() => { SelectHierarchySite(HierarchySiteType.MySites); });
 			}
 		}
 
@@ -111,7 +111,7 @@ namespace cyroRel.Forms.Controls.SiteSelection
 		{
 			get
 			{
-                return new DelegateCommand(()=> { SelectHierarchySite(HierarchySiteType.SharedSite); });
+                return new DelegateCommand(()=> { SelectHierarchySite(HierarchySiteType.SharedSites); });
 			}
 		}
 

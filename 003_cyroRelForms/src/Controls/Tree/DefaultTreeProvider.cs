@@ -22,9 +22,9 @@ namespace cyroRel.Forms.Controls.Tree
         /// The three site URIs are just the enum names, so TreeViewModel can match a first-level
         /// node with siteType.ToString(); SiteItemUri must keep the same format.
         /// </summary>
-        public static readonly string GlobalSitesItemUri = $"{HierarchySiteType.GlobalSite.ToString()}";
-        public static readonly string MySitesItemUri = $"{HierarchySiteType.MySite.ToString()}";
-        public static readonly string SharedSitesItemUri = $"{HierarchySiteType.SharedSite.ToString()}";
+        public static readonly string GlobalSitesItemUri = $"{HierarchySiteType.GlobalSites.ToString()}";
+        public static readonly string MySitesItemUri = $"{HierarchySiteType.MySites.ToString()}";
+        public static readonly string SharedSitesItemUri = $"{HierarchySiteType.SharedSites.ToString()}";
 
         private readonly IHierarchyProvider _hierarchyProvider;
         private readonly string _rootItemUri;
@@ -98,15 +98,15 @@ namespace cyroRel.Forms.Controls.Tree
             }
             else if (Equals(itemUri, GlobalSitesItemUri))
             {
-                itemsResult = await TreeItem_GetFirstLevelChildsAsync(HierarchySiteType.GlobalSite);
+                itemsResult = await TreeItem_GetFirstLevelChildsAsync(HierarchySiteType.GlobalSites);
             }
             else if (Equals(itemUri, MySitesItemUri))
             {
-                itemsResult = await TreeItem_GetFirstLevelChildsAsync(HierarchySiteType.MySite);
+                itemsResult = await TreeItem_GetFirstLevelChildsAsync(HierarchySiteType.MySites);
             }
             else if (Equals(itemUri, SharedSitesItemUri))
             {
-                itemsResult = await TreeItem_GetFirstLevelChildsAsync(HierarchySiteType.SharedSite);
+                itemsResult = await TreeItem_GetFirstLevelChildsAsync(HierarchySiteType.SharedSites);
             }
             else
             {
@@ -203,7 +203,7 @@ namespace cyroRel.Forms.Controls.Tree
                 ItemURI = GlobalSitesItemUri,
                 HasAnyChild = true, //not a real value, it is not used
                 WebDavName = Resources.Localization.GlobalSite,
-                IconPath = IconPaths.IconPathFromHierarchySiteType(HierarchySiteType.GlobalSite)
+                IconPath = IconPaths.IconPathFromHierarchySiteType(HierarchySiteType.GlobalSites)
             };
         }
 
@@ -214,7 +214,7 @@ namespace cyroRel.Forms.Controls.Tree
                 ItemURI = MySitesItemUri,
                 HasAnyChild = true,
                 WebDavName = Resources.Localization.MySite,
-                IconPath = IconPaths.IconPathFromHierarchySiteType(HierarchySiteType.MySite)
+                IconPath = IconPaths.IconPathFromHierarchySiteType(HierarchySiteType.MySites)
             };
         }
 
@@ -225,7 +225,7 @@ namespace cyroRel.Forms.Controls.Tree
                 ItemURI = SharedSitesItemUri,
                 HasAnyChild = true,
                 WebDavName = Resources.Localization.SharedSite,
-                IconPath = IconPaths.IconPathFromHierarchySiteType(HierarchySiteType.SharedSite)
+                IconPath = IconPaths.IconPathFromHierarchySiteType(HierarchySiteType.SharedSites)
             };
         }
 

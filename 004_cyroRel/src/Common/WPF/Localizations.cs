@@ -2,6 +2,7 @@ using System;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
+using ItemType = Nornenia.Unify.Common.Search.ItemType;
 
 namespace cyroRel.Common.WPF
 {
@@ -21,12 +22,12 @@ namespace cyroRel.Common.WPF
         /// </summary>
         public static string ValueFromHierarchySiteType(HierarchySiteType hierarchySite) => hierarchySite switch
         {
-            HierarchySiteType.GlobalSite => cyroRel.Resources.Localization.ComboBox_GlobalSite,
-            HierarchySiteType.MySite => cyroRel.Resources.Localization.ComboBox_MySite,
+            HierarchySiteType.GlobalSites => cyroRel.Resources.Localization.ComboBox_GlobalSite,
+            HierarchySiteType.MySites => cyroRel.Resources.Localization.ComboBox_MySite,
             HierarchySiteType.RecycleBin => cyroRel.Resources.Localization.ComboBox_RecycleBin,
-            HierarchySiteType.SharedSite => cyroRel.Resources.Localization.ComboBox_SharedSite,
+            HierarchySiteType.SharedSites => cyroRel.Resources.Localization.ComboBox_SharedSite,
             HierarchySiteType.MailBox => cyroRel.Resources.Localization.ComboBox_MailBox,
-            HierarchySiteType.AUSite => cyroRel.Resources.Localization.ComboBox_AUSites,
+            HierarchySiteType.AUSites => cyroRel.Resources.Localization.ComboBox_AUSites,
             _ => ""
         };
 
@@ -110,8 +111,8 @@ namespace cyroRel.Common.WPF
         public static string ValueFromResultType(Nornenia.Unify.Common.Search.ItemType resultType) => resultType switch
         {
             ItemType.Unknown => cyroRel.Resources.Localization.UnRibbonButtonResultType_Unknown,
-            ItemType.Documents => cyroRel.Resources.Localization.UnRibbonButtonResultType_Documents,
-            ItemType.Folders => cyroRel.Resources.Localization.UnRibbonButtonResultType_Folders,
+            ItemType.Document => cyroRel.Resources.Localization.UnRibbonButtonResultType_Documents,
+            ItemType.Folder => cyroRel.Resources.Localization.UnRibbonButtonResultType_Folders,
             _ => ""
         };
 
@@ -145,9 +146,9 @@ namespace cyroRel.Common.WPF
             {
                 switch (op)
                 {
-                    case SearchOperator.From:
+                    case SearchOperator.GreaterOrEqual:
                         return cyroRel.Resources.Localization.SearchOperator_Date_From;
-                    case SearchOperator.To:
+                    case SearchOperator.LessOrEqual:
                         return cyroRel.Resources.Localization.SearchOperator_Date_To;
                 }
             }
@@ -158,9 +159,9 @@ namespace cyroRel.Common.WPF
             {
                 switch (op)
                 {
-                    case SearchOperator.From:
+                    case SearchOperator.GreaterOrEqual:
                         return cyroRel.Resources.Localization.SearchOperator_Number_From;
-                    case SearchOperator.To:
+                    case SearchOperator.LessOrEqual:
                         return cyroRel.Resources.Localization.SearchOperator_Number_To;
                 }
             }
@@ -171,7 +172,7 @@ namespace cyroRel.Common.WPF
             // operator yields its enum name rather than an empty string.
             return op switch
             {
-                SearchOperator.Equals => cyroRel.Resources.Localization.SearchOperator_Equals,
+                SearchOperator.Equal => cyroRel.Resources.Localization.SearchOperator_Equals,
                 SearchOperator.Between => cyroRel.Resources.Localization.SearchOperator_Between,
                 SearchOperator.SearchAsYouTypeContains => cyroRel.Resources.Localization.SearchOperator_SearchAsYouTypeContains,
                 SearchOperator.SearchAsYouTypeStartsWith => cyroRel.Resources.Localization.SearchOperator_SearchAsYouTypeStartsWith,
@@ -197,13 +198,13 @@ namespace cyroRel.Common.WPF
             SearchFormFieldDisplayTypeEnum.Contains => cyroRel.Resources.Localization.SearchOperator_Contains,
             SearchFormFieldDisplayTypeEnum.StartsWith => cyroRel.Resources.Localization.SearchOperator_StartsWith,
             SearchFormFieldDisplayTypeEnum.EndsWith => cyroRel.Resources.Localization.SearchOperator_EndsWith,
-            SearchFormFieldDisplayTypeEnum.WithinRadius => cyroRel.Resources.Localization.SearchOperator_InRadius,
-            SearchFormFieldDisplayTypeEnum.WithinArea => cyroRel.Resources.Localization.SearchOperator_InArea,
-            SearchFormFieldDisplayTypeEnum.Intersects => cyroRel.Resources.Localization.SearchOperator_Intersects,
-            SearchFormFieldDisplayTypeEnum.Within => cyroRel.Resources.Localization.SearchOperator_Within,
-            SearchFormFieldDisplayTypeEnum.GeoAreaPoint => cyroRel.Resources.Localization.SearchOperator_Intersects,
-            SearchFormFieldDisplayTypeEnum.GeoAreaArea => cyroRel.Resources.Localization.SearchOperator_Within,
-            SearchFormFieldDisplayTypeEnum.GeoPoint => cyroRel.Resources.Localization.SearchOperator_Contains,
+            SearchFormFieldDisplayTypeEnum.GeoRadius => cyroRel.Resources.Localization.SearchOperator_InRadius,
+            SearchFormFieldDisplayTypeEnum.GeoArea => cyroRel.Resources.Localization.SearchOperator_InArea,
+            SearchFormFieldDisplayTypeEnum.GeoRadiusIntersect => cyroRel.Resources.Localization.SearchOperator_Intersects,
+            SearchFormFieldDisplayTypeEnum.GeoRadiusWithin => cyroRel.Resources.Localization.SearchOperator_Within,
+            SearchFormFieldDisplayTypeEnum.GeoAreaIntersect => cyroRel.Resources.Localization.SearchOperator_Intersects,
+            SearchFormFieldDisplayTypeEnum.GeoAreaWithin => cyroRel.Resources.Localization.SearchOperator_Within,
+            SearchFormFieldDisplayTypeEnum.GeoAreaPoint => cyroRel.Resources.Localization.SearchOperator_Contains,
             _ => string.Empty
         };
 
@@ -229,13 +230,13 @@ namespace cyroRel.Common.WPF
             SearchFormFieldDisplayTypeEnum.Contains => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_Contains,
             SearchFormFieldDisplayTypeEnum.StartsWith => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_StartsWith,
             SearchFormFieldDisplayTypeEnum.EndsWith => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_EndsWith,
-            SearchFormFieldDisplayTypeEnum.WithinRadius => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_GeoRadius,
-            SearchFormFieldDisplayTypeEnum.WithinArea => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_GeoArea,
-            SearchFormFieldDisplayTypeEnum.Intersects => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_GeoRadiusIntersect,
-            SearchFormFieldDisplayTypeEnum.Within => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_GeoRadiusWithin,
-            SearchFormFieldDisplayTypeEnum.GeoAreaPoint => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_GeoAreaIntersect,
-            SearchFormFieldDisplayTypeEnum.GeoAreaArea => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_GeoAreaWithin,
-            SearchFormFieldDisplayTypeEnum.GeoPoint => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_GeoAreaPoint,
+            SearchFormFieldDisplayTypeEnum.GeoRadius => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_GeoRadius,
+            SearchFormFieldDisplayTypeEnum.GeoArea => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_GeoArea,
+            SearchFormFieldDisplayTypeEnum.GeoRadiusIntersect => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_GeoRadiusIntersect,
+            SearchFormFieldDisplayTypeEnum.GeoRadiusWithin => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_GeoRadiusWithin,
+            SearchFormFieldDisplayTypeEnum.GeoAreaIntersect => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_GeoAreaIntersect,
+            SearchFormFieldDisplayTypeEnum.GeoAreaWithin => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_GeoAreaWithin,
+            SearchFormFieldDisplayTypeEnum.GeoAreaPoint => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_GeoAreaPoint,
             SearchFormFieldDisplayTypeEnum.ContextorContains => cyroRel.Resources.Localization.SearchFormFieldDisplayTypeEnum_ContextorContains,
             _ => ""
         };
@@ -248,7 +249,7 @@ namespace cyroRel.Common.WPF
         {
             SearchAttributeType.NotSet => "",
             SearchAttributeType.FileSize => cyroRel.Resources.Localization.SearchAttributeType_FileSize,
-            SearchAttributeType.LastEditedDate => cyroRel.Resources.Localization.SearchAttributeType_LastModifiedDate,
+            SearchAttributeType.ModifiedDate => cyroRel.Resources.Localization.SearchAttributeType_LastModifiedDate,
             SearchAttributeType.CreationDate => cyroRel.Resources.Localization.SearchAttributeType_CreationDate,
             SearchAttributeType.Type => cyroRel.Resources.Localization.SearchAttributeType_Type,
             _ => ""
@@ -322,22 +323,22 @@ namespace cyroRel.Common.WPF
         /// </summary>
         public static string ValueFromDocumentRight(DocumentRights right) => right switch
         {
-            DocumentRights.Delete => cyroRel.Resources.Localization.Security_Doc_Delete,
-            DocumentRights.Modify => cyroRel.Resources.Localization.Security_Doc_Modify,
-            DocumentRights.ModifyAnnotations => cyroRel.Resources.Localization.Security_Doc_ModifyAnnotation,
-            DocumentRights.Print => cyroRel.Resources.Localization.Security_Doc_Print,
-            DocumentRights.Save => cyroRel.Resources.Localization.Security_Doc_Save,
-            DocumentRights.SendByEmail => cyroRel.Resources.Localization.Security_Doc_SendByEmail,
+            DocumentRights.DeleteAllowed => cyroRel.Resources.Localization.Security_Doc_Delete,
+            DocumentRights.ModifyAllowed => cyroRel.Resources.Localization.Security_Doc_Modify,
+            DocumentRights.ModifyAnnotation => cyroRel.Resources.Localization.Security_Doc_ModifyAnnotation,
+            DocumentRights.PrintAllowed => cyroRel.Resources.Localization.Security_Doc_Print,
+            DocumentRights.SaveIsAllowed => cyroRel.Resources.Localization.Security_Doc_Save,
+            DocumentRights.SendByEmailIsAllowed => cyroRel.Resources.Localization.Security_Doc_SendByEmail,
             DocumentRights.ViewContents => cyroRel.Resources.Localization.Security_Doc_ViewContents,
-            DocumentRights.ViewAnnotations => cyroRel.Resources.Localization.Security_Doc_ViewAnnotation,
-            DocumentRights.Ocr => cyroRel.Resources.Localization.Security_Doc_Ocr,
-            DocumentRights.ViewPDF => cyroRel.Resources.Localization.Security_Doc_ViewPDF,
+            DocumentRights.ViewAnnotation => cyroRel.Resources.Localization.Security_Doc_ViewAnnotation,
+            DocumentRights.OcrAllowed => cyroRel.Resources.Localization.Security_Doc_Ocr,
+            DocumentRights.ViewPdf => cyroRel.Resources.Localization.Security_Doc_ViewPDF,
             DocumentRights.ViewTiff => cyroRel.Resources.Localization.Security_Doc_ViewTiff,
             DocumentRights.Create => cyroRel.Resources.Localization.Security_Doc_Create,
             DocumentRights.Read => cyroRel.Resources.Localization.Security_Doc_Read,
             DocumentRights.ChangePermission => cyroRel.Resources.Localization.Security_Doc_ChangePermission,
-            DocumentRights.CopyAllowed => cyroRel.Resources.Localization.Security_Doc_CopyAllowed,
-            DocumentRights.Cut => cyroRel.Resources.Localization.Security_Doc_Cut,
+            DocumentRights.CopyIsAllowed => cyroRel.Resources.Localization.Security_Doc_CopyAllowed,
+            DocumentRights.CutIsAllowed => cyroRel.Resources.Localization.Security_Doc_Cut,
             DocumentRights.StartWorkflow => cyroRel.Resources.Localization.Security_Doc_StartWorkflow,
             DocumentRights.SetReminder => cyroRel.Resources.Localization.Security_Doc_SetReminder,
             DocumentRights.Share => cyroRel.Resources.Localization.Security_Doc_Share,
@@ -381,8 +382,8 @@ namespace cyroRel.Common.WPF
         {
             MailField.NotSet => cyroRel.Resources.Localization.UnRibbonButtonSortingMail_NotSet,
             MailField.AttachmentCount => cyroRel.Resources.Localization.UnRibbonButtonSortingMail_AttachmentCount,
-            MailField.Bcc => cyroRel.Resources.Localization.UnRibbonButtonSortingMail_BCC,
-            MailField.Cc => cyroRel.Resources.Localization.UnRibbonButtonSortingMail_CC,
+            MailField.BCC => cyroRel.Resources.Localization.UnRibbonButtonSortingMail_BCC,
+            MailField.CC => cyroRel.Resources.Localization.UnRibbonButtonSortingMail_CC,
             MailField.From => cyroRel.Resources.Localization.UnRibbonButtonSortingMail_From,
             MailField.ReceivedDate => cyroRel.Resources.Localization.UnRibbonButtonSortingMail_ReceivedDate,
             MailField.SentDate => cyroRel.Resources.Localization.UnRibbonButtonSortingMail_SentDate,

@@ -10,9 +10,9 @@ namespace cyroRel.API.Templates.Extensions
             // gets its own case.
             return options switch
             {
-                GetOptions.Default => Common.Templates.TemplateGetOptions.Default,
+                GetOptions.Default => Common.Templates.TemplateGetOptions.None,
                 GetOptions.OnlyAvailableCultures => Common.Templates.TemplateGetOptions.OnlyAvailableCultures,
-                _ => Common.Templates.TemplateGetOptions.Default,
+                _ => Common.Templates.TemplateGetOptions.None,
             };
         }
     }

@@ -108,14 +108,14 @@ namespace cyroRel.Plugins.ArchiveSuggestion.Match
                             }
 
                         // test succeed?
-                        bool hasAnyMatched = matchDefinition.MatchOperand == ArchiveSuggestionMatchOperand.Or &&
+                        bool hasAnyMatched = matchDefinition.MatchOperand == ArchiveSuggestionMatchOperand.OR &&
                                              (matchCount > 0);
 
                         // Or needs at least one matching pattern. And needs every entry in Matches
                         // to match, counting entries skipped for a null Pattern or
                         // MatchProperties, so a null Matches never passes. Any other operand never
                         // passes.
-                        bool hasAllMatched = matchDefinition.MatchOperand == ArchiveSuggestionMatchOperand.And &&
+                        bool hasAllMatched = matchDefinition.MatchOperand == ArchiveSuggestionMatchOperand.AND &&
                                              (matchCount == matchDefinition.Matches?.Count);
 
                         if (!hasAnyMatched && !hasAllMatched)
@@ -131,7 +131,7 @@ namespace cyroRel.Plugins.ArchiveSuggestion.Match
                             target = new ArchiveSuggestionTarget()
                             {
                                 CategoryName = Localization.Archive_Match,
-                                TargetType = ArchiveSuggestionTargetType.Element,
+                                TargetType = ArchiveSuggestionTargetType.Suggested,
                                 RelativeScore = 1,
                                 ItemUri = matchDefinition.ItemUri,
                                 Breadcrumb = BreadcrumbData.New(matchDefinition.Breadcrumb,

@@ -120,7 +120,7 @@ namespace cyroRel.Plugins.ArchiveSuggestion.Search
                 {
                     targets.Add(new ArchiveSuggestionTarget()
                     {
-                        TargetType = ArchiveSuggestionTargetType.Element,
+                        TargetType = ArchiveSuggestionTargetType.Suggested,
                         RelativeScore = 1,
                         ItemUri = itemUri,
                         Breadcrumb = BreadcrumbData.New(breadcrumb,

@@ -53,7 +53,7 @@ namespace cyroRel.Plugins.ArchiveSuggestion.Sys
                                 targets.Add(new ArchiveSuggestionTarget
                                 {
                                     CategoryName = Localization.Archive_Favorites,
-                                    TargetType = ArchiveSuggestionTargetType.Folder,
+                                    TargetType = ArchiveSuggestionTargetType.System,
                                     RelativeScore = 50,
                                     Breadcrumb = crumb,
                                     ItemUri = folder.ItemUri,
@@ -93,7 +93,7 @@ namespace cyroRel.Plugins.ArchiveSuggestion.Sys
                             targets.Add(new ArchiveSuggestionTarget
                             {
                                 CategoryName = Localization.Archive_Recent,
-                                TargetType = ArchiveSuggestionTargetType.Folder,
+                                TargetType = ArchiveSuggestionTargetType.System,
                                 RelativeScore = i++,
                                 Breadcrumb = buildOrDefault(link.Breadcrumb, link.ItemUri),
                                 ItemUri = link.ItemUri,

@@ -196,7 +196,7 @@ namespace cyroRel.Plugins.Classification.DocAttributes
                     // File.Name.
                     if (sourceProperties.ContainsKey("File.Name") == false)
                     {
-                        sourceProperties.Add("File.Name", doc[DocumentField.Filename]?.ToString());
+                        sourceProperties.Add("File.Name", doc[DocumentField.WebDavName]?.ToString());
                     }
                     _log.Debug("DocAttributes.updateDocAttributes() - found total of {Count} properties", sourceProperties.Count);
                 }
@@ -386,7 +386,7 @@ namespace cyroRel.Plugins.Classification.DocAttributes
                         // are, and their parsedValue is empty and appears only in logs.
                         if (value is string)
                         {
-                            if (docFieldSettings.Field == DocumentField.Filename)
+                            if (docFieldSettings.Field == DocumentField.WebDavName)
                             {
                                 // The file name is trimmed, made valid and cut to the field's
                                 // MaxLength before conversion.
@@ -483,7 +483,7 @@ namespace cyroRel.Plugins.Classification.DocAttributes
                 case TypeEnum.DateTime:
                     value = ConvertToDateTime(value);
                     break;
-                case TypeEnum.Number:
+                case TypeEnum.Decimal:
                     value = ConvertToDecimal(value);
                     break;
                 default:
@@ -580,7 +580,7 @@ namespace cyroRel.Plugins.Classification.DocAttributes
         public override HierarchyItem SaveClassification(HierarchyItem hierarchyItem)
         {
             if (hierarchyItem is HierarchyDocument doc
-                    && doc.ItemUri.StartsWithItemUri(Storage.ItemUriPrefix))
+                    && doc.ItemUri.StartsWithItemUri(Nornenia.Unify.CommonItemURI.ItemURI.Prefix))
             {
                 if (tokenizer?.AutoidSource?.Any() == true)
                 {

@@ -399,7 +399,7 @@ public override object GetViewControl(ElementFormat elementFormat, HierarchyItem
 				// First throws InvalidOperationException if the format has no WEBDAV_NAME field
 				// setting; its MaxLength caps the generated name.
 				int maxLength = _currentElementFormat.ElementFieldViewSettings
-					.First(f => f.Field == ElementField.WEBDAV_NAME).MaxLength;
+					.First(f => f.Field == ElementField.WebDavName).MaxLength;
 				itemName = PathHelper.CreateValidFolderName(itemName, maxLength);
 
 				if (isNewItem.Value) {

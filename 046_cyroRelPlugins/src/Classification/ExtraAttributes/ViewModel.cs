@@ -322,7 +322,7 @@ public partial class ViewModel : ClassificationExAsyncBase, INotifyDataErrorInfo
     [Obsolete("Replaced with SaveExtraAttributes(HierarchyItem, ItemOperation)", true)]
     protected void SaveExtraAttributes(HierarchyItem hierarchyItem)
     {
-        AsyncHelpers.RunSync(() => this.SaveExtraAttributesAsync(hierarchyItem, ItemOperation.Unset));
+        AsyncHelpers.RunSync(() => this.SaveExtraAttributesAsync(hierarchyItem, ItemOperation.Unknown));
     }
 
     /// <summary>
@@ -499,7 +499,7 @@ public partial class ViewModel : ClassificationExAsyncBase, INotifyDataErrorInfo
             // First throws InvalidOperationException if no FileName field setting exists. A null
             // settings list means no length limit.
             int? maxLength = this.Scope.CurrentElementFormat?.DocumentFieldViewSettings?
-                .First(f => f.Field == DocumentField.FileName)
+                .First(f => f.Field == DocumentField.WebDavName)
                 .MaxLength;
 
             tokenized = PathHelper.CreateValidFileName(tokenized, maxLength ?? int.MaxValue);

@@ -220,9 +220,9 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 				case PrincipalType.Group:
 					// A group from the Popigo source is mapped to a distribution group, so IsGroup
 					// stays true for it.
-					if (principalSource == PrincipalSource.Popigo) // Distribution Group
+					if (principalSource == PrincipalSource.cyroRel) // Distribution Group
 					{
-						return UserType.DistributionGroup;
+						return UserType.Group;
 					}
 
 					return UserType.Group;

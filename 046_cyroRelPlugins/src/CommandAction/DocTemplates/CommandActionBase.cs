@@ -81,10 +81,10 @@ namespace cyroRel.Plugins.CommandAction.DocTemplates
 
         #region "Security checks"
         protected Task<bool> canReadDocument(Nornenia.Unify.Common.HierarchyDocument document)
-            => Security_IsAllowedAsync(document?.ItemUri, Nornenia.Security.DocumentRights.ReadDocument);
+            => Security_IsAllowedAsync(document?.ItemUri, Nornenia.Security.DocumentRights.Read);
 
         protected Task<bool> canEditDocument(Nornenia.Unify.Common.HierarchyDocument document)
-            => Security_IsAllowedAsync(document?.ItemUri, Nornenia.Security.DocumentRights.WriteDocument);
+            => Security_IsAllowedAsync(document?.ItemUri, Nornenia.Security.DocumentRights.ModifyAllowed);
 
 
         #region Cache
@@ -105,7 +105,7 @@ namespace cyroRel.Plugins.CommandAction.DocTemplates
                 return cached.Item2;
             }
             var res = await _hierarchyProvider.DocTemplate_GetByDocumentItemUriAsync(itemUri);
-            if (res != null && res.OperationResult == HierarchyProviderOperationResult.OK && res.Result != null) {
+            if (res != null && res.OperationResult == HierarchyProviderOperationResult.Success && res.Result != null) {
                 // Expires five seconds after the fetch, e.g. a fetch at 10:00:00 is reused until
                 // 10:00:05.
                 _cached1 = (itemUri, res, System.DateTime.Now.AddSeconds(5));
@@ -117,7 +117,7 @@ namespace cyroRel.Plugins.CommandAction.DocTemplates
         /// Single-entry cache of URI, answer and expiry; the right checked is not part of the key.
         /// </summary>
         System.ValueTuple<string, bool, System.DateTime> _cached2;
-        private async Task<bool> Security_IsAllowedAsync(string docUriOrLink, Nornenia.Security.DocumentRights rights = Nornenia.Security.DocumentRights.ReadDocument) {
+        private async Task<bool> Security_IsAllowedAsync(string docUriOrLink, Nornenia.Security.DocumentRights rights = Nornenia.Security.DocumentRights.Read) {
             if (string.IsNullOrEmpty(docUriOrLink)) {
                 return false;
             }
@@ -128,11 +128,11 @@ namespace cyroRel.Plugins.CommandAction.DocTemplates
                 return cached.Item2;
             }
             var res = await _hierarchyProvider.Security_IsAllowedAsync(docUriOrLink, rights);
-            if (res.OperationResult == HierarchyProviderOperationResult.OK) {
+            if (res.OperationResult == HierarchyProviderOperationResult.Success) {
                 _cached2 = (docUriOrLink, res.Result, System.DateTime.Now.AddSeconds(5));
             }
             // Any non-OK result counts as not allowed and is not cached.
-            return res.OperationResult == HierarchyProviderOperationResult.OK && res.Result == true;
+            return res.OperationResult == HierarchyProviderOperationResult.Success && res.Result == true;
         }
         #endregion
 

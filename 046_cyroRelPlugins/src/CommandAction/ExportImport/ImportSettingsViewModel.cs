@@ -675,7 +675,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
 
         private async Task<Target> CreateGlobalSite(String caption)
         {
-            var targetSite = _provider.SiteItems.FirstOrDefault(s => s.SiteType == HierarchySiteType.GlobalSite && s.WebDavName.Equals("GLOBALSITE", StringComparison.InvariantCultureIgnoreCase));
+            var targetSite = _provider.SiteItems.FirstOrDefault(s => s.SiteType == HierarchySiteType.GlobalSites && s.WebDavName.Equals("GLOBALSITE", StringComparison.InvariantCultureIgnoreCase));
             var targetElementName = Package.GlobalSiteSettings.Name;
             var newGlobalSite = new GlobalSite
             {
@@ -725,7 +725,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
             }
 
             EventAggregatorService.Instance.EventAggregator.GetEvent<TreeReInitializeAndSelectEvent>()
-                .Publish(TreeReInitializeAndSelectArguments.Create(target.ItemURI, new[] { HierarchySiteType.GlobalSite }));
+                .Publish(TreeReInitializeAndSelectArguments.Create(target.ItemURI, new[] { HierarchySiteType.GlobalSites }));
 
             return target;
         }

@@ -23,6 +23,5 @@ namespace Nornenia.Security
 
         [EnumMember]
         DelegatedMailboxUser = 40,
-        None = NotSet
     }
 }

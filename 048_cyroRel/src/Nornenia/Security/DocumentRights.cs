@@ -57,7 +57,4 @@ public enum DocumentRights : uint
 	NoAccess = 0u,
 	[EnumMember]
 	FullAccess = uint.MaxValue,
-	None = NoAccess,
-	// name 066 (DocTemplates CommandActionBase) uses for the read right
-	ReadFile = Read
 }

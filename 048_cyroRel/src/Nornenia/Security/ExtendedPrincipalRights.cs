@@ -28,7 +28,7 @@ namespace Nornenia.Security
         public override void Validate()
         {
             base.Validate();
-            if (this.PrincipalType == AclPrincipalType.None)
+            if (this.PrincipalType == AclPrincipalType.NotSet)
                 throw new ArgumentException("Principal type not set for the principal in the extended rights.");
         }
 

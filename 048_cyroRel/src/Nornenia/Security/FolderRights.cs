@@ -41,5 +41,4 @@ public enum FolderRights : uint
 	/// </summary>
 	[EnumMember]
 	FullAccess = uint.MaxValue,
-	None = NoAccess
 }

@@ -49,7 +49,7 @@ namespace cyroRel.API
         {
             // Undefined returns early. Any other status with none of the three tested flags ends
             // with a null name and returns an empty string.
-            if (itemStatus == ItemStatuses.Undefined) return string.Empty;
+            if (itemStatus == ItemStatuses.Nothing) return string.Empty;
 
             string overlayFilenName = null;
             if (itemStatus.HasFlag(ItemStatuses.Link))

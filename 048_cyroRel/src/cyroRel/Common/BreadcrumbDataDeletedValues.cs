@@ -17,6 +17,6 @@ namespace cyroRel.Common
         INDIRECTLY_DELETED,
         [EnumMember]
         DIRECTLY_DELETED,
-        None = UNKNOWN
+        // names 035 BreadcrumbBuilder (HierarchyProvider.11.cs) uses
     }
 }

@@ -303,7 +303,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
 
         private async Task<Target> Import_CreateGlobalSite(string caption)
         {
-            var siteItem = _provider.GetSiteItemsSync().BySiteTypes(HierarchySiteType.GlobalSite).ByWebDavName("GLOBALSITE");
+            var siteItem = _provider.GetSiteItemsSync().BySiteTypes(HierarchySiteType.GlobalSites).ByWebDavName("GLOBALSITE");
 
             var targetElementName = Package.GlobalSiteSettings.Name;
             var newGlobalSite = new GlobalSite { Name = targetElementName, Repository = siteItem.WebDavName };
@@ -354,7 +354,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                 }
 
                 EventAggregatorService.Instance.EventAggregator.GetEvent<TreeReInitializeAndSelectEvent>().Publish(
-                    TreeReInitializeAndSelectArguments.Create(createdTarget.ItemURI, HierarchySiteType.GlobalSite));
+                    TreeReInitializeAndSelectArguments.Create(createdTarget.ItemURI, HierarchySiteType.GlobalSites));
 
                 return createdTarget;
             }

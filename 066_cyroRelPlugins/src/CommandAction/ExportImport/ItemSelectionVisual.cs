@@ -245,7 +245,7 @@ public class FullDocTemplateSelectionVisual : ItemSelectionVisual {
     /// Picks the system icon for the document extension, or the template's own icon path, or the
     /// generic template image for any other detected type.
     /// </summary>
-    private static ImageSource? CalculateIcon(string icon, string extension, IconSize iconSize = cyroRel.Common.IconCreator.IconSize.IndexSmall) {
+    private static ImageSource? CalculateIcon(string icon, string extension, IconSize iconSize = cyroRel.Common.IconCreator.IconSize.Small) {
         var iconType = _iconBuilder.Value.DetectIconType(icon, extension);
         return iconType switch {
             DocTemplateIconBuilder.IconTypeValues.SystemIcon => CommonServices.CommonService.IconReader.GetIconFromExtension(extension, iconSize),

@@ -9,6 +9,11 @@ using cyroRel.Common.WPF.Visuals;
 using Nornenia.API;
 using Nornenia.Unify.Common;
 using Serilog;
+using PrincipalInfo = Nornenia.API.PrincipalInfo;
+using UserDetails = Nornenia.API.UserDetails;
+using GroupDetails = Nornenia.API.GroupDetails;
+using PrincipalType = Nornenia.API.PrincipalType;
+using PrincipalSource = Nornenia.API.PrincipalSource;
 
 namespace cyroRel.Common.WPF.Converters
 {
@@ -67,7 +72,7 @@ namespace cyroRel.Common.WPF.Converters
 			{
 				case UserDetails userDetails:
 					// Only users can be external; the group branches always pass false.
-					return FindIcon(coreUrl, userId: userDetails.Id, name: userDetails.DisplayName, isExternal: userDetails.PrincipalSource == PrincipalSource.NORNENIA);
+					return FindIcon(coreUrl, userId: userDetails.Id, name: userDetails.DisplayName, isExternal: userDetails.PrincipalSource == PrincipalSource.cyroRel);
 				case GroupDetails groupDetails:
 					return FindIcon(coreUrl, groupId: groupDetails.Id, name: groupDetails.DisplayName);
 				case PrincipalInfo princ:
@@ -75,8 +80,8 @@ namespace cyroRel.Common.WPF.Converters
 					switch (princ.PrincipalType)
 					{
 						case PrincipalType.User:
-							return FindIcon(coreUrl, userId: princ.Id, name: princ.DisplayName, isExternal: princ.PrincipalSource == PrincipalSource.NORNENIA);
-						case PrincipalType.UserGroup:
+							return FindIcon(coreUrl, userId: princ.Id, name: princ.DisplayName, isExternal: princ.PrincipalSource == PrincipalSource.cyroRel);
+						case PrincipalType.Group:
 							return FindIcon(coreUrl, groupId: princ.Id, name: princ.DisplayName);
 					}
 					// Other principal types fall through to the error log and (null, false).
@@ -100,7 +105,7 @@ namespace cyroRel.Common.WPF.Converters
 					break;
 				}
 				case UnifyUser unifyUser:
-					return FindIcon(coreUrl, userId: unifyUser.ID, name: unifyUser.DisplayName, isExternal: unifyUser.Type == Nornenia.Unify.Common.UserType.ExternalPublicUser);
+					return FindIcon(coreUrl, userId: unifyUser.ID, name: unifyUser.DisplayName, isExternal: unifyUser.Type == Nornenia.Unify.Common.UserType.External);
 				case UnifyGroup unifyGroup:
 					return FindIcon(coreUrl, groupId: unifyGroup.ID, name: unifyGroup.DisplayName);
 				case int intValue:

@@ -9,6 +9,12 @@ using Nornenia.API;
 using Nornenia.Unify.Common;
 
 using UserDeletionState = Nornenia.API.UserDeletionState;
+using PrincipalInfo = Nornenia.API.PrincipalInfo;
+using UserDetails = Nornenia.API.UserDetails;
+using GroupDetails = Nornenia.API.GroupDetails;
+using PrincipalType = Nornenia.API.PrincipalType;
+using PrincipalSource = Nornenia.API.PrincipalSource;
+using UserType = cyroRel.API.Service.UserType;
 using System.Windows;
 
 namespace cyroRel.Common.WPF.Visuals
@@ -98,7 +104,7 @@ namespace cyroRel.Common.WPF.Visuals
         /// <summary>
         /// Any state other than None counts as deleted and is drawn struck through.
         /// </summary>
-        public bool IsDeleted => Deleted != UserDeletionState.None;
+        public bool IsDeleted => Deleted != UserDeletionState.Active;
 
         public TextDecorationCollection DeletedDecoration
         { 
@@ -163,7 +169,7 @@ namespace cyroRel.Common.WPF.Visuals
                     return new MessageRecipientById((int)UserId, RecipientType.User);
 
                 if (GroupId != null)
-                    return new MessageRecipientById((int)GroupId, RecipientType.UserGroup);
+                    return new MessageRecipientById((int)GroupId, RecipientType.Group);
 
                 return null;
             }
@@ -233,7 +239,7 @@ namespace cyroRel.Common.WPF.Visuals
             if (ud != null)
             {
                 // Users from PromiseNornenia get the external icon.
-                this.IconPath = ToIconPath(isGroup: false, isExternal: ud.PrincipalSource == PrincipalSource.PromiseNornenia);
+                this.IconPath = ToIconPath(isGroup: false, isExternal: ud.PrincipalSource == PrincipalSource.External);
                 this.Name = ud.DisplayName;
                 this.Deleted = ud.Deleted;
 
@@ -262,7 +268,7 @@ namespace cyroRel.Common.WPF.Visuals
             var dto = new UserGroupDTO() { DisplayName = userDetails.DisplayName, Id = userDetails.Id, Type = GetUserGroupDTOUserType(userDetails.PrincipalType, userDetails.PrincipalSource) };
             InitUserGroupDTO(dto);
 
-            if (userDetails.PrincipalSource == PrincipalSource.PromiseNornenia)
+            if (userDetails.PrincipalSource == PrincipalSource.External)
                 IconPath = ToIconPath(isGroup: false, isExternal: true);
         }
 
@@ -290,7 +296,7 @@ namespace cyroRel.Common.WPF.Visuals
                 this.IconPath = ToIconPath(isGroup: userGroupDTO.Type != UserType.User);
 
             this.Name = userGroupDTO?.DisplayName;
-            this.Deleted = UserDeletionState.None;
+            this.Deleted = UserDeletionState.Active;
 
             UserGroupDTO = userGroupDTO ?? throw new ArgumentNullException(nameof(userGroupDTO));
         }
@@ -307,7 +313,7 @@ namespace cyroRel.Common.WPF.Visuals
                 case PrincipalType.User:
                     return UserType.User;
                 case PrincipalType.Group:
-                    return principalSource == PrincipalSource.Windows ? UserType.WindowsGroup : UserType.NorneniaGroup;
+                    return principalSource == PrincipalSource.AD ? UserType.WindowsGroup : UserType.NorneniaGroup;
                 default:
                     return UserType.User;
             }
@@ -320,11 +326,11 @@ namespace cyroRel.Common.WPF.Visuals
         /// </summary>
         public UserOrGroupVisual(MessageRecipientById recId, String name=null)
         {
-            this.IconPath = UserOrGroupVisual.ToIconPath(isGroup: (recId.Type == RecipientType.UserGroup));
+            this.IconPath = UserOrGroupVisual.ToIconPath(isGroup: (recId.Type == RecipientType.Group));
             this.Name = name ?? "dunno...";
-            this.Deleted = Nornenia.API.UserDeletionState.None;
+            this.Deleted = Nornenia.API.UserDeletionState.Active;
 
-            this.UserGroupDTO = new UserGroupDTO() { Id = recId.Id, Type = (recId.Type == RecipientType.UserGroup ? UserType.NorneniaGroup : UserType.User) };
+            this.UserGroupDTO = new UserGroupDTO() { Id = recId.Id, Type = (recId.Type == RecipientType.Group ? UserType.NorneniaGroup : UserType.User) };
         }
         #endregion Construction from UserGroupDTO
 

@@ -169,7 +169,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.DataProvider
                 case HierarchyElement he:
                     return he.Id == 0;
                 case HierarchyDocument hd:
-                    return string.IsNullOrEmpty(hd.Id);
+                    return hd.Id == 0;
                 default:
                     return false;
             }
@@ -216,7 +216,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.DataProvider
             if (lookupOptions == null)
                 return;
 
-            var so = lookupOptions.SearchOptions ?? (lookupOptions.SearchOptions = LookupOptionsHelper.CreateSearchOptions() );
+            var so = lookupOptions.SearchOptions ?? (lookupOptions.SearchOptions = LookupOptionsHelper.CreateSearchOptions(1, new List<SortOptions>()) );
             // Negative sizes are clamped to 0.
             so.PageSize = pageSize <= 0 ? 0 : pageSize;
         }

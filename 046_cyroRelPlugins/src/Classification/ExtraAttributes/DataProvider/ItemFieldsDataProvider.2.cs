@@ -192,9 +192,9 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.DataProvider
             var r = AsyncHelpers.RunSync(() => Provider.ElementFormat_GetByIdAsync(elem.FormatId));
             // A failed lookup is logged and its exception rethrown, so no field of the folder is
             // written when the format cannot be loaded.
-            if (r.OperationResult == HierarchyProviderOperationResult.Failed)
+            if (r.OperationResult == HierarchyProviderOperationResult.Failure)
             {
-                _log.Exception(r.Exception, $"Cannot get ElementFormat of target {nameof(HierarchyElement)}");
+                Nornenia.Unify.Common.Extensions.Exception(_log, r.Exception, $"Cannot get ElementFormat of target {nameof(HierarchyElement)}");
                 throw r.Exception;
             }
 
@@ -221,7 +221,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.DataProvider
                     }
 
                     // check if attribute is ImageBasedFolder image_path attribute
-                    if (attr.Format.Equals("ImageBasedFolder") && field.Field == ElementField.Image_Path)
+                    if (attr.Format.Equals("ImageBasedFolder") && field.Field == ElementField.ImagePath)
                     {
                         var path = attr.Value?.ToString();
                         if (!string.IsNullOrWhiteSpace(path))

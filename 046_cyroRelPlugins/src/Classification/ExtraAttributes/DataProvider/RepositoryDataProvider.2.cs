@@ -14,7 +14,7 @@ using log4net;
 using Nornenia.API;
 using Nornenia.Unify.Common;
 using Nornenia.WCF;
-using ExtraAttributeDataProviderSource=Nornenia.Unify.Common.ExtraAttributeDataProviderSource;
+using ExtraAttributeDataProviderSource=cyroRel.API.Plugins.ExtraAttributeDataProviderSource;
 using HierarchyItem = Nornenia.Unify.Common.HierarchyItem;
 
 namespace cyroRel.Plugins.Classification.ExtraAttributes.DataProvider
@@ -33,7 +33,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.DataProvider
         static RepositoryDataProvider()
         {
             _log = LogManager.GetLogger(typeof(RepositoryDataProvider));
-            _createSemaphore = new SemaphoreHandler(new LogWrapper(_log), "RepositoryDataProvider_CreateSemaphore", 1, 30d);
+            _createSemaphore = new SemaphoreHandler(Serilog.Log.ForContext<RepositoryDataProvider>(), "RepositoryDataProvider_CreateSemaphore", 1, 30d);
         }
 
         [Obsolete("Use ModuleCache.Instance.Repositories")]
@@ -108,13 +108,13 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.DataProvider
                 _log.InfoFunc(() => "Empty searchValue, skipping");
                 return false;
             }
-            var lookupOptions = LookupOptionsHelper.CreateLookupOptions(pageIndex: 1);
+            var lookupOptions = LookupOptionsHelper.CreateLookupOptions(page: 1);
             var filter = LookupOptionsHelper.CreateValueFilter(searchValue);
             var options = LookupOptionsHelper.CreateLookupOptionsWithFilters(lookupOptions, filter);
             var dataTask = await Provider.Lookup_GetRowsFiltered(cfg.RepositoryId, options).ConfigureAwait(false);
             // On an error result the exception is logged and false is returned. A null result with
             // no error still returns true.
-            if (dataTask.OperationResult == HierarchyProviderOperationResult.Error)
+            if (dataTask.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 _log.Exception(dataTask.Exception);
                 return false;
@@ -273,7 +273,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.DataProvider
             // One row is sent. Whether it is created or updated depends on the data sent,
             // including the sequence id column.
             var upsertResult = await Provider.Lookup_UpdateMultipleRowsAsync(item.ItemUri, cfg.RepositoryId, new List<Dictionary<string, object>> { values }).ConfigureAwait(false);
-            if (upsertResult.OperationResult == HierarchyProviderOperationResult.Error)
+            if (upsertResult.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 _log.Exception(upsertResult.Exception);
                 return false;

@@ -45,11 +45,11 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
         /// </summary>
         protected static readonly string[] contactFields = [
             "",
-            nameof(HierarchyItem.DisplayName),
-            nameof(HierarchyItem.CompanyName),
-            nameof(HierarchyItem.Email),
-            nameof(HierarchyItem.WorkAddress),
-            nameof(HierarchyItem.Tel)
+            "DisplayName",
+            "CompanyName",
+            "Email",
+            "WorkAddress",
+            "Tel"
         ];
 
         public override string DisplayName => Localization.ExtraAttributes_Grid_DisplayName;

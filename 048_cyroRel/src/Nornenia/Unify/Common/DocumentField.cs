@@ -90,8 +90,4 @@ public enum DocumentField
 	DocumentContentType = 79,
 	DocumentApprovalStatus = 80,
 	DocumentApprover = 81,
-	DOC_WEBDAV_NAME = WebDavName,
-	EXTENSION = Extension,
-	FILESIZE = FileSize,
-	Unknown = NotSet
 }

@@ -88,9 +88,4 @@ public enum ElementField
 	Rank = 72,
 	WorkItemID = 73,
 	ParentWorkItemID = 74,
-	CreationUser = CreatorName,
-	LastModificationUser = ModifiedName,
-	LastModificationDate = ModifiedDate,
-	WEBDAV_NAME = WebDavName,
-	Unknown = NotSet
 }

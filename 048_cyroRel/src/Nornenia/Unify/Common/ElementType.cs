@@ -13,5 +13,9 @@ public enum ElementType
 	Folder,
 	Register,
 	ETDummy,
-	All
+	All,
+	// 035 FolderTemplateCurrentElementScope: the element type reported when no element is selected
+	Item,
+	// 004 ElementFormatSelection: parent type of the default ElementTypes list
+	Plate
 }

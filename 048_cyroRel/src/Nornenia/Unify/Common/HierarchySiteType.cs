@@ -32,22 +32,13 @@ namespace Nornenia.Unify.Common
         SharedDocuments = 100,
         DeletedDocuments = 101,
         Favorits = 102,
-        Normal = NotSet,
-        Unknown = NotSet,
-        Share = SharedDocuments,
-        Recycleddocuments = DeletedDocuments,
         // members 035 (HierarchyProviderExtensions, ItemsFetcher) uses
         [EnumMember]
         RoleShare = 7,
         [EnumMember]
         FolderShareUser = 8,
-        None = NotSet,
-        Mailbox = MailBox,
-        Shared = SharedSites,
-        // singular names 003/046/050 use
-        GlobalSite = GlobalSites,
-        MySite = MySites,
-        SharedSite = SharedSites,
-        Unspecified = NotSet
+        // 046 archive suggestions (MatchSuggestion, EmailSearchSuggestionBase) and 065: breadcrumb/search over every site type
+        [EnumMember]
+        All = 9
     }
 }

@@ -30,7 +30,8 @@ public enum ItemStatuses
 	/// </summary>
 	CopyDocumentMask = -31872,
 	MoveDocumentMask = -22540,
-	Undefined = Nothing,
 	// member 035 (HierarchyProviderExtensions) uses
-	Deleted = 0x8000
+	Deleted = 0x8000,
+	// 046 TemplateChecker: the cached template of the document is up to date
+	UpToDate = 0x10000
 }

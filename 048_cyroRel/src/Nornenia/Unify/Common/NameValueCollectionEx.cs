@@ -49,6 +49,9 @@ public class NameValueCollectionEx : Collection<NameValue>
         return this;
     }
 
+    // Added (issue 5): name/value pair, for the collection initializers { { "itemUri", itemUri } } of the 035 HierarchyProvider members.
+    public void Add(string name, object? value) => Add(new NameValue(name, value));
+
     public override String ToString()
     {
         StringBuilder sb = new StringBuilder();

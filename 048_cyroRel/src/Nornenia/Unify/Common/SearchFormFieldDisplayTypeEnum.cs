@@ -69,7 +69,5 @@ namespace Nornenia.Unify.Common
         GeoAreaWithin = 25,
         GeoAreaPoint = 26,
         ContextorContains = 27,
-        // exact match under the name 065 (SearchParamConversion) uses
-        Exact = Equals
     }
 }

@@ -21,7 +21,7 @@ namespace Nornenia.Unify.Common
         public List<SearchResultFormAttribute> Fields { get; set; }
         public bool IsDefault()
         {
-            if (Layout != SearchResultLayout.Id)
+            if (Layout != SearchResultLayout.List)
                 return false;
             // A null or empty field list both count as no fields, so only the Id layout with no
             // chosen fields is the default form.

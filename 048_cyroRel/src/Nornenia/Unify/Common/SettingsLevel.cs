@@ -20,7 +20,4 @@ public enum SettingsLevel
 	UserSite = 0x40,
 	UserFormat = 0x80,
 	UserFolder = 0x100,
-	// the server-wide (admin) level under the names 065 (Provider/IProvider.GetScopedSettings) uses
-	Sys = Admin,
-	ServerScope = Admin
 }

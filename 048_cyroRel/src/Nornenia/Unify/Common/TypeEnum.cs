@@ -35,5 +35,10 @@ namespace Nornenia.Unify.Common
 
         [EnumMember]
         DecimalFieldOnly = 8,
+        // 046 DocAttributes (ConvertValue): list and folder fields, converted to strings
+        [EnumMember]
+        List = 9,
+        [EnumMember]
+        Folder = 10,
     }
 }

@@ -99,12 +99,10 @@ namespace Nornenia.Unify.Common
         #endregion
 
         // members 035 (TaskResult fault mapping) uses:
-        GeneralError = UnknownError,
-        NotAuthenticated = Unauthenticated,
-        NotAuthorized = NotAllowed,
         EDocumentNotCheckedOut = 403,
         // members 035 (HierarchyProviderExtensions) uses
-        ACCESS_DENIED = NotAllowed,
         REQESTED_VERSION_NOT_FOUND = 108,
+        // member 035 (PurgeRequestFinish: the confirmation workflow is not configured uniquely) uses
+        INVALID_WORKFLOWS = 502,
     }
 }

@@ -151,7 +151,7 @@ public class DocumentFieldParser : ItemFieldParserBase, IDocumentFieldParser
                 {
                     // Builds a default setting only for a named enum member other than Unknown;
                     // numeric input such as "$999" with no member yields null.
-                    if (field != DocumentField.Unknown && !string.IsNullOrEmpty(Enum.GetName(typeof(DocumentField), field)))
+                    if (field != DocumentField.NotSet && !string.IsNullOrEmpty(Enum.GetName(typeof(DocumentField), field)))
                     {
                         return new DocumentFieldViewSettings()
                         {
@@ -192,7 +192,7 @@ public class DocumentFieldParser : ItemFieldParserBase, IDocumentFieldParser
         {
             // Unknown and unnamed values give null, so no "$Unknown" or "$5" name is ever
             // produced.
-            if (field == DocumentField.Unknown)
+            if (field == DocumentField.NotSet)
                 return null;
             var fieldName = Enum.GetName(typeof(DocumentField), field);
             if (string.IsNullOrEmpty(fieldName))

@@ -136,7 +136,7 @@ public class ElementFieldParser : ItemFieldParserBase, IElementFieldParser
                 {
                     // A fallback setting is created only for named members other than Unknown,
                     // with the "$" name as its common name.
-                    if (field != ElementField.Unknown && !string.IsNullOrEmpty(Enum.GetName(typeof(ElementField), field)))
+                    if (field != ElementField.NotSet && !string.IsNullOrEmpty(Enum.GetName(typeof(ElementField), field)))
                     {
                         return new ElementFieldViewSettings()
                         {
@@ -172,7 +172,7 @@ public class ElementFieldParser : ItemFieldParserBase, IElementFieldParser
         else
         {
             // Unknown never gets a "$" name.
-            if (field == ElementField.Unknown)
+            if (field == ElementField.NotSet)
                 return null;
             var fieldName = Enum.GetName(typeof(ElementField), field);
             if (string.IsNullOrEmpty(fieldName))

@@ -10,8 +10,6 @@ namespace cyroRel.Common.Hints
         Link = 2,
         ArchiveUnit = 3,
         Permission = 4,
-        None = NotSet,
-        Unknown = NotSet
     }
 
     public enum ResultSize
@@ -43,6 +41,5 @@ namespace cyroRel.Common.Hints
         Paging,
         Count,
         Position,
-        Unknown = NotSet
     }
 }

@@ -11,7 +11,7 @@ namespace cyroRel.Common.Hints
         /// <exception cref="ArgumentException">Type argument are not set.</exception>
         protected MSSQLTableHint(QueryTableType tableType)
         {
-            if (tableType == QueryTableType.None)
+            if (tableType == QueryTableType.NotSet)
                 throw new ArgumentException($"The {nameof(tableType)} argument is not set.");
 
             TableType = tableType;

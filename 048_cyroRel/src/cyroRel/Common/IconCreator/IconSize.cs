@@ -9,8 +9,5 @@ namespace cyroRel.Common.IconCreator
     {
         Large,
         Small,
-        // names 003 (IconReader) and 066 (ItemSelectionVisual) use for the small icon
-        SmallIconSize = Small,
-        IndexSmall = Small
     }
 }

@@ -330,13 +330,13 @@ namespace cyroRel.Common.ItemOperations
         /// </summary>
         private void WarnAndFailRight(ItemValidationsErrorType reason, string exceptionMessage, AuthorizeForTransferResult[] reasons)
         {
-            var item = reasons?.Where(a => a.FolderRight != FolderRights.None || a.DocumentRight != DocumentRights.None)
+            var item = reasons?.Where(a => a.FolderRight != FolderRights.NoAccess || a.DocumentRight != DocumentRights.NoAccess)
                               .FirstOrDefault();
-            if (item is { DocumentRight: not DocumentRights.None })
+            if (item is { DocumentRight: not DocumentRights.NoAccess })
             {
                 this.ShowNoRight(item.DocumentRight);
             }
-            else if (item is { FolderRight: not FolderRights.None })
+            else if (item is { FolderRight: not FolderRights.NoAccess })
             {
                 this.ShowNoRight(item.FolderRight);
             }

@@ -18,7 +18,6 @@ namespace cyroRel.Common.Templates
         /// Members 035 (GetOptionsExtensions) maps the template abstractions' GetOptions to: Default
         /// tries the cultures given, OnlyAvailableCultures returns only the cultures the template exists in.
         /// </summary>
-        Default = None,
         OnlyAvailableCultures = 2
     }
 }

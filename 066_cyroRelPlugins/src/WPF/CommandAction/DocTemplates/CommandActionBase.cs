@@ -96,10 +96,10 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
             publisher.Publish(_uiStateInstance.SelectedHierarchyElement);
         }
 
-        protected Task<bool> canReadDocument(HierarchyDocument document) => Security_IsAllowedAsync(document?.ItemUri, DocumentRights.ReadFile);
+        protected Task<bool> canReadDocument(HierarchyDocument document) => Security_IsAllowedAsync(document?.ItemUri, DocumentRights.Read);
         protected Task<bool> canEditDocument(HierarchyDocument document) => Security_IsAllowedAsync(document?.ItemUri, DocumentRights.UpdateMeta);
         
-        private async Task<bool> Security_IsAllowedAsync(string docUriOrLink, DocumentRights rights = DocumentRights.ReadFile)
+        private async Task<bool> Security_IsAllowedAsync(string docUriOrLink, DocumentRights rights = DocumentRights.Read)
         {
             if (string.IsNullOrEmpty(docUriOrLink))
             {

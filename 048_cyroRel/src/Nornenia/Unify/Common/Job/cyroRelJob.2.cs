@@ -20,8 +20,10 @@ namespace Nornenia.Unify.Common.Job
         [EnumMember]
         DeleteRequestFromSearch = 3,
 
-        // member 035 (FolderTemplateAccess) uses
-        CreateFromTemplateJob = CreateFromTemplate,
+
+        // 046 JobQueue plug-in (Config.cs): default job type shown, package jobs
+        [EnumMember]
+        Package = 4,
     }
 
     [DataContract]

@@ -134,8 +134,5 @@ namespace Nornenia.Unify.Common.Search
         [EnumMember]
         Script = 20,
         None = 0,
-        // prefix match under the names 003 and 065 use
-        StartsWith = SearchAsYouTypeStartsWith,
-        BeginsWith = SearchAsYouTypeStartsWith
     }
 }

@@ -84,5 +84,12 @@ namespace Nornenia.Unify.Common.Search
         /// </summary>
         [EnumMember]
         DecimalFieldOnly = 0x0A,
+
+        // date without time and whole number, told apart from DateTime/Decimal by 004 (Localizations.LabelForSearchOperator) and 003
+        [EnumMember]
+        Date = 0x0B,
+
+        [EnumMember]
+        Number = 0x0C,
     }
 }

@@ -9,7 +9,7 @@ namespace cyroRel.Common.Hints.Oracle
     {
         protected OracleStatementHint(QueryBlockName queryBlockName)
         {
-            if(queryBlockName == QueryBlockName.Unknown)
+            if(queryBlockName == QueryBlockName.NotSet)
                 throw new ArgumentException($"The queryBlockName was not specified.");
 
             this.QueryBlockName = queryBlockName;

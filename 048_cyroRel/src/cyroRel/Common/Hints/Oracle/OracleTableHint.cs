@@ -10,7 +10,7 @@ namespace cyroRel.Common.Hints.Oracle
     {
         protected OracleTableHint(QueryTableType tableType)
         {
-            if(tableType == QueryTableType.Unknown)
+            if(tableType == QueryTableType.NotSet)
                 throw new ArgumentException($"The {nameof(tableType)} argument is not set.");
 
             this.TableType = tableType;

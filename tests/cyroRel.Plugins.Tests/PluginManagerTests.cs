@@ -1,18 +1,18 @@
 using System.ComponentModel.Composition.Hosting;
 using cyroRel.API.Plugins;
-using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;
+using cyroRel.Plugins.ArchiveSuggestion.Match;
 
 namespace cyroRel.Plugins.Tests;
 
 public class PluginManagerTests
 {
     [Fact]
-    public void PluginManager_loads_the_editor_and_archive_suggestion_exports_of_the_plugin_assembly_from_a_folder()
+    public void PluginManager_loads_the_classification_and_archive_suggestion_exports_of_the_plugin_assembly_from_a_folder()
     {
         var folder = Directory.CreateTempSubdirectory("plugins");
         try
         {
-            var assembly = typeof(TextEditorControl).Assembly.Location;
+            var assembly = typeof(MatchSuggestion).Assembly.Location;
             // lower-case name: on Linux the host's "*plugin*.dll" pattern is case-sensitive (see notes)
             File.Copy(assembly, Path.Combine(folder.FullName, Path.GetFileName(assembly).ToLowerInvariant()));
 
@@ -20,10 +20,8 @@ public class PluginManagerTests
             manager.AddToCatalog(new DirectoryCatalog(folder.FullName, "*plugin*.dll"));
             manager.LoadCatalog();
 
-            var editors = manager.extraAttributeEditorPlugins.GetPluginNames().ToList();
-            Assert.Contains("Text", editors);
-            Assert.Contains("Date", editors);
-            Assert.Contains("EmailHashSearchSuggestion", manager.archiveSuggestionPlugins.GetPluginNames());
+            Assert.Contains("Banner", manager.classificationPlugins.GetPluginNames());
+            Assert.Contains("MatchSuggestion", manager.archiveSuggestionPlugins.GetPluginNames());
         }
         finally { folder.Delete(true); }
     }

@@ -1,0 +1,36 @@
+// Added for the build: CascadingSetting.Clone, which 035's SettingsProvider calls on the shared SettingsDefaults
+// ("a clone of the default is used so later edits cannot alter the shared defaults"): a deep copy, every Setting copied.
+using System.Linq;
+
+namespace Nornenia.Unify.Common
+{
+    public static class CascadingSettingExtensions
+    {
+        public static CascadingSetting Clone(this CascadingSetting source)
+            => source == null ? null : new CascadingSetting
+            {
+                Name = source.Name,
+                ReadOnly = source.ReadOnly,
+                Settings = source.Settings?.Select(Clone).ToList(),
+            };
+
+        public static Setting Clone(this Setting s)
+            => s == null ? null : new Setting(s.Id)
+            {
+                Reason = s.Reason,
+                Modified = s.Modified,
+                ModifiedBy = s.ModifiedBy,
+                Name = s.Name,
+                Level = s.Level,
+                OverrideGroup = s.OverrideGroup,
+                Value = s.Value,
+                UserId = s.UserId,
+                TenantId = s.TenantId,
+                SiteId = s.SiteId,
+                HierarchyId = s.HierarchyId,
+                FormatId = s.FormatId,
+                ItemUri = s.ItemUri,
+                Enabled = s.Enabled,
+            };
+    }
+}

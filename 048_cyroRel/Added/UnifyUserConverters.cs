@@ -1,0 +1,29 @@
+// Added for the build: UnifyUser -> Nornenia.API.UserDetails (035 HierarchyProviderCache.SetUnifyUser stores users as
+// UserDetails). The other direction and the group converter are 035's cyroRel.API.PrincipalInfoConverters.
+// PrincipalSource and UserType carry the same values (NotSet, database, AD, External).
+using System;
+using Nornenia.API;
+
+namespace Nornenia.Unify.Common
+{
+    public static class UnifyUserConverters
+    {
+        public static UserDetails ToUserDetails(this UnifyUser unifyUser)
+        {
+            if (unifyUser == null)
+                return null;
+            return new UserDetails
+            {
+                Id = unifyUser.ID,
+                Name = unifyUser.Name,
+                DisplayName = unifyUser.DisplayName,
+                Deleted = unifyUser.Deleted ? UserDeletionState.Deleted : UserDeletionState.Active,
+                PrincipalSource = (PrincipalSource)(int)unifyUser.Type,
+                PrincipalType = PrincipalType.User,
+                TenantId = unifyUser.TenantId,
+                Guid = unifyUser.Guid == Guid.Empty ? null : unifyUser.Guid,
+                LdapPath = unifyUser.LdapPath,
+            };
+        }
+    }
+}

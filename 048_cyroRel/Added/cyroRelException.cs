@@ -1,0 +1,20 @@
+// Added (issue 5): the exception the cyroRel client code throws with a cyroRelStatus (035 PurgeRequestFinish throws it;
+// 003 PurgeRequestHelper, 046/066 SettingsViewModelBase read ErrorCode / ErrorMessage from it, next to cyroRelFault).
+using System;
+
+namespace Nornenia.Unify.Common
+{
+    public class cyroRelException : Exception
+    {
+        public cyroRelException(cyroRelStatus errorCode, string errorMessage = null, Exception innerException = null)
+            : base(errorMessage == null ? errorCode.ToString() : $"{errorCode}: {errorMessage}", innerException)
+        {
+            ErrorCode = errorCode;
+            ErrorMessage = errorMessage;
+        }
+
+        public cyroRelStatus ErrorCode { get; }
+
+        public string ErrorMessage { get; }
+    }
+}

@@ -1,0 +1,116 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace cyroRel.API.Tests;
+
+/// <summary>Document / purge request members of HierarchyProvider against an in-test SOAP endpoint on 127.0.0.1 (WCF path).</summary>
+public class DocumentTests
+{
+    private const string Ns = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/";
+
+    private static int FreePort()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        var port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    private static UnifyConfiguration Config(int port)
+    {
+        var config = UnifyConfiguration.LoadFromFile(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config"));
+        config.SetCurrentEnvironmentForTest(new EnvironmentAddress("test", "test"));
+        config.NorneniaWcf = $"basic.http://127.0.0.1:{port}/NorneniaWCF.svc";
+        config.UnifyWcf = $"basic.http://127.0.0.1:{port}/UnifyWcf.svc";
+        return config;
+    }
+
+    /// <summary>Answers each request with the body the function gives for (SOAP action, request); yields what arrived.</summary>
+    private static Task<List<(string action, string request)>> Serve(HttpListener listener, int count, Func<string, string, string> respond) => Task.Run(async () =>
+    {
+        var seen = new List<(string, string)>();
+        for (var i = 0; i < count; i++)
+        {
+            var ctx = await listener.GetContextAsync();
+            var action = ctx.Request.Headers["SOAPAction"];
+            var request = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
+            seen.Add((action, request));
+            var bytes = Encoding.UTF8.GetBytes($"<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body>{respond(action, request)}</s:Body></s:Envelope>");
+            ctx.Response.ContentType = "text/xml; charset=utf-8";
+            await ctx.Response.OutputStream.WriteAsync(bytes);
+            ctx.Response.Close();
+        }
+        return seen;
+    });
+
+    private static HttpListener Listen(int port)
+    {
+        var listener = new HttpListener();
+        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+        listener.Start();
+        return listener;
+    }
+
+    private static string Op(string action) => Regex.Match(action, @"/(\w+)""$").Groups[1].Value;
+
+    [Fact]
+    public async Task Document_DownloadAsync_retrieves_the_content_handle_and_writes_the_content_under_its_file_name()
+    {
+        var port = FreePort();
+        using var listener = Listen(port);
+        var content = Encoding.ASCII.GetBytes("quarterly report");
+        var serve = Serve(listener, 2, (action, request) => Op(action) == "DocumentRetrieve"
+            ? $"<DocumentRetrieveResponse xmlns=\"{Ns}\"><DocumentRetrieveResult xmlns:a=\"http://schemas.datacontract.org/2004/07/Nornenia.WCF\">"
+              + "<a:ContentCount>1</a:ContentCount><a:Contents><a:NorneniaContent><a:File><a:ExternalId><a:ExternalId><a:Data>CQg=</a:Data></a:ExternalId>"
+              + $"<a:Size>{content.Length}</a:Size></a:ExternalId><a:FileName>report.txt</a:FileName></a:File></a:NorneniaContent></a:Contents>"
+              + "</DocumentRetrieveResult></DocumentRetrieveResponse>"
+            : $"<FileDownloadPartResponse xmlns=\"{Ns}\"><FileDownloadPartResult>{Convert.ToBase64String(content)}</FileDownloadPartResult></FileDownloadPartResponse>");
+
+        using var provider = new HierarchyProvider(Config(port), allowFactoryCache: false);
+        var result = await provider.Document_DownloadAsync("nornenia-item://1/2/3?eid=7");
+        var seen = await serve;
+
+        Assert.True(result.IsSuccess, result.Exception?.ToString());
+        Assert.Equal("report.txt", Path.GetFileName(result.Result));
+        Assert.Equal(content, File.ReadAllBytes(result.Result));
+        Assert.Equal(new[] { "DocumentRetrieve", "FileDownloadPart" }, seen.Select(s => Op(s.action)));
+        Assert.Contains("<includeContentInfo>true</includeContentInfo>", seen[0].request);
+        Assert.Contains(">CQg=<", seen[1].request);
+        File.Delete(result.Result);
+    }
+
+    [Theory]
+    [InlineData("New", true, "ConfirmationOk")]
+    [InlineData("New", false, "ConfirmationPending")]
+    [InlineData("Running", true, null)]
+    public async Task PurgeRequest_FinishAsync_moves_a_prepared_request_on_and_leaves_others_untouched(string status, bool withoutWorkflow, string sentStatus)
+    {
+        var port = FreePort();
+        using var listener = Listen(port);
+        var serve = Serve(listener, sentStatus == null ? 1 : 2, (action, request) => Op(action) == "PurgeJob_GetRequest"
+            ? $"<PurgeJob_GetRequestResponse xmlns=\"{Ns}\"><PurgeJob_GetRequestResult xmlns:a=\"http://schemas.datacontract.org/2004/07/cyroRel.Common.Purge\">"
+              + $"<a:Name>old files</a:Name><a:RequestId>req-1</a:RequestId><a:Status>{status}</a:Status></PurgeJob_GetRequestResult></PurgeJob_GetRequestResponse>"
+            : $"<PurgeJob_ChangeRequestResponse xmlns=\"{Ns}\"/>");
+
+        using var provider = new HierarchyProvider(Config(port), allowFactoryCache: false);
+        var result = await provider.PurgeRequest_FinishAsync("req-1", withoutWorkflow);
+        var seen = await serve;
+
+        Assert.Contains("req-1", seen[0].request);
+        if (sentStatus == null)
+        {
+            Assert.True(result.IsFailure);
+            Assert.Single(seen);
+        }
+        else
+        {
+            Assert.True(result.IsSuccess, result.Exception?.ToString());
+            Assert.Equal("PurgeJob_ChangeRequest", Op(seen[1].action));
+            Assert.Matches($">{sentStatus}</\\w*:?Status>", seen[1].request);
+            Assert.Contains(">req-1<", seen[1].request);
+        }
+    }
+}

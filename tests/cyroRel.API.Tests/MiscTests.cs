@@ -1,0 +1,119 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace cyroRel.API.Tests;
+
+/// <summary>Misc members of HierarchyProvider (download to temp file, lookup cache) against an in-test SOAP endpoint on 127.0.0.1 (WCF path).</summary>
+public class MiscTests
+{
+    private const string Ns = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/";
+
+    private static int FreePort()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        var port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    private static UnifyConfiguration Config(int port)
+    {
+        var config = UnifyConfiguration.LoadFromFile(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config"));
+        config.SetCurrentEnvironmentForTest(new EnvironmentAddress("test", "test"));
+        config.NorneniaWcf = $"basic.http://127.0.0.1:{port}/NorneniaWCF.svc";
+        config.UnifyWcf = $"basic.http://127.0.0.1:{port}/UnifyWcf.svc";
+        return config;
+    }
+
+    /// <summary>Answers each request with the body the function gives for (SOAP action, request); yields what arrived.</summary>
+    private static Task<List<(string action, string request)>> Serve(HttpListener listener, int count, Func<string, string, string> respond) => Task.Run(async () =>
+    {
+        var seen = new List<(string, string)>();
+        for (var i = 0; i < count; i++)
+        {
+            var ctx = await listener.GetContextAsync();
+            var action = ctx.Request.Headers["SOAPAction"];
+            var request = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
+            seen.Add((action, request));
+            var bytes = Encoding.UTF8.GetBytes($"<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body>{respond(action, request)}</s:Body></s:Envelope>");
+            ctx.Response.ContentType = "text/xml; charset=utf-8";
+            await ctx.Response.OutputStream.WriteAsync(bytes);
+            ctx.Response.Close();
+        }
+        return seen;
+    });
+
+    private static HttpListener Listen(int port)
+    {
+        var listener = new HttpListener();
+        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+        listener.Start();
+        return listener;
+    }
+
+    private sealed class Progress : IProgress<int>
+    {
+        public readonly List<int> Values = new();
+        public void Report(int value) => Values.Add(value);
+    }
+
+    [Fact]
+    public async Task DownloadFirstContentInfoTempFileAsync_writes_the_parts_and_does_not_overwrite_an_existing_file_by_default()
+    {
+        var port = FreePort();
+        using var listener = Listen(port);
+        byte[] first = Encoding.ASCII.GetBytes("first content"), second = Encoding.ASCII.GetBytes("second");
+        var n = 0;
+        var serve = Serve(listener, 2, (action, request) =>
+            $"<FileDownloadPartResponse xmlns=\"{Ns}\"><FileDownloadPartResult>{Convert.ToBase64String(n++ == 0 ? first : second)}</FileDownloadPartResult></FileDownloadPartResponse>");
+
+        var dir = Directory.CreateTempSubdirectory("misc").FullName;
+        var target = Path.Combine(dir, "doc.bin");
+        using var provider = new HierarchyProvider(Config(port), allowFactoryCache: false);
+        var handle = new cyroRel.Common.NorneniaFileHandle { Data = new byte[] { 1, 2, 3 } };
+        var progress = new Progress();
+        var r1 = await provider.DownloadFirstContentInfoTempFileAsync(handle, target, first.Length, progress: progress);
+        var r2 = await provider.DownloadFirstContentInfoTempFileAsync(handle, target, second.Length);
+        var seen = await serve;
+
+        Assert.True(r1.IsSuccess, r1.Exception?.ToString());
+        Assert.Equal(target, r1.Result);
+        Assert.Equal(first, File.ReadAllBytes(target));
+        Assert.Equal(new[] { 100 }, progress.Values);
+        Assert.True(r2.IsSuccess, r2.Exception?.ToString());
+        Assert.Equal(Path.Combine(dir, "doc (1).bin"), r2.Result);
+        Assert.Equal(second, File.ReadAllBytes(r2.Result));
+        Assert.Equal(first, File.ReadAllBytes(target));
+        Assert.All(seen, s => Assert.Equal($"\"{Ns}INorneniaWCF/FileDownloadPart\"", s.action));
+        Assert.Matches(">AQID<", seen[0].request);
+        Assert.Matches("<offset>0</offset>", seen[0].request);
+        Directory.Delete(dir, true);
+    }
+
+    [Fact]
+    public async Task Lookup_fields_are_served_from_the_cache_until_rows_of_the_repository_are_deleted()
+    {
+        var port = FreePort();
+        using var listener = Listen(port);
+        var serve = Serve(listener, 3, (action, request) => action.Contains("LookupDeleteRows")
+            ? $"<LookupDeleteRowsResponse xmlns=\"{Ns}\"><LookupDeleteRowsResult>true</LookupDeleteRowsResult></LookupDeleteRowsResponse>"
+            : $"<LookupGetFieldsResponse xmlns=\"{Ns}\"><LookupGetFieldsResult/></LookupGetFieldsResponse>");
+
+        using var provider = new HierarchyProvider(Config(port), allowFactoryCache: false);
+        var a = await provider.Lookup_GetFieldsCachedAsync(5);
+        var b = await provider.Lookup_GetFieldsCachedAsync(5);
+        var deleted = await provider.Lookup_DeleteRowsAsync("item", 5, new List<int> { 3, 4 });
+        var c = await provider.Lookup_GetFieldsCachedAsync(5);
+        var seen = await serve;
+
+        Assert.True(a.IsSuccess && b.IsSuccess && c.IsSuccess && deleted.IsSuccess);
+        Assert.NotNull(b.Result);
+        Assert.True(deleted.Result);
+        Assert.Equal(new[] { "LookupGetFields", "LookupDeleteRows", "LookupGetFields" },
+            seen.Select(s => Regex.Match(s.action, @"/(\w+)""$").Groups[1].Value));
+        Assert.Contains(">5<", seen[1].request);
+    }
+}

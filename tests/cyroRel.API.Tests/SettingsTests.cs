@@ -1,0 +1,122 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using Nornenia.Unify.Common;
+
+namespace cyroRel.API.Tests;
+
+/// <summary>Settings / user-group members of HierarchyProvider against an in-test SOAP endpoint on 127.0.0.1 (WCF path).</summary>
+public class SettingsTests
+{
+    private const string Ns = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/";
+    private const string ApiNs = "http://schemas.datacontract.org/2004/07/Nornenia.API";
+
+    private static int FreePort()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        var port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    private static UnifyConfiguration Config(int port)
+    {
+        var config = UnifyConfiguration.LoadFromFile(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config"));
+        config.SetCurrentEnvironmentForTest(new EnvironmentAddress("test", "test"));
+        config.NorneniaWcf = $"basic.http://127.0.0.1:{port}/NorneniaWCF.svc";
+        config.UnifyWcf = $"basic.http://127.0.0.1:{port}/UnifyWcf.svc";
+        return config;
+    }
+
+    /// <summary>Answers each request with the body the function gives for (SOAP action, request); yields what arrived.</summary>
+    private static Task<List<(string action, string request)>> Serve(HttpListener listener, int count, Func<string, string, string> respond) => Task.Run(async () =>
+    {
+        var seen = new List<(string, string)>();
+        for (var i = 0; i < count; i++)
+        {
+            var ctx = await listener.GetContextAsync();
+            var action = ctx.Request.Headers["SOAPAction"];
+            var request = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
+            seen.Add((action, request));
+            var bytes = Encoding.UTF8.GetBytes($"<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body>{respond(action, request)}</s:Body></s:Envelope>");
+            ctx.Response.ContentType = "text/xml; charset=utf-8";
+            await ctx.Response.OutputStream.WriteAsync(bytes);
+            ctx.Response.Close();
+        }
+        return seen;
+    });
+
+    private static HttpListener Listen(int port)
+    {
+        var listener = new HttpListener();
+        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+        listener.Start();
+        return listener;
+    }
+
+    [Fact]
+    public async Task Offline_status_is_kept_in_the_user_data_of_the_item_and_read_back()
+    {
+        var port = FreePort();
+        using var listener = Listen(port);
+        var itemId = Guid.NewGuid();
+        string stored = null;
+        var serve = Serve(listener, 3, (action, request) =>
+        {
+            if (action.Contains("UserSetPublicData"))
+            {
+                stored = Regex.Match(request, "<userData>([^<]*)</userData>").Groups[1].Value;
+                return $"<UserSetPublicDataResponse xmlns=\"{Ns}\"/>";
+            }
+            // the first read finds the stored status, the second (other item) nothing
+            var data = request.Contains(itemId.ToString("D")) ? stored : "";
+            return $"<UserGetPublicDataResponse xmlns=\"{Ns}\"><UserGetPublicDataResult>{data}</UserGetPublicDataResult></UserGetPublicDataResponse>";
+        });
+
+        using var provider = new HierarchyProvider(Config(port), allowFactoryCache: false);
+        var lastSync = new DateTime(2026, 12, 1, 8, 30, 0);
+        var set = await provider.Settings_SetOfflineStatus(itemId, new OfflineItemStatus { ID = itemId, LastSync = lastSync, SyncStatus = SyncStatus.Syncing });
+        var get = await provider.Settings_GetOfflineStatus(itemId);
+        var none = await provider.Settings_GetOfflineStatus(Guid.NewGuid());
+        var seen = await serve;
+
+        Assert.True(set.IsSuccess, set.Exception?.ToString());
+        Assert.Equal($"\"{Ns}INorneniaWCF/UserSetPublicData\"", seen[0].action);
+        Assert.Equal($"\"{Ns}INorneniaWCF/UserGetPublicData\"", seen[1].action);
+        Assert.True(get.IsSuccess, get.Exception?.ToString());
+        Assert.Equal(itemId, get.Result.ID);
+        Assert.Equal(lastSync, get.Result.LastSync);
+        Assert.Equal(SyncStatus.Syncing, get.Result.SyncStatus);
+        Assert.True(none.IsSuccess, none.Exception?.ToString());
+        Assert.Null(none.Result);
+    }
+
+    [Fact]
+    public async Task UserGroup_GetGroupsAndUsersByGroupIdAsync_gives_the_group_with_its_member_users()
+    {
+        var port = FreePort();
+        using var listener = Listen(port);
+        var serve = Serve(listener, 2, (action, request) =>
+        {
+            var result = request.Contains("IncludeGroups>true")
+                ? $"<a:Groups><a:GroupDetails><a:Id>7</a:Id><a:Name>Team</a:Name></a:GroupDetails></a:Groups>" +
+                  $"<a:UserReferences><a:UserGroupRef><a:ParentGroupId>7</a:ParentGroupId><a:UserId>11</a:UserId></a:UserGroupRef></a:UserReferences>"
+                : $"<a:Users><a:UserDetails><a:Id>11</a:Id><a:Name>jdoe</a:Name></a:UserDetails></a:Users>";
+            return $"<UserListPrincipalsResponse xmlns=\"{Ns}\"><UserListPrincipalsResult xmlns:a=\"{ApiNs}\">{result}</UserListPrincipalsResult></UserListPrincipalsResponse>";
+        });
+
+        using var provider = new HierarchyProvider(Config(port), allowFactoryCache: false);
+        var result = await provider.UserGroup_GetGroupsAndUsersByGroupIdAsync(7);
+        var seen = await serve;
+
+        Assert.True(result.IsSuccess, result.Exception?.ToString());
+        Assert.Equal("Team", result.Result.Name);
+        Assert.Equal(7, result.Result.ID);
+        var user = Assert.Single(result.Result.Users);
+        Assert.Equal((11, "jdoe"), (user.ID, user.Name));
+        Assert.All(seen, s => Assert.Equal($"\"{Ns}INorneniaWCF/UserListPrincipals\"", s.action));
+        Assert.Matches("<[^>]*IDs[^>]*>\\s*<[^>]*int[^>]*>11<", seen[1].request);
+    }
+}
