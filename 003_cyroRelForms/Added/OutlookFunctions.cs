@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using cyroRel.API;
 using cyroRel.Common.Templates;
+using cyroRel.Forms.Services;
 using Microsoft.Office.Interop.Outlook;
 using Newtonsoft.Json;
 using Nornenia.Unify.Common;

@@ -236,7 +236,7 @@ namespace cyroRel.Forms
 
 			// File sizes have no mask in the table and go through the shared converter instead; it
 			// is created lazily on first use.
-			if (format == CustomFormats.System_FileSize)
+			if (format == CustomFormats.System_Number_FileSize)
 				return String.Format("{0}", fsc.Value.Convert(o, null, null, null).ToString());
       
 			CustomFormatDefinition formatDefinition = GetCustomFormatDefinition(format);

@@ -16,6 +16,7 @@ using System.Runtime.InteropServices.ComTypes;
 using System.Runtime.Versioning;
 using System.Text;
 using System.Windows;
+using TempFileManagers = Nornenia.Unify.Common.TempFileManagers;
 using DataFormats = System.Windows.DataFormats;
 using DataObject = System.Windows.DataObject;
 using IDataObject = System.Windows.IDataObject;
@@ -375,7 +376,7 @@ namespace cyroRel.Forms
                         System.Runtime.InteropServices.ComTypes.IStream stream = null;
                         // fDeleteOnRelease is false because the HGLOBAL stays owned by the medium.
                         NativeMethods.CreateStreamOnHGlobal(pStream, false, out stream);
-                        data = base.SaveStreamToMem(stream);
+                        data = base.SaveStreamToMem(stream, true);
                         break;
                     }
                 case TYMED.TYMED_ISTREAM:
@@ -384,7 +385,7 @@ namespace cyroRel.Forms
                         // A stream from the source may not be at position 0, so it is rewound
                         // before being copied.
                         stream.Seek(0, 0, IntPtr.Zero);
-                        data = base.SaveStreamToMem(stream);
+                        data = base.SaveStreamToMem(stream, true);
                         break;
                     }
             }

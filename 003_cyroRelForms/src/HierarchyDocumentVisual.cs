@@ -547,7 +547,7 @@ namespace cyroRel.Forms
             // icon object itself is always created so bindings never see null.
             if (document.Extension != null)
             {
-                ExtensionIcon.SetIconBitmapSource(IconReader.GetIconFromExtension(document.Extension, IconCreator.IconSize.Small, false));
+                ExtensionIcon.SetIconBitmapSource(IconReader.GetIconFromExtension(document.Extension, cyroRel.Common.IconCreator.IconSize.Small, false));
             }
 
             // The status icon is built once from the item status at construction; later changes to

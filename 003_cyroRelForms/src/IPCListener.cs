@@ -16,6 +16,8 @@ using System.Windows;
 using XDMessaging;
 using XDMessaging.Entities.Listeners;
 using XDMessaging.Messages;
+using Localization = cyroRel.Resources.Localization;
+using CommonServices = cyroRel.Common.WPF.CommonServices;
 
 namespace cyroRel.Forms
 {

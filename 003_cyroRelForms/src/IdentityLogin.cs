@@ -11,6 +11,7 @@ using IdentityModel.OidcClient.Browser;
 using cyroRel.API;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.SharedRibbon;
 using cyroRel.Utils;
 using cyroRel.Utils.ValuesWithSource;
@@ -73,7 +74,7 @@ namespace cyroRel.Forms
             // ahead with no token.
             if (IsIdentityAllowed() == false)
             {
-                return new(IdentityLoginSuccessValues.Yes, null);
+                return new(IdentityLoginSuccessValues.LoggedIn, null);
             }
 
             TokenInfo token;
@@ -92,7 +93,7 @@ namespace cyroRel.Forms
                 _log.DebugFunc(() => $"TryIdentityLogin: Token Valid for {token.Valid} (Valid: {token.ValidFrom} - {token.ValidTo})");
 
                 // Return the cached token
-                return new(IdentityLoginSuccessValues.Yes, token);
+                return new(IdentityLoginSuccessValues.LoggedIn, token);
             }
 
             else if (token.HasValue && token.RefreshTokenHasHalfLiveTime() && token.HasRefreshToken)
@@ -100,7 +101,7 @@ namespace cyroRel.Forms
                 _log.DebugFunc(() => "TryIdentityLogin: Half token life time reached: Refreshing token!");
                 var result = await Refresh(token);
                 // A failed refresh is not returned; control falls through to an interactive login.
-                if (result.Success == IdentityLoginSuccessValues.Yes)
+                if (result.Success == IdentityLoginSuccessValues.LoggedIn)
                 {
                     return result;
                 }
@@ -108,7 +109,7 @@ namespace cyroRel.Forms
             else if (token.HasValue && token.RefreshTokenHasHalfLiveTime())
             {
                 _log.DebugFunc(() => "TryIdentityLogin: Half token life time reached but no refresh token specified!");
-                return new(IdentityLoginSuccessValues.Yes, token);
+                return new(IdentityLoginSuccessValues.LoggedIn, token);
             }
 
             // Start interactive login...
@@ -118,10 +119,10 @@ namespace cyroRel.Forms
             {
                 _log.ErrorFunc(() => $"TryIdentityLogin: Cannot login using IdentityUrl {IdentityUrl} !");
 
-                return new(IdentityLoginSuccessValues.LoginAborted, token);
+                return new(IdentityLoginSuccessValues.Failed, token);
             }
 
-            var result2 = new IdentityLoginResult(IdentityLoginSuccessValues.Yes, token);
+            var result2 = new IdentityLoginResult(IdentityLoginSuccessValues.LoggedIn, token);
             _log.InfoFunc(() => "TryIdentityLogin: Logged in!");
 
             // Another thread or process may have stored a newer token during the login; the newer
@@ -253,7 +254,7 @@ namespace cyroRel.Forms
                 && token.CreatedUtc > existingToken.CreatedUtc)
             {
                 _log.DebugFunc(() => "Identity.Refresh: Another thread already refreshed the token!");
-                return new(new(IdentityLoginSuccessValues.Yes, token), null);
+                return new(new(IdentityLoginSuccessValues.LoggedIn, token), null);
             }
 
             return (null, token);
@@ -286,7 +287,7 @@ namespace cyroRel.Forms
             if (String.IsNullOrEmpty(token.RefreshToken))
             {
                 _log.MyDebug(() => "Identity.Refresh: No RefreshToken available!");
-                return new(IdentityLoginSuccessValues.LoginAborted, token);
+                return new(IdentityLoginSuccessValues.Failed, token);
             }
 
             try
@@ -319,18 +320,18 @@ namespace cyroRel.Forms
                     // The new token records the configured IdentityUrl as its issuer, not the
                     // issuer of the old token.
                     token = refreshTokenResponse.ToTokenInfo(createdUtc, IdentityUrl.Value);
-                    return new(IdentityLoginSuccessValues.Yes, token);
+                    return new(IdentityLoginSuccessValues.LoggedIn, token);
                 }
                 else
                 {
                     _log.Error($"Identity.Refresh failed with HTTP-{(int)response.StatusCode} {response.StatusCode}: {responseBody}");
-                    return new(IdentityLoginSuccessValues.LoginAborted, token);
+                    return new(IdentityLoginSuccessValues.Failed, token);
                 }
             }
             catch (Exception e)
             {
-                _log.Exception(e, $"Identity.Refresh failed");
-                return new(IdentityLoginSuccessValues.LoginAborted, token);
+                Nornenia.Unify.Common.Extensions.Exception(_log, e, $"Identity.Refresh failed");
+                return new(IdentityLoginSuccessValues.Failed, token);
             }
 
         }
@@ -365,7 +366,7 @@ namespace cyroRel.Forms
                 }
                 catch (Exception e)
                 {
-                    _log.Exception(e, $"Identity.Login failed");
+                    Nornenia.Unify.Common.Extensions.Exception(_log, e, $"Identity.Login failed");
                     return TokenInfo.Empty;
                 }
             });
@@ -383,20 +384,20 @@ namespace cyroRel.Forms
                 var oidcClient = GetOidcClient(token.Issuer??IdentityUrl.Value);
                 if (oidcClient == null)
                 {
-                    return new(IdentityLoginSuccessValues.LoginAborted, token);
+                    return new(IdentityLoginSuccessValues.Failed, token);
                 }
 
                 await oidcClient.LogoutAsync();
             }
             catch (Exception e)
             {
-                _log.Exception(e, $"Identity.Logout failed");
-                return new(IdentityLoginSuccessValues.LoginAborted, token);
+                Nornenia.Unify.Common.Extensions.Exception(_log, e, $"Identity.Logout failed");
+                return new(IdentityLoginSuccessValues.Failed, token);
             }
             // The stored token is cleared only after the server logout succeeds; on failure it is
             // kept.
             SaveTokenToRegistry(TokenInfo.Empty);
-            return new(IdentityLoginSuccessValues.Logout, TokenInfo.Empty);
+            return new(IdentityLoginSuccessValues.LoggedOut, TokenInfo.Empty);
         }
 
         /// <summary>
@@ -412,7 +413,7 @@ namespace cyroRel.Forms
             }
             catch (Exception e)
             {
-                _log.Exception(e, $"Error preparing OidcClient for {IdentityUrl}");
+                Nornenia.Unify.Common.Extensions.Exception(_log, e, $"Error preparing OidcClient for {IdentityUrl}");
                 CommonService.MessageBoxHelper.ShowFailure(Owner, string.Format(Localization.Identity_PrepareFailed, IdentityUrl.Value, IdentityUrl.Source));
                 return null;
             }

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using cyroRel.API;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using log4net;
 
 namespace cyroRel.Forms
@@ -40,7 +41,7 @@ namespace cyroRel.Forms
             this.IdentityLogin = new(Provider, browserInstance, owner);
         }
 
-        public async Task<(IdentityLoginSuccessValues State, TokenInfo token)> Login(bool forceLogin = false)
+        public async Task<(IdentityLoginSuccessValues, TokenInfo)> Login(bool forceLogin = false)
         {
             _log.Debug("TryIdentityLogin...");
 
@@ -101,7 +102,7 @@ namespace cyroRel.Forms
             return result;
         }
 
-        public async Task<(IdentityLoginSuccessValues State, TokenInfo token)> Refresh(TokenInfo existingToken)
+        public async Task<(IdentityLoginSuccessValues, TokenInfo)> Refresh(TokenInfo existingToken)
         {
             var result = await IdentityLogin.Refresh(existingToken);
             _log.Debug($" refresh identityResult: {result}");
@@ -111,7 +112,7 @@ namespace cyroRel.Forms
         public async Task<bool> Logout()
         {
             var result = await IdentityLogin.Logout();
-            return result.Success == IdentityLoginSuccessValues.Logout;
+            return result.Success == IdentityLoginSuccessValues.LoggedOut;
         }
 
         public bool IsIdentityAllowed()

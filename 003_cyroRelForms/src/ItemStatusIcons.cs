@@ -55,17 +55,17 @@ namespace cyroRel.Forms
         {
             // HasFlag is true only when all bits of the named flag are set in itemStatus, so a
             // combined status such as REMINDER plus PDF sets both fields.
-            _isReminder = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.REMINDER);
-            _isShare = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.SHARED);
-            _isRelation = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.RELATION);
+            _isReminder = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.Reminder);
+            _isShare = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.Share);
+            _isRelation = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.Relation);
             _isPDF = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.PDF);
-            _isWFReport = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.WFREPORT);
-            _isNote = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.NOTE);
-            _isLink = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.LINK);
-            _isMailHasAttachment = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.MAIL_HAS_ATTACHMENT);
-            _isMailReplied = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.MAIL_REPLIED);
-            _isMailForwarded = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.MAIL_FORWARDED);
-            _isTemplate = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.TEMPLATE);
+            _isWFReport = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.WFReport);
+            _isNote = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.Note);
+            _isLink = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.Link);
+            _isMailHasAttachment = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.MailHasAttachment);
+            _isMailReplied = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.MailReplied);
+            _isMailForwarded = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.MailForwarded);
+            _isTemplate = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.Template);
         }
 
         /// <summary>

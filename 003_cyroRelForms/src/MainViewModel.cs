@@ -49,6 +49,7 @@ using cyroRel.Forms.Services.Settings;
 using cyroRel.Forms.View;
 using cyroRel.Forms.ViewModel;
 using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
+using SettingsProvider = cyroRel.API.SettingsProvider;
 using cyroRel.Resources;
 using cyroRel.SharedRibbon;
 using cyroRel.Utils;
@@ -60,6 +61,8 @@ using Nornenia.Unify.Common.Search;
 using Prism.Events;
 using Prism.Mvvm;
 using Serilog;
+using Localization = cyroRel.Resources.Localization;
+using AsyncHelpers = cyroRel.Utils.AsyncHelpers;
 using SearchViewModel = cyroRel.Forms.Controls.Search.SearchViewModel;
 using Application = System.Windows.Forms.Application;
 using Binding = System.Windows.Data.Binding;
@@ -70,6 +73,7 @@ using DragEventArgs = System.Windows.DragEventArgs;
 using MailItem = Microsoft.Office.Interop.Outlook.MailItem;
 using Point = System.Windows.Point;
 using ProcessHelper = cyroRel.Common.ProcessHelper;
+using Layout = cyroRel.Forms.Controls.SearchResultPagingFullText.Layout;
 
 namespace cyroRel.Forms
 {
@@ -78,7 +82,7 @@ namespace cyroRel.Forms
     {
         private new static readonly ILogger _log = Log.ForContext<MainViewModel>();
 
-        private static readonly Nornenia.Unify.Common.NorneniaStopWatch.SwLog _swLog = new Nornenia.Unify.Common.NorneniaStopWatch.SwLog(typeof(MainViewModel));
+        private static readonly Nornenia.Unify.Common.NorneniaStopWatch.SwLog _swLog = new Nornenia.Unify.Common.NorneniaStopWatch.SwLog(typeof(MainViewModel).FullName);
 
         public static ConcurrentDictionary<string, WeakReference<Window>> AllOpenWindows = new ConcurrentDictionary<string, WeakReference<Window>>();
 
@@ -140,7 +144,7 @@ namespace cyroRel.Forms
 
         private RibbonButtonStateChecker stateChecker { get; set; }
 
-        public SearchFormConfig Config { get; } = new SearchFormConfig(sequentialClassicalSearchesOnly: true);
+        public SearchFormConfig Config { get; } = new SearchFormConfig(true);
 
         private ClipboardWatch clipboardMonitor { get; set; }
 
@@ -286,7 +290,7 @@ namespace cyroRel.Forms
 
             (var success, var newToken) = loginTask.Task.Result;
 
-            if (success == IdentityLoginSuccessValues.Success)
+            if (success == IdentityLoginSuccessValues.LoggedIn)
             {
                 // Reinitializes only for a token created later than the current one; a successful
                 // login that hands back the same token leaves the provider untouched.
@@ -867,7 +871,7 @@ namespace cyroRel.Forms
                                             sharedRibbon.SetCustom(ribbonButtonType, button.Title, button.Icon);
                                         }
                                         else
-                                            sharedRibbon.SetVisibleSystem(ribbonButtonType);
+                                            sharedRibbon.SetVisibleSystem(ribbonButtonType, true);
                                     }
                                 }
 
@@ -884,7 +888,7 @@ namespace cyroRel.Forms
                                                        select r)
                                 {
                                     if (Enum.TryParse<RibbonButtonType>(button.Link, out var ribbonButtonType))
-                                        sharedRibbon.SetVisibleSystem(ribbonButtonType);
+                                        sharedRibbon.SetVisibleSystem(ribbonButtonType, true);
                                 }
 
                                 foreach (var button in from r in cmas.Result
@@ -893,7 +897,7 @@ namespace cyroRel.Forms
                                                        select r)
                                 {
                                     if (Enum.TryParse<RibbonButtonType>(button.Link, out var ribbonButtonType))
-                                        sharedRibbon.SetVisibleSystem(ribbonButtonType);
+                                        sharedRibbon.SetVisibleSystem(ribbonButtonType, true);
                                 }
 
                                 // Same explicit hide for OpenOfflineMail in the Outlook context
@@ -1760,7 +1764,7 @@ namespace cyroRel.Forms
 
                     var (success, bearerToken) = await ilh.Login();
 
-                    if (success == IdentityLoginSuccessValues.Success)
+                    if (success == IdentityLoginSuccessValues.LoggedIn)
                     {
                         try
                         {
@@ -1771,7 +1775,7 @@ namespace cyroRel.Forms
                             _log.Debug(ex, "TokenExpired or invalid!");
 
                             (success, bearerToken) = await ilh.Login(forceLogin: true);
-                            if (success != IdentityLoginSuccessValues.Success)
+                            if (success != IdentityLoginSuccessValues.LoggedIn)
                                 throw;
 
                             //Retry initialize with new Bearer Token
@@ -1795,7 +1799,7 @@ namespace cyroRel.Forms
 
                     // Every failure state keeps the overlay shown with its message and enables
                     // opening offline mails, which works without the server.
-                    if (success == IdentityLoginSuccessValues.Failure)
+                    if (success == IdentityLoginSuccessValues.Failed)
                     {
                         LoadingMessage = Localization.LoadingMessage_LoginFailure;
                         SharedRibbon.SetVisibleSystem(RibbonButtonType.OpenOfflineMail, true);
@@ -1903,7 +1907,7 @@ namespace cyroRel.Forms
 
         internal void ExecuteNew()
         {
-            if (UIStateService.Instance.SelectedHierarchyElement != null && UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.OneElement)
+            if (UIStateService.Instance.SelectedHierarchyElement != null && UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.Element)
             {
                 CommandActionRetriever.FolderNew?.Execute(null);
                 return;
@@ -1922,7 +1926,7 @@ namespace cyroRel.Forms
 
         internal void ExecuteFollowUp()
         {
-            if (UIStateService.Instance.SelectedHierarchyElement != null && UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.OneElement)
+            if (UIStateService.Instance.SelectedHierarchyElement != null && UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.Element)
             {
                 CommandActionRetriever.FolderFollowUp?.Execute(null);
                 return;
@@ -2032,7 +2036,7 @@ namespace cyroRel.Forms
 
         internal void ExecuteShare()
         {
-            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.OneElement)
+            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.Element)
             {
                 CommandActionRetriever.FolderShare?.Execute(null);
                 return;
@@ -2047,7 +2051,7 @@ namespace cyroRel.Forms
 
         internal void ExecuteLikeIt()
         {
-            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.OneElement)
+            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.Element)
             {
                 ExecuteLikeItElement();
                 return;
@@ -2070,7 +2074,7 @@ namespace cyroRel.Forms
 
         internal void ExecuteHateIt()
         {
-            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.OneElement)
+            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.Element)
             {
                 ExecuteHateItElement();
                 return;
@@ -2093,7 +2097,7 @@ namespace cyroRel.Forms
 
         internal void ExecuteLikeList()
         {
-            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.OneElement)
+            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.Element)
             {
                 ExecuteLikeListElement();
                 return;
@@ -2319,7 +2323,7 @@ namespace cyroRel.Forms
 
         internal void ExecuteCut()
         {
-            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.OneElement)
+            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.Element)
             {
                 CommandActionRetriever.FolderCut.Execute(null);
                 return;
@@ -2335,7 +2339,7 @@ namespace cyroRel.Forms
 
         internal void ExecuteCopy()
         {
-            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.OneElement)
+            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.Element)
             {
                 CommandActionRetriever.FolderCopy.Execute(null);
                 return;
@@ -2351,7 +2355,7 @@ namespace cyroRel.Forms
 
         internal void ExecutePaste()
         {
-            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.OneElement)
+            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.Element)
             {
                 CommandActionRetriever.FolderPaste?.Execute(null);
                 return;
@@ -2372,7 +2376,7 @@ namespace cyroRel.Forms
 
         internal void ExecuteFeedAdd()
         {
-            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.OneElement)
+            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.Element)
             {
                 ExecuteFeedAddElement();
                 return;
@@ -2396,7 +2400,7 @@ namespace cyroRel.Forms
 
         internal void ExecuteFeedDelete()
         {
-            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.OneElement)
+            if (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused == LastFocused.Element)
             {
                 ExecuteFeedDeleteElement();
                 return;

@@ -41,9 +41,9 @@ namespace cyroRel.Forms
         [Obsolete]
         public void ShowFailure(Window owner, string message, string caption = null) => show(owner, message, caption, MessageBoxButton.OK, MessageBoxImage.Error);
         [Obsolete]
-        public void ShowNoRight(Window owner, Nornenia.Security.FolderRights folderRight, string caption = null) => ShowWarning(owner, folderRight.FormatNoRightMessage(), caption);
+        public void ShowNoRight(Window owner, Nornenia.Security.FolderRights folderRight, string caption = null) => ShowWarning(owner, Localizations.FormatNoRightMessage(folderRight), caption);
         [Obsolete]
-        public void ShowNoRight(Window owner, Nornenia.Security.DocumentRights documentRight, string caption = null) => ShowWarning(owner, documentRight.FormatNoRightMessage(), caption);
+        public void ShowNoRight(Window owner, Nornenia.Security.DocumentRights documentRight, string caption = null) => ShowWarning(owner, Localizations.FormatNoRightMessage(documentRight), caption);
 
 
         /// <summary>
@@ -70,8 +70,8 @@ namespace cyroRel.Forms
         public void ShowInfoUI(Window owner, string message, string caption = null) => ShowUI(owner, message, caption, MessageBoxButton.OK, MessageBoxImage.Information);
         public void ShowWarningUI(string message, string caption = null, Window owner = null) => ShowUI(owner, message, caption, MessageBoxButton.OK, MessageBoxImage.Warning);
         public void ShowFailureUI(string message, string caption = null, Window owner = null) => ShowUI(owner, message, caption, MessageBoxButton.OK, MessageBoxImage.Error);
-        public void ShowNoRightUI(Window owner, Nornenia.Security.FolderRights folderRight, string caption = null) => ShowWarningUI(folderRight.FormatNoRightMessage(), caption, owner);
-        public void ShowNoRightUI(Window owner, Nornenia.Security.DocumentRights documentRight, string caption = null) => ShowWarningUI(documentRight.FormatNoRightMessage(), caption, owner);
+        public void ShowNoRightUI(Window owner, Nornenia.Security.FolderRights folderRight, string caption = null) => ShowWarningUI(Localizations.FormatNoRightMessage(folderRight), caption, owner);
+        public void ShowNoRightUI(Window owner, Nornenia.Security.DocumentRights documentRight, string caption = null) => ShowWarningUI(Localizations.FormatNoRightMessage(documentRight), caption, owner);
 
         /// <summary>
         /// A null owner falls back to the default owner; if that is null too the box is shown

@@ -274,7 +274,7 @@ namespace cyroRel.Forms
                     HierarchyElementChanged(UIStateService.Instance.SelectedHierarchyElement);
                     break;
                 case LastFocused.OneDocument: 
-                case LastFocused.ManyDocuments:
+                case LastFocused.MultipleDocuments:
                     DocumentsItemUrisChanged(UIStateService.Instance.SelectedDocumentsItemUris);
                     break;
             }
@@ -302,7 +302,7 @@ namespace cyroRel.Forms
                         }
                         break;
                     case LastFocused.OneDocument:
-                    case LastFocused.ManyDocuments:
+                    case LastFocused.MultipleDocuments:
                         if (canCreateDocument)
                         {
                             _sharedRibbon.SetEnabledSystem(RibbonButtonType.New, null);
@@ -483,7 +483,7 @@ namespace cyroRel.Forms
                         }
                         break;
                     case LastFocused.OneDocument:
-                    case LastFocused.ManyDocuments:
+                    case LastFocused.MultipleDocuments:
                         if (CommandActionRetriever.DocumentStartWFQuick?.CanExecute() ?? false)
                         {
                             _sharedRibbon.SetEnabledSystem(RibbonButtonType.NewWorkflow, null);
@@ -516,7 +516,7 @@ namespace cyroRel.Forms
                 _hierarchySiteType == HierarchySiteType.FollowUps)
             {
                 if (_hierarchyElement is not null &&
-                    _hierarchyElement.ElementType != HierarchyElementType.None &&
+                    _hierarchyElement.ElementType != ElementType.Undefined &&
                     _hierarchyElement.ItemUri is not null &&
                     string.IsNullOrEmpty(_hierarchyElement.ItemUri) == false)
                 {
@@ -559,7 +559,7 @@ namespace cyroRel.Forms
                         }
                         break;
                     case LastFocused.OneDocument:
-                    case LastFocused.ManyDocuments:
+                    case LastFocused.MultipleDocuments:
                         if (CommandActionRetriever.DocumentPaste?.CanExecute() ?? false)
                         {
                             _sharedRibbon.SetEnabledSystem(RibbonButtonType.Paste, null);
@@ -615,7 +615,7 @@ namespace cyroRel.Forms
                         }
                         break;
                     case LastFocused.OneDocument:
-                    case LastFocused.ManyDocuments:
+                    case LastFocused.MultipleDocuments:
                         if (CommandActionRetriever.DocumentCut?.CanExecute() ?? false)
                         {
                             _sharedRibbon.SetEnabledSystem(RibbonButtonType.Cut, null);
@@ -656,7 +656,7 @@ namespace cyroRel.Forms
                         }
                         break;
                     case LastFocused.OneDocument:
-                    case LastFocused.ManyDocuments:
+                    case LastFocused.MultipleDocuments:
                         if (CommandActionRetriever.DocumentCopy?.CanExecute() ?? false)
                         {
                             _sharedRibbon.SetEnabledSystem(RibbonButtonType.Copy, null);

@@ -121,7 +121,7 @@ namespace cyroRel.Forms
             // Each row pairs a localized label with the current allowed flag and the FolderRights
             // value it stands for.
             AllowedActions.Add(new FolderRightsAllowedActionVisual(GetFolderFullname(Localization.Security_Folder_ChangeFormat), allowedActions.Folder_ChangeFormatIsAllowed, FolderRights.ChangeFormat, isEnabled));
-            AllowedActions.Add(new FolderRightsAllowedActionVisual(GetFolderFullname(Localization.Security_Folder_ChangePermissions), allowedActions.Folder_ChangeIsAllowed, FolderRights.Change, isEnabled));
+            AllowedActions.Add(new FolderRightsAllowedActionVisual(GetFolderFullname(Localization.Security_Folder_ChangePermissions), allowedActions.Folder_ChangeIsAllowed, FolderRights.Modify, isEnabled));
             AllowedActions.Add(new FolderRightsAllowedActionVisual(GetFolderFullname(Localization.Security_Folder_Create), allowedActions.Folder_CreateIsAllowed, FolderRights.Create, isEnabled));
             AllowedActions.Add(new FolderRightsAllowedActionVisual(GetFolderFullname(Localization.Security_Folder_Delete), allowedActions.Folder_DeleteIsAllowed, FolderRights.Delete, isEnabled));
             AllowedActions.Add(new FolderRightsAllowedActionVisual(GetFolderFullname(Localization.Security_Folder_Modify), allowedActions.Folder_ModifyIsAllowed, FolderRights.Modify, isEnabled));
@@ -146,12 +146,12 @@ namespace cyroRel.Forms
 
             // Only the Create and Read rows receive isEnabled, so the GroupId check affects just
             // those two rows.
-            AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_ChangePermission), allowedActions.Doc_ChangeIsAllowed, DocumentRights.Change));
+            AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_ChangePermission), allowedActions.Doc_ChangeIsAllowed, DocumentRights.ModifyAllowed));
             AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_Create), allowedActions.Doc_CreateIsAllowed, DocumentRights.Create, isEnabled));
-            AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_Delete), allowedActions.Doc_DeleteIsAllowed, DocumentRights.Delete));
-            AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_Modify), allowedActions.Doc_ModifyIsAllowed, DocumentRights.Modify));
+            AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_Delete), allowedActions.Doc_DeleteIsAllowed, DocumentRights.DeleteAllowed));
+            AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_Modify), allowedActions.Doc_ModifyIsAllowed, DocumentRights.ModifyAllowed));
             AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_Read), allowedActions.Doc_ReadIsAllowed, DocumentRights.Read, isEnabled));
-            AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_SendByEmail), allowedActions.Doc_SendByEmailIsAllowed, DocumentRights.SendByEmail));
+            AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_SendByEmail), allowedActions.Doc_SendByEmailIsAllowed, DocumentRights.SendByEmailIsAllowed));
             AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_SetReminder), allowedActions.Doc_SetReminderAllowed, DocumentRights.SetReminder));
             AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_Share), allowedActions.Doc_ShareAllowed, DocumentRights.Share));
             AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_StartWorkflow), allowedActions.Doc_StartWorkflowIsAllowed, DocumentRights.StartWorkflow));
@@ -162,7 +162,7 @@ namespace cyroRel.Forms
 
             // All and None are stored as ordinary entries, alongside the single rights.
             if (allowedActions.Doc_FullAccessIsAllowed)
-                NonVisibleDocumentRights.Add(DocumentRights.All);
+                NonVisibleDocumentRights.Add(DocumentRights.FullAccess);
 
             if (allowedActions.Doc_ModifyAnnotationIsAllowed)
                 NonVisibleDocumentRights.Add(DocumentRights.ModifyAnnotation);
@@ -171,13 +171,13 @@ namespace cyroRel.Forms
                 NonVisibleDocumentRights.Add(DocumentRights.NoAccess);
 
             if (allowedActions.Doc_PrintIsAllowed)
-                NonVisibleDocumentRights.Add(DocumentRights.Print);
+                NonVisibleDocumentRights.Add(DocumentRights.PrintAllowed);
 
             if (allowedActions.Doc_ViewAnnotationIsAllowed)
                 NonVisibleDocumentRights.Add(DocumentRights.ViewAnnotation);
 
             if (allowedActions.Doc_SaveIsAllowed)
-                NonVisibleDocumentRights.Add(DocumentRights.Save);
+                NonVisibleDocumentRights.Add(DocumentRights.SaveIsAllowed);
         }
     }
 }

@@ -1,4 +1,5 @@
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
 using Prism.Mvvm;
@@ -97,9 +98,9 @@ namespace cyroRel.Forms
                 new ElementAllowedActionVisual(Localization.AllowedAction_Read,
                     allowedActions.ReadIsAllowed, ElementAllowedActionsVisual.Read),
                 new ElementAllowedActionVisual(Localization.AllowedAction_CreateNewChildDocuments,
-                    allowedActions.CreateNewChildDocumentIsAllowed, ElementAllowedActionsVisual.CreateNewChildDocuments, documentRights.HasFlag(DocumentRights.Modify | DocumentRights.ModifyAnnotation | DocumentRights.Create)),
+                    allowedActions.CreateNewChildDocumentIsAllowed, ElementAllowedActionsVisual.CreateNewChildDocuments, documentRights.HasFlag(DocumentRights.ModifyAllowed | DocumentRights.ModifyAnnotation | DocumentRights.Create)),
                 new ElementAllowedActionVisual(Localization.AllowedAction_DeleteChildDocuments,
-                    allowedActions.DeleteChildDocumentsIsAllowed, ElementAllowedActionsVisual.DeleteChildDocuments, documentRights.HasFlag(DocumentRights.Export | DocumentRights.Delete)),
+                    allowedActions.DeleteChildDocumentsIsAllowed, ElementAllowedActionsVisual.DeleteChildDocuments, documentRights.HasFlag(DocumentRights.Export | DocumentRights.DeleteAllowed)),
                 new ElementAllowedActionVisual(Localization.AllowedAction_CreateNewChildElements,
                     allowedActions.CreateNewChildElementIsAllowed, ElementAllowedActionsVisual.CreateNewChildElements, folderRights.HasFlag(FolderRights.Create | FolderRights.Modify)),
                 new ElementAllowedActionVisual(Localization.AllowedAction_DeleteChildElements,
@@ -116,7 +117,7 @@ namespace cyroRel.Forms
             _allowedActions = new ObservableCollection<AllowedActionVisual>
             {
                 new DocumentAllowedActionVisual(Localization.AllowedAction_Read, allowedActions.ReadIsAllowed, DocumentAllowedActionsVisual.Read),
-                new DocumentAllowedActionVisual(Localization.AllowedAction_ModifyDocument, allowedActions.ModifyDocumentIsAllowed, DocumentAllowedActionsVisual.ModifyDocument, documentRights.HasFlag(DocumentRights.Modify | DocumentRights.ModifyAnnotation | DocumentRights.Create)),
+                new DocumentAllowedActionVisual(Localization.AllowedAction_ModifyDocument, allowedActions.ModifyDocumentIsAllowed, DocumentAllowedActionsVisual.ModifyDocument, documentRights.HasFlag(DocumentRights.ModifyAllowed | DocumentRights.ModifyAnnotation | DocumentRights.Create)),
             };
 
             registerListener();

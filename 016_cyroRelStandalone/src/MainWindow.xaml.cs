@@ -344,7 +344,7 @@ namespace cyroRel.Standalone
 					_log.Debug("Exit this process, because there is already another one running with name={SemaphoreName}", assemblyName);
 					// The splash window, when shown, is used as owner, because this window has not
 					// been shown yet at this point.
-					Window window = SplashWindow.Instance ?? this;
+					Window window = (Window)SplashWindow.Instance ?? this;
 					CommonService.MessageBoxHelper.ShowInfoUI(window, Localization.Standalone_AlreadyRunning);
 					Environment.Exit(-2);
 				}

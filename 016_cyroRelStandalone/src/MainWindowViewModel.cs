@@ -5,14 +5,15 @@ using cyroRel.Forms;
 using cyroRel.Forms.Controls;
 using cyroRel.Forms.Controls.Search;
 using cyroRel.Forms.Controls.SearchResultPagingFullText;
-using cyroRel.Forms.MessageBoxC;
+using Layout = cyroRel.Forms.Controls.SearchResultPagingFullText.Layout;
+using WorkflowList = cyroRel.Forms.Controls.WorkflowList;
 using cyroRel.Forms.Services.Events;
 using cyroRel.Forms.Services.Settings;
 using cyroRel.Forms.ViewModel;
 using cyroRel.Resources;
 using cyroRel.SharedRibbon;
 using Nornenia.Unify.Common;
-using static Nornenia.Unify.Common.Extensions;
+using static cyroRel.Utils.CommonUtilsExtensions;
 using Nornenia.Unify.Common.Search;
 using Nornenia.Unify.Common.TempFileManagers;
 using System;
@@ -442,7 +443,7 @@ namespace cyroRel.Standalone
         {
             switch (layout)
             {
-                case Layout.Details:
+                case Layout.NotSet:
                     {
                         SearchLayoutDetailsIcon = null;
                         SearchLayoutTilesIcon = null;
@@ -457,7 +458,7 @@ namespace cyroRel.Standalone
                         SearchLayoutGridIcon = null;
                         break;
                     }
-                case Layout.List:
+                case Layout.Detail:
                     {
                         SearchLayoutDetailsIcon = new BitmapImage(new Uri(
                                             "pack://application:,,,/cyroRel.Resources;Component/Icons/" + "hook_16.png"));

@@ -440,7 +440,7 @@ public partial class MessageBoxTestWindow : Window
 			// The legacy format uses per-user DPAPI protection with the fixed entropy "cyroRel".
 			// Only the same Windows user with that entropy can unprotect it.
 			return encodeLegacyFormat
-				? _legacyTis.Protect(token, "cyroRel", DataProtectionScope.CurrentUser)						// encoded with legacy format
+				? TokenInfoSerializer.Protect(token, "cyroRel", DataProtectionScope.CurrentUser)						// encoded with legacy format
 				: _tis.EncodeBearerToken(token);	// encoded with new format
 		}
 		catch (Exception ex)

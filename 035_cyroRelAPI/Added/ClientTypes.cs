@@ -14,7 +14,7 @@ namespace cyroRel.API
     /// A selected hierarchy element that is read only when needed: the element and its format come from
     /// the given values or getters, else they are fetched once through the hierarchy provider.
     /// </summary>
-    public class LazyHierarchyElement
+    public class LazyHierarchyElement : LazyHierarchyItem<HierarchyElement> // base: Added/HierarchyProvider.ForForms.cs (issue 18)
     {
         private readonly IHierarchyProvider _hierarchyProvider;
         private readonly Func<HierarchyElement> _elementGetter;
@@ -43,12 +43,12 @@ namespace cyroRel.API
         {
         }
 
-        public string ItemUri { get; }
+        public override string ItemUri { get; }
 
         public ItemStatuses? Status { get; }
 
         /// <summary>The element; fetched through the provider on first read when it was not given.</summary>
-        public HierarchyElement Item
+        public override HierarchyElement Item
         {
             get
             {

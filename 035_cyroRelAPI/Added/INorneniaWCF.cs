@@ -1464,6 +1464,20 @@ namespace cyroRel.API.Service
         [System.ServiceModel.OperationContractAttribute(Action="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/NorneniaVersion", ReplyAction="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/NorneniaVersionResponse")]
         System.Threading.Tasks.Task<string> NorneniaVersionAsync();
 
+        // IsRoot / IsTenantAdmin: operations of the older generated client (035 src/Service/NorneniaWCFClient.cs, not built);
+        // HierarchyProvider.IsRootAdmin / IsTenantAdmin call them.
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/IsRoot", ReplyAction="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/IsRootResponse")]
+        bool IsRoot();
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/IsRoot", ReplyAction="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/IsRootResponse")]
+        System.Threading.Tasks.Task<bool> IsRootAsync();
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/IsTenantAdmin", ReplyAction="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/IsTenantAdminResponse")]
+        bool IsTenantAdmin();
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/IsTenantAdmin", ReplyAction="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/IsTenantAdminResponse")]
+        System.Threading.Tasks.Task<bool> IsTenantAdminAsync();
+
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "2.1.0")]

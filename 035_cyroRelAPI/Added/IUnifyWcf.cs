@@ -918,14 +918,12 @@ namespace cyroRel.API.UnifyWcfService
         [System.ServiceModel.OperationContractAttribute(Action="http://www.lormezo.com/webservices/NORNENIA-STORAGE/IUnifyWcf/DocListGetPostionForJumpTo", ReplyAction="http://www.lormezo.com/webservices/NORNENIA-STORAGE/IUnifyWcf/DocListGetPostionForJumpToResponse")]
         System.Threading.Tasks.Task<int> DocListGetPostionForJumpToAsync(Nornenia.Unify.Common.DocListPageRequest request, Nornenia.Unify.CommonItemURI.NameValue nameValue);
 
-#if SEARCHURI // 048 SearchURI is not built
         [System.ServiceModel.OperationContractAttribute(Action="http://www.lormezo.com/webservices/NORNENIA-STORAGE/IUnifyWcf/SearchGetSchema", ReplyAction="http://www.lormezo.com/webservices/NORNENIA-STORAGE/IUnifyWcf/SearchGetSchemaResponse")]
         Nornenia.Unify.Common.DocListSchema SearchGetSchema(Nornenia.Unify.Common.SearchURI searchURI);
 
         [System.ServiceModel.OperationContractAttribute(Action="http://www.lormezo.com/webservices/NORNENIA-STORAGE/IUnifyWcf/SearchGetSchema", ReplyAction="http://www.lormezo.com/webservices/NORNENIA-STORAGE/IUnifyWcf/SearchGetSchemaResponse")]
         System.Threading.Tasks.Task<Nornenia.Unify.Common.DocListSchema> SearchGetSchemaAsync(Nornenia.Unify.Common.SearchURI searchURI);
 
-#endif
         [System.ServiceModel.OperationContractAttribute(Action="http://www.lormezo.com/webservices/NORNENIA-STORAGE/IUnifyWcf/Layout_SaveAsDefault", ReplyAction="http://www.lormezo.com/webservices/NORNENIA-STORAGE/IUnifyWcf/Layout_SaveAsDefaultResponse")]
         void Layout_SaveAsDefault(Nornenia.Unify.Common.Layout layout);
 

@@ -3,3 +3,7 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("cyroRel.API.Tests")]
+// 016's diagnostic window (/MessageBoxTest) reads the token serializers' internal members (_fallback, Encode/DecodeBearerToken)
+[assembly: InternalsVisibleTo("cyroRel.Standalone")]
+// 003's archive rule storage (Controls/Archive/Storage.cs) reads its XML through XmlReaderWithNamespaceMigration (issue 18)
+[assembly: InternalsVisibleTo("cyroRel.Forms")]

@@ -97,10 +97,11 @@ namespace cyroRel.API
             if (log.IsErrorEnabled) log.Error(Text(formattingCallback), exception);
         }
 
-        /// <summary>Logs the exception at Error level; a null message logs an empty one.</summary>
-        public static void Exception(this ILog log, Exception exception, string optionalMessage = "")
+        /// <summary>Logs the exception at Error level with an empty message. The (log, exception, message) form is 048's
+        /// Nornenia.Unify.Common.Extensions.Exception; a second copy here made those calls ambiguous.</summary>
+        public static void Exception(this ILog log, Exception exception)
         {
-            if (log.IsErrorEnabled) log.Error(optionalMessage ?? string.Empty, exception);
+            if (log.IsErrorEnabled) log.Error(string.Empty, exception);
         }
 
         /// <summary>Serilog-style argument order (exception first) for log4net: logs the message with the exception at Error level.</summary>

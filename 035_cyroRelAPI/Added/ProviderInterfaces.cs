@@ -21,7 +21,7 @@ namespace cyroRel.API
         Task<HierarchyProviderResult<string>> BreadCrumb_GetAsync(string itemUri);
     }
 
-    public interface IDocumentProvider
+    public partial interface IDocumentProvider
     {
         Task<HierarchyProviderResult<string>> Document_MoveAsync(HierarchyDocument sourceDocument, string targetItemUri);
 
@@ -99,6 +99,9 @@ namespace cyroRel.API
     {
         /// <summary>GetElementFormat(ownerFormatId)</summary>
         Task<HierarchyProviderResult<ElementFormat>> ElementFormat_GetByIdAsync(int formatId);
+
+        /// <summary>The lookup repositories (id, name): NorneniaWCF AdminGetLookupTableRepositoriesSummary (Added/HierarchyProvider.ForPluginsWpf.cs, issue 19).</summary>
+        Task<HierarchyProviderResult<List<KeyValuePair<int, string>>>> ElementFormat_GetLookupRepositoriesAsync();
 
         /// <summary>GetElementFormatByItemUri(itemURI)</summary>
         Task<HierarchyProviderResult<ElementFormat>> ElementFormat_GetByItemUriAsync(string itemUri);

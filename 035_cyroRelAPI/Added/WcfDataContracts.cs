@@ -132,7 +132,8 @@ namespace cyroRel.API.Service
     public enum UserDeletionState { [EnumMember] Active = 0, [EnumMember] Deleted = 1, [EnumMember] DeletedByAdmin = 2 }
 
     [DataContract(Name = "UserType", Namespace = "http://schemas.datacontract.org/2004/07/workplace.AccessControlCommon")]
-    public enum UserType { [EnumMember] User = 0, [EnumMember] Group = 1 }
+    // WindowsGroup..Anonymous: named by 004's callers (group source, special accounts); the data contract carries enum members by name, so the numbers are local.
+    public enum UserType { [EnumMember] User = 0, [EnumMember] Group = 1, [EnumMember] WindowsGroup = 2, [EnumMember] NorneniaGroup = 3, [EnumMember] Supersymbolic = 4, [EnumMember] Admin = 5, [EnumMember] Anonymous = 6 }
 
     [DataContract(Name = "ListSortDirection", Namespace = "http://schemas.datacontract.org/2004/07/System.ComponentModel")]
     public enum ListSortDirection { [EnumMember] Ascending = 0, [EnumMember] Descending = 1 }

@@ -839,12 +839,11 @@ namespace cyroRel.API
         /// <param name="workflow"></param>Workflow
         /// <param name="optionalItemUris">Additionals ItemUri which shoud be put in the url query</param>auch als ItemUri1, ItemUri2, ...
         /// <returns></returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public static string GetWorkflowStartURL(this Workflow workflow, 
             IHierarchyProvider hierarchyProvider, List<string> optionalItemUris = null)
         {
           
-            using (var watch = hierarchyProvider.StartStopWatch())
+            using (var watch = HierarchyProvider.StartStopWatch(hierarchyProvider))
             {
                 _log.DebugFunc(() => $"workflow='{workflow.ToStringEx()}', optionalItemUris='{optionalItemUris.ToStringEx()}'");
 
@@ -912,7 +911,6 @@ namespace cyroRel.API
                 return wfUri.ToString();
             }
         }
-#endif
         #endregion
 
         #region Methods for conversation

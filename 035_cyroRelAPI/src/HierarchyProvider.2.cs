@@ -38,7 +38,6 @@ namespace cyroRel.API
         /// <param name="modifiedElement">The modified element.</param>
         /// <param name="document">The document.</param>
         /// <returns>A Task containing a HierarchyProviderResult of HierarchyElement.</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         [SupportedOSPlatform("windows7.0")]
         public async Task<HierarchyProviderResult<HierarchyElement>> Element_ModifyAsync(HierarchyElement modifiedElement, HierarchyDocument document = null)
         {
@@ -95,7 +94,7 @@ namespace cyroRel.API
                             // new one is created instead. Any other outcome, success or another
                             // failure, only has its OperationResult copied. Control then reaches
                             // the final else, which marks the whole call as succeeded.
-                            if (modifyImageDocumentResult.IsFailure && modifyImageDocumentResult.FaultErrorCode == cyroRelStatus.EID_DOES_NOT_EXIST)
+                            if (modifyImageDocumentResult.IsFailure && modifyImageDocumentResult.FaultErrorCode == cyroRelStatus.NotFoundDocument)
                             {
                                 createImageDocument = true;
                             }
@@ -168,7 +167,6 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
-#endif
 
         /// <summary>
         /// Modifies the image of an element asynchronously.
@@ -177,7 +175,6 @@ namespace cyroRel.API
         /// <param name="image">The new image.</param>
         /// <param name="imagePath">The path of the image.</param>
         /// <returns>A Task containing a HierarchyProviderResult.</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         [SupportedOSPlatform("windows7.0")]
         private async Task<HierarchyProviderResult> Element_ModifyImageAsync(string docItemUri, Image image, string imagePath)
         {
@@ -237,7 +234,7 @@ namespace cyroRel.API
                 // Only this fault code is passed on as a failure. Element_ModifyAsync checks for
                 // exactly this code to switch to creating a new image document. Any other lookup
                 // failure leaves the result as constructed.
-                if (originalDoc.IsFailure && originalDoc.FaultErrorCode == cyroRelStatus.EID_DOES_NOT_EXIST)
+                if (originalDoc.IsFailure && originalDoc.FaultErrorCode == cyroRelStatus.NotFoundDocument)
                 {
                     _ = modifyDocument.SetFailed(originalDoc.Exception);
                 }
@@ -253,7 +250,6 @@ namespace cyroRel.API
             _log.MyDebug(() => modifyDocument);
             return modifyDocument;
         }
-#endif
 
         /// <summary>
         /// Renames an element asynchronously.
@@ -305,7 +301,6 @@ namespace cyroRel.API
         /// <param name="image">The image.</param>
         /// <param name="imagePath">The path of the image.</param>
         /// <returns>A Task containing a HierarchyProviderResult of CreateDocumentResult.</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         [SupportedOSPlatform("windows7.0")]
         private async Task<HierarchyProviderResult<CreateDocumentResult>> Element_SetImageAsync(HierarchyElement element, Image image, string imagePath)
         {
@@ -359,7 +354,6 @@ namespace cyroRel.API
             _log.MyDebug(() => result);
             return result;
         }
-#endif
 
         /// <summary>
         /// Clears the contents of an element asynchronously.

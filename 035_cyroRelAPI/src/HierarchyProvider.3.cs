@@ -263,7 +263,6 @@ namespace cyroRel.API
     }
 #endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
     /// <summary>
     /// Each Create call returns a new generator that has no value until Initialize is awaited.
     /// </summary>
@@ -309,7 +308,6 @@ namespace cyroRel.API
         _hierarchyProvider = hierarchyProvider ?? throw new ArgumentNullException(nameof(hierarchyProvider));
       }
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public async Task Initialize(AutoIdSource? source)
       {
         _hierarchyElementItemUri = source?.HierarchyElementItemUri;
@@ -321,7 +319,6 @@ namespace cyroRel.API
         // false in both cases.
         NumberExtraField = HierarchyElement?.GetExtraField(_elementField) as Nornenia.Unify.Common.NumberExtraField;
       }
-#endif
 
       public async Task Initialize(IAutoIdGenerator? source)
       {
@@ -340,7 +337,6 @@ namespace cyroRel.API
         }
       }
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       private async Task<HierarchyElement> fetchHierarchyElement(string itemUri)
       {
         var hierarchyElementResult = await _hierarchyProvider.Element_GetAsync(itemUri);
@@ -348,9 +344,7 @@ namespace cyroRel.API
         // value.
         return hierarchyElementResult.Result;
       }
-#endif
     }
-#endif
 
     internal partial class ElementListProvider : IItemListProvider
     {

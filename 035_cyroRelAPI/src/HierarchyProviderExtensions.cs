@@ -26,7 +26,6 @@ namespace cyroRel.API
       /// <param name="formatDocumentLockedError">A method that presents a nice message if the document is locked (checked out). The document given as a parameter is only refreshed for its CheckedOutDate and CheckedOutStatus property. If this parameter is null, there is no special handling for checked out documents.</param>
       /// <param name="formatDocumentNoAccessError">A method that presents a nice message if the document could be created here but because of the parent folder access not. If this parameter is null, a general error message is presented to the user..</param>
       /// <returns>Formatted message presented to the user.</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public static async Task<string> VerifyCheckOutError(this IHierarchyProvider hierarchyProvider, TaskResult failedResult, HierarchyDocument hierarchyDocument, string initialMessage, Func<HierarchyDocument, string> formatDocumentLockedError = null, Func<string> formatDocumentNoAccessError = null)
       {
          if (hierarchyProvider == null)
@@ -120,8 +119,8 @@ namespace cyroRel.API
             // appended fault text is kept.
             if (hierarchyDocument?.ItemStatus.HasFlag(ItemStatuses.Deleted) == true)
             {
-               if ((CheckOutStatus)hierarchyDocument.CheckoutStatus == CheckOutStatus.CheckedOut ||
-                   (CheckOutStatus)hierarchyDocument.CheckoutStatus == CheckOutStatus.CheckedOutPrivately)
+               if ((CheckOutStatus)hierarchyDocument.CheckoutStatus == CheckOutStatus.CheckedOut)
+                   // (|| CheckedOutPrivately: the service's CheckOutStatus has no such value, the server never sends it)
                {
                   // the user may only change the document in the transaction manager without any DMS interaction, so he doesn't know that the document is checked out until he comes here
                   if (formatDocumentLockedError != null)
@@ -137,7 +136,6 @@ namespace cyroRel.API
          }
          return initialMessage;
       }
-#endif
 
       /// <summary>
       /// Verifies the error when saving a document.
@@ -146,7 +144,6 @@ namespace cyroRel.API
       /// <param name="formatDocumentLockedError">A method that presents a nice message if the document is locked (checked out).</param>
       /// <param name="formatDocumentNoAccessError">A method that presents a nice message if the access was denied.</param>
       /// <returns>Formatted message presented to the user.</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       [Obsolete("This method might not work correctly - use the overload with TaskResult!", true)]
       public static async Task<string> VerifyCheckOutError(this IHierarchyProvider hierarchyProvider, Exception exception, HierarchyDocument hierarchyDocument, string initialMessage, Func<HierarchyDocument, string> formatDocumentLockedError = null, Func<string> formatDocumentNoAccessError = null)
       {
@@ -240,7 +237,6 @@ namespace cyroRel.API
          }
          return initialMessage;
       }
-#endif
 
       /// <summary>
       /// Gets the main site item for an item (special folder, document).

@@ -34,10 +34,8 @@ namespace cyroRel.API
         /// </summary>
         /// <param name="newElement">Must contain WebDavName, TargetFormat and WebDavParentUri or the ParticularRelationToGS can be set instead of the WebDavParentUri</param>
         /// <param name="parentItemUri">If the ParticularRelationToGS is set in the HierarchyElementis then parentItemUri must be null</param>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [System.Runtime.Versioning.SupportedOSPlatform("windows7.0")]
         Task<HierarchyProviderResult<AddElementResult>> Element_AddAsync(HierarchyElement newElement, string parentItemUri);
-#endif
 
         /// <summary>
         /// Deletes the element.
@@ -139,10 +137,8 @@ namespace cyroRel.API
         /// <param name="modifiedElement">The element with the modified values.  You can add the following HierarchyElement properties (WebDavName, ElementFormatID) here.</param>
         /// <param name="document">A referenced document that contains new image for the element(small element, large element, element info image)</param>
         /// <returns></returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [System.Runtime.Versioning.SupportedOSPlatform("windows7.0")]
         Task<HierarchyProviderResult<HierarchyElement>> Element_ModifyAsync(HierarchyElement modifiedElement, HierarchyDocument document = null);
-#endif
 
         /// <summary>
         /// Moves the source folder to the target folder.
@@ -250,6 +246,7 @@ namespace cyroRel.API
         IPurgeRequestProvider,
         IFolderTemplateProvider,
         cyroRel.Common.Drive.IStorageIdResolver, // DriveStorageIdToolsHelperService passes the provider as its resolver (issue 5)
+        IDocTemplateProvider, // the DocTemplate_* operations HierarchyProvider implements (Added/HierarchyProvider.ForPluginsWpf.cs, issue 19)
         IDisposable
     {
 
@@ -299,9 +296,8 @@ namespace cyroRel.API
         HierarchyElement GetRecycledDocumentsElement();
         HierarchyElement GetFavoritesRootElement();
         HierarchyElement GetFavoritesSearchRootElement();
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
-        string DecryptItemUri(string itemUri, bool force, bool failOnError);
-#endif
+        // failOnError defaults to true: 049 IPCHandler calls it with two arguments and aborts on the exception.
+        string DecryptItemUri(string itemUri, bool force, bool failOnError = true);
 
         /// <summary>Sets the <see cref="IdentityLoginHelper"/> and connects the <see
         /// cref="CurrentBearerToken"/> update event to the
@@ -399,12 +395,8 @@ namespace cyroRel.API
         HierarchyElement FavoritesSearchRootElement { get; }
         bool IsConnected { get; }
         bool IsInitialized { get; }
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         bool IsTenantAdmin { get; }
-#endif
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         bool IsRootAdmin { get; }
-#endif
 #if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         bool IsMailboxAdminSync();
 #endif

@@ -22,9 +22,7 @@ namespace cyroRel.API
 
 		Task<HierarchyProviderResult> Setting_SetServerSettingsAsync(ServerSettings serverSettings);
 
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult> Setting_SetClientSettingsAsync(ClientSettings clientSettings);
-#endif
 
 		/// <summary>
 		/// The offline-status members use the Settings_ prefix, not Setting_. They are keyed by a

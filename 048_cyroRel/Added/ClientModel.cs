@@ -145,9 +145,24 @@ namespace Nornenia.Unify.Common
 
         public string ItemUri { get => _itemUri; set => _itemUri = value; }
 
-        /// <summary>Drops cached state so the next read reloads it; the base caches nothing (050/052 subclasses override it).</summary>
+        /// <summary>Name of the server environment the metadata was written under (049 compares it with the current one).</summary>
+        public string EnvironmentName { get; set; }
+
+        /// <summary>Items loaded for metadata (050/052 Document/Element), shared by every instance and keyed by ItemUri; entries live 15 minutes.</summary>
+        protected static System.Runtime.Caching.ObjectCache cache = System.Runtime.Caching.MemoryCache.Default;
+
+        /// <summary>Caches an item under this metadata's ItemUri; a null item or an empty ItemUri caches nothing.</summary>
+        protected void addCache(object item)
+        {
+            if (item != null && !string.IsNullOrEmpty(ItemUri))
+                cache.Set(ItemUri, item, DateTimeOffset.Now.AddMinutes(15));
+        }
+
+        /// <summary>Drops cached state so the next read reloads it: the base removes the item cached under ItemUri (050/052 subclasses override it).</summary>
         public virtual void refresh()
         {
+            if (!string.IsNullOrEmpty(ItemUri))
+                cache.Remove(ItemUri);
         }
 
         public static void SerializeObject<T>(T value, string fileName)

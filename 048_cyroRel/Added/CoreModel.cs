@@ -165,7 +165,7 @@ namespace Nornenia.Unify.Common
     }
 
     [ProtoContract, DataContract]
-    public class MailBoxDocument
+    public partial class MailBoxDocument
     {
         [DataMember, ProtoMember(1)] public string ItemURI { get; set; }
         [DataMember, ProtoMember(2)] public string WebDavName { get; set; }

@@ -111,6 +111,13 @@ namespace Nornenia.Unify.Common
                 return defaultValue;
             return Enum.TryParse<TEnum>(text.Trim(), true, out var result) ? result : defaultValue;
         }
+        /// <summary>The value as an int (an int as is, else its text parsed invariantly); defaultValue when it is not one (SearchURI's hidden FormID).</summary>
+        public static int TryParseObjectAsIntOrDefault(this object value, int defaultValue)
+        {
+            if (value is int typed)
+                return typed;
+            return int.TryParse(value?.ToString()?.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out var result) ? result : defaultValue;
+        }
         /// <summary>The first moment of the day (00:00:00.0000000).</summary>
         public static DateTime AbsoluteStart(this DateTime value) => value.Date;
 

@@ -3,3 +3,5 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("cyroRel.API")]
+// cyroRel.Forms (003) DataObjectEx calls the internal Nornenia.Unify.Common.DDE.NativeMethods (ole32 stream/storage interop).
+[assembly: InternalsVisibleTo("cyroRel.Forms")]

@@ -72,6 +72,20 @@ namespace Nornenia.Unify.Common.FolderTemplates
                 return data != null ? System.Text.Encoding.UTF8.GetBytes(data) : null;
             }
         }
+
+        /// <summary>The job message when the job has ended (cyroRelJob.JobMsg): the new folder's item URI, or the fault (065, HierarchyElementCreator).</summary>
+        [DataContract]
+        public class DoneMessage
+        {
+            [DataMember] public string NewItemUri { get; set; }
+            [DataMember] public cyroRelFault Fault { get; set; }
+
+            public string ToJSON() => SerializationHelper.ToJSON(this);
+
+            /// <summary>Never null: empty input gives an empty message (as DeleteRequestFromSearchJob.JobMessage.FromJSON).</summary>
+            public static DoneMessage FromJSON(string jobMessage)
+                => string.IsNullOrEmpty(jobMessage) ? new DoneMessage() : SerializationHelper.FromJSON<DoneMessage>(jobMessage) ?? new DoneMessage();
+        }
     }
 }
 

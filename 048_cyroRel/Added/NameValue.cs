@@ -11,7 +11,8 @@ namespace Nornenia.Unify.CommonItemURI
     [Serializable()]
     [ProtoContract, ProtoInclude(100, typeof(NameValueEx))]
     [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API")]
-    [KnownType(typeof(DBNull)), KnownType(typeof(NameValueEx))]
+    // ElementType: 035's ToCommonNameValueList sends the element type as its enum value
+    [KnownType(typeof(DBNull)), KnownType(typeof(NameValueEx)), KnownType(typeof(Nornenia.Unify.Common.ElementType))]
     public class NameValue
     {
         [DataMember, ProtoMember(1)]

@@ -1,8 +1,17 @@
 // Added for the build: Nornenia.Unify.Common.SearchAttribute, an attribute of a search term (name,
-// value, operator, how it is displayed), declared in no part. Only its data is written here; the
-// search-term parser SearchURI calls (CreateSearchAttributes) is not recoverable from the callers, so
-// SearchURI stays out of the build.
+// value, operator, how it is displayed), declared in no part.
+// Text form, from the repo's only example (RecentSearches.cs, a raw SearchURI term saved as a recent
+// search): "SelectedElementItemURI:pamuri{1}:"documents:om-0x4b-0x2-0":07331918-…" — the name, ':', the
+// value as is (it may hold ':', '"', '{'); SearchURI joins attributes with single spaces and compares
+// terms token by token at whitespace (StringEqual), so a value runs to the next whitespace.
+// CreateSearchAttributes reads that form for the hidden attributes SearchURI writes and reads
+// (CollectHiddenAttributes / ExtractHiddenAttributes). The text form of the display attributes
+// (type, operator, typed value) and DisplayFormShort are shown nowhere in the repo: the Display pass
+// recognises no attribute and leaves the text as the search term.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
 using System.Runtime.Serialization;
 using cyroRel.Utils;
 
@@ -34,6 +43,80 @@ namespace Nornenia.Unify.Common
             ValueType = ValueType.String;
             Operator = SearchAttributeOperator.Equals;
             DisplayType = displayType;
+            DisplayForm = name + NameValueSeparator + valueString;
+        }
+
+        /// <summary>
+        /// One attribute read from its text form "Name:Value" (065 SearchParamConversionBase: a search form's default
+        /// attributes). A text without the separator or without a name, or a name outside <paramref name="names"/> (when
+        /// any are given), sets <paramref name="error"/> and leaves the attribute without a name.
+        /// </summary>
+        public SearchAttribute(string input, SearchAttributeDisplayType displayType, ref string error, IList<string> names, ServerSettings settings)
+        {
+            DisplayType = displayType;
+            Operator = SearchAttributeOperator.Equals;
+            ValueType = ValueType.String;
+            DisplayForm = input;
+            int sep = input?.IndexOf(NameValueSeparator) ?? -1;
+            var name = sep > 0 ? input.Substring(0, sep).Trim() : null;
+            if (string.IsNullOrEmpty(name) || (names != null && names.Count > 0 && !names.Contains(name, StringComparer.OrdinalIgnoreCase)))
+            {
+                error = "Cannot read the search attribute '" + input + "'";
+                return;
+            }
+            Name = name;
+            ValueString = input.Substring(sep + 1);
+            Value = ValueString;
+        }
+
+        /// <summary>Between the name and the value in the text form ("SearchContext:UseAllSites").</summary>
+        public const char NameValueSeparator = ':';
+
+        /// <summary>The attribute names SearchURI writes and reads as hidden attributes.</summary>
+        private static readonly string[] HiddenAttributeNames =
+        {
+            "SearchContext", "SelectedElementItemURI", "SiteType", "FormID", "SortByMailField", "SortDescending", "UseAllSites", "UseAllFolders"
+        };
+
+        // a whitespace-delimited token "Name:Value" (the value may be empty)
+        private static readonly Regex _token = new Regex(@"(?<=^|\s)(?<name>[^\s:]+):(?<value>\S*)");
+
+        /// <summary>
+        /// Reads the attributes of the given display type out of a search term; remainder is the
+        /// text without them (each taken out with the whitespace before it). Names are matched
+        /// ordinally, as SearchURI.ExtractHiddenAttributes switches on them.
+        /// </summary>
+        public static List<SearchAttribute> CreateSearchAttributes(string searchTerm, SearchAttributeDisplayType displayType, out string reminder, ServerSettings settings)
+        {
+            var result = new List<SearchAttribute>();
+            reminder = searchTerm ?? string.Empty;
+            if (displayType != SearchAttributeDisplayType.Hidden)
+            {
+                return result;
+            }
+
+            var sb = new System.Text.StringBuilder();
+            int last = 0;
+            foreach (Match m in _token.Matches(reminder))
+            {
+                var name = m.Groups["name"].Value;
+                if (!HiddenAttributeNames.Contains(name, StringComparer.Ordinal))
+                {
+                    continue;
+                }
+
+                result.Add(new SearchAttribute(name, m.Groups["value"].Value, displayType));
+                int start = m.Index;
+                while (start > last && char.IsWhiteSpace(reminder[start - 1]))
+                {
+                    start--;
+                }
+                sb.Append(reminder, last, start - last);
+                last = m.Index + m.Length;
+            }
+            sb.Append(reminder, last, reminder.Length - last);
+            reminder = sb.ToString();
+            return result;
         }
 
         public override string ToString() => $"SearchAttribute: Name='{Name.ToStringEx()}', Operator='{Operator}', ValueString='{ValueString.ToStringEx()}', DisplayType='{DisplayType}'";

@@ -58,6 +58,8 @@ namespace Nornenia.Unify.Common
         [DataMember, ProtoMember(12)] public MailField SortByMailField { get; set; }
         [DataMember, ProtoMember(13)] public bool AutoBrowseToItem { get; set; }
         [DataMember, ProtoMember(14)] public int LabelWidth { get; set; }
+        /// <summary>The form's result layout and result columns (065 SearchExtensions.ToCaptions, SearchService: ListViewMode and captions of a search form's results).</summary>
+        [DataMember, ProtoMember(15)] public SearchFormResult Result { get; set; }
 
         public override string ToString() => $"SearchForm: ID='{ID}', Header='{Header.ToStringEx()}', ItemURI='{ItemURI.ToStringEx()}', Attributes='{Attributes?.Count}'";
     }

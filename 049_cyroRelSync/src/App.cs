@@ -16,7 +16,6 @@ using cyroRel.API;
 using cyroRel.API.Events;
 using cyroRel.API.IPC;
 using cyroRel.API.Service;
-using cyroRel.API.WPF;
 using cyroRel.Common;
 using cyroRel.Common.Logging;
 using cyroRel.Common.WPF;
@@ -460,7 +459,7 @@ namespace cyroRel.Sync
         IPCHandler.EnsureDispatcherInitialized();
         ipcHandler = new IPCHandler(serverSyncHandler);
 
-        var ilh = new IdentityLoginHelper(Worker.HierarchyProvider);
+        var ilh = new IdentityLoginHelper(Worker.HierarchyProvider, null);
         Worker.HierarchyProvider.SetIdentityLoginHelper(ilh);
         var oldToken = Worker.HierarchyProvider.State?.BearerToken;
 
@@ -486,7 +485,7 @@ namespace cyroRel.Sync
           Worker.ReInitializeHierarchyProvider();
         }
 
-        mvm = new MainViewModel(Worker.HierarchyProvider, e.Args.HasEventsMonitorArgument());
+        mvm = new MainViewModel(Worker.HierarchyProvider, EventsMonitorArgumentChecker.HasEventsMonitorArgument(e.Args));
         HierarchyProviderService.Instance.HierarchyProvider = Worker.HierarchyProvider;
         MainViewModel.InitMainSettingsProvider();
         Worker.ProviderConnectionChangedEvent += Instance_ProviderConnectionChangedEvent;
@@ -952,7 +951,7 @@ namespace cyroRel.Sync
       if(!CheckFileVersion(mirrorPath, remoteFile, serverdoc, metadata))
         return;
 
-      if(!Worker.HierarchyProvider.Security_IsAllowed(metadata.ItemUri, DocumentRights.ModifyContent))
+      if(!Worker.HierarchyProvider.Security_IsAllowed(metadata.ItemUri, DocumentRights.ModifyAllowed))
       {
         notifyIcon.ShowBalloonTip("cyroRel", string.Format(Localization.Sync_Error_ModifyRight, Path.GetFileName(mirrorPath)), BalloonIcon.Error);
         AddOrUpdate(new SyncListItem { Name = mirrorPath, Status = SyncStatus.Error, Exception = new("No Rights."), SyncMessage = Localization.Sync_StatusError_DocumentModifyAllowed });
@@ -969,13 +968,13 @@ namespace cyroRel.Sync
     {
       // Only LockedByOtherMachine and Locked are handled. Any other checkout status lets the
       // upload go ahead.
-      if(serverdoc.ItemStatus.HasFlag(ItemStatuses.CheckedOut))
+      if(serverdoc.ItemStatus.HasFlag(ItemStatuses.Locked))
       {
         var checkoutStatus = (CheckOutStatus) serverdoc.CheckoutStatus;
         Log.Debug("modifyDocument({MirrorPath}) CheckOutStatus = {Status}", mirrorPath, checkoutStatus);
         switch(checkoutStatus)
         {
-          case CheckOutStatus.LockedByOtherMachine:
+          case CheckOutStatus.CheckedOutDiffMachine:
             if(dialogService.ShowTopMost(string.Format(Localization.Sync_CheckedOutDiffMachine_Prompt, Path.GetFileName(mirrorPath), serverdoc.CheckoutMaschine), "cyroRel",
                 MessageBoxButton.YesNo) == MessageBoxResult.No)
             {
@@ -994,7 +993,7 @@ namespace cyroRel.Sync
             }
 
             break;
-          case CheckOutStatus.Locked:
+          case CheckOutStatus.CheckedOutByOther:
             var sb = new System.Text.StringBuilder();
             // The upload is refused when the document is locked by someone else. CheckoutDate is
             // assumed to have a value here.
@@ -1118,7 +1117,7 @@ namespace cyroRel.Sync
         UIStateService.Instance.SelectedHierarchyElementStringItemUri = elem.ItemUri;
         var provider = Worker.HierarchyProvider;
         HierarchyProviderService.Instance.HierarchyProvider = provider;
-        if(provider.Security_IsAllowed(elem.ItemUri, DocumentRights.CreateDocument))
+        if(provider.Security_IsAllowed(elem.ItemUri, DocumentRights.Create))
         {
           var archiveWindow = new ClassificationWindow(null);
           var itemUris = new List<string> { mirrorPath };

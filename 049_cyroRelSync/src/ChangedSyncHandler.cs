@@ -200,7 +200,7 @@ namespace cyroRel.Sync
                         try
                         {
                             // add existing files at startup
-                            fileWatcher.AddAllFiles();
+                            fileWatcher.AddAllFiles(false);
                             log.Information("Watching LocalMirrorRoot={LocalMirrorRoot} - added all existing files", Worker.LocalMirrorRoot);
 
                             // sync existing files before starting watcher

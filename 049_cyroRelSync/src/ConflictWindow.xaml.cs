@@ -44,8 +44,8 @@ namespace cyroRel.Sync
             // conflict was left open.
             ConflictResultIsUploadLocal = null;
 
-            _settingsProvider = new SettingsProvider(Worker.HierarchyProvider, SettingsLevel.Connector,
-                new[] { SettingsName.SyncDiffApplicationLocal, SettingsName.SyncDiffApplicationRemote });
+            _settingsProvider = new SettingsProvider(Worker.HierarchyProvider, SettingsLevel.User,
+                new[] { SettingsName.FileComparerPath, SettingsName.FileComparerParam });
 
             // Bindings in the XAML resolve against this window, so the metadata and settings
             // provider must exist before InitializeComponent runs.
@@ -80,8 +80,8 @@ namespace cyroRel.Sync
         {
             get
             {
-                return !string.IsNullOrEmpty(_settingsProvider[SettingsName.SyncDiffApplicationLocal])
-                       && !string.IsNullOrEmpty(_settingsProvider[SettingsName.SyncDiffApplicationRemote]);
+                return !string.IsNullOrEmpty(_settingsProvider[SettingsName.FileComparerPath])
+                       && !string.IsNullOrEmpty(_settingsProvider[SettingsName.FileComparerParam]);
             }
         }
 

@@ -95,7 +95,7 @@ internal class IPCHandler
 			// is dropped.
 			if (Worker.IsOffline && message.Command != IPCMessageCommands.None && message.Command != IPCMessageCommands.OfflineMailOpen)
 			{
-				_ = CommonService.MessageBoxHelper.ShowFailureUI(Localization.Sync_NotAvailableWhenOffline);
+				CommonService.MessageBoxHelper.ShowFailureUI(Localization.Sync_NotAvailableWhenOffline);
 				return;
 			}
 
@@ -141,12 +141,12 @@ internal class IPCHandler
 					if (!IsPathInsideFolder(offlineMailPath, mailIdsFolder))
 					{
 						Log.Warning("OpenOfflineMail link is outside of the MailIDs folder, localLink={LocalLink}", offlineMailPath);
-						_ = CommonService.MessageBoxHelper.ShowFailureUI(Localization.Failure_OfflineMailNotFound);
+						CommonService.MessageBoxHelper.ShowFailureUI(Localization.Failure_OfflineMailNotFound);
 						return;
 					}
 					if (!File.Exists(offlineMailPath))
 					{
-						_ = CommonService.MessageBoxHelper.ShowFailureUI(Localization.Failure_OfflineMailNotFound);
+						CommonService.MessageBoxHelper.ShowFailureUI(Localization.Failure_OfflineMailNotFound);
 						return;
 					}
 
@@ -190,14 +190,14 @@ internal class IPCHandler
 					if (searchQueryResult.IsFailure || searchQueryResult.Result == null)
 					{
 						Log.Error(searchQueryResult.Exception, "Failed to convert the data={Data} input to a searchQuery.", searchQueryParams);
-						_ = CommonService.MessageBoxHelper.ShowFailureUI(Localization.Failure_OpenDocumentSync);
+						CommonService.MessageBoxHelper.ShowFailureUI(Localization.Failure_OpenDocumentSync);
 						break;
 					}
 					var searchResult = await ((ISearchProvider)HierarchyProviderService.Instance.HierarchyProvider).Search_FreeTextAsync(searchQueryResult.Result);
 					if (searchResult.IsFailure)
 					{
 						Log.Error("Failure while searching with SearchQuery={SearchQueryResult}", searchQueryResult.Result);
-						_ = CommonService.MessageBoxHelper.ShowFailureUI(Localization.Failure_OpenDocumentSync);
+						CommonService.MessageBoxHelper.ShowFailureUI(Localization.Failure_OpenDocumentSync);
 						break;
 					}
 					// Exactly one hit is required; zero or several results are treated as failure
@@ -205,7 +205,7 @@ internal class IPCHandler
 					if (searchResult.Result == null || searchResult.Result.Items == null || searchResult.Result.Items.Count != 1)
 					{
 						Log.Error("Nothing was found returned for SearchQuery={SearchQueryResult}", searchQueryResult.Result);
-						_ = CommonService.MessageBoxHelper.ShowFailureUI(Localization.Failure_OpenDocumentSync);
+						CommonService.MessageBoxHelper.ShowFailureUI(Localization.Failure_OpenDocumentSync);
 						break;
 					}
 					var foundItemUri = searchResult.Result.Items.First().ItemUri;
@@ -215,9 +215,9 @@ internal class IPCHandler
 					message.ItemUri = foundItemUri;
 					break;
 				case IPCMessageCommands.OpenWorkflowPortalBrowserSync:
-					if (!Worker.MainSettingsProvider.IsVisible(SettingsName.WFPortalEnable))
+					if (!Worker.MainSettingsProvider.IsVisible(SettingsName.WFActivate))
 					{
-						_ = CommonService.MessageBoxHelper.ShowWarningUI(Localization.WF_NotAllowedToOpenUrl);
+						CommonService.MessageBoxHelper.ShowWarningUI(Localization.WF_NotAllowedToOpenUrl);
 						Log.Warning("User is not allowed to call something from the WF Features, allow it in the Admin Window!");
 						return;
 					}
@@ -227,20 +227,20 @@ internal class IPCHandler
 					// Every URL must share the host of the configured portal URI; other hosts are
 					// skipped with a warning. A malformed URL makes new Uri throw and ends the
 					// whole message.
-					var uriPortal = new Uri(Worker.MainSettingsProvider[SettingsName.WFPortalURI]);
+					var uriPortal = new Uri(Worker.MainSettingsProvider[SettingsName.WFPortal]);
 					foreach (var url in message.Data)
 					{
 						var uri = new Uri(url);
 						if (!string.Equals(uri.Host, uriPortal.Host, StringComparison.InvariantCultureIgnoreCase))
 						{
-							_ = CommonService.MessageBoxHelper.ShowWarningUI(Localization.WF_NotAllowedToOpenUrl);
+							CommonService.MessageBoxHelper.ShowWarningUI(Localization.WF_NotAllowedToOpenUrl);
 							Log.Warning("The passed URL Host must match the configured WFPortal Host! uri.Host={UriHost}, uriPortal.Host={UriPortalHost}", uri.Host, uriPortal.Host);
 							skipped++;
 							continue;
 						}
 						// With this setting, URLs go to the external browser and never into the
 						// in-app portal window.
-						if (Worker.MainSettingsProvider.Convert<bool>(SettingsName.NeverOpenWFPortalAsInsideWindow, false))
+						if (Worker.MainSettingsProvider.Convert<bool>(SettingsName.WFOpenInDefaultBrowser, false))
 						{
 							try
 							{
@@ -265,7 +265,7 @@ internal class IPCHandler
 								key =>
 								{
 									var wfportalwindow = new WFPortalWindow(url) as Window;
-									wfportalwindow.SetWindowCloseHandler();
+									cyroRel.Forms.Helper.SetWindowCloseHandler(wfportalwindow);
 									((Window)wfportalwindow).Show();
 									return new WeakReference<Window>(wfportalwindow);
 								},
@@ -282,7 +282,7 @@ internal class IPCHandler
 										return existingRef;
 									}
 									var wfportalwindow = new WFPortalWindow(url) as Window;
-									wfportalwindow.SetWindowCloseHandler();
+									cyroRel.Forms.Helper.SetWindowCloseHandler(wfportalwindow);
 									((Window)wfportalwindow).Show();
 									return new WeakReference<Window>(wfportalwindow);
 								});
@@ -531,7 +531,7 @@ internal class IPCHandler
 			catch (Exception e)
 			{
 				Log.Error(e, "While decrypting or parsing SecureParams");
-				_ = CommonService.MessageBoxHelper.ShowFailureUI("Cannot decrypt or parse SecureParams! Aborting");
+				CommonService.MessageBoxHelper.ShowFailureUI("Cannot decrypt or parse SecureParams! Aborting");
 				return false;
 			}
 		}
@@ -561,7 +561,7 @@ internal class IPCHandler
 			}
 			catch
 			{
-				_ = CommonService.MessageBoxHelper.ShowFailureUI($"Cannot decrypt or parse ItemURI{Environment.NewLine}  {s}{Environment.NewLine}{Environment.NewLine}Aborting!");
+				CommonService.MessageBoxHelper.ShowFailureUI($"Cannot decrypt or parse ItemURI{Environment.NewLine}  {s}{Environment.NewLine}{Environment.NewLine}Aborting!");
 				return false;
 			}
 		}
@@ -824,9 +824,9 @@ internal class IPCHandler
 			// The site type comes from the hierarchy ID that occurs most often, e.g. IDs [3,3,5]
 			// pick 3.
 			var hierarchyID = allFolderItemUris.Select(i => new ItemURI(i)).Select(i => i.HierarchyID).GroupBy(i => i).OrderByDescending(i => i.Count()).Select(i => i.Key).FirstOrDefault();
-			stateContext.SelectedHierarchySiteType = hp.GetSiteItemsSync().ByHierarchyId(hierarchyID)?.SiteType ?? HierarchySiteType.HierarchyRoot;
-			// No matching site leaves HierarchyRoot, which counts as not found and aborts.
-			if (stateContext.SelectedHierarchySiteType == HierarchySiteType.HierarchyRoot)
+			stateContext.SelectedHierarchySiteType = hp.GetSiteItemsSync().ByHierarchyId(hierarchyID)?.SiteType ?? HierarchySiteType.NotSet;
+			// No matching site leaves NotSet, which counts as not found and aborts.
+			if (stateContext.SelectedHierarchySiteType == HierarchySiteType.NotSet)
 			{
 				throw new Exception("Did not found any hierarchySiteType for " + string.Join(", ", allFolderItemUris));
 			}
@@ -846,11 +846,11 @@ internal class IPCHandler
 		{
 			var allDocItemURIs = allDocItemUris.Select(i => new ItemURI(i));
 			// Documents set the site type only when no folder already did.
-			if (stateContext.SelectedHierarchySiteType == HierarchySiteType.HierarchyRoot)
+			if (stateContext.SelectedHierarchySiteType == HierarchySiteType.NotSet)
 			{
 				var hierarchyID = allDocItemURIs.Select(i => i.HierarchyID).GroupBy(i => i).OrderByDescending(i => i.Count()).Select(i => i.Key).FirstOrDefault();
-				stateContext.SelectedHierarchySiteType = hp.GetSiteItemsSync().ByHierarchyId(hierarchyID)?.SiteType ?? HierarchySiteType.HierarchyRoot;
-				if (stateContext.SelectedHierarchySiteType == HierarchySiteType.HierarchyRoot)
+				stateContext.SelectedHierarchySiteType = hp.GetSiteItemsSync().ByHierarchyId(hierarchyID)?.SiteType ?? HierarchySiteType.NotSet;
+				if (stateContext.SelectedHierarchySiteType == HierarchySiteType.NotSet)
 				{
 					throw new Exception("Did not found any hierarchySiteType for " + string.Join(", ", allDocItemURIs));
 				}

@@ -11,7 +11,6 @@ using System.Windows;
 using cyroRel.API;
 using cyroRel.Forms.Converters;
 using cyroRel.Resources;
-using cyroRel.Shell.Common.Managers.FileSystem;
 using cyroRel.Shell.Common.Metadata;
 using cyroRel.Shell.Common.Sync;
 using cyroRel.Utils;
@@ -495,7 +494,7 @@ namespace cyroRel.Sync
                         {
                             ID = item.ID,
                             LastSync = null,
-                            SyncStatus = SyncStatus.NotSynced,
+                            SyncStatus = SyncStatus.New,
                         };
                     }
 
@@ -852,7 +851,7 @@ namespace cyroRel.Sync
                                                 // written.
                                                 if (Syncer.MarkFileSynced(filepath, new DocumentMetadata(doc), true) && siteType == HierarchySiteType.MailBox)
                                                 {
-                                                    var archiveId = doc[DocumentField.ArchiveId] as string;
+                                                    var archiveId = doc[DocumentField.ARCHIVEID] as string;
                                                     log.Debug("SiteType={SiteType}, ArchiveID={ArchiveId}", siteType, archiveId);
                                                     if (!string.IsNullOrEmpty(archiveId))
                                                     {

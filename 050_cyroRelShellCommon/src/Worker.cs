@@ -27,7 +27,7 @@ namespace cyroRel.Shell.Common
     using XDMessaging;
     using XDMessaging.Messages;
 
-    public abstract class Worker
+    public abstract partial class Worker
     {
         public const string APPNAME = "cyroRel";
         public const string APPICON = "cyroRel_512.ico";
@@ -105,7 +105,7 @@ namespace cyroRel.Shell.Common
 
             Log.Information("Worker initializing");
 
-            cyroRel.Common.Logging.LoggingInitializer.InitializeOnce(true);
+            cyroRel.Common.Logging.SerilogInitializer.InitializeOnce(true);
 
             cyroRel.API.EventAggregatorService.Instance.EventAggregator.GetEvent<API.Events.FileWatcherChanged>().Subscribe((o) => ReInitializeHierarchyProvider(true));
 
@@ -396,13 +396,13 @@ namespace cyroRel.Shell.Common
         {
             InitMainSettingsProvider();
 
-            SettingService.Instance.Settings.LocalMirrorRoot = _hierarchyProvider.HierarchySettingsProvider[SettingsName.SETTINGS_LocalMirrorRoot];
-            SettingService.Instance.Settings.LocalWatchRoot = _hierarchyProvider.HierarchySettingsProvider[SettingsName.SETTINGS_LocalWatchRoot];
+            SettingService.Instance.Settings.LocalMirrorRoot = _hierarchyProvider.HierarchySettingsProvider[SettingsName.LocalMirrorPath];
+            SettingService.Instance.Settings.LocalWatchRoot = _hierarchyProvider.HierarchySettingsProvider[SettingsName.LocalWatchPath];
             // Falls back to 300 when the server setting is missing; disk limit falls back to 0 and
             // cleanup frequency to 60.
-            SettingService.Instance.Settings.ShellSyncInterval = _hierarchyProvider.HierarchySettingsProvider.Convert(SettingsName.SETTINGS_ObjectListAgingTimer, 300);
-            SettingService.Instance.Settings.Offline_DiskUsageLimit = MainSettingsProvider.Convert(SettingsName.OFFLINE_DISKUSAGELIMIT, 0);
-            SettingService.Instance.Settings.Offline_DiskCleanupFrequency = MainSettingsProvider.Convert(SettingsName.OFFLINE_DISKCLEANUPFREQUENCY, 60);
+            SettingService.Instance.Settings.ShellSyncInterval = _hierarchyProvider.HierarchySettingsProvider.Convert(SettingsName.ShellSyncInterval, 300);
+            SettingService.Instance.Settings.Offline_DiskUsageLimit = MainSettingsProvider.Convert(SettingsName.Offline_DiskUsageLimit, 0);
+            SettingService.Instance.Settings.Offline_DiskCleanupFrequency = MainSettingsProvider.Convert(SettingsName.Offline_DiskCleanupFrequency, 60);
             try
             {
                 SettingService.Instance.Settings.Save();
@@ -619,12 +619,12 @@ namespace cyroRel.Shell.Common
 
         public void CheckAndSetReadonly(string mirrorPath, HierarchyDocument serverdoc)
         {
-            bool isReadOnly = !HierarchyProvider.Security_IsAllowed(serverdoc.ItemUri, DocumentRights.Write);
+            bool isReadOnly = !HierarchyProvider.Security_IsAllowed(serverdoc.ItemUri, DocumentRights.ModifyAllowed);
 
             // CheckoutStatus 4 together with the CheckedOut flag forces read-only even if write is
             // allowed, and shows a blocking message box; CheckoutDate must then have a value or
             // Value throws.
-            if (serverdoc.ItemStatus.HasFlag(ItemStatuses.CheckedOut) && serverdoc.CheckoutStatus == 4)
+            if (serverdoc.ItemStatus.HasFlag(ItemStatuses.Locked) && serverdoc.CheckoutStatus == 4)
             {
                 isReadOnly = true;
                 MessageBox.Show(

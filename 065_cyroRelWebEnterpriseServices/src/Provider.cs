@@ -350,7 +350,7 @@ public partial class Provider : IProvider, IDisposable
                 logger.LogInformation(LoggingEvents.DocumentGet, "GetDocument (wcf) {itemUri}", itemUri);
                 var t = await this[user].Document_GetByItemUriAsync(itemUri);
 
-                if (t.OperationResult == HierarchyProviderOperationResult.OperationFailed ||
+                if (t.OperationResult == HierarchyProviderOperationResult.Failure ||
                     t.Result is null)
                     throw new ApiException(LoggingEvents.DocumentGet, t.Exception,
                         "Could not get document at {itemUri}", itemUri);
@@ -384,7 +384,7 @@ public partial class Provider : IProvider, IDisposable
                        [
                            SettingsName.SearchScopeData
                        ],
-                       folderId: folderId, siteId: siteId,
+                       settingsLevel: SettingsLevel.Folder, hierarchyId: folderId, siteId: siteId,
                        itemUri: searchQuery.CurrentItemUri))
             {
                 await siteSettingsProvider.InitializeAsync();
@@ -461,7 +461,7 @@ public partial class Provider : IProvider, IDisposable
         searchQuery.PageSize = 0;
         var t = await this[user].Search_FreeTextAsync(searchQuery);
 
-        if (t.OperationResult == HierarchyProviderOperationResult.OperationFailed ||
+        if (t.OperationResult == HierarchyProviderOperationResult.Failure ||
             t.Result is null)
         {
             logger.LogError(LoggingEvents.RecentSearchCount, t.Exception, "Could not doSearchCount({@searchQuery})",
@@ -483,7 +483,7 @@ public partial class Provider : IProvider, IDisposable
     {
         var result = new List<(RecentSearchItem, SearchQuery, int)>();
         var rec = await this[user].ElementLink_GetRecentSearchTermsAsync();
-        if (rec.OperationResult == HierarchyProviderOperationResult.OperationFailed ||
+        if (rec.OperationResult == HierarchyProviderOperationResult.Failure ||
             rec.Result is null)
         {
             logger.LogError(LoggingEvents.DocumentGet, rec.Exception, "Could not getRecentSearchTerms");
@@ -524,7 +524,7 @@ public partial class Provider : IProvider, IDisposable
     {
         var result = new List<(FavoriteSearchItem, SearchQuery, int)>();
         var rec = await this[user].ElementLink_GetFavoriteSearchTermsAsync();
-        if (rec.OperationResult == HierarchyProviderOperationResult.OperationFailed ||
+        if (rec.OperationResult == HierarchyProviderOperationResult.Failure ||
             rec.Result is null)
             throw new ApiException(LoggingEvents.DocumentGet, rec.Exception, "Could not getFavoriteSearchTerms");
 
@@ -573,7 +573,7 @@ public partial class Provider : IProvider, IDisposable
         var format = await this[user].GetFormat(itemUri, false);
         var breadcrumbTask = await this[user].BreadCrumb_GetPathAsync(itemUri);
 
-        if (breadcrumbTask.OperationResult == HierarchyProviderOperationResult.OperationFailed)
+        if (breadcrumbTask.OperationResult == HierarchyProviderOperationResult.Failure)
             throw new ApiException(LoggingEvents.DocumentGet, breadcrumbTask.Exception,
                 "Could not GetFolderBreadcrumb {itemUri}", itemUri);
 
@@ -595,7 +595,7 @@ public partial class Provider : IProvider, IDisposable
             entry.AbsoluteExpirationRelativeToNow = TimeSpan.FromMinutes(10);
             var t = await this[user].Setting_GetClientSettingsAsync();
 
-            if (t.OperationResult == HierarchyProviderOperationResult.OperationFailed)
+            if (t.OperationResult == HierarchyProviderOperationResult.Failure)
                 throw new ApiException(LoggingEvents.DocumentGet, t.Exception,
                     "Could not get ClientSettings for " + user.Identity?.Name);
 
@@ -608,7 +608,7 @@ public partial class Provider : IProvider, IDisposable
     {
         var r = await this[user].Setting_SetClientSettingsAsync(clientSettings);
 
-        if (r.OperationResult == HierarchyProviderOperationResult.OperationFailed)
+        if (r.OperationResult == HierarchyProviderOperationResult.Failure)
             throw new ApiException(LoggingEvents.UserSettingsSet, r.Exception, "Could not save ClientSettings");
 
         // The cache is cleared only after a successful save, so a failed save leaves the cached

@@ -84,8 +84,8 @@ namespace Curion.WPF.Controls
 
   public static class mSupport
   {
-    /// <summary>"firstName" / "first_name" → "First Name".</summary>
-    public static string CamelToName(string value)
+    /// <summary>"firstName" / "first_name" → "First Name". An extension, as the callers use it (header.CamelToName()).</summary>
+    public static string CamelToName(this string value)
     {
       if (string.IsNullOrEmpty(value)) return string.Empty;
       var result = new StringBuilder();

@@ -67,6 +67,15 @@ namespace LogicNP.EZNamespaceExtensions
         /// <summary>Asks the view that shows this item to redraw it (counted; the native view picks it up).</summary>
         public void NotifyUpdated() => RefreshRequests++;
 
+        /// <summary>Removes the item from the view that shows it (SHChangeNotify delete); the parent's view is refreshed.</summary>
+        public void Delete()
+        {
+            IsDeleted = true;
+            ParentFolder?.RefreshView();
+        }
+
+        public bool IsDeleted { get; private set; }
+
         public int RefreshRequests { get; protected set; }
 
         /// <summary>
@@ -101,7 +110,7 @@ namespace LogicNP.EZNamespaceExtensions
         /// <summary>Default: the first child whose display name matches (case-insensitive).</summary>
         public virtual NSEItem GetChildFromDisplayName(GetChildFromDisplayNameEventArgs e)
         {
-            foreach (var child in GetChildren(new GetChildrenEventArgs(ItemTypes.All)))
+            foreach (var child in GetChildren(new GetChildrenEventArgs(ChildrenType.All)))
             {
                 if (child is NSEItem item && string.Equals(item.GetDisplayName(), e.DisplayName, StringComparison.CurrentCultureIgnoreCase))
                     return item;
@@ -118,6 +127,14 @@ namespace LogicNP.EZNamespaceExtensions
 
         /// <summary>Asks the view showing this folder to list its children again.</summary>
         public void RefreshView() => RefreshRequests++;
+
+        /// <summary>The kind of window browsing the folder: a common file dialog or (None) Explorer.</summary>
+        public CommonDialogType HostType { get; set; }
+
+        /// <summary>The custom view (037 NSEShellView) currently showing this folder; null when the default shell view is used.</summary>
+        public NSEShellView CurrentCustomView { get; set; }
+
+        protected NSEShellView GetCurrentCustomView() => CurrentCustomView;
 
         /// <summary>Registers the extension class (done by regasm through [ComRegisterFunction]); see Registration.</summary>
         public static void RegisterExtension(Type type)
@@ -140,5 +157,47 @@ namespace LogicNP.EZNamespaceExtensions
         internal void FireOnKeyDown_InitPopupMenu(IntPtr lParam, IntPtr wParam) { }
         internal void FireOnKeyDown_MenuSelect(IntPtr lParam, IntPtr wParam) { }
         internal int LastMenuCommand { get; private set; } = -1;
+    }
+}
+
+namespace LogicNP.EZNamespaceExtensions
+{
+    /// <summary>
+    /// A property sheet the extension shows for its items (OnProperties): a window titled Caption, owned by HWndParent, with one
+    /// tab per page control. Stand-in: a WinForms form with a TabControl and OK.
+    /// </summary>
+    public class NSEPropertySheet
+    {
+        public string Caption { get; set; }
+        public IntPtr HWndParent { get; set; }
+        public Icon Icon { get; set; }
+        public Control[] Pages { get; set; } = new Control[0];
+
+        /// <summary>Shows the sheet modeless; the pages are hosted as they are (each tab is titled with the page's Text).</summary>
+        public void Show()
+        {
+            var form = new Form { Text = Caption ?? string.Empty, Icon = Icon, ShowIcon = Icon != null, StartPosition = FormStartPosition.CenterParent, Width = 420, Height = 520 };
+            var tabs = new TabControl { Dock = DockStyle.Fill };
+            foreach (var page in Pages ?? new Control[0])
+            {
+                if (page == null) continue;
+                var tab = new TabPage(page.Text);
+                page.Dock = DockStyle.Fill;
+                tab.Controls.Add(page);
+                tabs.TabPages.Add(tab);
+            }
+            var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+            ok.Click += (s, e) => form.Close();
+            form.Controls.Add(tabs);
+            form.Controls.Add(ok);
+            if (HWndParent != IntPtr.Zero) form.Show(new ParentWindow(HWndParent));
+            else form.Show();
+        }
+
+        private sealed class ParentWindow : IWin32Window
+        {
+            public ParentWindow(IntPtr handle) { Handle = handle; }
+            public IntPtr Handle { get; }
+        }
     }
 }

@@ -7,8 +7,9 @@ using System.Windows.Forms;
 
 namespace LogicNP.EZNamespaceExtensions
 {
+    /// <summary>SFGAO flags; int-based, so a raw SFGAO value with the top bit set is cast as unchecked((int)0x...).</summary>
     [Flags]
-    public enum NSEItemAttributes : uint
+    public enum NSEItemAttributes
     {
         None = 0,
         CanCopy = 0x1,
@@ -25,7 +26,7 @@ namespace LogicNP.EZNamespaceExtensions
         FileSysAncestor = 0x10000000,
         Folder = 0x20000000,
         FileSystem = 0x40000000,
-        HasSubFolder = 0x80000000,
+        HasSubFolder = unchecked((int)0x80000000),
         Browsable = 0x8000000,
     }
 
@@ -63,8 +64,16 @@ namespace LogicNP.EZNamespaceExtensions
     public enum ShellViewItems { All, Selected, Focused }
     public enum StreamAccessMode { Read, Write, ReadWrite }
 
+    /// <summary>SHCONTF flags of an enumeration; the e-prefixed names are the library's older spellings of the same values.</summary>
     [Flags]
-    public enum ItemTypes { Folders = 1, NonFolders = 2, All = Folders | NonFolders, IncludeHidden = 0x80 }
+    public enum ChildrenType
+    {
+        Folders = 0x20, NonFolders = 0x40, IncludeHidden = 0x80, All = Folders | NonFolders,
+        eFolders = Folders, eNonFolders = NonFolders, eIncludeHidden = IncludeHidden,
+    }
+
+    /// <summary>Whether a details-view column can be hidden by the user, or is shown as text only.</summary>
+    public enum ColumnStates { Default, Mandatory, StringOnly, Hidden }
 
     public enum ShellColumnDataType { String, Number, DateTime }
     public enum ShellColumnAlignment { Left, Right, Center }
@@ -80,9 +89,16 @@ namespace LogicNP.EZNamespaceExtensions
         public ShellColumnDataType DataType { get; set; } = ShellColumnDataType.String;
         public ShellColumnAlignment Alignment { get; set; }
         public ShellColumnFlags Flags { get; set; }
-        public int DefaultWidth { get; set; } = 20;
-        public Guid FormatId { get; set; }
-        public int PropertyId { get; set; }
+        /// <summary>Width in characters.</summary>
+        public int Width { get; set; } = 20;
+        /// <summary>The column's PROPERTYKEY (FMTID + PID), e.g. a shell property Explorer already knows.</summary>
+        public Guid FormatIdentifier { get; set; }
+        public int PropertyIdentifier { get; set; }
+        /// <summary>Shown without the user choosing it in "More...".</summary>
+        public bool DefaultVisible { get; set; }
+        public ColumnStates State { get; set; }
+        /// <summary>Position in the folder's GetColumns array (set when the library collects the columns).</summary>
+        public int Index { get; set; }
         public object Tag { get; set; }
         public override string ToString() => Name;
     }
@@ -119,8 +135,9 @@ namespace LogicNP.EZNamespaceExtensions
 
     public class GetMenuitemsEventArgs : EventArgs
     {
-        public GetMenuitemsEventArgs(NSEItem[] items, NSEMenu menu) { Items = items; Menu = menu ?? new NSEMenu(); }
-        public NSEItem[] Items { get; }
+        public GetMenuitemsEventArgs(NSEItem[] children, NSEMenu menu) { Children = children ?? new NSEItem[0]; Menu = menu ?? new NSEMenu(); }
+        /// <summary>The selected items the menu is for.</summary>
+        public NSEItem[] Children { get; }
         public NSEMenu Menu { get; }
     }
 
@@ -134,15 +151,16 @@ namespace LogicNP.EZNamespaceExtensions
 
     public class GetChildrenEventArgs : EventArgs
     {
-        public GetChildrenEventArgs(ItemTypes childrenType) { ChildrenType = childrenType; }
-        public ItemTypes ChildrenType { get; }
+        public GetChildrenEventArgs(ChildrenType childrenType) { ChildrenType = childrenType; }
+        public ChildrenType ChildrenType { get; }
         public IntPtr HWnd { get; set; }
     }
 
     public class GetChildFromDisplayNameEventArgs : EventArgs
     {
         public GetChildFromDisplayNameEventArgs(string displayName) { DisplayName = displayName; }
-        public string DisplayName { get; }
+        /// <summary>The name to resolve; the folder may rewrite it before the default lookup.</summary>
+        public string DisplayName { get; set; }
         /// <summary>Set by the folder when Explorer may create the item without enumerating it.</summary>
         public bool AssumeChildExists { get; set; }
     }
@@ -175,7 +193,8 @@ namespace LogicNP.EZNamespaceExtensions
         public IconExtractMode IconExtractMode { get; set; }
     }
 
-    public enum IconExtractMode { Normal, NoCache, Dontcache = NoCache, PerInstance }
+    /// <summary>FreeLock: the icon file is read once and not kept open (GIL_DONTCACHE-free extraction).</summary>
+    public enum IconExtractMode { Normal, NoCache, Dontcache = NoCache, PerInstance, FreeLock }
 
     public class GetOverlayIconEventArgs : EventArgs
     {
@@ -184,7 +203,8 @@ namespace LogicNP.EZNamespaceExtensions
         public OverlayIconType OverlayIconType { get; set; }
     }
 
-    public enum OverlayIconType { None, Custom, Shared, Link }
+    /// <summary>eFIcon: the overlay comes from IconFile/IconIndex (same as Custom, the library's older name).</summary>
+    public enum OverlayIconType { None, Custom, Shared, Link, eFIcon = Custom }
 
     /// <summary>The data of a drag or a paste: clipboard formats plus the shell's drop-effect bookkeeping.</summary>
     public class NSEDataObject
@@ -196,12 +216,16 @@ namespace LogicNP.EZNamespaceExtensions
         public void SetData(string format, object data) => _data.SetData(format, data);
         public DragDropEffects PreferredDropEffect { get; set; }
         public DragDropEffects PerformedDropEffect { get; set; }
-        public bool PasteSucceded { get; set; }
-        public bool ShouldDeleteSource { get; set; }
-        public bool DidValidDrop { get; set; }
+        /// <summary>CFSTR_PASTESUCCEEDED: the effect the target performed, so the source of a move deletes its originals.</summary>
+        public DragDropEffects PasteSucceded { get; set; }
         /// <summary>Whether the object offers file contents (CFSTR_FILEDESCRIPTOR/FILECONTENTS) for the items.</summary>
         public bool HasFileData { get; private set; }
-        public void SetHasFileData(bool value) => HasFileData = value;
+        public void SetHasFileData(bool value = true) => HasFileData = value;
+        /// <summary>Set by DidValidDrop: the target reported that it completed the drop.</summary>
+        public bool ValidDrop { get; private set; }
+        /// <summary>True when the drop was an optimized move (or a paste after cut) whose target reported success, so the source must delete its items.</summary>
+        public bool ShouldDeleteSource() => PreferredDropEffect == DragDropEffects.Move && (PerformedDropEffect == DragDropEffects.Move || PasteSucceded == DragDropEffects.Move);
+        public void DidValidDrop() => ValidDrop = true;
     }
 
     public class NSEDragEventArgs : EventArgs

@@ -113,4 +113,82 @@ public class DocumentTests
             Assert.Contains(">req-1<", seen[1].request);
         }
     }
+
+    /// <summary>Answers every call until the listener stops: the function's body, else an empty response of the operation.</summary>
+    private static Task ServeUntilStopped(HttpListener listener, List<(string action, string request)> seen, Func<string, string> respond) => Task.Run(async () =>
+    {
+        while (listener.IsListening)
+        {
+            HttpListenerContext ctx;
+            try { ctx = await listener.GetContextAsync(); } catch (HttpListenerException) { break; } catch (ObjectDisposedException) { break; }
+            var action = ctx.Request.Headers["SOAPAction"];
+            var request = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
+            seen.Add((action, request));
+            var body = respond(Op(action)) ?? $"<{Op(action)}Response xmlns=\"{Ns}\"/>";
+            var bytes = Encoding.UTF8.GetBytes($"<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body>{body}</s:Body></s:Envelope>");
+            ctx.Response.ContentType = "text/xml; charset=utf-8";
+            await ctx.Response.OutputStream.WriteAsync(bytes);
+            ctx.Response.Close();
+        }
+    });
+
+    [Fact]
+    public async Task Element_AddAsync_creates_the_item_below_the_parent_and_reports_its_new_uri()
+    {
+        var port = FreePort();
+        using var listener = Listen(port);
+        var seen = new List<(string action, string request)>();
+        var serve = ServeUntilStopped(listener, seen, op => op == "RepositoryCreateItem"
+            ? $"<RepositoryCreateItemResponse xmlns=\"{Ns}\"><RepositoryCreateItemResult>{NewUri}</RepositoryCreateItemResult></RepositoryCreateItemResponse>"
+            : null);
+
+        using var provider = new HierarchyProvider(Config(port), allowFactoryCache: false);
+        var element = new Nornenia.Unify.Common.HierarchyElement();
+        element[Nornenia.Unify.Common.ElementField.Name] = "Contracts";
+        var result = await provider.Element_AddAsync(element, "nornenia-item://hierarchy=51@path=78$-4369");
+        listener.Stop();
+        await serve;
+
+        Assert.True(result.IsSuccess, result.Exception?.ToString());
+        Assert.Equal(new[] { NewUri }, result.Result.NewItemUris);
+        var create = seen.First(s => Op(s.action) == "RepositoryCreateItem").request;
+        Assert.Contains(">nornenia-item://hierarchy=51@path=78$-4369<", create);
+        Assert.Contains(">Contracts<", create);
+    }
+
+    private const string NewUri = "nornenia-item://hierarchy=51@path=78$-4369\\,82$-8918@eid=0000000000100720190809100646111220001";
+
+    [Fact]
+    public async Task Document_CreateAsync_uploads_the_file_and_creates_the_document_below_the_parent_with_one_content()
+    {
+        var port = FreePort();
+        using var listener = Listen(port);
+        var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+        File.WriteAllText(file, "minutes");
+        // Every call is answered; the settings lookups get empty answers, the upload a handle, the create the new URI.
+        var seen = new List<(string action, string request)>();
+        var serve = ServeUntilStopped(listener, seen, op => op switch
+        {
+            "FileUploadStart" => $"<FileUploadStartResponse xmlns=\"{Ns}\"><FileUploadStartResult xmlns:a=\"http://schemas.datacontract.org/2004/07/Nornenia.WCF\"><a:Data>CQg=</a:Data></FileUploadStartResult></FileUploadStartResponse>",
+            "DocumentCreate" => $"<DocumentCreateResponse xmlns=\"{Ns}\"><DocumentCreateResult>{NewUri}</DocumentCreateResult></DocumentCreateResponse>",
+            _ => null
+        });
+
+        using var provider = new HierarchyProvider(Config(port), allowFactoryCache: false);
+        var parent = new Nornenia.Unify.Common.HierarchyElement { ItemUri = "nornenia-item://hierarchy=51@path=78$-4369" };
+        var result = await provider.Document_CreateAsync(new Nornenia.Unify.Common.HierarchyDocument { WebDavName = "minutes.txt" }, file, parent, rawMode: true);
+        listener.Stop();
+        await serve;
+        File.Delete(file);
+
+        Assert.True(result.IsSuccess, result.Exception?.ToString());
+        Assert.Equal(NewUri, result.Result.ItemUri.ToString());
+        Assert.Same(parent, result.Result.ParentElement);
+        Assert.Contains(Convert.ToBase64String(Encoding.ASCII.GetBytes("minutes")), seen.Single(s => Op(s.action) == "FileUploadStart").request);
+        var create = seen.Single(s => Op(s.action) == "DocumentCreate").request;
+        Assert.Contains(">nornenia-item://hierarchy=51@path=78$-4369<", create);
+        Assert.Contains(">CQg=<", create);
+        Assert.Contains(">minutes.txt<", create);
+        Assert.Matches("RawMode>true<", create);
+    }
 }

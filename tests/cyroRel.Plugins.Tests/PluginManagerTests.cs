@@ -7,7 +7,7 @@ namespace cyroRel.Plugins.Tests;
 public class PluginManagerTests
 {
     [Fact]
-    public void PluginManager_loads_the_classification_and_archive_suggestion_exports_of_the_plugin_assembly_from_a_folder()
+    public void PluginManager_loads_the_editor_classification_and_archive_suggestion_exports_of_the_plugin_assembly_from_a_folder()
     {
         var folder = Directory.CreateTempSubdirectory("plugins");
         try
@@ -20,6 +20,7 @@ public class PluginManagerTests
             manager.AddToCatalog(new DirectoryCatalog(folder.FullName, "*plugin*.dll"));
             manager.LoadCatalog();
 
+            Assert.Contains("Date", manager.extraAttributeEditorPlugins.GetPluginNames());
             Assert.Contains("Banner", manager.classificationPlugins.GetPluginNames());
             Assert.Contains("MatchSuggestion", manager.archiveSuggestionPlugins.GetPluginNames());
         }

@@ -35,7 +35,7 @@ public class ServerTests
     [Fact]
     public async Task Authorized_action_refuses_an_anonymous_call()
     {
-        var response = await server.Client.GetAsync("/__api/User/user");
+        var response = await server.Client.GetAsync("/__api/User");
 
         Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
     }

@@ -17,6 +17,7 @@ using System.Windows;
 using System.Windows.Input;
 
 namespace cyroRel.Forms.CommandAction;
+using Resources = cyroRel.Resources;
 
 /// <summary>
 /// Shared helpers for the subscribe and unsubscribe commands. Both loops stop before the next item
@@ -39,7 +40,7 @@ public abstract class SubscribeBase : BaseCommandWithArgument
 
       // On failure the second Report overload adds an error text, and the loop goes on to the next
       // item.
-      var taskResult = await HierarchyProvider.ElementLink_AddUserSubscription(item.WebDavName!, item.Itemuri!);
+      var taskResult = await HierarchyProvider.ElementLink_AddUserSubscription(item.Itemuri!, item.WebDavName!);
       if (taskResult.IsFailure)
         p.Report(i, max, item.Itemuri ?? "", string.Format(Resources.Localization.Subscribe_Failed, item.Itemuri, item.WebDavName, taskResult?.Exception?.Message));
 

@@ -8,6 +8,7 @@ using Serilog;
 using System;
 using Nornenia.Unify.Common;
 using System.Collections.Generic;
+using ItemValidationsUtils = cyroRel.Common.ItemOperations.ItemValidationsUtils;
 
 namespace cyroRel.Forms.CommandAction
 {

@@ -1,3 +1,5 @@
+using cyroRel.API;
+using CommandHelpers = cyroRel.API.Plugins.CommandHelpers;
 namespace cyroRel.Forms.CommandAction;
 
 /// <summary>
@@ -44,7 +46,7 @@ public abstract class BaseCommandWithArgument : BaseCommandBase, ICommandActionW
         => selected != null && selected.ItemUri != null
                             && selected.ItemUri.StartsWith("nornenia-item://")
                             && !selected.ItemUri.StartsWith("nornenia-item://hierarchy=0@sf=")
-                            && selected.ElementType != HierarchyElementType.Tree;
+                            && selected.ElementType != ElementType.ETDummy;
 
     /// <summary>
     /// True if at least one selected element passes the folder rules; a null selection counts as
@@ -56,7 +58,7 @@ public abstract class BaseCommandWithArgument : BaseCommandBase, ICommandActionW
                       && s.ItemUri.StartsWith("nornenia-item://")
                       && !s.ItemUri.StartsWith("nornenia-item://hierarchy=0@sf=")
                       && s.Item != null
-                      && s.Item.ElementType != HierarchyElementType.Tree
+                      && s.Item.ElementType != ElementType.ETDummy
         );
 
     /// <summary>

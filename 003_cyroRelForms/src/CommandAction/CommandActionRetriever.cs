@@ -1,3 +1,4 @@
+using cyroRel.API;
 using System.Runtime.CompilerServices;
 using cyroRel.Forms.Controls.ExportToPst;
 

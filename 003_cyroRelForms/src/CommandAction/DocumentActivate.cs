@@ -1,6 +1,10 @@
+using cyroRel.Common.WPF.CommonServices;
+using Nornenia.Security;
+using cyroRel.Utils;
 using Nornenia.Unify.CommonItemURI;
 
 namespace cyroRel.Forms.CommandAction;
+using Resources = cyroRel.Resources;
 
 [Export(typeof(ICommandAction))]
 [ExportMetadata(name: "Name", value: DocumentActivate.CommandName)]
@@ -27,9 +31,9 @@ public class DocumentActivate : BaseCommand
             return;
         }
 
-        if (!HierarchyProvider.Security_IsAllowed(docItemUri, DocumentRights.Write))
+        if (!HierarchyProvider.Security_IsAllowed(docItemUri, DocumentRights.ModifyAllowed))
         {
-            Helper.ShowMessageBoxNoRight(DocumentRights.Write);
+            Helper.ShowMessageBoxNoRight(DocumentRights.ModifyAllowed);
 
             return;
         }
@@ -70,13 +74,13 @@ public class DocumentActivate : BaseCommand
         {
             // On failure the message can name who has the document checked out and since when,
             // shown in local time.
-            message = AsyncHelpers.RunSync(function: () => HierarchyProvider.VerifyCheckOutError(result: activateTask,
-                                                                                                 arg1: UIStateInstance.SelectedDocuments?.FirstOrDefault(),
-                                                                                                 arg2: string.Format(
+            message = AsyncHelpers.RunSync(function: () => HierarchyProvider.VerifyCheckOutError(activateTask,
+                                                                                                 UIStateInstance.SelectedDocuments?.FirstOrDefault(),
+                                                                                                 string.Format(
                                                                                                      Resources.Localization
                                                                                                               .Failure_ActivateDocument,
                                                                                                      arg0: document.WebDavName),
-                                                                                                 messageBuilder: d => string.Format(
+                                                                                                 d => string.Format(
                                                                                                      Resources.Localization
                                                                                                          .ActivateDocument_Locked,
                                                                                                      arg0: d.WebDavName,

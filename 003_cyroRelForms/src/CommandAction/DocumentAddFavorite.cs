@@ -1,3 +1,5 @@
+using Nornenia.Security;
+using cyroRel.API;
 namespace cyroRel.Forms.CommandAction;
 
 [Export(typeof(ICommandAction))]
@@ -75,7 +77,7 @@ public class DocumentAddFavorite : BaseCommand
 
         var canExecute = selectedDocumentUris?.Count > 0 && (
             UIStateInstance.SelectedHierarchySiteType == HierarchySiteType.Local
-            || UIStateInstance.SelectedHierarchySiteType == HierarchySiteType.Favorites
+            || UIStateInstance.SelectedHierarchySiteType == HierarchySiteType.Favorits
             || UIStateInstance.SelectedHierarchySiteType == HierarchySiteType.Recycling
         );
 

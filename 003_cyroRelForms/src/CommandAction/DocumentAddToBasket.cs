@@ -1,3 +1,5 @@
+using cyroRel.Common.WPF.CommonServices;
+using cyroRel.Utils;
 namespace cyroRel.Forms.CommandAction;
 
 [Export(typeof(ICommandAction))]

@@ -26,7 +26,7 @@ public class DocumentCopy : BaseCommand
         if (UIStateInstance.SelectedDocuments != null && UIStateInstance.SelectedDocuments.Count > 0)
         {
             if (UIStateInstance.SelectedHierarchySiteType == HierarchySiteType.Local
-                || UIStateInstance.SelectedHierarchySiteType == HierarchySiteType.Favorites
+                || UIStateInstance.SelectedHierarchySiteType == HierarchySiteType.Favorits
                 || UIStateInstance.SelectedHierarchySiteType == HierarchySiteType.Recycling)
             {
                 return true;

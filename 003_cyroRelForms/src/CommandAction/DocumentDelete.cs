@@ -4,6 +4,7 @@ using cyroRel.API.Plugins;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Forms.Controls.ElementTree;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;

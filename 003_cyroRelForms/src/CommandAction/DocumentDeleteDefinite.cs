@@ -45,9 +45,9 @@ namespace cyroRel.Forms.CommandAction
       // the whole batch.
       foreach (string documentItemUri in docItemUris)
       {
-        if ( !HierarchyProvider.Security_IsAllowed(documentItemUri, Nornenia.Security.DocumentRights.DeleteDocument) )
+        if ( !HierarchyProvider.Security_IsAllowed(documentItemUri, Nornenia.Security.DocumentRights.DeleteAllowed) )
         {
-          Helper.ShowMessageBoxNoRight(Nornenia.Security.DocumentRights.DeleteDocument);
+          Helper.ShowMessageBoxNoRight(Nornenia.Security.DocumentRights.DeleteAllowed);
           return;
         }
       }

@@ -35,9 +35,9 @@ namespace cyroRel.Forms.CommandAction
       // Only the first selected document is checked and acted on, even when several are selected.
       string firstCurrentDocUri = this.UIStateInstance.SelectedDocumentsItemUris.First();
 
-      if (!HierarchyProvider.Security_IsAllowed(firstCurrentDocUri, Nornenia.Security.DocumentRights.DeleteDocument))
+      if (!HierarchyProvider.Security_IsAllowed(firstCurrentDocUri, Nornenia.Security.DocumentRights.DeleteAllowed))
       {
-        Helper.ShowMessageBoxNoRight(Nornenia.Security.DocumentRights.DeleteDocument);
+        Helper.ShowMessageBoxNoRight(Nornenia.Security.DocumentRights.DeleteAllowed);
         return;
       }
 

@@ -2,6 +2,7 @@ using cyroRel.API;
 using cyroRel.API.Plugins;
 using cyroRel.Forms.Services;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.WPF.ProgressDialog;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
@@ -78,7 +79,7 @@ namespace cyroRel.Forms.CommandAction
         public override bool ShouldBeVisible()
         {
             // Locking is hidden inside the favorites list and the recycled documents view.
-            if (!string.IsNullOrEmpty(UIStateInstance.SelectedHierarchyElementStringItemUri) && HierarchyProvider.HasSiteItemSync(HierarchySiteType.Favorites, UIStateInstance.SelectedHierarchyElementStringItemUri))
+            if (!string.IsNullOrEmpty(UIStateInstance.SelectedHierarchyElementStringItemUri) && HierarchyProvider.HasSiteItemSync(HierarchySiteType.Favorits, UIStateInstance.SelectedHierarchyElementStringItemUri))
             {
                 return false;
             }

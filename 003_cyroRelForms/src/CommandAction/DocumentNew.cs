@@ -61,7 +61,7 @@ namespace cyroRel.Forms.CommandAction
                     // the favorites list.
                     if (!string.IsNullOrEmpty(itemUri) && //Only new Docs in Sites
                         !string.Equals(item.ItemUri, "shareddocuments") &&
-                        !HierarchyProvider.HasSiteItemSync(HierarchySiteType.Favorites, itemUri))//No new Docs in Favoritenlist
+                        !HierarchyProvider.HasSiteItemSync(HierarchySiteType.Favorits, itemUri))//No new Docs in Favoritenlist
                     {
                         return true;
                     }

@@ -32,9 +32,9 @@ namespace cyroRel.Forms.CommandAction
             if (!CanExecute()) return;
 
             var docItemUriOrLink = this.UIStateInstance.SelectedDocumentsItemUris?.FirstOrDefault();
-            if (!HierarchyProvider.Security_IsAllowed(docItemUriOrLink, Nornenia.Security.DocumentRights.View))
+            if (!HierarchyProvider.Security_IsAllowed(docItemUriOrLink, Nornenia.Security.DocumentRights.ViewContents))
             {
-                Helper.ShowMessageBoxNoRight(Nornenia.Security.DocumentRights.View);
+                Helper.ShowMessageBoxNoRight(Nornenia.Security.DocumentRights.ViewContents);
                 return;
             }
 
@@ -56,7 +56,7 @@ namespace cyroRel.Forms.CommandAction
 
             // A document whose hierarchy belongs to the favorites site is treated as linked and
             // opened through download.
-            var isSourceLinked = HierarchyProvider.GetSiteItemsSync().ByHierarchyId(docItemUri.HierarchyID)?.SiteType == Nornenia.Unify.Common.HierarchySiteType.Favorites;
+            var isSourceLinked = HierarchyProvider.GetSiteItemsSync().ByHierarchyId(docItemUri.HierarchyID)?.SiteType == Nornenia.Unify.Common.HierarchySiteType.Favorits;
 
             // EidVersion 0 marks the current version; any other value is an older version.
             var localVersion = docItemUri.EidVersion == 0;

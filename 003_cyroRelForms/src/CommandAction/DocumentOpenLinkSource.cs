@@ -28,7 +28,7 @@ namespace cyroRel.Forms.CommandAction
         public override bool ShouldBeVisible()
         {
             // Shown only for a single selected document flagged as a link.
-            return HasUIStateInstance && UIStateInstance.SelectedDocuments != null && UIStateInstance.SelectedDocuments.Count == 1 && UIStateInstance.SelectedDocuments.First().ItemStatus.HasFlag(Nornenia.Unify.Common.ItemStatuses.IsLink);
+            return HasUIStateInstance && UIStateInstance.SelectedDocuments != null && UIStateInstance.SelectedDocuments.Count == 1 && UIStateInstance.SelectedDocuments.First().ItemStatus.HasFlag(Nornenia.Unify.Common.ItemStatuses.Link);
         }
     }
 }

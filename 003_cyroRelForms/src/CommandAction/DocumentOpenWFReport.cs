@@ -59,7 +59,7 @@ namespace cyroRel.Forms.CommandAction
         public override bool ShouldBeVisible()
         {
             // Offered only for one selected document flagged as having a workflow report.
-            return HasUIStateInstance && UIStateInstance.SelectedDocuments != null && UIStateInstance.SelectedDocuments.Count == 1 && UIStateInstance.SelectedDocuments.First().ItemStatus.HasFlag(Nornenia.Unify.Common.ItemStatuses.HasWFReport);
+            return HasUIStateInstance && UIStateInstance.SelectedDocuments != null && UIStateInstance.SelectedDocuments.Count == 1 && UIStateInstance.SelectedDocuments.First().ItemStatus.HasFlag(Nornenia.Unify.Common.ItemStatuses.WFReport);
         }
 
     }

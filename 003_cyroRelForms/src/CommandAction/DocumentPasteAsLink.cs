@@ -8,6 +8,7 @@ using cyroRel.API.ItemValidations;
 using cyroRel.API.Events;
 using cyroRel.API.Plugins;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using cyroRel.WPF.ProgressDialog;
 using Serilog;

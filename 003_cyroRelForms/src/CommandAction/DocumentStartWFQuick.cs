@@ -179,10 +179,10 @@ namespace cyroRel.Forms.CommandAction
         {
             foreach (string documentItemUri in documentItemUris)
             {
-                if (!HierarchyProvider.Security_IsAllowed(documentItemUri, DocumentRights.Viewable))
+                if (!HierarchyProvider.Security_IsAllowed(documentItemUri, DocumentRights.ViewContents))
                 {
                     if (showMessageBox)
-                        MessageBoxHelper.ShowNoRightUI(MessageBoxHelper.NoOwner, DocumentRights.Viewable);
+                        MessageBoxHelper.ShowNoRightUI(MessageBoxHelper.NoOwner, DocumentRights.ViewContents);
                     return true;
                 }
             }

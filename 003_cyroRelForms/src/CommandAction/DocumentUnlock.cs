@@ -2,6 +2,7 @@ using cyroRel.API.Events;
 using cyroRel.API.Plugins;
 using cyroRel.Common.WPF;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using cyroRel.WPF.ProgressDialog;
 using Nornenia.Security;
@@ -32,9 +33,9 @@ namespace cyroRel.Forms.CommandAction
                 {
                     // A missing Modify right is reported in the progress window and the document
                     // is skipped instead of aborting the run.
-                    if (!HierarchyProvider.Security_IsAllowed(doc.ItemUri, DocumentRights.Modify))
+                    if (!HierarchyProvider.Security_IsAllowed(doc.ItemUri, DocumentRights.ModifyAllowed))
                     {
-                        p.Report(i, docs.Length, string.Empty, $"{doc.WebDavName}:{string.Format(Localization.DocumentRights_NoRight, Localizations.ValueFromDocumentRight(DocumentRights.Modify))}");
+                        p.Report(i, docs.Length, string.Empty, $"{doc.WebDavName}:{string.Format(Localization.DocumentRights_NoRight, Localizations.ValueFromDocumentRight(DocumentRights.ModifyAllowed))}");
                     }
                     else
                     {

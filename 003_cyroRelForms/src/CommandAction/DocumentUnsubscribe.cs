@@ -1,5 +1,6 @@
 using cyroRel.API.Plugins;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using cyroRel.WPF.ProgressDialog;
 using Nornenia.Unify.Common;
@@ -55,7 +56,7 @@ namespace cyroRel.Forms.CommandAction
 
             foreach (HierarchyDocument documents in selectedDocuments)
             {
-                if (documents.ItemStatus.HasFlag(ItemStatuses.UserHasSubscription))
+                if (documents.ItemStatus.HasFlag(ItemStatuses.Subscribed))
                     return true;
             }
 

@@ -4,6 +4,7 @@ using cyroRel.API.Plugins;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Forms.Services;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
@@ -55,9 +56,9 @@ namespace cyroRel.Forms.CommandAction
             {
                 // Rights are checked for every folder before any deletion. One folder without the
                 // right cancels the whole batch, with nothing deleted.
-                if (!((API.ISecurityProvider)HierarchyProvider).Security_IsAllowed(folder.ItemUri, FolderRights.FolderDelete))
+                if (!((API.ISecurityProvider)HierarchyProvider).Security_IsAllowed(folder.ItemUri, FolderRights.Delete))
                 {
-                    CommonService.MessageBoxHelper.ShowNoRightUI(_window, FolderRights.FolderDelete);
+                    CommonService.MessageBoxHelper.ShowNoRightUI(_window, FolderRights.Delete);
                     return refreshes;
                 }
             }

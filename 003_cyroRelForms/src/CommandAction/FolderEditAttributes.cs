@@ -190,9 +190,9 @@ namespace cyroRel.Forms.CommandAction
             HierarchyElement folder = SelectedHierarchyElement(argument)?.Item;
 
             // Create rights are checked on the parent folder before any dialog is shown.
-            if (!HierarchyProvider.Security_IsAllowed(folder?.ItemUri, FolderRights.Creat))
+            if (!HierarchyProvider.Security_IsAllowed(folder?.ItemUri, FolderRights.Create))
             {
-                Helper.ShowMessageBoxNoRight(FolderRights.Creat);
+                Helper.ShowMessageBoxNoRight(FolderRights.Create);
                 return;
             }
 

@@ -6,6 +6,7 @@ using cyroRel.Forms.CommandAction.Condition;
 using cyroRel.Forms.Controls;
 using cyroRel.Forms.Controls.Classification;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
@@ -53,7 +54,7 @@ namespace cyroRel.Forms.CommandAction
 			// does not by itself disable the command.
 			try
 			{
-				if (!IsValidFolderItemUri(argument) || selectedElement?.Item == null || selectedElement.Item.ElementType == ElementType.Unknown)
+				if (!IsValidFolderItemUri(argument) || selectedElement?.Item == null || selectedElement.Item.ElementType == ElementType.Undefined)
 				{
 					return false;
 				}
@@ -122,7 +123,7 @@ namespace cyroRel.Forms.CommandAction
 					select (ElementType?)x).FirstOrDefault();
 				// Root or Unknown is never offered; it falls back to the first allowed child type,
 				// which depends on HashSet order.
-				ElementType selectedElementType = ((elementType == ElementType.Unknown || elementType == ElementType.Root) ? hashSet.FirstOrDefault() : (elementType ?? hashSet.FirstOrDefault()));
+				ElementType selectedElementType = ((elementType == ElementType.Undefined || elementType == ElementType.Root) ? hashSet.FirstOrDefault() : (elementType ?? hashSet.FirstOrDefault()));
 				HierarchyProviderResult<List<ElementFormatInfo>> hierarchyProviderResult = await HierarchyProvider.ElementFormat_ListMultipleAsync(selectedElementType, element.SiteId, hierarchyId);
 				if (hierarchyProviderResult.IsSuccess)
 				{

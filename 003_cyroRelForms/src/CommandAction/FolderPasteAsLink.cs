@@ -6,6 +6,7 @@ using cyroRel.API.IPC;
 using cyroRel.API.Plugins;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Nornenia.Security;
 using Nornenia.Unify.Common;

@@ -11,6 +11,7 @@ using cyroRel.API.Plugins;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Utils;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 
 namespace cyroRel.Forms.CommandAction
 {
@@ -40,9 +41,9 @@ namespace cyroRel.Forms.CommandAction
 
             // Only reached when CanExecute passed; a folder without CreateSubItem shows the
             // no-right message instead.
-            if (!HierarchyProvider.Security_IsAllowed(folder?.ItemUri, FolderRights.CreateSubItem))
+            if (!HierarchyProvider.Security_IsAllowed(folder?.ItemUri, FolderRights.Create))
             {
-                MessageBoxHelper.ShowNoRightUI(MessageBoxHelper.NoOwner, FolderRights.CreateSubItem);
+                MessageBoxHelper.ShowNoRightUI(MessageBoxHelper.NoOwner, FolderRights.Create);
                 return;
             }
         }
@@ -222,11 +223,11 @@ namespace cyroRel.Forms.CommandAction
                     return false;
                 }
 
-                if (!HierarchyProvider.Security_IsAllowed(folderItemUri, FolderRights.CreateSubItem))
+                if (!HierarchyProvider.Security_IsAllowed(folderItemUri, FolderRights.Create))
                 {
                     if (showMessageBox)
                     {
-                        MessageBoxHelper.ShowNoRightUI(MessageBoxHelper.NoOwner, FolderRights.CreateSubItem);
+                        MessageBoxHelper.ShowNoRightUI(MessageBoxHelper.NoOwner, FolderRights.Create);
                     }
                     return true;
                 }

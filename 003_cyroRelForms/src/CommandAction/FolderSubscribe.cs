@@ -8,6 +8,7 @@ using cyroRel.API;
 using cyroRel.API.Plugins;
 using cyroRel.Forms.Controls.ElementTree;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using cyroRel.WPF.ProgressDialog;
 
@@ -70,7 +71,7 @@ namespace cyroRel.Forms.CommandAction
             {
                 // A missing status counts as not subscribed; the action is enabled as soon as one
                 // valid folder is not yet subscribed.
-                if (!((folder.ItemStatus)?.HasFlag(ItemStatuses.Subscribed) ?? false))
+                if (!((folder.Status)?.HasFlag(ItemStatuses.Subscribed) ?? false))
                 {
                     return true;
                 }

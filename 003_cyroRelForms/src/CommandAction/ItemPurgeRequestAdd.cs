@@ -14,6 +14,7 @@ using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Forms.Controls.Classification;
 using cyroRel.Forms.Helpers;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using cyroRel.WPF.ProgressDialog;
 using Nornenia.API;
@@ -220,7 +221,7 @@ namespace cyroRel.Forms.CommandAction
                     // The URI captured from the created event is passed along, so the subscription
                     // must be active before the window opens; if no event arrived it stays null.
                     var createResult = AsyncHelpers.RunSync(() => HierarchyProvider.PurgeRequest_CreateAsync(requestFolder?.WebDavName ?? purgeRequestFolderName,
-                        requestFolder?.Description, registerAccess: false, null, ElementType.Folder, createdPurgeRequestURI));
+                        requestFolder?.Description, recursive: false, null, ElementType.Folder, createdPurgeRequestURI));
 
                     // On failure the error is shown but the tree refresh below still runs; items
                     // are only added when creation succeeded.

@@ -11,6 +11,7 @@ using cyroRel.API.Plugins;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Forms.Controls.SelectPreferredClient;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Nornenia.Security;
 using Nornenia.Unify.Common;

@@ -41,7 +41,7 @@ namespace cyroRel.Forms.CommandAction {
         return false;
       if ((UIStateInstance.SelectedHierarchyElement != null) &&
           (UIStateInstance.SelectedElementFormat != null) &&
-          (UIStateInstance.SelectedHierarchyElement.ElementType != HierarchyElementType.Unknown) &&
+          (UIStateInstance.SelectedHierarchyElement.ElementType != ElementType.Undefined) &&
           (UIStateInstance.SelectedElementFormat.Id > 0)) {
         return true;
       }

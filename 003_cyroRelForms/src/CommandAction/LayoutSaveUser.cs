@@ -35,7 +35,7 @@ namespace cyroRel.Forms.CommandAction {
       // Unlike the save for everyone, any format id is accepted here.
       if ((UIStateInstance.SelectedHierarchyElement != null) &&
           (UIStateInstance.SelectedElementFormat != null) &&
-          (UIStateInstance.SelectedHierarchyElement.ElementType != HierarchyElementType.Unknown)) {
+          (UIStateInstance.SelectedHierarchyElement.ElementType != ElementType.Undefined)) {
         return true;
       }
 

@@ -69,7 +69,7 @@ namespace cyroRel.Forms.CommandAction {
       // The tree is reloaded and the recycle bin root reselected only on success, because the
       // marked folder changes state there.
       if (success > 0) {
-        EventAggregator.GetEvent<TreeReInitializeAndSelectEvent>().Publish(TreeReInitializeAndSelectArguments.Create("recycleddocuments", HierarchySiteType.Recycle));
+        EventAggregator.GetEvent<TreeReInitializeAndSelectEvent>().Publish(TreeReInitializeAndSelectArguments.Create("recycleddocuments", HierarchySiteType.RecycleBin));
       }
     }
 
@@ -94,7 +94,7 @@ namespace cyroRel.Forms.CommandAction {
     /// </summary>
     /// <returns>True when the action can execute, false if not.</returns>
     public override bool ShouldBeVisible() {
-      return (UIStateInstance.SelectedHierarchySiteType == HierarchySiteType.Recycle) && (SelectedHierarchyElement != null);
+      return (UIStateInstance.SelectedHierarchySiteType == HierarchySiteType.RecycleBin) && (SelectedHierarchyElement != null);
     }
   }
 }

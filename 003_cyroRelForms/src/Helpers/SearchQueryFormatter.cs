@@ -11,6 +11,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
+using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 using D = cyroRel.Resources.Localization;
 using static cyroRel.Utils.FormatExtensions;
 using static cyroRel.Utils.StringExtensions;
@@ -151,9 +152,9 @@ namespace cyroRel.Forms.Helpers
             const string LT = "< ";
             const string LTET = "<= ";
 
-            bool not = (parameter.Occurance == SearchOccurance.Not);
+            bool not = (parameter.Occurance == SearchOccurance.MustNot);
 
-            string prepend = (parameter.Occurance == SearchOccurance.Not) ? Localization.SearchFullText_OperatorNot + " " : string.Empty;
+            string prepend = (parameter.Occurance == SearchOccurance.MustNot) ? Localization.SearchFullText_OperatorNot + " " : string.Empty;
 
             object val = parameter.Values;
 

@@ -11,7 +11,7 @@ public class IPCMessageHelper : IIPCMessageHelper
 	/// <summary>
 	/// Fallback logger, used when the constructor receives no logger.
 	/// </summary>
-	private static readonly ILogger _log = Log.ForContext<IPCMessageHelper>();
+	private static readonly ILogger _log = Serilog.Log.ForContext<IPCMessageHelper>();
 	private ILogger Log { get; }
 
 	/// <inheritdoc cref="IPCMessageHelper"/>

@@ -506,7 +506,7 @@ namespace cyroRel.Forms.Services
             {
                 // Assigning an array equal to the current one is ignored, so no duplicate event is
                 // published.
-                if (CommonHelper.ArrayEquals(_selectedHierarchyElementStringItemUris, value, true))
+                if (cyroRel.Utils.CollectionExtensions.ArrayEquals(_selectedHierarchyElementStringItemUris, value, true))
                 {
                     return;
                 }

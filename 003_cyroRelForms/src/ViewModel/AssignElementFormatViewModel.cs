@@ -12,6 +12,7 @@ using cyroRel.Resources;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
+using IconPaths = cyroRel.API.IconPaths;
 
 namespace cyroRel.Forms.ViewModel
 {
@@ -53,7 +54,7 @@ namespace cyroRel.Forms.ViewModel
             // Scopes depend on element type: Unknown offers no element scopes, a Collection offers
             // only the collection-elements scope, and other types also get the collections and
             // elements scopes.
-            if (hierarchyElement.ElementType != ElementType.Unknown)
+            if (hierarchyElement.ElementType != ElementType.Undefined)
             {
                 applyScopesList.Add(new ApplyScopeVisual(ElementFormatScope.RecursiveCollectionElements));
                 if (hierarchyElement.ElementType != ElementType.Collection)
@@ -266,9 +267,9 @@ namespace cyroRel.Forms.ViewModel
         /// </summary>
         private bool Apply()
         {
-            if (!_hierarchyProvider.Security_IsAllowed(_hierarchyElement.ItemUri, FolderRights.Edit))
+            if (!_hierarchyProvider.Security_IsAllowed(_hierarchyElement.ItemUri, FolderRights.Modify))
             {
-                Helper.ShowMessageBoxNoRight(FolderRights.Edit);
+                Helper.ShowMessageBoxNoRight(FolderRights.Modify);
                 return false;
             }
 

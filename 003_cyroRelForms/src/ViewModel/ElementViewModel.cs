@@ -13,6 +13,7 @@ using System.Windows.Forms;
 
 namespace cyroRel.Forms.ViewModel
 {
+using Resources = cyroRel.Resources;
     /// <summary>
     /// Shows the attribute editor for the selected hierarchy element and reloads it when its format
     /// or the element itself changes.
@@ -57,7 +58,7 @@ namespace cyroRel.Forms.ViewModel
             // changes.
             if (!string.IsNullOrEmpty(i.Uri) && SelectedHierarchyElement == null)
             {
-                if (false == _hierarchyProvider?.Security_IsAllowed(i.Uri, FolderRights.FullControl))
+                if (false == _hierarchyProvider?.Security_IsAllowed(i.Uri, FolderRights.FullAccess))
                     SelectedElementAttributes = NoAccessElementAttributes;
             }
         }
@@ -87,7 +88,7 @@ namespace cyroRel.Forms.ViewModel
                     // folder have no editable attributes, so the editor falls back to the empty
                     // placeholder.
                     if (null == _selectedHierarchyElement ||
-                        _selectedHierarchyElement.ElementType == ElementType.Unknown ||
+                        _selectedHierarchyElement.ElementType == ElementType.Undefined ||
                         string.IsNullOrEmpty(_selectedHierarchyElement.ItemUri) ||
                         string.Equals(_selectedHierarchyElement.ItemUri, "shareddocuments") ||
                         string.Equals(_selectedHierarchyElement.ItemUri, "recycleddocuments") ||
@@ -164,7 +165,7 @@ namespace cyroRel.Forms.ViewModel
                 if (_noAccessElementAttributes == null)
                 {
                     _noAccessElementAttributes = new ClassificationEditViewModel(_saveClassificationHelper, _mainViewModel.MainWindow);
-                    _noAccessElementAttributes.StartDefaultElement(Localizations.FormatNoRightMessage(FolderRights.FullControl));
+                    _noAccessElementAttributes.StartDefaultElement(Localizations.FormatNoRightMessage(FolderRights.FullAccess));
                 }
                 return _noAccessElementAttributes;
             }

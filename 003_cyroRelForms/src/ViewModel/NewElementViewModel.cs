@@ -8,6 +8,7 @@ using cyroRel.Forms.Controls.FieldSelection;
 using cyroRel.Forms.Controls.Import;
 using cyroRel.Forms.View;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
@@ -254,7 +255,7 @@ public class NewElementViewModel : ViewModelBase, IDataErrorInfo, IDisposable
             if (!items.Exists(fiv => fiv.Name.Contains("Default") || fiv.Name.Contains("default")))
             {
                 items.Add(
-                    new ElementFormatInfoVisual(ElementFormat.GetDefaultElementFormatInfo(ElementType.Unknown)));
+                    new ElementFormatInfoVisual(ElementFormat.GetDefaultElementFormatInfo(ElementType.Undefined)));
             }
 
             if (_preselectElementFormatInfoWithCount.Length != 0)
@@ -336,7 +337,7 @@ public class NewElementViewModel : ViewModelBase, IDataErrorInfo, IDisposable
         {
             // Fallback so a layout can always be selected and OK can become enabled.
             ElementFormats.Add(
-                new ElementFormatInfoVisual(ElementFormat.GetDefaultElementFormatInfo(ElementType.Unknown)));
+                new ElementFormatInfoVisual(ElementFormat.GetDefaultElementFormatInfo(ElementType.Undefined)));
             SelectedElementFormat = ElementFormats.FirstOrDefault();
         }
     }
@@ -353,7 +354,7 @@ public class NewElementViewModel : ViewModelBase, IDataErrorInfo, IDisposable
         else
         {
             ElementFormats.Add(
-                new ElementFormatInfoVisual(ElementFormat.GetDefaultElementFormatInfo(ElementType.Unknown)));
+                new ElementFormatInfoVisual(ElementFormat.GetDefaultElementFormatInfo(ElementType.Undefined)));
             SelectedElementFormat = ElementFormats.FirstOrDefault();
         }
     }

@@ -5,6 +5,7 @@ using cyroRel.Common.WPF;
 using cyroRel.Forms.Controls.Security;
 using cyroRel.Forms.View;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using Nornenia.Unify.Common;
 using Prism.Mvvm;
 using Prism.Services.Dialogs;

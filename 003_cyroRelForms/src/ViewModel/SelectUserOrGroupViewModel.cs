@@ -10,11 +10,17 @@ using UserDetails = Nornenia.API.UserDetails;
 using System.Windows;
 using cyroRel.Forms.Controls.AddExternalUser;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using Security = Nornenia.Security;
 using System.Windows.Data;
 using Nornenia.API;
 using Nornenia.Unify.Common;
 using cyroRel.Utils;
+using PrincipalSource = cyroRel.API.Service.PrincipalSource;
+using PrincipalType = cyroRel.API.Service.PrincipalType;
+using PrincipalSearchOptions = cyroRel.API.Service.PrincipalSearchOptions;
+using UserDeletionState = cyroRel.API.Service.UserDeletionState;
+using UserType = cyroRel.API.Service.UserType;
 using PrincipalSearchResult = cyroRel.API.Service.PrincipalSearchResult;
 using UnifyGroup = Nornenia.Unify.Common.UnifyGroup;
 
@@ -242,7 +248,7 @@ namespace cyroRel.Forms.ViewModel
                         Id = -1,
                         Name = "Creator Owner",
                         Predefined = true,
-                        PrincipalSource = PrincipalSource.CyroRel,
+                        PrincipalSource = PrincipalSource.cyroRel,
                         PrincipalType = PrincipalType.Group,
                     };
 

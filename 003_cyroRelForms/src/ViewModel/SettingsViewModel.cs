@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Configuration;
+using SettingsProvider = cyroRel.API.SettingsProvider;
 using System.IO;
 using System.Linq;
 using System.Management;
@@ -42,6 +43,7 @@ using cyroRel.Forms.Controls.Admin;
 
 namespace cyroRel.Forms.ViewModel
 {
+using Resources = cyroRel.Resources;
     /// <summary>
     /// Viewmodel for <see cref="SettingsWindow"/>.
     /// </summary>
@@ -359,7 +361,7 @@ namespace cyroRel.Forms.ViewModel
 
                     var (result, loginException) = await identityLogin.Login(true);
 
-                    if (result == IdentityLoginSuccessValues.Successful)
+                    if (result == IdentityLoginSuccessValues.LoggedIn)
                     {
                         // Other listeners are told the environment after a successful login so
                         // file watchers restart for it.

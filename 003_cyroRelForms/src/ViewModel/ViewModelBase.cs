@@ -3,6 +3,7 @@ using Nornenia.Unify.Common;
 using Prism.Events;
 using Prism.Mvvm;
 using System.Runtime.CompilerServices;
+using cyroRel.Utils;
 
 namespace cyroRel.Forms.ViewModel
 {

@@ -6,5 +6,7 @@ namespace cyroRel.Forms.ViewModel;
 public enum WindowType
 {
     Element,
-    Document
+    Document,
+    // members cyroRel.Forms (003) names and no part declared (SecurityViewModels)
+    Folder = 2,
 }

@@ -17,5 +17,16 @@ public enum CardItemType
 
     CommandAction,
 
-    ArchiveTarget
+    ArchiveTarget,
+
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+    Authors,
+
+    Mail,
+
+    Person,
+
+    Process,
+
+    Resource
 }

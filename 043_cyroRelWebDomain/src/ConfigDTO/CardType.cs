@@ -19,5 +19,16 @@ public enum CardType
 
     Share,
 
-    Reminder
+    Reminder,
+
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+    Folder,
+
+    Document,
+
+    Author,
+
+    Process,
+
+    MailAddress
 }

@@ -19,6 +19,8 @@ namespace cyroRel.Web.Domain.ConfigDTO
             /// Explicitly numbered 3; numeric value 2 is not assigned to any member.
             /// </summary>
             Offline = 3,
+            // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+            Config = 4,
         }
 
         public SidebarItemSource Source { get; set; }

@@ -9,5 +9,10 @@ public enum ViewName
 
     flat,
 
-    mailbox
+    mailbox,
+
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+    Standard,
+
+    Process
 }

@@ -15,5 +15,8 @@ public enum ActivityType
     comment,
     locked,
     unlocked,
-    system
+    system,
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService)
+    Modified,
+    Metadata
 }

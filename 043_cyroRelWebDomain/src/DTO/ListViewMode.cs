@@ -13,5 +13,9 @@ public enum ListViewMode
     List,
     Grid,
     Map,
-    Calendar
+    Calendar,
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+    Change,
+    Details,
+    Explore
 }

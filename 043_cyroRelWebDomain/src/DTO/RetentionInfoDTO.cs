@@ -35,6 +35,9 @@ public class RetentionInfoDTO
 
         Custom,
 
-        Forever
+        Forever,
+
+        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService)
+        ExpireAfterMonths
     }
 }

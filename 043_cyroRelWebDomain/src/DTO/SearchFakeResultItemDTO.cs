@@ -10,6 +10,8 @@ public class SearchFakeResultItemDTO : IItemUri
 		Add,
 		Edit,
 		Delete,
+		// members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+		Remove,
 	}
 
 	/// <summary>

@@ -52,7 +52,36 @@ public class SearchFilterDTO
 		/// Fixed at 100, apart from the sequence above, so adding members before it never changes
 		/// its number.
 		/// </summary>
-		NotEquals = 100
+		NotEquals = 100,
+		// members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions, SearchParamConversion, the *SearchParam helpers)
+		After = 101,
+		Before = 102,
+		Between = 103,
+		BothWithEx = 104,
+		CreatedThisMonth = 105,
+		CreatedThisWeek = 106,
+		CreatedToday = 107,
+		EndsWithEx = 108,
+		First30Days = 109,
+		First90Days = 110,
+		FirstYear = 111,
+		GeoBbox = 112,
+		GeoPoint = 113,
+		GeoPolygon = 114,
+		GeoShape = 115,
+		GeoShapeBbox = 116,
+		GeoShapePolygon = 117,
+		GreaterThan = 118,
+		GreaterThanOrEqual = 119,
+		LessThan = 120,
+		LessThanOrEqual = 121,
+		NotContains = 122,
+		NotEqual = 123,
+		NotZero = 124,
+		ShowOnly = 125,
+		StartsWithEx = 126,
+		// member 065 ExtraAttributesFullTextLookupConversion names and no part declared
+		FullTextLookup = 127,
 	}
 
 	public enum SearchFormFieldFileSizeDTO

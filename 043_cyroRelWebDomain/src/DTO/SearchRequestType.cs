@@ -17,4 +17,6 @@ public enum SearchRequestType
     Form,
     Url,
     Lookup,
+    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (FormService)
+    Custom,
 }

@@ -8,5 +8,9 @@ public enum SearchScopeDTO
     /// </summary>
     AllSites,
     AllFolders,
-    CurrentFolder
+    CurrentFolder,
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+    Folder,
+    Hierarchy,
+    Root
 }

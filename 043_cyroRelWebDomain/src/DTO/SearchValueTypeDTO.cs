@@ -33,6 +33,30 @@ public enum SearchValueTypeDTO
 
     IUID = 100,
 
-    Advanced = 101
+    Advanced = 101,
+
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions, SearchParamConversion)
+    Unknown = 102,
+    Text = 103,
+    Checkbox = 104,
+    CheckboxList = 105,
+    Date = 106,
+    FileSizeInKb = 107,
+    MultiRadioboxList = 108,
+    Person = 109,
+    RelationalID = 110,
+    Textarea = 111,
+    Boolean = 112,
+    GeoDistance = 113,
+    GeoPolygon = 114,
+    Integer = 115,
+    Like = 116,
+    Long = 117,
+    Memo = 118,
+    Number = 119,
+    NumberArray = 120,
+    RegEx = 121,
+    StringArray = 122,
+    StringList = 123,
 #pragma warning restore CS1591
 }

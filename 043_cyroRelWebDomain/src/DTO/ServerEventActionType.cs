@@ -11,5 +11,8 @@ public enum ServerEventActionType
     edit,
     delete,
     refresh,
-    view
+    view,
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService)
+    Update,
+    ReStore
 }

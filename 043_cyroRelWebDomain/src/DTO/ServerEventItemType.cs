@@ -21,5 +21,10 @@ public enum ServerEventItemType
 
     offline,
 
-    toast
+    toast,
+
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService, FormService)
+    DocumentVersion,
+
+    Element
 }

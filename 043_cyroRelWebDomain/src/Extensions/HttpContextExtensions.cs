@@ -3,7 +3,7 @@ using Microsoft.AspNetCore.Http;
 
 namespace cyroRel.Web.Domain.Extensions;
 
-public static class HttpContextExtensions
+public static partial class HttpContextExtensions
 {
     public static bool IsSecure(this HttpContext context)
     {

@@ -7,7 +7,7 @@ namespace cyroRel.Web.Domain.Helpers;
 
 public static class ValuesConversion {
 
-    public static Dictionary<string, object?> ConvertFromDTO(IDictionary<string, object?> dtoValues, FieldNamespace ns) {
+    public static Dictionary<string, object?> ConvertFromDTO(this IDictionary<string, object?> dtoValues, FieldNamespace ns) {
         ArgumentNullException.ThrowIfNull(dtoValues);
 
         // Keys are matched case-insensitively, so "Name" and "name" collide.
@@ -28,7 +28,7 @@ public static class ValuesConversion {
         return data;
     }
 
-    public static Dictionary<string, object?> ConvertFromDTO(IDictionary<string, object?> values) {
+    public static Dictionary<string, object?> ConvertFromDTO(this IDictionary<string, object?> values) {
         ArgumentNullException.ThrowIfNull(values);
 
         // Union on key-value pairs does not remove duplicate keys with different values. In that

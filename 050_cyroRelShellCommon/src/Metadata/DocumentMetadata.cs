@@ -339,13 +339,13 @@ namespace cyroRel.Shell.Common.Metadata
                 Extension = Path.GetExtension(mail.WebDavName),
                 ImportName = Path.GetFileNameWithoutExtension(mail.WebDavName),
                 Version = mail.Version,
-                ModifiedDate = mail.ModifiedDate ?? DateTime.MinValue,
+                ModifiedDate = mail.ModifiedDate,
                 ExtraFields = new Dictionary<DocumentField, HierarchyItemExtraField> { { DocumentField.FROM, new TextExtraField { Value = mail.Mail_FROM } },
                                         { DocumentField.TO, new TextExtraField { Value = mail.Mail_TO } },
                                         { DocumentField.CC, new TextExtraField { Value = mail.Mail_CC } },
                                         { DocumentField.BCC, new TextExtraField { Value = mail.Mail_BCC } },
                                         { DocumentField.SUBJECT, new TextExtraField { Value = mail.Mail_Subject } },
-                                        { DocumentField.ARCHIVEID, new TextExtraField { Value = mail.ArchiveID } },
+                                        { DocumentField.ARCHIVEID, new TextExtraField { Value = mail.ArchiveID.ToString() } },
                                         { DocumentField.ATTACH, new NumberExtraField { Value = mail.AttachmentCount } }}
             };
         }

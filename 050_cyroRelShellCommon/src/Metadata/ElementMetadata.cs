@@ -93,7 +93,7 @@ namespace cyroRel.Shell.Common.Metadata
         /// </summary>
         /// <param name="elem">HeirarchyElement</param>
         /// <param name="level">Current level of item</param>
-        public ElementMetadata(HierarchyElement elem, int level) : this()
+        public ElementMetadata(HierarchyElement elem, int level = 1) : this()
         {
             this.ItemUri = elem.ItemUri;
             this.Level = level;
@@ -230,7 +230,7 @@ namespace cyroRel.Shell.Common.Metadata
             {
                 // NONE means unknown, so the type is taken from the element on first read and
                 // kept.
-                if (_elemType == ElementType.NONE && Element != null)
+                if (_elemType == ElementType.Undefined && Element != null)
                 {
                     _elemType = Element.ElementType;
                 }
@@ -339,30 +339,30 @@ namespace cyroRel.Shell.Common.Metadata
             {
                 // This check comes before the type switch, so folders from that site always get
                 // the single-folder icon.
-                if (this.Element != null && this.Element.SiteType == HierarchySiteType.MyActivity)
+                if (this.Element != null && this.Element.SiteType == HierarchySiteType.Project)
                 {
                     return Path.Combine(Worker.ICONS, "SingleFolder_32.ico");
                 }
 
                 switch (this.ElemType)
                 {
-                    case ElementType.LEVEL1:
+                    case ElementType.Organization:
                         {
                             return Path.Combine(Worker.ICONS, "LEVEL01.ico");
                         }
-                    case ElementType.LEVEL2:
+                    case ElementType.Department:
                         {
                             return Path.Combine(Worker.ICONS, "LEVEL02.ico");
                         }
-                    case ElementType.LEVEL3:
+                    case ElementType.Shelf:
                         {
                             return Path.Combine(Worker.ICONS, "LEVEL03.ico");
                         }
-                    case ElementType.LEVEL4:
+                    case ElementType.Folder:
                         {
                             return Path.Combine(Worker.ICONS, "LEVEL04.ico");
                         }
-                    case ElementType.LEVEL5:
+                    case ElementType.Register:
                         {
                             return Path.Combine(Worker.ICONS, "LEVEL05.ico");
                         }

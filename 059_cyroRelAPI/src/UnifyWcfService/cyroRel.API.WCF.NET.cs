@@ -1256,7 +1256,6 @@ namespace cyroRel.API.UnifyWcfService {
             return base.Channel.DocListGetPostionForJumpToAsync(request, nameValue);
         }
         
-#if SEARCHURI // 048 SearchURI is not built (its search-term parser is missing); no caller uses SearchGetSchema
         public Nornenia.Unify.Common.DocListSchema SearchGetSchema(Nornenia.Unify.Common.SearchURI searchURI) {
             return base.Channel.SearchGetSchema(searchURI);
         }
@@ -1265,7 +1264,6 @@ namespace cyroRel.API.UnifyWcfService {
             return base.Channel.SearchGetSchemaAsync(searchURI);
         }
         
-#endif
         public void Layout_SaveAsDefault(Nornenia.Unify.Common.Layout layout) {
             base.Channel.Layout_SaveAsDefault(layout);
         }

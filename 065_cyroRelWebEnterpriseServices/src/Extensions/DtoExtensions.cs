@@ -11,6 +11,7 @@ using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
 using Serilog;
 using ValueType = Nornenia.Unify.Common.Search.ValueType;
+using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 
 namespace cyroRel.Web.EnterpriseServices.Extensions;
 
@@ -21,7 +22,7 @@ public static class DtoExtensions
 {
     public static ItemLinkTypeDTO ToDto(this ItemLinkType itemLinkType)
     {
-        return itemLinkType;
+        return (ItemLinkTypeDTO)itemLinkType;
     }
 
     public static ElementTypeDTO? ToDto(this ElementType? elementType)
@@ -31,7 +32,7 @@ public static class DtoExtensions
             return null;
         }
 
-        return elementType.Value;
+        return (ElementTypeDTO)elementType.Value;
     }
 
     /// <summary>
@@ -41,7 +42,7 @@ public static class DtoExtensions
     /// <returns>ElementTypeDTO</returns>
     public static ElementTypeDTO ToDto(this ElementType elementType)
     {
-        return elementType;
+        return (ElementTypeDTO)elementType;
     }
 
 
@@ -52,7 +53,7 @@ public static class DtoExtensions
     /// <returns>HierarchySiteTypeDTO</returns>
     public static HierarchySiteTypeDTO ToDto(this HierarchySiteType siteType)
     {
-        return siteType;
+        return (HierarchySiteTypeDTO)siteType;
     }
 
     /// <summary>
@@ -62,7 +63,7 @@ public static class DtoExtensions
     /// <returns>ElementType</returns>
     public static ElementType FromDto(this ElementTypeDTO elementType)
     {
-        return elementType;
+        return (ElementType)elementType;
     }
 
     /// <summary>
@@ -72,7 +73,7 @@ public static class DtoExtensions
     /// <returns>SearchScope</returns>
     public static SearchScope FromDto(this SearchScopeDTO searchScope)
     {
-        return searchScope;
+        return (SearchScope)searchScope;
     }
 
     /// <summary>
@@ -82,7 +83,7 @@ public static class DtoExtensions
     /// <returns>SearchNodeType</returns>
     public static SearchNodeType FromDto(this SearchRequestDTO.SearchNodeTypeDTO searchNodeType)
     {
-        return searchNodeType;
+        return (SearchNodeType)searchNodeType;
     }
 
     /// <summary>
@@ -92,11 +93,11 @@ public static class DtoExtensions
     /// <returns>SearchFormFieldDisplayTypeEnum</returns>
     public static SearchFormFieldDisplayTypeEnum FromDto(this SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO displayType)
     {
-        return displayType;
+        return (SearchFormFieldDisplayTypeEnum)displayType;
     }
     public static SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO ToDto(this SearchFormFieldDisplayTypeEnum displayType)
     {
-        return displayType;
+        return (SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO)displayType;
     }
     /// <summary>
     ///     Convert SearchFilterDTO.SearchFormFieldNodeTypeDTO to SearchFormFieldNodeType
@@ -105,11 +106,11 @@ public static class DtoExtensions
     /// <returns>SearchFormFieldNodeType</returns>
     public static SearchFormFieldNodeType FromDto(this SearchFilterDTO.SearchFormFieldNodeTypeDTO nodeType)
     {
-        return nodeType;
+        return (SearchFormFieldNodeType)nodeType;
     }
     public static SearchFilterDTO.SearchFormFieldNodeTypeDTO ToDto(this SearchFormFieldNodeType nodeType)
     {
-        return nodeType;
+        return (SearchFilterDTO.SearchFormFieldNodeTypeDTO)nodeType;
     }
 
     /// <summary>
@@ -126,7 +127,7 @@ public static class DtoExtensions
             return ValueType.Numeric;
         }
 
-        return searchValueType;
+        return (ValueType)searchValueType;
     }
 
     /// <summary>
@@ -267,7 +268,7 @@ public static class DtoExtensions
 
         if (searchParam.NodeType == SearchNodeType.SearchReferenceMargin
             && searchParam.Operator == SearchOperator.BooleanOperatorAnd
-            && searchParam.Occurance == SearchOccurance.Not)
+            && searchParam.Occurance == SearchOccurance.MustNot)
         {
             return "nonWords";
         }
@@ -301,7 +302,7 @@ public static class DtoExtensions
         {
             Id = fav.ID.ToString(CultureInfo.InvariantCulture),
             Name = fav.Name,
-            SearchType = SearchItemType.Favorit,
+            SearchType = SearchItemType.Favorite,
             Param = searchQuery.getParam(),
             Scope = searchQuery.Scope.ToDto(),
             ItemUri = searchQuery.ToCurrentItemUri(siteItems),
@@ -326,7 +327,7 @@ public static class DtoExtensions
         {
             Id = rec.ID.ToString(CultureInfo.InvariantCulture),
             Name = String.IsNullOrWhiteSpace(searchQuery.SearchText) ? "N/A" : searchQuery.SearchText!,
-            SearchType = SearchItemType.History,
+            SearchType = SearchItemType.Recent,
             Param = searchQuery.getParam(),
             Scope = searchQuery.Scope.ToDto(),
             ItemUri = searchQuery.ToCurrentItemUri(siteItems),
@@ -362,7 +363,7 @@ public static class DtoExtensions
 
     public static SearchValueTypeDTO ToDto(this ValueType valueType)
     {
-        return valueType;
+        return (SearchValueTypeDTO)valueType;
     }
 
     public static SearchBucketValueDTO ToDto(this Bucket bucket)
@@ -371,7 +372,7 @@ public static class DtoExtensions
         return new SearchBucketValueDTO
         {
             Value = bucket.Value,
-            Count = bucket.Count
+            Count = (int)bucket.Count
         };
     }
 
@@ -413,7 +414,7 @@ public static class DtoExtensions
     {
         // Converts directly, then adds the Deleted flag to whatever statuses are already set when
         // deleted is true.
-        ItemStatusesDTO itemStatuses = context;
+        ItemStatusesDTO itemStatuses = (ItemStatusesDTO)context;
         if (deleted)
         {
             itemStatuses |= ItemStatusesDTO.Deleted;
@@ -445,11 +446,11 @@ public static class DtoExtensions
                 sidebarItemDto.Mini = true;
                 sidebarItemDto.ViewName = ViewName.Standard;
                 break;
-            case HierarchySiteTypeDTO.Recyclebin:
+            case HierarchySiteTypeDTO.RecycleBin:
                 sidebarItemDto.Mini = false;
                 sidebarItemDto.ViewName = ViewName.Standard;
                 break;
-            case HierarchySiteTypeDTO.ShareFileshare:
+            case HierarchySiteTypeDTO.SharedSites:
                 sidebarItemDto.Mini = true;
                 sidebarItemDto.ViewName = ViewName.Standard;
                 break;
@@ -457,9 +458,9 @@ public static class DtoExtensions
                 sidebarItemDto.Mini = true;
                 sidebarItemDto.ViewName = ViewName.Process;
                 break;
-            case HierarchySiteTypeDTO.EnvironmentMail:
+            case HierarchySiteTypeDTO.MailBox:
                 sidebarItemDto.Mini = false;
-                sidebarItemDto.ViewName = ViewName.Mail;
+                sidebarItemDto.ViewName = ViewName.mailbox;
                 break;
         }
 
@@ -500,14 +501,14 @@ public static class DtoExtensions
                 sidebarItemDto.Mini = true;
                 sidebarItemDto.ViewName = ViewName.Standard;
                 break;
-            case HierarchySiteType.Recyclebin:
+            case HierarchySiteType.RecycleBin:
                 // Recycle bin and shared sites replace the real URI with a fixed name. The Id
                 // above is still hashed from the original URI.
                 sidebarItemDto.ItemUri = "recyclebin";
                 sidebarItemDto.Mini = false;
                 sidebarItemDto.ViewName = ViewName.Standard;
                 break;
-            case HierarchySiteType.ShareFileshare:
+            case HierarchySiteType.SharedSites:
                 sidebarItemDto.ItemUri = "sharedsite";
                 sidebarItemDto.Mini = true;
                 sidebarItemDto.ViewName = ViewName.Standard;
@@ -516,9 +517,9 @@ public static class DtoExtensions
                 sidebarItemDto.Mini = true;
                 sidebarItemDto.ViewName = ViewName.Process;
                 break;
-            case HierarchySiteType.EnvironmentMail:
+            case HierarchySiteType.MailBox:
                 sidebarItemDto.Mini = false;
-                sidebarItemDto.ViewName = ViewName.Mail;
+                sidebarItemDto.ViewName = ViewName.mailbox;
                 break;
         }
 
@@ -628,7 +629,7 @@ public static class DtoExtensions
             // Mail, Resource and Person add nothing, and Folder maps to Application.
             switch (item)
             {
-                case CardItemType.Document:
+                case CardItemType.Doc:
                     resourceTypes.Add(MyUserResourceType.Document);
                     break;
                 case CardItemType.Authors:
@@ -661,7 +662,7 @@ public static class DtoExtensions
             switch (item)
             {
                 case CardType.Folder:
-                    resourceItems.Add(MyUserResourceItem.MyLasts);
+                    resourceItems.Add(MyUserResourceItem.Recent);
                     break;
                 case CardType.Document:
                     resourceItems.Add(MyUserResourceItem.MyDoc);
@@ -675,11 +676,11 @@ public static class DtoExtensions
                 case CardType.MailAddress:
                     resourceItems.Add(MyUserResourceItem.MyMailAddress);
                     break;
-                case CardType.Favorites:
-                    resourceItems.Add(MyUserResourceItem.MyFavorites);
+                case CardType.Fav:
+                    resourceItems.Add(MyUserResourceItem.Favorite);
                     break;
                 case CardType.Subscription:
-                    resourceItems.Add(MyUserResourceItem.MySubscriptions);
+                    resourceItems.Add(MyUserResourceItem.Subscription);
                     break;
             }
         }
@@ -764,7 +765,7 @@ public static class DtoExtensions
                 NodeType = SearchNodeType.SearchReferenceMargin,
                 Operator = SearchOperator.BooleanOperatorAnd,
                 Values = str,
-                Occurance = SearchOccurance.Not
+                Occurance = SearchOccurance.MustNot
             });
         }
     }

@@ -24,7 +24,7 @@ public static class HierarchyDocumentExtensions
         // The anchor title is always kept, even when not visible for this visibility, so the name
         // field is always present; it is marked hidden below.
         var visibleFields = elementFormat.DocumentFieldViewSettings
-            .Where(f => f.Visibility.HasFlag(visibility) || f.Field == DocumentField.DocumentAnchorTitle)
+            .Where(f => f.Visibility.HasFlag(visibility) || f.Field == DocumentField.DocumentName)
             .OrderBy(f => f.Order)
             .ToList();
 
@@ -40,7 +40,7 @@ public static class HierarchyDocumentExtensions
             {
                 // The anchor title is sent under the fixed name "$NAME$" with the Name element
                 // format.
-                case DocumentField.DocumentAnchorTitle:
+                case DocumentField.DocumentName:
                     fieldName = "$NAME$";
                     format = ElementField.Name.ToString();
                     if (!fieldDefinition.Visibility.HasFlag(visibility))
@@ -51,7 +51,7 @@ public static class HierarchyDocumentExtensions
 
                     break;
 
-                case DocumentField.ByteSize:
+                case DocumentField.FileSize:
                     format = CustomFormats.FileSizeFormatClasification.ToString();
                     // ByteSize gets a preformatted file-size value; if that yields null, the
                     // generic formatting below runs instead.
@@ -124,8 +124,8 @@ public static class HierarchyDocumentExtensions
         documentFields.Add(new FormFieldDTO
         {
             Id = fieldId++,
-            Name = DocumentField.ModifledName.ToString(),
-            Format = DocumentField.ModifledName.ToString(),
+            Name = DocumentField.ModifiedName.ToString(),
+            Format = DocumentField.ModifiedName.ToString(),
             Value = doc.ModifiedId
         });
 

@@ -44,13 +44,13 @@ namespace cyroRel.Web.EnterpriseServices.Extensions
 
             // A validation error is the only result that throws; any other non-success result
             // falls through and keeps the requested name.
-            if (nameUnique.OperationResult == HierarchyProviderOperationResult.ValidationError)
+            if (nameUnique.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 throw new ApiException(LoggingEvents.GENERIC_EXCEPTION, nameUnique.Exception, $"Could not check NameUniqueness of {nameof(itemUri)}={itemUri}");
             }
 
             // An empty recommended name means no clash, so the caller's name is kept.
-            if (nameUnique.OperationResult == HierarchyProviderOperationResult.ValidationSucceeded && !string.IsNullOrEmpty(nameUnique.Result?.RecommendedName))
+            if (nameUnique.OperationResult == HierarchyProviderOperationResult.Success && !string.IsNullOrEmpty(nameUnique.Result?.RecommendedName))
             {
                 // On update, a clash with the same item (address compared ignoring case) is the
                 // item keeping its own name, so renaming to the current name succeeds.
@@ -78,7 +78,7 @@ namespace cyroRel.Web.EnterpriseServices.Extensions
 
             var element = await provider.Element_GetAsync(itemUri);
 
-            if (element.OperationResult == HierarchyProviderOperationResult.ValidationError || element.Result == null)
+            if (element.OperationResult == HierarchyProviderOperationResult.Failure || element.Result == null)
             {
                 throw new ApiException(LoggingEvents.GENERIC_EXCEPTION, element.Exception, $"Could not GetFolder {itemUri}");
             }
@@ -114,7 +114,7 @@ namespace cyroRel.Web.EnterpriseServices.Extensions
 
             var format = await provider.ElementFormat_GetByItemUriAsync(uri);
 
-            if (format.OperationResult == HierarchyProviderOperationResult.ValidationError)
+            if (format.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 throw new ApiException(LoggingEvents.GENERIC_EXCEPTION, format.Exception, $"Could not GetFormat {itemUri}");
             }
@@ -139,7 +139,7 @@ namespace cyroRel.Web.EnterpriseServices.Extensions
 
             var format = await provider.ElementFormat_GetByIdAsync(formatId);
 
-            if (format.OperationResult == HierarchyProviderOperationResult.ValidationError)
+            if (format.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 throw new ApiException(LoggingEvents.GENERIC_EXCEPTION, format.Exception, $"Could not GetFormat {formatId}");
             }
@@ -264,7 +264,7 @@ namespace cyroRel.Web.EnterpriseServices.Extensions
 
         public static bool IsMailbox(this IHierarchyProvider provider, string itemUri)
         {
-            return provider.GetHierarchySiteType(itemUri) == HierarchySiteTypeDTO.Mailbox;
+            return provider.GetHierarchySiteType(itemUri) == HierarchySiteTypeDTO.MailBox;
         }
 
         public static bool IsFlatAU(this IHierarchyProvider provider, string itemUri)
@@ -293,7 +293,7 @@ namespace cyroRel.Web.EnterpriseServices.Extensions
 
             if (itemUri.IsRecycleBinUri())
             {
-                return HierarchySiteTypeDTO.Recycle;
+                return HierarchySiteTypeDTO.RecycleBin;
             }
             if (itemUri.IsSharedSiteUri())
             {
@@ -320,14 +320,14 @@ namespace cyroRel.Web.EnterpriseServices.Extensions
             }
             if (siteItems.Exists(x => x.SiteType == HierarchySiteType.MailBox && x.HierarchyId == item.HierarchyID))
             {
-                return HierarchySiteTypeDTO.Mailbox;
+                return HierarchySiteTypeDTO.MailBox;
             }
             if (siteItems.Exists(x => x.SiteType == HierarchySiteType.FlatAU && x.HierarchyId == item.HierarchyID))
             {
                 return HierarchySiteTypeDTO.FlatAU;
             }
 
-            return HierarchySiteTypeDTO.Undefined;
+            return HierarchySiteTypeDTO.NotSet;
         }
 
         public static async Task<string> GetWebdavName(this IHierarchyProvider provider, string itemUri)
@@ -351,7 +351,7 @@ namespace cyroRel.Web.EnterpriseServices.Extensions
 
             var breadcrumb = await provider.BreadCrumb_GetPathAsync(itemUri);
 
-            if (breadcrumb.OperationResult == HierarchyProviderOperationResult.ValidationError || breadcrumb.Result == null)
+            if (breadcrumb.OperationResult == HierarchyProviderOperationResult.Failure || breadcrumb.Result == null)
             {
                 return null;
             }

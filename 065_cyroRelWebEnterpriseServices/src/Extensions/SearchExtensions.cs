@@ -34,17 +34,17 @@ public static class SearchExtensions
     private static readonly IDictionary<SearchFormFieldDisplayTypeEnum, SearchOperator> _displayTypeToOperatorMap =
         new Dictionary<SearchFormFieldDisplayTypeEnum, SearchOperator>
         {
-            [SearchFormFieldDisplayTypeEnum.NumberOfPreceedingDays] = SearchOperator.GreaterEquals,
-            [SearchFormFieldDisplayTypeEnum.NumberOfSucceedingDays] = SearchOperator.LessEquals,
-            [SearchFormFieldDisplayTypeEnum.NumberDaysAbsolute] = SearchOperator.Equals,
-            [SearchFormFieldDisplayTypeEnum.OnlyDate] = SearchOperator.Equals,
-            [SearchFormFieldDisplayTypeEnum.DateTimeRangeFrom] = SearchOperator.Equals,
-            [SearchFormFieldDisplayTypeEnum.DateTimeRangeTo] = SearchOperator.Equals,
-            [SearchFormFieldDisplayTypeEnum.NumberOfPreceedingDaysAttachment] = SearchOperator.GreaterEquals,
-            [SearchFormFieldDisplayTypeEnum.NumberOfSucceedingDaysAttachment] = SearchOperator.LessEquals,
-            [SearchFormFieldDisplayTypeEnum.NumberOfPreceedingDaysChangeTimestamp] = SearchOperator.GreaterEquals,
-            [SearchFormFieldDisplayTypeEnum.NumberOfSucceedingDaysChangeTimestamp] = SearchOperator.LessEquals,
-            [SearchFormFieldDisplayTypeEnum.NumberDaysAbsoluteChangeTimestamp] = SearchOperator.Equals,
+            [SearchFormFieldDisplayTypeEnum.NumberOfPreceedingDays] = SearchOperator.GreaterOrEqual,
+            [SearchFormFieldDisplayTypeEnum.NumberOfSucceedingDays] = SearchOperator.LessOrEqual,
+            [SearchFormFieldDisplayTypeEnum.NumberDaysAbsolute] = SearchOperator.Equal,
+            [SearchFormFieldDisplayTypeEnum.OnlyDate] = SearchOperator.Equal,
+            [SearchFormFieldDisplayTypeEnum.DateTimeRangeFrom] = SearchOperator.Equal,
+            [SearchFormFieldDisplayTypeEnum.DateTimeRangeTo] = SearchOperator.Equal,
+            [SearchFormFieldDisplayTypeEnum.NumberOfPreceedingDaysAttachment] = SearchOperator.GreaterOrEqual,
+            [SearchFormFieldDisplayTypeEnum.NumberOfSucceedingDaysAttachment] = SearchOperator.LessOrEqual,
+            [SearchFormFieldDisplayTypeEnum.NumberOfPreceedingDaysChangeTimestamp] = SearchOperator.GreaterOrEqual,
+            [SearchFormFieldDisplayTypeEnum.NumberOfSucceedingDaysChangeTimestamp] = SearchOperator.LessOrEqual,
+            [SearchFormFieldDisplayTypeEnum.NumberDaysAbsoluteChangeTimestamp] = SearchOperator.Equal,
             [SearchFormFieldDisplayTypeEnum.Unequal] = SearchOperator.NotEquals,
             [SearchFormFieldDisplayTypeEnum.UnequalAttachment] = SearchOperator.NotEquals,
             [SearchFormFieldDisplayTypeEnum.UnequalChangeTimestamp] = SearchOperator.NotEquals,
@@ -57,7 +57,7 @@ public static class SearchExtensions
             [SearchFormFieldDisplayTypeEnum.ExcludeCategory] = SearchOperator.NotIn,
             [SearchFormFieldDisplayTypeEnum.MultiSelect] = SearchOperator.In,
             [SearchFormFieldDisplayTypeEnum.Lookup] = SearchOperator.In,
-            [SearchFormFieldDisplayTypeEnum.Default] = SearchOperator.Equals
+            [SearchFormFieldDisplayTypeEnum.Default] = SearchOperator.Equal
         };
 
     public static IList<IGridColumn> ToGridColumnList(
@@ -337,7 +337,7 @@ public static class SearchExtensions
             TypeEnum.Number => ValueType.Number,
             TypeEnum.StringArray => ValueType.StringArray,
             TypeEnum.NumberArray => ValueType.NumberArray,
-            _ => ValueType.Undefined
+            _ => ValueType.NotSet
         };
     }
 
@@ -352,7 +352,7 @@ public static class SearchExtensions
             SearchFormFieldTypeEnum.Memo => ValueType.Memo,
             SearchFormFieldTypeEnum.StringArray => ValueType.StringArray,
             SearchFormFieldTypeEnum.LongArray => ValueType.NumberArray,
-            _ => ValueType.Undefined
+            _ => ValueType.NotSet
         };
     }
 
@@ -582,7 +582,7 @@ public static class SearchExtensions
         IProvider provider, IUserResolverService userResolverService, IDictionary<int, ElementFormat> elementFormats)
     {
         var item = await provider.GetDoc(userResolverService.User, fakeResult.ItemUri);
-        var format = await provider.Hierarchy.GetFormat(fakeResult.ItemUri, true);
+        var format = await provider.U.GetFormat(fakeResult.ItemUri, true);
 
         // Caches the fetched format in the caller's dictionary, so later lookups by format id find
         // it. The caller's dictionary is mutated.
@@ -609,19 +609,19 @@ public static class SearchExtensions
             ItemUri = item.ItemUri,
             Title = item.WebDavName,
             FileExtension = item.Extension,
-            Breadcrumb = (await provider.Hierarchy.BreadCrumb_GetAsync(item.ItemUri)).Result
+            Breadcrumb = (await provider.U.BreadCrumb_GetAsync(item.ItemUri)).Result
         };
     }
 
     private static async Task<SearchResultItem> ToFakeFolder(this SearchFakeResultItemDTO fakeResult,
         IProvider provider, IDictionary<int, ElementFormat> elementFormats)
     {
-        var item = await provider.Hierarchy.GetFolder(fakeResult.ItemUri);
+        var item = await provider.U.GetFolder(fakeResult.ItemUri);
 
         // Fetches a format only on a cache miss and stores it for subsequent fake items.
         if (!elementFormats.TryGetValue(item.FormatId, out var format))
         {
-            format = await provider.Hierarchy.GetFormat(item.FormatId, false);
+            format = await provider.U.GetFormat(item.FormatId, false);
             elementFormats.Add(item.FormatId, format);
         }
 
@@ -647,7 +647,7 @@ public static class SearchExtensions
             ElementType = item.ElementType,
             ItemUri = item.ItemUri,
             Title = item.WebDavName,
-            Breadcrumb = (await provider.Hierarchy.BreadCrumb_GetAsync(item.ItemUri)).Result
+            Breadcrumb = (await provider.U.BreadCrumb_GetAsync(item.ItemUri)).Result
         };
     }
 

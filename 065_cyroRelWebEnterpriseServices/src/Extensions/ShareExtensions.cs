@@ -46,7 +46,7 @@ public static class ShareExtensions
         foreach (var externalUser in externalUsers)
         {
             var isEmailUniqueResult = await provider.User_IsEmailUniqueForCreateAsync(itemUri, externalUser.Email);
-            if (isEmailUniqueResult.OperationResult == HierarchyProviderOperationResult.Error)
+            if (isEmailUniqueResult.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 throw new ApiException(
                     "Cannot check if E-Mail to create external User is unique",
@@ -74,7 +74,7 @@ public static class ShareExtensions
             var addResult = await provider.User_AddExternalAsync(itemUri, externalUser.Email, externalUser.DisplayName);
             // A failed create does not abort the other invites. The id is mapped to null, so
             // permission building later gets a null UnifyUser key for it.
-            if (addResult.OperationResult != HierarchyProviderOperationResult.Ok)
+            if (addResult.OperationResult != HierarchyProviderOperationResult.Success)
             {
                 dict.Add(externalUser.Id, null);
                 continue;
@@ -396,7 +396,7 @@ public static class ShareExtensions
             Values = CreateTemplateShareValues(share, false),
         });
 
-        if (result.OperationResult != HierarchyProviderOperationResult.Ok)
+        if (result.OperationResult != HierarchyProviderOperationResult.Success)
         {
             throw new ApiException(
                 "Unable to render template hs.cyrorel.commandaction.sendasemaillinks for share notification.",
@@ -440,7 +440,7 @@ public static class ShareExtensions
             Values = CreateTemplateShareValues(share, true),
         });
 
-        if (result.OperationResult != HierarchyProviderOperationResult.Ok)
+        if (result.OperationResult != HierarchyProviderOperationResult.Success)
         {
             throw new ApiException(
                 "Unable to render template hs.cyrorel.commandaction.sendasemail for share notification.",
@@ -626,7 +626,7 @@ public static class ShareExtensions
             // returns nothing, the group adds no recipients instead of raising an error.
             HierarchyProviderResult<UnifyGroup> result = await provider.UserGroup_GetGroupsAndUsersByGroupIdAsync(groupPrincipal.Id);
 
-            if (result.OperationResult == HierarchyProviderOperationResult.Ok && result.Result != null)
+            if (result.OperationResult == HierarchyProviderOperationResult.Success && result.Result != null)
             {
                 List<int> userIdList = result.Result.Users.Select(u => u.ID).ToList();
                 foreach (UserPrincipalDTO user in await principalService.GetPrincipalsSummaryByUserIds(userIdList))

@@ -111,7 +111,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
                     var readResult = await _provider[User].Security_IsAllowedAsync(archiveTargetConfig.Uri, FolderRights.Read);
                     // A failed rights query hides the card rather than showing a destination whose
                     // rights are unknown.
-                    if (readResult.OperationResult == HierarchyProviderOperationResult.Fail)
+                    if (readResult.OperationResult == HierarchyProviderOperationResult.Failure)
                     {
                         _logger.LogError(LoggingEvents.Unknown, readResult.Exception, "Cannot isAllowed(Folder.Read) under " + archiveTargetConfig.Uri);
                         continue;
@@ -126,7 +126,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
                     // A card needs both read and document create rights, because it serves as an
                     // upload destination.
                     var createResult = await _provider[User].Security_IsAllowedAsync(archiveTargetConfig.Uri, DocumentRights.Create);
-                    if (createResult.OperationResult == HierarchyProviderOperationResult.Fail)
+                    if (createResult.OperationResult == HierarchyProviderOperationResult.Failure)
                     {
                         _logger.LogError(LoggingEvents.Unknown, createResult.Exception, "Cannot isAllowed(Document.Create) under " + archiveTargetConfig.Uri);
                         continue;
@@ -163,7 +163,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
                     if (archiveTargetConfig.Uri?.StartsWith("nornenia-item://", StringComparison.OrdinalIgnoreCase) ?? false)
                     {
                         var createSecurityResult = await _provider[User].Security_IsAllowedAsync(archiveTargetConfig.Uri, DocumentRights.Create);
-                        if (createSecurityResult.OperationResult == HierarchyProviderOperationResult.Fail)
+                        if (createSecurityResult.OperationResult == HierarchyProviderOperationResult.Failure)
                         {
                             _logger.LogError(LoggingEvents.Unknown, createSecurityResult.Exception, "Cannot isAllowed(Document.Create) under " + archiveTargetConfig.Uri);
                             continue;

@@ -52,7 +52,7 @@ public static class BreadcrumbParser
         //recyclebin specific parsing        
         if (items.Any(i => i.Deleted))
         {
-            item.SiteType = HierarchySiteTypeDTO.Recycling;
+            item.SiteType = HierarchySiteTypeDTO.RecycleBin;
             // The recycle bin root is always placed first, so every later index into Parts is
             // shifted by one once any item is deleted.
             item.Parts.Insert(0, new BreadcrumbPartDTO { ItemUri = "recyclebin", Text = "RECYCLEBIN" });
@@ -136,7 +136,7 @@ public static class BreadcrumbParser
             }
             else if (itemUri.EndsWith("recycleddocuments", StringComparison.OrdinalIgnoreCase))
             {
-                item.SiteType = HierarchySiteTypeDTO.Recycling;
+                item.SiteType = HierarchySiteTypeDTO.RecycleBin;
                 item.Parts.Add(new BreadcrumbPartDTO
                 {
                     ItemUri = "recyclebin",
@@ -155,7 +155,7 @@ public static class BreadcrumbParser
                 // An empty path is treated as a site root, and it is kept only when the provider
                 // knows its site type.
                 var siteType = provider.GetHierarchySiteType(itemUri);
-                if (siteType != HierarchySiteTypeDTO.Undefined)
+                if (siteType != HierarchySiteTypeDTO.NotSet)
                 {
                     item.SiteType = siteType;
                     item.Parts.Add(new BreadcrumbPartDTO { ItemUri = itemUri });

@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
+using RelativeDate = Nornenia.Unify.Common.Search.RelativeDate;
 
 namespace cyroRel.Web.EnterpriseServices.Helpers;
 
@@ -62,13 +63,13 @@ public class DateTimeSearchParam : SearchParamConversionBase
                     }
 
                     // A relative date of NONE means no filter, so no parameter is produced.
-                    if (relativeDate == RelativeDate.NONE)
+                    if (relativeDate == RelativeDate.NotSet)
                     {
                         return null;
                     }
 
                     searchParam.Values = relativeDate;
-                    searchParam.ValType = Nornenia.Unify.Common.Search.ValueType.DATE;
+                    searchParam.ValType = Nornenia.Unify.Common.Search.ValueType.Date;
                     break;
                 }
                 case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Between:
@@ -122,7 +123,7 @@ public class DateTimeSearchParam : SearchParamConversionBase
                             $"No idea how to convert '{filter.Name}' of type '{filter.ValueType}'",
                             LoggingEvents.SearchError, 500, createErrorExtra(searchParam));
                     }
-                    case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Equal:
+                    case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Equals:
                     case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.LessThan:
                     case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.NotZero:
                     {

@@ -48,7 +48,7 @@ public class DecimalSearchParam : SearchParamConversionBase
             else
             {
                 // The raw value goes through the tokenizer before masking and parsing.
-                searchParam.Values = this.ToDecimal(this.tokenizer.Parse(filter.Value?.ToString()));
+                searchParam.Values = this.ToDecimal(this.tokenizer.Parse(filter.Value?.ToString(), null, null));
             }
         }
         catch (Exception ex)
@@ -64,7 +64,7 @@ public class DecimalSearchParam : SearchParamConversionBase
         switch (filter.Op)
         {
             // Equal is sent as the In operator. Between with no values drops the parameter.
-            case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Equal:
+            case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Equals:
                 searchParam.Operator = SearchOperator.In;
                 break;
             case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Between when searchParam.Values == null:

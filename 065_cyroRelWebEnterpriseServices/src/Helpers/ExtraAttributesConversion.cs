@@ -86,7 +86,7 @@ public class ExtraAttributesConversion
 
         // Initialize is called on every use, because a provider instance from GetDataProvider is
         // set up for this provider and UI state before fetching.
-        dataProvider.Initialize(provider, pluginHelper.UIStateInstance, null);
+        dataProvider.Initialize(new InitializeScope(provider, pluginHelper.UIStateInstance, null));
 
         IExtraAttributeDataRowsProviderConfig? rowProvConfig = dataProviderParams.Config as IExtraAttributeDataRowsProviderConfig;
 
@@ -139,7 +139,7 @@ public class ExtraAttributesConversion
         IExtraAttributeDataProvider dataProviderInstance = pluginHelper.GetDataProvider(dataProviderParams.DataProviderName);
         if (dataProviderInstance != null)
         {
-            dataProviderInstance.Initialize(provider, pluginHelper.UIStateInstance);
+            dataProviderInstance.Initialize(new InitializeScope(provider, pluginHelper.UIStateInstance));
 
             // auto get means: one call to GetDataAsync will set / gather all values
             // not auto means: a DataProvider only gathers values for one attribute... and GetDataAsync should be called for each attribute... with the same provider, and ... AutoGet overwrites DataRows
@@ -486,7 +486,7 @@ public class ExtraAttributesConversion
             IExtraAttributeDataProvider dataProviderInstance = pluginHelper.GetDataProvider(source.DataProviderName);
             if (dataProviderInstance != null)
             {
-                dataProviderInstance.Initialize(provider, pluginHelper.UIStateInstance);
+                dataProviderInstance.Initialize(new InitializeScope(provider, pluginHelper.UIStateInstance));
 
                 if (dataProviderInstance is IExtraAttributeDataRowsProvider dataRowsProvider)
                 {
@@ -521,12 +521,12 @@ public class ExtraAttributesConversion
                     bool? result = null;
                     if (isAfter)
                     {
-                        bool success = await save.AfterSaveDataAsync(source, hierarchyItem, attributes, ItemOperation.ADD);
+                        bool success = await save.AfterSaveDataAsync(source, hierarchyItem, attributes, ItemOperation.Create);
                         result = success;
                     }
                     else
                     {
-                        result = await save.BeforeSaveDataAsync(source, hierarchyItem, attributes, ItemOperation.ADD);
+                        result = await save.BeforeSaveDataAsync(source, hierarchyItem, attributes, ItemOperation.Create);
                         // NOTE: return true means: continue processing; no return is same as return true
                         if (!result.HasValue)
                         {
@@ -583,7 +583,7 @@ public class ExtraAttributesConversion
                 // First throws if the format has no ElementName view setting; the same applies to
                 // DocumentName below. The name is cut to that MaxLength before the uniqueness
                 // check.
-                int maxLength = elementFormat.ElementFieldViewSettings.First(f => f.Field == ElementField.ElementName).MaxLength;
+                int maxLength = elementFormat.ElementFieldViewSettings.First(f => f.Field == ElementField.Name).MaxLength;
                 itemName = PathHelper.CreateValidFolderName(itemName, maxLength);
 
                 // Only check name if existing element/hierarchy item

@@ -76,10 +76,10 @@ public class ExtraAttributesDateConversion : IExtraAttributesFieldConversion
             case DateEditorControl.DateTimeFormatValues.LongTime:
                 return ValueTask.FromResult<object>(returnDate.ToString("T", CultureInfo.CurrentCulture));
 
-            case DateEditorControl.DateTimeFormatValues.ShortDateTime:
+            case DateEditorControl.DateTimeFormatValues.DateTime:
                 return ValueTask.FromResult<object>(returnDate.ToString("g", CultureInfo.CurrentCulture));
 
-            case DateEditorControl.DateTimeFormatValues.LongDateTime:
+            case DateEditorControl.DateTimeFormatValues.DateLongTime:
                 return ValueTask.FromResult<object>(returnDate.ToString("G", CultureInfo.CurrentCulture));
         }
 

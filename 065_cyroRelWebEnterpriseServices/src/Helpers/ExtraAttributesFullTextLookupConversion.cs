@@ -223,7 +223,7 @@ public class ExtraAttributesFullTextLookupConversion : IExtraAttributesLookupFie
                 LookupValueDTO value = new()
                 {
                     Text = bucket.Value.ToString(),
-                    Count = bucket.Count
+                    Count = (int)bucket.Count
                 };
                 values.Add(item: value);
             }

@@ -3,7 +3,7 @@ using System.Diagnostics;
 using cyroRel.API;
 using cyroRel.API.Plugins;
 using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;
-using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl.GridEditorControl;
+using static cyroRel.Plugins.Classification.ExtraAttributes.EditorControl.GridEditorControl;
 using cyroRel.Plugins.Helpers;
 using cyroRel.Web.Domain;
 using cyroRel.Web.Domain.DTO;
@@ -146,7 +146,7 @@ public class ExtraAttributesGridConversion : IExtraAttributesSizeFieldConversion
                 // before the call throws; the error asks the client to drop its local storage.
                 if (sw.Elapsed.TotalMilliseconds > Timeout)
                 {
-                    throw new ApiException($"ExtraAttributesGridConversion.ConvertToDTOValue() of Grid \"{attributeDefinition.Name}\" exceeded {Timeout} ms... Aborting!", LoggingEvents.Timeout, HttpContextExtensions.ErrorCodes.Timeout, new
+                    throw new ApiException($"ExtraAttributesGridConversion.ConvertToDTOValue() of Grid \"{attributeDefinition.Name}\" exceeded {Timeout} ms... Aborting!", LoggingEvents.Timeout, cyroRel.Web.Domain.Extensions.HttpContextExtensions.ErrorCodes.Timeout, new
                     {
                         InvalidateLocalStorage = true,
                         Message = "$fetch.timeout",

@@ -2,6 +2,7 @@ using cyroRel.API;
 using cyroRel.Plugins.Classification.ExtraAttributes;
 using cyroRel.Plugins.Classification.ExtraAttributes.DataProvider;
 using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;
+using static cyroRel.Plugins.Classification.ExtraAttributes.EditorControl.LookupComboEditorControl;
 using cyroRel.Web.Domain;
 using cyroRel.Web.Domain.DTO;
 using cyroRel.Web.EnterpriseServices.Extensions;
@@ -85,7 +86,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
 
 			var result = await provider.Lookup_GetRowsFiltered(lookupConfig.RepositoryId, lookupOptions: searchOptions);
 
-			if (result.OperationResult == HierarchyProviderOperationResult.Failed)
+			if (result.OperationResult == HierarchyProviderOperationResult.Failure)
 			{
 				// A failure is logged and returns null, so the attribute shows no value rather
 				// than throwing.
@@ -280,7 +281,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
 				}
 			});
 
-			if (result.OperationResult == HierarchyProviderOperationResult.Failed)
+			if (result.OperationResult == HierarchyProviderOperationResult.Failure)
 			{
 				return null;
 			}
@@ -349,7 +350,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
 				}
 			});
 
-			if (result.OperationResult == HierarchyProviderOperationResult.Failed || result.Result == null)
+			if (result.OperationResult == HierarchyProviderOperationResult.Failure || result.Result == null)
 			{
 				return null;
 			}
@@ -443,7 +444,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
 
 			var result = await provider.Lookup_GetRowsFiltered(lookupConfig.RepositoryId, lookupOptions: lookupOptions);
 
-			if (result.OperationResult == HierarchyProviderOperationResult.Failed || result.Result == null)
+			if (result.OperationResult == HierarchyProviderOperationResult.Failure || result.Result == null)
 			{
 				return null;
 			}
@@ -527,7 +528,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
 
 				var result = await provider.Lookup_GetRowsFiltered(lookupConfig.RepositoryId, lookupOptions: lookupOptions);
 
-				if (result.OperationResult == HierarchyProviderOperationResult.Succeeded && result.Result != null)
+				if (result.OperationResult == HierarchyProviderOperationResult.Success && result.Result != null)
 				{
 					ILookupValue newValue = convertToDTO(lookupConfig, result.Result);
 

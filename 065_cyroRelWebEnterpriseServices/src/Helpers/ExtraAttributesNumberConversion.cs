@@ -2,7 +2,7 @@ using System.Globalization;
 using Infragistics.Controls.Editors;
 using Nornenia.Unify.Common;
 using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;
-using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl.NumberEditorControl;
+using static cyroRel.Plugins.Classification.ExtraAttributes.EditorControl.NumberEditorControl;
 using cyroRel.Web.Domain.Helpers;
 
 namespace cyroRel.Web.EnterpriseServices.Helpers;

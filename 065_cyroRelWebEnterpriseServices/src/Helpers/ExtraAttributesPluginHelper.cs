@@ -72,7 +72,7 @@ public class ExtraAttributesPluginHelper : IExtraAttributesPluginHelper
             // Blocks synchronously because constructors cannot await. If the lookup fails, it is
             // only logged and element stays null, so the plugin sees no selected folder.
             var taskResult = _provider.Element_GetAsync(doc.ItemUri).GetAwaiter().GetResult();
-            if (taskResult.OperationResult == HierarchyProviderOperationResult.Error)
+            if (taskResult.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 _logger.LogError(LoggingEvents.GetHierarchy, taskResult.Exception, "Could not get Element for docuri {uri}", doc.ItemUri);
             }
@@ -92,7 +92,7 @@ public class ExtraAttributesPluginHelper : IExtraAttributesPluginHelper
             SelectedDocuments = new List<HierarchyDocument>(),
             SelectedDocumentsItemUris = new List<string>(),
             SelectedDocumentFormat = elementFormat,
-            SelectedHierarchySiteType = HierarchySiteType.NONE
+            SelectedHierarchySiteType = HierarchySiteType.NotSet
         };
 
         if (element != null)
@@ -147,7 +147,8 @@ public class ExtraAttributesPluginHelper : IExtraAttributesPluginHelper
         if (editor != null)
         {
             // The editor receives a copy of the attribute list, not the caller's instance.
-            editor.Initialize(_provider, _fakeUiState, null, attributes.ToList(), _hierarchyItem);
+            // 035's editors take an IInitializeScope (provider, UI state, event aggregator, current item); the attribute list has no place in it
+            editor.Initialize(new InitializeScope(_provider, _fakeUiState, null) { CurrentHierarchyItem = _hierarchyItem });
         }
 
         return editor;

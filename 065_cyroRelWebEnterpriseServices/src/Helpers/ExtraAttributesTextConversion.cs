@@ -1,7 +1,7 @@
 using Infragistics.Controls.Editors;
 using Nornenia.Unify.Common;
 using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;
-using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl.TextEditorControl;
+using static cyroRel.Plugins.Classification.ExtraAttributes.EditorControl.TextEditorControl;
 using cyroRel.Web.Domain.Helpers;
 
 namespace cyroRel.Web.EnterpriseServices.Helpers;

@@ -25,7 +25,7 @@ public class ExtraAttributesValidationPluginHelper(IExtraAttributesPluginHelper 
         ArgumentNullException.ThrowIfNull(dto);
 
         var validationErrors = new Dictionary<string, string>();
-        var dictionary = ValuesConversion.ConvertFromDTO(dto.Values, FieldNamespace.Ea);
+        var dictionary = ValuesConversion.ConvertFromDTO(dto.Values, FieldNamespace.ea);
         if (dictionary.Count > 0)
         {
             foreach (var pair in dictionary)

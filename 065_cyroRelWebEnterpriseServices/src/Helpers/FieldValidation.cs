@@ -29,7 +29,7 @@ public class FieldValidation
         ArgumentNullException.ThrowIfNull(dto);
 
         var validationErrors = new Dictionary<string, string>();
-        var dictionary = ValuesConversion.ConvertFromDTO(dto.Values, FieldNamespace.Ip);
+        var dictionary = ValuesConversion.ConvertFromDTO(dto.Values, FieldNamespace.ip);
         if (dictionary.Count > 0)
         {
             foreach (var pair in dictionary)

@@ -2,6 +2,7 @@ using System;
 
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
+using FileSize = Nornenia.Unify.Common.Search.FileSize;
 
 using cyroRel.API;
 using cyroRel.Web.Domain;

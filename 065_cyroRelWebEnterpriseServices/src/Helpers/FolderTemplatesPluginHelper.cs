@@ -38,7 +38,7 @@ public class FolderTemplatesPluginHelper
         var result = await provider.GetFolderTemplates(filter);
         // The provider reports failures in the result instead of throwing, so its stored exception
         // is rethrown here.
-        if (result.OperationResult == HierarchyProviderOperationResult.Error)
+        if (result.OperationResult == HierarchyProviderOperationResult.Failure)
         {		
             throw result.Exception;
         }
@@ -71,7 +71,7 @@ public class FolderTemplatesPluginHelper
                                                                element.ElementType,
                                                                FolderTemplateReadBackSettings.Empty);
         var result = await provider.GetFolderTemplates(filter);
-        if (result.OperationResult == HierarchyProviderOperationResult.Error)
+        if (result.OperationResult == HierarchyProviderOperationResult.Failure)
         {		
             throw result.Exception;
         }

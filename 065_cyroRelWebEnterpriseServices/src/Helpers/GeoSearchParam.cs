@@ -21,7 +21,7 @@ public class GeoSearchParam : SearchParamConversionBase {
 		ArgumentNullException.ThrowIfNull(filter, nameof(filter));
 		// A filter with no operator is treated as a radius search, and this has to happen before
 		// the base conversion sees it.
-		if (filter.Op == SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.None)
+		if (filter.Op == SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.NotSet)
 			filter.Op = SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.GeoRadius;
 
 		var searchParam = base.CreateSearchParam(filter);

@@ -29,10 +29,10 @@ public static class ItemFields
     /// </summary>
     private static readonly Dictionary<CustomFormats, string> NumberCurrencyMasks = new()
     {
-        { CustomFormats.Number2Currency_EUR, "€ {double:-15.2:c}" },
-        { CustomFormats.Number2Currency_USD, "$ {double:-15.2:c}" },
-        { CustomFormats.Number3Currency_EUR, "€ {double:-15.3:c}" },
-        { CustomFormats.Number3Currency_USD, "$ {double:-15.3:c}" }
+        { CustomFormats.Number_CurrencyEuroTwoDecimal, "€ {double:-15.2:c}" },
+        { CustomFormats.Number_CurrencyDollarTwoDecimal, "$ {double:-15.2:c}" },
+        { CustomFormats.Number_CurrencyEuroThreeDecimal, "€ {double:-15.3:c}" },
+        { CustomFormats.Number_CurrencyDollarThreeDecimal, "$ {double:-15.3:c}" }
     };
 
     /// <summary>
@@ -60,7 +60,7 @@ public static class ItemFields
         var isDoc = item is HierarchyDocument;
         // Only keys in the IP namespace are handled here. Extra attributes go through
         // UpdateEAFields.
-        var ipFields = values.ConvertFromDTO(FieldNamespace.IP);
+        var ipFields = values.ConvertFromDTO(FieldNamespace.ip);
         if (ipFields.Count <= 0)
         {
             return item;
@@ -86,9 +86,9 @@ public static class ItemFields
                 {
                     viewSetting = isDoc
                         ? elementFormat.DocumentFieldViewSettings.FirstOrDefault(f =>
-                            f.Field == DocumentField.DOCUMENT_NAME)
+                            f.Field == DocumentField.DocumentName)
                         : elementFormat.ElementFieldViewSettings.FirstOrDefault(f =>
-                            f.Field == ElementField.ELEMENT_NAME);
+                            f.Field == ElementField.ElementName);
                 }
 
                 if (viewSetting == null)
@@ -101,10 +101,10 @@ public static class ItemFields
                 {
                     switch (viewSetting.Format)
                     {
-                        case CustomFormats.Number3Currency_USD:
-                        case CustomFormats.Number3Currency_EUR:
-                        case CustomFormats.Number2Currency_EUR:
-                        case CustomFormats.Number2Currency_USD:
+                        case CustomFormats.Number_CurrencyDollarThreeDecimal:
+                        case CustomFormats.Number_CurrencyEuroThreeDecimal:
+                        case CustomFormats.Number_CurrencyEuroTwoDecimal:
+                        case CustomFormats.Number_CurrencyDollarTwoDecimal:
                         {
                             // The mask and decimal.Parse both use the culture captured by the
                             // scope, so the mask's output parses in the same culture it was
@@ -163,13 +163,13 @@ public static class ItemFields
                             // expected to be a Base64 string, which is written to a temp file. The
                             // stored value becomes the loaded image, and the file path is kept in
                             // IMAGE_URL.
-                            if (viewSetting is ElementFieldViewSettings { Field: ElementField.IMAGE } )
+                            if (viewSetting is ElementFieldViewSettings { Field: ElementField.Image } )
                             {
-                                var elem = item as HierarchyElement;
+                                var element = item as HierarchyElement;
                                 var newPath = await Base64Image.SaveToFile(Path.GetTempPath(), val as string, cancellationToken);
                                 if (newPath != null)
                                 {
-                                    elem[ElementField.IMAGE_URL] = newPath;
+                                    element[ElementField.ImagePath] = newPath;
                                     val = Image.FromFile(newPath);
                                 }
                             }
@@ -198,7 +198,7 @@ public static class ItemFields
                     // Renaming a document with an existing WebDAV name either keeps that name or
                     // adds its extension when the new name has no dot. For example, "report" with
                     // WebDavName "a.pdf" becomes "report.pdf".
-                    if (newViewSetting.Field == DocumentField.DOCUMENT_NAME 
+                    if (newViewSetting.Field == DocumentField.DocumentName 
                         && !string.IsNullOrWhiteSpace(document.WebDavName))
                     {
                         if (keepOriginalFilename)
@@ -282,6 +282,6 @@ public static class ItemFields
     public static SummaryAttributeValueTextLinkDTO TextLinkToAttributeValue(string formattedString, bool? isIconLast = false, string icon = null)
     {
         return new SummaryAttributeValueTextLinkDTO(formattedString, null, null,
-            HierarchyProviderExtensions.IsLinkValueForDocument(formattedString), isIconLast, icon);
+            cyroRel.Web.EnterpriseServices.Extensions.HierarchyProviderExtensions.IsLinkValueForDocument(formattedString), isIconLast, icon);
     }
 }

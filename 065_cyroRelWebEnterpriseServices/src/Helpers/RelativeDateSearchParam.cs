@@ -2,6 +2,7 @@ using System;
 
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
+using RelativeDate = Nornenia.Unify.Common.Search.RelativeDate;
 
 using cyroRel.API;
 using cyroRel.Web.Domain;

@@ -5,6 +5,7 @@ using cyroRel.Web.Domain.DTO;
 using cyroRel.Web.EnterpriseServices.Extensions;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
+using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 
 
 namespace cyroRel.Web.EnterpriseServices.Helpers
@@ -107,7 +108,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
         Name = attribute.SearchFormAttributeType == SearchFormAttributeType.AttributeSearch ? attribute.FieldCommonName : "$SEARCHTEXT$",
         Id = attribute.Order,
         ValueType = attribute.FieldType.ToSearchValueTypeEnum().ToDto(),
-        Value = convertDefaultSearchAttribute(attribute.DefaultSearchAttributeString, attribute.FieldType, attribute.DefaultDisplayType),
+        Value = convertDefaultSearchAttribute([attribute.DefaultSearchAttributeString], attribute.FieldType, attribute.DefaultDisplayType),
         Op = attribute.DefaultDisplayType.ToDto(),
         Required = attribute.RequiredField,
         BoostLeafNode = attribute.BoostLeafNode,

@@ -185,7 +185,7 @@ public class SearchQueryConversion
                     ).ToList();
                 }
                 var aSfTask = await _provider.Search_ConvertUri(customFilterValues);
-                if (aSfTask.OperationResult == HierarchyProviderOperationResult.Failed)
+                if (aSfTask.OperationResult == HierarchyProviderOperationResult.Failure)
                 {
                     throw new ApiException(LoggingEvents.DocumentServicesError, aSfTask.Exception, string.Empty);
                 }

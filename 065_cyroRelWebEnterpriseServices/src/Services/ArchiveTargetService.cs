@@ -77,7 +77,7 @@ public class ArchiveTargetService : IArchiveTargetService
             if (archiveTarget.Uri?.StartsWith("nornenia-item://", StringComparison.OrdinalIgnoreCase) == true)
             {
                 var isFolderAllowedResult = await provider.U.Security_IsAllowedAsync(archiveTarget.Uri, FolderRights.Read);
-                if (isFolderAllowedResult.OperationResult == HierarchyProviderOperationResult.Error)
+                if (isFolderAllowedResult.OperationResult == HierarchyProviderOperationResult.Failure)
                 {
                    logger.LogError(LoggingEvents.Unexpected, isFolderAllowedResult.Exception, "Cannot isAllowed(Folder.Read) under " + archiveTarget.Uri);
                     continue;
@@ -90,7 +90,7 @@ public class ArchiveTargetService : IArchiveTargetService
                 }
 
                 var isDocumentAllowedResult = await provider.U.Security_IsAllowedAsync(archiveTarget.Uri, DocumentRights.Create);
-                if (isDocumentAllowedResult.OperationResult == HierarchyProviderOperationResult.Error)
+                if (isDocumentAllowedResult.OperationResult == HierarchyProviderOperationResult.Failure)
                 {
                    logger.LogError(LoggingEvents.Unexpected, isDocumentAllowedResult.Exception, "Cannot isAllowed(Document.Create) under " + archiveTarget.Uri);
                     continue;
@@ -129,7 +129,7 @@ public class ArchiveTargetService : IArchiveTargetService
                 // This branch also sets the site type and the folder image, so it runs only for
                 // item targets without a configured image.
                 var isAllowedItemResult = await provider.U.Security_IsAllowedAsync(archiveTarget.Uri, DocumentRights.Create);
-                if (isAllowedItemResult.OperationResult == HierarchyProviderOperationResult.Error)
+                if (isAllowedItemResult.OperationResult == HierarchyProviderOperationResult.Failure)
                 {
                    logger.LogError(LoggingEvents.Unexpected, isAllowedItemResult.Exception, "Cannot isAllowed(Document.Create) under " + archiveTarget.Uri);
                     continue;

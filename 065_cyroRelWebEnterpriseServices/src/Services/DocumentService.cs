@@ -144,9 +144,9 @@ public class DocumentService : IDocumentService
             AutoIdSource = autoIdGenerator.Source,
         };
         var t = await provider.U.DocTemplate_CreateDocumentAsync(createNewDocRequestDTO);
-        if (t.OperationResult != HierarchyProviderOperationResult.OK)
+        if (t.OperationResult != HierarchyProviderOperationResult.Success)
         {
-            logger.LogError(t.Exception, $"Could not {nameof(IDocumentProvider.DocTemplate_CreateDocument)}()");
+            logger.LogError(t.Exception, $"Could not {nameof(IDocTemplateProvider.DocTemplate_CreateDocumentAsync)}()");
             return false;
         }
         var documentTemplateCreationRequest = t.Result;
@@ -162,8 +162,8 @@ public class DocumentService : IDocumentService
         // matches the one the template was created with.
         await autoIdGenerator.Initialize(documentTemplateCreationRequest?.AutoId);
         var tempFileHandle = Path.GetTempFileName();
-        var downloadResult = await provider.U.DownloadFirstContentInfoTempFileAsync(documentTemplateCreationRequest.NorneniaFileHandle, tempFileHandle, cancellationToken: cancellationToken);
-        if (downloadResult.OperationResult != HierarchyProviderOperationResult.OK)
+        var downloadResult = await provider.U.DownloadFirstContentInfoTempFileAsync(documentTemplateCreationRequest.NorneniaFileHandle, tempFileHandle, fileSize: 0L, cancelToken: cancellationToken);
+        if (downloadResult.OperationResult != HierarchyProviderOperationResult.Success)
         {
             logger.LogError(downloadResult.Exception, "Could not download first content info of Document \"{targetDocumentName}\" created from DocTemplate \"{templateId}\"!", targetDocumentName, dto.TemplateId);
             throw new ApiException(LoggingEvents.ServerError, 500, "Error while fetching Document created from DocTemplate Document!");
@@ -182,7 +182,7 @@ public class DocumentService : IDocumentService
         {
             // The event goes to the target folder URI, with no parent. The new document's own URI
             // is not known at this point.
-            await sendEvent(dto.ItemUri, null, ServerEventItemType.Document, ServerEventActionType.Add);
+            await sendEvent(dto.ItemUri, null, ServerEventItemType.document, ServerEventActionType.add);
 
             // The counter is advanced only after the document exists, so a failed creation does
             // not use up a number.
@@ -193,7 +193,7 @@ public class DocumentService : IDocumentService
                 autoIdGenerator.NumberExtraField.Value++;
 
                 var resModifyElement = await provider.U.Element_ModifyAsync(autoIdGenerator.HierarchyElement);
-                if (resModifyElement.OperationResult == HierarchyProviderOperationResult.Error)
+                if (resModifyElement.OperationResult == HierarchyProviderOperationResult.Failure)
                 {
                     logger.LogError(resModifyElement.Exception, "Could not update autoid at {itemUri} named {numberExtraField}", autoIdGenerator.HierarchyElement.ItemUri, autoIdGenerator.Source.NumberExtraField);
                 }
@@ -236,13 +236,13 @@ public class DocumentService : IDocumentService
 
         logger.LogTrace("{ns}.{method} getting parent folder", nameof(DocumentService), nameof(CreateNewDoc));
         var folderTask = provider.U.Element_GetAsync(dto.ItemUri);
-        var elementFormatTask = provider.U.GetFormat((string)itemURI, isDoc: true);
+        var elementFormatTask = provider.U.GetFormat((string)itemURI);
         // Both lookups are independent, so they run in parallel. A folder error is checked only
         // after both have finished.
         await Task.WhenAll(elementFormatTask, folderTask);
         var folder = folderTask.Result;
         var elementFormat = elementFormatTask.Result;
-        if (folder.OperationResult == HierarchyProviderOperationResult.Error || folder.Result == null)
+        if (folder.OperationResult == HierarchyProviderOperationResult.Failure || folder.Result == null)
         {
             throw new ApiException(LoggingEvents.NotFound, folderTask.Exception, $"Could not get folder {dto.ItemUri}");
         }
@@ -325,7 +325,7 @@ public class DocumentService : IDocumentService
         logger.LogTrace("{ns}.{method} archiving", nameof(DocumentService), nameof(CreateNewDoc));
         var result = await provider.U.Document_CreateAsync(doc, localPath, element, false);
 
-        if (result.OperationResult == HierarchyProviderOperationResult.Error || result.Result == null)
+        if (result.OperationResult == HierarchyProviderOperationResult.Failure || result.Result == null)
         {
             // A null Result with a non-error status also ends up here, and result.Exception may
             // then be null.
@@ -346,7 +346,7 @@ public class DocumentService : IDocumentService
 
         await addToRecent(doc.ItemUri, doc.WebDavName);
 
-        await sendDocumentEvent(doc.ItemUri, ServerEventActionType.Add);
+        await sendDocumentEvent(doc.ItemUri, ServerEventActionType.add);
 
         return true;
     }
@@ -381,7 +381,7 @@ public class DocumentService : IDocumentService
         doc.WebDavName = await provider.U.CheckNameUniqueness(true, itemUri, fileName, false);
 
         var result = await provider.U.Document_ModifyContentAndAttributesAsync(doc, localPath);
-        if (result.OperationResult == HierarchyProviderOperationResult.Error)
+        if (result.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             throw result.Exception ?? new Exception("Unknown upload error!");
         }
@@ -389,7 +389,7 @@ public class DocumentService : IDocumentService
         // Cleared after a successful write, so the next GetDoc for this user reads the new state.
         provider.InvalidateDocCache(User, itemUri);
 
-        await sendDocumentEvent(itemUri, ServerEventActionType.Modify);
+        await sendDocumentEvent(itemUri, ServerEventActionType.modify);
 
         return true;
     }
@@ -408,7 +408,7 @@ public class DocumentService : IDocumentService
 
             // The link type matches the one TransferDoc uses when creating links.
             var linkResult = await provider.U.ItemLink_DeleteAsync((string)linkSourceItemUri, (string)linkTargetItemUri, ItemLinkType.Copy);
-            if (linkResult.OperationResult == HierarchyProviderOperationResult.Error)
+            if (linkResult.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 logger.LogError(LoggingEvents.DeletionNotPossible, linkResult.Exception, "Could not delete document link {itemUri}", itemUri);
                 return false;
@@ -420,14 +420,14 @@ public class DocumentService : IDocumentService
             {
                 itemUri
             });
-            if (result.OperationResult == HierarchyProviderOperationResult.Error)
+            if (result.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 logger.LogError(LoggingEvents.DeletionNotPossible, result.Exception, "Could not delete document {itemUri}", itemUri);
                 return false;
             }
         }
 
-        await sendDocumentEvent(itemUri, ServerEventActionType.Delete);
+        await sendDocumentEvent(itemUri, ServerEventActionType.delete);
         return true;
     }
 
@@ -437,7 +437,7 @@ public class DocumentService : IDocumentService
         {
             itemUri
         });
-        if (result.OperationResult == HierarchyProviderOperationResult.Error)
+        if (result.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             logger.LogError(LoggingEvents.DeletionNotPossible, result.Exception, "Could not definitely delete document {itemUri}", itemUri);
             return false;
@@ -458,7 +458,7 @@ public class DocumentService : IDocumentService
         }
 
         // The notification targets the recycle bin list, not the document's folder.
-        await sendEvent(itemUri, "recycleddocuments", ServerEventItemType.Document, ServerEventActionType.Modify);
+        await sendEvent(itemUri, "recycleddocuments", ServerEventItemType.document, ServerEventActionType.modify);
         return true;
     }
 
@@ -470,7 +470,7 @@ public class DocumentService : IDocumentService
         {
             request.ItemUri
         });
-        if (result.OperationResult == HierarchyProviderOperationResult.Error)
+        if (result.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             logger.LogError(LoggingEvents.DeletionNotPossible, result.Exception, "Could not restore document {request}", request);
             return false;
@@ -478,7 +478,7 @@ public class DocumentService : IDocumentService
 
         await sendDocumentEvent(request.ItemUri, ServerEventActionType.ReStore);
         // The restored item leaves the recycle bin, so that list is refreshed as well.
-        await sendEvent("recycleddocuments", null, ServerEventItemType.Document, ServerEventActionType.Modify);
+        await sendEvent("recycleddocuments", null, ServerEventItemType.document, ServerEventActionType.modify);
 
         return true;
     }
@@ -503,7 +503,7 @@ public class DocumentService : IDocumentService
         ArgumentNullException.ThrowIfNull(dto);
         logger.LogMethodTrace("{method} {@dto}", nameof(SaveDocForm), dto);
 
-        var elementFormatTask = provider.U.GetFormat(dto.ItemUri, isDoc: true);
+        var elementFormatTask = provider.U.GetFormat(dto.ItemUri);
         var docTask = provider.GetDoc(User, dto.ItemUri);
         await Task.WhenAll(elementFormatTask, docTask);
         var doc = docTask.Result;
@@ -553,7 +553,7 @@ public class DocumentService : IDocumentService
     {
         if (hasEa)
         {
-            logger.LogTrace("{ns}.{method} update EAFields (first round)", nameof(FolderService), nameof(SaveDocForm));
+            logger.LogTrace("{ns}.{method} update EAFields (first round)", nameof(DocumentService), nameof(SaveDocForm));
             await ItemFields.UpdateEAFields(provider.U, plugins, dto.Values, elementFormat, doc, false, cancellationToken);
         }
 
@@ -562,12 +562,12 @@ public class DocumentService : IDocumentService
 
         if (hasEa)
         {
-            logger.LogTrace("{ns}.{method} update EAFields (second round)", nameof(FolderService), nameof(SaveDocForm));
+            logger.LogTrace("{ns}.{method} update EAFields (second round)", nameof(DocumentService), nameof(SaveDocForm));
             await ItemFields.UpdateEAFields(provider.U, plugins, dto.Values, elementFormat, doc, true, cancellationToken);
         }
 
         var result = await provider.U.Document_ModifyAttributesAsync(doc);
-        if (result.OperationResult == HierarchyProviderOperationResult.Error)
+        if (result.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             return false;
         }
@@ -634,7 +634,7 @@ public class DocumentService : IDocumentService
     {
         logger.LogMethodTrace("{method} {itemUri}", nameof(getDocForm), itemUri);
 
-        var elementFormat = await provider.U.GetFormat(itemUri, isDoc: false);
+        var elementFormat = await provider.U.GetFormat(itemUri);
         if (elementFormat == null)
         {
             if (provider.U.IsMailbox(itemUri))
@@ -702,7 +702,7 @@ public class DocumentService : IDocumentService
 
         var mailTask = await provider.U.Document_GetMailBoxDocumentAsync(itemUri);
 
-        if (mailTask.OperationResult == HierarchyProviderOperationResult.Error)
+        if (mailTask.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             throw new ApiException(LoggingEvents.NotFound, mailTask.Exception, "Could not getMailBoxDocumentForm " + itemUri);
 
@@ -737,7 +737,7 @@ public class DocumentService : IDocumentService
 
         // A server error, a missing thumbnail and an empty one all return null instead of failing
         // the request.
-        if (thumbnailTask.OperationResult == HierarchyProviderOperationResult.Error || thumbnailTask.Result == null || thumbnailTask.Result.Length == 0)
+        if (thumbnailTask.OperationResult == HierarchyProviderOperationResult.Failure || thumbnailTask.Result == null || thumbnailTask.Result.Length == 0)
         {
             logger.LogWarning(LoggingEvents.NotFound, thumbnailTask.Exception, "Cannot download thumbnail for " + itemUri);
             return null;
@@ -751,7 +751,7 @@ public class DocumentService : IDocumentService
     public async Task<Stream> DocDownload(string itemUri, CancellationToken cancellationToken = default)
     {
         var result = await provider.U.Document_GetStreamAsync(itemUri, true);
-        if (result.OperationResult == HierarchyProviderOperationResult.Error)
+        if (result.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             throw new ApiException(LoggingEvents.NotFound, result.Exception, "Could not start download for " + itemUri);
         }
@@ -762,7 +762,7 @@ public class DocumentService : IDocumentService
     public async Task<Stream> DocDownloadPdf(string itemUri, CancellationToken cancellationToken = default)
     {
         var result = await ((cyroRel.API.HierarchyProvider)provider.U).Document_GetPdfStreamAsync(itemUri, true);
-        if (result.OperationResult == HierarchyProviderOperationResult.Error)
+        if (result.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             throw new ApiException(LoggingEvents.NotFound, result.Exception, "Could not start download for " + itemUri);
         }
@@ -777,12 +777,12 @@ public class DocumentService : IDocumentService
             throw new ApiException(LoggingEvents.InvalidInput, 400, "itemUri cannot be null!");
         }
         var historyTask = await provider.U.Document_GetVersionsAsync(itemUri);
-        if (historyTask.OperationResult == HierarchyProviderOperationResult.Error)
+        if (historyTask.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             throw new ApiException(LoggingEvents.NotFound, historyTask.Exception, "Could not get document versions for " + itemUri);
         }
 
-        var elementFormat = await provider.U.GetFormat(itemUri, isDoc: false);
+        var elementFormat = await provider.U.GetFormat(itemUri);
         var activities = new List<ActivityDTO>();
 
         HierarchyDocument? lastDoc = null;
@@ -792,7 +792,7 @@ public class DocumentService : IDocumentService
             cancellationToken.ThrowIfCancellationRequested();
             // A version whose modified date equals its creation date counts as the creation.
             var isCreation = doc.ModifiedDate == doc.CreationDate;
-            var type = isCreation ? ActivityType.Created : ActivityType.Modified;
+            var type = isCreation ? ActivityType.create : ActivityType.Modified;
             var activityFields = new List<ActivityFieldDTO>();
             // Versions are compared with the one before them in the returned order. An equal hash
             // means the content is unchanged, so the entry is reported as a metadata change and
@@ -861,7 +861,7 @@ public class DocumentService : IDocumentService
                 Date = lockInfo.LockedDateTime,
                 Id = int.MinValue,
                 ItemUri = httpContextAccessor.HttpContext.IsSecure() ? secureParamsHandler.EncryptItemUri(itemUri) : itemUri,
-                What = ActivityType.Locked,
+                What = ActivityType.locked,
                 On = CustomFormats.ShortDateTime.FormattedValue(lockInfo.LockedDateTime),
                 UserId = lockInfo.LockedById,
                 UserName = lockInfo.LockedByName,
@@ -900,7 +900,7 @@ public class DocumentService : IDocumentService
         // by.
         itemURI.RemoveShare();
         var archiveOptionsTask = await provider.U.GlobalSite_FindArchiveOptionsAsync(itemURI.GetUri(1));
-        if (archiveOptionsTask.OperationResult == HierarchyProviderOperationResult.Error)
+        if (archiveOptionsTask.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             logger.LogError(LoggingEvents.NotFound, archiveOptionsTask.Exception, "While trying to retrieve RetentionInfo");
             return null;
@@ -917,7 +917,7 @@ public class DocumentService : IDocumentService
         {
             return new RetentionInfoDTO
             {
-                Type = RetentionInfoDTO.StorageRetention.NoExpire,
+                Type = RetentionInfoDTO.StorageRetention.Forever,
                 Months = 0
             };
         }
@@ -978,7 +978,7 @@ public class DocumentService : IDocumentService
             throw new ApiException(LoggingEvents.InvalidInput, 400, "itemUri cannot be null!");
         }
         var versionsTask = await provider.U.Document_GetVersionsAsync(itemUri);
-        if (versionsTask.OperationResult == HierarchyProviderOperationResult.Error)
+        if (versionsTask.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             throw new ApiException(LoggingEvents.NotFound, versionsTask.Exception, "Could not get document versions for " + itemUri);
         }
@@ -994,12 +994,12 @@ public class DocumentService : IDocumentService
         }
 
         var delTask = await provider.U.Document_DeleteVersionsAsync(itemUri, allowedVersions);
-        if (delTask.OperationResult == HierarchyProviderOperationResult.Error)
+        if (delTask.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             throw new ApiException(LoggingEvents.DeletionNotPossible, delTask.Exception, $"Could not get delete version {version} for {itemUri}");
         }
 
-        await sendEvent(itemUri, itemUri.GetFolderItemUri(), ServerEventItemType.DocumentVersion, ServerEventActionType.Delete);
+        await sendEvent(itemUri, itemUri.GetFolderItemUri(), ServerEventItemType.DocumentVersion, ServerEventActionType.delete);
 
         // Success is reported only when the delete call returns a null result.
         return delTask.Result == null;
@@ -1019,12 +1019,12 @@ public class DocumentService : IDocumentService
             EidVersion = restoreDocRequest.Version
         };
         var restoreTask = await provider.U.Document_DocumentRestoreVersionAsync(itemURI);
-        if (restoreTask.OperationResult == HierarchyProviderOperationResult.Error)
+        if (restoreTask.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             throw new ApiException(LoggingEvents.ChangeNotPossible, restoreTask.Exception, $"Could not restore {itemURI}");
         }
 
-        await sendDocumentEvent(restoreDocRequest.ItemUri, ServerEventActionType.Modify);
+        await sendDocumentEvent(restoreDocRequest.ItemUri, ServerEventActionType.modify);
 
         return true;
     }
@@ -1034,13 +1034,13 @@ public class DocumentService : IDocumentService
     {
         logger.LogMethodTrace("{method} {itemUri}", nameof(GetRelatedDocs), itemUri);
         var relatedDocs = await provider.U.ItemLink_GetLinksFromSourceAsync(itemUri, null);
-        if (relatedDocs.OperationResult == HierarchyProviderOperationResult.Error)
+        if (relatedDocs.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             throw new ApiException(LoggingEvents.NotFound, relatedDocs.Exception, "Could not get related documents from " + itemUri);
         }
 
         var relatedDocsTo = await provider.U.ItemLink_GetLinksToTargetAsync(itemUri, null);
-        if (relatedDocsTo.OperationResult == HierarchyProviderOperationResult.Error)
+        if (relatedDocsTo.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             throw new ApiException(LoggingEvents.NotFound, relatedDocsTo.Exception, "Could not get related documents to " + itemUri);
         }
@@ -1064,7 +1064,7 @@ public class DocumentService : IDocumentService
         // The lock request is logged at information level before the server call.
         logger.LogInformation(LoggingEvents.NotFound, "Lock {itemUri}", lockRequest.ItemUri);
         var lockTask = await provider.U.Document_LockAsync(lockRequest.ItemUri, null);
-        if (lockTask.OperationResult == HierarchyProviderOperationResult.Error)
+        if (lockTask.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             logger.LogWarning(LoggingEvents.NotFound, lockTask.Exception, "Cannot lock {itemUri}", lockRequest.ItemUri);
             return false;
@@ -1072,7 +1072,7 @@ public class DocumentService : IDocumentService
 
         provider.InvalidateDocCache(User, lockRequest.ItemUri);
 
-        await sendDocumentEvent(lockRequest.ItemUri, ServerEventActionType.Modify);
+        await sendDocumentEvent(lockRequest.ItemUri, ServerEventActionType.modify);
 
         return true;
     }
@@ -1082,7 +1082,7 @@ public class DocumentService : IDocumentService
     {
         logger.LogMethodTrace("{method} {itemUri}", nameof(Unlock), itemUri);
         var lockTask = await provider.U.Document_UnlockAsync(itemUri);
-        if (lockTask.OperationResult == HierarchyProviderOperationResult.Error)
+        if (lockTask.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             logger.LogWarning(LoggingEvents.NotFound, lockTask.Exception, "Cannot unlock {itemUri}", itemUri);
             return false;
@@ -1102,7 +1102,7 @@ public class DocumentService : IDocumentService
         logger.LogMethodTrace("{method} {itemUri}", nameof(GetWebDavHttpLink), itemUri);
 
         var webDavRootTask = await provider.U.Document_GetWebDavHttpUrlAsync(itemUri);
-        if (webDavRootTask.OperationResult == HierarchyProviderOperationResult.Error)
+        if (webDavRootTask.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             logger.LogError(LoggingEvents.NotFound, webDavRootTask.Exception, "Could not get WebDavHttpLink for {itemUri}", itemUri);
             return null!;
@@ -1128,7 +1128,7 @@ public class DocumentService : IDocumentService
     public async Task<string[]> GetCloudInfo(string itemUri, string webDavName, CancellationToken cancellationToken = default)
     {
         var cloudInfoTask = await provider.U.Document_GetCloudInfoAsync(itemUri);
-        if (cloudInfoTask.OperationResult == HierarchyProviderOperationResult.Error)
+        if (cloudInfoTask.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             logger.LogError(LoggingEvents.NotFound, cloudInfoTask.Exception, "Could not get CloudInfo for {itemUri}", itemUri);
             return Array.Empty<string>();
@@ -1148,7 +1148,7 @@ public class DocumentService : IDocumentService
     private async Task addToRecent(string itemUri, string webDavName = "N/A")
     {
         var addRecentTask = await provider.U.ElementLink_AddRecentAsync(itemUri, webDavName);
-        if (addRecentTask.OperationResult == HierarchyProviderOperationResult.Error)
+        if (addRecentTask.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             logger.LogError(LoggingEvents.ServerError, addRecentTask.Exception, "Error: Cannot add recent for {itemUri}", itemUri);
         }
@@ -1191,7 +1191,7 @@ public class DocumentService : IDocumentService
         // target. Both are sent for every transfer type, including Copy and Link.
         await notificationService.SendAsync(new ServerEventMessageDTO()
             {
-                Item = ServerEventItemType.Document,
+                Item = ServerEventItemType.document,
                 Action = ServerEventActionType.ReStore,
                 Data = new ServerEventItemUriDataDTO(
                     provider.U.GetCurrentUserIdSync().Value,
@@ -1200,8 +1200,8 @@ public class DocumentService : IDocumentService
             },
             new ServerEventMessageDTO()
             {
-                Item = ServerEventItemType.Document,
-                Action = ServerEventActionType.Add,
+                Item = ServerEventItemType.document,
+                Action = ServerEventActionType.add,
                 Data = new ServerEventItemUriDataDTO(
                     provider.U.GetCurrentUserIdSync().Value,
                     httpContextAccessor.HttpContext.SecureItemUri(secureParamsHandler, targetItemUri),
@@ -1209,7 +1209,7 @@ public class DocumentService : IDocumentService
             }
         );
 
-        return status == HierarchyProviderOperationResult.OK;
+        return status == HierarchyProviderOperationResult.Success;
     }
 
     /// <summary>
@@ -1218,7 +1218,7 @@ public class DocumentService : IDocumentService
     private async Task sendDocumentEvent(string itemUri, ServerEventActionType actionType)
     {
         var folderItemUri = await GetFolderItemUri(itemUri);
-        await sendEvent(itemUri, folderItemUri, ServerEventItemType.Document, actionType);
+        await sendEvent(itemUri, folderItemUri, ServerEventItemType.document, actionType);
     }
 
     private async Task sendEvent(string itemUri, string? parentItemUri, ServerEventItemType itemType, ServerEventActionType actionType)

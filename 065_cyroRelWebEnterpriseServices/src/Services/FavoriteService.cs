@@ -31,7 +31,7 @@ public class FavoriteService : IFavoriteService
         var result = await _provider.U.ElementLink_GetFavoriteItemUrisAsync();
 
         // Only the Error status throws. Any other status returns the provider's list as it is.
-        if (result.OperationResult == HierarchyProviderOperationResult.Error)
+        if (result.OperationResult == HierarchyProviderOperationResult.Failure)
             throw new ApiException(LoggingEvents.OperationFailed, result.Exception, "Could not GetFavorites");
 
         return result.Result;
@@ -49,7 +49,7 @@ public class FavoriteService : IFavoriteService
         {
             var favTask = await _provider.U.ElementLink_AddFavoriteAsync(dto.ItemUri, dto.Name);
 
-            if (favTask.OperationResult == HierarchyProviderOperationResult.Error)
+            if (favTask.OperationResult == HierarchyProviderOperationResult.Failure)
                 throw new ApiException(LoggingEvents.OperationFailed, favTask.Exception, "Could not AddFavorite " + dto.ToStringEx());
 
             // Clients are notified only when the provider reports that it added the item, so a
@@ -82,7 +82,7 @@ public class FavoriteService : IFavoriteService
             _logger.LogMethodTrace("{method} {linkId}", nameof(DelFavorite), linkId);
 
             var favTask = await _provider.U.ElementLink_RemoveSearchTermFromFavoritesAsync(linkId.Value);
-            if (favTask.OperationResult == HierarchyProviderOperationResult.Error)
+            if (favTask.OperationResult == HierarchyProviderOperationResult.Failure)
                 throw new ApiException(LoggingEvents.OperationFailed, favTask.Exception, $"Could not RemoveSearchTermFromFavorites {linkId}");
 
             await _notificationService.SendAsync(
@@ -96,7 +96,7 @@ public class FavoriteService : IFavoriteService
 
             // Success here means the Confirmed status, not a Result flag. The notification above
             // is sent on every non-error outcome, even when nothing was removed.
-            return favTask.OperationResult == HierarchyProviderOperationResult.Confirmed;
+            return favTask.OperationResult == HierarchyProviderOperationResult.Success;
         }
         //Иначе, если значение uri не пусто, удаляем по нему
         else if (!string.IsNullOrWhiteSpace(itemUri))
@@ -104,7 +104,7 @@ public class FavoriteService : IFavoriteService
             _logger.LogMethodTrace("{method} {itemUri}", nameof(DelFavorite), itemUri);
 
             var favTask = await _provider.U.ElementLink_RemoveFavoriteAsync(itemUri);
-            if (favTask.OperationResult == HierarchyProviderOperationResult.Error)
+            if (favTask.OperationResult == HierarchyProviderOperationResult.Failure)
                 throw new ApiException(LoggingEvents.OperationFailed, favTask.Exception, "Could not RemoveFavorite " + itemUri);
 
             // As with adding, the notification goes out only when the provider reports a removal.

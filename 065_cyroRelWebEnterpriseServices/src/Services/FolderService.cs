@@ -190,7 +190,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             };
 
             var result = await provider.U.Search_FreeTextAsync(searchQuery);
-            if (result.OperationResult == HierarchyProviderOperationResult.FAIL)
+            if (result.OperationResult == HierarchyProviderOperationResult.Failure)
                 throw new ApiException(LoggingEvents.Search, result.Exception, "Could not SearchFolderTree");
 
             logger.LogInformation(LoggingEvents.Search, "SearchFolderTree found {TotalCount} items in {TotalTime}ms (returning only {LimitCount} rows)",
@@ -285,7 +285,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
                     index = await provider.U.ElementList().GetPositionForSelectAsync(pageRequest, s);
 
-                    if (index.OperationResult == HierarchyProviderOperationResult.OK)
+                    if (index.OperationResult == HierarchyProviderOperationResult.Success)
                     {
                         // Converts the selected item's position into a zero-based page; this
                         // assumes the position is one-based. With a page size of 20, position 1
@@ -301,7 +301,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
             var result = await provider.U.TreeItem_GetChildsAsync(pageRequest);
 
-            if (result.OperationResult == HierarchyProviderOperationResult.FAIL)
+            if (result.OperationResult == HierarchyProviderOperationResult.Failure)
                 throw new ApiException(LoggingEvents.HttpGet, result.Exception, "Could not GetFolderTree {itemUri}", itemUri);
 
             cancellationToken.ThrowIfCancellationRequested();
@@ -335,7 +335,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
             var itemUri = pageRequest.Uri.ToString();
             var resultCount = await provider.U.ElementList().GetCountAsync(pageRequest.Uri.ToString(), pageRequest.Filter);
-            if (resultCount.OperationResult == HierarchyProviderOperationResult.FAIL)
+            if (resultCount.OperationResult == HierarchyProviderOperationResult.Failure)
                 throw new ApiException("Cannot calculate total count for " + itemUri);
 
             // The shared-site and recycle-bin roots get one extra entry on top of the provider
@@ -393,7 +393,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 var unlinkResult = await provider.U.ItemLink_DeleteAsync((string)targetUri,
                     itemURI.Parent.ToString(),
                     ItemLinkType.COPY);
-                if (unlinkResult.OperationResult == HierarchyProviderOperationResult.FAIL)
+                if (unlinkResult.OperationResult == HierarchyProviderOperationResult.Failure)
                 {
                     logger.LogError(LoggingEvents.Delete,
                         unlinkResult.Exception, "Could not delete folder link {itemUri}", itemUri);
@@ -403,7 +403,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             else
             {
                 var deleteRes = await provider.U.Element_DeleteAsync(itemUri);
-                if (deleteRes.OperationResult == HierarchyProviderOperationResult.FAIL)
+                if (deleteRes.OperationResult == HierarchyProviderOperationResult.Failure)
                 {
                     logger.LogError(LoggingEvents.Delete,
                         deleteRes.Exception, "Could not delete folder {itemUri}", itemUri);
@@ -433,7 +433,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             // Only marks the folder for definite deletion. The notification names the recycle bin
             // as the parent, so clients that show the bin refresh it.
             var deleteDefiniteRes = await provider.U.MarkItemForDeleteDefiniteAsync(itemUri);
-            if (deleteDefiniteRes.OperationResult == HierarchyProviderOperationResult.FAIL)
+            if (deleteDefiniteRes.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 logger.LogError(LoggingEvents.Delete,
                     deleteDefiniteRes.Exception, "Could not mark folder for definite deletion {itemUri}", itemUri);
@@ -459,7 +459,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             ArgumentNullException.ThrowIfNull(request, nameof(request));
 
             var undeleteResult = await provider.U.DocumentFolder_UnDeleteElementAsync(request.ItemUri);
-            if (undeleteResult.OperationResult == HierarchyProviderOperationResult.FAIL)
+            if (undeleteResult.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 logger.LogError(LoggingEvents.Delete,
                     undeleteResult.Exception, "Could not restore folder {request}", request);
@@ -736,7 +736,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             // methods.
             var result = await provider.U.Element_ModifyAsync(folder);
 
-            if (result.OperationResult == HierarchyProviderOperationResult.FAIL)
+            if (result.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 throw new ApiException(LoggingEvents.HttpPost, result.Exception, $"Cannot save {dto.ItemUri}");
             }
@@ -846,7 +846,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             }
 
             var elementFormatResult = await provider.U.ElementFormat_GetByIdAsync(folder.FormatId);
-            if (elementFormatResult.OperationResult == HierarchyProviderOperationResult.FAIL)
+            if (elementFormatResult.OperationResult == HierarchyProviderOperationResult.Failure)
                 throw new ApiException(LoggingEvents.HttpGet, StatusCodes.Status404NotFound, $"FormatId {folder.FormatId} not found!");
 
             var elementFormat = elementFormatResult.Result;
@@ -1017,7 +1017,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             if (!memoryCache.TryGetValue($"schema_{itemUri}", out DocListSchema? schema))
             {
                 var schemaResult = await provider.U.DocList.GetSchemaAsync(itemUri);
-                if (schemaResult.OperationResult == HierarchyProviderOperationResult.FAIL)
+                if (schemaResult.OperationResult == HierarchyProviderOperationResult.Failure)
                 {
                     throw new ApiException(LoggingEvents.HttpGet, schemaResult.Exception, "Could not DocList_GetSchema " + itemUri);
                 }
@@ -1096,7 +1096,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             {
                 var docTask =  await provider.U.Document_GetByItemUriAsync((string)itemURI);
 
-                if (docTask.OperationResult == HierarchyProviderOperationResult.FAIL)
+                if (docTask.OperationResult == HierarchyProviderOperationResult.Failure)
                     throw new ApiException(LoggingEvents.HttpGet, docTask.Exception, "Document not found: " + itemURI);
 
                 doc = docTask.Result;
@@ -1189,7 +1189,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
             var filter = DocListFilterConversion.ConvertFilters(schema, dto.Filters)?.ToList();
             var countResult = await provider.U.DocList.GetCountAsync(dto.ItemUri, filter);
-            if (countResult.OperationResult == HierarchyProviderOperationResult.FAIL)
+            if (countResult.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 throw new ApiException(LoggingEvents.HttpGet, countResult.Exception, "GetFolderDocsCount " + dto.ItemUri + ", dto: " + dto.ToStringEx());
             }
@@ -1534,7 +1534,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
             if (pageNum >= 0)
             {
-                if (pagewithrows.OperationResult == HierarchyProviderOperationResult.FAIL)
+                if (pagewithrows.OperationResult == HierarchyProviderOperationResult.Failure)
                 {
                     throw new ApiException(LoggingEvents.HttpGet, pagewithrows.Exception, "Cannot GetFolderDocs for " + itemUri);
                 }
@@ -1692,7 +1692,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                formatId
            );
 
-            if (result.OperationResult == HierarchyProviderOperationResult.FAIL)
+            if (result.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 throw new ApiException(LoggingEvents.HttpGet, result.Exception,
                     $"Error while fetching cascading setting {SettingsName.ADA_DOCLIST_PAGENATION} for {itemUri}, formatId: {formatId}");
@@ -1753,7 +1753,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
         private async Task addToRecent(string itemUri, string webDavName = "N/A")
         {
             var result = await provider.U.ElementLink_AddRecentAsync(itemUri, webDavName);
-            if (result.OperationResult == HierarchyProviderOperationResult.FAIL)
+            if (result.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 logger.LogError(LoggingEvents.HttpPatch, result.Exception, "while adding a recent for {itemUri}", itemUri);
                 return;
@@ -1784,7 +1784,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             logger.LogInformation(LoggingEvents.HttpGet, $"TransferFolder {{transferType}} from {{itemUri}} to {{targetItemUri}}",
                     transferRequest.Type, transferRequest.ItemUri, targetItemUri);
 
-            var status = HierarchyProviderOperationResult.FAIL;
+            var status = HierarchyProviderOperationResult.Failure;
             Exception? ex = null;
 
             switch (transferRequest.Type)
@@ -1795,7 +1795,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                     // Gets all information about the source folder.
                     var sourceElementTask = await provider.U.Element_GetAsync(transferRequest.ItemUri);
                     // A missing source element counts as a failure, like a failed call.
-                    if (sourceElementTask.OperationResult == HierarchyProviderOperationResult.FAIL || sourceElementTask.Result == default)
+                    if (sourceElementTask.OperationResult == HierarchyProviderOperationResult.Failure || sourceElementTask.Result == default)
                     {
                         ex = sourceElementTask.Exception ?? new Exception("Empty response, while fetching source folder " + transferRequest.ItemUri);
                         break;
@@ -1803,7 +1803,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
                     // Gets all information about the desired target folder ('targetItemUri' parameter).
                     var targetElementTask = await provider.U.Element_GetAsync(targetItemUri);
-                    if (targetElementTask.OperationResult == HierarchyProviderOperationResult.FAIL || targetElementTask.Result == default)
+                    if (targetElementTask.OperationResult == HierarchyProviderOperationResult.Failure || targetElementTask.Result == default)
                     {
                         ex = targetElementTask.Exception ?? new Exception("Empty response, while fetching target folder " + targetItemUri);
                         break;
@@ -1861,7 +1861,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 }
             );
             // A successful link or move returns true; otherwise ex would already have thrown.
-            return status == HierarchyProviderOperationResult.OK;
+            return status == HierarchyProviderOperationResult.Success;
         }
 
         /// <summary>
@@ -1879,7 +1879,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
                 var levelCount = await provider.U.Element_GetLevelCountAsync(source.ItemUri);
 
-                if (levelCount.OperationResult == HierarchyProviderOperationResult.FAIL)
+                if (levelCount.OperationResult == HierarchyProviderOperationResult.Failure)
                     throw levelCount.Exception ?? new Exception($"Cannot check level count of {source.ItemUri}");
 
                 // Source subtree depth plus target depth, e.g. a 3-level subtree under a level-8

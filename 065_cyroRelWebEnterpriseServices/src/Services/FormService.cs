@@ -73,7 +73,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 var recentResult = await provider.U.ElementLink_AddRecentAsync(itemUri, result?.Name ?? "N/A");
                 // A failure to record the recent item is only logged. The form is still returned
                 // to the caller.
-                if (recentResult.OperationResult == cyroRel.API.HierarchyProviderOperationResult.Failed)
+                if (recentResult.OperationResult == cyroRel.API.HierarchyProviderOperationResult.Failure)
                 {
                     logger.LogError(LoggingEvents.GetForm, recentResult.Exception, "while adding a recent for {itemUri}", itemUri);
                 }
@@ -82,8 +82,8 @@ namespace cyroRel.Web.EnterpriseServices.Services
                     // ok, we made it -- send events that this thing is present!
                     await this.notificationService.SendAsync(new ServerEventMessageDTO
                     {
-                        Item = await provider.U.IsDoc(itemUri) ? ServerEventItemType.Document : ServerEventItemType.Element,
-                        Action = ServerEventActionType.Added,
+                        Item = await provider.U.IsDoc(itemUri) ? ServerEventItemType.document : ServerEventItemType.Element,
+                        Action = ServerEventActionType.add,
                         Data = new ServerEventItemUriDataDTO(provider.U.GetCurrentUserIdSync().Value, httpContextAccessor.HttpContext.SecureItemUri(secureParamsHandler, itemUri))
                     });
                 }
@@ -146,14 +146,14 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
             switch (lookupDependenciesRequestDTO.LookupType)
             {
-                case LookupTypeDTO.Lookup:
+                case LookupTypeDTO.ea_lookup:
                     // The helper and config may be null when the format has no enabled plugin, so
                     // null-conditional access passes nulls to the converter.
                     lookupConverter = new ExtraAttributesLookupConversion(provider.U, extraAttributesPluginHelper?.UIStateInstance, extraAttributesPluginHelper?.GetConfig(plugin)?.Attributes);
                     break;
-                case LookupTypeDTO.FullText:
-                case LookupTypeDTO.SF:
-                case LookupTypeDTO.IP:
+                case LookupTypeDTO.ea_ftlookup:
+                case LookupTypeDTO.sf_ftlookup:
+                case LookupTypeDTO.ip:
                     // These lookup types have no dependency support and are rejected instead of
                     // returning null.
                     throw new NotImplementedException("Not implemented");
@@ -174,14 +174,14 @@ namespace cyroRel.Web.EnterpriseServices.Services
             logger.LogInformation(LoggingEvents.GetLookupValues, "GetLookupValues {formatId}", lookupValuesRequestDTO.FormatId);
             switch (lookupValuesRequestDTO.LookupType)
             {
-                case LookupTypeDTO.IP:
+                case LookupTypeDTO.ip:
                     // Keyword must not be null, because Trim is called on it for every lookup
                     // type.
                     return await getIPLookupValues(lookupValuesRequestDTO.Keyword.Trim(), lookupValuesRequestDTO.PageNum, lookupValuesRequestDTO.IsDoc, lookupValuesRequestDTO.FormatId, lookupValuesRequestDTO.Name, cancellationToken);
-                case LookupTypeDTO.Lookup:
-                case LookupTypeDTO.FullText:
+                case LookupTypeDTO.ea_lookup:
+                case LookupTypeDTO.ea_ftlookup:
                     return await getEALookupValues(lookupValuesRequestDTO.Keyword.Trim(), lookupValuesRequestDTO.PageNum, lookupValuesRequestDTO.IsDoc, lookupValuesRequestDTO.FormatId, lookupValuesRequestDTO.Name, lookupValuesRequestDTO.LookupType, lookupValuesRequestDTO.Filters, otherValues: lookupValuesRequestDTO.Values, cancellationToken);
-                case LookupTypeDTO.SF:
+                case LookupTypeDTO.sf_ftlookup:
                     return await getSFLookupValues(lookupValuesRequestDTO.Keyword.Trim(), lookupValuesRequestDTO.PageNum, lookupValuesRequestDTO.Name, lookupValuesRequestDTO.Id, lookupValuesRequestDTO.Filters, lookupValuesRequestDTO.ItemUri);
             }
 
@@ -210,10 +210,10 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
                 switch (lookupType)
                 {
-                    case LookupTypeDTO.Lookup:
+                    case LookupTypeDTO.ea_lookup:
                         lookupConverter = new ExtraAttributesLookupConversion(provider.U, extraAttributesPluginHelper.UIStateInstance, extraAttributesPluginHelper.GetConfig(plugin).Attributes);
                         break;
-                    case LookupTypeDTO.FullText:
+                    case LookupTypeDTO.ea_ftlookup:
                         lookupConverter = new ExtraAttributesFullTextLookupConversion(provider.U, extraAttributesPluginHelper.UIStateInstance, extraAttributesPluginHelper.GetConfig(plugin).Attributes);
                         break;
                 }
@@ -290,7 +290,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                         });
 
                 // A failed lookup query gives null instead of throwing.
-                if (lookupResult.OperationResult == cyroRel.API.HierarchyProviderOperationResult.Failed)
+                if (lookupResult.OperationResult == cyroRel.API.HierarchyProviderOperationResult.Failure)
                 {
                     return null;
                 }
@@ -372,7 +372,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             // Only Contains is kept as it is. Every other operator, including Equals-style ones,
             // becomes BeginsWith for the suggestion search.
             ourFilter.Op = ourFilter.Op == SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Contains ?
-                SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Contains : SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.BeginsWith;
+                SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Contains : SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.StartsWith;
             
             // lets first assemble the search query
             var sc = new SearchQueryConversion(provider.U);

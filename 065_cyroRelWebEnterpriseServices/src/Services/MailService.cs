@@ -58,12 +58,12 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 false);
 
             // Error throws; any other non-Ok result falls through and returns false.
-            if (result.OperationResult == HierarchyProviderOperationResult.Error)
+            if (result.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 throw new Domain.ApiException(LoggingEvents.DataProviderCallFail, result.Exception, "Could not SendNotification " + dto.ToStringEx());
             }
 
-            return result.OperationResult == HierarchyProviderOperationResult.Ok;
+            return result.OperationResult == HierarchyProviderOperationResult.Success;
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                     // Checks run one by one; a provider Error counts as a denial and returns false
                     // instead of throwing, unlike the send step below.
                     var security = await _provider.U.Security_IsAllowedAsync(itemUri, DocumentRights.Read);
-                    if (security.OperationResult == HierarchyProviderOperationResult.Error || !security.Result)
+                    if (security.OperationResult == HierarchyProviderOperationResult.Failure || !security.Result)
                     {
                         _logger.LogWarning("User is not allowed to send document itemUri={itemUri}", itemUri);
                         return false;
@@ -101,12 +101,12 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 dto.ItemUris?.ToArray() ?? Array.Empty<string>(),
                 dto.SendPdf);
 
-            if (result.OperationResult == HierarchyProviderOperationResult.Error)
+            if (result.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 throw new Domain.ApiException(LoggingEvents.DataProviderCallFail, result.Exception, "Could not SendDocuments " + dto.ToStringEx());
             }
 
-            return result.OperationResult == HierarchyProviderOperationResult.Ok;
+            return result.OperationResult == HierarchyProviderOperationResult.Success;
         }
 
         #endregion

@@ -58,7 +58,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             _logger.LogMethodTrace("{method} {@dto}", nameof(GetNote), itemUri, noteId);
 
             var result = await _provider.U.ItemNotes_ReadAsync(itemUri, noteId);
-            if (result.OperationResult == HierarchyProviderOperationResult.Error)
+            if (result.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 throw new Domain.ApiException(LoggingEvents.DataProviderCallFail, result.Exception, $"Could not read itemNote {noteId} for {itemUri}");
             }
@@ -75,7 +75,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
             // The note is stamped with the current principal before it is handed to the provider.
             var addTask = await _provider.U.ItemNotes_CreateAsync(dto.ItemUri, dto.ToUserNote(await _principalService.GetPrincipal(cancellationToken: cancellationToken)));
-            if (addTask.OperationResult == HierarchyProviderOperationResult.Error)
+            if (addTask.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 throw new Domain.ApiException(LoggingEvents.ItemNoteCreateFail, addTask.Exception, "Could not create new itemNote for " + dto.ItemUri);
             }
@@ -95,7 +95,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
             // Like AddNote, the current principal is written into the modified note.
             var updateTask = await _provider.U.ItemNotes_ModifyAsync(dto.ItemUri, dto.ToUserNote(await _principalService.GetPrincipal(cancellationToken: cancellationToken)));
-            if (updateTask.OperationResult == HierarchyProviderOperationResult.Error)
+            if (updateTask.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 throw new Domain.ApiException(LoggingEvents.ItemNoteUpdateFail, updateTask.Exception, $"Could not update itemNote {dto.Id} for {dto.ItemUri}");
             }
@@ -114,7 +114,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             _logger.LogMethodTrace("{method} {itemUri} {noteId}", nameof(DeleteNote), itemUri, noteId);
 
             var deleteTask = await _provider.U.ItemNotes_DeleteAsync(itemUri, noteId);
-            if (deleteTask.OperationResult == HierarchyProviderOperationResult.Error)
+            if (deleteTask.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 throw new Domain.ApiException(LoggingEvents.ItemNoteDeleteFail, deleteTask.Exception, $"Could not delete itemNote {noteId} for {itemUri}");
             }
@@ -130,7 +130,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
         {
             // A null note id asks the provider for all notes of the item.
             var result = await _provider.U.ItemNotes_ReadAsync(itemUri, default(long?));
-            if (result.OperationResult == HierarchyProviderOperationResult.Error)
+            if (result.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 throw new Domain.ApiException(LoggingEvents.DataProviderCallFail, result.Exception, "Could not get itemNotes for " + itemUri);
             }

@@ -109,7 +109,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
             var hierarchyProviderResult = await ((IUserGroupProvider)provider.U).UserGroup_ListAsync(new PrincipalSearchOptions
             {
-                DeletedStates = [UserDeletionState.CS_NOT_DELETED],
+                DeletedStates = [UserDeletionState.Active],
                 IDs = [userId],
                 IncludeUsers = true
             });
@@ -125,7 +125,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
         {
             var hierarchyProviderResult = await ((IUserGroupProvider)provider.U).UserGroup_ListAsync(new PrincipalSearchOptions
             {
-                DeletedStates = [UserDeletionState.CS_NOT_DELETED],
+                DeletedStates = [UserDeletionState.Active],
                 SearchCriteria = $"%{searchCriteria}%",
                 IncludeUsers = true,
                 SearchScope = [scope]
@@ -151,7 +151,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                     // Every group is checked one at a time, and the first failed or negative check
                     // returns false without checking the rest.
                     var hierarchyProviderResult = await ((IUserGroupProvider)userProvider).UserGroup_IsUserInGroup((await userProvider.GetCurrentUserId()).Value, groupId);
-                    if (hierarchyProviderResult.OperationResult == HierarchyProviderOperationResult.Failed)
+                    if (hierarchyProviderResult.OperationResult == HierarchyProviderOperationResult.Failure)
                     {
                         return false;
                     }

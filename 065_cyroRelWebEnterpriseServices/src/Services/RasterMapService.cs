@@ -180,7 +180,7 @@ namespace cyroRel.Web.EnterpriseServices.Services {
 
             _logger.LogTrace("Downloading raster image to convert from {imageItemUri}", newLayer.ItemUri);
             var downloadResult = await provider[user].Document_DownloadAsync(newLayer.ItemUri, Path.Combine(rasterDir, imageDoc.WebDavName), cancellationToken, null, true);
-            if(downloadResult.OperationResult == HierarchyProviderOperationResult.Fail) {
+            if(downloadResult.OperationResult == HierarchyProviderOperationResult.Failure) {
                 throw new ApiException(downloadResult.Exception, LoggingEvents.DownloadContent);
             }
 

@@ -130,7 +130,7 @@ public partial class SearchService : ISearchService
 	{
 		logger.LogInformation(LoggingEvents.GENERAL_SEARCH, "{ns}", nameof(GetSearchFormList));
 		var searchFormsTask = await provider.U.Search_ListFormsInfoAsync();
-		if (searchFormsTask.OperationResult == HierarchyProviderOperationResult.OPERATION_ERROR)
+		if (searchFormsTask.OperationResult == HierarchyProviderOperationResult.Failure)
 		{
 			throw new ApiException(LoggingEvents.GENERAL_SEARCH, searchFormsTask.Exception, "Cannot retrieve list of search forms");
 		}
@@ -166,7 +166,7 @@ public partial class SearchService : ISearchService
 			return null;
 		}
 		var searchFormTask = await provider.U.Search_GetFormAsync(searchFormId);
-		if (searchFormTask.OperationResult == HierarchyProviderOperationResult.OPERATION_ERROR)
+		if (searchFormTask.OperationResult == HierarchyProviderOperationResult.Failure)
 		{
 			throw new ApiException(LoggingEvents.GENERAL_SEARCH, searchFormTask.Exception, $"Cannot find searchForm searchFormId={searchFormId}");
 		}
@@ -205,7 +205,7 @@ public partial class SearchService : ISearchService
 				// The value is a comma-separated list of names with types, for example
 				// "Name,Erstellt_am". Each entry becomes a bucket whose caption is its raw name.
 				var v = await provider.U.Setting_GetValueAsync(SettingsName.SORT_BUCKETS, 0, 0, 0, itemUri);
-				if (v.OperationResult == HierarchyProviderOperationResult.OPERATION_OK &&
+				if (v.OperationResult == HierarchyProviderOperationResult.Success &&
 				    !string.IsNullOrWhiteSpace(v.Result))
 				{
 					buckets = v.Result.ExtractFromCommaSeparated()
@@ -227,7 +227,7 @@ public partial class SearchService : ISearchService
 		if (buckets.Count == 0)
 		{
 			var v = await provider.U.Setting_GetValueAsync(SettingsName.SORT_BUCKETS);
-			if (v.OperationResult == HierarchyProviderOperationResult.OPERATION_OK && !string.IsNullOrWhiteSpace(v.Result))
+			if (v.OperationResult == HierarchyProviderOperationResult.Success && !string.IsNullOrWhiteSpace(v.Result))
 			{
 				buckets = v.Result.ExtractFromCommaSeparated()
 					.Select(bucket =>
@@ -318,7 +318,7 @@ public partial class SearchService : ISearchService
 		var (searchQuery, searchQueryConversion) = await PrepareSearchQueryConversion(searchRequest);
 
 		var fullTextSearchOutput = await provider.U.Search_FreeTextAsync(searchQuery);
-		if (fullTextSearchOutput.OperationResult == HierarchyProviderOperationResult.OPERATION_ERROR)
+		if (fullTextSearchOutput.OperationResult == HierarchyProviderOperationResult.Failure)
 		{
 			throw new ApiException(LoggingEvents.SEARCH_RESULT, fullTextSearchOutput.Exception, "Could not DoSearch");
 		}
@@ -418,7 +418,7 @@ public partial class SearchService : ISearchService
 				ISet<string> columnsToShow = new HashSet<string>();
 				IDictionary<string, string> captions = null;
 
-				if (formatsTask.OperationResult == HierarchyProviderOperationResult.OPERATION_ERROR)
+				if (formatsTask.OperationResult == HierarchyProviderOperationResult.Failure)
 				{
 					logger.LogError(LoggingEvents.GENERAL_SEARCH, formatsTask.Exception, "Cannot fetch formats for {searchQuery}", searchQuery.ToStringEx());
 					useDefaultColumns = true;
@@ -535,7 +535,7 @@ public partial class SearchService : ISearchService
 		{
 			var (searchQuery, _ ) = await PrepareSearchQueryConversion(searchRequest);
 			var recTask = await provider.U.ElementLink_SaveSearchTermAsRecentAsync(searchQuery.ToJSONSearchQuery());
-			if (recTask.OperationResult == HierarchyProviderOperationResult.OPERATION_ERROR)
+			if (recTask.OperationResult == HierarchyProviderOperationResult.Failure)
 			{
 				throw new ApiException(LoggingEvents.USER_PREFERENCES, recTask.Exception, "Cannot add recent search");
 			}
@@ -602,7 +602,7 @@ public partial class SearchService : ISearchService
 		searchQuery.PageSize = provider.GetUserSetting<int>(userResolverService.User, SettingsName.SORT_BUCKET_COUNT, 100);
 		
 		var aggrTask = await provider.U.Search_TermsAggregationAsync(searchQuery, aggregations);
-		if (aggrTask.OperationResult == HierarchyProviderOperationResult.OPERATION_ERROR)
+		if (aggrTask.OperationResult == HierarchyProviderOperationResult.Failure)
 		{
 			throw new ApiException(LoggingEvents.SEARCH_AGGREGATIONS, aggrTask.Exception);
 		}
@@ -641,7 +641,7 @@ public partial class SearchService : ISearchService
 			var convert = new SearchQueryConversion(provider.U);
 			var searchQuery = await convert.CreateSearchQuery(searchRequest);
 			var favTask = await provider.U.ElementLink_SaveSearchTermAsFavoriteAsync(searchQuery.ToJSONSearchQuery(), searchRequest.Name);
-			if (favTask.OperationResult == HierarchyProviderOperationResult.OPERATION_ERROR)
+			if (favTask.OperationResult == HierarchyProviderOperationResult.Failure)
 			{
 				throw new ApiException(LoggingEvents.GENERAL_SEARCH, favTask.Exception, "Could not SaveSearchTermAsFavorite " + searchRequest.ToStringEx());
 			}
@@ -702,7 +702,7 @@ public partial class SearchService : ISearchService
 			SearchScope = new List<PrincipalSearchScope>(1){PrincipalSearchScope.All}
 		};
 		var sr = await provider.U.UserGroup_ListAsync(searchOptions);
-		if (sr.OperationResult == HierarchyProviderOperationResult.OPERATION_ERROR)
+		if (sr.OperationResult == HierarchyProviderOperationResult.Failure)
 		{
 			throw new ApiException(LoggingEvents.GENERAL_SEARCH, sr.Exception, "Could not SearchUsers " + keyword);
 		}

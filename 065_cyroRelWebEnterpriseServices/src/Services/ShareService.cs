@@ -145,7 +145,7 @@ public class ShareService : IShareService
                         parentItemUri = siteItems.FirstOrDefault(s => s.SiteType == HierarchySiteType.Root)?.ItemUri;
                     }
 
-                    if (shareTask.OperationResult == HierarchyProviderOperationResult.SUCCESSFUL)
+                    if (shareTask.OperationResult == HierarchyProviderOperationResult.Success)
                     {
                         successfulOperations++;
 
@@ -191,7 +191,7 @@ public class ShareService : IShareService
                 {
                     var pdfStream = await provider.U.Document_GetPdfStreamAsync(shareAs);
 
-                    if (pdfStream.OperationResult == HierarchyProviderOperationResult.ERROR)
+                    if (pdfStream.OperationResult == HierarchyProviderOperationResult.Failure)
                     {
                         throw new FileFormatException("Error while converting file to PDF (" + shareAs + ")!", pdfStream.Exception);
                     }
@@ -257,7 +257,7 @@ public class ShareService : IShareService
             var result = await provider.U.Share_CheckUniqueNameAsync(itemUri, webDavName);
             // A failed uniqueness check does not block the user. The name they entered is returned
             // unchanged, so the output array always has one entry per input item.
-            if (result.OperationResult == HierarchyProviderOperationResult.ERROR)
+            if (result.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 logger.LogWarning(LoggingEvents.Share, null, "Cannot check uniquness, returning user input {webDavName}", webDavName);
                 uniqueWebDavNames.Add(webDavName);
@@ -286,7 +286,7 @@ public class ShareService : IShareService
         {
             var documentRights = await provider.U.Security_GetDocumentRights(originalItemUri.ToString());
 
-            if (documentRights.OperationResult == HierarchyProviderOperationResult.ERROR)
+            if (documentRights.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 logger.LogWarning(LoggingEvents.Share, null, "Cannot check folder rights for {itemUri}", originalItemUri);
                 // When rights cannot be read, an empty list is returned. Callers treat this as "no
@@ -300,7 +300,7 @@ public class ShareService : IShareService
         {
             var folderRightsResult = await provider.U.Security_GetFolderRights(originalItemUri.ToString());
 
-            if (folderRightsResult.OperationResult == HierarchyProviderOperationResult.ERROR)
+            if (folderRightsResult.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 logger.LogWarning(LoggingEvents.Share, null, "Cannot check folder rights for {itemUri}", originalItemUri);
                 return [];
@@ -367,7 +367,7 @@ public class ShareService : IShareService
         var removeShareTask = await provider.U.Share_RemoveShareAsync(shareUri);
 
         logger.LogInformation(LoggingEvents.Share, "DeleteShare: {Status}", removeShareTask.OperationResult);
-        if (removeShareTask.OperationResult == HierarchyProviderOperationResult.SUCCESSFUL)
+        if (removeShareTask.OperationResult == HierarchyProviderOperationResult.Success)
         {
             // The item and the removed share are refreshed separately. This updates the item's
             // share state and also the share list under its parent.
@@ -386,7 +386,7 @@ public class ShareService : IShareService
     private async Task<T> getShareInfo<T>(Func<Task<HierarchyProviderResult<List<T>>>> getShareTask) where T : Nornenia.Unify.Common.HierarchyItemShareInfo
     {
         var hierarchyProviderResultGetShareDocument = await getShareTask();
-        if (hierarchyProviderResultGetShareDocument.OperationResult == HierarchyProviderOperationResult.SUCCESSFUL && hierarchyProviderResultGetShareDocument.Result is not null)
+        if (hierarchyProviderResultGetShareDocument.OperationResult == HierarchyProviderOperationResult.Success && hierarchyProviderResultGetShareDocument.Result is not null)
         {
             var hierarchyItemShareInfo = hierarchyProviderResultGetShareDocument.Result.FirstOrDefault();
             if (hierarchyItemShareInfo is not null)

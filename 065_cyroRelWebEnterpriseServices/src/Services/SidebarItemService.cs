@@ -291,7 +291,7 @@ public class SidebarItemService : ISidebarItemService
         var rsltAllowed = await provider.U.Security_IsAllowedAsync(configItem.ItemUri, FolderRights.HasDeletedAccess);
 
         // A failed hierarchy call hides the entry instead of failing the whole sidebar.
-        if (rsltAllowed.OperationResult == HierarchyProviderOperationResult.Failed)
+        if (rsltAllowed.OperationResult == HierarchyProviderOperationResult.Failure)
         {
             logger.LogError(api: LoggingEvents.SidebarItemService, ex: rsltAllowed.Exception, message: "Error while accessing hierarchy - skipping");
             return true;
@@ -337,7 +337,7 @@ public class SidebarItemService : ISidebarItemService
         {
 
             var rsltTreeItem = await provider.U.FolderItem_GetWithLinksAsync(configItem.ItemUri);
-            if (rsltTreeItem.OperationResult == HierarchyProviderOperationResult.Failed)
+            if (rsltTreeItem.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 throw new ApiException(exception: rsltTreeItem.Exception, LoggingEvents.SidebarItemService, StatusCodes.Status400BadRequest);
             }

@@ -274,7 +274,7 @@ public class SidebarService : ISidebarService
                     // Folders are fetched one at a time. A single failed lookup throws and aborts
                     // the whole site list.
                     var folderTask = await provider.U.FolderItem_GetWithLinksAsync(offlineItem.ItemUri);
-                    if (folderTask.OperationResult == HierarchyProviderOperationResult.Failed)
+                    if (folderTask.OperationResult == HierarchyProviderOperationResult.Failure)
                     {
                         throw new ApiException(folderTask.Exception, LoggingEvents.HierarchyProviderFolderWithLinksError);
                     }

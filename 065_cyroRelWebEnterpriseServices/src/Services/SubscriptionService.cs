@@ -78,7 +78,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 subscribeRequest.Name = await provider.U.GetWebdavName(subscribeRequest.ItemUri);
 
             var elementLink = await provider.U.ElementLink_AddUserSubscription(subscribeRequest.ItemUri, subscribeRequest.Name);
-            if (elementLink.OperationResult != HierarchyProviderOperationResult.OK)
+            if (elementLink.OperationResult != HierarchyProviderOperationResult.Success)
             {
                 // A null exception message is logged as "FATAL" so the log line always carries a
                 // reason.
@@ -148,7 +148,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
         public async Task<bool> UnsubscribeById(int linkID, string itemUri, CancellationToken cancellationToken = default)
         {
             var elementLink = await this.provider.U.ElementLink_RemoveSubscription(linkID);
-            if (elementLink.OperationResult != HierarchyProviderOperationResult.OK)
+            if (elementLink.OperationResult != HierarchyProviderOperationResult.Success)
             {
                 logger.LogError("UnsubscribeById failed '{linkID}' ({msg})", linkID, elementLink?.Exception?.Message ?? "FATAL");
                 return false;
@@ -341,7 +341,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             // Errors are logged and turned into an empty array, so callers never see an exception
             // from this lookup.
             var allSubscriptions = await this.provider.U.ElementLink_GetSubscriptions();
-            if (allSubscriptions.OperationResult == HierarchyProviderOperationResult.OK)
+            if (allSubscriptions.OperationResult == HierarchyProviderOperationResult.Success)
                 return allSubscriptions.Result.ToArray();
 
             logger.LogError("getAllSubscriptionsOrDefault {reason}.", "Error fetching the list of subscribed items");

@@ -426,7 +426,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
             // A failed name calculation rethrows the provider's exception instead of returning a
             // form with a wrong name.
-            if (calculatedName.OperationResult == HierarchyProviderOperationResult.WasFailure)
+            if (calculatedName.OperationResult == HierarchyProviderOperationResult.Failure)
             {
               throw calculatedName.Exception;
             }

@@ -172,7 +172,7 @@ public class UserHomeService : IUserHomeService
                     if (isDoc)
                     {
                         var documentReadRightsResult = await _provider.U.Security_IsAllowedAsync(card.Uri, Nornenia.Security.DocumentRights.DocRead);
-                        if (documentReadRightsResult.OperationResult == HierarchyProviderOperationResult.Failed)
+                        if (documentReadRightsResult.OperationResult == HierarchyProviderOperationResult.Failure)
                         {
                             _logger.LogError(LoggingEvents.Unhandled, documentReadRightsResult.Exception, "Cannot isAllowed(Document.Read) under {card_Uri}", card.Uri);
                             continue;
@@ -187,7 +187,7 @@ public class UserHomeService : IUserHomeService
                     else
                     {
                         var folderReadRightsResult = await _provider.U.Security_IsAllowedAsync(card.Uri, Nornenia.Security.FolderRights.Read);
-                        if (folderReadRightsResult.OperationResult == HierarchyProviderOperationResult.Failed)
+                        if (folderReadRightsResult.OperationResult == HierarchyProviderOperationResult.Failure)
                         {
                             _logger.LogError(LoggingEvents.Unhandled, folderReadRightsResult.Exception, $"Cannot isAllowed(Folder.Read) under {card.Uri}");
                             continue;
@@ -326,7 +326,7 @@ public class UserHomeService : IUserHomeService
                 var cards = await provider.User_GetMyResources(cardUserResourceItemsArray, cardUserResourceTypesArray, true, isCardWithLatestChangesAsyncRequestEnabled);
                 // A failed resource query stops the whole request with an ApiException instead of
                 // returning a partial list.
-                if (cards.OperationResult == HierarchyProviderOperationResult.Failed)
+                if (cards.OperationResult == HierarchyProviderOperationResult.Failure)
                 {
                     throw new ApiException(LoggingEvents.Unhandled, cards.Exception, "Could not get User Resources");
                 }

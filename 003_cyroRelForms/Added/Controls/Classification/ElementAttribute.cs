@@ -46,6 +46,9 @@ namespace cyroRel.Forms.Controls.Classification
 
     protected IMessageBoxHelper MessageBoxHelper => CommonService.MessageBoxHelper;
 
+    /// <summary>The field view models raise their change notifications through Notify (the base's Notify is obsolete as error).</summary>
+    protected new void Notify([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null) => RaisePropertyChanged(propertyName);
+
     public bool IsRequired => _isRequired;
 
     public bool IsEnabled

@@ -13,6 +13,7 @@ using System.Windows.Input;
 
 namespace cyroRel.Forms.Controls.ADSearch
 {
+using Resources = cyroRel.Resources;
     public class ADSearchViewModel : ViewModelBase
     {
         public DelegateCommand Button_Search { get; set; }

@@ -20,7 +20,7 @@ namespace cyroRel.Forms.Controls.Admin
 		public static ComboControlItem[] LocateAvailableSearchForms(cyroRel.API.IHierarchyProvider hierarchyProvider)
 		{
 			var info = Helper.IsInDesignMode()
-				? new []
+				? new List<SearchFormInfo>
 				{
 					new SearchFormInfo { FormID = 42, Header = "form #42" },
 					new SearchFormInfo { FormID = 43, Header = "form #43" }

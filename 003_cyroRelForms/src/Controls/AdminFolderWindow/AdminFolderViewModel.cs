@@ -3,6 +3,7 @@ using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Forms.ViewModel;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using Nornenia.Unify.Common;
 using System;
 using System.Threading.Tasks;

@@ -7,6 +7,8 @@ namespace cyroRel.Forms.Controls.AdminSite
     {
         Default,
         Custom,
-        Forever
+        Forever,
+        // members cyroRel.Forms (003) names and no part declared (GlobalSiteOwnersViewModel)
+        UseStorageScheme = 3,
     }
 }

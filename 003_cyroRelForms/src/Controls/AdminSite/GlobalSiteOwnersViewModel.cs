@@ -18,6 +18,9 @@ using Nornenia.Unify.Common;
 using cyroRel.Archive_copy.API;
 using static Nornenia.Unify.Common.ServerSettings;
 using cyroRel.Resources;
+using UserDetails = cyroRel.API.Service.UserDetails;
+using ArchiveOptions = Nornenia.Unify.Common.ServerSettings.ArchiveOptions;
+using Localization = cyroRel.Resources.Localization;
 using StorageSchemeInfo = cyroRel.API.Service.StorageSchemeInfo;
 
 namespace cyroRel.Forms.Controls.AdminSite

@@ -167,7 +167,7 @@ public class ArchiveProcessor : IArchiveProcessor
     /// classification dialog to signal before the next starts. The second value reports whether any
     /// duplicate was skipped, which keeps the window open.
     /// </summary>
-    public async Task<(bool returnValue, bool duplicatesSkipped)> ArchiveFiles(FileInfoVisual[] activeFiles, HierarchyElement targetElement, ArchiveSuggestionTarget archiveTarget)
+    public async Task<(bool, bool)> ArchiveFiles(FileInfoVisual[] activeFiles, HierarchyElement targetElement, ArchiveSuggestionTarget archiveTarget)
     {
         bool duplicatesSkipped = false;
         foreach (FileInfoVisual currentFile in activeFiles)

@@ -11,7 +11,7 @@ namespace cyroRel.Forms.Controls.Archive
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // Every value other than And is shown as the OR label.
-            return ((ArchiveSuggestionMatchOperand)value != ArchiveSuggestionMatchOperand.And)
+            return ((ArchiveSuggestionMatchOperand)value != ArchiveSuggestionMatchOperand.AND)
                 ? Localization.ArchiveRule_MatchOperand_OR
                 : Localization.ArchiveRule_MatchOperand_AND;
         }

@@ -11,6 +11,7 @@ using cyroRel.Forms.Services;
 using cyroRel.Forms.ViewModel;
 using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Microsoft.Office.Interop.Outlook;
 using Nornenia.Security;
@@ -32,6 +33,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
+using CommonServices = cyroRel.Common.WPF.CommonServices;
+using ItemType = Nornenia.Unify.Common.Search.ItemType;
+using Setting = Nornenia.Unify.Common.Setting;
 
 namespace cyroRel.Forms.Controls.Archive;
 
@@ -575,7 +579,7 @@ public class AssignmentViewModel : ViewModelBase, ICustomSettingAccessor, IDispo
             Breadcrumb = archiveTarget.TargetBreadcrumb,
             Name = archiveTargets.Last(),
 
-            MatchOperand = ArchiveSuggestionMatchOperand.And,
+            MatchOperand = ArchiveSuggestionMatchOperand.AND,
             Matches = new List<ArchiveSuggestionPatternDefinition>()
         };
 

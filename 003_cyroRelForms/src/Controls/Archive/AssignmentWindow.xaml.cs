@@ -24,6 +24,8 @@ using System.Windows.Media;
 using cyroRel.Forms.Controls.Import;
 using cyroRel.Forms.Controls.Tree;
 using cyroRel.Resources;
+using CommonServices = cyroRel.Common.WPF.CommonServices;
+using Localization = cyroRel.Resources.Localization;
 using Exception = System.Exception;
 
 namespace cyroRel.Forms.Controls.Archive

@@ -11,6 +11,7 @@ using static Nornenia.Match.OutlookStorage;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
 using Serilog;
+using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 
 namespace cyroRel.Forms.Controls.Archive
 {
@@ -206,7 +207,7 @@ namespace cyroRel.Forms.Controls.Archive
 			{
 				CommonName = "fileHashes",
 				NodeType = SearchNodeType.Property,
-				Occurance = SearchOccurance.Optional,
+				Occurance = SearchOccurance.Should,
 				Operator = SearchOperator.SearchAsYouTypeStartsWith			// add wildcard as an addition to "HashedDocument"
 			};
 			searchParam.SetValueList(hashes);

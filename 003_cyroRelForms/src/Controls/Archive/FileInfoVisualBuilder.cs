@@ -214,7 +214,7 @@ namespace cyroRel.Forms.Controls.Archive
       return new FileInfoVisual(f, f.ToString(), getIcon(f.ToString()));
     }
 
-    private static BitmapSource getIcon(String fileName) => IconReader.GetIconFromExtension(Path.GetExtension(fileName), IconCreator.IconSize.Small, false);
+    private static BitmapSource getIcon(String fileName) => IconReader.GetIconFromExtension(Path.GetExtension(fileName), cyroRel.Common.IconCreator.IconSize.Small, false);
 
     /// <summary>
     /// Errors while disposing a manager are swallowed so the remaining ones still get disposed.

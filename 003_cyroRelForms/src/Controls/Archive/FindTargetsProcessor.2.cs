@@ -60,6 +60,8 @@ namespace cyroRel.Forms.Controls.Archive
     {
         Auto,
         Search,
-        Folders
+        Folders,
+        // members cyroRel.Forms (003) names and no part declared (AssignmentViewModel)
+        Unknown = 3,
     }
 }

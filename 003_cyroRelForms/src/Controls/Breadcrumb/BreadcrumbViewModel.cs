@@ -13,9 +13,11 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Documents;
+using IconPaths = cyroRel.API.IconPaths;
 
 namespace cyroRel.Forms.Controls.Breadcrumb
 {
+using Resources = cyroRel.Resources;
     public class BreadcrumbViewModel : ViewModel.ViewModelBase
     {
         protected static readonly Serilog.ILogger _log = Serilog.Log.ForContext<BreadcrumbViewModel>();

@@ -21,9 +21,11 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using AsyncHelpers = cyroRel.Utils.AsyncHelpers;
 
 namespace cyroRel.Forms.Controls.Classification
 {
+using Resources = cyroRel.Resources;
 	/// <summary>
 	/// Edits one existing hierarchy element: the default field editor plus a control for each
 	/// enabled plugin that initialises and returns a view control. Save checks modify rights and
@@ -138,7 +140,7 @@ namespace cyroRel.Forms.Controls.Classification
 		private async Task ModifyElement()
 		{
 			BeginModifyElement();
-			HierarchyElement newHierarchyElement = ClassificationElementViewModel.GetModifiedHierarchyElement(pluginsUsed, ItemOperation.Modify, _window);
+			HierarchyElement newHierarchyElement = ClassificationElementViewModel.GetModifiedHierarchyElement(pluginsUsed, ItemOperation.Update, _window);
 			var security = await _hierarchyProvider.Security_IsAllowedAsync(
 				newHierarchyElement.ItemUri,
 				FolderRights.Modify,
@@ -300,8 +302,8 @@ namespace cyroRel.Forms.Controls.Classification
 			// it finishes, in the order plugins were added.
 			foreach (var plugin in pluginsUsed)
 			{
-				_saveClassificationHelper.RunSaveClassification(_window, plugin, ItemOperation.Modify, hierarchyElement);
-				AsyncHelpers.RunSync(() => _saveClassificationHelper.RunAfterSaveClassification(_window, plugin, ItemOperation.Modify, hierarchyElement));
+				_saveClassificationHelper.RunSaveClassification(_window, plugin, ItemOperation.Update, hierarchyElement);
+				AsyncHelpers.RunSync(() => _saveClassificationHelper.RunAfterSaveClassification(_window, plugin, ItemOperation.Update, hierarchyElement));
 			}
 		}
 

@@ -11,6 +11,7 @@ using cyroRel.Forms.Services;
 using cyroRel.Forms.ViewModel;
 using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Microsoft.CSharp.RuntimeBinder;
 using Newtonsoft.Json;
@@ -36,6 +37,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using AsyncHelpers = cyroRel.Utils.AsyncHelpers;
 using CompositeCommand = Prism.Commands.CompositeCommand;
 using IDataObject = System.Windows.IDataObject;
 
@@ -275,7 +277,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
     {
         if (result.IsSuccess)
         {
-            this.RunAfterSaveClassification(ItemOperation.Modify, new[] { result.Result });
+            this.RunAfterSaveClassification(ItemOperation.Update, new[] { result.Result });
             Window.ItemUris.Add(result.Result.ItemUri);
             ClickExecuteDefaultButtonSaveAndClose(result.Result);
             return result.Result.ItemUri;
@@ -312,7 +314,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
     {
         if (result.IsSuccess)
         {
-            this.RunAfterSaveClassification(ItemOperation.Modify, new[] { hierarchyDocument });
+            this.RunAfterSaveClassification(ItemOperation.Update, new[] { hierarchyDocument });
             Window.ItemUris.Add(result.Result);
             ClickExecuteDefaultButtonSaveAndClose(hierarchyDocument);
             return hierarchyDocument;
@@ -346,7 +348,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
     {
         if (result.IsSuccess)
         {
-            this.RunAfterSaveClassification(ItemOperation.Modify, new[] { hierarchyDocument });
+            this.RunAfterSaveClassification(ItemOperation.Update, new[] { hierarchyDocument });
             Window.ItemUris.Add(hierarchyDocument.ItemUri);
             ClickExecuteDefaultButtonSaveAndClose(hierarchyDocument);
             return hierarchyDocument;
@@ -527,7 +529,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
     {
         foreach (var plugin in pluginsUsed)
         {
-            bool isModify = operation == ItemOperation.Modify;
+            bool isModify = operation == ItemOperation.Update;
             // T is the static element type of the call, not the runtime type of the items.
             bool isDocumentMove = operation == ItemOperation.Move && typeof(T) == typeof(HierarchyDocument);
             if (!isModify && !isDocumentMove)
@@ -844,7 +846,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
 
     private async Task ModifyElement()
     {
-        HierarchyElement newHierarchyElement = ClassificationElementViewModel.GetUnmodifiedHierarchyElement(pluginsUsed, ItemOperation.Modify, Window);
+        HierarchyElement newHierarchyElement = ClassificationElementViewModel.GetUnmodifiedHierarchyElement(pluginsUsed, ItemOperation.Update, Window);
 
         // Nothing changed, so the rights and name checks are skipped; Element_Modify then only
         // runs the default-button save.
@@ -899,7 +901,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
         StopArchiving = new CancellationTokenSource(); //reset archiving
 
         // Modify reads the unmodified document without a window.
-        var newHierarchyDoc = ClassificationDocumentViewModel.GetUnmodifiedHierarchyDocument(pluginsUsed, ItemOperation.Modify, null);
+        var newHierarchyDoc = ClassificationDocumentViewModel.GetUnmodifiedHierarchyDocument(pluginsUsed, ItemOperation.Update, null);
 
         if (!IsDirty)
         {
@@ -1475,7 +1477,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
                     TabAttributesName = Localization.FieldSelection_Radio_ElementFormat;
                     if (ClassificationElementViewModel != null)
                     {
-                        docOrElementTitle = ClassificationElementViewModel.GetUnmodifiedHierarchyElement(pluginsUsed, ItemOperation.Modify, Window).WebDavName;
+                        docOrElementTitle = ClassificationElementViewModel.GetUnmodifiedHierarchyElement(pluginsUsed, ItemOperation.Update, Window).WebDavName;
                     }
 
                     break;

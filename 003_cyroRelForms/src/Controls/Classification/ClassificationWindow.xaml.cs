@@ -19,6 +19,7 @@ using Infragistics.Windows.Controls;
 using cyroRel.Common.WPF;
 using cyroRel.Forms.Services;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using Prism.Mvvm;
 
 namespace cyroRel.Forms.Controls.Classification
@@ -237,7 +238,7 @@ namespace cyroRel.Forms.Controls.Classification
     /// <returns>Returns true, if starting the classification is successful, otherwise false.</returns>
     public bool StartNewDocument(ElementFormat elementFormat, DataObjectEx dataObject, HierarchyElement element, IReadOnlyCollection<KeyValuePair<string, object>> defaultAttributeValues = null, string firstTabPluginName = null)
     {
-      this.CreateTabs(PropertyTabHost.Document, element, item: null, elementFormat: elementFormat, firstTabPluginName);
+      this.CreateTabs(PropertyTabHost.DocumentProperties, element, item: null, elementFormat: elementFormat, firstTabPluginName);
 
       return this.ViewModel.StartNewDocumentFromClipboard(elementFormat, dataObject, element, defaultAttributeValues);
     }
@@ -255,7 +256,7 @@ namespace cyroRel.Forms.Controls.Classification
     /// <returns>Returns true, if starting the classification is successful, otherwise false.</returns>
     public bool StartNewDocument(ElementFormat elementFormat, string path, HierarchyElement element, IReadOnlyCollection<KeyValuePair<string, object>> defaultAttributeValues = null, string overrideWithName = "", Progress<int> progress = null, string firstTabPluginName = null)
     {
-      this.CreateTabs(PropertyTabHost.Document, element, item: null, elementFormat: elementFormat, firstTabPluginName);
+      this.CreateTabs(PropertyTabHost.DocumentProperties, element, item: null, elementFormat: elementFormat, firstTabPluginName);
 
       return this.ViewModel.StartNewDocumentFromPath(elementFormat, path, element, defaultAttributeValues, overrideWithName, progress);
     }
@@ -271,7 +272,7 @@ namespace cyroRel.Forms.Controls.Classification
     /// <param name="firstTabPluginName">Custom first tab.</param>
     public void StartNewElement(HierarchyElement element, ElementFormat elementFormat, string elementName, int formatId, ElementType elementType, string firstTabPluginName = null)
     {
-      this.CreateTabs(PropertyTabHost.Element, element, item: null, elementFormat: elementFormat, firstTabPluginName);
+      this.CreateTabs(PropertyTabHost.FolderProperties, element, item: null, elementFormat: elementFormat, firstTabPluginName);
       this.ViewModel.StartNewElement(element, elementFormat, elementName, formatId, elementType);
     }
 
@@ -283,7 +284,7 @@ namespace cyroRel.Forms.Controls.Classification
     /// <param name="firstTabPluginName">Custom first tab.</param>
     public void StartEditElement(HierarchyElement element, ElementFormat elementFormat, string firstTabPluginName = null)
     {
-      this.CreateTabs(PropertyTabHost.Element, parentElement: null, element, elementFormat: elementFormat, firstTabPluginName);
+      this.CreateTabs(PropertyTabHost.FolderProperties, parentElement: null, element, elementFormat: elementFormat, firstTabPluginName);
       this.ViewModel.StartEditElement(element, elementFormat);
     }
 
@@ -296,25 +297,25 @@ namespace cyroRel.Forms.Controls.Classification
     /// <param name="firstTabPluginName">Custom first tab.</param>
     public void StartEditDocument(HierarchyDocument hierarchyDocument, HierarchyElement element, ElementFormat elementFormat, string firstTabPluginName = null)
     {
-      this.CreateTabs(PropertyTabHost.Document, parentElement: null, hierarchyDocument, elementFormat: elementFormat, firstTabPluginName);
+      this.CreateTabs(PropertyTabHost.DocumentProperties, parentElement: null, hierarchyDocument, elementFormat: elementFormat, firstTabPluginName);
       this.ViewModel.StartEditDocument(hierarchyDocument, element, elementFormat);
     }
 
     public void StartMoveDocument(List<HierarchyDocument> moveHierarchyDocuments, ElementFormat elementFormat, HierarchyElement targetHierarchyElement, string firstTabPluginName = null, List<KeyValuePair<string, object>> defaultAttributeValues = null)
     {
-      this.CreateTabs(PropertyTabHost.Document, targetHierarchyElement, item: null, elementFormat: elementFormat, firstTabPluginName);
+      this.CreateTabs(PropertyTabHost.DocumentProperties, targetHierarchyElement, item: null, elementFormat: elementFormat, firstTabPluginName);
       this.ViewModel.StartMoveDocument(moveHierarchyDocuments, elementFormat, targetHierarchyElement, defaultAttributeValues);
     }
 
     public void StartCopyDocument(List<HierarchyDocument> moveHierarchyDocuments, ElementFormat elementFormat, HierarchyElement targetHierarchyElement, string firstTabPluginName = null, List<KeyValuePair<string, object>> defaultAttributeValues = null)
     {
-      this.CreateTabs(PropertyTabHost.Document, targetHierarchyElement, item: null, elementFormat: elementFormat, firstTabPluginName);
+      this.CreateTabs(PropertyTabHost.DocumentProperties, targetHierarchyElement, item: null, elementFormat: elementFormat, firstTabPluginName);
       this.ViewModel.StartCopyDocument(moveHierarchyDocuments, elementFormat, targetHierarchyElement, defaultAttributeValues);
     }
 
     public void StartMoveElement(HierarchyElement moveHierarchyElement, ElementFormat elementFormat, HierarchyElement targetHierarchyElement, string firstTabPluginName = null)
     {
-      this.CreateTabs(PropertyTabHost.Element, targetHierarchyElement, item: null, elementFormat: elementFormat, firstTabPluginName);
+      this.CreateTabs(PropertyTabHost.FolderProperties, targetHierarchyElement, item: null, elementFormat: elementFormat, firstTabPluginName);
       this.ViewModel.StartMoveElement(moveHierarchyElement, elementFormat, targetHierarchyElement);
     }
 
@@ -365,7 +366,7 @@ namespace cyroRel.Forms.Controls.Classification
         }
       }
 
-      if (tabHost == PropertyTabHost.Document)
+      if (tabHost == PropertyTabHost.DocumentProperties)
       {
         // The Open command is attached to the Attributes tab only for document hosts.
         this._mainViewModel.CustomTabCommandsMap.Add("Attributes", new List<IPropertyTabCommand>
@@ -602,7 +603,7 @@ namespace cyroRel.Forms.Controls.Classification
       // disables with the OK button.
       this._mainViewModel.PropertyChanged += (s, e) =>
       {
-        if (e.PropertyName == nameof(IClassificationWindowViewModel.IsButtonOKVisible))
+        if (e.PropertyName == "IsButtonOKVisible" /* bound in ClassificationWindow.xaml; the interface does not declare it */)
           ((DelegateCommand)this.Command).RaiseCanExecuteChanged();
       };
       this.Command = new DelegateCommand(() => this.vm.Button_OpenDoc.Execute(this), () => this._mainViewModel.IsOkCommandVisible);

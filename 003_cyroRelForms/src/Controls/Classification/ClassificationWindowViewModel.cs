@@ -297,7 +297,7 @@ namespace cyroRel.Forms.Controls.Classification
             }
             else if (viewModel?.ClassificationElementVisible == true)
             {
-                HierarchyElement element = viewModel.ClassificationElementViewModel?.GetModifiedHierarchyElement(viewModel.pluginsUsed, ItemOperation.Add, Window);
+                HierarchyElement element = viewModel.ClassificationElementViewModel?.GetModifiedHierarchyElement(viewModel.pluginsUsed, ItemOperation.Create, Window);
                 string fileName = element?.WebDavName;
                 // For folders an id of 0 marks a new element.
                 isNewDoc = element?.Id == 0;

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using Nornenia.Unify.Common;
 
 namespace cyroRel.Forms.Controls.Classification;
+using Resources = cyroRel.Resources;
 
 /// <summary>
 ///     A date attribute bound to <see cref="DateTime"/> with optional mask.

@@ -11,6 +11,7 @@ using cyroRel.Forms.Services;
 using cyroRel.Common;
 using cyroRel.Common.WPF;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 
 namespace cyroRel.Forms.Controls.Classification;

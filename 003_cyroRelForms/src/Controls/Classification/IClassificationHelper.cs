@@ -1,3 +1,4 @@
+using cyroRel.API;
 using System.Runtime.CompilerServices;
 
 namespace cyroRel.Forms.Controls.Classification;

@@ -11,6 +11,7 @@ using cyroRel.Forms.Services;
 using cyroRel.Forms.ViewModel;
 using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Microsoft.Win32;
 using Nornenia.Unify.Common;

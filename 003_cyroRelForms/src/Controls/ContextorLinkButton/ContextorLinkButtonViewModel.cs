@@ -4,9 +4,11 @@ using System.Windows.Input;
 using cyroRel.Common.WPF;
 using cyroRel.Forms.ViewModel;
 using Prism.Mvvm;
+using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 
 namespace cyroRel.Forms.Controls.ContextorLinkButton
 {
+using Resources = cyroRel.Resources;
     /// <summary>
     /// Drives one link button: it builds the tooltip text and publishes a category search.
     /// </summary>

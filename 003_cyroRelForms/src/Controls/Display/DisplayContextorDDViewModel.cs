@@ -22,6 +22,7 @@ namespace cyroRel.Forms.Controls.Display
     using Visibility = System.Windows.Visibility;
     using System.Windows.Threading;
     using cyroRel.API;
+    using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 
     public class DisplayContextorDDViewModel : ValidatingDisplayViewModelBase<List<SearchParam>>
     {

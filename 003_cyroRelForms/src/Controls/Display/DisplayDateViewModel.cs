@@ -5,6 +5,7 @@ using Nornenia.Unify.Common.Search;
 using cyroRel.Common.WPF;
 using Serilog;
 using System.Linq;
+using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 using ValueType = Nornenia.Unify.Common.Search.ValueType;
 
 namespace cyroRel.Forms.Controls.Display

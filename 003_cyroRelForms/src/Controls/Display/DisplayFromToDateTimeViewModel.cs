@@ -1,4 +1,5 @@
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
 using System;

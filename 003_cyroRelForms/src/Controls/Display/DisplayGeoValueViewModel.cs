@@ -11,6 +11,7 @@ namespace cyroRel.Forms.Controls.Display
     using System;
     using System.Collections.Generic;
     using System.Linq.Expressions;
+    using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
     using ValueType = Nornenia.Unify.Common.Search.ValueType;
 
     /// <summary>

@@ -9,6 +9,7 @@ namespace cyroRel.Forms.Controls.Display
     using System.Diagnostics;
     using System.Linq;
     using System.Linq.Expressions;
+    using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
     using ValueType = Nornenia.Unify.Common.Search.ValueType;
 
     /// <summary>

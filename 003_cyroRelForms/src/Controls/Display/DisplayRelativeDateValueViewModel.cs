@@ -14,6 +14,7 @@ using cyroRel.Forms.Controls.Search;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
 using Serilog;
+using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 using RelativeDate = Nornenia.Unify.Common.Search.RelativeDate;
 using ValueType = Nornenia.Unify.Common.Search.ValueType;
 
@@ -130,8 +131,8 @@ namespace cyroRel.Forms.Controls.Display
                 new SearchParam {
                     CommonName = _fieldCommonName,
                     Values = _relativeDateValue,
-                    ValType = ValueType.Relative_Date,
-                    Occurance = SearchOccurance.MUST,
+                    ValType = ValueType.RelativeDate,
+                    Occurance = SearchOccurance.Must,
                     Operator = _op,
                     BoostLeafNode = _sfAttribute?.BoostLeafNode,
                     NodeType = _sfAttribute?.NodeType ?? SearchNodeType.TERM

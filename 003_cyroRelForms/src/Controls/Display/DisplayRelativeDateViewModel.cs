@@ -12,6 +12,7 @@ using cyroRel.Forms.Controls.Search;
 using cyroRel.Common;
 using cyroRel.Forms.Controls.Display;
 using cyroRel.Resources;
+using RelativeDate = Nornenia.Unify.Common.Search.RelativeDate;
 
 namespace cyroRel.Forms.Controls.Display
 {
@@ -47,7 +48,7 @@ namespace cyroRel.Forms.Controls.Display
                 _reldateVM.RelativeDateValue = default(RelativeDate);
             });
 
-            Add(new LabelViewModel(Localizations.LabelForSearchOperator(op, ValueType.Relative_Date)));
+            Add(new LabelViewModel(Localizations.LabelForSearchOperator(op, ValueType.RelativeDate)));
             Add(_reldateVM);
             ClearButtonVM = clearVM;
 
@@ -84,7 +85,7 @@ namespace cyroRel.Forms.Controls.Display
             if(prefill != null){
                 // Only relative-date parameters for this field are candidates; other parameters
                 // are left unprocessed for other controls.
-                var newDates = prefill.Where(x => x.CommonName == _fieldCommonName && x.ValType == ValueType.Relative_Date).ToList();
+                var newDates = prefill.Where(x => x.CommonName == _fieldCommonName && x.ValType == ValueType.RelativeDate).ToList();
                 // Operators are tried in the order listed for _op, and only the first match is
                 // applied and marked processed.
                 foreach (var op in _datePrefillOperatorPrecedenceMap[_op]){

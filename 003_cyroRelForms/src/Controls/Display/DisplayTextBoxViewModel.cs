@@ -11,6 +11,7 @@ using ValueType = Nornenia.Unify.Common.Search.ValueType;
 using Serilog;
 using Nornenia.Unify.Common;
 using cyroRel.Resources;
+using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 
 namespace cyroRel.Forms.Controls.Display {
     /// <summary>
@@ -117,7 +118,7 @@ namespace cyroRel.Forms.Controls.Display {
                     CommonName = FieldCommonName,
                     Values = valueForField,
                     ValType = FieldValueType,
-                    Occurance = SearchOccurance.MUST,
+                    Occurance = SearchOccurance.Must,
                     Operator = operatorForFieldForTextInput,
                     BoostLeafNode = SfAttribute?.BoostLeafNode,
                     NodeType = nodeType

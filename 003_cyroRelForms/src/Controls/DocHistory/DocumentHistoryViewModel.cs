@@ -22,6 +22,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
+using Localization = cyroRel.Resources.Localization;
 
 namespace cyroRel.Forms.Controls.DocHistory
 {

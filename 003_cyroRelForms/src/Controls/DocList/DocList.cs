@@ -1,6 +1,7 @@
 using cyroRel.API.Plugins;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using Infragistics.Windows;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.DataSources;

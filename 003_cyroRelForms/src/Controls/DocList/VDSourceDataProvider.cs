@@ -47,7 +47,7 @@ namespace cyroRel.Forms.Controls.DocList
         public VDSourceDataProvider()
         {
             SortDescriptions = new SortDescriptionCollection();
-            SortDescriptions.CollectionChanged += SortDescriptions_CollectionChanged;
+            ((INotifyCollectionChanged)SortDescriptions).CollectionChanged += SortDescriptions_CollectionChanged;
             FilterExpressions = new FilterExpressionCollection();
             FilterExpressions.CollectionChanged += FilterExpressions_CollectionChanged;
 

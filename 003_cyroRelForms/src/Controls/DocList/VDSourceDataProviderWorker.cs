@@ -310,7 +310,7 @@ namespace cyroRel.Forms.Controls.DocList
         {
           filter.Add(new DocListFilter
           {
-            Operator = DocListFilterOperator.EqualTo,
+            Operator = DocListFilterOperator.Equal,
             PropertyName = oFilterE.PropertyName,
             Value = oFilterE.Value
           });
@@ -327,7 +327,7 @@ namespace cyroRel.Forms.Controls.DocList
           {
             filter.Add(new DocListFilter
             {
-              Operator = DocListFilterOperator.EqualTo,
+              Operator = DocListFilterOperator.Equal,
               Not = true,
               PropertyName = oFilterE.PropertyName,
               Value = oFilterE.Value
@@ -338,7 +338,7 @@ namespace cyroRel.Forms.Controls.DocList
         {
           filter.Add(new DocListFilter
           {
-            Operator = DocListFilterOperator.GreaterThan,
+            Operator = DocListFilterOperator.Greater,
             PropertyName = oFilterE.PropertyName,
             Value = oFilterE.Value
           });
@@ -347,7 +347,7 @@ namespace cyroRel.Forms.Controls.DocList
         {
           filter.Add(new DocListFilter
           {
-            Operator = DocListFilterOperator.GreaterThanOrEqualTo,
+            Operator = DocListFilterOperator.GreaterOrEqual,
             PropertyName = oFilterE.PropertyName,
             Value = oFilterE.Value
           });
@@ -356,7 +356,7 @@ namespace cyroRel.Forms.Controls.DocList
         {
           filter.Add(new DocListFilter
           {
-            Operator = DocListFilterOperator.LessThan,
+            Operator = DocListFilterOperator.Less,
             PropertyName = oFilterE.PropertyName,
             Value = oFilterE.Value
           });
@@ -365,7 +365,7 @@ namespace cyroRel.Forms.Controls.DocList
         {
           filter.Add(new DocListFilter
           {
-            Operator = DocListFilterOperator.LessThanOrEqualTo,
+            Operator = DocListFilterOperator.LessOrEqual,
             PropertyName = oFilterE.PropertyName,
             Value = oFilterE.Value
           });
@@ -435,13 +435,13 @@ namespace cyroRel.Forms.Controls.DocList
                             var date2 = new System.DateTime(year, month, day, 23, 59, 59);
                             filter.Add(new DocListFilter
                             {
-                              Operator = DocListFilterOperator.GreaterThanOrEqualTo,
+                              Operator = DocListFilterOperator.GreaterOrEqual,
                               PropertyName = _propName,
                               Value = date1
                             });
                             filter.Add(new DocListFilter
                             {
-                              Operator = DocListFilterOperator.LessThanOrEqualTo,
+                              Operator = DocListFilterOperator.LessOrEqual,
                               PropertyName = _propName,
                               Value = date2
                             });

@@ -7,6 +7,7 @@ using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.Services;
 using cyroRel.Forms.ViewModel;
 using System.Windows.Input;
+using ContextMenuManager = cyroRel.Common.WPF.Services.ContextMenuManager; // the namespace of ContextMenuItemVisual (a using does not import nested namespaces)
 
 namespace cyroRel.Forms.Controls.DocumentGrid
 {

@@ -233,7 +233,7 @@ namespace cyroRel.Forms.Controls.ElementTree
             switch (refreshMode)
             {
                 case TreeRefreshMode.UpdateChildren:
-                    await node.UpdateChildren();
+                    await node.UpdateChildren(false); // a refresh, not an expand
                     break;
                 case TreeRefreshMode.UpdateChildrenWithoutCheck:
                     await node.UpdateChildrenWithoutCheck();

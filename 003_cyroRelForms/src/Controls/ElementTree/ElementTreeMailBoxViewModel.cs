@@ -19,6 +19,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
+using Localization = cyroRel.Resources.Localization;
 
 namespace cyroRel.Forms.Controls.ElementTree;
 

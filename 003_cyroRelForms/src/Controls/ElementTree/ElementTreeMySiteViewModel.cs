@@ -19,6 +19,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using cyroRel.Common.WPF.CommonServices;
+using Localization = cyroRel.Resources.Localization;
 
 namespace cyroRel.Forms.Controls.ElementTree
 {
@@ -114,7 +115,7 @@ namespace cyroRel.Forms.Controls.ElementTree
                     WebDavName = Localization.FavoritesRootFolderName,
                     ID = 2147483645,
                     ItemURI = "favorites",
-                    ElementType = ElementType.Unknown,
+                    ElementType = ElementType.Undefined,
                     IconPath = "pack://application:,,,/cyroRel.Resources;Component/Icons/favorit_enabled_16.png",
                     HasAnyChild = true
                 };
@@ -128,7 +129,7 @@ namespace cyroRel.Forms.Controls.ElementTree
                     WebDavName = Localization.FavoritesSearchRootFoolderName,
                     ID = 2147483644,
                     ItemURI = "favoritesearches",
-                    ElementType = ElementType.Unknown,
+                    ElementType = ElementType.Undefined,
                     IconPath = "pack://application:,,,/cyroRel.Resources;Component/Icons/search_favorite_16.png",
                     HasAnyChild = true
                 };
@@ -207,7 +208,7 @@ namespace cyroRel.Forms.Controls.ElementTree
                     result.Add(new TreeItem
                     {
                         WebDavName = term.Name,
-                        ElementType = ElementType.Unknown,
+                        ElementType = ElementType.Undefined,
                         IconPath = "pack://application:,,,/cyroRel.Resources;Component/Icons/magnifying_16.png",
                         HasAnyChild = true,
                         ItemURI = ItemURI.FromSearchForm(term.ID)
@@ -358,7 +359,7 @@ namespace cyroRel.Forms.Controls.ElementTree
         {
             // Only folder-like items can be dragged; documents, the fixed root nodes and items
             // without a URI are excluded.
-            if (sender == null || node == null || node.Item == null || node.Item.ElementType == ElementType.Document || node.Item.ElementType == ElementType.Unknown || string.IsNullOrEmpty(node.Item.ItemURI))
+            if (sender == null || node == null || node.Item == null || node.Item.ElementType == ElementType.Document || node.Item.ElementType == ElementType.Undefined || string.IsNullOrEmpty(node.Item.ItemURI))
             {
                 return;
             }
@@ -381,7 +382,7 @@ namespace cyroRel.Forms.Controls.ElementTree
         /// <returns>Drag/Drop effect which shall be displayed</returns>
         public override DragDropEffects DragOverTreeNode(ElementTreeNodeVisual node, DragEventArgs e)
         {
-            if (e == null || e.Data == null || node == null || node.Item == null || node.Item.ElementType == ElementType.Unknown || string.IsNullOrEmpty(node.Item.ItemURI))
+            if (e == null || e.Data == null || node == null || node.Item == null || node.Item.ElementType == ElementType.Undefined || string.IsNullOrEmpty(node.Item.ItemURI))
             {
                 return DragDropEffects.None;
             }
@@ -400,7 +401,7 @@ namespace cyroRel.Forms.Controls.ElementTree
         {
             // The fixed root nodes have ElementType Unknown, so nothing can be dropped onto
             // favorites or saved searches.
-            if (node == null || e == null || e.Data == null || node.Item == null || node.Item.ElementType == ElementType.Unknown || string.IsNullOrEmpty(node.Item.ItemURI))
+            if (node == null || e == null || e.Data == null || node.Item == null || node.Item.ElementType == ElementType.Undefined || string.IsNullOrEmpty(node.Item.ItemURI))
             {
                 return;
             }

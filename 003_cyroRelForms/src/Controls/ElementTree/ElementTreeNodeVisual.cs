@@ -20,6 +20,8 @@ using Nornenia.Security;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using cyroRel.Common.WPF;
+using IconPaths = cyroRel.API.IconPaths;
+using Localization = cyroRel.Resources.Localization;
 
 namespace cyroRel.Forms.Controls.ElementTree
 {
@@ -94,7 +96,7 @@ namespace cyroRel.Forms.Controls.ElementTree
             // asks the server again. Until then the result defaults to true.
             if (_shouldLoadChildrenLastValue == null)
             {
-                var shouldLoadChildren = await _hierarchyProvider.Setting_GetValueAsync(SettingsName.ShouldLoadChildren, itemUri: Item.ItemURI);
+                var shouldLoadChildren = await _hierarchyProvider.Setting_GetValueAsync(SettingsName.ShouldLoadChildren, 0, 0, 0, Item.ItemURI);
 
                 if (shouldLoadChildren.IsFailure)
                 {
@@ -282,7 +284,7 @@ namespace cyroRel.Forms.Controls.ElementTree
             {
                 return true;
             }
-            var visibleSettingsProvider = new SettingsProvider(_hierarchyProvider, SettingsLevel.itemUri, [SettingsName.ItemExpander], itemUri: Item.ItemURI);
+            var visibleSettingsProvider = new SettingsProvider(_hierarchyProvider, SettingsLevel.Folder, [SettingsName.ItemExpander], itemUri: Item.ItemURI);
             var isVisible = visibleSettingsProvider.IsVisible(SettingsName.ItemExpander);
             return isVisible;
         }
@@ -440,11 +442,11 @@ namespace cyroRel.Forms.Controls.ElementTree
             if (Item != null)
             {
                 // These refresh the visual state from the freshly loaded item. The overlay is
-                // hidden for ItemStatuses.none.
+                // hidden for ItemStatuses.Nothing.
                 HasChildren = Item.HasAnyChild;
                 IconPath = IconPaths.IconPathFromElementType(Item.ElementType);
                 DisplayName = NormalizeLength(Item.WebDavName);
-                if (Item == null || Item.ItemStatus == ItemStatuses.none)
+                if (Item == null || Item.ItemStatus == ItemStatuses.Nothing)
                 {
                     IconOverlayVisibility = false;
                 }
@@ -508,7 +510,7 @@ namespace cyroRel.Forms.Controls.ElementTree
             DisplayName = NormalizeLength(item.WebDavName);
             HasChildren = item.HasAnyChild;
             // Without an icon path or element type, no icon and no overlay are shown.
-            if (string.IsNullOrEmpty(item.IconPath) && (item == null || item.ElementType == ElementTypes.NONE))
+            if (string.IsNullOrEmpty(item.IconPath) && (item == null || item.ElementType == ElementType.Undefined))
             {
                 IconVisibility = false;
                 IconOverlayVisibility = false;
@@ -527,7 +529,7 @@ namespace cyroRel.Forms.Controls.ElementTree
 
             IconVisibility = true;
 
-            if (item.ItemStatus == ItemStatuses.none)
+            if (item.ItemStatus == ItemStatuses.Nothing)
             {
                 IconOverlayVisibility = false;
                 return;

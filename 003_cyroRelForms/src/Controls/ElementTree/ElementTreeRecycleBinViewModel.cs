@@ -7,8 +7,10 @@ using System.Windows;
 using cyroRel.API.Events;
 using Nornenia.Unify.CommonItemURI;
 using Serilog;
+using CommonServices = cyroRel.Common.WPF.CommonServices;
 
 namespace cyroRel.Forms.Controls.ElementTree;
+using Resources = cyroRel.Resources;
 
 /// <summary>
 /// Tree for the recycle bin. Its top level holds the entries the bin reports, and the

@@ -17,6 +17,7 @@ using cyroRel.Resources;
 using cyroRel.Utils;
 using Prism.Events;
 using Serilog;
+using Localization = cyroRel.Resources.Localization;
 
 namespace cyroRel.Forms.Controls.ElementTree
 {

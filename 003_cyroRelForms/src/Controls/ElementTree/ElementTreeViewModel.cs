@@ -496,7 +496,7 @@ namespace cyroRel.Forms.Controls.ElementTree
                     // When a favorite lies under the refreshed item, the favorites node is
                     // refreshed as well so it shows the change.
                     if (_hierarchyProvider.FavoriteItemUris.Exists(a => a.StartsWith(itemURI, StringComparison.InvariantCulture)))
-                        await RefreshTreeItem(type, "favorites", TreeRefreshMode.ItemAndChilds);
+                        await RefreshTreeItem(type, "favorites", TreeRefreshMode.UpdateItemWithChilds);
                 }
             }
             catch (Exception) { throw; }

@@ -307,7 +307,7 @@ namespace cyroRel.Forms.Controls.ElementTree
             // A null value yields null, which the caller filters out.
             if (field.Value is not null)
             {
-                return field.Format.FormattedValue(field.Value, withDropDownText: true, culture: null);
+                return field.Format.FormattedValue(field.Value, true, null);
             }
             return null;
         }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using Infragistics.Controls.Editors;
 using Nornenia.Unify.Common;
+using cyroRel.Utils;
 
 namespace cyroRel.Forms.Controls.EnumControls
 {

@@ -1,5 +1,6 @@
 namespace cyroRel.Forms.Controls.ExportToPst
 {
+using Resources = cyroRel.Resources;
     using System;
     using System.Collections.Generic;
     using System.Globalization;

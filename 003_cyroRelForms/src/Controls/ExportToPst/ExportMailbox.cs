@@ -51,7 +51,7 @@ namespace cyroRel.Forms.Controls.ExportToPst
           {
             // With no argument, the export source is the folder currently selected in the
             // hierarchy.
-            _ = wnd.vm.PrepareExportPstFromSelectedFolder(UIStateInstance.SelectedHierarchyElement, UIStateInstance
+            wnd.vm.PrepareExportPstFromSelectedFolder(UIStateInstance.SelectedHierarchyElement, UIStateInstance
                                                                                                    .SelectedHierarchyElementItemURI);
           }
 

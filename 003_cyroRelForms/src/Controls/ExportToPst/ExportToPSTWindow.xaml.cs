@@ -24,6 +24,7 @@ using cyroRel.API.ItemsFetcher;
 using cyroRel.Resources;
 using Prism.Mvvm;
 using System.Runtime.CompilerServices;
+using Localization = cyroRel.Resources.Localization;
 
 namespace cyroRel.Forms.Controls.ExportToPst;
 

@@ -1,3 +1,4 @@
+using cyroRel.API;
 using Nornenia.Unify.Common.Search;
 
 namespace cyroRel.Forms.Controls.ExportToPst;

@@ -9,7 +9,7 @@ public interface IExportToPstUtils
     /// Returns false when no entry can be built; the out tuple holds the item URI, file name, path
     /// and full path.
     /// </summary>
-    bool BuildExportEntry(SearchResultItem searchResultItem, string exportedFolderName, bool creatorSubfolders, bool useSubfolders, out (string uri, string calcFile, string calcPath, string path) values);
+    bool BuildExportEntry(SearchResultItem searchResultItem, string exportedFolderName, bool creatorSubfolders, bool useSubfolders, out (string path, string itemUri, string filename, string title) values);
     string CalculateFileName(SearchResultItem searchResultItem);
     /// <summary>
     /// The two flags decide whether folders are made per creator and whether subfolders are used

@@ -5,6 +5,7 @@ using cyroRel.Forms.Controls.DocList;
 using cyroRel.Forms.Controls.DocumentGrid;
 using cyroRel.Forms.Services;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Infragistics.Windows.Controls;
 using Infragistics.Windows.DataPresenter;

@@ -8,6 +8,7 @@ using cyroRel.Forms.Controls.DocList;
 using cyroRel.Forms.Controls.SearchResultPagingFullText;
 using cyroRel.Forms.ViewModel;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Prism.Mvvm;
 using Serilog;

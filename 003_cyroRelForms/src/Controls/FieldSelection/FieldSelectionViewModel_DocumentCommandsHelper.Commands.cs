@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Nornenia.Unify.Common;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.CommonServices;
 

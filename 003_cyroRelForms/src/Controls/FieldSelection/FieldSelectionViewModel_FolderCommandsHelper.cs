@@ -3,6 +3,7 @@ using Nornenia.Unify.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CommonServices = cyroRel.Common.WPF.CommonServices;
 
 namespace cyroRel.Forms.Controls.FieldSelection
 {

@@ -1,4 +1,5 @@
 namespace cyroRel.Forms.Controls.FullTextResult {
+using Helper = cyroRel.Forms.Helper;
     using cyroRel.API;
     using cyroRel.Common;
     using cyroRel.Common.WPF;

@@ -1,4 +1,6 @@
 namespace cyroRel.Forms.Controls.FullTextResult {
+using Helper = cyroRel.Forms.Helper;
+using Resources = cyroRel.Resources;
     using cyroRel.API;
     using cyroRel.API.Events;
     using cyroRel.API.Icons;
@@ -19,6 +21,7 @@ namespace cyroRel.Forms.Controls.FullTextResult {
     using System.Threading.Tasks;
     using System.Windows.Input;
     using System.Windows.Media.Imaging;
+    using IconPaths = cyroRel.API.IconPaths;
 
     /// <summary>
     /// Base for search hits; loads document thumbnails on demand, at most two fetches at once

@@ -30,6 +30,8 @@ using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.DDE;
 using Nornenia.Unify.CommonItemURI;
 using Prism.Events;
+using AsyncHelpers = cyroRel.Utils.AsyncHelpers;
+using Localization = cyroRel.Resources.Localization;
 
 namespace cyroRel.Forms.Controls.IPDocList
 {
@@ -632,7 +634,7 @@ namespace cyroRel.Forms.Controls.IPDocList
         /// <summary>
         /// Only the first known action in the batch runs; the method returns right after it.
         /// </summary>
-        protected override void ActionFired((string Action, object Params)[] args)
+        protected override void ActionFired((string, object)[] args)
         {
             foreach ((string Action, object Params) item in args)
             {

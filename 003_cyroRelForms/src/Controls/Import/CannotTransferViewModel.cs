@@ -6,6 +6,7 @@ using cyroRel.Common.Breadcrumb;
 using cyroRel.Common.ItemOperations;
 using cyroRel.Common.WPF;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using cyroRel.Utils.WPF;
 using Newtonsoft.Json;

@@ -12,6 +12,7 @@ using System.Windows.Input;
 
 namespace cyroRel.Forms.Controls.Import
 {
+using Resources = cyroRel.Resources;
     using SearchResult = Nornenia.Unify.Common.SearchResult;
     /// <summary>
     /// View model for the dialog shown when an imported file's content hash already matches
@@ -124,7 +125,7 @@ namespace cyroRel.Forms.Controls.Import
                 {
                     return;
                 }
-                if (searchHashTask.OperationResult == HierarchyProviderOperationResult.OK)
+                if (searchHashTask.OperationResult == HierarchyProviderOperationResult.Success)
                 {
                     if (searchHashTask.Result == null || searchHashTask.Result.Items == null || searchHashTask.Result.Items.Count == 0)
                     {

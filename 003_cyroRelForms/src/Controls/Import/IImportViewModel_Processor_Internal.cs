@@ -1,3 +1,4 @@
+using cyroRel.API;
 using cyroRel.Common;
 using cyroRel.Common.WPF.CommonServices;
 using System.Windows;

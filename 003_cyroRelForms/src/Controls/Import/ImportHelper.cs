@@ -5,6 +5,7 @@ using Nornenia.Unify.Common;
 using System;
 using System.IO;
 using System.Linq;
+using AsyncHelpers = cyroRel.Utils.AsyncHelpers;
 
 namespace cyroRel.Forms.Controls.Import
 {

@@ -107,54 +107,54 @@ namespace cyroRel.Forms.Controls.Import
             return (0, result.Exception);
         }
 
-        public async System.Threading.Tasks.Task<(NameUnique result, Exception exception)> Document_ValidateNameForCreateAsync(string webDavName, string parentElementItemUri)
+        public async System.Threading.Tasks.Task<(NameUnique name, Exception ex)> Document_ValidateNameForCreateAsync(string webDavName, string parentElementItemUri)
         {
             var result = await _hierarchyProvider.Document_ValidateNameForCreateAsync(webDavName, parentElementItemUri);
             if (result.OperationResult == HierarchyProviderOperationResult.Success) return (result.Result, null);
             return (null, result.Exception);
         }
-        public async System.Threading.Tasks.Task<(NameUnique result, Exception exception)> Element_ValidateNameForCreateAsync(string webDavName, string parentElementItemUri, int elementFormatId)
+        public async System.Threading.Tasks.Task<(NameUnique name, Exception ex)> Element_ValidateNameForCreateAsync(string webDavName, string parentElementItemUri, int elementFormatId)
         {
             var result = await _hierarchyProvider.Element_ValidateNameForCreateAsync(webDavName, parentElementItemUri, elementFormatId);
             if (result.OperationResult == HierarchyProviderOperationResult.Success) return (result.Result, null);
             return (null, result.Exception);
         }
 
-        public async System.Threading.Tasks.Task<(HierarchyDocument result, Exception exception)> Document_GetByItemUriAsync(string documentItemUri, bool returnDeleted = false)
+        public async System.Threading.Tasks.Task<(HierarchyDocument doc, Exception ex)> Document_GetByItemUriAsync(string documentItemUri, bool returnDeleted = false)
         {
             var result = await _hierarchyProvider.Document_GetByItemUriAsync(documentItemUri, returnDeleted);
             if (result.OperationResult == HierarchyProviderOperationResult.Success) return (result.Result, null);
             return (null, result.Exception);
         }
 
-        public async System.Threading.Tasks.Task<(HierarchyElement result, Exception exception)> Element_GetAsync(string itemUri)
+        public async System.Threading.Tasks.Task<(HierarchyElement element, Exception ex)> Element_GetAsync(string itemUri)
         {
             var result = await _hierarchyProvider.Element_GetAsync(itemUri);
             if (result.OperationResult == HierarchyProviderOperationResult.Success) return (result.Result, null);
             return (null, result.Exception);
         }
 
-        public async System.Threading.Tasks.Task<(ElementFormat result, Exception exception)> ElementFormat_GetByIdAsync(int ownerFormatId)
+        public async System.Threading.Tasks.Task<(ElementFormat elementFormat, Exception ex)> ElementFormat_GetByIdAsync(int ownerFormatId)
         {
             var result = await _hierarchyProvider.ElementFormat_GetByIdAsync(ownerFormatId);
             if (result.OperationResult == HierarchyProviderOperationResult.Success) return (result.Result, null);
             return (null, result.Exception);
         }
 
-        public async System.Threading.Tasks.Task<(string result, Exception exception)> Document_MoveAsync(HierarchyDocument sourceDocument, string targetItemUri)
+        public async System.Threading.Tasks.Task<(string uri, Exception ex)> Document_MoveAsync(HierarchyDocument sourceDocument, string targetItemUri)
         {
             var result = await _hierarchyProvider.Document_MoveAsync(sourceDocument, targetItemUri);
             if (result.OperationResult == HierarchyProviderOperationResult.Success) return (result.Result, null);
             return (null, result.Exception);
         }
 
-        public async System.Threading.Tasks.Task<(string result, Exception exception)> Document_CopyAsync(HierarchyDocument sourceDocument, string targetItemUri)
+        public async System.Threading.Tasks.Task<(string uri, Exception ex)> Document_CopyAsync(HierarchyDocument sourceDocument, string targetItemUri)
         {
             var result = await _hierarchyProvider.Document_CopyAsync(sourceDocument, targetItemUri);
             if (result.OperationResult == HierarchyProviderOperationResult.Success) return (result.Result, null);
             return (null, result.Exception);
         }
-        public async System.Threading.Tasks.Task<(string result, Exception exception)> Element_MoveAsync(HierarchyElement sourceFolder, HierarchyElement targetFolder)
+        public async System.Threading.Tasks.Task<(string uri, Exception ex)> Element_MoveAsync(HierarchyElement sourceFolder, HierarchyElement targetFolder)
         {
             var result = await _hierarchyProvider.Element_MoveAsync(sourceFolder, targetFolder);
             if (result.OperationResult == HierarchyProviderOperationResult.Success) return (result.Result, null);

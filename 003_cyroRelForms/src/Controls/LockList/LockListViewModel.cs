@@ -8,6 +8,7 @@ using cyroRel.Forms.Services;
 using cyroRel.Forms.ViewModel;
 using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 
 using Nornenia.API;
@@ -517,7 +518,7 @@ namespace cyroRel.Forms.Controls.LockList
                 if (documents.IsFailure)
                 {
                     var error = await HierarchyProvider.VerifyCheckOutError(documents, null, Localization.Locks_ErrorLoadingDocuments,
-                        null, () => Localizations.FormatNoRightMessage(DocumentRights.Checkout));
+                        null, () => Localizations.FormatNoRightMessage(DocumentRights.Lock));
                     _log.Error(documents.Exception, "{Msg}", error);
                     CommonService.MessageBoxHelper.ShowFailureUI(error, owner: Owner);
                     return;

@@ -11,6 +11,8 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
+using ComparisonCondition = Infragistics.Windows.Controls.ComparisonCondition;
+using ComparisonOperator = Infragistics.Windows.Controls.ComparisonOperator;
 
 namespace cyroRel.Forms.Controls.LockList;
 

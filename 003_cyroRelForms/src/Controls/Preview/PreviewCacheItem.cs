@@ -121,11 +121,11 @@ public class PreviewCacheItem(
                 HierarchyDocument = null;
                 // Turns the failed result into a user-facing reason, using the missing ViewContent
                 // right as the fallback message.
-                var reason = await HierarchyProvider.VerifyCheckOutError<HierarchyDocument>(docResult,
+                var reason = await HierarchyProvider.VerifyCheckOutError(docResult,
                     (HierarchyDocument)null,
                     string.Format(Localization.Preview_Failure_GetDocument, ItemUri),
                     null,
-                    () => { return string.Format(Localization.DocumentRights_NoRight, Localizations.ValueFromDocumentRight(DocumentRights.ViewContent)); });
+                    () => { return string.Format(Localization.DocumentRights_NoRight, Localizations.ValueFromDocumentRight(DocumentRights.ViewContents)); });
                 Reason = reason;
             }
             else

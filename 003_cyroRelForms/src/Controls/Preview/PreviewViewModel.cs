@@ -22,6 +22,9 @@ using Nornenia.Unify;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.TempFileManagers;
 using Nornenia.Unify.CommonItemURI;
+using IconPaths = cyroRel.API.IconPaths;
+using Localization = cyroRel.Resources.Localization;
+using CommonServices = cyroRel.Common.WPF.CommonServices;
 
 namespace cyroRel.Forms.Controls.Preview
 {
@@ -622,7 +625,7 @@ namespace cyroRel.Forms.Controls.Preview
           // A fresh notes view model is built for each document or reset. Any IsDirty notification
           // marks the notes dirty, whatever its new value.
           _notesViewModel = new Classification.PropertyTabs.ItemNotes.ViewModel();
-          _notesViewModel.Initialize(_hierarchyProvider, _stateContext, _eventAggregator, PropertyTabHost.ContainerPreviewNotes);
+          _notesViewModel.Initialize(_hierarchyProvider, _stateContext, _eventAggregator, PropertyTabHost.DocumentProperties);
           _notesViewModel.PropertyChanged += (s, e) =>
           {
             if (e.PropertyName == "IsDirty")

@@ -17,6 +17,7 @@ using cyroRel.Forms.Services;
 using cyroRel.Forms.ViewModel;
 using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using cyroRel.Common.WPF;
 using Nornenia.API;
@@ -24,6 +25,9 @@ using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
 using Prism.Mvvm;
 using Serilog;
+using CommonServices = cyroRel.Common.WPF.CommonServices;
+using PrincipalSearchOptions = cyroRel.API.Service.PrincipalSearchOptions;
+using UserType = cyroRel.API.Service.UserType;
 using PrincipalSearchResult = cyroRel.API.Service.PrincipalSearchResult;
 
 namespace cyroRel.Forms.Controls.ReminderAdd

@@ -36,7 +36,7 @@ namespace cyroRel.Forms.Controls.ReminderAdd {
 		/// Erstellt einen FollowUp-Dialog Für bestehende FollowUps.
 		/// </summary>
 		/// <remarks>Wird benutzt, wenn ein Followup bearbeitet wird.</remarks>
-		public AddReminderWindow(Nornenia.Unify.Common.Reminder reminder) : this(reminder.ItemURI, reminder) {
+		public AddReminderWindow(Nornenia.Unify.Common.Reminder reminder) : this(new Nornenia.Unify.CommonItemURI.ItemURI(reminder.ItemURI), reminder) {
 		}
 
 		private void CyroRelWindow_Loaded(object sender, RoutedEventArgs e) {

@@ -10,8 +10,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using cyroRel.API;
 using cyroRel.API.Service;
+using UserType = cyroRel.API.Service.UserType;
 
 namespace cyroRel.Forms.Controls.ReminderAdd {
+using Resources = cyroRel.Resources;
 	/// <summary>
 	/// Interaktionslogik für ReminderItemControl.xaml
 	/// </summary>

@@ -182,7 +182,7 @@ namespace cyroRel.Forms.Controls.ReminderAdd
 		{
 			get
 			{
-				return Reminder.LastModifiedUserId;
+				return Reminder.LastModifiedUserId ?? 0;
 			}
 			set
 			{

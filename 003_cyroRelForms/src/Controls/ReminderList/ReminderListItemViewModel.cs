@@ -10,6 +10,7 @@ using Prism.Mvvm;
 
 namespace cyroRel.Forms.Controls.ReminderList
 {
+using Resources = cyroRel.Resources;
     public class ReminderListItemViewModel : ViewModelBase
     {
         public ReminderListItemViewModel()

@@ -1,5 +1,6 @@
 namespace cyroRel.Forms.Controls.ReminderList
 {
+using Helper = cyroRel.Forms.Helper;
     using cyroRel.API;
     using cyroRel.API.Events;
     using cyroRel.Common.WPF;
@@ -10,6 +11,7 @@ namespace cyroRel.Forms.Controls.ReminderList
     using cyroRel.Forms.ViewModel;
 using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
     using cyroRel.Resources;
+    using Localization = cyroRel.Resources.Localization;
     using cyroRel.Utils;
     using Infragistics.Windows.Controls;
     using Infragistics.Windows.DataPresenter;

@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 using ValueType = Nornenia.Unify.Common.Search.ValueType;
 
 namespace cyroRel.Forms.Controls.ResultListContextor

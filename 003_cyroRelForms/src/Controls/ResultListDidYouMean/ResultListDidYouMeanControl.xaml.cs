@@ -96,7 +96,7 @@ namespace cyroRel.Forms.Controls.ResultListDidYouMean
           // not by the whole search.
           HierarchyProviderResult<List<SearchSuggestion>> result = await _hierarchyProvider.Search_DoFulltextDidYouMeanSearchAsync(_currentSearchUri.WordAtCaret);
 
-          if (result.OperationResult == HierarchyProviderOperationResult.Failed_Exception)
+          if (result.OperationResult == HierarchyProviderOperationResult.Failure)
           {
             _log.Exception(result.Exception, "Did you mean search threw an Exception");
           }

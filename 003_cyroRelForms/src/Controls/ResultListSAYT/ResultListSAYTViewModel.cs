@@ -94,7 +94,7 @@ namespace cyroRel.Forms.Controls.ResultListSAYT
           HierarchyProviderResult<System.Collections.Generic.List<SearchSuggestion>> result;
           result = await _hierarchyProvider.Search_DoFulltextSearchAsYouTypeAsync(_currentSearchUri, new System.Collections.Generic.List<SearchParameter>());
 
-          if (result.OperationResult == HierarchyProviderOperationResult.Failed_Exception)
+          if (result.OperationResult == HierarchyProviderOperationResult.Failure)
           {
             _log.Exception(result.Exception, "Search as you type search threw an Exception");
           }

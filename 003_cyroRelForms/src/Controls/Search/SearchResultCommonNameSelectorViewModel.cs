@@ -11,6 +11,8 @@ using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Prism.Commands;
 using Serilog;
+using Localization = cyroRel.Resources.Localization;
+using CommonServices = cyroRel.Common.WPF.CommonServices;
 using DelegateCommand = Prism.Commands.DelegateCommand;
 
 namespace cyroRel.Forms.Controls.Search

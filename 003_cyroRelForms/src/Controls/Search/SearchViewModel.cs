@@ -1,5 +1,6 @@
 namespace cyroRel.Forms.Controls.Search
 {
+using Helper = cyroRel.Forms.Helper;
     #region Using Directives
 
     using cyroRel.API;
@@ -29,6 +30,8 @@ using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
     using System.Windows;
     using System.Windows.Threading;
     using System.Text.RegularExpressions;
+    using FileSize = Nornenia.Unify.Common.Search.FileSize;
+    using Localization = cyroRel.Resources.Localization;
     using RelativeDate = Nornenia.Unify.Common.Search.RelativeDate;
 
     #endregion Using Directives
@@ -1163,10 +1166,10 @@ using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
                     string commonName = dlg.SearchCommonName;
                     var prooviderResult =
                         await _hierarchyProvider.Reminder_GetAsCalendarAsync(
-                            useWrapper: false,
-                            targetListId: 0,
-                            targetCommonName: commonName,
-                            specificValues: null,
+                            includeReminders: false,
+                            searchformId: 0,
+                            searchCommonName: commonName,
+                            searchFields: null,
                             searchQuery: searchQuery);
                     // On success the URI is copied to the clipboard and only a confirmation is
                     // shown. On failure the provider's exception message is added after a blank

@@ -6,6 +6,8 @@ using cyroRel.Common;
 using cyroRel.Common.WPF;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
+using FileSize = Nornenia.Unify.Common.Search.FileSize;
+using RelativeDate = Nornenia.Unify.Common.Search.RelativeDate;
 using ValueType = Nornenia.Unify.Common.Search.ValueType;
 
 namespace cyroRel.Forms.Controls.Search {

@@ -26,7 +26,7 @@ namespace cyroRel.Forms.Controls.SearchForm
         /// bucket, Value is null and Count is 0.
         /// </summary>
         public object Value { get { return this.Bucket?.Value; } set { } }
-        public int Count { get { return this.Bucket?.Count ?? 0; } set { } }
+        public int Count { get { return (int)(this.Bucket?.Count ?? 0); } set { } }
 
         public override string ToString() => $"{nameof(ContextorValueViewModel)}: {Value?.FormatValue()} ({Count})";
     }

@@ -6,6 +6,7 @@ using cyroRel.Forms.Controls.SearchFormWizard;
 using cyroRel.Forms.ViewModel;
 using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
@@ -20,6 +21,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using SearchFormAttributeType = Nornenia.Unify.Common.SearchFormAttributeType;
 using DelegateCommand = Prism.Commands.DelegateCommand;
 
 namespace cyroRel.Forms.Controls.SearchForm

@@ -18,6 +18,8 @@ using cyroRel.Utils;
 using Nornenia.Unify.Common;
 
 using Serilog;
+using Localization = cyroRel.Resources.Localization;
+using CommonServices = cyroRel.Common.WPF.CommonServices;
 
 namespace cyroRel.Forms.Controls.SearchFormWizard
 {

@@ -9,6 +9,7 @@ using cyroRel.Forms.ViewModel;
 
 namespace cyroRel.Forms.Controls.SearchFormWizard
 {
+using Resources = cyroRel.Resources;
     [DebuggerDisplay("FormFieldViewModel({" + nameof(FieldDisplayText) + "})")]
     public class FormFieldViewModel : ViewModelBase
     {

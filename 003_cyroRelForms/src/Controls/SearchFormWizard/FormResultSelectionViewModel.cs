@@ -16,6 +16,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
+using CommonServices = cyroRel.Common.WPF.CommonServices;
 
 namespace cyroRel.Forms.Controls.SearchFormWizard
 {

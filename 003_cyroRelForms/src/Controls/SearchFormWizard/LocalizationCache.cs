@@ -44,7 +44,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
             if (result.IsSuccess && !string.IsNullOrEmpty(result.Result))
             {
                 var fieldValue = result.Result;
-                Cache.CacheAdd(key, fieldValue, _log, slidingExpiration: SlidingExpiration, priority: CacheItemPriority.Normal);
+                Cache.CacheAdd(key, fieldValue, _log, slidingExpiration: SlidingExpiration, cacheItemPriority: CacheItemPriority.Normal);
                 return fieldValue;
             }
 

@@ -961,7 +961,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
             string fieldCommonName,
             bool isVisible = true,
             string fieldName = null,
-            Nornenia.Unify.Common.SearchFormAttributeType formAttributeType = Nornenia.Unify.Common.SearchFormAttributeType.SearchForm,
+            Nornenia.Unify.Common.SearchFormAttributeType formAttributeType = Nornenia.Unify.Common.SearchFormAttributeType.FieldAttribute,
             int order = 1)
         {
             IsVisible = isVisible;

@@ -36,6 +36,7 @@ using FileSize = Nornenia.Unify.Common.Search.FileSize;
 
 namespace cyroRel.Forms.Controls.SearchFormWizard
 {
+using Resources = cyroRel.Resources;
     using SearchForm = Nornenia.Unify.Common.SearchForm;
     /// <summary>
     /// View model behind the search form wizard. With no form it creates a new search form for the
@@ -834,7 +835,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
                 }
 
                 string searchCommonName = commonNameSelectorWindow.SearchCommonName;
-                var calendarApiResult = await _hierarchyProvider.Reminder_GetAsCalendarAsync(customOwner: false, searchFormId: form.ID, searchCommonName: searchCommonName);
+                var calendarApiResult = await _hierarchyProvider.Reminder_GetAsCalendarAsync(includeReminders: false, searchformId: form.ID, searchCommonName: searchCommonName);
                 if (calendarApiResult.IsSuccess)
                 {
                     string remindersCalendarUri = calendarApiResult.Result;

@@ -5,6 +5,7 @@ using cyroRel.Forms.Helpers;
 using cyroRel.Forms.ViewModel;
 using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Prism.Commands;
 using Nornenia.Unify.Common;
@@ -50,7 +51,7 @@ namespace cyroRel.Forms.Controls.SearchLinkButton
         /// <summary>
         /// Created on first access and reused afterwards; the string parameter is ignored.
         /// </summary>
-        public ICommand SearchCommand => _searchCommand ??= new DelegateCommand<string>(SearchExecute);
+        public ICommand SearchCommand => _searchCommand ??= new Prism.Commands.DelegateCommand<string>(SearchExecute);
 
         private void SearchExecute(string searchParameter)
         {

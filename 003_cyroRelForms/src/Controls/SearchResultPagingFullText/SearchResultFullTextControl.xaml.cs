@@ -26,6 +26,7 @@ using cyroRel.Utils;
 using cyroRel.API;
 using cyroRel.Forms.Controls.FullTextResult;
 using cyroRel.Forms.Controls.FTDocList;
+using AsyncHelpers = cyroRel.Utils.AsyncHelpers;
 
 namespace cyroRel.Forms.Controls.SearchResultPagingFullText
 {

@@ -9,6 +9,7 @@ using cyroRel.Forms.Helpers;
 using cyroRel.Forms.Services.Settings;
 using cyroRel.Forms.ViewModel;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
 using Prism.Events;

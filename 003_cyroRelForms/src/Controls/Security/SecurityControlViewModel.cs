@@ -3,6 +3,7 @@ using cyroRel.Common.WPF;
 using cyroRel.Forms.ViewModel;
 using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Nornenia.Security;
 using Nornenia.Unify.Common;

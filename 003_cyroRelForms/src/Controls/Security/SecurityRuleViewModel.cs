@@ -4,6 +4,7 @@ using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
 using Prism.Mvvm;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,6 +5,7 @@ using cyroRel.Forms.View;
 using cyroRel.Forms.ViewModel;
 using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
@@ -18,6 +19,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using workplace.AccessControlCommon;
+using CommonServices = cyroRel.Common.WPF.CommonServices;
 using AclInfo = cyroRel.API.Service.AclInfo;
 using AclAssignmentType = cyroRel.API.Service.AclAssignmentType;
 
@@ -80,25 +82,25 @@ public class SecuritySelectorViewModel : ViewModelBase
         var rights = ass.DocumentRights;
         return new DocumentRightAllowedActions
         {
-            Doc_ChangeIsAllowed = rights.Contains(DocumentRights.Change),
-            Doc_CopyAllowedIsAllowed = rights.Contains(DocumentRights.CopyAllowed),
+            Doc_ChangeIsAllowed = rights.Contains(DocumentRights.ModifyAllowed),
+            Doc_CopyAllowedIsAllowed = rights.Contains(DocumentRights.CopyIsAllowed),
             Doc_CreateIsAllowed = rights.Contains(DocumentRights.Create),
-            Doc_CutIsAllowed = rights.Contains(DocumentRights.Cut),
-            Doc_DeleteIsAllowed = rights.Contains(DocumentRights.Delete),
+            Doc_CutIsAllowed = rights.Contains(DocumentRights.CutIsAllowed),
+            Doc_DeleteIsAllowed = rights.Contains(DocumentRights.DeleteAllowed),
             Doc_ModifyAnnotationIsAllowed = rights.Contains(DocumentRights.ModifyAnnotation),
-            Doc_ModifyIsAllowed = rights.Contains(DocumentRights.Modify),
-            Doc_OcrIsAllowed = rights.Contains(DocumentRights.OCR),
-            Doc_PrintIsAllowed = rights.Contains(DocumentRights.Print),
+            Doc_ModifyIsAllowed = rights.Contains(DocumentRights.ModifyAllowed),
+            Doc_OcrIsAllowed = rights.Contains(DocumentRights.OcrAllowed),
+            Doc_PrintIsAllowed = rights.Contains(DocumentRights.PrintAllowed),
             Doc_ReadIsAllowed = rights.Contains(DocumentRights.Read),
-            Doc_SaveIsAllowed = rights.Contains(DocumentRights.Save),
-            Doc_SendByEmailIsAllowed = rights.Contains(DocumentRights.SendByEmail),
-            Doc_StartWorkflowIsAllowed = rights.Contains(DocumentRights.WorkflowExecute),
+            Doc_SaveIsAllowed = rights.Contains(DocumentRights.SaveIsAllowed),
+            Doc_SendByEmailIsAllowed = rights.Contains(DocumentRights.SendByEmailIsAllowed),
+            Doc_StartWorkflowIsAllowed = rights.Contains(DocumentRights.StartWorkflow),
             Doc_ViewAnnotationIsAllowed = rights.Contains(DocumentRights.ViewAnnotation),
             Doc_ViewContentsIsAllowed = rights.Contains(DocumentRights.ViewContents),
-            Doc_ViewPDFIsAllowed = rights.Contains(DocumentRights.ViewPDF),
-            Doc_ViewTiffIsAllowed = rights.Contains(DocumentRights.ViewTIFF),
-            Doc_SetReminderAllowed = rights.Contains(DocumentRights.ManageReminders),
-            Doc_ShareAllowed = rights.Contains(DocumentRights.CanShare)
+            Doc_ViewPDFIsAllowed = rights.Contains(DocumentRights.ViewPdf),
+            Doc_ViewTiffIsAllowed = rights.Contains(DocumentRights.ViewTiff),
+            Doc_SetReminderAllowed = rights.Contains(DocumentRights.SetReminder),
+            Doc_ShareAllowed = rights.Contains(DocumentRights.Share)
         };
     }
 
@@ -110,16 +112,16 @@ public class SecuritySelectorViewModel : ViewModelBase
         return new FolderRightAllowedActions
         {
             Folder_ChangeFormatIsAllowed = rights.Contains(Nornenia.Security.FolderRights.ChangeFormat),
-            Folder_ChangeIsAllowed = rights.Contains(Nornenia.Security.FolderRights.Change),
+            Folder_ChangeIsAllowed = rights.Contains(Nornenia.Security.FolderRights.Modify),
             Folder_CreateIsAllowed = rights.Contains(Nornenia.Security.FolderRights.Create),
             Folder_DeleteIsAllowed = rights.Contains(Nornenia.Security.FolderRights.Delete),
             Folder_ExportIsAllowed = rights.Contains(Nornenia.Security.FolderRights.Export),
             Folder_ModifyIsAllowed = rights.Contains(Nornenia.Security.FolderRights.Modify),
             Folder_ReadIsAllowed = rights.Contains(Nornenia.Security.FolderRights.Read),
-            Folder_SetReminderIsAllowed = rights.Contains(Nornenia.Security.FolderRights.ScheduleReminders),
+            Folder_SetReminderIsAllowed = rights.Contains(Nornenia.Security.FolderRights.SetReminder),
             Folder_ShareIsAllowed = rights.Contains(Nornenia.Security.FolderRights.Share),
             Folder_StartWorkflowIsAllowed = rights.Contains(Nornenia.Security.FolderRights.StartWorkflow),
-            Folder_CreateExternalUser = rights.Contains(Nornenia.Security.FolderRights.CreateExternal)
+            Folder_CreateExternalUser = rights.Contains(Nornenia.Security.FolderRights.CreateExternalUser)
         };
     }
 
@@ -271,7 +273,7 @@ public class SecuritySelectorViewModel : ViewModelBase
             },
             new AssignedRights
             {
-                DocumentRights = new HashSet<DocumentRights> { DocumentRights.CanShare },
+                DocumentRights = new HashSet<DocumentRights> { DocumentRights.Share },
                 GroupId = 45,
                 GroupDisplayName = "1-testGroup45"
             }
@@ -527,9 +529,9 @@ public class SecuritySelectorViewModel : ViewModelBase
                         if (documentRight is DocumentRights.Read)
                         {
                             ass.DocumentRights.Add(DocumentRights.ViewContents);
-                            ass.DocumentRights.Add(DocumentRights.ViewPDF);
-                            ass.DocumentRights.Add(DocumentRights.ViewTIFF);
-                            ass.DocumentRights.Add(DocumentRights.OCR);
+                            ass.DocumentRights.Add(DocumentRights.ViewPdf);
+                            ass.DocumentRights.Add(DocumentRights.ViewTiff);
+                            ass.DocumentRights.Add(DocumentRights.OcrAllowed);
                         }
                     }
                 }

@@ -1,6 +1,7 @@
 using Nornenia.Unify.Common;
 using Prism.Mvvm;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -6,6 +6,7 @@ using cyroRel.API;
 using cyroRel.Common.WPF;
 using cyroRel.Forms.ViewModel;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 
 namespace cyroRel.Forms.Controls.SelectPreferredClient;
 

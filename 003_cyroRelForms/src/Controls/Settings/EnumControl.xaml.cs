@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using Nornenia.Unify.Common;
 
 public partial class EnumControl : SettingUIBaseControl

@@ -3,6 +3,7 @@ using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Forms.Services;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using Nornenia.Unify.Common;
 using Serilog;
 using System;

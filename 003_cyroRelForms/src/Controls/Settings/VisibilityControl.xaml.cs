@@ -9,10 +9,13 @@ using cyroRel.API;
 using cyroRel.API.Service;
 using cyroRel.Forms.Services;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Nornenia.API;
 using Nornenia.Unify.Common;
 using Serilog;
+using PrincipalSearchOptions = cyroRel.API.Service.PrincipalSearchOptions;
+using UserType = cyroRel.API.Service.UserType;
 
 namespace cyroRel.Forms.Controls.Settings;
 

@@ -1,3 +1,4 @@
+using cyroRel.API;
 using System.Windows;
 using Nornenia.Unify.Common;
 

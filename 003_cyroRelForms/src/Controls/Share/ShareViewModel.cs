@@ -9,6 +9,7 @@ using cyroRel.Forms.View;
 using cyroRel.Forms.ViewModel;
 using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
@@ -374,14 +375,14 @@ namespace cyroRel.Forms.Controls.Share
          switch (_windowType)
          {
             case WindowType.Element:
-               if (!_hierarchyProvider.Security_IsAllowed(_itemUri, FolderRights.ManageShareRights))
+               if (!_hierarchyProvider.Security_IsAllowed(_itemUri, FolderRights.Share))
                {
                   ShowNoSharePermissionMessage = true;
                   return;
                }
                break;
             case WindowType.Document:
-               if (!_hierarchyProvider.Security_IsAllowed(_itemUri, DocumentRights.ManageShareRights))
+               if (!_hierarchyProvider.Security_IsAllowed(_itemUri, DocumentRights.Share))
                {
                   ShowNoSharePermissionMessage = true;
                   return;

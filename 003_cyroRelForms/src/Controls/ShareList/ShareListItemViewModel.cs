@@ -19,6 +19,7 @@ using cyroRel.Forms.CommandAction;
 using cyroRel.Forms.Controls.Preview;
 
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Forms.Controls.Share;
 
 

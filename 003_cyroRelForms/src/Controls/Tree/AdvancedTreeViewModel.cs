@@ -520,7 +520,7 @@ namespace cyroRel.Forms.Controls.Tree
                         p.Log(()=>$"node found: {nodes.First()}, selected: {selected}");
                         // NotFound is also returned when the node was found but already selected,
                         // because SelectDataItem then reports no change.
-                        return NodeSelectResult.Create(selected ? NodeSelectResult.ResultValues.Complete : NodeSelectResult.ResultValues.NotFound);
+                        return NodeSelectResult.Create(selected ? NodeSelectResult.ResultValues.Selected : NodeSelectResult.ResultValues.NotFound);
                     });
                 }
 

@@ -8,6 +8,7 @@ using cyroRel.Forms.Services;
 
 namespace cyroRel.Forms.Controls.Tree
 {
+using Resources = cyroRel.Resources;
     /// <summary>
     /// Реализация ITreeProvider для инпоинта
     /// </summary>

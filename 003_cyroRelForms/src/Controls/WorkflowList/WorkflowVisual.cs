@@ -54,7 +54,7 @@ namespace cyroRel.Forms.Controls.WorkflowList
             // Anything else does nothing.
             switch (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused)
             {
-                case LastFocused.Folder:
+                case LastFocused.Element:
                     {
                         CommandActionRetriever.FolderStartWFQuick?.ExecuteWF(null, _workflow);
                     }
@@ -73,7 +73,7 @@ namespace cyroRel.Forms.Controls.WorkflowList
         {
             switch (UIStateService.Instance.ElementViewLastFocusedItem.LastFocused)
             {
-                case LastFocused.Folder:
+                case LastFocused.Element:
                     // A missing command action counts as not executable.
                     return CommandActionRetriever.FolderStartWFQuick?.CanExecuteWF(null, _workflow) ?? false;
                 case LastFocused.OneDocument:

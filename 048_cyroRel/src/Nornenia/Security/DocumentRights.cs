@@ -57,4 +57,31 @@ public enum DocumentRights : uint
 	NoAccess = 0u,
 	[EnumMember]
 	FullAccess = uint.MaxValue,
+	// members cyroRel.Forms (003) names and no part declared (ArchiveTarget, ClassificationViewModel, DocumentActivate, DocumentAddFavorite, DocumentDelete, DocumentEditAttributes, DocumentHistory, DocumentLock, DocumentPasteAsLink, DocumentSaveAs, DocumentSecurity, ElementTreeViewModel and 4 more)
+	[EnumMember]
+	Export = 0x80000u,
+	[EnumMember]
+	CreateSubdocuments = 0x100000u,
+	[EnumMember]
+	ChangeProperties = 0x200000u,
+	[EnumMember]
+	DownloadFile = 0x400000u,
+	[EnumMember]
+	SingleFileDragAndDrop = 0x800000u,
+	[EnumMember]
+	ShowHistory = 0x1000000u,
+	[EnumMember]
+	IsReadOnly = 0x2000000u,
+	[EnumMember]
+	DML = 0x4000000u,
+	[EnumMember]
+	CreateLink = 0x8000000u,
+	[EnumMember]
+	ShowDetails = 0x10000000u,
+	[EnumMember]
+	Lock = 0x20000000u,
+	[EnumMember]
+	OpenMyElement = 0x40000000u,
+	[EnumMember]
+	Admin = 0x80000000u,
 }

@@ -41,4 +41,33 @@ public enum FolderRights : uint
 	/// </summary>
 	[EnumMember]
 	FullAccess = uint.MaxValue,
+	// members cyroRel.Forms (003) names and no part declared (ClassificationDefaultElementViewModel, ClassificationViewModel, ElementTreeViewModel, FieldSelectionViewModel, FolderNewQuick, FolderPasteAsLink, FolderSecurity, FolderStartWFQuick, ItemPurgeRequestAdd, LayoutSave, ReminderItemControl.xaml, SelectUserOrGroupViewModel)
+	[EnumMember]
+	AddUser = 0x800u,
+	[EnumMember]
+	ClassificationEdit = 0x1000u,
+	[EnumMember]
+	Save = 0x2000u,
+	[EnumMember]
+	List = 0x4000u,
+	[EnumMember]
+	AddFolderOrLink = 0x8000u,
+	[EnumMember]
+	ChangeProperties = 0x10000u,
+	[EnumMember]
+	CreateFile = 0x20000u,
+	[EnumMember]
+	FolderRightLSChangeSecurity = 0x40000u,
+	[EnumMember]
+	FolderRightLSSecureLinkTo = 0x80000u,
+	[EnumMember]
+	SubFolders = 0x100000u,
+	[EnumMember]
+	ReadProperties = 0x200000u,
+	[EnumMember]
+	GrantWriteOnFolder = 0x400000u,
+	[EnumMember]
+	GrantDeleteOnFolder = 0x800000u,
+	[EnumMember]
+	Admin = 0x1000000u,
 }

@@ -17,6 +17,13 @@ namespace cyroRel.Common
         INDIRECTLY_DELETED,
         [EnumMember]
         DIRECTLY_DELETED,
+        // members cyroRel.Forms (003) names and no part declared (BreadcrumbViewModel, MainViewModel)
+        [EnumMember]
+        Deleted_Element_Edit = 4,
+        [EnumMember]
+        Recycled_Element_DegradePrepared = 5,
+        [EnumMember]
+        DeletedFromRecycler = 6,
         // names 035 BreadcrumbBuilder (HierarchyProvider.11.cs) uses
     }
 }

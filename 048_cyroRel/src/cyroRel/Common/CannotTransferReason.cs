@@ -67,5 +67,26 @@ namespace cyroRel.Common
         CanNotLink = 24,
         [EnumMember]
         CanNotFetchElementsOrFormats = 25,
+        // members cyroRel.Forms (003) names and no part declared (CannotTransferElementVisualFormatter, CannotTransferViewModel)
+        [EnumMember]
+        DeletedElementsAndHiddenElements = 26,
+        [EnumMember]
+        Multiple = 27,
+        [EnumMember]
+        WrongOwner = 28,
+        [EnumMember]
+        NoIndexField = 29,
+        [EnumMember]
+        DocumentPacked = 30,
+        [EnumMember]
+        ClassOfDocument = 31,
+        [EnumMember]
+        GroupDocumentsOnly = 32,
+        [EnumMember]
+        NoCreateRight = 33,
+        [EnumMember]
+        NoPackRight = 34,
+        [EnumMember]
+        NameAlreadyExists = 35,
     }
 }

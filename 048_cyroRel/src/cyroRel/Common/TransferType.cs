@@ -21,6 +21,9 @@ namespace cyroRel.Common
         LinkDocument = 4,
         // member 035 (ItemValidationsUtilsHierarchyProviderBackend.AuthorizeForMove) uses
         [EnumMember]
-        Move = 5
+        Move = 5,
+        // members cyroRel.Forms (003) names and no part declared (ImportViewModel_Processor)
+        [EnumMember]
+        Copy = 6,
     };
 }

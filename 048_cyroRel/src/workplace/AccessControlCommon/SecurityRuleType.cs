@@ -18,6 +18,9 @@ namespace workplace.AccessControlCommon
         [EnumMember]
         Document = 2,
         [EnumMember]
-        Fallback = 3
+        Fallback = 3,
+        // members cyroRel.Forms (003) names and no part declared (SecurityRuleViewModel)
+        [EnumMember]
+        File = 4,
     }
 }

@@ -56,7 +56,7 @@ namespace cyroRel.Web.EnterpriseServices.Services.Workflow
         {
             var resultTable = await provider.U.Workflow_GetUserTasksAsync();
 
-            if (resultTable.OperationResult is not HierarchyProviderOperationResult.OK)
+            if (resultTable.OperationResult is not HierarchyProviderOperationResult.Success)
             {
                 logger.LogError(LoggingEvents.CONNECTOR_ERROR_AXONIVY, resultTable.Exception, "Cannot retrieve any UserTasks from AxonIvy");
                 // The failure is logged and then rethrown to the caller, unlike the pending lists,
@@ -101,7 +101,7 @@ namespace cyroRel.Web.EnterpriseServices.Services.Workflow
                 return [];
 
             var resultTable = await provider.U.Workflow_GetUserTasksAsync();
-            if (resultTable.OperationResult is HierarchyProviderOperationResult.OK)
+            if (resultTable.OperationResult is HierarchyProviderOperationResult.Success)
             {
                 return resultTable.Result.Select(task =>
                            new WorkflowInfoDTO(Provider)
@@ -128,7 +128,7 @@ namespace cyroRel.Web.EnterpriseServices.Services.Workflow
         {
             var resultTable = await provider.U.Workflow_GetUserTasksAsync();
 
-            if (resultTable.OperationResult is HierarchyProviderOperationResult.OK)
+            if (resultTable.OperationResult is HierarchyProviderOperationResult.Success)
             {
                 return resultTable.Result.Select(task =>
                            new WorkflowDTO(Provider)
@@ -202,7 +202,7 @@ namespace cyroRel.Web.EnterpriseServices.Services.Workflow
                 throw new ApiException("Forbidden: StartWorkflow", LoggingEvents.ITEM_ACTIONS, 403, new WarningMessageDTO("$itemActions:wf_start.forbidden"));
 
             var resultTable = await provider.U.Workflow_GetUserWorkflowsAsync();
-            if (resultTable.OperationResult is not HierarchyProviderOperationResult.OK)
+            if (resultTable.OperationResult is not HierarchyProviderOperationResult.Success)
                 throw new ApiException(resultTable.Exception, LoggingEvents.ITEM_ACTIONS, 500, null);
 
             return resultTable.Result.

@@ -145,7 +145,7 @@ namespace cyroRel.Plugins.Classification.AttributeFlow
                     {
                         ID = visualItem.ID,
                         StepActionName = visualItem.SelectedCommandAction.Name,
-                        ActionParamsStorage = visualItem.CommandParam == null ? null : visualItem.CommandParam.ToByteArray(),
+                        ActionParamsStorage = visualItem.CommandParam == null ? null : Storage.ToByteArray(visualItem.CommandParam),
                     });
                 }
             }

@@ -266,7 +266,7 @@ namespace cyroRel.Plugins.Classification.ExternalSource
                 {
                     // The create control is preferred when both exist. With no control, or nothing
                     // selected in the combo, the item is returned with nothing written.
-                    UserControl ctrl = _newControl ?? _viewControl;
+                    UserControl ctrl = (UserControl)_newControl ?? _viewControl;
                     if (ctrl != null && ctrl.Dispatcher != null)
                     {
                         // Invoke runs synchronously on the control's UI thread, so the field has
@@ -382,7 +382,7 @@ namespace cyroRel.Plugins.Classification.ExternalSource
                         // The row is looked up by the key stored in the item's id field.
                         _viewControl.ctlForm.DataContext = GetRow(CurrentConfig.SqlKeyColumn, idValue);
                         _viewControl.ctlForm.IsReadOnly = true;
-                        _viewControl.ctlForm.MakeForm();
+                        _viewControl.ctlForm.MakeForm(false);
                     }
                 }
 

@@ -11,6 +11,7 @@ using System.Windows.Input;
 
 namespace cyroRel.Plugins.Classification.ExtraAttributes
 {
+    using Localization = cyroRel.Plugins.WPF.Localization;
 	/// <summary>
 	/// Interaction logic for ExpressionBuilderDialog.xaml
 	/// </summary>

@@ -38,7 +38,7 @@ namespace cyroRel.Plugins.Classification.LicensePlate
             var storageDataResult = cyroRel.Utils.AsyncHelpers.RunSync(() => ((IPluginProvider)Provider).Plugin_GetDataAsync(CommonHelper.ExtraAttributesName(hierarchyItem.ItemUri)));
             // An error result or a missing payload means no stored attributes, so no control is
             // returned instead of throwing.
-            if (storageDataResult.OperationResult == HierarchyProviderOperationResult.Error || storageDataResult.Result == null)
+            if (storageDataResult.OperationResult == HierarchyProviderOperationResult.Failure || storageDataResult.Result == null)
             {
                 return null;
             }

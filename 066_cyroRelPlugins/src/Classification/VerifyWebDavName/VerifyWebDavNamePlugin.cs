@@ -12,6 +12,7 @@ using cyroRel.Utils;
 
 namespace cyroRel.Plugins.Classification.VerifyWebDavName
 {
+    using Localization = cyroRel.Plugins.WPF.Localization;
 	/// <summary>
 	/// Checks a new document's WebDavName against its parent and offers the recommended name when
 	/// that name is already taken.
@@ -63,7 +64,7 @@ namespace cyroRel.Plugins.Classification.VerifyWebDavName
 
 			// A null or empty Id marks the document as new; documents that already have an Id are
 			// never checked.
-			var isNewDocument = string.IsNullOrEmpty(hierarchyDocument.Id);
+			var isNewDocument = hierarchyDocument.Id == 0;
 			var oldName = hierarchyDocument.WebDavName;
 			var oldItemUri = hierarchyDocument.ItemUri;
 

@@ -18,7 +18,7 @@ namespace cyroRel.Plugins.CommandAction.AssignMailbox
 
             DataContext = ViewModel = new AssignMailboxViewModel(
                 provider: provider,
-                win: this,
+                assignWindow: this,
                 getUser: getUser,
                 itemUri: itemUri,
                 name: name);

@@ -464,11 +464,11 @@ public class AssignMailboxViewModel : BindableBase, IDisposable
 				{
 					DocumentRights =
 					[
-						DocumentRights.FullControl
+						DocumentRights.FullAccess
 					],
 					FolderRights =
 					[
-						FolderRights.FullControl
+						FolderRights.FullAccess
 					],
 				};
 

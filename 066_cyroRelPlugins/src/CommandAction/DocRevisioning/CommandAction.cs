@@ -20,6 +20,7 @@ using Prism.Mvvm;
 
 namespace cyroRel.Plugins.CommandAction.DocRevisioning
 {
+    using Localization = cyroRel.Plugins.WPF.Localization;
 	[Export(typeof(cyroRel.API.Plugins.ICommandAction))]
 	[ExportMetadata("Name", "DocRevisioningCommandAction")]
 	[ExportMetadata("Description", "Plugin that allows users to manage the Revisioning attributes.")]

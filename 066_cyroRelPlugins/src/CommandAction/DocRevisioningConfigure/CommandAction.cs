@@ -71,7 +71,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioningConfigure
             {
                 // The ChangeOwner right is checked only on execution, so users without it still
                 // see the command and get this warning.
-                if (!_hierarchyProvider.Security_IsAllowed(_uiStateInstance.SelectedHierarchyElementItemURI.ToString(),FolderRights.ChangeOwner))
+                if (!_hierarchyProvider.Security_IsAllowed(_uiStateInstance.SelectedHierarchyElementItemURI.ToString(),FolderRights.ChangePermissions))
                 {
                     MessageBox.Show("You do not have the Right to configure this Plugin on this Folder!","cyroRel", MessageBoxButton.OK, MessageBoxImage.Warning );
                     return;

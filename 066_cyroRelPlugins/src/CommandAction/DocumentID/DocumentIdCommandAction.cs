@@ -83,12 +83,12 @@ namespace cyroRel.Plugins.CommandAction.DocumentID
             // Falls back to an empty array if the selection became null after the check.
             var itemUris = UIStateInstance.SelectedDocumentsItemUris?.ToArray() ?? Array.Empty<string>();
             // URIs the user may not read are dropped silently. No message names them.
-            var copyableUris = itemUris.Where(uri => HierarchyProvider.Security_IsAllowed(uri, DocumentRights.AllowRead)).ToArray();
+            var copyableUris = itemUris.Where(uri => HierarchyProvider.Security_IsAllowed(uri, DocumentRights.Read)).ToArray();
 
             // The no-right message appears only when none of the selected documents is readable.
             if (copyableUris.Length == 0)
             {
-                MessageBoxHelper.ShowNoRight(MessageBoxHelper.NoOwner, DocumentRights.AllowRead, null);
+                MessageBoxHelper.ShowNoRight(MessageBoxHelper.NoOwner, DocumentRights.Read, null);
                 return; 
             }
 

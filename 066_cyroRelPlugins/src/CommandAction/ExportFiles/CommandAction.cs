@@ -83,7 +83,7 @@ public class CommandAction : Prism.Mvvm.BindableBase, ICommandAction, INotifyPro
         ItemURI itemURI = _uiStateInstance.SelectedHierarchyElementItemURI;
 
         if (itemURI != null 
-            && _provider.Security_IsAllowed(itemURI, FolderRights.OPENONHIERARCHY))
+            && _provider.Security_IsAllowed(itemURI, FolderRights.Read))
             return true;
 
         return false;

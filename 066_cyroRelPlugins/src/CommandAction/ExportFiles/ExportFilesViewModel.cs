@@ -24,6 +24,7 @@ using OpenFolderDialog = System.Windows.Forms.FolderBrowserDialog;
 
 namespace cyroRel.Plugins.CommandAction.ExportFiles
 {
+    using Localization = cyroRel.Plugins.WPF.Localization;
     class ExportFilesViewModel : BindableBase
     {
         public class ProgressViewModel : ViewModelBase
@@ -487,7 +488,7 @@ namespace cyroRel.Plugins.CommandAction.ExportFiles
                 // this instance.
                 if (string.IsNullOrEmpty(InternalLogPath))
                 {
-                    using (var tempFileManager = new Nornenia.Unify.Common.TempFileManagers.TempFileManager())
+                    using (var tempFileManager = new Nornenia.Unify.Common.TempFileManagers.TempFileManager(null))
                     {
                         InternalLogPath = tempFileManager.RootPath;
                     }
@@ -500,7 +501,7 @@ namespace cyroRel.Plugins.CommandAction.ExportFiles
                 Button_CancelClose.RaiseCanExecuteChanged();
                 var sourceEleTask = AsyncHelpers.RunSync(() => _provider.Element_GetAsync(itemUri));
 
-                if (sourceEleTask.OperationResult == HierarchyProviderOperationResult.Error)
+                if (sourceEleTask.OperationResult == HierarchyProviderOperationResult.Failure)
                 {
                     _log.Error($"Cant open>{itemUri}");
                     return;

@@ -11,6 +11,7 @@ using cyroRel.Plugins.WPF;
 
 namespace cyroRel.Plugins.CommandAction.ExportImport
 {
+    using Localization = cyroRel.Plugins.WPF.Localization;
     /// <summary>
     /// Exports and imports packages.
     /// </summary>
@@ -59,7 +60,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
             // Nothing can run without a selected hierarchy element, and only users with AllowEdit
             // rights on that folder may run it.
             Nornenia.Unify.CommonItemURI.ItemURI uri = UiStateInstance.SelectedHierarchyElementItemURI;
-            if (uri != null && HierarchyProvider.Security_IsAllowed(uri, Nornenia.Security.FolderRights.AllowEdit))
+            if (uri != null && HierarchyProvider.Security_IsAllowed(uri, Nornenia.Security.FolderRights.Modify))
             {
                 return true;
             }

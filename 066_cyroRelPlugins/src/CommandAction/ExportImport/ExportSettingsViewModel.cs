@@ -110,7 +110,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                     {
                         // Each attribute on a member that has the GlobalSite level triggers its
                         // own fetch and list entry.
-                        if ((attr.SettingsLevels & SettingsLevel.GlobalSite) == SettingsLevel.GlobalSite)
+                        if ((attr.SettingsLevels & SettingsLevel.Site) == SettingsLevel.Site)
                         {
                             var siteSettingResult = await GetSiteSetting(settingsName, hierarchyId, siteId, itemUri);
                             {

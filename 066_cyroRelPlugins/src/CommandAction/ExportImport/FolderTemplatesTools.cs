@@ -206,7 +206,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
             {
                 // Null site and hierarchy read back templates from every site, which is needed for
                 // the id check.
-                var allTemplatesFilter = FolderTemplateFilter.ForSameSiteAndHierarchy(null, null, FolderTemplateReadBackSettings.ReadBackAll);
+                var allTemplatesFilter = FolderTemplateFilter.ForSameSiteAndHierarchy(null, null, FolderTemplateReadBackSettings.Everything);
                 availableTemplates = await GetFolderTemplates(allTemplatesFilter);
             }
             else
@@ -221,7 +221,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
             }
             else
             {
-                var existingTemplatesFilter = FolderTemplateFilter.ForSameSiteAndHierarchy(currentHierarchy.SiteId, currentHierarchy.HierarchyId, FolderTemplateReadBackSettings.Default);
+                var existingTemplatesFilter = FolderTemplateFilter.ForSameSiteAndHierarchy(currentHierarchy.SiteId, currentHierarchy.HierarchyId, FolderTemplateReadBackSettings.Everything);
                 existingTemplates = await GetFolderTemplates(existingTemplatesFilter);
             }
 
@@ -239,7 +239,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
             }
 
             // A result with no content found still counts as success and leads to an empty list.
-            if (!folderTemplateResult.Result.Status.IsAny(FolderTemplateResultStatus.Success, FolderTemplateResultStatus.SuccessNoContentFound))
+            if (!cyroRel.Utils.EnumExtensions.IsAny(folderTemplateResult.Result.Status, FolderTemplateResultStatus.Read, FolderTemplateResultStatus.NotFound))
             {
                 throw new Exception($"Could not load templates for {filter}. Status={folderTemplateResult.Result.Status}");
             }

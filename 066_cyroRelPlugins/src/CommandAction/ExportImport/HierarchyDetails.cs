@@ -143,7 +143,7 @@ public class HierarchyDetails
     /// <summary>
     /// Never null despite the nullable type.
     /// </summary>
-    public bool? IsFlatAU => SiteType == HierarchySiteType.FlatAU;
+    public bool? IsFlatAU => SiteType == HierarchySiteType.AUSites;
 
     public bool? IsGlobalSite
     {
@@ -153,7 +153,7 @@ public class HierarchyDetails
             // result; true only for a Global site selected at its first URI level.
             if (_isGlobalSite == null)
             {
-                _isGlobalSite = SiteType == HierarchySiteType.Global
+                _isGlobalSite = SiteType == HierarchySiteType.GlobalSites
                                 && SelectedHierarchyElementItemURI?.GetLevelCount() == 1;
             }
 

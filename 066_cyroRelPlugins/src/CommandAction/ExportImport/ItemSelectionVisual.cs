@@ -7,8 +7,11 @@ using cyroRel.Common.FolderTemplates;
 using cyroRel.Utils;
 using cyroRel.Plugins.WPF;
 using cyroRel.Plugins.WPF.CommandAction.DocTemplates;
+using cyroRel.Common.WPF;
+using CommonServices = cyroRel.Common.WPF.CommonServices;
 
 namespace cyroRel.Plugins.CommandAction.ExportImport;
+using Localization = cyroRel.Plugins.WPF.Localization;
 
 /// <summary>
 /// Base for the rows shown in the selection combo. The combo displays Name (DisplayMemberPath),
@@ -248,8 +251,8 @@ public class FullDocTemplateSelectionVisual : ItemSelectionVisual {
     private static ImageSource? CalculateIcon(string icon, string extension, IconSize iconSize = cyroRel.Common.IconCreator.IconSize.Small) {
         var iconType = _iconBuilder.Value.DetectIconType(icon, extension);
         return iconType switch {
-            DocTemplateIconBuilder.IconTypeValues.SystemIcon => CommonServices.CommonService.IconReader.GetIconFromExtension(extension, iconSize),
-            DocTemplateIconBuilder.IconTypeValues.Icon or DocTemplateIconBuilder.IconTypeValues.IconPath => CreateImage(icon),
+            DocTemplateIconBuilder.IconTypeValues.SystemDefault => CommonServices.CommonService.IconReader.GetIconFromExtension(extension, iconSize),
+            DocTemplateIconBuilder.IconTypeValues.SystemPredefined or DocTemplateIconBuilder.IconTypeValues.Custom => CreateImage(icon),
             _ => CreateImage("pack://application:,,,/cyroRel.Resources;Component/Icons/document_template_16.png")
         };
     }

@@ -25,6 +25,7 @@ using Prism.Mvvm;
 using ItemURI = Nornenia.Unify.CommonItemURI.ItemURI;
 
 namespace cyroRel.Plugins.CommandAction.ExportImport;
+using Localization = cyroRel.Plugins.WPF.Localization;
 
 /// <summary>
 /// Shared state and helpers for the export and import settings windows. Derived classes supply the
@@ -78,13 +79,13 @@ public abstract class SettingsViewModelBase : BindableBase, ILogAndShow
     _globalSite = new EnabledSelectedListVisual<SettingsItemSelectionVisual>();
 
     _subFolders        = new EnabledSelectedVisual();
-    _folderAttributes  = new EnabledSelectedVisual(enabledByProperty: _subFolders);
+    _folderAttributes  = new EnabledSelectedVisual(_subFolders);
     // Folder attributes are enabled by SubFolders. Unchecking SubFolders also unchecks them, so a
     // disabled option never stays selected.
     _subFolders.PropertyChanged       += ( s, e) => { if (e.PropertyName == nameof(_subFolders.Checked) && !_subFolders.Checked) _folderAttributes.Checked = false; } ;
 
     _formats           = new EnabledSelectedVisual();
-    _formatsInSubFolders  = new EnabledSelectedVisual(enabledByProperty: _formats);
+    _formatsInSubFolders  = new EnabledSelectedVisual(_formats);
     // Same rule for formats in subfolders, which depend on Formats.
     _formats.PropertyChanged          += ( s, e) => { if (e.PropertyName == nameof(_formats.Checked) && !_formats.Checked) _formatsInSubFolders.Checked = false; } ;
 
@@ -543,7 +544,7 @@ public abstract class SettingsViewModelBase : BindableBase, ILogAndShow
     var existingFormats = new List< ElementFormatInfo>();
     foreach (ElementType eType in Enum.GetValues(typeof(ElementType)))
     {
-      if( eType == ElementType.None) continue;
+      if( eType == ElementType.Undefined) continue;
 
       var formatsRes = await _provider.ElementFormat_ListMultipleAsync(eType, (int)siteId, (int)hierarchyId);
       if (formatsRes.IsSuccess)
@@ -641,7 +642,7 @@ public abstract class SettingsViewModelBase : BindableBase, ILogAndShow
     }
 
     string result2;
-    if( errorCode == cyroRelStatus.FAC_AppSec_ERROR_INCORRECT_SECURITY_ACCESS_RIGHTS)
+    if( errorCode == cyroRelStatus.NotAllowed)
     {
       // Access-rights errors give a short sentence with no code. The action "delete folder" gives
       // "You are not allowed to delete folder".

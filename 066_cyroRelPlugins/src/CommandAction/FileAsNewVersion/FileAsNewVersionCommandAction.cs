@@ -18,6 +18,7 @@ using System.Windows;
 
 namespace cyroRel.Plugins.CommandAction.FileAsNewVersion
 {
+    using Localization = cyroRel.Plugins.WPF.Localization;
     /// <summary>
     /// Uploads a local file as the new content of the single selected document, then opens the
     /// attribute editor command.

@@ -12,6 +12,7 @@ using System.ComponentModel.Composition;
 
 namespace cyroRel.Plugins.CommandAction.FolderID
 {
+    using Localization = cyroRel.Plugins.WPF.Localization;
     /// <summary>
     /// Exported through MEF as an ICommandAction. Initialize must run before Execute or CanExecute
     /// can report true.
@@ -69,15 +70,15 @@ namespace cyroRel.Plugins.CommandAction.FolderID
             itemUris = itemUris.Where(a => !string.IsNullOrEmpty(a)).ToArray();
             // Folders without ReadPermissions are silently left out. If none remain, the no-right
             // message is shown and the clipboard is left untouched.
-            var allowedFolders = itemUris.Where(a => HierarchyProvider.Security_IsAllowed(a, FolderRights.ReadPermissions)).ToArray();
+            var allowedFolders = itemUris.Where(a => HierarchyProvider.Security_IsAllowed(a, FolderRights.Read)).ToArray();
             if (allowedFolders.Length == 0)
             {
-                _ = MessageBoxHelper.ShowNoRight(MessageBoxHelper.NoOwner, FolderRights.ReadPermissions);
+                MessageBoxHelper.ShowNoRight(MessageBoxHelper.NoOwner, FolderRights.Read);
                 return;
             }
             // One URI per line, using the platform newline.
             Clipboard.SetText(string.Join(global::System.Environment.NewLine, allowedFolders));
-            _ = MessageBoxHelper.ShowInfo(MessageBoxHelper.NoOwner, Localization.FolderID_Copied);
+            MessageBoxHelper.ShowInfo(MessageBoxHelper.NoOwner, Localization.FolderID_Copied);
         }
 
         public bool CanExecute()

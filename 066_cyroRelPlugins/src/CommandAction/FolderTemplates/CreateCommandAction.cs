@@ -81,7 +81,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
 		public bool ShouldBeVisible()
 		{
 			// Shown only when the selected item URI is a valid folder in a global site.
-			return _uiStateInstance.IsValidFolderItemUri() && _uiStateInstance.IsGlobalSiteFolderItemUri(_provider);
+			return Stuff.IsValidFolderItemUri(_uiStateInstance) && Stuff.IsGlobalSiteFolderItemUri(_uiStateInstance, _provider);
 		}
 
 		/// <summary>

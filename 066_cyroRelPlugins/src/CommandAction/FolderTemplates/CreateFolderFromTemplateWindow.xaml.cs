@@ -119,7 +119,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
                 {
                     ProgressBarValue = 100;
                     _log.Error(fault, "Error occurred");
-                    if (fault.Detail.ErrorCode == cyroRelStatus.Error)
+                    if (fault.Detail.ErrorCode == cyroRelStatus.UnknownError)
                     {
                         // The server tags certain failures with a suffix in ErrorMessage: the
                         // first tag is shown as a name clash, the second shows only

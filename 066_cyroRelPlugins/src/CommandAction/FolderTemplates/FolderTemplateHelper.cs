@@ -79,10 +79,10 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
             switch (result.Result.Status)
             {
                 // A missing hierarchy item counts as having no templates rather than as an error.
-                case FolderTemplateResultStatus.HierarchyItemNotFound:
+                case FolderTemplateResultStatus.NotFound:
                     // The provider should not throw but return no templates.
                     return Array.Empty<cyroRel.Common.FolderTemplates.FolderTemplate>();
-                case FolderTemplateResultStatus.Successful:
+                case FolderTemplateResultStatus.Read:
                     // A null template list is treated as empty.
                     return result.Result.Templates?.ToArray() ?? Array.Empty<cyroRel.Common.FolderTemplates.FolderTemplate>();
                 // Any other status is an error that reports the site and hierarchy IDs.

@@ -26,6 +26,7 @@ using Serilog;
 
 namespace cyroRel.Plugins.CommandAction.FolderTemplates
 {
+    using Localization = cyroRel.Plugins.WPF.Localization;
   public partial class ManageTemplatesWindow : Window, INotifyPropertyChanged
   {
     private static readonly ILogger _log = Log.ForContext<ManageTemplatesWindow>();

@@ -1,4 +1,5 @@
 using System;
+using cyroRel.Utils;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;

@@ -6,6 +6,7 @@ using cyroRel.Plugins.WPF;
 
 namespace cyroRel.Plugins.CommandAction.FolderTemplates
 {
+    using Localization = cyroRel.Plugins.WPF.Localization;
 	/// <summary>
 	/// Interaction logic for TemplateEditor.xaml
 	/// </summary>

@@ -18,6 +18,7 @@ using Environment = System.Environment;
 
 namespace cyroRel.Plugins.CommandAction.FolderTemplates
 {
+    using Localization = cyroRel.Plugins.WPF.Localization;
     /// <summary>
     /// Base view-model for template editors: loads field limits and principals through a
     /// process-wide cache and validates the name and folder name.
@@ -451,7 +452,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
                 message = cyroRel.Resources.Localization.ValidationError_FieldEmpty;
                 return true;
             }
-            if (!TargetFolderName.IsValidFolderName())
+            if (!PathHelper.IsValidFolderName(TargetFolderName))
             {
                 message = cyroRel.Resources.Localization.ValidationError_InvalidFileNameChars;
                 return true;

@@ -11,6 +11,7 @@ using Serilog;
 
 namespace cyroRel.Plugins.CommandAction.FolderTemplates
 {
+    using Localization = cyroRel.Plugins.WPF.Localization;
 	[Obsolete("old FolderTemplates!")]
 	public class UIFolderTemplateLoader : IUIFolderTemplateLoader
 	{

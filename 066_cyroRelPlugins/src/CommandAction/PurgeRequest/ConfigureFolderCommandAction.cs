@@ -178,7 +178,7 @@ namespace cyroRel.Plugins.CommandAction.PurgeRequest
 		public bool CanExecute()
 		{
 			// Only global-site elements qualify. A missing UI state or selection gives false.
-			return _uiStateInstance?.SelectedHierarchyElement?.SiteType == HierarchySiteType.Global;
+			return _uiStateInstance?.SelectedHierarchyElement?.SiteType == HierarchySiteType.GlobalSites;
 		}
 
 		/// <summary>

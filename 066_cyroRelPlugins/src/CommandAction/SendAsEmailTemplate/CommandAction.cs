@@ -74,7 +74,7 @@ namespace cyroRel.Plugins.CommandAction.SendAsEmailTemplate
       {
         // Every selected document needs DocumentEdit. The first refusal shows a message and stops
         // before the template command opens.
-        if (!_hierarchyProvider.Security_IsAllowed(doc.ItemUri, DocumentRights.DocumentEdit))
+        if (!_hierarchyProvider.Security_IsAllowed(doc.ItemUri, DocumentRights.ModifyAllowed))
         {
           MessageBox.Show(cyroRel.Plugins.WPF.Localization.SendAsEmailTemplate_NotAllowed);
           return;

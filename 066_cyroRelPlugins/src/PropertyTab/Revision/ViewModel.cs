@@ -13,7 +13,7 @@ using System.Windows.Input;
 
 namespace cyroRel.Plugins.PropertyTab.Revision
 {
-    [ExportPropertyTab(0, false, "Revision", "Document Revision.", new[] { PropertyTabHost.Tabbed })]
+    [ExportPropertyTab(0, false, "Revision", "Document Revision.", new[] { PropertyTabHost.DocumentProperties })]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class ViewModel : BindableBase, IPropertyTab
     {
@@ -80,7 +80,7 @@ namespace cyroRel.Plugins.PropertyTab.Revision
             if (elementFormat != null)
             {
                 _elementFormat = elementFormat;
-                ElementFormatPluginInfo flowPluginInfo = ElementFormatExtensions.GetFirstPlugin(elementFormat.Plugins, "AttributeFlow");
+                ElementFormatPluginInfo flowPluginInfo = Nornenia.Unify.Common.ElementFormatExtensions.GetFirstPlugin(elementFormat.Plugins, "AttributeFlow");
                 // Formats without an AttributeFlow plugin get the NoRevision view instead of
                 // classification settings.
                 if (flowPluginInfo == null)
@@ -155,7 +155,7 @@ namespace cyroRel.Plugins.PropertyTab.Revision
         {
             // Configuring requires the DocumentDelete right on the selected element. A selected
             // element URI must be set, or ToString fails.
-            return vm._hierarchyProvider.Security_IsAllowed(vm._uiStateService.SelectedHierarchyElementItemURI.ToString(), FolderRights.DocumentDelete);
+            return vm._hierarchyProvider.Security_IsAllowed(vm._uiStateService.SelectedHierarchyElementItemURI.ToString(), FolderRights.Delete);
         }
         #endregion
 

@@ -12,10 +12,12 @@ using cyroRel.API;
 using cyroRel.API.Events;
 using cyroRel.API.Plugins;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.DDE;
 using Serilog;
+using AsyncHelpers = cyroRel.Utils.AsyncHelpers;
 
 namespace cyroRel.Forms.Classification.Plugins.DocInNewFolder
 {
@@ -170,17 +172,17 @@ namespace cyroRel.Forms.Classification.Plugins.DocInNewFolder
       // else from the first child type the parent allows.
       if (currentConfig.ElementFormatId == 0)
 			{
-				if (currentConfig.ElementType == ElementType.Unknown)
+				if (currentConfig.ElementType == ElementType.Undefined)
 				{
 					var allowedChildTypes = ElementFormatInfoRetriever.AllowedChildTypes(parentHierarchyElement.ElementType);
-					elementFormat.ElementType = allowedChildTypes != null ? allowedChildTypes.FirstOrDefault() : ElementType.Unknown;
+					elementFormat.ElementType = allowedChildTypes != null ? allowedChildTypes.FirstOrDefault() : ElementType.Undefined;
 
 				}
 				else elementFormat.ElementType = currentConfig.ElementType;
 			}
       // Still Unknown, e.g. when the parent allows no child types, so the folder cannot be
       // created.
-      if (elementFormat.ElementType == ElementType.Unknown)
+      if (elementFormat.ElementType == ElementType.Undefined)
       {
 				ViewModel._log.Error("While getting elementType: Config(ElementFormatId={ConfigElementFormatId}, ElementType={ConfigElementType}), elementFormat.ElementType={ElementType}", currentConfig.ElementFormatId, currentConfig.ElementType, elementFormat.ElementType);
 				MessageBoxHelper.ShowFailure(Localization.Error_Cannot_Continue);

@@ -27,7 +27,7 @@ namespace cyroRel.Forms.Classification.Plugins.ItemNotes
 		public void Initialize(IHierarchyProvider provider, IUIStateService UIStateInstance, IEventAggregator EventAggregator)
 		{
 			vm = new ();
-			vm.Initialize(provider, UIStateInstance, EventAggregator, PropertyTabHost.Class);
+			vm.Initialize(provider, UIStateInstance, EventAggregator, PropertyTabHost.DocumentProperties);
 			vm.PropertyChanged += (s, e) =>
 			{
 				if (e.PropertyName == "IsDirty") OnPropertyChanged("IsDirty");

@@ -89,7 +89,7 @@ namespace cyroRel.Forms.Controls.Related.Documents
     /// <summary>
     /// A null URI or an unknown HasLink counts as not a shortcut.
     /// </summary>
-    public bool IsShortcut => DocumentItemURIorShortcut?.HasLink.GetValueOrDefault() ?? false;
+    public bool IsShortcut => DocumentItemURIorShortcut?.HasLink ?? false;
     public RelationType Relation { get; }
     public string Breadcrumb
     {

@@ -18,6 +18,7 @@ using Infragistics.Windows.DataPresenter.ExcelExporter;
 using System.Windows;
 using System.Windows.Media;
 using cyroRel.Forms.Controls.Related.Utils;
+using Localization = cyroRel.Resources.Localization;
 
 namespace cyroRel.Forms.Controls.Related.Documents
 {

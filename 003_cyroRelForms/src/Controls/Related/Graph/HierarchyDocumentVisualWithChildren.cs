@@ -86,7 +86,7 @@ namespace cyroRel.Forms.Controls.Related.Graph {
                 return false;
             }
             
-            DocumentIcon = IconReader.GetIconFromExtension(HierarchyDocument.Extension, IconCreator.IconSize.Normal);
+            DocumentIcon = IconReader.GetIconFromExtension(HierarchyDocument.Extension, cyroRel.Common.IconCreator.IconSize.Normal);
             // Only a root that is not a shortcut offers the link to previous relations.
             ShowPreviousLinks = Relation == RelationType.Root && !IsShortcut;
             _children = new ObservableCollection<HierarchyDocumentVisualWithChildren>();
@@ -160,7 +160,7 @@ namespace cyroRel.Forms.Controls.Related.Graph {
                 if (elementFormat.DocumentFieldViewSettings != null) {
                     foreach (DocumentFieldViewSettings settings in elementFormat.DocumentFieldViewSettings) {
                         // Only fields with some visibility flag and a non-null value are shown.
-                        if (settings != null && settings.Visibility.HasAnyFlag()) {
+                        if (settings != null && cyroRel.Utils.EnumExtensions.HasAnyFlag(settings.Visibility)) {
                             object? fieldValue = HierarchyDocument[settings.Field];
                             if (fieldValue == null) {
                                 continue;

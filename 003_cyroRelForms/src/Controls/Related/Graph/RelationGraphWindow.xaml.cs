@@ -16,6 +16,7 @@ using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
 using Nornenia.Unify.Common.DDE;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 
 namespace cyroRel.Forms.Controls.Related.Graph
 {

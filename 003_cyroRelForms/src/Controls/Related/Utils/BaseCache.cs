@@ -7,6 +7,7 @@ using Serilog;
 
 namespace cyroRel.Forms.Controls.Related.Utils
 {
+using NorneniaStopWatch = Nornenia.Unify.Common.NorneniaStopWatch;
 	/// <summary>
 	/// This is the base for per-key caches. Disposing the cache only clears it.
 	/// </summary>

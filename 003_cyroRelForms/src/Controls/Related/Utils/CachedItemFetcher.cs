@@ -24,7 +24,7 @@ namespace cyroRel.Forms.Controls.Related.Utils
 		private readonly Dictionary<int, ElementFormat> _elementFormatCache = new Dictionary<int, ElementFormat>();
 
 		private static readonly ILogger __log = Log.ForContext<CachedItemFetcher>();
-		private static readonly SwLog __swLog = new SwLog(typeof(CachedItemFetcher));
+		private static readonly SwLog __swLog = new SwLog(typeof(CachedItemFetcher).FullName);
 		protected override ILogger _log => __log;
 		protected override SwLog _swLog => __swLog;
 

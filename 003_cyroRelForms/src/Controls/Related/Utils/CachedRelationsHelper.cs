@@ -19,7 +19,7 @@ namespace cyroRel.Forms.Controls.Related.Utils
 		private readonly Dictionary<string, List<RelationsHelperResult>> _searchRelHashRelationsMap = new Dictionary<string, List<RelationsHelperResult>>();
 
 		private static readonly ILogger __log = Log.ForContext<CachedRelationsHelper>();
-		private static readonly SwLog __swLog = new SwLog(typeof(CachedRelationsHelper));
+		private static readonly SwLog __swLog = new SwLog(typeof(CachedRelationsHelper).FullName);
 		protected override ILogger _log => __log;
 		protected override SwLog _swLog => __swLog;
 

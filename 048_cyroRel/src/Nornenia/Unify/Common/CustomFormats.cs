@@ -52,5 +52,117 @@ public enum CustomFormats
     [EnumMember]
     Number_CurrencyDollarThreeDecimal = 20,
     [EnumMember]
-    Number_IntegerNumberNotFormatted = 21
+    Number_IntegerNumberNotFormatted = 21,
+    // members cyroRel.Forms (003) names and no part declared (ClassificationDefaultDocumentViewModel, DocumentHistoryViewModel, ElementAttributeDefaultDescription, ElementAttributeTextEx, FieldViewSettingsVisual, HeadersAndElementFormatManager, HighlightTextBlock, KidsGridView.xaml, ModifyFieldViewModel, OneClassificationVisual, SearchResultItemExtraFieldViewModel, TokenViewModel and 1 more)
+    [EnumMember]
+    Date = 22,
+    [EnumMember]
+    DateLong = 23,
+    [EnumMember]
+    WorkflowDueDate = 24,
+    [EnumMember]
+    CheckBoxOnOff = 25,
+    [EnumMember]
+    Text = 26,
+    [EnumMember]
+    URL = 27,
+    [EnumMember]
+    Memo = 28,
+    [EnumMember]
+    StaticLookup = 29,
+    [EnumMember]
+    RepositoryLookup = 30,
+    [EnumMember]
+    MultiLookup = 31,
+    [EnumMember]
+    MemoWithText = 32,
+    [EnumMember]
+    MultiLookupWithText = 33,
+    [EnumMember]
+    TextHyperlink = 34,
+    [EnumMember]
+    CallNumberCompatible = 35,
+    [EnumMember]
+    EmailCompatible = 36,
+    [EnumMember]
+    CallNumber = 37,
+    [EnumMember]
+    File = 38,
+    [EnumMember]
+    LookupString = 39,
+    [EnumMember]
+    LookupRepository = 40,
+    [EnumMember]
+    Email = 41,
+    [EnumMember]
+    LocalTime = 42,
+    [EnumMember]
+    RawValue = 43,
+    [EnumMember]
+    FileSize = 44,
+    [EnumMember]
+    LookupRepositoryList = 45,
+    [EnumMember]
+    LookupTable = 46,
+    [EnumMember]
+    TextLookup = 47,
+    [EnumMember]
+    FullTextSearchField = 48,
+    [EnumMember]
+    UserGroupsList = 49,
+    [EnumMember]
+    UsersList = 50,
+    [EnumMember]
+    BigFileTextOrDB = 51,
+    [EnumMember]
+    Text_Bitmap = 52,
+    [EnumMember]
+    Text_JpegImage = 53,
+    [EnumMember]
+    Options = 54,
+    [EnumMember]
+    Lookup = 55,
+    [EnumMember]
+    FullText = 56,
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+    [EnumMember] AccessType5Options = 57,
+    [EnumMember] AnnotationResourceTag = 58,
+    [EnumMember] CollectionResourceTag = 59,
+    [EnumMember] CollectionStatementOptionPrivateSafe = 60,
+    [EnumMember] DateSortType = 61,
+    [EnumMember] DateTimeResourceType = 62,
+    [EnumMember] DecimalScale = 63,
+    [EnumMember] DisplayFormDesignForAll = 64,
+    [EnumMember] DistributionType = 65,
+    [EnumMember] EntityDirectoryDomainMembership = 66,
+    [EnumMember] EntityDirectoryParticipantScoping = 67,
+    [EnumMember] FileSizeInKb = 68,
+    [EnumMember] Height = 69,
+    [EnumMember] IsDocumentLocalized = 70,
+    [EnumMember] LoginNamingConvention = 71,
+    [EnumMember] MyInformationToolState = 72,
+    [EnumMember] NumericScale = 73,
+    [EnumMember] PagePositionOnPrintedSheet = 74,
+    [EnumMember] ResourceTemplateTypes = 75,
+    [EnumMember] SubscriptionMethod = 76,
+    [EnumMember] Width = 77,
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+    [EnumMember] ExplicitLink = 78,
+    [EnumMember] FileExtension = 79,
+    [EnumMember] MailTo = 80,
+    [EnumMember] VersionCombo = 81,
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService, FormService)
+    [EnumMember] ShortDateTime = 82,
+    [EnumMember] TextList = 83,
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ItemFields, HierarchyDocumentExtensions)
+    [EnumMember] Number2_EUR = 84,
+    [EnumMember] Number2_USD = 85,
+    [EnumMember] Number3_USD = 86,
+    [EnumMember] Number4_EUR = 87,
+    [EnumMember] Number4_USD = 88,
+    [EnumMember] LookupSingleValue = 89,
+    [EnumMember] LookupMultiValue = 90,
+    [EnumMember] LookupReference = 91,
+    [EnumMember] LookupTranslation = 92,
+    [EnumMember] FileSizeFormatClasification = 93,
 }

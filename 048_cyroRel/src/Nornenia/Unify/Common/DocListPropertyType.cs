@@ -16,5 +16,18 @@ public enum DocListPropertyType
 	DateTimeValue,
 	DateTimeOffsetValue,
 	ByteValue,
-	ObjectValue
+	ObjectValue,
+	// members cyroRel.Forms (003) names and no part declared (DocList)
+	String = 12,
+	Integer = 13,
+	Boolean = 14,
+	Long = 15,
+	Short = 16,
+	Double = 17,
+	Decimal = 18,
+	Float = 19,
+	DateTime = 20,
+	DateTimeOffset = 21,
+	Byte = 22,
+	Object = 23,
 }

@@ -16,5 +16,15 @@ public enum ElementFormatScope
 	ApplyToSite,
 	[Obsolete("Not supported!", true)]
 	ApplyToChildren,
-	ApplyToElementAndChildren
+	ApplyToElementAndChildren,
+	// members cyroRel.Forms (003) names and no part declared (AssignElementFormatViewModel, ElementTreeViewModel)
+	RecursiveCollectionElements = 7,
+	RecursiveCollections = 8,
+	RecursiveElements = 9,
+	RecursiveUser = 10,
+	All = 11,
+	Global = 12,
+	User = 13,
+	Area = 14,
+	Path = 15,
 }

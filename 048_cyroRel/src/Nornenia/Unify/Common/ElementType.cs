@@ -17,5 +17,18 @@ public enum ElementType
 	// 035 FolderTemplateCurrentElementScope: the element type reported when no element is selected
 	Item,
 	// 004 ElementFormatSelection: parent type of the default ElementTypes list
-	Plate
+	Plate,
+	// members cyroRel.Forms (003) names and no part declared (AssignElementFormatViewModel, BaseCommand, Config, ConfigModel, ConfigWindow.xaml, DocumentNew, ElementTreeGlobalSiteViewModel, ElementTreeMySiteViewModel, ElementTreeSharedSiteViewModel, FieldSelectionViewModel, FolderAddFavorite, FolderAssignFormat and 4 more)
+	Collection = 11,
+	Docs = 12,
+	Document = 13,
+	Project = 14,
+	Object = 15,
+	Normal = 16,
+	Image = 17,
+	Library = 18,
+	StandardFolder = 19,
+	ElementPFolder = 20,
+	FolderOrDocument = 21,
+	Any = 22,
 }

@@ -7,5 +7,7 @@ public enum EmailPreferredClient
 {
 	Prompt,
 	Outlook,
-	Notes
+	Notes,
+	// members cyroRel.Forms (003) names and no part declared (ItemSendAsEmailCommandActionPlugin, ItemSendAsEmailLinkCommandActionPlugin)
+	NotSet = 3,
 }

@@ -39,6 +39,204 @@ namespace Nornenia.Unify.Common
         FolderShareUser = 8,
         // 046 archive suggestions (MatchSuggestion, EmailSearchSuggestionBase) and 065: breadcrumb/search over every site type
         [EnumMember]
-        All = 9
+        All = 9,
+        // 050/052 (project folders get the single-folder shell icon), 003 and 065 (project sites)
+        [EnumMember]
+        Project = 10,
+        // members cyroRel.Forms (003) names and no part declared (AdminFolderViewModel, AssignElementFormatViewModel, AssignmentViewModel, BaseCommand, BreadcrumbViewModel, ClassificationEditViewModel, DocListViewModelBase, DocumentAddFavorite, DocumentBasketViewModel, DocumentCopy, DocumentCut, DocumentDelFavorite and 53 more)
+        [EnumMember]
+        Site = 103,
+        [EnumMember]
+        Document = 104,
+        [EnumMember]
+        Email = 105,
+        [EnumMember]
+        Orgunit = 106,
+        [EnumMember]
+        Global = 107,
+        [EnumMember]
+        WCCMailbox = 108,
+        [EnumMember]
+        My = 109,
+        [EnumMember]
+        WCCRecycleBin = 110,
+        [EnumMember]
+        Mail = 111,
+        [EnumMember]
+        Obsolete = 112,
+        [EnumMember]
+        User = 113,
+        [EnumMember]
+        UserTree = 114,
+        [EnumMember]
+        Grouping = 115,
+        [EnumMember]
+        Inbox = 116,
+        [EnumMember]
+        ItemFolder = 117,
+        [EnumMember]
+        ItemFolder_DefiniteArchive = 118,
+        [EnumMember]
+        PublicationAdmin = 119,
+        [EnumMember]
+        Storage = 120,
+        [EnumMember]
+        Basket = 121,
+        [EnumMember]
+        MySearchProfiles = 122,
+        [EnumMember]
+        FollowUps = 123,
+        [EnumMember]
+        Team = 124,
+        [EnumMember]
+        Local = 125,
+        [EnumMember]
+        Community = 126,
+        [EnumMember]
+        Archive = 127,
+        [EnumMember]
+        Templates = 128,
+        [EnumMember]
+        SharedFiles = 129,
+        [EnumMember]
+        DocumentsManagement = 130,
+        [EnumMember]
+        CyroRel = 131,
+        [EnumMember]
+        MailMessage = 132,
+        [EnumMember]
+        RecycledDocuments = 133,
+        [EnumMember]
+        ItemUriOpen = 134,
+        [EnumMember]
+        Themes = 135,
+        [EnumMember]
+        Documents = 136,
+        [EnumMember]
+        Structure1 = 137,
+        [EnumMember]
+        Structure = 138,
+        [EnumMember]
+        Tasks = 139,
+        [EnumMember]
+        ArchiveCase = 140,
+        [EnumMember]
+        Case = 141,
+        [EnumMember]
+        File = 142,
+        [EnumMember]
+        System = 143,
+        [EnumMember]
+        TargetFolders = 144,
+        [EnumMember]
+        Recycler = 145,
+        [EnumMember]
+        Element = 146,
+        [EnumMember]
+        Elements = 147,
+        [EnumMember]
+        FilteredHierarchy = 148,
+        [EnumMember]
+        FilteredDocuments = 149,
+        [EnumMember]
+        RecycleInstance = 150,
+        [EnumMember]
+        Recycling = 151,
+        [EnumMember]
+        Folder = 152,
+        [EnumMember]
+        SubscribedFolder = 153,
+        [EnumMember]
+        SharedFolder = 154,
+        [EnumMember]
+        Group = 155,
+        [EnumMember]
+        Workspace = 156,
+        [EnumMember]
+        Trash = 157,
+        [EnumMember]
+        Database = 158,
+        [EnumMember]
+        SearchResults = 159,
+        [EnumMember]
+        HierarchyTree = 160,
+        [EnumMember]
+        Classification = 161,
+        [EnumMember]
+        Reminder = 162,
+        [EnumMember]
+        DocumentsTreeItem = 163,
+        [EnumMember]
+        DocumentsGalleryItem = 164,
+        [EnumMember]
+        DocumentsReportItem = 165,
+        [EnumMember]
+        Main = 166,
+        [EnumMember]
+        NoType = 167,
+        [EnumMember]
+        TypeB = 168,
+        [EnumMember]
+        Enrichment = 169,
+        [EnumMember]
+        InfoSite = 170,
+        [EnumMember]
+        FlatTreeAutomationSteered = 171,
+        [EnumMember]
+        GlobalDictionary = 172,
+        [EnumMember]
+        Outlook = 173,
+        [EnumMember]
+        MailFolding = 174,
+        [EnumMember]
+        Share_Mailbox = 175,
+        [EnumMember]
+        QueryFlatAUFolder = 176,
+        [EnumMember]
+        Library = 177,
+        [EnumMember]
+        ContentFolder = 178,
+        [EnumMember]
+        SubContentFolder = 179,
+        [EnumMember]
+        Quick = 180,
+        [EnumMember]
+        GlobalRecycleBin = 181,
+        [EnumMember]
+        Commmunication = 182,
+        [EnumMember]
+        Mysite = 183,
+        [EnumMember]
+        Base = 184,
+        [EnumMember]
+        Invalid = 185,
+        [EnumMember]
+        Notification = 186,
+        [EnumMember]
+        Recent = 187,
+        [EnumMember]
+        WebLink = 188,
+        [EnumMember]
+        RepositorySearch = 189,
+        [EnumMember]
+        Root = 190,
+        [EnumMember]
+        FolderRepository = 191,
+        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions, HierarchyProviderExtensions)
+        [EnumMember]
+        Fileshare = 192,
+        [EnumMember]
+        UserFileshare = 193,
+        [EnumMember]
+        EnvironmentProcess = 194,
+        [EnumMember]
+        VirtualSite = 195,
+        [EnumMember]
+        ComputerData = 196,
+        [EnumMember]
+        FlatAU = 197,
+        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+        [EnumMember]
+        Live = 198,
     }
 }

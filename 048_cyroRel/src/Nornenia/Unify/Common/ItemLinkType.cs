@@ -7,5 +7,13 @@ public enum ItemLinkType
 {
 	Manual,
 	WorkflowReport,
-	Shortcut
+	Shortcut,
+	// members cyroRel.Forms (003) names and no part declared (DocumentDelete, DocumentOpenWFReport, FolderPasteAsLink, HierarchyDocumentVisualWithChildren, RelationGraphViewModel)
+	SecureLink = 3,
+	WebFolder = 4,
+	WFReportLink = 5,
+	Link = 6,
+	Normal = 7,
+	// member cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService)
+	Copy = 8,
 }

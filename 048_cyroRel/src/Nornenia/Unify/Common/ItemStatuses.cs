@@ -33,5 +33,16 @@ public enum ItemStatuses
 	// member 035 (HierarchyProviderExtensions) uses
 	Deleted = 0x8000,
 	// 046 TemplateChecker: the cached template of the document is up to date
-	UpToDate = 0x10000
+	UpToDate = 0x10000,
+	// members cyroRel.Forms (003) names and no part declared (ClassificationViewModel, DocumentLock, DocumentUnlock, FolderDelete, TreeNodeVisual)
+	Unknown = 0x20000,
+	ValidateIsLocked = 0x40000,
+	ClientHelperIsLockedUpdated = 0x80000,
+	CreateSubdocuments = 0x100000,
+	DocumentFileChanged = 0x200000,
+	ShortLink = 0x400000,
+	UserHasCheckedOut = 0x800000,
+	CheckedOut = 0x1000000,
+	// member cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService)
+	CheckedOutOrExclusive = 0x2000000,
 }

@@ -8,6 +8,10 @@ namespace Nornenia.Unify.Common
         NotSet,
         Format,
         FormatUser,
-        ItemURI
+        ItemURI,
+        // members cyroRel.Forms (003) names and no part declared (IPDocListViewModel)
+        SystemDefault = 4,
+        UserDefault = 5,
+        UserItem = 6,
     }
 }

@@ -10,5 +10,7 @@ public enum MailVisibility
 {
 	SearchResult = 0x10,
 	DocumentGrid = 0x40,
-	Default = 0x50
+	Default = 0x50,
+	// members cyroRel.Forms (003) names and no part declared (HeadersAndElementFormatManager)
+	Export = 0x80,
 }

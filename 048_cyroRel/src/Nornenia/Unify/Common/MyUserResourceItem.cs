@@ -23,5 +23,14 @@ public enum MyUserResourceItem
 	[EnumMember]
 	Lock = 6,
 	[EnumMember]
-	Share = 7
+	Share = 7,
+	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+	[EnumMember]
+	MyDoc = 8,
+	[EnumMember]
+	MyContribution = 9,
+	[EnumMember]
+	MyProcess = 10,
+	[EnumMember]
+	MyMailAddress = 11
 }

@@ -17,5 +17,12 @@ public enum MyUserResourceType
 	[EnumMember]
 	Search = 3,
 	[EnumMember]
-	Task = 4
+	Task = 4,
+	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+	[EnumMember]
+	Application = 5,
+	[EnumMember]
+	Authors = 6,
+	[EnumMember]
+	Process = 7
 }

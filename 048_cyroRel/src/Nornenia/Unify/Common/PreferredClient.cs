@@ -7,5 +7,8 @@ public enum PreferredClient
 {
 	Prompt,
 	Standalone,
-	Outlook
+	Outlook,
+	// members cyroRel.Forms (003) names and no part declared (IPCListener, ItemBrowse)
+	Undefined = 3,
+	Desktop = 4,
 }

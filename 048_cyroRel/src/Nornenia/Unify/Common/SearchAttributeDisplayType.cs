@@ -15,5 +15,11 @@ public enum SearchAttributeDisplayType
 	[EnumMember]
 	Hidden = 2,
 	[EnumMember]
-	Invalid = 3
+	Invalid = 3,
+	// members cyroRel.Forms (003) names and no part declared (SearchFormKeywordParser)
+	[EnumMember]
+	Text = 4,
+	// member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchParamConversionBase)
+	[EnumMember]
+	Original = 5,
 }

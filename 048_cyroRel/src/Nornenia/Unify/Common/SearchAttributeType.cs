@@ -22,5 +22,16 @@ public enum SearchAttributeType
 	[EnumMember]
 	Type = 5,
 	[EnumMember]
-	Form = 6
+	Form = 6,
+	// members cyroRel.Forms (003) names and no part declared (SearchFormKeywordParser, TokenViewModel)
+	[EnumMember]
+	Text = 7,
+	[EnumMember]
+	CreatedDate = 8,
+	[EnumMember]
+	LastWriteDate = 9,
+	[EnumMember]
+	Size = 10,
+	[EnumMember]
+	Resulttype = 11,
 }

@@ -7,6 +7,8 @@ namespace Nornenia.Unify.Common
     {
         NotSet = 0,
         FieldAttribute = 1,
-        SearchBox = 2
+        SearchBox = 2,
+        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchParamConversionBase)
+        AttributeSearch = 3
     }
 }

@@ -14,6 +14,11 @@ namespace Nornenia.Unify.Common
 
         CustomNode,
 
-        Auto
+        Auto,
+        // members cyroRel.Forms (003) names and no part declared (SearchFormAttributeWizardViewModel)
+        Tokenized = 4,
+        DirectMatches = 5,
+        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+        Metadata = 6,
     }
 }

@@ -53,7 +53,36 @@ namespace Nornenia.Unify.Common
         // upper layer for search calls which are performed against the decimal-referenced document header field set
         /// the field set is the result of the inverted index lookup queries 
         /// </summary>
-        DecimalFieldOnly
+        DecimalFieldOnly,
+        // members cyroRel.Forms (003) names and no part declared (DisplayContextorDDViewModel, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, SearchFormFieldTypeEnumHelper, SearchFormKeywordParser)
+        Text = 9,
+        BigText = 10,
+        Date = 11,
+        Double = 12,
+        Numeric = 13,
+        NumericArray = 14,
+        StringLitteral = 15,
+        String1 = 16,
+        Text1 = 17,
+        Date1 = 18,
+        Int1 = 19,
+        Decimal1 = 20,
+        GeoLoc1 = 21,
+        GeoGeom1 = 22,
+        Bool = 23,
+        Int = 24,
+        Unknown = 25,
+        Collection = 26,
+        File = 27,
+        Boolean = 28,
+        Number = 29,
+        Loop = 30,
+        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+        Integer = 31,
+        Long = 32,
+        LongArray = 33,
+        Memo = 34,
+        StringArray = 35,
 
     }
 }

@@ -2192,6 +2192,35 @@ namespace Nornenia.Unify.Common
                         }
                     }
                 }  
+            },
+            {
+                // 049 (cyroRel.Sync /cleanup): no login cache folder unless one is configured
+                SettingsName.LOGIN_CACHE,
+                new CascadingSetting 
+                { 
+                    Name = "LOGIN_CACHE",  
+                    ReadOnly = false, 
+                    Settings = new List<Setting>() 
+                    {
+                        new Setting
+                        {
+                            Name = "LOGIN_CACHE",
+                            Enabled = true,
+                            FormatId = 0,
+                            HierarchyId = 0,
+                            Level = SettingsLevel.Default,
+                            SiteId = 0,
+                            TenantId = 0,
+                            UserId = 0,
+                            ItemUri = null,
+                            Modified = new DateTime(2000,01,01),
+                            ModifiedBy = 0,
+                            OverrideGroup = 0,
+                            Reason = "Default Setting",
+                            Value = ""
+                        }
+                    }
+                }  
             }
         };
     }

@@ -11,6 +11,8 @@ namespace Nornenia.Unify.Common
         Syncing = 30,
         Conflict = 40,
         Error = 50,
-        Queued = 60
+        Queued = 60,
+        // members cyroRel.Forms (003) names and no part declared (ViewModelHelper)
+        NotUpdated = 61,
     }
 }

@@ -40,5 +40,56 @@ namespace Nornenia.Unify.Common
         List = 9,
         [EnumMember]
         Folder = 10,
+        // members cyroRel.Forms (003) names and no part declared (DisplayContextorDDViewModel, FormFieldsFetcher, ModifyFieldViewModel, SearchFormFieldTypeEnumHelper)
+        [EnumMember]
+        Integer = 11,
+        [EnumMember]
+        Simple = 12,
+        [EnumMember]
+        None = 13,
+        [EnumMember]
+        User = 14,
+        [EnumMember]
+        Text = 15,
+        [EnumMember]
+        Unspecified = 16,
+        [EnumMember]
+        Bool = 17,
+        [EnumMember]
+        Int = 18,
+        [EnumMember]
+        Collection = 19,
+        [EnumMember]
+        File = 20,
+        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+        [EnumMember]
+        AttributeDefinition = 21,
+        [EnumMember]
+        BuiltIn = 22,
+        [EnumMember]
+        DirectID = 23,
+        [EnumMember]
+        Dynamic = 24,
+        [EnumMember]
+        EntityDirectoryID = 25,
+        [EnumMember]
+        RelationDefinition = 26,
+        [EnumMember]
+        RelationalID = 27,
+        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+        [EnumMember]
+        Binary = 28,
+        [EnumMember]
+        Date = 29,
+        [EnumMember]
+        Memo = 30,
+        [EnumMember]
+        NoType = 31,
+        [EnumMember]
+        Number = 32,
+        [EnumMember]
+        NumberArray = 33,
+        [EnumMember]
+        StringArray = 34,
     }
 }

@@ -18,6 +18,9 @@ namespace cyroRel.Common.ItemOperations
         NameAlreadyInUse,
         LinkAlreadyExists,
         FailedToCreateLink,
-        WrongOperation
+        WrongOperation,
+        // members cyroRel.Forms (003) names and no part declared (DocumentPasteAsLink)
+        ItemLink_Failed_AlreadyExists = 13,
+        ItemLink_Failed_Notification = 14,
     }
 }

@@ -15,6 +15,7 @@ using Nornenia.API;
 
 namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
 {
+    using Localization = cyroRel.Plugins.WPF.Localization;
     /// <summary>
     /// Base for actions run when a document enters a flow step. By default it has no verb or
     /// parameter, no config UI and an empty Execute.
@@ -31,6 +32,10 @@ namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
         /// Reads null and discards assignments unless a subclass overrides it.
         /// </summary>
         public override object CommandParam { get => null; set { } }
+
+        public override void Execute()
+        {
+        }
 
         /// <summary>
         /// Get the configuration control.

@@ -114,7 +114,7 @@ namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
             {
                 // Execute is async void, so this rethrow goes to the synchronization context, not
                 // to the caller of Execute.
-                _log.Error(ex, "Failed to execute!", nameof(Execute));
+                _log.Error($"{nameof(Execute)}: Failed to execute!", ex);
                 throw;
             }
         }
@@ -127,7 +127,7 @@ namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
         {
             var breadcrumbRes = await HierarchyProvider.BreadCrumb_GetAsync(itemUri);
 
-            return breadcrumbRes.OperationResult == API.HierarchyProviderOperationResult.OperationSucceeded
+            return breadcrumbRes.OperationResult == API.HierarchyProviderOperationResult.Success
                 ? UriLinkBuilder.BrowseItemUri(itemUri, breadcrumbRes.Result)
                 : null;
         }

@@ -15,6 +15,7 @@ using System.Collections.ObjectModel;
 
 namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
 {
+    using Localization = cyroRel.Plugins.WPF.Localization;
 #pragma warning disable
     [Export(typeof(ICommandAction))]
     [ExportMetadata("Name", SetReminderStepAction.ActionName)]
@@ -103,7 +104,7 @@ namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
                 {
                     reminder.RecipientUserId = rec.Id;
                 }
-                else if (rec.Type == RecipientType.UserGroup)
+                else if (rec.Type == RecipientType.Group)
                 {
                     reminder.RecipientGroupId = rec.Id;
                 }
@@ -113,16 +114,16 @@ namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
                     var notificationResult = await HierarchyProvider.Notification_CreateForReminderAsync(reminder);
                     // If creating the notification fails, this recipient is skipped with no
                     // reminder and no message.
-                    if (notificationResult.OperationResult != API.HierarchyProviderOperationResult.OperationSucceeded)
+                    if (notificationResult.OperationResult != API.HierarchyProviderOperationResult.Success)
                         continue;
 
-                    reminder.NotificationMessageID = notificationResult.Result;
+                    reminder.NotificationMessageID = notificationResult.Result.ToString();
                 }
 
                 var result2 = await HierarchyProvider.Reminder_CreateUpdateAsync(reminder);
                 // Only an explicit OperationFailed is reported; any other non-success result
                 // passes silently.
-                if (result2.OperationResult == API.HierarchyProviderOperationResult.OperationFailed)
+                if (result2.OperationResult == API.HierarchyProviderOperationResult.Failure)
                 {
                     _log.Exception(result2.Exception, "While creating Reminder");
                     MessageBox.Show(Localization.StepAction_Error_CreateReminder);

@@ -15,6 +15,7 @@ using System.Linq;
 
 namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
 {
+    using Localization = cyroRel.Plugins.WPF.Localization;
 #pragma warning disable
     [Export(typeof(ICommandAction))]
     [ExportMetadata("Name", PublishFinalRevisionStepAction.ActionName)]
@@ -31,13 +32,13 @@ namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
             // The attribute name comes from a new RevisionConfig and is read through the
             // document's own element format, not the elementFormat parameter.
             var docElemFormRes = await HierarchyProvider.ElementFormat_GetByItemUriAsync(new ItemURI(doc.ItemUri));
-            if (docElemFormRes.OperationResult == API.HierarchyProviderOperationResult.OperationSucceeded && docElemFormRes.Result != null)
+            if (docElemFormRes.OperationResult == API.HierarchyProviderOperationResult.Success && docElemFormRes.Result != null)
             {
                 var docElemForm = docElemFormRes.Result;
                 var linkTask = await HierarchyProvider.ItemLink_GetLinksFromSourceAsync(doc.ItemUri);
                 // The step requires a DocumentFinal link from this document, and it aborts before
                 // any download if there is none.
-                if (linkTask.OperationResult == API.HierarchyProviderOperationResult.OperationFailed ||
+                if (linkTask.OperationResult == API.HierarchyProviderOperationResult.Failure ||
                     linkTask.Result == null || !linkTask.Result.Any(x => x.LinkType == ItemLinkType.DocumentFinal))
                 {
                     MessageBox.Show(Localization.StepAction_Error_GetLinkedDoc);
@@ -50,7 +51,7 @@ namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
                 var tempRootDir = Path.Combine(this.HierarchyProvider.Configuration.CacheFolder, DateTime.Now.Ticks.ToString());
                 var tempFile = Path.Combine(tempRootDir, doc.WebDavName);
                 var downloadRes = await HierarchyProvider.Document_DownloadAsync(doc.ItemUri, tempFile);
-                if (downloadRes.OperationResult == API.HierarchyProviderOperationResult.OperationSucceeded && downloadRes.Result != null)
+                if (downloadRes.OperationResult == API.HierarchyProviderOperationResult.Success && downloadRes.Result != null)
                 {
                     // since we assume that we have a finalVersion, get the final Document
                     var finalUri = linkTask.Result.FirstOrDefault(x => x.LinkType == ItemLinkType.DocumentFinal).Target;
@@ -58,7 +59,7 @@ namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
                     // Load LinkedDoc
                     var finalDocRes = await HierarchyProvider.Document_GetByItemUriAsync((string)finalUri, false);
 
-                    if (finalDocRes.OperationResult == API.HierarchyProviderOperationResult.OperationSucceeded && finalDocRes.Result != null)
+                    if (finalDocRes.OperationResult == API.HierarchyProviderOperationResult.Success && finalDocRes.Result != null)
                     {
                         var finalDoc = finalDocRes.Result;
                         // we need to merge attributes
@@ -68,11 +69,11 @@ namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
                         var uploadRes = await HierarchyProvider.Document_ModifyContentAndAttributesAsync(finalDoc, tempFile);
                         // The working copy is deleted only after the upload succeeds. A failed
                         // delete still counts as published and refreshes the view.
-                        if (uploadRes.OperationResult == API.HierarchyProviderOperationResult.OperationSucceeded)
+                        if (uploadRes.OperationResult == API.HierarchyProviderOperationResult.Success)
                         {
                             // try to delete original one
                             var deletedRes = await HierarchyProvider.Document_DeleteAsync(new List<string>() { doc.ItemUri });
-                            if (deletedRes.OperationResult != API.HierarchyProviderOperationResult.OperationSucceeded)
+                            if (deletedRes.OperationResult != API.HierarchyProviderOperationResult.Success)
                             {
                                 MessageBox.Show(Localization.StepAction_Error_DeleteDocument);
                             }

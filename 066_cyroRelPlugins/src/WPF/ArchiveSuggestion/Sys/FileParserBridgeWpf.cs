@@ -211,7 +211,7 @@ namespace cyroRel.Plugins.WPF.ArchiveSuggestion.Sys
                 || addrType == OlAddressEntryUserType.olSmtpAddressEntry)
             {
                 // No recipient type is passed, so the fallback sets Type to Sender.
-                var senderSmtpAddrs = getSmtpAddresses(sender, addressType: null, fallbackType: AddressType.Sender, expandAddressLists: expandAddressLists, addAddressLists: addAddressLists);
+                var senderSmtpAddrs = getSmtpAddresses(sender, addressType: null, fallbackType: AddressType.From, expandAddressLists: expandAddressLists, addAddressLists: addAddressLists);
                 foreach (var senderSmtpAddr in senderSmtpAddrs)
                 {
                     yield return senderSmtpAddr;
@@ -221,7 +221,7 @@ namespace cyroRel.Plugins.WPF.ArchiveSuggestion.Sys
 
             var smtpAddr = new SmtpAddress
             {
-                Type = AddressType.Sender,
+                Type = AddressType.From,
                 Name = mail.SenderName
             };
 
@@ -261,7 +261,7 @@ namespace cyroRel.Plugins.WPF.ArchiveSuggestion.Sys
             foreach (Recipient recip in mailItem.Recipients)
             {
                 // A recipient type that is not mapped falls back to Sender.
-                var smtpAddrs = getSmtpAddresses(recip.AddressEntry, (OlMailRecipientType) recip.Type, fallbackType: AddressType.Sender, expandAddressLists: expandAddressLists, addAddressLists: addAddressLists);
+                var smtpAddrs = getSmtpAddresses(recip.AddressEntry, (OlMailRecipientType) recip.Type, fallbackType: AddressType.From, expandAddressLists: expandAddressLists, addAddressLists: addAddressLists);
                 foreach (var smtpAddr in smtpAddrs)
                 {
                     if (!smtpAddr.HasValue)
@@ -396,7 +396,7 @@ namespace cyroRel.Plugins.WPF.ArchiveSuggestion.Sys
             switch (type)
             {
                 case OlMailRecipientType.olOriginator:
-                    return AddressType.Sender;
+                    return AddressType.From;
                 case OlMailRecipientType.olTo:
                     return AddressType.To;
                 case OlMailRecipientType.olCC:

@@ -47,15 +47,15 @@ public class DocArchiveAttributeVisual(Func<Dictionary<string, string>> availabl
     /// </summary>
     private void matchChanged(MatchType oldValue, MatchType newValue)
     {
-        if (oldValue is MatchType.Value
-            && newValue is MatchType.PropertyReference
+        if (oldValue is MatchType.equals
+            && newValue is MatchType.custom
             && !string.IsNullOrEmpty(MatchProperty))
         {
             Value = "{" + MatchProperty + "}";
             return;
         }
-        if (oldValue is MatchType.PropertyReference
-            && newValue is MatchType.Value
+        if (oldValue is MatchType.custom
+            && newValue is MatchType.equals
             && !string.IsNullOrEmpty(Value))
         {
             var mp = AvailableProperties()?.Where(a => "{" + a.Key + "}" == Value)

@@ -818,7 +818,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes
             var doc = hierarchyItem as HierarchyDocument;
             if (doc != null)
             {
-                var right = DocumentRights.Edit;
+                var right = DocumentRights.ModifyAllowed;
                 if (!provider.Security_IsAllowed(doc.ItemUri, right))
                 {
                     msgBox.ShowNoRight(owner, right);

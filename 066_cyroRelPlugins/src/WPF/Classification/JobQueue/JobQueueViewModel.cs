@@ -1,4 +1,5 @@
 using Nornenia.Unify.Common;
+using cyroRel.Utils;
 using Nornenia.Unify.Common.Job;
 using cyroRel.API;
 using cyroRel.API.Plugins;

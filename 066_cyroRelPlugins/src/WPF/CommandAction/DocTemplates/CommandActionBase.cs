@@ -97,7 +97,7 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
         }
 
         protected Task<bool> canReadDocument(HierarchyDocument document) => Security_IsAllowedAsync(document?.ItemUri, DocumentRights.Read);
-        protected Task<bool> canEditDocument(HierarchyDocument document) => Security_IsAllowedAsync(document?.ItemUri, DocumentRights.UpdateMeta);
+        protected Task<bool> canEditDocument(HierarchyDocument document) => Security_IsAllowedAsync(document?.ItemUri, DocumentRights.ModifyAllowed);
         
         private async Task<bool> Security_IsAllowedAsync(string docUriOrLink, DocumentRights rights = DocumentRights.Read)
         {

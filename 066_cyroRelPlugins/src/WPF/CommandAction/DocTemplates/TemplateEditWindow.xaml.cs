@@ -82,7 +82,7 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
 			var isEnabled = true;
 			if (hierarchyDoc?.ItemUri != null)
 			{
-				var result = await hierarchyProvider.Security_IsAllowedAsync(hierarchyDoc.ItemUri, Nornenia.Security.DocumentRights.Edit);
+				var result = await hierarchyProvider.Security_IsAllowedAsync(hierarchyDoc.ItemUri, Nornenia.Security.DocumentRights.ModifyAllowed);
 				isEnabled = result.IsSuccess && result.Result == true;
 			}
 			return Show(parent, template, hierarchyProvider, hierarchyDoc, false, isEnabled, targetElementItemUri);

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using AsyncHelpers = cyroRel.Utils.AsyncHelpers;
 using System.Windows;
 using System.Windows.Controls;
 using Serilog;

@@ -10,11 +10,13 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
+using CommonServices = cyroRel.Common.WPF.CommonServices;
 using Clas = Nornenia.Unify.Common;
 
 namespace cyroRel.Forms.Controls.Classification.PropertyTabs.FileProperties
 {
-    [ExportPropertyTab(clientId: 0, isDefault: true, id: "FileProperties", displayName: "FileProperties Property Tab.", PropertyTabHost.PropertyTabView)]
+using Resources = cyroRel.Resources;
+    [ExportPropertyTab(0, true, "FileProperties", "FileProperties Property Tab.", PropertyTabHost.DocumentProperties)]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public partial class ViewModel : BindableBase, IPropertyTab
     {
@@ -198,7 +200,7 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.FileProperties
         /// </summary>
         public bool IsFavorite => _hierarchyProvider.FavoriteItemUris.Contains(_document.ItemUri);
 
-        public bool IsSubscribed => _document.ItemStatus.HasFlag(Clas.ItemStatuses.IsSubscribed);
+        public bool IsSubscribed => _document.ItemStatus.HasFlag(Clas.ItemStatuses.Subscribed);
 
         public Clas.HierarchyDocument Document
         {

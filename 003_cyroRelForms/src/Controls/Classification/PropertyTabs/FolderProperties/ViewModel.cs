@@ -3,6 +3,7 @@ using cyroRel.API.Breadcrumb;
 using cyroRel.API.Plugins;
 using cyroRel.Common;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Nornenia.Unify.CommonItemURI;
 using Nornenia.Unify.Common;
@@ -18,7 +19,7 @@ using System.Windows;
 namespace cyroRel.Forms.Controls.Classification.PropertyTabs.FolderProperties
 {
     [ExportPropertyTab(0, true, "FolderProperties", "FolderProperties Property Tab.",
-        PropertyTabHost.FolderContextMenu
+        PropertyTabHost.FolderProperties
     )]
     [PartCreationPolicy(CreationPolicy.Shared)]
     public partial class ViewModel : BindableBase, IPropertyTab

@@ -11,6 +11,7 @@ using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Input;
+using Localization = cyroRel.Resources.Localization;
 
 namespace cyroRel.Forms.Controls.Classification.PropertyTabs.History
 {
@@ -19,7 +20,7 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.History
     /// one hvm field, serves every view this tab creates.
     /// </summary>
     [ExportPropertyTab(99, true, "History", "History Property Tab.",
-                       PropertyTabHost.HierarchyContextMenu)]
+                       PropertyTabHost.DocumentProperties, PropertyTabHost.FolderProperties)]
     [PartCreationPolicy(CreationPolicy.Shared)]
     public class ViewModel : BindableBase, IPropertyTab
     {

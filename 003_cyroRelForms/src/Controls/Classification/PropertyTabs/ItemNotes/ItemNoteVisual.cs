@@ -2,6 +2,7 @@ using cyroRel.Common.Notes;
 using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using Prism.Mvvm;
 using System;
 using System.Diagnostics;

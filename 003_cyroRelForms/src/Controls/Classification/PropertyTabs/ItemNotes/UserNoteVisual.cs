@@ -2,6 +2,7 @@ using cyroRel.API.UnifyWcfService;
 using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using Newtonsoft.Json;
 using Prism.Mvvm;
 using System;

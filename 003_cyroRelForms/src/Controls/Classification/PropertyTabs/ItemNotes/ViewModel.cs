@@ -22,6 +22,7 @@ using Nornenia.API;
 using Nornenia.Unify.Common;
 using Prism.Mvvm;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 
 namespace cyroRel.Forms.Controls.Classification.PropertyTabs.ItemNotes
 {
@@ -29,7 +30,7 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.ItemNotes
     /// MEF creates a separate instance for each host (NonShared), so the per-item fields such as
     /// _itemUri and the cancellation source are never shared between open forms.
     /// </summary>
-    [ExportPropertyTab(99, true, "ItemNotes", "ItemNotes Property Tab.", PropertyTabHost.Forms, PropertyTabHost.ViewForms)]
+    [ExportPropertyTab(99, true, "ItemNotes", "ItemNotes Property Tab.", PropertyTabHost.DocumentProperties, PropertyTabHost.FolderProperties)]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class ViewModel : BindableBase, IPropertyTab
     {

@@ -7,6 +7,7 @@ using cyroRel.Common.WPF;
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Forms.Controls.ReminderAdd;
 using cyroRel.Resources;
+using Localization = cyroRel.Resources.Localization;
 using cyroRel.Utils;
 using Prism.Commands;
 using Prism.Events;
@@ -26,11 +27,11 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.Reminders
     /// model in arvm.
     /// </summary>
     [ExportPropertyTab(
-        order: 1,
-        alwaysEnabled: true,
-        header: "Reminders",
+        tabIndex: 1,
+        isDefault: true,
+        name: "Reminders",
         description: "Reminders Property Tab.",
-        hosts: new PropertyTabHost[] { PropertyTabHost.DocumentEditor, PropertyTabHost.SourceDocumentProperties }
+        targetHost: new PropertyTabHost[] { PropertyTabHost.DocumentProperties }
     )]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class ViewModel : BindableBase, IPropertyTab

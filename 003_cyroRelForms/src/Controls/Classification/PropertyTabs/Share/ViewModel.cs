@@ -17,8 +17,8 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.Share
 	/// <summary>
 	/// NonShared gives each host its own instance, because svm holds per-item state.
 	/// </summary>
-	[ExportPropertyTab(99, IsCommand: true, Header: "Share", Description: "Share Property Tab.",
-		  FormatFilter: new[] { PropertyTabHost.Document3, PropertyTabHost.Element })]
+	[ExportPropertyTab(99, false, "Share", "Share Property Tab.",
+		  PropertyTabHost.DocumentProperties, PropertyTabHost.FolderProperties)]
 	[PartCreationPolicy(CreationPolicy.NonShared)]
 	public class ViewModel : BindableBase, IPropertyTab
 	{

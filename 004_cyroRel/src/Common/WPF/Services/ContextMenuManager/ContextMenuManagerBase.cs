@@ -39,7 +39,7 @@ namespace cyroRel.Common.WPF.Services.ContextMenuManager
     public static class ContextMenuManagerBase
     {
         internal static readonly ILogger _log = Log.ForContext(typeof(ContextMenuManagerBase));
-        internal static readonly SwLog _swLog = new SwLog(typeof(ContextMenuManagerBase));
+        internal static readonly SwLog _swLog = new SwLog(typeof(ContextMenuManagerBase).FullName);
         internal static readonly IEventAggregator _eventAggregator = EventAggregatorService.Instance.EventAggregator;
 
         private static ContextMenuManagerCommon _instance;

@@ -54,6 +54,12 @@ namespace Nornenia.Unify.Common.Search
         /// Very Huge Filesize (above 2GB)
         /// </summary>
         [EnumMember]
-        VeryHuge = 7
+        VeryHuge = 7,
+        // members cyroRel.Forms (003) names and no part declared (SearchFormWizardViewModel)
+        [EnumMember]
+        Default = 8,
+        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (FileSizeSearchParam)
+        [EnumMember]
+        Any = 9,
     }
 }

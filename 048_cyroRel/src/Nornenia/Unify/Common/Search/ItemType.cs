@@ -24,6 +24,18 @@ namespace Nornenia.Unify.Common.Search
         /// Search in documents
         /// </summary>
         [EnumMember]
-        Document = 0x02
+        Document = 0x02,
+        // members cyroRel.Forms (003) names and no part declared (AssignmentViewModel, SearchFormWizardViewModel, SearchViewModel)
+        [EnumMember]
+        NotSet = 3,
+        [EnumMember]
+        File = 4,
+        [EnumMember]
+        ElementList = 5,
+        [EnumMember]
+        Default = 6,
+        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (ItemTypeSearchParam)
+        [EnumMember]
+        Any = 7,
     };
 }

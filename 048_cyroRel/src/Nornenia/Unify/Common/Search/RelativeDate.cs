@@ -60,6 +60,12 @@ namespace Nornenia.Unify.Common.Search
         /// from and until are last year
         /// </summary>
         [EnumMember]
-        LastYear = 8
+        LastYear = 8,
+        // members cyroRel.Forms (003) names and no part declared (SearchFormWizardViewModel)
+        [EnumMember]
+        Default = 9,
+        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (RelativeDateSearchParam)
+        [EnumMember]
+        Any = 10,
     }
 }

@@ -24,6 +24,29 @@ namespace Nornenia.Unify.Common.Search
         /// Indicates that a group of custom search columns will be added
         /// </summary>
         [EnumMember]
-        CustomNode
+        CustomNode,
+        // members cyroRel.Forms (003) names and no part declared (CSVExporter, CurrentSearchQueryViewModel, DisplayGeoValueViewModel, DisplayNumberViewModel, DisplayRelativeDateValueViewModel, DisplayTextBoxViewModel, DuplicateDocumentsLocator, SearchViewModel)
+        [EnumMember]
+        Item = 3,
+        [EnumMember]
+        TERM = 4,
+        [EnumMember]
+        None = 5,
+        [EnumMember]
+        Property = 6,
+        [EnumMember]
+        Number = 7,
+        [EnumMember]
+        Real = 8,
+        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+        [EnumMember]
+        RelationDefinition = 9,
+        [EnumMember]
+        SearchReferenceMargin = 10,
+        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+        [EnumMember]
+        Metadata = 11,
+        [EnumMember]
+        Value = 12,
     }
 }

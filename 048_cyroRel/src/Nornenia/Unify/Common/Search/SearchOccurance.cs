@@ -37,6 +37,11 @@ namespace Nornenia.Unify.Common.Search
         [EnumMember]
         Filter = 4,
         [EnumMember]
-        None = 0
+        None = 0,
+        // members cyroRel.Forms (003) names and no part declared (ContextorLinkButtonViewModel, DisplayDateTimeViewModel, DisplayDateViewModel, DisplayRelativeDateValueViewModel, DisplayTextBoxViewModel, DuplicateDocumentsLocator, SearchQueryFormatter)
+        [EnumMember]
+        Include = 5,
+        [EnumMember]
+        Single = 8,
     };
 }

@@ -34,7 +34,53 @@ namespace Nornenia.Unify.Common.Search
         /// Search within the current site (035 FavoriteSearchesCache).
         /// </summary>
         [EnumMember]
-        Site = 3
+        Site = 3,
+        // members cyroRel.Forms (003) names and no part declared (AssignmentViewModel, DuplicateDocumentsLocator, ElementTreeMySiteViewModel, FTDocList.xaml, FormFieldsFilterViewModel, IPCListener, SearchFormViewModel, SearchFormWizardViewModel, SearchQueryFormatter, SearchResultFullTextViewModel, SearchScopeHelper, SearchViewModel and 1 more)
+        [EnumMember]
+        Folder = 4,
+        [EnumMember]
+        All = 5,
+        [EnumMember]
+        IncludeSubColumns = 6,
+        [EnumMember]
+        None = 7,
+        [EnumMember]
+        Global = 8,
+        [EnumMember]
+        Everywhere = 9,
+        [EnumMember]
+        AllSitesAllFolders = 10,
+        [EnumMember]
+        InSiteAllFolders = 11,
+        [EnumMember]
+        InSiteCurrentFolder = 12,
+        [EnumMember]
+        Gallery = 13,
+        [EnumMember]
+        ViewFolder = 14,
+        [EnumMember]
+        LocationFolderPath = 15,
+        [EnumMember]
+        Roll_Up = 16,
+        [EnumMember]
+        Hierarchy = 17,
+        [EnumMember]
+        General = 18,
+        [EnumMember]
+        CurrentSite = 19,
+        [EnumMember]
+        GlobalSearch = 20,
+        [EnumMember]
+        FormResultItemId = 21,
+        [EnumMember]
+        FormItemId = 22,
+        [EnumMember]
+        NoFilter = 23,
+        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+        [EnumMember]
+        ItemUri = 24,
+        [EnumMember]
+        Root = 25,
     }
 
     /// <summary>
@@ -50,7 +96,10 @@ namespace Nornenia.Unify.Common.Search
         Deleted,
 
         [EnumMember]
-        Both
+        Both,
+        // members cyroRel.Forms (003) names and no part declared (DuplicateDocumentsLocator)
+        [EnumMember]
+        NoDeleted = 3,
     }
 
     /// <summary>

@@ -91,5 +91,48 @@ namespace Nornenia.Unify.Common.Search
 
         [EnumMember]
         Number = 0x0C,
+        // members cyroRel.Forms (003) names and no part declared (DisplayContextorDDViewModel, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, TokenViewModel, resultlistcontextorviewmodel)
+        [EnumMember]
+        NumericBetween = 13,
+        [EnumMember]
+        DateRange = 14,
+        [EnumMember]
+        ResultTypeString = 15,
+        [EnumMember]
+        StringContainer = 16,
+        [EnumMember]
+        SearchValueContainer = 17,
+        [EnumMember]
+        DecimalArray = 18,
+        [EnumMember]
+        StringLiteral = 19,
+        [EnumMember]
+        AnyOrNull = 20,
+        [EnumMember]
+        Geo1 = 21,
+        [EnumMember]
+        Geo2 = 22,
+        [EnumMember]
+        GeopointsByRadius = 23,
+        [EnumMember]
+        GeoareasByRadius = 24,
+        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+        [EnumMember]
+        BuiltinStatus = 25,
+        [EnumMember]
+        Numeric = 26,
+        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions, the *SearchParam helpers)
+        [EnumMember]
+        Boolean = 27,
+        [EnumMember]
+        Integer = 28,
+        [EnumMember]
+        Like = 29,
+        [EnumMember]
+        Memo = 30,
+        [EnumMember]
+        NumberArray = 31,
+        [EnumMember]
+        StringArray = 32,
     }
 }

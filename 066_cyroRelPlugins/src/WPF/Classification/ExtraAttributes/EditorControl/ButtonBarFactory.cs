@@ -1,4 +1,5 @@
 namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl;
+using Localization = cyroRel.Plugins.WPF.Localization;
 
 using System;
 using System.Collections.Generic;

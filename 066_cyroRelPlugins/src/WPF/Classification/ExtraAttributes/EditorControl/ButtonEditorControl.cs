@@ -37,7 +37,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
             // attribute.
             if (string.IsNullOrEmpty(config?.CommandAction))
             {
-                WpfStuff.Error(string.Format(Classification.Localization.ExtraAttributes_Error_CannotFindCA, config?.CommandAction.ToStringEx(), attributeDefinition.Name));
+                WpfStuff.Error(string.Format(Localization.ExtraAttributes_Error_CannotFindCA, config?.CommandAction.ToStringEx(), attributeDefinition.Name));
                 return null;
             }
             // Lookup by name. A null plugin manager also yields null and takes the same error
@@ -45,7 +45,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
             ICommandAction cmdaction = this.Scope.UiStateInstance.PluginManagerInstance?.commandActionPlugins.GetPluginByName(config.CommandAction);
             if (cmdaction == null)
             {
-                WpfStuff.Error(string.Format(Classification.Localization.ExtraAttributes_Error_CannotFindCA, config.CommandAction, attributeDefinition.Name));
+                WpfStuff.Error(string.Format(Localization.ExtraAttributes_Error_CannotFindCA, config.CommandAction, attributeDefinition.Name));
                 return null;
             }
             // Initialized once here. This single instance is then shared by every button the

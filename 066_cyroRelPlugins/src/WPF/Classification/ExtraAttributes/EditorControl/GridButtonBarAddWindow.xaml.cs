@@ -67,7 +67,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
                     form.FormMaker = WpfHelpers.WpfForm.FormMaker(attributeDefinition.Name);
                     form.ColumnMaker = maker;
                     form.DataContext = expando;
-                    form.MakeForm();
+                    form.MakeForm(false);
                 }
             }
         }

@@ -149,7 +149,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
                 }
                 catch (Exception e)
                 {
-                    (uri + Environment.NewLine + e.Message).Error(e);
+                    WpfStuff.Error(uri + Environment.NewLine + e.Message, e);
                 }
             }
         }

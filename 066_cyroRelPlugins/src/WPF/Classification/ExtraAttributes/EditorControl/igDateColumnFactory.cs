@@ -14,6 +14,7 @@ using cyroRel.API.Plugins.Classification.ExtraAttributes;
 using cyroRel.Plugins.Classification.ExtraAttributes;
 using cyroRel.Plugins.WPF.WpfHelpers;
 using Serilog;
+using EAValidation = cyroRel.Plugins.Classification.ExtraAttributes.EAValidation;
 
 namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
 {

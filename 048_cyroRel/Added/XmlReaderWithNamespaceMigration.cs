@@ -1,14 +1,13 @@
-// Added for the build: XmlReaderWithNamespaceMigration is used by 046 Storage (and by 035/003) to read
-// DataContract XML "with migration of XML namespaces to new names", but it is declared nowhere and the
-// table of old -> new namespaces is not in the repo. None is invented: this reader hands every node of
-// the wrapped reader on unchanged, so data written under the current namespaces reads as before and
-// data under older namespaces fails as it would without a migration. internal, so a public version
-// in 035/048 can replace it.
+// Added for the build: 035 FolderTemplateAccess, 046/003 Storage read stored XML through XmlReaderWithNamespaceMigration
+// ("migration of XML namespaces to new names"), declared nowhere; the table of old -> new namespaces is not in the repo.
+// One public copy here for 035, 046 and 003 (was an internal copy in each of 035 and 046): every node of the wrapped reader is handed
+// on unchanged, so data under the current namespaces reads as before and data under older namespaces fails as without a
+// migration.
 using System.Xml;
 
 namespace Nornenia.Unify.Common
 {
-    internal sealed class XmlReaderWithNamespaceMigration : XmlReader
+    public sealed class XmlReaderWithNamespaceMigration : XmlReader
     {
         private readonly XmlReader _inner;
 

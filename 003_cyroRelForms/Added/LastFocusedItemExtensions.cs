@@ -1,0 +1,10 @@
+// Added for the build: RibbonButtonStateChecker tests `!lastFocusedItem.IsNull()` before reading the item
+// (UIStateService.ElementViewLastFocusedItem may be unset); no part declares IsNull.
+namespace cyroRel.Forms
+{
+    public static class LastFocusedItemExtensions
+    {
+        /// <summary>True when no last-focused item is set (the reference is null).</summary>
+        public static bool IsNull(this LastFocusedItem item) => item is null;
+    }
+}

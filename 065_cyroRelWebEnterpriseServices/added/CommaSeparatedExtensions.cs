@@ -1,0 +1,12 @@
+// Missing from the first commit: ExtractFromCommaSeparated, called by Provider (SearchScopeData), SearchService (SORT_BUCKETS)
+// and AxonIvyWorkflowProvider (_AxonIvyStartCriteria) on comma-separated setting values.
+namespace cyroRel.Web.EnterpriseServices;
+
+public static class CommaSeparatedExtensions
+{
+    /// <summary>The entries of a comma-separated value, trimmed, blanks dropped; empty for null or blank.</summary>
+    public static List<string> ExtractFromCommaSeparated(this string value) =>
+        string.IsNullOrWhiteSpace(value)
+            ? new List<string>()
+            : value.Split(',', StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries).ToList();
+}

@@ -1,0 +1,21 @@
+// Missing from the first commit: AddGroup, called by DtoExtensions (AnyWords of the free-text search: the words as one
+// group added with Should occurrence). Written with the group markers SearchQuery.AddSearchParamWithGrouping knows:
+// a nameless GroupBegin marker carrying the group's occurrence, the group's parameters, a nameless GroupEnd marker.
+using Nornenia.Unify.Common.Search;
+
+namespace cyroRel.Web.EnterpriseServices.Extensions;
+
+public static class SearchParamListExtensions
+{
+    /// <summary>Appends <paramref name="group"/> as one condition group with occurrence <paramref name="occurance"/>; an empty group adds nothing.</summary>
+    public static void AddGroup(this List<SearchParam> parameters, SearchOccurance occurance, IEnumerable<SearchParam> group)
+    {
+        ArgumentNullException.ThrowIfNull(parameters);
+        var items = group?.ToList() ?? new List<SearchParam>();
+        if (items.Count == 0)
+            return;
+        parameters.Add(new SearchParam { Operator = SearchOperator.GroupBegin, Occurance = occurance });
+        parameters.AddRange(items);
+        parameters.Add(new SearchParam { Operator = SearchOperator.GroupEnd, Occurance = occurance });
+    }
+}

@@ -1,0 +1,33 @@
+// Added for the build: the other half of the partial class DocumentCreateFromTemplateCommandAction
+// (WPF/CommandAction/DocTemplates/DocumentCreateFromTemplateCommandAction.cs), which calls CanExecute()
+// and implements ICommandAction but declares no CanExecute. Same rule as the other copies of the class
+// (066 .2.cs, 046): a selected element format and at least one DocTemplate.
+using System.Collections.Generic;
+using System.Linq;
+using cyroRel.API;
+using cyroRel.Common.DocTemplates;
+using cyroRel.Common.WPF.CommonServices;
+using cyroRel.Utils;
+
+namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
+{
+    public partial class DocumentCreateFromTemplateCommandAction
+    {
+        public bool CanExecute()
+        {
+            if (_uiStateInstance == null || _uiStateInstance.SelectedElementFormat == null)
+            {
+                return false;
+            }
+
+            HierarchyProviderResult<List<DocTemplate>> result = AsyncHelpers.RunSync(() => _hierarchyProvider.DocTemplate_FindAllAsync());
+            if (result.OperationResult != HierarchyProviderOperationResult.Success)
+            {
+                CommonService.MessageBoxHelper.ShowFailure("Cannot fetch DocTemplates, aborting.");
+                return false;
+            }
+
+            return result.Result.Any();
+        }
+    }
+}

@@ -1,0 +1,37 @@
+// Added for the build: Nornenia.Unify.Common.CommonHelper is named by FolderTemplateHelper.cs and
+// EditCommandAction.cs (alias) but declared nowhere (044's cyroRel.Utils.CommonHelper lacks this member).
+// Only the member 066 calls. Internal: other parts keep their own CommonHelper.
+using System;
+using System.Linq;
+
+namespace Nornenia.Unify.Common
+{
+    internal static class CommonHelper
+    {
+        /// <summary>
+        /// Value of the setting <paramref name="name"/>: a command-line argument "/name=value" or "-name=value"
+        /// (name without case), else the environment variable <paramref name="name"/>, else <paramref name="defaultValue"/>.
+        /// </summary>
+        public static string GetCommandLineArgumentOrEnvironment(string name, string defaultValue = null, Serilog.ILogger logger = null)
+        {
+            foreach (string arg in Environment.GetCommandLineArgs().Skip(1))
+            {
+                string a = arg.TrimStart('/', '-');
+                if (a.Length > name.Length && a[name.Length] == '=' && a.StartsWith(name, StringComparison.OrdinalIgnoreCase) && a.Length < arg.Length)
+                {
+                    string value = a.Substring(name.Length + 1);
+                    logger?.Debug("Setting {Name} = {Value} (command line)", name, value);
+                    return value;
+                }
+            }
+
+            string env = Environment.GetEnvironmentVariable(name);
+            if (env != null)
+            {
+                logger?.Debug("Setting {Name} = {Value} (environment)", name, env);
+                return env;
+            }
+            return defaultValue;
+        }
+    }
+}
