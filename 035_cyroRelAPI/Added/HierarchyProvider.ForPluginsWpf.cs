@@ -18,6 +18,9 @@ namespace cyroRel.API
         Task<HierarchyProviderResult<DocTemplateInfoFull>> DocTemplate_UpdateAsync(DocTemplate template);
         Task<HierarchyProviderResult<CreateDocumentResponse>> DocTemplate_CreateDocumentAsync(CreateDocumentRequest request);
         Task<HierarchyProviderResult<ReplacePlaceholdersResponse>> DocTemplate_ReplacePlaceholdersAsync(ReplacePlaceholderRequest request);
+        Task<HierarchyProviderResult<DocTemplateInfoFull>> DocTemplate_CreateOrGetAsync(string documentItemUri);
+        // 066 TemplateEditViewModel (template preview): opens a local file with the program the shell associates with it
+        void OpenLocalFile(string path);
     }
 }
 
@@ -54,5 +57,25 @@ namespace cyroRel.API
             var parameters = new Func<NameValueCollectionEx>(() => new NameValueCollectionEx(new Expression<Func<object>>[] { () => templateId }));
             return (await WcfUnifyAsync((a) => a.DocTemplate_DeleteAsync(templateId), parameters)).ToHierarchyProviderResult(parameters());
         }
+
+        // src/HierarchyProvider.cs's version is fenced (OLDER_GENERATION, its list cache); the same UnifyWCF call without the cache
+        public async Task<HierarchyProviderResult<DocTemplateInfoFull>> DocTemplate_CreateOrGetAsync(string documentItemUri)
+        {
+            var parameters = new Func<NameValueCollectionEx>(() => new NameValueCollectionEx(new Expression<Func<object>>[] { () => documentItemUri }));
+            string pluginVersion = FileVersion;
+            return (await WcfUnifyAsync((a) => a.DocTemplate_CreateOrGetAsync(documentItemUri, true, pluginVersion), parameters)).ConvertTo((a) => (DocTemplateInfoFull)a).ToHierarchyProviderResult(parameters());
+        }
+
+        /// <summary>Opens a local file with the program the shell associates with it (as Document_OpenWithWebdavAsync opens its URL).</summary>
+        public void OpenLocalFile(string path)
+        {
+            using (System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(path) { UseShellExecute = true })) { }
+        }
     }
+}
+
+namespace cyroRel.API.Service
+{
+    // 066 ExportImport (Export/ImportSettingsViewModel) keys a format's localizations by their numeric id
+    public partial class LocalizationValue { [System.Runtime.Serialization.DataMember] public int Id { get; set; } }
 }

@@ -30,6 +30,8 @@ namespace cyroRel.API
         Task<HierarchyProviderResult<Stream>> Document_GetPdfStreamAsync(string itemUri, bool deleteOnClose, IProgress<int> progress = null);
 
         Task<HierarchyProviderResult<string>> Document_GetWebDavHttpUrlAsync(string itemUri, bool? identityAuthentication = null);
+        // 052 Element.OnOpen; Added/HierarchyProvider.ForShell.cs
+        Task<HierarchyProviderResult<bool>> Document_OpenWithWebdavAsync(HierarchyDocument document);
 
         Task<HierarchyProviderResult> Document_ModifyContentAndAttributesAsync(HierarchyDocument document, string filepath, IProgress<int> progress = null, CancellationToken? cancelToken = null);
 

@@ -43,6 +43,8 @@ namespace cyroRel.API
         /// <param name="itemUri">the uri of the element to be deleted.</param>
         /// <param name="deleteDependentObjects">if set to <c>true</c> [delete dependent objects].</param>
         Task<HierarchyProviderResult<bool>> Element_DeleteAsync(string itemUri, bool deleteDependentObjects = true);
+        // 052 Worker.DeleteFolder (permanently: true); Added/HierarchyProvider.ForShell.cs
+        Task<HierarchyProviderResult<bool>> Element_DeleteAsync(string itemUri, bool permanently, bool deleteDependentObjects = true);
 
         /// <summary>
         /// Deletes all permanent contents within an element, but keeping the element empty after the operation.

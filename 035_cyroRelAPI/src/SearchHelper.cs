@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
 using ValueType = Nornenia.Unify.Common.Search.ValueType;
+using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 
 namespace cyroRel.API
 {
@@ -52,7 +53,7 @@ namespace cyroRel.API
             SearchQuery q = new SearchQuery()
             {
                 SearchText = keyword,
-                Scope = SearchScope.currentTenant,
+                Scope = SearchScope.All,
                 PageSize = 99,
             };
             // The selection is optional. Without it the query carries no current item or site
@@ -75,7 +76,7 @@ namespace cyroRel.API
         {
             SearchQuery q = new SearchQuery()
             {
-                Scope = SearchScope.currentTenant,
+                Scope = SearchScope.All,
                 PageSize = 99,
             };
             if (UIStateInstance?.SelectedHierarchyElement != null)
@@ -90,11 +91,11 @@ namespace cyroRel.API
             {
                 CommonName = attributeName,
                 Values = attributeValue,
-                Occurance = SearchOccurance.must,
-                Operator = SearchOperator.equal,
+                Occurance = SearchOccurance.Must,
+                Operator = SearchOperator.Equal,
                 ValType = ValueType.Custom
             };
-            q.Parameters = new List<SearchParam>() { attributeParam };
+            q.AddSearchParam(attributeParam); // was: q.Parameters = new List<SearchParam>() { attributeParam }; — dropped the hierarchy filter added above
 
             var searchresult = await Provider.Search_FreeTextAsync(q);
 
@@ -105,7 +106,7 @@ namespace cyroRel.API
         {
             var q = new SearchQuery()
             {
-                Scope = string.IsNullOrEmpty(itemUriScope) ? SearchScope.currentTenant : SearchScope.focusedItem,
+                Scope = string.IsNullOrEmpty(itemUriScope) ? SearchScope.All : SearchScope.ItemUri,
                 CurrentItemUri = itemUriScope,
                 SiteType = HierarchySiteType.Folder,
                 Parameters = new List<SearchParam>(),
@@ -119,8 +120,8 @@ namespace cyroRel.API
                 {
                     CommonName = kvp.Key,
                     Values = kvp.Value,
-                    Occurance = SearchOccurance.must,
-                    Operator = SearchOperator.equal,
+                    Occurance = SearchOccurance.Must,
+                    Operator = SearchOperator.Equal,
                     ValType = ValueType.Custom
                 };
                 q.AddSearchParam(attributeParam);
@@ -145,7 +146,7 @@ namespace cyroRel.API
         {
             SearchQuery q = new SearchQuery()
             {
-                Scope = SearchScope.currentTenant,
+                Scope = SearchScope.All,
                 PageSize = 99,
             };
             if (hierarchyElement != null)
@@ -160,11 +161,11 @@ namespace cyroRel.API
             {
                 CommonName = "fileHashes",
                 Values = hash,
-                Occurance = SearchOccurance.must,
-                Operator = SearchOperator.equal,
+                Occurance = SearchOccurance.Must,
+                Operator = SearchOperator.Equal,
                 ValType = ValueType.Custom
             };
-            q.Parameters = new List<SearchParam>() { hashParameter };
+            q.AddSearchParam(hashParameter); // was: q.Parameters = new List<SearchParam>() { hashParameter }; — dropped the hierarchy filter added above
             var searchresult = await Provider.Search_FreeTextAsync(q);
 
             return prepSearchResults(searchresult);
@@ -175,9 +176,9 @@ namespace cyroRel.API
             var filterOnHierarchies_ItemUriParameter = new SearchParam()
             {
                 CommonName = "itemUri",
-                Occurance = SearchOccurance.must,
-                Operator = SearchOperator.MatchPhrasePrefix,
-                ValType = ValueType.Text,
+                Occurance = SearchOccurance.Must,
+                Operator = SearchOperator.SearchAsYouTypeStartsWith,
+                ValType = ValueType.String,
             };
             List<string> query_object = new List<string>();
             //Add on the hierarchy files sites to the object

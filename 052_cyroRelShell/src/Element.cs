@@ -437,7 +437,7 @@ namespace cyroRel.Shell
                                             break;
                                     }
 
-                                    col.DefaultVisible = efs.Visibility.HasFlag(DocumentVisibility.Default);
+                                    col.DefaultVisible = efs.Visibility.HasFlag(VisibilityMaskBuilder.Build(efs.Field));
                                     col.State = ColumnStates.Mandatory;
                                     cols.Add(col);
                                 }

@@ -21,15 +21,16 @@ using System.Windows.Forms;
 
 namespace cyroRel.Shell
 {
+  using NorneniaStopWatch = Nornenia.Unify.Common.NorneniaStopWatch; // the global namespace NorneniaStopWatch (032) hides the type
   /// <summary>
   /// COM class id of the namespace extension; changing it registers a different folder and orphans
   /// the existing registration.
   /// </summary>
   [Guid("B4486A35-F86F-4199-B431-2FA5AFFC095A")]
-  public class Root : NSEFolder, IcyroRelNSEItem
+  public partial class Root : NSEFolder, IcyroRelNSEItem
   {
     internal static readonly ILogger log = Log.ForContext<Root>();
-    static NorneniaStopWatch.SwLog swLog = new NorneniaStopWatch.SwLog(typeof(Root));
+    static NorneniaStopWatch.SwLog swLog = new NorneniaStopWatch.SwLog(typeof(Root).FullName);
     Worker CommonWorker => Worker.Instance;
     bool IsOffline => Worker.Instance.IsOffline;
     IHierarchyProvider HierarchyProvider => CommonWorker.HierarchyProvider;
@@ -187,12 +188,12 @@ namespace cyroRel.Shell
       try
       {
         var sih = ItemSerializeHeader.ReadHeader(reader);
-        if (sih.TypeOfItem == ItemType.eDocument)     // got a document in the root?
+        if (sih.TypeOfItem == ItemType.Document)     // got a document in the root?
         {
           log.Error($"DeserializeChild() found a document in the root folder!");
           return null;                                // ignore dropped items
         }
-        if (sih.TypeOfItem == ItemType.eElement)      // got an element?
+        if (sih.TypeOfItem == ItemType.Element)      // got an element?
         {
           var element = new Element();
           element.DeserializeData(reader, sih.Version);
@@ -202,7 +203,7 @@ namespace cyroRel.Shell
             return null;
           }
 
-          if (element.elementMetadata.ElemRootType == ElementRootType.eNotSet)
+          if (element.elementMetadata.ElemRootType == ElementRootType.NotSet)
           {
             log.Error($"DeserializeChild() found a NotSet folder!");
             return null;
@@ -255,13 +256,13 @@ namespace cyroRel.Shell
         // Favorite Searches
         if (e.ChildrenType.HasFlag(ChildrenType.eFolders))
         {
-          var fsi = new Element(ElementRootType.eFavorites, null, "favorites") { ParentFolder = this };
+          var fsi = new Element(ElementRootType.Favorites, null, "favorites") { ParentFolder = this };
           children.Add(fsi);
 
           // Offline?
           if (IsOffline)
           {
-            children.Add(ReadOfflineRootType(ElementRootType.eGlobalSite));
+            children.Add(ReadOfflineRootType(ElementRootType.GlobalSite));
             children.Add(ReadOfflineRootType(ElementRootType.eCustomerSite));
             children.Add(ReadOfflineRootType(ElementRootType.eConfigSite));
             children.Add(ReadOfflineRootType(ElementRootType.eDefProcessSite));
@@ -288,7 +289,7 @@ namespace cyroRel.Shell
               // case-insensitively.
               var gsrFiles = siteItems.Where(s => s != null && s.SiteType == HierarchySiteType.eEvSiteType_Customer && string.Equals(s.WebDavName, "GLOBALSITE", StringComparison.InvariantCultureIgnoreCase));
               foreach (var s in gsrFiles)
-                children.Add(new Element(ElementRootType.eGlobalSite, s, null) { ParentFolder = this });
+                children.Add(new Element(ElementRootType.GlobalSite, s, null) { ParentFolder = this });
             }
             if (sp.IsVisible(SettingsName.eAllGSFolders))
             {
@@ -447,7 +448,7 @@ namespace cyroRel.Shell
             List<TreeItem> siTreeItems = null;
             HierarchyDocument siDoc = null;
             var rType = folder.elementMetadata.ElemRootType;
-            if (rType == ElementRootType.eGlobalSite ||
+            if (rType == ElementRootType.GlobalSite ||
                 rType == ElementRootType.eCustomerSite ||
                 rType == ElementRootType.eDefProcessSite)
             {

@@ -323,7 +323,7 @@ public sealed class Worker : Common.Worker
 
             while (folder is not Root)
             {
-                path = Path.Combine(((Element)folder).GetName(), path);
+                path = Path.Combine(((Element)folder).GetName(false), path);
                 folder = folder.ParentFolder;
             }
 
@@ -353,7 +353,7 @@ public sealed class Worker : Common.Worker
 
             while (folder is not null)
             {
-                path.Insert(0, "/" + folder.GetName());
+                path.Insert(0, "/" + folder.GetName(false));
                 folder = folder.ParentFolder as Element;
             }
 

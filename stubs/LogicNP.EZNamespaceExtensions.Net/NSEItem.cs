@@ -128,6 +128,12 @@ namespace LogicNP.EZNamespaceExtensions
         /// <summary>Asks the view showing this folder to list its children again.</summary>
         public void RefreshView() => RefreshRequests++;
 
+        /// <summary>The shell parsing path the folder was initialised with (Initialize).</summary>
+        public string InitializedPath { get; private set; }
+
+        /// <summary>Binds the folder object to a shell path given as an unmanaged UTF-16 string; the string is copied, the caller frees the buffer.</summary>
+        public void Initialize(IntPtr path) => InitializedPath = System.Runtime.InteropServices.Marshal.PtrToStringUni(path);
+
         /// <summary>The kind of window browsing the folder: a common file dialog or (None) Explorer.</summary>
         public CommonDialogType HostType { get; set; }
 

@@ -257,7 +257,7 @@ namespace LogicNP.EZNamespaceExtensions
         public long FileSize { get; set; }
     }
 
-    public enum VarType : ushort { VT_EMPTY = 0, VT_I4 = 3, VT_DATE = 7, VT_BSTR = 8, VT_BOOL = 11, VT_I8 = 20, VT_UI4 = 19, VT_FILETIME = 64 }
+    public enum VarType : ushort { VT_EMPTY = 0, VT_I4 = 3, VT_R4 = 4, VT_DATE = 7, VT_BSTR = 8, VT_BOOL = 11, VT_I8 = 20, VT_UI4 = 19, VT_FILETIME = 64 }
 
     /// <summary>The column value handed back to Explorer: vt tells which member is set.</summary>
     [StructLayout(LayoutKind.Sequential)]
@@ -269,6 +269,7 @@ namespace LogicNP.EZNamespaceExtensions
         public void SetValue(string value) { vt = VarType.VT_BSTR; Value = value; }
         public void SetValue(int value) { vt = VarType.VT_I4; Value = value; }
         public void SetValue(long value) { vt = VarType.VT_I8; Value = value; }
+        public void SetValue(float value) { vt = VarType.VT_R4; Value = value; }
         public void SetValue(bool value) { vt = VarType.VT_BOOL; Value = value; }
         /// <summary>asFileTime: VT_FILETIME (UTC file time) instead of VT_DATE.</summary>
         public void SetValue(DateTime value, bool asFileTime)

@@ -28,5 +28,15 @@ public enum CardItemType
 
     Process,
 
-    Resource
+    Resource,
+
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ArchiveTargetService)
+    LocateTemplate,
+
+    Select,
+
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (CardItemConversion)
+    File,
+
+    TimeFrame
 }

@@ -30,5 +30,17 @@ public enum CardType
 
     Process,
 
-    MailAddress
+    MailAddress,
+
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (UserHomeService)
+    Review,
+
+    RequestAccess,
+
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (CardItemConversion)
+    Annotation,
+
+    Version,
+
+    SharedDocument
 }

@@ -7,5 +7,8 @@ public enum SidebarConfigSortBy
 {
     Order,
 
-    Title
+    Title,
+
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarItemService)
+    CaptionThenType
 }

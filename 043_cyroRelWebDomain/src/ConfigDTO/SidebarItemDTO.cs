@@ -21,6 +21,10 @@ namespace cyroRel.Web.Domain.ConfigDTO
             Offline = 3,
             // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
             Config = 4,
+        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarService)
+        PersonalSites = 5,
+        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarItemService)
+        SiteType = 6,
         }
 
         public SidebarItemSource Source { get; set; }

@@ -14,5 +14,22 @@ public enum ViewName
     // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
     Standard,
 
-    Process
+    Process,
+
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ViewNameContextProvider)
+    Root,
+
+    Group,
+
+    Primary,
+
+    // member 065 names and no part declared (SidebarService)
+    Default,
+
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarItemService)
+    Calendar,
+
+    Tasks,
+
+    DMS
 }

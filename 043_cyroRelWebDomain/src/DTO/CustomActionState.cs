@@ -14,5 +14,10 @@ public enum CustomActionState
     /// </summary>
     Error = 9,
     Done,
-    Abort
+    Abort,
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ReminderExtensions)
+    Suspended = 12,
+    Running = 13,
+    Succeeded = 14,
+    Failed = 15
 }

@@ -23,4 +23,7 @@ public enum HierarchySiteTypeDTO
     FlatAU = 13,
     Share = 14,
     System = 15,
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarItemService)
+    Calendar = 16,
+    TaskManagement = 17,
 }

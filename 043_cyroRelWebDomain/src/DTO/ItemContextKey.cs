@@ -111,6 +111,9 @@ public enum ItemContexts
     CustomIcon = 1 << 11,
     Toggles = 1 << 12,
     Custom = 1 << 13,
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (Document/FolderContextProvider); new bits, not in All
+    OperationRelated = 1 << 14,
+    FolderRelated = 1 << 15,
     /// <summary>
     /// All leaves out Custom; it has to be OR'ed in separately.
     /// </summary>

@@ -14,5 +14,11 @@ public enum ServerEventActionType
     view,
     // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService)
     Update,
-    ReStore
+    ReStore,
+    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (ReminderService)
+    Reminder,
+    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SubscriptionService)
+    FAVORITES,
+    // member 065 names and no part declared (SearchService)
+    FAVORITE_ADDED
 }

@@ -26,5 +26,11 @@ public enum ServerEventItemType
     // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService, FormService)
     DocumentVersion,
 
-    Element
+    Element,
+
+    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SubscriptionService)
+    NEWS,
+
+    // member 065 names and no part declared (SearchService)
+    USER
 }

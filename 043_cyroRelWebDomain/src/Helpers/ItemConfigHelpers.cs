@@ -86,7 +86,7 @@ public static class ItemConfigHelpers {
     }
 
     /// <returns> Cloned items with processed visibility, Name, and Desc from Localization struct </returns>
-    public static async Task<IList<T>> CheckConfigsAsync<T>(IList<T> items, ILocalizationService localizationService, IPrincipalService principalService, CancellationToken cancellationToken = default)
+    public static async Task<IList<T>> CheckConfigsAsync<T>(this IList<T> items, ILocalizationService localizationService, IPrincipalService principalService, CancellationToken cancellationToken = default)
         where T : ConfigBase, ICloneable<T> {
         ArgumentNullException.ThrowIfNull(items);
         ArgumentNullException.ThrowIfNull(localizationService);

@@ -75,6 +75,9 @@ namespace Microsoft.Office.Interop.Outlook
         olFolderLocalFailures = 21,
         olFolderServerFailures = 22,
         olFolderJunk = 23,
+        // Outlook's own values; named by 066 FileParserBridgeWpf
+        olFolderManagedEmail = 29,
+        olFolderSuggestedContacts = 30,
     }
 
     [TypeIdentifier]

@@ -12,5 +12,20 @@ namespace cyroRel.Shell
         SearchFavorites,
         NonRoot,
         MailBox,
+        // members 052's Root.cs / Element.cs name and no part declared
+        GlobalSiteRoot,
+        MySiteRoot,
+        SharedSiteRoot,
+        MailBoxRoot,
+        MailBoxSite,
+        FavoritesUserDefinedList,
+        FavoriteSearchesUserDefinedList,
+        UserDefinedRecycleBin,
+        Unknown,
+        eElementSearch,
+        eOneElementSearch,
+        eCustomerSite,
+        eConfigSite,
+        eDefProcessSite,
     }
 }

@@ -116,7 +116,7 @@ public class Details : PropertySheetExtension
         // Details
         // 
         Controls.Add(mainPanel);
-        Icon = Properties.Resources.cyroRel_512;
+        Icon = System.Drawing.Icon.FromHandle(Properties.Resources.cyroRel_512.GetHicon());
         Name = "Details";
         Text = Localization.Shell_GlobalPropertiesTab;
         Load += PropertySheetExtension_Load;
@@ -168,7 +168,7 @@ public class Details : PropertySheetExtension
                 if (!IsOffline)
                 {
                     AddProperty(Localization.Admin_PluginsPath,
-                        Environment.ExpandEnvironmentVariables(HierarchyProvider.HierarchySettingsProvider[SettingsName.PluginsFolderPath]));
+                        Environment.ExpandEnvironmentVariables(HierarchyProvider.HierarchySettingsProvider[SettingsName.LocalPluginsPath]));
                 }
 
                 AddProperty(Localization.Admin_WatchPath, CommonWorker.LocalWatchRoot);

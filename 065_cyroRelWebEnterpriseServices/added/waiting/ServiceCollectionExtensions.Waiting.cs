@@ -1,7 +1,8 @@
 // WAITING COUNTERPART of src/Extensions/ServiceCollectionExtensions.cs (first commit), compiled only while that file
 // sits in the WAIT item group (see the csproj and /work/tools/notes/issue9.md). It makes the same registrations as the
 // original for the services whose files build today, in the same order; the services whose files still wait
-// (the folder/search/... services, most item-context providers) are not
+// (folder/template/form/share/workflow/search services, the ResultFlags item-context provider, the
+// AxonIvy workflow provider) are not
 // registered, so a request that needs one of them fails when its controller is activated. Drop this file together with the WAIT entry of
 // ServiceCollectionExtensions.cs.
 using System.Diagnostics.CodeAnalysis;
@@ -52,17 +53,37 @@ public static class ServiceCollectionExtensions
 
     services.AddScoped<IFormEnricher, DocAttributesEnricher>();
 
-    services.AddScoped<IDocumentService, DocumentService>();
+    services.AddScoped<IArchiveTargetService, ArchiveTargetService>()
+      .AddScoped<IDocumentService, DocumentService>()
+      .AddScoped<INoteService, NoteService>()
+      .AddScoped<IReminderService, ReminderService>()
+      .AddScoped<ISubscriptionService, SubscriptionService>()
+      .AddScoped<IMailService, MailService>()
+      .AddScoped<IUserSettingService, UserSettingService>()
+      .AddScoped<IFavoriteService, FavoriteService>()
+      .AddScoped<IUserHomeService, UserHomeService>()
+      .AddScoped<ISidebarItemService, SidebarItemService>()
+      .AddScoped<ISidebarService, SidebarService>()
+      .AddScoped<IRasterMapService, RasterMapService>();
 
     services.AddScoped<IItemContextProvider, OfflineContextProvider>()
       .AddScoped<IItemContextProvider, DefaultContextProvider>()
+      .AddScoped<IItemContextProvider, FormatIdContextProvider>()
+      .AddScoped<IItemContextProvider, DocumentContextProvider>()
+      .AddScoped<IItemContextProvider, LockedInfoContextProvider>()
+      .AddScoped<IItemContextProvider, FolderContextProvider>()
+      .AddScoped<IItemContextProvider, ItemStatusContextProvider>()
       .AddScoped<IItemContextProvider, WorkflowContextProvider>()
+      .AddScoped<IItemContextProvider, PdfContextProvider>()
+      .AddScoped<IItemContextProvider, ViewNameContextProvider>()
+      .AddScoped<IItemContextProvider, ShareContextProvider>()
       .AddScoped<IItemContextProvider, TogglesContextProvider>();
     services.AddScoped<IItemContextService, ItemContextService>();
 
     services.AddHttpClient<IUserAvatarService, UserAvatarService>();
     services.AddHttpClient("WithDefaultCredentials").ConfigurePrimaryHttpMessageHandler(() => new HttpClientHandler { UseDefaultCredentials = true });
     services.AddScoped<IPrincipalService, PrincipalService>();
+    services.AddScoped<IOfflineService, OfflineService>();
 
     services.AddFoundatio().Caching.UseInMemory()
             .Locking.UseCache().Messaging.UseInMemory();

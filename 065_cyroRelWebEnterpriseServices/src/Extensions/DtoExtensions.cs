@@ -275,7 +275,7 @@ public static class DtoExtensions
         return "words";
     }
 
-    public static UserInfoResultDTO fromUnifyUser(UnifyUser unifyUser)
+    public static UserInfoResultDTO fromUnifyUser(this UnifyUser unifyUser)
     {
         ArgumentNullException.ThrowIfNull(unifyUser, nameof(unifyUser));
         return new UserInfoResultDTO
@@ -423,7 +423,7 @@ public static class DtoExtensions
         return itemStatuses;
     }
 
-    public static SidebarItemDTO FromSidebarItemConfig(SidebarItemConfig sidebarConfig)
+    public static SidebarItemDTO FromSidebarItemConfig(this SidebarItemConfig sidebarConfig)
     {
         ArgumentNullException.ThrowIfNull(sidebarConfig);
         SidebarItemDTO sidebarItemDto = new SidebarItemDTO()
@@ -480,7 +480,7 @@ public static class DtoExtensions
         return sidebarItemDto;
     }
 
-    public static SidebarItemDTO FromSiteItem(SiteItem siteItem)
+    public static SidebarItemDTO FromSiteItem(this SiteItem siteItem)
     {
         ArgumentNullException.ThrowIfNull(siteItem, nameof(siteItem));
         SidebarItemDTO sidebarItemDto = new SidebarItemDTO()
@@ -526,7 +526,7 @@ public static class DtoExtensions
         return sidebarItemDto;
     }
 
-    public static IList<SearchBucketValueDTO> GetMailSortingBuckets(IList<MailFieldViewSettings> fields)
+    public static IList<SearchBucketValueDTO> GetMailSortingBuckets(this IList<MailFieldViewSettings> fields)
     {
         ArgumentNullException.ThrowIfNull(fields, nameof(fields));
         // Fields are mapped with TypeEnum.None, so a field whose format is None becomes Unknown

@@ -32,7 +32,7 @@ namespace cyroRel.Web.EnterpriseServices.Extensions
                 ItemUri = itemUri,
                 Id = userNote.comment_id,
                 ParentId = userNote.parent_id,
-                What = extras.ToActivityType(ActivityType.COMMENTED),
+                What = extras.ToActivityType(ActivityType.comment),
                 On = CustomFormats.DateTimeCommonWithSeconds.FormattedValue(userNote.posted_date.ToLocalTime(), true),
                 UserId = userNote.created_by,
                 UserName = userNote.fullname,

@@ -41,14 +41,14 @@ public static class ReminderExtensions
             Reason = reminder.Reason,
             Priority = reminder.Priority.ToReminderPriority(),
             IsReadOnly = !reminder.IsCheckedCalendar && !reminder.IsCheckedTask ? reminder.CreatorID != (await principalService.GetPrincipal()).Id && reminder.RecipientUserId != (await principalService.GetPrincipal()).Id : true,
-            NotificationMessageID = reminder.NotificationMessageID,
+            NotificationMessageID = reminder.NotificationMessageID is null ? null : Guid.Parse(reminder.NotificationMessageID),
 
             Type = ReminderType.None
         };
 
-        if (reminder.IsCheckedCalendar) result.Type |= ReminderType.WillAppearInCalendar;
-        if (reminder.IsCheckedTask) result.Type |= ReminderType.WillAppearInTasks;
-        if (reminder.IsCheckedMail) result.Type |= ReminderType.WillSendMail;
+        if (reminder.IsCheckedCalendar) result.Type |= ReminderType.Calendar;
+        if (reminder.IsCheckedTask) result.Type |= ReminderType.Task;
+        if (reminder.IsCheckedMail) result.Type |= ReminderType.Mail;
 
         // The CustomAction flag and payload are added only when ActionId is neither null nor
         // empty. A blank id therefore drops the action's state, date and error.
@@ -125,10 +125,10 @@ public static class ReminderExtensions
 
             Reason = reminder.Reason,
             Priority = reminder.Priority.ToReminderPriority(),
-            IsCheckedCalendar = reminder.Type.HasFlag(ReminderType.WillAppearInCalendar),
-            IsCheckedTask = reminder.Type.HasFlag(ReminderType.WillAppearInTasks),
-            IsCheckedMail = reminder.Type.HasFlag(ReminderType.WillSendMail),
-            NotificationMessageID = reminder.NotificationMessageID,
+            IsCheckedCalendar = reminder.Type.HasFlag(ReminderType.Calendar),
+            IsCheckedTask = reminder.Type.HasFlag(ReminderType.Task),
+            IsCheckedMail = reminder.Type.HasFlag(ReminderType.Mail),
+            NotificationMessageID = reminder.NotificationMessageID?.ToString(),
 
             ActionId = reminder.Type.HasFlag(ReminderType.CustomAction) ? reminder.CustomAction?.Id : null,
             ActionDisplayName = reminder.Type.HasFlag(ReminderType.CustomAction) ? reminder.CustomAction?.DisplayName : null,

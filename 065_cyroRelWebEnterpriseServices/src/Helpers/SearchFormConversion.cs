@@ -99,7 +99,7 @@ public class SearchFormConversion {
 		// Returns no sort when neither a field sort nor a mail-field sort is set. The field sort
 		// wins when both are set.
 		if (string.IsNullOrWhiteSpace(searchForm.SortByField) && 
-			searchForm.SortByMailField == MailField.NONE) 
+			searchForm.SortByMailField == MailField.NotSet) 
 			return null;
 		string name;
 		TypeEnum type;

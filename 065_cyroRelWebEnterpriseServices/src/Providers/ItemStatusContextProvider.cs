@@ -31,7 +31,7 @@ public class ItemStatusContextProvider : AbstractContextProvider
         ArgumentNullException.ThrowIfNull(response, nameof(response));
         // Root and special URLs are left out here, so ELEMENT_STATUSES may be absent and readers
         // must supply their own default.
-        return contexts.HasFlag(ItemContexts.Status)
+        return contexts.HasFlag(ItemContexts.ItemStatus)
                && !response.GetValueAs(ItemContextKey.IS_SPECIAL_URL, false)
                && !response.GetValueAs<string>(ItemContextKey.ELEMENT_URI).IsRootUri();
     }
@@ -59,7 +59,7 @@ public class ItemStatusContextProvider : AbstractContextProvider
         // the status lookup and always gets StatusNone.
         var isSpecialUrl = uri.IsSpecialUrl();
         response[ItemContextKey.ELEMENT_STATUSES] =
-            isSpecialUrl ? ItemStatusesDTO.StatusNone : await provider.GetStatus(User, uri);
+            isSpecialUrl ? ItemStatusesDTO.None : await provider.GetStatus(User, uri);
         return response;
     }
 }

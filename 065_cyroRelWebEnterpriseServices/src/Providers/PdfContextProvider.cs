@@ -49,7 +49,7 @@ public class PdfContextProvider : AbstractContextProvider
         var name = response.GetValueAs<string>(ItemContextKey.ELEMENT_NAME);
         // With no status present, StatusNone is used, so the item counts as not needing
         // conversion.
-        var statuses = response.GetValueAs(ItemContextKey.ELEMENT_STATUSES, ItemStatusesDTO.StatusNone);
+        var statuses = response.GetValueAs(ItemContextKey.ELEMENT_STATUSES, ItemStatusesDTO.None);
         response[ItemContextKey.IS_DOCUMENT_NEED_CONVERT_TO_PDF] =
             statuses.HasFlag(ItemStatusesDTO.StatusNotInPdf);
         // ELEMENT_NAME is compared whole, ignoring case, so only a value equal to ".pdf" counts as

@@ -58,7 +58,7 @@ public class ArchiveTargetService : IArchiveTargetService
                 Desc = await localizationService.Get(archiveTarget.Description, cancellationToken),
                 Type = getCardType(archiveTarget.Uri),
                 Itemtype = getItemType(archiveTarget.Uri),
-                SiteType = HierarchySiteTypeDTO.NoSite,
+                SiteType = HierarchySiteTypeDTO.NotSet,
                 SearchItem = archiveTarget.SearchItem,
                 Extras = getExtras(archiveTarget)
             };
@@ -223,7 +223,7 @@ public class ArchiveTargetService : IArchiveTargetService
                         Desc = archiveTargetDefault.Desc,
                         Type = getCardType(archiveTargetDefault.Uri),
                         Itemtype = getItemType(archiveTargetDefault.Uri),
-                        SiteType = HierarchySiteTypeDTO.NoSite,
+                        SiteType = HierarchySiteTypeDTO.NotSet,
                         SearchItem = archiveTargetDefault.SearchItem
                     });
                 }
@@ -298,12 +298,12 @@ public class ArchiveTargetService : IArchiveTargetService
     {
         if (string.Equals(itemUri, "AT-FAV", StringComparison.OrdinalIgnoreCase))
         {
-            return CardType.Favorite;
+            return CardType.Fav;
         }
 
         if (string.Equals(itemUri, "AT-REC", StringComparison.OrdinalIgnoreCase))
         {
-            return CardType.Recent;
+            return CardType.Rec;
         }
 
         return CardType.Action;

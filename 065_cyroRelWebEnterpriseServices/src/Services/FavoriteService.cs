@@ -58,7 +58,7 @@ public class FavoriteService : IFavoriteService
                 await _notificationService.SendAsync(
                     new ServerEventMessageDTO
                     {
-                        Item = ServerEventItemType.Favorite,
+                        Item = ServerEventItemType.favorite,
                         Action = ServerEventActionType.Update,
                         Data = new ServerEventItemUriDataDTO(_provider.U.GetCurrentUserIdSync().Value, dto.ItemUri)
                     }
@@ -88,7 +88,7 @@ public class FavoriteService : IFavoriteService
             await _notificationService.SendAsync(
                     new ServerEventMessageDTO
                     {
-                        Item = ServerEventItemType.Favorite,
+                        Item = ServerEventItemType.favorite,
                         Action = ServerEventActionType.Update,
                         Data = new ServerEventDefaultDataDTO(_provider.U.GetCurrentUserIdSync().Value)
                     }
@@ -112,7 +112,7 @@ public class FavoriteService : IFavoriteService
                 await _notificationService.SendAsync(
                     new ServerEventMessageDTO
                     {
-                        Item = ServerEventItemType.Favorite,
+                        Item = ServerEventItemType.favorite,
                         Action = ServerEventActionType.Update,
                         Data = new ServerEventItemUriDataDTO(_provider.U.GetCurrentUserIdSync().Value, itemUri)
                     }

@@ -404,7 +404,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                     var dto = new LookupValueDTO()
                     {
                         Text = bucket.Value.ToString(),
-                        Count = bucket.Count
+                        Count = (int)bucket.Count
                     };
 
                     values.Add(dto);

@@ -82,7 +82,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
             // The event goes out only after the create succeeded; if sending it throws, the note
             // stays created but the caller gets the exception.
-            await sendActivityEvent(dto.ItemUri, ServerEventActionType.Create);
+            await sendActivityEvent(dto.ItemUri, ServerEventActionType.add);
 
             return addTask.Result.ToActivityDTO(dto.ItemUri);
         }
@@ -121,7 +121,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
             // Announced as a change on the item; clients refresh from the event, not from the
             // return value.
-            await sendActivityEvent(itemUri, ServerEventActionType.Delete);
+            await sendActivityEvent(itemUri, ServerEventActionType.delete);
             return true;
         }
 
@@ -157,7 +157,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
             var message = new ServerEventMessageDTO
             {
-                Item = ServerEventItemType.Document,
+                Item = ServerEventItemType.document,
                 Action = actionType
             };
 

@@ -10,6 +10,7 @@ using Microsoft.Extensions.Hosting;
 using Microsoft.FeatureManagement;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
+using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 using Nornenia.Unify.CommonItemURI;
 using Serilog;
 using System;
@@ -118,7 +119,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             // reads the updated list.
             await provider.SaveClientSettings(userResolverService.User, clientSettings);
 
-            await notifyClients(itemUri, ServerEventActionType.Add);
+            await notifyClients(itemUri, ServerEventActionType.add);
 
             return newOfflineItemId;
         }
@@ -141,7 +142,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             clientSettings.OfflineItems.Remove(offlineItem);
             await provider.SaveClientSettings(userResolverService.User, clientSettings);
 
-            await notifyClients(itemUri, ServerEventActionType.Delete);
+            await notifyClients(itemUri, ServerEventActionType.delete);
 
             return true;
         }
@@ -276,7 +277,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 {
                     CommonName = "Geaendert_am",
                     Direction = System.ComponentModel.ListSortDirection.Descending,
-                    FieldType = TypeEnum.CS_DATETIME,
+                    FieldType = TypeEnum.DateTime,
                     NodeType = SearchNodeType.Object
                 }
             ];
@@ -306,8 +307,8 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 result.TotalCount > 0 &&
                 result.Items.Count > 0)
                 ? (DateTime?)result.Items.First()
-                    .ExtraFields.FirstOrDefault(ef => ef.DocumentField == DocumentField.CS_DATE_CHANGED ||
-                                                      ef.ElementField == ElementField.CS_DATE_CHANGED)?.Value
+                    .ExtraFields.FirstOrDefault(ef => ef.DocumentField == DocumentField.ModifiedDate ||
+                                                      ef.ElementField == ElementField.ModifiedDate)?.Value
                 : null;
         }
 
@@ -321,7 +322,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
             var serverEvent = new ServerEventMessageDTO
             {
-                Item = ServerEventItemType.Offline,
+                Item = ServerEventItemType.offline,
                 Action = actionType,
                 Data = new ServerEventItemUriDataDTO(
                     (await provider.U.GetCurrentUser()).ID,

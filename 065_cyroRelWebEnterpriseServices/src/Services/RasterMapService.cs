@@ -106,7 +106,7 @@ namespace cyroRel.Web.EnterpriseServices.Services {
                         newMap.Layers.Add(oldMap.Layers.Find(ol => ol.Id.Equals(layer.Id, StringComparison.OrdinalIgnoreCase)));
                         break;
 
-                    case RasterMapLayerSaveRequestDTO.LayerEditAction.Create:
+                    case RasterMapLayerSaveRequestDTO.LayerEditAction.Add:
                         newMap.Layers.Add(await createNewLayer(user, layer, cancellationToken));
                         break;
 
@@ -115,7 +115,7 @@ namespace cyroRel.Web.EnterpriseServices.Services {
                         _logger.LogTrace("{method} requested deletion of layerId {raster_layerId} from mapId {raster_mapId}", nameof(SaveRasterMapLayers), layer.Id, map.Id);
                         break;
 
-                    case RasterMapLayerSaveRequestDTO.LayerEditAction.Update:// we only rename the layer here
+                    case RasterMapLayerSaveRequestDTO.LayerEditAction.Rename:// we only rename the layer here
                         var updatedLayer = oldMap.Layers.Find(ol => ol.Id.Equals(layer.Id, StringComparison.OrdinalIgnoreCase));
                         // Only the first locale's title is overwritten, so titles in other locales
                         // keep their old text.
@@ -206,7 +206,7 @@ namespace cyroRel.Web.EnterpriseServices.Services {
             _logger.LogTrace("Retrieving {itemUri} to tokenize {rasterMapIdSelector}", itemUri, rasterMapIdSelector);
             var element = await provider[user].GetFolder(itemUri);
             var tokenizer = new TokenizerEx(provider[user]);
-            string mapId = tokenizer.Parse(rasterMapIdSelector, element);
+            string mapId = tokenizer.Parse(rasterMapIdSelector, element, null);
             _logger.LogTrace("Tokenized mapId={mapId}", mapId);
             return mapId;
         }

@@ -71,7 +71,7 @@ public class ReminderService : IReminderService
         // each save leaves exactly one notification, the one created below.
         if (reminder.NotificationMessageID is not null)
         {
-            var notificationDeleteResult = await _provider.U.Notification_DeleteAsync((Guid)reminder.NotificationMessageID);
+            var notificationDeleteResult = await _provider.U.Notification_DeleteAsync(Guid.Parse(reminder.NotificationMessageID));
             // A failed delete only logs a warning and the save goes on, so an orphaned
             // notification is possible but never blocks the update.
             if (notificationDeleteResult.OperationResult == HierarchyProviderOperationResult.Failure)
@@ -87,7 +87,7 @@ public class ReminderService : IReminderService
         if (forumNotificationTask.OperationResult == HierarchyProviderOperationResult.Failure)
             throw new ApiException(LoggingEvents.GENERAL, forumNotificationTask.Exception, $"Could not create notification for reminder {reminderRequest}");
 
-        reminder.NotificationMessageID = forumNotificationTask.Result;
+        reminder.NotificationMessageID = forumNotificationTask.Result.ToString();
 
         _logger.LogInformation(LoggingEvents.CUSTOM_INFO, "New ReminderNotification {NotificationId} for {ReminderId} created.", reminder.NotificationMessageID, reminder.ReminderID);
 
@@ -155,7 +155,7 @@ public class ReminderService : IReminderService
             {
                 // Folders get the Folder type and keep parentItemUri as passed, which is null from
                 // both callers.
-                Item = isDoc ? ServerEventItemType.Document : ServerEventItemType.Folder,
+                Item = isDoc ? ServerEventItemType.document : ServerEventItemType.folder,
                 Action = ServerEventActionType.Reminder,
                 Data = data
             }

@@ -4,6 +4,7 @@ using cyroRel.API;
 using cyroRel.Web.Domain;
 using cyroRel.Web.Domain.ConfigDTO;
 using cyroRel.Web.Domain.DTO;
+using cyroRel.Web.Domain.Extensions;
 using cyroRel.Web.Domain.Helpers;
 using cyroRel.Web.Domain.Services;
 using cyroRel.Web.EnterpriseServices.Extensions;
@@ -41,15 +42,15 @@ public partial class SearchService : ISearchService
 	{
 		new SearchBucketValueDTO
 		{
-			ValueType = SearchValueTypeDTO.STRING, Value = "Name", Caption = "$common:filter.NameCaption"
+			ValueType = SearchValueTypeDTO.String, Value = "Name", Caption = "$common:filter.NameCaption"
 		},
 		new SearchBucketValueDTO
 		{
-			ValueType = SearchValueTypeDTO.DATE, Value = "Erstellt_am", Caption = "$common:filter.Erstellt_am.name"
+			ValueType = SearchValueTypeDTO.Date, Value = "Erstellt_am", Caption = "$common:filter.Erstellt_am.name"
 		},
 		new SearchBucketValueDTO
 		{
-			ValueType = SearchValueTypeDTO.DATE, Value = "Geaendert_am", Caption = "$common:filter.Geaendert_am.name"
+			ValueType = SearchValueTypeDTO.Date, Value = "Geaendert_am", Caption = "$common:filter.Geaendert_am.name"
 		}
 	};
 	private readonly string SORT_BUCKET_NAME = "__SORT__";
@@ -256,7 +257,7 @@ public partial class SearchService : ISearchService
 			Visible = true,
 			Name = SORT_BUCKET_NAME,
 			Caption = "$common:filter.SortCaption",
-			ValueType = SearchValueTypeDTO.NONE,
+			ValueType = SearchValueTypeDTO.None,
 			Selected = sorting?.Select(sort => sort.CommonName).ToList() ?? new List<string>{String.Empty},
 			// add option to order by relevance (empty key)
 			Buckets = buckets.Prepend(new SearchBucketValueDTO
@@ -310,7 +311,7 @@ public partial class SearchService : ISearchService
 		ArgumentNullException.ThrowIfNull(searchRequest);
 		logger.LogInformation(LoggingEvents.SEARCH_EXECUTE, "DoSearch() [{@dto}]", searchRequest);
 		cancellationToken.ThrowIfCancellationRequested();
-		if (searchRequest.SearchType == SearchRequestType.SEARCH_FORM)
+		if (searchRequest.SearchType == SearchRequestType.Form)
 		{
 			await MaybeApplyDefaultSorting(searchRequest, cancellationToken);
 		}
@@ -433,7 +434,7 @@ public partial class SearchService : ISearchService
 					allFieldsByCommonName = formatsTask.Result.ToSearchFieldsByCommonName();
 
 					//get custom columns from search form
-					if (searchRequest.SearchType == SearchRequestType.SEARCH_FORM)
+					if (searchRequest.SearchType == SearchRequestType.Form)
 					{
 						var form = await GetSearchForm(searchRequest.GetId(), cancellationToken);
 						cancellationToken.ThrowIfCancellationRequested();
@@ -534,7 +535,7 @@ public partial class SearchService : ISearchService
 		try
 		{
 			var (searchQuery, _ ) = await PrepareSearchQueryConversion(searchRequest);
-			var recTask = await provider.U.ElementLink_SaveSearchTermAsRecentAsync(searchQuery.ToJSONSearchQuery());
+			var recTask = await provider.U.ElementLink_SaveSearchTermAsRecentAsync(SerializationHelper.ToJSONSearchQuery(searchQuery));
 			if (recTask.OperationResult == HierarchyProviderOperationResult.Failure)
 			{
 				throw new ApiException(LoggingEvents.USER_PREFERENCES, recTask.Exception, "Cannot add recent search");
@@ -542,8 +543,8 @@ public partial class SearchService : ISearchService
 			// notify
 			await notificationService.SendAsync(new ServerEventMessageDTO
 			{
-				Item = ServerEventItemType.SEARCH,
-				Action = ServerEventActionType.CHANGED,
+				Item = ServerEventItemType.search,
+				Action = ServerEventActionType.modify,
 				Data = new ServerEventSearchDataDTO((await provider.U.GetCurrentUserId()).Value, searchRequest.GetId())
 			});
 			return recTask.Result.ToString(CultureInfo.InvariantCulture);
@@ -640,7 +641,7 @@ public partial class SearchService : ISearchService
 		{
 			var convert = new SearchQueryConversion(provider.U);
 			var searchQuery = await convert.CreateSearchQuery(searchRequest);
-			var favTask = await provider.U.ElementLink_SaveSearchTermAsFavoriteAsync(searchQuery.ToJSONSearchQuery(), searchRequest.Name);
+			var favTask = await provider.U.ElementLink_SaveSearchTermAsFavoriteAsync(SerializationHelper.ToJSONSearchQuery(searchQuery), searchRequest.Name);
 			if (favTask.OperationResult == HierarchyProviderOperationResult.Failure)
 			{
 				throw new ApiException(LoggingEvents.GENERAL_SEARCH, favTask.Exception, "Could not SaveSearchTermAsFavorite " + searchRequest.ToStringEx());
@@ -670,14 +671,14 @@ public partial class SearchService : ISearchService
 		{
 			return PrincipalConverter.Convert(field);
 		}
-		if (field.Format == CustomFormats.FILE_SIZE)
+		if (field.Format == CustomFormats.FileSize)
 		{
 			// Only the combined document-tree size gets size formatting. Other file-size fields
 			// fall through to the generic formatter.
 			if (field.DocumentField == DocumentField.COMBINED_FILE_SIZE_FOR_DOC_TREE)
 				return FileSizeConverter.Convert(field.Value);
 		}
-		if (field.Format == CustomFormats.DATE_TIME)
+		if (field.Format == CustomFormats.DateTime)
 		{
 			return DateTimeConverter.Convert(field.Value);
 		}
@@ -698,7 +699,7 @@ public partial class SearchService : ISearchService
 		{
 			IncludeGroups = includeGroups, IncludeUsers = includeUsers,
 			SearchCriteria = "%" + keyword?.Trim() + "%",
-			DeletedStates = new List<UserDeletionState>{UserDeletionState.NotDeleted},
+			DeletedStates = new List<UserDeletionState>{UserDeletionState.Active},
 			SearchScope = new List<PrincipalSearchScope>(1){PrincipalSearchScope.All}
 		};
 		var sr = await provider.U.UserGroup_ListAsync(searchOptions);

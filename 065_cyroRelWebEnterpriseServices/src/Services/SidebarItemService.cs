@@ -215,7 +215,7 @@ public class SidebarItemService : ISidebarItemService
     {
         SiteItem? siteItem = null;
 
-        if (configItem.SiteType == HierarchySiteTypeDTO.Undefined)
+        if (configItem.SiteType == HierarchySiteTypeDTO.NotSet)
         {
             if (string.IsNullOrEmpty(configItem.WebDavName))
             {
@@ -293,7 +293,7 @@ public class SidebarItemService : ISidebarItemService
         // A failed hierarchy call hides the entry instead of failing the whole sidebar.
         if (rsltAllowed.OperationResult == HierarchyProviderOperationResult.Failure)
         {
-            logger.LogError(api: LoggingEvents.SidebarItemService, ex: rsltAllowed.Exception, message: "Error while accessing hierarchy - skipping");
+            logger.LogError(loggingEvent: LoggingEvents.SidebarItemService, ex: rsltAllowed.Exception, message: "Error while accessing hierarchy - skipping");
             return true;
         }
 
@@ -309,12 +309,12 @@ public class SidebarItemService : ISidebarItemService
 
     private bool skipOnMissingConfiguration(SidebarItemConfig configItem, List<SiteItem> allSiteItems)
     {
-        if (configItem.SiteType == HierarchySiteTypeDTO.Undefined)
+        if (configItem.SiteType == HierarchySiteTypeDTO.NotSet)
         {
             // SiteType is looked up from the ItemUri. Undefined means the URI is not among the
             // user's sites, so the entry is skipped.
             configItem.SiteType = allSiteItems.GetHierarchySiteType(configItem.ItemUri);
-            if (configItem.SiteType == HierarchySiteTypeDTO.Undefined)
+            if (configItem.SiteType == HierarchySiteTypeDTO.NotSet)
             {
                 logger.LogDebug("{user} has no access to {itemUri} - skipping", provider.U.GetCurrentUserSync().Name, configItem.ItemUri);
                 return true;
@@ -339,7 +339,7 @@ public class SidebarItemService : ISidebarItemService
             var rsltTreeItem = await provider.U.FolderItem_GetWithLinksAsync(configItem.ItemUri);
             if (rsltTreeItem.OperationResult == HierarchyProviderOperationResult.Failure)
             {
-                throw new ApiException(exception: rsltTreeItem.Exception, LoggingEvents.SidebarItemService, StatusCodes.Status400BadRequest);
+                throw new ApiException(ex: rsltTreeItem.Exception, LoggingEvents.SidebarItemService, StatusCodes.Status400BadRequest);
             }
 
             // Override WebDavName with default if empty.

@@ -72,43 +72,43 @@ public class SidebarService : ISidebarService
             new()
             {
                 Id = "home",
-                Type = NavigationItemType.HOMEPAGE
+                Type = NavigationItemType.Home
             },
             new()
             {
                 Id = "news",
-                Type = NavigationItemType.NEWS
+                Type = NavigationItemType.News
             },
             new()
             {
                 Id = "wf",
-                Type = NavigationItemType.WORKFLOW
+                Type = NavigationItemType.Wf
             },
             new()
             {
                 Id = "search",
-                Type = NavigationItemType.SEARCHPAGE,
+                Type = NavigationItemType.Search,
             },
             new()
             {
                 Id = "searchResult",
-                Type = NavigationItemType.SEARCH,
+                Type = NavigationItemType.SearchResult,
             },
             new()
             {
                 Id = "upload",
-                Type = NavigationItemType.UPLOAD,
+                Type = NavigationItemType.Upload,
                 ShouldBeVisible = shouldBeVisible
             },
             new()
             {
                 Id = "report",
-                Type = NavigationItemType.REPORT
+                Type = NavigationItemType.Report
             },
             new()
             {
                 Id = "review",
-                Type = NavigationItemType.REVIEW,
+                Type = NavigationItemType.Review,
             }
         };
 
@@ -176,14 +176,14 @@ public class SidebarService : ISidebarService
         {
             switch (navigationItem.Type)
             {
-                case NavigationItemType.WORKFLOW:
+                case NavigationItemType.Wf:
                     if (!isWfEnabled)
                     {
                         logger.LogInformation("Hiding {navigationItem}. Workflows are not visible for User {user}.", navigationItem, currentUser.Name);
                         navigationItem.Visible = false;
                     }
                     break;
-                case NavigationItemType.REPORT:
+                case NavigationItemType.Report:
                     var userSetting = provider.GetUserSettings(userResolverService.User);
                     var isWfReportVisible = userSetting.IsVisible(Nornenia.Unify.Common.SettingsName.WorkflowReport);
                     if (isWfReportVisible)
@@ -207,7 +207,7 @@ public class SidebarService : ISidebarService
                     }
 
                     break;
-                case NavigationItemType.UPLOAD:
+                case NavigationItemType.Upload:
                     if (!await licensingService.AllowEdit())
                     {
                         logger.LogInformation("Hiding {navigationItem}. License does not allow edit.", navigationItem);
@@ -215,7 +215,7 @@ public class SidebarService : ISidebarService
                     }
 
                     break;
-                case NavigationItemType.COMMAND:
+                case NavigationItemType.CommandAction:
                     // A command entry without a title or action is hidden, but its props are still
                     // normalised below when an action is present.
                     if (navigationItem.Title == null || navigationItem.CommandAction == null)
@@ -236,9 +236,9 @@ public class SidebarService : ISidebarService
                     }
 
                     break;
-                case NavigationItemType.REVIEW:
+                case NavigationItemType.Review:
                     // The review entry stays visible when either Share or Subscribe is enabled.
-                    if (!await featureManager.IsEnabledAsync([FeatureToggle.Share, FeatureToggle.Subscribe], LogicalOperator.OR))
+                    if (!await featureManager.IsEnabledAsync([FeatureToggle.Share, FeatureToggle.Subscribe], LogicalOperator.Or))
                     {
                         logger.LogInformation("Hiding {navigationItem}. Share and Subscription services are not enabled.", navigationItem);
                         navigationItem.Visible = false;
@@ -290,7 +290,7 @@ public class SidebarService : ISidebarService
                         ItemUri = offlineItem.ItemUri,
                         WebDavName = folderTask.Result?.WebDavName,
                         SiteType = site == null ? default : site.SiteType.ToDto(),
-                        ViewName = provider.U.IsMailbox(offlineItem.ItemUri) ? ViewName.Mailboxes : ViewName.Default,
+                        ViewName = provider.U.IsMailbox(offlineItem.ItemUri) ? ViewName.mailbox : ViewName.Default,
                         ShouldBeVisible = shouldBeVisible,
                         Mini = true
                     });

@@ -283,10 +283,10 @@ namespace cyroRel.Web.EnterpriseServices.Services
                         itemStatus |= ItemStatusesDTO.IsDocOrFolder;
                         break;
                     case "share":
-                        itemStatus |= ItemStatusesDTO.IsShared;
+                        itemStatus |= ItemStatusesDTO.Share;
                         break;
                     case "reminder":
-                        itemStatus |= ItemStatusesDTO.IsReminding;
+                        itemStatus |= ItemStatusesDTO.Reminder;
                         break;
                 };
             }
@@ -323,7 +323,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             await notificationService.SendAsync(new[] {
                 new ServerEventMessageDTO()
                 {
-                    Item = isDoc ? ServerEventItemType.DOCUMENT : ServerEventItemType.FOLDER,
+                    Item = isDoc ? ServerEventItemType.document : ServerEventItemType.folder,
                     Action = ServerEventActionType.FAVORITES,
                     Data = data
                 },

@@ -53,15 +53,15 @@ public class UserHomeService : IUserHomeService
         var cardTypes = new List<CardType>
         {
             CardType.Folder,
-            CardType.Favorite,
-            CardType.QuickAction
+            CardType.Fav,
+            CardType.Action
         };
 
         var cardItemTypes = new List<CardItemType>
         {
-            CardItemType.Document,
+            CardItemType.Doc,
             CardItemType.Folder,
-            CardItemType.Command
+            CardItemType.CommandAction
         };
 
         var listOfCards = await GetCards(cardTypes, cardItemTypes, cancellationToken);
@@ -84,7 +84,7 @@ public class UserHomeService : IUserHomeService
 
         var cardItemTypes = new List<CardItemType>
         {
-            CardItemType.Document,
+            CardItemType.Doc,
             CardItemType.Folder
         };
 
@@ -121,7 +121,7 @@ public class UserHomeService : IUserHomeService
 
                 card.Id = cardId;
 
-                card.Type = CardType.QuickAction;
+                card.Type = CardType.Action;
                 card.Name = await _localizationService.Get(card.Title);
 
                 // The name is localized before the group check so that log messages for a skipped
@@ -171,7 +171,7 @@ public class UserHomeService : IUserHomeService
                     var isDoc = await _provider.U.IsDoc(card.Uri);
                     if (isDoc)
                     {
-                        var documentReadRightsResult = await _provider.U.Security_IsAllowedAsync(card.Uri, Nornenia.Security.DocumentRights.DocRead);
+                        var documentReadRightsResult = await _provider.U.Security_IsAllowedAsync(card.Uri, Nornenia.Security.DocumentRights.Read);
                         if (documentReadRightsResult.OperationResult == HierarchyProviderOperationResult.Failure)
                         {
                             _logger.LogError(LoggingEvents.Unhandled, documentReadRightsResult.Exception, "Cannot isAllowed(Document.Read) under {card_Uri}", card.Uri);
@@ -348,7 +348,7 @@ public class UserHomeService : IUserHomeService
 
         // Quick-action tiles are appended after the sorted resources and are not part of the date
         // order or the duplicate removal; they are added even when no resource types were given.
-        if (cardTypes != null && cardTypes.Contains(CardType.QuickAction) &&
+        if (cardTypes != null && cardTypes.Contains(CardType.Action) &&
             await _featureManager.IsEnabledAsync(FeatureToggle.UserHome_GetCardActionCards.ToString()))
         {
             result.AddRange(await getUserActionCards());

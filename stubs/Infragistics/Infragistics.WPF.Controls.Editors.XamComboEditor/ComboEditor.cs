@@ -110,7 +110,8 @@ namespace Infragistics.Controls.Editors
         public string DisplayMemberPath { get => (string)this.GetValue(DisplayMemberPathProperty); set => this.SetValue(DisplayMemberPathProperty, value); }
         public string SelectedValuePath { get => (string)this.GetValue(SelectedValuePathProperty); set => this.SetValue(SelectedValuePathProperty, value); }
         public object SelectedItem { get => this.GetValue(SelectedItemProperty); set => this.SetValue(SelectedItemProperty, value); }
-        public ObservableCollection<object> SelectedItems => (ObservableCollection<object>)this.GetValue(SelectedItemsProperty);
+        /// <summary>Assigning selects the given items (copied into the editor's own collection), as the product's callers do.</summary>
+        public ObservableCollection<object> SelectedItems { get => (ObservableCollection<object>)this.GetValue(SelectedItemsProperty); set => this.SetSelection(value?.ToList() ?? new List<object>()); }
         public object SelectedValue { get => this.GetValue(SelectedValueProperty); set => this.SetValue(SelectedValueProperty, value); }
         public IList SelectedValues { get => (IList)this.GetValue(SelectedValuesProperty); set => this.SetValue(SelectedValuesProperty, value); }
         public bool? AllowMultipleSelection { get => (bool?)this.GetValue(AllowMultipleSelectionProperty); set => this.SetValue(AllowMultipleSelectionProperty, value); }

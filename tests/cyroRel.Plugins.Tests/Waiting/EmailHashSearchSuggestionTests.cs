@@ -1,7 +1,10 @@
 using System.Reflection;
 using cyroRel.API;
+using cyroRel.Common;
 using cyroRel.Plugins.ArchiveSuggestion.Search;
 using Nornenia.Unify.Common;
+using Nornenia.Unify.Common.Search;
+using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 
 namespace cyroRel.Plugins.Tests;
 
@@ -33,7 +36,9 @@ public class EmailHashSearchSuggestionTests
         var query = Assert.IsType<SearchQuery>(Assert.Single(((RecordingProvider)(object)provider).Queries));
         var hashParam = Assert.Single(query.Parameters, p => p.CommonName == "fileHashes");
         Assert.Equal("01D9A3F2", hashParam.Values);
-        Assert.Equal(SearchOccurance.must, hashParam.Occurance);
+        Assert.Equal(SearchOccurance.Must, hashParam.Occurance);
+        // the hierarchy filter added before the hash parameter is kept (it was replaced by the hash parameter)
+        Assert.Contains(query.Parameters, p => p.CommonName == "itemUri" && p.Operator == SearchOperator.SearchAsYouTypeStartsWith);
         // no hash in the mail: no search at all
         Assert.Null(await suggestion.GetTargets(new Dictionary<string, object>(), CancellationToken.None));
     }

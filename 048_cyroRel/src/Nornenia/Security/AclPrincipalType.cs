@@ -23,5 +23,8 @@ namespace Nornenia.Security
 
         [EnumMember]
         DelegatedMailboxUser = 40,
+        // member cyroRel.Plugins.WPF (066) names and no part declared (AssignMailboxViewModel)
+        [EnumMember]
+        UserOrGroup = 50,
     }
 }

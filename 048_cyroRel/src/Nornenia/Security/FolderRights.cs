@@ -70,4 +70,7 @@ public enum FolderRights : uint
 	GrantDeleteOnFolder = 0x800000u,
 	[EnumMember]
 	Admin = 0x1000000u,
+	// member cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarItemService); a free bit
+	[EnumMember]
+	HasDeletedAccess = 0x2000000u,
 }

@@ -15,6 +15,9 @@ namespace Nornenia.Security
         Mailbox = 1,
 
         [EnumMember]
-        PublicFolder = 2
+        PublicFolder = 2,
+        // member cyroRel.Plugins.WPF (066) names and no part declared (AssignMailboxViewModel)
+        [EnumMember]
+        File = 3
     }
 }

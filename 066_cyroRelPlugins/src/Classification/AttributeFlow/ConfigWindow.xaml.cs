@@ -155,7 +155,7 @@ namespace cyroRel.Plugins.Classification.AttributeFlow
                 var documentField = _elementFormat.DocumentFieldViewSettings.FirstOrDefault(fvs => fvs.CommonName.Equals(ConfigData.AttributeName, StringComparison.InvariantCultureIgnoreCase));
                 if (documentField != null)
                 {
-                    if (documentField.Format == CustomFormats.List)
+                    if (documentField.Format == CustomFormats.TextList)
                     {
                         string[] listItems = documentField.ExtendedData.Split(';');
                         foreach (var li in listItems)

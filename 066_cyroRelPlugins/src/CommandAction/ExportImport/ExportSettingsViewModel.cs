@@ -701,7 +701,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
 
         private async Task Initialize_AvailableFolderTemplates(HierarchyDetails currentHierarchy)
         {
-            (_allFolderTemplates, _availableFolderTemplates) = await FolderTemplatesTools.LoadAvailableFolderTemplates(currentHierarchy);
+            (_allFolderTemplates, _availableFolderTemplates) = await FolderTemplatesTools.LoadAvailableFolderTemplates(currentHierarchy, includeAll: false);
 
             if (_availableFolderTemplates.Any())
             {

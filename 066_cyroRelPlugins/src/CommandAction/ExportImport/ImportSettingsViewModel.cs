@@ -21,6 +21,7 @@ using Localization = cyroRel.Plugins.WPF.Localization;
 
 namespace cyroRel.Plugins.CommandAction.ExportImport
 {
+    using Localization = cyroRel.Plugins.WPF.Localization;
     public class ImportSettingsViewModel : SettingsViewModelBase
     {
         private static readonly ILogger _log = Log.ForContext<ImportSettingsViewModel>();
@@ -1140,7 +1141,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
 
         private async Task UpdateFolderTemplateExistsState(HierarchyDetails hierarchyDetails)
         {
-            (_allFolderTemplates, _availableFolderTemplates) = await FolderTemplatesTools.LoadAvailableFolderTemplates(hierarchyDetails, withUsers: true);
+            (_allFolderTemplates, _availableFolderTemplates) = await FolderTemplatesTools.LoadAvailableFolderTemplates(hierarchyDetails, includeAll: true);
 
             if (!(FolderTemplates.AvailableVisuals is null))
             {

@@ -1,3 +1,4 @@
+using cyroRel.Utils;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows;

@@ -91,12 +91,12 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
                     var tpl = SelectedTemplate;
                     if (tpl is cyroRel.Common.FolderTemplates.FolderTemplate newTemplate)
                     {
-                        var filter = FolderTemplateFilter.ForID(newTemplate.ID, FolderTemplateReadBackSettings.Terse);
+                        var filter = FolderTemplateFilter.ForID(newTemplate.ID, FolderTemplateReadBackSettings.Short);
                         var tempResult = await _provider.GetFolderTemplates(filter);
                         if (tempResult.IsFailure)
                             throw tempResult.Exception;
 
-                        if (tempResult.Result.Status != FolderTemplateResultStatus.Success)
+                        if (tempResult.Result.Status != FolderTemplateResultStatus.Read)
                             throw new Exception($"Could not fetch folder data for template {newTemplate.ID}");
                         template = tempResult.Result.Templates[0].Folder;
                     }

@@ -38,7 +38,7 @@ namespace cyroRel.Plugins.CommandAction.PurgeRequest
 
 			// This is null when the default format has no entry for the WebDav name, and then
 			// nothing is hidden.
-			var settings = format.GetElementSettings(format.GetElementFieldCommonName(ElementField.Prim_WebDavName));
+			var settings = format.GetElementSettings(format.GetElementFieldCommonName(ElementField.WebDavName));
 			if (settings != null)
 			{
 				settings.Visibility = ElementVisibility.Hidden;

@@ -40,14 +40,12 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
             }
         }
 
-#if SEARCHHELPER_BUILT // 035's SearchHelper is out of the build (another generation of the search enums, /work/tools/notes/issue5-search.md)
         private ISearchHelper? __searchHelper;
         /// <summary>
         /// Built on first use and then kept; the lambda defers reading Scope.Provider until it is
         /// invoked.
         /// </summary>
         internal ISearchHelper _searchHelper => __searchHelper ?? (__searchHelper = new SearchHelper(() => Scope.Provider));
-#endif
 
         public override object GetFactoryControl(ExtraAttributeDefinition attributeDefinition)
         {

@@ -265,4 +265,11 @@ public enum DocumentField
 	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (HierarchyDocumentExtensions)
 	IconItemStatus = 251,
 	IsWritable = 252,
+	// members cyroRel.Shell (052) names and no part declared (Element)
+	ModifiedNumeric = 253,
+	Boilerplate3 = 254,
+	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchService)
+	TEMPLATE_NAME = 255,
+	OWNER_USER = 256,
+	COMBINED_FILE_SIZE_FOR_DOC_TREE = 257,
 }

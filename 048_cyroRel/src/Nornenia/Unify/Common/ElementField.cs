@@ -121,4 +121,12 @@ public enum ElementField
 	TagOd = 104,
 	CreationTime = 105,
 	ModifyTime = 106,
+	// members cyroRel.Shell (052) names and no part declared (Element)
+	NameOnDisk = 107,
+	Comment = 108,
+	// member cyroRel.Web.EnterpriseServices (065) names and no part declared (ArchiveTargetService)
+	ImageFullPath = 109,
+	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchService)
+	OWNER_GROUP = 110,
+	OWNER_USER = 111,
 }

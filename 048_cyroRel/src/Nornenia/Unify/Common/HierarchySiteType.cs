@@ -238,5 +238,22 @@ namespace Nornenia.Unify.Common
         // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
         [EnumMember]
         Live = 198,
+        // members cyroRel.Shell (052) names and no part declared (Root, Element)
+        [EnumMember] GlobalSite_Root = 199,
+        [EnumMember] MailBoxRoot = 200,
+        [EnumMember] MailBox_Archive = 201,
+        [EnumMember] eEvSiteType_Customer = 202,
+        [EnumMember] eEvSiteType_ServerSite = 203,
+        [EnumMember] eEvSiteType_DefProcess = 204,
+        [EnumMember] eEvSiteType_Configuration = 205,
+        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ViewNameContextProvider)
+        [EnumMember] RepoUCP = 206,
+        [EnumMember] CoreFolder = 207,
+        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarItemService)
+        [EnumMember] Calendar = 208,
+        [EnumMember] Dashboard = 209,
+        [EnumMember] Reports = 210,
+        [EnumMember] TaskManagement = 211,
+        [EnumMember] EaflLibrary = 212,
     }
 }

@@ -21,6 +21,12 @@ namespace Nornenia.Unify.Common
         FileSize = 11,
         // members 035 (ItemsFetcher) uses
         MESSAGECLASS = 12,
-        DOC_EXTENSION = 13
+        DOC_EXTENSION = 13,
+        // members cyroRel.Shell (052) names and no part declared (Element)
+        Sender = 14,
+        Recipients = 15,
+        Status = 16,
+        SendDateTimeNumeric = 17,
+        DeliveryDateTimeNumeric = 18
     }
 }

@@ -32,5 +32,16 @@ public enum MyUserResourceItem
 	[EnumMember]
 	MyProcess = 10,
 	[EnumMember]
-	MyMailAddress = 11
+	MyMailAddress = 11,
+	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (CardItemConversion)
+	[EnumMember]
+	Document = 12,
+	[EnumMember]
+	Collection = 13,
+	[EnumMember]
+	Annotation = 14,
+	[EnumMember]
+	Version = 15,
+	[EnumMember]
+	SharedDocument = 16
 }

@@ -24,5 +24,10 @@ public enum MyUserResourceType
 	[EnumMember]
 	Authors = 6,
 	[EnumMember]
-	Process = 7
+	Process = 7,
+	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (CardItemConversion)
+	[EnumMember]
+	File = 8,
+	[EnumMember]
+	TimeFrame = 9
 }

@@ -357,6 +357,11 @@ namespace Nornenia.Unify.Common
         WorkflowReport = 153,
         _AxonIvyPortalUrl = 154,
         _AxonIvyStartCriteria = 155,
+        // members cyroRel.Shell (052) names and no part declared (Root)
+        eAllGSFolders = 156,
+        eConfFolder = 157,
+        eAllProcessFolders = 158,
+        eAllGSRFileTypes = 159,
 
     }
 }

@@ -91,5 +91,9 @@ namespace Nornenia.Unify.Common
         NumberArray = 33,
         [EnumMember]
         StringArray = 34,
+        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchService)
+        WKH = 35,
+        ELEMENTEXTRASORT = 36,
+        NON_ENCRYPTED = 37,
     }
 }

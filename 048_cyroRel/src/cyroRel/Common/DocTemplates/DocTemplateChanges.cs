@@ -39,5 +39,8 @@ namespace cyroRel.Common.DocTemplates
 
         [EnumMember]
         DocTemplateHasHierarchyDocuments = 0x00040000,
+        // member cyroRel.Plugins.WPF (066) names and no part declared (ConvertToTemplateCommandAction: marks an existing template)
+        [EnumMember]
+        TemplateDefinition = 0x00080000,
     }
 }

@@ -28,6 +28,13 @@ namespace cyroRel.Common.FolderTemplates
         [EnumMember]
         Short,
         [EnumMember]
-        None
+        None,
+        // members cyroRel.Plugins.WPF (066) names and no part declared (ManageTemplatesWindow, SaveCommandAction)
+        [EnumMember]
+        DirectChildrenOnly = 4,
+        [EnumMember]
+        NecessaryDataWithoutElementStructure = 5,
+        [EnumMember]
+        ClippingInformation = 6,
     }
 }

@@ -106,7 +106,7 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
                                                      canEdit,
                                                      _uiStateInstance.SelectedHierarchyElementStringItemUri
                                                      );
-            if (showResult == DocTemplateChanges.NoChanges)
+            if (showResult == DocTemplateChanges.Unchanged)
             {
                 if (isNewTemplate)
                 {
@@ -119,7 +119,7 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
                         //but, you still created a template-document so list needs a refresh
                         shouldRefresh = true;
                     }
-                    else if (!deletedResult.Result.HasFlag(DocTemplateChanges.TemplateDocumentState))
+                    else if (!deletedResult.Result.HasFlag(DocTemplateChanges.HierarchyDocumentChanged))
                     {
                         //you still created a template-document so list needs a refresh
                         shouldRefresh = true;
@@ -129,7 +129,7 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
 
             // The list reloads only when the document's template state changed or the cleanup
             // above requires it.
-            if (showResult.HasFlag(DocTemplateChanges.TemplateDocumentState) || shouldRefresh)
+            if (showResult.HasFlag(DocTemplateChanges.HierarchyDocumentChanged) || shouldRefresh)
             {
                 refreshDocList();
             }

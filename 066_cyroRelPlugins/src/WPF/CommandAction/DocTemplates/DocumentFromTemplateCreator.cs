@@ -156,9 +156,9 @@ public class DocumentFromTemplateCreator : IDocumentFromTemplateCreator
   {
     var downloadResult = await this._hierarchyProvider.DownloadFirstContentInfoTempFileAsync(
         norneniaFileHandle, suggestedTargetFilePath,
-        provideOfficeLocks: 0,
+        0, // fileSize (035 has no provideOfficeLocks parameter)
         cancelToken,
-        progress, disableCompression: default);
+        progress);
 
     if (downloadResult.IsFailure)
     {

@@ -49,10 +49,10 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
 
       var canEdit = await canEditDocument(document);
 
-      var changes = TemplateEditWindow.Show(owner: null, result.Result, this._hierarchyProvider, document, readOnly: false, canEdit, this._uiStateInstance.SelectedHierarchyElementStringItemUri);
+      var changes = TemplateEditWindow.Show(parent: null, result.Result, this._hierarchyProvider, document, isNew: false, canEdit, this._uiStateInstance.SelectedHierarchyElementStringItemUri);
       // The document list is reloaded only when the document itself changed, not when only the
       // template changed.
-      if (changes.HasFlag(DocTemplateChanges.Doc))
+      if (changes.HasFlag(DocTemplateChanges.HierarchyDocumentChanged))
       {
         refreshDocList();
       }

@@ -441,7 +441,7 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
 				// The freshly loaded document replaces the one passed to Initialize.
 				_templateDocument = docResult.Result;
 
-				var openResult = await _hierarchyProvider.Document_OpenAsync(_templateDocument);
+				var openResult = await _hierarchyProvider.Document_OpenWithWebdavAsync(_templateDocument);
 				if (openResult.IsFailure)
 				{
 					CommonService.MessageBoxHelper.ShowFailure(_window, Localization.DocTemplates_Error_OpeningDocumentFailed);
@@ -554,12 +554,12 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
 			{
 				if (IsNew)
 				{
-					ChangedValues = DocTemplateChanges.All;
+					ChangedValues = DocTemplateChanges.ChangedMask;
 				}
 				else
 				{
 					// The Icon and Document related fields are not changable
-					ChangedValues = DocTemplateChanges.Metadata;
+					ChangedValues = DocTemplateChanges.DocTemplateChanged;
 				}
 				_window?.Close();
 				return;

@@ -66,7 +66,7 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
                 DocTemplateChanges changes = await TemplateEditWindow.Show(this, selectedTemplate, _hierarchyProvider, _targetElementItemUri);
                 // A deletion is applied to the list at once, without waiting for a reload. The
                 // first remaining template, or none, becomes selected.
-                if (changes.HasFlag(DocTemplateChanges.Deleted))
+                if (changes.HasFlag(DocTemplateChanges.DocTemplateDeleted))
                 {
                     //remove it from available templates immediately because it can take time to actually refresh
                     DispatcherHelper.InvokeUi(() =>
@@ -75,7 +75,7 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
                         SelectedTemplate = Templates.FirstOrDefault();
                     });
                 }
-                if (changes.HasFlag(DocTemplateChanges.Metadata))
+                if (changes.HasFlag(DocTemplateChanges.DocTemplateChanged))
                 {
                     // Only the templates already listed are reloaded, by ID. A failed find or a
                     // null result leaves the list as it was.

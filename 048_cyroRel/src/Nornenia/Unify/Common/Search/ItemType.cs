@@ -37,5 +37,8 @@ namespace Nornenia.Unify.Common.Search
         // member cyroRel.Web.EnterpriseServices (065) names and no part declared (ItemTypeSearchParam)
         [EnumMember]
         Any = 7,
+        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (OfflineService)
+        [EnumMember]
+        Element = 8,
     };
 }

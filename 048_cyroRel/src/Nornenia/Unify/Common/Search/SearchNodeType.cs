@@ -48,5 +48,7 @@ namespace Nornenia.Unify.Common.Search
         Metadata = 11,
         [EnumMember]
         Value = 12,
+        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (OfflineService)
+        Object = 13,
     }
 }

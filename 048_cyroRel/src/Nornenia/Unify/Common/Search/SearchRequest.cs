@@ -81,6 +81,9 @@ namespace Nornenia.Unify.Common.Search
         ItemUri = 24,
         [EnumMember]
         Root = 25,
+        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchService)
+        [EnumMember]
+        CurrentDocument = 26,
     }
 
     /// <summary>
@@ -100,6 +103,8 @@ namespace Nornenia.Unify.Common.Search
         // members cyroRel.Forms (003) names and no part declared (DuplicateDocumentsLocator)
         [EnumMember]
         NoDeleted = 3,
+        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (OfflineService)
+        DeletedNotSet = 4,
     }
 
     /// <summary>

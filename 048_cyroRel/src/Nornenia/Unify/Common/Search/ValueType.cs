@@ -134,5 +134,8 @@ namespace Nornenia.Unify.Common.Search
         NumberArray = 31,
         [EnumMember]
         StringArray = 32,
+        // member cyroRel.API (035) names and no part declared (SearchHelper: attribute and fileHashes searches)
+        [EnumMember]
+        Custom = 33,
     }
 }

@@ -1,0 +1,17 @@
+// Added: SearchService.getSearchResultRowAttribute, called by the first commit's SearchService (row attributes of a search
+// hit) and declared nowhere. One visible extra field of a hit becomes one row attribute: its caption, the value formatted
+// by getFormattedValue (principals, sizes, dates, text links) and the field's common name.
+using cyroRel.Web.Domain.DTO;
+using Nornenia.Unify.Common;
+
+namespace cyroRel.Web.EnterpriseServices.Services;
+
+public partial class SearchService
+{
+	private SummaryAttributeDTO getSearchResultRowAttribute(SearchResultItemExtraField field, string commonName)
+		=> new SummaryAttributeDTO(field.Caption, getFormattedValue(field))
+		{
+			Name = commonName,
+			Format = field.Format.ToString(),
+		};
+}
