@@ -32,6 +32,8 @@ namespace cyroRel.API
         Task<HierarchyProviderResult<string>> Document_GetWebDavHttpUrlAsync(string itemUri, bool? identityAuthentication = null);
         // 052 Element.OnOpen; Added/HierarchyProvider.ForShell.cs
         Task<HierarchyProviderResult<bool>> Document_OpenWithWebdavAsync(HierarchyDocument document);
+        // 003 DocumentOpen/ClassificationViewModel/FTDocList/OneSearchResultVisual, 046/066 DocTemplates; Added/HierarchyProvider.ForForms3.cs
+        Task<HierarchyProviderResult<bool>> Document_OpenAsync(HierarchyDocument document);
 
         Task<HierarchyProviderResult> Document_ModifyContentAndAttributesAsync(HierarchyDocument document, string filepath, IProgress<int> progress = null, CancellationToken? cancelToken = null);
 
@@ -104,6 +106,9 @@ namespace cyroRel.API
 
         /// <summary>The lookup repositories (id, name): NorneniaWCF AdminGetLookupTableRepositoriesSummary (Added/HierarchyProvider.ForPluginsWpf.cs, issue 19).</summary>
         Task<HierarchyProviderResult<List<KeyValuePair<int, string>>>> ElementFormat_GetLookupRepositoriesAsync();
+
+        /// <summary>The rows (SEQID, PARENTSEQID, VALUE, further columns) of a lookup repository: NorneniaWCF GetLookupValues (Added/HierarchyProvider.ForForms3.cs).</summary>
+        Task<HierarchyProviderResult<List<Dictionary<string, string>>>> ElementFormat_GetLookupValuesAsync(int lookupRepositoryId, string keyword = null, string parentKeyword = null);
 
         /// <summary>GetElementFormatByItemUri(itemURI)</summary>
         Task<HierarchyProviderResult<ElementFormat>> ElementFormat_GetByItemUriAsync(string itemUri);

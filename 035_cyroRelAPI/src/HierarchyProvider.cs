@@ -288,7 +288,7 @@ namespace cyroRel.API
             _log.MyDebug(() => res);
             return res;
         }
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
+        // (fence removed in session 3, issue19: DocTemplate_ReplaceDocumentNameAsync is in Added/HierarchyProvider.ForPluginsWpf.cs)
         public async Task<HierarchyProviderResult<string>> DocTemplate_CalculateTargetDocumentName(DocTemplate template, string targetElementItemUri, IAutoIdGenerator autoIdGenerator)
         {
             // A template without a document name succeeds with a null name and makes no server
@@ -320,7 +320,6 @@ namespace cyroRel.API
 
             return TaskResultTools.NewSuccessHierarchyProviderResult(_document_result.Result.Value);
         }
-#endif
 
     }
 }

@@ -22,6 +22,8 @@ public class PluginManagerTests
 
             Assert.Contains("Date", manager.extraAttributeEditorPlugins.GetPluginNames());
             Assert.Contains("Banner", manager.classificationPlugins.GetPluginNames());
+            Assert.Contains("ExtraAttributes", manager.classificationPlugins.GetPluginNames());
+            Assert.Contains("ExtraDocumentAttributes", manager.classificationPlugins.GetPluginNames());
             Assert.Contains("MatchSuggestion", manager.archiveSuggestionPlugins.GetPluginNames());
         }
         finally { folder.Delete(true); }

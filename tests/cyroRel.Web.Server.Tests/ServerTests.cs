@@ -1,4 +1,9 @@
 using System.Net;
+using System.Security.Claims;
+using cyroRel.Web.Domain;
+using cyroRel.Web.Domain.Services;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace cyroRel.Web.Server.Tests;
 
@@ -38,5 +43,19 @@ public class ServerTests
         var response = await server.Client.GetAsync("/__api/User");
 
         Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
+    }
+
+    [Fact]
+    public async Task Workflow_providers_of_a_user_without_an_open_session_answer_503()
+    {
+        // the server's own registrations: IWorkflowService -> WorkflowService, IWorkflowProvider -> AxonIvyWorkflowProvider
+        using var scope = server.Host.Services.CreateScope();
+        var identity = new ClaimsIdentity(new[] { new Claim("sub", "7") }, "test") { BootstrapContext = "token-without-session" };
+        scope.ServiceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext { User = new ClaimsPrincipal(identity) };
+        var workflows = scope.ServiceProvider.GetRequiredService<IWorkflowService>();
+
+        var ex = await Assert.ThrowsAsync<ApiException>(() => workflows.GetWorkflowProviders());
+
+        Assert.Equal(503, ex.StatusCode);
     }
 }

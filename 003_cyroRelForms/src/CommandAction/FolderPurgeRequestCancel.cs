@@ -12,12 +12,11 @@ using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Prism.Events;
-using static cyroRel.API.Utils.UtilityExtensions;
 
 [Export(typeof(ICommandAction))]
 [ExportMetadata("Name", "FolderPurgeRequestCancelCommandAction")]
 [ExportMetadata("Description", "Cancels a purge request (only allowed if not confirmed or started).")]
-public class FolderPurgeRequestCancel : BaseCommand
+public partial class FolderPurgeRequestCancel : BaseCommand
 {
     private const string VERB = "FolderPurgeRequestCancel";
     public override void Initialize(IHierarchyProvider hierarchyProvider, IUIStateService uIStateInstance,

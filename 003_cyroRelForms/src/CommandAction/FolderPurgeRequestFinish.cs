@@ -8,12 +8,11 @@ using cyroRel.Common;
 using cyroRel.Common.WPF.CommonServices;
 using Nornenia.Unify.Common;
 using Prism.Events;
-using static cyroRel.API.Utils.UtilityExtensions;
 
 [Export(typeof(ICommandAction))]
 [ExportMetadata("Name", "FolderPurgeRequestFinishCommandAction")]
 [ExportMetadata("Description", "Finishes the creation of a purge request by a user and starts the confirmation workflow.")]
-public class FolderPurgeRequestFinish : BaseCommand
+public partial class FolderPurgeRequestFinish : BaseCommand
 {
     private const string VERB = "FolderPurgeRequestFinish";
     public override void Initialize(IHierarchyProvider hierarchyProvider, IUIStateService uIStateInstance,

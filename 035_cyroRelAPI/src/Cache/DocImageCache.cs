@@ -10,10 +10,7 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
-using Nornenia.Unify.CommonEntity.Data;
 using Nornenia.Unify.CommonItemURI;
-using Nornenia.Unify.ItemURIAsync;
-using Nornenia.Unify.ItemURIAsync.Services.Hierarchy;
 
 namespace cyroRel.API.Cache
 {

@@ -1,5 +1,6 @@
 using log4net;
 using Nornenia.Unify.Common;
+using cyroRel.Utils;
 using System;
 using System.Collections.Concurrent;
 using System.Runtime.Caching;

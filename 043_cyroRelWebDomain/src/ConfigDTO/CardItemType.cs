@@ -38,5 +38,8 @@ public enum CardItemType
     // members cyroRel.Web.EnterpriseServices (065) names and no part declared (CardItemConversion)
     File,
 
-    TimeFrame
+    TimeFrame,
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (WorkflowService)
+    Procedure,
+    TaskExternalLink
 }

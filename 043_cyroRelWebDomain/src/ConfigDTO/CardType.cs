@@ -42,5 +42,7 @@ public enum CardType
 
     Version,
 
-    SharedDocument
+    SharedDocument,
+    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (WorkflowService)
+    Automatic
 }

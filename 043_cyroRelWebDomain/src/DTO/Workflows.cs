@@ -135,6 +135,10 @@ public class WorkflowDTO
         Start,
         Pending,
         // newer name that 031 (cyroRelWorkflowProvider) uses (version skew in the first commit)
-        Task
+        Task,
+        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (WorkflowService, AxonIvyWorkflowProvider)
+        Massprocessing,
+        Portal,
+        Pop
     }
 }

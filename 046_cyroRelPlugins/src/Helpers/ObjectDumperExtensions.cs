@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using cyroRel.Utils.WPF.EventAggregators.Monitor;
 
 namespace cyroRel.Plugins.Helpers
 {

@@ -1,9 +1,9 @@
 // WAITING COUNTERPART of src/Extensions/ServiceCollectionExtensions.cs (first commit), compiled only while that file
 // sits in the WAIT item group (see the csproj and /work/tools/notes/issue9.md). It makes the same registrations as the
 // original for the services whose files build today, in the same order; the services whose files still wait
-// (folder/template/form/share/workflow/search services, the ResultFlags item-context provider, the
-// AxonIvy workflow provider) are not
-// registered, so a request that needs one of them fails when its controller is activated. Drop this file together with the WAIT entry of
+// (folder/form/share/search services, the ResultFlags item-context provider) are not registered; TemplateService builds
+// but is not registered either, because it takes IFolderService (FolderService waits). A request that needs one of
+// them fails when its controller is activated. Drop this file together with the WAIT entry of
 // ServiceCollectionExtensions.cs.
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
@@ -64,6 +64,7 @@ public static class ServiceCollectionExtensions
       .AddScoped<IUserHomeService, UserHomeService>()
       .AddScoped<ISidebarItemService, SidebarItemService>()
       .AddScoped<ISidebarService, SidebarService>()
+      .AddScoped<IWorkflowService, Services.Workflow.WorkflowService>()
       .AddScoped<IRasterMapService, RasterMapService>();
 
     services.AddScoped<IItemContextProvider, OfflineContextProvider>()
@@ -79,6 +80,7 @@ public static class ServiceCollectionExtensions
       .AddScoped<IItemContextProvider, ShareContextProvider>()
       .AddScoped<IItemContextProvider, TogglesContextProvider>();
     services.AddScoped<IItemContextService, ItemContextService>();
+    services.AddScoped<IWorkflowProvider, Services.Workflow.AxonIvyWorkflowProvider>();
 
     services.AddHttpClient<IUserAvatarService, UserAvatarService>();
     services.AddHttpClient("WithDefaultCredentials").ConfigurePrimaryHttpMessageHandler(() => new HttpClientHandler { UseDefaultCredentials = true });

@@ -16,10 +16,10 @@ public static class DocListFilterConversion
     private static readonly Dictionary<ComparisonOperator, DocListFilterOperator> opMapping =
         new()
         {
-            { ComparisonOperator.LessThan, DocListFilterOperator.LessThan },
-            { ComparisonOperator.LessThanEqualTo, DocListFilterOperator.LessThanEqualTo },
-            { ComparisonOperator.GreaterThan, DocListFilterOperator.GreaterThan },
-            { ComparisonOperator.GreaterThanEqualTo, DocListFilterOperator.GreaterThanEqualTo }
+            { ComparisonOperator.LessThan, DocListFilterOperator.Less },
+            { ComparisonOperator.LessThanOrEqualsTo, DocListFilterOperator.LessOrEqual },
+            { ComparisonOperator.GreaterThan, DocListFilterOperator.Greater },
+            { ComparisonOperator.GreaterThanOrEqualsTo, DocListFilterOperator.GreaterOrEqual }
         };
 
     public static IList<DocListFilter> ConvertFilters(DocListSchema schema, IList<DocListFilterRequestDTO> filters)
@@ -83,7 +83,7 @@ public static class DocListFilterConversion
                     });
                 }
                 // Date
-                else if (type == DocListPropertyType.Date)
+                else if (type == DocListPropertyType.DateTimeValue)
                 {
                     newFilters
                         .AddRange(convertDateFilters(filter)); // This could be a 'between' operator, converted into multiple filters
@@ -99,14 +99,14 @@ public static class DocListFilterConversion
                     switch (filter.ComparisonOperatorFlag)
                     {
                         // Equals
-                        case ComparisonOperator.Equal:
+                        case ComparisonOperator.Equals:
                         // Not Equal
-                        case ComparisonOperator.NotEqual:
+                        case ComparisonOperator.NotEquals:
 
                             newFilters.Add(new DocListFilter
                             {
                                 Operator = DocListFilterOperator.Equal,
-                                Not = filter.ComparisonOperatorFlag == ComparisonOperator.NotEqual,
+                                Not = filter.ComparisonOperatorFlag == ComparisonOperator.NotEquals,
                                 PropertyName = filter.Name,
                                 Value = convertNumbersFromString(type.Value, filter.Values.ElementAt(0))
                             });
@@ -115,9 +115,9 @@ public static class DocListFilterConversion
 
                         // Less than "<", less than or equal "<=", greater than ">", greater than or equal ">="
                         case ComparisonOperator.LessThan:
-                        case ComparisonOperator.LessThanEqualTo:
+                        case ComparisonOperator.LessThanOrEqualsTo:
                         case ComparisonOperator.GreaterThan:
-                        case ComparisonOperator.GreaterThanEqualTo:
+                        case ComparisonOperator.GreaterThanOrEqualsTo:
                             newFilters.Add(new DocListFilter
                             {
                                 Operator = opMapping[filter.ComparisonOperatorFlag],
@@ -141,7 +141,7 @@ public static class DocListFilterConversion
                             // bound inclusive; for NotBetween each one carries Not.
                             newFilters.Add(new DocListFilter
                             {
-                                Operator = DocListFilterOperator.GreaterThanEqualTo,
+                                Operator = DocListFilterOperator.GreaterOrEqual,
                                 Not = filter.ComparisonOperatorFlag == ComparisonOperator.NotBetween,
                                 PropertyName = filter.Name,
                                 Value = convertNumbersFromString(type.Value, filter.Values.ElementAt(0))
@@ -149,7 +149,7 @@ public static class DocListFilterConversion
 
                             newFilters.Add(new DocListFilter
                             {
-                                Operator = DocListFilterOperator.LessThanEqualTo,
+                                Operator = DocListFilterOperator.LessOrEqual,
                                 Not = filter.ComparisonOperatorFlag == ComparisonOperator.NotBetween,
                                 PropertyName = filter.Name,
                                 Value = convertNumbersFromString(type.Value, filter.Values.ElementAt(1))
@@ -157,12 +157,12 @@ public static class DocListFilterConversion
 
                             break;
                         // Begins with
-                        case ComparisonOperator.BeginsWith:
-                        case ComparisonOperator.NotBeginsWith:
+                        case ComparisonOperator.StartsWith:
+                        case ComparisonOperator.DoesNotStartWith:
                             newFilters.Add(new DocListFilter
                             {
-                                Operator = DocListFilterOperator.BeginsWith,
-                                Not = filter.ComparisonOperatorFlag == ComparisonOperator.NotBeginsWith,
+                                Operator = DocListFilterOperator.StartsWith,
+                                Not = filter.ComparisonOperatorFlag == ComparisonOperator.DoesNotStartWith,
                                 PropertyName = filter.Name,
                                 Value = filter.Values.ElementAt(0)
                             });
@@ -170,11 +170,11 @@ public static class DocListFilterConversion
                             break;
                         // Ends with
                         case ComparisonOperator.EndsWith:
-                        case ComparisonOperator.NotEndsWith:
+                        case ComparisonOperator.DoesNotEndWith:
                             newFilters.Add(new DocListFilter
                             {
                                 Operator = DocListFilterOperator.EndsWith,
-                                Not = filter.ComparisonOperatorFlag == ComparisonOperator.NotEndsWith,
+                                Not = filter.ComparisonOperatorFlag == ComparisonOperator.DoesNotEndWith,
                                 PropertyName = filter.Name,
                                 Value = filter.Values.ElementAt(0)
                             });
@@ -217,7 +217,7 @@ public static class DocListFilterConversion
         // Any non-text property given a string is parsed as decimal with the current culture, so a
         // value like "1,5" depends on the server culture; a parse failure is caught and logged by
         // the caller.
-        if (type != DocListPropertyType.Text && value is string)
+        if (type != DocListPropertyType.StringValue && value is string)
         {
             return decimal.Parse(value.ToString(), System.Globalization.NumberStyles.Any,
                 System.Globalization.CultureInfo.CurrentCulture);
@@ -239,7 +239,7 @@ public static class DocListFilterConversion
         // A relative date carries an enum name rather than a DateTime, so the cast is skipped for
         // it; every other operator needs the first value to be a boxed DateTime or the cast
         // throws.
-        if (filter.ComparisonOperatorFlag != ComparisonOperator.RelativeDate)
+        if (filter.ComparisonOperatorFlag != ComparisonOperator.DateRelative)
         {
             date = (DateTime)filter.Values.ElementAt(0);
         }
@@ -247,17 +247,17 @@ public static class DocListFilterConversion
         switch (filter.ComparisonOperatorFlag)
         {
             // Equals
-            case ComparisonOperator.Equal:
+            case ComparisonOperator.Equals:
                 newFilters.Add(new DocListFilter
                 {
-                    Operator = DocListFilterOperator.GreaterThanEqualTo,
+                    Operator = DocListFilterOperator.GreaterOrEqual,
                     Not = false,
                     PropertyName = filter.Name,
                     Value = changeTimeBegin(date)
                 });
                 newFilters.Add(new DocListFilter
                 {
-                    Operator = DocListFilterOperator.LessThanEqualTo,
+                    Operator = DocListFilterOperator.LessOrEqual,
                     Not = false,
                     PropertyName = filter.Name,
                     Value = changeTimeEnd(date)
@@ -267,7 +267,7 @@ public static class DocListFilterConversion
             case ComparisonOperator.LessThan:
                 newFilters.Add(new DocListFilter
                 {
-                    Operator = DocListFilterOperator.LessThan,
+                    Operator = DocListFilterOperator.Less,
                     PropertyName = filter.Name,
                     Value = changeTimeBegin(date)
                 });
@@ -277,27 +277,27 @@ public static class DocListFilterConversion
             case ComparisonOperator.GreaterThan:
                 newFilters.Add(new DocListFilter
                 {
-                    Operator = DocListFilterOperator.GreaterThan,
+                    Operator = DocListFilterOperator.Greater,
                     PropertyName = filter.Name,
                     Value = changeTimeEnd(date)
                 });
                 break;
 
             // Greater then or equal ">=";
-            case ComparisonOperator.GreaterThanEqualTo:
+            case ComparisonOperator.GreaterThanOrEqualsTo:
                 newFilters.Add(new DocListFilter
                 {
-                    Operator = DocListFilterOperator.GreaterThanEqualTo,
+                    Operator = DocListFilterOperator.GreaterOrEqual,
                     PropertyName = filter.Name,
                     Value = changeTimeBegin(date)
                 });
 
                 break;
             // Less then or equal "<=";
-            case ComparisonOperator.LessThanEqualTo:
+            case ComparisonOperator.LessThanOrEqualsTo:
                 newFilters.Add(new DocListFilter
                 {
-                    Operator = DocListFilterOperator.LessThanEqualTo,
+                    Operator = DocListFilterOperator.LessOrEqual,
                     PropertyName = filter.Name,
                     Value = changeTimeEnd(date)
                 });
@@ -313,7 +313,7 @@ public static class DocListFilterConversion
                 var dateSecond = (DateTime)filter.Values.ElementAt(1);
                 newFilters.Add(new DocListFilter
                 {
-                    Operator = DocListFilterOperator.GreaterThanEqualTo,
+                    Operator = DocListFilterOperator.GreaterOrEqual,
                     Not = false,
                     PropertyName = filter.Name,
                     Value = changeTimeBegin(date)
@@ -321,7 +321,7 @@ public static class DocListFilterConversion
 
                 newFilters.Add(new DocListFilter
                 {
-                    Operator = DocListFilterOperator.LessThanEqualTo,
+                    Operator = DocListFilterOperator.LessOrEqual,
                     Not = false,
                     PropertyName = filter.Name,
                     Value = changeTimeEnd(dateSecond)
@@ -330,13 +330,13 @@ public static class DocListFilterConversion
                 break;
 
 
-            case ComparisonOperator.RelativeDate:
+            case ComparisonOperator.DateRelative:
 
                 // Parsing is case-insensitive and throws on an unknown name or a null value; the
                 // caller logs and skips the filter.
                 var relativeDate = (RelativeDate)Enum.Parse(typeof(RelativeDate), filter.Values.ElementAt(0)?.ToString(),
                     true);
-                if (relativeDate == RelativeDate.None)
+                if (relativeDate == RelativeDate.NotSet)
                 {
                     break;
                 }
@@ -346,14 +346,14 @@ public static class DocListFilterConversion
                 relativeDate.ResolveRelativeDate(out var from, out var until);
                 newFilters.Add(new DocListFilter
                 {
-                    Operator = DocListFilterOperator.GreaterThanEqualTo,
+                    Operator = DocListFilterOperator.GreaterOrEqual,
                     PropertyName = filter.Name,
                     Value = from
                 });
 
                 newFilters.Add(new DocListFilter
                 {
-                    Operator = DocListFilterOperator.LessThanEqualTo,
+                    Operator = DocListFilterOperator.LessOrEqual,
                     PropertyName = filter.Name,
                     Value = until
                 });
@@ -386,7 +386,7 @@ public static class DocListFilterConversion
         switch (fileSize)
         {
             // Zero-byte documents get a single equality filter instead of a range.
-            case FileSize.Zero:
+            case FileSize.Empty:
                 newFilters.Add(new DocListFilter
                 {
                     Operator = DocListFilterOperator.Equal,
@@ -423,17 +423,17 @@ public static class DocListFilterConversion
 
                 break;
 
-            case FileSize.Big:
+            case FileSize.Huge:
                 from = 16777217;
                 until = 134217728;
 
                 break;
 
             // Huge has no upper bound, so only a lower bound one byte above Big is emitted.
-            case FileSize.Huge:
+            case FileSize.VeryHuge:
                 newFilters.Add(new DocListFilter
                 {
-                    Operator = DocListFilterOperator.GreaterThanEqualTo,
+                    Operator = DocListFilterOperator.GreaterOrEqual,
                     PropertyName = filter.Name,
                     Value = 134217729
                 });
@@ -446,14 +446,14 @@ public static class DocListFilterConversion
 
         newFilters.Add(new DocListFilter
         {
-            Operator = DocListFilterOperator.GreaterThanEqualTo,
+            Operator = DocListFilterOperator.GreaterOrEqual,
             PropertyName = filter.Name,
             Value = from
         });
 
         newFilters.Add(new DocListFilter
         {
-            Operator = DocListFilterOperator.LessThanEqualTo,
+            Operator = DocListFilterOperator.LessOrEqual,
             PropertyName = filter.Name,
             Value = until
         });

@@ -45,7 +45,7 @@ public class FolderTemplatesPluginHelper
         
         // Listing templates treats a failed status as no templates, whereas fetching a single
         // template by name throws.
-        if (result.Result.Status != FolderTemplateResultStatus.Success)
+        if (result.Result.Status != FolderTemplateResultStatus.Read)
         {
             return Array.Empty<FolderTemplate>();
         }
@@ -69,14 +69,14 @@ public class FolderTemplatesPluginHelper
     {
         var filter = FolderTemplateFilter.ForSameSiteIdAndName(element.SiteId, name,
                                                                element.ElementType,
-                                                               FolderTemplateReadBackSettings.Empty);
+                                                               FolderTemplateReadBackSettings.None);
         var result = await provider.GetFolderTemplates(filter);
         if (result.OperationResult == HierarchyProviderOperationResult.Failure)
         {		
             throw result.Exception;
         }
         
-        if (result.Result.Status != FolderTemplateResultStatus.Success)
+        if (result.Result.Status != FolderTemplateResultStatus.Read)
         {
             throw new ApiException($"Could not fetch folder data for template {name}");
         }
@@ -120,7 +120,7 @@ public class FolderTemplatesPluginHelper
             
             switch (job.JobStatus)
             {
-                case JobStatus.SUCCESS:
+                case (int)JobStatus.Finished:
                     msg = CreateFromTemplateJob.DoneMessage.FromJSON(job.JobMsg);
                     try
                     {
@@ -130,7 +130,7 @@ public class FolderTemplatesPluginHelper
                     {
                         throw new Exception($"Creating job {jobId} finished, but fetching new element '{msg?.NewItemUri.ToStringEx()}' failed.", e);
                     }
-                case JobStatus.ERROR:
+                case (int)JobStatus.FinishedWithErrors:
                     msg = CreateFromTemplateJob.DoneMessage.FromJSON(job.JobMsg);
                     // A fault from the job is rethrown as a FaultException so the catch below
                     // passes it through unwrapped. Other failures end up wrapped in a generic

@@ -256,7 +256,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
       var formats = new List<ItemFlowConfig>();
 
       // get elements rights
-      var canCreate = (await provider.U.Security_IsAllowedAsync(element.ItemUri, Nornenia.Security.FolderRights.ChildrenAddNew)).Result;
+      var canCreate = (await provider.U.Security_IsAllowedAsync(element.ItemUri, Nornenia.Security.FolderRights.Create)).Result;
 
       // Without the right to add children, no format entries are offered at all.
       if (!canCreate)
@@ -286,7 +286,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             // FirstOrDefault yields the enum default when that type is not allowed here. That
             // value, or Folder, falls back to the first allowed child type.
             ElementType elementtype = allowedChildTypes.FirstOrDefault(x => x == elementFormatInfo.ElementType);
-            if (elementtype != ElementType.Unknown && elementtype != ElementType.Folder)
+            if (elementtype != ElementType.Undefined && elementtype != ElementType.Folder)
             {
               suggestedType = elementtype;
             }
@@ -307,7 +307,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
           {
             foreach (ElementFormatInfo elt in suggestedList.Result)
             {
-              formats.Add(new ItemFlowConfig(itemFlow, ItemFlowConfig.ItemFlowTemplateType.FolderFormat,
+              formats.Add(new ItemFlowConfig(itemFlow, ItemFlowConfig.ItemFlowTemplateType.Folder,
                                              elt.FormatId.ToString(System.Globalization.CultureInfo.InvariantCulture), elt.ElementType.ToDto())
               {
                 IsSuggested = true,
@@ -344,7 +344,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
               // for them.
               if (!formats.Any(f => f.Id == id))
               {
-                formats.Add(new ItemFlowConfig(itemFlow, ItemFlowConfig.ItemFlowTemplateType.FolderFormat,
+                formats.Add(new ItemFlowConfig(itemFlow, ItemFlowConfig.ItemFlowTemplateType.Folder,
                                                elt.FormatId.ToString(System.Globalization.CultureInfo.InvariantCulture), elt.ElementType.ToDto())
                 {
                   IsSuggested = false,
@@ -367,7 +367,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
           if (!formats.Any(f => f.Id == id))
           {
-            formats.Add(new ItemFlowConfig(itemFlow, ItemFlowConfig.ItemFlowTemplateType.FolderFormat,
+            formats.Add(new ItemFlowConfig(itemFlow, ItemFlowConfig.ItemFlowTemplateType.Folder,
                                            "0", type.ToDto())
             {
               IsSuggested = false,
@@ -394,7 +394,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
       switch (templateType)
       {
-        case ItemFlowConfig.ItemFlowTemplateType.FolderFormat:
+        case ItemFlowConfig.ItemFlowTemplateType.Folder:
           {
             // FolderFormat template ids are invariant-culture integers, as produced in
             // getFolderFormats. Any other text throws a FormatException.
@@ -407,7 +407,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             return await folderService.GetFolderTemplateForm(itemUri, templateId, cancellationToken);
           }
 
-        case ItemFlowConfig.ItemFlowTemplateType.NewDocument:
+        case ItemFlowConfig.ItemFlowTemplateType.Document:
           {
             return await documentService.GetNewDocForm(itemUri, tusFileId, cancellationToken);
           }

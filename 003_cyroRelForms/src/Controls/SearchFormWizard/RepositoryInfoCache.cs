@@ -12,7 +12,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
     /// Caches the column names of each repository, with a sliding expiry of 60 minutes unless told
     /// otherwise.
     /// </summary>
-    public class RepositoryInfoCache : IRepositoryInfoCache
+    public partial class RepositoryInfoCache : IRepositoryInfoCache
     {
         internal static readonly ILogger _log = Log.ForContext<RepositoryInfoCache>();
         private const string allRepositoriesCacheKey = "allRepositories";

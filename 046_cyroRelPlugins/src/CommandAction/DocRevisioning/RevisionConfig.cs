@@ -21,15 +21,15 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
         public decimal MAJOR_REVISION_STEP = 1.0M;
 
         /// <summary>
-        /// The default attribute names are the common names of DocataDictField56 and
-        /// DocataDictField55 in the complete default format. They are null when those fields have
+        /// The default attribute names are the common names of RevisionStatus and
+        /// Revision in the complete default format. They are null when those fields have
         /// no view settings.
         /// </summary>
         public RevisionConfig()
         {
             var completeDefaultElementFormat = ElementFormat.GetCompleteDefaultElementFormat();
-            AttributeName = (completeDefaultElementFormat.DocumentFieldViewSettings?.FirstOrDefault(f => f.Field == DocumentField.DocataDictField56)as FieldViewSettings)?.CommonName;
-            AttributeRevisionName = (completeDefaultElementFormat.DocumentFieldViewSettings?.FirstOrDefault(f => f.Field == DocumentField.DocataDictField55) as FieldViewSettings)?.CommonName;
+            AttributeName = (completeDefaultElementFormat.DocumentFieldViewSettings?.FirstOrDefault(f => f.Field == DocumentField.RevisionStatus)as FieldViewSettings)?.CommonName;
+            AttributeRevisionName = (completeDefaultElementFormat.DocumentFieldViewSettings?.FirstOrDefault(f => f.Field == DocumentField.Revision) as FieldViewSettings)?.CommonName;
 
             RevisionSteps = new List<RevisionStep>();
         }

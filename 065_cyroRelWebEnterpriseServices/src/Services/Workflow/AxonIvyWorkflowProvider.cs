@@ -45,7 +45,7 @@ namespace cyroRel.Web.EnterpriseServices.Services.Workflow
             // disabled, so callers see false instead of an exception.
             if (result.OperationResult == default(HierarchyProviderOperationResult))
             {
-                logger.LogError(LoggingEvents.INTERNAL_ERROR, result.Exception, $"While {nameof(provider.U.Workflow_VisibleForUser)}");
+                logger.LogError(LoggingEvents.INTERNAL_ERROR, result.Exception, $"While {nameof(provider.U.Workflow_VisibleForUserAsync)}");
                 return false;
             }
 

@@ -124,7 +124,7 @@ public class WorkflowService : IWorkflowService
                             Uri = wfDTO.ItemUri,
                             BcText = breadcrumb?.Text,
                             Color = wfDTO.HasUserActions ? "rgba(218, 54, 54, 0.8)" : "#8ac4c5",
-                            SiteType = breadcrumb?.SiteType ?? HierarchySiteTypeDTO.Normal
+                            SiteType = breadcrumb?.SiteType ?? HierarchySiteTypeDTO.GlobalSites
                         });
                     }
                     else

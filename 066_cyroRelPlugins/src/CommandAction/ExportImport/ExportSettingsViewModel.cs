@@ -886,7 +886,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                 {
                     foreach (SearchFormAttribute attr in form.Attributes)
                     {
-                        if (attr.SearchFormAttributeType == SearchFormAttributeType.Field)
+                        if (attr.SearchFormAttributeType == SearchFormAttributeType.FieldAttribute)
                         {
                             var localizationId = attr.LocalizationID;
                             if (localizationId > 0)

@@ -292,7 +292,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
 
             var targetElementName = Package.GlobalSiteSettings.Name;
             var newGlobalSite = new GlobalSite { Name = targetElementName, Repository = globalSite.WebDavName };
-            var validateResult = await _provider.Element_ValidateNameForCreateAsync(targetElementName, globalSite.ItemUri);
+            var validateResult = await _provider.Element_ValidateNameForCreateAsync(targetElementName, globalSite.ItemUri, 0);
             if (validateResult.IsFailure)
             {
                 LogAndShow.Error(() => $"Cannot check the GlobalSite name", caption, validateResult.Exception);
@@ -445,7 +445,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
 
 
             // Delete all current localization entries for the Element format
-            var deleteLocResult = await _provider.Localization_DeleteAsync(locAreaId);
+            var deleteLocResult = await _provider.Localization_DeleteAsync(locAreaId, null);
             if (deleteLocResult.IsFailure)
             {
                 _log.Warning(deleteLocResult.Exception, "Could not delete current localizations for {Format}", elementFormatInfo);
@@ -608,7 +608,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
         {
             if (GlobalSite.Checked == false)
             {
-                var targetNameResult = await _provider.Element_ValidateNameForCreateAsync(currentTarget.ElementName, currentTarget.Element.ItemUri);
+                var targetNameResult = await _provider.Element_ValidateNameForCreateAsync(currentTarget.ElementName, currentTarget.Element.ItemUri, 0);
                 if (targetNameResult.IsSuccess)
                 {
                     if (targetNameResult.Result != null)
@@ -643,13 +643,13 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                     null,
                     FolderAttributes.Checked,
                     GlobalSite.Checked,
-                    excludeGlobalSite: true
+                    skipSecurity: true
                 );
             }
             catch (FaultException<cyroRelFault> ex)
             {
                 _log.Error(ex, "Error occurred");
-                if (ex.Detail.ErrorCode == cyroRelStatus.Error)
+                if (ex.Detail.ErrorCode == cyroRelStatus.UnknownError)
                 {
                     if (ex.Detail.ErrorMessage.EndsWith("[CreateFoldersFromTemplate1]"))
                     {
@@ -735,7 +735,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
             var currentUser = _provider.GetCurrentUserDetailsSync();
             var now = DateTime.Now;
             string lastParentUri = null;
-            var elementType = ElementType.ContentManagementSystem;
+            var elementType = ElementType.Folder;
             var folders = path.Split('/');
             for (var i = 2; i <= folders.Length; i++)
             {
@@ -788,7 +788,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                     else
                     {
                         // 2nd Level Element? Use CMS.
-                        elementType = ElementType.ContentManagementSystem;
+                        elementType = ElementType.Folder;
                     }
 
                     lastParentUri = parentUri;
@@ -812,7 +812,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
 
         private async Task<bool> VerifyUniqueName(FullDocTemplate dt, string folderUri, string skipped, string caption)
         {
-            var checkNameResult = await _provider.Document_ValidateNameForCreateAsync(dt.Document.WebDavName, uriParent: folderUri);
+            var checkNameResult = await _provider.Document_ValidateNameForCreateAsync(dt.Document.WebDavName, parentItemUri: folderUri);
             if (checkNameResult.IsFailure)
             {
                 Show.Error("Could check for distinct name of: " + dt.Document.WebDavName + skipped, caption);
@@ -1118,7 +1118,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                     var createResult = await _provider.CreateFolderTemplate(newTemplate);
                     if (createResult.IsSuccess)
                     {
-                        if (createResult.Result.Status == cyroRel.Common.FolderTemplates.FolderTemplateResultStatus.Success)
+                        if (createResult.Result.Status == cyroRel.Common.FolderTemplates.FolderTemplateResultStatus.Created)
                         {
                             continue;
                         }
@@ -1266,7 +1266,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
             {
                 foreach (var attribute in sf.Attributes)
                 {
-                    if (attribute.SearchFormAttributeType == SearchFormAttributeType.ElementFormatField)
+                    if (attribute.SearchFormAttributeType == SearchFormAttributeType.FieldAttribute)
                     {
                         int localizationId = attribute.LocalizationID;
                         if (localizationId > 0)

@@ -1,5 +1,6 @@
 using cyroRel.API.Service;
 using cyroRel.Plugins.CommandAction.FolderTemplates;
+using FolderTemplate = cyroRel.Common.FolderTemplates.FolderTemplate;
 
 namespace cyroRel.Plugins.CommandAction.ExportImport;
 

@@ -107,7 +107,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
                 {
                     // The user id falls back to 1 when there is no provider or it returns no id.
                     createdTemplate = await _folderTemplateCreator.CreateFromTemplate(
-                        parentElement, template, TargetFolderName, _provider?.GetCurrentUserIdSync() ?? 1, progressIndicator, _cancelToken.Token, createSubFolders: true, createDataLinks: false, ignoreFolderPermissions: false);
+                        parentElement, template, TargetFolderName, _provider?.GetCurrentUserIdSync() ?? 1, progressIndicator, _cancelToken.Token, skipSecurity: false);
 
                     ProgressBarValue = 100;
                 }
@@ -429,7 +429,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
 
         private async Task GetNewTemplates()
         {
-            var templates = await FolderTemplateHelper.GetFolderTemplatesForSameSiteAndHierarchy(_uiStateInstance, _provider);
+            var templates = await FolderTemplateHelper.GetFolderTemplatesForSameSiteAndHierarchy(_uiStateInstance, _provider, FolderTemplateReadBackSettings.Everything);
             // A template is offered only if both checks pass; sorted by name, then element type.
             var myTemplatesForCreation = templates
                            .Where(t => _folderTemplateChecks.IsAllowedToUse(t, _folderTemplateCurrentElementScope))
@@ -452,7 +452,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
                                     .Where(t => _folderTemplateUtils.IsAllowedToUse(t, _folderTemplateCurrentElementScope))
                                     .Where(t => _folderTemplateUtils.CanCreateBelow(t, _folderTemplateCurrentElementScope))
                                     .OrderBy(a => a.Name)
-                                    .ThenBy(a => a.Folder?.ElementType ?? ElementType.Folder_Normal)
+                                    .ThenBy(a => a.Folder?.ElementType ?? ElementType.Folder)
                                     .ToArray();
 
             if (_disposed) return;

@@ -419,7 +419,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
         // releases the busy state.
         if (result.IsFailure)
           throw result.Exception;
-        if (result.Result.Status != FolderTemplateResultStatus.Success)
+        if (result.Result.Status != FolderTemplateResultStatus.Updated)
           throw new Exception($"Error updating.Status={result.Result.Status}");
         _ = result.Result.Templates[0];
         _ = result.Result.ClippingInfo;
@@ -480,7 +480,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
       DispatcherHelper.InvokeUi((() =>
       {
         // Templates without a folder sort as Unknown.
-        ObservableCollection<IFolderTemplateVisual> toObservableOrDefault = all.OrderBy((a => a.Name)).ThenBy((a => a.Folder?.ElementType ?? ElementType.Unknown)).Cast<IFolderTemplateVisual>().ToObservableOrDefault();
+        ObservableCollection<IFolderTemplateVisual> toObservableOrDefault = all.OrderBy((a => a.Name)).ThenBy((a => a.Folder?.ElementType ?? ElementType.Undefined)).Cast<IFolderTemplateVisual>().ToObservableOrDefault();
         ICollectionView defaultView = CollectionViewSource.GetDefaultView(toObservableOrDefault);
         defaultView.Filter = (template =>
         {

@@ -15,7 +15,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
     /// </summary>
     public class NewTemplateEditorViewModel : TemplateEditorViewModelBase
     {
-        private FolderTemplate Template { get; }
+        private cyroRel.Common.FolderTemplates.FolderTemplate Template { get; }
 
         /// <summary>
         /// Creates new instance for the Folder Template editor  where  properties are filled  from template.
@@ -24,7 +24,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
         /// <param name="allOtherTemplateNames">Name of other templates. Cannot be null.</param>
         /// </summary>
         /// <exception cref="System.ArgumentNullException"></exception>
-        public NewTemplateEditorViewModel(IHierarchyProvider provider, FolderTemplate template, string[] allOtherTemplateNames) : base(provider, allOtherTemplateNames)
+        public NewTemplateEditorViewModel(IHierarchyProvider provider, cyroRel.Common.FolderTemplates.FolderTemplate template, string[] allOtherTemplateNames) : base(provider, allOtherTemplateNames)
         {
             if (template == null)
             {

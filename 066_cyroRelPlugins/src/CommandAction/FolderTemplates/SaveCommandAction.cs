@@ -128,10 +128,10 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
 			var newTemplate = _folderTemplateCreator.Build(
 				name: null,
 				description: null,
-				templateElement: null,
-				targetDirectory: _uiStateInstance.SelectedHierarchyElement.WebDavName,
-				targetUserRecipient: null,
-				targetOwnerRecipient: null);
+				folder: null,
+				targetFolderName: _uiStateInstance.SelectedHierarchyElement.WebDavName,
+				targetUsers: null,
+				owners: null);
 
 			var viewModel = new NewTemplateEditorViewModel(_provider, newTemplate, templateNames);
 
@@ -152,17 +152,17 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
 			var newFolderTemplate = _folderTemplateCreator.Build(
 				name: viewModel.TargetName,
 				description: viewModel.TargetDescription,
-				templateElement: te,
-				targetDirectory: viewModel.TargetFolderName,
-				targetUserRecipient: viewModel.TargetUsers.Select(u => u.RecipientById).ToList(),
-				targetOwnerRecipient: viewModel.TargetOwners.Select(u => u.RecipientById).ToList());
+				folder: te,
+				targetFolderName: viewModel.TargetFolderName,
+				targetUsers: viewModel.TargetUsers.Select(u => u.RecipientById).ToList(),
+				owners: viewModel.TargetOwners.Select(u => u.RecipientById).ToList());
 
 			_log.Debug("Saving FolderTemplate {TargetName}", viewModel.TargetName);
 
 			var result = AsyncHelpers.RunSync(() =>
 				_provider.CreateFolderTemplate(
 					template: newFolderTemplate,
-					readBackSettings: FolderTemplateReadBackSettings.ClippingInformation));
+					readBack: FolderTemplateReadBackSettings.ClippingInformation));
 
 			// Failures reach the caller as exceptions; no message is shown here. The call's
 			// failure is checked before its Status is read.
@@ -170,11 +170,11 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
 				throw result.Exception;
 
 			// A call that completes but reports any status other than Success is also thrown.
-			if (result.Result.Status != FolderTemplateResultStatus.Success)
+			if (result.Result.Status != FolderTemplateResultStatus.Created)
 				throw new Exception($"Could not create template! Status={result.Result.Status}");
 
-			FolderTemplate? firstReturned = result.Result?.Templates?.FirstOrDefault();
-			string? clippingInfo = result.Result?.ClippingInfo;
+			var firstReturned = result.Result?.Templates?.FirstOrDefault();
+			var clippingInfo = result.Result?.ClippingInfo;
 		}
 
 		[Obsolete("old FolderTempaltes!")]
@@ -192,10 +192,10 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
 			var newTemplate = _folderTemplateBuilder.Build(
 				name: null,
 				description: null,
-				templateElement: null,
-				targetDirectory: _uiStateInstance.SelectedHierarchyElement.WebDavName,
-				targetUserRecipient: null,
-				targetOwnerRecipient: null);
+				folder: null,
+				targetFolderName: _uiStateInstance.SelectedHierarchyElement.WebDavName,
+				targetUsers: null,
+				owners: null);
 
 			var viewModel = new OldTemplateEditorViewModel(_provider, newTemplate, values.Item3);
 
@@ -210,10 +210,10 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
 			var newFolderTemplate = _folderTemplateBuilder.Build(
 					name: viewModel.TargetName,
 					description: viewModel.TargetDescription,
-					templateElement: te,
-					targetDirectory: viewModel.TargetFolderName,
-					targetUserRecipient: viewModel.TargetUsers.Select(u => u.RecipientById).ToList(),
-					targetOwnerRecipient: viewModel.TargetOwners.Select(u => u.RecipientById).ToList());
+					folder: te,
+					targetFolderName: viewModel.TargetFolderName,
+					targetUsers: viewModel.TargetUsers.Select(u => u.RecipientById).ToList(),
+					owners: viewModel.TargetOwners.Select(u => u.RecipientById).ToList());
 
 			_log.Debug("Saving FolderTemplate {TargetName}", viewModel.TargetName);
 
@@ -259,7 +259,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
 
 			// Depends on the declared order of ElementType: only values above ContainerInactive
 			// enable the command.
-			return (selectedElement.ElementType > ElementType.ContainerInactive);
+			return (selectedElement.ElementType > ElementType.Root);
 		}
 
 		public bool ShouldBeVisible()

@@ -41,7 +41,7 @@ namespace cyroRel.Plugins.CommandAction.PurgeRequest
 			var settings = format.GetElementSettings(format.GetElementFieldCommonName(ElementField.WebDavName));
 			if (settings != null)
 			{
-				settings.Visibility = ElementVisibility.Hidden;
+				settings.Visibility = ElementVisibility.None;
 			}
 
 			// retrieve information we need
@@ -56,7 +56,7 @@ namespace cyroRel.Plugins.CommandAction.PurgeRequest
 
 			// create new extra-attribute config
 			var extraAttributeConfig = Common.CreateExtraAttributeConfig(taMnId, purgeRequestRepId, purgeItemsRepId);
-			var parameters = extraAttributeConfig.ConvertToPluginConfig(pluginManager);
+			var parameters = extraAttributeConfig.ConvertToPluginConfig();
 			format.Plugins = new List<ElementFormatPluginInfo>()
 			{
 				new ElementFormatPluginInfo() { IsEnabled = true, PluginName = "ExtraAttributes", PluginConfig = parameters }
@@ -244,7 +244,7 @@ namespace cyroRel.Plugins.CommandAction.PurgeRequest
 			{
 				// Only the concrete HierarchyProvider is asked to ensure the lookups. With any
 				// other provider they must already exist, or GetLookupId throws.
-				_ = (await hp.PurgeRequest_EnsureLookupsAsync()).ResultOrThrow("GetLookups");
+				(await hp.PurgeRequest_EnsureLookupsAsync()).ResultOrThrow("GetLookups");
 			}
 
 			// A null result becomes an empty list, so a missing lookup raises KeyNotFoundException

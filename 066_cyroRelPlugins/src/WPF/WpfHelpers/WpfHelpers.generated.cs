@@ -106,7 +106,7 @@ namespace cyroRel.Plugins.WPF.WpfHelpers
 	}
 	#endregion
 	#region Components
-	public class DataObjectEx : Nornenia.Unify.Common.DDE.DataObjectEx, System.Runtime.InteropServices.ComTypes.IDataObject
+	public partial class DataObjectEx : Nornenia.Unify.Common.DDE.DataObjectEx, System.Runtime.InteropServices.ComTypes.IDataObject
 	{
 		#region Fields
 		private System.Windows.Forms.DataObject dataObject;
@@ -356,7 +356,7 @@ namespace cyroRel.Plugins.WPF.WpfHelpers
 							System.Runtime.InteropServices.ComTypes.IStream stream = null;
 							// Passing false means the stream does not free the HGLOBAL when it is
 							// released.
-							Nornenia.Unify.Common.DDE.NativeMethods.CreateStreamOnHGlobal(medium.unionmember, false, ref stream);
+							Nornenia.Unify.Common.DDE.NativeMethods.CreateStreamOnHGlobal(medium.unionmember, false, out stream);
 							long size = SaveStreamToFile(stream, filePath);
 							AddTempFile(filePath);
 							item.SetPath(filePath, size);
@@ -381,10 +381,10 @@ namespace cyroRel.Plugins.WPF.WpfHelpers
 							// Storage content, such as a message, is copied into a new compound
 							// file on disk. Its size is not known, so SetPath gets null.
 							System.Guid storageGuid = typeof(Nornenia.Unify.Common.DDE.NativeMethods.IStorage).GUID;
-							object storageObject;
+							object storageObject = null;
 							int hr = Nornenia.Unify.Common.DDE.NativeMethods.StgCreateStorageEx(filePath,
-								Nornenia.Unify.Common.DDE.NativeMethods.STGM.CREATE | Nornenia.Unify.Common.DDE.NativeMethods.STGM.SHARE_EXCLUSIVE | Nornenia.Unify.Common.DDE.NativeMethods.STGM.READWRITE,
-								0u, 0u, System.IntPtr.Zero, System.IntPtr.Zero, ref storageGuid, out storageObject);
+								Nornenia.Unify.Common.DDE.NativeMethods.STGM.STGM_CREATE | Nornenia.Unify.Common.DDE.NativeMethods.STGM.STGM_SHARE_EXCLUSIVE | Nornenia.Unify.Common.DDE.NativeMethods.STGM.STGM_READWRITE,
+								0u, 0u, System.IntPtr.Zero, System.IntPtr.Zero, ref storageGuid, ref storageObject);
 							// A failing HRESULT from creating the storage file is turned into an
 							// exception, which leaves GetFiles.
 							if (hr < 0)

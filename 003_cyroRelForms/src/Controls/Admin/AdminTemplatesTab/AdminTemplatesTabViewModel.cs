@@ -9,6 +9,7 @@ using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Resources;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
+using SystemLocalization = Nornenia.Unify.Common.SystemLocalization;
 using Prism.Events;
 using System;
 using System.Collections.Generic;
@@ -343,11 +344,11 @@ namespace cyroRel.Forms.Controls.Admin.AdminTemplatesTab
                 new PlaceholderVisual("{authorLink}", @"Jane Roe")
             };
             items.Add(new LocFeedItemVisual("Document: New"
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_Doc_Create_Title
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_Doc_Create_Content, doc, localizations));
+              , SystemLocalization.DefaultFeedTemplates.DocumentNewTitle
+              , SystemLocalization.DefaultFeedTemplates.DocumentNewContent, doc, localizations));
             items.Add(new LocFeedItemVisual("Document: Modified"
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_Doc_Modified_Title
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_Doc_Modified_Content, doc, localizations));
+              , SystemLocalization.DefaultFeedTemplates.DocumentModifiedTitle
+              , SystemLocalization.DefaultFeedTemplates.DocumentModifiedContent, doc, localizations));
 
             var folder = new List<PlaceholderVisual>
             {
@@ -363,11 +364,11 @@ namespace cyroRel.Forms.Controls.Admin.AdminTemplatesTab
                 new PlaceholderVisual("{authorLink}", @"Jane Roe")
             };
             items.Add(new LocFeedItemVisual("Folder: New"
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_Folder_Create_Title
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_Folder_Create_Content, folder, localizations));
+              , SystemLocalization.DefaultFeedTemplates.FolderNewTitle
+              , SystemLocalization.DefaultFeedTemplates.FolderNewContent, folder, localizations));
             items.Add(new LocFeedItemVisual("Folder: Modified"
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_Folder_Modified_Title
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_Folder_Modified_Content, folder, localizations));
+              , SystemLocalization.DefaultFeedTemplates.FolderModifiedTitle
+              , SystemLocalization.DefaultFeedTemplates.FolderModifiedContent, folder, localizations));
 
             var docReminder = new List<PlaceholderVisual>
             {
@@ -383,11 +384,11 @@ namespace cyroRel.Forms.Controls.Admin.AdminTemplatesTab
                 new PlaceholderVisual("{reason}", @"Reminder Reason")
             };
             items.Add(new LocFeedItemVisual("Document Reminder: New"
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_DocReminder_Create_Title
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_DocReminder_Create_Content, docReminder, localizations));
+              , SystemLocalization.DefaultFeedTemplates.ReminderDocumentNewTitle
+              , SystemLocalization.DefaultFeedTemplates.ReminderDocumentNewContent, docReminder, localizations));
             items.Add(new LocFeedItemVisual("Document Reminder: Expired"
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_DocReminder_Expired_Title
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_DocReminder_Expired_Content, docReminder, localizations));
+              , SystemLocalization.DefaultFeedTemplates.ReminderDocumentExpiredTitle
+              , SystemLocalization.DefaultFeedTemplates.ReminderDocumentExpiredContent, docReminder, localizations));
 
             var folderReminder = new List<PlaceholderVisual>
             {
@@ -402,11 +403,11 @@ namespace cyroRel.Forms.Controls.Admin.AdminTemplatesTab
                 new PlaceholderVisual("{reason}", @"Reminder Reason")
             };
             items.Add(new LocFeedItemVisual("Folder Reminder: New"
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_FolderReminder_Create_Title
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_FolderReminder_Create_Content, folderReminder, localizations));
+              , SystemLocalization.DefaultFeedTemplates.ReminderFolderNewTitle
+              , SystemLocalization.DefaultFeedTemplates.ReminderFolderNewContent, folderReminder, localizations));
             items.Add(new LocFeedItemVisual("Folder Reminder: Expired"
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_FolderReminder_Expired_Title
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_FolderReminder_Expired_Content, folderReminder, localizations));
+              , SystemLocalization.DefaultFeedTemplates.ReminderFolderExpiredTitle
+              , SystemLocalization.DefaultFeedTemplates.ReminderFolderExpiredContent, folderReminder, localizations));
 
             var documentShareExpiration = new List<PlaceholderVisual>
             {
@@ -431,17 +432,17 @@ namespace cyroRel.Forms.Controls.Admin.AdminTemplatesTab
                 new PlaceholderVisual("{thumbnail}", @"image")
             };
             items.Add(new LocFeedItemVisual("Document Share: New (with Expiration)"
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_DocShare_Create_Title_With_Expiration
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_DocShare_Create_Content_With_Expiration, documentShareExpiration, localizations));
+              , SystemLocalization.DefaultFeedTemplates.ShareDocumentNewTitle
+              , SystemLocalization.DefaultFeedTemplates.ShareDocumentNewWithExpirationContent, documentShareExpiration, localizations));
             // The "forever" entry deliberately reuses the title of the entry with expiration and
             // differs only in its content key. The same holds for the folder share entries further
             // down.
             items.Add(new LocFeedItemVisual("Document Share: New (forever)"
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_DocShare_Create_Title_With_Expiration
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_DocShare_Create_Content_Forever, documentShare, localizations));
+              , SystemLocalization.DefaultFeedTemplates.ShareDocumentNewTitle
+              , SystemLocalization.DefaultFeedTemplates.ShareDocumentNewWithoutExpirationContent, documentShare, localizations));
             items.Add(new LocFeedItemVisual("Document Share: Expired"
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_DocShare_Expired_Title
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_DocShare_Expired_Content, documentShareExpiration, localizations));
+              , SystemLocalization.DefaultFeedTemplates.ShareDocumentExpiredTitle
+              , SystemLocalization.DefaultFeedTemplates.ShareDocumentExpiredContent, documentShareExpiration, localizations));
 
             var folderShareExpiration = new List<PlaceholderVisual>
             {
@@ -466,14 +467,14 @@ namespace cyroRel.Forms.Controls.Admin.AdminTemplatesTab
             };
 
             items.Add(new LocFeedItemVisual("Folder Share: New (with expiration)"
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_FolderShare_Create_Title_With_Expiration
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_FolderShare_Create_Content_With_Expiration, folderShareExpiration, localizations));
+              , SystemLocalization.DefaultFeedTemplates.ShareFolderNewTitle
+              , SystemLocalization.DefaultFeedTemplates.ShareFolderNewWithExpirationContent, folderShareExpiration, localizations));
             items.Add(new LocFeedItemVisual("Folder Share: New (forever)"
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_FolderShare_Create_Title_With_Expiration
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_FolderShare_Create_Content_Forever, folderShare, localizations));
+              , SystemLocalization.DefaultFeedTemplates.ShareFolderNewTitle
+              , SystemLocalization.DefaultFeedTemplates.ShareFolderNewWithoutExpirationContent, folderShare, localizations));
             items.Add(new LocFeedItemVisual("Folder Share: Expired"
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_FolderShare_Expired_Title
-              , SystemLocalization.DefaultFeedTemplates.FeedDataChange_FolderShare_Expired_Content, folderShareExpiration, localizations));
+              , SystemLocalization.DefaultFeedTemplates.ShareFolderExpiredTitle
+              , SystemLocalization.DefaultFeedTemplates.ShareFolderExpiredContent, folderShareExpiration, localizations));
 
             // The originals are assigned before the setters run, so the setters find the values
             // equal to the baseline and do not report the header as dirty.

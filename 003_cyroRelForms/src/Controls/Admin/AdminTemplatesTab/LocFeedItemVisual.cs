@@ -4,6 +4,7 @@ using System.Linq;
 
 using Prism.Mvvm;
 using Nornenia.Unify.Common;
+using SystemLocalization = Nornenia.Unify.Common.SystemLocalization;
 using cyroRel.API.Service;
 
 namespace cyroRel.Forms.Controls.Admin.AdminTemplatesTab

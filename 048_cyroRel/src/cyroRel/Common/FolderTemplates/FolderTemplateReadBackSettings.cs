@@ -36,5 +36,8 @@ namespace cyroRel.Common.FolderTemplates
         NecessaryDataWithoutElementStructure = 5,
         [EnumMember]
         ClippingInformation = 6,
+        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (FolderTemplatesPluginHelper.GetTemplates: ids and display data only)
+        [EnumMember]
+        OnlyIDAndVisual = 7,
     }
 }

@@ -229,11 +229,11 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
 
             var (targetFilePath, targetDocumentDisplayName, errors) = await _documentFromTemplateCreator.createDocAsync(
                 owner,
-                detachedTemplateFilePath: null, 
+                ctx: null, 
                 templateId,
                 targetDocumentName,
                 targetElementItemUri,
-                doAutomaticCheckin: false);
+                detailedErrorMessages: false);
 
             //it was cancelled
             if (targetFilePath == null && targetDocumentDisplayName == null)
@@ -265,7 +265,7 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
             if (!Path.GetExtension(targetDocName).Equals(".msg"))
             {
                 var document = await _hierarchyProvider.Document_GetByItemUriAsync(itemUri);
-                await _hierarchyProvider.Document_OpenAsync(document.Result);
+                await _hierarchyProvider.Document_OpenWithWebdavAsync(document.Result);
             }
             else
             {

@@ -1,0 +1,28 @@
+// Added for the build (issue 18, session 3): IRepositoryInfoCache.GetRepositories of RepositoryInfoCache (the first-commit
+// half declares allRepositoriesCacheKey for it but not the method): the lookup repositories (id, name) through
+// IHierarchyProvider.ElementFormat_GetLookupRepositoriesAsync, cached like the repository fields.
+using cyroRel.API;
+using cyroRel.API.Cache;
+
+namespace cyroRel.Forms.Controls.SearchFormWizard
+{
+    public partial class RepositoryInfoCache
+    {
+        public List<KeyValuePair<int, string>> GetRepositories()
+        {
+            string key = GetCacheKey(allRepositoriesCacheKey);
+            if (Cache.TryGetValue(key, out object cacheValue) && cacheValue is List<KeyValuePair<int, string>> value)
+                return value;
+
+            var result = cyroRel.Utils.AsyncHelpers.RunSync(() => Provider.ElementFormat_GetLookupRepositoriesAsync());
+            if (result.IsSuccess && result.Result != null)
+            {
+                Cache.CacheAdd(key, result.Result, _log, slidingExpiration: SlidingExpiration);
+                return result.Result;
+            }
+
+            // Not cached on failure, so the next call asks again.
+            return new List<KeyValuePair<int, string>>();
+        }
+    }
+}

@@ -1,0 +1,26 @@
+// Added for the build (issue 18, session 3): the two List<T>.AddOrUpdate forms AssignmentRuleViewModel and IndexMapControl
+// call; declared nowhere in the repo.
+namespace cyroRel.Forms
+{
+    public static class ListExtensions
+    {
+        /// <summary>Replaces the first entry that matches with item, or appends item when none matches.</summary>
+        public static void AddOrUpdate<T>(this List<T> list, T item, Predicate<T> match)
+        {
+            int index = list.FindIndex(match);
+            if (index >= 0)
+                list[index] = item;
+            else
+                list.Add(item);
+        }
+
+        /// <summary>The list takes the given items as its whole content (IndexMapControl writes the checked ids of a map:
+        /// ids unchecked since must go too).</summary>
+        public static void AddOrUpdate<T>(this List<T> list, IEnumerable<T> items)
+        {
+            var newItems = items?.ToList() ?? new List<T>();
+            list.Clear();
+            list.AddRange(newItems);
+        }
+    }
+}
