@@ -43,7 +43,7 @@ namespace cyroRel.Forms
     /// host (016), or, when the host is not a WPF application (Outlook), the main window handle of
     /// this process. A window is never made its own owner.
     /// </summary>
-    public static void SetWindowOwner(Window window)
+    public static void SetWindowOwner(this Window window)
     {
       if (window == null)
         return;
@@ -73,7 +73,7 @@ namespace cyroRel.Forms
     /// For modeless windows (opened with Show): the window closes together with the host's main
     /// window, and the main window gets the focus back when the window closes.
     /// </summary>
-    public static void SetWindowCloseHandler(Window window)
+    public static void SetWindowCloseHandler(this Window window)
     {
       if (window == null)
         return;

@@ -1,9 +1,20 @@
 // Added for the build (issue 18, session 3): the two List<T>.AddOrUpdate forms AssignmentRuleViewModel and IndexMapControl
-// call; declared nowhere in the repo.
+// call, and ICollection<T>.AddRange (DocumentGridControl adds to the grid's selected records) and None (ReminderItemControl)
+// — declared nowhere in the repo.
 namespace cyroRel.Forms
 {
     public static class ListExtensions
     {
+        /// <summary>True when the sequence has no element (ReminderItemControl: no erroneous column left).</summary>
+        public static bool None<T>(this IEnumerable<T> items) => !items.Any();
+
+        /// <summary>Adds the items one by one (collections without an AddRange of their own, e.g. the grid's selected records).</summary>
+        public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (var item in items)
+                collection.Add(item);
+        }
+
         /// <summary>Replaces the first entry that matches with item, or appends item when none matches.</summary>
         public static void AddOrUpdate<T>(this List<T> list, T item, Predicate<T> match)
         {

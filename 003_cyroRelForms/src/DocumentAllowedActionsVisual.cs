@@ -7,5 +7,7 @@ namespace cyroRel.Forms
     {
         Read = 0,
         ModifyDocument = 1,
+        // AllowedActionVisual: the entry shown when the principal has no access at all
+        NoAccess = 2,
     }
 }

@@ -10,5 +10,7 @@ namespace cyroRel.Forms
         CreateNewChildElements = 2,
         DeleteChildElements = 3,
         DeleteChildDocuments = 4,
+        // AllowedActionVisual: the entry shown when the principal has no access at all
+        NoAccess = 5,
     }
 }

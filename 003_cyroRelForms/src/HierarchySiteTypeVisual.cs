@@ -11,8 +11,8 @@ namespace cyroRel.Forms
     {
         public HierarchySiteTypeVisual(Nornenia.Unify.Common.HierarchySiteType hierarchySite)
         {
-            _name = hierarchySite.ValueFromHierarchySiteType();
-            _iconPath = hierarchySite.IconPathFromHierarchySiteType();
+            _name = Localizations.ValueFromHierarchySiteType(hierarchySite);
+            _iconPath = cyroRel.API.IconPaths.IconPathFromHierarchySiteType(hierarchySite);
             _hierarchySite = hierarchySite;
         }
 

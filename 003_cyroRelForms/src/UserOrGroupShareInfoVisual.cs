@@ -9,6 +9,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 
+using cyroRel.Utils;
 namespace cyroRel.Forms
 {
     /// <summary>
@@ -96,7 +97,7 @@ namespace cyroRel.Forms
             _allowedActions = new ObservableCollection<AllowedActionVisual>
             {
                 new ElementAllowedActionVisual(Localization.AllowedAction_Read,
-                    allowedActions.ReadIsAllowed, ElementAllowedActionsVisual.Read),
+                    allowedActions.ReadIsAllowed, ElementAllowedActionsVisual.Read, true),
                 new ElementAllowedActionVisual(Localization.AllowedAction_CreateNewChildDocuments,
                     allowedActions.CreateNewChildDocumentIsAllowed, ElementAllowedActionsVisual.CreateNewChildDocuments, documentRights.HasFlag(DocumentRights.ModifyAllowed | DocumentRights.ModifyAnnotation | DocumentRights.Create)),
                 new ElementAllowedActionVisual(Localization.AllowedAction_DeleteChildDocuments,
@@ -116,7 +117,7 @@ namespace cyroRel.Forms
         {
             _allowedActions = new ObservableCollection<AllowedActionVisual>
             {
-                new DocumentAllowedActionVisual(Localization.AllowedAction_Read, allowedActions.ReadIsAllowed, DocumentAllowedActionsVisual.Read),
+                new DocumentAllowedActionVisual(Localization.AllowedAction_Read, allowedActions.ReadIsAllowed, DocumentAllowedActionsVisual.Read, true),
                 new DocumentAllowedActionVisual(Localization.AllowedAction_ModifyDocument, allowedActions.ModifyDocumentIsAllowed, DocumentAllowedActionsVisual.ModifyDocument, documentRights.HasFlag(DocumentRights.ModifyAllowed | DocumentRights.ModifyAnnotation | DocumentRights.Create)),
             };
 

@@ -4,6 +4,7 @@ using cyroRel.Resources;
 using Nornenia.API;
 using Nornenia.Unify.Common;
 using System.Diagnostics;
+using cyroRel.API;
 using PrincipalSource = cyroRel.API.Service.PrincipalSource;
 using PrincipalType = cyroRel.API.Service.PrincipalType;
 using GroupDetails = cyroRel.API.Service.GroupDetails;

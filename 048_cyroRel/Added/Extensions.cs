@@ -170,6 +170,11 @@ namespace Nornenia.Unify.Common
 
         /// <summary>Text of UTF-8 bytes; null gives null.</summary>
         public static string GetString(this byte[] value) => value == null ? null : Encoding.UTF8.GetString(value);
+
+        /// <summary>(003 SharedCommonHelper, SearchQueryFormatter) Every occurrence of oldValue replaced by newValue (null gives ""); a null source
+        /// gives null, an empty oldValue leaves the source as it is.</summary>
+        public static string ReplaceAll(this string source, string oldValue, string newValue)
+            => source == null || string.IsNullOrEmpty(oldValue) ? source : source.Replace(oldValue, newValue ?? string.Empty);
     }
 }
 

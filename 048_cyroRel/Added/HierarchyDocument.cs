@@ -93,6 +93,12 @@ namespace Nornenia.Unify.Common
                 var settings = elementFormat.GetDocumentSettings(commonName);
                 return settings == null ? null : this[settings.Field];
             }
+            // 066 StepAction.PublishFinalRevision copies a field by common name onto another document; no such field: nothing set
+            set
+            {
+                var settings = elementFormat.GetDocumentSettings(commonName);
+                if (settings != null) this[settings.Field] = value;
+            }
         }
 
         /// <summary>Column name of a field, as the view settings name it (see VisibilityMaskBuilder.Initialize).</summary>

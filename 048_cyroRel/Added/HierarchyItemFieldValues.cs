@@ -21,6 +21,12 @@ namespace Nornenia.Unify.Common
                 prop.SetValue(item, ConvertTo(value, prop.PropertyType));
                 return;
             }
+            // 066 ExternalSource writes the typed extra field itself (new NumberExtraField { Value = … }): kept as given
+            if (value is HierarchyItemExtraField extraField)
+            {
+                extraFields[field] = extraField;
+                return;
+            }
             bool empty = value == null || (value is string s && s.Length == 0);
             switch (type)
             {

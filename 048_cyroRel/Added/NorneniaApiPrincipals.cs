@@ -12,7 +12,9 @@ namespace Nornenia.API
     [DataContract] public enum PrincipalSource { [EnumMember] NotSet = 0, [EnumMember] cyroRel = 1, [EnumMember] AD = 2, [EnumMember] External = 3 }
     [DataContract] public enum PrincipalType { [EnumMember] NotSet = 0, [EnumMember] User = 1, [EnumMember] Group = 2 }
     [DataContract] public enum UserDeletionState { [EnumMember] Active = 0, [EnumMember] Deleted = 1, [EnumMember] DeletedByAdmin = 2 }
-    [DataContract] public enum CustomActionMode { [EnumMember] Link = 0, [EnumMember] ModalLarge = 1, [EnumMember] ModalMedium = 2, [EnumMember] ModalSmall = 3, [EnumMember] JavaScript = 4 }
+    [DataContract] public enum CustomActionMode { [EnumMember] Link = 0, [EnumMember] ModalLarge = 1, [EnumMember] ModalMedium = 2, [EnumMember] ModalSmall = 3, [EnumMember] JavaScript = 4,
+        // 003 AdminViewModel: the mode of a client command action inserted into a menu (no data passed)
+        [EnumMember] NoDataRequired = 5 }
     [DataContract]
     public enum CustomActionPage
     {

@@ -61,13 +61,6 @@ namespace ICSharpCode.AvalonEdit.Document
       TextChanged?.Invoke(this, EventArgs.Empty);
     }
 
-    /// <summary>Moves ownership to another thread (null: any thread may use the document).</summary>
-    public void SetOwnerThread(Thread newOwner)
-    {
-      VerifyAccess();
-      _owner = newOwner;
-    }
-
     public void VerifyAccess()
     {
       if (_owner != null && _owner != Thread.CurrentThread)

@@ -22,11 +22,11 @@ namespace Curion.WPF.Controls
   /// </summary>
   public static class mGlobal
   {
-    public static Dictionary<string, object> Defaults { get; } = CreateDefaults();
+    public static DefaultsDictionary Defaults { get; } = CreateDefaults();
 
-    internal static Dictionary<string, object> CreateDefaults()
+    internal static DefaultsDictionary CreateDefaults()
     {
-      var d = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
+      var d = new DefaultsDictionary
       {
         ["Form.ShowTooltips"] = false,
         ["Form.MaxWidth"] = double.PositiveInfinity,
@@ -68,6 +68,13 @@ namespace Curion.WPF.Controls
     {
       return Defaults.TryGetValue(key, out var value) && value != null ? Convert.ToDouble(value) : fallback;
     }
+  }
+
+  /// <summary>The defaults table: keys ignore case; Contains(key) as the callers test for optional keys.</summary>
+  public class DefaultsDictionary : Dictionary<string, object>
+  {
+    public DefaultsDictionary() : base(StringComparer.OrdinalIgnoreCase) { }
+    public bool Contains(string key) => ContainsKey(key);
   }
 
   /// <summary>Changes made to mGlobal.Defaults inside the scope are undone when it is disposed.</summary>

@@ -78,9 +78,6 @@ namespace Foundatio.Caching
     {
         /// <summary>Adds the value only if the key is not there (or has expired); true when added.</summary>
         Task<bool> AddAsync<T>(string key, T value, TimeSpan? expiresIn = null);
-        Task<bool> SetAsync<T>(string key, T value, TimeSpan? expiresIn = null);
-        Task<(bool HasValue, T Value)> GetAsync<T>(string key);
-        Task<bool> RemoveAsync(string key);
         /// <summary>Removes the key only while it holds the expected value.</summary>
         Task<bool> RemoveIfEqualAsync<T>(string key, T expected);
     }
@@ -113,27 +110,6 @@ namespace Foundatio.Caching
             }
         }
 
-        public Task<bool> SetAsync<T>(string key, T value, TimeSpan? expiresIn = null)
-        {
-            ArgumentNullException.ThrowIfNull(key);
-            entries[key] = new Entry(value, Expires(expiresIn));
-            return Task.FromResult(true);
-        }
-
-        public Task<(bool HasValue, T Value)> GetAsync<T>(string key)
-        {
-            ArgumentNullException.ThrowIfNull(key);
-            if (entries.TryGetValue(key, out var entry) && !entry.IsExpired && entry.Value is T value)
-                return Task.FromResult((true, value));
-            return Task.FromResult((false, default(T)));
-        }
-
-        public Task<bool> RemoveAsync(string key)
-        {
-            ArgumentNullException.ThrowIfNull(key);
-            return Task.FromResult(entries.TryRemove(key, out _));
-        }
-
         public Task<bool> RemoveIfEqualAsync<T>(string key, T expected)
         {
             ArgumentNullException.ThrowIfNull(key);
@@ -146,12 +122,9 @@ namespace Foundatio.Caching
 
 namespace Foundatio.Lock
 {
+    /// <summary>A held lock; disposing it releases it (the callers use it with await using).</summary>
     public interface ILock : IAsyncDisposable
     {
-        string Resource { get; }
-        string LockId { get; }
-        DateTime AcquiredTimeUtc { get; }
-        Task ReleaseAsync();
     }
 
     public interface ILockProvider
@@ -161,8 +134,6 @@ namespace Foundatio.Lock
         /// null when the token is cancelled first (without a cancellable token, after 30 seconds).
         /// </summary>
         Task<ILock> AcquireAsync(string resource, TimeSpan? timeUntilExpires = null, bool releaseOnDispose = true, CancellationToken cancellationToken = default);
-        Task<bool> IsLockedAsync(string resource);
-        Task ReleaseAsync(string resource, string lockId);
     }
 
     public class CacheLockProvider : ILockProvider
@@ -203,12 +174,7 @@ namespace Foundatio.Lock
             }
         }
 
-        public async Task<bool> IsLockedAsync(string resource)
-        {
-            return (await cache.GetAsync<string>(Key(resource))).HasValue;
-        }
-
-        public Task ReleaseAsync(string resource, string lockId)
+        private Task ReleaseAsync(string resource, string lockId)
         {
             return cache.RemoveIfEqualAsync(Key(resource), lockId);
         }
@@ -225,14 +191,12 @@ namespace Foundatio.Lock
                 this.releaseOnDispose = releaseOnDispose;
                 Resource = resource;
                 LockId = lockId;
-                AcquiredTimeUtc = DateTime.UtcNow;
             }
 
-            public string Resource { get; }
-            public string LockId { get; }
-            public DateTime AcquiredTimeUtc { get; }
+            private string Resource { get; }
+            private string LockId { get; }
 
-            public Task ReleaseAsync()
+            private Task ReleaseAsync()
             {
                 return Interlocked.Exchange(ref released, 1) == 0 ? provider.ReleaseAsync(Resource, LockId) : Task.CompletedTask;
             }

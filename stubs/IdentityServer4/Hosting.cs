@@ -29,7 +29,6 @@ namespace IdentityServer4.Configuration
     {
         public string LoginUrl { get; set; } = "/account/login";
         public string LogoutUrl { get; set; } = "/account/logout";
-        public string ErrorUrl { get; set; } = "/home/error";
     }
 }
 

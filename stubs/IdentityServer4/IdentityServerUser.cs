@@ -15,9 +15,7 @@ namespace IdentityServer4
     {
         public const string LocalIdentityProvider = "local";
         public const string DefaultCookieAuthenticationScheme = "idsrv";
-        public const string SignoutScheme = "idsrv";
         public const string ExternalCookieAuthenticationScheme = "idsrv.external";
-        public const string DefaultCheckSessionCookieName = "idsrv.session";
     }
 
     /// <summary>The user that is signed in to the sign-in cookie (sub, name, idp, amr, auth_time).</summary>

@@ -27,7 +27,6 @@ namespace IdentityServer4.Services
     public interface IEventService
     {
         Task RaiseAsync(Event evt);
-        bool CanRaiseEventType(EventTypes evtType);
     }
 
     public interface IIdentityServerInteractionService
@@ -43,8 +42,6 @@ namespace IdentityServer4.Services
         private readonly ILogger<DefaultEventService> _logger;
 
         public DefaultEventService(ILogger<DefaultEventService> logger) { _logger = logger; }
-
-        public bool CanRaiseEventType(EventTypes evtType) => true;
 
         public Task RaiseAsync(Event evt)
         {

@@ -116,7 +116,6 @@ namespace LogicNP.EZNamespaceExtensions
         public bool Checked { get; set; }
         public bool Default { get; set; }
         public System.Drawing.Bitmap Bitmap { get; private set; }
-        public NSEMenu SubMenu { get; } = new NSEMenu();
         public NSEMenuItem SetBitmap(System.Drawing.Bitmap bitmap) { Bitmap = bitmap; return this; }
     }
 

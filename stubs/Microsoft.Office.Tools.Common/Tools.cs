@@ -1,5 +1,5 @@
 // Stand-in for VSTO's Microsoft.Office.Tools.Common: the add-in life cycle (Initialize -> FinishInitialization -> Startup ... OnShutdown ->
-// Shutdown, driven by the VSTO loader) and custom task panes (a WinForms control docked in the Office window). The panes keep their
+// Shutdown: the hooks the add-ins override; the VSTO loader that calls them is not part of this build) and custom task panes (a WinForms control docked in the Office window). The panes keep their
 // state and raise their change events; showing them is the Office host's part.
 using System;
 using System.Collections;
@@ -105,18 +105,11 @@ namespace Microsoft.Office.Tools
         protected virtual void FinishInitialization() { }
         protected virtual void InitializeDataBindings() { }
         protected virtual IRibbonExtensibility CreateRibbonExtensibilityObject() => null;
-        protected virtual object RequestComAddInAutomationService() => null;
 
         protected virtual void OnStartup() => Startup?.Invoke(this, EventArgs.Empty);
         protected virtual void OnShutdown() => Shutdown?.Invoke(this, EventArgs.Empty);
 
         public virtual void BeginInit() { }
         public virtual void EndInit() { }
-
-        // The loader's calls, in order.
-        public void InitializeAddIn() => Initialize();
-        public void FinishAddInInitialization() { FinishInitialization(); InitializeDataBindings(); }
-        public IRibbonExtensibility GetRibbon() => CreateRibbonExtensibilityObject();
-        public void ShutdownAddIn() => OnShutdown();
     }
 }

@@ -81,14 +81,9 @@ namespace Microsoft.WindowsAPICodePack.ApplicationServices
     [DllImport("kernel32.dll", CharSet = CharSet.Unicode, EntryPoint = "RegisterApplicationRestart")]
     private static extern int NativeRegisterApplicationRestart(string commandLineArgs, RestartRestrictions flags);
 
-    [DllImport("kernel32.dll", EntryPoint = "UnregisterApplicationRestart")]
-    private static extern int NativeUnregisterApplicationRestart();
-
     [DllImport("kernel32.dll", EntryPoint = "RegisterApplicationRecoveryCallback")]
     private static extern int NativeRegisterApplicationRecoveryCallback(NativeRecoveryCallback callback, IntPtr parameter, uint pingInterval, uint flags);
 
-    [DllImport("kernel32.dll", EntryPoint = "UnregisterApplicationRecoveryCallback")]
-    private static extern int NativeUnregisterApplicationRecoveryCallback();
 
     [DllImport("kernel32.dll", EntryPoint = "ApplicationRecoveryFinished")]
     private static extern void NativeApplicationRecoveryFinished([MarshalAs(UnmanagedType.Bool)] bool success);
@@ -104,12 +99,6 @@ namespace Microsoft.WindowsAPICodePack.ApplicationServices
       if (hr != S_OK) throw new ApplicationRecoveryException("Application restart registration failed.", hr);
     }
 
-    public static void UnregisterApplicationRestart()
-    {
-      var hr = NativeUnregisterApplicationRestart();
-      if (hr != S_OK) throw new ApplicationRecoveryException("Unregistering the application restart failed.", hr);
-    }
-
     /// <summary>Registers the callback Windows calls to save data before the process is ended after a failure.</summary>
     public static void RegisterForApplicationRecovery(RecoverySettings settings)
     {
@@ -122,13 +111,6 @@ namespace Microsoft.WindowsAPICodePack.ApplicationServices
       };
       var hr = NativeRegisterApplicationRecoveryCallback(_nativeCallback, IntPtr.Zero, settings.PingInterval, 0);
       if (hr != S_OK) throw new ApplicationRecoveryException("Application recovery registration failed.", hr);
-    }
-
-    public static void UnregisterApplicationRecovery()
-    {
-      var hr = NativeUnregisterApplicationRecoveryCallback();
-      _recoverySettings = null;
-      if (hr != S_OK) throw new ApplicationRecoveryException("Unregistering the application recovery failed.", hr);
     }
 
     /// <summary>Tells Windows the recovery callback is done (success: data was saved).</summary>

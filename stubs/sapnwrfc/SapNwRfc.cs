@@ -58,7 +58,6 @@ public struct _RFC_ERROR_INFO
 public static unsafe class Module1
 {
 	public const string NotAvailable = "The SAP NetWeaver RFC library (sapnwrfc) is not available.";
-	public const string SsfNotAvailable = "The SAP SSF security library is not available.";
 
 	/// <summary>SSF return code "could not find the security product library".</summary>
 	public const int SSF_API_NOLIB = 1;

@@ -36,8 +36,6 @@ namespace tusdotnet.Models
             this.value = value;
         }
 
-        public bool HasEmptyValue => value.Length == 0;
-
         public byte[] GetBytes() => (byte[])value.Clone();
 
         public string GetString(Encoding encoding) => (encoding ?? throw new ArgumentNullException(nameof(encoding))).GetString(value);

@@ -40,7 +40,9 @@ public class ItemValidationsTests
     public async Task Move_without_refusals_passes()
     {
         var backend = new FakeBackend { Authorize = new() };
-        await Build(backend).AssertCanMoveDocumentAsync(new ItemURI(Doc), new ItemURI(Folder));
+
+        Assert.Null(await Record.ExceptionAsync(() => Build(backend).AssertCanMoveDocumentAsync(new ItemURI(Doc), new ItemURI(Folder))));
+        Assert.Equal(TransferType.MoveDocument, backend.LastTransferType);
     }
 
     [Fact]

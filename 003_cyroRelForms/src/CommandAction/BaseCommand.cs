@@ -16,6 +16,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 
+using cyroRel.Utils;
 namespace cyroRel.Forms.CommandAction;
 using Resources = cyroRel.Resources;
 

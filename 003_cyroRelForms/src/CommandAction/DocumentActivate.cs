@@ -74,7 +74,7 @@ public class DocumentActivate : BaseCommand
         {
             // On failure the message can name who has the document checked out and since when,
             // shown in local time.
-            message = AsyncHelpers.RunSync(function: () => HierarchyProvider.VerifyCheckOutError(activateTask,
+            message = AsyncHelpers.RunSync(task: () => HierarchyProvider.VerifyCheckOutError(activateTask,
                                                                                                  UIStateInstance.SelectedDocuments?.FirstOrDefault(),
                                                                                                  string.Format(
                                                                                                      Resources.Localization
@@ -122,8 +122,8 @@ public class DocumentActivate : BaseCommand
     {
         var docOpen
             = MainViewModel.GetAndInitializeCommandAction<DocumentOpen>(
-                hierarchyProviderFunctor: () => HierarchyProviderService.Instance.HierarchyProvider,
-                uiStateFunctor: () => {
+                hierarchyProviderAction: () => HierarchyProviderService.Instance.HierarchyProvider,
+                uIStateInstanceAction: () => {
                     IUIStateService uiState = new UIStateServiceBasic {
                         SelectedDocuments = new List<HierarchyDocument>(1) { hierarchyDocument },
                         SelectedDocumentsItemUris = new List<string>(1) { hierarchyDocument.ItemUri ?? string.Empty },
@@ -132,7 +132,7 @@ public class DocumentActivate : BaseCommand
 
                     return uiState;
                 },
-                eventFunctor: () => EventAggregatorService.Instance.EventAggregator
+                eventAggregatorAction: () => EventAggregatorService.Instance.EventAggregator
             );
 
         return docOpen ?? null;

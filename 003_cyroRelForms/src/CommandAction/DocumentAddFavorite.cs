@@ -1,5 +1,6 @@
 using Nornenia.Security;
 using cyroRel.API;
+using cyroRel.API.Events;
 namespace cyroRel.Forms.CommandAction;
 
 [Export(typeof(ICommandAction))]

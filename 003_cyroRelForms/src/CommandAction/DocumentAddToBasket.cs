@@ -1,5 +1,6 @@
 using cyroRel.Common.WPF.CommonServices;
 using cyroRel.Utils;
+using cyroRel.API.Events;
 namespace cyroRel.Forms.CommandAction;
 
 [Export(typeof(ICommandAction))]

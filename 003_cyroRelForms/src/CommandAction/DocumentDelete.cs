@@ -84,7 +84,7 @@ namespace cyroRel.Forms.CommandAction
                 var newDoc = doc.IsSuccess ? doc.Result : null;
                 realDocuments[i] = (newDoc ?? realDocuments[i].doc, realDocuments[i].itemUri);
             }
-            var lockedDocs = realDocuments.Where(a => a.doc.CheckoutStatus == DocumentCheckoutStatus.CheckedOutExclusive).ToList();
+            var lockedDocs = realDocuments.Where(a => (cyroRel.API.Service.CheckOutStatus)a.doc.CheckoutStatus == cyroRel.API.Service.CheckOutStatus.CheckedOut).ToList();
             if (lockedDocs.Any())
             {
                 // Lists at most 10 locked documents. For example, with 13 locked the message shows

@@ -24,14 +24,14 @@ namespace cyroRel.Forms.CommandAction
       if (!this.CanExecute())
         return;
 
-      DocumentEditAttributes action = this.MainViewModel.GetAndInitializeCommandAction<DocumentEditAttributes>(
+      DocumentEditAttributes action = MainViewModel.GetAndInitializeCommandAction<DocumentEditAttributes>(
                          () => this.HierarchyProvider,
                          () => this.UIStateInstance,
                          () => this.EventAggregator
                         );
       if (action != null)
       {
-        action.CommandOption = nameof(ClassificationWindow.InitialTab.Reminders);
+        action.CommandOption = "Reminders";
         action.Execute();
       }
     }

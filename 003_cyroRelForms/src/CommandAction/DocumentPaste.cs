@@ -7,6 +7,7 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.ServiceModel;
 
+using cyroRel.API;
 namespace cyroRel.Forms.CommandAction
 {
     /// <summary>
@@ -52,7 +53,7 @@ namespace cyroRel.Forms.CommandAction
                 // A database node, an element without an item URI, the "shareddocuments" element
                 // and elements that are also subscribed folders all reject the paste.
                 if (UIStateInstance.SelectedHierarchyElement != null
-                    && UIStateInstance.SelectedHierarchyElement.ElementType != Nornenia.Unify.Common.HierarchyElementType.Database
+                    && UIStateInstance.SelectedHierarchyElement.ElementType != Nornenia.Unify.Common.ElementType.Database
                     && !string.IsNullOrEmpty(UIStateInstance.SelectedHierarchyElementStringItemUri)
                     && !string.Equals(UIStateInstance.SelectedHierarchyElement.ItemUri, "shareddocuments")
                     && !HierarchyProvider.HasSiteItemSync(Nornenia.Unify.Common.HierarchySiteType.SubscribedFolder, UIStateInstance.SelectedHierarchyElementStringItemUri))

@@ -53,7 +53,7 @@ namespace cyroRel.Forms.CommandAction
             if (HasUIStateInstance
                 && UIStateInstance.SelectedDocuments != null
                 && UIStateInstance.SelectedDocuments.Count > 0
-                && UIStateInstance.SelectedHierarchySiteType.HasAny(new[] { Nornenia.Unify.Common.HierarchySiteType.Folder, Nornenia.Unify.Common.HierarchySiteType.Project, Nornenia.Unify.Common.HierarchySiteType.SharedFolder }))
+                && Nornenia.Unify.Common.EnumExtensions.IsAny(UIStateInstance.SelectedHierarchySiteType, Nornenia.Unify.Common.HierarchySiteType.Folder, Nornenia.Unify.Common.HierarchySiteType.Project, Nornenia.Unify.Common.HierarchySiteType.SharedFolder))
             {
                 return true;
             }

@@ -56,7 +56,7 @@ namespace cyroRel.Forms.CommandAction
 
             if (UIStateInstance.SelectedDocuments != null
                 && UIStateInstance.SelectedDocuments.Count > 0
-                && UIStateInstance.SelectedHierarchySiteType.HasAny(new[] { Nornenia.Unify.Common.HierarchySiteType.Folder, Nornenia.Unify.Common.HierarchySiteType.Project , Nornenia.Unify.Common.HierarchySiteType.SharedFolder}))
+                && Nornenia.Unify.Common.EnumExtensions.IsAny(UIStateInstance.SelectedHierarchySiteType, Nornenia.Unify.Common.HierarchySiteType.Folder, Nornenia.Unify.Common.HierarchySiteType.Project, Nornenia.Unify.Common.HierarchySiteType.SharedFolder))
             {
                 return true;
             }

@@ -88,7 +88,7 @@ namespace cyroRel.Forms.CommandAction
                     // The folder setting can narrow the offered workflows to those whose
                     // FullRequestPath is listed; a failed read or an empty list offers all of
                     // them.
-                    var componentPathSetting = await HierarchyProvider.Setting_GetValueAsync(SettingsName.SwitchWorkflowStartComponentPath, relatedPaths.First());
+                    var componentPathSetting = await HierarchyProvider.Setting_GetValueAsync(SettingsName.SwitchWorkflowStartComponentPath, 0, 0, 0, relatedPaths.First());
                     List<string> inumFolderPath = null;
                     if (componentPathSetting.IsSuccess)
                         inumFolderPath = componentPathSetting.Result.ExtractFromCommaSeparated();

@@ -11,6 +11,7 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows;
 
+using cyroRel.API;
 namespace cyroRel.Forms.CommandAction
 {
     [Export(typeof(ICommandAction))]

@@ -28,7 +28,7 @@ namespace cyroRel.Forms.CommandAction
 
             // The null-conditionals only matter if CanExecute changes; today it rejects a null
             // Item, so the dialog always gets an element.
-            var window = new AssignElementFormat(selectedHierarchyElement?.Item, selectedHierarchyElement?.Format);
+            var window = new AssignElementFormat(selectedHierarchyElement?.Item, selectedHierarchyElement?.ElementFormat);
             Helper.SetWindowOwner(window);
             window.ShowDialog();
         }

@@ -95,7 +95,7 @@ namespace cyroRel.Forms.CommandAction
                     // leaves after it whether or not it was a short link.
                     if (useMultipleElements)
                     {
-                        if (folder.Item.ItemStatus.GetValueOrDefault().HasFlag(ItemStatuses.ShortLink))
+                        if (folder.Item.Status.GetValueOrDefault().HasFlag(ItemStatuses.ShortLink))
                         {
                             // The parent is the current selection, not the folder's own URI
                             // parent, since a shortcut is removed from where it is shown.

@@ -66,9 +66,9 @@ namespace cyroRel.Forms.CommandAction
 
             // This blocks the calling thread until the full item is loaded. The classification
             // window needs the element itself, not the lazy wrapper.
-            var currentHierarchyElement = AsyncHelpers.RunSync(() => selectedHierarchyElement.GetItem(true));
+            var currentHierarchyElement = AsyncHelpers.RunSync(() => HierarchyProvider.Element_GetAsync(selectedHierarchyElement.ItemUri)).Result ?? selectedHierarchyElement.Item;
 
-            var format = selectedHierarchyElement.Format;
+            var format = selectedHierarchyElement.ElementFormat;
 
             classificationWindow.StartEditElement(currentHierarchyElement, format, base.CommandOption);
 
@@ -101,7 +101,7 @@ namespace cyroRel.Forms.CommandAction
             HierarchyElement selectedHierarchyElement = element?.Item;
             // Documents, the "shareddocuments" root and unloaded elements (Item null) have no
             // folder attributes to edit.
-            if (selectedHierarchyElement == null || selectedHierarchyElement.ElementType == Nornenia.Security.ElementType.Document
+            if (selectedHierarchyElement == null || selectedHierarchyElement.ElementType == Nornenia.Unify.Common.ElementType.Document
                 || string.Equals(element.ItemUri, "shareddocuments"))
                 return false;
 
@@ -153,7 +153,7 @@ namespace cyroRel.Forms.CommandAction
                 // present in the Structure1 site are excluded.
                 if (selectedElement?.Item == null
                     || String.IsNullOrEmpty(itemUri)
-                    || selectedElement.Item.ElementType == Nornenia.Security.ElementType.Document
+                    || selectedElement.Item.ElementType == Nornenia.Unify.Common.ElementType.Document
                     || String.Equals(selectedElement.ItemUri, "shareddocuments")
                     || String.Equals(selectedElement.ItemUri, "favorites")
                     || String.Equals(selectedElement.ItemUri, "favoritesearches")
@@ -296,7 +296,7 @@ namespace cyroRel.Forms.CommandAction
             // check.
             try
             {
-                if (IsValidFolderItemUri(argument) == false || element?.Item == null || element.Item.ElementType == Nornenia.Security.ElementType.Document)
+                if (IsValidFolderItemUri(argument) == false || element?.Item == null || element.Item.ElementType == Nornenia.Unify.Common.ElementType.Document)
                     return false;//Element of Type Document cannot contain elements.
 
             }

@@ -33,7 +33,7 @@ namespace cyroRel.Forms.CommandAction
 		{
 			LazyHierarchyElement selectedElement = SelectedHierarchyElement(argument);
 			// The case list lives in the first text field whose common name is WFCases.
-			ElementFieldViewSettings elementFieldViewSettings = selectedElement?.Format?.ElementFieldViewSettings?.FirstOrDefault((ElementFieldViewSettings x) => x.Field.ToString().StartsWith("Text") && string.Equals(x.CommonName, "WFCases"));
+			ElementFieldViewSettings elementFieldViewSettings = selectedElement?.ElementFormat?.ElementFieldViewSettings?.FirstOrDefault((ElementFieldViewSettings x) => x.Field.ToString().StartsWith("Text") && string.Equals(x.CommonName, "WFCases"));
 			if (elementFieldViewSettings == null)
 			{
 				return null;
@@ -43,7 +43,7 @@ namespace cyroRel.Forms.CommandAction
 
 		public override bool ShouldBeVisible(object argument)
 		{
-			ElementFormat elementFormat = SelectedHierarchyElement(argument)?.Format;
+			ElementFormat elementFormat = SelectedHierarchyElement(argument)?.ElementFormat;
 			// Format id 0 is excluded along with formats lacking the WFCases text field.
 			if (IsValidFolderItemUri(argument) && elementFormat != null && elementFormat.Id != 0 && elementFormat.ElementFieldViewSettings != null && elementFormat.ElementFieldViewSettings.Any((ElementFieldViewSettings x) => x.Field.ToString().StartsWith("Text") && string.Equals(x.CommonName, "WFCases")))
 			{

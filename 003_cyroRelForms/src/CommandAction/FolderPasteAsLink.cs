@@ -53,7 +53,7 @@ namespace cyroRel.Forms.CommandAction
             if (elementFormatResult.IsSuccess && elementFormatResult.Result != null)
             {
                 var sourceFormat = elementFormatResult.Result;
-                sourceIconId = sourceFormat.Id;
+                sourceIconId = sourceFormat.Id.ToString();
             }
            
             var result = AsyncHelpers.RunSync(() => HierarchyProvider.ItemLink_CreateAsync(

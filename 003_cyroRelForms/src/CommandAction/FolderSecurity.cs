@@ -40,7 +40,7 @@ namespace cyroRel.Forms.CommandAction
             // Null-conditional access is used, but CanExecute has already ensured element and Item
             // are non-null.
             var securityWindow = new SecurityWindow(
-                element?.ItemUri, element?.Item?.WebDavName, WindowType.Element, element?.Format, element?.Item);
+                element?.ItemUri, element?.Item?.WebDavName, WindowType.Element, element?.ElementFormat, element?.Item);
 
             // Setting the owner keeps the modal dialog centred on the main window and above it.
             Helper.SetWindowOwner(securityWindow);

@@ -59,7 +59,7 @@ namespace cyroRel.Forms.CommandAction
                 // Files, the fixed shared and favorite roots, and URIs under the "hierarchy=0@sf="
                 // prefix cannot host a workflow start, so they are rejected before any rights
                 // check.
-                if (selectedFolder?.Item == null || string.IsNullOrEmpty(selectedFolder.ItemUri) || selectedFolder.Item.ElementType == HierarchyElementType.File || string.Equals(selectedFolder.ItemUri, "shareddocuments") || string.Equals(selectedFolder.ItemUri, "favorites") || string.Equals(selectedFolder.ItemUri, "favoritesearches") || selectedFolder.ItemUri.StartsWith("nornenia-item://hierarchy=0@sf="))
+                if (selectedFolder?.Item == null || string.IsNullOrEmpty(selectedFolder.ItemUri) || selectedFolder.Item.ElementType == ElementType.File || string.Equals(selectedFolder.ItemUri, "shareddocuments") || string.Equals(selectedFolder.ItemUri, "favorites") || string.Equals(selectedFolder.ItemUri, "favoritesearches") || selectedFolder.ItemUri.StartsWith("nornenia-item://hierarchy=0@sf="))
                 {
                     return false;
                 }

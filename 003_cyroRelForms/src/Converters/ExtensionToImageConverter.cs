@@ -16,7 +16,7 @@ internal class ExtensionToImageConverter : IValueConverter
 		{
 			// A valid file extension gets the large icon registered for that extension, without
 			// reading an actual file.
-			return IconReader.GetIconFromExtension(valueString, IconSize.Large, useFileIcon: false);
+			return IconReader.GetIconFromExtension(valueString, IconSize.Large);
 		}
 		else if (Enum.TryParse(valueString, out ElementType elementType))
 		{

@@ -152,7 +152,7 @@ using Resources = cyroRel.Resources;
                 if (_emptyElementAttributes == null)
                 {
                     _emptyElementAttributes = new ClassificationEditViewModel(_saveClassificationHelper, _mainViewModel.MainWindow);
-                    _emptyElementAttributes.StartDefaultElement();
+                    _emptyElementAttributes.StartDefaultElement(null);
                 }
                 return _emptyElementAttributes;
             }

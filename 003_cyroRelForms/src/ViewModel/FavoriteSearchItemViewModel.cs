@@ -95,7 +95,7 @@ namespace cyroRel.Forms.ViewModel
         {
             // Clicking publishes the stored query as a search-link event; running the search is
             // left to the subscribers.
-            _eventAggregator.GetEvent<SearchLinkButtonClickEvent>().Publish(new SearchLinkButtonClickEventPayload() { LinkMode = SearchLinkButton.SearchLinkButtonMode.SearchQuery, SearchQuery = SearchQuery });
+            _eventAggregator.GetEvent<SearchLinkButtonClickEvent>().Publish(new SearchLinkButtonClickEventPayload() { LinkMode = Controls.SearchLinkButton.SearchLinkButtonMode.SearchQuery, SearchQuery = SearchQuery });
         }
 
         private bool FavoriteSearch_Command_CanExecute()

@@ -117,7 +117,7 @@ namespace cyroRel.Forms.ViewModel
         {
             var payload = new SearchLinkButtonClickEventPayload()
             {
-                LinkMode = SearchLinkButton.SearchLinkButtonMode.SearchQuery,
+                LinkMode = Controls.SearchLinkButton.SearchLinkButtonMode.SearchQuery,
                 SearchQuery = SearchQuery
             };
 

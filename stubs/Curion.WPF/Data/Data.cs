@@ -68,6 +68,8 @@ namespace Curion.WPF.Data.Sql
     public string KeyColumn { get; }
     public string OrderBy { get; }
     public List<DataFilter> Filters { get; set; } = new List<DataFilter>();
+    /// <summary>The columns (comma-separated) a save of the table writes; List() reads every column regardless.</summary>
+    public string ColumnsToSave { get; set; }
 
     /// <summary>The SELECT statement for the current filters (values as parameters @p0, @p1, ...).</summary>
     public string BuildSelect(out List<KeyValuePair<string, object>> parameters)

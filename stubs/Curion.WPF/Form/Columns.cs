@@ -102,6 +102,18 @@ namespace Curion.WPF.Controls.Form
     }
   }
 
+  /// <summary>The required rule of the decimal/currency columns (same check: null/empty fails).</summary>
+  public class DoubleRequired : RequiredValidationRule
+  {
+    public DoubleRequired(string title) : base(title) { }
+  }
+
+  /// <summary>The required rule of the integer/slider columns (same check: null/empty fails).</summary>
+  public class IntegerRequired : RequiredValidationRule
+  {
+    public IntegerRequired(string title) : base(title) { }
+  }
+
   /// <summary>Fails for texts longer than the maximum, with the "Form.Validator.MaxLength" message.</summary>
   public class MaxLengthValidationRule : ValidationRule
   {

@@ -148,8 +148,9 @@ namespace Curion.WPF.Controls.Form
       return _controls.TryGetValue(path, out var control) || _controls.TryGetValue(path.Trim('[', ']'), out control) ? control : null;
     }
 
-    /// <summary>The column of a member (by member name or path).</summary>
-    public IMakeControl get_Column(string name) => FormLayout.Find(_columns, name);
+    /// <summary>The column of a member (by member name or path); compiled as get_Column (an indexer named Column).</summary>
+    [System.Runtime.CompilerServices.IndexerName("Column")]
+    public IMakeControl this[string name] => FormLayout.Find(_columns, name);
 
     /// <summary>Creates the control of one column and remembers it for GetControl.</summary>
     public FrameworkElement CreateField(IMakeControl column)

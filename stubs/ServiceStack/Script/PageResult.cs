@@ -118,8 +118,6 @@ namespace ServiceStack.Script
         /// <summary>The page being written.</summary>
         public SharpPage Page { get; }
 
-        public SharpCodePage CodePage => null;
-
         public ScriptContext Context { get; }
 
         /// <summary>Arguments of this scope; looked up first.</summary>

@@ -24,7 +24,10 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using CustomAction = cyroRel.API.Service.CustomAction;
+using Localization = cyroRel.Resources.Localization;
+using CustomAction = Nornenia.API.CustomAction;
+using CustomActionMode = Nornenia.API.CustomActionMode;
+using CustomActionPage = Nornenia.API.CustomActionPage;
 
 namespace cyroRel.Forms.Controls.Admin
 {
@@ -307,7 +310,7 @@ namespace cyroRel.Forms.Controls.Admin
                 {
                     IsAdminTenantSelected = true;
                     Button_ResetMenuOrder_Visible = false;
-                    SettingsProvider = new SettingsProvider(HierarchyProviderService.Instance.HierarchyProvider, SettingsLevel.Global, _settingsNames, 0, 0, 0, null, null, null, false, true);
+                    SettingsProvider = new SettingsProvider(HierarchyProviderService.Instance.HierarchyProvider, SettingsLevel.Admin, _settingsNames, 0, 0, 0, null, null, null, false, true);
                 }
                 else
                 {
@@ -545,7 +548,6 @@ namespace cyroRel.Forms.Controls.Admin
                 CustomAction ca = new CustomAction
                 {
                     Id = NEW_CUSTOM_ACTION_ID,
-                    ID = NEW_CUSTOM_ACTION_ID,
                     Link = isSeparator ? null : value.Verb,
                     Html_id = isSeparator ? ("sep" + Guid.NewGuid().ToString("N")) : value.Verb,
                     Title = isSeparator ? "-" : value.Name,
@@ -558,7 +560,7 @@ namespace cyroRel.Forms.Controls.Admin
                     Predefined = false,
                     ShowAsButton = false,
                     Visible = true,
-                    Page = CustomActionPage.None,
+                    Page = CustomActionPage.Undefined,
                     MenuItemOrder = (short)_customActions.Count,
                     TbButtonOrder = (short)_customActions.Count
                 };
@@ -983,7 +985,7 @@ namespace cyroRel.Forms.Controls.Admin
 
         public void Button_LockUser_Execute()
         {
-            SelectUserOrGroupWindow selectUserWindow = new SelectUserOrGroupWindow(_hierarchyProvider, cyroRel.API.Service.SearchUserType.StaffOnly, null, null, null, false, false)
+            SelectUserOrGroupWindow selectUserWindow = new SelectUserOrGroupWindow(_hierarchyProvider, cyroRel.API.Service.SearchUserType.User, null, null, null, false, false)
             {
                 Owner = _window
             };
@@ -1039,7 +1041,7 @@ namespace cyroRel.Forms.Controls.Admin
             }
             else if (_hierarchyProvider.IsRootAdmin)
             {
-                SettingsProvider settingsProvider = new SettingsProvider(provider, SettingsLevel.Global, this._settingsNames, 0, 0, 0, null, null, null, false, false);
+                SettingsProvider settingsProvider = new SettingsProvider(provider, SettingsLevel.Admin, this._settingsNames, 0, 0, 0, null, null, null, false, false);
                 await settingsProvider.InitializeAsync();
                 DispatcherHelper.InvokeUi(() =>
                 {
@@ -1050,7 +1052,7 @@ namespace cyroRel.Forms.Controls.Admin
                     TabEmailTemplateVisible = true;
                     TabTemplatesVisible = true;
                     // Tenant id 0 is the global level. Selecting it switches SettingsProvider to
-                    // SettingsLevel.Global and hides the reset of menu order.
+                    // SettingsLevel.Admin and hides the reset of menu order.
                     this._availableTenants.Add(new TenantVisual(0, "Admin"));
                     this.SettingsProvider = settingsProvider;
                 }

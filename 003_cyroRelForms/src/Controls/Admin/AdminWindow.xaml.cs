@@ -95,7 +95,7 @@ namespace cyroRel.Forms.Controls.Admin
 		/// </summary>
 		private void cbAddVerb_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			if (sender is ComboBox comboBox)
+			if (sender is System.Windows.Controls.ComboBox comboBox)
 				comboBox.SelectedValue = null;
 		}
 	}

@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 
+using Nornenia.Unify.CommonItemURI;
 namespace cyroRel.Forms.Controls.AdminFolderWindow
 {
     /// <summary>

@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Input;
 using cyroRel.Forms.Controls.Admin;
 using cyroRel.API.Service;
+using AsyncHelpers = cyroRel.Utils.AsyncHelpers;
 
 namespace cyroRel.Forms.Controls.AdminUserTab
 {
@@ -326,7 +327,7 @@ namespace cyroRel.Forms.Controls.AdminUserTab
 
         public void Button_AddUser_Execute()
         {
-            var userSearchWindow = new SelectUserOrGroupWindow(_hierarchyProvider, SearchUserType.Users);
+            var userSearchWindow = new SelectUserOrGroupWindow(_hierarchyProvider, SearchUserType.User);
             userSearchWindow.Owner = _window;
             var result = userSearchWindow.ShowDialog();
             if (result == true)

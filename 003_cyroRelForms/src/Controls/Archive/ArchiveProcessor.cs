@@ -202,7 +202,7 @@ public class ArchiveProcessor : IArchiveProcessor
             }
 
             using SemaphoreSlim signalStartDocumentCreate = new(0, 1);
-            if (!DispatcherHelper.InvokeUi(() => MainViewModel.ExecuteNewDocumentAsync(new DataObjectEx(Nornenia.Unify.Common.DDE.DataObjectEx.CreateItemList(localFile).ToArray()), targetElement, signalStartDocumentCreate, resultClassification => AfterFileWasArchived(resultClassification, currentFile, targetElement, signalStartDocumentCreate), _backend.PostDelete, archiveTarget.TargetAttributes, _backend.Window)))
+            if (!DispatcherHelper.InvokeUi(() => MainViewModel.ExecuteNewDocumentAsync(new DataObjectEx(Nornenia.Unify.Common.DDE.DataObjectEx.CreateItemList(localFile).ToArray(), false), targetElement, signalStartDocumentCreate, resultClassification => AfterFileWasArchived(resultClassification, currentFile, targetElement, signalStartDocumentCreate), _backend.PostDelete, archiveTarget.TargetAttributes, _backend.Window)))
             {
                 // The dialog did not start, so the file is unchecked and left disabled rather than
                 // waited on.

@@ -78,7 +78,7 @@ namespace cyroRel.Forms.Controls.Archive
         private readonly Lazy<IDuplicateDocumentsLocator> _ddLocator = new Lazy<IDuplicateDocumentsLocator>(() =>
             new DuplicateDocumentsLocator(null));
 
-        private readonly Lazy<SettingsProvider> _settingsProvider = new Lazy<SettingsProvider>(() => new SettingsProvider(Services.HierarchyProviderService.Instance.HierarchyProvider, SettingsLevel.Server, SettingsName.DuplicateDocumentsSearchPaths));
+        private readonly Lazy<SettingsProvider> _settingsProvider = new Lazy<SettingsProvider>(() => new SettingsProvider(Services.HierarchyProviderService.Instance.HierarchyProvider, SettingsLevel.Server, new[] { SettingsName.DuplicateDocumentsSearchPaths }));
 
         private string _currentDocument;
 

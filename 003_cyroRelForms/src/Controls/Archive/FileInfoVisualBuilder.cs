@@ -11,6 +11,7 @@ using Microsoft.Office.Interop.Outlook;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.DDE;
 using Nornenia.Unify.Common.TempFileManagers;
+using cyroRel.Utils;
 using static Nornenia.Match.OutlookStorage;
 
 namespace cyroRel.Forms.Controls.Archive

@@ -13,6 +13,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Documents;
+using cyroRel.Utils;
 using IconPaths = cyroRel.API.IconPaths;
 
 namespace cyroRel.Forms.Controls.Breadcrumb
@@ -259,7 +260,7 @@ using Resources = cyroRel.Resources;
             IsLast = isLast;
             ItemUri = itemURI;
             IsEnabled = isEnabled;
-            IsDeleted = isDeleted.IsAny(BreadcrumbDataDeletedValues.DIRECTLY_DELETED, BreadcrumbDataDeletedValues.DeletedFromRecycler);
+            IsDeleted = Nornenia.Unify.Common.EnumExtensions.IsAny(isDeleted, BreadcrumbDataDeletedValues.DIRECTLY_DELETED, BreadcrumbDataDeletedValues.DeletedFromRecycler);
             IsRecycler = isDeleted == BreadcrumbDataDeletedValues.DeletedFromRecycler;
             IsVisible = true;
             ForceToolTip = toolTip; // This will never update

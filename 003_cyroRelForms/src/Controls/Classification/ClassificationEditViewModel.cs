@@ -436,7 +436,7 @@ using Resources = cyroRel.Resources;
 				
 		internal void StartDefaultElement(string noAccessMessage)
 		{
-			ClassificationElementViewModel = new ClassificationDefaultElementViewModel(noAccessMessage);
+			ClassificationElementViewModel = new ClassificationDefaultElementViewModel(noAccessMessage, null);
 		}
 
 

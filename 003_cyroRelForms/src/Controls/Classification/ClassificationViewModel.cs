@@ -216,7 +216,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
                 // visible, non-system, non-null fields are taken, and the name is left out so each
                 // file keeps its own.
                 List<KeyValuePair<string, object>> currentDocumentAttributeValues = new List<KeyValuePair<string, object>>();
-                foreach (DocumentFieldViewSettings fvs in _elementFormat.DocumentFieldViewSettings.Where(x => x.Visibility.HasAnyFlag() && !x.SystemField && x.Field != DocumentField.DocWebDavName))
+                foreach (DocumentFieldViewSettings fvs in _elementFormat.DocumentFieldViewSettings.Where(x => Nornenia.Unify.Common.EnumExtensions.HasAnyFlag(x.Visibility) && !x.SystemField && x.Field != DocumentField.DocWebDavName))
                 {
                     var value = CurrentDocument[fvs.Field];
                     if (value == null) continue;
@@ -427,7 +427,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
             if (ApplyToAll)
             {
                 List<KeyValuePair<string, object>> currentDocumentAttributeValues = new List<KeyValuePair<string, object>>();
-                foreach (DocumentFieldViewSettings fvs in _elementFormat.DocumentFieldViewSettings.Where(x => x.Visibility.HasAnyFlag() && !x.SystemField && x.Field != DocumentField.DocWebDavName))
+                foreach (DocumentFieldViewSettings fvs in _elementFormat.DocumentFieldViewSettings.Where(x => Nornenia.Unify.Common.EnumExtensions.HasAnyFlag(x.Visibility) && !x.SystemField && x.Field != DocumentField.DocWebDavName))
                 {
                     var value = CurrentDocument[fvs.Field];
                     if (value == null) continue;
@@ -485,7 +485,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
             if (ApplyToAll)
             {
                 List<KeyValuePair<string, object>> currentDocumentAttributeValues = new List<KeyValuePair<string, object>>();
-                foreach (DocumentFieldViewSettings fvs in _elementFormat.DocumentFieldViewSettings.Where(x => x.Visibility.HasAnyFlag() && !x.SystemField && x.Field != DocumentField.DocWebDavName))
+                foreach (DocumentFieldViewSettings fvs in _elementFormat.DocumentFieldViewSettings.Where(x => Nornenia.Unify.Common.EnumExtensions.HasAnyFlag(x.Visibility) && !x.SystemField && x.Field != DocumentField.DocWebDavName))
                 {
                     var value = CurrentDocument[fvs.Field];
                     if (value == null) continue;
@@ -1094,12 +1094,12 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
 
     private void ShowFailureUI(string message, string caption = null)
     {
-        CommonService.MessageBoxHelper.ShowFailureUI(message: message, caption: caption, ownerWindow: Window);
+        CommonService.MessageBoxHelper.ShowFailureUI(message: message, caption: caption, owner: Window);
     }
 
     private void LogAndShowPluginFailureUI(IClassification plugin, Exception error, string scope)
     {
-        CommonService.MessageBoxHelper.ShowFailureUI($"{plugin}: {error?.Message ?? "<null>"}", ownerWindow: Window);
+        CommonService.MessageBoxHelper.ShowFailureUI($"{plugin}: {error?.Message ?? "<null>"}", owner: Window);
         _log.Error(error, "In {Scope:l} initializing plugin {Plugin}", scope, plugin);
     }
 

@@ -12,6 +12,8 @@ using System.Linq;
 using System.Linq.Expressions;
 using Nornenia.Unify.Common;
 
+using cyroRel.Utils;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 namespace cyroRel.Forms.Controls.Classification
 {
     /// <summary>

@@ -215,7 +215,7 @@ namespace cyroRel.Forms.Controls.Classification
 		private void LogAndShowFailure(Window parent, Exception ex, string pluginName, ItemOperation operation, [CallerMemberName] string callerMember = "")
 		{
 			// The dialog task is discarded, so logging does not wait for the user to close it.
-			_ = CommonService.MessageBoxHelper.ShowFailureUI(pluginName + ": " + ex.Message, null, parent);
+			CommonService.MessageBoxHelper.ShowFailureUI(pluginName + ": " + ex.Message, null, parent);
 			_log.Error(ex, "While {CallerMember:l}({Operation}): {PluginName}", callerMember, operation, pluginName);
 		}
 	}

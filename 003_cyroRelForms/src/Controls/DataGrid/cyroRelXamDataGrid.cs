@@ -91,7 +91,7 @@ namespace cyroRel.Forms.Controls.DataGrid
         {
             try
             {
-                base.LoadCustomizations(customizationString, CustomizationType.None);
+                base.LoadCustomizations(customizationString, out _, CustomizationType.None);
             }
             catch (Exception ex)
             {

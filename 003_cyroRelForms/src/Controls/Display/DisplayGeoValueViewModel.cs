@@ -194,7 +194,7 @@ namespace cyroRel.Forms.Controls.Display
                     Occurance = SearchOccurance.Must,
                     Operator = _op,
                     BoostLeafNode = _sfAttribute?.BoostLeafNode,
-                    NodeType = (SearchNodeType)(_sfAttribute?.NodeType ?? (int)SearchNodeType.None)
+                    NodeType = (SearchNodeType)((int?)_sfAttribute?.NodeType ?? (int)SearchNodeType.None)
                 }
             };
             return sps;

@@ -112,7 +112,7 @@ namespace cyroRel.Forms.Controls.Display
                     Occurance = SearchOccurance.Must,
                     Operator = Op,
                     BoostLeafNode = SfAttribute?.BoostLeafNode,
-                    NodeType = (SearchNodeType)(SfAttribute?.NodeType ?? (int)SearchNodeType.None)
+                    NodeType = (SearchNodeType)((int?)SfAttribute?.NodeType ?? (int)SearchNodeType.None)
                 }
             };
             return sps;

@@ -135,7 +135,7 @@ namespace cyroRel.Forms.Controls.Display
                     Occurance = SearchOccurance.Must,
                     Operator = _op,
                     BoostLeafNode = _sfAttribute?.BoostLeafNode,
-                    NodeType = _sfAttribute?.NodeType ?? SearchNodeType.TERM
+                    NodeType = (SearchNodeType?)(int?)_sfAttribute?.NodeType ?? SearchNodeType.TERM
 
                 }
             };

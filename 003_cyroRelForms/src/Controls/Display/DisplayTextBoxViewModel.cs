@@ -104,7 +104,7 @@ namespace cyroRel.Forms.Controls.Display {
                     SearchOperator.Keyword : Op
                 : Op;
 
-            var nodeType = SfAttribute?.NodeType ?? SearchNodeType.TERM;
+            var nodeType = (SearchNodeType?)(int?)SfAttribute?.NodeType ?? SearchNodeType.TERM;
             // Wildcards are added before Lookup, so Lookup gets the wildcarded text, e.g. "abc"
             // with Contains becomes "*abc*".
             object valueForField = GetWildcardString(currentText);

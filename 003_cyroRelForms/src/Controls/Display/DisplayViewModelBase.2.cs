@@ -127,7 +127,7 @@ public class DisplayViewModelBase : ViewModelBase, IDisplayViewModel
     public CancellationTokenSource OnPropertyChanged(Expression<Func<object>> expr, Action<object> callback)
     {
         _log.Information("OnPropertyChanged called");
-        _log.Debug("Expression {Expression}", expr.GetName());
+        _log.Debug("Expression {Expression}", expr.GetLastName());
 
         CancellationTokenSource cts = null;
 

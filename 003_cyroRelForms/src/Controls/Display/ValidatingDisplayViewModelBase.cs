@@ -19,6 +19,12 @@ namespace cyroRel.Forms.Controls.Display
             this.ValidatingFieldName = validatingFieldName;
         }
 
+        /// <summary>The display of one search form attribute: required as the attribute says, messages name its caption.</summary>
+        protected ValidatingDisplayViewModelBase(SearchFormAttribute attribute)
+            : this(attribute?.RequiredField ?? false, attribute?.Caption)
+        {
+        }
+
         bool RequiredField { get; }
         protected string ValidatingFieldName { get; }
 

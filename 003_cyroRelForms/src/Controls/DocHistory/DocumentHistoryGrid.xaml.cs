@@ -7,6 +7,7 @@ using Nornenia.Unify.Common;
 using System;
 using System.Linq;
 
+using cyroRel.Utils;
 namespace cyroRel.Forms.Controls.DocHistory
 {
     /// <summary>

@@ -38,7 +38,7 @@ namespace cyroRel.Forms.Controls.DocHistory
         internal ElementFormat _format;
         private static readonly SettingsProvider _settingsProvider =
             new(HierarchyProviderService.Instance.HierarchyProvider, SettingsLevel.User,
-                SettingsName.External_Comparer_Path, SettingsName.External_Comparer_Arguments);
+                new[] { SettingsName.External_Comparer_Path, SettingsName.External_Comparer_Arguments });
 
         public Action CloseWindow { get; set; }
 
@@ -164,25 +164,25 @@ namespace cyroRel.Forms.Controls.DocHistory
 
 		public ICommandAction GetSaveAsCommand()
         {
-			var (command, _) = GetCommand(nameof(DocumentSaveAsCommandAction));
+			var (command, _) = GetCommand("DocumentSaveAsCommandAction");
 			return command;
 		}
 
 		public ICommandAction GetOpenCommand(List<HierarchyDocumentVisual> hierarchyDocumentVisuals = null)
         {
-			var (command, _) = GetCommand(nameof(DocumentOpenCommandAction), hierarchyDocumentVisuals);
+			var (command, _) = GetCommand("DocumentOpenCommandAction", hierarchyDocumentVisuals);
 			return command;
 		}
 
 		public ICommandAction GetActivateCommand(List<HierarchyDocumentVisual> hierarchyDocumentVisuals = null)
         {
-			var (command, _) = GetCommand(nameof(DocumentActivateCommandAction), hierarchyDocumentVisuals);
+			var (command, _) = GetCommand("DocumentActivateCommandAction", hierarchyDocumentVisuals);
 			return command;
 		}
 		
 		public ICommandAction GetDeleteVersionsCommand(List<HierarchyDocumentVisual> hierarchyDocumentVisuals = null)
 		{
-			var (command, stateContext) = GetCommand(nameof(DocumentDeleteVersionsCommandAction), hierarchyDocumentVisuals);
+			var (command, stateContext) = GetCommand("DocumentDeleteVersionsCommandAction", hierarchyDocumentVisuals);
 			if (command == null)
 			{
 				return null;
@@ -515,7 +515,7 @@ namespace cyroRel.Forms.Controls.DocHistory
             {
                 HierarchyDocumentHistoryVisual hierarchyDocumentHistoryVisual = new(document, _format);
                 // Each row gets its own preview command that opens a separate window.
-                hierarchyDocumentHistoryVisual.OpenFastViewer = new(OpenFastViewer);
+                hierarchyDocumentHistoryVisual.OpenFastViewer = new Prism.Commands.DelegateCommand<object>(OpenFastViewer);
                 documents.Add(hierarchyDocumentHistoryVisual);
             }
             Documents = documents;

@@ -18,6 +18,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Infragistics.Windows.Internal;
 
 namespace cyroRel.Forms.Controls.DocList;
 

@@ -9,6 +9,7 @@ using cyroRel.Forms.ViewModel;
 using cyroRel.API;
 using cyroRel.Forms.Controls.DocList;
 
+using cyroRel.Utils;
 namespace cyroRel.Forms.Controls.DocPreview
 {
 	public class DocPreviewCache

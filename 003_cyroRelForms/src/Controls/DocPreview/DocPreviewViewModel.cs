@@ -13,6 +13,9 @@ using System.Windows.Threading;
 using cyroRel.Forms.Services;
 using cyroRel.API;
 using System.Windows;
+using cyroRel.Utils;
+using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
+using AsyncHelpers = cyroRel.Utils.AsyncHelpers;
 
 namespace cyroRel.Forms.Controls.DocPreview
 {

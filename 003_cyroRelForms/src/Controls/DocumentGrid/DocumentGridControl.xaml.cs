@@ -220,14 +220,14 @@ namespace cyroRel.Forms.Controls.DocumentGrid
                 switch (dfvs.Format)
                 {
                     case CustomFormats.Text:
-                    case CustomFormats.Number1Format:
-                    case CustomFormats.Number2Format:
-                    case CustomFormats.Number3Format:
-                    case CustomFormats.Number4Format:
-                    case CustomFormats.Number5Format:
-                    case CustomFormats.Number6Format:
-                    case CustomFormats.Number7Format:
-                    case CustomFormats.Number8Format:
+                    case CustomFormats.Number_IntegerNumber:
+                    case CustomFormats.Number_DecimalNumberOneDecimal:
+                    case CustomFormats.Number_DecimalNumberTwoDecimal:
+                    case CustomFormats.Number_CurrencyEuroTwoDecimal:
+                    case CustomFormats.Number_CurrencyDollarTwoDecimal:
+                    case CustomFormats.Number_DecimalNumberThreeDecimal:
+                    case CustomFormats.Number_CurrencyEuroThreeDecimal:
+                    case CustomFormats.Number_CurrencyDollarThreeDecimal:
                         item3.Settings.FilterOperatorDefaultValue = ComparisonOperator.Contains;
                         break;
                     default:
@@ -265,7 +265,7 @@ namespace cyroRel.Forms.Controls.DocumentGrid
             f.Fields.Add(item2);
             #endregion
 
-            foreach (var mailFieldViewSettings in payload.MailFieldViewSettings.Where(x => x.Visible))
+            foreach (var mailFieldViewSettings in payload.MailFieldViewSettings.Where(x => x.IsVisible()))
             {
                 // The field type chooses the cell data type and style; unknown types fall back to
                 // string with no style.
@@ -276,17 +276,17 @@ namespace cyroRel.Forms.Controls.DocumentGrid
                 string style = "";
                 switch (typeEnum)
                 {
-                    case TypeEnum.letter:
+                    case TypeEnum.String:
                         type = typeof(string);
                         break;
-                    case TypeEnum.date:
+                    case TypeEnum.Date:
                         type = typeof(DateTime);
                         style = "DateTimeGridStyle";
                         break;
-                    case TypeEnum.number:
+                    case TypeEnum.Number:
                         type = typeof(int);
                         break;
-                    case TypeEnum.none:
+                    case TypeEnum.None:
                     default:
                         break;
                 }
@@ -308,7 +308,7 @@ namespace cyroRel.Forms.Controls.DocumentGrid
             f.SortedFields.Clear();
             // Mail always sorts by received time, newest first; the name must match the
             // upper-cased field name used for the column.
-            var sortdescription = new FieldSortDescription { Direction = System.ComponentModel.ListSortDirection.Descending, FieldName = MailField.receivedTime.ToString().ToUpper() };
+            var sortdescription = new FieldSortDescription { Direction = System.ComponentModel.ListSortDirection.Descending, FieldName = MailField.ReceivedDate.ToString().ToUpper() };
             f.SortedFields.Add(sortdescription);
             _log.Debug("modfieldsNORNENIA: fields added"); 
         }
@@ -492,236 +492,236 @@ namespace cyroRel.Forms.Controls.DocumentGrid
 
             switch (setting.Field)
             {
-                case DocumentField.sourcePath:
-                    fieldName = DocumentField.sourcePath.ToString();
+                case DocumentField.SourcePath:
+                    fieldName = DocumentField.SourcePath.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.sourcePathTags:
-                    fieldName = DocumentField.sourcePathTags.ToString();
+                case DocumentField.SourcePathTags:
+                    fieldName = DocumentField.SourcePathTags.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.systemCreationDate:
-                    fieldName = DocumentField.systemCreationDate.ToString();
+                case DocumentField.SystemCreationDate:
+                    fieldName = DocumentField.SystemCreationDate.ToString();
                     fieldType = typeof(DateTime);
                     style = "CreationDateGridStyle";
                     break;
-                case DocumentField.systemModifiedDate:
-                    fieldName = DocumentField.systemModifiedDate.ToString();
+                case DocumentField.SystemModifiedDate:
+                    fieldName = DocumentField.SystemModifiedDate.ToString();
                     fieldType = typeof(DateTime);
                     style = "ModifiedDateGridStyle";
                     break;
-                case DocumentField.docTitle:
-                    fieldName = DocumentField.docTitle.ToString();
+                case DocumentField.DocTitle:
+                    fieldName = DocumentField.DocTitle.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.fileSize:
-                    fieldName = DocumentField.fileSize.ToString();
+                case DocumentField.FileSize:
+                    fieldName = DocumentField.FileSize.ToString();
                     fieldType = typeof(Int64);
                     style = "FileSizeGridStyle";
                     break;
-                case DocumentField.sourceAccount:
-                    fieldName = DocumentField.sourceAccount.ToString();
+                case DocumentField.SourceAccount:
+                    fieldName = DocumentField.SourceAccount.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.owner:
-                    fieldName = DocumentField.owner.ToString();
+                case DocumentField.Owner:
+                    fieldName = DocumentField.Owner.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.ownerGroups:
-                    fieldName = DocumentField.ownerGroups.ToString();
+                case DocumentField.OwnerGroups:
+                    fieldName = DocumentField.OwnerGroups.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.itemStatusHash:
-                    fieldName = DocumentField.itemStatusHash.ToString();
+                case DocumentField.ItemStatusHash:
+                    fieldName = DocumentField.ItemStatusHash.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.itemStatus:
-                    fieldName = DocumentField.itemStatus.ToString();
+                case DocumentField.ItemStatus:
+                    fieldName = DocumentField.ItemStatus.ToString();
                     fieldType = typeof(int);
                     break;
-                case DocumentField.date1:
-                    fieldName = DocumentField.date1.ToString();
+                case DocumentField.Date1:
+                    fieldName = DocumentField.Date1.ToString();
                     fieldType = typeof(DateTime);
                     style = "Date1GridStyle";
                     break;
-                case DocumentField.date2:
-                    fieldName = DocumentField.date2.ToString();
+                case DocumentField.Date2:
+                    fieldName = DocumentField.Date2.ToString();
                     fieldType = typeof(DateTime);
                     style = "Date2GridStyle";
                     break;
-                case DocumentField.date3:
-                    fieldName = DocumentField.date3.ToString();
+                case DocumentField.Date3:
+                    fieldName = DocumentField.Date3.ToString();
                     fieldType = typeof(DateTime);
                     style = "Date3GridStyle";
                     break;
-                case DocumentField.date4:
-                    fieldName = DocumentField.date4.ToString();
+                case DocumentField.Date4:
+                    fieldName = DocumentField.Date4.ToString();
                     fieldType = typeof(DateTime);
                     style = "Date4GridStyle";
                     break;
-                case DocumentField.date5:
-                    fieldName = DocumentField.date5.ToString();
+                case DocumentField.Date5:
+                    fieldName = DocumentField.Date5.ToString();
                     fieldType = typeof(DateTime);
                     style = "Date5GridStyle";
                     break;
-                case DocumentField.date6:
-                    fieldName = DocumentField.date6.ToString();
+                case DocumentField.Date6:
+                    fieldName = DocumentField.Date6.ToString();
                     fieldType = typeof(DateTime);
                     style = "Date6GridStyle";
                     break;
-                case DocumentField.date7:
-                    fieldName = DocumentField.date7.ToString();
+                case DocumentField.Date7:
+                    fieldName = DocumentField.Date7.ToString();
                     fieldType = typeof(DateTime);
                     style = "Date7GridStyle";
                     break;
-                case DocumentField.date8:
-                    fieldName = DocumentField.date8.ToString();
+                case DocumentField.Date8:
+                    fieldName = DocumentField.Date8.ToString();
                     fieldType = typeof(DateTime);
                     style = "Date8GridStyle";
                     break;
-                case DocumentField.date9:
-                    fieldName = DocumentField.date9.ToString();
+                case DocumentField.Date9:
+                    fieldName = DocumentField.Date9.ToString();
                     fieldType = typeof(DateTime);
                     style = "Date9GridStyle";
                     break;
-                case DocumentField.date10:
-                    fieldName = DocumentField.date10.ToString();
+                case DocumentField.Date10:
+                    fieldName = DocumentField.Date10.ToString();
                     fieldType = typeof(DateTime);
                     style = "Date10GridStyle";
                     break;
-                case DocumentField.number1:
-                    fieldName = DocumentField.number1.ToString();
+                case DocumentField.Number1:
+                    fieldName = DocumentField.Number1.ToString();
                     fieldType = typeof(decimal);
                     style = "Number1GridStyle";
                     break;
-                case DocumentField.number2:
-                    fieldName = DocumentField.number2.ToString();
+                case DocumentField.Number2:
+                    fieldName = DocumentField.Number2.ToString();
                     fieldType = typeof(decimal);
                     style = "Number2GridStyle";
                     break;
-                case DocumentField.number3:
-                    fieldName = DocumentField.number3.ToString();
+                case DocumentField.Number3:
+                    fieldName = DocumentField.Number3.ToString();
                     fieldType = typeof(decimal);
                     style = "Number3GridStyle";
                     break;
-                case DocumentField.number4:
-                    fieldName = DocumentField.number4.ToString();
+                case DocumentField.Number4:
+                    fieldName = DocumentField.Number4.ToString();
                     fieldType = typeof(decimal);
                     style = "Number4GridStyle";
                     break;
-                case DocumentField.number5:
-                    fieldName = DocumentField.number5.ToString();
+                case DocumentField.Number5:
+                    fieldName = DocumentField.Number5.ToString();
                     fieldType = typeof(decimal);
                     style = "Number5GridStyle";
                     break;
-                case DocumentField.number6:
-                    fieldName = DocumentField.number6.ToString();
+                case DocumentField.Number6:
+                    fieldName = DocumentField.Number6.ToString();
                     fieldType = typeof(decimal);
                     style = "Number6GridStyle";
                     break;
-                case DocumentField.number7:
-                    fieldName = DocumentField.number7.ToString();
+                case DocumentField.Number7:
+                    fieldName = DocumentField.Number7.ToString();
                     fieldType = typeof(decimal);
                     style = "Number7GridStyle";
                     break;
-                case DocumentField.number8:
-                    fieldName = DocumentField.number8.ToString();
+                case DocumentField.Number8:
+                    fieldName = DocumentField.Number8.ToString();
                     fieldType = typeof(decimal);
                     style = "Number8GridStyle";
                     break;
-                case DocumentField.number9:
-                    fieldName = DocumentField.number9.ToString();
+                case DocumentField.Number9:
+                    fieldName = DocumentField.Number9.ToString();
                     fieldType = typeof(decimal);
                     style = "Number9GridStyle";
                     break;
-                case DocumentField.number10:
-                    fieldName = DocumentField.number10.ToString();
+                case DocumentField.Number10:
+                    fieldName = DocumentField.Number10.ToString();
                     fieldType = typeof(decimal);
                     style = "Number10GridStyle";
                     break;
-                case DocumentField.number11:
-                    fieldName = DocumentField.number11.ToString();
+                case DocumentField.Number11:
+                    fieldName = DocumentField.Number11.ToString();
                     fieldType = typeof(decimal);
                     style = "Number11GridStyle";
                     break;
-                case DocumentField.number12:
-                    fieldName = DocumentField.number12.ToString();
+                case DocumentField.Number12:
+                    fieldName = DocumentField.Number12.ToString();
                     fieldType = typeof(decimal);
                     style = "Number12GridStyle";
                     break;
-                case DocumentField.number13:
-                    fieldName = DocumentField.number13.ToString();
+                case DocumentField.Number13:
+                    fieldName = DocumentField.Number13.ToString();
                     fieldType = typeof(decimal);
                     style = "Number13GridStyle";
                     break;
-                case DocumentField.number14:
-                    fieldName = DocumentField.number14.ToString();
+                case DocumentField.Number14:
+                    fieldName = DocumentField.Number14.ToString();
                     fieldType = typeof(decimal);
                     style = "Number14GridStyle";
                     break;
-                case DocumentField.number15:
-                    fieldName = DocumentField.number15.ToString();
+                case DocumentField.Number15:
+                    fieldName = DocumentField.Number15.ToString();
                     fieldType = typeof(decimal);
                     style = "Number15GridStyle";
                     break;
-                case DocumentField.string1:
-                    fieldName = DocumentField.string1.ToString();
+                case DocumentField.Text1:
+                    fieldName = DocumentField.Text1.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.string2:
-                    fieldName = DocumentField.string2.ToString();
+                case DocumentField.Text2:
+                    fieldName = DocumentField.Text2.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.string3:
-                    fieldName = DocumentField.string3.ToString();
+                case DocumentField.Text3:
+                    fieldName = DocumentField.Text3.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.string4:
-                    fieldName = DocumentField.string4.ToString();
+                case DocumentField.Text4:
+                    fieldName = DocumentField.Text4.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.string5:
-                    fieldName = DocumentField.string5.ToString();
+                case DocumentField.Text5:
+                    fieldName = DocumentField.Text5.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.string6:
-                    fieldName = DocumentField.string6.ToString();
+                case DocumentField.Text6:
+                    fieldName = DocumentField.Text6.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.string7:
-                    fieldName = DocumentField.string7.ToString();
+                case DocumentField.Text7:
+                    fieldName = DocumentField.Text7.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.string8:
-                    fieldName = DocumentField.string8.ToString();
+                case DocumentField.Text8:
+                    fieldName = DocumentField.Text8.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.string9:
-                    fieldName = DocumentField.string9.ToString();
+                case DocumentField.Text9:
+                    fieldName = DocumentField.Text9.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.string10:
-                    fieldName = DocumentField.string10.ToString();
+                case DocumentField.Text10:
+                    fieldName = DocumentField.Text10.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.string11:
-                    fieldName = DocumentField.string11.ToString();
+                case DocumentField.Text11:
+                    fieldName = DocumentField.Text11.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.string12:
-                    fieldName = DocumentField.string12.ToString();
+                case DocumentField.Text12:
+                    fieldName = DocumentField.Text12.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.string13:
-                    fieldName = DocumentField.string13.ToString();
+                case DocumentField.Text13:
+                    fieldName = DocumentField.Text13.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.string14:
-                    fieldName = DocumentField.string14.ToString();
+                case DocumentField.Text14:
+                    fieldName = DocumentField.Text14.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.string15:
-                    fieldName = DocumentField.string15.ToString();
+                case DocumentField.Text15:
+                    fieldName = DocumentField.Text15.ToString();
                     fieldType = typeof(string);
                     break;
                 // An unmatched field gets an empty field name and object type; CreateGridField
@@ -731,7 +731,7 @@ namespace cyroRel.Forms.Controls.DocumentGrid
             }
             // A setting visible elsewhere but not flagged for the data grid still gets a column,
             // collapsed, so it stays available in the field chooser and the saved layout.
-            var visibility = setting.Visibility.HasFlag(DocumentVisibility.DataGrid) ? Visibility.Visible : Visibility.Collapsed;
+            var visibility = setting.Visibility.HasFlag(DocumentVisibility.DocumentGrid) ? Visibility.Visible : Visibility.Collapsed;
 
             return CreateGridField(fieldName, fieldType, fieldLabel, width, style, visibility);
         }

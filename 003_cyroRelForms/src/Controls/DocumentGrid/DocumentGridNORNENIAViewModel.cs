@@ -19,6 +19,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Xml.Linq;
+using Localization = cyroRel.Resources.Localization;
+using AsyncHelpers = cyroRel.Utils.AsyncHelpers;
 
 namespace cyroRel.Forms.Controls.DocumentGrid
 {
@@ -290,7 +292,7 @@ namespace cyroRel.Forms.Controls.DocumentGrid
             }
 
             var docsResult = AsyncHelpers.RunSync(() => _hierarchyProvider.Document_GetMailBoxDocumentsAsync(itemUri));
-            if (docsResult.OperationResult == HierarchyProviderOperationResult.ERROR)
+            if (docsResult.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 _log.Error(() => $"Could not get the documents for itemUri='{itemUri.ToStringEx()}'");
                 Helper.ShowMessageBoxFailure(Localization.UnhandledExceptionMessage);
@@ -604,7 +606,7 @@ namespace cyroRel.Forms.Controls.DocumentGrid
                 {
                     var downloadResult = AsyncHelpers.RunSync(() => _hierarchyProvider.Document_DownloadAndOpenAsync(mail.ItemUri, mail.WEBDAVNAME));
 
-                    if (downloadResult.OperationResult == HierarchyProviderOperationResult.ERROR)
+                    if (downloadResult.OperationResult == HierarchyProviderOperationResult.Failure)
                     {
                         Helper.ShowMessageBoxFailure($"Konnte '{mail.WEBDAVNAME}' nicht öffnen!");
                     }

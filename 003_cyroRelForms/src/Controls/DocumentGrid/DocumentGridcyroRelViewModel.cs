@@ -15,9 +15,11 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Xml.Linq;
 using System.Xml.XPath;
+using cyroRel.API;
 
 namespace cyroRel.Forms.Controls.DocumentGrid
 {
+    using Resources = cyroRel.Resources;
     public class DocumentGridcyroRelViewModel : DocumentGridBaseViewModel
     {
         #region private variables
@@ -371,7 +373,7 @@ namespace cyroRel.Forms.Controls.DocumentGrid
 
             // The recycle bin gets its own menus both for documents and for empty space; every
             // other site type shares the normal pair.
-            if (siteType == Nornenia.Unify.Common.HierarchySiteType.RecycledHierarchyItems)
+            if (siteType == Nornenia.Unify.Common.HierarchySiteType.RecycleBin)
             {
                 ContextMenuItems = _documentGridRecycleEmptySpaceCtxs;
                 DocumentContextMenuItems = _documentGridRecycleBinCtxs;
@@ -441,7 +443,7 @@ namespace cyroRel.Forms.Controls.DocumentGrid
         {
             // Without ViewEditorRead rights no preview window is opened and the user sees a
             // no-rights message instead.
-            if (this.HierarchyProvider.Security_IsAllowed(hierarchyDocumentVisual.HierarchyDocument.ItemUri, Nornenia.Security.DocumentRights.ViewEditorRead))
+            if (this.HierarchyProvider.Security_IsAllowed(hierarchyDocumentVisual.HierarchyDocument.ItemUri, Nornenia.Security.DocumentRights.ViewContents))
             {
                 DocPreviewViewModelCacheUpdateRequired?.Invoke(this, EventArgs.Empty);
 
@@ -472,7 +474,7 @@ namespace cyroRel.Forms.Controls.DocumentGrid
             }
             else
             {
-                Helper.ShowMessageBoxNoRight(Nornenia.Security.DocumentRights.ViewEditorRead);
+                Helper.ShowMessageBoxNoRight(Nornenia.Security.DocumentRights.ViewContents);
             }
         }
 
@@ -577,9 +579,9 @@ namespace cyroRel.Forms.Controls.DocumentGrid
         {
             // Drag and drop is accepted only in shared, personal and favorite sites; other site
             // types always get None.
-            if (UIStateService.Instance.SelectedHierarchySiteType == Nornenia.Unify.Common.HierarchySiteType.SharedHierarchyItems ||
-                UIStateService.Instance.SelectedHierarchySiteType == Nornenia.Unify.Common.HierarchySiteType.MyHierarchyItems ||
-                UIStateService.Instance.SelectedHierarchySiteType == Nornenia.Unify.Common.HierarchySiteType.Favoriten)
+            if (UIStateService.Instance.SelectedHierarchySiteType == Nornenia.Unify.Common.HierarchySiteType.SharedSites ||
+                UIStateService.Instance.SelectedHierarchySiteType == Nornenia.Unify.Common.HierarchySiteType.MySites ||
+                UIStateService.Instance.SelectedHierarchySiteType == Nornenia.Unify.Common.HierarchySiteType.Favorits)
             {
                 if (e == null || e.Data == null)
                     return DragDropEffects.None;
@@ -606,9 +608,9 @@ namespace cyroRel.Forms.Controls.DocumentGrid
 
         public override void Drop_Execute(DragEventArgs e)
         {
-            if (UIStateService.Instance.SelectedHierarchySiteType == Nornenia.Unify.Common.HierarchySiteType.SharedHierarchyItems ||
-                UIStateService.Instance.SelectedHierarchySiteType == Nornenia.Unify.Common.HierarchySiteType.MyHierarchyItems ||
-                UIStateService.Instance.SelectedHierarchySiteType == Nornenia.Unify.Common.HierarchySiteType.Favoriten)
+            if (UIStateService.Instance.SelectedHierarchySiteType == Nornenia.Unify.Common.HierarchySiteType.SharedSites ||
+                UIStateService.Instance.SelectedHierarchySiteType == Nornenia.Unify.Common.HierarchySiteType.MySites ||
+                UIStateService.Instance.SelectedHierarchySiteType == Nornenia.Unify.Common.HierarchySiteType.Favorits)
             {
                 if (e == null || e.Data == null)
                     return;
@@ -675,7 +677,7 @@ namespace cyroRel.Forms.Controls.DocumentGrid
 
         public override void RaiseCanExecuteContextMenus()
         {
-            if (UIStateService.Instance.SelectedHierarchySiteType == Nornenia.Unify.Common.HierarchySiteType.RecycledHierarchyItems)
+            if (UIStateService.Instance.SelectedHierarchySiteType == Nornenia.Unify.Common.HierarchySiteType.RecycleBin)
             {
                 ContextMenuManagerBase.RaiseCanExecuteChanged(DocumentGridContextMenuIdentifiers.DocumentGridRecycleBinCtx.ToLongString());
 

@@ -225,7 +225,7 @@ using Resources = cyroRel.Resources;
 
             // Expects exactly one bucket list, for the single formatId field; Single throws if
             // there are none or several.
-            return aggRes.Result.Single().Buckets.Select(a => a.Value).Select(Convert.ToInt32).ToArray();
+            return aggRes.Result.Single().Buckets.Select(a => a.Value).Select(v => Convert.ToInt32(v)).ToArray();
         }
 
         private async Task LoadElementFormats(CSVExporterScope scope, HeadersAndElementFormatManager efMapper, ProgressSplit progress, params int[] formatIds)

@@ -221,7 +221,7 @@ namespace cyroRel.Forms.Controls.ExportToPst
             // two values, which Map then reports as multiple.
             var itemType = GetItemType(item);
             var commonValues = FetchCommon(item, itemType, header);
-            var specializedValues = itemType.IsAny(ItemTypes.MailDocument, ItemTypes.MailElement)
+            var specializedValues = Nornenia.Unify.Common.EnumExtensions.IsAny(itemType, ItemTypes.MailDocument, ItemTypes.MailElement)
                 ? FetchMailValue(item, itemType, header)
                 : FetchElementFormatValue(item, itemType, header);
 

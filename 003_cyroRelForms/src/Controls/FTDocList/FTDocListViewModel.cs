@@ -140,7 +140,7 @@ namespace cyroRel.Forms.Controls.FTDocList
                     var openTask = await _hierarchyProvider.Document_OpenAsync(docTask.Result);
                     if (openTask.IsFailure)
                     {
-                        MessageBoxHelper.ShowFailure(string.Format(Localization.Failure_OpenDocument, docTask.Result.WebDavName));
+                        cyroRel.Common.WPF.CommonServices.CommonService.MessageBoxHelper.ShowFailure(string.Format(Localization.Failure_OpenDocument, docTask.Result.WebDavName));
                     }
                 }
             });

@@ -959,13 +959,13 @@ public class FieldSelectionViewModel : ViewModelBase, IDataErrorInfo, IFieldSele
             _currentLocDefault = null;
             // The default area "EF-0" supplies fallback captions. The format's own area is loaded
             // only for saved formats (Id > 0).
-            var defaultResult = AsyncHelpers.RunSync(() => _hierarchyProvider.Localization_GetAllAsync("EF-0", SelectedCulture.Name, loadAsSingleItem: true));
+            var defaultResult = AsyncHelpers.RunSync(() => _hierarchyProvider.Localization_GetAllAsync("EF-0", SelectedCulture.Name, true));
             if (defaultResult.IsSuccess)
             {
                 _currentLocDefault = defaultResult.Result;
                 if (SelectedElementFormat.Id > 0)
                 {
-                    var tryGetTransl = AsyncHelpers.RunSync(() => _hierarchyProvider.Localization_GetAllAsync("EF-" + SelectedElementFormat.Id, SelectedCulture.Name, loadAsSingleItem: true));
+                    var tryGetTransl = AsyncHelpers.RunSync(() => _hierarchyProvider.Localization_GetAllAsync("EF-" + SelectedElementFormat.Id, SelectedCulture.Name, true));
                     if (tryGetTransl.IsSuccess && tryGetTransl.IsSuccess)
                     {
                         _currentLocFormat = tryGetTransl.Result;
@@ -1037,7 +1037,7 @@ public class FieldSelectionViewModel : ViewModelBase, IDataErrorInfo, IFieldSele
             // The id is captured before the sync call so that the request and the sefId == 0
             // checks below use one value, even if SelectedElementFormat is reassigned in between.
             int sefId = SelectedElementFormat.Id;// get before going into other context if it switches or ui throws error!
-            var result = AsyncHelpers.RunSync(() => _hierarchyProvider.Localization_GetAllAsync("EF-" + sefId, SelectedCulture.Name, loadAsSingleItem: true));
+            var result = AsyncHelpers.RunSync(() => _hierarchyProvider.Localization_GetAllAsync("EF-" + sefId, SelectedCulture.Name, true));
             if (result.IsSuccess && result.IsSuccess)
             {
                 _currentLocFormat = result.Result;
@@ -1272,7 +1272,7 @@ public class FieldSelectionViewModel : ViewModelBase, IDataErrorInfo, IFieldSele
     {
         // Resetting removes this culture's translations for the format, then reloads the captions
         // from the defaults.
-        if (CommonService.MessageBoxHelper.QueryYesNoUI(_window, Localization.FieldSelection_Question_DeleteLocalization, isDeleting: true))
+        if (CommonService.MessageBoxHelper.QueryYesNoUI(_window, Localization.FieldSelection_Question_DeleteLocalization, asWarning: true))
         {
             SetLoading(true);
             Task.Run(async () =>
@@ -1306,7 +1306,7 @@ public class FieldSelectionViewModel : ViewModelBase, IDataErrorInfo, IFieldSele
             return;
         }
 
-        if (CommonService.MessageBoxHelper.QueryYesNoUI(_window, Localization.FieldSelection_Question_DeleteFormat, isDeleting: true))
+        if (CommonService.MessageBoxHelper.QueryYesNoUI(_window, Localization.FieldSelection_Question_DeleteFormat, asWarning: true))
         {
             SetLoading(true);
             Task.Run(async () =>
@@ -1890,7 +1890,7 @@ public class FieldSelectionViewModel : ViewModelBase, IDataErrorInfo, IFieldSele
     public void Button_Delete_Plugin_Execute()
     {
         string name = SelectedPlugin.PluginName;
-        if (CommonService.MessageBoxHelper.QueryYesNoUI(_window, string.Format(Localization.FieldSelection_Question_DeletePlugin, name), isDeleting: false))
+        if (CommonService.MessageBoxHelper.QueryYesNoUI(_window, string.Format(Localization.FieldSelection_Question_DeletePlugin, name), asWarning: false))
         {
             if (PluginsCollection.Remove(SelectedPlugin))
             {

@@ -45,7 +45,7 @@ using Helper = cyroRel.Forms.Helper;
 
             if (!String.IsNullOrEmpty(resultItem.FileExtension)) {
                 Thumbnail = IconReader.GetIconFromExtension(resultItem.FileExtension);
-                ThumbnailSmall = IconReader.GetIconFromExtension(resultItem.FileExtension, IconCreator.IconSize.Small);
+                ThumbnailSmall = IconReader.GetIconFromExtension(resultItem.FileExtension, cyroRel.Common.IconCreator.IconSize.Small);
             } else {
                 // Pack-URI images are built on the UI thread through the dispatcher; this blocks
                 // until that thread runs it.

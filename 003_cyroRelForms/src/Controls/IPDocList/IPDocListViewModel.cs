@@ -388,7 +388,7 @@ namespace cyroRel.Forms.Controls.IPDocList
         private void CheckVirtualization(string itemUri)
         {
             // damit wird der VirtualizeUI Wert gecached bevor die daten geladen werden, daher vor der neuen layout erstellung         
-            if (_loadedHierarchyId > 0 && IsValidItemUri(_currentItemUri) && this.UserSettingsProvider.Convert<bool>(SettingsName.VirtualizeUI))
+            if (_loadedHierarchyId > 0 && IsValidItemUri(_currentItemUri) && this.UserSettingsProvider.Convert<bool>(SettingsName.VirtualizeUI, false))
             {
                 // workaround to not save layout after every preset change:
                 string layout = DocListControl.GetCustomizations();
@@ -499,24 +499,24 @@ namespace cyroRel.Forms.Controls.IPDocList
                     _loadedSiteId = newSiteTypeId;
                     _loadedItemUri = itemUri;
 
-                    HierarchyProviderResult<string> settingResult = AsyncHelpers.RunSync(() => _hierarchyProvider.Setting_GetValueAsync(SettingsName.Virtualization, _loadedHierarchyId, _loadedSiteId, _loadedFormatId));
+                    HierarchyProviderResult<string> settingResult = AsyncHelpers.RunSync(() => _hierarchyProvider.Setting_GetValueAsync(SettingsName.Virtualization, _loadedHierarchyId, _loadedSiteId, _loadedFormatId, null));
                     if (settingResult.IsSuccess && settingResult.Result != null)
                     {
                         try
                         {
                             // Convert.ToBoolean accepts only "True" or "False" in any case; other
                             // text throws, and the catch then turns virtualization off.
-                            this.Helper.CurrentDispatcher.Invoke(() => this.IsVirtualizationEnabled = Convert.ToBoolean(settingResult.Result));
+                            Helper.CurrentDispatcher.Invoke(() => this.IsVirtualizationEnabled = Convert.ToBoolean(settingResult.Result));
                         }
                         catch (Exception e)
                         {
                             _log.Error(e, "Failed to convert settingResult.Result={Result} to boolean", settingResult.Result);
-                            this.Helper.CurrentDispatcher.Invoke(() => this.IsVirtualizationEnabled = false);
+                            Helper.CurrentDispatcher.Invoke(() => this.IsVirtualizationEnabled = false);
                         }
                     }
                     else
                     {
-                        this.Helper.CurrentDispatcher.Invoke(() => this.IsVirtualizationEnabled = false);
+                        Helper.CurrentDispatcher.Invoke(() => this.IsVirtualizationEnabled = false);
                         // A missing setting turns virtualization off and also shows the generic
                         // failure message.
                         CommonService.MessageBoxHelper.ShowFailure(Localization.UnhandledExceptionMessage);
@@ -659,7 +659,7 @@ namespace cyroRel.Forms.Controls.IPDocList
         {
             // Throttled through _throttleAction, so quick repeated calls end up in ActionFired and
             // then in OpenDocument2.
-            _ = _throttleAction.Trigger((nameof(OpenDocument), itemUri));
+            _throttleAction.Trigger((nameof(OpenDocument), itemUri));
         }
 
         /// <summary>
@@ -745,7 +745,7 @@ namespace cyroRel.Forms.Controls.IPDocList
             };
 
             // Both Move and Copy are offered; the drop target chooses one.
-            dataObject.DoDragDrop(DragDropEffects.Move | DragDropEffects.Copy);
+            dataObject.DoDragDrop(DragDropEffects.Move | DragDropEffects.Copy, true);
         }
         #endregion
 
@@ -984,7 +984,7 @@ namespace cyroRel.Forms.Controls.IPDocList
                     }
                     else
                     {
-                        MainViewModel.SharedRibbon.SetEnabledSystem(RibbonButtonType.DocumentGrouping);
+                        MainViewModel.SharedRibbon.SetEnabledSystem(RibbonButtonType.DocumentGrouping, true);
                     }
                 }
             }

@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
+using Localization = cyroRel.Resources.Localization;
 using IItemValidationUtils = cyroRel.Common.IItemValidationUtils;
 
 namespace cyroRel.Forms.Controls.Import;
@@ -125,7 +126,7 @@ public class ImportViewModel_Processor : IImportViewModel_Processor, IImportView
                 // No check-out explanation was found, so only the generic failure message is
                 // shown.
                 if (string.IsNullOrEmpty(checkOutError)) {
-                    CommonService.MessageBoxHelper.ShowFailureUI("cyroRel.Error - see log for details!", window: Window);
+                    CommonService.MessageBoxHelper.ShowFailureUI("cyroRel.Error - see log for details!", owner: Window);
                 } else {
                     ItemURI failedUri = new(sourceDocumentItemUri);
                     // The check-out text is wrapped into a transfer result with a single reason so
@@ -208,7 +209,7 @@ public class ImportViewModel_Processor : IImportViewModel_Processor, IImportView
             // generic failure message.
             if (result.IsFailure)
             {
-                CommonService.MessageBoxHelper.ShowFailureUI("cyroRel.Error - see log for details!", window: Window);
+                CommonService.MessageBoxHelper.ShowFailureUI("cyroRel.Error - see log for details!", owner: Window);
                 return null;
             }
 
@@ -279,7 +280,7 @@ public class ImportViewModel_Processor : IImportViewModel_Processor, IImportView
 
             if (result.IsFailure)
             {
-                CommonService.MessageBoxHelper.ShowFailureUI("cyroRel.Error - see log for details!", window: Window);
+                CommonService.MessageBoxHelper.ShowFailureUI("cyroRel.Error - see log for details!", owner: Window);
                 return null;
             }
 

@@ -25,6 +25,7 @@ using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
 using Prism.Mvvm;
 using Serilog;
+using cyroRel.API.Events;
 using CommonServices = cyroRel.Common.WPF.CommonServices;
 using PrincipalSearchOptions = cyroRel.API.Service.PrincipalSearchOptions;
 using UserType = cyroRel.API.Service.UserType;
@@ -64,7 +65,7 @@ namespace cyroRel.Forms.Controls.ReminderAdd
         /// </summary>
         /// <param name="reminder"></param>
         [Obsolete("Better use AddReminderViewModel(reminder.ItemUriTyped) and await Initialize(reminder)")]
-        public AddReminderViewModel(Reminder reminder) : this(reminder.ItemURI, null)
+        public AddReminderViewModel(Reminder reminder) : this(new ItemURI(reminder.ItemURI), null)
         {
             // Blocks the calling thread until Initialize completes.
             AsyncHelpers.RunSync(() => Initialize(reminder));
@@ -525,7 +526,7 @@ namespace cyroRel.Forms.Controls.ReminderAdd
                 if (reminderVM.IsDBEntry)
                 {
                     // delete from db
-                    itemUris.Add(reminderVM.GetReminder().ItemURI);
+                    itemUris.Add(new ItemURI(reminderVM.GetReminder().ItemURI));
                     var task = _hierarchyProvider.Reminder_DeleteAsync(reminderVM.GetReminder());
                     task.ContinueWith(resTask => _log.Debug("delete task #{TaskId} finished", resTask.Id));
                     _log.Debug("Adding delete task #{TaskId}", task.Id);
@@ -542,7 +543,7 @@ namespace cyroRel.Forms.Controls.ReminderAdd
             {
                 if (!reminder.IsDBEntry || reminder.IsDirty)
                 {
-                    itemUris.Add(reminder.GetReminder().ItemURI);
+                    itemUris.Add(new ItemURI(reminder.GetReminder().ItemURI));
 
                     // calendar and mail notifications currently can not be updated
 
@@ -684,7 +685,7 @@ namespace cyroRel.Forms.Controls.ReminderAdd
         async Task CreateTaskCalendarNotification(ReminderItemViewModel reminder)
         {
             var reminderObj = reminder.GetReminder();
-            var hasEid = reminderObj.ItemURI.HasEid;
+            var hasEid = new ItemURI(reminderObj.ItemURI).HasEid;
             var currentUser = _hierarchyProvider.GetCurrentUserDetailsSync();
             var getClientSettingsResult = await _hierarchyProvider.Setting_GetClientSettingsAsync();
             if (getClientSettingsResult.IsFailure || getClientSettingsResult.Result == null)

@@ -45,7 +45,7 @@ using Resources = cyroRel.Resources;
 	/// Ähnliches ViewModel:
 	/// ExportViewModel
 	/// </remarks>
-	public class ReminderItemViewModel : ReminderItemViewModelBase, System.ComponentModel.IDataErrorInfo {
+	public partial class ReminderItemViewModel : ReminderItemViewModelBase, System.ComponentModel.IDataErrorInfo {
 		private static readonly Serilog.ILogger _log = Serilog.Log.ForContext<ReminderItemViewModel>();
 
 		private AddReminderViewModel _viewModel;
@@ -249,8 +249,8 @@ using Resources = cyroRel.Resources;
 		}
 
 		public Guid? NotificationMessageID {
-			get { return this.Reminder.NotificationMessageID; }
-			set { this.Reminder.NotificationMessageID = value; }
+			get { return Guid.TryParse(this.Reminder.NotificationMessageID, out var id) ? id : null; }
+			set { this.Reminder.NotificationMessageID = value?.ToString(); }
 		}
 
 		public int? ReminderID {

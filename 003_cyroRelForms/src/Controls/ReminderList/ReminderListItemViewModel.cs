@@ -37,7 +37,7 @@ using Resources = cyroRel.Resources;
             get
             {
                 // Throws InvalidOperationException if ActiveForCurrentUser is null.
-                return _reminder.ActiveForCurrentUser.Value;
+                return _reminder.ActiveForCurrentUser;
             }
             set
             {
@@ -121,11 +121,11 @@ using Resources = cyroRel.Resources;
         {
             get
             {
-                return _reminder.NotificationMessageID;
+                return Guid.TryParse(_reminder.NotificationMessageID, out var id) ? id : null;
             }
             set
             {
-                _reminder.NotificationMessageID = value;
+                _reminder.NotificationMessageID = value?.ToString();
             }
         }
 

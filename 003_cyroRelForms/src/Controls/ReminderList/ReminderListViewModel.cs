@@ -239,7 +239,7 @@ using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
         {
             if (_selectedReminder != null)
             {
-                EventAggregatorService.Instance.EventAggregator.GetEvent<OpenItemURIsRequestedEvent>().PublishOne(_selectedReminder.GetReminderDTO().ItemURI);
+                EventAggregatorService.Instance.EventAggregator.GetEvent<OpenItemURIsRequestedEvent>().PublishOne(new ItemURI(_selectedReminder.GetReminderDTO().ItemURI));
             }
         }
         

@@ -822,7 +822,7 @@ using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
         {
             if (_selectedSearchScope == SearchScope.All)
             {
-                var taskResult = AsyncHelpers.RunSync(() => _hierarchyProvider.Setting_GetValueAsync(SettingsName.SearchViewFields, itemUri: null));
+                var taskResult = AsyncHelpers.RunSync(() => _hierarchyProvider.Setting_GetValueAsync(SettingsName.SearchViewFields, 0, 0, 0, itemUri: null));
 
                 if (taskResult.IsFailure || string.IsNullOrEmpty(taskResult.Result))
                 {
@@ -853,7 +853,7 @@ using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
                 return;
             }
 
-            var taskResult2 = AsyncHelpers.RunSync(() => _hierarchyProvider.Setting_GetValueAsync(SettingsName.SearchViewFields, itemUri: _currentItemUri));
+            var taskResult2 = AsyncHelpers.RunSync(() => _hierarchyProvider.Setting_GetValueAsync(SettingsName.SearchViewFields, 0, 0, 0, itemUri: _currentItemUri));
             if (taskResult2.IsFailure || string.IsNullOrEmpty(taskResult2.Result))
             {
                 _eventAggregator.GetEvent<SearchSortingListChanged>().Publish(null);
@@ -1114,7 +1114,7 @@ using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
             {
                 FavoriteSearchAddWindow favWindow = new(BuildSearchQuery());
 
-                cyroRel.Forms.Helpers.Helper.SetWindowOwner(favWindow);
+                cyroRel.Forms.Helper.SetWindowOwner(favWindow);
 
                 if (favWindow.ShowDialog().GetValueOrDefault())
                 {

@@ -324,7 +324,7 @@ using Resources = cyroRel.Resources;
             }
             else
             {
-                var resultSitesFolder = await _hierarchyProvider.Setting_GetValueAsync(SettingsName.SortingFields, itemURI: Filter.ShortItemURI);
+                var resultSitesFolder = await _hierarchyProvider.Setting_GetValueAsync(SettingsName.SortingFields, 0, 0, 0, itemUri: Filter.ShortItemURI);
                 if (resultSitesFolder.IsSuccess && !string.IsNullOrEmpty(resultSitesFolder.Result))
                 {
                     SitesFolderSortingFields = [string.Empty, .. resultSitesFolder.Result.ExtractFromCommaSeparated()];
@@ -658,7 +658,7 @@ using Resources = cyroRel.Resources;
         {
             get
             {
-                return Enum.GetValues(typeof(RelativeDate)).Cast<RelativeDate>().ToDictionary(t => t.ValueFromRelativeDate(), t => t);
+                return Enum.GetValues(typeof(RelativeDate)).Cast<RelativeDate>().ToDictionary(t => Localizations.ValueFromRelativeDate(t), t => t);
             }
         }
 
@@ -673,7 +673,7 @@ using Resources = cyroRel.Resources;
         {
             get
             {
-                return Enum.GetValues(typeof(RelativeDate)).Cast<RelativeDate>().ToDictionary(t => t.ValueFromRelativeDate(), t => t);
+                return Enum.GetValues(typeof(RelativeDate)).Cast<RelativeDate>().ToDictionary(t => Localizations.ValueFromRelativeDate(t), t => t);
             }
         }
 
@@ -688,7 +688,7 @@ using Resources = cyroRel.Resources;
         {
             get
             {
-                return Enum.GetValues(typeof(FileSize)).Cast<FileSize>().ToDictionary(t => t.ValueFromFileSize(), t => t);
+                return Enum.GetValues(typeof(FileSize)).Cast<FileSize>().ToDictionary(t => Localizations.ValueFromFileSize(t), t => t);
             }
         }
 
@@ -703,7 +703,7 @@ using Resources = cyroRel.Resources;
         {
             get
             {
-                return Enum.GetValues(typeof(ItemType)).Cast<ItemType>().ToDictionary(t => t.ValueFromResultType(), t => t);
+                return Enum.GetValues(typeof(ItemType)).Cast<ItemType>().ToDictionary(t => Localizations.ValueFromResultType(t), t => t);
             }
         }
 

@@ -213,7 +213,7 @@ namespace cyroRel.Forms.Controls.SearchResultPagingFullText
                         {
                             _log.Debug("DataObjectEx: => Finished {Arg}", arg);
                         };
-                        DDE.DoDragDrop(DragDropEffects.Copy | DragDropEffects.Move);
+                        DDE.DoDragDrop(DragDropEffects.Copy | DragDropEffects.Move, true);
                     }
                     catch (Exception ex)
                     {

@@ -24,7 +24,7 @@ public class SelectPreferredClientViewModel : SelectPreferredViewModel
         EnumToRadioButtonPanel<PreferredClient>
         (
             val => { _window.SelectedPreferredClient = val; },
-            nameof(PreferredClient.unknown)
+            nameof(PreferredClient.Undefined)
         );
         var first = _radioButtons.First();
         first.IsChecked = true;

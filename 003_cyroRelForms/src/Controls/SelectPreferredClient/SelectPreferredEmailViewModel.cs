@@ -25,7 +25,7 @@ public class SelectPreferredEmailViewModel : SelectPreferredViewModel
         EnumToRadioButtonPanel<EmailPreferredClient>
         (
             val => { _window.SelectedEmailPreferredClient = val; },
-            nameof(EmailPreferredClient.unknown)
+            nameof(EmailPreferredClient.NotSet)
         );
         var first = _radioButtons.First();
         first.IsChecked = true;

@@ -49,7 +49,7 @@ namespace cyroRel.Forms.Controls.Settings
 				// only and is never written back while disabled.
 				_sortedColumnEnabled = hintsForSort.SortedColumn != null;
 				_sortedColumn = _sortedColumnEnabled ? hintsForSort.SortedColumn : "Default";
-				_sortDirection = (hintsForSort.SortDirection == Nornenia.Unify.Common.SortDirection.ASC ? "(ASC)" : "(DESC)");
+				_sortDirection = (hintsForSort.SortDirection == System.ComponentModel.ListSortDirection.Ascending ? "(ASC)" : "(DESC)");
 			}
 		}
 

@@ -159,7 +159,7 @@ namespace cyroRel.Forms.Controls.Tree
                 this.IconPath = item.IconPath;
                 this.IconVisibility = true;
             }
-            else if (item == null || item.ElementType == ElementTypes.Unknown)
+            else if (item == null || item.ElementType == ElementType.Undefined)
             {
                 this.IconOverlayVisibility = false;
                 this.IconVisibility = false;
@@ -171,7 +171,7 @@ namespace cyroRel.Forms.Controls.Tree
             }
 
             // Unknown element types never show a status overlay, even when their status is known.
-            if (item.ElementType == ElementTypes.Unknown || item.ItemStatus == ItemStatuses.Unknown)
+            if (item.ElementType == ElementType.Undefined || item.ItemStatus == ItemStatuses.Unknown)
             {
                 this.IconOverlayVisibility = false;
             }

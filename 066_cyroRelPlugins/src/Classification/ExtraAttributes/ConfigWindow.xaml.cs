@@ -44,8 +44,8 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
         {
             // The setter builds a new Config and goes through ConfigData, which reloads the editor
             // and both lists.
-            get => this.ConfigData.ConvertToPluginConfig(Scope.UiStateInstance?.PluginManagerInstance as IPluginManager);
-            set => this.ConfigData = new Config(value, Scope.UiStateInstance, Scope.ModuleCache);
+            get => this.ConfigData.ConvertToPluginConfig();
+            set => this.ConfigData = new Config(value).ApplyModuleCache(Scope.ModuleCache);
         }
 
         public Config ConfigData
@@ -311,8 +311,8 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
         private Type[] getAllKnownTypes()
         {
             var types = new List<Type>();
-            types.AddRange(this.ConfigData.getAttributeConfigExtraTypes(this.Scope.UiStateInstance?.PluginManagerInstance as IPluginManager));
-            types.AddRange(this.ConfigData.getDataProviderSourceConfigExtraTypes(this.Scope.UiStateInstance?.PluginManagerInstance as IPluginManager));
+            types.AddRange(this.ConfigData.getAttributeConfigExtraTypes());
+            types.AddRange(this.ConfigData.getDataProviderSourceConfigExtraTypes());
             return types.ToArray();
         }
 
@@ -431,8 +431,8 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
             Add(ListBoxFields, currentConfig.Attributes, ListBoxFieldsRefresh,
                 new ExtraAttributeDefinition
                 {
-                    DataSourceName = ExtraAttributeProvider.Database.ToString(),   // [ExtraAttributeProvider]
-                    Format = ExtraAttributeFormat.text.ToString(),  // [ExtraAttributeFormat]
+                    DataSourceName = ExtraAttributeProvider.Blob.ToString(),   // [ExtraAttributeProvider]
+                    Format = ExtraAttributeFormat.Text.ToString(),  // [ExtraAttributeFormat]
                     FormatParam = string.Empty,
                     Header = string.Empty,
                     IsRequired = false,
@@ -590,7 +590,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
                 new ExtraAttributeDataProviderSource
                 {
                     SourceName = $"Repository{currentConfig.DataProviderSources.Count}",
-                    DataProviderName = ExtraAttributeProvider.Database.ToString(),
+                    DataProviderName = ExtraAttributeProvider.Repository.ToString(),
                     IsReadonly = false,
                     Config = null,
                 });
@@ -653,8 +653,8 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
                 {
                     wasSomethingChanged = Translate(progress, this.SelectedFromCulture, this.SelectedToCulture,
                         this.currentConfig.Attributes);
-                }, new ProgressDialogSettings(showCancelButton: true, showCloseOnComplete: true,
-                    showErrorsInMessageBox: false, this/*owner*/, "Translating..."));
+                }, new ProgressDialogSettings(canCancel: true, isIndeterminate: true,
+                    disableMax: false, this/*owner*/, "Translating..."));
 
                 if (wasSomethingChanged)
                 {

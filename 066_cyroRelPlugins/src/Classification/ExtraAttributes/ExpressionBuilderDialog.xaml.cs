@@ -136,25 +136,25 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
 			// inserted is the capitalised form.
 			system.Items.Add(new BuilderVisual(Localization.ExpressionBuilder_System_Date,
 				new List<BuilderVisual>() {
-					new BuilderVisual(tokenizer.Parse(wrap("date:d")))    { Value = wrap("Date:d")  },
-					new BuilderVisual(tokenizer.Parse(wrap("date:G")))    { Value = wrap("Date:G")  },
-					new BuilderVisual(tokenizer.Parse(wrap("date:s")))    { Value = wrap("Date:s")  }
+					new BuilderVisual(tokenizer.Parse(wrap("date:d"), null, null))    { Value = wrap("Date:d")  },
+					new BuilderVisual(tokenizer.Parse(wrap("date:G"), null, null))    { Value = wrap("Date:G")  },
+					new BuilderVisual(tokenizer.Parse(wrap("date:s"), null, null))    { Value = wrap("Date:s")  }
 				}
 			));
 			system.Items.Add(new BuilderVisual(Localization.ExpressionBuilder_System_Time,
 				new List<BuilderVisual>() {
-					new BuilderVisual(tokenizer.Parse(wrap("time:t")))    { Value = wrap("Time:t")  },
-					new BuilderVisual(tokenizer.Parse(wrap("time:T")))    { Value = wrap("Time:T")  }
+					new BuilderVisual(tokenizer.Parse(wrap("time:t"), null, null))    { Value = wrap("Time:t")  },
+					new BuilderVisual(tokenizer.Parse(wrap("time:T"), null, null))    { Value = wrap("Time:T")  }
 				}
 			));
 			system.Items.Add(new BuilderVisual(Localization.ExpressionBuilder_System_DateTime,
 				new List<BuilderVisual>() {
-					new BuilderVisual(tokenizer.Parse(wrap("dateTime:d")))    { Value = wrap("DateTime:d")  },
-					new BuilderVisual(tokenizer.Parse(wrap("dateTime:g")))    { Value = wrap("DateTime:g")  },
-					new BuilderVisual(tokenizer.Parse(wrap("dateTime:G")))    { Value = wrap("DateTime:G")  },
-					new BuilderVisual(tokenizer.Parse(wrap("dateTime:t")))    { Value = wrap("DateTime:t")  },
-					new BuilderVisual(tokenizer.Parse(wrap("dateTime:T")))    { Value = wrap("DateTime:T")  },
-					new BuilderVisual(tokenizer.Parse(wrap("dateTime:R")))    { Value = wrap("DateTime:R")  }
+					new BuilderVisual(tokenizer.Parse(wrap("dateTime:d"), null, null))    { Value = wrap("DateTime:d")  },
+					new BuilderVisual(tokenizer.Parse(wrap("dateTime:g"), null, null))    { Value = wrap("DateTime:g")  },
+					new BuilderVisual(tokenizer.Parse(wrap("dateTime:G"), null, null))    { Value = wrap("DateTime:G")  },
+					new BuilderVisual(tokenizer.Parse(wrap("dateTime:t"), null, null))    { Value = wrap("DateTime:t")  },
+					new BuilderVisual(tokenizer.Parse(wrap("dateTime:T"), null, null))    { Value = wrap("DateTime:T")  },
+					new BuilderVisual(tokenizer.Parse(wrap("dateTime:R"), null, null))    { Value = wrap("DateTime:R")  }
 				}
 			));
 			system.Items.Add(new BuilderVisual(Localization.ExpressionBuilder_System_GUID,

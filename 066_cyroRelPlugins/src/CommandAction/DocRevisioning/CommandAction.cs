@@ -147,7 +147,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 				{
 					IsEnabled = true
 					,Header = Localization.DocRevisioning_Configure
-					,CanExecute = () => _hierarchyProvider.Security_IsAllowed(_uiStateInstance.SelectedHierarchyElementItemURI.ToString(), FolderRights.ConfigurationElevateAndAccessFormatsForViewing)
+					,CanExecute = () => _hierarchyProvider.Security_IsAllowed(_uiStateInstance.SelectedHierarchyElementItemURI.ToString(), FolderRights.ChangeProperties)
 					,Execute = () => ConfigureExecute(_hierarchyProvider, _elementFormat) }
 					);
 			});
@@ -172,7 +172,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
                 return false;
 
             var configuration = new RevisionConfig(plugin.PluginConfig);
-            var attributeValue = _uiStateInstance.SelectedDocuments.First().GetStatusAttribute(_elementFormat, configuration.AttributeName);
+            var attributeValue = cyroRel.Plugins.Helpers.Stuff.GetStatusAttribute(_uiStateInstance.SelectedDocuments.First(), _elementFormat, configuration.AttributeName);
 
             if (attributeValue == null || !string.Equals(attributeValue, configuration.RevisionSteps.LastOrDefault()?.StepName, StringComparison.InvariantCultureIgnoreCase))
             {
@@ -189,7 +189,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
         public static void ConfigureExecute(IHierarchyProvider hierarchyProvider, ElementFormat elementFormat)
         {
             // revision attribute does not exist. Can you configure then.
-            if (elementFormat.GetSetting(DocumentField.RevisionKeyAttributeID) == null)
+            if (elementFormat.GetSetting(DocumentField.Revision) == null)
             {
                 MessageBox.Show(cyroRel.Plugins.WPF.Localization.DocRevisioning_NotExisting, "Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;

@@ -13,6 +13,7 @@ using Nornenia.Unify.CommonItemURI;
 using static Nornenia.Unify.Common.Extensions;
 using Prism.Mvvm;
 using Serilog;
+using StepAction = cyroRel.Plugins.Classification.AttributeFlow.StepAction;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -77,7 +78,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 					// The default name is numbered by the current count, not the position. With 3
 					// steps, inserting after step 1 still names the new one with 4, and existing
 					// names are not renumbered.
-					ConfigureRevisionStepVisual event_Step = new ConfigureRevisionStepVisual {StepName = string.Format(Localization.DocRevisioning_Step, (RevisionStepsVisual.Count + 1).ToString())};
+					ConfigureRevisionStepVisual event_Step = new ConfigureRevisionStepVisual {StepName = string.Format(cyroRel.Plugins.WPF.Localization.DocRevisioning_Step, (RevisionStepsVisual.Count + 1).ToString())};
 
 					if (callStep != null)
 					{
@@ -138,11 +139,11 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 			var availableTargets = new ObservableCollection<UserOrGroupVisual>();
 			foreach (var user in availableusersandgroups.Users)
 			{
-				availableTargets.Add(new UserOrGroupVisual(user, false));
+				availableTargets.Add(new UserOrGroupVisual(user.ToServiceUserDetails(), false));
 			}
 			foreach (var group in availableusersandgroups.Groups)
 			{
-				availableTargets.Add(new UserOrGroupVisual(group, false));
+				availableTargets.Add(new UserOrGroupVisual(group.ToServiceGroupDetails(), false));
 			}
 			AvailableTargets = availableTargets;
 			// AvailableTargets must be set before the step visuals are built, because each visual
@@ -237,7 +238,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 			{
                 _log.Debug("CreateFlowSteps.getPluginInfo returned null");
 
-				var docOwnerInfo = elementFormat.GetSetting(DocumentField.RevisionNumber);
+				var docOwnerInfo = elementFormat.GetSetting(DocumentField.Revision);
 				if (docOwnerInfo != null)
 				{
                     _log.Debug("CreateFlowSteps.enabling Revision field");
@@ -320,7 +321,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 						{
 							DoTrunc = false,
 							IncValue = _revisionConfig.MINOR_REVISION_STEP,
-							AttributeVersion = ElementFormat.GetCompleteDefaultElementFormat().DocumentFieldViewSettings.First(f => f.Field == DocumentField.RevisionNumber).CommonName
+							AttributeVersion = ElementFormat.GetCompleteDefaultElementFormat().DocumentFieldViewSettings.First(f => f.Field == DocumentField.Revision).CommonName
 						};
 						// These action IDs are fixed per action kind and repeat in every step, so
 						// they do not identify a step.
@@ -354,7 +355,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 					var actionemail = new StepAction.EmailStepAction()
 					{
 						EmailTemplateId = "hs.cyrorel.plugins.docrevisioning.emailstepaction",
-						Recipients = new List<MessageRecipientById>(new MessageRecipientById[] { new MessageRecipientById(-1, RecipientType.TO) })
+						Recipients = new List<MessageRecipientById>(new MessageRecipientById[] { new MessageRecipientById(-1, RecipientType.User) })
 					};
 					var flowStepActionemail = new FlowStepAction()
 					{
@@ -383,7 +384,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 					{
 						TemplateId = "hs.cyrorel.plugins.docrevisioning.reminderstepaction",
 						DaysReminder = (int)step.DaysReminder,
-						Recipients = new List<MessageRecipientById>(new MessageRecipientById[] { new MessageRecipientById(-1, RecipientType.TO) })
+						Recipients = new List<MessageRecipientById>(new MessageRecipientById[] { new MessageRecipientById(-1, RecipientType.User) })
 					};
 					var flowStepActionR = new FlowStepAction()
 					{
@@ -401,7 +402,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 					{
 						DoTrunc = true,
 						IncValue = _revisionConfig.MAJOR_REVISION_STEP,
-						AttributeVersion = ElementFormat.GetCompleteDefaultElementFormat().DocumentFieldViewSettings.First(f => f.Field == DocumentField.RevisionNumber).CommonName
+						AttributeVersion = ElementFormat.GetCompleteDefaultElementFormat().DocumentFieldViewSettings.First(f => f.Field == DocumentField.Revision).CommonName
 					};
 					var flowStepAction = new FlowStepAction()
 					{

@@ -217,9 +217,9 @@ namespace cyroRel.Forms.Classification.Plugins.DocInNewFolder
       }
 			var dropTargetElement = getElementTask.Result;
 			_log.Debug("CreateDocument_Done uploading document {TempFile} to {ItemUri}...", tempFile, dropTargetElement.ItemUri);
-			var dataObject = new DataObjectEx(selectedItems.ToArray());
+			var dataObject = new DataObjectEx(selectedItems.ToArray(), false);
 			// Uploads the temp copy into the new folder as its first version.
-			MainViewModel.ExecuteNewFNUVersion(dataObject, dropTargetElement, isCheckedOut: null, "", attributes);
+			MainViewModel.ExecuteNewFNUVersion(dataObject, dropTargetElement, deleteSource: null, "", attributes);
 		}
 
 		public HierarchyItem? SaveClassification(HierarchyItem hierarchyItem)

@@ -314,7 +314,7 @@ namespace cyroRel.Forms.Controls.Admin.AdminTemplatesTab
         /// </summary>
         private async Task GetFeedLoc()
         {
-            var response = await _hierarchyProvider.Localization_GetAllAsync("RSSFEED", _selectedCulture.Name, includeDefault: true);
+            var response = await _hierarchyProvider.Localization_GetAllAsync("RSSFEED", _selectedCulture.Name, allowDefault: true);
             if (response.IsFailure)
                 return;
 
@@ -491,7 +491,7 @@ namespace cyroRel.Forms.Controls.Admin.AdminTemplatesTab
         /// </summary>
         private async Task GetCalendarLoc()
         {
-            var response = await _hierarchyProvider.Localization_GetAllAsync("CALENDAR", _selectedCulture.Name, includeDefault: true);
+            var response = await _hierarchyProvider.Localization_GetAllAsync("CALENDAR", _selectedCulture.Name, allowDefault: true);
             if (response.IsSuccess)
             {
                 var items = new List<LocCalendarItemVisual>();

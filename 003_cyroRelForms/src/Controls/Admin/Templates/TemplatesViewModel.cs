@@ -21,6 +21,8 @@ using Nornenia.Unify.Common.TempFileManagers;
 using Prism.Commands;
 using Prism.Mvvm;
 using Serilog;
+using Localization = cyroRel.Resources.Localization;
+using TemplateContext = cyroRel.Templates.Abstractions.TemplateContext;
 
 namespace cyroRel.Forms.Controls.Admin.Templates
 {
@@ -63,7 +65,7 @@ namespace cyroRel.Forms.Controls.Admin.Templates
             Button_Apply = new DelegateCommand(Button_Apply_Execute, Button_Apply_CanExecute);
 
             // Preview HTML files go to a dedicated subfolder of the configured cache folder.
-            _tempFileManager = new TempFileManager(_hierarchyProvider.Configuration.CacheFolder, "TemplatesTemp");
+            _tempFileManager = new TempFileManager(_hierarchyProvider.Configuration.CacheFolder, "TemplatesTemp", false);
 
             _availableCultures = SupportedCultures.AllCultures.Select(a => new CultureVisualTemplate(a, false)).ToList();
 
@@ -153,7 +155,7 @@ namespace cyroRel.Forms.Controls.Admin.Templates
 
                 if (!string.IsNullOrEmpty(_selectedTemplate) && _selectedCulture != null)
                 {
-                    HierarchyProviderResult<Template> templateTask = await _hierarchyProvider.Template_GetAsync(_selectedTemplate, _selectedCulture.Name, TemplateGetOptions.UseFallback);
+                    HierarchyProviderResult<Template> templateTask = await _hierarchyProvider.Template_GetAsync(_selectedTemplate, _selectedCulture.Name, TemplateGetOptions.OtherCultures);
                     if (templateTask.IsFailure || templateTask.Result == null)
                     {
                         await Helper.CurrentDispatcher.InvokeAsync(() => TemplateDocument.Text = string.Empty);

@@ -86,7 +86,7 @@ namespace cyroRel.Forms.Controls.Related.Graph {
                 return false;
             }
             
-            DocumentIcon = IconReader.GetIconFromExtension(HierarchyDocument.Extension, cyroRel.Common.IconCreator.IconSize.Normal);
+            DocumentIcon = IconReader.GetIconFromExtension(HierarchyDocument.Extension, cyroRel.Common.IconCreator.IconSize.Large);
             // Only a root that is not a shortcut offers the link to previous relations.
             ShowPreviousLinks = Relation == RelationType.Root && !IsShortcut;
             _children = new ObservableCollection<HierarchyDocumentVisualWithChildren>();

@@ -272,4 +272,14 @@ public enum DocumentField
 	TEMPLATE_NAME = 255,
 	OWNER_USER = 256,
 	COMBINED_FILE_SIZE_FOR_DOC_TREE = 257,
+	// members cyroRel.Forms (003) names and no part declared (DocumentGridControl: the NORNENIA grid columns)
+	SourcePath = 258,
+	SourcePathTags = 259,
+	SystemCreationDate = 260,
+	SystemModifiedDate = 261,
+	DocTitle = 262,
+	Owner = 263,
+	OwnerGroups = 264,
+	SourceAccount = 265,
+	ItemStatusHash = 266,
 }

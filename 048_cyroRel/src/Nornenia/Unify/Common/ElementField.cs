@@ -129,4 +129,9 @@ public enum ElementField
 	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchService)
 	OWNER_GROUP = 110,
 	OWNER_USER = 111,
+	// members cyroRel.Plugins.WPF (066) names and no part declared (ExternalSource ViewModel: 28/29 number, 30/31 text extra fields; 046's copy names them nornenia_f0021/22, f0011/12)
+	ExtraField28 = 112,
+	ExtraField29 = 113,
+	ExtraField30 = 114,
+	ExtraField31 = 115,
 }

@@ -31,4 +31,7 @@ public enum ElementType
 	ElementPFolder = 20,
 	FolderOrDocument = 21,
 	Any = 22,
+	// members cyroRel.Forms (003) names as HierarchyElementType and no part declared (DocumentPaste: a database node, FolderStartWFQuick: a file element)
+	Database = 23,
+	File = 24,
 }

@@ -16,4 +16,6 @@ public enum ItemLinkType
 	Normal = 7,
 	// member cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService)
 	Copy = 8,
+	// member cyroRel.Plugins.WPF (066) names and no part declared (DocRevisioning working copy → its final document; StepAction.PublishFinalRevision; 046's copy calls it DocumentToMaster)
+	DocumentFinal = 9,
 }

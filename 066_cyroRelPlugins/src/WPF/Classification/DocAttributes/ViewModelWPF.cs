@@ -8,6 +8,7 @@ using cyroRel.API.Plugins;
 using cyroRel.Common;
 using cyroRel.Plugins.Classification.DocAttributes;
 using cyroRel.Plugins.WPF.WpfHelpers;
+using cyroRel.Utils;
 using Nornenia.Unify.Common;
 using Prism.Events;
 using Serilog;

@@ -29,7 +29,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes
             }
 
             // The mode flags combine: extra attribute groups, shown as details, editable.
-            return CreateViewControl(elementFormat, hierarchyItem, ModelModes.ExtraAttributeGroups | ModelModes.Details | ModelModes.Edit);
+            return CreateViewControl(elementFormat, hierarchyItem, ModelModes.ShowClassification | ModelModes.Edit | ModelModes.ForDocument);
         }
 
         public override object GetCreateNewControl(HierarchyElement parentHierarchyElement, ElementFormat elementFormat, HierarchyItem hierarchyItem)
@@ -43,7 +43,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes
             }
 
             // New marks a create form for an item under the parent element.
-            return CreateViewControl(elementFormat, hierarchyItem, ModelModes.ExtraAttributeGroups | ModelModes.New | ModelModes.Edit);
+            return CreateViewControl(elementFormat, hierarchyItem, ModelModes.ShowClassification | ModelModes.Create | ModelModes.ForDocument);
         }
 
         public override object GetViewControl(ElementFormat elementFormat, HierarchyItem hierarchyItem)
@@ -56,7 +56,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes
                 return null;
             }
 
-            return CreateViewControl(elementFormat, hierarchyItem, ModelModes.ExtraAttributeGroups | ModelModes.Details | ModelModes.View);
+            return CreateViewControl(elementFormat, hierarchyItem, ModelModes.ShowPanel | ModelModes.ForDocument);
         }
     }
 }

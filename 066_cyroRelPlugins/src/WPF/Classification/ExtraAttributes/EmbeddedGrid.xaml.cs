@@ -14,6 +14,7 @@ using Nornenia.API;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.DDE;
+using DataObjectEx = cyroRel.Plugins.WPF.WpfHelpers.DataObjectEx;
 using Infragistics.Documents.Excel;
 using Infragistics.Windows;
 using Microsoft.Win32;
@@ -375,7 +376,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes
                         // so both buttons stay hidden.
                         this.Button_NextVisible = pageSize > 0 && data.Count == pageSize;
                         this.Button_PrevVisible = pageSize > 0 && PageNum > 1;
-                        var scroll = grid.FindVisualChild<ScrollViewer>();
+                        var scroll = WpfStuff.FindVisualChild<ScrollViewer>(grid);
                         if (scroll != null) { scroll.ScrollToTop(); scroll.ScrollToLeftEnd(); }
                     });
                 }
@@ -457,8 +458,8 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes
                     {
                         row.Add(column.CommonName, gridAttr.Value);
                     }
-                    if (gridAttr.Format == ExtraAttributeFormat.Computation.ToString()
-                        || gridAttr.Format == ExtraAttributeFormat.ExtraComputation.ToString())
+                    if (gridAttr.Format == "Computation"
+                        || gridAttr.Format == "ExtraComputation")
                     {
                         if (row[column.CommonName] == null)
                             row[column.CommonName] = 0;
@@ -830,7 +831,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes
                 var folder = hierarchyItem as HierarchyElement;
                 if (folder != null)
                 {
-                    var right = FolderRights.Edit;
+                    var right = FolderRights.Modify;
                     if (!provider.Security_IsAllowed(folder.ItemUri, right))
                     {
                         msgBox.ShowNoRight(owner, right);

@@ -32,8 +32,7 @@ public class RowDataInfoValidationRule : ValidationRule
                     var required = CurrentConfig?.Attributes?.GetByName(kv.Key)?.IsRequired;
                     if (required.HasValue && required.Value)
                     {
-                        errors.Add(cyroRel.Plugins.Helpers.Form.GetLabel(kv.Key,
-                            CurrentConfig?.Layout?.CaptionFormat));
+                        errors.Add(CurrentConfig.Attributes.GetByName(kv.Key).GetDisplayName()); // the field's label (no Form.GetLabel/caption format exists)
                     }
                 }
         }

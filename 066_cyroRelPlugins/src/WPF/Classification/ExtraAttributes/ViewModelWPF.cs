@@ -80,12 +80,12 @@ public class ViewModelWPF : ClassificationWpfBase, IViewModelWPF
             if (pluginInfo.PluginConfig == null)
             {
                 pluginInfo.PluginConfig =
-                    new Config().ConvertToPluginConfig(Scope.UiStateInstance?.PluginManagerInstance);
+                    new Config().ConvertToPluginConfig();
             }
 
             try
             {
-                Scope.CurrentConfig = new Config(pluginInfo.PluginConfig, Scope.UiStateInstance, Scope.ModuleCache);
+                Scope.CurrentConfig = new Config(pluginInfo.PluginConfig).ApplyModuleCache(Scope.ModuleCache);
             }
             catch (Exception exception)
             {
@@ -124,7 +124,7 @@ public class ViewModelWPF : ClassificationWpfBase, IViewModelWPF
 
         else
         {
-            return CreateViewControl(elementFormat, hierarchyItem, ModelModes.Edit | ModelModes.View);
+            return CreateViewControl(elementFormat, hierarchyItem, ModelModes.ShowClassification | ModelModes.Edit | ModelModes.ForElement);
         }
     }
 
@@ -145,7 +145,7 @@ public class ViewModelWPF : ClassificationWpfBase, IViewModelWPF
         }
         else
         {
-            return CreateViewControl(elementFormat, hierarchyItem, ModelModes.CreateNew | ModelModes.View);
+            return CreateViewControl(elementFormat, hierarchyItem, ModelModes.ShowClassification | ModelModes.Create | ModelModes.ForElement);
         }
     }
 
@@ -166,7 +166,7 @@ public class ViewModelWPF : ClassificationWpfBase, IViewModelWPF
 
         else
         {
-            return CreateViewControl(elementFormat, hierarchyItem, ModelModes.ReadOnly | ModelModes.View);
+            return CreateViewControl(elementFormat, hierarchyItem, ModelModes.ShowPanel | ModelModes.ForElement);
         }
     }
 
@@ -221,14 +221,14 @@ public class ViewModelWPF : ClassificationWpfBase, IViewModelWPF
 
             ElementFormatPluginInfo pluginInfo = null;
 
-            if (mode.HasFlag(ModelModes.DocumentView))
+            if (mode.HasFlag(ModelModes.ForDocument))
             {
                 pluginInfo = elementFormat.GetPluginInfo<DocViewModel>();
             }
 
             // Checked after DocumentView, so a mode carrying both flags uses the ViewModel plugin
             // info.
-            if (mode.HasFlag(ModelModes.View))
+            if (mode.HasFlag(ModelModes.ForElement))
             {
                 pluginInfo = elementFormat.GetPluginInfo<ViewModel>();
             }
@@ -241,7 +241,7 @@ public class ViewModelWPF : ClassificationWpfBase, IViewModelWPF
                 throw new Exception(message);
             }
 
-            Scope.CurrentConfig = new Config(pluginInfo.PluginConfig, Scope.UiStateInstance, Scope.ModuleCache);
+            Scope.CurrentConfig = new Config(pluginInfo.PluginConfig).ApplyModuleCache(Scope.ModuleCache);
 
             if (Scope.CurrentConfig?.Layout == null)
             {
@@ -342,7 +342,7 @@ public class ViewModelWPF : ClassificationWpfBase, IViewModelWPF
 
                         foreach (ExtraAttributeDefinition attr in Scope.CurrentConfig.Attributes
                                      .Where(a => !a.IsReadonly &&
-                                                 !a.DataSourceName.Equals(ExtraAttributeProvider.Direct.ToString(),
+                                                 !a.DataSourceName.Equals(ExtraAttributeProvider.None.ToString(),
                                                      StringComparison.InvariantCultureIgnoreCase)))
                         {
                             ValidateAttribute(attr);
@@ -580,7 +580,7 @@ public class ViewModelWPF : ClassificationWpfBase, IViewModelWPF
             return null;
         }
 
-        if (attribute.Format == ExtraAttributeFormat.PanelTitle.ToString())
+        if (attribute.Format == "PanelTitle")
         {
             // labels have no control
             return null;
@@ -618,7 +618,7 @@ public class ViewModelWPF : ClassificationWpfBase, IViewModelWPF
     {
         _log.Debug("ValidateAttribute({Attribute})", attribute.Name);
 
-        if (attribute.DataSourceName.Equals(ExtraAttributeProvider.Direct.ToString(),
+        if (attribute.DataSourceName.Equals(ExtraAttributeProvider.None.ToString(),
                 StringComparison.InvariantCultureIgnoreCase))
         {
             return;
@@ -628,7 +628,7 @@ public class ViewModelWPF : ClassificationWpfBase, IViewModelWPF
 
         try
         {
-            if (attribute.Format != ExtraAttributeFormat.PanelTitle.ToString()) // labels have no control
+            if (attribute.Format != "PanelTitle") // labels have no control
             {
                 string path = attribute.Format == ExtraAttributeFormat.Button.ToString()
                     ? attribute.Name
@@ -711,7 +711,7 @@ public class ViewModelWPF : ClassificationWpfBase, IViewModelWPF
                     }
                     else
                     {
-                        bool shouldBeSaved = attr != null && !attr.DataSourceName.Equals(ExtraAttributeProvider.Direct.ToString());
+                        bool shouldBeSaved = attr != null && !attr.DataSourceName.Equals(ExtraAttributeProvider.None.ToString());
 
 
                         _log.Debug(" -> shouldBeSaved: {ShouldBeSaved}", shouldBeSaved);

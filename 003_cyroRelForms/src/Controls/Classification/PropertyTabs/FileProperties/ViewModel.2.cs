@@ -242,7 +242,7 @@ using Resources = cyroRel.Resources;
         /// Both IsLockedByVisibility and IsLockedOnVisibility are missing from the notifications
         /// raised in Document's setter, so their bindings are not told when Document changes.
         /// </summary>
-        public bool IsLockedVisible => _document.CheckoutStatus != Clas.DocumentCheckoutStatus.LockedOther && !_wasUnlockDone;
+        public bool IsLockedVisible => (cyroRel.API.Service.CheckOutStatus)_document.CheckoutStatus != cyroRel.API.Service.CheckOutStatus.CheckedOutByOther && !_wasUnlockDone;
         public Visibility IsLockedByVisibility => _document.CheckoutId > 0 && !string.IsNullOrEmpty(_document.CheckoutName) ? Visibility.Visible : Visibility.Collapsed;
         public Visibility IsLockedOnVisibility => _document.CheckoutDate.HasValue ? Visibility.Visible : Visibility.Collapsed;
 

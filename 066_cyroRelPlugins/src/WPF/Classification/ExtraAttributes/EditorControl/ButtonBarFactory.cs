@@ -1,5 +1,6 @@
 namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl;
 using Localization = cyroRel.Plugins.WPF.Localization;
+using cyroRel.API.Plugins;
 
 using System;
 using System.Collections.Generic;

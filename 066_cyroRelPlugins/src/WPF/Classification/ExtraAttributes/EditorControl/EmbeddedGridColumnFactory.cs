@@ -161,12 +161,12 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
                     continue;
                 }
 
-                if (subAttr.Format == ExtraAttributeFormat.EmailAddress.ToString())
+                if (subAttr.Format == ExtraAttributeFormat.Email.ToString())
                 {
                     ctl.EmailColumns.Add(subAttr.Name);
                 }
 
-                if (subAttr.Format == ExtraAttributeFormat.VersionMark.ToString())
+                if (subAttr.Format == "VersionMark")
                 {
                     // The version mark starts empty in the first row rather than taking the
                     // definition's current value.
@@ -229,7 +229,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
                     };
                 }
                 // items changed event    -> keyboard enter on last row triggers this event, updates main grid record 
-                ctl.grid.Items.CollectionChanged += (s, e) => Grid_Items_CollectionChanged(e, record);
+                ((INotifyCollectionChanged)ctl.grid.Items).CollectionChanged += (s, e) => Grid_Items_CollectionChanged(e, record);
 
             });
 
@@ -334,7 +334,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
                             comboEditor.LayoutUpdated += (s, e) =>
                             {
                                 List<string> strings = new List<string>();
-                                if (comboEditor.AllowMultipleSelection)
+                                if (comboEditor.AllowMultipleSelection == true)
                                 {
                                     // Items of a multi-select list combo must be
                                     // KeyValuePair<string, string>; any other item type fails the
@@ -385,7 +385,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
                             comboEditor.LayoutUpdated += (s, e) =>
                             {
                                 List<string> strings = new List<string>();
-                                if (comboEditor.AllowMultipleSelection)
+                                if (comboEditor.AllowMultipleSelection == true)
                                 {
                                     // Lookup combos hold LookupValueVisual items instead of
                                     // key/value pairs, so they need their own cast.
@@ -411,7 +411,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
                             control.IsHitTestVisible = !gridIsReadOnly;
                         }
                     }
-                    else if (attr.Format == ExtraAttributeFormat.IconBadge.ToString())
+                    else if (attr.Format == "IconBadge")
                     {
                         Image img = new Image();
                         // With exactly one {} token, the image binds per row to the property that
@@ -445,7 +445,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
                         }
                         control = img;
                     }
-                    else if (attr.Format == ExtraAttributeFormat.Hyperlink.ToString())
+                    else if (attr.Format == ExtraAttributeFormat.Link.ToString())
                     {
                         control = ViewModelWPF.GetCreateControlFactory(attr)(attr, attr.Name, attr.Name).CreateControl(form);
                         control.VerticalAlignment   = VerticalAlignment.Center;
@@ -484,7 +484,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
                 // IconBadge gets no editing template. With a null CellEditingTemplate the column
                 // falls back to CellTemplate, so badge cells show the same image in edit mode.
                 DataTemplate editingTemplate = 
-                        attr.Format == ExtraAttributeFormat.IconBadge.ToString()
+                        attr.Format == "IconBadge"
                             ? null
                             : WpfHelpers.TemplateGenerator.CreateDataTemplate(() =>
                             {
@@ -494,7 +494,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
                                     
                                 control.VerticalAlignment = VerticalAlignment.Center;
 
-                                if (attr.Format == ExtraAttributeFormat.Hyperlink.ToString())
+                                if (attr.Format == ExtraAttributeFormat.Link.ToString())
                                 {
                                     control.VerticalAlignment = VerticalAlignment.Center;
                                     control.Margin = new Thickness(5, 5, 0, 0);

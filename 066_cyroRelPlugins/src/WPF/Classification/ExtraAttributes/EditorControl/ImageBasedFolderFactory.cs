@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using Melriria.WPF.Controls.Form;
+using Curion.WPF.Controls.Form;
 using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;
 using cyroRel.Plugins.WPF.WpfHelpers;
 using Microsoft.Win32;
@@ -127,7 +127,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
 
         private Uri LoadAndShowImage(Image img, string imagePath, int width, int height)
         {
-            GetImageResult getResult = ImageUtils.GetImage(imagePath, width, height, forceResize: true);
+            GetImageResult getResult = ImageUtils.GetImage(imagePath, width, height, createPlaceholder: true);
 
             bool isEmptyImage = getResult.IsEmptyImage;
             // Width and Height are replaced by the size GetImage reports, so later reloads request

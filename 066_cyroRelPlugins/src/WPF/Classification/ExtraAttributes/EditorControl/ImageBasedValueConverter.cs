@@ -38,7 +38,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
                 var formValues = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { { tokens[0], value as string } };
 
                 var imagePath = Utils.AsyncHelpers.RunSync(() => ImageUtils.GetTokenizedImageSourceAsync(parameter as string, formValues, new HierarchyItemsFetcher(Scope.CurrentHierarchyItem, Scope.UiStateInstance, Scope.Provider), AllowNoTokens));
-                var bitmapImage = ImageUtils.GetImage(imagePath, double.NaN, double.NaN, forceResize: false);
+                var bitmapImage = ImageUtils.GetImage(imagePath, double.NaN, double.NaN, createPlaceholder: false);
 
                 return bitmapImage.Image;
             }

@@ -123,7 +123,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
             var fetcher = new HierarchyItemsFetcher(Scope.CurrentHierarchyItem, Scope.UiStateInstance, Scope.Provider);
             var imagePath = Utils.AsyncHelpers.RunSync(() => ImageUtils.GetTokenizedImageSourceAsync(FormatParam, formValues, fetcher, allowNoTokens));
             // NaN sizes with forceResize off request the image at its own size.
-            var getResult = ImageUtils.GetImage(imagePath, double.NaN, double.NaN, forceResize: false);
+            var getResult = ImageUtils.GetImage(imagePath, double.NaN, double.NaN, createPlaceholder: false);
 
             if (getResult?.Image != null && ctl != null)
             {

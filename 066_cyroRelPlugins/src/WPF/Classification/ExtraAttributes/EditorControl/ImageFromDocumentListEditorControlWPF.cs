@@ -22,14 +22,14 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
             // The fetcher and the parsed config are created once per call and shared by every
             // control this callback creates.
             var items = new HierarchyItemsFetcher(Base.Scope.CurrentHierarchyItem, Base.Scope.UiStateInstance, Base.Scope.Provider);
-            var config = new ImageFromDocumentListEditorControlConfig(attributeDefinition.FormatParam);
+            var config = (ImageFromDocumentListEditorControlConfig)Base.GetConfig(attributeDefinition);
 
-            return new Melriria.WPF.Controls.Form.CreateControl((obj, header, propName) =>
+            return new Curion.WPF.Controls.Form.CreateControl((obj, header, propName) =>
             {
                 var attributeHeader = attributeDefinition.Header;
                 return new ImageFromDocumentListFactory(Scope, ImageUtilsWPF, true)
                 {
-                    Path = Melriria.WPF.Controls.mSupport.GetPath(obj, propName),
+                    Path = Curion.WPF.Controls.mSupport.GetPath(obj, propName),
                     Header = attributeHeader,
                     Items = items,
 

@@ -37,7 +37,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
           Path = mSupport.GetPath(obj, propName),
           SuppressHeading = string.IsNullOrEmpty(text.Trim()),
           Header = text,
-          ItemsSource = (object)config.Values.GetKeyValuePairs(),
+          ItemsSource = config.Values.GetKeyValuePairs(),
           Orientation = nullable.GetValueOrDefault(),
           Height = double.NaN,
           Width = 500.0,

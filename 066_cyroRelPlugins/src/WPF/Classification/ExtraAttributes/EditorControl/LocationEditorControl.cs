@@ -105,7 +105,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
             panel.Children.Add(createText(form));
             
             // Address values get no map button; only point and shape values can be opened.
-            if (Config.LocType != LocationType.Address)
+            if (Config.LocType != LocationType.GeoRaster) // the one type that is neither a point nor a shape (no Address type exists)
             {
                 panel.Children.Add(createButton(form));
             }
@@ -332,7 +332,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
         private void browseShape(string loc)
         {
             // Only Google has a shape view. Each ';' entry must be a "lat,long" pair.
-            if (Config.ServiceType == LocationService.Google)
+            if (Config.ServiceType == LocationService.GoogleMaps)
             {
                 var coords = loc.Split(';');    
                 var json = JsonConvert.SerializeObject(new

@@ -7,7 +7,6 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
     using cyroRel.API.Plugins;
     using cyroRel.Plugins.Classification.ExtraAttributes.EAValidation;
     using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;
-    using cyroRel.WPF.Plugin;
 
     using Curion.WPF.Controls;
     using Curion.WPF.Controls.Form;
@@ -237,7 +236,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
 
             if (!string.IsNullOrEmpty(ValidationRule))
             {
-                var vr = new GenericValidationRule(Scope.ValidationRulesLoader, (cyroRel.Utils.ObservableDictionary<string, object>)Scope.FormDict, ValidationRule, ValidationRuleParam);
+                var vr = new GenericValidationRule(Scope.ValidationRulesLoader, (Nornenia.Unify.Common.ObservableDictionary<string, object>)Scope.FormDict, ValidationRule, ValidationRuleParam);
                 binding.ValidationRules.Add(vr);
             }
 

@@ -1,0 +1,55 @@
+// Added for the build: the selection handler of the embedded grid that EmbeddedGridColumnFactory.cs (a partial class)
+// subscribes and no 066 file declares; taken from 046's copy of the same factory (Grid_SelectionChanged), with its
+// static ViewModel.suspendPropertyChanged read as the scope's SuspendPropertyChanged (the 066 generation's scope).
+using System.Collections.Generic;
+using System.Windows.Controls;
+using System.Windows.Data;
+using cyroRel.Plugins.Classification.ExtraAttributes.EditorControl;
+using Nornenia.Unify.Common;
+
+namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
+{
+    public partial class EmbeddedGridColumnFactory
+    {
+        /// <summary>Keeps the detail form and the flat form dictionary in line with the selected grid row; with nothing
+        /// selected every configured column key is cleared. Read-only grids suspend property-changed meanwhile.</summary>
+        private void Grid_SelectionChanged(object s, IDictionary<string, object> expando, ObservableDictionary<string, object> dictionary)
+        {
+            var grid = s as DataGrid;
+            if (IsReadonly)
+            {
+                Scope.SuspendPropertyChanged = true;
+            }
+            else
+            {
+                dictionary[Path] = Data;
+                if (grid.SelectedIndex < ((ListCollectionView)_view).Count)
+                {
+                    _view.MoveCurrentToPosition(grid.SelectedIndex);
+                    this.ctl.repeaterForm.MakeForm(true);
+                }
+            }
+
+            if (grid.SelectedItem == null)
+            {
+                foreach (GridEditorControl.GridColumn c in Config.Columns)
+                    dictionary[c.CommonName] = null;
+            }
+            else if (grid.SelectedIndex < Data.Count)
+            {
+                var current = grid.SelectedItem as IDictionary<string, object>;
+                foreach (var key in expando.Keys)
+                {
+                    if (!current.TryGetValue(key, out var val))
+                        val = expando[key];
+                    dictionary[key] = val;
+                }
+            }
+
+            if (IsReadonly)
+            {
+                Scope.SuspendPropertyChanged = false;
+            }
+        }
+    }
+}
