@@ -1,10 +1,23 @@
 // Added for the build (issue 18, session 3): the two List<T>.AddOrUpdate forms AssignmentRuleViewModel and IndexMapControl
-// call, and ICollection<T>.AddRange (DocumentGridControl adds to the grid's selected records) and None (ReminderItemControl)
+// call, and ICollection<T>.AddRange (DocumentGridControl adds to the grid's selected records) None (ReminderItemControl) and Replace (AddReminder)
 // — declared nowhere in the repo.
 namespace cyroRel.Forms
 {
     public static class ListExtensions
     {
+        /// <summary>The collection's content becomes the given item(s); items leave one by one (Remove notifications, so
+        /// handlers attached per item are detached, as AddReminderViewModel's collection handler expects).</summary>
+        public static void Replace<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            var newItems = items?.ToList() ?? new List<T>();
+            foreach (var old in collection.ToList())
+                collection.Remove(old);
+            foreach (var item in newItems)
+                collection.Add(item);
+        }
+
+        public static void Replace<T>(this ICollection<T> collection, T item) => collection.Replace(new[] { item });
+
         /// <summary>True when the sequence has no element (ReminderItemControl: no erroneous column left).</summary>
         public static bool None<T>(this IEnumerable<T> items) => !items.Any();
 

@@ -37,6 +37,8 @@ namespace Nornenia.Unify.Common
         [DataMember, ProtoMember(13)] public bool RequiredField { get; set; }
         [DataMember, ProtoMember(14)] public float? BoostLeafNode { get; set; }
         [DataMember, ProtoMember(15)] public bool KeywordField { get; set; }
+        // 003 SearchFormAttributeWizardViewModel writes it, the Display* view models turn values into lookup search values with it
+        [DataMember, ProtoMember(16)] public SearchLookupField Lookup { get; set; }
 
         public override string ToString() => $"SearchFormAttribute: Caption='{Caption.ToStringEx()}', FieldCommonName='{FieldCommonName.ToStringEx()}', Type='{SearchFormAttributeType}', Order='{Order}'";
     }

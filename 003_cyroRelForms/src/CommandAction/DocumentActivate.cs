@@ -2,6 +2,8 @@ using cyroRel.Common.WPF.CommonServices;
 using Nornenia.Security;
 using cyroRel.Utils;
 using Nornenia.Unify.CommonItemURI;
+using cyroRel.API;
+using cyroRel.Forms.Services;
 
 namespace cyroRel.Forms.CommandAction;
 using Resources = cyroRel.Resources;

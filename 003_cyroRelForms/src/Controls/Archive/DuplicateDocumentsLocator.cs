@@ -219,7 +219,7 @@ namespace cyroRel.Forms.Controls.Archive
 				Parameters = new List<SearchParam> { searchParam },
 				PageSize = 100
 			};
-			HierarchyProviderResult<SearchResult> result = await _hierarchyProvider.Value.Search_FreeTextAsync(query);
+			HierarchyProviderResult<Nornenia.Unify.Common.SearchResult> result = await _hierarchyProvider.Value.Search_FreeTextAsync(query);
 			// Search failures are logged and reported as no duplicates, so callers cannot tell
 			// them apart from a clean result.
 			if (result.IsFailure || result.Result == null)

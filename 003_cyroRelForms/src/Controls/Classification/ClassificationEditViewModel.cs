@@ -275,8 +275,8 @@ using Resources = cyroRel.Resources;
 					// a thread-pool thread.
 					DispatcherHelper.InvokeUi(() =>
 					{
-						_eventAggregator.GetEvent<Events.HierarchyItemChangedEvent>().Publish(newelement.ItemUri);
-						_eventAggregator.GetEvent<Events.TreeItemUriRefresh>().PublishUpdateItem(newelement.ItemUri, newelement.ItemUri);
+						_eventAggregator.GetEvent<cyroRel.API.Events.HierarchyItemChangedEvent>().Publish(newelement.ItemUri);
+						_eventAggregator.GetEvent<cyroRel.API.Events.TreeItemUriRefresh>().PublishUpdateItem(newelement.ItemUri, newelement.ItemUri);
 					});
 					return newelement;
 				}

@@ -476,7 +476,7 @@ namespace cyroRel.Forms.Controls.Display
                 CommonName = _sfAttribute.FieldCommonName,
                 Occurance = SearchOccurance.Must,
                 Operator = _searchAsYouTypeOperator,
-                NodeType = _sfAttribute.NodeType
+                NodeType = (SearchNodeType)_sfAttribute.NodeType
             };
 
             if (_sfAttribute.FieldType == SearchFormFieldTypeEnum.Numeric)
@@ -662,7 +662,7 @@ namespace cyroRel.Forms.Controls.Display
                 {
                     Name = _sfAttribute.FieldCommonName,
                     FieldType = fieldTyp,
-                    NodeType = _sfAttribute.NodeType
+                    NodeType = (SearchNodeType)_sfAttribute.NodeType
                 });
 
                 if (_sfAttribute.Lookup != null)
@@ -690,7 +690,7 @@ namespace cyroRel.Forms.Controls.Display
                                                     Occurance = Nornenia.Unify.Common.Search.SearchOccurance.MustNot,
                                                     ValType = _sfAttribute.AsValueType,
                                                     Operator = Nornenia.Unify.Common.Search.SearchOperator.IsEmpty,
-                                                    NodeType = _sfAttribute.NodeType,
+                                                    NodeType = (SearchNodeType)_sfAttribute.NodeType,
                                                     Values = _sfAttribute.Lookup.CreateSearchValue(null)
                                                 }; 
 

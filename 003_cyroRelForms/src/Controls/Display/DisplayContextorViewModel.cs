@@ -21,7 +21,7 @@ namespace cyroRel.Forms.Controls.Display
 		{
 			_contextorDD = new DisplayContextorDDViewModel(attribute, searchUriVM, searchAsYouTypeOperator);
 
-			Add(new LabelViewModel(Localizations.LabelForSearchOperator(searchAsYouTypeOperator)));
+			Add(new LabelViewModel(Localizations.LabelForSearchOperator(searchAsYouTypeOperator, attribute.AsValueType)));
 			Add(_contextorDD);
 
 			// pass up clear

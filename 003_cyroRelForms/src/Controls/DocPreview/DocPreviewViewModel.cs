@@ -102,7 +102,7 @@ namespace cyroRel.Forms.Controls.DocPreview
                         // The second argument is true only when the selected site type is
                         // MailBoxINBOX.
                         var result = AsyncHelpers.RunSync(() => _hierarchyProvider.Document_GetByItemUriAsync(ItemUri,
-                            UIStateService.Instance.SelectedHierarchySiteType == HierarchySiteType.MailBoxINBOX));
+                            UIStateService.Instance.SelectedHierarchySiteType == HierarchySiteType.MailBox));
                         _hierarchyDocument = result.Result;
                     }
                 }

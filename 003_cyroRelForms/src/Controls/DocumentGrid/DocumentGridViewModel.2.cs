@@ -88,10 +88,10 @@ namespace cyroRel.Forms.Controls.DocumentGrid
         {
             switch (siteType)
             {
-                case HierarchySiteType.SystemConfiguration:
-                case HierarchySiteType.HomeFolder:
-                case HierarchySiteType.AdminConfiguration:
-                case HierarchySiteType.GlobalNotes:
+                case HierarchySiteType.GlobalSites:
+                case HierarchySiteType.MySites:
+                case HierarchySiteType.SharedSites:
+                case HierarchySiteType.RecycleBin:
                     // The site type is passed only when the archive grid is first created, so
                     // later archive site types reuse the instance built for the first one.
                     _cyroRelViewModel = _cyroRelViewModel ?? new DocumentGridcyroRelViewModel(_mainViewModel, siteType, _control);

@@ -422,7 +422,7 @@ namespace cyroRel.Forms.Controls.Preview
     {
       IsLoading = true;
 
-      CommandActions = AsyncHelpers.RunSync(() => ContextMenuManager.ContextMenuManager.BuildMenu("DocPreview"));
+      CommandActions = AsyncHelpers.RunSync(() => cyroRel.Forms.Services.ContextMenuManager.ContextMenuManager.BuildMenu("DocPreview"));
       foreach (var cmd in CommandActions)
       {
         var newCmd = MainViewModel.GetPluginByName(cmd.CommandVerb + "CommandAction");

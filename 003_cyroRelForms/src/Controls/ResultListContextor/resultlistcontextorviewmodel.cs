@@ -92,7 +92,7 @@ namespace cyroRel.Forms.Controls.ResultListContextor
 
         public int Count
         {
-            get { return _bucket.Count; }
+            get { return (int)_bucket.Count; }
         }
 
         public string Value

@@ -57,7 +57,7 @@ namespace cyroRel.Forms.Controls.SearchForm
             if (payLoad != null && payLoad.FormID == -1 && payLoad.Form != null)
             {
                 // Create a task result with the received SearchForm after creation
-                var taskResult = payLoad.Form.NewSuccessHierarchyProviderResult();
+                var taskResult = TaskResultTools.NewSuccessHierarchyProviderResult(payLoad.Form);
                 SearchFormReceived(taskResult, payLoad.PreFill, syncToggleButtonsWithUri);
             }
             else
@@ -203,7 +203,7 @@ namespace cyroRel.Forms.Controls.SearchForm
                 {
                     if (searchFormAttributeViewModel?.DisplayVM is IValidationDisplayViewModel validationDisplayViewModel)
                     {
-                        var result = validationDisplayViewModel.ValidateInputIfRequired();
+                        var result = validationDisplayViewModel.ValidateInputIfRequired(null);
                         if (result != null)
                             validateErrors.Add(result);
                     }

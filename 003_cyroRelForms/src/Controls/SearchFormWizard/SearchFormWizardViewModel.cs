@@ -822,7 +822,7 @@ using Resources = cyroRel.Resources;
 
             if (form != null)
             {
-                var args = new SearchResultCommonNameSelectorArguments(_formFieldsFetcher, Filter.CurrentSiteType, Filter.ShortItemURI, Filter.SelectedSearchScope, title: null);
+                var args = new SearchResultCommonNameSelectorArguments(_formFieldsFetcher, Filter.CurrentSiteType, Filter.ShortItemURI, Filter.SelectedSearchScope, preselectedSearchCommonName: null);
                 var commonNameSelectorWindow = new SearchResultCommonNameSelectorWindow(args)
                 {
                     Owner = _owner

@@ -541,14 +541,14 @@ namespace cyroRel.Forms.Controls.SearchResultPagingFullText
 
             _query.Page = pageIndex;
 
-            HierarchyProviderResult<SearchResult> searchResult = await _hierarchyProvider.Search_FreeTextAsync(_query);
+            HierarchyProviderResult<Nornenia.Unify.Common.SearchResult> searchResult = await _hierarchyProvider.Search_FreeTextAsync(_query);
 
             if (searchResult.IsSuccess)
             {
                 results = searchResult.Result?.Items ?? new List<SearchResultItem>();
                 TotalCount = searchResult.Result?.TotalCount ?? 0;
 
-                TimeSpan? _totalTime = searchResult.Result?.TotalTime;
+                TimeSpan? _totalTime = searchResult.Result == null ? null : TimeSpan.FromMilliseconds(searchResult.Result.TotalTime);
 
                 // Rounds up to whole pages. With 45 hits and a page size of 20, this gives (45 +
                 // 19) / 20 = 3 pages.

@@ -1,0 +1,17 @@
+// Added for the build (issue 18, session 3): the handler ReminderListWindow.xaml names on the title of a timeline event
+// and the code-behind lacks: the reminder the event stands for becomes the list's selected reminder (whose setter moves
+// the timeline's selected event to it, setSelectedEventToCurrentItem).
+using System.Windows;
+using System.Windows.Input;
+
+namespace cyroRel.Forms.Controls.ReminderList
+{
+    public partial class ReminderListWindow
+    {
+        private void EventTitle_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            if (sender is FrameworkElement { DataContext: ReminderListItemViewModel reminder } && DataContext is ReminderListViewModel vm)
+                vm.SelectedReminder = reminder;
+        }
+    }
+}
