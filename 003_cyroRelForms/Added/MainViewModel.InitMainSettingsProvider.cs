@@ -31,7 +31,7 @@ namespace cyroRel.Forms
         /// Loads the client's settings (user level, cascading over the levels above) into
         /// MainSettingsProvider; the setter disposes the provider it replaces.
         /// </summary>
-        private static void InitMainSettingsProvider()
+        public static void InitMainSettingsProvider()
         {
             MainSettingsProvider = new SettingsProvider(HierarchyProviderService.Instance.HierarchyProvider, SettingsLevel.User, MainSettingsNames);
         }

@@ -10,7 +10,7 @@ namespace cyroRel.Forms
     /// <summary>
     /// Keyed by document id; stays null when the constructor gets an empty or null list.
     /// </summary>
-    System.Collections.Generic.Dictionary<string, Controls.DocPreview.DocPreviewViewModel> ViewModels;
+    System.Collections.Generic.Dictionary<int, Controls.DocPreview.DocPreviewViewModel> ViewModels;
     /// <summary>
     /// How many documents on each side of the current one are preloaded.
     /// </summary>
@@ -25,7 +25,7 @@ namespace cyroRel.Forms
       if(DocumentItems == null || DocumentItems.Count == 0)
         return;
 
-      ViewModels = new Dictionary<string, Controls.DocPreview.DocPreviewViewModel>();
+      ViewModels = new Dictionary<int, Controls.DocPreview.DocPreviewViewModel>();
       Controls.DocPreview.DocPreviewViewModel Previous = null;
       foreach(HierarchyDocumentVisual item in DocumentItems)
       {
@@ -52,10 +52,10 @@ namespace cyroRel.Forms
       }
 
       if(ViewModels == null)
-        ViewModels = new Dictionary<string, Controls.DocPreview.DocPreviewViewModel>();
+        ViewModels = new Dictionary<int, Controls.DocPreview.DocPreviewViewModel>();
 
       // Preserve previous
-      Dictionary<string, Controls.DocPreview.DocPreviewViewModel> Prev = new Dictionary<string, Controls.DocPreview.DocPreviewViewModel>(ViewModels);
+      Dictionary<int, Controls.DocPreview.DocPreviewViewModel> Prev = new Dictionary<int, Controls.DocPreview.DocPreviewViewModel>(ViewModels);
       // Prev keeps the old entries so that view models for documents still present are reused,
       // keeping their loaded state.
       ViewModels.Clear();

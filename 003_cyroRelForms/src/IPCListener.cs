@@ -273,7 +273,7 @@ namespace cyroRel.Forms
                     {
                         foreach (var defaultString in searchFormAttribute.DefaultSearchAttributeString)
                         {
-                            searchParams.AddRange(SearchFormAttribute.ConvertToSearchParams(searchFormAttribute.DefaultSearchAttributeString));
+                            searchParams.AddRange(SearchFormAttribute.ConvertToSearchParams(new[] { defaultString }));
                         }
                     }
                 }

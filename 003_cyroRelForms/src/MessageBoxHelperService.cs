@@ -103,7 +103,7 @@ namespace cyroRel.Forms
         /// Unlike ShowUI, this passes the caption and options through unchanged and finds no
         /// default owner.
         /// </summary>
-        public static MessageBoxResult ShowMessageBox(Window owner, string message, string caption, MessageBoxButton buttons, MessageBoxImage icon, MessageBoxOptions options)
+        public static MessageBoxResult ShowMessageBox(Window owner, string message, string caption, MessageBoxButton buttons = MessageBoxButton.OK, MessageBoxImage icon = MessageBoxImage.None, MessageBoxOptions options = MessageBoxOptions.None)
         {
             if (owner != null)
                 return MessageBox.Show(owner, message, caption, buttons, icon, MessageBoxResult.None, options);

@@ -116,10 +116,10 @@ namespace cyroRel.Forms
 				// Wow6432Node branch to reach the settings of the 32-bit client.
 				if (IntPtr.Size == 4)
 					// 32-bit process
-					registryKey = Registry.LocalMachine.OpenSubKey("Software" + @"\Lotus\Notes");
+					registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software" + @"\Lotus\Notes");
 				else
 					// 64-bit process
-					registryKey = Registry.LocalMachine.OpenSubKey(@"Software\Wow6432Node\Lotus\Notes");
+					registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Wow6432Node\Lotus\Notes");
 
 				string install = registryKey?.GetValue("Path") as string;
 				_log.Debug("notesInstallPath={NotesInstallPath}", install);

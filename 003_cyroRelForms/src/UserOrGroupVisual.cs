@@ -5,10 +5,10 @@ using Nornenia.API;
 using Nornenia.Unify.Common;
 using System.Diagnostics;
 using cyroRel.API;
-using PrincipalSource = cyroRel.API.Service.PrincipalSource;
-using PrincipalType = cyroRel.API.Service.PrincipalType;
-using GroupDetails = cyroRel.API.Service.GroupDetails;
-using UserDetails = cyroRel.API.Service.UserDetails;
+using PrincipalSource = Nornenia.API.PrincipalSource;
+using PrincipalType = Nornenia.API.PrincipalType;
+using GroupDetails = Nornenia.API.GroupDetails;
+using UserDetails = Nornenia.API.UserDetails;
 using UserType = cyroRel.API.Service.UserType;
 
 namespace cyroRel.Forms
@@ -97,7 +97,7 @@ namespace cyroRel.Forms
             InitUnifyUser(unifyUser);
             // InitUnifyUser runs first, so unifyUser must be non-null before the conversion. Its
             // Type decides the icon.
-            this.UserDetails = PrincipalInfoConverters.ToUserDetails(unifyUser);
+            this.UserDetails = UnifyUserConverters.ToUserDetails(unifyUser);
         }
 
         void InitUnifyUser(UnifyUser unifyUser)
@@ -227,13 +227,13 @@ namespace cyroRel.Forms
                 case PrincipalType.User:
                     return UserType.User;
                 case PrincipalType.Group:
-                    if (principalSource == PrincipalSource.Local)
+                    if (principalSource == PrincipalSource.cyroRel)
                     {
-                        return UserType.Site;
+                        return UserType.NorneniaGroup;
                     }
                     else
                     {
-                        return UserType.DistributionList;
+                        return UserType.WindowsGroup;
                     }                    
                 default:
                     return UserType.User;

@@ -23,7 +23,7 @@ namespace cyroRel.API
         /// <summary>One logger for the facade; the nested list providers log through it as well.</summary>
         internal static readonly ILog _log = LogManager.GetLogger(typeof(HierarchyProvider));
 
-        private readonly bool _legacyHs4WServer;
+        private bool _legacyHs4WServer;
         private GrpcApiAuthenticatedClient _grpcClient;
         private IHierarchyProviderState _state;
         private bool _disposed;
@@ -132,8 +132,8 @@ namespace cyroRel.API
         public string gRpcAvailableReason => gRpcAvailable ? null
             : $"No CoreUrl configured for environment '{Configuration?.CurrentEnvironment?.Name}'";
 
-        /// <summary>gRPC is switched off: the server is a legacy (WCF-only) server.</summary>
-        public bool gRpcDisabled => _legacyHs4WServer;
+        /// <summary>gRPC is switched off: the server is a legacy (WCF-only) server (016's /MessageBoxTest window switches it to compare both transports).</summary>
+        public bool gRpcDisabled { get => _legacyHs4WServer; set => _legacyHs4WServer = value; }
 
         public bool gRpcActive => gRpcAvailable && !gRpcDisabled;
 

@@ -34,6 +34,8 @@ namespace cyroRel.API
         Task<HierarchyProviderResult<bool>> Document_OpenWithWebdavAsync(HierarchyDocument document);
         // 003 DocumentOpen/ClassificationViewModel/FTDocList/OneSearchResultVisual, 046/066 DocTemplates; Added/HierarchyProvider.ForForms3.cs
         Task<HierarchyProviderResult<bool>> Document_OpenAsync(HierarchyDocument document);
+        // 003 DocListViewModelBase.OpenCloudSync_Execute ("open in cloud"); Added/HierarchyProvider.OpenInBrowser.cs
+        Task<HierarchyProviderResult<bool>> Document_OpenInBrowserAsync(string itemUri);
 
         Task<HierarchyProviderResult> Document_ModifyContentAndAttributesAsync(HierarchyDocument document, string filepath, IProgress<int> progress = null, CancellationToken? cancelToken = null);
 
@@ -118,6 +120,9 @@ namespace cyroRel.API
 
         /// <summary>ListElementFormatsForElement(element, type, listAllElementTypes)</summary>
         Task<HierarchyProviderResult<List<ElementFormatInfoWithCount>>> ElementFormat_ListMultipleForElementAsync(HierarchyElement element, ElementType type, bool listAllElementTypes);
+
+        /// <summary>The formats of the element types allowed below the format's type, in its site/hierarchy (helper A4: Added/HierarchyProvider.HelperA4.cs)</summary>
+        Task<HierarchyProviderResult<List<ElementFormatInfo>>> ElementFormat_ListMultipleForElementFormatAsync(ElementFormat parentFormat);
 
         /// <summary>CreateElementFormat(elementFormat): the new format id</summary>
         Task<HierarchyProviderResult<int>> ElementFormat_CreateAsync(ElementFormat elementFormat);

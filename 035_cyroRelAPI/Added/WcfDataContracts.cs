@@ -133,7 +133,9 @@ namespace cyroRel.API.Service
 
     [DataContract(Name = "UserType", Namespace = "http://schemas.datacontract.org/2004/07/workplace.AccessControlCommon")]
     // WindowsGroup..Anonymous: named by 004's callers (group source, special accounts); the data contract carries enum members by name, so the numbers are local.
-    public enum UserType { [EnumMember] User = 0, [EnumMember] Group = 1, [EnumMember] WindowsGroup = 2, [EnumMember] NorneniaGroup = 3, [EnumMember] Supersymbolic = 4, [EnumMember] Admin = 5, [EnumMember] Anonymous = 6 }
+    public enum UserType { [EnumMember] User = 0, [EnumMember] Group = 1, [EnumMember] WindowsGroup = 2, [EnumMember] NorneniaGroup = 3, [EnumMember] Supersymbolic = 4, [EnumMember] Admin = 5, [EnumMember] Anonymous = 6,
+        // 003 AddReminder: groups of this type are left out of the reminder receivers
+        [EnumMember] AlwaysAllowedGroup = 7 }
 
     [DataContract(Name = "ListSortDirection", Namespace = "http://schemas.datacontract.org/2004/07/System.ComponentModel")]
     public enum ListSortDirection { [EnumMember] Ascending = 0, [EnumMember] Descending = 1 }

@@ -190,6 +190,11 @@ namespace cyroRel.API
         /// <param name="refresh">forces new ReadSite call</param>
         /// <returns></returns>
         Task<HierarchyProviderResult<Nornenia.Unify.Common.ServerSettings.ArchiveOptions>> GlobalSite_FindArchiveOptionsAsync(string itemUri, bool refresh = false);
+
+        // Added (003 GlobalSiteOwnersViewModel): the owners of the site (Added/HierarchyProvider.HelperA2.cs)
+        Task<HierarchyProviderResult<List<UnifyUser>>> GlobalSite_GetUsersAsync(string itemUri);
+        Task<HierarchyProviderResult<List<UnifyGroup>>> GlobalSite_GetGroupsAsync(string itemUri);
+        Task<HierarchyProviderResult<List<Nornenia.API.UserDetails>>> GlobalSite_GetUsersDetailsAsync(string itemUri);
     }
 
     /// <summary>

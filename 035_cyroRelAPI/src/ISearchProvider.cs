@@ -26,6 +26,13 @@ namespace cyroRel.API
 
 		Task<HierarchyProviderResult<List<ResultBuckets>>> Search_TermsAggregationAsync(SearchQuery query, List<NamedField> fields);
 
+		// helper A4 (issue 18, session 3): UnifyWCF search operations cyroRel.Forms calls (Added/HierarchyProvider.HelperA4.cs)
+		Task<HierarchyProviderResult<SearchResult>> Search_HashAsync(string uniqueHash, string versionIndependentHash, bool excludeUniqueHash, int page, int pageSize, HierarchySiteType siteType = HierarchySiteType.NotSet);
+
+		Task<HierarchyProviderResult<List<SearchSuggestion>>> Search_DoFulltextDidYouMeanSearchAsync(string searchTerm);
+
+		Task<HierarchyProviderResult<List<SearchSuggestion>>> Search_DoFulltextSearchAsYouTypeAsync(SearchURI searchUri, List<SearchParameter> searchParams);
+
 		/// <summary>
 		/// This method has no Async suffix but still returns a Task and must be awaited. The cache
 		/// argument is optional.

@@ -44,6 +44,14 @@ namespace cyroRel.API
 
 		Task<HierarchyProviderResult<bool>> UserGroup_IsUserInGroup(int userId, int groupId);
 
+		// Added (003 AdminUserTabViewModel / ADSearchViewModel, synchronous event-args generation): Added/HierarchyProvider.HelperA2.cs
+		GetAdDomainsCompletedEventArgs UserGroup_GetAdDomainsEventArgs(object userState);
+		GetADGroupsCompletedEventArgs UserGroup_GetADGroups();
+		SyncADGroupCompletedEventArgs UserGroup_SyncADGroup(string guid, bool isAdGroup);
+		RemoveADGroupCompletedEventArgs UserGroup_RemoveADGroup(int groupId);
+		UserAddToGroupCompletedEventArgs UserGroup_UserAddToGroup(int userId, int groupId);
+		UserRemoveFromGroupCompletedEventArgs UserGroup_UserRemoveFromGroup(int userId, int groupId);
+
 		/// <summary>
 		/// Both external-user calls take an item URI along with the email.
 		/// </summary>

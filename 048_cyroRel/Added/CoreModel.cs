@@ -27,6 +27,18 @@ namespace Nornenia.Unify.Common
         [ProtoMember(3), IgnoreDataMember] private string LinkItemUriText { get => LinkItemUri?.ToString(); set => LinkItemUri = string.IsNullOrEmpty(value) ? null : new ItemURI(value); }
 
         public override string ToString() => $"ItemLink: Source='{Source.ToStringEx()}', Target='{Target.ToStringEx()}', LinkItemUri='{LinkItemUri.ToStringEx()}', LinkType='{LinkType}'";
+
+        /// <summary>003 DocumentOpenWFReport: the eid of the linked target (null when the target is no document).</summary>
+        public string TargetEid => Target?.TextEid;
+
+        /// <summary>003/046/066: the uri of a document shown as a shortcut inside an element: the element's uri with the
+        /// document as its eidLink (ItemURI.LinkDocEntry: linkId_hierarchyId_path_eid; linkId 0 = no link table entry).</summary>
+        public static ItemURI CreateLinkItemUriForShortcut(ItemURI elementUri, ItemURI documentUri, int linkId = 0)
+        {
+            var shortcut = elementUri.Clone();
+            shortcut.EidLink = new ItemURI.LinkDocEntry(documentUri, linkId);
+            return shortcut;
+        }
     }
 
     /// <summary>A user or group addressed by id (recipients, template owners and target users).</summary>
@@ -274,6 +286,15 @@ namespace Nornenia.Unify.Common
     [ProtoContract, DataContract]
     public class FormField
     {
+        public FormField() { }
+
+        /// <summary>A field by name and common name (003 search form wizard / common name selector).</summary>
+        public FormField(string fieldName, string fieldCommonName)
+        {
+            FieldName = fieldName;
+            FieldCommonName = fieldCommonName;
+        }
+
         [DataMember, ProtoMember(1)] public string FieldName { get; set; }
         [DataMember, ProtoMember(2)] public string FieldCommonName { get; set; }
         [DataMember, ProtoMember(3)] public List<ElementFormatFieldDescription> FieldDescriptions { get; set; } = new List<ElementFormatFieldDescription>();

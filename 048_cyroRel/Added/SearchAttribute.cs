@@ -72,6 +72,36 @@ namespace Nornenia.Unify.Common
         /// <summary>Between the name and the value in the text form ("SearchContext:UseAllSites").</summary>
         public const char NameValueSeparator = ':';
 
+        /// <summary>How a date value is written in the text form (003 SearchFormKeywordParser reads dates with it first).</summary>
+        public const string DateStringFormat = "yyyy-MM-dd";
+
+        /// <summary>The search form operator the attribute was entered with (003 SearchFormKeywordParser: "field.X=From(…)").</summary>
+        [DataMember] public SearchFormFieldDisplayTypeEnum FieldDisplayType { get; set; }
+
+        /// <summary>
+        /// A typed attribute (003 SearchFormKeywordParser: a form field's default from a "field.Name=Operator(value)" keyword).
+        /// The text form is "Name:Value" with the value written invariantly (dates as <see cref="DateStringFormat"/>, with the time when it has one).
+        /// </summary>
+        public SearchAttribute(string name, object value, SearchAttributeDisplayType displayType, ValueType valueType, SearchAttributeType type, SearchAttributeOperator op, SearchFormFieldDisplayTypeEnum fieldDisplayType)
+        {
+            Name = name;
+            Value = value;
+            ValueString = value switch
+            {
+                null => string.Empty,
+                DateTime d => d.TimeOfDay == TimeSpan.Zero ? d.ToString(DateStringFormat, System.Globalization.CultureInfo.InvariantCulture)
+                                                           : d.ToString(DateStringFormat + " HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture),
+                IFormattable f => f.ToString(null, System.Globalization.CultureInfo.InvariantCulture),
+                _ => value.ToString(),
+            };
+            DisplayType = displayType;
+            ValueType = valueType;
+            Type = type;
+            Operator = op;
+            FieldDisplayType = fieldDisplayType;
+            DisplayForm = name + NameValueSeparator + ValueString;
+        }
+
         /// <summary>The attribute names SearchURI writes and reads as hidden attributes.</summary>
         private static readonly string[] HiddenAttributeNames =
         {

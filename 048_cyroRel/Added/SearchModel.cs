@@ -29,7 +29,8 @@ namespace Nornenia.Unify.Common
         [DataMember, ProtoMember(5)] public SearchFormFieldTypeEnum FieldType { get; set; }
         [DataMember, ProtoMember(6)] public bool IsVisible { get; set; }
         [DataMember, ProtoMember(7)] public int Order { get; set; }
-        [DataMember, ProtoMember(8)] public string DefaultSearchAttributeString { get; set; }
+        // one search attribute ("Name:Value", SearchAttribute's text form) per entry: 065 SearchParamConversionBase and the 003 wizard take it as a list
+        [DataMember, ProtoMember(8)] public List<string> DefaultSearchAttributeString { get; set; }
         [DataMember, ProtoMember(9)] public SearchFormFieldDisplayTypeEnum DefaultDisplayType { get; set; }
         [DataMember, ProtoMember(10)] public SearchFormFieldNodeType NodeType { get; set; }
         [DataMember, ProtoMember(11)] public int LocalizationID { get; set; }

@@ -200,8 +200,17 @@ namespace Nornenia.Unify.Common.TempFileManagers
             var dir = CreateTempDir();
             var path = Path.Combine(dir, Path.GetFileName(fileName));
             lock (_lock) _files.Add(path);
+            lock (_lock) _created.Add(new TempFile { FilePath = path, FileName = Path.GetFileName(fileName), DisplayName = displayName ?? Path.GetFileName(fileName), Position = position });
             return path;
         }
+
+        /// <summary>003 FileInfoVisualBuilder: the files created with CreateFile (by position, then in creation order).</summary>
+        public List<TempFile> Get()
+        {
+            lock (_lock) return _created.OrderBy(f => f.Position ?? 0).ToList();
+        }
+
+        private readonly List<TempFile> _created = new List<TempFile>();
 
         public TempFile AddFile(string filePath, string? fileName = null, string? displayName = null, int? position = null)
         {

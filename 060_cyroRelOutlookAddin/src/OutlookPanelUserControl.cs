@@ -8,6 +8,7 @@ using cyroRel.API;
 
 namespace cyroRel.OutlookAddin
 {
+    using Helper = cyroRel.Common.WPF.Helper; // InitializeDispatcherHelper (the project-wide Helper alias is cyroRel.Forms.Helper, ThisAddIn's)
     public partial class OutlookPanelUserControl : UserControl
     {
         public OutlookPanelUserControl(ISharedRibbon sharedRibbon)

@@ -77,7 +77,7 @@ namespace cyroRel.OutlookAddin
         
         private void ThisAddIn_Startup(object sender, System.EventArgs e)
         {
-            LoggingInitializer.InitializeOnce(true);
+            SerilogInitializer.InitializeOnce(true);
 
             var executableDir = Path.GetDirectoryName(
                 new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
@@ -192,7 +192,7 @@ namespace cyroRel.OutlookAddin
             
             // The global temp file manager is set even when the event registration above failed.
             GlobalTempFileManager.SetInstance(new TempFileManager(HierarchyProviderService.Instance.HierarchyProvider.Configuration.CacheFolder,
-                                                                  "GlobalOutlook"));
+                                                                  "GlobalOutlook", false));
         }
         
         private void registerEvents(Microsoft.Office.Interop.Outlook.Inspector inspector, bool isNew = false)
@@ -420,7 +420,7 @@ namespace cyroRel.OutlookAddin
             // Builds a new font from the same family and point size and assigns it to the pane
             // control.
             _taskPane.Control.Font = new Font(_taskPane.Control.Font.FontFamily,
-                                              _taskPane.Control.Font.SizeCyroRels);
+                                              _taskPane.Control.Font.SizeInPoints);
         }
 
         /// <summary>
@@ -507,15 +507,15 @@ namespace cyroRel.OutlookAddin
                     {
                         _emailArchiveSettingsProvider =
                             new SettingsProvider(HierarchyProviderService.Instance.HierarchyProvider, SettingsLevel.Server,
-                                new[] { SettingsName.ShowPWIfMailTargetsOutsideInternalDomains,
-                                        SettingsName.InternalMailDomains });
+                                new[] { SettingsName.EmailArchiveOnSent,
+                                        SettingsName.EmailArchiveOnSentDomains });
                     }
 
                     // Both the settings lookup and the external check run for every sent mail,
                     // whether or not it had an "IPItemUri" property.
-                    if (_emailArchiveSettingsProvider.Convert(SettingsName.ShowPWIfMailTargetsOutsideInternalDomains, false))
+                    if (_emailArchiveSettingsProvider.Convert(SettingsName.EmailArchiveOnSent, false))
                     {
-                        var internalMailDomains = _emailArchiveSettingsProvider.Convert(SettingsName.InternalMailDomains, "") ?? "";
+                        var internalMailDomains = _emailArchiveSettingsProvider.Convert(SettingsName.EmailArchiveOnSentDomains, "") ?? "";
                         if (isEmailToExternal(mailItem, internalMailDomains))
                         {
                             cyroRel.Forms.Controls.Archive.AssignmentWindow.DoShow(new object[] { mailItem }, false, false);
@@ -557,7 +557,7 @@ namespace cyroRel.OutlookAddin
 
             // GetTargets fills sourceProperties with the recipient fields read below; it is waited
             // on synchronously because those keys must be present before they are read.
-            plugin.GetTargets(sourceProperties).Wait();
+            plugin.GetTargets(sourceProperties, CancellationToken.None).Wait();
 
             sourceProperties.TryGetValue(CommonSourceProperties._Mail.RecipientEmailAddress, out object toObj);
             sourceProperties.TryGetValue(CommonSourceProperties._Mail.CC, out object ccObj);

@@ -52,6 +52,9 @@ namespace Nornenia.Match
 
             public string Filename { get; }
 
+            /// <summary>The file name without the characters a file name may not hold (003 hashes and shows attachments under it).</summary>
+            public string SafeFilename => string.IsNullOrEmpty(Filename) ? Filename : string.Concat(Filename.Where(c => Array.IndexOf(Path.GetInvalidFileNameChars(), c) < 0));
+
             public byte[] Data { get; }
         }
 
@@ -82,6 +85,36 @@ namespace Nornenia.Match
                 _message = new Storage.Message(storageStream, FileAccess.Read, true);
                 _storage = _message;
             }
+
+            /// <summary>writable: false opens the message read-only; the caller keeps owning the stream.</summary>
+            public Message(Stream storageStream, bool writable)
+            {
+                _message = new Storage.Message(storageStream, writable ? FileAccess.ReadWrite : FileAccess.Read, true);
+                _storage = _message;
+            }
+
+            /// <summary>A message embedded in another one (an attached mail).</summary>
+            private Message(Storage.Message embeddedMessage)
+            {
+                _message = embeddedMessage;
+                _storage = _message;
+            }
+
+            private List<Message> _messages;
+
+            /// <summary>The mails attached to this one (file attachments are in Attachments).</summary>
+            public List<Message> Messages
+                => _messages ??= _message.Attachments.OfType<Storage.Message>().Select(m => new Message(m)).ToList();
+
+            /// <summary>True when the message has file attachments.</summary>
+            public bool HasAttachments => Attachments.Count > 0;
+
+            /// <summary>The file name of the message (MsgReader: the subject without invalid characters, .msg).</summary>
+            public string MsgFileName => _message.FileName;
+
+            public void Save(Stream stream) => _message.Save(stream);
+
+            public void Save(string fileName) => _message.Save(fileName);
 
             public bool IsContact => _message.Type == MessageType.Contact;
 

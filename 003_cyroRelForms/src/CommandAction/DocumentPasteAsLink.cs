@@ -17,8 +17,8 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.ServiceModel;
 using System.Windows;
-using IItemValidations = cyroRel.Common.IItemValidations;
-using IItemValidationUtils = cyroRel.Common.IItemValidationUtils;
+using IItemValidations = cyroRel.Common.ItemOperations.IItemValidations;
+using IItemValidationUtils = cyroRel.Common.ItemOperations.IItemValidationUtils;
 
 namespace cyroRel.Forms.CommandAction
 {
@@ -68,7 +68,7 @@ namespace cyroRel.Forms.CommandAction
             }
             // When this check returns true, the user gets the "no CreateLink right" message and
             // nothing is pasted.
-            if (itemValidations.VerifySecurityForPaste(targetElementItemURI, "targetElement.ItemUri", logSilentFailure: true))
+            if (itemValidations.VerifySecurityForPaste(targetElementItemURI, "targetElement.ItemUri", forDocument: true))
             {
                 Helper.ShowMessageBoxNoRight(Nornenia.Security.DocumentRights.CreateLink);
                 return;
@@ -257,8 +257,8 @@ namespace cyroRel.Forms.CommandAction
 
             var factory = new ItemOperationUtilsFactory(
                 null,
-                backend: new ItemValidationsUtilsHierarchyProviderBackend(HierarchyProvider),
-                log: _log);
+                backendUtils: new ItemValidationsUtilsHierarchyProviderBackend(HierarchyProvider),
+                logger: _log);
 
             _build = factory.Build(null);
             return _build.Value;

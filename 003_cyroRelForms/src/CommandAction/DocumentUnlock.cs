@@ -41,7 +41,7 @@ namespace cyroRel.Forms.CommandAction
                     else
                     {
                         p.Report(i, docs.Length, doc.WebDavName);
-                        HierarchyDocumentStatuses status = doc.CheckoutStatus;
+                        cyroRel.API.Service.CheckOutStatus status = (cyroRel.API.Service.CheckOutStatus)doc.CheckoutStatus;
 
                         // The unlock runs synchronously inside the progress callback; a failure is
                         // reported and the loop continues with the next document.

@@ -16,12 +16,12 @@ using System.Windows.Data;
 using Nornenia.API;
 using Nornenia.Unify.Common;
 using cyroRel.Utils;
-using PrincipalSource = cyroRel.API.Service.PrincipalSource;
-using PrincipalType = cyroRel.API.Service.PrincipalType;
-using PrincipalSearchOptions = cyroRel.API.Service.PrincipalSearchOptions;
-using UserDeletionState = cyroRel.API.Service.UserDeletionState;
+using PrincipalSource = Nornenia.API.PrincipalSource;
+using PrincipalType = Nornenia.API.PrincipalType;
+using PrincipalSearchOptions = Nornenia.API.PrincipalSearchOptions;
+using UserDeletionState = Nornenia.API.UserDeletionState;
 using UserType = cyroRel.API.Service.UserType;
-using PrincipalSearchResult = cyroRel.API.Service.PrincipalSearchResult;
+using PrincipalSearchResult = Nornenia.API.PrincipalSearchResult;
 using UnifyGroup = Nornenia.Unify.Common.UnifyGroup;
 
 namespace cyroRel.Forms.ViewModel
@@ -196,7 +196,7 @@ namespace cyroRel.Forms.ViewModel
             {
                 options.DeletedStates = new List<UserDeletionState>()
                 {
-                    UserDeletionState.FullAccess
+                    UserDeletionState.Active
                 };
             }
             // Runs in the background. The list stays empty until the result arrives.
@@ -243,7 +243,7 @@ namespace cyroRel.Forms.ViewModel
                     // added after the real groups, so it comes last in the list.
                     var creatorOwner = new GroupDetails()
                     {
-                        Deleted = UserDeletionState.FullAccess,
+                        Deleted = UserDeletionState.Active,
                         DisplayName = Localization.SelectUserOrGroup_CreatorOwner,
                         Id = -1,
                         Name = "Creator Owner",

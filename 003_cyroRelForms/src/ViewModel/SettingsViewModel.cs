@@ -904,7 +904,7 @@ using Resources = cyroRel.Resources;
             string bearerToken = null;
             try
             {
-                var whoAmI = await new NorneniaWcf(ConfigurationService.Instance.Configuration, _log, $"SVM:{GetHashCode()}", true, bearerToken, null).ChannelCheckWhoAmIExTestConnection(SelectedServer.ServiceUrl).WhoAmIExAsync();
+                var whoAmI = await new NorneniaWcf(ConfigurationService.Instance.Configuration, log4net.LogManager.GetLogger(typeof(SettingsViewModel)), $"SVM:{GetHashCode()}", true, bearerToken, null).ChannelCheckWhoAmIExTestConnection(SelectedServer.ServiceUrl).WhoAmIExAsync();
                 if (whoAmI != null)
                 {
                     sb.AppendLine(Resources.Localization.TestConnection_NorneniaWcf_succeeded);
@@ -928,7 +928,7 @@ using Resources = cyroRel.Resources;
             string grpcServer = null;
             try
             {
-                var serviceVersionCheck = await new UnifyWcf(ConfigurationService.Instance.Configuration, _log, $"SVM:{GetHashCode()}", true, bearerToken, null).ChannelCheckServiceVersionTestConnection(SelectedServer.ServiceUrl).ServiceVersionCheckExAsync(HierarchyProvider.InterfaceVersion);
+                var serviceVersionCheck = await new UnifyWcf(ConfigurationService.Instance.Configuration, log4net.LogManager.GetLogger(typeof(SettingsViewModel)), $"SVM:{GetHashCode()}", true, bearerToken, null).ChannelCheckServiceVersionTestConnection(SelectedServer.ServiceUrl).ServiceVersionCheckExAsync(cyroRel.API.HierarchyProvider.InterfaceVersion);
                 if (serviceVersionCheck.Item1)
                 {
                     sb.AppendLine(Resources.Localization.TestConnection_UnifyWcf_succeeded);
@@ -985,7 +985,7 @@ using Resources = cyroRel.Resources;
                 {
                     // The gRPC check is given a ten-second limit so an unreachable server cannot
                     // keep the dialog waiting for long.
-                    var response = await new GrpcApiAnonymousClient(serverUrl).ServiceVersionCheck(HierarchyProvider.InterfaceVersion, new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token);
+                    var response = await new GrpcApiAnonymousClient(serverUrl).ServiceVersionCheck(cyroRel.API.HierarchyProvider.InterfaceVersion, new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token);
                     sb.AppendLine(Resources.Localization.TestConnection_gRpc_succeeded);
                     grpcServer = response.ServerVersion;
                 }

@@ -36,6 +36,9 @@ namespace Microsoft.Office.Interop.Outlook
         [DispId(63510)] UserProperties UserProperties { get; }
         [DispId(61502)] Inspector GetInspector { get; }
         [DispId(61470)] string EntryID { get; }
+        // 003 ArchiveProcessor / AssignmentWindow (no DispId checked: bound by name)
+        void Delete();
+        void Display([In][Optional] object Modal);
     }
 
     [TypeIdentifier]

@@ -108,7 +108,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
         Name = attribute.SearchFormAttributeType == SearchFormAttributeType.AttributeSearch ? attribute.FieldCommonName : "$SEARCHTEXT$",
         Id = attribute.Order,
         ValueType = attribute.FieldType.ToSearchValueTypeEnum().ToDto(),
-        Value = convertDefaultSearchAttribute([attribute.DefaultSearchAttributeString], attribute.FieldType, attribute.DefaultDisplayType),
+        Value = convertDefaultSearchAttribute(attribute.DefaultSearchAttributeString, attribute.FieldType, attribute.DefaultDisplayType),
         Op = attribute.DefaultDisplayType.ToDto(),
         Required = attribute.RequiredField,
         BoostLeafNode = attribute.BoostLeafNode,

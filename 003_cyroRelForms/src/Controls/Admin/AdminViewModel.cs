@@ -31,7 +31,7 @@ using CustomActionPage = Nornenia.API.CustomActionPage;
 
 namespace cyroRel.Forms.Controls.Admin
 {
-    public class AdminViewModel : ViewModelBase, IDataErrorInfo, IDisposable
+    public partial class AdminViewModel : ViewModelBase, IDataErrorInfo, IDisposable
     {
         private static readonly ILogger _log = Log.ForContext<AdminViewModel>();
 

@@ -16,12 +16,13 @@ using cyroRel.API;
 using Nornenia.API;
 using Nornenia.Unify.Common;
 using cyroRel.Archive_copy.API;
+using Nornenia.Unify.CommonItemURI;
 using static Nornenia.Unify.Common.ServerSettings;
 using cyroRel.Resources;
-using UserDetails = cyroRel.API.Service.UserDetails;
+using UserDetails = Nornenia.API.UserDetails;
 using ArchiveOptions = Nornenia.Unify.Common.ServerSettings.ArchiveOptions;
 using Localization = cyroRel.Resources.Localization;
-using StorageSchemeInfo = cyroRel.API.Service.StorageSchemeInfo;
+using StorageSchemeInfo = cyroRel.Archive_copy.API.StorageSchemeInfo;
 
 namespace cyroRel.Forms.Controls.AdminSite
 {
@@ -316,7 +317,7 @@ namespace cyroRel.Forms.Controls.AdminSite
                     {
                         _globalSite = new GlobalSite();
                         _globalSite.Site = HierarchyPropertiesGlobalSiteType.GLOBALSITE;
-                        SiteName = string.Format(Localization.GlobalSiteOwners_Hint_SiteName, _hierarchyProvider.UserName);
+                        SiteName = string.Format(Localization.GlobalSiteOwners_Hint_SiteName, _hierarchyProvider.GetCurrentUserSync()?.Name);
                         // A new site has no stored settings yet, so a dummy provider stands in and
                         // ModifySite is never reached to save it.
                         SettingsProvider = new DummySettingsProvider();
@@ -369,7 +370,7 @@ namespace cyroRel.Forms.Controls.AdminSite
                         foreach (UserDetails user in usersDetails.Result)
                             Helper.CurrentDispatcher.Invoke(() => Owners.Add(new UserOrGroupVisual(user, false)));
 
-                        var storageSchemes = await _hierarchyProvider.GlobalSite_GetStorageSchemesAsync(HierarchyPropertiesGlobalSiteType.GLOBALSITE);
+                        var storageSchemes = await _hierarchyProvider.Document_ListStorageSchemes(ItemUri);
                         // An empty scheme list counts as a failure, because the scheme selector
                         // would have nothing to preset.
                         if (storageSchemes == null || storageSchemes.IsFailure || storageSchemes.Result == null || storageSchemes.Result.Count == 0)
@@ -390,7 +391,7 @@ namespace cyroRel.Forms.Controls.AdminSite
                                 AvailableSchemas.Add(scheme);
                         }
 
-                        gs = await _hierarchyProvider.GlobalSite_GetByItemUriAsync(ItemUri);
+                        gs = await _hierarchyProvider.GlobalSite_GetAsync(ItemUri);
                         if (gs == null || gs.IsFailure || gs.Result == null)
                         {
                             Helper.CurrentDispatcher.Invoke(() =>
@@ -409,8 +410,8 @@ namespace cyroRel.Forms.Controls.AdminSite
                         {
                             // A migration failure is reported, but the dialog stays open and
                             // loading goes on without the settings.
-                            SettingsProvider = new SettingsProvider([_hierarchyProvider.UserName], Settings.FileType.GlobalSite, null, ItemUri);
-                            await SettingsProvider.ProcessMigration();
+                            SettingsProvider = new SettingsProvider(_hierarchyProvider, SettingsLevel.Site, Helper.CurrentDispatcher.Invoke(() => Settings.SettingsNameCollector.FromTree(_window)), ItemUri.ToItemURIOrDefault().GetHierarchyIdOriginal(), ItemUri.ToItemURIOrDefault().GetSiteIdOriginal(), 0, ItemUri, initialize: false);
+                            await SettingsProvider.InitializeAsync();
                         }
                         catch (Exception ex)
                         {
@@ -473,7 +474,7 @@ namespace cyroRel.Forms.Controls.AdminSite
             // not offered twice.
             existingUserIds = Owners.Where(x => x.UserDetails != null).Select(x => x.UserDetails!.Id).ToArray();
             existingGroupIds = Owners.Where(x => x.UnifyGroup != null).Select(x => x.UnifyGroup!.ID).ToArray();
-            dialog = new SelectUserOrGroupWindow(_hierarchyProvider, SearchUserType.GlobalSiteAdmin
+            dialog = new SelectUserOrGroupWindow(_hierarchyProvider, SearchUserType.User | SearchUserType.AnyGroup
                 , existingUserIds, existingGroupIds, ItemUri);
             dialog.Owner = _window;
             dialogResult = dialog.ShowDialog() ?? false;
@@ -546,7 +547,7 @@ namespace cyroRel.Forms.Controls.AdminSite
                 switch (_actionType)
                 {
                     case GlobalSiteOwnersActionType.NewSite:
-                        HierarchyProviderResult<NameUnique>? validation = await _hierarchyProvider.Element_ValidateNameForCreateAsync(SiteName!, repoUri, SiteItemType.GlobalSite);
+                        HierarchyProviderResult<NameUnique>? validation = await _hierarchyProvider.Element_ValidateNameForCreateAsync(SiteName!, repoUri, 0);
 
                         if (validation.IsFailure)
                         {

@@ -320,7 +320,7 @@ public class VisualArchiveSuggestionPatternDefinition : BindableBase, System.Com
 
         // Nothing is raised when the messages have not changed, so the binding does not refresh
         // for no reason.
-        if (Nornenia.Unify.Common.CommonHelper.ArrayEquals(oldMessages, messages, true))
+        if (cyroRel.Utils.CollectionExtensions.ArrayEquals(oldMessages, messages, true))
         {
             return;
         }

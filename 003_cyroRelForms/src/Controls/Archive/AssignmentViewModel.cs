@@ -44,7 +44,7 @@ namespace cyroRel.Forms.Controls.Archive;
 /// (suggestions, search, folders), archives to the chosen target and keeps window settings.
 /// Suggestions for the current file are computed on a background queue (findTargetsTask).
 /// </summary>
-public class AssignmentViewModel : ViewModelBase, ICustomSettingAccessor, IDisposable, IFindTargetsProcessor_Backend,
+public partial class AssignmentViewModel : ViewModelBase, ICustomSettingAccessor, IDisposable, IFindTargetsProcessor_Backend,
     IArchiveProcessor_Backend
 {
     private static readonly Serilog.ILogger _log = Serilog.Log.ForContext<AssignmentViewModel>();
@@ -270,7 +270,7 @@ public class AssignmentViewModel : ViewModelBase, ICustomSettingAccessor, IDispo
             var target = new ArchiveSuggestionTarget(targetAttributes)
             {
                 CategoryName = Localization.Archive_PredefinedTarget,
-                TargetType = ArchiveSuggestionTargetType.Folder,
+                TargetType = ArchiveSuggestionTargetType.System,
                 RelativeScore = 100,
                 Breadcrumb = breadcrumb.IsSuccess
                     ? BreadcrumbData.New(breadcrumb.Result, targetItemUri)
@@ -287,7 +287,7 @@ public class AssignmentViewModel : ViewModelBase, ICustomSettingAccessor, IDispo
             if (!Suggestions.AllSuggestions.Any())
             {
                 var node = new SuggestionsTreeNodeModel(target, Suggestions, null);
-                Suggestions.Add(new[] { target }.ToObservableOrDefault(), findNode: true);
+                Suggestions.Add(new[] { target }.ToObservableOrDefault(), addMissingCategory: true);
                 SetArchiveTarget(ArchiveTarget.TryParse("predefined", node));
             }
         }
@@ -1673,14 +1673,14 @@ public class AssignmentViewModel : ViewModelBase, ICustomSettingAccessor, IDispo
         if (selectedSearchForm == null)
         {
             payload.FormID = -1;
-            payload.Form = new SearchForm
+            payload.Form = new Nornenia.Unify.Common.SearchForm
             {
                 Header = "ftsearch",
                 ID = -1,
                 SearchContextForm = SearchScope.Global.ToString(),
                 IsDefaultLayout = true,
                 Attributes = new List<SearchFormAttribute>(),
-                Layout = SearchForm.GetDefaultSearchBoxFormatLayout()
+                Layout = Nornenia.Unify.Common.SearchForm.GetDefaultSearchBoxFormatLayout()
             };
 
             payload.Form.Attributes.Add(new SearchFormAttribute
@@ -1689,7 +1689,7 @@ public class AssignmentViewModel : ViewModelBase, ICustomSettingAccessor, IDispo
                 FieldName = string.Empty,
                 FieldCommonName = string.Empty,
                 Order = 1,
-                SearchFormAttributeType = SearchFormAttributeType.FreeTextSearchBox
+                SearchFormAttributeType = SearchFormAttributeType.SearchBox
             });
         }
         else
@@ -1704,14 +1704,14 @@ public class AssignmentViewModel : ViewModelBase, ICustomSettingAccessor, IDispo
         {
             AfterFormLoaded = _ => { },
             SearchChanged = a => onEvent_ArchiveSearchFormUpdated(
-                (a.Q, currentModeWasChanged, payload.FormID, a.Count)),
+                (a.Search, currentModeWasChanged, payload.FormID, a.payloadCallCount)),
             OnLoaded = null,
             OnUnloaded = null,
             DoSearch = null,
             CreateCalendarLink = null,
             DoClose = null
         };
-        SearchViewModel = new ShowSearchFormViewModel(payload, shared, new SearchFormConfig(), _window,
+        SearchViewModel = new ShowSearchFormViewModel(payload, shared, new SearchFormConfig(false), _window,
             true, false);
     }
 
@@ -1819,7 +1819,7 @@ public class AssignmentViewModel : ViewModelBase, ICustomSettingAccessor, IDispo
                     result.Add(new ArchiveSuggestionTarget(targetAttributes)
                     {
                         CategoryName = Localization.Archive_Search,
-                        TargetType = ArchiveSuggestionTargetType.Folder, RelativeScore = 0,
+                        TargetType = ArchiveSuggestionTargetType.System, RelativeScore = 0,
                         ItemUri = item.ItemUri,
                         Breadcrumb = BreadcrumbData.New(item.Breadcrumb, item.ItemUri),
                         Reason = Localization.Archive_Search,

@@ -156,7 +156,7 @@ namespace cyroRel.Forms.Controls.Archive
                         TreeItem = treeItem.Result
                     };
                     // LoadFolders runs on a pool thread, so the node is added on the UI thread.
-                    DispatcherHelper.InvokeUi(() => Duplicates.Add(new SuggestionTargetAdvancedTreeViewModelNode<ArchiveSuggestionTarget>(target), true));
+                    DispatcherHelper.InvokeUi(() => Duplicates.Add(new[] { target }, true));
                 }
             }
             catch (Exception e)

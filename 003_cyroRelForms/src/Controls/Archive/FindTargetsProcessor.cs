@@ -198,7 +198,7 @@ public class FindTargetsProcessor : IFindTargetsProcessor
   private void removeExistingSuggestions()
   {
     if (_backend.Suggestions.AllSuggestions.Any()) {
-      var toRemove = _backend.Suggestions.AllSuggestions.Select(a => a.Target).Where(t => t.TargetType == ArchiveSuggestionTargetType.Default).ToArray();
+      var toRemove = _backend.Suggestions.AllSuggestions.Select(a => a.Target).Where(t => t.TargetType == ArchiveSuggestionTargetType.Suggested).ToArray();
       DispatcherHelper.InvokeUi(() => _backend.Suggestions.Remove(toRemove, true));
     }
     else DispatcherHelper.InvokeUi(() => _backend.Suggestions.Reset(false));
@@ -277,10 +277,10 @@ public class FindTargetsProcessor : IFindTargetsProcessor
         if (target.RelativeScore > existing.Target.RelativeScore)
         {
           existing.Target.RelativeScore = target.RelativeScore;
-          if (existing.Target.TargetType == ArchiveSuggestionTargetType.Favorite)
+          if (existing.Target.TargetType == ArchiveSuggestionTargetType.System)
           {
             existing.Target.CategoryName = Localization.Archive_Suggestions;
-            existing.Target.TargetType   = ArchiveSuggestionTargetType.Default;
+            existing.Target.TargetType   = ArchiveSuggestionTargetType.Suggested;
             existing.Target.Reason       = target.Reason;
           }
           DispatcherHelper.InvokeUi(() => {
@@ -302,12 +302,12 @@ public class FindTargetsProcessor : IFindTargetsProcessor
     target.RelativeScore = (int)Math.Round(target.RelativeScore * archiveSuggestion.ScoreWeight);
     switch (target.TargetType)
     {
-      case ArchiveSuggestionTargetType.Default:
+      case ArchiveSuggestionTargetType.Suggested:
       { 
         target.CategoryName = Localization.Archive_Suggestions;
         break;
       }
-      case ArchiveSuggestionTargetType.Favorite:
+      case ArchiveSuggestionTargetType.System:
       {
         switch (target.CategoryName)
         {

@@ -205,7 +205,8 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
             // CurrentDocument.ItemUri held the local file path until now; from here on it is the
             // archive URI.
             CurrentDocument.ItemUri = result.Result.ItemUri.ToString();
-            CurrentDocument.Id = result.Result.ItemUri.TextEid;
+            // HierarchyDocument.Id is the numeric document id, which the create result does not carry (the eid is in ItemUri above):
+            // CurrentDocument.Id = result.Result.ItemUri.TextEid;
             ExecuteDefaultButton?.Invoke(this, ExecuteDefaultButtonEventArgs.CreateSave(CurrentDocument));
 
             this.RunAfterSaveClassification(ItemOperation.Create, new[] { CurrentDocument });

@@ -548,7 +548,7 @@ namespace cyroRel.Forms.Controls.Display
                  {
                      new Bucket
                      {
-                         Value = values,
+                         Value = Convert.ToString(values, System.Globalization.CultureInfo.InvariantCulture),
                          Count= 0
                      }
                  },

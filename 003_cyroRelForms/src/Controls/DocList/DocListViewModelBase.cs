@@ -186,7 +186,7 @@ namespace cyroRel.Forms.Controls.DocList
             string docItemUri = GetDocumentItemUri(param);
             if (String.IsNullOrEmpty(docItemUri))
                 return;
-            CommandActionDeligateBase cmd;
+            BaseCommand cmd;
             // Each document command follows the same pattern. The plugin is resolved through lazy
             // providers for the hierarchy, the UI state of this single document and the event
             // aggregator. A null result means the command is not available, and nothing runs.

@@ -115,7 +115,7 @@ namespace cyroRel.Forms.Controls.DocumentGrid
 
             if (RequestDocItemURIs != null)
             {
-                if (HierarchyProvider.Configuration.PreviewType == API.PreviewType.HTML)
+                if (HierarchyProvider.Configuration.PreviewType == API.PreviewType.WebBrowser)
                     _docPreviewCache = new DocPreviewCache(RequestDocItemURIs?.Invoke());
                 else
                     _previewCache = new PreviewCache(RequestDocItemURIs?.Invoke());
@@ -447,7 +447,7 @@ namespace cyroRel.Forms.Controls.DocumentGrid
             {
                 DocPreviewViewModelCacheUpdateRequired?.Invoke(this, EventArgs.Empty);
 
-                if (HierarchyProvider.Configuration.PreviewType == API.PreviewType.HTML)
+                if (HierarchyProvider.Configuration.PreviewType == API.PreviewType.WebBrowser)
                 {
                     // The preview cache is rebuilt from the current document uris on each open so
                     // the window can page through the present list.

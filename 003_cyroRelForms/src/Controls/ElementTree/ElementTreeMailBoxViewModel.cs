@@ -153,7 +153,7 @@ public class ElementTreeMailBoxViewModel : ElementTreeBaseViewModel
     /// </summary>
     public object SelectUserOrGroup()
     {
-        var win = new SelectUserOrGroupWindow(_hierarchyProvider, SearchUserType.MailboxUser | SearchUserType.MailboxGroup, null, null, UIStateService.Instance.SelectedHierarchyElementStringItemUri, false, false);
+        var win = new SelectUserOrGroupWindow(_hierarchyProvider, SearchUserType.User | SearchUserType.AnyGroup, null, null, UIStateService.Instance.SelectedHierarchyElementStringItemUri, false, false);
         if (win.ShowDialog().GetValueOrDefault())
         {
             var user = win.SelectedUser;

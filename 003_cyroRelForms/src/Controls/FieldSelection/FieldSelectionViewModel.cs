@@ -28,7 +28,7 @@ using Serilog.Core;
 
 namespace cyroRel.Forms.Controls.FieldSelection;
 
-public class FieldSelectionViewModel : ViewModelBase, IDataErrorInfo, IFieldSelectionViewModel_Folder, IFieldSelectionViewModel_Common, IFieldSelectionViewModel_Document, ISecurityViewModel
+public partial class FieldSelectionViewModel : ViewModelBase, IDataErrorInfo, IFieldSelectionViewModel_Folder, IFieldSelectionViewModel_Common, IFieldSelectionViewModel_Document, ISecurityViewModel
 {
     static readonly ILogger _log = Log.ForContext<FieldSelectionViewModel>();
 
@@ -296,7 +296,7 @@ public class FieldSelectionViewModel : ViewModelBase, IDataErrorInfo, IFieldSele
                     var itemUri = new ItemURI(SelectedSite.Item.ItemURI);
                     // Assigning a new provider disposes the previous one in the SettingsProvider
                     // setter.
-                    SettingsProvider = new SettingsProvider(_hierarchyProvider, SettingsLevel.Element, _settingsNames, itemUri.HierarchyID, Convert.ToInt32(itemUri.FirstPrimaryKeyAsString), _selectedElementFormatInfo.ElementFormatInfo.FormatId, showAll: false);
+                    SettingsProvider = new SettingsProvider(_hierarchyProvider, SettingsLevel.Element, _settingsNames, itemUri.HierarchyID, Convert.ToInt32(itemUri.FirstPrimaryKeyAsString), _selectedElementFormatInfo.ElementFormatInfo.FormatId);
                     SettingsProvider.IsDirtyChanged += SettingsProvider_IsDirtyChanged;
                 }
             }
@@ -590,7 +590,7 @@ public class FieldSelectionViewModel : ViewModelBase, IDataErrorInfo, IFieldSele
                 if (tRetVal.IsSuccess && tRetVal.Result)
                 {
                     IsSecurityRulesEnabled = true;
-                    SecurityControlViewModel = new SecurityControlViewModel(this, _activeElement.ItemUri, WindowType.Element, SelectedElementFormat.Clone(), _activeElement, forSettings: true, elementFormatId: SelectedElementFormat.Id);
+                    SecurityControlViewModel = new SecurityControlViewModel(this, _activeElement.ItemUri, WindowType.Element, SelectedElementFormat.Clone(), _activeElement, isFormat: true, elementFormatId: SelectedElementFormat.Id);
                     await SecurityControlViewModel.LoadSecurityRules();
                     SecurityControlViewModel.SetMode(advanced: true); // only edit advanced rights, normal rights arent on DB
                 }
@@ -1134,14 +1134,14 @@ public class FieldSelectionViewModel : ViewModelBase, IDataErrorInfo, IFieldSele
 
     DocumentFieldViewSettingsVisual IFieldSelectionViewModel_Document.AddSettings(DocumentFieldViewSettings newSettings)
     {
-        var visual = new DocumentFieldViewSettingsVisual(newSettings, vm: this, _lookupRepositories);
+        var visual = new DocumentFieldViewSettingsVisual(newSettings, fieldSelectionViewModel: this, _lookupRepositories);
         DocumentFieldViewSettingsCollection.Add(visual);
         return visual;
     }
 
     ElementFieldViewSettingsVisual IFieldSelectionViewModel_Folder.AddSettings(ElementFieldViewSettings newSettings)
     {
-        var visual = new ElementFieldViewSettingsVisual(newSettings, vm: this, _lookupRepositories);
+        var visual = new ElementFieldViewSettingsVisual(newSettings, fieldSelectionViewModel: this, _lookupRepositories);
         ElementFieldViewSettingsCollection.Add(visual);
         return visual;
     }
@@ -1311,7 +1311,7 @@ public class FieldSelectionViewModel : ViewModelBase, IDataErrorInfo, IFieldSele
             SetLoading(true);
             Task.Run(async () =>
                      {
-                         HierarchyProviderResult deletedTask = await _hierarchyProvider.ElementFormat_DeleteAsync(SelectedElementFormat.Id);
+                         HierarchyProviderResult<int> deletedTask = await _hierarchyProvider.ElementFormat_DeleteAsync(SelectedElementFormat.Id);
                          if (deletedTask.IsSuccess)
                          {
                              _eventAggregator.GetEvent<ElementFormatDeletedEvent>().Publish(SelectedElementFormat.Id);

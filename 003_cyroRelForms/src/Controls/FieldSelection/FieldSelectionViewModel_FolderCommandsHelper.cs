@@ -311,7 +311,7 @@ namespace cyroRel.Forms.Controls.FieldSelection
 			if (Common.WPF.CommonServices.CommonService.MessageBoxHelper.QueryYesNo(string.Format(Localization.FieldSelection_Question_DeleteElementField, viewSettings.CommonName)))
 			{
 				// Visibility
-				viewSettings.ElementSetting.SetVisibility(viewSettings.ElementSetting.GetVisibility() & ~viewSettings.ElementSetting.ProgrammerAccessOnly.GetAttribute<VisibilityMaskAttribute>().Value);
+				viewSettings.ElementSetting.SetVisibility(viewSettings.ElementSetting.GetVisibility() & ~VisibilityMaskBuilder.Build(viewSettings.ElementSetting).Value);
 
 				// CommonName
 				viewSettings.Setting.CommonName = DefaultElementFormat.ElementFieldViewSettings.First(x => x.Field == viewSettings.Field).CommonName;

@@ -80,7 +80,7 @@ using Resources = cyroRel.Resources;
             if (IsDocument) {
                 // Hits in an ivResult hierarchy take their title from the mail Subject field,
                 // which is then left out of the extra fields.
-                if (_hierarchyProvider.HasSiteItemSync(HierarchySiteType.ivResult, _itemURI.HierarchyID)) {
+                if (_hierarchyProvider.HasSiteItemSync(HierarchySiteType.MailBox, _itemURI.HierarchyID)) {
                     if (extraFields != null) {
                         SearchResultItemExtraField field = extraFields.Find(x => x.MailField == MailField.Subject);
                         // If no Subject value exists, Title stays null.

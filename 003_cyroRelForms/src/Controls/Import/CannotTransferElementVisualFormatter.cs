@@ -93,7 +93,7 @@ namespace cyroRel.Forms.Controls.Import
         {
             if (item.ItemUri == null) { return default; }
 
-            var geBreadCrumb = await this.BreadcrumbBuilderEx.BreadCrumb_GetExAsync(item.ItemUri);
+            var geBreadCrumb = await this.BreadcrumbBuilderEx.BreadCrumb_GetExAsync(item.ItemUri, null);
             var message = Builder.LocalizeMessage(item);
 
             // Insufficient Rights (folder or document)
@@ -113,7 +113,7 @@ namespace cyroRel.Forms.Controls.Import
         {
             if (item.ItemUri == null) { return default; }
 
-            var geBreadCrumb = await this.BreadcrumbBuilderEx.BreadCrumb_GetExAsync(item.ItemUri);
+            var geBreadCrumb = await this.BreadcrumbBuilderEx.BreadCrumb_GetExAsync(item.ItemUri, null);
             var message = Builder.LocalizeMessage(item);
             return CannotTransferElementVisual.Create(geBreadCrumb.bcData, message);
         }

@@ -25,7 +25,7 @@ namespace cyroRel.Forms.Controls.Import
     /// View model of the dialog that explains why a transfer was refused; its RetryAction tells the
     /// caller whether to rename, retry or give up once the dialog closes.
     /// </summary>
-    public class CannotTransferViewModel : ViewModelBase, IDisposable
+    public partial class CannotTransferViewModel : ViewModelBase, IDisposable
     {
         private static readonly Serilog.ILogger log = Serilog.Log.ForContext<CannotTransferViewModel>();
 
@@ -256,7 +256,7 @@ namespace cyroRel.Forms.Controls.Import
                 DispatcherHelper.InvokeUi(() => AddVisualUI(reason, ctev));
                 // Only a group with the single reason ConflictingName offers a rename; with
                 // several such groups, the last one wins.
-                if (reason is CannotTransferReason.ConflictingName)
+                if (reason is CannotTransferReason.WebDavNameNotUnique)
                 {
                     // Taking the name from the last result in the group is what enables the Rename
                     // button.

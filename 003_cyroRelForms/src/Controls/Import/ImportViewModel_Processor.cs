@@ -386,7 +386,7 @@ public class ImportViewModel_Processor : IImportViewModel_Processor, IImportView
         List<DocumentFieldViewSettings> notTransferredAttributes = new();
         // Attributes are carried over by common name from the source format to the target format;
         // fields that cannot be mapped are collected in notTransferredAttributes.
-        HierarchyDocument mappedSourceDocument = sourceDocument.MapByCommonName(
+        HierarchyDocument mappedSourceDocument = HierarchyItemHelper.MapByCommonName(sourceDocument,
             sourceElementFormat,
             targetElementFormat,
             Logger,
@@ -470,7 +470,7 @@ public class ImportViewModel_Processor : IImportViewModel_Processor, IImportView
         }
 
         List<DocumentFieldViewSettings> notTransferredAttributes = new();
-        HierarchyDocument mappedSourceDocument = sourceDocument.MapByCommonName(
+        HierarchyDocument mappedSourceDocument = HierarchyItemHelper.MapByCommonName(sourceDocument,
             sourceElementFormat,
             targetElementFormat,
             Logger,

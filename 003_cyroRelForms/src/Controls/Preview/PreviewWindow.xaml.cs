@@ -29,7 +29,7 @@ namespace cyroRel.Forms.Controls.Preview
 
         PreviewViewModel _viewModel = null;
 
-        PreviewType _previewType = PreviewType.Builtin;
+        PreviewType _previewType = PreviewType.WebBrowser;
 
         private CyroRelWebView2 _webBrowser = null;
         private ImageViewerControl _imageViewer = null;
@@ -77,7 +77,7 @@ namespace cyroRel.Forms.Controls.Preview
 
             // Extensions are compared case-insensitively, so ".JPG" and ".jpg" both go to the
             // image viewer.
-            _imageViewerFileTypes = MainViewModel.MainSettingsProvider[SettingsName.m_PictureFilter].ExtractFromCommaSeparated();
+            _imageViewerFileTypes = MainViewModel.MainSettingsProvider[SettingsName.PreviewFileTypesOpenInImageViewer].ExtractFromCommaSeparated();
 
             InitializeComponent();
         }
@@ -111,7 +111,7 @@ namespace cyroRel.Forms.Controls.Preview
                     {
                         // With any other preview type no browser is created, so non-picture files
                         // are not shown here.
-                        if (_previewType == PreviewType.Builtin)
+                        if (_previewType == PreviewType.WebBrowser)
                         {
                             _webBrowser.Source = new Uri(filePath);
                         }
@@ -143,7 +143,7 @@ namespace cyroRel.Forms.Controls.Preview
             {
                 InitializePDFViewer();
 
-                if (_previewType == PreviewType.Builtin)
+                if (_previewType == PreviewType.WebBrowser)
                 {
                     if (!_isWebBrowserLoaded)
                     {
@@ -192,7 +192,7 @@ namespace cyroRel.Forms.Controls.Preview
         {
             if (!_isPDFViewerInitialized)
             {
-                if (_previewType == PreviewType.Builtin)
+                if (_previewType == PreviewType.WebBrowser)
                 {
                     _webBrowser = new CyroRelWebView2 { Name = "Browser" };
                     _webBrowser.RecreateWebViewEvent += _webBrowser_RecreateWebViewEvent;

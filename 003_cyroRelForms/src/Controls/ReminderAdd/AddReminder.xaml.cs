@@ -27,9 +27,9 @@ using Prism.Mvvm;
 using Serilog;
 using cyroRel.API.Events;
 using CommonServices = cyroRel.Common.WPF.CommonServices;
-using PrincipalSearchOptions = cyroRel.API.Service.PrincipalSearchOptions;
+using PrincipalSearchOptions = Nornenia.API.PrincipalSearchOptions;
 using UserType = cyroRel.API.Service.UserType;
-using PrincipalSearchResult = cyroRel.API.Service.PrincipalSearchResult;
+using PrincipalSearchResult = Nornenia.API.PrincipalSearchResult;
 
 namespace cyroRel.Forms.Controls.ReminderAdd
 {

@@ -102,7 +102,7 @@ namespace cyroRel.Forms.Controls.ResultListDidYouMean
           }
           else
           {
-            string resultSearchUri = result.Parameters["searchTerm"] as string;
+            string resultSearchUri = result.Parameters.FirstOrDefault(p => p.Name == "searchTerm")?.Value as string;
             //must be null or not equal
             if (_currentSearchUri == null || resultSearchUri == null || !_currentSearchUri.WordAtCaret.Equals(resultSearchUri))
             {

@@ -100,7 +100,7 @@ namespace cyroRel.Forms.Controls.ResultListSAYT
           }
           else
           {
-            SearchURI resultSearchUri = result.Parameters["searchUri"] as SearchURI;
+            SearchURI resultSearchUri = result.Parameters.FirstOrDefault(p => p.Name == "searchUri")?.Value as SearchURI;
             //must be null or not equal
             if (_currentSearchUri == null || resultSearchUri == null || !_currentSearchUri.Equals(resultSearchUri, true))
             {

@@ -59,7 +59,7 @@ namespace cyroRel.Forms.Controls.SearchForm
       _searchQueryVM = searchUriVM;
       Config = config;
       FieldName = attribute.FieldName;
-      FieldCommonName = SearchForm.GetCommonNameOrSearchBoxName(attribute);
+      FieldCommonName = Nornenia.Unify.Common.SearchForm.GetCommonNameOrSearchBoxName(attribute);
       Header = attribute.Caption;
 
       InitDisplayVM(prefillSearchQuery, out processedParams);
@@ -100,7 +100,7 @@ namespace cyroRel.Forms.Controls.SearchForm
       processedParams = new List<SearchParam>();
       switch (_searchFormAttribute.SearchFormAttributeType)
       {
-        case SearchFormAttributeType.TextBox1:
+        case SearchFormAttributeType.FieldAttribute:
           // Only TextBox1 uses the attribute's default display type; SearchBox always gets the
           // search box input.
           DisplayVM = DisplayTypeToVM(_searchFormAttribute.DefaultDisplayType);
@@ -108,7 +108,7 @@ namespace cyroRel.Forms.Controls.SearchForm
         case SearchFormAttributeType.SearchBox:
           DisplayVM = new DisplaySearchBox2ViewModel(Config);
           break;
-        case SearchFormAttributeType.Unknown:
+        case SearchFormAttributeType.NotSet:
           // something went really wrong now. normally this should not happen
           break;
       }

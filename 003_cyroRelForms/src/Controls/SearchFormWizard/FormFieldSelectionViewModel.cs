@@ -183,7 +183,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
       {
          // Only one free-text search box is allowed per form. Removing it enables this command
          // again.
-         if (Filter.SelectedFormFields.Any(x => x.FormAttributeType == SearchFormAttributeType.SearchBox))
+         if (Filter.SelectedFormFields.Any(x => x.FormAttributeType == Nornenia.Unify.Common.SearchFormAttributeType.SearchBox))
          {
             return false;
          }

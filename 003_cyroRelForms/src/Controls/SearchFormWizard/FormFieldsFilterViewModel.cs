@@ -440,7 +440,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
             SelectedFormFields = new ObservableCollection<SearchFormAttributeWizardViewModel>(tmp);
 
             // Now, add it to the available formfields
-            if (item.FormAttributeType != SearchFormAttributeType.XdataColumns) // xdata (merged fields) have no related field in the available fieldlist
+            if (item.FormAttributeType != Nornenia.Unify.Common.SearchFormAttributeType.XdataColumns) // xdata (merged fields) have no related field in the available fieldlist
             {
                 var tmpFl = FormFields.ToList();
                 tmpFl.Add(item.FormField);

@@ -63,7 +63,7 @@ public class SearchFormAttributeDetailViewModel : ViewModelBase
 
             // This runs while DefaultDisplayType still has its default value, because it is only
             // assigned on the next line.
-            _defaultValueVM = DisplayTextBoxViewModel.CreateForField("myField", FieldCommonName, SearchFormFieldTypeEnum.String, SearchOperator.SearchAsYouTypeStartsWith, DefaultDisplayType);
+            _defaultValueVM = DisplayTextBoxViewModel.CreateForField("myField", FieldCommonName, SearchFormFieldTypeEnum.String, SearchOperator.SearchAsYouTypeStartsWith, DefaultDisplayType, null);
 
             DefaultDisplayType = SearchFormFieldDisplayTypeEnum.TextEntry;
 

@@ -118,7 +118,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
             var ffvm = new SearchFormAttributeWizardViewModel(config, localizationCache, repositoryInfoCache, formField, forSearchResult ? SearchFormAttributeType.SearchResult : SearchFormAttributeType.SearchForm);
             // New form fields use the field name as the initial caption and are always visible
             // with order 1.
-            ffvm.InitializeCommonFields(formField.FieldName, formField.FieldCommonName, true, formField.FieldName, Nornenia.Unify.Common.SearchFormAttributeType.FormField);
+            ffvm.InitializeCommonFields(formField.FieldName, formField.FieldCommonName, true, formField.FieldName, Nornenia.Unify.Common.SearchFormAttributeType.FieldAttribute);
             if (!forSearchResult)
             {
                 // Result fields skip InitializeFormFields, so their lookup and other form-only
@@ -221,7 +221,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
             IShowMessageUI showMessage)
         {
             var ffvm = new SearchFormAttributeWizardViewModel(config, localizationCache, repositoryInfoCache, formField, SearchFormAttributeType.SearchResult);
-            ffvm.InitializeCommonFields(resultField.Caption, resultField.FieldCommonName, resultField.IsVisible, null, Nornenia.Unify.Common.SearchFormAttributeType.SearchForm, resultField.Order);
+            ffvm.InitializeCommonFields(resultField.Caption, resultField.FieldCommonName, resultField.IsVisible, null, Nornenia.Unify.Common.SearchFormAttributeType.FieldAttribute, resultField.Order);
             ffvm.InitializeFormFields(
                 fieldType: resultField.FieldType);
             ffvm.SetAllLocalizationIds(CollectAllLocalizationIDs(formField));
@@ -340,7 +340,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
                     {
                         case SearchFormFieldDisplayTypeEnum.Textbox:
                         case SearchFormFieldDisplayTypeEnum.Boolean:
-                            return DisplayTextBoxViewModel.CreateForField(FieldName, FieldCommonName, FieldType, SearchOperator.Equals, DefaultDisplayType, Config);
+                            return DisplayTextBoxViewModel.CreateForField(FieldName, FieldCommonName, FieldType, SearchOperator.Equal, DefaultDisplayType, Config);
 
                         case SearchFormFieldDisplayTypeEnum.ComparableRange:
                         case SearchFormFieldDisplayTypeEnum.Multiline:
@@ -356,7 +356,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
                     switch (DefaultDisplayType)
                     {
                         case SearchFormFieldDisplayTypeEnum.Textbox:
-                            return new DisplayDateViewModel2(null, FieldName, FieldCommonName, SearchOperator.Equals, DefaultDisplayType);
+                            return new DisplayDateViewModel2(null, FieldName, FieldCommonName, SearchOperator.Equal, DefaultDisplayType);
 
                         case SearchFormFieldDisplayTypeEnum.YearDatepicker:
                         case SearchFormFieldDisplayTypeEnum.YearRangeDatepicker:
@@ -386,7 +386,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
                     switch (DefaultDisplayType)
                     {
                         case SearchFormFieldDisplayTypeEnum.Textbox:
-                            return DisplayNumberViewModel.CreateForField(FieldName, FieldCommonName, FieldType, SearchOperator.Equals, DefaultDisplayType);
+                            return DisplayNumberViewModel.CreateForField(FieldName, FieldCommonName, FieldType, SearchOperator.Equal, DefaultDisplayType);
                         case SearchFormFieldDisplayTypeEnum.LessOrEqual:
                         case SearchFormFieldDisplayTypeEnum.GreaterOrEqual:
                         case SearchFormFieldDisplayTypeEnum.ComparableRange:

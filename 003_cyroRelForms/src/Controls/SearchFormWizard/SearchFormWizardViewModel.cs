@@ -113,7 +113,7 @@ using Resources = cyroRel.Resources;
             {
                 Foreground = new SolidColorBrush(Colors.Blue),
                 FontBold = true
-            });
+            }, true);
 
             string searchContext = "UseCurrentFolder";
 
@@ -416,7 +416,7 @@ using Resources = cyroRel.Resources;
 
                         // Search boxes are not tied to a form field, so no match is looked up.
                         // They are added straight to the selected fields.
-                        if (attr.SearchFormAttributeType == SearchFormAttributeType.SearchBox)
+                        if (attr.SearchFormAttributeType == Nornenia.Unify.Common.SearchFormAttributeType.SearchBox)
                         {
                             ShowMessageUI(Resources.Localization.SearchFormWizard_FieldSelection_MessageInitFieldFormat, i + 1, form.Attributes.Count);
 

@@ -132,7 +132,7 @@ namespace cyroRel.Forms.Controls.Security
         /// </summary>
         private void SecurityRules_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
-            IsReplaceChildACLsEnabled = SecurityRules.Count <= 1 && _securitySelectorViewModel.GetCurrentAclAssignmentType() == AclAssignmentType.Inherit;
+            IsReplaceChildACLsEnabled = SecurityRules.Count <= 1 && _securitySelectorViewModel.GetCurrentAclAssignmentType() == AclAssignmentType.Standard;
             _securityViewModel.RefreshIsAdvancedEnabled();
         }
 
@@ -322,7 +322,7 @@ namespace cyroRel.Forms.Controls.Security
         /// </summary>
         public bool Button_Apply_CanExecute()
         {
-            if (!ReplaceChildACLs && (!(_securitySelectorViewModel.IsChanged && _securitySelectorViewModel.GetCurrentAclAssignmentType() == AclAssignmentType.Inherit)))
+            if (!ReplaceChildACLs && (!(_securitySelectorViewModel.IsChanged && _securitySelectorViewModel.GetCurrentAclAssignmentType() == AclAssignmentType.Standard)))
                 return IsAdvancedVisible && _securityRules.Count > 0 && !(_windowType == WindowType.Document);
             return true;
         }
@@ -340,7 +340,7 @@ namespace cyroRel.Forms.Controls.Security
         public bool Button_Reset_CanExecute()
         {
             // Reset is offered below the root, and only when the ACL is inherited.
-            return (!_itemURI.IsRoot)&&(_securitySelectorViewModel.GetCurrentAclAssignmentType() == AclAssignmentType.Inherit);
+            return (!_itemURI.IsRoot)&&(_securitySelectorViewModel.GetCurrentAclAssignmentType() == AclAssignmentType.Standard);
         }
 
         public void Button_Reset_Execute()
@@ -1256,7 +1256,7 @@ namespace cyroRel.Forms.Controls.Security
                     }
                     // After the rule call, the item's own rights are written only if its ACL is
                     // still inherited; otherwise the user is told and nothing is overwritten.
-                    res = acl.Result.AclAssignmentType == AclAssignmentType.Inherit;
+                    res = acl.Result.AclAssignmentType == AclAssignmentType.Standard;
                 }
                 if (res)
                 {

@@ -20,8 +20,8 @@ using System.Windows;
 using System.Windows.Data;
 using workplace.AccessControlCommon;
 using CommonServices = cyroRel.Common.WPF.CommonServices;
-using AclInfo = cyroRel.API.Service.AclInfo;
-using AclAssignmentType = cyroRel.API.Service.AclAssignmentType;
+using AclInfo = Nornenia.Security.AclInfo;
+using AclAssignmentType = workplace.AccessControlCommon.AclAssignmentType;
 
 namespace cyroRel.Forms.Controls.Security;
 
@@ -227,7 +227,7 @@ public class SecuritySelectorViewModel : ViewModelBase
     {
         if (_loadedAcl != null)
             return _loadedAcl.AclAssignmentType;
-        return AclAssignmentType.None;
+        return AclAssignmentType.Standard;
     }
 
     #endregion Methods
@@ -316,7 +316,7 @@ public class SecuritySelectorViewModel : ViewModelBase
         // With an assignment type above None on a document window, the selector stays disabled
         // whatever IsSecuritySelectorEnabled is later set to. The getter ANDs this readonly flag
         // in.
-        if (_loadedAcl.AclAssignmentType > AclAssignmentType.None && _windowType == WindowType.Document)
+        if (_loadedAcl.AclAssignmentType > AclAssignmentType.Standard && _windowType == WindowType.Document)
             _internalShouldSecuritySelectorEnabled = false;
     }
 
@@ -408,7 +408,7 @@ public class SecuritySelectorViewModel : ViewModelBase
         var array = SecurityInfos.Where(x => x.UnifyUser is not null).Select(x => x.UnifyUser.ID).ToArray();
         var array2 = SecurityInfos.Where(x => x.UnifyGroup is not null).Select(x => x.UnifyGroup.ID).ToArray();
         var sir = new SelectUserOrGroupWindow(_hierarchyProvider,
-            SearchUserType.InternalUsersOnly | SearchUserType.Groups, array, array2, _itemUri, true, false)
+            SearchUserType.User | SearchUserType.AnyGroup, array, array2, _itemUri, true, false)
         {
             Owner = _parentWindow
         };

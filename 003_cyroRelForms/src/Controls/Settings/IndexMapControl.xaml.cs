@@ -69,8 +69,8 @@ public partial class IndexMapControl : SettingUIBaseControl
         {
             // Filter for Files (1) or FacetedFiles (5) types
             _allHierarchyInfos = [.. hierarchyResult.Result
-                .Where(h => h.hierarchyType == API.Service.HierarchyType.Files
-                         || h.hierarchyType == API.Service.HierarchyType.FacetedFiles)];
+                .Where(h => h.hierarchyType == API.Service.HierarchyType.Standard
+                         || h.hierarchyType == API.Service.HierarchyType.Share)];
         }
 
         foreach (var hi in _allHierarchyInfos)

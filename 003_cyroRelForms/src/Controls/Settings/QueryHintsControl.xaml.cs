@@ -377,9 +377,9 @@ namespace cyroRel.Forms.Controls.Settings
         /// </summary>
         private QueryTableType GetNewQueryTableType()
         {
-            if (SettingsName == SettingsName.OQManBaseQuery_Hints)
+            if (SettingsName == SettingsName.DBQueryHints)
                 return QueryTableType.HistoryTable;
-            else if (SettingsName == SettingsName.FolderBaseQuery_ArchiveBaseQueryTableHints)
+            else if (SettingsName == SettingsName.DBQueryFolderHints)
                 return QueryTableType.ArchiveTable;
             else
                 return QueryTableType.SimpleTable;
@@ -490,9 +490,9 @@ namespace cyroRel.Forms.Controls.Settings
                 {
                     // The JSON must deserialize to the settings type that matches SettingsName.
                     // Any other type casts to null and counts as a failed import.
-                    if (SettingsName == SettingsName.OQManBaseQuery_Hints)
+                    if (SettingsName == SettingsName.DBQueryHints)
                         newHintsSettings = (HintsSettingsBase.HintsSettingsFactory.FromJSON(json) as HintsSettings);
-                    else if (SettingsName == SettingsName.FolderBaseQuery_ArchiveBaseQueryTableHints)
+                    else if (SettingsName == SettingsName.DBQueryFolderHints)
                         newHintsSettings = (HintsSettingsBase.HintsSettingsFactory.FromJSON(json) as FolderHintsSettings);
                 }
             }
@@ -556,7 +556,7 @@ namespace cyroRel.Forms.Controls.Settings
 
                     try
                     {
-                        if (SettingsName == SettingsName.OQManBaseQuery_Hints)
+                        if (SettingsName == SettingsName.DBQueryHints)
                         {
                             HintsSettings hso = HintsSettings.FromBase64GZipJSON(_value);
                             _loadedHintsSettings = hso;
@@ -565,7 +565,7 @@ namespace cyroRel.Forms.Controls.Settings
                             // stored value.
                             _currentHintsSettings = hso.Clone();
                         }
-                        else if (SettingsName == SettingsName.FolderBaseQuery_ArchiveBaseQueryTableHints)
+                        else if (SettingsName == SettingsName.DBQueryFolderHints)
                         {
                             FolderHintsSettings hso = FolderHintsSettings.FromBase64GZipJSON(_value);
                             _loadedHintsSettings = hso;
@@ -596,9 +596,9 @@ namespace cyroRel.Forms.Controls.Settings
                     // It is not serialized until the first edit calls UpdateValue.
                     _loadedHintsSettings = null;
 
-                    if (SettingsName == SettingsName.OQManBaseQuery_Hints)
+                    if (SettingsName == SettingsName.DBQueryHints)
                         _currentHintsSettings = new cyroRel.Common.Hints.HintsSettings();
-                    else if (SettingsName == SettingsName.FolderBaseQuery_ArchiveBaseQueryTableHints)
+                    else if (SettingsName == SettingsName.DBQueryFolderHints)
                         _currentHintsSettings = new cyroRel.Common.Hints.FolderHintsSettings();                    
 
                     // The can-execute states depend on _currentHintsSettings, which was just
@@ -668,9 +668,9 @@ namespace cyroRel.Forms.Controls.Settings
         {
             get 
             {
-                if (SettingsName == SettingsName.OQManBaseQuery_Hints)
+                if (SettingsName == SettingsName.DBQueryHints)
                     return Enum.GetValues(typeof(QueryTableType)).Cast<QueryTableType>().Skip(1).Where(q => q != QueryTableType.ArchiveTable);
-                else if (SettingsName == SettingsName.FolderBaseQuery_ArchiveBaseQueryTableHints)
+                else if (SettingsName == SettingsName.DBQueryFolderHints)
                     return Enum.GetValues(typeof(QueryTableType)).Cast<QueryTableType>().Skip(1).Where(q => q != QueryTableType.ObjectTable).Where(q => q != QueryTableType.HistoryTable);
                 else
                     return Enum.GetValues(typeof(QueryTableType)).Cast<QueryTableType>().Skip(1);

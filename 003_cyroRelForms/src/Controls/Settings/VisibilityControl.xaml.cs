@@ -14,7 +14,7 @@ using cyroRel.Utils;
 using Nornenia.API;
 using Nornenia.Unify.Common;
 using Serilog;
-using PrincipalSearchOptions = cyroRel.API.Service.PrincipalSearchOptions;
+using PrincipalSearchOptions = Nornenia.API.PrincipalSearchOptions;
 using UserType = cyroRel.API.Service.UserType;
 
 namespace cyroRel.Forms.Controls.Settings;

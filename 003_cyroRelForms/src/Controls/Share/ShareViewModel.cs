@@ -925,7 +925,7 @@ namespace cyroRel.Forms.Controls.Share
          var forbiddenUsers = ShareInfos.Where(x => x.UnifyUser != null).Select(x => x.UnifyUser.ID).ToArray();
          var forbiddenGroups = ShareInfos.Where(x => x.UnifyGroup != null).Select(x => x.UnifyGroup.ID).ToArray();
 
-         var selectUserOrGroupWindow = new SelectUserOrGroupWindow(_hierarchyProvider, SearchUserType.UserAndGroupWithoutInherited, forbiddenUsers, forbiddenGroups, _itemUri, false, false);
+         var selectUserOrGroupWindow = new SelectUserOrGroupWindow(_hierarchyProvider, SearchUserType.User | SearchUserType.AnyGroup, forbiddenUsers, forbiddenGroups, _itemUri, false, false);
 
          Helper.SetWindowOwner(selectUserOrGroupWindow);
          var dialogResult = selectUserOrGroupWindow.ShowDialog();

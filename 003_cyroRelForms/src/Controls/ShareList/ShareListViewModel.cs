@@ -146,8 +146,8 @@ namespace cyroRel.Forms.Controls.ShareList
         /// </summary>
         async Task<(List<ElementShareInfo> ElementShareInfos, List<DocumentShareInfo> DocumentShareInfos)> getAllShareInfos()
         {
-            var sharedElementsTask = _hierarchyProvider.Share_GetShareInfosElementsAsync(excludeExpired: false);
-            var sharedDocumentsTask = _hierarchyProvider.Share_GetShareInfosDocumentsAsync(excludeExpired: false);
+            var sharedElementsTask = _hierarchyProvider.Share_GetShareInfosElementsAsync();
+            var sharedDocumentsTask = _hierarchyProvider.Share_GetShareInfosDocumentsAsync();
 
             await Task.WhenAll(sharedElementsTask, sharedDocumentsTask);
 

@@ -38,7 +38,7 @@ namespace cyroRel.Forms.Controls.Tree
                 _iconPath = _item.IconPath;
                 _iconVisibility = true;
             }
-            else if (_item.ElementType == ItemTypes.VirtualItem)
+            else if (_item.ElementType == ElementType.ETDummy)
             {
                 // show nothing for virtual items
                 _iconVisibility = false;
@@ -52,7 +52,7 @@ namespace cyroRel.Forms.Controls.Tree
 
             // Virtual items and items with status 0 show no overlay; any other status picks an
             // overlay from the status.
-            if(_item.ElementType == ItemTypes.VirtualItem || _item.ItemStatus == 0)
+            if(_item.ElementType == ElementType.ETDummy || _item.ItemStatus == 0)
             {
                 _isIconOverlayVisible = false;
                 }

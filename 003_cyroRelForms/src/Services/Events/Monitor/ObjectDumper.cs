@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using cyroRel.Utils.WPF.EventAggregators.Monitor;
 
 namespace cyroRel.Forms.Services.Events.Monitor
 {

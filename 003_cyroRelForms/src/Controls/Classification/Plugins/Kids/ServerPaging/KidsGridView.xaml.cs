@@ -473,7 +473,7 @@ namespace cyroRel.Forms.Controls.Classification.Plugins.Kids.ServerPaging
             }
             var hp = HierarchyProviderService.Instance.HierarchyProvider;
             // The selection is always replaced, even with an empty array when nothing is selected.
-            UIStateService.Instance.SelectedHierarchyElements = itemsToLoad.Select(a => new LazyHierarchyElement(hp, a.Item1, a.Item2)).ToArray();
+            UIStateService.Instance.SelectedHierarchyElements = itemsToLoad.Select(a => new LazyHierarchyElement(hp, a.Item1, a.Item2, null, null)).ToArray();
         }
 
         /// <summary>
@@ -491,7 +491,7 @@ namespace cyroRel.Forms.Controls.Classification.Plugins.Kids.ServerPaging
             ElementFormat format = null;
 
             // Get the ElementFormat for the current ItemURI
-            var schema = AsyncHelpers.RunSync(() => _vm.CurrentProvider.GetDocListSchema(_vm.CurrentItemUri));
+            var schema = AsyncHelpers.RunSync(() => _vm.CurrentProvider.GetDocListSchema(_vm.CurrentItemUri, null));
             if (schema == null)
             {
                 _log.Error("Error fetching ElementFormat for ItemURI {CurrentItemUri}", _vm.CurrentItemUri);
@@ -528,7 +528,7 @@ namespace cyroRel.Forms.Controls.Classification.Plugins.Kids.ServerPaging
                     if (fif != null)
                     {
                         f.Label = fif.Caption;
-                        f.Width = ((double)fif.ColumnWidth).ToFieldLength();
+                        f.Width = fif.ColumnWidth.ToFieldLength();
                         // A column is shown only when the Grid flag is set in its visibility.
                         // Otherwise it is hidden but can still be offered in the field chooser.
                         f.Visibility = (fif.Visibility & ElementVisibility.Grid) == ElementVisibility.Grid ? Visibility.Visible : Visibility.Hidden;

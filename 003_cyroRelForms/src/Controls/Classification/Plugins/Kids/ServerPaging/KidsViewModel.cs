@@ -177,7 +177,7 @@ public class KidsViewModel : DocListViewModelBase
         _itemUriProcessingQueue.Add(parentItemUri);
 
         var itemUri = new ItemURI(parentItemUri);
-        HierarchySite? site = _hierarchyProvider.GetSiteItemsSync().ByHierarchyId(itemUri.HierarchyID);
+        SiteItem? site = _hierarchyProvider.GetSiteItemsSync().ByHierarchyId(itemUri.HierarchyID);
         var siteType = site?.SiteType;
 
         // Only change the context menu if the siteType has changed.
@@ -383,7 +383,7 @@ public class KidsViewModel : DocListViewModelBase
 
             var sites = _hierarchyProvider.GetSiteItemsSync();
             // Falls back to hierarchy id 0 when parentItemUri is null.
-            HierarchySite site = sites?.ByHierarchyId(parentItemUri?.HierarchyID ?? 0);
+            SiteItem site = sites?.ByHierarchyId(parentItemUri?.HierarchyID ?? 0);
             HierarchySiteType? siteType = site?.SiteType;
 
             ChangeContextMenus(siteType);

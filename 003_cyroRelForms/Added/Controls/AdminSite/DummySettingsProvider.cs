@@ -1,0 +1,20 @@
+// Added: DummySettingsProvider, which GlobalSiteOwnersViewModel sets while a new global site is being created
+// ("a new site has no stored settings yet, so a dummy provider stands in and ModifySite is never reached to save it").
+using System;
+using cyroRel.API;
+using Nornenia.Unify.Common;
+
+namespace cyroRel.Forms.Controls.AdminSite
+{
+    /// <summary>
+    /// A settings provider with no settings behind it: it never loads (every read gives an empty value, as an
+    /// uninitialized SettingsProvider does) and has no provider to save to.
+    /// </summary>
+    public class DummySettingsProvider : SettingsProvider
+    {
+        public DummySettingsProvider()
+            : base(null, SettingsLevel.Site, Array.Empty<SettingsName>(), initialize: false)
+        {
+        }
+    }
+}

@@ -1,0 +1,47 @@
+// Added for the build (issue 18, session 3, helper A4): NumberToNullableDecimal, which the classification view models use to
+// store and read number attributes (an element's value, an edited decimal?) and no part declares. "Stored as a nullable decimal,
+// so an empty value is not forced to a number": null, DBNull and blank text give null; numbers are converted; text is read
+// in the invariant culture, then the current one, and gives null when it is no number.
+using System;
+using System.Globalization;
+
+namespace cyroRel.Forms
+{
+    public static class NumberExtensions
+    {
+        public static decimal? NumberToNullableDecimal(this object value)
+        {
+            switch (value)
+            {
+                case null:
+                case DBNull:
+                    return null;
+                case decimal d:
+                    return d;
+                case string s:
+                    if (string.IsNullOrWhiteSpace(s))
+                    {
+                        return null;
+                    }
+
+                    if (decimal.TryParse(s, NumberStyles.Number, CultureInfo.InvariantCulture, out var invariant))
+                    {
+                        return invariant;
+                    }
+
+                    return decimal.TryParse(s, NumberStyles.Number, CultureInfo.CurrentCulture, out var current) ? current : null;
+                case IConvertible convertible:
+                    try
+                    {
+                        return convertible.ToDecimal(CultureInfo.InvariantCulture);
+                    }
+                    catch (Exception ex) when (ex is InvalidCastException || ex is OverflowException || ex is FormatException)
+                    {
+                        return null;
+                    }
+                default:
+                    return null;
+            }
+        }
+    }
+}

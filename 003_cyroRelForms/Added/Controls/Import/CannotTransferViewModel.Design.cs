@@ -1,0 +1,19 @@
+// Added for the build (issue 18): the parameterless constructor that CannotTransferWindow's design-time constructor
+// ([Obsolete("Only for design time", true)]) calls and that the view model's first half lacks. Like the runtime
+// constructor it leaves no source, target or result null; the services stay unset (the designer only shows bindings).
+using System;
+using Nornenia.Unify.CommonItemURI;
+
+namespace cyroRel.Forms.Controls.Import
+{
+    public partial class CannotTransferViewModel
+    {
+        [Obsolete("Only for design time", true)]
+        public CannotTransferViewModel()
+        {
+            Source = new ItemURI();
+            Target = new ItemURI();
+            Result = new();
+        }
+    }
+}
