@@ -15,7 +15,6 @@ namespace cyroRel.API.Service
 namespace cyroRel.API.Cache
 {
     using System;
-    using System.Linq;
     using Microsoft.Extensions.Caching.Memory;
     using Microsoft.Extensions.Primitives;
 
@@ -26,16 +25,7 @@ namespace cyroRel.API.Cache
         public static T CacheAdd<T>(this IMemoryCache cache, object key, T data, Serilog.ILogger log,
             TimeSpan? expirationRelativeToNow = null, TimeSpan? slidingExpiration = null, IChangeToken[] expirationTokens = null, CacheItemPriority? cacheItemPriority = null, string info = null)
         {
-            var options = new MemoryCacheEntryOptions();
-            if (expirationRelativeToNow != null)
-                options.AbsoluteExpirationRelativeToNow = expirationRelativeToNow;
-            if (slidingExpiration != null)
-                options.SlidingExpiration = slidingExpiration;
-            if (cacheItemPriority != null)
-                options.Priority = cacheItemPriority.Value;
-            if (expirationTokens != null)
-                foreach (var token in expirationTokens)
-                    options.ExpirationTokens.Add(token);
+            var options = CachingExtensions.CreateEntryOptions(expirationRelativeToNow, slidingExpiration, expirationTokens, cacheItemPriority);
             if (log != null && log.IsEnabled(Serilog.Events.LogEventLevel.Debug))
                 options.PostEvictionCallbacks.Add(new PostEvictionCallbackRegistration
                 {

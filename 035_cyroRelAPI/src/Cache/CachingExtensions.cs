@@ -18,6 +18,27 @@ public static class CachingExtensions
         ILog log = null,
         TimeSpan? expirationRelativeToNow = null, TimeSpan? slidingExpiration = null, IChangeToken[] expirationTokens = null, CacheItemPriority? cacheItemPriority = null, string info = null)
     {
+        var options = CreateEntryOptions(expirationRelativeToNow, slidingExpiration, expirationTokens, cacheItemPriority);
+
+        // The eviction callback is registered only when debug logging was on at insert time, so
+        // enabling debug later does not log entries already cached.
+        if (true == log?.IsDebugEnabled)
+            options.PostEvictionCallbacks.Add(new PostEvictionCallbackRegistration
+            {
+                EvictionCallback = (a, value, reason, state) =>
+                {
+                    log.MyDebug($"{info} cache: Evicted '{a,-25}' from cache. Reason: {reason}");
+                }
+            });
+
+        // Set replaces an existing entry under the same key and returns data.
+        return cache.Set(key, data, options);
+    }
+
+    /// <summary>The entry options CacheAdd (and the Serilog CacheAdd) set: each expiry setting only when given.</summary>
+    internal static MemoryCacheEntryOptions CreateEntryOptions(TimeSpan? expirationRelativeToNow, TimeSpan? slidingExpiration,
+        IChangeToken[] expirationTokens, CacheItemPriority? cacheItemPriority)
+    {
         var options = new MemoryCacheEntryOptions();
 
         if (expirationRelativeToNow != null)
@@ -34,18 +55,6 @@ public static class CachingExtensions
         if (true == expirationTokens?.Any())
             expirationTokens.ForEach(options.ExpirationTokens.Add);
 
-        // The eviction callback is registered only when debug logging was on at insert time, so
-        // enabling debug later does not log entries already cached.
-        if (true == log?.IsDebugEnabled)
-            options.PostEvictionCallbacks.Add(new PostEvictionCallbackRegistration
-            {
-                EvictionCallback = (a, value, reason, state) =>
-                {
-                    log.MyDebug($"{info} cache: Evicted '{a,-25}' from cache. Reason: {reason}");
-                }
-            });
-
-        // Set replaces an existing entry under the same key and returns data.
-        return cache.Set(key, data, options);
+        return options;
     }
 }

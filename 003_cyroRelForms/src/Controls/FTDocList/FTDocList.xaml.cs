@@ -238,26 +238,8 @@ public partial class FTDocList
                     }
                     else if (fvs.Format != CustomFormats.None)
                     {
-                        // Builds a text-only cell template that passes the cell value through the
-                        // converter with this column's format.
-                        var newCVPStyle = new Style(typeof(CellValuePresenter));
-                        var template = new ControlTemplate(typeof(CellValuePresenter));
-                        var textBlock = new FrameworkElementFactory(typeof(TextBlock));
-                        textBlock.SetValue(TextBlock.PaddingProperty, new Thickness(3, 2, 0, 2));
-                        textBlock.SetValue(FrameworkElement.VerticalAlignmentProperty, VerticalAlignment.Center);
-                        textBlock.SetValue(Control.VerticalContentAlignmentProperty, VerticalAlignment.Center);
-                        textBlock.SetValue(TextBlock.TextTrimmingProperty, TextTrimming.CharacterEllipsis);
-                        var binding = new System.Windows.Data.Binding("Value")
-                        {
-                            RelativeSource = System.Windows.Data.RelativeSource.TemplatedParent,
-                            Converter = new CustomFormatsConverter(),
-                            ConverterParameter = fvs.Format
-                        };
-                        textBlock.SetBinding(TextBlock.TextProperty, binding);
-                        template.VisualTree = textBlock;
-                        var setter = new Setter(Control.TemplateProperty, template);
-                        newCVPStyle.Setters.Add(setter);
-                        f.Settings.CellValuePresenterStyle = newCVPStyle;
+                        // A text-only cell template that passes the cell value through the converter with this column's format.
+                        f.Settings.CellValuePresenterStyle = DocListFieldInitialization.InitializeField_CellValuePresenterStyleForCustomFormat(fvs.Format);
                     }
                 }
                 else
