@@ -40,7 +40,6 @@ namespace cyroRel.API
 		/// Builds a search query from key/value pairs, each applied in list order. An empty list
 		/// yields the default query as a success.
 		/// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
 		public async Task<HierarchyProviderResult<SearchQuery>> Search_ConvertUri(IList<KeyValuePair<string, string>> data,
 		                                                                           IAllFormFieldsCache cache)
 		{
@@ -93,7 +92,6 @@ namespace cyroRel.API
 			_log.MyDebug(() => result, methodName: "Search_ConvertUri");
 			return result;
 		}
-#endif
 
 		/// <summary>
 		/// Loads one search form by id. Failures come back inside the result rather than as

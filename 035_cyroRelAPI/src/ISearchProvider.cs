@@ -37,9 +37,7 @@ namespace cyroRel.API
 		/// This method has no Async suffix but still returns a Task and must be awaited. The cache
 		/// argument is optional.
 		/// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
 		Task<HierarchyProviderResult<SearchQuery>> Search_ConvertUri(IList<KeyValuePair<string, string>> data, IAllFormFieldsCache cache=null);
-#endif
 
 		Task<HierarchyProviderResult<List<TreeItem>>> Search_FreeTextLevelAsync(SearchQuery query, int level);
 

@@ -86,4 +86,38 @@ public class SearchTemplateTests
         Assert.Contains(">4711</", request);
         Assert.Contains("deleteDependentObjects>true<", request);
     }
+
+    private static readonly AllFormFieldsCache Fields = new(new List<FormField>
+    {
+        new("Betrag", "Amount") { FieldDescriptions = { new ElementFormatFieldDescription { FieldType = TypeEnum.Decimal } } },
+    });
+
+    [Fact]
+    public async Task Search_ConvertUri_builds_a_one_hit_query_from_text_and_field_keys()
+    {
+        using var provider = new HierarchyProvider(Config(FreePort()), allowFactoryCache: false);
+        var result = await provider.Search_ConvertUri(new List<KeyValuePair<string, string>>
+        {
+            new(" SearchText ", "invoice"), new("DOC.amount", " 12.5 "),
+        }, Fields);
+
+        Assert.True(result.IsSuccess, result.Exception?.ToString());
+        Assert.Equal(1, result.Result.PageSize);
+        Assert.Equal("invoice", result.Result.SearchText);
+        var amount = Assert.Single(result.Result.Parameters, p => p.CommonName == "amount");
+        Assert.Equal(12.5m, amount.Values);                                  // typed from the field's own type
+        Assert.Contains(result.Result.Parameters, p => p.CommonName == "ItemType"); // DOC restricts to documents
+    }
+
+    [Fact]
+    public async Task Search_ConvertUri_fails_on_an_unknown_field_or_a_value_of_the_wrong_type()
+    {
+        using var provider = new HierarchyProvider(Config(FreePort()), allowFactoryCache: false);
+        var unknown = await provider.Search_ConvertUri(new List<KeyValuePair<string, string>> { new("DOC.Nope", "1") }, Fields);
+        var notANumber = await provider.Search_ConvertUri(new List<KeyValuePair<string, string>> { new("DOC.Amount", "abc") }, Fields);
+
+        Assert.True(unknown.IsFailure);
+        Assert.Contains("Nope", unknown.Exception.Message);
+        Assert.True(notANumber.IsFailure);
+    }
 }

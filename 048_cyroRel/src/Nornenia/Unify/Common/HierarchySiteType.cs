@@ -255,5 +255,7 @@ namespace Nornenia.Unify.Common
         [EnumMember] Reports = 210,
         [EnumMember] TaskManagement = 211,
         [EnumMember] EaflLibrary = 212,
+        // member 035 (HierarchyProvider.Search_ConvertUri) names and no part declared
+        [EnumMember] DocumentAdministration = 213,
     }
 }

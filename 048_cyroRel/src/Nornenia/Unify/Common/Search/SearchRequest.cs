@@ -84,6 +84,9 @@ namespace Nornenia.Unify.Common.Search
         // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchService)
         [EnumMember]
         CurrentDocument = 26,
+        // member 035 (HierarchyProvider.Search_ConvertUri) names and no part declared
+        [EnumMember]
+        FolderId = 27,
     }
 
     /// <summary>
