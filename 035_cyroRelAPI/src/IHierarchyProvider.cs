@@ -440,9 +440,7 @@ namespace cyroRel.API
         bool HasHierarchySettingsProvider { get; }
         SettingsProvider HierarchySettingsProvider { get; }
         List<SearchFormInfo> SearchForms { get; }
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
-        DatabaseTypeServer DatabaseType { get; }
-#endif
+        DatabaseTypeServer DatabaseType { get; } // session 4 (F): Added/HierarchyProvider.S4F.cs
         ITemplateEngine LocalTemplateEngine { get; }
         /// <summary>
         /// Downloads into a temp file and returns its path in the result. Progress is reported as

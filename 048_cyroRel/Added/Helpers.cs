@@ -51,6 +51,21 @@ namespace Nornenia.Unify.Common
         /// <summary>Reads a query written by ToJSONSearchQuery; null or blank text gives null.</summary>
         public static SearchQuery FromJSONSearchQuery(string json) =>
             string.IsNullOrWhiteSpace(json) ? null : JsonConvert.DeserializeObject<SearchQuery>(json, SearchQuerySettings);
+
+        /// <summary>
+        /// Session 4 (P): a job's settings as the XML payload of JobQueue_AddAsync: the object in XmlSerializer form, UTF-8
+        /// bytes; null gives null. Callers: 066 JobQueueViewModel `jobSettings.WriteSettingsXML()` (its .2 copy
+        /// `SerializationHelper.WriteSettingsXML(setting)`); the reading twin is 062 DeleteJob
+        /// `desc.ReadSettingsXML&lt;DeleteJobSettings&gt;(true)` (a plain public-member settings class read back as XML).
+        /// </summary>
+        public static byte[] WriteSettingsXML<T>(this T settings)
+        {
+            if (settings == null) return null;
+            using var stream = new System.IO.MemoryStream();
+            using (var writer = System.Xml.XmlWriter.Create(stream, new System.Xml.XmlWriterSettings { Encoding = new System.Text.UTF8Encoding(false) }))
+                new System.Xml.Serialization.XmlSerializer(settings.GetType()).Serialize(writer, settings);
+            return stream.ToArray();
+        }
     }
 }
 

@@ -159,7 +159,7 @@ namespace cyroRel.Forms.CommandAction
         private static void HandleLinkCreationError(IProgressDialogContext p, int itemIndex, int totalItems, string itemFileName, Exception error)
         {
             var errorMessage = string.Format(Localization.DocumentPasteAsLink_Failed, itemFileName, error?.Message);
-            if (error is FaultException<NorneniaUnify.Common.cyroRelFault> faultEx && faultEx.Detail?.ErrorCode == NorneniaUnify.Common.cyroRelErrorCodes.ConflictingRegisteredObject)
+            if (error is FaultException<NorneniaUnify.Common.cyroRelFault> faultEx && (int?)faultEx.Detail?.ErrorCode == 401) // code of the link-name conflict, as the twin FolderPasteAsLink reads it (cyroRelErrorCodes exists nowhere)
             {
                 errorMessage = string.Format(Localization.DocumentPasteAsLink_Failed_NameExists, itemFileName);
             }

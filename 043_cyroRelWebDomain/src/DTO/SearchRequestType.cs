@@ -19,4 +19,6 @@ public enum SearchRequestType
     Lookup,
     // member cyroRel.Web.EnterpriseServices (065) names and no part declared (FormService)
     Custom,
+    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchQueryConversion: a stored report form)
+    ReportForm,
 }

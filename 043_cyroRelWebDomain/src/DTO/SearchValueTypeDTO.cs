@@ -58,5 +58,7 @@ public enum SearchValueTypeDTO
     RegEx = 121,
     StringArray = 122,
     StringList = 123,
+    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchQueryConversion: the $SEARCHTEXT$ filter)
+    Value = 124,
 #pragma warning restore CS1591
 }

@@ -1,8 +1,8 @@
 // WAITING COUNTERPART of src/Extensions/ServiceCollectionExtensions.cs (first commit), compiled only while that file
 // sits in the WAIT item group (see the csproj and /work/tools/notes/issue9.md). It makes the same registrations as the
 // original for the services whose files build today, in the same order; the services whose files still wait
-// (folder/form/share/search services, the ResultFlags item-context provider) are not registered; TemplateService builds
-// but is not registered either, because it takes IFolderService (FolderService waits). A request that needs one of
+// (folder/share services, the ResultFlags item-context provider) are not registered; TemplateService and FormService build
+// but are not registered either, because they take IFolderService (FolderService waits). A request that needs one of
 // them fails when its controller is activated. Drop this file together with the WAIT entry of
 // ServiceCollectionExtensions.cs.
 using System.Diagnostics.CodeAnalysis;
@@ -65,6 +65,7 @@ public static class ServiceCollectionExtensions
       .AddScoped<ISidebarItemService, SidebarItemService>()
       .AddScoped<ISidebarService, SidebarService>()
       .AddScoped<IWorkflowService, Services.Workflow.WorkflowService>()
+      .AddScoped<ISearchService, SearchService>()
       .AddScoped<IRasterMapService, RasterMapService>();
 
     services.AddScoped<IItemContextProvider, OfflineContextProvider>()

@@ -80,7 +80,7 @@ public class SearchQueryConversion
         {
             // An id of -1 means there is no stored form. The query is built only from the
             // request's own text, scope and filters.
-            case SearchRequestType.SearchForm
+            case SearchRequestType.Form
                 when searchRequest.GetId() == -1:
             {
                 searchQuery = new SearchQuery
@@ -106,10 +106,10 @@ public class SearchQueryConversion
 
                 break;
             }
-            case SearchRequestType.FavoriteSearchForm
-            or SearchRequestType.RecentSearchForm
+            case SearchRequestType.Favorite
+            or SearchRequestType.Recent
             or SearchRequestType.ReportForm
-            or SearchRequestType.SearchForm:
+            or SearchRequestType.Form:
             {
                 var customFilters = new List<SearchFilterDTO>();
                 if (searchRequest != null && searchRequest.Filters != null)
@@ -146,7 +146,7 @@ public class SearchQueryConversion
 
                 break;
             }
-            case SearchRequestType.Simple:
+            case SearchRequestType.Freetext:
             {
                 var (searchText, allSearchParams) = getAllSearchParams(searchRequest.SearchText?.ToString());
                 searchQuery = new SearchQuery
@@ -170,7 +170,7 @@ public class SearchQueryConversion
                 );
                 break;
             }
-            case SearchRequestType.AutoSearchForm:
+            case SearchRequestType.Url:
             {
                 var customFilterValues = new List<KeyValuePair<string, string>>();
                 if (searchRequest?.Filters != null)
@@ -199,7 +199,7 @@ public class SearchQueryConversion
                 else
                 {
                     // With an item URI and no explicit scope, the search is limited to that item.
-                    searchQuery.Scope = searchRequest.Scope.HasValue ? searchRequest.Scope.Value.FromDto() : SearchScope.ItemID;
+                    searchQuery.Scope = searchRequest.Scope.HasValue ? searchRequest.Scope.Value.FromDto() : SearchScope.ItemUri;
                     searchQuery.CurrentItemUri = searchRequest.ItemUri;
                 }
                 break;
@@ -231,8 +231,8 @@ public class SearchQueryConversion
         {
             var restrictedOperations = new HashSet<SearchFormFieldDisplayTypeEnumDTO>
             {
-                SearchFormFieldDisplayTypeEnumDTO.ipNotEqualTo,
-                SearchFormFieldDisplayTypeEnumDTO.ipNotContains
+                SearchFormFieldDisplayTypeEnumDTO.NotEquals,
+                SearchFormFieldDisplayTypeEnumDTO.NotContains
             };
 
             // Dotted names are skipped here because they were already used as custom form values
@@ -253,7 +253,7 @@ public class SearchQueryConversion
                 {
                     // Report forms turn "not equal" and "not contains" into "equal to". The filter
                     // is changed in place, so the caller's DTO is modified.
-                    filter.Op = restrictedOperations.Contains(filter.Op) ? SearchFormFieldDisplayTypeEnumDTO.ipEqualTo : filter.Op;
+                    filter.Op = restrictedOperations.Contains(filter.Op) ? SearchFormFieldDisplayTypeEnumDTO.Equals : filter.Op;
                 }
                 // A request filter overrides a parameter of the same common name, compared
                 // case-insensitively. Only the first match is removed.
@@ -272,7 +272,7 @@ public class SearchQueryConversion
                 if (sparam != null)
                 {
                     // Stored search forms use prefix matching where a filter asks for contains.
-                    if (searchRequest.SearchType == SearchRequestType.SearchForm && sparam.Operator == SearchOperator.Contains)
+                    if (searchRequest.SearchType == SearchRequestType.Form && sparam.Operator == SearchOperator.Contains)
                     {
                         sparam.Operator = SearchOperator.SearchAsYouTypeStartsWith;
                     }
@@ -295,13 +295,13 @@ public class SearchQueryConversion
         // Called after all parameters are in place, so it sees filter overrides too.
         searchQuery.HandleMultiValueParams();
 
-        if (searchRequest.SearchType == SearchRequestType.Simple && searchQuery.Parameters != null && searchQuery.Parameters.Count > 0)
+        if (searchRequest.SearchType == SearchRequestType.Freetext && searchQuery.Parameters != null && searchQuery.Parameters.Count > 0)
         {
             searchQuery.Parameters.ForEach(p =>
             {
                 // These parameters keep their own node type. Every other parameter of a quick
                 // search takes the node type from the request.
-                if (p.CommonName == "ipAll" || p.Operator == SearchOperator.CustomAdvanced || p.Operator == SearchOperator.IsInList)
+                if (p.CommonName == "ipAll" || p.Operator == SearchOperator.CustomAdvanced || p.Operator == SearchOperator.In)
                 {
                     return;
                 }
@@ -349,7 +349,7 @@ public class SearchQueryConversion
         string? searchTerm = null;
         switch (type)
         {
-            case SearchRequestType.FavoriteSearchForm:
+            case SearchRequestType.Favorite:
             {
                 var aFavTask = await _provider.ElementLink_GetFavoriteSearchTermsAsync();
                 if (aFavTask.OperationResult == HierarchyProviderOperationResult.Success)
@@ -366,7 +366,7 @@ public class SearchQueryConversion
                 }
                 break;
             }
-            case SearchRequestType.RecentSearchForm:
+            case SearchRequestType.Recent:
             {
                 var aRecTask = await _provider.ElementLink_GetRecentSearchTermsAsync();
                 if (aRecTask.OperationResult == HierarchyProviderOperationResult.Success)
@@ -382,7 +382,7 @@ public class SearchQueryConversion
                 break;
             }
             case SearchRequestType.ReportForm:
-            case SearchRequestType.SearchForm:
+            case SearchRequestType.Form:
             {
                 var sfTask = await _provider.Search_GetFormAsync(id);
                 if (sfTask.OperationResult == HierarchyProviderOperationResult.Success)
@@ -473,7 +473,7 @@ public class SearchQueryConversion
             // With no context, an item URI gives ItemID scope, otherwise a known site type gives
             // Site scope, else All.
             return !string.IsNullOrWhiteSpace(searchForm.ItemURI)
-                    ? SearchScope.ItemID
+                    ? SearchScope.ItemUri
                     : searchForm.SiteType != HierarchySiteType.NotSet
                         ? SearchScope.Site
                         : SearchScope.All;

@@ -11,6 +11,7 @@ using Nornenia.Unify.Common.Search;
 using Nornenia.Unify.CommonItemURI;
 using Serilog;
 using TypeEnum = Nornenia.Unify.Common.TypeEnum;
+using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 
 namespace cyroRel.Web.EnterpriseServices.Helpers
 {
@@ -146,7 +147,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
 						CommonName = fieldCommonName, Occurance = SearchOccurance.Must, Operator = SearchOperator.Equal, ValType = SearchParam.FromTypeEnum(typeEnum), Values = (object)valueAsString,
 						NodeType = searchType.Equals("AllNodes", StringComparison.OrdinalIgnoreCase) ? SearchNodeType.AllNodes : SearchNodeType.Store
 					};
-					if (typeEnum == TypeEnum.Numeric)
+					if (typeEnum == TypeEnum.Decimal)
 					{
 						// Numeric and date values are parsed so the query compares typed values;
 						// every other type stays a string.
@@ -159,7 +160,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
 							throw new ApiException("Failed to parse value='" + valueAsString.ToStringEx() + "' to decimal!", LoggingEvents.ERROR_EXPECTED, 500);
 						}
 					}
-					else if (typeEnum == TypeEnum.Date)
+					else if (typeEnum == TypeEnum.DateTime)
 					{
 						// The invariant culture keeps the accepted date format independent of the
 						// server's locale.

@@ -385,7 +385,7 @@ public partial class SearchService : ISearchService
 				Summary = sr.ToSummary(),
 				FoundTerms = sr.ToFoundTerms(),
 				Breadcrumb = cyroRel.Web.EnterpriseServices.Helpers.BreadcrumbParser.ParseBreadcrumb(sr.Breadcrumb, sr.ItemUri, sr.FormatId, provider.U, true, // no = needed because fake uris
-					isSecure: httpContextAccessor.HttpContext.IsSecure(), secureParamsHandler: secureParamsHandler),
+					encryptParts: httpContextAccessor.HttpContext.IsSecure(), secureParamsHandler: secureParamsHandler),
 				Attributes = sr.ExtraFields
 					.Where(f => f.Visible)
 					.OrderBy(f => f.Order)

@@ -257,5 +257,7 @@ namespace Nornenia.Unify.Common
         [EnumMember] EaflLibrary = 212,
         // member 035 (HierarchyProvider.Search_ConvertUri) names and no part declared
         [EnumMember] DocumentAdministration = 213,
+        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchSuggestionProvider)
+        [EnumMember] RegularSite = 214,
     }
 }

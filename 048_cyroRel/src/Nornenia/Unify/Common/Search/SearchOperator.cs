@@ -188,5 +188,7 @@ namespace Nornenia.Unify.Common.Search
         NotEquals = 150,
         NotIn = 151,
         Wildcard = 152,
+        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchQueryConversion)
+        CustomAdvanced = 153,
     }
 }

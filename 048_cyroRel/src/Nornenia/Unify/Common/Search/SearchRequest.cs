@@ -87,6 +87,9 @@ namespace Nornenia.Unify.Common.Search
         // member 035 (HierarchyProvider.Search_ConvertUri) names and no part declared
         [EnumMember]
         FolderId = 27,
+        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchSuggestionProvider)
+        [EnumMember]
+        AllNodesAndVersions = 28,
     }
 
     /// <summary>

@@ -1,0 +1,19 @@
+// Added for the build (session 4, helper P): the settings of a relocation job (JobTypes.RelocationJob), named by 066
+// JobQueueViewModel(.2) and declared nowhere. Members from those callers, which fill them from the JobQueue plug-in
+// config (046 Classification/JobQueue/Config.cs: RetentionTimeMonths int, StorageSchemeId int, KeepVersions bool) and
+// queue them with SerializationHelper.WriteSettingsXML (XmlSerializer form: <RelocationJobSetting> with one element per
+// member). Twin: 062 Jobs/DeleteJob.cs, whose DeleteJobSettings is a plain public-member class the job reads back as XML.
+namespace Nornenia.Unify.Common.Job
+{
+    public class RelocationJobSetting
+    {
+        /// <summary>Months a document stays unpublished before it qualifies for deletion (plug-in config RetentionTimeMonths).</summary>
+        public int RetentionTimeMonths { get; set; }
+
+        /// <summary>Target storage scheme (plug-in config StorageSchemeId; -1 there = not set).</summary>
+        public int StorageSchemeId { get; set; }
+
+        /// <summary>Keep the document versions when relocating (plug-in config KeepVersions).</summary>
+        public bool KeepVersions { get; set; }
+    }
+}

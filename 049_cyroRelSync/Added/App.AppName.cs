@@ -1,0 +1,9 @@
+// Missing from the first commit: App.AppName, the title ConflictWindow.xaml shows ({x:Static sync:App.AppName}).
+// Twin: every balloon tip and message box of this program (App.cs, SyncStatusListViewModel.cs) is captioned "cyroRel".
+namespace cyroRel.Sync
+{
+  public partial class App
+  {
+    public static string AppName => "cyroRel";
+  }
+}
