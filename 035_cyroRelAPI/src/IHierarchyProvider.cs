@@ -45,6 +45,8 @@ namespace cyroRel.API
         Task<HierarchyProviderResult<bool>> Element_DeleteAsync(string itemUri, bool deleteDependentObjects = true);
         // 052 Worker.DeleteFolder (permanently: true); Added/HierarchyProvider.ForShell.cs
         Task<HierarchyProviderResult<bool>> Element_DeleteAsync(string itemUri, bool permanently, bool deleteDependentObjects = true);
+        // 065 FolderService.RestoreFolder; Added/HierarchyProvider.S4W3.cs
+        Task<HierarchyProviderResult> DocumentFolder_UnDeleteElementAsync(string itemUri);
 
         /// <summary>
         /// Deletes all permanent contents within an element, but keeping the element empty after the operation.

@@ -121,6 +121,9 @@ namespace Nornenia.Unify.Common
         [DataMember, ProtoMember(2)] public string SharedName { get; set; }
         [DataMember, ProtoMember(3)] public DateTime SharedUntil { get; set; } = SharedForever;
         [DataMember, ProtoMember(4)] public string Breadcrumb { get; set; }
+        // set by cyroRel.Web.EnterpriseServices (065) ShareExtensions.ToDocumentShareInfo/ToElementShareInfo (creation time, creating user)
+        [DataMember, ProtoMember(5)] public DateTime CreatedOn { get; set; }
+        [DataMember, ProtoMember(6)] public int CreatorId { get; set; }
 
         protected bool BaseEquals(HierarchyItemShareInfo other) =>
             other != null && ItemUri == other.ItemUri && SharedName == other.SharedName && SharedUntil == other.SharedUntil;

@@ -53,11 +53,11 @@ namespace cyroRel.Forms.CommandAction
         {
             foreach (var doc in docs)
             {
-                // A single document without DML right aborts the whole delete before anything is
+                // A single document without the delete right aborts the whole delete before anything is
                 // removed.
-                if (!HierarchyProvider.Security_IsAllowed(doc.ItemUri, DocumentRights.DML))
+                if (!HierarchyProvider.Security_IsAllowed(doc.ItemUri, DocumentRights.DeleteAllowed))
                 {
-                    CommonService.MessageBoxHelper.ShowNoRightUI(_window, DocumentRights.DML);
+                    CommonService.MessageBoxHelper.ShowNoRightUI(_window, DocumentRights.DeleteAllowed);
                     return;
                 }
             }

@@ -66,11 +66,11 @@ namespace cyroRel.Forms.CommandAction
             {
                 return;
             }
-            // When this check returns true, the user gets the "no CreateLink right" message and
+            // When this check returns true, the user gets the "no Create right" message and
             // nothing is pasted.
             if (itemValidations.VerifySecurityForPaste(targetElementItemURI, "targetElement.ItemUri", forDocument: true))
             {
-                Helper.ShowMessageBoxNoRight(Nornenia.Security.DocumentRights.CreateLink);
+                Helper.ShowMessageBoxNoRight(Nornenia.Security.DocumentRights.Create);
                 return;
             }
 

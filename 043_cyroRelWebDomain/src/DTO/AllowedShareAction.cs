@@ -4,8 +4,8 @@ using Newtonsoft.Json.Converters;
 namespace cyroRel.Web.Domain.DTO;
 
 /// <summary>
-/// Bit flags; combine with bitwise OR. Default is Link|Web|Share = 1|2|8 = 11; All sets all eight
-/// bits = 255.
+/// Bit flags; combine with bitwise OR. Default is Link|Web|Share = 1|2|8 = 11; All sets every action
+/// bit (the first eight = 255, plus the five 065 actions appended below).
 /// </summary>
 [Flags]
 public enum AllowedShareAction
@@ -15,7 +15,7 @@ public enum AllowedShareAction
     /// </summary>
     None = 0,
     Default = Link | Web | Share,
-    All = Default | Sync | Attachment | Pdf | Anonym | WebShare,
+    All = Default | Sync | Attachment | Pdf | Anonym | WebShare | Access | DownloadAsEml | EmailShareExternalUsersEmails | EmailShareExternalUsersLink | CopyCyroRelForExternalUsers, // every action (as AllowedShareActionFlags.All); 065 ShareService.GetShareContext starts from All
     Link = 1 << 0,
     Web = 1 << 1,
     Sync = 1 << 2,
@@ -24,4 +24,10 @@ public enum AllowedShareAction
     Pdf = 1 << 5,
     Anonym = 1 << 6,
     WebShare = 1 << 7,
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ShareService.GetShareContext, ShareExtensions.ToDTO)
+    Access = 1 << 8,
+    DownloadAsEml = 1 << 9,
+    EmailShareExternalUsersEmails = 1 << 10,
+    EmailShareExternalUsersLink = 1 << 11,
+    CopyCyroRelForExternalUsers = 1 << 12,
 }

@@ -26,4 +26,6 @@ public enum HierarchySiteTypeDTO
     // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarItemService)
     Calendar = 16,
     TaskManagement = 17,
+    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (FolderService.isBrowseAllowed)
+    Home = 18,
 }

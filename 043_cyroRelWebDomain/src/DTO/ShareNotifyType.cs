@@ -14,5 +14,15 @@ public enum ShareNotifyType
 
     [EnumMember(Value = "all")] All,
 
-    [EnumMember(Value = "none")] None
+    [EnumMember(Value = "none")] None,
+
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ShareService.AddShare, ShareExtensions
+    // ToListOfIdsToNotify/ToUpdatedShareDTO)
+    [EnumMember(Value = "explicitprincipals")] ExplicitPrincipals,
+
+    [EnumMember(Value = "anonymous")] Anonymous,
+
+    [EnumMember(Value = "daily")] Daily,
+
+    [EnumMember(Value = "message")] Message
 }

@@ -17,5 +17,13 @@ public enum ShareType
 
     [EnumMember(Value = "attachment")] Attachment,
 
-    [EnumMember(Value = "pdf")] Pdf
+    [EnumMember(Value = "pdf")] Pdf,
+
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ShareService.AddShare: Unknown/Direct are
+    // refused as not implemented; Email sends the items' links by mail, ShareExtensions.ToEmlStream calls it LinkedContainer)
+    [EnumMember(Value = "unknown")] Unknown,
+
+    [EnumMember(Value = "direct")] Direct,
+
+    [EnumMember(Value = "email")] Email
 }

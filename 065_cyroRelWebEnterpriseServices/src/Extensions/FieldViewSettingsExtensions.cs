@@ -106,12 +106,12 @@ public static class FieldViewSettingsExtensions
                 DocumentField.Version or
                 DocumentField.Rights or
                 DocumentField.CreatorName or
-                DocumentField.ModifledName or
+                DocumentField.ModifiedName or
                 DocumentField.HasNotes or
                 DocumentField.LinkedDocumentsCount
-                => DocListPropertyType.INTEGER,
+                => DocListPropertyType.Integer,
 
-            DocumentField.ByteSize
+            DocumentField.FileSize
                 => DocListPropertyType.FILESIZE,
 
             DocumentField.DocState

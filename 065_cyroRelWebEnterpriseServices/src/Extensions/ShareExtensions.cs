@@ -1,5 +1,6 @@
 using cyroRel.API;
 using cyroRel.Common.Templates;
+using cyroRel.Utils;
 using cyroRel.Web.Domain;
 using cyroRel.Web.Domain.DTO;
 using cyroRel.Web.Domain.Services;
@@ -315,7 +316,7 @@ public static class ShareExtensions
         => new()
         {
             ReadIsAllowed = true,
-            ModifyDocumentIsAllowed = acl.HasFlag(ShareAccessControlListType.CreateDocument),
+            ModifyDocumentIsAllowed = acl.HasFlag(ShareAccessControlListType.Edit),
         };
 
     public static ElementShareInfo ToElementShareInfo(
@@ -362,10 +363,10 @@ public static class ShareExtensions
         => new()
         {
             ReadIsAllowed = true,
-            CreateNewChildDocumentIsAllowed = acl.HasFlag(ShareAccessControlListType.CreateAndDeleteDocuments) || acl.HasFlag(ShareAccessControlListType.CreateDocument),
-            CreateNewChildElementIsAllowed = acl.HasFlag(ShareAccessControlListType.CreateAndDeleteDocuments) || acl.HasFlag(ShareAccessControlListType.CreateDocument),
-            DeleteChildDocumentsIsAllowed = acl.HasFlag(ShareAccessControlListType.CreateAndDeleteDocuments),
-            DeleteChildElementsIsAllowed = acl.HasFlag(ShareAccessControlListType.CreateAndDeleteDocuments),
+            CreateNewChildDocumentIsAllowed = acl.HasFlag(ShareAccessControlListType.Delete) || acl.HasFlag(ShareAccessControlListType.Edit),
+            CreateNewChildElementIsAllowed = acl.HasFlag(ShareAccessControlListType.Delete) || acl.HasFlag(ShareAccessControlListType.Edit),
+            DeleteChildDocumentsIsAllowed = acl.HasFlag(ShareAccessControlListType.Delete),
+            DeleteChildElementsIsAllowed = acl.HasFlag(ShareAccessControlListType.Delete),
         };
 
     public static async Task<SendNotificationRequestDTO> ToSendNotificationRequestDTO(
@@ -454,7 +455,7 @@ public static class ShareExtensions
             Subject = result.Result.Arguments["subject"],
             Body = result.Result.Content,
             ItemUris = share.ToDocumentItemUriArray(),
-            SendPdf = (share.Action.Type == ShareType.DocumentsAsPdf),
+            SendPdf = (share.Action.Type == ShareType.Pdf),
         };
     }
 
@@ -474,8 +475,8 @@ public static class ShareExtensions
         // before any message content is built.
         SendNotificationRequestDTO args = share.Action.Type switch
         {
-            ShareType.LinkedDocuments or ShareType.DocumentsAsPdf => await share.ToSendDocumentsRequestDTO(provider, principalService),
-            ShareType.LinkedContainer => await share.ToSendNotificationRequestDTO(provider, principalService),
+            ShareType.Attachment or ShareType.Pdf => await share.ToSendDocumentsRequestDTO(provider, principalService),
+            ShareType.Email => await share.ToSendNotificationRequestDTO(provider, principalService),
             _ => throw new ArgumentOutOfRangeException($"Share Type {share.Action.Type} is not supported for EML Download!"),
         };
 
@@ -486,7 +487,7 @@ public static class ShareExtensions
         BodyBuilder body = new() { HtmlBody = args.Body };
 
         // embed documents if any
-        if (share.Action.Type != ShareType.LinkedContainer)
+        if (share.Action.Type != ShareType.Email)
         {
             // onlyDocs=true leaves folders out. Keys are item URIs, values are file names, so each
             // document is attached once.
@@ -494,14 +495,14 @@ public static class ShareExtensions
             {
                 HierarchyProviderResult<Stream> docResult = share.Action.Type switch
                 {
-                    ShareType.LinkedDocuments => await provider.Document_GetStreamAsync(row.Key, true, null),
-                    ShareType.DocumentsAsPdf => await ((HierarchyProvider)provider).Document_GetPdfStreamAsync(row.Key, true, null),
+                    ShareType.Attachment => await provider.Document_GetStreamAsync(row.Key, true, null),
+                    ShareType.Pdf => await ((HierarchyProvider)provider).Document_GetPdfStreamAsync(row.Key, true, null),
                     _ => throw new ArgumentOutOfRangeException($"Share Type {share.Action.Type} is not supported for EML Download!"),
                 };
 
                 // The PDF variant renames "report.docx" to "report.pdf", so the name matches the
                 // content.
-                string nameWithExtension = share.Action.Type == ShareType.DocumentsAsPdf ? Path.ChangeExtension(row.Value, ".pdf") : row.Value;
+                string nameWithExtension = share.Action.Type == ShareType.Pdf ? Path.ChangeExtension(row.Value, ".pdf") : row.Value;
                 await body.Attachments.AddAsync(nameWithExtension, docResult.Result, cancellationToken);
             }
         }
@@ -786,9 +787,9 @@ public static class ShareExtensions
     /// </summary>
     private static ShareAccessControlListType ToDefaultAcl(this IList<ISharePrincipalDTO> principals)
         => principals.Count <= 0
-        ? ShareAccessControlListType.ReadOnly
+        ? ShareAccessControlListType.View
         : principals
-        .GroupBy(principal => ((SharePrincipalDTO)principal)?.Acl ?? ShareAccessControlListType.ReadOnly)
+        .GroupBy(principal => ((SharePrincipalDTO)principal)?.Acl ?? ShareAccessControlListType.View)
         .OrderByDescending(group => group.Count())
         .Select(group => group.Key)
         .First();
@@ -799,11 +800,11 @@ public static class ShareExtensions
     /// </summary>
     private static ShareAccessControlListType? ToAcl(this ElementAllowedActions actions)
         => actions.ReadIsAllowed && actions.CreateNewChildDocumentIsAllowed && actions.CreateNewChildElementIsAllowed && actions.DeleteChildDocumentsIsAllowed && actions.DeleteChildElementsIsAllowed
-        ? ShareAccessControlListType.CreateAndDeleteDocuments
+        ? ShareAccessControlListType.Delete
         : actions.ReadIsAllowed && actions.CreateNewChildDocumentIsAllowed && actions.CreateNewChildElementIsAllowed
-        ? ShareAccessControlListType.CreateDocument
+        ? ShareAccessControlListType.Edit
         : actions.ReadIsAllowed
-        ? ShareAccessControlListType.ReadOnly
+        ? ShareAccessControlListType.View
         : null;
 
     private static ShareAccessControlListType? ToAcl(this DocumentAllowedActions actions)
@@ -811,9 +812,9 @@ public static class ShareExtensions
         ArgumentNullException.ThrowIfNull(actions);
 
         return actions.ReadIsAllowed && actions.ModifyDocumentIsAllowed
-            ? ShareAccessControlListType.CreateDocument
+            ? ShareAccessControlListType.Edit
             : actions.ReadIsAllowed
-            ? ShareAccessControlListType.ReadOnly
+            ? ShareAccessControlListType.View
             : null;
     }
 
@@ -824,17 +825,17 @@ public static class ShareExtensions
     /// </summary>
     public static IEnumerable<ShareAccessControlListType> ToShareAccessControlListTypeArray(this DocumentRights documentRights)
     {
-        if (documentRights.HasFlag(DocumentRights.Delete) &&
+        if (documentRights.HasFlag(DocumentRights.DeleteAllowed) &&
             documentRights.HasFlag(DocumentRights.CreateInherited) &&
-            documentRights.HasFlag(DocumentRights.ModifyACL))
+            documentRights.HasFlag(DocumentRights.ChangePermission))
         {
-            return [ShareAccessControlListType.ReadOnly, ShareAccessControlListType.CreateDocument];
+            return [ShareAccessControlListType.View, ShareAccessControlListType.Edit];
         }
 
-        if (documentRights.HasFlag(DocumentRights.Delete) &&
+        if (documentRights.HasFlag(DocumentRights.DeleteAllowed) &&
             documentRights.HasFlag(DocumentRights.CreateInherited))
         {
-            return [ShareAccessControlListType.ReadOnly];
+            return [ShareAccessControlListType.View];
         }
 
         return [];
@@ -849,25 +850,25 @@ public static class ShareExtensions
         if (folderRights.HasFlag(FolderRights.CreateLinkedDocumentsWithoutInherit) &&
             folderRights.HasFlag(FolderRights.DeleteDocument) &&
             folderRights.HasFlag(FolderRights.Delete) &&
-            documentRights.HasFlag(DocumentRights.ModifyACL) &&
+            documentRights.HasFlag(DocumentRights.ChangePermission) &&
             folderRights.HasFlag(FolderRights.Read) &&
-            documentRights.HasFlag(DocumentRights.Modify))
+            documentRights.HasFlag(DocumentRights.ModifyAllowed))
         {
-            return [ShareAccessControlListType.ReadOnly, ShareAccessControlListType.CreateDocument, ShareAccessControlListType.CreateAndDeleteDocuments];
+            return [ShareAccessControlListType.View, ShareAccessControlListType.Edit, ShareAccessControlListType.Delete];
         }
 
         if (folderRights.HasFlag(FolderRights.CreateLinkedDocumentsWithoutInherit) &&
             folderRights.HasFlag(FolderRights.DeleteDocument) &&
             folderRights.HasFlag(FolderRights.Delete) &&
-            documentRights.HasFlag(DocumentRights.ModifyACL))
+            documentRights.HasFlag(DocumentRights.ChangePermission))
         {
-            return [ShareAccessControlListType.ReadOnly, ShareAccessControlListType.CreateDocument];
+            return [ShareAccessControlListType.View, ShareAccessControlListType.Edit];
         }
 
         if (folderRights.HasFlag(FolderRights.CreateLinkedDocumentsWithoutInherit) &&
             folderRights.HasFlag(FolderRights.DeleteDocument))
         {
-            return [ShareAccessControlListType.ReadOnly];
+            return [ShareAccessControlListType.View];
         }
 
         return [];
@@ -894,7 +895,7 @@ public static class ShareExtensions
         return notifyType != ShareNotifyType.Daily
             ? null
             : sharePrincipals
-            .Where(p => p.Type == SharePrincipalType.Principal &&
+            .Where(p => p.Type == SharePrincipalType.Share &&
                 ((SharePrincipalDTO)p).Principal is T &&
                 ((SharePrincipalDTO)p).SendMail)
             .Select(p => ((SharePrincipalDTO)p).Principal.Id)
@@ -916,14 +917,14 @@ public static class ShareExtensions
         // Only entries of type Principal take part in the comparison. Both sides are cast to
         // SharePrincipalDTO, so an entry of that type must be one.
         IEnumerable<SharePrincipalDTO> originalPrincipals = original
-            .Principals.Where(p => p.Type == SharePrincipalType.Principal).Cast<SharePrincipalDTO>();
+            .Principals.Where(p => p.Type == SharePrincipalType.Share).Cast<SharePrincipalDTO>();
 
         // This is lazy. It is evaluated again by Any below and once per principal in the Select.
         // The original list is fixed and each principal is compared with itself, so every pass
         // gives the same set.
         IEnumerable<ISharePrincipalDTO> updatedPrincipals = request.Principals.Where(principal =>
         {
-            if (principal.Type != SharePrincipalType.Principal)
+            if (principal.Type != SharePrincipalType.Share)
             {
                 return false;
             }
@@ -945,7 +946,7 @@ public static class ShareExtensions
             .Principals
             .Select(principal =>
             {
-                if (principal.Type != SharePrincipalType.Principal)
+                if (principal.Type != SharePrincipalType.Share)
                 {
                     return principal;
                 }

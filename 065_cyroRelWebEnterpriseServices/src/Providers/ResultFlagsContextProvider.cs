@@ -131,11 +131,11 @@ public class ResultFlagsContextProvider : AbstractContextProvider
         }
 
         // NoRight makes every rights-based flag below false when rights could not be read.
-        var documentRights = folderRights?.Result?.Rights ?? DocumentRights.NoRight;
+        var documentRights = folderRights?.Result?.Rights ?? DocumentRights.NoAccess;
         // Offering unlock needs the Block right, and the item must not be read-only.
         var toBeBlocked = !isSpecialUrl && !isReadOnly &&
                           documentRights.HasFlag(
-                              DocumentRights.Block) &&
+                              DocumentRights.Lock) &&
                           shouldBeVisible.GetValueAs(ItemContextKey.IS_RESULT_DOCUMENT_UNLOCK, false);
         // Freeze and unfreeze ignore the read-only state, so they can still be offered on
         // read-only items.
@@ -148,10 +148,10 @@ public class ResultFlagsContextProvider : AbstractContextProvider
         // Both read-only toggles depend on the Edit right, and each is shown only if its own
         // default is on.
         var toBeMarkedAsReadOnly = !isSpecialUrl && !isReadOnly && documentRights.HasFlag(
-                                       DocumentRights.Edit) &&
+                                       DocumentRights.ModifyAllowed) &&
                                    shouldBeVisible.GetValueAs(ItemContextKey.IS_RESULT_DOCUMENT_READONLY, false);
         var toBeUnmarkedAsReadOnly = !isSpecialUrl && !isReadOnly && documentRights.HasFlag(
-                                         DocumentRights.Edit) &&
+                                         DocumentRights.ModifyAllowed) &&
                                      shouldBeVisible.GetValueAs(
                                          ItemContextKey.IS_RESULT_DOCUMENT_NOT_READONLY,
                                          false);
@@ -201,8 +201,8 @@ public class ResultFlagsContextProvider : AbstractContextProvider
 
         // Either rights list may be missing; missing lists count as NoRight so the flags fall to
         // false.
-        var documentRights = folderRights?.Result?.DocumentRightList?.Rights ?? DocumentRights.NoRight;
-        var folderItemRights = folderRights?.Result?.FolderItemRightList?.Rights ?? FolderRights.NoRight;
+        var documentRights = folderRights?.Result?.DocumentRightList?.Rights ?? DocumentRights.NoAccess;
+        var folderItemRights = folderRights?.Result?.FolderItemRightList?.Rights ?? FolderRights.NoAccess;
 
         // Folder freeze needs only the Freeze right and no visibility default, unlike unfreeze,
         // which also needs its default.
@@ -216,7 +216,7 @@ public class ResultFlagsContextProvider : AbstractContextProvider
                                                                      false);
         response[ItemContextKey.IS_RESULT_DOCUMENT_UNLOCK] = !isSpecialUrl && !isReadOnly &&
                                                              documentRights.HasFlag(
-                                                                 DocumentRights.Block) &&
+                                                                 DocumentRights.Lock) &&
                                                              shouldBeVisible.GetValueAs(
                                                                  ItemContextKey.IS_RESULT_DOCUMENT_UNLOCK,
                                                                  false);
@@ -234,12 +234,12 @@ public class ResultFlagsContextProvider : AbstractContextProvider
                                                                    ItemContextKey.IS_RESULT_DOCUMENT_UNFREEZE,
                                                                    false);
         response[ItemContextKey.IS_RESULT_DOCUMENT_READONLY] = !isSpecialUrl && !isReadOnly &&
-                                                               documentRights.HasFlag(DocumentRights.Edit) &&
+                                                               documentRights.HasFlag(DocumentRights.ModifyAllowed) &&
                                                                shouldBeVisible.GetValueAs(
                                                                    ItemContextKey.IS_RESULT_DOCUMENT_READONLY,
                                                                    false);
         response[ItemContextKey.IS_RESULT_DOCUMENT_NOT_READONLY] = !isSpecialUrl && !isReadOnly &&
-                                                                   documentRights.HasFlag(DocumentRights.Edit) &&
+                                                                   documentRights.HasFlag(DocumentRights.ModifyAllowed) &&
                                                                    shouldBeVisible.GetValueAs(
                                                                        ItemContextKey.IS_RESULT_DOCUMENT_NOT_READONLY,
                                                                        false);

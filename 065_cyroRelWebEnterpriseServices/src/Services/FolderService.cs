@@ -35,6 +35,7 @@ using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
 using Nornenia.Unify.CommonItemURI;
 using Serilog;
+using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 
 namespace cyroRel.Web.EnterpriseServices.Services
 {
@@ -144,7 +145,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 var siteItems = provider.U.GetSiteItemsSync();
                 // Find returns null when there is no SHAREDSITE site item, and the following
                 // .ItemUri access then throws.
-                itemUri = siteItems.Find(site => site.SiteType == HierarchySiteType.SHAREDSITE).ItemUri;
+                itemUri = siteItems.Find(site => site.SiteType == HierarchySiteType.SharedSites).ItemUri;
             }
 
             var searchQuery = new SearchQuery
@@ -154,7 +155,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 PageSize = FT_PAGESIZE,
                 Scope = (itemUri.EndsWith("@path=", StringComparison.OrdinalIgnoreCase)) ?
                     SearchScope.CurrentBranch : SearchScope.CurrentNode,
-                SiteType = HierarchySiteType.UNDEFINED,
+                SiteType = HierarchySiteType.NotSet,
                 AdvancedSearchText = false,
                 DelStatus = DeletedStatus.Active,
                 Sorting = new List<SearchSort>
@@ -173,7 +174,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                     {
                         CommonName = nameof(DocListHeaderField.Name),
                         Occurance = SearchOccurance.Must,
-                        Operator = SearchOperator.WildCardMatching,
+                        Operator = SearchOperator.Wildcard,
                         ValType = Nornenia.Unify.Common.Search.ValueType.String,
                         Values = "*" + filter + "*", // FTS search does not support searching from the beginning of the string, sorry.
                         NodeType = SearchNodeType.Element
@@ -183,8 +184,8 @@ namespace cyroRel.Web.EnterpriseServices.Services
                         CommonName = "ItemType",
                         Occurance = SearchOccurance.Must,
                         Operator = SearchOperator.Equal,
-                        ValType = Nornenia.Unify.Common.Search.ValueType.Enum,
-                        Values = Nornenia.Unify.Common.Search.ItemType.FOLDER
+                        ValType = Nornenia.Unify.Common.Search.ValueType.ItemType,
+                        Values = Nornenia.Unify.Common.Search.ItemType.Folder
                     }
                 }
             };
@@ -283,7 +284,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                     string itemUriCopy = itemUri.EndsWith('=') ? string.Empty : itemUri.IsSpecialUrl() ? "@" : "\\,";
                     var s = $"{itemUri}{itemUriCopy}{selectedItem}";
 
-                    index = await provider.U.ElementList().GetPositionForSelectAsync(pageRequest, s);
+                    index = await provider.U.ElementList(0).GetPositionForSelectAsync(pageRequest, s);
 
                     if (index.OperationResult == HierarchyProviderOperationResult.Success)
                     {
@@ -334,7 +335,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 return 0;
 
             var itemUri = pageRequest.Uri.ToString();
-            var resultCount = await provider.U.ElementList().GetCountAsync(pageRequest.Uri.ToString(), pageRequest.Filter);
+            var resultCount = await provider.U.ElementList(0).GetCountAsync(pageRequest.Uri.ToString(), pageRequest.Filter);
             if (resultCount.OperationResult == HierarchyProviderOperationResult.Failure)
                 throw new ApiException("Cannot calculate total count for " + itemUri);
 
@@ -367,7 +368,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             {
                 case HierarchySiteTypeDTO.Home:
                 case HierarchySiteTypeDTO.MailBox:
-                case HierarchySiteTypeDTO.MyLibrary:
+                case HierarchySiteTypeDTO.FlatAU:
                     return true;
             }
 
@@ -375,7 +376,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             var cascadingSettings = await provider.GetScopedSettings(User,
             new[] {
                 SettingsName.HIERARCHY_EXPAND_LOCK
-            }, itemUri, SettingsLevel.ITEM);
+            }, itemUri, SettingsLevel.Element);
             return cascadingSettings.IsVisible(SettingsName.HIERARCHY_EXPAND_LOCK);
         }
         #endregion
@@ -392,7 +393,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 var targetUri = itemURI.GetLinkedItemUri();
                 var unlinkResult = await provider.U.ItemLink_DeleteAsync((string)targetUri,
                     itemURI.Parent.ToString(),
-                    ItemLinkType.COPY);
+                    ItemLinkType.Copy);
                 if (unlinkResult.OperationResult == HierarchyProviderOperationResult.Failure)
                 {
                     logger.LogError(LoggingEvents.Delete,
@@ -416,8 +417,8 @@ namespace cyroRel.Web.EnterpriseServices.Services
             await notificationService.SendAsync(
                 new ServerEventMessageDTO
                 {
-                    Item = ServerEventItemType.Folder,
-                    Action = ServerEventActionType.Delete,
+                    Item = ServerEventItemType.folder,
+                    Action = ServerEventActionType.delete,
                     Data = new ServerEventItemUriDataDTO(
                         provider.U.GetCurrentUserIdSync().Value,
                         httpContextAccessor.HttpContext.SecureItemUri(secureParamsHandler, itemUri),
@@ -443,8 +444,8 @@ namespace cyroRel.Web.EnterpriseServices.Services
             await notificationService.SendAsync(
                 new ServerEventMessageDTO
                 {
-                    Item = ServerEventItemType.Folder,
-                    Action = ServerEventActionType.Delete,
+                    Item = ServerEventItemType.folder,
+                    Action = ServerEventActionType.delete,
                     Data = new ServerEventItemUriDataDTO(
                         provider.U.GetCurrentUserIdSync().Value,
                         httpContextAccessor.HttpContext.SecureItemUri(secureParamsHandler, itemUri),
@@ -471,8 +472,8 @@ namespace cyroRel.Web.EnterpriseServices.Services
             await notificationService.SendAsync(
                 new ServerEventMessageDTO
                 {
-                    Item = ServerEventItemType.Folder,
-                    Action = ServerEventActionType.Undelete,
+                    Item = ServerEventItemType.folder,
+                    Action = ServerEventActionType.ReStore,
                     Data = new ServerEventItemUriDataDTO(
                         provider.U.GetCurrentUserIdSync().Value,
                         httpContextAccessor.HttpContext.SecureItemUri(secureParamsHandler, request.ItemUri),
@@ -484,8 +485,8 @@ namespace cyroRel.Web.EnterpriseServices.Services
             await notificationService.SendAsync(
                 new ServerEventMessageDTO
                 {
-                    Item = ServerEventItemType.Folder,
-                    Action = ServerEventActionType.Undelete,
+                    Item = ServerEventItemType.folder,
+                    Action = ServerEventActionType.ReStore,
                     Data = new ServerEventItemUriDataDTO(
                         provider.U.GetCurrentUserIdSync().Value,
                         httpContextAccessor.HttpContext.SecureItemUri(secureParamsHandler, "recyclebin"),
@@ -636,8 +637,8 @@ namespace cyroRel.Web.EnterpriseServices.Services
             await notificationService.SendAsync(
                 new ServerEventMessageDTO
                 {
-                    Item = ServerEventItemType.Folder,
-                    Action = ServerEventActionType.New,
+                    Item = ServerEventItemType.folder,
+                    Action = ServerEventActionType.add,
                     Data = new ServerEventItemUriDataDTO(
                         provider.U.GetCurrentUserIdSync().Value,
                         httpContextAccessor.HttpContext.SecureItemUri(secureParamsHandler, hierarchyElement.ItemUri),
@@ -668,7 +669,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             await Task.WhenAll(format, foldertask);
 
             var hierarchyElement = foldertask.Result;
-            HierarchyProviderExtensions.CheckEtag(hierarchyElement, dto.Etag, hierarchyElement.WebDavName);
+            Extensions.HierarchyProviderExtensions.CheckEtag(hierarchyElement, dto.Etag, hierarchyElement.WebDavName);
 
             var elementFormat = format.Result;
             // Same one-minute cap on waiting for the lock as in CreateNewFolder. The save runs
@@ -744,8 +745,8 @@ namespace cyroRel.Web.EnterpriseServices.Services
             await notificationService.SendAsync(
                 new ServerEventMessageDTO
                 {
-                    Item = ServerEventItemType.Folder,
-                    Action = ServerEventActionType.Modified,
+                    Item = ServerEventItemType.folder,
+                    Action = ServerEventActionType.modify,
                     Data = new ServerEventItemUriDataDTO(
                         provider.U.GetCurrentUserIdSync().Value,
                         httpContextAccessor.HttpContext.SecureItemUri(secureParamsHandler, dto.ItemUri),
@@ -766,7 +767,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
             // No itemUri is passed, so getFolderForm uses the template folder and NEW visibility
             // and never looks anything up by URI.
-            return await getFolderForm(null, ElementVisibility.NEW, folder, cancellationToken);
+            return await getFolderForm(null, ElementVisibility.NewClassification, folder, cancellationToken);
         }
 
         public async Task<FormResultDTO> GetFolderTemplateForm(string itemUri, string templateId, CancellationToken cancellationToken = default)
@@ -774,7 +775,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             var elementFieldViewSettings = ElementFormat.GetCompleteDefaultElementFormat();
             // Assumes the default format always contains a WEBDAVNAME field; without one,
             // nameField is null and building the form throws.
-            var nameField = elementFieldViewSettings.ElementFieldViewSettings?.FirstOrDefault(f => f.Field == ElementField.WEBDAVNAME);
+            var nameField = elementFieldViewSettings.ElementFieldViewSettings?.FirstOrDefault(f => f.Field == ElementField.WebDavName);
 
             cancellationToken.ThrowIfCancellationRequested();
 
@@ -827,7 +828,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
         {
             ArgumentNullException.ThrowIfNull(itemUri, nameof(itemUri));
 
-            return await getFolderForm(itemUri, ElementVisibility.SHOW, null, cancellationToken);
+            return await getFolderForm(itemUri, ElementVisibility.Show, null, cancellationToken);
         }
 
         private async Task<FormResultDTO?> getFolderForm(string? itemUri, ElementVisibility visibility, HierarchyElement? folder = null, CancellationToken cancellationToken = default)
@@ -888,7 +889,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 result.Attributes = attributes;
             }
 
-            VisualRulesExtensions.ApplyVisualRules(result, new TokenizerEx(provider.U, null, isOnline: false, bypassInproc: true), defaults);
+            VisualRulesExtensions.ApplyVisualRules(result, new TokenizerEx(provider.U, null, false, true), defaults);
 
             return result;
         }
@@ -896,7 +897,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
         internal List<FormFieldDTO> GetClassificationFields(HierarchyElement folder, ElementFormat elementFormat, ElementVisibility visibility)
         {
             var visibleFields = elementFormat.ElementFieldViewSettings
-                .Where(f => f.Visibility.HasFlag(visibility) || f.Field == ElementField.WEBDAVNAME)
+                .Where(f => f.Visibility.HasFlag(visibility) || f.Field == ElementField.WebDavName)
                 .OrderBy(f => f.Order)
                 .ToList();
 
@@ -915,7 +916,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 {
                     switch (field.Field)
                     {
-                        case ElementField.IMAGE:
+                        case ElementField.Image:
                             value = folder[ElementField.IMAGEDATA] != null
                                 ? Base64Image.ToString(folder[ElementField.IMAGEDATA].ToString())
                                 : null;
@@ -953,9 +954,9 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
                 switch (field.Field)
                 {
-                    case ElementField.WEBDAVNAME: // WebdavName is rendered by IPDocument.Builtin webcomponent
+                    case ElementField.WebDavName: // WebdavName is rendered by IPDocument.Builtin webcomponent
                         name = "$NAME$";
-                        format = ElementField.WEBDAVNAME.ToString();
+                        format = ElementField.WebDavName.ToString();
                         if (!field.Visibility.HasFlag(visibility))
                         {
                             extra = new Dictionary<string, object>
@@ -992,16 +993,16 @@ namespace cyroRel.Web.EnterpriseServices.Services
             fields.Add(new FormFieldDTO
             {
                 Id = rowId++,
-                Name = ElementField.CREATOR.ToString(),
-                Format = ElementField.CREATOR.ToString(),
+                Name = ElementField.CreatorId.ToString(),
+                Format = ElementField.CreatorId.ToString(),
                 Value = folder.CreatorId
             });
 
             fields.Add(new FormFieldDTO
             {
                 Id = rowId++,
-                Name = ElementField.MODIFIEDBY.ToString(),
-                Format = ElementField.MODIFIEDBY.ToString(),
+                Name = ElementField.ModifiedId.ToString(),
+                Format = ElementField.ModifiedId.ToString(),
                 Value = folder.ModifiedId
             });
 
@@ -1016,7 +1017,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             // unseen for that long.
             if (!memoryCache.TryGetValue($"schema_{itemUri}", out DocListSchema? schema))
             {
-                var schemaResult = await provider.U.DocList.GetSchemaAsync(itemUri);
+                var schemaResult = await provider.U.DocList.GetSchemaAsync(itemUri, null);
                 if (schemaResult.OperationResult == HierarchyProviderOperationResult.Failure)
                 {
                     throw new ApiException(LoggingEvents.HttpGet, schemaResult.Exception, "Could not DocList_GetSchema " + itemUri);
@@ -1245,7 +1246,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             // file.
             while (docsResult.RowCount > 0 && docsResult.RowCount <= 100)
             {
-                foreach (var row in docsResult.Rows.Values)
+                foreach (DocRowResultDTO row in docsResult.Rows.Values)
                 {
                     for (int i = 0; i < row.Count; i++)
                     {
@@ -1303,7 +1304,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             if (itemUri.EndsWith("@path=", StringComparison.OrdinalIgnoreCase))
             {
                 SiteItem siteNode = provider.U.GetSiteItemsSync().FirstOrDefault(s => s.ItemUri.Equals(itemUri, StringComparison.OrdinalIgnoreCase));
-                if (siteNode?.SiteType == HierarchySiteType.MYLIBRARY)
+                if (siteNode?.SiteType == HierarchySiteType.FlatAU)
                 {
                     return true;
                 }
@@ -1323,7 +1324,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             if (itemUri.EndsWith("@path=", StringComparison.OrdinalIgnoreCase))
             {
                 SiteItem siteNode = provider.U.GetSiteItemsSync().FirstOrDefault(s => s.ItemUri.Equals(itemUri, StringComparison.OrdinalIgnoreCase));
-                if (siteNode != null && siteNode.SiteType != HierarchySiteType.MYLIBRARY)
+                if (siteNode != null && siteNode.SiteType != HierarchySiteType.FlatAU)
                 {
                     // All root URL's that point to sites except MyLibrary
                     return false;
@@ -1482,7 +1483,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                                     fvsCache[i] = docFieldViewSettings;
 
                                     // Is this column marked as empty?
-                                    if (!docFieldViewSettings.Visibility.HasFlag(DocumentVisibility.GRID_POSN_B))
+                                    if (!docFieldViewSettings.Visibility.HasFlag(DocumentVisibility.DocumentGrid))
                                     {
                                         // Skip this column
                                         continue;
@@ -1501,7 +1502,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
                                 if (isMail && col is MailFieldViewSettings mailFieldViewSettings)
                                 {
-                                    if (mailFieldViewSettings.Field == MailField.RECEIVEDDATE)
+                                    if (mailFieldViewSettings.Field == MailField.ReceivedDate)
                                     {
                                         colType = nameof(DocumentField.EXTERNALLINK);
                                     }
@@ -1565,7 +1566,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
                             if (colName.Equals("IconItemStatus", StringComparison.OrdinalIgnoreCase))
                             {
-                                var status = (ItemStatuses)(row.ContainsKey(colName) ? row[colName] : ItemStatuses.None);
+                                var status = (ItemStatuses)(row.ContainsKey(colName) ? row[colName] : ItemStatuses.Nothing);
                                 resultValue = status.ToDto(itemUri.IsRecycledDocumentsUri());
                             }
                             else
@@ -1592,7 +1593,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                                         }
                                     }
 
-                                    if (vr != null && !vr.Visibility.HasFlag(DocumentVisibility.GRID_POSN_B))
+                                    if (vr != null && !vr.Visibility.HasFlag(DocumentVisibility.DocumentGrid))
                                     {
                                         // No value included for row
                                         continue;
@@ -1660,7 +1661,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
             }
 
-            VisualRulesExtensions.ApplyVisualRules(result, new TokenizerEx(provider.U, new FakeUiState(), isOnline: false, bypassInproc: true), configService.GeneralConfig.GetDefaultForItemUriWithoutEid(itemUri, schema.FormatId));
+            VisualRulesExtensions.ApplyVisualRules(result, new TokenizerEx(provider.U, new FakeUiState(), false, true), configService.GeneralConfig.GetDefaultForItemUriWithoutEid(itemUri, schema.FormatId));
 
             return result;
         }
@@ -1689,7 +1690,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                SettingsName.ADA_DOCLIST_PAGENATION,
                itemUrl.HierarchyID,
                itemUrl.GetSiteIdOriginal(),
-               formatId
+               formatId, itemUri
            );
 
             if (result.OperationResult == HierarchyProviderOperationResult.Failure)
@@ -1761,8 +1762,8 @@ namespace cyroRel.Web.EnterpriseServices.Services
             await notificationService.SendAsync(
                 new ServerEventMessageDTO
                 {
-                    Item = await provider.U.IsDoc(itemUri) ? ServerEventItemType.Document : ServerEventItemType.Folder,
-                    Action = ServerEventActionType.Recent,
+                    Item = await provider.U.IsDoc(itemUri) ? ServerEventItemType.document : ServerEventItemType.folder,
+                    Action = ServerEventActionType.add,
                     Data = new ServerEventItemUriDataDTO(
                         provider.U.GetCurrentUserIdSync().Value,
                         httpContextAccessor.HttpContext.SecureItemUri(secureParamsHandler, itemUri),
@@ -1818,7 +1819,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                     ex = moveTask.Exception;
                     break;
                 case TransferType.Link:
-                    var linkTask = await provider.U.ItemLink_CreateAsync(transferRequest.Name, transferRequest.ItemUri, targetItemUri, ItemLinkType.COPY);
+                    var linkTask = await provider.U.ItemLink_CreateAsync(transferRequest.Name, transferRequest.ItemUri, targetItemUri, ItemLinkType.Copy);
                     status = linkTask.OperationResult;
                     ex = linkTask.Exception;
                     break;
@@ -1838,8 +1839,8 @@ namespace cyroRel.Web.EnterpriseServices.Services
             await notificationService.SendAsync(
                 new ServerEventMessageDTO
                 {
-                    Item = ServerEventItemType.Folder,
-                    Action = transferRequest.Type == TransferType.Move ? ServerEventActionType.Delete : ServerEventActionType.Undelete,
+                    Item = ServerEventItemType.folder,
+                    Action = transferRequest.Type == TransferType.Move ? ServerEventActionType.delete : ServerEventActionType.ReStore,
                     Data = new ServerEventItemUriDataDTO(
                         provider.U.GetCurrentUserIdSync().Value,
                         httpContextAccessor.HttpContext.SecureItemUri(secureParamsHandler, transferRequest.ItemUri),
@@ -1851,8 +1852,8 @@ namespace cyroRel.Web.EnterpriseServices.Services
             await notificationService.SendAsync(
                 new ServerEventMessageDTO
                 {
-                    Item = ServerEventItemType.Folder,
-                    Action = ServerEventActionType.Undelete,
+                    Item = ServerEventItemType.folder,
+                    Action = ServerEventActionType.ReStore,
                     Data = new ServerEventItemUriDataDTO(
                         provider.U.GetCurrentUserIdSync().Value,
                         httpContextAccessor.HttpContext.SecureItemUri(secureParamsHandler, targetItemUri),

@@ -182,14 +182,14 @@ public class ShareService : IShareService
                 success = await mailService.SendDocuments(sendDocumentsRequestDTO, cancellationToken);
                 break;
             }
-            case ShareType.PdfAttachment:
+            case ShareType.Pdf:
             {
                 // Each document is first converted to PDF to make sure the conversion succeeds.
                 // Any error aborts the whole send before any mail goes out. The stream is only
                 // needed for that check, so it is closed at once.
                 foreach (var shareAs in shareRequest.ToDocumentItemUriArray())
                 {
-                    var pdfStream = await provider.U.Document_GetPdfStreamAsync(shareAs);
+                    var pdfStream = await provider.U.Document_GetPdfStreamAsync(shareAs, true);
 
                     if (pdfStream.OperationResult == HierarchyProviderOperationResult.Failure)
                     {
@@ -418,7 +418,7 @@ public class ShareService : IShareService
 
         await notificationService.SendAsync(new IServerEventMessageDTO[]
         {
-            new ServerEventMessageDTO { Item = isDoc ? ServerEventItemType.Doc : ServerEventItemType.Folder, Action = ServerEventActionType.Refresh, Data = data },
+            new ServerEventMessageDTO { Item = isDoc ? ServerEventItemType.document : ServerEventItemType.folder, Action = ServerEventActionType.refresh, Data = data },
         });
     }
 
@@ -466,12 +466,12 @@ public class ShareService : IShareService
 
         if (!allowSendAttachments)
         {
-            allowedActions &= ~(AllowedShareAction.EmailAttachments | AllowedShareAction.EmailAttachmentsPdf);
+            allowedActions &= ~(AllowedShareAction.Attachment | AllowedShareAction.Pdf);
         }
 
         if (!allowDownloadDocuments)
         {
-            allowedActions &= ~(AllowedShareAction.EmailDocLink | AllowedShareAction.EmailAttachments | AllowedShareAction.EmailAttachmentsPdf);
+            allowedActions &= ~(AllowedShareAction.Link | AllowedShareAction.Attachment | AllowedShareAction.Pdf);
         }
 
         // When external web access is allowed, download as .eml is removed from the choices.
@@ -505,12 +505,12 @@ public class ShareService : IShareService
 
             if (!(shareConfigDTO.IsDocSendAsAttachmentAllowed ?? true))
             {
-                allowedActions &= ~AllowedShareAction.EmailAttachments;
+                allowedActions &= ~AllowedShareAction.Attachment;
             }
 
             if (!allowPdf || !(shareConfigDTO.IsDocSendAsPdfAllowed ?? true))
             {
-                allowedActions &= ~AllowedShareAction.EmailAttachmentsPdf;
+                allowedActions &= ~AllowedShareAction.Pdf;
             }
 
             if (!(shareConfigDTO.IsCyroRelClientAllowed ?? true))
@@ -520,14 +520,14 @@ public class ShareService : IShareService
 
             if (!(shareConfigDTO.IsCyroRelWebAllowed ?? true))
             {
-                allowedActions &= ~AllowedShareAction.CopyCyroRelWeb;
+                allowedActions &= ~AllowedShareAction.Web;
             }
 
             // A document link needs at least one of the two ways to open it, and links must be
             // allowed.
-            if ((!allowedActions.HasFlag(AllowedShareAction.CopyCyroRelForExternalUsers) && !allowedActions.HasFlag(AllowedShareAction.CopyCyroRelWeb)) || !(shareConfigDTO.IsLinkAllowed ?? true))
+            if ((!allowedActions.HasFlag(AllowedShareAction.CopyCyroRelForExternalUsers) && !allowedActions.HasFlag(AllowedShareAction.Web)) || !(shareConfigDTO.IsLinkAllowed ?? true))
             {
-                allowedActions &= ~AllowedShareAction.EmailDocLink;
+                allowedActions &= ~AllowedShareAction.Link;
             }
 
             // The .eml download is also removed when no ACL is left that all items share.

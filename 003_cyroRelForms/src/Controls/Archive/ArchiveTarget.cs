@@ -32,7 +32,7 @@ namespace cyroRel.Forms.Controls.Archive
 
         /// <summary>
         /// Calls the hierarchy provider synchronously on each get and is true only when the rights
-        /// include SingleFileDragAndDrop; any failure gives false.
+        /// include Create; any failure gives false.
         /// </summary>
         public bool HasTargetAndRight
         {
@@ -47,7 +47,7 @@ namespace cyroRel.Forms.Controls.Archive
                 if (result.IsSuccess)
                 {
                     var rights = result.Result.Rights;
-                    if (rights.HasFlag(DocumentRights.SingleFileDragAndDrop))
+                    if (rights.HasFlag(DocumentRights.Create))
                     {
                         return true;
                     }

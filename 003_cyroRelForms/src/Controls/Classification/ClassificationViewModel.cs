@@ -770,7 +770,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
         HierarchyDocument newHierarchyDoc = ClassificationDocumentViewModel.GetModifiedHierarchyDocument(pluginsUsed, ItemOperation.Create, Window);
 
         // Creating a document needs the create-subdocuments right on the parent folder.
-        if (await checkSecurity_Document_NotAllowed(_parentElement.ItemUri, DocumentRights.CreateSubdocuments, newHierarchyDoc.ToCommonNameValueList()))
+        if (await checkSecurity_Document_NotAllowed(_parentElement.ItemUri, DocumentRights.Create, newHierarchyDoc.ToCommonNameValueList()))
         {
             return;
         }
@@ -910,7 +910,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
             return;
         }
 
-        if (await checkSecurity_Document_NotAllowed(newHierarchyDoc.ItemUri, DocumentRights.ChangeProperties, newHierarchyDoc.ToCommonNameValueList()))
+        if (await checkSecurity_Document_NotAllowed(newHierarchyDoc.ItemUri, DocumentRights.ModifyAllowed, newHierarchyDoc.ToCommonNameValueList()))
         {
             return;
         }
@@ -996,7 +996,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
         HierarchyDocument newHierarchyDoc = ClassificationDocumentViewModel.GetModifiedHierarchyDocument(pluginsUsed, ItemOperation.Move, Window);
 
         // A moved or copied document must be creatable in the target folder.
-        if (await checkSecurity_Document_NotAllowed(_parentElement.ItemUri, DocumentRights.CreateSubdocuments, newHierarchyDoc.ToCommonNameValueList()))
+        if (await checkSecurity_Document_NotAllowed(_parentElement.ItemUri, DocumentRights.Create, newHierarchyDoc.ToCommonNameValueList()))
         {
             return;
         }
@@ -1048,7 +1048,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
 
         HierarchyDocument newHierarchyDoc = ClassificationDocumentViewModel.GetModifiedHierarchyDocument(pluginsUsed, ItemOperation.Copy, Window);
 
-        if (await checkSecurity_Document_NotAllowed(_parentElement.ItemUri, DocumentRights.CreateSubdocuments, newHierarchyDoc.ToCommonNameValueList()))
+        if (await checkSecurity_Document_NotAllowed(_parentElement.ItemUri, DocumentRights.Create, newHierarchyDoc.ToCommonNameValueList()))
         {
             return;
         }

@@ -58,24 +58,17 @@ public enum DocumentRights : uint
 	[EnumMember]
 	FullAccess = uint.MaxValue,
 	// members cyroRel.Forms (003) names and no part declared (ArchiveTarget, ClassificationViewModel, DocumentActivate, DocumentAddFavorite, DocumentDelete, DocumentEditAttributes, DocumentHistory, DocumentLock, DocumentPasteAsLink, DocumentSaveAs, DocumentSecurity, ElementTreeViewModel and 4 more)
+	// (session 4, W5: CreateSubdocuments, ChangeProperties, SingleFileDragAndDrop, DML and CreateLink were removed; their 003
+	// callers name the first-commit right they test: Create, ModifyAllowed, Create, DeleteAllowed, Create. Their bits
+	// 0x100000, 0x200000, 0x800000, 0x4000000, 0x8000000 are free for new members below.)
 	[EnumMember]
 	Export = 0x80000u,
 	[EnumMember]
-	CreateSubdocuments = 0x100000u,
-	[EnumMember]
-	ChangeProperties = 0x200000u,
-	[EnumMember]
 	DownloadFile = 0x400000u,
-	[EnumMember]
-	SingleFileDragAndDrop = 0x800000u,
 	[EnumMember]
 	ShowHistory = 0x1000000u,
 	[EnumMember]
 	IsReadOnly = 0x2000000u,
-	[EnumMember]
-	DML = 0x4000000u,
-	[EnumMember]
-	CreateLink = 0x8000000u,
 	[EnumMember]
 	ShowDetails = 0x10000000u,
 	[EnumMember]
@@ -84,4 +77,14 @@ public enum DocumentRights : uint
 	OpenMyElement = 0x40000000u,
 	[EnumMember]
 	Admin = 0x80000000u,
+	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (ResultFlagsContextProvider: the document
+	// freeze/unfreeze result actions); no right of any part is a freeze right, so they take bits freed above
+	[EnumMember]
+	Freeze = 0x100000u,
+	[EnumMember]
+	UnFreeze = 0x200000u,
+	// member cyroRel.Web.EnterpriseServices (065) names and no part declared (ShareExtensions.ToShareAccessControlListTypeArray:
+	// with DeleteAllowed the minimum to share a document); no right of any part is the same, so it takes a bit freed above
+	[EnumMember]
+	CreateInherited = 0x4000000u,
 }

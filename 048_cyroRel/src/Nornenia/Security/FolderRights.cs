@@ -73,4 +73,14 @@ public enum FolderRights : uint
 	// member cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarItemService); a free bit
 	[EnumMember]
 	HasDeletedAccess = 0x2000000u,
+	// member cyroRel.Web.EnterpriseServices (065) names and no part declared (ResultFlagsContextProvider: folder-item
+	// freeze/unfreeze result actions); a free bit
+	[EnumMember]
+	Freeze = 0x4000000u,
+	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (ShareExtensions.ToShareAccessControlListTypeArray:
+	// the minimum to share a folder); free bits
+	[EnumMember]
+	CreateLinkedDocumentsWithoutInherit = 0x8000000u,
+	[EnumMember]
+	DeleteDocument = 0x10000000u,
 }

@@ -190,4 +190,11 @@ public enum CustomFormats
     [EnumMember] DateTimeCommonWithSeconds = 114,
     // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchService)
     [EnumMember] TEXTLINK = 115,
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (FieldViewSettingsExtensions: not sortable; FolderService: lookup formats)
+    [EnumMember] Photo = 116,
+    [EnumMember] QRCode = 117,
+    [EnumMember] StaticPhoto = 118,
+    [EnumMember] Rating = 119,
+    [EnumMember] PLUGINPROCEDURE_LOOKUP = 120,
+    [EnumMember] TEMPLATE_LOOKUP = 121,
 }

@@ -134,4 +134,13 @@ public enum ElementField
 	ExtraField29 = 113,
 	ExtraField30 = 114,
 	ExtraField31 = 115,
+	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (FieldViewSettingsExtensions: not sortable)
+	NiceState = 116,
+	LockMachineName = 117,
+	DocTypeCaption = 118,
+	HasNotes = 119,
+	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (FolderService.GetClassificationFields)
+	IMAGEDATA = 120,
+	ARCHIVINGPOINT = 121,
+	OWNER = 122,
 }

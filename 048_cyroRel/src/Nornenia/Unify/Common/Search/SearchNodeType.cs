@@ -53,5 +53,8 @@ namespace Nornenia.Unify.Common.Search
         // member 035 Search_ConvertUri_Parse and 065 SearchSuggestionProvider name for a field key whose search type is not "AllNodes"
         [EnumMember]
         Store = 14,
+        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (FolderService: deep folder-tree search by folder name)
+        [EnumMember]
+        Element = 15,
     }
 }

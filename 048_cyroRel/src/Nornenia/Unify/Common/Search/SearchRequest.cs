@@ -90,6 +90,11 @@ namespace Nornenia.Unify.Common.Search
         // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchSuggestionProvider)
         [EnumMember]
         AllNodesAndVersions = 28,
+        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (FolderService: deep folder-tree search below a site root / below a folder)
+        [EnumMember]
+        CurrentBranch = 29,
+        [EnumMember]
+        CurrentNode = 30,
     }
 
     /// <summary>
