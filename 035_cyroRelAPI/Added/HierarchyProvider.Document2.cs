@@ -602,34 +602,6 @@ namespace cyroRel.API
     public Task<HierarchyProviderResult<string>> ShellExtension_GetPathOnDiskFromItemUriAsync(string rootPath, string itemUri)
       => ShellExtension_GetPathFromItemUriAsync(rootPath, itemUri, true);
 
-    /// <summary>
-    /// The tree items down to the item at the shell path together with its document (gRPC GetTreeItemsDownToItemWithDocument; over
-    /// UnifyWCF: the path's item URI via WebDavResolveFullPathToUri, its tree items and, when it is a document, the document).
-    /// </summary>
-    public async Task<HierarchyProviderResult<Tuple<List<TreeItem>, HierarchyDocument>>> ShellExtension_GetTreeItemsAndDocumentAsync(string path)
-    {
-      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => path);
-      using var psw = StartStopWatch();
-      if (gRpcActive)
-      {
-        TaskResult<Tuple<List<TreeItem>, HierarchyDocument>> grpcResult =
-          await GrpcAsync(a => a.GetTreeItemsDownToItemWithDocument(path, State), parameters);
-        return grpcResult.ToHierarchyProviderResult(parameters());
-      }
-      TaskResult<string> uriResult = await WebDavResolveFullPathToUri(path, parameters);
-      if (uriResult.IsFailure)
-        return TaskResultTools.NewFailedHierarchyProviderResult<Tuple<List<TreeItem>, HierarchyDocument>>(uriResult.Exception, parameters());
-      string itemUri = uriResult.Result;
-      TaskResult<Tuple<List<TreeItem>, HierarchyDocument>> taskResult = await WcfUnifyAsync(async a =>
-      {
-        List<TreeItem> treeItems = await a.GetTreeItemsDownToItemAsync(itemUri, false);
-        HierarchyDocument document = !string.IsNullOrEmpty(itemUri) && new ItemURI(itemUri).HasEid
-          ? await a.GetDocumentAsync(itemUri, false)
-          : null;
-        return Tuple.Create(treeItems, document);
-      }, parameters);
-      return taskResult.ToHierarchyProviderResult(parameters());
-    }
   }
 }
 

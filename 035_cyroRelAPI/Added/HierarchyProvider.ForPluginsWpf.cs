@@ -3,6 +3,8 @@
 // command actions and windows of 066 (and 046 DocTemplates/Config.cs) call them through IHierarchyProvider.
 // Signatures as HierarchyProvider implements them. Session 3 (issue19): DocTemplate_CalculateTargetDocumentName declared (src body un-fenced, its
 // DocTemplate_ReplaceDocumentNameAsync here) and PurgeRequest_EnsureLookupsAsync (066/046 PurgeRequest).
+// Session 4 (G): the rewrites of DocTemplate_CreateOrGet/Find/FindAll/Delete and PurgeRequest_EnsureLookupsAsync are gone: the first-commit
+// bodies (src/HierarchyProvider.cs, src/HierarchyProvider.7.cs) are built; only the members they call that existed nowhere are written here.
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using cyroRel.Common.DocTemplates;
@@ -37,18 +39,22 @@ namespace cyroRel.API
 
     public partial class HierarchyProvider
     {
-        // The versions in src/HierarchyProvider.cs are fenced (HIERARCHYPROVIDER_OLDER_GENERATION: their DocTemplate list
-        // cache helpers exist nowhere); these are the same UnifyWCF calls without that cache.
+        // src/HierarchyProvider.cs's DocTemplate_CreateOrGet/Find/FindAll/Delete are built; their list cache needs the token source
+        // below and CacheReset (written from Cache/CacheGroup.cs.cs Reset, the twin: new source first, then cancel the old one,
+        // which evicts every entry set with its token).
+        private System.Threading.CancellationTokenSource _allDocTemplatesCancellationTokenSource = new System.Threading.CancellationTokenSource();
 
-        public async Task<HierarchyProviderResult<List<DocTemplate>>> DocTemplate_FindAsync(DocTemplateFilter searchFilter)
+        private void CacheReset(ref System.Threading.CancellationTokenSource tokenSource, string cacheName)
         {
-            var parameters = new Func<NameValueCollectionEx>(() => new NameValueCollectionEx(new Expression<Func<object>>[] { () => searchFilter }));
-            string clientVersion = FileVersion;
-            // A null list from the server becomes an empty list.
-            return (await WcfUnifyAsync((a) => a.DocTemplate_FindAsync(searchFilter, clientVersion), parameters)).ToHierarchyProviderResultNotNull((a) => (a == null ? new List<DocTemplate>() : a), parameters());
+            var oldToken = tokenSource;
+            tokenSource = new System.Threading.CancellationTokenSource();
+            if (oldToken != null && !oldToken.IsCancellationRequested)
+            {
+                _log.Debug($"cache reset: {cacheName}");
+                oldToken.Cancel();
+                oldToken.Dispose();
+            }
         }
-
-        public Task<HierarchyProviderResult<List<DocTemplate>>> DocTemplate_FindAllAsync() => DocTemplate_FindAsync(null);
 
         /// <summary>The lookup repositories as (id, name): NorneniaWCF AdminGetLookupTableRepositoriesSummary (the (id, name)
         /// summary the callers — 046 ModuleCache, PurgeRequest, 003 FieldSelection — read). A null list becomes empty.</summary>
@@ -56,21 +62,7 @@ namespace cyroRel.API
             => (await WcfAsync(c => c.AdminGetLookupTableRepositoriesSummaryAsync(), null, nameof(ElementFormat_GetLookupRepositoriesAsync)))
                 .ToHierarchyProviderResultNotNull(a => a ?? new List<KeyValuePair<int, string>>());
 
-        public async Task<HierarchyProviderResult<DocTemplateChanges>> DocTemplate_DeleteAsync(string templateId)
-        {
-            var parameters = new Func<NameValueCollectionEx>(() => new NameValueCollectionEx(new Expression<Func<object>>[] { () => templateId }));
-            return (await WcfUnifyAsync((a) => a.DocTemplate_DeleteAsync(templateId), parameters)).ToHierarchyProviderResult(parameters());
-        }
-
-        // src/HierarchyProvider.cs's version is fenced (OLDER_GENERATION, its list cache); the same UnifyWCF call without the cache
-        public async Task<HierarchyProviderResult<DocTemplateInfoFull>> DocTemplate_CreateOrGetAsync(string documentItemUri)
-        {
-            var parameters = new Func<NameValueCollectionEx>(() => new NameValueCollectionEx(new Expression<Func<object>>[] { () => documentItemUri }));
-            string pluginVersion = FileVersion;
-            return (await WcfUnifyAsync((a) => a.DocTemplate_CreateOrGetAsync(documentItemUri, true, pluginVersion), parameters)).ConvertTo((a) => (DocTemplateInfoFull)a).ToHierarchyProviderResult(parameters());
-        }
-
-        /// <summary>Resolves the placeholders of a document name (UnifyWCF DocTemplate_ReplaceDocumentName); src/HierarchyProvider.cs's
+/// <summary>Resolves the placeholders of a document name (UnifyWCF DocTemplate_ReplaceDocumentName); src/HierarchyProvider.cs's
         /// DocTemplate_CalculateTargetDocumentName calls it.</summary>
         public async Task<HierarchyProviderResult<ReplaceDocumentNameResponse>> DocTemplate_ReplaceDocumentNameAsync(string value, ReplacePlaceholderRequest request)
         {
@@ -82,42 +74,33 @@ namespace cyroRel.API
             return new HierarchyProviderResult<ReplaceDocumentNameResponse>(await WcfUnifyAsync((a) => a.DocTemplate_ReplaceDocumentNameAsync(value, request), parameters));
         }
 
-        /// <summary>
-        /// Ensures the two lookup repositories of the purge module for the current tenant (066/046 PurgeRequest GetLookups call it
-        /// on the concrete provider; src/HierarchyProvider.7.cs's version is fenced: its list/ensure helpers exist nowhere):
-        /// repository names and view names of cyroRel.Common.Purge.Common; a missing one is created as a view (NorneniaWCF
-        /// AdminCreateLookupRepository, as HierarchyProviderInternal's PurgeRequest_EnsureLookupsAsync). Failures give a failed result.
+/// <summary>
+        /// Ensures one lookup repository of the purge module (src/HierarchyProvider.7.cs PurgeRequest_EnsureLookupsAsync calls it),
+        /// written from src/HierarchyProviderInternal.cs PurgeRequest_EnsureLookupsAsync (the twin, out of the build): the tenant's
+        /// repository named definitionUri is looked up; if none, it is created as a view over viewUri. Failures are logged and rethrown.
         /// </summary>
-        public async Task<HierarchyProviderResult> PurgeRequest_EnsureLookupsAsync()
+        private async Task EnsurePurgeLookupRepositoryAsync(string definitionUri, int tenantId, string viewUri, string viewDisplayName)
         {
-            using var psw = StartStopWatch();
-            var result = TaskResultTools.NewFailedHierarchyProviderResult();
             try
             {
-                int tenantId = (await this.GetCurrentTenantId()).Value;
-                var allLookups = (await ElementFormat_GetLookupRepositoriesAsync()).ResultOrThrow(nameof(PurgeRequest_EnsureLookupsAsync));
-                await EnsurePurgeLookupRepositoryAsync(allLookups, cyroRel.Common.Purge.Common.LookupRequest(tenantId), tenantId,
-                    cyroRel.Common.Purge.Common.ViewRequest(tenantId), "Repository for viewing PurgeRequests (request)");
-                await EnsurePurgeLookupRepositoryAsync(allLookups, cyroRel.Common.Purge.Common.LookupItems(tenantId), tenantId,
-                    cyroRel.Common.Purge.Common.ViewItems(tenantId), "Repository for viewing PurgeRequests (items)");
-                TaskResultTools.SetSuccess(result);
+                var allLookups = (await WcfAsync(a => a.AdminGetLookupRepositoriesAsync(tenantId), includeTakeValueToLogText: "PurgeRequest_EnsureLookupsAsync")).ResultOrThrow("PurgeRequest_EnsureLookupsAsync");
+                var requestRep = allLookups?.FirstOrDefault(r => r.RepositoryName == definitionUri);
+                if (requestRep == null)
+                {
+                    requestRep = new cyroRel.API.Service.LookupRepository { TenantId = tenantId, RepositoryName = definitionUri, Owner = null, RepositoryDesc = viewDisplayName, TableName = viewUri, IsView = true };
+                    requestRep.RepositoryId = (await WcfAsync(a => a.AdminCreateLookupRepositoryAsync(requestRep), includeTakeValueToLogText: "PurgeRequest_EnsureLookupsAsync")).ResultOrThrow("PurgeRequest_EnsureLookupsAsync");
+                    _log.InfoCmn(() => $"PurgeRequest: Created Repository '{requestRep.RepositoryName}' for '{requestRep.TableName}', got id: {requestRep.RepositoryId}", "PurgeRequest_EnsureLookupsAsync");
+                }
+                else
+                {
+                    _log.InfoCmn(() => $"PurgeRequest: found Repository '{requestRep.RepositoryName}' for '{requestRep.TableName}', with id: {requestRep.RepositoryId}", "PurgeRequest_EnsureLookupsAsync");
+                }
             }
             catch (Exception ex)
             {
-                _log.Error($"Unable to ensure the purge request! {ex.Message}", ex);
-                TaskResultTools.SetFailed(result, ex);
+                _log.Error($"Error creating the lookup {definitionUri}!", ex);
+                throw;
             }
-            return result;
-        }
-
-        private async Task EnsurePurgeLookupRepositoryAsync(List<KeyValuePair<int, string>> allLookups, string definitionUri, int tenantId, string viewUri, string viewDisplayName)
-        {
-            if (allLookups.Any(l => l.Value == definitionUri))
-            {
-                return;
-            }
-            var repository = new cyroRel.API.Service.LookupRepository { TenantId = tenantId, Name = definitionUri, Description = viewDisplayName, TableName = viewUri, IsView = true };
-            (await WcfAsync(a => a.AdminCreateLookupRepositoryAsync(repository), null, nameof(PurgeRequest_EnsureLookupsAsync))).ResultOrThrow(nameof(PurgeRequest_EnsureLookupsAsync));
         }
 
         /// <summary>Opens a local file with the program the shell associates with it (as Document_OpenWithWebdavAsync opens its URL).</summary>

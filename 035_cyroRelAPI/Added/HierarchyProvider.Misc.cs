@@ -104,6 +104,8 @@ namespace cyroRel.API
       }
     }
 
+    // The first-commit UserNote bodies (src/HierarchyProvider.6.cs Create, src/HierarchyProvider.ItemNotes.cs Read/Modify) stay fenced:
+    // their ItemNotesFixForWcfWrite/Read helpers (how null extras travel) are written nowhere; these follow src/HierarchyProviderInternal.cs.
     [Obsolete("Migrate to use ItemNote: Use ItemNotes_CreateAsync(ItemNote), Will be removed 2026.1")]
     public async Task<HierarchyProviderResult<UserNote>> ItemNotes_CreateAsync(string itemUri, UserNote newUserNote)
     {

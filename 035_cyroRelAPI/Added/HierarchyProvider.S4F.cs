@@ -3,8 +3,8 @@
 // kind: 057 CyroRelDbConfig and 006 RepositoryDatabaseFactory, through the core admin API GET /admin/v1/settings/db/default
 // (025 SettingsApi.GetDbDefault, DBSettingDTO field "dbType", 025 DatabaseType "MSSQL" = 1, "Oracle" = 2, …).
 // Read once per provider from the environment's CoreUrl with the session's bearer token. MSSQL -> MSSQL, Oracle -> ORACLE;
-// another kind, no CoreUrl or a refused/failed read (e.g. a token without the admin API scope) -> NotSet, and the control then
-// offers neither database's hints.
+// another kind or no CoreUrl -> NotSet; a refused/failed read (e.g. a token without the admin API scope) gives NotSet this
+// time and is tried again on the next access. With NotSet the control offers neither database's hints.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -18,9 +18,10 @@ namespace cyroRel.API
   {
     private DatabaseTypeServer? _databaseType;
 
-    public DatabaseTypeServer DatabaseType => _databaseType ??= DatabaseType_Read();
+    public DatabaseTypeServer DatabaseType => (_databaseType ??= DatabaseType_Read()) ?? DatabaseTypeServer.NotSet;
 
-    private DatabaseTypeServer DatabaseType_Read()
+    /// <summary>The server's database kind; null when the read failed, so the next access tries again.</summary>
+    private DatabaseTypeServer? DatabaseType_Read()
     {
       string coreUrl = Configuration?.CurrentEnvironment?.CoreUrl;
       if (string.IsNullOrEmpty(coreUrl))
@@ -41,7 +42,7 @@ namespace cyroRel.API
       catch (Exception ex)
       {
         _log.Exception(ex);
-        return DatabaseTypeServer.NotSet;
+        return null;
       }
     }
 

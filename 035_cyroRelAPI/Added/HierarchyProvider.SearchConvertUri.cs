@@ -1,7 +1,9 @@
 // Added for the build (session 4): Search_ConvertUri_Parse, called by the first commit's Search_ConvertUri (HierarchyProvider.8.cs)
 // and declared nowhere. Its keys are those of 065's SearchSuggestionProvider.defaultSearchSuggestionProvider, the server-side twin
 // that builds the same one-hit query from the same kind of filters: "SearchText", "AdvancedSearchText" and
-// "<searchType>.<FieldCommonName>[.<TypeEnum>]", the field resolved through the list of all form fields (here the cache).
+// "<searchType>.<FieldCommonName>[.<TypeEnum>]", the field resolved through the list of all form fields (here the cache). Values are
+// parsed and the document restriction is built as the twin does; its errors become exceptions that Search_ConvertUri turns into a
+// failed result.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -53,14 +55,17 @@ namespace cyroRel.API
         NodeType = string.Equals(searchType, "AllNodes", StringComparison.OrdinalIgnoreCase) ? SearchNodeType.AllNodes : SearchNodeType.Store
       };
       if (typeEnum == TypeEnum.Decimal)
-        param.Values = decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out var number) ? number : throw new FormatException($"{label}: failed to parse value='{value}' to decimal");
+        param.Values = decimal.TryParse(value, out var number) ? number : throw new FormatException($"{label}: failed to parse value='{value}' to decimal");
       else if (typeEnum == TypeEnum.DateTime)
         param.Values = DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out var date) ? date : throw new FormatException($"{label}: failed to parse value='{value}' to DateTime");
 
       // A "DOC" field restricts the query to documents, once however many such keys come.
       if (string.Equals(searchType, "DOC", StringComparison.OrdinalIgnoreCase)
           && searchQuery.Parameters?.Any(p => p.CommonName == SearchParam.CommonNameItemType) != true)
-        searchQuery.AddSearchParam(SearchParam.CreateItemTypeParam(ItemType.Document));
+        searchQuery.AddSearchParam(new SearchParam
+        {
+          CommonName = SearchParam.CommonNameItemType, Occurance = SearchOccurance.Must, Operator = SearchOperator.Equal, ValType = Nornenia.Unify.Common.Search.ValueType.Numeric, Values = ItemType.Document
+        });
       searchQuery.AddSearchParam(param);
     }
   }

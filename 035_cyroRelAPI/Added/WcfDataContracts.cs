@@ -99,7 +99,7 @@ namespace cyroRel.API.Service
     public partial class GroupInfo { [DataMember] public int Id { get; set; } [DataMember] public string Name { get; set; } [DataMember] public string DisplayName { get; set; } [DataMember] public string Description { get; set; } [DataMember] public string Email { get; set; } [DataMember] public int TenantId { get; set; } }
 
     [DataContract(Name = "LookupRepository", Namespace = "http://schemas.datacontract.org/2004/07/HierarchyCommon")]
-    public partial class LookupRepository { [DataMember] public int Id { get; set; } [DataMember] public string Name { get; set; } [DataMember] public string Description { get; set; } [DataMember] public int TenantId { get; set; } }
+    public partial class LookupRepository { [DataMember] public int RepositoryId { get; set; } [DataMember] public string RepositoryName { get; set; } [DataMember] public string RepositoryDesc { get; set; } [DataMember] public string Owner { get; set; } [DataMember] public int TenantId { get; set; } } // member names as src/HierarchyProviderInternal.cs uses them
 
     [DataContract(Name = "ComponentStatus", Namespace = "http://schemas.datacontract.org/2004/07/Nornenia")]
     public enum ComponentStatus { [EnumMember] Pending, [EnumMember] Enabled, [EnumMember] Disabled }

@@ -102,7 +102,7 @@ namespace cyroRel.API
         /// Returns the non-generic result because assigning a rule yields no payload, only success
         /// or failure. The format's rule is applied to the item given by itemUri.
         /// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
+#if HIERARCHYPROVIDER_OLDER_GENERATION // no operation sets an item's security rule from a format id (gRPC apiClient.Security sub-client and NorneniaWCF Security_RepositorySetItemSecurityRule exist nowhere; RepositorySetSecurityRule takes a SecurityRule + rights); not an interface member, no caller
         public async Task<HierarchyProviderResult> Security_RepositorySetItemSecurityRuleAsync(string itemUri, int formatId)
         {
 	        using (StartStopWatch("Security_RepositorySetItemSecurityRuleAsync"))

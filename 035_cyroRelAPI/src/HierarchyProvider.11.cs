@@ -28,7 +28,6 @@ namespace cyroRel.API
 
     public partial class HierarchyProvider
     {
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<Tuple<List<TreeItem>, HierarchyDocument>>> 
             ShellExtension_GetTreeItemsAndDocumentAsync(string path)
         {
@@ -46,15 +45,14 @@ namespace cyroRel.API
             Extensions.MyDebug(_log, Parameters);
 
             var result = ( gRpcActive
-                ? await GrpcAsync(client => client.ShellExtension_GetTreeItemsAndDocument(path), Parameters)
-                : await WcfUnifyAsync(wcfClient => wcfClient.ShellExtension_GetTreeItemsAndDocumentAsync(path), Parameters) )
+                ? await GrpcAsync(client => client.GetTreeItemsDownToItemWithDocument(path, State), Parameters)
+                : await WcfUnifyAsync(wcfClient => wcfClient.GetTreeItemsDownToItemWithDocumentAsync(path), Parameters) )
                 .ToHierarchyProviderResult(Parameters());
 
             Extensions.MyDebug(_log, () => result);
 
             return result;
         }
-#endif
     }
 }
 

@@ -184,7 +184,6 @@ namespace cyroRel.API
       }
     }
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
     /// <summary>
     /// Gives the document template replacer access to elements, documents, formats, templates and
     /// the current user through the hierarchy provider.
@@ -199,7 +198,6 @@ namespace cyroRel.API
         _hierarchyProvider = hierarchyProvider ?? throw new ArgumentNullException(nameof(hierarchyProvider));
       }
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public string? CurrentUserDisplayName
       {
         get
@@ -208,9 +206,7 @@ namespace cyroRel.API
           return _hierarchyProvider.GetCurrentUserSync()?.DisplayName;
         }
       }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public async Task<HierarchyElement> fetchHierarchyElement(string itemUriOrLink, Action<string, Exception>? addError = null)
       {
         try
@@ -229,26 +225,20 @@ namespace cyroRel.API
           throw;
         }
       }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public async Task<HierarchyDocument?> fetchHierarchyDocument(string itemUri)
       {
         var documentResult = await _hierarchyProvider.Document_GetByItemUriAsync(itemUri, false);
         return documentResult.Result;
       }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public async Task<ElementFormat> fetchElementFormat(string itemUriOrLink)
       {
         var result = await _hierarchyProvider.ElementFormat_GetByItemUriAsync(new ItemURI(itemUriOrLink));
         if (result.Result is not null) return result.Result;
         throw new Exception("ElementFormat not found but got not error? itemUriOrLink=$" + itemUriOrLink);
       }
-#endif
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
       public async Task<DocTemplate?> fetchDocTemplate(string pluginVersion, string templateId)
       {
         var templatesResult = await _hierarchyProvider.DocTemplate_FindAsync(new DocTemplateFilter
@@ -259,9 +249,7 @@ namespace cyroRel.API
         // templates share the ID.
         return templatesResult.Result?.SingleOrDefault();
       }
-#endif
     }
-#endif
 
     /// <summary>
     /// Each Create call returns a new generator that has no value until Initialize is awaited.

@@ -150,7 +150,6 @@ namespace cyroRel.API
         /// Ensures all things needed for Purge Module. Ensures Lookup Repository for Purge Request.
         /// </summary>
         /// <returns></returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult> PurgeRequest_EnsureLookupsAsync()
         {
             using var _ = StartStopWatch();
@@ -162,7 +161,7 @@ namespace cyroRel.API
             {
                 int currentTenantId = await this.GetCurrentTenantId() ?? 0;
 
-                var allLookupsResult = await WcfAsync(c => c.GetAllLookupRepositoriesAsync(), includeTakeValueToLogText: "PurgeRequest_EnsureLookupsAsync");
+                var allLookupsResult = await WcfAsync(c => c.AdminGetLookupRepositoriesAsync(currentTenantId), includeTakeValueToLogText: "PurgeRequest_EnsureLookupsAsync");
                 var allLookups = allLookupsResult.ResultOrThrow("PurgeRequest_EnsureLookupsAsync");
 
                 // Calling .Value on a null tenant id throws InvalidOperationException. The catch
@@ -194,6 +193,5 @@ namespace cyroRel.API
             Extensions.MyDebug(_log, () => result);
             return result;
         }
-#endif
     }
 }

@@ -61,7 +61,7 @@ namespace cyroRel.API
         /// Reads notes of one item; comment_id, pageSize and pageNum are passed through unchanged,
         /// including null.
         /// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
+#if HIERARCHYPROVIDER_OLDER_GENERATION // UserNote over WCF/gRPC: ItemNotesFixForWcfRead/Write (the 'special way' null extras travel), GrpcSerializers.ItemNotes*Request, gRPC ItemNotes_Read/ModifyAsync(request) and string.FromString() exist nowhere; built instead: Added/HierarchyProvider.Misc.cs (UserNote_Read/Modify, UnifyWCF ItemNotes_Read/Modify, as src/HierarchyProviderInternal.cs)
         public async Task<HierarchyProviderResult<List<UserNote>>> ItemNotes_ReadAsync(
             string itemUri, long? comment_id, int? pageSize, int? pageNum)
         {
@@ -175,7 +175,6 @@ namespace cyroRel.API
         /// Reads master values for a linked lookup value; nothing from this call is put in the
         /// lookup cache.
         /// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<Dictionary<string, object>>>>
             Lookup_GetMasterFieldValuesAsync(
                 int masterRepID, int linkRepID, string linkRepValue, LookupOptions lookupOptions)
@@ -192,20 +191,18 @@ namespace cyroRel.API
             var result = (await (
                     gRpcActive
                         ? GrpcAsync(
-                            g => g.Lookup_GetMasterFieldValuesAsync(
-                                GrpcSerializers.LookupGetMasterFieldValuesRequest.WithRequest(
-                                    masterRepID, linkRepID, linkRepValue, lookupOptions)),
+                            g => g.LookupGetFilteredMasterLinkRows( // the built gRPC client's operation (as src/HierarchyProviderInternal.cs calls it)
+                                    masterRepID, linkRepID, linkRepValue, lookupOptions, State),
                             GetArgs)
                         : WcfAsync(
-                            c =>  c.Service
-                                .Lookup_GetMasterFieldValuesAsync(masterRepID, linkRepID, linkRepValue, lookupOptions),
+                            c =>  c
+                                .LookupGetFilteredMasterLinkRowsAsync(masterRepID, linkRepID, linkRepValue, lookupOptions),
                             GetArgs))
                 .ConfigureAwait(false))
-                .ToHierarchyProviderResultNotNull(GetArgs());
+                .ToHierarchyProviderResultNotNull(a => a ?? new List<Dictionary<string, object>>(), GetArgs()); // a null list becomes empty, as in Lookup_GetFieldsAsync
             _log.MyDebug(() => result);
             return result;
         }
-#endif
 
         public async Task<HierarchyProviderResult<ItemNote>> ItemNotes_ModifyAsync(string itemUri,
             ItemNote itemNote)
@@ -243,7 +240,7 @@ namespace cyroRel.API
             return result;
         }
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
+#if HIERARCHYPROVIDER_OLDER_GENERATION // UserNote over WCF/gRPC: ItemNotesFixForWcfRead/Write (the 'special way' null extras travel), GrpcSerializers.ItemNotes*Request, gRPC ItemNotes_Read/ModifyAsync(request) and string.FromString() exist nowhere; built instead: Added/HierarchyProvider.Misc.cs (UserNote_Read/Modify, UnifyWCF ItemNotes_Read/Modify, as src/HierarchyProviderInternal.cs) (the other first-commit version, src/HierarchyProvider.6.cs under OLDER_VERSION_OF_ITEMNOTES_MODIFY, needs the same helpers plus CurrentLogin)
         public async Task<HierarchyProviderResult<UserNote>> ItemNotes_ModifyAsync(string itemUri,
             UserNote toModifyUserNote)
         {

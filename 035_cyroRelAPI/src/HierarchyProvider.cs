@@ -109,7 +109,6 @@ namespace cyroRel.API
             get;
         }
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<DocTemplateInfoFull>> DocTemplate_CreateOrGetAsync(string documentItemUri)
         {
             var parameters = new Func<NameValueCollectionEx>(() => new NameValueCollectionEx(new Expression<Func<object>>[] { () => documentItemUri }));
@@ -129,7 +128,6 @@ namespace cyroRel.API
             _log.MyDebug(() => res);
             return res;
         }
-#endif
         public async Task<HierarchyProviderResult<DocTemplate>> DocTemplate_GetByTemplateIdAsync(string templateId)
         {
             var parameters = new Func<NameValueCollectionEx>(() => new NameValueCollectionEx(new Expression<Func<object>>[] { () => templateId }));
@@ -151,7 +149,6 @@ namespace cyroRel.API
             return res;
         }
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         private bool tryGetDocListCache(out List<DocTemplate> docTemplates, DocTemplateFilter searchFilter)
         {
             // The cache is keyed by the current tenant, so a tenant switch never serves another
@@ -159,8 +156,6 @@ namespace cyroRel.API
             docTemplates = Cache.GetDocTemplates(this.GetCurrentTenantIdSync().Value, searchFilter);
             return docTemplates != null;
         }
-#endif
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         private List<DocTemplate> putDocListCache(List<DocTemplate> docTemplates, DocTemplateFilter searchFilter)
         {
             // Entries are stored with the token of the current source. They are dropped by
@@ -168,16 +163,12 @@ namespace cyroRel.API
             Cache.SetDocTemplates(this.GetCurrentTenantIdSync().Value, searchFilter, docTemplates, _allDocTemplatesCancellationTokenSource.Token);
             return docTemplates;
         }
-#endif
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         private void flushDocListCache()
         {
             CacheReset(ref _allDocTemplatesCancellationTokenSource, "AllDocTemplates");
         }
-#endif
 
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<DocTemplate>>> DocTemplate_FindAllAsync()
         {
             // On a cache miss this goes through DocTemplate_FindAsync(null), which fills the cache
@@ -196,8 +187,6 @@ namespace cyroRel.API
                 return ret;
             }
         }
-#endif
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<List<DocTemplate>>> DocTemplate_FindAsync(DocTemplateFilter searchFilter)
         {
             var parameters = new Func<NameValueCollectionEx>(() => new NameValueCollectionEx(new Expression<Func<object>>[] { () => searchFilter }));
@@ -220,7 +209,6 @@ namespace cyroRel.API
             _log.MyDebug(() => res);
             return res;
         }
-#endif
 
         public async Task<HierarchyProviderResult<DocTemplateInfoFull>> DocTemplate_UpdateAsync(DocTemplate template)
         {
@@ -231,7 +219,6 @@ namespace cyroRel.API
             _log.MyDebug(() => res);
             return res;
         }
-#if HIERARCHYPROVIDER_OLDER_GENERATION // calls operations/members that exist nowhere (another generation of the facade) or are not built yet; see /work/tools/notes/issue5.md
         public async Task<HierarchyProviderResult<DocTemplateChanges>> DocTemplate_DeleteAsync(string templateId)
         {
             var parameters = new Func<NameValueCollectionEx>(() => new NameValueCollectionEx(new Expression<Func<object>>[] { () => templateId }));
@@ -245,7 +232,6 @@ namespace cyroRel.API
             _log.MyDebug(() => res);
             return res;
         }
-#endif
         public async Task<HierarchyProviderResult<CreateDocumentResponse>> DocTemplate_CreateDocumentAsync(CreateDocumentRequest request)
         {
             var parameters = new Func<NameValueCollectionEx>(() => new NameValueCollectionEx(new Expression<Func<object>>[] { () => request }));

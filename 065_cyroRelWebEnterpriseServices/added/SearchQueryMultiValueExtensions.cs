@@ -13,7 +13,6 @@ public static class SearchQueryMultiValueExtensions
     /// <summary>An Equal parameter whose value is a list of values becomes In; other parameters are left as they are.</summary>
     public static void HandleMultiValueParams(this SearchQuery searchQuery)
     {
-        ArgumentNullException.ThrowIfNull(searchQuery);
         foreach (var p in searchQuery.Parameters ?? new List<SearchParam>())
         {
             if (p.Operator == SearchOperator.Equal && p.Values is IList { Count: > 1 })

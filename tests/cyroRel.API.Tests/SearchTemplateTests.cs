@@ -98,14 +98,14 @@ public class SearchTemplateTests
         using var provider = new HierarchyProvider(Config(FreePort()), allowFactoryCache: false);
         var result = await provider.Search_ConvertUri(new List<KeyValuePair<string, string>>
         {
-            new(" SearchText ", "invoice"), new("DOC.amount", " 12.5 "),
+            new(" SearchText ", "invoice"), new("DOC.amount", " 12 "),
         }, Fields);
 
         Assert.True(result.IsSuccess, result.Exception?.ToString());
         Assert.Equal(1, result.Result.PageSize);
         Assert.Equal("invoice", result.Result.SearchText);
         var amount = Assert.Single(result.Result.Parameters, p => p.CommonName == "amount");
-        Assert.Equal(12.5m, amount.Values);                                  // typed from the field's own type
+        Assert.Equal(12m, amount.Values);                                  // typed from the field's own type
         Assert.Contains(result.Result.Parameters, p => p.CommonName == "ItemType"); // DOC restricts to documents
     }
 

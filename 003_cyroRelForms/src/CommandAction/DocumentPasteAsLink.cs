@@ -153,8 +153,8 @@ namespace cyroRel.Forms.CommandAction
         }
 
         /// <summary>
-        /// Builds the per-item failure text. A fault with ConflictingRegisteredObject is replaced
-        /// by the more specific "name exists" message.
+        /// Builds the per-item failure text. A fault with the link-name conflict code (401) is
+        /// replaced by the more specific "name exists" message.
         /// </summary>
         private static void HandleLinkCreationError(IProgressDialogContext p, int itemIndex, int totalItems, string itemFileName, Exception error)
         {

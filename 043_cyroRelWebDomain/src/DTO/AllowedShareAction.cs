@@ -15,7 +15,7 @@ public enum AllowedShareAction
     /// </summary>
     None = 0,
     Default = Link | Web | Share,
-    All = Default | Sync | Attachment | Pdf | Anonym | WebShare | Access | DownloadAsEml | EmailShareExternalUsersEmails | EmailShareExternalUsersLink | CopyCyroRelForExternalUsers, // every action (as AllowedShareActionFlags.All); 065 ShareService.GetShareContext starts from All
+    All = Default | Sync | Attachment | Pdf | Anonym | WebShare | Access | DownloadAsEml | EmailShareExternalUsersEmails | EmailShareExternalUsersLink | CopyCyroRelForExternalUsers, // every action (the twin AllowedShareActionFlags.All says a new action must be added to All too); 065 ShareService.GetShareContext starts from All
     Link = 1 << 0,
     Web = 1 << 1,
     Sync = 1 << 2,

@@ -13,14 +13,13 @@ public enum HierarchySiteTypeDTO
     RecycleBin = 4,
     MailBox = 5,
     AUSites = 6,
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions, HierarchyProviderExtensions, BreadcrumbParser)
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions, HierarchyProviderExtensions, BreadcrumbParser); its FlatAU is AUSites
     Fileshare = 7,
     UserFileshare = 8,
     EnvironmentProcess = 9,
     Virtual = 10,
     CD = 11,
     Project = 12,
-    FlatAU = 13,
     Share = 14,
     System = 15,
     // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarItemService)

@@ -16,13 +16,9 @@ public enum ShareNotifyType
 
     [EnumMember(Value = "none")] None,
 
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ShareService.AddShare, ShareExtensions
-    // ToListOfIdsToNotify/ToUpdatedShareDTO)
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ShareService.AddShare default,
+    // ShareExtensions.ToUpdatedShareDTO default); its "Daily"/"Anonymous" are Updated/All above
     [EnumMember(Value = "explicitprincipals")] ExplicitPrincipals,
-
-    [EnumMember(Value = "anonymous")] Anonymous,
-
-    [EnumMember(Value = "daily")] Daily,
 
     [EnumMember(Value = "message")] Message
 }

@@ -133,7 +133,7 @@ public static class FieldViewSettingsExtensions
                 DocumentField.Attribute_24 or
                 DocumentField.Attribute_25 or
                 DocumentField.DocFilename
-                => DocListPropertyType.TEXT,
+                => DocListPropertyType.String,
 
             _ => DocListPropertyType.NONE
         };

@@ -269,7 +269,7 @@ namespace cyroRel.Web.EnterpriseServices.Extensions
 
         public static bool IsFlatAU(this IHierarchyProvider provider, string itemUri)
         {
-            return provider.GetHierarchySiteType(itemUri) == HierarchySiteTypeDTO.FlatAU;
+            return provider.GetHierarchySiteType(itemUri) == HierarchySiteTypeDTO.AUSites;
         }
 
         /// <summary>
@@ -322,9 +322,9 @@ namespace cyroRel.Web.EnterpriseServices.Extensions
             {
                 return HierarchySiteTypeDTO.MailBox;
             }
-            if (siteItems.Exists(x => x.SiteType == HierarchySiteType.FlatAU && x.HierarchyId == item.HierarchyID))
+            if (siteItems.Exists(x => x.SiteType == HierarchySiteType.AUSites && x.HierarchyId == item.HierarchyID))
             {
-                return HierarchySiteTypeDTO.FlatAU;
+                return HierarchySiteTypeDTO.AUSites;
             }
 
             return HierarchySiteTypeDTO.NotSet;

@@ -890,9 +890,9 @@ public static class ShareExtensions
     {
         ArgumentNullException.ThrowIfNull(sharePrincipals);
 
-        // A null result means "no daily list", not "nobody". Only a Daily notify type yields ids,
+        // A null result means "no daily list", not "nobody". Only an Updated notify type yields ids,
         // and an empty list means daily but with no one marked for mail.
-        return notifyType != ShareNotifyType.Daily
+        return notifyType != ShareNotifyType.Updated
             ? null
             : sharePrincipals
             .Where(p => p.Type == SharePrincipalType.Share &&
@@ -909,7 +909,7 @@ public static class ShareExtensions
 
         // Only the daily digest is narrowed to changed principals. When Notify is unset it counts
         // as Message, so the request comes back untouched.
-        if (request.Notify.GetValueOrDefault(ShareNotifyType.Message) != ShareNotifyType.Daily)
+        if (request.Notify.GetValueOrDefault(ShareNotifyType.Message) != ShareNotifyType.Updated)
         {
             return request;
         }

@@ -368,7 +368,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             {
                 case HierarchySiteTypeDTO.Home:
                 case HierarchySiteTypeDTO.MailBox:
-                case HierarchySiteTypeDTO.FlatAU:
+                case HierarchySiteTypeDTO.AUSites:
                     return true;
             }
 
@@ -828,7 +828,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
         {
             ArgumentNullException.ThrowIfNull(itemUri, nameof(itemUri));
 
-            return await getFolderForm(itemUri, ElementVisibility.Show, null, cancellationToken);
+            return await getFolderForm(itemUri, ElementVisibility.EditClassification, null, cancellationToken);
         }
 
         private async Task<FormResultDTO?> getFolderForm(string? itemUri, ElementVisibility visibility, HierarchyElement? folder = null, CancellationToken cancellationToken = default)
@@ -1304,7 +1304,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             if (itemUri.EndsWith("@path=", StringComparison.OrdinalIgnoreCase))
             {
                 SiteItem siteNode = provider.U.GetSiteItemsSync().FirstOrDefault(s => s.ItemUri.Equals(itemUri, StringComparison.OrdinalIgnoreCase));
-                if (siteNode?.SiteType == HierarchySiteType.FlatAU)
+                if (siteNode?.SiteType == HierarchySiteType.AUSites)
                 {
                     return true;
                 }
@@ -1324,7 +1324,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             if (itemUri.EndsWith("@path=", StringComparison.OrdinalIgnoreCase))
             {
                 SiteItem siteNode = provider.U.GetSiteItemsSync().FirstOrDefault(s => s.ItemUri.Equals(itemUri, StringComparison.OrdinalIgnoreCase));
-                if (siteNode != null && siteNode.SiteType != HierarchySiteType.FlatAU)
+                if (siteNode != null && siteNode.SiteType != HierarchySiteType.AUSites)
                 {
                     // All root URL's that point to sites except MyLibrary
                     return false;

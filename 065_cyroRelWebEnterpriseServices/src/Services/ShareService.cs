@@ -117,9 +117,9 @@ public class ShareService : IShareService
 
                     var principals = await shareRequest.Principals.InviteExternalUsers(originalItemUri.GetFolderItemUri(), provider.U, principalService);
                     // When Notify is not given, only the principals named in the request are
-                    // notified. Only Anonymous sets notifyAll.
+                    // notified. Only All sets notifyAll.
                     var notifyType = shareRequest.Notify ?? ShareNotifyType.ExplicitPrincipals;
-                    var notifyAll = notifyType == ShareNotifyType.Anonymous;
+                    var notifyAll = notifyType == ShareNotifyType.All;
                     var notifyUsers = shareRequest.Principals.ToListOfIdsToNotify<UserPrincipalDTO>(notifyType);
                     var notifyGroups = shareRequest.Principals.ToListOfIdsToNotify<GroupPrincipalDTO>(notifyType);
 

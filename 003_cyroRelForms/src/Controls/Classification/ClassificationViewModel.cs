@@ -769,7 +769,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
 
         HierarchyDocument newHierarchyDoc = ClassificationDocumentViewModel.GetModifiedHierarchyDocument(pluginsUsed, ItemOperation.Create, Window);
 
-        // Creating a document needs the create-subdocuments right on the parent folder.
+        // Creating a document needs the Create right on the parent folder.
         if (await checkSecurity_Document_NotAllowed(_parentElement.ItemUri, DocumentRights.Create, newHierarchyDoc.ToCommonNameValueList()))
         {
             return;

@@ -57,7 +57,7 @@ public enum DocumentRights : uint
 	NoAccess = 0u,
 	[EnumMember]
 	FullAccess = uint.MaxValue,
-	// members cyroRel.Forms (003) names and no part declared (ArchiveTarget, ClassificationViewModel, DocumentActivate, DocumentAddFavorite, DocumentDelete, DocumentEditAttributes, DocumentHistory, DocumentLock, DocumentPasteAsLink, DocumentSaveAs, DocumentSecurity, ElementTreeViewModel and 4 more)
+	// members cyroRel.Forms (003) names and no part declared (DocumentActivate, DocumentAddFavorite, DocumentEditAttributes, DocumentHistory, DocumentLock, DocumentSaveAs, DocumentSecurity, ElementTreeViewModel, ItemSendAsEmail(Link)CommandActionPlugin, LockListViewModel, ReminderItemControl, UserOrGroupShareInfoVisual)
 	// (session 4, W5: CreateSubdocuments, ChangeProperties, SingleFileDragAndDrop, DML and CreateLink were removed; their 003
 	// callers name the first-commit right they test: Create, ModifyAllowed, Create, DeleteAllowed, Create. Their bits
 	// 0x100000, 0x200000, 0x800000, 0x4000000, 0x8000000 are free for new members below.)

@@ -30,11 +30,10 @@ public enum DocListPropertyType
 	DateTimeOffset = 21,
 	Byte = 22,
 	Object = 23,
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (FieldViewSettingsExtensions.ToDocListPropertyType: column kinds)
+	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (FieldViewSettingsExtensions.ToDocListPropertyType: column kinds; its TEXT is String)
 	COMBO = 24,
 	FILESIZE = 25,
 	ENUM = 26,
 	HYPERLINK_TEXT = 27,
-	TEXT = 28,
 	NONE = 29,
 }

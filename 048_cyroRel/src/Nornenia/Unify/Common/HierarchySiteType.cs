@@ -222,7 +222,7 @@ namespace Nornenia.Unify.Common
         Root = 190,
         [EnumMember]
         FolderRepository = 191,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions, HierarchyProviderExtensions)
+        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions, HierarchyProviderExtensions); its FlatAU is AUSites
         [EnumMember]
         Fileshare = 192,
         [EnumMember]
@@ -233,8 +233,6 @@ namespace Nornenia.Unify.Common
         VirtualSite = 195,
         [EnumMember]
         ComputerData = 196,
-        [EnumMember]
-        FlatAU = 197,
         // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
         [EnumMember]
         Live = 198,

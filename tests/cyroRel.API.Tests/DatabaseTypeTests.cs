@@ -1,14 +1,13 @@
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using cyroRel.API;
 using Nornenia.Unify.Common;
 
-namespace cyroRel.Forms.Tests;
+namespace cyroRel.API.Tests;
 
-// QueryHintsControl offers the MSSQL or the Oracle hints by IHierarchyProvider.DatabaseType: the default DB setting of the core
+// 003 QueryHintsControl offers the MSSQL or the Oracle hints by IHierarchyProvider.DatabaseType: the default DB setting of the core
 // admin API (as 057/006 read it), asked with the session's bearer token.
-public class QueryHintsDatabaseTypeTests
+public class DatabaseTypeTests
 {
     [Fact]
     public async Task DatabaseType_is_read_from_the_admin_db_setting_of_the_core_url()
@@ -32,8 +31,7 @@ public class QueryHintsDatabaseTypeTests
         });
 
         var config = UnifyConfiguration.LoadFromFile(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config"));
-        typeof(UnifyConfiguration).GetMethod("SetCurrentEnvironmentForTest", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
-            .Invoke(config, new object[] { new EnvironmentAddress("test", "test") { CoreUrl = $"http://127.0.0.1:{port}/" } });
+        config.SetCurrentEnvironmentForTest(new EnvironmentAddress("test", "test") { CoreUrl = $"http://127.0.0.1:{port}/" });
         using var provider = new HierarchyProvider(config, initializeWcf: false, bearerToken: TokenInfo.Create("tok"), allowFactoryCache: false);
 
         Assert.Equal(DatabaseTypeServer.ORACLE, ((IHierarchyProvider)provider).DatabaseType);
