@@ -109,7 +109,7 @@ public static class FieldViewSettingsExtensions
                 DocumentField.ModifiedName or
                 DocumentField.HasNotes or
                 DocumentField.LinkedDocumentsCount
-                => DocListPropertyType.Integer,
+                => DocListPropertyType.IntValue,
 
             DocumentField.FileSize
                 => DocListPropertyType.FILESIZE,
@@ -133,7 +133,7 @@ public static class FieldViewSettingsExtensions
                 DocumentField.Attribute_24 or
                 DocumentField.Attribute_25 or
                 DocumentField.DocFilename
-                => DocListPropertyType.String,
+                => DocListPropertyType.StringValue,
 
             _ => DocListPropertyType.NONE
         };

@@ -65,7 +65,7 @@ public static class DocListFilterConversion
                 }
 
                 // Boolean
-                if (type == DocListPropertyType.Boolean)
+                if (type == DocListPropertyType.BooleanValue)
                 {
                     var value = filter.Values?.ElementAt(0)?.ToString();
 

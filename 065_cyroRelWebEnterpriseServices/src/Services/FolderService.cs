@@ -1030,7 +1030,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 if (isFlatAU(itemUri))
                 {
                     schema.PropertyNames.Insert(0, "ExtensionIcon");
-                    schema.PropertyTypes.Insert(0, DocListPropertyType.String);
+                    schema.PropertyTypes.Insert(0, DocListPropertyType.StringValue);
                 }
 
                 // Cache for 15 minutes because schema seldomly changes

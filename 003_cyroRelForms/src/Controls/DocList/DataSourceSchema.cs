@@ -18,7 +18,7 @@ namespace cyroRel.Forms.Controls.DocList
             PropertyNames = schema?.PropertyNames?.ToArray();
             // Each DocListPropertyType is converted to DataSourceSchemaPropertyType through the
             // lambda, which relies on a conversion between the two types.
-            PropertyTypes = schema?.PropertyTypes?.Select<DocListPropertyType, DataSourceSchemaPropertyType>(p => Enum.TryParse(p.ToString(), out DataSourceSchemaPropertyType t) || Enum.TryParse(p.ToString() + "Value", out t) ? t : p == DocListPropertyType.Integer ? DataSourceSchemaPropertyType.IntValue : DataSourceSchemaPropertyType.ObjectValue).ToArray(); // by name (the two enums number their members differently)
+            PropertyTypes = schema?.PropertyTypes?.Select<DocListPropertyType, DataSourceSchemaPropertyType>(p => Enum.Parse<DataSourceSchemaPropertyType>(p.ToString())).ToArray(); // by name (the two enums number their members differently)
         }
 
         public string[] PrimaryKey

@@ -261,18 +261,18 @@ public class DocList : XamDataPresenter
                         Type type = typeof(object);
                         switch (tmp.PropertyTypes.ElementAt(i))
                         {
-                            case DocListPropertyType.String: type = typeof(string); break;
-                            case DocListPropertyType.Integer: type = typeof(int); break;
-                            case DocListPropertyType.Boolean: type = typeof(bool); break;
-                            case DocListPropertyType.Long: type = typeof(long); break;
-                            case DocListPropertyType.Short: type = typeof(short); break;
-                            case DocListPropertyType.Double: type = typeof(double); break;
-                            case DocListPropertyType.Decimal: type = typeof(decimal); break;
-                            case DocListPropertyType.Float: type = typeof(float); break;
-                            case DocListPropertyType.DateTime: type = typeof(DateTime); break;
-                            case DocListPropertyType.DateTimeOffset: type = typeof(DateTimeOffset); break;
-                            case DocListPropertyType.Byte: type = typeof(byte); break;
-                            case DocListPropertyType.Object: type = typeof(object); break;
+                            case DocListPropertyType.StringValue: type = typeof(string); break;
+                            case DocListPropertyType.IntValue: type = typeof(int); break;
+                            case DocListPropertyType.BooleanValue: type = typeof(bool); break;
+                            case DocListPropertyType.LongValue: type = typeof(long); break;
+                            case DocListPropertyType.ShortValue: type = typeof(short); break;
+                            case DocListPropertyType.DoubleValue: type = typeof(double); break;
+                            case DocListPropertyType.DecimalValue: type = typeof(decimal); break;
+                            case DocListPropertyType.SingleValue: type = typeof(float); break;
+                            case DocListPropertyType.DateTimeValue: type = typeof(DateTime); break;
+                            case DocListPropertyType.DateTimeOffsetValue: type = typeof(DateTimeOffset); break;
+                            case DocListPropertyType.ByteValue: type = typeof(byte); break;
+                            case DocListPropertyType.ObjectValue: type = typeof(object); break;
                         }
                         var name = tmp.PropertyNames.ElementAt(i);
                         dataTable.Columns.Add(name, type);

@@ -17,20 +17,7 @@ public enum DocListPropertyType
 	DateTimeOffsetValue,
 	ByteValue,
 	ObjectValue,
-	// members cyroRel.Forms (003) names and no part declared (DocList)
-	String = 12,
-	Integer = 13,
-	Boolean = 14,
-	Long = 15,
-	Short = 16,
-	Double = 17,
-	Decimal = 18,
-	Float = 19,
-	DateTime = 20,
-	DateTimeOffset = 21,
-	Byte = 22,
-	Object = 23,
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (FieldViewSettingsExtensions.ToDocListPropertyType: column kinds; its TEXT is String)
+	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (FieldViewSettingsExtensions.ToDocListPropertyType: column kinds; its TEXT is StringValue)
 	COMBO = 24,
 	FILESIZE = 25,
 	ENUM = 26,
