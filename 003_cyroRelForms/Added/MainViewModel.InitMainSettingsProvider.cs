@@ -14,17 +14,17 @@ namespace cyroRel.Forms
         private static readonly SettingsName[] MainSettingsNames =
         [
             SettingsName.DIRECT_DOWNLOAD_EXTENSIONS, SettingsName.DeleteSource, SettingsName.DocManagement,
-            SettingsName.EmailPreferedClient, SettingsName.FollowUp_IsCheckedCalendar, SettingsName.FollowUp_IsCheckedMail,
-            SettingsName.FollowUp_IsCheckedTask, SettingsName.GlobalSiteButton, SettingsName.HideShare, SettingsName.IMPORT_TARGET,
-            SettingsName.Logo_Hyperlink, SettingsName.Logo_Name, SettingsName.MailBoxButton, SettingsName.MySiteButton,
+            SettingsName.EmailPreferredClient, SettingsName.ReminderByCalendar, SettingsName.ReminderByMail,
+            SettingsName.ReminderByTask, SettingsName.GlobalSiteAreaVisibility, SettingsName.HideShare, SettingsName.IMPORT_TARGET,
+            SettingsName.BrandingLogoHyperlink, SettingsName.BrandingLogoFileName, SettingsName.MailBoxAreaVisibility, SettingsName.MySiteAreaVisibility,
             SettingsName.Offline_DiskCleanupFrequency, SettingsName.Offline_DiskUsageLimit, SettingsName.PredefinedTargetItemUri,
-            SettingsName.PreferredClient, SettingsName.RecycleBinButton, SettingsName.ReportPortalUrl_Local,
+            SettingsName.UriPreferredClient, SettingsName.RecycleBinAreaVisibility, SettingsName.ReportOpenPortalUrlExternal,
             SettingsName.Ribbon_Home_Create_Group, SettingsName.Ribbon_Home_Open_Offline_Mail_Button,
-            SettingsName.Ribbon_Home_Organize_Group, SettingsName.Ribbon_Home_ReportGroup, SettingsName.Ribbon_Home_ReportUrl,
+            SettingsName.Ribbon_Home_Organize_Group, SettingsName.ReportGroupVisibility, SettingsName.ReportPortalUrl,
             SettingsName.Ribbon_Home_Share_Element_Button, SettingsName.SettingsNameHo, SettingsName.SettingsNameInbox,
-            SettingsName.SettingsNameSentMail, SettingsName.SharedSiteButton, SettingsName.ShowClassificationWindowForEachFolder,
+            SettingsName.SettingsNameSentMail, SettingsName.SharedSiteAreaVisibility, SettingsName.ShowClassificationWindowForEachFolder,
             SettingsName.SkyBoxWFPortalURL, SettingsName.WFActivate, SettingsName.WFOpenInDefaultBrowser, SettingsName.WFPortal,
-            SettingsName.WFPortalPublicURL, SettingsName.WF_Home_Url, SettingsName.WF_Home_Url_Local, SettingsName.WorkflowPortalUrl,
+            SettingsName.WF_Home_Url,
         ];
 
         /// <summary>

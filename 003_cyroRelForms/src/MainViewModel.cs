@@ -166,7 +166,7 @@ namespace cyroRel.Forms
                 {
                     try
                     {
-                        var url = MainSettingsProvider[SettingsName.Logo_Hyperlink];
+                        var url = MainSettingsProvider[SettingsName.BrandingLogoHyperlink];
                         if (!string.IsNullOrEmpty(url) && Uri.TryCreate(url, UriKind.Absolute, out var uri))
                         {
                             if (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps)
@@ -176,7 +176,7 @@ namespace cyroRel.Forms
                             }
                         }
 
-                        ProcessHelper.StartURL(MainSettingsProvider[SettingsName.Logo_Hyperlink, SettingsLevel.Local]);
+                        ProcessHelper.StartURL(MainSettingsProvider[SettingsName.BrandingLogoHyperlink, SettingsLevel.Local]);
                     }
                     catch (Exception ex)
                     {
@@ -961,12 +961,12 @@ namespace cyroRel.Forms
 
                             // The purge button is shown only when the hierarchy settings name a
                             // purge request item.
-                            var addToPurgeVisible = !string.IsNullOrEmpty(_hierarchyProvider.HierarchySettingsProvider[SettingsName.Purge_Request_Item_URI]);
+                            var addToPurgeVisible = !string.IsNullOrEmpty(_hierarchyProvider.HierarchySettingsProvider[SettingsName.PurgeRequestFolder]);
                             _log.Debug("{Action} 'Add to Purge Request' ribbon button", addToPurgeVisible ? "Show" : "Hide");
                             sharedRibbon.SetVisible(RibbonButtonType.ItemPurgeRequestAdd, addToPurgeVisible);
 
                             _log.Debug("Check if Report Group should be visible");
-                            if (MainSettingsProvider.IsVisible(SettingsName.Ribbon_Home_ReportGroup))
+                            if (MainSettingsProvider.IsVisible(SettingsName.ReportGroupVisibility))
                             {
                                 _log.Debug("Show Report Group in Ribbon");
                                 sharedRibbon.SetVisible(RibbonGroupType.Home_Report, true);
@@ -985,7 +985,7 @@ namespace cyroRel.Forms
                                 _eventAggregator.GetEvent<TreeItemUriRefresh>().PublishUpdateChildrenWithoutCheck("favoritesearches");
                             };
 
-                            var brandingLogoName = MainSettingsProvider[SettingsName.Logo_Name];
+                            var brandingLogoName = MainSettingsProvider[SettingsName.BrandingLogoFileName];
                             if (!string.IsNullOrEmpty(brandingLogoName))
                             {
                                 var packRegex = new Regex(@"pack://application:,,,/.+;Component/.+");
@@ -1004,7 +1004,7 @@ namespace cyroRel.Forms
                                         catch (Exception ex)
                                         {
                                             _log.Error(ex, "Failed to combine this two paths: _pluginsPath={PluginsPath}, logoFileName={LogoFileName}", pluginsPath, brandingLogoName);
-                                            brandingLogoName = MainSettingsProvider[SettingsName.Logo_Name, SettingsLevel.Local];
+                                            brandingLogoName = MainSettingsProvider[SettingsName.BrandingLogoFileName, SettingsLevel.Local];
                                         }
                                     }
 
@@ -1012,20 +1012,20 @@ namespace cyroRel.Forms
                                     {
                                         if (!File.Exists(brandingLogoName))
                                         {
-                                            brandingLogoName = MainSettingsProvider[SettingsName.Logo_Name, SettingsLevel.Local];
+                                            brandingLogoName = MainSettingsProvider[SettingsName.BrandingLogoFileName, SettingsLevel.Local];
                                         }
                                     }
                                     catch (Exception ex)
                                     {
                                         _log.Error(ex, "Failed to check if the logoFileName={LogoFileName} exists.", brandingLogoName);
-                                        brandingLogoName = MainSettingsProvider[SettingsName.Logo_Name, SettingsLevel.Local];
+                                        brandingLogoName = MainSettingsProvider[SettingsName.BrandingLogoFileName, SettingsLevel.Local];
                                     }
                                 }
                                 //Use directly
                             }
                             else
                             {
-                                brandingLogoName = MainSettingsProvider[SettingsName.Logo_Name, SettingsLevel.Local];
+                                brandingLogoName = MainSettingsProvider[SettingsName.BrandingLogoFileName, SettingsLevel.Local];
                             }
                             BrandingLogoName = brandingLogoName;
                         }
@@ -1231,7 +1231,7 @@ namespace cyroRel.Forms
 
                 case RibbonButtonType.Report:
 
-                    var urlReport = MainSettingsProvider[SettingsName.Ribbon_Home_ReportUrl];
+                    var urlReport = MainSettingsProvider[SettingsName.ReportPortalUrl];
                     if (string.IsNullOrEmpty(urlReport))
                     {
                         _log.Error("ReportPortalUrl is null or empty, can not open a Browser!");
@@ -1240,7 +1240,7 @@ namespace cyroRel.Forms
 
                     // When the local flag is set the report opens in the default browser;
                     // otherwise one shared in-app portal window is reused.
-                    if (MainSettingsProvider.Convert<bool>(SettingsName.ReportPortalUrl_Local, false))
+                    if (MainSettingsProvider.Convert<bool>(SettingsName.ReportOpenPortalUrlExternal, false))
                     {
                         //Open with default Browser
                         try
@@ -2132,7 +2132,7 @@ namespace cyroRel.Forms
                 return;
             }
 
-            if (MainSettingsProvider.Convert<bool>(SettingsName.WF_Home_Url_Local, false))
+            if (MainSettingsProvider.Convert<bool>(SettingsName.WFOpenInDefaultBrowser, false))
             {
                 try
                 {
@@ -2189,7 +2189,7 @@ namespace cyroRel.Forms
                 return;
 
             _log.Debug("Open URL in Browser url={Url}", url);
-            if (MainSettingsProvider.Convert<bool>(SettingsName.WF_Home_Url_Local, false))
+            if (MainSettingsProvider.Convert<bool>(SettingsName.WFOpenInDefaultBrowser, false))
             {
                 //Open with default Browser
                 try

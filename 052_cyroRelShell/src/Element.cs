@@ -118,7 +118,7 @@ namespace cyroRel.Shell
                     var elemType = this.elementMetadata.ElemRootType;
 
                     var isFavoritesList = elemType == ElementRootType.FavoritesUserDefinedList || elemType == ElementRootType.FavoriteSearchesUserDefinedList;
-                    var isMailboxAdmin = elemType == ElementRootType.MailBoxRoot || (this.elementMetadata.Element != null && this.elementMetadata.Element.SiteType == HierarchySiteType.MailBoxRoot);
+                    var isMailboxAdmin = elemType == ElementRootType.MailBoxRoot || (this.elementMetadata.Element != null && this.elementMetadata.Element.SiteType == HierarchySiteType.MailBox);
                     if (isMailboxAdmin || isFavoritesList)
                     {
                         at |= NSEItemAttributes.ReadOnly;
@@ -143,7 +143,7 @@ namespace cyroRel.Shell
 
                         // Rename, delete and link are allowed for the global site root type, and
                         // for personal-site folders below level 2.
-                        if ((this.elementMetadata.Level > 2 && this.elementMetadata.Element.SiteType == HierarchySiteType.MySites) || this.elementMetadata.Element.SiteType == HierarchySiteType.GlobalSite_Root)
+                        if ((this.elementMetadata.Level > 2 && this.elementMetadata.Element.SiteType == HierarchySiteType.MySites) || this.elementMetadata.Element.SiteType == HierarchySiteType.GlobalSites)
                         {
                             at |= NSEItemAttributes.CanLink | NSEItemAttributes.CanRename | NSEItemAttributes.CanDelete;
                         }
@@ -263,7 +263,7 @@ namespace cyroRel.Shell
                         State = ColumnStates.Mandatory
                     };
 
-                    var col7 = new ShellColumnEx(mailViewSettings.Single(c => c.Field == MailField.Sender).Caption, mailViewSettings.Single(c => c.Field == MailField.Sender).CommonName)
+                    var col7 = new ShellColumnEx(mailViewSettings.Single(c => c.Field == MailField.From).Caption, mailViewSettings.Single(c => c.Field == MailField.From).CommonName)
                     {
                         PropertyIdentifier = 12,
                         DataType = ShellColumnDataType.String,
@@ -278,7 +278,7 @@ namespace cyroRel.Shell
                         State = ColumnStates.Mandatory
                     };
 
-                    var col9 = new ShellColumnEx(mailViewSettings.Single(c => c.Field == MailField.Recipients).Caption, mailViewSettings.Single(c => c.Field == MailField.Recipients).CommonName)
+                    var col9 = new ShellColumnEx(mailViewSettings.Single(c => c.Field == MailField.To).Caption, mailViewSettings.Single(c => c.Field == MailField.To).CommonName)
                     {
                         PropertyIdentifier = 12,
                         DataType = ShellColumnDataType.String,
@@ -406,8 +406,8 @@ namespace cyroRel.Shell
                                     // Formats not listed keep the column's default data type.
                                     switch (efs.Format)
                                     {
-                                        case CustomFormats.Date:
-                                        case CustomFormats.DateTime:
+                                        case CustomFormats.Date_Date:
+                                        case CustomFormats.Date_Time:
                                             col.DataType = ShellColumnDataType.DateTime;
                                             break;
                                         case CustomFormats.Number:
@@ -579,7 +579,7 @@ namespace cyroRel.Shell
                                     // The default global site is looked up by the WebDAV name
                                     // "GLOBALSITE". Its HierarchyId decides whether the child gets
                                     // a hierarchy-prefixed name on disk.
-                                    var globalSiteRootSiteItem = this.HierarchyProvider.GetSiteItemsSync().BySiteTypes(new HierarchySiteType[] { HierarchySiteType.GlobalSite_Root }).ByWebDavName("GLOBALSITE");
+                                    var globalSiteRootSiteItem = this.HierarchyProvider.GetSiteItemsSync().BySiteTypes(new HierarchySiteType[] { HierarchySiteType.GlobalSites }).ByWebDavName("GLOBALSITE");
                                     this.SetNameOnDiskForGsr(globalSiteRootSiteItem.HierarchyId, element);
                                 }
                             }
@@ -984,7 +984,7 @@ namespace cyroRel.Shell
                             // root is asked for its first-level children by site type. Any other
                             // folder is asked by its own ItemUri.
                             var isGsr = this.IsGlobalSiteRoot;
-                            var gwsr = this.HierarchyProvider.GetSiteItemsSync().BySiteTypes(new HierarchySiteType[] { HierarchySiteType.GlobalSite_Root }).ByWebDavName("GLOBALSITE");
+                            var gwsr = this.HierarchyProvider.GetSiteItemsSync().BySiteTypes(new HierarchySiteType[] { HierarchySiteType.GlobalSites }).ByWebDavName("GLOBALSITE");
 
                             // fullInfo uses the Element_ queries, which return full
                             // HierarchyElement data. The other paths use the lighter TreeItem
@@ -995,7 +995,7 @@ namespace cyroRel.Shell
                                 Func<List<HierarchyElement>> getResult;
                                 if (isGsr)
                                 {
-                                    var itemsTask = AsyncHelpers.RunSync(() => this.HierarchyProvider.Element_GetFirstLevelChildsWithLinksAsync(HierarchySiteType.GlobalSite_Root));
+                                    var itemsTask = AsyncHelpers.RunSync(() => this.HierarchyProvider.Element_GetFirstLevelChildsWithLinksAsync(HierarchySiteType.GlobalSites));
                                     operationResult = itemsTask.OperationResult;
                                     getResult = () => itemsTask.Result;
                                 }
@@ -1037,7 +1037,7 @@ namespace cyroRel.Shell
                                 /* This questions the GatewayProvider for the lowest level only. So I get all Projects but will not get its
                                  * subfolders. This way the loading of subfolders is combined with the loading of the documents.
                                  */
-                                var treeTask = isGsr ? AsyncHelpers.RunSync(() => this.HierarchyProvider.TreeItem_GetFirstLevelChildsWithLinksAsync(HierarchySiteType.GlobalSite_Root)) : AsyncHelpers.RunSync(() => this.HierarchyProvider.TreeItem_GetChildsWithLinksAsync(this.elementMetadata.ItemUri));
+                                var treeTask = isGsr ? AsyncHelpers.RunSync(() => this.HierarchyProvider.TreeItem_GetFirstLevelChildsWithLinksAsync(HierarchySiteType.GlobalSites)) : AsyncHelpers.RunSync(() => this.HierarchyProvider.TreeItem_GetChildsWithLinksAsync(this.elementMetadata.ItemUri));
                                 if (treeTask.IsSuccess && treeTask.Result != null)
                                 {
                                     foreach (var item in treeTask.Result)
@@ -1298,7 +1298,7 @@ namespace cyroRel.Shell
 
                         switch (field.Format)
                         {
-                            case CustomFormats.Text:
+                            case CustomFormats.Text_Text:
                                 switch (field.Field)
                                 {
                                     case ElementField.CreatorName:
@@ -1310,8 +1310,8 @@ namespace cyroRel.Shell
 
                                 return Element.CompareTo(thisValue, otherValue);
 
-                            case CustomFormats.Date:
-                            case CustomFormats.DateTime:
+                            case CustomFormats.Date_Date:
+                            case CustomFormats.Date_Time:
                                 var thisDate = thisValue as DateTime?;
                                 // A missing date on this side makes the two items equal. A missing
                                 // date on the other side sorts this item after it.
@@ -1697,7 +1697,7 @@ namespace cyroRel.Shell
 
                         switch (field.Format)
                         {
-                            case CustomFormats.Text:
+                            case CustomFormats.Text_Text:
                                 switch (field.Field)
                                 {
                                     case ElementField.CreatorName:
@@ -1709,8 +1709,8 @@ namespace cyroRel.Shell
                                 }
                                 break;
 
-                            case CustomFormats.Date:
-                            case CustomFormats.DateTime:
+                            case CustomFormats.Date_Date:
+                            case CustomFormats.Date_Time:
                                 var date = fieldedItemValue as DateTime?;
                                 // Missing dates and DateTime.MinValue are both treated as "no
                                 // date", and the cell stays blank.
@@ -2268,7 +2268,7 @@ namespace cyroRel.Shell
                         // menu.
                         if (this.elementMetadata.Element != null && eltype == ElementRootType.MailBoxSite)
                         {
-                            if (this.elementMetadata.Element.SiteType == HierarchySiteType.MailBoxRoot)
+                            if (this.elementMetadata.Element.SiteType == HierarchySiteType.MailBox)
                             {
                                 eltype = ElementRootType.MailBoxRoot;
                             }
@@ -2276,7 +2276,7 @@ namespace cyroRel.Shell
                             {
                                 eltype = ElementRootType.MySiteRoot;
                             }
-                            else if (this.elementMetadata.Element.SiteType == HierarchySiteType.GlobalSite_Root)
+                            else if (this.elementMetadata.Element.SiteType == HierarchySiteType.GlobalSites)
                             {
                                 eltype = ElementRootType.GlobalSiteRoot;
                             }

@@ -10,7 +10,7 @@ namespace cyroRel.Shell
 			switch (elementRootType)
 			{
 				case ElementRootType.GlobalSite:
-					return Nornenia.Unify.Common.HierarchySiteType.Global;
+					return Nornenia.Unify.Common.HierarchySiteType.GlobalSites;
 				case ElementRootType.MailBox:
 					return Nornenia.Unify.Common.HierarchySiteType.MailBox;
 				case ElementRootType.MySite:
@@ -32,7 +32,7 @@ namespace cyroRel.Shell
 		{
 			switch (hierarchySiteType)
 			{
-				case Nornenia.Unify.Common.HierarchySiteType.Global:
+				case Nornenia.Unify.Common.HierarchySiteType.GlobalSites:
 					return ElementRootType.GlobalSite;
 				case Nornenia.Unify.Common.HierarchySiteType.MailBox:
 					return ElementRootType.MailBox;

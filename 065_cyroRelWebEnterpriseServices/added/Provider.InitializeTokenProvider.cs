@@ -19,8 +19,7 @@ public partial class Provider
     /// <summary>The user-level settings the services read through GetUserSetting.</summary>
     private static readonly SettingsName[] userSettingsNames =
     [
-        SettingsName.FT_PAGESIZE,
-        SettingsName.FULLTEXT_PAGE_SIZE,
+        SettingsName.SearchResultPageSize,
         SettingsName.SORT_BUCKET_COUNT,
         SettingsName.SearchScopeData,
         SettingsName.WFHSServiceUrl,

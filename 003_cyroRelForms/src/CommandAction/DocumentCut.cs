@@ -55,7 +55,7 @@ namespace cyroRel.Forms.CommandAction
             {
                 // A selected element that belongs to the trash site blocks the cut even on an
                 // allowed site type.
-                if (!string.IsNullOrEmpty(UIStateInstance.SelectedHierarchyElementStringItemUri) && HierarchyProvider.HasSiteItemSync(HierarchySiteType.Trash, UIStateInstance.SelectedHierarchyElementStringItemUri))
+                if (!string.IsNullOrEmpty(UIStateInstance.SelectedHierarchyElementStringItemUri) && HierarchyProvider.HasSiteItemSync(HierarchySiteType.RecycleBin, UIStateInstance.SelectedHierarchyElementStringItemUri))
                     return false;
 
                 return true;

@@ -311,7 +311,7 @@ namespace cyroRel.Forms.CommandAction
                  UIStateInstance.SelectedHierarchySiteType == HierarchySiteType.Group ||
                  UIStateInstance.SelectedHierarchySiteType == HierarchySiteType.Workspace))
             {
-                if (!string.IsNullOrEmpty(UIStateInstance.SelectedHierarchyElementStringItemUri) && HierarchyProvider.HasSiteItemSync(HierarchySiteType.Trash, UIStateInstance.SelectedHierarchyElementStringItemUri))
+                if (!string.IsNullOrEmpty(UIStateInstance.SelectedHierarchyElementStringItemUri) && HierarchyProvider.HasSiteItemSync(HierarchySiteType.RecycleBin, UIStateInstance.SelectedHierarchyElementStringItemUri))
                     return false;
 
                 return true;

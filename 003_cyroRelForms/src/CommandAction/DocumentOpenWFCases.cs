@@ -120,7 +120,7 @@ namespace cyroRel.Forms.CommandAction
 
         private void OpenBrowser(int caseId)
         {
-            var wfPortaladdress = MainViewModel.MainSettingsProvider[Nornenia.Unify.Common.SettingsName.WorkflowPortalUrl];
+            var wfPortaladdress = MainViewModel.MainSettingsProvider[Nornenia.Unify.Common.SettingsName.WFPortal];
             // One trailing slash is removed before the path is appended, so the URL does not get a
             // double slash.
             wfPortaladdress = wfPortaladdress?.EndsWith("/") == true ? (wfPortaladdress.Substring(0, wfPortaladdress.Length - 1)) : wfPortaladdress;

@@ -24,13 +24,13 @@ namespace cyroRel.Forms.CommandAction
             var linkResult = cyroRel.Utils.AsyncHelpers.RunSync(() => HierarchyProvider.ItemLink_GetLinksFromSourceAsync(docItemUriOrLink));
             if (linkResult.IsSuccess && linkResult.Result != null && linkResult.Result.Count > 0)
             {
-                if (linkResult.Result.Any(x => x.LinkType == ItemLinkType.WFReportLink))
+                if (linkResult.Result.Any(x => x.LinkType == ItemLinkType.WorkflowReport))
                 {
 
 
                     // Only report links with a target EID are kept; the Target is expected to be
                     // an ItemURI.
-                    var wfReportItemUris = linkResult.Result.Where(x => x.LinkType == ItemLinkType.WFReportLink && !string.IsNullOrEmpty(x.TargetEid)).Select(y => (y.Target as ItemURI)).ToList();
+                    var wfReportItemUris = linkResult.Result.Where(x => x.LinkType == ItemLinkType.WorkflowReport && !string.IsNullOrEmpty(x.TargetEid)).Select(y => (y.Target as ItemURI)).ToList();
                     if (wfReportItemUris != null)
                     {
 

@@ -117,7 +117,7 @@ namespace cyroRel.Forms.CommandAction
 
 		private void OpenBrowser(int caseId)
 		{
-			string url = MainViewModel.MainSettingsProvider[SettingsName.WFPortalPublicURL];
+			string url = MainViewModel.MainSettingsProvider[SettingsName.WFPortal];
 			// Only one trailing slash is removed, so the fixed path segment joins without a double
 			// slash.
 			if (url?.EndsWith("/") ?? false)

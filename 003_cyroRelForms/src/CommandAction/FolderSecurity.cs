@@ -31,9 +31,9 @@ namespace cyroRel.Forms.CommandAction
 
             // The right is checked on execute so a missing right gives the user a message instead
             // of a silently disabled command.
-            if (!HierarchyProvider.Security_IsAllowed(element?.ItemUri, FolderRights.FolderRightLSChangeSecurity))
+            if (!HierarchyProvider.Security_IsAllowed(element?.ItemUri, FolderRights.ChangePermissions))
             {
-                Helper.ShowMessageBoxNoRight(FolderRights.FolderRightLSChangeSecurity);
+                Helper.ShowMessageBoxNoRight(FolderRights.ChangePermissions);
                 return;
             }
 

@@ -97,7 +97,7 @@ namespace cyroRel.Forms.CommandAction
         {
             // An unparsable setting and the Standalone value both end up Standalone; only an
             // explicit Undefined leads to the selection dialog.
-            var result = Enum.TryParse(MainViewModel.MainSettingsProvider[SettingsName.PreferredClient], out PreferredClient preferredClient);
+            var result = Enum.TryParse(MainViewModel.MainSettingsProvider[SettingsName.UriPreferredClient], out PreferredClient preferredClient);
             if (result == false || preferredClient == PreferredClient.Standalone)
             {
                 preferredClient = PreferredClient.Standalone; // always startup with default standalone

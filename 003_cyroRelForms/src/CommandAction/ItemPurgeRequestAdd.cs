@@ -74,7 +74,7 @@ namespace cyroRel.Forms.CommandAction
                 return;
             }
 
-            var purgeRequestParentFolderUri = HierarchyProvider.HierarchySettingsProvider[SettingsName.PurgeRequestFolderItemUri];
+            var purgeRequestParentFolderUri = HierarchyProvider.HierarchySettingsProvider[SettingsName.PurgeRequestFolder];
             if (string.IsNullOrEmpty(purgeRequestParentFolderUri))
             {
                 return;
@@ -457,7 +457,7 @@ namespace cyroRel.Forms.CommandAction
             if ((UIStateInstance?.SelectedHierarchyElements?.Length ?? 0) > 0 || UIStateInstance?.SelectedHierarchyElementItemURI != null)
             {
                 //Should not be possible to purge folders of this type!
-                var documentPurgeFolder = HierarchyProvider.HierarchySettingsProvider[SettingsName.PurgeRequestFolderItemUri];
+                var documentPurgeFolder = HierarchyProvider.HierarchySettingsProvider[SettingsName.PurgeRequestFolder];
                 if (string.IsNullOrEmpty(documentPurgeFolder))
                 {
                     return false;
@@ -476,7 +476,7 @@ namespace cyroRel.Forms.CommandAction
 
         public override bool ShouldBeVisible(object argument)
         {
-            if (string.IsNullOrEmpty(HierarchyProvider.HierarchySettingsProvider[SettingsName.PurgeRequestFolderItemUri]))
+            if (string.IsNullOrEmpty(HierarchyProvider.HierarchySettingsProvider[SettingsName.PurgeRequestFolder]))
             {
                 return false;
             }

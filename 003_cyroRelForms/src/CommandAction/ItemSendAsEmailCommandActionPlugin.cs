@@ -125,7 +125,7 @@ namespace cyroRel.Forms.CommandAction {
     internal static EmailPreferredClient LocateEmailPreferredClient(IHierarchyProvider hierarchyProvider, ILogger log) {
       // A missing or unparsable setting falls back to Outlook; only an explicit NotSet value opens
       // the selection dialog.
-      if (!Enum.TryParse(MainViewModel.MainSettingsProvider[SettingsName.EmailPreferedClient], out EmailPreferredClient preferredEmailClient))
+      if (!Enum.TryParse(MainViewModel.MainSettingsProvider[SettingsName.EmailPreferredClient], out EmailPreferredClient preferredEmailClient))
         preferredEmailClient = EmailPreferredClient.Outlook;
       log.Debug("preferredEmailClient from settings: {PreferredClient}", preferredEmailClient);
       if (preferredEmailClient == EmailPreferredClient.NotSet) {

@@ -117,10 +117,10 @@ namespace cyroRel.Forms.Helpers
                 SearchScope.AllSitesAllFolders => D.SearchFullText_Description_AllSitesAllFolders,
                 SearchScope.InSiteAllFolders => siteType switch
                 {
-                    HierarchySiteType.Global => D.SearchFullText_Description_InSiteAllFolders_GlobalSites,
-                    HierarchySiteType.My => D.SearchFullText_Description_InSiteAllFolders_MySites,
+                    HierarchySiteType.GlobalSites => D.SearchFullText_Description_InSiteAllFolders_GlobalSites,
+                    HierarchySiteType.MySites => D.SearchFullText_Description_InSiteAllFolders_MySites,
                     HierarchySiteType.SharedSites => D.SearchFullText_Description_InSiteAllFolders_SharedSites,
-                    HierarchySiteType.Trash => D.SearchFullText_Description_InSiteAllFolders_RecycleBin,
+                    HierarchySiteType.RecycleBin => D.SearchFullText_Description_InSiteAllFolders_RecycleBin,
                     HierarchySiteType.MailBox => D.SearchFullText_Description_InSiteAllFolders_MailBox,
                     HierarchySiteType.System => $"Search in {siteType}?",
                     HierarchySiteType.NotSet => $"Search in {siteType}?",
@@ -167,16 +167,16 @@ namespace cyroRel.Forms.Helpers
                 case SearchOperator.Equal:
                     return sb.Append((not ? NOT : EQUALS) + FormatValue(val)).ToString();
 
-                case SearchOperator.GreaterThan:
+                case SearchOperator.Greater:
                     return sb.Append((not ? LTET : GT) + FormatValue(val)).ToString();
 
-                case SearchOperator.LessThan:
+                case SearchOperator.Less:
                     return sb.Append((not ? GTET : LT) + FormatValue(val)).ToString();
 
-                case SearchOperator.GreaterThanOrEqual:
+                case SearchOperator.GreaterOrEqual:
                     return sb.Append((not ? LT : GTET) + FormatValue(val)).ToString();
 
-                case SearchOperator.LessThanOrEqual:
+                case SearchOperator.LessOrEqual:
                     return sb.Append((not ? GT : LTET) + FormatValue(val)).ToString();
 
                 case SearchOperator.TextLike:

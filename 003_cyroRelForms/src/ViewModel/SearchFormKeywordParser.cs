@@ -112,7 +112,7 @@ namespace cyroRel.Forms.ViewModel
                 case SearchFormFieldTypeEnum.BigText:
                     return ParseValueString(key, value, displayOp, fieldType);
 
-                case SearchFormFieldTypeEnum.Date:
+                case SearchFormFieldTypeEnum.DateTime:
                     return ParseValueDateTime(key, value, displayOp, fieldType);
 
                 case SearchFormFieldTypeEnum.Double:
@@ -120,7 +120,7 @@ namespace cyroRel.Forms.ViewModel
                     return ParseValueDecimal(key, value, displayOp, fieldType);
 
                 default:
-                    ShowMessageBoxFailure($"Search with {key}={displayOp}({value}) can not be executed: The field type {fieldType} is not supported.{Environment.NewLine}{Environment.NewLine}Valid field types are:{Environment.NewLine}{SearchFormFieldTypeEnum.Text}, {SearchFormFieldTypeEnum.BigText}, {SearchFormFieldTypeEnum.Date}, {SearchFormFieldTypeEnum.Double}, {SearchFormFieldTypeEnum.Decimal}");
+                    ShowMessageBoxFailure($"Search with {key}={displayOp}({value}) can not be executed: The field type {fieldType} is not supported.{Environment.NewLine}{Environment.NewLine}Valid field types are:{Environment.NewLine}{SearchFormFieldTypeEnum.Text}, {SearchFormFieldTypeEnum.BigText}, {SearchFormFieldTypeEnum.DateTime}, {SearchFormFieldTypeEnum.Double}, {SearchFormFieldTypeEnum.Decimal}");
                     return null;
             }
         }

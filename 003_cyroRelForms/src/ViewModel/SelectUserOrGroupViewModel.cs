@@ -177,7 +177,7 @@ namespace cyroRel.Forms.ViewModel
                         
             // The external-user button is only visible with a non-empty item URI and the AddUser
             // right on that item. The rights are checked once, here in the constructor.
-            if (!string.IsNullOrEmpty(_itemUri) && _hierarchyProvider.Security_IsAllowed(_itemUri, Security.FolderRights.AddUser))
+            if (!string.IsNullOrEmpty(_itemUri) && _hierarchyProvider.Security_IsAllowed(_itemUri, Security.FolderRights.CreateExternalUser))
             {
                 Button_AddExternalUser_Visibility = Visibility.Visible;
             }

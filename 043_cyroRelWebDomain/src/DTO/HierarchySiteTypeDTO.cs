@@ -13,18 +13,20 @@ public enum HierarchySiteTypeDTO
     RecycleBin = 4,
     MailBox = 5,
     AUSites = 6,
+    // appended members take the number of the HierarchySiteType member of the same job (048), since DtoExtensions.ToDto casts;
+    // Share and Home have none there and keep numbers no HierarchySiteType member uses
     // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions, HierarchyProviderExtensions, BreadcrumbParser); its FlatAU is AUSites
-    Fileshare = 7,
-    UserFileshare = 8,
-    EnvironmentProcess = 9,
-    Virtual = 10,
-    CD = 11,
-    Project = 12,
+    Fileshare = 192,
+    UserFileshare = 193,
+    EnvironmentProcess = 194,
+    Virtual = 195,
+    CD = 196,
+    Project = 10,
     Share = 14,
-    System = 15,
+    System = 143,
     // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarItemService)
-    Calendar = 16,
-    TaskManagement = 17,
+    Calendar = 208,
+    TaskManagement = 211,
     // member cyroRel.Web.EnterpriseServices (065) names and no part declared (FolderService.isBrowseAllowed)
     Home = 18,
 }

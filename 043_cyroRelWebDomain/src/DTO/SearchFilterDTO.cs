@@ -76,7 +76,6 @@ public class SearchFilterDTO
 		LessThan = 120,
 		LessThanOrEqual = 121,
 		NotContains = 122,
-		NotEqual = 123,
 		NotZero = 124,
 		ShowOnly = 125,
 		StartsWithEx = 126,

@@ -529,13 +529,13 @@ public static class DtoExtensions
     public static IList<SearchBucketValueDTO> GetMailSortingBuckets(this IList<MailFieldViewSettings> fields)
     {
         ArgumentNullException.ThrowIfNull(fields, nameof(fields));
-        // Fields are mapped with TypeEnum.None, so a field whose format is None becomes Unknown
+        // Fields are mapped with TypeEnum.NotSet, so a field whose format is None becomes Unknown
         // and is filtered out.
         return fields.Select(field => new SearchBucketValueDTO
         {
             Value = field.CommonName,
             Caption = field.Caption,
-            ValueType = field.Format.ToSearchValueType(TypeEnum.None)
+            ValueType = field.Format.ToSearchValueType(TypeEnum.NotSet)
         }).Where(bucket => bucket.ValueType != SearchValueTypeDTO.Unknown).ToList();
     }
 
@@ -577,8 +577,8 @@ public static class DtoExtensions
         // fields.
         return format switch
         {
-            TypeEnum.None => SearchValueTypeDTO.Unknown,
-            TypeEnum.Text => SearchValueTypeDTO.Text,
+            TypeEnum.NotSet => SearchValueTypeDTO.Unknown,
+            TypeEnum.String => SearchValueTypeDTO.Text,
             TypeEnum.RelationalID => SearchValueTypeDTO.Checkbox,
             TypeEnum.Dynamic => SearchValueTypeDTO.Textarea,
             TypeEnum.BuiltIn => SearchValueTypeDTO.MultiRadioboxList,

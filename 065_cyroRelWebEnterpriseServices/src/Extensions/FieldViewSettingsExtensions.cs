@@ -102,7 +102,7 @@ public static class FieldViewSettingsExtensions
                 DocumentField.Attribute_14 or
                 DocumentField.Attribute_15 => DocListPropertyType.COMBO,
 
-            DocumentField.DocumentID or
+            DocumentField.Id or
                 DocumentField.Version or
                 DocumentField.Rights or
                 DocumentField.CreatorName or

@@ -332,7 +332,7 @@ public static class SearchExtensions
         {
             TypeEnum.Bool => ValueType.Boolean,
             TypeEnum.String => ValueType.String,
-            TypeEnum.Date => ValueType.Date,
+            TypeEnum.DateTime => ValueType.Date,
             TypeEnum.Memo => ValueType.Memo,
             TypeEnum.Number => ValueType.Number,
             TypeEnum.StringArray => ValueType.StringArray,
@@ -348,7 +348,7 @@ public static class SearchExtensions
             SearchFormFieldTypeEnum.Boolean => ValueType.Boolean,
             SearchFormFieldTypeEnum.String => ValueType.String,
             SearchFormFieldTypeEnum.Long => ValueType.Number,
-            SearchFormFieldTypeEnum.Date => ValueType.Date,
+            SearchFormFieldTypeEnum.DateTime => ValueType.Date,
             SearchFormFieldTypeEnum.Memo => ValueType.Memo,
             SearchFormFieldTypeEnum.StringArray => ValueType.StringArray,
             SearchFormFieldTypeEnum.LongArray => ValueType.NumberArray,
@@ -362,14 +362,14 @@ public static class SearchExtensions
         {
             SearchValueTypeDTO.Boolean => TypeEnum.Bool,
             SearchValueTypeDTO.String => TypeEnum.String,
-            SearchValueTypeDTO.Date => TypeEnum.Date,
-            SearchValueTypeDTO.DateTime => TypeEnum.Date,
+            SearchValueTypeDTO.Date => TypeEnum.DateTime,
+            SearchValueTypeDTO.DateTime => TypeEnum.DateTime,
             SearchValueTypeDTO.Number => TypeEnum.Number,
             SearchValueTypeDTO.Memo => TypeEnum.Memo,
             SearchValueTypeDTO.StringArray => TypeEnum.StringArray,
             SearchValueTypeDTO.StringList => TypeEnum.StringArray,
             SearchValueTypeDTO.NumberArray => TypeEnum.NumberArray,
-            _ => TypeEnum.NoType
+            _ => TypeEnum.NotSet
         };
     }
 

@@ -117,7 +117,7 @@ public class DateTimeSearchParam : SearchParamConversionBase
 
                     break;
                 }
-                case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.NotEqual:
+                case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.NotEquals:
                     {
                         throw new ApiException(
                             $"No idea how to convert '{filter.Name}' of type '{filter.ValueType}'",

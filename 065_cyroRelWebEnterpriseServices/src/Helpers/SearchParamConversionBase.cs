@@ -105,7 +105,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
         Hidden = !attribute.IsVisible ? (bool?)true : null,
         Header = attribute.Caption,
         Multiple = !attribute.AllowMultipleValuesField ? (bool?)null : true,
-        Name = attribute.SearchFormAttributeType == SearchFormAttributeType.AttributeSearch ? attribute.FieldCommonName : "$SEARCHTEXT$",
+        Name = attribute.SearchFormAttributeType == SearchFormAttributeType.FieldAttribute ? attribute.FieldCommonName : "$SEARCHTEXT$",
         Id = attribute.Order,
         ValueType = attribute.FieldType.ToSearchValueTypeEnum().ToDto(),
         Value = convertDefaultSearchAttribute(attribute.DefaultSearchAttributeString, attribute.FieldType, attribute.DefaultDisplayType),

@@ -34,7 +34,7 @@ public class StringSearchParam : SearchParamConversionBase
         { SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Contains, SearchOperator.Contains },
         { SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.NotContains, SearchOperator.NotContains },
         { SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Equals, SearchOperator.Equal },
-        { SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.NotEqual, SearchOperator.Equal },
+        { SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.NotEquals, SearchOperator.Equal },
         { SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.BothWithEx, SearchOperator.Wildcard },
         { SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.EndsWithEx, SearchOperator.Wildcard },
         { SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.StartsWithEx, SearchOperator.Wildcard }

@@ -881,7 +881,7 @@ public class DocumentService : IDocumentService
         var settingsInfoList = await provider.GetScopedSettings(User, new[]
         {
             SettingsName.CleanupKeepVersionType,
-            SettingsName.CleanupKeepOnlyxLastVersions,
+            SettingsName.CleanupKeepVersionCount,
         }, itemUri, SettingsLevel.Element);
 
         // Both settings must be present and parseable. An unknown type name or a non-numeric count
@@ -889,7 +889,7 @@ public class DocumentService : IDocumentService
         return new CleanupKeepInfoDTO
         {
             Type = (CleanupKeepInfoDTO.CleanupKeepVersionTypeDTO)Enum.Parse(typeof(CleanupKeepInfoDTO.CleanupKeepVersionTypeDTO), settingsInfoList[SettingsName.CleanupKeepVersionType]),
-            Count = int.Parse(settingsInfoList[SettingsName.CleanupKeepOnlyxLastVersions], System.Globalization.CultureInfo.InvariantCulture)
+            Count = int.Parse(settingsInfoList[SettingsName.CleanupKeepVersionCount], System.Globalization.CultureInfo.InvariantCulture)
         };
     }
 

@@ -43,7 +43,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
     {
         private static readonly ILogger logger = Log.ForContext<FolderService>();
 
-        private int FT_PAGESIZE => provider.GetUserSetting(User, SettingsName.FT_PAGESIZE, 20);
+        private int FT_PAGESIZE => provider.GetUserSetting(User, SettingsName.SearchResultPageSize, 20);
 
         private readonly ISecureParamsHandler secureParamsHandler;
         private readonly IProvider provider;
@@ -939,7 +939,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                             break;
                     }
 
-                    if (field.Format == CustomFormats.TEXTLINK)
+                    if (field.Format == CustomFormats.Text_Link)
                     {
                         extra = new Dictionary<string, object>
                         {
@@ -1607,7 +1607,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                                             {
                                                 resultValue = FileSizeConverter.Convert(row[colName]);
                                             }
-                                            else if (vr.Format is CustomFormats.TEXTLINK)
+                                            else if (vr.Format is CustomFormats.Text_Link)
                                             {
                                                 resultValue = ItemFields.TextLinkToAttributeValue(vr.Format.FormattedValue(row[colName], true), false, null);
                                             }
@@ -1630,7 +1630,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                                     {
                                         resultValue = string.Empty;
 
-                                        if (vr != null && vr.Format == CustomFormats.TEXTLINK)
+                                        if (vr != null && vr.Format == CustomFormats.Text_Link)
                                         {
                                             resultValue = ItemFields.TextLinkToAttributeValue(null, false, null);
                                         }
@@ -1687,7 +1687,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
             var itemUrl = new ItemURI(itemUri);
             var result = await provider.U.Setting_GetValueAsync(
-               SettingsName.ADA_DOCLIST_PAGENATION,
+               SettingsName.DocListPagingEnabled,
                itemUrl.HierarchyID,
                itemUrl.GetSiteIdOriginal(),
                formatId, itemUri
@@ -1696,7 +1696,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             if (result.OperationResult == HierarchyProviderOperationResult.Failure)
             {
                 throw new ApiException(LoggingEvents.HttpGet, result.Exception,
-                    $"Error while fetching cascading setting {SettingsName.ADA_DOCLIST_PAGENATION} for {itemUri}, formatId: {formatId}");
+                    $"Error while fetching cascading setting {SettingsName.DocListPagingEnabled} for {itemUri}, formatId: {formatId}");
             }
 
             // The setting value is converted with the invariant culture, e.g. "True" becomes true.

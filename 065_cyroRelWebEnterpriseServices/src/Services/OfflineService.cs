@@ -263,7 +263,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 {
                     CommonName = "Geaendert_am",
                     Occurance = SearchOccurance.Must,
-                    Operator = SearchOperator.GreaterThan,
+                    Operator = SearchOperator.Greater,
                     ValType = Nornenia.Unify.Common.Search.ValueType.DateTime,
                     NodeType = SearchNodeType.Object,
                     Values = since // same kind of restriction as in GetChangedItems

@@ -37,7 +37,7 @@ public partial class SearchService : ISearchService
 	private readonly IUserResolverService userResolverService;
 	private readonly IHttpContextAccessor httpContextAccessor;
 
-	private int FT_PAGESIZE => provider.GetUserSetting<int>(userResolverService.User, SettingsName.FULLTEXT_PAGE_SIZE, 20);	
+	private int FT_PAGESIZE => provider.GetUserSetting<int>(userResolverService.User, SettingsName.SearchResultPageSize, 20);	
 	private readonly List<SearchBucketValueDTO> DefaultSortingBuckets = new()
 	{
 		new SearchBucketValueDTO
@@ -671,18 +671,18 @@ public partial class SearchService : ISearchService
 		{
 			return PrincipalConverter.Convert(field);
 		}
-		if (field.Format == CustomFormats.FileSize)
+		if (field.Format == CustomFormats.System_Number_FileSize)
 		{
 			// Only the combined document-tree size gets size formatting. Other file-size fields
 			// fall through to the generic formatter.
 			if (field.DocumentField == DocumentField.COMBINED_FILE_SIZE_FOR_DOC_TREE)
 				return FileSizeConverter.Convert(field.Value);
 		}
-		if (field.Format == CustomFormats.DateTime)
+		if (field.Format == CustomFormats.Date_Time)
 		{
 			return DateTimeConverter.Convert(field.Value);
 		}
-		if (field.Format == CustomFormats.TEXTLINK)
+		if (field.Format == CustomFormats.Text_Link)
 		{
 			// icon not supported in search api (NORNENIA-136)
 			return ItemFields.TextLinkToAttributeValue(field.Format.FormattedValue(field.Value), icon: null);

@@ -16,7 +16,7 @@ public partial class AssignmentViewModel
     /// <summary>The settings the window reads and writes back (PostDelete, ApplyToAll, the default search form).</summary>
     private static readonly SettingsName[] AssignmentSettingsNames =
     {
-        SettingsName.PurgeMailAfterwards, SettingsName.ArchiveMultipleSaveAsZip, SettingsName.PredefinedSearchFormId,
+        SettingsName.PurgeMailAfterwards, SettingsName.ArchiveMultipleSaveAsZip, SettingsName.ArchiveDialogSelectedSearchForm,
     };
 
     /// <summary>

@@ -12,7 +12,7 @@ namespace cyroRel.Forms
             SearchFormFieldTypeEnum.String or SearchFormFieldTypeEnum.Mixed or SearchFormFieldTypeEnum.Text or SearchFormFieldTypeEnum.BigText
                 or SearchFormFieldTypeEnum.String1 or SearchFormFieldTypeEnum.Text1 => SearchValueType.String,
             SearchFormFieldTypeEnum.DateTime => SearchValueType.DateTime,
-            SearchFormFieldTypeEnum.Date or SearchFormFieldTypeEnum.Date1 => SearchValueType.Date,
+            SearchFormFieldTypeEnum.Date1 => SearchValueType.Date,
             SearchFormFieldTypeEnum.Decimal or SearchFormFieldTypeEnum.Double => SearchValueType.Decimal,
             SearchFormFieldTypeEnum.Numeric or SearchFormFieldTypeEnum.Int1 => SearchValueType.Number,
             SearchFormFieldTypeEnum.NumericArray => SearchValueType.NumberArray,

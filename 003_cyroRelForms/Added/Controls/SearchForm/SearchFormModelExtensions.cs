@@ -48,7 +48,7 @@ namespace cyroRel.Forms
                         Values = attribute.ValueString,
                         ValType = SearchValueType.String,
                         Occurance = SearchOccurance.Must,
-                        Operator = SearchOperator.EqualTo,
+                        Operator = SearchOperator.Equal,
                     });
                 }
 
@@ -111,7 +111,7 @@ namespace cyroRel.Forms
         /// <summary>The search value type of an aggregation's field (same-named members; Text → String, Int → Integer, Bool → Boolean; else NotSet).</summary>
         public static SearchValueType GetValueType(this ResultBuckets buckets) => buckets?.FieldType switch
         {
-            TypeEnum.Text => SearchValueType.String,
+            TypeEnum.String => SearchValueType.String,
             TypeEnum.Int => SearchValueType.Integer,
             TypeEnum.Bool => SearchValueType.Boolean,
             null => SearchValueType.NotSet,
@@ -123,7 +123,7 @@ namespace cyroRel.Forms
         {
             SearchFormFieldTypeEnum.String or SearchFormFieldTypeEnum.Mixed or SearchFormFieldTypeEnum.Text or SearchFormFieldTypeEnum.BigText
                 or SearchFormFieldTypeEnum.String1 or SearchFormFieldTypeEnum.Text1 or SearchFormFieldTypeEnum.StringLitteral => AttributeValueType.String,
-            SearchFormFieldTypeEnum.DateTime or SearchFormFieldTypeEnum.Date or SearchFormFieldTypeEnum.Date1 => AttributeValueType.DateTime,
+            SearchFormFieldTypeEnum.DateTime or SearchFormFieldTypeEnum.Date1 => AttributeValueType.DateTime,
             SearchFormFieldTypeEnum.Decimal or SearchFormFieldTypeEnum.Double or SearchFormFieldTypeEnum.Numeric or SearchFormFieldTypeEnum.Int1 => AttributeValueType.Decimal,
             SearchFormFieldTypeEnum.GeoPoint => AttributeValueType.GeoPoint,
             SearchFormFieldTypeEnum.GeoArea => AttributeValueType.GeoArea,

@@ -85,8 +85,8 @@ public class ArchiveProcessor : IArchiveProcessor
         int siteId = targetItemUri.GetSiteIdOriginal();
         // Reads the async classification flag at database-name level for the target's hierarchy
         // and site; a missing or unconvertible value counts as false.
-        return new SettingsProvider(_hierarchyProvider, SettingsLevel.DBName, new[] { SettingsName.Classification_AllowAsyncClassification }, hierarchyId, siteId,
-            itemUri: itemUri).Convert<bool>(SettingsName.Classification_AllowAsyncClassification, false);
+        return new SettingsProvider(_hierarchyProvider, SettingsLevel.DBName, new[] { SettingsName.ArchiveDialogAsyncClassification }, hierarchyId, siteId,
+            itemUri: itemUri).Convert<bool>(SettingsName.ArchiveDialogAsyncClassification, false);
     }
 
     /// <summary>

@@ -1601,7 +1601,7 @@ public partial class AssignmentViewModel : ViewModelBase, ICustomSettingAccessor
     private SearchFormInfo findDefaultForm(List<SearchFormInfo> searchForms)
     {
         //use default form
-        int selectedSearchFormId = _settingsProvider.Convert(SettingsName.PredefinedSearchFormId, -1);
+        int selectedSearchFormId = _settingsProvider.Convert(SettingsName.ArchiveDialogSelectedSearchForm, -1);
         return searchForms.SingleOrDefault(sf => sf.FormID == selectedSearchFormId);
     }
 
@@ -1613,10 +1613,10 @@ public partial class AssignmentViewModel : ViewModelBase, ICustomSettingAccessor
     private void updateDefaultForm(int formId)
     {
         // update default form Id
-        int currentDefaultFormId = _settingsProvider.Convert(SettingsName.PredefinedSearchFormId, -1);
+        int currentDefaultFormId = _settingsProvider.Convert(SettingsName.ArchiveDialogSelectedSearchForm, -1);
         if (currentDefaultFormId != formId && formId > 0)
         {
-            CascadingSetting setting = _settingsProvider.CascadingSettings[SettingsName.PredefinedSearchFormId];
+            CascadingSetting setting = _settingsProvider.CascadingSettings[SettingsName.ArchiveDialogSelectedSearchForm];
             Setting actualSetting =
                 setting.Settings.SingleOrDefault(a => a.Level == _settingsProvider.SettingsLevel);
             if (actualSetting == null)
@@ -1628,7 +1628,7 @@ public partial class AssignmentViewModel : ViewModelBase, ICustomSettingAccessor
                     TenantId = _hierarchyProvider.GetCurrentTenantIdOrSystemSync(),
 
                     Level = _settingsProvider.SettingsLevel,
-                    Name = $@"{SettingsName.PredefinedSearchFormId}",
+                    Name = $@"{SettingsName.ArchiveDialogSelectedSearchForm}",
                     Reason = $@"{_settingsProvider.SettingsLevel}",
                     OverrideGroup = 0,
                     Value = $@"{formId}",
@@ -1636,7 +1636,7 @@ public partial class AssignmentViewModel : ViewModelBase, ICustomSettingAccessor
             }
             else
             {
-                _settingsProvider.SavedValues[SettingsName.PredefinedSearchFormId] = actualSetting.Value;
+                _settingsProvider.SavedValues[SettingsName.ArchiveDialogSelectedSearchForm] = actualSetting.Value;
                 actualSetting.Value = $@"{formId}";
             }
 
@@ -1761,8 +1761,8 @@ public partial class AssignmentViewModel : ViewModelBase, ICustomSettingAccessor
             }
 
             var settings = new SettingsProvider(_hierarchyProvider, SettingsLevel.Application,
-                new[] { SettingsName.DefaultSearchResultsPerPage });
-            _searchResultPageSize = settings.Convert<int>(SettingsName.DefaultSearchResultsPerPage, 20);
+                new[] { SettingsName.SearchResultPageSize });
+            _searchResultPageSize = settings.Convert<int>(SettingsName.SearchResultPageSize, 20);
 
             return _searchResultPageSize.Value;
         }

@@ -119,40 +119,40 @@ namespace cyroRel.Forms.Controls.Classification
 
                         case DocumentField.CreationDate:
                         case DocumentField.ModifiedDate:
-                        case DocumentField.ExtraDate1:
-                        case DocumentField.ExtraDate2:
-                        case DocumentField.ExtraDate3:
-                        case DocumentField.ExtraDate4:
-                        case DocumentField.ExtraDate5:
-                        case DocumentField.ExtraDate6:
-                        case DocumentField.ExtraDate7:
-                        case DocumentField.ExtraDate8:
-                        case DocumentField.ExtraDate9:
-                        case DocumentField.ExtraDate10:
+                        case DocumentField.Date1:
+                        case DocumentField.Date2:
+                        case DocumentField.Date3:
+                        case DocumentField.Date4:
+                        case DocumentField.Date5:
+                        case DocumentField.Date6:
+                        case DocumentField.Date7:
+                        case DocumentField.Date8:
+                        case DocumentField.Date9:
+                        case DocumentField.Date10:
                             o = visual.ValueDate;
                             break;
 
-                        case DocumentField.ExtraText1:
-                        case DocumentField.ExtraText2:
-                        case DocumentField.ExtraText3:
-                        case DocumentField.ExtraText4:
-                        case DocumentField.ExtraText5:
-                        case DocumentField.ExtraText6:
-                        case DocumentField.ExtraText7:
-                        case DocumentField.ExtraText8:
-                        case DocumentField.ExtraText9:
-                        case DocumentField.ExtraText10:
-                        case DocumentField.ExtraText11:
-                        case DocumentField.ExtraText12:
-                        case DocumentField.ExtraText13:
-                        case DocumentField.ExtraText14:
-                        case DocumentField.ExtraText15:
+                        case DocumentField.Text1:
+                        case DocumentField.Text2:
+                        case DocumentField.Text3:
+                        case DocumentField.Text4:
+                        case DocumentField.Text5:
+                        case DocumentField.Text6:
+                        case DocumentField.Text7:
+                        case DocumentField.Text8:
+                        case DocumentField.Text9:
+                        case DocumentField.Text10:
+                        case DocumentField.Text11:
+                        case DocumentField.Text12:
+                        case DocumentField.Text13:
+                        case DocumentField.Text14:
+                        case DocumentField.Text15:
                         case DocumentField.Revision:
                         case DocumentField.RevisionStatus:
                             // Text-like formats keep their value in ValueTextBlock. Every other
                             // format is treated as a lookup and publishes the selected entry.
                             if (setting.Format == CustomFormats.CheckBoxOnOff ||
-                                setting.Format == CustomFormats.Text ||
+                                setting.Format == CustomFormats.Text_Text ||
                                 setting.Format == CustomFormats.URL ||
                                 setting.Format == CustomFormats.Memo)
                             {
@@ -164,21 +164,21 @@ namespace cyroRel.Forms.Controls.Classification
                             }
                             break;
 
-                        case DocumentField.ExtraNumber1:
-                        case DocumentField.ExtraNumber2:
-                        case DocumentField.ExtraNumber3:
-                        case DocumentField.ExtraNumber4:
-                        case DocumentField.ExtraNumber5:
-                        case DocumentField.ExtraNumber6:
-                        case DocumentField.ExtraNumber7:
-                        case DocumentField.ExtraNumber8:
-                        case DocumentField.ExtraNumber9:
-                        case DocumentField.ExtraNumber10:
-                        case DocumentField.ExtraNumber11:
-                        case DocumentField.ExtraNumber12:
-                        case DocumentField.ExtraNumber13:
-                        case DocumentField.ExtraNumber14:
-                        case DocumentField.ExtraNumber15:
+                        case DocumentField.Number1:
+                        case DocumentField.Number2:
+                        case DocumentField.Number3:
+                        case DocumentField.Number4:
+                        case DocumentField.Number5:
+                        case DocumentField.Number6:
+                        case DocumentField.Number7:
+                        case DocumentField.Number8:
+                        case DocumentField.Number9:
+                        case DocumentField.Number10:
+                        case DocumentField.Number11:
+                        case DocumentField.Number12:
+                        case DocumentField.Number13:
+                        case DocumentField.Number14:
+                        case DocumentField.Number15:
                             o = visual.ValueNumber;
                             break;
                     }
@@ -268,16 +268,16 @@ namespace cyroRel.Forms.Controls.Classification
                     switch (setting.Format)
                     {
                         case CustomFormats.CheckBoxOnOff:
-                        case CustomFormats.Text:
+                        case CustomFormats.Text_Text:
                         case CustomFormats.URL:
                         case CustomFormats.Memo:
                             visual.SetTextBlockVisual(_hierarchyDocument.Revision, firePropertyChanged);
                             break;
-                        case CustomFormats.StaticLookup:
+                        case CustomFormats.Text_Lookup:
                             visual.SetLookup(_hierarchyDocument.Revision, setting.Format, setting.ExtendedData, firePropertyChanged);
                             isLookupField = true;
                             break;
-                        case CustomFormats.RepositoryLookup:
+                        case CustomFormats.Text_LookupRep:
                             visual.SetLookupRep(_hierarchyDocument.Revision, setting.Format, setting.LookupRepositoryId, firePropertyChanged);
                             isLookupField = true;
                             break;
@@ -288,56 +288,56 @@ namespace cyroRel.Forms.Controls.Classification
                     switch (setting.Format)
                     {
                         case CustomFormats.CheckBoxOnOff:
-                        case CustomFormats.Text:
+                        case CustomFormats.Text_Text:
                         case CustomFormats.URL:
                         case CustomFormats.Memo:
                             visual.SetTextBlockVisual(_hierarchyDocument.RevisionStatus, firePropertyChanged);
                             break;
-                        case CustomFormats.StaticLookup:
+                        case CustomFormats.Text_Lookup:
                             visual.SetLookup(_hierarchyDocument.RevisionStatus, setting.Format, setting.ExtendedData, firePropertyChanged);
                             isLookupField = true;
                             break;
-                        case CustomFormats.RepositoryLookup:
+                        case CustomFormats.Text_LookupRep:
                             visual.SetLookupRep(_hierarchyDocument.RevisionStatus, setting.Format, setting.LookupRepositoryId, firePropertyChanged);
                             isLookupField = true;
                             break;
                     }
                     break;
 
-                case DocumentField.ExtraDate1:
-                case DocumentField.ExtraDate2:
-                case DocumentField.ExtraDate3:
-                case DocumentField.ExtraDate4:
-                case DocumentField.ExtraDate5:
-                case DocumentField.ExtraDate6:
-                case DocumentField.ExtraDate7:
-                case DocumentField.ExtraDate8:
-                case DocumentField.ExtraDate9:
-                case DocumentField.ExtraDate10:
+                case DocumentField.Date1:
+                case DocumentField.Date2:
+                case DocumentField.Date3:
+                case DocumentField.Date4:
+                case DocumentField.Date5:
+                case DocumentField.Date6:
+                case DocumentField.Date7:
+                case DocumentField.Date8:
+                case DocumentField.Date9:
+                case DocumentField.Date10:
                     // The cast assumes GetExtraField returns a DateTimeExtraField for date fields.
                     // Any other type throws InvalidCastException.
                     visual.SetDateVisual(setting.Format, (DateTimeExtraField)_hierarchyDocument.GetExtraField(setting.Field), setting.Format.GetCustomFormatDefinition_EditMask(), firePropertyChanged);
                     break;
 
-                case DocumentField.ExtraText1:
-                case DocumentField.ExtraText2:
-                case DocumentField.ExtraText3:
-                case DocumentField.ExtraText4:
-                case DocumentField.ExtraText5:
-                case DocumentField.ExtraText6:
-                case DocumentField.ExtraText7:
-                case DocumentField.ExtraText8:
-                case DocumentField.ExtraText9:
-                case DocumentField.ExtraText10:
-                case DocumentField.ExtraText11:
-                case DocumentField.ExtraText12:
-                case DocumentField.ExtraText13:
-                case DocumentField.ExtraText14:
-                case DocumentField.ExtraText15:
+                case DocumentField.Text1:
+                case DocumentField.Text2:
+                case DocumentField.Text3:
+                case DocumentField.Text4:
+                case DocumentField.Text5:
+                case DocumentField.Text6:
+                case DocumentField.Text7:
+                case DocumentField.Text8:
+                case DocumentField.Text9:
+                case DocumentField.Text10:
+                case DocumentField.Text11:
+                case DocumentField.Text12:
+                case DocumentField.Text13:
+                case DocumentField.Text14:
+                case DocumentField.Text15:
                     switch (setting.Format)
                     {
                         case CustomFormats.CheckBoxOnOff:
-                        case CustomFormats.Text:
+                        case CustomFormats.Text_Text:
                         case CustomFormats.URL:
                         case CustomFormats.Memo:
                         case CustomFormats.MultiLookup:
@@ -347,32 +347,32 @@ namespace cyroRel.Forms.Controls.Classification
                             // too, split by the configured separator character.
                             visual.SetTextBlockVisual((TextExtraField)_hierarchyDocument.GetExtraField(setting.Field), setting.Format, setting.SeparatorChar, firePropertyChanged);
                             break;
-                        case CustomFormats.StaticLookup:
+                        case CustomFormats.Text_Lookup:
                             visual.SetLookup((TextExtraField)_hierarchyDocument.GetExtraField(setting.Field), setting.Format, setting.ExtendedData, firePropertyChanged);
                             isLookupField = true;
                             break;
-                        case CustomFormats.RepositoryLookup:
+                        case CustomFormats.Text_LookupRep:
                             visual.SetLookupRep((TextExtraField)_hierarchyDocument.GetExtraField(setting.Field), setting.Format, setting.LookupRepositoryId, firePropertyChanged);
                             isLookupField = true;
                             break;
                     }
                     break;
 
-                case DocumentField.ExtraNumber1:
-                case DocumentField.ExtraNumber2:
-                case DocumentField.ExtraNumber3:
-                case DocumentField.ExtraNumber4:
-                case DocumentField.ExtraNumber5:
-                case DocumentField.ExtraNumber6:
-                case DocumentField.ExtraNumber7:
-                case DocumentField.ExtraNumber8:
-                case DocumentField.ExtraNumber9:
-                case DocumentField.ExtraNumber10:
-                case DocumentField.ExtraNumber11:
-                case DocumentField.ExtraNumber12:
-                case DocumentField.ExtraNumber13:
-                case DocumentField.ExtraNumber14:
-                case DocumentField.ExtraNumber15:
+                case DocumentField.Number1:
+                case DocumentField.Number2:
+                case DocumentField.Number3:
+                case DocumentField.Number4:
+                case DocumentField.Number5:
+                case DocumentField.Number6:
+                case DocumentField.Number7:
+                case DocumentField.Number8:
+                case DocumentField.Number9:
+                case DocumentField.Number10:
+                case DocumentField.Number11:
+                case DocumentField.Number12:
+                case DocumentField.Number13:
+                case DocumentField.Number14:
+                case DocumentField.Number15:
                     visual.SetNumberVisual(setting.Format, (NumberExtraField)_hierarchyDocument.GetExtraField(setting.Field), setting.Format.GetCustomFormatDefinition_EditMask(), setting.Format.GetCustomFormatDefinition_CurrencySign(), firePropertyChanged);
                     break;
             }
@@ -413,9 +413,9 @@ namespace cyroRel.Forms.Controls.Classification
             // both or neither.
             if (!_newMode)
             {
-                return setting.Visibility.HasFlag(DocumentVisibility.Edit);
+                return setting.Visibility.HasFlag(DocumentVisibility.EditClassification);
             }
-            return setting.Visibility.HasFlag(DocumentVisibility.Create);
+            return setting.Visibility.HasFlag(DocumentVisibility.NewClassification);
         }
         #endregion
 
@@ -464,54 +464,54 @@ namespace cyroRel.Forms.Controls.Classification
                         _hierarchyDocument.RevisionStatus = string.IsNullOrEmpty(item.ValueTextBlock) ? string.Empty : item.ValueTextBlock.Trim();
                         break;
 
-                    case DocumentField.ExtraDate1:
-                    case DocumentField.ExtraDate2:
-                    case DocumentField.ExtraDate3:
-                    case DocumentField.ExtraDate4:
-                    case DocumentField.ExtraDate5:
-                    case DocumentField.ExtraDate6:
-                    case DocumentField.ExtraDate7:
-                    case DocumentField.ExtraDate8:
-                    case DocumentField.ExtraDate9:
-                    case DocumentField.ExtraDate10:
+                    case DocumentField.Date1:
+                    case DocumentField.Date2:
+                    case DocumentField.Date3:
+                    case DocumentField.Date4:
+                    case DocumentField.Date5:
+                    case DocumentField.Date6:
+                    case DocumentField.Date7:
+                    case DocumentField.Date8:
+                    case DocumentField.Date9:
+                    case DocumentField.Date10:
                         // Each value passes through CheckDate before it is stored, matching how
                         // dates are read in UpdateVisualFromDocument.
                         _hierarchyDocument[item.Field] = item.ValueDate.CheckDate();
                         break;
 
-                    case DocumentField.ExtraText1:
-                    case DocumentField.ExtraText2:
-                    case DocumentField.ExtraText3:
-                    case DocumentField.ExtraText4:
-                    case DocumentField.ExtraText5:
-                    case DocumentField.ExtraText6:
-                    case DocumentField.ExtraText7:
-                    case DocumentField.ExtraText8:
-                    case DocumentField.ExtraText9:
-                    case DocumentField.ExtraText10:
-                    case DocumentField.ExtraText11:
-                    case DocumentField.ExtraText12:
-                    case DocumentField.ExtraText13:
-                    case DocumentField.ExtraText14:
-                    case DocumentField.ExtraText15:
+                    case DocumentField.Text1:
+                    case DocumentField.Text2:
+                    case DocumentField.Text3:
+                    case DocumentField.Text4:
+                    case DocumentField.Text5:
+                    case DocumentField.Text6:
+                    case DocumentField.Text7:
+                    case DocumentField.Text8:
+                    case DocumentField.Text9:
+                    case DocumentField.Text10:
+                    case DocumentField.Text11:
+                    case DocumentField.Text12:
+                    case DocumentField.Text13:
+                    case DocumentField.Text14:
+                    case DocumentField.Text15:
                         _hierarchyDocument[item.Field] = string.IsNullOrEmpty(item.ValueTextBlock) ? string.Empty : item.ValueTextBlock.Trim();
                         break;
 
-                    case DocumentField.ExtraNumber1:
-                    case DocumentField.ExtraNumber2:
-                    case DocumentField.ExtraNumber3:
-                    case DocumentField.ExtraNumber4:
-                    case DocumentField.ExtraNumber5:
-                    case DocumentField.ExtraNumber6:
-                    case DocumentField.ExtraNumber7:
-                    case DocumentField.ExtraNumber8:
-                    case DocumentField.ExtraNumber9:
-                    case DocumentField.ExtraNumber10:
-                    case DocumentField.ExtraNumber11:
-                    case DocumentField.ExtraNumber12:
-                    case DocumentField.ExtraNumber13:
-                    case DocumentField.ExtraNumber14:
-                    case DocumentField.ExtraNumber15:
+                    case DocumentField.Number1:
+                    case DocumentField.Number2:
+                    case DocumentField.Number3:
+                    case DocumentField.Number4:
+                    case DocumentField.Number5:
+                    case DocumentField.Number6:
+                    case DocumentField.Number7:
+                    case DocumentField.Number8:
+                    case DocumentField.Number9:
+                    case DocumentField.Number10:
+                    case DocumentField.Number11:
+                    case DocumentField.Number12:
+                    case DocumentField.Number13:
+                    case DocumentField.Number14:
+                    case DocumentField.Number15:
                         // The number is stored as a nullable decimal, so an empty value is not
                         // forced to a number.
                         _hierarchyDocument[item.Field] = item.ValueNumber.NumberToNullableDecimal();

@@ -460,7 +460,7 @@ namespace cyroRel.Forms.Controls.Classification
             ElementVisibility visibility = setting.SystemField && _hideSystemFields ? ElementVisibility.None : setting.Visibility;
 
             //Check new Create or Edit mode
-            return !_newMode ? visibility.HasFlag(ElementVisibility.Edit) : visibility.HasFlag(ElementVisibility.Create);
+            return !_newMode ? visibility.HasFlag(ElementVisibility.EditClassification) : visibility.HasFlag(ElementVisibility.NewClassification);
         }
 
         /// <summary>

@@ -217,7 +217,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
                 // visible, non-system, non-null fields are taken, and the name is left out so each
                 // file keeps its own.
                 List<KeyValuePair<string, object>> currentDocumentAttributeValues = new List<KeyValuePair<string, object>>();
-                foreach (DocumentFieldViewSettings fvs in _elementFormat.DocumentFieldViewSettings.Where(x => Nornenia.Unify.Common.EnumExtensions.HasAnyFlag(x.Visibility) && !x.SystemField && x.Field != DocumentField.DocWebDavName))
+                foreach (DocumentFieldViewSettings fvs in _elementFormat.DocumentFieldViewSettings.Where(x => Nornenia.Unify.Common.EnumExtensions.HasAnyFlag(x.Visibility) && !x.SystemField && x.Field != DocumentField.WebDavName))
                 {
                     var value = CurrentDocument[fvs.Field];
                     if (value == null) continue;
@@ -428,7 +428,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
             if (ApplyToAll)
             {
                 List<KeyValuePair<string, object>> currentDocumentAttributeValues = new List<KeyValuePair<string, object>>();
-                foreach (DocumentFieldViewSettings fvs in _elementFormat.DocumentFieldViewSettings.Where(x => Nornenia.Unify.Common.EnumExtensions.HasAnyFlag(x.Visibility) && !x.SystemField && x.Field != DocumentField.DocWebDavName))
+                foreach (DocumentFieldViewSettings fvs in _elementFormat.DocumentFieldViewSettings.Where(x => Nornenia.Unify.Common.EnumExtensions.HasAnyFlag(x.Visibility) && !x.SystemField && x.Field != DocumentField.WebDavName))
                 {
                     var value = CurrentDocument[fvs.Field];
                     if (value == null) continue;
@@ -486,7 +486,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
             if (ApplyToAll)
             {
                 List<KeyValuePair<string, object>> currentDocumentAttributeValues = new List<KeyValuePair<string, object>>();
-                foreach (DocumentFieldViewSettings fvs in _elementFormat.DocumentFieldViewSettings.Where(x => Nornenia.Unify.Common.EnumExtensions.HasAnyFlag(x.Visibility) && !x.SystemField && x.Field != DocumentField.DocWebDavName))
+                foreach (DocumentFieldViewSettings fvs in _elementFormat.DocumentFieldViewSettings.Where(x => Nornenia.Unify.Common.EnumExtensions.HasAnyFlag(x.Visibility) && !x.SystemField && x.Field != DocumentField.WebDavName))
                 {
                     var value = CurrentDocument[fvs.Field];
                     if (value == null) continue;
@@ -722,7 +722,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
 
         // Rights are checked before the name, using the attribute values being saved. When denied,
         // the helper has already re-enabled the controls and shown the message.
-        if (await checkSecurity_Folder_NotAllowed(_parentItemUri, FolderRights.AddFolderOrLink, newHierarchyElement.ToCommonNameValueList()))
+        if (await checkSecurity_Folder_NotAllowed(_parentItemUri, FolderRights.Create, newHierarchyElement.ToCommonNameValueList()))
         {
             return;
         }
@@ -858,7 +858,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
         }
 
         // Editing needs the change-properties right on the element itself.
-        if (await checkSecurity_Folder_NotAllowed(newHierarchyElement.ItemUri, FolderRights.ChangeProperties, newHierarchyElement.ToCommonNameValueList()))
+        if (await checkSecurity_Folder_NotAllowed(newHierarchyElement.ItemUri, FolderRights.Modify, newHierarchyElement.ToCommonNameValueList()))
         {
             return;
         }
@@ -952,7 +952,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
 
         // Moving a folder needs the add-folder right on the target, and the name is checked as a
         // new name there.
-        if (await checkSecurity_Folder_NotAllowed(_parentElement.ItemUri, FolderRights.AddFolderOrLink, newHierarchyElement.ToCommonNameValueList()))
+        if (await checkSecurity_Folder_NotAllowed(_parentElement.ItemUri, FolderRights.Create, newHierarchyElement.ToCommonNameValueList()))
         {
             return;
         }
@@ -1448,7 +1448,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
                     // document view model's name.
                     if (CurrentDocument != null)
                     {
-                        docOrElementTitle = CurrentDocument[DocumentField.DocWebDavName].ToString();
+                        docOrElementTitle = CurrentDocument[DocumentField.WebDavName].ToString();
                     }
                     else if (_currentFilePath != null)
                     {
@@ -2099,18 +2099,18 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
         }
 
         // Do not move Creation/Modify props
-        if (!ClassificationDocumentViewModel.ClassificationElements.Any(c => c.Field == DocumentField.DocCreatorName))
+        if (!ClassificationDocumentViewModel.ClassificationElements.Any(c => c.Field == DocumentField.CreatorName))
         {
-            if (ClassificationDocumentViewModel._hierarchyDocument[DocumentField.DocCreatorName] != null)
+            if (ClassificationDocumentViewModel._hierarchyDocument[DocumentField.CreatorName] != null)
             {
-                ClassificationDocumentViewModel._hierarchyDocument[DocumentField.DocCreatorName] = null;
+                ClassificationDocumentViewModel._hierarchyDocument[DocumentField.CreatorName] = null;
             }
         }
-        if (!ClassificationDocumentViewModel.ClassificationElements.Any(c => c.Field == DocumentField.DocModifiedName))
+        if (!ClassificationDocumentViewModel.ClassificationElements.Any(c => c.Field == DocumentField.ModifiedName))
         {
-            if (ClassificationDocumentViewModel._hierarchyDocument[DocumentField.DocModifiedName] != null)
+            if (ClassificationDocumentViewModel._hierarchyDocument[DocumentField.ModifiedName] != null)
             {
-                ClassificationDocumentViewModel._hierarchyDocument[DocumentField.DocModifiedName] = null;
+                ClassificationDocumentViewModel._hierarchyDocument[DocumentField.ModifiedName] = null;
             }
         }
 
@@ -2241,7 +2241,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
                                                                        ClassificationDocumentViewModel.IsDirty = true;
                                                                    }
 
-                                                                   if (raiseClassificationTitleChanged && settings.Field == DocumentField.DocWebDavName)
+                                                                   if (raiseClassificationTitleChanged && settings.Field == DocumentField.WebDavName)
                                                                    {
                                                                        RaisePropertyChanged("ClassificationTitle");
                                                                    }

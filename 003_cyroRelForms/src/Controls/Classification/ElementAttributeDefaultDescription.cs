@@ -58,7 +58,7 @@ public class ElementAttributeDefaultDescription : ElementAttribute, IDataErrorIn
 
         switch (setting.Format)
         {
-            case CustomFormats.LookupString:
+            case CustomFormats.Text_Lookup:
                 _isLookup = true;
                 if (!string.IsNullOrEmpty(setting.ExtendedData))
                 {
@@ -80,7 +80,7 @@ public class ElementAttributeDefaultDescription : ElementAttribute, IDataErrorIn
                         _selectedLookupValue = res;
                 }
                 break;
-            case CustomFormats.LookupRepository:
+            case CustomFormats.Text_LookupRep:
                 _isLookup = true;
                 if (setting.LookupRepositoryId > 0)
                 {
@@ -286,7 +286,7 @@ public class ElementAttributeDefaultDescription : ElementAttribute, IDataErrorIn
             {
                 if (IsRequired && string.IsNullOrWhiteSpace(Description))
                     errorMessage = Localization.ValidationError_FieldEmpty;
-                else if (_format == CustomFormats.Email && !string.IsNullOrEmpty(Description))
+                else if (_format == CustomFormats.Text_EMail && !string.IsNullOrEmpty(Description))
                 {
                     foreach (var email in Description.Split(_separatorChar))
                     {

@@ -55,7 +55,7 @@ public class ElementAttributeTextEx : ElementAttribute, IDataErrorInfo
         : base(setting.MaxLength, !setting.ReadOnly, setting.Field, viewModel, tracker)
     {
         _separatorChar = setting.SeparatorChar;
-        if (setting.Format == CustomFormats.CallNumber)
+        if (setting.Format == CustomFormats.Text_TelNumber)
         {
             ButtonCommand = new CallNumberButtonCommand(() => Text);
             // The button image is created on the UI thread, since the WPF Image needs the
@@ -93,7 +93,7 @@ public class ElementAttributeTextEx : ElementAttribute, IDataErrorInfo
 
         switch (format)
         {
-            case CustomFormats.LookupString:
+            case CustomFormats.Text_Lookup:
                 _isLookup = true;
                 if (!string.IsNullOrEmpty(extendedData))
                 {
@@ -108,7 +108,7 @@ public class ElementAttributeTextEx : ElementAttribute, IDataErrorInfo
                     _selectedLookupValue = _text;
                 }
                 break;
-            case CustomFormats.LookupRepository:
+            case CustomFormats.Text_LookupRep:
                 _isLookup = true;
                 if (lookupRepositoryId > 0)
                 {
@@ -341,7 +341,7 @@ public class ElementAttributeTextEx : ElementAttribute, IDataErrorInfo
                         {
                             if (MaxLength > 0 && Text?.Length > MaxLength)
                                 errorMessage = string.Format(Localization.ValidationError_TextToLong, MaxLength, Text.Length);
-                            else if (_format == CustomFormats.Email && !string.IsNullOrEmpty(Text))
+                            else if (_format == CustomFormats.Text_EMail && !string.IsNullOrEmpty(Text))
                             {
                                 foreach (var email in Text.Split(_separatorChar))
                                 {

@@ -151,7 +151,7 @@ namespace cyroRel.Forms.Controls.Classification
                 _valueTextBlock = extraField == null ? "" : extraField.Value;
             }
 
-            if (Format == CustomFormats.CallNumberCompatible)
+            if (Format == CustomFormats.Text_TelNumber)
             {
                 ButtonCommand = new CallNumberButtonCommand(() => ValueTextBlock);
                 // The button image is built on the UI thread, since this setter may be reached
@@ -703,7 +703,7 @@ namespace cyroRel.Forms.Controls.Classification
                             {
                                 result = string.Format(Localization.ValidationError_TextToLong, MaxLength, ValueTextBlock.Length);
                             }
-                            else if (Format == CustomFormats.EmailCompatible)
+                            else if (Format == CustomFormats.Text_EMail)
                             {
                                 if (!string.IsNullOrEmpty(ValueTextBlock))
                                 {

@@ -83,7 +83,7 @@ namespace cyroRel.Forms.Controls.Display
             _searchUriVM = searchUriVM;
             _searchAsYouTypeOperator = searchAsYouTypeOperator;
             // Date fields are marked as not searchable.
-            if (attribute.FieldType == SearchFormFieldTypeEnum.Date)
+            if (attribute.FieldType == SearchFormFieldTypeEnum.DateTime)
             {
                 IsSearchable = false;
             }
@@ -299,7 +299,7 @@ namespace cyroRel.Forms.Controls.Display
 
                                             ValType = selectedContextorValuesGroup.Key.Item2,
                                             Occurance = SearchOccurance.Should,
-                                            Operator = SearchOperator.EqualTo,
+                                            Operator = SearchOperator.Equal,
 
                                             BoostLeafNode = _sfAttribute?.BoostLeafNode,
                                             NodeType = (SearchNodeType) (_sfAttribute == null ? 0 : (int) _sfAttribute.NodeType)
@@ -319,7 +319,7 @@ namespace cyroRel.Forms.Controls.Display
 
                                               ValType = selectedContextorValuesGroup.Key.Item2,
                                               Occurance = SearchOccurance.Must,
-                                              Operator = SearchOperator.EqualTo,
+                                              Operator = SearchOperator.Equal,
 
                                               BoostLeafNode = _sfAttribute?.BoostLeafNode,
                                               NodeType = (SearchNodeType) (_sfAttribute==null ? 0 : (int) _sfAttribute.NodeType)
@@ -689,7 +689,7 @@ namespace cyroRel.Forms.Controls.Display
                                                     CommonName = _sfAttribute.FieldCommonName,
                                                     Occurance = Nornenia.Unify.Common.Search.SearchOccurance.MustNot,
                                                     ValType = _sfAttribute.AsValueType,
-                                                    Operator = Nornenia.Unify.Common.Search.SearchOperator.IsEmpty,
+                                                    Operator = Nornenia.Unify.Common.Search.SearchOperator.Empty,
                                                     NodeType = (SearchNodeType)_sfAttribute.NodeType,
                                                     Values = _sfAttribute.Lookup.CreateSearchValue(null)
                                                 }; 

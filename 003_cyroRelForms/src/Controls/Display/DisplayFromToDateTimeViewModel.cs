@@ -48,7 +48,7 @@ namespace cyroRel.Forms.Controls.Display
             // Both child view models share the same field names and display type, so either end's
             // SearchParam can supply the metadata copied into the combined condition.
             _fromVM = new DisplayDateTimeValueViewModel(_sfAttribute, null, SearchOperator.Greater, fieldName, fieldCommonName, dsType);
-            _toVM = new DisplayDateTimeValueViewModel(_sfAttribute, null, SearchOperator.Smaller, fieldName, fieldCommonName, dsType);
+            _toVM = new DisplayDateTimeValueViewModel(_sfAttribute, null, SearchOperator.Less, fieldName, fieldCommonName, dsType);
 
             Add(new LabelViewModel(Localization.SearchOperator_Between));
             Add(_fromVM);
@@ -161,8 +161,8 @@ namespace cyroRel.Forms.Controls.Display
                 // are left for other controls to claim.
                 var tmpPref = prefill.Where(x => (x.CommonName == _fieldCommonName && x.ValType == ValueType.DateTime)).ToList();
                 
-                // handling of SearchOperator.GreaterEqual + SearchOperator.Equal
-                SearchOperator[] fromOperators = new SearchOperator[] { SearchOperator.GreaterEqual, SearchOperator.Equal };
+                // handling of SearchOperator.GreaterOrEqual + SearchOperator.Equal
+                SearchOperator[] fromOperators = new SearchOperator[] { SearchOperator.GreaterOrEqual, SearchOperator.Equal };
                 // GreaterEqual wins over Equal; only the first match fills the lower end.
                 foreach (SearchOperator op in fromOperators)
                 {
@@ -175,8 +175,8 @@ namespace cyroRel.Forms.Controls.Display
                     }
                 }
 
-                // handling of SearchOperator.SmallerEqual
-                SearchOperator[] toOperators = new SearchOperator[] { SearchOperator.SmallerEqual };
+                // handling of SearchOperator.LessOrEqual
+                SearchOperator[] toOperators = new SearchOperator[] { SearchOperator.LessOrEqual };
                 foreach (SearchOperator op in toOperators)
                 {
                     var found = tmpPref.FirstOrDefault(x => x.Operator == op);

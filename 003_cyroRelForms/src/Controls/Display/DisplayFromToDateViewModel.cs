@@ -32,7 +32,7 @@ namespace cyroRel.Forms.Controls.Display
             _fieldCommonName = fieldCommonName;
             
             _fromVM = new DisplayDateValueViewModel(_sfAttribute, null, SearchOperator.Greater, fieldName, fieldCommonName, dsType);
-            _toVM = new DisplayDateValueViewModel(_sfAttribute, null, SearchOperator.Smaller, fieldName, fieldCommonName, dsType);
+            _toVM = new DisplayDateValueViewModel(_sfAttribute, null, SearchOperator.Less, fieldName, fieldCommonName, dsType);
 
             Add(new LabelViewModel(Localization.SearchOperator_Between));
             Add(_fromVM);
@@ -150,8 +150,8 @@ namespace cyroRel.Forms.Controls.Display
                 // The filter expects ValueType.DateTime even for this date-only control.
                 var tmpPref = prefill.Where(x => (x.CommonName == _fieldCommonName && x.ValType == ValueType.DateTime)).ToList();
 
-                // handling of SearchOperator.GreaterEqual + SearchOperator.Equal
-                SearchOperator[] fromOperators = new SearchOperator[] { SearchOperator.GreaterEqual, SearchOperator.Equal };
+                // handling of SearchOperator.GreaterOrEqual + SearchOperator.Equal
+                SearchOperator[] fromOperators = new SearchOperator[] { SearchOperator.GreaterOrEqual, SearchOperator.Equal };
                 // iterate over all available operators
                 foreach (SearchOperator op in fromOperators)
                 {
@@ -167,8 +167,8 @@ namespace cyroRel.Forms.Controls.Display
                     }
                 }
 
-                // handling of SearchOperator.SmallerEqual
-                SearchOperator[] toOperators = new SearchOperator[] { SearchOperator.SmallerEqual };
+                // handling of SearchOperator.LessOrEqual
+                SearchOperator[] toOperators = new SearchOperator[] { SearchOperator.LessOrEqual };
                 foreach (SearchOperator op in toOperators)
                 {
                     var found = tmpPref.FirstOrDefault(x => x.Operator == op);

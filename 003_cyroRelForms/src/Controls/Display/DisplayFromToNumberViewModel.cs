@@ -27,8 +27,8 @@ namespace cyroRel.Forms.Controls.Display
             FieldCommonName = fieldCommonName;
             // The lower bound is inclusive (GreaterEqualThan) and the upper bound is exclusive
             // (LessThan), so typing 5 and 10 covers 5 up to but not including 10.
-            FromVM = DisplayNumberValueViewModel.Create(SfAttribute, SearchOperator.GreaterEqualThan, fieldName, fieldCommonName, dsType);
-            ToVM = DisplayNumberValueViewModel.Create(SfAttribute, SearchOperator.LessThan, fieldName, fieldCommonName, dsType);
+            FromVM = DisplayNumberValueViewModel.Create(SfAttribute, SearchOperator.GreaterOrEqual, fieldName, fieldCommonName, dsType);
+            ToVM = DisplayNumberValueViewModel.Create(SfAttribute, SearchOperator.Less, fieldName, fieldCommonName, dsType);
             var clearVM = new ClearButtonViewModel(() => { FromVM.NValue = null; ToVM.NValue = null; }, null);
             Add(new LabelViewModel(Localization.SearchOperator_Between));
             Add(FromVM);
@@ -127,7 +127,7 @@ namespace cyroRel.Forms.Controls.Display
                 List<SearchParam> filterAttrib = prefill.Where(x => x.CommonName == FieldCommonName && x.ValType == Nornenia.Unify.Common.Search.ValueType.Number).ToList();
                 // GreaterThan is accepted as a lower bound, but refilling the field turns it into
                 // the inclusive GreaterEqualThan.
-                foreach (SearchOperator op in new[] { SearchOperator.GreaterEqualThan, SearchOperator.GreaterThan })
+                foreach (SearchOperator op in new[] { SearchOperator.GreaterOrEqual, SearchOperator.Greater })
                 {
                     SearchParam sp = filterAttrib.FirstOrDefault(x => x.Operator == op);
                     if (sp != default(SearchParam))
@@ -138,7 +138,7 @@ namespace cyroRel.Forms.Controls.Display
                     }
                 }
 
-                foreach (SearchOperator op in new[] { SearchOperator.LessThan })
+                foreach (SearchOperator op in new[] { SearchOperator.Less })
                 {
                     SearchParam sp = filterAttrib.FirstOrDefault(x => x.Operator == op);
                     if (sp != default(SearchParam))

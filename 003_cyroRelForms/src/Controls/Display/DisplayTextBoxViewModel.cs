@@ -135,11 +135,11 @@ namespace cyroRel.Forms.Controls.Display {
                 return currentText;
             switch (DisplayType)
             {
-                case SearchFormFieldDisplayTypeEnum.TextInputContains:
+                case SearchFormFieldDisplayTypeEnum.Contains:
                     return "*" + currentText + "*";
-                case SearchFormFieldDisplayTypeEnum.TextInputStartsWith:
+                case SearchFormFieldDisplayTypeEnum.StartsWith:
                     return currentText + "*";
-                case SearchFormFieldDisplayTypeEnum.TextInputEndsWith:
+                case SearchFormFieldDisplayTypeEnum.EndsWith:
                     return "*" + currentText;
                 default:
                     return currentText;

@@ -223,10 +223,10 @@ public class DisplayViewModelBase : ViewModelBase, IDisplayViewModel
     /// </summary>
     protected static readonly Dictionary<SearchOperator, List<SearchOperator>> _datePrefillOperatorPrecedenceMap = new Dictionary<SearchOperator, List<SearchOperator>>
             {
-                { SearchOperator.EqualTo, new List<SearchOperator> { SearchOperator.EqualTo, SearchOperator.GreaterThanOrEqual, SearchOperator.SelectPresets, SearchOperator.Between } },
-                { SearchOperator.GreaterThanOrEqual, new List<SearchOperator> { SearchOperator.GreaterThanOrEqual, SearchOperator.EqualTo, SearchOperator.SelectPresets, SearchOperator.Between } },
-                { SearchOperator.SelectPresets, new List<SearchOperator> { SearchOperator.SelectPresets, SearchOperator.EqualTo, SearchOperator.GreaterThanOrEqual, SearchOperator.Between } },
-                { SearchOperator.Between, new List<SearchOperator> { SearchOperator.EqualTo, SearchOperator.GreaterThanOrEqual, SearchOperator.SelectPresets, SearchOperator.Between } }
+                { SearchOperator.Equal, new List<SearchOperator> { SearchOperator.Equal, SearchOperator.GreaterOrEqual, SearchOperator.SelectPresets, SearchOperator.Between } },
+                { SearchOperator.GreaterOrEqual, new List<SearchOperator> { SearchOperator.GreaterOrEqual, SearchOperator.Equal, SearchOperator.SelectPresets, SearchOperator.Between } },
+                { SearchOperator.SelectPresets, new List<SearchOperator> { SearchOperator.SelectPresets, SearchOperator.Equal, SearchOperator.GreaterOrEqual, SearchOperator.Between } },
+                { SearchOperator.Between, new List<SearchOperator> { SearchOperator.Equal, SearchOperator.GreaterOrEqual, SearchOperator.SelectPresets, SearchOperator.Between } }
             };
     #endregion
 }

@@ -143,13 +143,13 @@ namespace cyroRel.Forms.Controls.DocHistory
                     fieldType = typeof(string);
                     break;
 
-                case DocumentField.DocCreatedDate:
-                    fieldName = DocumentField.DocCreatedDate.ToString();
+                case DocumentField.CreationDate:
+                    fieldName = DocumentField.CreationDate.ToString();
                     fieldType = typeof(DateTime);
                     gridStyle = "CreationDateGridStyle";
                     break;
-                case DocumentField.DocModifiedDate:
-                    fieldName = DocumentField.DocModifiedDate.ToString();
+                case DocumentField.ModifiedDate:
+                    fieldName = DocumentField.ModifiedDate.ToString();
                     fieldType = typeof(DateTime);
                     gridStyle = "ModifiedDateGridStyle";
                     break;
@@ -159,8 +159,8 @@ namespace cyroRel.Forms.Controls.DocHistory
                     fieldName = DocumentField.DocPageCount.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.DocSize:
-                    fieldName = DocumentField.DocSize.ToString();
+                case DocumentField.FileSize:
+                    fieldName = DocumentField.FileSize.ToString();
                     fieldType = typeof(long);
                     gridStyle = "FileSizeGridStyle";
                     break;
@@ -185,209 +185,209 @@ namespace cyroRel.Forms.Controls.DocHistory
                     fieldType = typeof(string);
                     break;
                 // Version is the only integer column, so it sorts numerically.
-                case DocumentField.DocVersion:
-                    fieldName = DocumentField.DocVersion.ToString();
+                case DocumentField.Version:
+                    fieldName = DocumentField.Version.ToString();
                     fieldType = typeof(int);
                     break;
                 // Each date and number slot has its own style key, so each slot can carry its own
                 // display format. All text slots share TextGridStyle.
-                case DocumentField.DocDate1:
-                    fieldName = DocumentField.DocDate1.ToString();
+                case DocumentField.Date1:
+                    fieldName = DocumentField.Date1.ToString();
                     fieldType = typeof(DateTime);
                     gridStyle = "Date1GridStyle";
                     break;
-                case DocumentField.DocDate2:
-                    fieldName = DocumentField.DocDate2.ToString();
+                case DocumentField.Date2:
+                    fieldName = DocumentField.Date2.ToString();
                     fieldType = typeof(DateTime);
                     gridStyle = "Date2GridStyle";
                     break;
-                case DocumentField.DocDate3:
-                    fieldName = DocumentField.DocDate3.ToString();
+                case DocumentField.Date3:
+                    fieldName = DocumentField.Date3.ToString();
                     fieldType = typeof(DateTime);
                     gridStyle = "Date3GridStyle";
                     break;
-                case DocumentField.DocDate4:
-                    fieldName = DocumentField.DocDate4.ToString();
+                case DocumentField.Date4:
+                    fieldName = DocumentField.Date4.ToString();
                     fieldType = typeof(DateTime);
                     gridStyle = "Date4GridStyle";
                     break;
-                case DocumentField.DocDate5:
-                    fieldName = DocumentField.DocDate5.ToString();
+                case DocumentField.Date5:
+                    fieldName = DocumentField.Date5.ToString();
                     fieldType = typeof(DateTime);
                     gridStyle = "Date5GridStyle";
                     break;
-                case DocumentField.DocDate6:
-                    fieldName = DocumentField.DocDate6.ToString();
+                case DocumentField.Date6:
+                    fieldName = DocumentField.Date6.ToString();
                     fieldType = typeof(DateTime);
                     gridStyle = "Date6GridStyle";
                     break;
-                case DocumentField.DocDate7:
-                    fieldName = DocumentField.DocDate7.ToString();
+                case DocumentField.Date7:
+                    fieldName = DocumentField.Date7.ToString();
                     fieldType = typeof(DateTime);
                     gridStyle = "Date7GridStyle";
                     break;
-                case DocumentField.DocDate8:
-                    fieldName = DocumentField.DocDate8.ToString();
+                case DocumentField.Date8:
+                    fieldName = DocumentField.Date8.ToString();
                     fieldType = typeof(DateTime);
                     gridStyle = "Date8GridStyle";
                     break;
-                case DocumentField.DocDate9:
-                    fieldName = DocumentField.DocDate9.ToString();
+                case DocumentField.Date9:
+                    fieldName = DocumentField.Date9.ToString();
                     fieldType = typeof(DateTime);
                     gridStyle = "Date9GridStyle";
                     break;
-                case DocumentField.DocDate10:
-                    fieldName = DocumentField.DocDate10.ToString();
+                case DocumentField.Date10:
+                    fieldName = DocumentField.Date10.ToString();
                     fieldType = typeof(DateTime);
                     gridStyle = "Date10GridStyle";
                     break;
-                case DocumentField.DocNumber1:
-                    fieldName = DocumentField.DocNumber1.ToString();
+                case DocumentField.Number1:
+                    fieldName = DocumentField.Number1.ToString();
                     fieldType = typeof(decimal);
                     gridStyle = "Number1GridStyle";
                     break;
-                case DocumentField.DocNumber2:
-                    fieldName = DocumentField.DocNumber2.ToString();
+                case DocumentField.Number2:
+                    fieldName = DocumentField.Number2.ToString();
                     fieldType = typeof(decimal);
                     gridStyle = "Number2GridStyle";
                     break;
-                case DocumentField.DocNumber3:
-                    fieldName = DocumentField.DocNumber3.ToString();
+                case DocumentField.Number3:
+                    fieldName = DocumentField.Number3.ToString();
                     fieldType = typeof(decimal);
                     gridStyle = "Number3GridStyle";
                     break;
-                case DocumentField.DocNumber4:
-                    fieldName = DocumentField.DocNumber4.ToString();
+                case DocumentField.Number4:
+                    fieldName = DocumentField.Number4.ToString();
                     fieldType = typeof(decimal);
                     gridStyle = "Number4GridStyle";
                     break;
-                case DocumentField.DocNumber5:
-                    fieldName = DocumentField.DocNumber5.ToString();
+                case DocumentField.Number5:
+                    fieldName = DocumentField.Number5.ToString();
                     fieldType = typeof(decimal);
                     gridStyle = "Number5GridStyle";
                     break;
-                case DocumentField.DocNumber6:
-                    fieldName = DocumentField.DocNumber6.ToString();
+                case DocumentField.Number6:
+                    fieldName = DocumentField.Number6.ToString();
                     fieldType = typeof(decimal);
                     gridStyle = "Number6GridStyle";
                     break;
-                case DocumentField.DocNumber7:
-                    fieldName = DocumentField.DocNumber7.ToString();
+                case DocumentField.Number7:
+                    fieldName = DocumentField.Number7.ToString();
                     fieldType = typeof(decimal);
                     gridStyle = "Number7GridStyle";
                     break;
-                case DocumentField.DocNumber8:
-                    fieldName = DocumentField.DocNumber8.ToString();
+                case DocumentField.Number8:
+                    fieldName = DocumentField.Number8.ToString();
                     fieldType = typeof(decimal);
                     gridStyle = "Number8GridStyle";
                     break;
-                case DocumentField.DocNumber9:
-                    fieldName = DocumentField.DocNumber9.ToString();
+                case DocumentField.Number9:
+                    fieldName = DocumentField.Number9.ToString();
                     fieldType = typeof(decimal);
                     gridStyle = "Number9GridStyle";
                     break;
-                case DocumentField.DocNumber10:
-                    fieldName = DocumentField.DocNumber10.ToString();
+                case DocumentField.Number10:
+                    fieldName = DocumentField.Number10.ToString();
                     fieldType = typeof(decimal);
                     gridStyle = "Number10GridStyle";
                     break;
-                case DocumentField.DocNumber11:
-                    fieldName = DocumentField.DocNumber11.ToString();
+                case DocumentField.Number11:
+                    fieldName = DocumentField.Number11.ToString();
                     fieldType = typeof(decimal);
                     gridStyle = "Number11GridStyle";
                     break;
-                case DocumentField.DocNumber12:
-                    fieldName = DocumentField.DocNumber12.ToString();
+                case DocumentField.Number12:
+                    fieldName = DocumentField.Number12.ToString();
                     fieldType = typeof(decimal);
                     gridStyle = "Number12GridStyle";
                     break;
-                case DocumentField.DocNumber13:
-                    fieldName = DocumentField.DocNumber13.ToString();
+                case DocumentField.Number13:
+                    fieldName = DocumentField.Number13.ToString();
                     fieldType = typeof(decimal);
                     gridStyle = "Number13GridStyle";
                     break;
-                case DocumentField.DocNumber14:
-                    fieldName = DocumentField.DocNumber14.ToString();
+                case DocumentField.Number14:
+                    fieldName = DocumentField.Number14.ToString();
                     fieldType = typeof(decimal);
                     gridStyle = "Number14GridStyle";
                     break;
-                case DocumentField.DocNumber15:
-                    fieldName = DocumentField.DocNumber15.ToString();
+                case DocumentField.Number15:
+                    fieldName = DocumentField.Number15.ToString();
                     fieldType = typeof(decimal);
                     gridStyle = "Number15GridStyle";
                     break;
-                case DocumentField.DocString1:
-                    fieldName = DocumentField.DocString1.ToString();
+                case DocumentField.Text1:
+                    fieldName = DocumentField.Text1.ToString();
                     fieldType = typeof(string);
                     gridStyle = "TextGridStyle";
                     break;
-                case DocumentField.DocString2:
-                    fieldName = DocumentField.DocString2.ToString();
+                case DocumentField.Text2:
+                    fieldName = DocumentField.Text2.ToString();
                     fieldType = typeof(string);
                     gridStyle = "TextGridStyle";
                     break;
-                case DocumentField.DocString3:
-                    fieldName = DocumentField.DocString3.ToString();
+                case DocumentField.Text3:
+                    fieldName = DocumentField.Text3.ToString();
                     fieldType = typeof(string);
                     gridStyle = "TextGridStyle";
                     break;
-                case DocumentField.DocString4:
-                    fieldName = DocumentField.DocString4.ToString();
+                case DocumentField.Text4:
+                    fieldName = DocumentField.Text4.ToString();
                     fieldType = typeof(string);
                     gridStyle = "TextGridStyle";
                     break;
-                case DocumentField.DocString5:
-                    fieldName = DocumentField.DocString5.ToString();
+                case DocumentField.Text5:
+                    fieldName = DocumentField.Text5.ToString();
                     fieldType = typeof(string);
                     gridStyle = "TextGridStyle";
                     break;
-                case DocumentField.DocString6:
-                    fieldName = DocumentField.DocString6.ToString();
+                case DocumentField.Text6:
+                    fieldName = DocumentField.Text6.ToString();
                     fieldType = typeof(string);
                     gridStyle = "TextGridStyle";
                     break;
-                case DocumentField.DocString7:
-                    fieldName = DocumentField.DocString7.ToString();
+                case DocumentField.Text7:
+                    fieldName = DocumentField.Text7.ToString();
                     fieldType = typeof(string);
                     gridStyle = "TextGridStyle";
                     break;
-                case DocumentField.DocString8:
-                    fieldName = DocumentField.DocString8.ToString();
+                case DocumentField.Text8:
+                    fieldName = DocumentField.Text8.ToString();
                     fieldType = typeof(string);
                     gridStyle = "TextGridStyle";
                     break;
-                case DocumentField.DocString9:
-                    fieldName = DocumentField.DocString9.ToString();
+                case DocumentField.Text9:
+                    fieldName = DocumentField.Text9.ToString();
                     fieldType = typeof(string);
                     gridStyle = "TextGridStyle";
                     break;
-                case DocumentField.DocString10:
-                    fieldName = DocumentField.DocString10.ToString();
+                case DocumentField.Text10:
+                    fieldName = DocumentField.Text10.ToString();
                     fieldType = typeof(string);
                     gridStyle = "TextGridStyle";
                     break;
-                case DocumentField.DocString11:
-                    fieldName = DocumentField.DocString11.ToString();
+                case DocumentField.Text11:
+                    fieldName = DocumentField.Text11.ToString();
                     fieldType = typeof(string);
                     gridStyle = "TextGridStyle";
                     break;
-                case DocumentField.DocString12:
-                    fieldName = DocumentField.DocString12.ToString();
+                case DocumentField.Text12:
+                    fieldName = DocumentField.Text12.ToString();
                     fieldType = typeof(string);
                     gridStyle = "TextGridStyle";
                     break;
-                case DocumentField.DocString13:
-                    fieldName = DocumentField.DocString13.ToString();
+                case DocumentField.Text13:
+                    fieldName = DocumentField.Text13.ToString();
                     fieldType = typeof(string);
                     gridStyle = "TextGridStyle";
                     break;
-                case DocumentField.DocString14:
-                    fieldName = DocumentField.DocString14.ToString();
+                case DocumentField.Text14:
+                    fieldName = DocumentField.Text14.ToString();
                     fieldType = typeof(string);
                     gridStyle = "TextGridStyle";
                     break;
-                case DocumentField.DocString15:
-                    fieldName = DocumentField.DocString15.ToString();
+                case DocumentField.Text15:
+                    fieldName = DocumentField.Text15.ToString();
                     fieldType = typeof(string);
                     gridStyle = "TextGridStyle";
                     break;

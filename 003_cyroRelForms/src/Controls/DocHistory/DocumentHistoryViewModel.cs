@@ -38,7 +38,7 @@ namespace cyroRel.Forms.Controls.DocHistory
         internal ElementFormat _format;
         private static readonly SettingsProvider _settingsProvider =
             new(HierarchyProviderService.Instance.HierarchyProvider, SettingsLevel.User,
-                new[] { SettingsName.External_Comparer_Path, SettingsName.External_Comparer_Arguments });
+                new[] { SettingsName.FileComparerPath, SettingsName.FileComparerParam });
 
         public Action CloseWindow { get; set; }
 
@@ -225,8 +225,8 @@ namespace cyroRel.Forms.Controls.DocHistory
         /// </summary>
         public static bool CompareFiles(Window owner, List<string> filesToCompare)
         {
-            string comparerPath = _settingsProvider[SettingsName.External_Comparer_Path];
-            string arguments = _settingsProvider[SettingsName.External_Comparer_Arguments];
+            string comparerPath = _settingsProvider[SettingsName.FileComparerPath];
+            string arguments = _settingsProvider[SettingsName.FileComparerParam];
             // With arguments "{file1} {file2}" and files a.txt and b.txt the result is "a.txt
             // b.txt"; placeholders missing from the template are left out.
             arguments = arguments.Replace("{file1}", filesToCompare[0]);
@@ -311,8 +311,8 @@ namespace cyroRel.Forms.Controls.DocHistory
 
                 Helper.CurrentDispatcher.Invoke(() =>
                 {
-                    string comparerPath = _settingsProvider[SettingsName.External_Comparer_Path];
-                    string arguments = _settingsProvider[SettingsName.External_Comparer_Arguments];
+                    string comparerPath = _settingsProvider[SettingsName.FileComparerPath];
+                    string arguments = _settingsProvider[SettingsName.FileComparerParam];
 
                     // Compare stays off unless two or more versions are selected and both comparer
                     // settings are filled.
@@ -494,7 +494,7 @@ namespace cyroRel.Forms.Controls.DocHistory
 				id.Order = 0;
             }
 
-			DocumentFieldViewSettings modifiedOn = _format.GetSetting(DocumentField.ModifiedOn);
+			DocumentFieldViewSettings modifiedOn = _format.GetSetting(DocumentField.ModifiedDate);
             if (modifiedOn != null)
             {
                 modifiedOn.SetDefaultVisibility();

@@ -208,8 +208,8 @@ namespace cyroRel.Forms.Controls.DocHistory
                     fType = typeof(string);
                     break;
 
-                case DocumentField.DocumentID:
-                    fieldName = DocumentField.DocumentID.ToString();
+                case DocumentField.Id:
+                    fieldName = DocumentField.Id.ToString();
                     fType = typeof(int);
                     break;
 

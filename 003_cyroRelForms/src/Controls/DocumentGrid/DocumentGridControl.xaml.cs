@@ -219,7 +219,7 @@ namespace cyroRel.Forms.Controls.DocumentGrid
                 // the default filter operator is set explicitly for these formats only
                 switch (dfvs.Format)
                 {
-                    case CustomFormats.Text:
+                    case CustomFormats.Text_Text:
                     case CustomFormats.Number_IntegerNumber:
                     case CustomFormats.Number_DecimalNumberOneDecimal:
                     case CustomFormats.Number_DecimalNumberTwoDecimal:
@@ -279,14 +279,14 @@ namespace cyroRel.Forms.Controls.DocumentGrid
                     case TypeEnum.String:
                         type = typeof(string);
                         break;
-                    case TypeEnum.Date:
+                    case TypeEnum.DateTime:
                         type = typeof(DateTime);
                         style = "DateTimeGridStyle";
                         break;
                     case TypeEnum.Number:
                         type = typeof(int);
                         break;
-                    case TypeEnum.None:
+                    case TypeEnum.NotSet:
                     default:
                         break;
                 }
@@ -500,13 +500,13 @@ namespace cyroRel.Forms.Controls.DocumentGrid
                     fieldName = DocumentField.SourcePathTags.ToString();
                     fieldType = typeof(string);
                     break;
-                case DocumentField.SystemCreationDate:
-                    fieldName = DocumentField.SystemCreationDate.ToString();
+                case DocumentField.CreationDate:
+                    fieldName = DocumentField.CreationDate.ToString();
                     fieldType = typeof(DateTime);
                     style = "CreationDateGridStyle";
                     break;
-                case DocumentField.SystemModifiedDate:
-                    fieldName = DocumentField.SystemModifiedDate.ToString();
+                case DocumentField.ModifiedDate:
+                    fieldName = DocumentField.ModifiedDate.ToString();
                     fieldType = typeof(DateTime);
                     style = "ModifiedDateGridStyle";
                     break;

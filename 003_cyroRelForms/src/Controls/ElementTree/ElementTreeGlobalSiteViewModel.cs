@@ -73,7 +73,7 @@ public class ElementTreeGlobalSiteViewModel : ElementTreeBaseViewModel
     {
         var selectedItemUri = UIStateService.Instance.SelectedHierarchyElementItemURI;
         // A null selection counts as not flat, so the global menu applies.
-        var flatAUFolderSelected = selectedItemUri != null && _hierarchyProvider.HasSiteItemSync(HierarchySiteType.FlatTreeAutomationSteered, selectedItemUri.HierarchyID);
+        var flatAUFolderSelected = selectedItemUri != null && _hierarchyProvider.HasSiteItemSync(HierarchySiteType.AUSites, selectedItemUri.HierarchyID);
 
         if (flatAUFolderSelected != isFlatAUFolderSelected)
         {
@@ -281,7 +281,7 @@ public class ElementTreeGlobalSiteViewModel : ElementTreeBaseViewModel
         if (openData.FolderURI.FirstPrimaryKeyAsString == null && HierarchyNodeVisuals != null)
         {
             // open some flat views directly in the flatSite, even if items lie in globalsite tree
-            if (_hierarchyProvider.HasSiteItemSync(HierarchySiteType.FlatTreeAutomationSteered, openData.FolderURI.HierarchyID))
+            if (_hierarchyProvider.HasSiteItemSync(HierarchySiteType.AUSites, openData.FolderURI.HierarchyID))
             {
                 foreach (var item in HierarchyNodeVisuals)
                 {

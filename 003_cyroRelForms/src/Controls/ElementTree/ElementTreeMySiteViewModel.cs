@@ -104,7 +104,7 @@ namespace cyroRel.Forms.Controls.ElementTree
         private async Task CreateFirstLevel(bool selectFirstNode = true)
         {
             // The My Site Structure only has a first level.
-            HierarchyProviderResult<List<TreeItem>> qr = await _hierarchyProvider.TreeItem_GetFirstLevelChildsWithLinksAsync(HierarchySiteType.Mysite);
+            HierarchyProviderResult<List<TreeItem>> qr = await _hierarchyProvider.TreeItem_GetFirstLevelChildsWithLinksAsync(HierarchySiteType.MySites);
             if (qr.IsSuccess && qr.Result != null)
             {
                 ObservableCollection<ElementTreeNodeVisual> newItems = new ObservableCollection<ElementTreeNodeVisual>();

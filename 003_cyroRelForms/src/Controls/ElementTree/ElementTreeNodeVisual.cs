@@ -96,11 +96,11 @@ namespace cyroRel.Forms.Controls.ElementTree
             // asks the server again. Until then the result defaults to true.
             if (_shouldLoadChildrenLastValue == null)
             {
-                var shouldLoadChildren = await _hierarchyProvider.Setting_GetValueAsync(SettingsName.ShouldLoadChildren, 0, 0, 0, Item.ItemURI);
+                var shouldLoadChildren = await _hierarchyProvider.Setting_GetValueAsync(SettingsName.TreeLoadChildren, 0, 0, 0, Item.ItemURI);
 
                 if (shouldLoadChildren.IsFailure)
                 {
-                    _log.Error(shouldLoadChildren.Exception, "Failed to get the setting {Setting} for itemUri={ItemUri}", SettingsName.ShouldLoadChildren, Item.ItemURI);
+                    _log.Error(shouldLoadChildren.Exception, "Failed to get the setting {Setting} for itemUri={ItemUri}", SettingsName.TreeLoadChildren, Item.ItemURI);
                     return true; // safe default: continue load
                 }
 
@@ -117,7 +117,7 @@ namespace cyroRel.Forms.Controls.ElementTree
                 }
                 else
                 {
-                    _log.Error("Failed to get the {Setting} setting for itemUri='{ItemUri}': Result is empty", SettingsName.ShouldLoadChildren, Item.ItemURI);
+                    _log.Error("Failed to get the {Setting} setting for itemUri='{ItemUri}': Result is empty", SettingsName.TreeLoadChildren, Item.ItemURI);
                 }
             }
 

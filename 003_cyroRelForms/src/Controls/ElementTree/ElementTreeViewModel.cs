@@ -223,11 +223,11 @@ namespace cyroRel.Forms.Controls.ElementTree
             }
             else
             {
-                if (!_hierarchyProvider.Security_IsAllowed(openData.FolderUri, FolderRights.ReadProperties))
+                if (!_hierarchyProvider.Security_IsAllowed(openData.FolderUri, FolderRights.Read))
                 {
                     Helper.CurrentDispatcher.Invoke(() =>
                     {
-                        CommonService.MessageBoxHelper.ShowNoRight(_mainViewModel.MainWindow, FolderRights.ReadProperties);
+                        CommonService.MessageBoxHelper.ShowNoRight(_mainViewModel.MainWindow, FolderRights.Read);
                         _eventAggregator.GetEvent<SelectFirstSite>().Publish(null);
                         this.Loading = false;
                     });
@@ -327,7 +327,7 @@ namespace cyroRel.Forms.Controls.ElementTree
         {
             switch (siteType)
             {
-                case HierarchySiteType.Global:
+                case HierarchySiteType.GlobalSites:
                 case HierarchySiteType.Enrichment:
                     await _elementTreeGlobalSiteViewModel.ReInitialize(selectFirstNode);
                     break;
@@ -520,7 +520,7 @@ namespace cyroRel.Forms.Controls.ElementTree
         {
             switch (type)
             {
-                case HierarchySiteType.Global:
+                case HierarchySiteType.GlobalSites:
                 case HierarchySiteType.Enrichment:
                     await _elementTreeGlobalSiteViewModel.RefreshTreeItem(shortItemUri, treeRefreshMode);
                     break;
@@ -645,7 +645,7 @@ namespace cyroRel.Forms.Controls.ElementTree
 
             switch (newType)
             {
-                case HierarchySiteType.Global:
+                case HierarchySiteType.GlobalSites:
                 case HierarchySiteType.Enrichment:
                     await _elementTreeGlobalSiteViewModel.Initialize(selectFirstNode);
                     selectedElementTree = _elementTreeGlobalSiteViewModel;

@@ -402,8 +402,8 @@ namespace cyroRel.Forms.Controls.FieldSelection
                 switch (SelectedFormat)
                 {
                     case CustomFormats.LookupTable:
-                    case CustomFormats.TextLookup:
-                    case CustomFormats.LookupRepository:
+                    case CustomFormats.Text_Lookup:
+                    case CustomFormats.Text_LookupRep:
                     case CustomFormats.FullTextSearchField:
                     case CustomFormats.UserGroupsList:
                     case CustomFormats.UsersList:
@@ -422,7 +422,7 @@ namespace cyroRel.Forms.Controls.FieldSelection
                     return false;
                 }
 
-                TypeEnum type = TypeEnum.None;
+                TypeEnum type = TypeEnum.NotSet;
 
                 if (_selectedDocumentSetting != null)
                 {
@@ -451,7 +451,7 @@ namespace cyroRel.Forms.Controls.FieldSelection
                         return false;              
                 }
 
-                return type == TypeEnum.User || type == TypeEnum.Text;
+                return type == TypeEnum.User || type == TypeEnum.String;
             }
         }
         private static char SeparatorCharFromString(string value)
@@ -565,7 +565,7 @@ namespace cyroRel.Forms.Controls.FieldSelection
                     return false;
                 }
 
-                TypeEnum type = TypeEnum.None;
+                TypeEnum type = TypeEnum.NotSet;
 
                 if (_selectedDocumentSetting != null)
                 {
@@ -599,7 +599,7 @@ namespace cyroRel.Forms.Controls.FieldSelection
                     }
                 }
 
-                return type == TypeEnum.DateTime || type == TypeEnum.Text;
+                return type == TypeEnum.DateTime || type == TypeEnum.String;
             }
         }
 
@@ -688,7 +688,7 @@ namespace cyroRel.Forms.Controls.FieldSelection
         {
             get
             {
-                if (CustomFormats.TextLookup == _selectedSetting.Format)
+                if (CustomFormats.Text_Lookup == _selectedSetting.Format)
                 {
                     return true;
                 }
@@ -745,7 +745,7 @@ namespace cyroRel.Forms.Controls.FieldSelection
         {
             get
             {
-                if (CustomFormats.LookupRepository == _selectedSetting.Format)
+                if (CustomFormats.Text_LookupRep == _selectedSetting.Format)
                 {
                     return true;
                 }

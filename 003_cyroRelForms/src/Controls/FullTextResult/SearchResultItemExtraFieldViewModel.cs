@@ -82,7 +82,7 @@ namespace cyroRel.Forms.Controls.FullTextResult {
             if (DocumentField.HasValue) {
                 // A Date document field is formatted with the FileSize format, not its own Format.
                 if (DocumentField.Value == Nornenia.Unify.Common.DocumentField.Date) {
-                    FormattedValue = CustomFormats.FileSize.FormattedValue(Value);
+                    FormattedValue = CustomFormats.System_Number_FileSize.FormattedValue(Value);
                     return;
                 }
             }

@@ -325,8 +325,8 @@ namespace cyroRel.Forms.Controls.IPDocList
                 {
                     TenantId = currentUser.TenantId,
                     HierarchyId = _loadedHierarchyId,
-                    SiteId = UIStateService.Instance.SelectedHierarchySiteType == HierarchySiteType.Share_Mailbox ? 0 : _loadedSiteId,
-                    FormatId = UIStateService.Instance.SelectedHierarchySiteType == HierarchySiteType.Share_Mailbox ? -1 : _loadedFormatId,
+                    SiteId = UIStateService.Instance.SelectedHierarchySiteType == HierarchySiteType.MailBox ? 0 : _loadedSiteId,
+                    FormatId = UIStateService.Instance.SelectedHierarchySiteType == HierarchySiteType.MailBox ? -1 : _loadedFormatId,
                     Type = LayoutType.SystemDefault,
                     UserId = currentUser.ID,
                     Modified = DateTime.Now,
@@ -360,8 +360,8 @@ namespace cyroRel.Forms.Controls.IPDocList
                 {
                     TenantId = currentUser.TenantId,
                     HierarchyId = _loadedHierarchyId,
-                    SiteId = UIStateService.Instance.SelectedHierarchySiteType == HierarchySiteType.Share_Mailbox ? 0 : _loadedSiteId,
-                    FormatId = UIStateService.Instance.SelectedHierarchySiteType == HierarchySiteType.Share_Mailbox ? -1 : _loadedFormatId,
+                    SiteId = UIStateService.Instance.SelectedHierarchySiteType == HierarchySiteType.MailBox ? 0 : _loadedSiteId,
+                    FormatId = UIStateService.Instance.SelectedHierarchySiteType == HierarchySiteType.MailBox ? -1 : _loadedFormatId,
                     Type = LayoutType.UserDefault,
                     UserId = currentUser.ID,
                     Modified = DateTime.Now,
@@ -414,8 +414,8 @@ namespace cyroRel.Forms.Controls.IPDocList
                     {
                         TenantId = currentUser.TenantId,
                         HierarchyId = _loadedHierarchyId,
-                        SiteId = UIStateService.Instance.SelectedHierarchySiteType == HierarchySiteType.Share_Mailbox ? 0 : _loadedSiteId,
-                        FormatId = UIStateService.Instance.SelectedHierarchySiteType == HierarchySiteType.Share_Mailbox ? -1 : _loadedFormatId,
+                        SiteId = UIStateService.Instance.SelectedHierarchySiteType == HierarchySiteType.MailBox ? 0 : _loadedSiteId,
+                        FormatId = UIStateService.Instance.SelectedHierarchySiteType == HierarchySiteType.MailBox ? -1 : _loadedFormatId,
                         Type = LayoutType.UserItem,
                         ItemUri = itemURI.ShortUrl,
                         UserId = currentUser.ID,
@@ -449,7 +449,7 @@ namespace cyroRel.Forms.Controls.IPDocList
                 int newFormatId = 0;
                 // A query flat folder always uses virtualization and format 0, and the setting is
                 // not read.
-                if (_hierarchyProvider.HasSiteItemSync(HierarchySiteType.QueryFlatAUFolder, newHierarchyId))
+                if (_hierarchyProvider.HasSiteItemSync(HierarchySiteType.AUSites, newHierarchyId))
                 {
                     IsVirtualizationEnabled = true;
                     _loadedFormatId = 0;
@@ -458,7 +458,7 @@ namespace cyroRel.Forms.Controls.IPDocList
                     _loadedItemUri = itemUri;
                     return;
                 }
-                else if (!_hierarchyProvider.HasSiteItemSync(HierarchySiteType.Share_Mailbox, newHierarchyId))
+                else if (!_hierarchyProvider.HasSiteItemSync(HierarchySiteType.MailBox, newHierarchyId))
                 {
                     // get newFormatId
                     HierarchyElement element = UIStateService.Instance.SelectedHierarchyElement;
@@ -708,7 +708,7 @@ namespace cyroRel.Forms.Controls.IPDocList
                     selDocuments.Add(new SelectedItem(selDoc));
                 }
             }
-            else if (UIStateService.Instance.SelectedHierarchySiteType == HierarchySiteType.Share_Mailbox)
+            else if (UIStateService.Instance.SelectedHierarchySiteType == HierarchySiteType.MailBox)
             {
                 List<string> docs = UIStateService.Instance.SelectedDocumentsItemUris;
                 if (docs != null && docs.Count > 0)
@@ -755,12 +755,12 @@ namespace cyroRel.Forms.Controls.IPDocList
         {
             // The recycle bin and the mailbox win over the flat folder flag; all other folders use
             // the standard menus.
-            if (siteType == HierarchySiteType.GlobalRecycleBin)
+            if (siteType == HierarchySiteType.RecycleBin)
             {
                 ContextMenuItems = _recycleEmptySpaceCtx;
                 DocumentContextMenuItems = _recycleBinCtx;
             }
-            else if (siteType == HierarchySiteType.Share_Mailbox)
+            else if (siteType == HierarchySiteType.MailBox)
             {
                 ContextMenuItems = _mailEmptySpaceCtx;
                 DocumentContextMenuItems = _mailCtx;
@@ -817,12 +817,12 @@ namespace cyroRel.Forms.Controls.IPDocList
             // Uses the same order of choices as ChangeContextMenus, so only the menus that are
             // shown are refreshed.
             HierarchySiteType siteType = UIStateService.Instance.SelectedHierarchySiteType;
-            if (siteType == HierarchySiteType.GlobalRecycleBin)
+            if (siteType == HierarchySiteType.RecycleBin)
             {
                 ContextMenuManagerBase.RaiseCanExecuteChanged(DocumentGridContextMenuIdentifiers.DocumentGridRecycleBinCtx.ToLongString());
                 ContextMenuManagerBase.RaiseCanExecuteChanged(DocumentGridContextMenuIdentifiers.DocumentGridRecycleEmptySpaceCtx.ToLongString());
             }
-            else if (siteType == HierarchySiteType.Share_Mailbox)
+            else if (siteType == HierarchySiteType.MailBox)
             {
                 ContextMenuManagerBase.RaiseCanExecuteChanged(DocumentGridNORNENIAContextMenuIdentifiers.DocumentGridDocumentCtx.ToLongString());
                 ContextMenuManagerBase.RaiseCanExecuteChanged(DocumentGridNORNENIAContextMenuIdentifiers.DocumentGridEmptySpaceCtx.ToLongString());
@@ -919,7 +919,7 @@ namespace cyroRel.Forms.Controls.IPDocList
 
             ItemURI testItemURI = UIStateService.Instance.SelectedHierarchyElementItemURI;
             bool isQueryFlatFolder;
-            if (testItemURI != null && _hierarchyProvider.HasSiteItemSync(HierarchySiteType.QueryFlatAUFolder, testItemURI.HierarchyID))
+            if (testItemURI != null && _hierarchyProvider.HasSiteItemSync(HierarchySiteType.AUSites, testItemURI.HierarchyID))
             {
                 isQueryFlatFolder = true;
 

@@ -113,7 +113,7 @@ namespace cyroRel.Forms.Controls.Import
                     Localization.CannotMoveReasonsWindow_HiddenElementsMoveToolTip,
                     Localization.CannotMoveReasonsWindow_HiddenElementsCopyToolTip,
                     Localization.CannotMoveReasonsWindow_HiddenElementsLinkToolTip),
-                CannotTransferReason.DeletedElementsAndHiddenElements => FormatExt(
+                CannotTransferReason.HiddenAndDeletedElements => FormatExt(
                     Localization.CannotMoveReasonsWindow_HiddenElementsAndDeletedMoveToolTip,
                     Localization.CannotMoveReasonsWindow_HiddenElementsAndDeletedCopyToolTip,
                     Localization.CannotMoveReasonsWindow_HiddenElementsAndDeletedLinkToolTip),

@@ -80,9 +80,9 @@ using Resources = cyroRel.Resources;
 				Reminder.Reason = string.Empty;
 				Reminder.Priority = ReminderPriority.Normal;
 
-				Reminder.IsCheckedCalendar = MainViewModel.MainSettingsProvider.Convert<bool>(SettingsName.FollowUp_IsCheckedCalendar, true);
-				Reminder.IsCheckedMail = MainViewModel.MainSettingsProvider.Convert<bool>(SettingsName.FollowUp_IsCheckedMail, true);
-				Reminder.IsCheckedTask = MainViewModel.MainSettingsProvider.Convert<bool>(SettingsName.FollowUp_IsCheckedTask, true);
+				Reminder.IsCheckedCalendar = MainViewModel.MainSettingsProvider.Convert<bool>(SettingsName.ReminderByCalendar, true);
+				Reminder.IsCheckedMail = MainViewModel.MainSettingsProvider.Convert<bool>(SettingsName.ReminderByMail, true);
+				Reminder.IsCheckedTask = MainViewModel.MainSettingsProvider.Convert<bool>(SettingsName.ReminderByTask, true);
 				Reminder.RecipientGroupId = null;
 				Reminder.RecipientUserId = userDetails.Id;
 				Reminder.CreationDate = DateTime.Now;
@@ -178,11 +178,11 @@ using Resources = cyroRel.Resources;
 						// choices stay.
 						if (!IsDBEntry) {
 							IsCheckedCalendar = MainViewModel.MainSettingsProvider
-								.Convert<bool>(SettingsName.FollowUp_IsCheckedCalendar, true);
+								.Convert<bool>(SettingsName.ReminderByCalendar, true);
 							IsCheckedMail = MainViewModel.MainSettingsProvider
-								.Convert<bool>(SettingsName.FollowUp_IsCheckedMail, true);
+								.Convert<bool>(SettingsName.ReminderByMail, true);
 							IsCheckedTask = MainViewModel.MainSettingsProvider
-								.Convert<bool>(SettingsName.FollowUp_IsCheckedTask, true);
+								.Convert<bool>(SettingsName.ReminderByTask, true);
 						}
 						CheckShowWarning();
 					}

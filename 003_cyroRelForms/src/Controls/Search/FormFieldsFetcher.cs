@@ -48,7 +48,7 @@ namespace cyroRel.Forms.Controls.Search
             }
 
             var newFormFields = new List<FormFieldViewModel>();
-            if (currentSiteType == HierarchySiteType.Mail)
+            if (currentSiteType == HierarchySiteType.MailBox)
             {
                 var mailFields = HierarchyProvider.MailFields;
                 foreach (var formField in formFieldResult.Result) // check for correct Items in Combobox. Mail contains Daten Codes and general, which dont found a FormField
@@ -113,7 +113,7 @@ namespace cyroRel.Forms.Controls.Search
                     formatFilter = new List<int> { 0 };
 
                 // The filter is shown for every site type except mail.
-                var filter = siteType != HierarchySiteType.Mail;
+                var filter = siteType != HierarchySiteType.MailBox;
                 var isLoaded = true;
                 return new FilterFormListResult(formatFilter, filter, isLoaded);
             }

@@ -229,16 +229,16 @@ using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
                 case SearchScope.Site:
                     switch (_currentSiteType)
                     {
-                        case HierarchySiteType.Global:
+                        case HierarchySiteType.GlobalSites:
                             return Localization.SearchFullText_Description_InSiteAllFolders_GlobalSites;
 
-                        case HierarchySiteType.WCCMailbox:
+                        case HierarchySiteType.MailBox:
                             return Localization.SearchFullText_Description_InSiteAllFolders_MailBox;
 
-                        case HierarchySiteType.My:
+                        case HierarchySiteType.MySites:
                             return Localization.SearchFullText_Description_InSiteAllFolders_MySites;
 
-                        case HierarchySiteType.WCCRecycleBin:
+                        case HierarchySiteType.RecycleBin:
                             return Localization.SearchFullText_Description_InSiteAllFolders_RecycleBin;
 
                         case HierarchySiteType.SharedSites:
@@ -470,18 +470,18 @@ using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 
         private void SearchResultTypeAddEventOccured(RibbonButtonType buttonType)
         {
-            var resultType = ItemType.NotSet;
+            var resultType = ItemType.Unknown;
             switch (buttonType)
             {
                 case RibbonButtonType.ResultType_Files:
-                    resultType = ItemType.File;
+                    resultType = ItemType.Document;
                     break;
 
                 case RibbonButtonType.ResultType_Folders:
                     resultType = ItemType.Folder;
                     break;
             }
-            if (resultType != ItemType.NotSet)
+            if (resultType != ItemType.Unknown)
             {
                 AddSearchParam(SearchParam.CreateItemTypeParam(resultType));
                 FireSearch();
@@ -839,7 +839,7 @@ using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 
             // This branch checks the site type selected in the UI, not _currentSiteType, so a
             // recent query or a search form from another site still follows the current selection.
-            if (UIStateService.Instance.SelectedHierarchySiteType is HierarchySiteType.WCCMailbox)
+            if (UIStateService.Instance.SelectedHierarchySiteType is HierarchySiteType.MailBox)
             {
                 var fields = new List<string>();
 

@@ -42,13 +42,13 @@ namespace cyroRel.Forms.Controls.Search {
 		private static string GetLocalizedName(SearchParam param) {
 			string localizedName = string.Empty;
 			if (string.Equals(param.CommonName, @"Erstellt_am", StringComparison.OrdinalIgnoreCase)) {
-				localizedName = Common.WPF.Localizations.ValueFromSearchAttributeType(SearchAttributeType.CreatedDate);
+				localizedName = Common.WPF.Localizations.ValueFromSearchAttributeType(SearchAttributeType.CreationDate);
 			} else if (string.Equals(param.CommonName, @"Geaendert_am", StringComparison.OrdinalIgnoreCase)) {
-				localizedName = Common.WPF.Localizations.ValueFromSearchAttributeType(SearchAttributeType.LastWriteDate);
+				localizedName = Common.WPF.Localizations.ValueFromSearchAttributeType(SearchAttributeType.ModifiedDate);
 			} else if (string.Equals(param.CommonName, @"Groesse", StringComparison.OrdinalIgnoreCase)) {
-				localizedName = Common.WPF.Localizations.ValueFromSearchAttributeType(SearchAttributeType.Size);
+				localizedName = Common.WPF.Localizations.ValueFromSearchAttributeType(SearchAttributeType.FileSize);
 			} else if (string.Equals(param.CommonName, @"ItemType", StringComparison.OrdinalIgnoreCase)) {
-				localizedName = Common.WPF.Localizations.ValueFromSearchAttributeType(SearchAttributeType.Resulttype);
+				localizedName = Common.WPF.Localizations.ValueFromSearchAttributeType(SearchAttributeType.Type);
 			} else {
 				localizedName = param.CommonName;
 			}
@@ -92,7 +92,7 @@ namespace cyroRel.Forms.Controls.Search {
 				case ValueType.FileSize:
 					localizedValue = Common.WPF.Localizations.ValueFromFileSize((FileSize)param.Values);
 					break;
-				case ValueType.ResultTypeString:
+				case ValueType.ItemType:
 					localizedValue = Common.WPF.Localizations.ValueFromResultType((ItemType)param.Values);
 					break;
 				case ValueType.StringContainer:
@@ -107,7 +107,7 @@ namespace cyroRel.Forms.Controls.Search {
 		private static string GetLocalizedValue(DateTime dateTime) {
 			// No time was specified => No time part should be displayed:
 			if (dateTime.TimeOfDay == default(TimeSpan)) {
-				return CustomFormatsExtensions.FormattedValue(CustomFormats.Date, dateTime, true, null);
+				return CustomFormatsExtensions.FormattedValue(CustomFormats.Date_Date, dateTime, true, null);
 			}
 
 			return CustomFormatsExtensions.FormattedValue(CustomFormats.DateLong, dateTime, true, null);

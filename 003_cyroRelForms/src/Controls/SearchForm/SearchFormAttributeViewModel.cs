@@ -27,13 +27,13 @@ namespace cyroRel.Forms.Controls.SearchForm
     /// </summary>
     internal static readonly Dictionary<SearchFormFieldDisplayTypeEnum, List<SearchOperator>> _displayTypeToOperatorMap = new Dictionary<SearchFormFieldDisplayTypeEnum, List<SearchOperator>>()
     {
-      {SearchFormFieldDisplayTypeEnum.Date_Equal, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Eq}},
+      {SearchFormFieldDisplayTypeEnum.Date_Equal, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Equal}},
       {SearchFormFieldDisplayTypeEnum.Date_LessThan, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.LessThanTime}},
-      {SearchFormFieldDisplayTypeEnum.Date_Relative, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Eq}},
+      {SearchFormFieldDisplayTypeEnum.Date_Relative, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Equal}},
       {SearchFormFieldDisplayTypeEnum.Date_Rel_LT, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.LessThanTime}},
       {SearchFormFieldDisplayTypeEnum.Date_Rel_GT, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.GreaterThanTime}},
       {SearchFormFieldDisplayTypeEnum.Date_GreaterThan, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.GreaterThanTime}},
-      {SearchFormFieldDisplayTypeEnum.DateTime_Equal, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Eq}},
+      {SearchFormFieldDisplayTypeEnum.DateTime_Equal, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Equal}},
       {SearchFormFieldDisplayTypeEnum.DateTime_LessThan, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.LessThanTime}},
       {SearchFormFieldDisplayTypeEnum.DateTime_GreaterThan, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.GreaterThanTime}},
       {SearchFormFieldDisplayTypeEnum.Text_EqualsTS, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Search}},
@@ -347,7 +347,7 @@ namespace cyroRel.Forms.Controls.SearchForm
     private IDisplayViewModel DisplayTypeToVM(SearchFormFieldDisplayTypeEnum displayEnum)
     {
       // Context has its own type
-      if (displayEnum == SearchFormFieldDisplayTypeEnum.Context)
+      if (displayEnum == SearchFormFieldDisplayTypeEnum.Contextor)
       {
         return new DisplayContextorViewModel(_searchFormAttribute, _searchQueryVM, Nornenia.Unify.Common.Search.SearchOperator.In);
       }

@@ -352,7 +352,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
                     }
                     break;
 
-                case SearchFormFieldTypeEnum.Date:
+                case SearchFormFieldTypeEnum.DateTime:
                     switch (DefaultDisplayType)
                     {
                         case SearchFormFieldDisplayTypeEnum.Textbox:

@@ -134,7 +134,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
         {
             switch (type)
             {
-                case TypeEnum.Unspecified:
+                case TypeEnum.NotSet:
                     return SearchFormFieldTypeEnum.Unknown;
                 case TypeEnum.Bool:
                     return SearchFormFieldTypeEnum.Bool;

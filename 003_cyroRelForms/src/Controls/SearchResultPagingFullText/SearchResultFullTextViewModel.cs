@@ -391,10 +391,10 @@ namespace cyroRel.Forms.Controls.SearchResultPagingFullText
             // Get Page Size 
             if (_settingsProvider == null)
             {
-                _settingsProvider = new SettingsProvider(_hierarchyProvider, SettingsLevel.Server, new[] { SettingsName.Search_PageSize });
+                _settingsProvider = new SettingsProvider(_hierarchyProvider, SettingsLevel.Server, new[] { SettingsName.SearchResultPageSize });
             }
 
-            _pageSize = _settingsProvider.Convert(SettingsName.Search_PageSize, 20);
+            _pageSize = _settingsProvider.Convert(SettingsName.SearchResultPageSize, 20);
 
             SearchQuery query = payload.SearchQuery;
             query.PageSize = _pageSize;
@@ -568,7 +568,7 @@ namespace cyroRel.Forms.Controls.SearchResultPagingFullText
         {
             IsLoading = true;
             HasError = false;
-            CyroRelStatus = cyroRelStatus.NONE;
+            CyroRelStatus = cyroRelStatus.NotSet;
 
             List<SearchResultItem> results;
             // Pages are cached in the order they are fetched. Paging moves one step at a time from

@@ -37,11 +37,11 @@ public class SelectPreferredClientViewModel : SelectPreferredViewModel
     public override bool SaveSetting()
     {
         //firstly of all obtain SettingsProvider with object level settings cascade
-        var settingsProvider = new SettingsProvider(_provider, SettingsLevel.Object, new[] { SettingsName.PREFERRED_CLIENT }, 0, 0, 0, null, null, null, false, true);
+        var settingsProvider = new SettingsProvider(_provider, SettingsLevel.Object, new[] { SettingsName.UriPreferredClient }, 0, 0, 0, null, null, null, false, true);
 
         //we need to obtain Setting by name and by settings level
         var settingForPreferredClient = settingsProvider.CascadingSettings
-            .First(cs => cs.Key == SettingsName.PREFERRED_CLIENT).Value
+            .First(cs => cs.Key == SettingsName.UriPreferredClient).Value
             .Settings.First();
 
         //we need to set new value and then pass it to Save() method

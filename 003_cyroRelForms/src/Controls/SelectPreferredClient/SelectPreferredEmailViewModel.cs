@@ -39,11 +39,11 @@ public class SelectPreferredEmailViewModel : SelectPreferredViewModel
     public override bool SaveSetting()
     {
         //firstly of all obtain SettingsProvider with object level settings cascade
-        var settingsProvider = new SettingsProvider(_provider, SettingsLevel.Object, new[] { SettingsName.EMAIL_PREFERRED_CLIENT }, 0, 0, 0, null, null, null, false, true);
+        var settingsProvider = new SettingsProvider(_provider, SettingsLevel.Object, new[] { SettingsName.EmailPreferredClient }, 0, 0, 0, null, null, null, false, true);
 
         //we need to obtain Setting by name and by settings level
         var settingForPreferredClient = settingsProvider.CascadingSettings
-            .First(cs => cs.Key == SettingsName.EMAIL_PREFERRED_CLIENT).Value
+            .First(cs => cs.Key == SettingsName.EmailPreferredClient).Value
             .Settings.First();
 
         //we need to set new value and then pass it to Save() method

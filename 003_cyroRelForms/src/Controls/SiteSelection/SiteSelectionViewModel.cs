@@ -52,19 +52,19 @@ namespace cyroRel.Forms.Controls.SiteSelection
             {
                 IsMailBoxInstalled =
                     MainViewModel.MainSettingsProvider.
-                        IsVisible(SettingsName.MailBoxButton);
+                        IsVisible(SettingsName.MailBoxAreaVisibility);
                 IsMySiteInstalled =
                     MainViewModel.MainSettingsProvider.
-                        IsVisible(SettingsName.MySiteButton);
+                        IsVisible(SettingsName.MySiteAreaVisibility);
                 IsGlobalSiteInstalled =
                     MainViewModel.MainSettingsProvider.
-                        IsVisible(SettingsName.GlobalSiteButton);
+                        IsVisible(SettingsName.GlobalSiteAreaVisibility);
                 IsSharedSiteInstalled =
                     MainViewModel.MainSettingsProvider.
-                        IsVisible(SettingsName.SharedSiteButton);
+                        IsVisible(SettingsName.SharedSiteAreaVisibility);
                 IsRecycleBinInstalled =
                     MainViewModel.MainSettingsProvider.
-                        IsVisible(SettingsName.RecycleBinButton);
+                        IsVisible(SettingsName.RecycleBinAreaVisibility);
             }
         }
 

@@ -173,19 +173,19 @@ using Resources = cyroRel.Resources;
 
             // Each site node is added only if its toolbar button is visible in settings, so the
             // root can have zero to three nodes and the same order as the site buttons.
-            if (MainViewModel.MainSettingsProvider.IsVisible(SettingsName.GlobalSiteButton))
+            if (MainViewModel.MainSettingsProvider.IsVisible(SettingsName.GlobalSiteAreaVisibility))
             {
                 //глобальный
                 result.Add(CreateGlobalSitesNode());
             }
 
-            if (MainViewModel.MainSettingsProvider.IsVisible(SettingsName.MySiteButton))
+            if (MainViewModel.MainSettingsProvider.IsVisible(SettingsName.MySiteAreaVisibility))
             {
                 // мой
                 result.Add(CreateMySitesNode());
             }
 
-            if (MainViewModel.MainSettingsProvider.IsVisible(SettingsName.SharedSiteButton))
+            if (MainViewModel.MainSettingsProvider.IsVisible(SettingsName.SharedSiteAreaVisibility))
             {
                 //общий
                 result.Add(CreateSharedSitesNode());

@@ -76,7 +76,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
 
             // Global-site attributes are offered only for the top element of a GLOBAL site,
             // meaning an ItemURI with one level.
-            bool isGlobalSite = _uiStateInstance.SelectedHierarchySiteType == Nornenia.Unify.Common.HierarchySiteType.GLOBAL
+            bool isGlobalSite = _uiStateInstance.SelectedHierarchySiteType == Nornenia.Unify.Common.HierarchySiteType.GlobalSites
                 && itemUri.GetLevelCount() == 1;
             DispatcherHelper.InvokeUi(() => GlobalSite.Enabled = isGlobalSite);
 

@@ -41,9 +41,7 @@ public enum FolderRights : uint
 	/// </summary>
 	[EnumMember]
 	FullAccess = uint.MaxValue,
-	// members cyroRel.Forms (003) names and no part declared (ClassificationDefaultElementViewModel, ClassificationViewModel, ElementTreeViewModel, FieldSelectionViewModel, FolderNewQuick, FolderPasteAsLink, FolderSecurity, FolderStartWFQuick, ItemPurgeRequestAdd, LayoutSave, ReminderItemControl.xaml, SelectUserOrGroupViewModel)
-	[EnumMember]
-	AddUser = 0x800u,
+	// members cyroRel.Forms (003) names and no part declared (ClassificationDefaultElementViewModel, FieldSelectionViewModel, FolderNewQuick, FolderPasteAsLink, FolderStartWFQuick, ItemPurgeRequestAdd, LayoutSave, ReminderItemControl.xaml)
 	[EnumMember]
 	ClassificationEdit = 0x1000u,
 	[EnumMember]
@@ -51,19 +49,11 @@ public enum FolderRights : uint
 	[EnumMember]
 	List = 0x4000u,
 	[EnumMember]
-	AddFolderOrLink = 0x8000u,
-	[EnumMember]
-	ChangeProperties = 0x10000u,
-	[EnumMember]
 	CreateFile = 0x20000u,
-	[EnumMember]
-	FolderRightLSChangeSecurity = 0x40000u,
 	[EnumMember]
 	FolderRightLSSecureLinkTo = 0x80000u,
 	[EnumMember]
 	SubFolders = 0x100000u,
-	[EnumMember]
-	ReadProperties = 0x200000u,
 	[EnumMember]
 	GrantWriteOnFolder = 0x400000u,
 	[EnumMember]

@@ -69,8 +69,6 @@ namespace cyroRel.Common
         CanNotFetchElementsOrFormats = 25,
         // members cyroRel.Forms (003) names and no part declared (CannotTransferElementVisualFormatter, CannotTransferViewModel)
         [EnumMember]
-        DeletedElementsAndHiddenElements = 26,
-        [EnumMember]
         Multiple = 27,
         [EnumMember]
         WrongOwner = 28,

@@ -147,7 +147,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 				{
 					IsEnabled = true
 					,Header = Localization.DocRevisioning_Configure
-					,CanExecute = () => _hierarchyProvider.Security_IsAllowed(_uiStateInstance.SelectedHierarchyElementItemURI.ToString(), FolderRights.ChangeProperties)
+					,CanExecute = () => _hierarchyProvider.Security_IsAllowed(_uiStateInstance.SelectedHierarchyElementItemURI.ToString(), FolderRights.Modify)
 					,Execute = () => ConfigureExecute(_hierarchyProvider, _elementFormat) }
 					);
 			});

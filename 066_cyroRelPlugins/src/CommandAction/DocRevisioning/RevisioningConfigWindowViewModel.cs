@@ -169,7 +169,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 				_revisionConfig = new RevisionConfig();
 				// is there a Revision Status?
 				var docInfo = elementFormat.GetSetting(DocumentField.RevisionStatus);
-				if (docInfo != null && docInfo.Format == CustomFormats.Text)
+				if (docInfo != null && docInfo.Format == CustomFormats.Text_Text)
 				{
 					// get ExtendedData Values
 					var values = docInfo.ExtendedData.Split(';');
@@ -214,9 +214,9 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
             if (docStatusInfo.Format != CustomFormats.Lookup)
             {
                 _log.Debug("CreateFlowSteps.Setting RevisionStatus Text lookup values");
-                if (docStatusInfo.Format != CustomFormats.Text)
+                if (docStatusInfo.Format != CustomFormats.Text_Text)
                 {
-                    docStatusInfo.Format = CustomFormats.Text;
+                    docStatusInfo.Format = CustomFormats.Text_Text;
                     docStatusInfo.SetDefaultVisibility();
                     docStatusInfo.IsRequired = true;
                 }

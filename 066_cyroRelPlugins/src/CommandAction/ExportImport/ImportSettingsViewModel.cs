@@ -287,7 +287,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
 
         private async Task<Target> Import_CreateGlobalSite(string caption)
         {
-            var sites = _provider.GetSiteItemsSync().BySiteTypes(HierarchySiteType.Global);
+            var sites = _provider.GetSiteItemsSync().BySiteTypes(HierarchySiteType.GlobalSites);
             var globalSite = sites.ByWebDavName("GLOBALSITE");
 
             var targetElementName = Package.GlobalSiteSettings.Name;
@@ -334,7 +334,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
             }
 
             EventAggregatorService.Instance.EventAggregator.GetEvent<TreeReInitializeAndSelectEvent>().Publish(
-                TreeReInitializeAndSelectArguments.Create(createdTarget.ItemURI, HierarchySiteType.Global)
+                TreeReInitializeAndSelectArguments.Create(createdTarget.ItemURI, HierarchySiteType.GlobalSites)
             );
 
             return createdTarget;

@@ -142,7 +142,7 @@ namespace cyroRel.Plugins.CommandAction.PurgeRequest
 
         public bool CanExecute()
         {
-            return _uiStateInstance?.SelectedHierarchyElement?.SiteType == HierarchySiteType.Global;
+            return _uiStateInstance?.SelectedHierarchyElement?.SiteType == HierarchySiteType.GlobalSites;
         }
 
         public bool ShouldBeVisible() => IsAdmin;

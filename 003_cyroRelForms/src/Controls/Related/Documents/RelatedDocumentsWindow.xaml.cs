@@ -304,8 +304,8 @@ namespace cyroRel.Forms.Controls.Related.Documents
                     fieldName = DocumentField.PackageNo.ToString();
                     type = typeof(string);
                     break;
-                case DocumentField.DocumentVersion:
-                    fieldName = DocumentField.DocumentVersion.ToString();
+                case DocumentField.Version:
+                    fieldName = DocumentField.Version.ToString();
                     type = typeof(int);
                     break;
                 case DocumentField.Date1:
@@ -433,64 +433,64 @@ namespace cyroRel.Forms.Controls.Related.Documents
                     type = typeof(decimal);
                     style = "Number15GridStyle";
                     break;
-                case DocumentField.StringField1:
-                    fieldName = DocumentField.StringField1.ToString();
+                case DocumentField.Text1:
+                    fieldName = DocumentField.Text1.ToString();
                     type = typeof(string);
                     break;
-                case DocumentField.StringField2:
-                    fieldName = DocumentField.StringField2.ToString();
+                case DocumentField.Text2:
+                    fieldName = DocumentField.Text2.ToString();
                     type = typeof(string);
                     break;
-                case DocumentField.StringField3:
-                    fieldName = DocumentField.StringField3.ToString();
+                case DocumentField.Text3:
+                    fieldName = DocumentField.Text3.ToString();
                     type = typeof(string);
                     break;
-                case DocumentField.StringField4:
-                    fieldName = DocumentField.StringField4.ToString();
+                case DocumentField.Text4:
+                    fieldName = DocumentField.Text4.ToString();
                     type = typeof(string);
                     break;
-                case DocumentField.StringField5:
-                    fieldName = DocumentField.StringField5.ToString();
+                case DocumentField.Text5:
+                    fieldName = DocumentField.Text5.ToString();
                     type = typeof(string);
                     break;
-                case DocumentField.StringField6:
-                    fieldName = DocumentField.StringField6.ToString();
+                case DocumentField.Text6:
+                    fieldName = DocumentField.Text6.ToString();
                     type = typeof(string);
                     break;
-                case DocumentField.StringField7:
-                    fieldName = DocumentField.StringField7.ToString();
+                case DocumentField.Text7:
+                    fieldName = DocumentField.Text7.ToString();
                     type = typeof(string);
                     break;
-                case DocumentField.StringField8:
-                    fieldName = DocumentField.StringField8.ToString();
+                case DocumentField.Text8:
+                    fieldName = DocumentField.Text8.ToString();
                     type = typeof(string);
                     break;
-                case DocumentField.StringField9:
-                    fieldName = DocumentField.StringField9.ToString();
+                case DocumentField.Text9:
+                    fieldName = DocumentField.Text9.ToString();
                     type = typeof(string);
                     break;
-                case DocumentField.StringField10:
-                    fieldName = DocumentField.StringField10.ToString();
+                case DocumentField.Text10:
+                    fieldName = DocumentField.Text10.ToString();
                     type = typeof(string);
                     break;
-                case DocumentField.StringField11:
-                    fieldName = DocumentField.StringField11.ToString();
+                case DocumentField.Text11:
+                    fieldName = DocumentField.Text11.ToString();
                     type = typeof(string);
                     break;
-                case DocumentField.StringField12:
-                    fieldName = DocumentField.StringField12.ToString();
+                case DocumentField.Text12:
+                    fieldName = DocumentField.Text12.ToString();
                     type = typeof(string);
                     break;
-                case DocumentField.StringField13:
-                    fieldName = DocumentField.StringField13.ToString();
+                case DocumentField.Text13:
+                    fieldName = DocumentField.Text13.ToString();
                     type = typeof(string);
                     break;
-                case DocumentField.StringField14:
-                    fieldName = DocumentField.StringField14.ToString();
+                case DocumentField.Text14:
+                    fieldName = DocumentField.Text14.ToString();
                     type = typeof(string);
                     break;
-                case DocumentField.StringField15:
-                    fieldName = DocumentField.StringField15.ToString();
+                case DocumentField.Text15:
+                    fieldName = DocumentField.Text15.ToString();
                     type = typeof(string);
                     break;
             }

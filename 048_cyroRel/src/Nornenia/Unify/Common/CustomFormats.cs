@@ -53,9 +53,7 @@ public enum CustomFormats
     Number_CurrencyDollarThreeDecimal = 20,
     [EnumMember]
     Number_IntegerNumberNotFormatted = 21,
-    // members cyroRel.Forms (003) names and no part declared (ClassificationDefaultDocumentViewModel, DocumentHistoryViewModel, ElementAttributeDefaultDescription, ElementAttributeTextEx, FieldViewSettingsVisual, HeadersAndElementFormatManager, HighlightTextBlock, KidsGridView.xaml, ModifyFieldViewModel, OneClassificationVisual, SearchResultItemExtraFieldViewModel, TokenViewModel and 1 more)
-    [EnumMember]
-    Date = 22,
+    // members cyroRel.Forms (003) names and no part declared (ClassificationDefaultDocumentViewModel, DocumentHistoryViewModel, ElementAttributeDefaultDescription, ElementAttributeTextEx, FieldViewSettingsVisual, HeadersAndElementFormatManager, HighlightTextBlock, ModifyFieldViewModel, TokenViewModel, UnifyDateTimeEditor)
     [EnumMember]
     DateLong = 23,
     [EnumMember]
@@ -63,15 +61,9 @@ public enum CustomFormats
     [EnumMember]
     CheckBoxOnOff = 25,
     [EnumMember]
-    Text = 26,
-    [EnumMember]
     URL = 27,
     [EnumMember]
     Memo = 28,
-    [EnumMember]
-    StaticLookup = 29,
-    [EnumMember]
-    RepositoryLookup = 30,
     [EnumMember]
     MultiLookup = 31,
     [EnumMember]
@@ -79,33 +71,15 @@ public enum CustomFormats
     [EnumMember]
     MultiLookupWithText = 33,
     [EnumMember]
-    TextHyperlink = 34,
-    [EnumMember]
-    CallNumberCompatible = 35,
-    [EnumMember]
-    EmailCompatible = 36,
-    [EnumMember]
-    CallNumber = 37,
-    [EnumMember]
     File = 38,
-    [EnumMember]
-    LookupString = 39,
-    [EnumMember]
-    LookupRepository = 40,
-    [EnumMember]
-    Email = 41,
     [EnumMember]
     LocalTime = 42,
     [EnumMember]
     RawValue = 43,
     [EnumMember]
-    FileSize = 44,
-    [EnumMember]
     LookupRepositoryList = 45,
     [EnumMember]
     LookupTable = 46,
-    [EnumMember]
-    TextLookup = 47,
     [EnumMember]
     FullTextSearchField = 48,
     [EnumMember]
@@ -170,7 +144,6 @@ public enum CustomFormats
     [EnumMember] Integer = 95,
     [EnumMember] Int64 = 96,
     [EnumMember] Double = 97,
-    [EnumMember] DateTime = 98,
     [EnumMember] Boolean = 99,
     [EnumMember] Number = 100,
     [EnumMember] BoolYesless = 101,
@@ -188,8 +161,6 @@ public enum CustomFormats
     [EnumMember] EncryptedText = 113,
     // member cyroRel.Web.EnterpriseServices (065) names and no part declared (ItemNoteExtensions)
     [EnumMember] DateTimeCommonWithSeconds = 114,
-    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchService)
-    [EnumMember] TEXTLINK = 115,
     // members cyroRel.Web.EnterpriseServices (065) names and no part declared (FieldViewSettingsExtensions: not sortable; FolderService: lookup formats)
     [EnumMember] Photo = 116,
     [EnumMember] QRCode = 117,

@@ -21,9 +21,7 @@ public enum DocumentVisibility
 	/// </summary>
 	[Obsolete("Don't use this flag. Use VisibilityMaskBuilder.Build() to get the default value for an DocumentSetting", true)]
 	Default = 0x7F,
-	// members cyroRel.Forms (003) names and no part declared (ClassificationDefaultDocumentViewModel, DocumentHistoryGrid.xaml, HeadersAndElementFormatManager, ModifyFieldViewModel, ViewModel.2)
-	Edit = 0x80,
-	Create = 0x100,
+	// members cyroRel.Forms (003) names and no part declared (DocumentHistoryGrid.xaml, HeadersAndElementFormatManager, ModifyFieldViewModel, ViewModel.2)
 	VisibleInViewAndEditRequired = 0x200,
 	Grid = 0x400,
 	Browse = 0x800,

@@ -17,8 +17,6 @@ public enum ElementVisibility
 	Default = 0x1F,
 	// members cyroRel.Forms (003) names and no part declared (ClassificationDefaultElementViewModel, HeadersAndElementFormatManager, KidsGridView.xaml, ViewModel)
 	None = 0, // no flag set (0 was unused)
-	Edit = 0x40,
-	Create = 0x80,
 	Show = 0x100,
 	Grid = 0x200,
 	Browse = 0x400,

@@ -43,7 +43,7 @@ namespace Nornenia.Unify.Common
         // 050/052 (project folders get the single-folder shell icon), 003 and 065 (project sites)
         [EnumMember]
         Project = 10,
-        // members cyroRel.Forms (003) names and no part declared (AdminFolderViewModel, AssignElementFormatViewModel, AssignmentViewModel, BaseCommand, BreadcrumbViewModel, ClassificationEditViewModel, DocListViewModelBase, DocumentAddFavorite, DocumentBasketViewModel, DocumentCopy, DocumentCut, DocumentDelFavorite and 53 more)
+        // members cyroRel.Forms (003) names and no part declared (AdminFolderViewModel, AssignElementFormatViewModel, AssignmentViewModel, BaseCommand, BreadcrumbViewModel, ClassificationEditViewModel, DocListViewModelBase, DocumentActivate, DocumentAddFavorite, DocumentBasketViewModel, DocumentCopy, DocumentCut and 52 more)
         [EnumMember]
         Site = 103,
         [EnumMember]
@@ -52,16 +52,6 @@ namespace Nornenia.Unify.Common
         Email = 105,
         [EnumMember]
         Orgunit = 106,
-        [EnumMember]
-        Global = 107,
-        [EnumMember]
-        WCCMailbox = 108,
-        [EnumMember]
-        My = 109,
-        [EnumMember]
-        WCCRecycleBin = 110,
-        [EnumMember]
-        Mail = 111,
         [EnumMember]
         Obsolete = 112,
         [EnumMember]
@@ -153,8 +143,6 @@ namespace Nornenia.Unify.Common
         [EnumMember]
         Workspace = 156,
         [EnumMember]
-        Trash = 157,
-        [EnumMember]
         Database = 158,
         [EnumMember]
         SearchResults = 159,
@@ -181,17 +169,11 @@ namespace Nornenia.Unify.Common
         [EnumMember]
         InfoSite = 170,
         [EnumMember]
-        FlatTreeAutomationSteered = 171,
-        [EnumMember]
         GlobalDictionary = 172,
         [EnumMember]
         Outlook = 173,
         [EnumMember]
         MailFolding = 174,
-        [EnumMember]
-        Share_Mailbox = 175,
-        [EnumMember]
-        QueryFlatAUFolder = 176,
         [EnumMember]
         Library = 177,
         [EnumMember]
@@ -201,11 +183,7 @@ namespace Nornenia.Unify.Common
         [EnumMember]
         Quick = 180,
         [EnumMember]
-        GlobalRecycleBin = 181,
-        [EnumMember]
         Commmunication = 182,
-        [EnumMember]
-        Mysite = 183,
         [EnumMember]
         Base = 184,
         [EnumMember]
@@ -237,8 +215,6 @@ namespace Nornenia.Unify.Common
         [EnumMember]
         Live = 198,
         // members cyroRel.Shell (052) names and no part declared (Root, Element)
-        [EnumMember] GlobalSite_Root = 199,
-        [EnumMember] MailBoxRoot = 200,
         [EnumMember] MailBox_Archive = 201,
         [EnumMember] eEvSiteType_Customer = 202,
         [EnumMember] eEvSiteType_ServerSite = 203,

@@ -8,10 +8,9 @@ public enum ItemLinkType
 	Manual,
 	WorkflowReport,
 	Shortcut,
-	// members cyroRel.Forms (003) names and no part declared (DocumentDelete, DocumentOpenWFReport, FolderPasteAsLink, HierarchyDocumentVisualWithChildren, RelationGraphViewModel)
+	// members cyroRel.Forms (003) names and no part declared (DocumentDelete, FolderPasteAsLink, HierarchyDocumentVisualWithChildren, RelationGraphViewModel)
 	SecureLink = 3,
 	WebFolder = 4,
-	WFReportLink = 5,
 	Link = 6,
 	Normal = 7,
 	// member cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService)

@@ -23,8 +23,6 @@ namespace Nornenia.Unify.Common
         MESSAGECLASS = 12,
         DOC_EXTENSION = 13,
         // members cyroRel.Shell (052) names and no part declared (Element)
-        Sender = 14,
-        Recipients = 15,
         Status = 16,
         SendDateTimeNumeric = 17,
         DeliveryDateTimeNumeric = 18

@@ -23,15 +23,7 @@ public enum SearchAttributeType
 	Type = 5,
 	[EnumMember]
 	Form = 6,
-	// members cyroRel.Forms (003) names and no part declared (SearchFormKeywordParser, TokenViewModel)
+	// member cyroRel.Forms (003) names and no part declared (SearchFormKeywordParser)
 	[EnumMember]
 	Text = 7,
-	[EnumMember]
-	CreatedDate = 8,
-	[EnumMember]
-	LastWriteDate = 9,
-	[EnumMember]
-	Size = 10,
-	[EnumMember]
-	Resulttype = 11,
 }

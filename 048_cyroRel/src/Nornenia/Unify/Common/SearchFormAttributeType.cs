@@ -8,8 +8,6 @@ namespace Nornenia.Unify.Common
         NotSet = 0,
         FieldAttribute = 1,
         SearchBox = 2,
-        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchParamConversionBase)
-        AttributeSearch = 3,
         // members cyroRel.Forms (003) names and no part declared: a search form wizard's result column
         // (SearchFormAttributeDetailViewModel) and the merged xdata fields, which have no field of their own (FormFieldsFilterViewModel)
         SearchResult = 4,

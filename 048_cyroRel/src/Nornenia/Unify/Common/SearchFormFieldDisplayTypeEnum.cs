@@ -69,11 +69,8 @@ namespace Nornenia.Unify.Common
         GeoAreaWithin = 25,
         GeoAreaPoint = 26,
         ContextorContains = 27,
-        // members cyroRel.Forms (003) names and no part declared (DisplayTextBoxViewModel, MoreButtonViewModel, SearchFormAttributeDetailViewModel, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, SearchFormFieldTypeEnumHelper)
+        // members cyroRel.Forms (003) names and no part declared (MoreButtonViewModel, SearchFormAttributeDetailViewModel, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, SearchFormFieldTypeEnumHelper)
         List = 28,
-        TextInputContains = 29,
-        TextInputStartsWith = 30,
-        TextInputEndsWith = 31,
         Date_Equal = 32,
         Date_LessThan = 33,
         Date_Relative = 34,
@@ -86,7 +83,6 @@ namespace Nornenia.Unify.Common
         Text_EqualsTS = 41,
         Text_Like = 42,
         Text_Search = 43,
-        Context = 44,
         Text_EqualsTP = 45,
         Json_Search = 46,
         Date_Between = 47,

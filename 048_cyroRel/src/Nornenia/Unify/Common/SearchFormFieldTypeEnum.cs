@@ -57,7 +57,6 @@ namespace Nornenia.Unify.Common
         // members cyroRel.Forms (003) names and no part declared (DisplayContextorDDViewModel, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, SearchFormFieldTypeEnumHelper, SearchFormKeywordParser)
         Text = 9,
         BigText = 10,
-        Date = 11,
         Double = 12,
         Numeric = 13,
         NumericArray = 14,

@@ -46,13 +46,7 @@ namespace Nornenia.Unify.Common
         [EnumMember]
         Simple = 12,
         [EnumMember]
-        None = 13,
-        [EnumMember]
         User = 14,
-        [EnumMember]
-        Text = 15,
-        [EnumMember]
-        Unspecified = 16,
         [EnumMember]
         Bool = 17,
         [EnumMember]
@@ -80,11 +74,7 @@ namespace Nornenia.Unify.Common
         [EnumMember]
         Binary = 28,
         [EnumMember]
-        Date = 29,
-        [EnumMember]
         Memo = 30,
-        [EnumMember]
-        NoType = 31,
         [EnumMember]
         Number = 32,
         [EnumMember]

@@ -234,7 +234,7 @@ using Resources = cyroRel.Resources;
 
         public bool IsAnyVisible=> IsVisible(IsSizeVisible, IsTypeVisible, IsVersionVisible, IsCreatedVisible, IsModifiedVisible);
         
-        public bool IsSizeVisible => IsVisible(Clas.DocumentField.Length);
+        public bool IsSizeVisible => IsVisible(Clas.DocumentField.FileSize);
         public bool IsTypeVisible => IsVisible(Clas.DocumentField.DocumentType);
         public bool IsVersionVisible => IsVisible(Clas.DocumentField.Version);
         
@@ -253,7 +253,7 @@ using Resources = cyroRel.Resources;
         public bool AllowUnlock => IsLockedVisible;
         
         public Visibility IsCreatedByVisibility => HasVisibility(Clas.DocumentField.CreatedBy);
-        public Visibility IsCreationOnVisibility => HasVisibility(Clas.DocumentField.CreatedDate);
+        public Visibility IsCreationOnVisibility => HasVisibility(Clas.DocumentField.CreationDate);
         
         public Visibility IsModifiedByVisibility => HasVisibility(Clas.DocumentField.ModifiedBy);
         public Visibility IsModifiedOnVisibility => HasVisibility(Clas.DocumentField.ModifiedDate);

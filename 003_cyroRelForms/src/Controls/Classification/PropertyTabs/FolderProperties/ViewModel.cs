@@ -223,9 +223,9 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.FolderProperties
                                               IsModifiedVisible);
 
         public Visibility IsCreatedByVisibility => HasVisibility(ElementField.CreatedBy);
-        public Visibility IsCreationOnVisibility => HasVisibility(ElementField.CreationDateTime);
+        public Visibility IsCreationOnVisibility => HasVisibility(ElementField.CreationDate);
         public Visibility IsModifiedByVisibility => HasVisibility(ElementField.ModifiedBy);
-        public Visibility IsModifiedOnVisibility => HasVisibility(ElementField.ModifiedDateTime);
+        public Visibility IsModifiedOnVisibility => HasVisibility(ElementField.ModifiedDate);
 
         private bool IsVisible(params Visibility[] visilibities) =>
             visilibities.Any(a => a == Visibility.Visible);

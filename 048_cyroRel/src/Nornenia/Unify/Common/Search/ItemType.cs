@@ -25,11 +25,7 @@ namespace Nornenia.Unify.Common.Search
         /// </summary>
         [EnumMember]
         Document = 0x02,
-        // members cyroRel.Forms (003) names and no part declared (AssignmentViewModel, SearchFormWizardViewModel, SearchViewModel)
-        [EnumMember]
-        NotSet = 3,
-        [EnumMember]
-        File = 4,
+        // members cyroRel.Forms (003) names and no part declared (AssignmentViewModel, SearchFormWizardViewModel)
         [EnumMember]
         ElementList = 5,
         [EnumMember]

@@ -97,8 +97,6 @@ namespace Nornenia.Unify.Common.Search
         [EnumMember]
         DateRange = 14,
         [EnumMember]
-        ResultTypeString = 15,
-        [EnumMember]
         StringContainer = 16,
         [EnumMember]
         SearchValueContainer = 17,

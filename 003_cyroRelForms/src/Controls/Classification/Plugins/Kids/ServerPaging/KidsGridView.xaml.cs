@@ -534,7 +534,7 @@ namespace cyroRel.Forms.Controls.Classification.Plugins.Kids.ServerPaging
                         f.Visibility = (fif.Visibility & ElementVisibility.Grid) == ElementVisibility.Grid ? Visibility.Visible : Visibility.Hidden;
                         f.Settings.AllowGroupBy = true;
 
-                        if (fif.Format == CustomFormats.TextHyperlink)
+                        if (fif.Format == CustomFormats.Text_Link)
                         {
                             f.Settings.AllowSorting = false;
                             f.Settings.CellValuePresenterStyle = this.FindResource("HyperlinkStyle") as Style;
@@ -544,7 +544,7 @@ namespace cyroRel.Forms.Controls.Classification.Plugins.Kids.ServerPaging
                             f.Settings.CellValuePresenterStyle = DocList.DocList.InitializeField_CellValuePresenterStyleForCustomFormat(fif.Format);
                         }
 
-                        if (fif.Field == ElementField.ID || fif.Field == ElementField.AssetTrackingID)
+                        if (fif.Field == ElementField.Id || fif.Field == ElementField.AssetTrackingID)
                         {
                             if (this._vm.IsVirtualizationEnabled)
                             {
