@@ -36,6 +36,7 @@ public enum SearchValueTypeDTO
     Advanced = 101,
 
     // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions, SearchParamConversion)
+    // a name 048 Search.ValueType also has carries its number there (065 DtoExtensions casts by number); the others are unused in ValueType
     Unknown = 102,
     Text = 103,
     Checkbox = 104,
@@ -46,17 +47,17 @@ public enum SearchValueTypeDTO
     Person = 109,
     RelationalID = 110,
     Textarea = 111,
-    Boolean = 112,
+    Boolean = 27,
     GeoDistance = 113,
     GeoPolygon = 114,
-    Integer = 115,
-    Like = 116,
+    Integer = 28,
+    Like = 29,
     Long = 117,
-    Memo = 118,
-    Number = 119,
-    NumberArray = 120,
+    Memo = 30,
+    Number = 12,
+    NumberArray = 31,
     RegEx = 121,
-    StringArray = 122,
+    StringArray = 32,
     StringList = 123,
     // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchQueryConversion: the $SEARCHTEXT$ filter)
     Value = 124,

@@ -138,7 +138,7 @@ namespace Nornenia.Unify.Common
         YearDateAndTimepicker = 97,
         FromToDatepicker = 98,
         FromToDateAndTimepicker = 99,
-        RelativeDateMinus = 100,
+        RelativeDateMinus = 140,
         RelativeDateAbsolute = 101,
         RelativeDatePlus = 102,
         LessOrEqual = 103,
@@ -179,5 +179,7 @@ namespace Nornenia.Unify.Common
         UnequalAttachment = 137,
         UnequalChangeTimestamp = 138,
         User = 139,
+        // same number as SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.NotEquals (065 DtoExtensions casts by number)
+        NotEquals = 100,
     }
 }

@@ -87,7 +87,7 @@ namespace Nornenia.Unify.Common.Search
 
         // date without time and whole number, told apart from DateTime/Decimal by 004 (Localizations.LabelForSearchOperator) and 003
         [EnumMember]
-        Date = 0x0B,
+        Date = 106,
 
         [EnumMember]
         Number = 0x0C,
@@ -135,5 +135,12 @@ namespace Nornenia.Unify.Common.Search
         // member cyroRel.API (035) names and no part declared (SearchHelper: attribute and fileHashes searches)
         [EnumMember]
         Custom = 33,
+        // same numbers as SearchValueTypeDTO.Link, .IUID and .Advanced (065 DtoExtensions casts by number)
+        [EnumMember]
+        Link = 11,
+        [EnumMember]
+        IUID = 100,
+        [EnumMember]
+        Advanced = 101,
     }
 }
