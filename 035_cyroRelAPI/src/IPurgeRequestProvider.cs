@@ -75,9 +75,7 @@ namespace cyroRel.API
         /// </summary>
         /// <returns>The result of the operation.
         /// On error an exception is created which is also contained the the result. The property <see cref="HierarchyProviderResult.HasError"/> indicates an error.</returns>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         Task<HierarchyProviderResult> PurgeRequest_EnsureLookupsAsync();
-#endif
 
         /// <summary>
         /// Finishes a purge request - if workflow is needed, workflow will be started if possible.

@@ -59,10 +59,10 @@ public class ResultFlagsTests
 
         var response = await flags.Provide(new ItemContextResponseDTO
         {
-            [ItemContextKey.ELEMENT_URI] = "nornenia-item://hierarchy=51@path=78$-4369\\,82$-8918@eid=0000000000100720190809100646111220001",
-            [ItemContextKey.IS_DOCUMENT] = true,
-            [ItemContextKey.IS_READ_ONLY] = true,
-            [ItemContextKey.ELEMENT_FORMAT_ID] = 3,
+            [ItemContextKey.ItemUri] = "nornenia-item://hierarchy=51@path=78$-4369\\,82$-8918@eid=0000000000100720190809100646111220001",
+            [ItemContextKey.IsDoc] = true,
+            [ItemContextKey.IsReadOnly] = true,
+            [ItemContextKey.FormatId] = 3,
             [ItemContextKey.IS_SPECIAL_URL] = false
         }, new ItemContextRequestDTO { ItemContexts = ItemContexts.ResultFlags });
 

@@ -110,7 +110,7 @@ namespace cyroRel.Forms.CommandAction
 
                             _log.Information("Execute: Created shortcut with LinkID {LinkId}", id);
                         }
-                        catch (ItemOperationsException<ItemValidationsErrorType> ex) when (ex.ErrorType == ItemValidationsErrorType.ItemLink_Failed_AlreadyExists)
+                        catch (ItemOperationsException<ItemValidationsErrorType> ex) when (ex.ErrorType == ItemValidationsErrorType.LinkAlreadyExists)
                         {
                             // Only the "already exists" error is caught here. Any other exception
                             // leaves the loop.
@@ -143,7 +143,7 @@ namespace cyroRel.Forms.CommandAction
                 report?.Invoke(ex.Message);
                 return false;
             }
-            catch (ItemOperationsException<ItemValidationsErrorType> ex) when (ex.ErrorType == ItemValidationsErrorType.ItemLink_Failed_AlreadyExists)
+            catch (ItemOperationsException<ItemValidationsErrorType> ex) when (ex.ErrorType == ItemValidationsErrorType.LinkAlreadyExists)
             {
                 report?.Invoke(ex.Message);
                 return false;

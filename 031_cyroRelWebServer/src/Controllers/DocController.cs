@@ -231,13 +231,13 @@ namespace cyroRel.Web.Server.Controllers
 
             // The stored extension is dropped here and re-added below, either ".pdf" or the item's
             // own extension, e.g. "report.docx" with pdf=true becomes "report.pdf".
-            var filename = Path.GetFileNameWithoutExtension(context.GetValueAs<string>(ItemContextKey.Filename));
+            var filename = Path.GetFileNameWithoutExtension(context.GetValueAs<string>(ItemContextKey.WebDavName));
             Stream content;
             if (pdf)
             {
                 // PDF download is allowed when the item can be converted or already has a PDF
                 // rendition; otherwise the request fails before any content is fetched.
-                if (!context.GetValueAs<bool>(ItemContextKey.PdfEnabled) && !context.GetValueAs<bool>(ItemContextKey.HasPdf))
+                if (!context.GetValueAs<bool>(ItemContextKey.CanPdf) && !context.GetValueAs<bool>(ItemContextKey.HasPdf))
                 {
                     throw new ApiException("This file cannot be converted to Pdf.");
                 }

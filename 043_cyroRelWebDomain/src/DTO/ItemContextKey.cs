@@ -46,26 +46,17 @@ public enum ItemContextKey
 
     // Keys of the newer enum that 031 and 065 use (version skew in the first commit); without an
     // EnumMember name they go to the client under their member names.
-    AllowDownloadDocuments,
     Count,
     CreatePdfForAttachments,
-    ELEMENT_FORMAT_ID,
     ELEMENT_NAME,
-    ELEMENT_STATUSES,
-    ELEMENT_URI,
-    Filename,
     FolderItemUri,
     GenerateBlockPdf,
     GeneratePdf,
     IS_CAN_CONVERT_DOCUMENT_TO_PDF,
     IS_CAN_MAKE_VERSION,
-    IS_DOCUMENT,
     IS_DOCUMENT_NEED_CONVERT_TO_PDF,
     IS_LOCKED_BY_ME,
-    IS_LOCKED_FOR_USER,
     IS_LOCKED_INFO_EXISTS,
-    IS_PDF,
-    IS_READ_ONLY,
     IS_RESULT_DOCUMENT_FREEZE,
     IS_RESULT_DOCUMENT_NOT_READONLY,
     IS_RESULT_DOCUMENT_READONLY,
@@ -77,13 +68,10 @@ public enum ItemContextKey
     IS_SPECIAL_URL,
     IsAdministrativeUnit,
     IsFlat,
-    IsFlatAu,
     IsFlatAuOrMailbox,
-    PdfEnabled,
     SendAttachments,
     ShareExternalServer,
     ShareExternalWeb,
-    Uri
 }
 
 /// <summary>

@@ -132,7 +132,7 @@ public static class FieldViewSettingsExtensions
                 DocumentField.Attribute_23 or
                 DocumentField.Attribute_24 or
                 DocumentField.Attribute_25 or
-                DocumentField.DocFilename
+                DocumentField.FileName
                 => DocListPropertyType.StringValue,
 
             _ => DocListPropertyType.NONE

@@ -45,7 +45,7 @@ public static class SearchExtensions
             [SearchFormFieldDisplayTypeEnum.NumberOfPreceedingDaysChangeTimestamp] = SearchOperator.GreaterOrEqual,
             [SearchFormFieldDisplayTypeEnum.NumberOfSucceedingDaysChangeTimestamp] = SearchOperator.LessOrEqual,
             [SearchFormFieldDisplayTypeEnum.NumberDaysAbsoluteChangeTimestamp] = SearchOperator.Equal,
-            [SearchFormFieldDisplayTypeEnum.Unequal] = SearchOperator.NotEquals,
+            [SearchFormFieldDisplayTypeEnum.NotEquals] = SearchOperator.NotEquals,
             [SearchFormFieldDisplayTypeEnum.UnequalAttachment] = SearchOperator.NotEquals,
             [SearchFormFieldDisplayTypeEnum.UnequalChangeTimestamp] = SearchOperator.NotEquals,
             [SearchFormFieldDisplayTypeEnum.DoesNotContain] = SearchOperator.Like,
@@ -345,7 +345,7 @@ public static class SearchExtensions
     {
         return fieldType switch
         {
-            SearchFormFieldTypeEnum.Boolean => ValueType.Boolean,
+            SearchFormFieldTypeEnum.Bool => ValueType.Boolean,
             SearchFormFieldTypeEnum.String => ValueType.String,
             SearchFormFieldTypeEnum.Long => ValueType.Number,
             SearchFormFieldTypeEnum.DateTime => ValueType.Date,

@@ -84,13 +84,13 @@ public class FieldValidation
     /// </summary>
     private async Task<string> validateDocName(bool isNew, string itemUri, string name, object value)
     {
-        var docField = elementFormat.DocumentFieldViewSettings.FirstOrDefault(f => f.Field == DocumentField.Name);
+        var docField = elementFormat.DocumentFieldViewSettings.FirstOrDefault(f => f.Field == DocumentField.DocumentName);
         if (docField == null)
         {
             throw new ApiException("Field named " + name + " not found!", LoggingEvents.Common_Internal_Error, 500);
         }
 
-        if (docField.Field == DocumentField.Name)
+        if (docField.Field == DocumentField.DocumentName)
         {
             var val = value?.ToString();
             if (!PathHelper.IsValidFileName(val))

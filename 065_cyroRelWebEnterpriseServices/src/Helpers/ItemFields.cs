@@ -88,7 +88,7 @@ public static class ItemFields
                         ? elementFormat.DocumentFieldViewSettings.FirstOrDefault(f =>
                             f.Field == DocumentField.DocumentName)
                         : elementFormat.ElementFieldViewSettings.FirstOrDefault(f =>
-                            f.Field == ElementField.ElementName);
+                            f.Field == ElementField.Name);
                 }
 
                 if (viewSetting == null)
@@ -141,7 +141,7 @@ public static class ItemFields
                                 Thread.CurrentThread.CurrentCulture);
                             break;
                         }
-                            case CustomFormats.LookupMultiValue:
+                            case CustomFormats.MultiLookup:
                         case CustomFormats.LookupSingleValue:
                         {
                             // A lookup sent as a JSON object is reduced to its key, or to its text

@@ -78,7 +78,7 @@ public class SearchParamConversion : SearchParamConversionBase {
 		switch (attribute?.FieldType) {
 			case SearchFormFieldTypeEnum.DateTime:
 				return new DateTimeSearchParam(provider).CreateSearchFieldDefinitionDTO(attribute);
-			case SearchFormFieldTypeEnum.Integer:
+			case SearchFormFieldTypeEnum.Int:
 			case SearchFormFieldTypeEnum.Decimal:
 				return new DecimalSearchParam(provider).CreateSearchFieldDefinitionDTO(attribute);
 			default:

@@ -31,9 +31,9 @@ public class DefaultContextProvider : AbstractContextProvider
 
     public override ICollection<ItemContextKey> Provides =>
         new List<ItemContextKey>
-            { ItemContextKey.IsDoc, ItemContextKey.IsFlatAu, ItemContextKey.IsFlatAuOrMailbox };
+            { ItemContextKey.IsDoc, ItemContextKey.IsFlatAU, ItemContextKey.IsFlatAuOrMailbox };
 
-    public override ICollection<ItemContextKey> Requires => new List<ItemContextKey> { ItemContextKey.Uri };
+    public override ICollection<ItemContextKey> Requires => new List<ItemContextKey> { ItemContextKey.ItemUri };
 
     public override async Task<ItemContextResponseDTO> Provide(ItemContextResponseDTO response,
         ItemContextRequestDTO request, CancellationToken cancellationToken = default)
@@ -43,13 +43,13 @@ public class DefaultContextProvider : AbstractContextProvider
         logger.LogTrace("{ns}.{method} Provide default context", nameof(DefaultContextProvider),
             nameof(Provide));
 
-        var itemUri = response.GetValueAs<string>(ItemContextKey.Uri);
+        var itemUri = response.GetValueAs<string>(ItemContextKey.ItemUri);
 
-        // Computed once because it feeds both IsFlatAu and IsFlatAuOrMailbox.
+        // Computed once because it feeds both IsFlatAU and IsFlatAuOrMailbox.
         var isFlatAu = provider.U.IsFlatAU(itemUri);
 
         response[ItemContextKey.IsDoc] = await provider.U.IsDoc(itemUri);
-        response[ItemContextKey.IsFlatAu] = isFlatAu;
+        response[ItemContextKey.IsFlatAU] = isFlatAu;
         // The mailbox check only runs when the item is not a flat AU.
         response[ItemContextKey.IsFlatAuOrMailbox] =
             isFlatAu ||

@@ -41,7 +41,7 @@ public class DocumentContextProvider : AbstractContextProvider
     /// IsDoc must already be in the response, so this has to run after the provider that sets it.
     /// </summary>
     public override ICollection<ItemContextKey> Requires =>
-        new List<ItemContextKey> { ItemContextKey.Uri, ItemContextKey.IsDoc };
+        new List<ItemContextKey> { ItemContextKey.ItemUri, ItemContextKey.IsDoc };
 
     public override bool ShouldProvide(ItemContexts contexts, ItemContextResponseDTO response)
     {
@@ -61,11 +61,11 @@ public class DocumentContextProvider : AbstractContextProvider
             nameof(Provide));
 
         response[ItemContextKey.WebDavName] =
-            await provider.U.GetWebdavName(response.GetValueAs<string>(ItemContextKey.Uri));
-        response[ItemContextKey.Extension] = await provider.U.GetExtension(response.GetValueAs<string>(ItemContextKey.Uri));
+            await provider.U.GetWebdavName(response.GetValueAs<string>(ItemContextKey.ItemUri));
+        response[ItemContextKey.Extension] = await provider.U.GetExtension(response.GetValueAs<string>(ItemContextKey.ItemUri));
         // The file size is looked up with the current user's identity, unlike the name and
         // extension.
-        response[ItemContextKey.Filesize] = await provider.GetFilesize(User, response.GetValueAs<string>(ItemContextKey.Uri));
+        response[ItemContextKey.Filesize] = await provider.GetFilesize(User, response.GetValueAs<string>(ItemContextKey.ItemUri));
 
         return response;
     }

@@ -39,7 +39,7 @@ public class FolderContextProvider : AbstractContextProvider
         new List<ItemContextKey> { ItemContextKey.WebDavName };
 
     public override ICollection<ItemContextKey> Requires =>
-        new List<ItemContextKey> { ItemContextKey.Uri, ItemContextKey.IsDoc };
+        new List<ItemContextKey> { ItemContextKey.ItemUri, ItemContextKey.IsDoc };
 
     public override bool ShouldProvide(ItemContexts contexts, ItemContextResponseDTO response)
     {
@@ -63,7 +63,7 @@ public class FolderContextProvider : AbstractContextProvider
 
 
         response[ItemContextKey.WebDavName] =
-            await provider.U.GetWebdavName(response.GetValueAs<string>(ItemContextKey.Uri));
+            await provider.U.GetWebdavName(response.GetValueAs<string>(ItemContextKey.ItemUri));
         return response;
     }
 }

@@ -23,19 +23,19 @@ public class FormatIdContextProvider : AbstractContextProvider
         ArgumentNullException.ThrowIfNull(contexts, nameof(contexts));
         ArgumentNullException.ThrowIfNull(response, nameof(response));
         // -1 marks "no format id yet", so an id already present is never looked up again.
-        return !response.GetValueAs(ItemContextKey.IS_READ_ONLY, false)
-               && response.GetValueAs(ItemContextKey.ELEMENT_FORMAT_ID, -1) == -1;
+        return !response.GetValueAs(ItemContextKey.IsReadOnly, false)
+               && response.GetValueAs(ItemContextKey.FormatId, -1) == -1;
     }
 
     public override ICollection<ItemContextKey> Provides => new List<ItemContextKey>
     {
-        ItemContextKey.ELEMENT_FORMAT_ID
+        ItemContextKey.FormatId
     };
 
     public override ICollection<ItemContextKey> Requires => new List<ItemContextKey>
     {
-        ItemContextKey.ELEMENT_URI,
-        ItemContextKey.IS_READ_ONLY
+        ItemContextKey.ItemUri,
+        ItemContextKey.IsReadOnly
     };
 
     public override async Task<ItemContextResponseDTO> Provide(
@@ -48,8 +48,8 @@ public class FormatIdContextProvider : AbstractContextProvider
 
         // A missing format yields -1, the same marker ShouldProvide checks, so a later pass may
         // try again.
-        var value = await provider.U.GetFormat(response.GetValueAs<string>(ItemContextKey.ELEMENT_URI), true);
-        response[ItemContextKey.ELEMENT_FORMAT_ID] = value?.Id ?? -1;
+        var value = await provider.U.GetFormat(response.GetValueAs<string>(ItemContextKey.ItemUri), true);
+        response[ItemContextKey.FormatId] = value?.Id ?? -1;
         return response;
     }
 

@@ -29,21 +29,21 @@ public class ItemStatusContextProvider : AbstractContextProvider
     {
         ArgumentNullException.ThrowIfNull(contexts, nameof(contexts));
         ArgumentNullException.ThrowIfNull(response, nameof(response));
-        // Root and special URLs are left out here, so ELEMENT_STATUSES may be absent and readers
+        // Root and special URLs are left out here, so ItemStatus may be absent and readers
         // must supply their own default.
         return contexts.HasFlag(ItemContexts.ItemStatus)
                && !response.GetValueAs(ItemContextKey.IS_SPECIAL_URL, false)
-               && !response.GetValueAs<string>(ItemContextKey.ELEMENT_URI).IsRootUri();
+               && !response.GetValueAs<string>(ItemContextKey.ItemUri).IsRootUri();
     }
 
     public override ICollection<ItemContextKey> Provides => new List<ItemContextKey>
     {
-        ItemContextKey.ELEMENT_STATUSES
+        ItemContextKey.ItemStatus
     };
 
     public override ICollection<ItemContextKey> Requires => new List<ItemContextKey>
     {
-        ItemContextKey.ELEMENT_URI,
+        ItemContextKey.ItemUri,
         ItemContextKey.IS_SPECIAL_URL
     };
 
@@ -54,11 +54,11 @@ public class ItemStatusContextProvider : AbstractContextProvider
     {
         response = await base.Provide(response, request, cancellationToken);
 
-        var uri = response.GetValueAs<string>(ItemContextKey.ELEMENT_URI);
+        var uri = response.GetValueAs<string>(ItemContextKey.ItemUri);
         // The URI itself is checked again, not just IS_SPECIAL_URL, so a special URL never reaches
         // the status lookup and always gets StatusNone.
         var isSpecialUrl = uri.IsSpecialUrl();
-        response[ItemContextKey.ELEMENT_STATUSES] =
+        response[ItemContextKey.ItemStatus] =
             isSpecialUrl ? ItemStatusesDTO.None : await provider.GetStatus(User, uri);
         return response;
     }

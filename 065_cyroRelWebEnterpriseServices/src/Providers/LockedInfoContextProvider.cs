@@ -41,15 +41,15 @@ public class LockedInfoContextProvider : AbstractContextProvider
 
     public override ICollection<ItemContextKey> Requires => new List<ItemContextKey>
     {
-        ItemContextKey.ELEMENT_URI,
-        ItemContextKey.IS_DOCUMENT
+        ItemContextKey.ItemUri,
+        ItemContextKey.IsDoc
     };
 
     public override bool ShouldProvide(ItemContexts contexts, ItemContextResponseDTO response)
     {
         ArgumentNullException.ThrowIfNull(contexts, nameof(contexts));
         ArgumentNullException.ThrowIfNull(response, nameof(response));
-        return response.GetValueAs(ItemContextKey.IS_DOCUMENT, false);
+        return response.GetValueAs(ItemContextKey.IsDoc, false);
     }
 
     public override async Task<ItemContextResponseDTO> Provide(
@@ -60,12 +60,12 @@ public class LockedInfoContextProvider : AbstractContextProvider
         response = await base.Provide(response, request, cancellationToken);
         logger.LogTrace("{ns}.{method} ItemContexts.IsLockedForUser", nameof(DocumentContextProvider), nameof(Provide));
 
-        var lockResultDto = await documentService.GetLockInfo(response.GetValueAs<string>(ItemContextKey.ELEMENT_URI), cancellationToken);
+        var lockResultDto = await documentService.GetLockInfo(response.GetValueAs<string>(ItemContextKey.ItemUri), cancellationToken);
         var isLockedForUser = false;
         // No lock info means nothing is locked, so the user is never blocked.
         if (lockResultDto is null)
         {
-            response[ItemContextKey.IS_LOCKED_FOR_USER] = isLockedForUser;
+            response[ItemContextKey.IsLockedForUser] = isLockedForUser;
             return response;
         }
 
@@ -84,7 +84,7 @@ public class LockedInfoContextProvider : AbstractContextProvider
             isLockedForUser = currentUserId != lockResultDto.LockedById;
         }
 
-        response[ItemContextKey.IS_LOCKED_FOR_USER] = isLockedForUser;
+        response[ItemContextKey.IsLockedForUser] = isLockedForUser;
         return response;
     }
 

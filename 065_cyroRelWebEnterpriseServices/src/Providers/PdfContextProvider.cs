@@ -23,20 +23,20 @@ public class PdfContextProvider : AbstractContextProvider
     {
         ItemContextKey.IS_CAN_CONVERT_DOCUMENT_TO_PDF,
         ItemContextKey.IS_DOCUMENT_NEED_CONVERT_TO_PDF,
-        ItemContextKey.IS_PDF
+        ItemContextKey.IsPdf
     };
 
     public override ICollection<ItemContextKey> Requires => new List<ItemContextKey>
     {
         ItemContextKey.ELEMENT_NAME,
-        ItemContextKey.IS_DOCUMENT
+        ItemContextKey.IsDoc
     };
 
     public override bool ShouldProvide(ItemContexts contexts, ItemContextResponseDTO response)
     {
         ArgumentNullException.ThrowIfNull(contexts, nameof(contexts));
         ArgumentNullException.ThrowIfNull(response, nameof(response));
-        return response.GetValueAs(ItemContextKey.IS_DOCUMENT, false)
+        return response.GetValueAs(ItemContextKey.IsDoc, false)
                && contexts.HasFlag(ItemContexts.Pdf);
     }
 
@@ -49,12 +49,12 @@ public class PdfContextProvider : AbstractContextProvider
         var name = response.GetValueAs<string>(ItemContextKey.ELEMENT_NAME);
         // With no status present, StatusNone is used, so the item counts as not needing
         // conversion.
-        var statuses = response.GetValueAs(ItemContextKey.ELEMENT_STATUSES, ItemStatusesDTO.None);
+        var statuses = response.GetValueAs(ItemContextKey.ItemStatus, ItemStatusesDTO.None);
         response[ItemContextKey.IS_DOCUMENT_NEED_CONVERT_TO_PDF] =
             statuses.HasFlag(ItemStatusesDTO.StatusNotInPdf);
         // ELEMENT_NAME is compared whole, ignoring case, so only a value equal to ".pdf" counts as
         // PDF.
-        response[ItemContextKey.IS_PDF] = name.Equals(".pdf", StringComparison.OrdinalIgnoreCase);
+        response[ItemContextKey.IsPdf] = name.Equals(".pdf", StringComparison.OrdinalIgnoreCase);
         // A leading dot is stripped before the case-insensitive lookup, so ".DOCX" and "docx"
         // match the same configured entry.
         response[ItemContextKey.IS_CAN_CONVERT_DOCUMENT_TO_PDF] =

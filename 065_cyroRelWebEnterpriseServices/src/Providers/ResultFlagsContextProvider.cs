@@ -41,10 +41,10 @@ public class ResultFlagsContextProvider : AbstractContextProvider
 
     public override ICollection<ItemContextKey> Requires => new List<ItemContextKey>
     {
-        ItemContextKey.ELEMENT_URI,
-        ItemContextKey.IS_DOCUMENT,
-        ItemContextKey.IS_READ_ONLY,
-        ItemContextKey.ELEMENT_FORMAT_ID,
+        ItemContextKey.ItemUri,
+        ItemContextKey.IsDoc,
+        ItemContextKey.IsReadOnly,
+        ItemContextKey.FormatId,
         ItemContextKey.IS_SPECIAL_URL
     };
 
@@ -55,7 +55,7 @@ public class ResultFlagsContextProvider : AbstractContextProvider
         // The root URI is skipped unless it is a special URL, which is still handled so its flags
         // come out false.
         return contexts.HasFlag(ItemContexts.ResultFlags)
-               && (!response.GetValueAs<string>(ItemContextKey.ELEMENT_URI).IsRootUri() ||
+               && (!response.GetValueAs<string>(ItemContextKey.ItemUri).IsRootUri() ||
                    response.GetValueAs(ItemContextKey.IS_SPECIAL_URL, false));
     }
 
@@ -67,11 +67,11 @@ public class ResultFlagsContextProvider : AbstractContextProvider
         response = await base.Provide(response, request, cancellationToken);
         logger.LogTrace("{ns}.{method} ItemContexts.ResultFlags", nameof(ResultFlagsContextProvider), nameof(Provide));
 
-        var uri = response.GetValueAs<string>(ItemContextKey.ELEMENT_URI);
-        var isDocument = response.GetValueAs(ItemContextKey.IS_DOCUMENT, false);
-        var isReadOnly = response.GetValueAs(ItemContextKey.IS_READ_ONLY, false);
+        var uri = response.GetValueAs<string>(ItemContextKey.ItemUri);
+        var isDocument = response.GetValueAs(ItemContextKey.IsDoc, false);
+        var isReadOnly = response.GetValueAs(ItemContextKey.IsReadOnly, false);
         // A missing format id reads as 0 here, unlike the -1 marker used when the id is filled in.
-        var formatId = response.GetValueAs(ItemContextKey.ELEMENT_FORMAT_ID, 0);
+        var formatId = response.GetValueAs(ItemContextKey.FormatId, 0);
         var isSpecialUrl = uri.IsSpecialUrl();
         // With no configured default for this folder and format, an empty DefaultsDTO is used, so
         // the built-in visibility defaults still apply.

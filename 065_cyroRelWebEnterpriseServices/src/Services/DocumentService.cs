@@ -805,7 +805,7 @@ public class DocumentService : IDocumentService
                     foreach (var field in elementFormat.DocumentFieldViewSettings)
                     {
                         // skip size, title, and description, as its properties which are transferred directly
-                        if (field.Field == DocumentField.DOC_SIZE_LONG || field.Field == DocumentField.DOC_NAME || field.Field == DocumentField.DESCRIPTION)
+                        if (field.Field == DocumentField.DOC_SIZE_LONG || field.Field == DocumentField.DocumentName || field.Field == DocumentField.Description)
                         {
                             continue;
                         }

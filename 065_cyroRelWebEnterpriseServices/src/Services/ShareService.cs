@@ -440,8 +440,8 @@ public class ShareService : IShareService
             IsAnonymAllowed = defaults.Share?.IsAnonymAllowed ?? false,
             IsLinkAllowed = defaults.Share?.IsLinkAllowed ?? true,
             IsShareAllowed = defaults.Share?.IsShareAllowed ?? true,
-            IsDocSendAsAttachmentAllowed = itemContextShouldBeVisibleDto.GetValueAs(ItemContextKey.AllowDownloadDocuments, false) && (defaults.Share?.IsDocSendAsAttachmentAllowed ?? true),
-            IsDocSendAsPdfAllowed = itemContextShouldBeVisibleDto.GetValueAs(ItemContextKey.AllowDownloadDocuments, false) && (defaults.Share?.IsDocSendAsPdfAllowed ?? true),
+            IsDocSendAsAttachmentAllowed = itemContextShouldBeVisibleDto.GetValueAs(ItemContextKey.IsDocDownloadAllowed, false) && (defaults.Share?.IsDocSendAsAttachmentAllowed ?? true),
+            IsDocSendAsPdfAllowed = itemContextShouldBeVisibleDto.GetValueAs(ItemContextKey.IsDocDownloadAllowed, false) && (defaults.Share?.IsDocSendAsPdfAllowed ?? true),
         };
 
         return shareConfigDTO;
@@ -457,7 +457,7 @@ public class ShareService : IShareService
         var isMixedShareType = false;
 
         var itemContext = await itemContextService.GetContextForShare(itemUris, formatIds, cancellationToken);
-        var allowDownloadDocuments = itemContext.GetValueAs(ItemContextKey.AllowDownloadDocuments, false);
+        var allowDownloadDocuments = itemContext.GetValueAs(ItemContextKey.IsDocDownloadAllowed, false);
         var allowSendAttachments = itemContext.GetValueAs(ItemContextKey.SendAttachments, false);
         var isCyroRelWebAllowed = itemContext.GetValueAs(ItemContextKey.ShareExternalWeb, false);
         // PDF is offered only when blocking is off and either PDF generation or PDF attachments is

@@ -189,8 +189,8 @@ public partial class DocumentBasket : CyroRelWindow
         int columnWidth = setting.ColumnWidth;
         switch (setting.Field)
         {
-            case DocumentField.Name: 
-                bindingName = DocumentField.Name.ToString(); 
+            case DocumentField.DocumentName: 
+                bindingName = DocumentField.DocumentName.ToString(); 
                 type = typeof(string); 
                 break;
             case DocumentField.ExportCode: 

@@ -134,8 +134,8 @@ namespace cyroRel.Forms.Controls.DocHistory
             // name, type object and no style.
             switch (setting.Field)
             {
-                case DocumentField.DocGuid:
-                    fieldName = DocumentField.DocGuid.ToString();
+                case DocumentField.GUID:
+                    fieldName = DocumentField.GUID.ToString();
                     fieldType = typeof(string);
                     break;
                 case DocumentField.DocIndexTitle:

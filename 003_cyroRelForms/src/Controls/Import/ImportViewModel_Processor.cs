@@ -201,7 +201,7 @@ public class ImportViewModel_Processor : IImportViewModel_Processor, IImportView
                     repeat,
                     sourceDocumentItemUri,
                     targetElementItemURI,
-                    TransferType.Copy
+                    TransferType.CopyDocument
                 )
                 .ConfigureAwait(false);
 
@@ -223,7 +223,7 @@ public class ImportViewModel_Processor : IImportViewModel_Processor, IImportView
                         uri,
                         targetElementItemURI,
                         result.Result!,
-                        TransferType.Copy
+                        TransferType.CopyDocument
                     );
                     switch (canTransferViewModel?.RetryAction)
                     {

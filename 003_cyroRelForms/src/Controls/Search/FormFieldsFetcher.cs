@@ -87,7 +87,7 @@ namespace cyroRel.Forms.Controls.Search
 
             var namedFields = new List<NamedField>
             {
-                new NamedField { FieldType = TypeEnum.Integer, Name = "formatId" }
+                new NamedField { FieldType = TypeEnum.Int, Name = "formatId" }
             };
 
             // No ConfigureAwait(false) here, unlike FetchAllFormFieldModels, so the continuation

@@ -335,7 +335,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
             switch (FieldType)
             {
                 case SearchFormFieldTypeEnum.String:
-                case SearchFormFieldTypeEnum.Boolean:
+                case SearchFormFieldTypeEnum.Bool:
                     switch (DefaultDisplayType)
                     {
                         case SearchFormFieldDisplayTypeEnum.Textbox:
@@ -343,7 +343,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
                             return DisplayTextBoxViewModel.CreateForField(FieldName, FieldCommonName, FieldType, SearchOperator.Equal, DefaultDisplayType, Config);
 
                         case SearchFormFieldDisplayTypeEnum.ComparableRange:
-                        case SearchFormFieldDisplayTypeEnum.Multiline:
+                        case SearchFormFieldDisplayTypeEnum.MultiLineText:
                         case SearchFormFieldDisplayTypeEnum.BooleanWithComplement:
                         case SearchFormFieldDisplayTypeEnum.BooleanWithComplementAndNull:
                             // These display types take the first operator listed for them in the
@@ -464,7 +464,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
             DisplayTypes = SearchFormFieldTypeEnumHelper.DisplayTypeFromType(fieldType);
             // Boolean fields count as string-like here, so the keyword setting is kept for them
             // when saving.
-            this.IsSearchFormFieldTypeEnumString = fieldType == SearchFormFieldTypeEnum.String || fieldType == SearchFormFieldTypeEnum.Boolean;
+            this.IsSearchFormFieldTypeEnumString = fieldType == SearchFormFieldTypeEnum.String || fieldType == SearchFormFieldTypeEnum.Bool;
         }
 
         /// <summary>

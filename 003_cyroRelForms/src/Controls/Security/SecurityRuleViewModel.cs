@@ -100,7 +100,7 @@ namespace cyroRel.Forms.Controls.Security
                     AclId = 0,
                     RuleId = 0,
                     ItemId = Convert.ToInt32(new ItemURI(_uri).FirstPrimaryKeyAsString),
-                    RuleType = _isFolder ? SecurityRuleType.Folder : SecurityRuleType.File
+                    RuleType = _isFolder ? SecurityRuleType.Folder : SecurityRuleType.Document
                 };
             }
             else
@@ -118,7 +118,7 @@ namespace cyroRel.Forms.Controls.Security
                     Name = item.MatchPropertiesPropertyName,
                     Occurance = SearchFieldOccurance.Must,
                     SearchOp = new SearchOperator(item.SearchOperator, item.SearchOperator),
-                    RuleParamType = item.IsFolder ? SecurityRuleType.Folder : SecurityRuleType.File,
+                    RuleParamType = item.IsFolder ? SecurityRuleType.Folder : SecurityRuleType.Document,
                     UseNotOperator = false,
                     Values = item.Values
                 };

@@ -22,8 +22,5 @@ namespace cyroRel.Common
         // member 035 (ItemValidationsUtilsHierarchyProviderBackend.AuthorizeForMove) uses
         [EnumMember]
         Move = 5,
-        // members cyroRel.Forms (003) names and no part declared (ImportViewModel_Processor)
-        [EnumMember]
-        Copy = 6,
     };
 }

@@ -19,8 +19,5 @@ namespace workplace.AccessControlCommon
         Document = 2,
         [EnumMember]
         Fallback = 3,
-        // members cyroRel.Forms (003) names and no part declared (SecurityRuleViewModel)
-        [EnumMember]
-        File = 4,
     }
 }

@@ -135,7 +135,6 @@ public enum CustomFormats
     [EnumMember] Number4_EUR = 87,
     [EnumMember] Number4_USD = 88,
     [EnumMember] LookupSingleValue = 89,
-    [EnumMember] LookupMultiValue = 90,
     [EnumMember] LookupReference = 91,
     [EnumMember] LookupTranslation = 92,
     [EnumMember] FileSizeFormatClasification = 93,

@@ -99,7 +99,7 @@ public enum DocumentField
 	ARCHIVEID = 87,
 	ATTACH = 88,
 	MailId = 89,
-	// members cyroRel.Forms (003) names and no part declared (ClassificationDefaultDocumentViewModel, DateGridConverter, DocumentBasket.xaml, DocumentHistoryGrid.xaml, DocumentHistoryViewModel, DocumentHistoryWindow.xaml, ImportHelper, ModifyFieldViewModel, RelatedDocumentsWindow.xaml, SearchResultFullTextControl.xaml, SearchResultItemExtraFieldViewModel and 6 more)
+	// members cyroRel.Forms (003) names and no part declared (ClassificationDefaultDocumentViewModel, DateGridConverter, DocumentBasket.xaml, DocumentHistoryGrid.xaml, DocumentHistoryViewModel, DocumentHistoryWindow.xaml, ModifyFieldViewModel, RelatedDocumentsWindow.xaml, SearchResultFullTextControl.xaml, SearchResultItemExtraFieldViewModel and 6 more)
 	Field1600 = 90,
 	Field1601 = 91,
 	Field1602 = 92,
@@ -110,7 +110,6 @@ public enum DocumentField
 	Field1607 = 97,
 	Field1608 = 98,
 	Field1609 = 99,
-	Name = 100,
 	Description = 141,
 	FileTitle = 142,
 	DocumentType = 144,
@@ -128,7 +127,6 @@ public enum DocumentField
 	GUID = 160,
 	LastOwner = 161,
 	Comment = 164,
-	DocGuid = 165,
 	DocIndexTitle = 166,
 	DocPageCount = 169,
 	DocFavorite = 171,
@@ -151,8 +149,6 @@ public enum DocumentField
 	CreationTime = 245,
 	ModifyTime = 246,
 	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService)
-	DOC_NAME = 247,
-	DESCRIPTION = 248,
 	DOC_SIZE = 249,
 	DOC_SIZE_LONG = 250,
 	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (HierarchyDocumentExtensions)
@@ -180,7 +176,6 @@ public enum DocumentField
 	LinkedDocumentsCount = 270,
 	DocState = 271,
 	Title = 272,
-	DocFilename = 273,
 	Attribute_01 = 274,
 	Attribute_02 = 275,
 	Attribute_03 = 276,

@@ -106,7 +106,6 @@ public enum ElementField
 	Measure13 = 89,
 	Measure14 = 90,
 	Measure15 = 91,
-	ElementName = 92,
 	CreatedBy = 93,
 	ModifiedBy = 95,
 	AssetTrackingID = 98,

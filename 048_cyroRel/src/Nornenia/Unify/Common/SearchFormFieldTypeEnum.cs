@@ -73,11 +73,9 @@ namespace Nornenia.Unify.Common
         Unknown = 25,
         Collection = 26,
         File = 27,
-        Boolean = 28,
         Number = 29,
         Loop = 30,
         // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
-        Integer = 31,
         Long = 32,
         LongArray = 33,
         Memo = 34,

@@ -42,8 +42,6 @@ namespace Nornenia.Unify.Common
         Folder = 10,
         // members cyroRel.Forms (003) names and no part declared (DisplayContextorDDViewModel, FormFieldsFetcher, ModifyFieldViewModel, SearchFormFieldTypeEnumHelper)
         [EnumMember]
-        Integer = 11,
-        [EnumMember]
         Simple = 12,
         [EnumMember]
         User = 14,

@@ -20,7 +20,6 @@ namespace cyroRel.Common.ItemOperations
         FailedToCreateLink,
         WrongOperation,
         // members cyroRel.Forms (003) names and no part declared (DocumentPasteAsLink)
-        ItemLink_Failed_AlreadyExists = 13,
         ItemLink_Failed_Notification = 14,
     }
 }
