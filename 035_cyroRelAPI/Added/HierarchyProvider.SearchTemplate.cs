@@ -1,6 +1,6 @@
 // Added for the build: the ISearchProvider, IReminderProvider, ITemplateProvider and IFolderTemplateProvider members of
 // HierarchyProvider (thin calls: gRPC when active and the gRPC client has the operation, else the UnifyWCF/NorneniaWCF
-// operation of the 059 proxies; see /work/tools/notes/issue5-search.md).
+// operation of the 059 proxies; see the README (notes on issue 5-search)).
 using System;
 using System.Collections.Generic;
 using System.IO;
