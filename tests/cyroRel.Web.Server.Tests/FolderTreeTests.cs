@@ -3,7 +3,6 @@ using cyroRel.API;
 using cyroRel.Web.Domain.DTO;
 using cyroRel.Web.EnterpriseServices;
 using cyroRel.Web.EnterpriseServices.Services;
-using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
@@ -21,13 +20,11 @@ public class FolderTreeTests
     }
 
     /// <summary>Test stand-in for the signed-in user's client API: the search records its query and finds the same folder twice among 25000 hits.</summary>
-    public class FolderHitsProvider : DispatchProxy
+    public class FolderHitsProvider : UserProviderStandIn
     {
-        public object Hierarchy;
         public SearchQuery Query;
-        protected override object Invoke(MethodInfo targetMethod, object[] args) => targetMethod.Name switch
+        protected override object Answer(MethodInfo targetMethod, object[] args) => targetMethod.Name switch
         {
-            "get_U" => Hierarchy,
             "GetUserSetting" => args[2], // the caller's default (page size 20)
             "Search_FreeTextAsync" => Task.FromResult(new HierarchyProviderResult<SearchResult>(TaskResultTools.NewSuccessTaskResult(
                 ((Func<SearchResult>)(() =>
@@ -51,17 +48,14 @@ public class FolderTreeTests
     public async Task Deep_folder_tree_below_a_site_root_searches_folders_by_name_and_returns_each_folder_once()
     {
         // the server's own FolderService (registered by AddEnterpriseServices), with the user's provider replaced by the stand-in
-        using var scope = server.Host.Services.CreateScope();
-        scope.ServiceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext();
+        using var scope = server.RequestScope();
         Assert.IsType<FolderService>(scope.ServiceProvider.GetRequiredService<cyroRel.Web.Domain.Services.IFolderService>());
-        var hierarchy = DispatchProxy.Create<IHierarchyProvider, FolderHitsProvider>();
-        var provider = DispatchProxy.Create<IProvider, FolderHitsProvider>();
-        ((FolderHitsProvider)(object)provider).Hierarchy = hierarchy;
+        var (provider, hierarchy) = UserProviderStandIn.Create<FolderHitsProvider>();
         var folders = ActivatorUtilities.CreateInstance<FolderService>(scope.ServiceProvider, provider);
 
         var tree = await folders.GetFolderTree(new GetFolderTreeRequestDTO { ItemUri = "nornenia-item://hierarchy=50@path=", IsDeep = true, Filter = "inv" });
 
-        var query = ((FolderHitsProvider)(object)hierarchy).Query;
+        var query = hierarchy.Query;
         Assert.Equal(SearchScope.CurrentBranch, query.Scope); // a site root: the whole branch
         Assert.Contains(query.Parameters, p => p.CommonName == "Name" && p.Operator == SearchOperator.Wildcard && Equals(p.Values, "*inv*"));
         Assert.Contains(query.Parameters, p => p.CommonName == "ItemType" && Equals(p.Values, ItemType.Folder));

@@ -6,7 +6,6 @@ using cyroRel.Web.Domain.Providers;
 using cyroRel.Web.Domain.Services;
 using cyroRel.Web.EnterpriseServices;
 using cyroRel.Web.EnterpriseServices.Providers;
-using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Nornenia.Security;
 
@@ -23,14 +22,12 @@ public class ResultFlagsTests
     }
 
     /// <summary>Test stand-in for the user's client API and the config: fixed document rights, one fallback default that shows every result action.</summary>
-    public class RightsProvider : DispatchProxy
+    public class RightsProvider : UserProviderStandIn
     {
-        public object Hierarchy;
         public DocumentRights Rights;
         public GeneralConfigWithExtras Config;
-        protected override object Invoke(MethodInfo targetMethod, object[] args) => targetMethod.Name switch
+        protected override object Answer(MethodInfo targetMethod, object[] args) => targetMethod.Name switch
         {
-            "get_U" => Hierarchy,
             "get_GeneralConfig" => Config,
             "Security_GetDocumentRights" => Task.FromResult(new HierarchyProviderResult<DocumentRightList>(
                 TaskResultTools.NewSuccessTaskResult(new DocumentRightList { Rights = Rights }))),
@@ -41,14 +38,11 @@ public class ResultFlagsTests
     [Fact]
     public async Task Read_only_document_is_offered_freeze_by_right_but_no_unlock_or_read_only_toggle()
     {
-        using var scope = server.Host.Services.CreateScope();
-        scope.ServiceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext();
+        using var scope = server.RequestScope();
         Assert.Contains(scope.ServiceProvider.GetServices<IItemContextProvider>(), p => p is ResultFlagsContextProvider);
 
-        var hierarchy = DispatchProxy.Create<IHierarchyProvider, RightsProvider>();
-        ((RightsProvider)(object)hierarchy).Rights = DocumentRights.Lock | DocumentRights.ModifyAllowed | DocumentRights.Freeze;
-        var provider = DispatchProxy.Create<IProvider, RightsProvider>();
-        ((RightsProvider)(object)provider).Hierarchy = hierarchy;
+        var (provider, hierarchy) = UserProviderStandIn.Create<RightsProvider>();
+        hierarchy.Rights = DocumentRights.Lock | DocumentRights.ModifyAllowed | DocumentRights.Freeze;
         var config = DispatchProxy.Create<IConfigService, RightsProvider>();
         var visible = new ItemContextShouldBeVisibleDTO();
         foreach (var key in new[] { ItemContextKey.IS_RESULT_DOCUMENT_UNLOCK, ItemContextKey.IS_RESULT_DOCUMENT_FREEZE, ItemContextKey.IS_RESULT_DOCUMENT_UNFREEZE,

@@ -3,7 +3,6 @@ using cyroRel.API;
 using cyroRel.Web.Domain.DTO;
 using cyroRel.Web.EnterpriseServices;
 using cyroRel.Web.EnterpriseServices.Services;
-using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
@@ -21,13 +20,11 @@ public class SearchSuggestionTests
     }
 
     /// <summary>Test stand-in for the signed-in user's client API: one form field "Amount" (decimal); the search records its query and finds one document.</summary>
-    public class OneHitProvider : DispatchProxy
+    public class OneHitProvider : UserProviderStandIn
     {
-        public object Hierarchy;
         public SearchQuery Query;
-        protected override object Invoke(MethodInfo targetMethod, object[] args) => targetMethod.Name switch
+        protected override object Answer(MethodInfo targetMethod, object[] args) => targetMethod.Name switch
         {
-            "get_U" => Hierarchy,
             "Search_GetFormFieldsAsync" => Task.FromResult(new HierarchyProviderResult<List<FormField>>(TaskResultTools.NewSuccessTaskResult(new List<FormField>
             {
                 new("Amount", "Amount") { FieldDescriptions = { new ElementFormatFieldDescription { FieldType = TypeEnum.Decimal } } }
@@ -42,11 +39,8 @@ public class SearchSuggestionTests
     public async Task Document_suggestion_builds_a_typed_document_query_and_returns_the_single_hit()
     {
         // the server's own SearchService and registrations, with the user's provider replaced by the stand-in
-        using var scope = server.Host.Services.CreateScope();
-        scope.ServiceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext();
-        var hierarchy = DispatchProxy.Create<IHierarchyProvider, OneHitProvider>();
-        var provider = DispatchProxy.Create<IProvider, OneHitProvider>();
-        ((OneHitProvider)(object)provider).Hierarchy = hierarchy;
+        using var scope = server.RequestScope();
+        var (provider, hierarchy) = UserProviderStandIn.Create<OneHitProvider>();
         var search = ActivatorUtilities.CreateInstance<SearchService>(scope.ServiceProvider, provider);
 
         var link = await search.SearchSuggestion(new SearchSuggestionDTO
@@ -56,7 +50,7 @@ public class SearchSuggestionTests
         });
 
         Assert.Equal("documents:om-0x4b-0x2@eid=0x7", link);
-        var query = ((OneHitProvider)(object)hierarchy).Query;
+        var query = hierarchy.Query;
         Assert.Equal("invoice", query.SearchText);
         Assert.Contains(query.Parameters, p => p.CommonName == "ItemType" && Equals(p.Values, ItemType.Document));
         var amount = Assert.Single(query.Parameters, p => p.CommonName == "Amount");

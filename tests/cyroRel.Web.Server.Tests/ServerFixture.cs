@@ -1,6 +1,7 @@
 using System.Net;
 using System.Reflection;
 using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -45,6 +46,14 @@ public sealed class ServerFixture : IAsyncLifetime
             ServerCertificateCustomValidationCallback = HttpClientHandler.DangerousAcceptAnyServerCertificateValidator
         })
         { BaseAddress = new Uri(address) };
+    }
+
+    /// <summary>A DI scope as one request of the server has it (an empty HttpContext).</summary>
+    public IServiceScope RequestScope()
+    {
+        var scope = Host.Services.CreateScope();
+        scope.ServiceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext();
+        return scope;
     }
 
     public async Task DisposeAsync()

@@ -4,7 +4,6 @@ using cyroRel.Web.Domain.DTO;
 using cyroRel.Web.Domain.Services;
 using cyroRel.Web.EnterpriseServices;
 using cyroRel.Web.EnterpriseServices.Services;
-using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Nornenia.Security;
 using Nornenia.Unify.Common;
@@ -23,13 +22,11 @@ public class ShareTests
     }
 
     /// <summary>Test stand-in for the signed-in user (id 5) and their client API: fixed document rights; a created share is recorded.</summary>
-    public class ShareProvider : DispatchProxy
+    public class ShareProvider : UserProviderStandIn
     {
-        public object Hierarchy;
         public List<DocumentShareInfo> Created = new();
-        protected override object Invoke(MethodInfo targetMethod, object[] args) => targetMethod.Name switch
+        protected override object Answer(MethodInfo targetMethod, object[] args) => targetMethod.Name switch
         {
-            "get_U" => Hierarchy,
             "GetPrincipal" => Task.FromResult<UserPrincipalDTO?>(new UserPrincipalDTO { Id = 5 }),
             "GetCurrentUser" => Task.FromResult(new UnifyUser(5, "alice")),
             "InvalidateDocCache" => null,
@@ -51,17 +48,14 @@ public class ShareTests
     [Fact]
     public async Task Link_share_of_a_document_grants_the_requested_acl_but_never_more_than_the_user_holds()
     {
-        using var scope = server.Host.Services.CreateScope();
-        scope.ServiceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext();
+        using var scope = server.RequestScope();
         Assert.IsType<ShareService>(scope.ServiceProvider.GetRequiredService<IShareService>()); // the server's registration
 
-        var hierarchy = DispatchProxy.Create<IHierarchyProvider, ShareProvider>();
-        var provider = DispatchProxy.Create<IProvider, ShareProvider>();
-        ((ShareProvider)(object)provider).Hierarchy = hierarchy;
+        var (provider, hierarchy) = UserProviderStandIn.Create<ShareProvider>();
         var share = ActivatorUtilities.CreateInstance<ShareService>(scope.ServiceProvider, provider, DispatchProxy.Create<IPrincipalService, ShareProvider>());
 
         Assert.True(await share.AddShare(linkShare(ShareAccessControlListType.Edit)));
-        var info = Assert.Single(((ShareProvider)(object)hierarchy).Created);
+        var info = Assert.Single(hierarchy.Created);
         Assert.Equal((Doc, "Invoice", 5), (info.ItemUri, info.SharedName, info.CreatorId));
         var bob = Assert.Single(info.UserPermissions); // the principal without own ACL gets the share's ACL: Edit = may modify
         Assert.Equal(9, bob.Key.ID);
@@ -69,6 +63,6 @@ public class ShareTests
 
         // Delete is not among the ACLs the user's rights allow (View, Edit): refused, nothing created
         Assert.False(await share.AddShare(linkShare(ShareAccessControlListType.Delete)));
-        Assert.Single(((ShareProvider)(object)hierarchy).Created);
+        Assert.Single(hierarchy.Created);
     }
 }
