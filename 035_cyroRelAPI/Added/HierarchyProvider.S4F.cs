@@ -1,15 +1,11 @@
 // Session 4 (helper F): IHierarchyProvider.DatabaseType, the kind of the server's database (003 QueryHintsControl offers the
 // MSSQL or the Oracle query hints by it). No WCF/gRPC operation of the client carries it. Twins that read the server's database
 // kind: 057 CyroRelDbConfig and 006 RepositoryDatabaseFactory, through the core admin API GET /admin/v1/settings/db/default
-// (025 SettingsApi.GetDbDefault, DBSettingDTO field "dbType", 025 DatabaseType "MSSQL" = 1, "Oracle" = 2, …).
+// (025 SettingsApi.GetDbDefault, called here the same way).
 // Read once per provider from the environment's CoreUrl with the session's bearer token. MSSQL -> MSSQL, Oracle -> ORACLE;
 // another kind or no CoreUrl -> NotSet; a refused/failed read (e.g. a token without the admin API scope) gives NotSet this
 // time and is tried again on the next access. With NotSet the control offers neither database's hints.
 using System;
-using System.IO;
-using System.Net.Http;
-using System.Net.Http.Headers;
-using Newtonsoft.Json.Linq;
 using Nornenia.Unify.Common;
 
 namespace cyroRel.API
@@ -28,16 +24,13 @@ namespace cyroRel.API
         return DatabaseTypeServer.NotSet;
       try
       {
-        using var http = new HttpClient();
-        using var request = new HttpRequestMessage(HttpMethod.Get, coreUrl.TrimEnd('/') + "/admin/v1/settings/db/default");
-        request.Headers.Accept.ParseAdd("application/json");
-        string token = _state?.BearerToken?.Token;
-        if (!string.IsNullOrEmpty(token))
-          request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
-        using var response = http.Send(request);
-        response.EnsureSuccessStatusCode();
-        using var reader = new StreamReader(response.Content.ReadAsStream());
-        return DatabaseType_FromAdminApi(JObject.Parse(reader.ReadToEnd())["dbType"]?.ToString());
+        var settings = new cyroRel.Core.AdminAPI.Api.SettingsApi(new cyroRel.Core.AdminAPI.Client.Configuration { BasePath = coreUrl, AccessToken = _state?.BearerToken?.Token });
+        return settings.GetDbDefault()?.DbType switch
+        {
+          cyroRel.Core.AdminAPI.Model.DatabaseType.MSSQL => DatabaseTypeServer.MSSQL,
+          cyroRel.Core.AdminAPI.Model.DatabaseType.Oracle => DatabaseTypeServer.ORACLE,
+          _ => DatabaseTypeServer.NotSet,
+        };
       }
       catch (Exception ex)
       {
@@ -45,13 +38,5 @@ namespace cyroRel.API
         return null;
       }
     }
-
-    /// <summary>025 DatabaseType by name (StringEnumConverter) or number.</summary>
-    internal static DatabaseTypeServer DatabaseType_FromAdminApi(string dbType) => dbType?.Trim().ToUpperInvariant() switch
-    {
-      "MSSQL" or "1" => DatabaseTypeServer.MSSQL,
-      "ORACLE" or "2" => DatabaseTypeServer.ORACLE,
-      _ => DatabaseTypeServer.NotSet,
-    };
   }
 }

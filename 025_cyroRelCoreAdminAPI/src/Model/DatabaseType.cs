@@ -20,8 +20,6 @@ namespace cyroRel.Core.AdminAPI.Model
         [EnumMember(Value = "Firebird")]
         Firebird = 4,
         [EnumMember(Value = "MySql")]
-        MySql = 5,
-        /// <summary>Older name of MSSQL, used by the CMIS part (006).</summary>
-        MSQL = MSSQL
+        MySql = 5
     }
 }
