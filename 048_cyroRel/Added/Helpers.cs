@@ -53,19 +53,12 @@ namespace Nornenia.Unify.Common
             string.IsNullOrWhiteSpace(json) ? null : JsonConvert.DeserializeObject<SearchQuery>(json, SearchQuerySettings);
 
         /// <summary>
-        /// Session 4 (P): a job's settings as the XML payload of JobQueue_AddAsync: the object in XmlSerializer form, UTF-8
-        /// bytes; null gives null. Callers: 066 JobQueueViewModel `jobSettings.WriteSettingsXML()` (its .2 copy
+        /// A job's settings as the XML payload of JobQueue_AddAsync: 032's Serialization.WriteXmlData (the object in XmlSerializer
+        /// form, UTF-8 bytes; null gives null). Callers: 066 JobQueueViewModel `jobSettings.WriteSettingsXML()` (its .2 copy
         /// `SerializationHelper.WriteSettingsXML(setting)`); the reading twin is 062 DeleteJob
         /// `desc.ReadSettingsXML&lt;DeleteJobSettings&gt;(true)` (a plain public-member settings class read back as XML).
         /// </summary>
-        public static byte[] WriteSettingsXML<T>(this T settings)
-        {
-            if (settings == null) return null;
-            using var stream = new System.IO.MemoryStream();
-            using (var writer = System.Xml.XmlWriter.Create(stream, new System.Xml.XmlWriterSettings { Encoding = new System.Text.UTF8Encoding(false) }))
-                new System.Xml.Serialization.XmlSerializer(settings.GetType()).Serialize(writer, settings);
-            return stream.ToArray();
-        }
+        public static byte[] WriteSettingsXML<T>(this T settings) where T : class => Nornenia.Utils.Serialization.WriteXmlData(settings);
     }
 }
 
