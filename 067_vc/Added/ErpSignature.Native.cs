@@ -8,7 +8,8 @@ namespace BriveVan
 {
 	/// <summary>
 	/// The members of ErpSignature that were native code (SSF calls); lost with the C++/CLI source.
-	/// They call the SSF entry points of the sapnwrfc stand-in, which report that the library is missing.
+	/// They call the SSF entry points of the sapnwrfc stand-in: the store file holds the users' certificates,
+	/// and a signature is verified against it.
 	/// </summary>
 	public partial class ErpSignature
 	{
@@ -19,17 +20,18 @@ namespace BriveVan
 		{
 			m_szCertStore = (sbyte*)Marshal.StringToHGlobalAnsi(certFile ?? string.Empty);
 			m_Certificates = certs == null ? new List<X509Certificate2>() : new List<X509Certificate2>(certs);
+			Module1.SsfWriteStore(m_szCertStore, new X509Certificate2Collection(m_Certificates.ToArray()));
 		}
 
-		/// <summary>Verifies the detached signature of data; a failing SSF call throws with its result text.</summary>
+		/// <summary>Verifies the detached signature of data and returns the signer's result; a failing SSF call throws with its result text.</summary>
 		public unsafe ErpSignatureStatus Verify(byte[] signature, string data)
 		{
-			int rc = Module1.SsfVerify(m_szCertStore, signature, Encoding.UTF8.GetBytes(data ?? string.Empty));
+			int rc = Module1.SsfVerify(m_szCertStore, signature, Encoding.UTF8.GetBytes(data ?? string.Empty), out int signerResult);
 			if (rc != 0)
 			{
 				throw new InvalidOperationException(GetVerifyResult(rc));
 			}
-			return ErpSignatureStatus.Valid;
+			return (ErpSignatureStatus)signerResult;
 		}
 
 		private unsafe void ReleaseUnmanaged()

@@ -1,8 +1,16 @@
 // Stand-in for the native SAP NetWeaver RFC SDK (sapnwrfc.dll) and the SAP SSF library (sapcrypto),
-// which 067's C++/CLI bridge linked natively. Neither is to be had: every entry point reports that the
-// library is not available (RFC_NOT_FOUND / SSF code 1), the way a missing native library answers.
+// which 067's C++/CLI bridge linked natively. Neither is to be had. The RFC entry points report that the
+// library is not available (RFC_NOT_FOUND), the way a missing native library answers: an RFC call needs
+// an SAP system. The SSF entry points do their work with .NET's PKCS#7 support: the certificate store is
+// a PEM file of the approved certificates, and a detached PKCS#7 signature is checked against it.
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Security.Cryptography.Pkcs;
+using System.Security.Cryptography.X509Certificates;
+using System.Security.Cryptography.Xml;
+using System.Text;
 
 /// <summary>RFC_RC return codes of the NW RFC SDK (sapnwrfc.h order).</summary>
 public enum _RFC_RC
@@ -59,9 +67,6 @@ public static unsafe class Module1
 {
 	public const string NotAvailable = "The SAP NetWeaver RFC library (sapnwrfc) is not available.";
 
-	/// <summary>SSF return code "could not find the security product library".</summary>
-	public const int SSF_API_NOLIB = 1;
-
 	static void Fill(_RFC_ERROR_INFO* errorInfo)
 	{
 		if (errorInfo != null)
@@ -91,10 +96,129 @@ public static unsafe class Module1
 		return null;
 	}
 
-	/// <summary>SsfVerify of the SSF API: without the library the answer is SSF_API_NOLIB.</summary>
-	public static int SsfVerify(sbyte* certStore, byte[] signedData, byte[] data)
+	/// <summary>SSF code "length of input data is 0 or does not match signed data".</summary>
+	public const int SSF_API_NODATA = 3;
+
+	/// <summary>SSF code "private address book (certificate store) not found".</summary>
+	public const int SSF_API_NOPSE = 7;
+
+	/// <summary>SSF code "ASN.1 decoding not possible".</summary>
+	public const int SSF_API_DECODING_ERROR = 12;
+
+	/// <summary>Signer results of SsfVerify (the order of 067's ErpSignatureStatus).</summary>
+	public const int SIGNER_OK = 0, SIGNER_OK_USER_SUPPLIED = 1, SIGNER_CERTIFICATE_NOT_FOUND = 2, SIGNER_INVALID = 3, SIGNER_UNDEFINED = 4;
+
+	/// <summary>Writes the certificate store: the certificates as PEM blocks (an empty store is an empty file).</summary>
+	public static void SsfWriteStore(sbyte* certStore, X509Certificate2Collection certificates)
 	{
-		return SSF_API_NOLIB;
+		string storePath = certStore == null ? null : new string(certStore);
+		if (string.IsNullOrEmpty(storePath))
+		{
+			return;
+		}
+		var pem = new StringBuilder();
+		foreach (X509Certificate2 certificate in certificates)
+		{
+			pem.Append("-----BEGIN CERTIFICATE-----\n")
+				.Append(Convert.ToBase64String(certificate.RawData, Base64FormattingOptions.InsertLineBreaks))
+				.Append("\n-----END CERTIFICATE-----\n");
+		}
+		File.WriteAllText(storePath, pem.ToString(), Encoding.ASCII);
+	}
+
+	/// <summary>
+	/// SsfVerify of the SSF API: checks the detached PKCS#7 signature of data against the store. The return
+	/// value is the SSF code; with 0, signerResult tells whether the signer's certificate is in the store and
+	/// the signature matches (SIGNER_OK only when the certificate also chains to a trusted root).
+	/// </summary>
+	public static int SsfVerify(sbyte* certStore, byte[] signedData, byte[] data, out int signerResult)
+	{
+		signerResult = SIGNER_UNDEFINED;
+		if (signedData == null || signedData.Length == 0 || data == null || data.Length == 0)
+		{
+			return SSF_API_NODATA;
+		}
+		string storePath = certStore == null ? null : new string(certStore);
+		if (string.IsNullOrEmpty(storePath) || !File.Exists(storePath))
+		{
+			return SSF_API_NOPSE;
+		}
+
+		var cms = new SignedCms(new ContentInfo(data), true);
+		try
+		{
+			cms.Decode(signedData);
+		}
+		catch (CryptographicException)
+		{
+			return SSF_API_DECODING_ERROR;
+		}
+		if (cms.SignerInfos.Count == 0)
+		{
+			return SSF_API_DECODING_ERROR;
+		}
+
+		SignerInfo signer = cms.SignerInfos[0];
+		X509Certificate2 certificate = FindSigner(ReadStore(storePath), signer.SignerIdentifier);
+		if (certificate == null)
+		{
+			signerResult = SIGNER_CERTIFICATE_NOT_FOUND;
+			return 0;
+		}
+		try
+		{
+			signer.CheckSignature(new X509Certificate2Collection(certificate), true);
+		}
+		catch (CryptographicException)
+		{
+			signerResult = SIGNER_INVALID;
+			return 0;
+		}
+		using (var chain = new X509Chain())
+		{
+			chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+			signerResult = chain.Build(certificate) ? SIGNER_OK : SIGNER_OK_USER_SUPPLIED;
+		}
+		return 0;
+	}
+
+	static X509Certificate2Collection ReadStore(string storePath)
+	{
+		var certificates = new X509Certificate2Collection();
+		string[] blocks = File.ReadAllText(storePath).Split(new[] { "-----BEGIN CERTIFICATE-----" }, StringSplitOptions.RemoveEmptyEntries);
+		foreach (string block in blocks)
+		{
+			int end = block.IndexOf("-----END CERTIFICATE-----", StringComparison.Ordinal);
+			if (end > 0)
+			{
+				certificates.Add(new X509Certificate2(Convert.FromBase64String(block.Substring(0, end))));
+			}
+		}
+		return certificates;
+	}
+
+	static X509Certificate2 FindSigner(X509Certificate2Collection store, SubjectIdentifier signerId)
+	{
+		foreach (X509Certificate2 certificate in store)
+		{
+			if (signerId.Value is X509IssuerSerial issuerSerial)
+			{
+				if (string.Equals(certificate.SerialNumber, issuerSerial.SerialNumber, StringComparison.OrdinalIgnoreCase)
+					&& certificate.IssuerName.Name == issuerSerial.IssuerName)
+				{
+					return certificate;
+				}
+			}
+			else if (signerId.Value is string keyId)
+			{
+				var ski = certificate.Extensions["2.5.29.14"] as X509SubjectKeyIdentifierExtension;
+				if (ski != null && string.Equals(ski.SubjectKeyIdentifier, keyId, StringComparison.OrdinalIgnoreCase))
+				{
+					return certificate;
+				}
+			}
+		}
+		return null;
 	}
 
 	/// <summary>std::exception_ptr destructor of the CRT; no native exception objects exist here.</summary>
