@@ -292,6 +292,14 @@ namespace cyroRel.API
             return taskResult.ToHierarchyProviderResult<ValueTuple<bool, ServiceVersion, string>>(parameters());
         }
 
+        /// <summary>The older form of Version_GetServiceVersionExAsync: (compatible, service version).</summary>
+        [Obsolete("Unused? Will be removed 2026.3", true)]
+        public async Task<HierarchyProviderResult<Tuple<bool, ServiceVersion>>> Version_GetServiceVersionAsync()
+        {
+            var result = await Version_GetServiceVersionExAsync();
+            return result.ToHierarchyProviderResult(version => Tuple.Create(version.Item1, version.Item2), result.Parameters);
+        }
+
         /// <summary>The first call of a session: current user, user data (server and client settings), mail fields and service version.</summary>
         public async Task<HierarchyProviderResult<InitProviderResult>> Bundle_InitProviderAsync(bool slim = false)
         {

@@ -323,10 +323,8 @@ namespace cyroRel.API
         /// error is set to true, so every call is a compile error. Version_GetServiceVersionExAsync
         /// returns the same flag and version plus an extra string.
         /// </summary>
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
         [Obsolete("Unused? Will be removed 2026.3", true)]
         Task<HierarchyProviderResult<Tuple<bool, ServiceVersion>>> Version_GetServiceVersionAsync();
-#endif
 
         /// <summary>
         /// Gets the version numbers of the installed services.
