@@ -32,7 +32,7 @@ namespace cyroRel.Forms.CommandAction
                 // Keeps documents that are not checked out, plus those checked out under a
                 // linked-item restriction or locked by another user; the restricted ones are
                 // filtered here only so they can be reported below.
-                var documents = UIStateInstance.SelectedDocuments.Where(d => !d.ItemStatus.HasFlag(ItemStatuses.CheckedOut) || d.CheckoutStatus == Coqus.Online.Entities.DocumentStatus.CheckoutStatus.CheckedOut_LinkedItemRestriction || (cyroRel.API.Service.CheckOutStatus)d.CheckoutStatus == cyroRel.API.Service.CheckOutStatus.CheckedOutByOther).ToArray();
+                var documents = UIStateInstance.SelectedDocuments.Where(d => !d.ItemStatus.HasFlag(ItemStatuses.CheckedOut) || (Coqus.Online.Entities.DocumentStatus.CheckoutStatus)d.CheckoutStatus == Coqus.Online.Entities.DocumentStatus.CheckoutStatus.CheckedOut_LinkedItemRestriction || (cyroRel.API.Service.CheckOutStatus)d.CheckoutStatus == cyroRel.API.Service.CheckOutStatus.CheckedOutByOther).ToArray();
 
                 // Index is 1-based because it is passed straight to the progress report as the
                 // current position out of documents.Length.
@@ -48,7 +48,7 @@ namespace cyroRel.Forms.CommandAction
                     }
 
                     p.Report(index, documents.Length, doc.WebDavName);
-                    if (doc.CheckoutStatus == Coqus.Online.Entities.DocumentStatus.CheckoutStatus.CheckedOut_LinkedItemRestriction)
+                    if ((Coqus.Online.Entities.DocumentStatus.CheckoutStatus)doc.CheckoutStatus == Coqus.Online.Entities.DocumentStatus.CheckoutStatus.CheckedOut_LinkedItemRestriction)
                     {
                         // Assumes CheckoutDate has a value whenever the status is the linked-item
                         // restriction; a null date would throw here.
