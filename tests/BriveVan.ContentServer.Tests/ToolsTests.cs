@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Reflection;
 
+// The tools' Main methods load log4net and the config system of the one Mono AppDomain: the tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BriveVan.ContentServer.Tests
 {
 	public class ToolsTests
