@@ -18,6 +18,7 @@ namespace cyroRel.Forms
             SettingsName.ReminderByTask, SettingsName.GlobalSiteAreaVisibility, SettingsName.HideShare, SettingsName.IMPORT_TARGET,
             SettingsName.BrandingLogoHyperlink, SettingsName.BrandingLogoFileName, SettingsName.MailBoxAreaVisibility, SettingsName.MySiteAreaVisibility,
             SettingsName.Offline_DiskCleanupFrequency, SettingsName.Offline_DiskUsageLimit, SettingsName.PredefinedTargetItemUri,
+            SettingsName.PreviewFileTypesOpenInImageViewer,
             SettingsName.UriPreferredClient, SettingsName.RecycleBinAreaVisibility, SettingsName.ReportOpenPortalUrlExternal,
             SettingsName.Ribbon_Home_Create_Group, SettingsName.Ribbon_Home_Open_Offline_Mail_Button,
             SettingsName.Ribbon_Home_Organize_Group, SettingsName.ReportGroupVisibility, SettingsName.ReportPortalUrl,

@@ -387,6 +387,7 @@ namespace cyroRel.API
       TaskResult<bool> taskResult = gRpcActive
         ? await GrpcAsync(a => a.UserAddElementLink(itemUri, name, linkType, State), parameters, methodName)
         : await WcfAsync(a => a.UserAddElementLinkAsync(itemUri, name, (cyroRel.API.Service.LinkType)linkType), parameters, methodName);
+      if (linkType == Nornenia.Archive.API.LinkType.Favorite) _favoriteItemUris = null;
       return taskResult.ToHierarchyProviderResult(parameters());
     }
 
@@ -397,6 +398,7 @@ namespace cyroRel.API
       TaskResult<bool> taskResult = gRpcActive
         ? await GrpcAsync(a => a.UserRemoveElementLinkByUri(itemUri, linkType, State), parameters, methodName)
         : await WcfAsync(a => a.UserRemoveElementLinkByUriAsync(itemUri, (cyroRel.API.Service.LinkType)linkType), parameters, methodName);
+      if (linkType == Nornenia.Archive.API.LinkType.Favorite) _favoriteItemUris = null;
       return taskResult.ToHierarchyProviderResult(parameters());
     }
 
@@ -955,8 +957,9 @@ namespace cyroRel.API
 
     /// <summary>
     /// Downloads the document's (first) content to targetPath, or into a new folder in the global temp folder under the content's
-    /// file name when none is given; the result is the written file's path. An existing target is replaced only with forceDownload,
-    /// otherwise the content goes to a free name beside it.
+    /// file name when none is given; the result is the written file's path. An existing target is replaced with forceDownload or
+    /// when the provider's OverwriteDownloadFiles is set (050's shell worker sets it for its mirror files), otherwise the content
+    /// goes to a free name beside it.
     /// </summary>
     public async Task<HierarchyProviderResult<string>> Document_DownloadAsync(string itemUri, string targetPath = null, CancellationToken? cancelToken = null,
       IProgress<int> progress = null, bool forceDownload = false)
@@ -976,7 +979,7 @@ namespace cyroRel.API
         target = Path.Combine(GlobalTempFileManager.Instance.TempPath, Path.GetRandomFileName(), name);
       }
       return await DownloadFirstContentInfoTempFileAsync(file.ExternalId.ExternalId.FromWcfNorneniaFileHandle(), target, file.ExternalId.Size,
-        cancelToken, progress, forceDownload);
+        cancelToken, progress, forceDownload ? true : null);
     }
   }
 }

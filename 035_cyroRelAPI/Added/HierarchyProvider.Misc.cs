@@ -187,7 +187,7 @@ namespace cyroRel.API
     /// <summary>
     /// Downloads the content behind the file handle part by part (gRPC FileDownloadPart, else NorneniaWCF
     /// FileDownloadPartAsync) into expectedOriginalFilePath, or a random file in the global temp folder when none
-    /// is given. An existing file is replaced only with overwriteDownloadFiles = true; otherwise the content goes
+    /// is given. An existing file is replaced only with overwriteDownloadFiles = true (null: the provider's OverwriteDownloadFiles); otherwise the content goes
     /// to a free name "name (n).ext" beside it. Progress is the percentage of fileSize.
     /// </summary>
     public async Task<HierarchyProviderResult<string>> DownloadFirstContentInfoTempFileAsync(NorneniaFileHandle fileHandle,
@@ -208,7 +208,7 @@ namespace cyroRel.API
         if (fileHandle == null)
           throw new ArgumentNullException(nameof(fileHandle));
         var token = cancelToken ?? CancellationToken.None;
-        if (File.Exists(target) && overwriteDownloadFiles != true)
+        if (File.Exists(target) && (overwriteDownloadFiles ?? OverwriteDownloadFiles) != true)
           target = FreeFileName(target);
         Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(target)));
         var wcfHandle = gRpcActive ? null : fileHandle.ToWcfNorneniaFileHandle();

@@ -53,6 +53,15 @@ public class DbCommandBuilderTests
         Assert.Equal("1' OR '1'='1", ((IDbDataParameter)cmd.Parameters[0]).Value);
     }
 
+    [Fact]
+    public void Select_without_conditions_reads_the_whole_table()
+    {
+        // 062 JobManager.ReadJobs passes a null condition list.
+        using var cmd = Connection(DatabaseType.SQLSERVER).CreateSelect(null, -1, "*", "dbo.JOBS", (object[])null);
+
+        Assert.Equal("SELECT * FROM dbo.JOBS", cmd.CommandText);
+    }
+
     [Theory]
     [InlineData(DatabaseType.SQLSERVER, false, "@ID")]
     [InlineData(DatabaseType.ORACLE, false, ":ID")]

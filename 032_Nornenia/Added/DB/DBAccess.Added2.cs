@@ -54,11 +54,11 @@ namespace Nornenia.DB
         /// <summary>A value converted to T; null and DBNull give default(T).</summary>
         public static T ConvertValue<T>(object value) => ConvertValue<T>(value, default(T));
 
-        /// <summary>The conditions of a simple select: column/value pairs, so an even, non-null list.</summary>
+        /// <summary>The conditions of a simple select: column/value pairs, so an even list (null: no conditions).</summary>
         internal static void CheckParameterForSimple(string name, object[] conditions)
         {
             if (conditions == null)
-                throw new ArgumentNullException(name);
+                return;
             if (conditions.Length % 2 != 0)
                 throw new ArgumentException("The conditions must be pairs of column name and value.", name);
         }
