@@ -26,7 +26,8 @@ public partial class Provider
         SettingsName.WfReportUri,
         SettingsName.WorkflowReport,
         SettingsName._AxonIvyPortalUrl,
-        SettingsName._AxonIvyStartCriteria
+        SettingsName._AxonIvyStartCriteria,
+        SettingsName.CalendarSettings, SettingsName.DashboardSettings, SettingsName.ReportsSettings, SettingsName.TasksSettings, SettingsName.RecycleBinSettings
     ];
 
     /// <summary>
