@@ -19,7 +19,7 @@ namespace cyroRel.Shell
 
         Worker Worker => (Worker)Common.Worker.Instance;
 
-        public ItemType TypeOfItem => ItemType.SHELL_FILE;
+        public ItemType TypeOfItem => ItemType.Document;
         public byte SerializeVersion => 1;
 
         /// <summary>For DeserializeChild: the data follows through DeserializeData.</summary>

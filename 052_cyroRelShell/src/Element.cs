@@ -35,7 +35,7 @@ namespace cyroRel.Shell
         private bool IsOffline { get { return cyroRel.Shell.Common.Worker.Instance.IsOffline; } }
         private IHierarchyProvider HierarchyProvider => CommonWorker.HierarchyProvider;
 
-        public ItemType TypeOfItem { get { return ItemType.SHELL_FOLDER; } }
+        public ItemType TypeOfItem { get { return ItemType.Element; } }
 
         /// <summary>
         /// This is the payload layout version written in the header. DeserializeData accepts 1 to
@@ -545,13 +545,13 @@ namespace cyroRel.Shell
             try
             {
                 var itemHeader = ItemSerializeHeader.ReadHeader(reader);
-                if (itemHeader.TypeOfItem == ItemType.SHELL_FILE)
+                if (itemHeader.TypeOfItem == ItemType.Document)
                 {
                     var doc = new Document();
                     doc.DeserializeData(reader, itemHeader.Version);
                     return doc;
                 }
-                else if (itemHeader.TypeOfItem == ItemType.SHELL_FOLDER)
+                else if (itemHeader.TypeOfItem == ItemType.Element)
                 {
                     var element = new Element();
                     element.DeserializeData(reader, itemHeader.Version);

@@ -11,11 +11,7 @@ namespace cyroRel.Shell
         /// </summary>
         Root = 101,
         Element = 1122,
-        Document = 2233,
-        // the names 052's Root/Element use for the same persisted values
-        eRoot = Root,
-        SHELL_FOLDER = Element,
-        SHELL_FILE = Document
+        Document = 2233
     }
 
     public interface IcyroRelNSEItem

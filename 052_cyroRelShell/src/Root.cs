@@ -35,7 +35,7 @@ namespace cyroRel.Shell
     bool IsOffline => Worker.Instance.IsOffline;
     IHierarchyProvider HierarchyProvider => CommonWorker.HierarchyProvider;
 
-    public ItemType TypeOfItem => ItemType.eRoot;
+    public ItemType TypeOfItem => ItemType.Root;
     public byte SerializeVersion => (byte)1;
 
     /// <summary>
@@ -211,7 +211,7 @@ namespace cyroRel.Shell
           return element;
         }
         // A serialized root resolves to this instance rather than a new object.
-        if (sih.TypeOfItem == ItemType.eRoot)
+        if (sih.TypeOfItem == ItemType.Root)
           return this;
       }
       catch (Exception ex)
@@ -503,7 +503,7 @@ namespace cyroRel.Shell
           }
           return result;
         });
-        if (pbwResult == ProgressBackgroundWorkerStatus.eCompleted)
+        if (pbwResult == ProgressBackgroundWorkerStatus.Succeeded)
         {
           log.Debug("pbwResult={pbwResult}, result={result}", pbwResult, result);
           return result;

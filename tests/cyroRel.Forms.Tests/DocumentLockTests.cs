@@ -30,8 +30,8 @@ public class DocumentLockTests
     [Fact]
     public void Lock_is_offered_for_documents_not_checked_out_by_the_user_and_never_in_the_recycle_bin()
     {
-        var mine = Doc(ItemStatuses.CheckedOut, CheckOutStatus.CheckedOut);
-        var others = Doc(ItemStatuses.CheckedOut, CheckOutStatus.CheckedOutByOther);
+        var mine = Doc(ItemStatuses.Locked, CheckOutStatus.CheckedOut);
+        var others = Doc(ItemStatuses.Locked, CheckOutStatus.CheckedOutByOther);
         Assert.False(Visible("nornenia-item://hierarchy=7", mine));
         Assert.True(Visible("nornenia-item://hierarchy=7", mine, others));
         Assert.True(Visible("nornenia-item://hierarchy=7", Doc(ItemStatuses.Nothing, CheckOutStatus.NotSet)));

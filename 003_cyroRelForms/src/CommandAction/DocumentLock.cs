@@ -32,7 +32,7 @@ namespace cyroRel.Forms.CommandAction
                 // Keeps documents that are not checked out, plus those checked out under a
                 // linked-item restriction or locked by another user; the restricted ones are
                 // filtered here only so they can be reported below.
-                var documents = UIStateInstance.SelectedDocuments.Where(d => !d.ItemStatus.HasFlag(ItemStatuses.CheckedOut) || (Coqus.Online.Entities.DocumentStatus.CheckoutStatus)d.CheckoutStatus == Coqus.Online.Entities.DocumentStatus.CheckoutStatus.CheckedOut_LinkedItemRestriction || (cyroRel.API.Service.CheckOutStatus)d.CheckoutStatus == cyroRel.API.Service.CheckOutStatus.CheckedOutByOther).ToArray();
+                var documents = UIStateInstance.SelectedDocuments.Where(d => !d.ItemStatus.HasFlag(ItemStatuses.Locked) || (Coqus.Online.Entities.DocumentStatus.CheckoutStatus)d.CheckoutStatus == Coqus.Online.Entities.DocumentStatus.CheckoutStatus.CheckedOut_LinkedItemRestriction || (cyroRel.API.Service.CheckOutStatus)d.CheckoutStatus == cyroRel.API.Service.CheckOutStatus.CheckedOutByOther).ToArray();
 
                 // Index is 1-based because it is passed straight to the progress report as the
                 // current position out of documents.Length.
@@ -91,7 +91,7 @@ namespace cyroRel.Forms.CommandAction
 
             // Unlike Execute, this ignores the linked-item restriction, so the entry is not shown
             // when every selected document is only in that state.
-            return UIStateInstance.SelectedDocuments.Any(d => !d.ItemStatus.HasFlag(ItemStatuses.CheckedOut) || (cyroRel.API.Service.CheckOutStatus)d.CheckoutStatus == cyroRel.API.Service.CheckOutStatus.CheckedOutByOther);
+            return UIStateInstance.SelectedDocuments.Any(d => !d.ItemStatus.HasFlag(ItemStatuses.Locked) || (cyroRel.API.Service.CheckOutStatus)d.CheckoutStatus == cyroRel.API.Service.CheckOutStatus.CheckedOutByOther);
         }
     }
 }

@@ -30,7 +30,7 @@ namespace cyroRel.Forms.CommandAction
             // bin, so the tree can be moved back to that site afterwards.
             HierarchySiteType siteType = HierarchyProvider.GetSiteItemsSync().ByHierarchyId(UIStateInstance.SelectedHierarchyElementItemURI.HierarchyID).SiteType;
 
-            HierarchyProviderResult result = AsyncHelpers.RunSync(() => HierarchyProvider.Document_UnDeleteElementAsync(new List<string> { selectedItemUri }));
+            HierarchyProviderResult result = AsyncHelpers.RunSync(() => HierarchyProvider.DocumentFolder_UnDeleteElementAsync(selectedItemUri));
 
             deleteCompleted(result, selectedItemUri, siteType);
         }

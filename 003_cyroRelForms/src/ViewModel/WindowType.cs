@@ -6,7 +6,5 @@ namespace cyroRel.Forms.ViewModel;
 public enum WindowType
 {
     Element,
-    Document,
-    // members cyroRel.Forms (003) names and no part declared (SecurityViewModels)
-    Folder = 2,
+    Document
 }

@@ -164,7 +164,7 @@ public class cyroRelWorkflowProvider(IWfApiClients wfApiClients, IConfigService 
         var result = new List<WorkflowInfoDTO>();
         try
         {
-            var pendingWorkflows = await wfApiClients.Workflow.GetPendingWorkflowsWithConfigAsync(lang, itemUri: itemUri, configuration: (cyroRel.WF.API.Client.Configuration c) => { c.Timeout = 10000; }, userId: getUserId(user), cancellationToken: cancellationToken);
+            var pendingWorkflows = await wfApiClients.Workflow.GetPendingWorkflowsWithConfigAsync(lang, itemUri: itemUri, configuration: (cyroRel.WF.API.Client.Configuration c) => { c.Timeout = 10000; }, impersonationUid: getUserId(user), cancellationToken: cancellationToken);
 
             if (pendingWorkflows.Count > 0)
             {

@@ -23,7 +23,7 @@ namespace Nornenia.Archive
         CheckedIn,
         CheckedOutDiffMachine,
         CheckedOutByOther,
-        CheckOut = CheckedOut, CheckedOutExplicitly = CheckedOut, NotCheckedOut = CheckedIn, CheckedOutByOtherUser = CheckedOutByOther, ColCheckedOutLocalWorkingCopy = CheckedOutDiffMachine // names 053 (BriveVan) uses
+        CheckOut = CheckedOut, CheckedOutExplicitly = CheckedOut, CheckedOutByOtherUser = CheckedOutByOther, ColCheckedOutLocalWorkingCopy = CheckedOutDiffMachine // names 053 (BriveVan) uses
     }
 
     public enum ConRetrieveActions

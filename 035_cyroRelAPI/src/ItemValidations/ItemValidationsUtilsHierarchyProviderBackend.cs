@@ -176,12 +176,12 @@ namespace cyroRel.API.ItemValidations
         }
 
 		/// <summary>
-		/// Equivalent to AuthorizeForTransfer with TransferType.Move.
+		/// Equivalent to AuthorizeForTransfer with TransferType.MoveFolder.
 		/// </summary>
 		[Obsolete("Replaced by see AuthorizeForTransfer(string, string, TransferType)")]
         public async Task<(List<AuthorizeForTransferResult>, Exception)> Element_AuthorizeForMove(string sourceUri, string targetUri)
         {
-            var authorizeForMoveResult = await ((IElementProvider)_hierarchyProvider).AuthorizeForTransfer(sourceUri, targetUri, TransferType.Move, null);
+            var authorizeForMoveResult = await ((IElementProvider)_hierarchyProvider).AuthorizeForTransfer(sourceUri, targetUri, TransferType.MoveFolder, null);
             if (authorizeForMoveResult.IsSuccess)
             {
                 return (authorizeForMoveResult.Result, default);

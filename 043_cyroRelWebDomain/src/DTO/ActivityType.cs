@@ -15,8 +15,5 @@ public enum ActivityType
     comment,
     locked,
     unlocked,
-    system,
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService)
-    Modified,
-    Metadata
+    system
 }

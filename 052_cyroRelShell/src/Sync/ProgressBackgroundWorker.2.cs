@@ -14,8 +14,6 @@ namespace cyroRel.Shell.Common.Sync
         Running,
         Cancelled,
         Failed,
-        Succeeded,
-        // the name 052's Root uses for a finished run
-        eCompleted = Succeeded
+        Succeeded
     }
 }

@@ -792,14 +792,14 @@ public class DocumentService : IDocumentService
             cancellationToken.ThrowIfCancellationRequested();
             // A version whose modified date equals its creation date counts as the creation.
             var isCreation = doc.ModifiedDate == doc.CreationDate;
-            var type = isCreation ? ActivityType.create : ActivityType.Modified;
+            var type = isCreation ? ActivityType.create : ActivityType.modifyContent;
             var activityFields = new List<ActivityFieldDTO>();
             // Versions are compared with the one before them in the returned order. An equal hash
             // means the content is unchanged, so the entry is reported as a metadata change and
             // lists the differing fields.
             if (!isCreation && lastDoc != null && doc.Hash == lastDoc.Hash)
             {
-                type = ActivityType.Metadata;
+                type = ActivityType.modifyField;
                 if (elementFormat != null)
                 {
                     foreach (var field in elementFormat.DocumentFieldViewSettings)
@@ -952,7 +952,7 @@ public class DocumentService : IDocumentService
 
         // A lock is reported only when the checkout flag is set, a checkout date exists and the
         // checkout user id is positive. Otherwise the result is null.
-        if (!doc.ItemStatus.HasFlag(ItemStatuses.CheckedOutOrExclusive) || doc.CheckoutDate == null ||
+        if (!doc.ItemStatus.HasFlag(ItemStatuses.Locked) || doc.CheckoutDate == null ||
             doc.CheckoutId <= 0)
         {
             return Task.FromResult<LockResultDTO?>(null);

@@ -105,7 +105,7 @@ public class ImportViewModel_Processor : IImportViewModel_Processor, IImportView
                     repeat,
                     sourceDocumentItemUri,
                     targetElementItemURI,
-                    TransferType.Move
+                    TransferType.MoveDocument
                 )
                 .ConfigureAwait(false);
 
@@ -141,7 +141,7 @@ public class ImportViewModel_Processor : IImportViewModel_Processor, IImportView
                         failedUri,
                         targetElementItemURI,
                         failedResult,
-                        TransferType.Move
+                        TransferType.MoveDocument
                     );
                 }
                 return null;
@@ -159,7 +159,7 @@ public class ImportViewModel_Processor : IImportViewModel_Processor, IImportView
                         uri,
                         targetElementItemURI,
                         result.Result!,
-                        TransferType.Move
+                        TransferType.MoveDocument
                     );
                     // A null dialog result or any other action ends the move with null.
                     switch (canTransferViewModel?.RetryAction) {
@@ -274,7 +274,7 @@ public class ImportViewModel_Processor : IImportViewModel_Processor, IImportView
                     repeat,
                     sourceElementItemUri,
                     targetElementItemURI,
-                    TransferType.Move
+                    TransferType.MoveFolder
                 )
                 .ConfigureAwait(false);
 
@@ -294,7 +294,7 @@ public class ImportViewModel_Processor : IImportViewModel_Processor, IImportView
                         uri,
                         targetElementItemURI,
                         result.Result!,
-                        TransferType.Move
+                        TransferType.MoveFolder
                     );
                     switch (canTransferViewModel?.RetryAction)
                     {

@@ -425,7 +425,7 @@ public class SecuritySelectorViewModel : ViewModelBase
                 {
                     // Folder windows get both folder and document actions; document windows get
                     // document actions only. New rows start with nothing checked.
-                    case WindowType.Folder:
+                    case WindowType.Element:
                         userOrGroupSecurityVisual = new UserOrGroupSecurityVisual(selectedGroup,
                             new FolderRightAllowedActions(), new DocumentRightAllowedActions());
                         break;
@@ -439,7 +439,7 @@ public class SecuritySelectorViewModel : ViewModelBase
             {
                 switch (_windowType)
                 {
-                    case WindowType.Folder:
+                    case WindowType.Element:
                         userOrGroupSecurityVisual = new UserOrGroupSecurityVisual(selectedUser,
                             new FolderRightAllowedActions(), new DocumentRightAllowedActions());
                         break;

@@ -18,9 +18,6 @@ namespace cyroRel.Common
         [EnumMember]
         LinkFolder = 3,
         [EnumMember]
-        LinkDocument = 4,
-        // member 035 (ItemValidationsUtilsHierarchyProviderBackend.AuthorizeForMove) uses
-        [EnumMember]
-        Move = 5,
+        LinkDocument = 4
     };
 }

@@ -269,8 +269,8 @@ namespace BriveVan.ContentServer
 			SetcyroRelFields(sapDocID, doc, rep);
 
 			// Existing documents go through check-out and check-in. New templates report
-			// NotCheckedOut and take the plain archive path below.
-			if (doc.CheckOutStatus != Nornenia.Archive.CheckOutStatus.NotCheckedOut)
+			// NotSet and take the plain archive path below.
+			if (doc.CheckOutStatus != Nornenia.Archive.CheckOutStatus.NotSet)
 			{
 				if (doc.CheckOutStatus == Nornenia.Archive.CheckOutStatus.CheckedIn)
 				{

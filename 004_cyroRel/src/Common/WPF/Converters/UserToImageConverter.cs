@@ -72,7 +72,7 @@ namespace cyroRel.Common.WPF.Converters
 			{
 				case UserDetails userDetails:
 					// Only users can be external; the group branches always pass false.
-					return FindIcon(coreUrl, userId: userDetails.Id, name: userDetails.DisplayName, isExternal: userDetails.PrincipalSource == PrincipalSource.cyroRel);
+					return FindIcon(coreUrl, userId: userDetails.Id, name: userDetails.DisplayName, isExternal: userDetails.PrincipalSource == PrincipalSource.External);
 				case GroupDetails groupDetails:
 					return FindIcon(coreUrl, groupId: groupDetails.Id, name: groupDetails.DisplayName);
 				case PrincipalInfo princ:
@@ -80,7 +80,7 @@ namespace cyroRel.Common.WPF.Converters
 					switch (princ.PrincipalType)
 					{
 						case PrincipalType.User:
-							return FindIcon(coreUrl, userId: princ.Id, name: princ.DisplayName, isExternal: princ.PrincipalSource == PrincipalSource.cyroRel);
+							return FindIcon(coreUrl, userId: princ.Id, name: princ.DisplayName, isExternal: princ.PrincipalSource == PrincipalSource.External);
 						case PrincipalType.Group:
 							return FindIcon(coreUrl, groupId: princ.Id, name: princ.DisplayName);
 					}

@@ -42,7 +42,4 @@ public enum ItemStatuses
 	DocumentFileChanged = 0x200000,
 	ShortLink = 0x400000,
 	UserHasCheckedOut = 0x800000,
-	CheckedOut = 0x1000000,
-	// member cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService)
-	CheckedOutOrExclusive = 0x2000000,
 }

@@ -265,7 +265,7 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
             if (!Path.GetExtension(targetDocName).Equals(".msg"))
             {
                 var document = await _hierarchyProvider.Document_GetByItemUriAsync(itemUri);
-                await _hierarchyProvider.Document_OpenWithWebdavAsync(document.Result);
+                await _hierarchyProvider.Document_OpenAsync(document.Result);
             }
             else
             {

@@ -441,7 +441,7 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
 				// The freshly loaded document replaces the one passed to Initialize.
 				_templateDocument = docResult.Result;
 
-				var openResult = await _hierarchyProvider.Document_OpenWithWebdavAsync(_templateDocument);
+				var openResult = await _hierarchyProvider.Document_OpenAsync(_templateDocument);
 				if (openResult.IsFailure)
 				{
 					CommonService.MessageBoxHelper.ShowFailure(_window, Localization.DocTemplates_Error_OpeningDocumentFailed);

@@ -189,13 +189,13 @@ public  partial record RepositoryApi
         var name = documentProps.GetSingleValue(CommonProperties.Name, null);
         if (!string.IsNullOrEmpty(name))
         {
-            doc.Docname = name;
+            doc.Webdavname = name;
         }
 
         var description = documentProps.GetSingleValue(CommonProperties.Description, null);
         if (!string.IsNullOrEmpty(description))
         {
-            doc.Webdavname = description;
+            doc.Docname = description;
         }
 
         var (docData, secondaryTypes) = DataDeserialize(doc.Data, docType,
