@@ -20,7 +20,7 @@ namespace cyroRel.Web.Server.Tus.Enricher
     // Using a static field for the logger to speed up our endpoint
     private static readonly ILogger logger = Log.ForContext<TusFormEnricher<T>>();
     public int Priority => 0;
-    public FormEnricherType Type { get; } = FormEnricherType.FORM_DEFINITION;
+    public FormEnricherType Type { get; } = FormEnricherType.Any;
 
     /// <summary>
     /// The configured store is cast to T, so a store of another type throws InvalidCastException

@@ -120,7 +120,7 @@ public class ItemController : Controller {
 
 	[HttpGet("flows")]
 	public Task<ItemFlowsConfigDTO> GetItemFlows(string itemUri,
-		ItemFlowConfig.ItemFlowDirection dir = ItemFlowConfig.ItemFlowDirection.Generic,
+		ItemFlowConfig.ItemFlowDirection dir = ItemFlowConfig.ItemFlowDirection.@in,
 		CancellationToken cancellationToken = default) {
 		// Without a template service there are no flows, so an empty config is returned instead of
 		// an error.

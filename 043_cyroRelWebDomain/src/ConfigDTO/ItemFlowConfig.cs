@@ -13,11 +13,7 @@ namespace cyroRel.Web.Domain.ConfigDTO
         public enum ItemFlowDirection
         {
             @in,
-            @out,
-            // Names of the newer enum that 031 and 065 use (version skew in the first commit).
-            Generic = @in,
-            Output = @out,
-            OutgoingDocument = @out
+            @out
         }
 
         public enum ItemFlowTemplateType

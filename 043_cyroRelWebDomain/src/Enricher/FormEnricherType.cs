@@ -13,13 +13,8 @@ public enum FormEnricherType
 
     Search = 3,
 
-    // Members of the newer enum that 002 and 065 name (version skew in the first commit):
-    // None in a request selects every enricher; Multiple and FORM_DEFINITION enrichers serve
-    // several form kinds and so match like Any.
+    // Member of the newer enum that 002 and 065 name (version skew in the first commit):
+    // None in a request selects every enricher.
     None = -1,
-
-    Multiple = Any,
-
-    FORM_DEFINITION = Any
 
 }

@@ -46,7 +46,7 @@ namespace cyroRel.Web.EnterpriseServices.Enricher {
 		/// <summary>
 		/// Enricher type.
 		/// </summary>
-		public FormEnricherType Type { get; } = FormEnricherType.Multiple;
+		public FormEnricherType Type { get; } = FormEnricherType.Any;
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="DocAttributesEnricher"/> class.

@@ -835,7 +835,7 @@ public static class DtoExtensions
         flows.Add(new ItemFlowConfig
         {
             Order = 0,
-            Direction = ItemFlowConfig.ItemFlowDirection.Output,
+            Direction = ItemFlowConfig.ItemFlowDirection.@out,
             Id = "doc_inNewFolder",
             Name = "$itemflows:default.doc_inNewFolder.title",
             Desc = "$itemflows:default.doc_inNewFolder.description",

@@ -74,7 +74,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
     /// </summary>
     public async Task<ItemFlowsConfigDTO> GetItemFlows(
         string itemUri,
-        ItemFlowConfig.ItemFlowDirection dir = ItemFlowConfig.ItemFlowDirection.OutgoingDocument,
+        ItemFlowConfig.ItemFlowDirection dir = ItemFlowConfig.ItemFlowDirection.@out,
         CancellationToken cancellationToken = default)
     {
       logger.LogInformation(LoggingEvents.UIProcessing, "GetItemFlows");
