@@ -42,7 +42,7 @@ namespace cyroRel.API
             nameValues.SetValueOrNull(element, ElementField.CreatorName);
             nameValues.SetValueOrNull(element, ElementField.ModifiedDate);
             nameValues.SetValueOrNull(element, ElementField.ModifiedName);
-            nameValues.SetValueOrNull(element, ElementField.Name);
+            nameValues.SetValueOrNull(element, ElementField.WebDavName);
             nameValues.SetValueOrNull(element, ElementField.DisplayName);
 
             // ElementType and Virtual are read straight from the indexer without the
@@ -82,7 +82,7 @@ namespace cyroRel.API
             nameValues.SetValueOrNull(element, ElementField.CreatorName);
             nameValues.SetValueOrNull(element, ElementField.ModifiedDate);
             nameValues.SetValueOrNull(element, ElementField.ModifiedName);
-            nameValues.SetValueOrNull(element, ElementField.Name);
+            nameValues.SetValueOrNull(element, ElementField.WebDavName);
             nameValues.SetValueOrNull(element, ElementField.DisplayName);
 
             nameValues.Add(new NameValue() { Name = Nornenia.Unify.Common.HierarchyElement.ColumnName(ElementField.ElementType),
@@ -112,7 +112,7 @@ namespace cyroRel.API
         {
             var nameValues = new List<NameValue>();
 
-            nameValues.SetValueOrNull(hdoc, DocumentField.DocumentName);
+            nameValues.SetValueOrNull(hdoc, DocumentField.WebDavName);
             nameValues.SetValueOrNull(hdoc, DocumentField.DocumentShortText);
             nameValues.SetValueOrNull(hdoc, DocumentField.DocumentUrl);
             nameValues.SetValueOrNull(hdoc, DocumentField.DocumentEncryptionState);
@@ -140,7 +140,7 @@ namespace cyroRel.API
         {
             var nameValues = new List<NameValue>();
 
-            nameValues.SetValueOrNull(hdoc, DocumentField.DocumentName);
+            nameValues.SetValueOrNull(hdoc, DocumentField.WebDavName);
             nameValues.SetValueOrNull(hdoc, DocumentField.DocumentShortText);
             nameValues.SetValueOrNull(hdoc, DocumentField.DocumentUrl);
             nameValues.SetValueOrNull(hdoc, DocumentField.DocumentEncryptionState);
@@ -412,7 +412,7 @@ namespace cyroRel.API
         /// <summary>
         /// Updates an existing document from hdoc and returns null only when norneniaDoc is null. Name
         /// changes only when hdoc holds a non-blank string name. With a blank name the old Name
-        /// stays, but the DocumentName entry in Desc is set to null.
+        /// stays, but the WebDavName entry in Desc is set to null.
         /// </summary>
         public static NorneniaDocument ChangeNorneniaDocument(this NorneniaDocument norneniaDoc, HierarchyDocument hdoc)
         {
@@ -430,14 +430,14 @@ namespace cyroRel.API
             }
 
 
-            var temp = hdoc[DocumentField.DocumentName];
+            var temp = hdoc[DocumentField.WebDavName];
             if (temp != null && temp is string && !String.IsNullOrWhiteSpace(temp.ToString()))
             {
                 norneniaDoc.Name = temp.ToString();
             }
 
             // Set the values
-            norneniaDoc.ChangeValueOrNull(hdoc, DocumentField.DocumentName);
+            norneniaDoc.ChangeValueOrNull(hdoc, DocumentField.WebDavName);
             norneniaDoc.ChangeValueOrNull(hdoc, DocumentField.DocumentShortText);
             norneniaDoc.ChangeValueOrNull(hdoc, DocumentField.DocumentUrl);
             norneniaDoc.ChangeValueOrNull(hdoc, DocumentField.DocumentEncryptionState);
@@ -547,14 +547,14 @@ namespace cyroRel.API
             var norneniaDoc = new NorneniaDocument();
             norneniaDoc.Desc = new List<NameValue>();
 
-            var temp = hdoc[DocumentField.DocumentName];
+            var temp = hdoc[DocumentField.WebDavName];
             if (temp != null && temp is string && !String.IsNullOrWhiteSpace(temp.ToString()))
             {
                 norneniaDoc.Name = temp.ToString();
             }
 
             // Set the values
-            norneniaDoc.SetValueOrNull(hdoc, DocumentField.DocumentName);
+            norneniaDoc.SetValueOrNull(hdoc, DocumentField.WebDavName);
             norneniaDoc.SetValueOrNull(hdoc, DocumentField.DocumentShortText);
             norneniaDoc.SetValueOrNull(hdoc, DocumentField.DocumentUrl);
             norneniaDoc.SetValueOrNull(hdoc, DocumentField.DocumentEncryptionState);

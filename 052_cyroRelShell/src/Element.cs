@@ -207,7 +207,7 @@ namespace cyroRel.Shell
 
                 if (this.elementMetadata.Level == 0 || (this.elementMetadata.Level == 1 && IsMailBoxFolder()) || (this.elementMetadata.Level == 1 && this.elementMetadata.ElemRootType == ElementRootType.FavoriteSearchesUserDefinedList))
                 {
-                    var col2 = new ShellColumnEx(elementFormat.GetElementFieldCaption(ElementField.Name), elementFormat.GetElementFieldCommonName(ElementField.Name))
+                    var col2 = new ShellColumnEx(elementFormat.GetElementFieldCaption(ElementField.WebDavName), elementFormat.GetElementFieldCommonName(ElementField.WebDavName))
                     {
                         FormatIdentifier = new Guid("b725f130-47ef-101a-a5f1-02608c9eebac"),
                         PropertyIdentifier = 10
@@ -219,7 +219,7 @@ namespace cyroRel.Shell
                     var mailViewSettings = MailFieldViewSettings.GetDefaultMailViewSettings();
 
 
-                    var col1 = new ShellColumnEx(elementFormat.GetElementFieldCaption(ElementField.Name), elementFormat.GetElementFieldCommonName(ElementField.Name))
+                    var col1 = new ShellColumnEx(elementFormat.GetElementFieldCaption(ElementField.WebDavName), elementFormat.GetElementFieldCommonName(ElementField.WebDavName))
                     {
                         FormatIdentifier = new Guid("b725f130-47ef-101a-a5f1-02608c9eebac"),
                         PropertyIdentifier = 10,
@@ -303,7 +303,7 @@ namespace cyroRel.Shell
                 {
                     var elemFormat = CommonWorker.Formats[this.elementMetadata.FormatId];
 
-                    var col1 = new ShellColumnEx(elemFormat?.GetElementFieldCaption(ElementField.Name) ?? elementFormat.GetElementFieldCaption(ElementField.Name), elemFormat?.GetElementFieldCommonName(ElementField.Name) ?? elementFormat.GetElementFieldCommonName(ElementField.Name))
+                    var col1 = new ShellColumnEx(elemFormat?.GetElementFieldCaption(ElementField.WebDavName) ?? elementFormat.GetElementFieldCaption(ElementField.WebDavName), elemFormat?.GetElementFieldCommonName(ElementField.WebDavName) ?? elementFormat.GetElementFieldCommonName(ElementField.WebDavName))
                     {
                         FormatIdentifier = new Guid("b725f130-47ef-101a-a5f1-02608c9eebac"),
                         PropertyIdentifier = 10,
@@ -952,7 +952,7 @@ namespace cyroRel.Shell
                                                 {
                                                     // A hit with no Name extra field is shown as
                                                     // "unknown".
-                                                    var name = item.ExtraFields.FirstOrDefault(ef => ef.ElementField.HasValue && ef.ElementField.Value == ElementField.Name);
+                                                    var name = item.ExtraFields.FirstOrDefault(ef => ef.ElementField.HasValue && ef.ElementField.Value == ElementField.WebDavName);
                                                     var element = new Element(
                                                         new ElementMetadata(
                                                             new TreeItem()

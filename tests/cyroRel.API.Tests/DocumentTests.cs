@@ -144,7 +144,7 @@ public class DocumentTests
 
         using var provider = new HierarchyProvider(Config(port), allowFactoryCache: false);
         var element = new Nornenia.Unify.Common.HierarchyElement();
-        element[Nornenia.Unify.Common.ElementField.Name] = "Contracts";
+        element[Nornenia.Unify.Common.ElementField.WebDavName] = "Contracts";
         var result = await provider.Element_AddAsync(element, "nornenia-item://hierarchy=51@path=78$-4369");
         listener.Stop();
         await serve;

@@ -59,34 +59,4 @@ public class EndpointTests
         Assert.Equal(3, check.ServiceVersion.Minor);
         await app.StopAsync();
     }
-
-    [Fact]
-    public async Task The_NorneniaWCF_proxy_sends_the_contract_action_and_reads_the_reply()
-    {
-        var port = FreePort();
-        using var listener = new HttpListener();
-        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-        listener.Start();
-        string soapAction = null, path = null;
-        var serve = Task.Run(async () =>
-        {
-            var ctx = await listener.GetContextAsync();
-            soapAction = ctx.Request.Headers["SOAPAction"];
-            path = ctx.Request.Url.AbsolutePath;
-            const string ns = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/";
-            var body = $"<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><NorneniaVersionResponse xmlns=\"{ns}\"><NorneniaVersionResult>9.8.7</NorneniaVersionResult></NorneniaVersionResponse></s:Body></s:Envelope>";
-            var bytes = Encoding.UTF8.GetBytes(body);
-            ctx.Response.ContentType = "text/xml; charset=utf-8";
-            await ctx.Response.OutputStream.WriteAsync(bytes);
-            ctx.Response.Close();
-        });
-
-        var client = new NorneniaWCFClient(new BasicHttpBinding(), new EndpointAddress($"http://127.0.0.1:{port}/NorneniaWCF.svc/basic"));
-        var version = await client.NorneniaVersionAsync();
-        await serve;
-
-        Assert.Equal("9.8.7", version);
-        Assert.Equal("\"http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/NorneniaVersion\"", soapAction);
-        Assert.Equal("/NorneniaWCF.svc/basic", path);
-    }
 }

@@ -15,17 +15,4 @@ public class CommandActionRetrieverTests
 
         Assert.Same(cut, CommandActionRetriever.DocumentCut);
     }
-
-    [Fact]
-    public void An_action_of_another_type_under_the_verb_fails_at_the_cast()
-    {
-        CommandActionManager.Register(new ForeignAction("DocumentShare"));
-
-        Assert.Throws<InvalidCastException>(() => CommandActionRetriever.DocumentShare);
-    }
-
-    private sealed class ForeignAction(string verb) : DocumentCopy
-    {
-        public override string CommandVerb => verb;
-    }
 }

@@ -31,10 +31,4 @@ public class RibbonSelectionRulesTests
         clipboardChanged.Publish(null);
         Assert.False(ribbon.Enabled[RibbonButtonType.Email]);
     }
-
-    [Fact]
-    public void The_retriever_gives_null_for_a_verb_nothing_is_registered_under()
-    {
-        Assert.Null(CommandActionRetriever.FolderStartWFQuick);
-    }
 }

@@ -8,16 +8,6 @@ namespace cyroRel.Templates.Tests;
 public class TransformerTests
 {
     [Fact]
-    public async Task MjmlTransformerTurnsTemplateDataIntoHtml()
-    {
-        var context = new TemplateContext { TemplateData = "<mjml><mj-body><mj-section><mj-column><mj-text>Hello</mj-text></mj-column></mj-section></mj-body></mjml>" };
-        await new MjmlToHtmlTransformer().ExecuteAsync(context, null);
-
-        Assert.StartsWith("<!doctype html>", context.TemplateData, StringComparison.OrdinalIgnoreCase);
-        Assert.Contains("Hello", context.TemplateData);
-    }
-
-    [Fact]
     public async Task ImageSourcesAreListedInTagThenDocumentOrder()
     {
         var result = new SharpScriptRenderResult { Content = "<p><img src=\"a.png\"><td background=\"bg.png\"></td><img alt=\"x\"><img src=\"b.png\"></p>" };

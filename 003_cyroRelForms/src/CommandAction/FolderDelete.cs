@@ -219,7 +219,7 @@ namespace cyroRel.Forms.CommandAction
             // if any deletion requests it, reinitialize the tree and select the recycler
             if (refresh.Any(a => a.TreeReInitializeAndSelectEventForRecycler))
             {
-                EventAggregator.GetEvent<TreeReInitializeAndSelectEvent>().Publish(TreeReInitializeAndSelectArguments.Create(HierarchySiteType.Recycler));
+                EventAggregator.GetEvent<TreeReInitializeAndSelectEvent>().Publish(TreeReInitializeAndSelectArguments.Create(HierarchySiteType.RecycleBin));
             }
 
             var refreshes = refresh.Select(a => a.TreeItemUriRefresh).Where(a => a != null).ToArray();

@@ -37,7 +37,7 @@ public partial class FolderPurgeRequestCancel : BaseCommand
         if (refresh.Any(a => a.TreeReInitializeAndSelectEventForRecycler))
         {
             EventAggregator.GetEvent<TreeReInitializeAndSelectEvent>()
-                .Publish(TreeReInitializeAndSelectArguments.Create(HierarchySiteType.Recycler));
+                .Publish(TreeReInitializeAndSelectArguments.Create(HierarchySiteType.RecycleBin));
         }
 
         var refreshTreeItems = refresh.Select(a => a.TreeItemUriRefresh).Where(a => a != null).ToArray();

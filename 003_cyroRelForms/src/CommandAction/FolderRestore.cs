@@ -67,9 +67,9 @@ namespace cyroRel.Forms.CommandAction
                     var itemUriToSelect = itemUri;
 
                     // The tree is rebuilt and the restored item is selected again, going from
-                    // RecycledDocuments to its original site type.
+                    // RecycleBin to its original site type.
                     EventAggregator.GetEvent<TreeReInitializeAndSelectEvent>().Publish(TreeReInitializeAndSelectArguments.Create(
-                        itemUriToSelect, HierarchySiteType.RecycledDocuments, siteType));
+                        itemUriToSelect, HierarchySiteType.RecycleBin, siteType));
                 }
                 catch (Exception)
                 {

@@ -179,7 +179,6 @@ namespace cyroRel.Forms.Helpers
                 case SearchOperator.LessOrEqual:
                     return sb.Append((not ? GT : LTET) + FormatValue(val)).ToString();
 
-                case SearchOperator.TextLike:
                 case SearchOperator.Like:
                     return sb.Append(prepend + Localization.SearchFullText_OperatorLike + " " + FormatValue(val)).ToString();
 
@@ -196,7 +195,7 @@ namespace cyroRel.Forms.Helpers
                 case SearchOperator.TextContains:
                     return sb.Append(FormatContains(not, val)).ToString();
 
-                case SearchOperator.TextEmpty:
+                case SearchOperator.Empty:
                     return sb.Append(FormatEmpty(not)).ToString();
 
                 case SearchOperator.SundayBefore:

@@ -24,7 +24,7 @@ public static class HierarchyDocumentExtensions
         // The anchor title is always kept, even when not visible for this visibility, so the name
         // field is always present; it is marked hidden below.
         var visibleFields = elementFormat.DocumentFieldViewSettings
-            .Where(f => f.Visibility.HasFlag(visibility) || f.Field == DocumentField.DocumentName)
+            .Where(f => f.Visibility.HasFlag(visibility) || f.Field == DocumentField.WebDavName)
             .OrderBy(f => f.Order)
             .ToList();
 
@@ -40,9 +40,9 @@ public static class HierarchyDocumentExtensions
             {
                 // The anchor title is sent under the fixed name "$NAME$" with the Name element
                 // format.
-                case DocumentField.DocumentName:
+                case DocumentField.WebDavName:
                     fieldName = "$NAME$";
-                    format = ElementField.Name.ToString();
+                    format = ElementField.WebDavName.ToString();
                     if (!fieldDefinition.Visibility.HasFlag(visibility))
                     {
                         extra = new Dictionary<string, object>();

@@ -581,9 +581,9 @@ public class ExtraAttributesConversion
             if (hierarchyItem is HierarchyElement)
             {
                 // First throws if the format has no ElementName view setting; the same applies to
-                // DocumentName below. The name is cut to that MaxLength before the uniqueness
+                // WebDavName below. The name is cut to that MaxLength before the uniqueness
                 // check.
-                int maxLength = elementFormat.ElementFieldViewSettings.First(f => f.Field == ElementField.Name).MaxLength;
+                int maxLength = elementFormat.ElementFieldViewSettings.First(f => f.Field == ElementField.WebDavName).MaxLength;
                 itemName = PathHelper.CreateValidFolderName(itemName, maxLength);
 
                 // Only check name if existing element/hierarchy item
@@ -596,7 +596,7 @@ public class ExtraAttributesConversion
             }
             else if (hierarchyItem is HierarchyDocument)
             {
-                int maxLength = elementFormat.DocumentFieldViewSettings.First(f => f.Field == DocumentField.DocumentName).MaxLength;
+                int maxLength = elementFormat.DocumentFieldViewSettings.First(f => f.Field == DocumentField.WebDavName).MaxLength;
                 itemName = PathHelper.CreateValidFileName(itemName, maxLength, null);
 
                 // Only check name if existing document

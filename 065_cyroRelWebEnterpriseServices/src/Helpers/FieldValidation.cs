@@ -84,13 +84,13 @@ public class FieldValidation
     /// </summary>
     private async Task<string> validateDocName(bool isNew, string itemUri, string name, object value)
     {
-        var docField = elementFormat.DocumentFieldViewSettings.FirstOrDefault(f => f.Field == DocumentField.DocumentName);
+        var docField = elementFormat.DocumentFieldViewSettings.FirstOrDefault(f => f.Field == DocumentField.WebDavName);
         if (docField == null)
         {
             throw new ApiException("Field named " + name + " not found!", LoggingEvents.Common_Internal_Error, 500);
         }
 
-        if (docField.Field == DocumentField.DocumentName)
+        if (docField.Field == DocumentField.WebDavName)
         {
             var val = value?.ToString();
             if (!PathHelper.IsValidFileName(val))
@@ -124,13 +124,13 @@ public class FieldValidation
     /// </summary>
     private async Task<string> validateFolderName(bool isNew, string itemUri, string name, object value)
     {
-        var field = elementFormat.ElementFieldViewSettings.FirstOrDefault(f => f.Field == ElementField.Name);
+        var field = elementFormat.ElementFieldViewSettings.FirstOrDefault(f => f.Field == ElementField.WebDavName);
         if (field == null)
         {
             throw new ApiException("Field named " + name + " not found!", LoggingEvents.Common_Internal_Error, 500);
         }
 
-        if (field.Field == ElementField.Name)
+        if (field.Field == ElementField.WebDavName)
         {
             var val = value?.ToString();
             if (!PathHelper.IsValidFolderName(val))

@@ -86,9 +86,9 @@ public static class ItemFields
                 {
                     viewSetting = isDoc
                         ? elementFormat.DocumentFieldViewSettings.FirstOrDefault(f =>
-                            f.Field == DocumentField.DocumentName)
+                            f.Field == DocumentField.WebDavName)
                         : elementFormat.ElementFieldViewSettings.FirstOrDefault(f =>
-                            f.Field == ElementField.Name);
+                            f.Field == ElementField.WebDavName);
                 }
 
                 if (viewSetting == null)
@@ -198,7 +198,7 @@ public static class ItemFields
                     // Renaming a document with an existing WebDAV name either keeps that name or
                     // adds its extension when the new name has no dot. For example, "report" with
                     // WebDavName "a.pdf" becomes "report.pdf".
-                    if (newViewSetting.Field == DocumentField.DocumentName 
+                    if (newViewSetting.Field == DocumentField.WebDavName 
                         && !string.IsNullOrWhiteSpace(document.WebDavName))
                     {
                         if (keepOriginalFilename)

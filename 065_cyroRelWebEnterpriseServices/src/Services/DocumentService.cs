@@ -805,7 +805,7 @@ public class DocumentService : IDocumentService
                     foreach (var field in elementFormat.DocumentFieldViewSettings)
                     {
                         // skip size, title, and description, as its properties which are transferred directly
-                        if (field.Field == DocumentField.DOC_SIZE_LONG || field.Field == DocumentField.DocumentName || field.Field == DocumentField.Description)
+                        if (field.Field == DocumentField.DOC_SIZE_LONG || field.Field == DocumentField.WebDavName || field.Field == DocumentField.Description)
                         {
                             continue;
                         }
@@ -882,7 +882,7 @@ public class DocumentService : IDocumentService
         {
             SettingsName.CleanupKeepVersionType,
             SettingsName.CleanupKeepVersionCount,
-        }, itemUri, SettingsLevel.Element);
+        }, itemUri, SettingsLevel.Folder);
 
         // Both settings must be present and parseable. An unknown type name or a non-numeric count
         // throws. The count is read with the invariant culture.

@@ -376,7 +376,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             var cascadingSettings = await provider.GetScopedSettings(User,
             new[] {
                 SettingsName.HIERARCHY_EXPAND_LOCK
-            }, itemUri, SettingsLevel.Element);
+            }, itemUri, SettingsLevel.Folder);
             return cascadingSettings.IsVisible(SettingsName.HIERARCHY_EXPAND_LOCK);
         }
         #endregion

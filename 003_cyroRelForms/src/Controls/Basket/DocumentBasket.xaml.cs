@@ -189,8 +189,8 @@ public partial class DocumentBasket : CyroRelWindow
         int columnWidth = setting.ColumnWidth;
         switch (setting.Field)
         {
-            case DocumentField.DocumentName: 
-                bindingName = DocumentField.DocumentName.ToString(); 
+            case DocumentField.WebDavName: 
+                bindingName = DocumentField.WebDavName.ToString(); 
                 type = typeof(string); 
                 break;
             case DocumentField.ExportCode: 

@@ -100,7 +100,7 @@ namespace cyroRel.Forms.Controls.Classification
                     object o = null;
                     switch (changedVisual.Field)
                     {
-                        case DocumentField.DocumentName:
+                        case DocumentField.WebDavName:
                             // The full name is republished with its extension, for example
                             // "report" + ".pdf" gives "report.pdf".
                             o = visual.ValueText + visual.Extension;
@@ -231,7 +231,7 @@ namespace cyroRel.Forms.Controls.Classification
                     visual.IsReadOnly = true;
                     break;
 
-                case DocumentField.DocumentName:
+                case DocumentField.WebDavName:
                     // The stored name is split into a base name and an extension. Only the base
                     // name is edited, and the extension is appended again on write-back.
                     visual.SetWebDavNameVisual(Path.GetFileNameWithoutExtension(_hierarchyDocument.WebDavName), _hierarchyDocument.Extension, firePropertyChanged);
@@ -437,7 +437,7 @@ namespace cyroRel.Forms.Controls.Classification
             {
                 switch (item.Field)
                 {
-                    case DocumentField.DocumentName:
+                    case DocumentField.WebDavName:
                         // The base name is trimmed, and the stored extension is appended
                         // unchanged.
                         _hierarchyDocument.WebDavName = item.ValueText.Trim() + item.Extension;

@@ -215,9 +215,9 @@ namespace cyroRel.Forms.Controls.Classification
                     case ElementField.CreatorId:
                     case ElementField.LastEditUserId:
                     case ElementField.CreatorName:
-                    case ElementField.LastEditUser:
+                    case ElementField.ModifiedName:
                         {
-                            //the default properties of CreationDate, Modified Date, CreatorName and LastEditUser are a special case since they need to be on one line
+                            //the default properties of CreationDate, Modified Date, CreatorName and ModifiedName are a special case since they need to be on one line
                             //so we just add one element attribute which covers all 4 fields and properly sets the fields.
                             if (!_isCreationDateModifiedDateAuthorAdded)
                             {
@@ -356,7 +356,7 @@ namespace cyroRel.Forms.Controls.Classification
                 attribute.IsEnabled = false;
             }
 
-            ElementFieldViewSettings settingsModifiedBy = _settings.SingleOrDefault(v => v.Field == ElementField.LastEditUser);
+            ElementFieldViewSettings settingsModifiedBy = _settings.SingleOrDefault(v => v.Field == ElementField.ModifiedName);
             if (settingsModifiedBy != null)
             {
                 attribute.IsVisibleModifiedBy = IsVisible(settingsModifiedBy);

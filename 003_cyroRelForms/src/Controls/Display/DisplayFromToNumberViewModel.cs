@@ -8,7 +8,7 @@ using System.Linq;
 namespace cyroRel.Forms.Controls.Display
 {
     /// <summary>
-    /// Combines a "from" and a "to" number input into one search criterion: a FromTo parameter when
+    /// Combines a "from" and a "to" number input into one search criterion: a Between parameter when
     /// both sides hold a value, and an empty list when either side is empty.
     /// </summary>
     public class DisplayFromToNumberViewModel : DisplayMultipleFieldViewModelSA
@@ -51,7 +51,7 @@ namespace cyroRel.Forms.Controls.Display
         }
 
         /// <summary>
-        /// Runs when the upper bound changes. It emits one FromTo parameter with the values [from,
+        /// Runs when the upper bound changes. It emits one Between parameter with the values [from,
         /// to] and takes its metadata from the "to" side. For example, from 5 and to 10 give Values
         /// = {5, 10}.
         /// </summary>
@@ -72,7 +72,7 @@ namespace cyroRel.Forms.Controls.Display
             SearchParam toFirst = toAttributes.First();
             SearchParam toFromAttribute = new SearchParam()
             {
-                Operator = SearchOperator.FromTo,
+                Operator = SearchOperator.Between,
                 BoostLeafNode = toFirst.BoostLeafNode,
                 CommonName = toFirst.CommonName,
                 NodeType = toFirst.NodeType,
@@ -102,7 +102,7 @@ namespace cyroRel.Forms.Controls.Display
             SearchParam toFirst = ToVM.Value.First();
             SearchParam toFromAttribute = new SearchParam()
             {
-                Operator = SearchOperator.FromTo,
+                Operator = SearchOperator.Between,
                 BoostLeafNode = fromFirstAttribute.BoostLeafNode,
                 CommonName = fromFirstAttribute.CommonName,
                 NodeType = fromFirstAttribute.NodeType,
@@ -115,7 +115,7 @@ namespace cyroRel.Forms.Controls.Display
 
         /// <summary>
         /// Restores both bounds from saved criteria that match this field's common name and have a
-        /// numeric type. Separate lower and upper bounds are read first, and a FromTo pair is used
+        /// numeric type. Separate lower and upper bounds are read first, and a Between pair is used
         /// only when it has exactly two values. The parameters that were used are returned in
         /// processed.
         /// </summary>
@@ -148,10 +148,10 @@ namespace cyroRel.Forms.Controls.Display
                         break;
                     }
                 }
-                foreach (SearchOperator op in new[] { SearchOperator.FromTo })
+                foreach (SearchOperator op in new[] { SearchOperator.Between })
                 {
                     SearchParam sp = filterAttrib.FirstOrDefault(x => x.Operator == op);
-                    // A FromTo pair is applied after the single bounds, so when present it
+                    // A Between pair is applied after the single bounds, so when present it
                     // overwrites any bounds set above.
                     if (sp != default(SearchParam) && !processedList.Contains(sp))
                     {

@@ -340,7 +340,7 @@ namespace cyroRel.Forms.Controls.ElementTree
                 case HierarchySiteType.SharedSites:
                     await _elementTreeSharedSiteViewModel.ReInitialize(selectFirstNode);
                     break;
-                case HierarchySiteType.InfoSite:
+                case HierarchySiteType.MailBox:
                     await _elementTreeMailBoxViewModel.ReInitialize(selectFirstNode);
                     break;
             }
@@ -530,7 +530,7 @@ namespace cyroRel.Forms.Controls.ElementTree
                 case HierarchySiteType.SharedSites:
                     await _elementTreeSharedSiteViewModel.RefreshTreeItem(shortItemUri, treeRefreshMode);
                     break;
-                case HierarchySiteType.InfoSite:
+                case HierarchySiteType.MailBox:
                     await _elementTreeMailBoxViewModel.RefreshTreeItem(shortItemUri, treeRefreshMode);
                     break;
                 default:
@@ -662,7 +662,7 @@ namespace cyroRel.Forms.Controls.ElementTree
                     await _elementTreeSharedSiteViewModel.Initialize(selectFirstNode);
                     selectedElementTree = _elementTreeSharedSiteViewModel;
                     break;
-                case HierarchySiteType.InfoSite:
+                case HierarchySiteType.MailBox:
                     await _elementTreeMailBoxViewModel.Initialize(selectFirstNode);
                     selectedElementTree = _elementTreeMailBoxViewModel;
                     break;

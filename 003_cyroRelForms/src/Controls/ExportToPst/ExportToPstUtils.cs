@@ -35,7 +35,7 @@ namespace cyroRel.Forms.Controls.ExportToPst
 
       // The creator stands in as the title when the item has no title; with neither, the item is
       // skipped.
-      string? creator = @this.LocateField(searchResultItem, DocumentField.CreatedBy) ?? string.Empty;
+      string? creator = @this.LocateField(searchResultItem, DocumentField.CreatorName) ?? string.Empty;
 
       string? title = searchResultItem.Title;
       string? emailTitle = string.IsNullOrEmpty(title) ? creator.ToString() : title;
@@ -80,7 +80,7 @@ namespace cyroRel.Forms.Controls.ExportToPst
       }
       if (creatorSubfolders)
       {
-        pathParts.Add(@this.LocateField(searchResultItem, DocumentField.CreatedBy) ?? "");
+        pathParts.Add(@this.LocateField(searchResultItem, DocumentField.CreatorName) ?? "");
       }
       if (useSubfolders)
       {

@@ -296,7 +296,7 @@ public partial class FieldSelectionViewModel : ViewModelBase, IDataErrorInfo, IF
                     var itemUri = new ItemURI(SelectedSite.Item.ItemURI);
                     // Assigning a new provider disposes the previous one in the SettingsProvider
                     // setter.
-                    SettingsProvider = new SettingsProvider(_hierarchyProvider, SettingsLevel.Element, _settingsNames, itemUri.HierarchyID, Convert.ToInt32(itemUri.FirstPrimaryKeyAsString), _selectedElementFormatInfo.ElementFormatInfo.FormatId);
+                    SettingsProvider = new SettingsProvider(_hierarchyProvider, SettingsLevel.Format, _settingsNames, itemUri.HierarchyID, Convert.ToInt32(itemUri.FirstPrimaryKeyAsString), _selectedElementFormatInfo.ElementFormatInfo.FormatId);
                     SettingsProvider.IsDirtyChanged += SettingsProvider_IsDirtyChanged;
                 }
             }

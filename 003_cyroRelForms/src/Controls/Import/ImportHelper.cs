@@ -87,7 +87,7 @@ namespace cyroRel.Forms.Controls.Import
                 HierarchyProviderResult<ElementFormat> formatResult = AsyncHelpers.RunSync(() => HierarchyProviderService.Instance.HierarchyProvider.ElementFormat_GetByIdAsync(formatId));
                 if (formatResult.IsSuccess)
                 {
-                    maxLength = formatResult.Result.DocumentFieldViewSettings.First(f => f.Field == DocumentField.DocumentName).MaxLength;
+                    maxLength = formatResult.Result.DocumentFieldViewSettings.First(f => f.Field == DocumentField.WebDavName).MaxLength;
                 }
                 // The override name is made valid and cut to maxLength, while the name taken from
                 // the file path is used as it is.

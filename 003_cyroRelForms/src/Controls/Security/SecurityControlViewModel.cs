@@ -859,7 +859,7 @@ namespace cyroRel.Forms.Controls.Security
                     }
                     // Name and description of the current element are prefilled as match values
                     // for a new rule.
-                    if (field.Field == ElementField.Name)
+                    if (field.Field == ElementField.WebDavName)
                     {
                         propertiesList.Add(propertyName, field.Caption, _element.WebDavName, true, field.Format, String.Empty);
                     }

@@ -492,7 +492,7 @@ namespace cyroRel.Forms.Controls.Share
 
                // If the item format has no setting for the name field, the complete default format
                // supplies the maximum length.
-               ShareAsNameMaxLength = (ef.GetSetting(ElementField.Name) ?? completeDefaultElementFormat.GetSetting(ElementField.Name)).MaxLength;
+               ShareAsNameMaxLength = (ef.GetSetting(ElementField.WebDavName) ?? completeDefaultElementFormat.GetSetting(ElementField.WebDavName)).MaxLength;
                break;
 
             case WindowType.Document:

@@ -32,7 +32,7 @@ namespace cyroRel.Forms.Controls.SiteSelection
             else if (IsRecycleBinInstalled)
                 SelectHierarchySite(HierarchySiteType.RecycleBin);
             else if (IsMailBoxInstalled)
-                SelectHierarchySite(HierarchySiteType.MailMessage);
+                SelectHierarchySite(HierarchySiteType.MailBox);
             else
                 SelectHierarchySite(HierarchySiteType.NotSet);
         }
@@ -127,7 +127,7 @@ namespace cyroRel.Forms.Controls.SiteSelection
 		{
 			get
 			{
-                return new DelegateCommand(()=> { SelectHierarchySite(HierarchySiteType.MailMessage); });
+                return new DelegateCommand(()=> { SelectHierarchySite(HierarchySiteType.MailBox); });
 			}
 		}
 

@@ -429,7 +429,7 @@ namespace cyroRel.Plugins.Classification.DocAttributes
                         value = ConvertValue(value, HierarchyElement.Type(elementFieldSettings.Field));
                         if (value is string)
                         {
-                            if (elementFieldSettings.Field == ElementField.Name)
+                            if (elementFieldSettings.Field == ElementField.WebDavName)
                             {
                                 parsedValue = PathHelper.CreateValidFolderName(parsedValue.Trim(), elementFieldSettings.MaxLength);
                             }

@@ -469,7 +469,7 @@ public partial class ViewModel : ClassificationExAsyncBase, INotifyDataErrorInfo
             // First throws InvalidOperationException if no Name field setting exists. A null
             // settings list gives a null length, treated as unlimited.
             int? maxLength = this.Scope.CurrentElementFormat?.ElementFieldViewSettings?
-                .First(f => f.Field == ElementField.Name)
+                .First(f => f.Field == ElementField.WebDavName)
                 .MaxLength;
 
             tokenized = PathHelper.CreateValidFolderName(tokenized, maxLength ?? int.MaxValue);

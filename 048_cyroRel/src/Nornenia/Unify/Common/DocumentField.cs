@@ -81,7 +81,6 @@ public enum DocumentField
 	CheckoutId = 71,
 	CheckoutDate = 72,
 	// members 035 (Extensions, ItemsFetcher) uses: new fields take new numbers, the upper-case names are the older names of existing fields
-	DocumentName = 73,
 	DocumentUrl = 74,
 	DocumentShortText = 75,
 	DocumentPriority = 76,
@@ -113,8 +112,6 @@ public enum DocumentField
 	Description = 141,
 	FileTitle = 142,
 	DocumentType = 144,
-	CreatedBy = 145,
-	ModifiedBy = 147,
 	ExportCode = 151,
 	FileName = 152,
 	Keywords = 153,

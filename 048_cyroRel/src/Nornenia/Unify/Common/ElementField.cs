@@ -83,14 +83,12 @@ public enum ElementField
 	DisplayPath = 68,
 	// members 035 (Extensions, ItemsFetcher) uses: new fields take new numbers, the others are older names of existing fields
 	Virtual = 69,
-	Name = 70,
 	DisplayName = 71,
 	Rank = 72,
 	WorkItemID = 73,
 	ParentWorkItemID = 74,
 	// members cyroRel.Forms (003) names and no part declared (ClassificationDefaultElementViewModel, HeadersAndElementFormatManager, KidsGridView.xaml, ModifyFieldViewModel, SearchResultItemExtraFieldViewModel, SecurityControlViewModel, ShareViewModel, ViewModel)
 	LastEditUserId = 75,
-	LastEditUser = 76,
 	Measure1 = 77,
 	Measure2 = 78,
 	Measure3 = 79,
@@ -106,8 +104,6 @@ public enum ElementField
 	Measure13 = 89,
 	Measure14 = 90,
 	Measure15 = 91,
-	CreatedBy = 93,
-	ModifiedBy = 95,
 	AssetTrackingID = 98,
 	MailFolderName = 99,
 	SubfileIDREC = 100,

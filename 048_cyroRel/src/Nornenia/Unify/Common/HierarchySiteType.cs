@@ -93,10 +93,6 @@ namespace Nornenia.Unify.Common
         [EnumMember]
         CyroRel = 131,
         [EnumMember]
-        MailMessage = 132,
-        [EnumMember]
-        RecycledDocuments = 133,
-        [EnumMember]
         ItemUriOpen = 134,
         [EnumMember]
         Themes = 135,
@@ -118,8 +114,6 @@ namespace Nornenia.Unify.Common
         System = 143,
         [EnumMember]
         TargetFolders = 144,
-        [EnumMember]
-        Recycler = 145,
         [EnumMember]
         Element = 146,
         [EnumMember]
@@ -166,8 +160,6 @@ namespace Nornenia.Unify.Common
         TypeB = 168,
         [EnumMember]
         Enrichment = 169,
-        [EnumMember]
-        InfoSite = 170,
         [EnumMember]
         GlobalDictionary = 172,
         [EnumMember]

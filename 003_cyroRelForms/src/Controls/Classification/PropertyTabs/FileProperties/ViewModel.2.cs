@@ -252,10 +252,10 @@ using Resources = cyroRel.Resources;
         /// </summary>
         public bool AllowUnlock => IsLockedVisible;
         
-        public Visibility IsCreatedByVisibility => HasVisibility(Clas.DocumentField.CreatedBy);
+        public Visibility IsCreatedByVisibility => HasVisibility(Clas.DocumentField.CreatorName);
         public Visibility IsCreationOnVisibility => HasVisibility(Clas.DocumentField.CreationDate);
         
-        public Visibility IsModifiedByVisibility => HasVisibility(Clas.DocumentField.ModifiedBy);
+        public Visibility IsModifiedByVisibility => HasVisibility(Clas.DocumentField.ModifiedName);
         public Visibility IsModifiedOnVisibility => HasVisibility(Clas.DocumentField.ModifiedDate);
 
         private Visibility HasVisibility(Clas.DocumentField elementField) => IsVisible(elementField) ? Visibility.Visible : Visibility.Collapsed;

@@ -222,9 +222,9 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.FolderProperties
         public bool IsAnyVisible => IsVisible(IsCreatedVisible,
                                               IsModifiedVisible);
 
-        public Visibility IsCreatedByVisibility => HasVisibility(ElementField.CreatedBy);
+        public Visibility IsCreatedByVisibility => HasVisibility(ElementField.CreatorName);
         public Visibility IsCreationOnVisibility => HasVisibility(ElementField.CreationDate);
-        public Visibility IsModifiedByVisibility => HasVisibility(ElementField.ModifiedBy);
+        public Visibility IsModifiedByVisibility => HasVisibility(ElementField.ModifiedName);
         public Visibility IsModifiedOnVisibility => HasVisibility(ElementField.ModifiedDate);
 
         private bool IsVisible(params Visibility[] visilibities) =>

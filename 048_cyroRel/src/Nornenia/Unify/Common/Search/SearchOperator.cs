@@ -134,18 +134,15 @@ namespace Nornenia.Unify.Common.Search
         [EnumMember]
         Script = 20,
         None = 0,
-        // members cyroRel.Forms (003) names and no part declared (DisplayContextorDDViewModel, DisplayDateViewModel, DisplayFromToNumberViewModel, DisplayTextBoxViewModel, DisplayViewModelBase.2, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, SearchQueryFormatter)
+        // members cyroRel.Forms (003) names and no part declared (DisplayContextorDDViewModel, DisplayDateViewModel, DisplayTextBoxViewModel, DisplayViewModelBase.2, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, SearchQueryFormatter)
         Contains = 103,
         GreaterThanEqualTo_LessThanEqualTo = 105,
         SelectPresets = 110,
         Is = 111,
         Keyword = 112,
         IsNot = 113,
-        FromTo = 116,
-        TextLike = 119,
         GreaterThanOrEqualMonth = 120,
         TextContains = 121,
-        TextEmpty = 122,
         SundayBefore = 123,
         MondayBefore = 124,
         PreviousFridayUtil3PM = 125,
