@@ -69,6 +69,8 @@ namespace cyroRel.API
             {
                 if (_elementFormat != null) return _elementFormat;
                 _elementFormat = _elementFormatGetter?.Invoke();
+                if (_elementFormat == null && _hierarchyProvider != null && !string.IsNullOrEmpty(ItemUri))
+                    _elementFormat = Task.Run(() => _hierarchyProvider.ElementFormat_GetByItemUriAsync(ItemUri)).GetAwaiter().GetResult()?.Result;
                 return _elementFormat;
             }
         }

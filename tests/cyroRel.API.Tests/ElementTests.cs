@@ -89,4 +89,20 @@ public class ElementTests
         Assert.Contains(">Shortcut<", seen[0].request);
         Assert.Contains("hierarchy=1@tgt", seen[0].request);
     }
+
+    [Fact]
+    public async Task LazyHierarchyElement_without_a_format_reads_it_by_item_uri()
+    {
+        var port = FreePort();
+        using var listener = Listen(port);
+        var serve = Serve(listener, $"<GetElementFormatByItemUriResponse xmlns=\"{Ns}\"><GetElementFormatByItemUriResult/></GetElementFormatByItemUriResponse>");
+
+        using var provider = new HierarchyProvider(Config(port), allowFactoryCache: false);
+        var lazy = new LazyHierarchyElement(provider, "nornenia-item://hierarchy=1@f", default(ItemStatuses?), null, null);
+
+        Assert.NotNull(lazy.ElementFormat);
+        var seen = await serve.WaitAsync(TimeSpan.FromSeconds(30));
+        Assert.Equal($"\"{Ns}IUnifyWcf/GetElementFormatByItemUri\"", seen[0].action);
+        Assert.Contains("hierarchy=1@f", seen[0].request);
+    }
 }
