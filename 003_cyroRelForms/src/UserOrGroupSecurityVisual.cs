@@ -121,7 +121,7 @@ namespace cyroRel.Forms
             // Each row pairs a localized label with the current allowed flag and the FolderRights
             // value it stands for.
             AllowedActions.Add(new FolderRightsAllowedActionVisual(GetFolderFullname(Localization.Security_Folder_ChangeFormat), allowedActions.Folder_ChangeFormatIsAllowed, FolderRights.ChangeFormat, isEnabled));
-            AllowedActions.Add(new FolderRightsAllowedActionVisual(GetFolderFullname(Localization.Security_Folder_ChangePermissions), allowedActions.Folder_ChangeIsAllowed, FolderRights.Modify, isEnabled));
+            AllowedActions.Add(new FolderRightsAllowedActionVisual(GetFolderFullname(Localization.Security_Folder_ChangePermissions), allowedActions.Folder_ChangeIsAllowed, FolderRights.ChangePermissions, isEnabled));
             AllowedActions.Add(new FolderRightsAllowedActionVisual(GetFolderFullname(Localization.Security_Folder_Create), allowedActions.Folder_CreateIsAllowed, FolderRights.Create, isEnabled));
             AllowedActions.Add(new FolderRightsAllowedActionVisual(GetFolderFullname(Localization.Security_Folder_Delete), allowedActions.Folder_DeleteIsAllowed, FolderRights.Delete, isEnabled));
             AllowedActions.Add(new FolderRightsAllowedActionVisual(GetFolderFullname(Localization.Security_Folder_Modify), allowedActions.Folder_ModifyIsAllowed, FolderRights.Modify, isEnabled));
@@ -146,7 +146,7 @@ namespace cyroRel.Forms
 
             // Only the Create and Read rows receive isEnabled, so the GroupId check affects just
             // those two rows.
-            AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_ChangePermission), allowedActions.Doc_ChangeIsAllowed, DocumentRights.ModifyAllowed));
+            AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_ChangePermission), allowedActions.Doc_ChangeIsAllowed, DocumentRights.ChangePermission));
             AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_Create), allowedActions.Doc_CreateIsAllowed, DocumentRights.Create, isEnabled));
             AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_Delete), allowedActions.Doc_DeleteIsAllowed, DocumentRights.DeleteAllowed));
             AllowedActions.Add(new DocumentRightsAllowedActionVisual(GetDocFullname(Localization.Security_Doc_Modify), allowedActions.Doc_ModifyIsAllowed, DocumentRights.ModifyAllowed));

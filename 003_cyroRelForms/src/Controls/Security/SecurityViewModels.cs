@@ -82,7 +82,7 @@ public class SecuritySelectorViewModel : ViewModelBase
         var rights = ass.DocumentRights;
         return new DocumentRightAllowedActions
         {
-            Doc_ChangeIsAllowed = rights.Contains(DocumentRights.ModifyAllowed),
+            Doc_ChangeIsAllowed = rights.Contains(DocumentRights.ChangePermission),
             Doc_CopyAllowedIsAllowed = rights.Contains(DocumentRights.CopyIsAllowed),
             Doc_CreateIsAllowed = rights.Contains(DocumentRights.Create),
             Doc_CutIsAllowed = rights.Contains(DocumentRights.CutIsAllowed),
@@ -112,7 +112,7 @@ public class SecuritySelectorViewModel : ViewModelBase
         return new FolderRightAllowedActions
         {
             Folder_ChangeFormatIsAllowed = rights.Contains(Nornenia.Security.FolderRights.ChangeFormat),
-            Folder_ChangeIsAllowed = rights.Contains(Nornenia.Security.FolderRights.Modify),
+            Folder_ChangeIsAllowed = rights.Contains(Nornenia.Security.FolderRights.ChangePermissions),
             Folder_CreateIsAllowed = rights.Contains(Nornenia.Security.FolderRights.Create),
             Folder_DeleteIsAllowed = rights.Contains(Nornenia.Security.FolderRights.Delete),
             Folder_ExportIsAllowed = rights.Contains(Nornenia.Security.FolderRights.Export),

@@ -246,7 +246,7 @@ namespace cyroRel.Common.ItemOperations
                 return null;
             }
 
-            if (!_validationUtils.VerifySecurityForPaste(targetElementItemURI, nameof(targetElementItemUri), true))
+            if (_validationUtils.VerifySecurityForPaste(targetElementItemURI, nameof(targetElementItemUri), true))
                 throw Error(ItemValidationsErrorType.WrongPasteSecurity, "Wrong security for paste");
 
             var existingLinks = await _validationUtils.GetLinksInFolder(targetElementItemURI).ConfigureAwait(false);
