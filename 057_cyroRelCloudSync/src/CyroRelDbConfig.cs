@@ -50,7 +50,7 @@ namespace cyroRel.CloudSync
          logger = log;
 
          var dbConfig = optionsConfig?.Value;
-         // A DBConfig whose Type is undefined is ignored. That leaves config null, so the first
+         // A DBConfig whose Type is NotSet is ignored. That leaves config null, so the first
          // Config access fetches the settings from the admin server.
          if (dbConfig != null && dbConfig.Type != DatabaseType.NotSet)
             this.config = dbConfig;

@@ -120,7 +120,7 @@ public static class BreadcrumbParser
             if (itemUri.EndsWith("shareddocuments", StringComparison.OrdinalIgnoreCase))
             {
                 item.SiteType = HierarchySiteTypeDTO.Share;
-                var siteItem = provider.GetSiteItemsSync().FirstOrDefault(s => s.SiteType == HierarchySiteType.SharedDocuments);
+                var siteItem = provider.GetSiteItemsSync().FirstOrDefault(s => s.SiteType == HierarchySiteType.SharedSites);
                 item.Parts.Add(new BreadcrumbPartDTO
                 {
                     ItemUri = "sharedsite",
@@ -236,7 +236,7 @@ public static class BreadcrumbParser
             switch (item.SiteType)
             {
                 case HierarchySiteTypeDTO.Share:
-                    item.Parts.Add(new BreadcrumbPartDTO { ItemUri = provider.GetSiteItemsSync().FirstOrDefault(s => s.SiteType == HierarchySiteType.SharedDocuments)?.ItemUri });
+                    item.Parts.Add(new BreadcrumbPartDTO { ItemUri = provider.GetSiteItemsSync().FirstOrDefault(s => s.SiteType == HierarchySiteType.SharedSites)?.ItemUri });
                     break;
 
                 case HierarchySiteTypeDTO.System:

@@ -369,7 +369,6 @@ public  partial record RepositoryApi
             var fields = coreApi.Formats.GetFormatDocument(ItemUri);
             // The Core API client (010) returns the document formats without their fields (no Field/CommonName,
             // no DocumentField DOCNAME/INDEXKEYS), so no document name field is known here.
-            // When the format defines no document name field, fixed column names are used instead.
             _nameField = "WEBDAVNAME";
             _descField = "DOCNAME";
         }

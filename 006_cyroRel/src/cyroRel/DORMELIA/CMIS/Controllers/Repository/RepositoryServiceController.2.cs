@@ -253,8 +253,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
 			var details = CmisObjectDetails.Create(succinct, includeAllowableActions, includeAllowableActions);
 
 			// Only documents with DOCCHECKOUTSTATUS = 1 that are directly in the given folder are
-			// selected. maxItems and skipCount are handed to QueryInternal for paging, and
-			// repository post-processing is turned off for this query.
+			// selected. maxItems and skipCount are handed to QueryInternal for paging.
 			var result = QueryInternal(repositoryId, $"select * from cmis:document where IN_FOLDER ('{objectId}') AND DOCCHECKOUTSTATUS = 1 order by {orderBy}", 
 				queryParser, details, maxItems, skipCount);
 

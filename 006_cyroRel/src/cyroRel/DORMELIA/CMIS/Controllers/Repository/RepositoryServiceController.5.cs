@@ -378,7 +378,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
                         data.Add("Notiz", checkinComment ?? "changed by " + repInfo.UserName);
 
                         // With no stream only fields are updated; with a stream the content is
-                        // replaced as well. Both calls ask Core to create a new version.
+                        // replaced as well.
                         var response = strm == null
                                          ? await coreApi.Docs.UpdateDocFieldsWithHttpInfoAsync(fullUri, data, xImpersonation: repInfo.UserName).ConfigureAwait(false)
                                          : await coreApi.Docs.UpdateDocContentWithHttpInfoAsync(fullUri, xImpersonation: repInfo.UserName, fields: data, content: strm).ConfigureAwait(false);
