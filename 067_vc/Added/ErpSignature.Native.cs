@@ -8,25 +8,24 @@ namespace BriveVan
 {
 	/// <summary>
 	/// The members of ErpSignature that were native code (SSF calls); lost with the C++/CLI source.
-	/// They call the SSF entry points of the sapnwrfc stand-in: the store file holds the users' certificates,
-	/// and a signature is verified against it.
+	/// They call the SSF entry point of the sapnwrfc stand-in, which verifies a signature against the users'
+	/// certificates.
 	/// </summary>
 	public partial class ErpSignature
 	{
-		private readonly List<X509Certificate2> m_Certificates;
+		private readonly X509Certificate2Collection m_Certificates;
 
 		/// <summary>certFile: the certificate store (PSE) of the content server; certs: the users' certificates.</summary>
 		public unsafe ErpSignature(string certFile, IEnumerable<X509Certificate2> certs)
 		{
 			m_szCertStore = (sbyte*)Marshal.StringToHGlobalAnsi(certFile ?? string.Empty);
-			m_Certificates = certs == null ? new List<X509Certificate2>() : new List<X509Certificate2>(certs);
-			Module1.SsfWriteStore(m_szCertStore, new X509Certificate2Collection(m_Certificates.ToArray()));
+			m_Certificates = certs == null ? new X509Certificate2Collection() : new X509Certificate2Collection(new List<X509Certificate2>(certs).ToArray());
 		}
 
 		/// <summary>Verifies the detached signature of data and returns the signer's result; a failing SSF call throws with its result text.</summary>
 		public unsafe ErpSignatureStatus Verify(byte[] signature, string data)
 		{
-			int rc = Module1.SsfVerify(m_szCertStore, signature, Encoding.UTF8.GetBytes(data ?? string.Empty), out int signerResult);
+			int rc = Module1.SsfVerify(m_Certificates, signature, Encoding.UTF8.GetBytes(data ?? string.Empty), out int signerResult);
 			if (rc != 0)
 			{
 				throw new InvalidOperationException(GetVerifyResult(rc));

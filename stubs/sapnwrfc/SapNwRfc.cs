@@ -1,16 +1,14 @@
 // Stand-in for the native SAP NetWeaver RFC SDK (sapnwrfc.dll) and the SAP SSF library (sapcrypto),
 // which 067's C++/CLI bridge linked natively. Neither is to be had. The RFC entry points report that the
 // library is not available (RFC_NOT_FOUND), the way a missing native library answers: an RFC call needs
-// an SAP system. The SSF entry points do their work with .NET's PKCS#7 support: the certificate store is
-// a PEM file of the approved certificates, and a detached PKCS#7 signature is checked against it.
+// an SAP system. The SSF verify does its work with .NET's PKCS#7 support: a detached PKCS#7 signature is
+// checked against the approved certificates.
 using System;
-using System.IO;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
-using System.Text;
 
 /// <summary>RFC_RC return codes of the NW RFC SDK (sapnwrfc.h order).</summary>
 public enum _RFC_RC
@@ -99,51 +97,24 @@ public static unsafe class Module1
 	/// <summary>SSF code "length of input data is 0 or does not match signed data".</summary>
 	public const int SSF_API_NODATA = 3;
 
-	/// <summary>SSF code "private address book (certificate store) not found".</summary>
-	public const int SSF_API_NOPSE = 7;
-
 	/// <summary>SSF code "ASN.1 decoding not possible".</summary>
 	public const int SSF_API_DECODING_ERROR = 12;
 
 	/// <summary>Signer results of SsfVerify (the order of 067's ErpSignatureStatus).</summary>
 	public const int SIGNER_OK = 0, SIGNER_OK_USER_SUPPLIED = 1, SIGNER_CERTIFICATE_NOT_FOUND = 2, SIGNER_INVALID = 3, SIGNER_UNDEFINED = 4;
 
-	/// <summary>Writes the certificate store: the certificates as PEM blocks (an empty store is an empty file).</summary>
-	public static void SsfWriteStore(sbyte* certStore, X509Certificate2Collection certificates)
-	{
-		string storePath = certStore == null ? null : new string(certStore);
-		if (string.IsNullOrEmpty(storePath))
-		{
-			return;
-		}
-		var pem = new StringBuilder();
-		foreach (X509Certificate2 certificate in certificates)
-		{
-			pem.Append("-----BEGIN CERTIFICATE-----\n")
-				.Append(Convert.ToBase64String(certificate.RawData, Base64FormattingOptions.InsertLineBreaks))
-				.Append("\n-----END CERTIFICATE-----\n");
-		}
-		File.WriteAllText(storePath, pem.ToString(), Encoding.ASCII);
-	}
-
 	/// <summary>
-	/// SsfVerify of the SSF API: checks the detached PKCS#7 signature of data against the store. The return
-	/// value is the SSF code; with 0, signerResult tells whether the signer's certificate is in the store and
+	/// SsfVerify of the SSF API: checks the detached PKCS#7 signature of data against the approved certificates.
+	/// The return value is the SSF code; with 0, signerResult tells whether the signer's certificate is approved and
 	/// the signature matches (SIGNER_OK only when the certificate also chains to a trusted root).
 	/// </summary>
-	public static int SsfVerify(sbyte* certStore, byte[] signedData, byte[] data, out int signerResult)
+	public static int SsfVerify(X509Certificate2Collection certificates, byte[] signedData, byte[] data, out int signerResult)
 	{
 		signerResult = SIGNER_UNDEFINED;
 		if (signedData == null || signedData.Length == 0 || data == null || data.Length == 0)
 		{
 			return SSF_API_NODATA;
 		}
-		string storePath = certStore == null ? null : new string(certStore);
-		if (string.IsNullOrEmpty(storePath) || !File.Exists(storePath))
-		{
-			return SSF_API_NOPSE;
-		}
-
 		var cms = new SignedCms(new ContentInfo(data), true);
 		try
 		{
@@ -159,7 +130,7 @@ public static unsafe class Module1
 		}
 
 		SignerInfo signer = cms.SignerInfos[0];
-		X509Certificate2 certificate = FindSigner(ReadStore(storePath), signer.SignerIdentifier);
+		X509Certificate2 certificate = FindSigner(certificates, signer.SignerIdentifier);
 		if (certificate == null)
 		{
 			signerResult = SIGNER_CERTIFICATE_NOT_FOUND;
@@ -180,21 +151,6 @@ public static unsafe class Module1
 			signerResult = chain.Build(certificate) ? SIGNER_OK : SIGNER_OK_USER_SUPPLIED;
 		}
 		return 0;
-	}
-
-	static X509Certificate2Collection ReadStore(string storePath)
-	{
-		var certificates = new X509Certificate2Collection();
-		string[] blocks = File.ReadAllText(storePath).Split(new[] { "-----BEGIN CERTIFICATE-----" }, StringSplitOptions.RemoveEmptyEntries);
-		foreach (string block in blocks)
-		{
-			int end = block.IndexOf("-----END CERTIFICATE-----", StringComparison.Ordinal);
-			if (end > 0)
-			{
-				certificates.Add(new X509Certificate2(Convert.FromBase64String(block.Substring(0, end))));
-			}
-		}
-		return certificates;
 	}
 
 	static X509Certificate2 FindSigner(X509Certificate2Collection store, SubjectIdentifier signerId)

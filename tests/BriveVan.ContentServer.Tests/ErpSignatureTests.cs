@@ -10,12 +10,10 @@ namespace BriveVan.ContentServer.Tests
 	/// The check behind ArchiveLink's URL signature: ErpSignature verifies the secKey of a URL against the
 	/// certificates approved for the repository (ArchiveLink itself cannot start under Mono).
 	/// </summary>
-	public class ErpSignatureTests : IDisposable
+	public class ErpSignatureTests
 	{
 		private readonly string certStore = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString() + ".crtStore");
 		private readonly X509Certificate2 sapUser = new X509Certificate2(Path.Combine(AppContext.BaseDirectory, "Data", "sapuser.pfx"), "test");
-
-		public void Dispose() => File.Delete(certStore);
 
 		// what ArchiveLink concatenates for a read: contRep, docId, accessMode, authId, expiration
 		private static string SignedValues(string docId) => "K1" + docId + "r" + "CN%3DSAPUSER" + "20991231235959";
