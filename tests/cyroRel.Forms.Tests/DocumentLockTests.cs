@@ -10,12 +10,6 @@ namespace cyroRel.Forms.Tests;
 // never in the recycled documents view.
 public class DocumentLockTests
 {
-    public class NoFavorites : DispatchProxy
-    {
-        protected override object Invoke(MethodInfo targetMethod, object[] args) =>
-            targetMethod.ReturnType == typeof(bool) ? false : null;
-    }
-
     private static HierarchyDocument Doc(ItemStatuses status, CheckOutStatus checkout) =>
         new() { ItemStatus = status, CheckoutStatus = (int)checkout };
 
@@ -23,7 +17,7 @@ public class DocumentLockTests
     {
         var state = new UIStateServiceBasic { SelectedHierarchyElementStringItemUri = folder, SelectedDocuments = documents.ToList() };
         var command = new DocumentLock();
-        command.Initialize(DispatchProxy.Create<IHierarchyProvider, NoFavorites>(), state, null);
+        command.Initialize(DispatchProxy.Create<IHierarchyProvider, SearchQueryFormatterOperatorTests.NoProvider>(), state, null);
         return command.ShouldBeVisible();
     }
 

@@ -11,7 +11,8 @@ public class SearchQueryFormatterOperatorTests
 {
     public class NoProvider : DispatchProxy
     {
-        protected override object Invoke(MethodInfo targetMethod, object[] args) => null;
+        protected override object Invoke(MethodInfo targetMethod, object[] args) =>
+            targetMethod.ReturnType == typeof(bool) ? false : null;
     }
 
     private static string Format(SearchOperator op, SearchOccurance occurance)
