@@ -30,7 +30,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
         /// </summary>
         private static SettingsWindow CreateSettingsWindow(SettingsViewModelBase model)
         {
-            var win = new SettingsWindow { DataContext = model };
+            var win = new SettingsWindow();
 
             model.CloseOK = () =>
             {
@@ -44,6 +44,8 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                 win.Close();
             };
             model.Window = win;
+            // Set after the callbacks, since the view's Cancel binding builds its command from Close.
+            win.DataContext = model;
             // Subscribed before the window is returned, so the view model sees Loaded on the first
             // show.
             win.Loaded += model.OnLoaded;
