@@ -1,8 +1,7 @@
-// Stand-in for IdentityServer4 4.x (not served by any registry): discovery, JWKS and token endpoints.
+// Stand-in for IdentityServer4 4.x (not served by any registry): discovery, JWKS and token endpoints, and the dispatch to the browser endpoints.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.IdentityModel.Tokens.Jwt;
 using System.Linq;
 using System.Security.Claims;
 using System.Security.Cryptography;
@@ -26,6 +25,10 @@ namespace IdentityServer4.Hosting
         public const string DiscoveryPath = "/.well-known/openid-configuration";
         public const string JwksPath = "/.well-known/openid-configuration/jwks";
         public const string TokenPath = "/connect/token";
+        public const string AuthorizePath = "/connect/authorize";
+        public const string AuthorizeCallbackPath = "/connect/authorize/callback";
+        public const string UserInfoPath = "/connect/userinfo";
+        public const string EndSessionPath = "/connect/endsession";
 
         private readonly RequestDelegate _next;
 
@@ -58,6 +61,23 @@ namespace IdentityServer4.Hosting
                 await WriteJson(context, status, body);
                 return;
             }
+            bool callback = path.Equals(AuthorizeCallbackPath, StringComparison.OrdinalIgnoreCase);
+            if (callback || path.Equals(AuthorizePath, StringComparison.OrdinalIgnoreCase))
+            {
+                await context.RequestServices.GetRequiredService<AuthorizeEndpoint>().ProcessAsync(context, callback);
+                return;
+            }
+            if (path.Equals(UserInfoPath, StringComparison.OrdinalIgnoreCase))
+            {
+                var (status, body) = await context.RequestServices.GetRequiredService<UserInfoEndpoint>().ProcessAsync(context);
+                await WriteJson(context, status, body);
+                return;
+            }
+            if (path.Equals(EndSessionPath, StringComparison.OrdinalIgnoreCase))
+            {
+                await context.RequestServices.GetRequiredService<EndSessionEndpoint>().ProcessAsync(context);
+                return;
+            }
             await _next(context);
         }
 
@@ -73,21 +93,42 @@ namespace IdentityServer4.Hosting
             return issuer.TrimEnd('/');
         }
 
+        /// <summary>The request's parameters: the query of a GET, the form of a POST.</summary>
+        public static async Task<NameValueCollection> ReadParametersAsync(HttpContext context)
+        {
+            var raw = new NameValueCollection();
+            if (HttpMethods.IsPost(context.Request.Method) && context.Request.HasFormContentType)
+            {
+                foreach (var kv in await context.Request.ReadFormAsync()) raw.Add(kv.Key, kv.Value.ToString());
+            }
+            else
+            {
+                foreach (var kv in context.Request.Query) raw.Add(kv.Key, kv.Value.ToString());
+            }
+            return raw;
+        }
+
         private static Dictionary<string, object> BuildDiscovery(HttpContext context)
         {
             var issuer = GetIssuer(context);
             var resources = context.RequestServices.GetRequiredService<InMemoryResources>();
-            var grants = new List<string> { GrantType.ClientCredentials };
+            var grants = new List<string> { GrantType.AuthorizationCode, GrantType.ClientCredentials, TokenEndpoint.RefreshTokenGrant, GrantType.Implicit };
             grants.AddRange(context.RequestServices.GetServices<IExtensionGrantValidator>().Select(v => v.GrantType));
             return new Dictionary<string, object>
             {
                 ["issuer"] = issuer,
                 ["jwks_uri"] = issuer + JwksPath,
+                ["authorization_endpoint"] = issuer + AuthorizePath,
                 ["token_endpoint"] = issuer + TokenPath,
+                ["userinfo_endpoint"] = issuer + UserInfoPath,
+                ["end_session_endpoint"] = issuer + EndSessionPath,
                 ["scopes_supported"] = resources.IdentityResources.Where(r => r.Enabled).Select(r => r.Name)
-                    .Concat(resources.ApiScopes.Where(s => s.Enabled).Select(s => s.Name)).Distinct().ToArray(),
+                    .Concat(resources.ApiScopes.Where(s => s.Enabled).Select(s => s.Name)).Append(AuthorizeEndpoint.OfflineAccess).Distinct().ToArray(),
                 ["claims_supported"] = resources.IdentityResources.Where(r => r.Enabled).SelectMany(r => r.UserClaims).Distinct().ToArray(),
                 ["grant_types_supported"] = grants.Distinct().ToArray(),
+                ["response_types_supported"] = AuthorizeEndpoint.ResponseTypes.Keys.ToArray(),
+                ["response_modes_supported"] = new[] { "query", "fragment" },
+                ["code_challenge_methods_supported"] = new[] { "S256" },
                 ["token_endpoint_auth_methods_supported"] = new[] { "client_secret_basic", "client_secret_post" },
                 ["subject_types_supported"] = new[] { "public" },
                 ["id_token_signing_alg_values_supported"] = new[] { context.RequestServices.GetRequiredService<SigningCredentialStore>().Credentials.Algorithm },
@@ -121,29 +162,27 @@ namespace IdentityServer4.Hosting
     }
 
     /// <summary>
-    /// The token endpoint: authenticates the client (secret in the Basic header or the form), checks
-    /// the grant type and scopes, runs the extension grant validator, asks the profile service and
-    /// returns a signed JWT access token.
+    /// The token endpoint: authenticates the client (secret in the Basic header or the form; public
+    /// clients by id), checks the grant type and scopes, and answers with signed JWTs: client
+    /// credentials and extension grants, authorization codes (with their PKCE verifier) and refresh
+    /// tokens.
     /// </summary>
     public class TokenEndpoint
     {
+        public const string RefreshTokenGrant = "refresh_token";
+
         private readonly IClientStore _clients;
         private readonly IEnumerable<IExtensionGrantValidator> _validators;
         private readonly IProfileService _profile;
         private readonly InMemoryResources _resources;
-        private readonly SigningCredentialStore _signing;
-        private readonly IdentityServerOptions _options;
+        private readonly TokenFactory _tokens;
+        private readonly GrantStore _grants;
         private readonly ILogger<TokenEndpoint> _logger;
 
-        private static readonly HashSet<string> ProtocolClaims = new HashSet<string>
-        {
-            "sub", "iss", "aud", "exp", "nbf", "iat", "jti", "client_id", "scope", "auth_time", "idp", "amr", "nonce", "at_hash", "c_hash", "sid"
-        };
-
         public TokenEndpoint(IClientStore clients, IEnumerable<IExtensionGrantValidator> validators, IProfileService profile,
-            InMemoryResources resources, SigningCredentialStore signing, IdentityServerOptions options, ILogger<TokenEndpoint> logger)
+            InMemoryResources resources, TokenFactory tokens, GrantStore grants, ILogger<TokenEndpoint> logger)
         {
-            _clients = clients; _validators = validators; _profile = profile; _resources = resources; _signing = signing; _options = options; _logger = logger;
+            _clients = clients; _validators = validators; _profile = profile; _resources = resources; _tokens = tokens; _grants = grants; _logger = logger;
         }
 
         private static (int, object) Error(string error, string description = null, int status = 400)
@@ -156,9 +195,7 @@ namespace IdentityServer4.Hosting
         public async Task<(int status, object body)> ProcessAsync(HttpContext context)
         {
             if (!context.Request.HasFormContentType) return Error("invalid_request", "form content expected");
-            var form = await context.Request.ReadFormAsync();
-            var raw = new NameValueCollection();
-            foreach (var kv in form) raw.Add(kv.Key, kv.Value.ToString());
+            var raw = await IdentityServerMiddleware.ReadParametersAsync(context);
 
             // Client authentication.
             string clientId = raw["client_id"], secret = raw["client_secret"];
@@ -191,10 +228,18 @@ namespace IdentityServer4.Hosting
                 return Error("invalid_client", null, 401);
             }
 
-            // Grant type.
+            // Grant type: codes are redeemed by code and hybrid clients, refresh tokens by clients with offline access.
             var grantType = raw["grant_type"];
             if (string.IsNullOrWhiteSpace(grantType)) return Error("unsupported_grant_type");
-            if (!client.AllowedGrantTypes.Contains(grantType)) return Error("unauthorized_client");
+            bool allowed = grantType switch
+            {
+                GrantType.AuthorizationCode => client.AllowedGrantTypes.Contains(GrantType.AuthorizationCode) || client.AllowedGrantTypes.Contains(GrantType.Hybrid),
+                RefreshTokenGrant => client.AllowOfflineAccess,
+                _ => client.AllowedGrantTypes.Contains(grantType)
+            };
+            if (!allowed) return Error("unauthorized_client");
+            if (grantType == GrantType.AuthorizationCode) return await RedeemCodeAsync(context, client, raw);
+            if (grantType == RefreshTokenGrant) return await RefreshAsync(context, client, raw);
 
             // Scopes.
             var requested = (raw["scope"] ?? string.Empty).Split(' ', StringSplitOptions.RemoveEmptyEntries).Distinct().ToList();
@@ -229,12 +274,10 @@ namespace IdentityServer4.Hosting
                     return Error(r.Error, r.ErrorDescription);
                 }
                 subject = ctx.Result.Subject;
-                var active = new IsActiveContext(subject, client, "ExtensionGrantValidation");
-                await _profile.IsActiveAsync(active);
-                if (!active.IsActive) return Error("invalid_grant", "user is not active");
+                if (!await IsActiveAsync(subject, client, "ExtensionGrantValidation")) return Error("invalid_grant", "user is not active");
             }
 
-            var token = await CreateAccessTokenAsync(context, client, requested, subject);
+            var token = await _tokens.CreateAccessTokenAsync(context, client, requested, subject);
             return (200, new Dictionary<string, object>
             {
                 ["access_token"] = token,
@@ -242,6 +285,77 @@ namespace IdentityServer4.Hosting
                 ["token_type"] = "Bearer",
                 ["scope"] = string.Join(" ", requested)
             });
+        }
+
+        /// <summary>
+        /// A code is redeemed once, by the client it was issued to, with the same redirect URI, within
+        /// five minutes, and with the verifier whose S256 hash was sent as code challenge.
+        /// </summary>
+        private async Task<(int, object)> RedeemCodeAsync(HttpContext context, Client client, NameValueCollection raw)
+        {
+            var handle = raw["code"];
+            if (string.IsNullOrEmpty(handle) || !_grants.Codes.TryRemove(handle, out var code)) return Error("invalid_grant", "invalid code");
+            if (code.ClientId != client.ClientId) return Error("invalid_grant", "code was issued to another client");
+            if (DateTime.UtcNow > code.CreationTime.AddSeconds(GrantStore.AuthorizationCodeLifetime)) return Error("invalid_grant", "code expired");
+            if (code.RedirectUri != raw["redirect_uri"]) return Error("invalid_grant", "invalid redirect_uri");
+            if (code.CodeChallenge != null)
+            {
+                var verifier = raw["code_verifier"];
+                if (string.IsNullOrEmpty(verifier)) return Error("invalid_grant", "code_verifier missing");
+                var hashed = Base64UrlEncoder.Encode(SHA256.HashData(Encoding.ASCII.GetBytes(verifier)));
+                if (!CryptographicOperations.FixedTimeEquals(Encoding.ASCII.GetBytes(hashed), Encoding.ASCII.GetBytes(code.CodeChallenge)))
+                {
+                    return Error("invalid_grant", "invalid code_verifier");
+                }
+            }
+            if (!await IsActiveAsync(code.Subject, client, "AuthorizationCodeValidation")) return Error("invalid_grant", "user is not active");
+            var now = DateTime.UtcNow;
+            return await UserTokensAsync(context, client, code.Subject, code.Scopes, code.Nonce, new RefreshToken { CreationTime = now, LastUsed = now });
+        }
+
+        /// <summary>A refresh token is used once; the answer carries its successor, which keeps the first issue time.</summary>
+        private async Task<(int, object)> RefreshAsync(HttpContext context, Client client, NameValueCollection raw)
+        {
+            var handle = raw["refresh_token"];
+            if (string.IsNullOrEmpty(handle) || !_grants.RefreshTokens.TryRemove(handle, out var token)) return Error("invalid_grant", "invalid refresh token");
+            if (token.ClientId != client.ClientId) return Error("invalid_grant", "refresh token was issued to another client");
+            var now = DateTime.UtcNow;
+            if (GrantStore.IsExpired(token, client.RefreshTokenExpiration, now)) return Error("invalid_grant", "refresh token expired");
+            if (!await IsActiveAsync(token.Subject, client, "RefreshTokenValidation")) return Error("invalid_grant", "user is not active");
+            return await UserTokensAsync(context, client, token.Subject, token.Scopes, null, new RefreshToken { CreationTime = token.CreationTime, LastUsed = now });
+        }
+
+        private async Task<(int, object)> UserTokensAsync(HttpContext context, Client client, ClaimsPrincipal subject, IList<string> scopes, string nonce, RefreshToken next)
+        {
+            var accessToken = await _tokens.CreateAccessTokenAsync(context, client, scopes, subject);
+            var body = new Dictionary<string, object>
+            {
+                ["access_token"] = accessToken,
+                ["expires_in"] = client.AccessTokenLifetime,
+                ["token_type"] = "Bearer",
+                ["scope"] = string.Join(" ", scopes)
+            };
+            if (scopes.Contains("openid"))
+            {
+                body["id_token"] = _tokens.CreateIdentityToken(context, client, subject, nonce, accessToken);
+            }
+            if (scopes.Contains(AuthorizeEndpoint.OfflineAccess))
+            {
+                next.ClientId = client.ClientId;
+                next.Subject = subject;
+                next.Scopes = scopes;
+                var handle = GrantStore.NewHandle();
+                _grants.RefreshTokens[handle] = next;
+                body["refresh_token"] = handle;
+            }
+            return (200, body);
+        }
+
+        private async Task<bool> IsActiveAsync(ClaimsPrincipal subject, Client client, string caller)
+        {
+            var active = new IsActiveContext(subject, client, caller);
+            await _profile.IsActiveAsync(active);
+            return active.IsActive;
         }
 
         private static bool SecretMatches(Client client, string secret)
@@ -252,48 +366,6 @@ namespace IdentityServer4.Hosting
             return client.ClientSecrets.Any(s => !string.IsNullOrEmpty(s.Value)
                 && (s.Expiration == null || s.Expiration > now)
                 && CryptographicOperations.FixedTimeEquals(Encoding.UTF8.GetBytes(s.Value), hashed));
-        }
-
-        private async Task<string> CreateAccessTokenAsync(HttpContext context, Client client, IList<string> scopes, ClaimsPrincipal subject)
-        {
-            var now = DateTime.UtcNow;
-            var apiResources = _resources.ApiResources.Where(r => r.Enabled && r.Scopes.Any(scopes.Contains)).ToList();
-            var claims = new List<Claim>
-            {
-                new Claim("client_id", client.ClientId),
-                new Claim("jti", Guid.NewGuid().ToString("N").ToUpperInvariant()),
-                new Claim("iat", new DateTimeOffset(now).ToUnixTimeSeconds().ToString(), ClaimValueTypes.Integer64)
-            };
-            claims.AddRange(scopes.Select(s => new Claim("scope", s)));
-            claims.AddRange(apiResources.Select(r => new Claim("aud", r.Name)));
-
-            if (subject != null)
-            {
-                foreach (var type in new[] { "sub", "auth_time", "idp" })
-                {
-                    var c = subject.FindFirst(type);
-                    if (c != null) claims.Add(new Claim(type, c.Value, c.ValueType));
-                }
-                claims.AddRange(subject.FindAll("amr").Select(c => new Claim("amr", c.Value)));
-
-                var requestedClaimTypes = apiResources.SelectMany(r => r.UserClaims)
-                    .Concat(_resources.ApiScopes.Where(s => scopes.Contains(s.Name)).SelectMany(s => s.UserClaims))
-                    .Distinct().ToList();
-                var profile = new ProfileDataRequestContext(subject, client, "ClaimsProviderAccessToken", requestedClaimTypes);
-                await _profile.GetProfileDataAsync(profile);
-                claims.AddRange(profile.IssuedClaims.Where(c => !ProtocolClaims.Contains(c.Type)).Select(c => new Claim(c.Type, c.Value, c.ValueType)));
-            }
-
-            var handler = new JwtSecurityTokenHandler();
-            var jwt = new JwtSecurityToken(
-                issuer: IdentityServerMiddleware.GetIssuer(context),
-                audience: null,
-                claims: claims,
-                notBefore: now,
-                expires: now.AddSeconds(client.AccessTokenLifetime),
-                signingCredentials: _signing.Credentials);
-            jwt.Header["typ"] = _options.AccessTokenJwtType;
-            return handler.WriteToken(jwt);
         }
     }
 }

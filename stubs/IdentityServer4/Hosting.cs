@@ -73,7 +73,12 @@ namespace Microsoft.Extensions.DependencyInjection
             services.AddSingleton(new InMemoryResources());
             services.TryAddTransient<IEventService, DefaultEventService>();
             services.TryAddTransient<IIdentityServerInteractionService, DefaultIdentityServerInteractionService>();
+            services.TryAddSingleton<GrantStore>();
+            services.TryAddTransient<TokenFactory>();
             services.TryAddTransient<TokenEndpoint>();
+            services.TryAddTransient<AuthorizeEndpoint>();
+            services.TryAddTransient<UserInfoEndpoint>();
+            services.TryAddTransient<EndSessionEndpoint>();
             services.AddHttpContextAccessor();
             // Like IdentityServer4: a sign-in cookie and a cookie for external sign-ins.
             services.AddAuthentication(IdentityServerConstants.DefaultCookieAuthenticationScheme)
@@ -146,7 +151,7 @@ namespace Microsoft.AspNetCore.Builder
 {
     public static class IdentityServerApplicationBuilderExtensions
     {
-        /// <summary>Adds authentication and the discovery, JWKS and token endpoints.</summary>
+        /// <summary>Adds authentication and the discovery, JWKS, token, authorize, userinfo and end-session endpoints.</summary>
         public static IApplicationBuilder UseIdentityServer(this IApplicationBuilder app)
         {
             var resources = app.ApplicationServices.GetRequiredService<InMemoryResources>();

@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using IdentityServer4.Events;
+using IdentityServer4.Hosting;
 using IdentityServer4.Models;
 using IdentityServer4.Stores;
 using Microsoft.AspNetCore.WebUtilities;
@@ -59,10 +60,11 @@ namespace IdentityServer4.Services
     /// </summary>
     public class DefaultIdentityServerInteractionService : IIdentityServerInteractionService
     {
-        public const string AuthorizeCallbackPath = "/connect/authorize/callback";
+        public const string AuthorizeCallbackPath = IdentityServerMiddleware.AuthorizeCallbackPath;
         private readonly IClientStore _clients;
+        private readonly GrantStore _grants;
 
-        public DefaultIdentityServerInteractionService(IClientStore clients) { _clients = clients; }
+        public DefaultIdentityServerInteractionService(IClientStore clients, GrantStore grants) { _clients = clients; _grants = grants; }
 
         public bool IsValidReturnUrl(string returnUrl)
         {
@@ -97,11 +99,15 @@ namespace IdentityServer4.Services
         }
 
         /// <summary>
-        /// This stand-in has no end-session endpoint, so no client-initiated logout message exists:
-        /// the request names no client and the user is asked to confirm.
+        /// The logout request the end-session endpoint kept under this id; without one the request
+        /// names no client and the user is asked to confirm.
         /// </summary>
         public Task<LogoutRequest> GetLogoutContextAsync(string logoutId)
         {
+            if (!string.IsNullOrEmpty(logoutId) && _grants.LogoutRequests.TryGetValue(logoutId, out var request))
+            {
+                return Task.FromResult(request);
+            }
             return Task.FromResult(new LogoutRequest());
         }
 
