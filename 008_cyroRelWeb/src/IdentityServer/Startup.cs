@@ -87,6 +87,7 @@ namespace cyroRel.Web.IdentityServer
                     options.Lockout.DefaultLockoutTimeSpan = TimeSpan.FromMinutes(local.LockoutMinutes);
                 })
                 .AddUserStore<NorneniaUserStore>()
+                .AddSignInManager()
                 .AddDefaultTokenProviders();
             services.Replace(ServiceDescriptor.Scoped<ILookupNormalizer, NorneniaLookupNormalizer>());
 

@@ -11,9 +11,9 @@ namespace cyroRel.Web.IdentityServer.Helpers
 {
     /// <summary>
     /// The ASP.NET Identity user store of the sign-in server (missing from the first commit): users
-    /// and their local login data (password hash, e-mail confirmation, lockout, second factor,
-    /// security stamp) live in the cyroRel Admin API and are read and written through
-    /// <see cref="IAdminRepository"/>. Users are created and deleted in the Admin API, not here.
+    /// and their local login data (password hash, e-mail confirmation, lockout, second factor and its
+    /// authenticator key, security stamp) live in the cyroRel Admin API and are read and written
+    /// through <see cref="IAdminRepository"/>. Users are created and deleted in the Admin API, not here.
     /// Every change is written at once, so <see cref="UpdateAsync"/> has nothing left to do.
     /// </summary>
     public class NorneniaUserStore :
@@ -22,7 +22,8 @@ namespace cyroRel.Web.IdentityServer.Helpers
         IUserLockoutStore<NorneniaUser>,
         IUserTwoFactorStore<NorneniaUser>,
         IUserSecurityStampStore<NorneniaUser>,
-        IUserLoginStore<NorneniaUser>
+        IUserLoginStore<NorneniaUser>,
+        IUserAuthenticatorKeyStore<NorneniaUser>
     {
         private readonly IAdminRepository _repository;
         private readonly ILogger<NorneniaUserStore> _logger;
@@ -233,6 +234,17 @@ namespace cyroRel.Web.IdentityServer.Helpers
         public async Task<bool> GetTwoFactorEnabledAsync(NorneniaUser user, CancellationToken cancellationToken)
         {
             return (await getLoginInfoAsync(user, false))?.TwoFactorEnabled ?? false;
+        }
+
+        /// <summary>The shared key of the user's authenticator app (TOTP).</summary>
+        public async Task<string> GetAuthenticatorKeyAsync(NorneniaUser user, CancellationToken cancellationToken)
+        {
+            return (await getLoginInfoAsync(user, false))?.TwoFactorKey;
+        }
+
+        public Task SetAuthenticatorKeyAsync(NorneniaUser user, string key, CancellationToken cancellationToken)
+        {
+            return updateLoginInfoAsync(user, id => _repository.SetTwoFactorKeyAsync(id, key));
         }
 
         public Task SetSecurityStampAsync(NorneniaUser user, string stamp, CancellationToken cancellationToken)
