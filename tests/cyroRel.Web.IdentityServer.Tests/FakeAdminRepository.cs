@@ -8,6 +8,8 @@ public class FakeAdminRepository : IAdminRepository
 {
     public Dictionary<int, NorneniaUser> Users { get; } = new();
     public Dictionary<int, UserLocalLoginInfo> Infos { get; } = new();
+    /// <summary>Registration and reset mails asked for: the user and the link in the mail.</summary>
+    public List<(NorneniaUser User, string Link)> Mails { get; } = new();
 
     private Task<NorneniaUser> found(NorneniaUser? user) =>
         user == null ? Task.FromException<NorneniaUser>(new Exception("not found")) : Task.FromResult(user);
@@ -34,6 +36,12 @@ public class FakeAdminRepository : IAdminRepository
     public Task<bool> IsUserInGroupsAsync(int userId, int[] groupIds) => throw new NotSupportedException();
     public Task<bool> IsUserGroupDistinctAsync(int[] userIds, int[] groupIds) => throw new NotSupportedException();
     public Task<Guid> SendEmailAsync(NorneniaUser user, string subject, string message) => throw new NotSupportedException();
-    public Task<Guid> SendForgotPasswordMail(NorneniaUser user, string resetLink, string hostName, string contactUrl, string contactEmail, string contactText) => throw new NotSupportedException();
-    public Task<Guid> SendRegistrationMail(NorneniaUser user, string registrationLink, string hostName, string contactUrl, string contactEmail, string contactText, string? culture = null) => throw new NotSupportedException();
+    public Task<Guid> SendForgotPasswordMail(NorneniaUser user, string resetLink, string hostName, string contactUrl, string contactEmail, string contactText) => mail(user, resetLink);
+    public Task<Guid> SendRegistrationMail(NorneniaUser user, string registrationLink, string hostName, string contactUrl, string contactEmail, string contactText, string? culture = null) => mail(user, registrationLink);
+
+    private Task<Guid> mail(NorneniaUser user, string link)
+    {
+        lock (Mails) Mails.Add((user, link));
+        return Task.FromResult(Guid.NewGuid());
+    }
 }

@@ -1,7 +1,10 @@
 using System.IdentityModel.Tokens.Jwt;
 using System.Net;
 using System.Text.Json;
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.RegularExpressions;
+using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.IdentityModel.Tokens;
 
 namespace cyroRel.Web.IdentityServer.Tests;
@@ -57,14 +60,20 @@ public class IdentityServerTests : IClassFixture<ServerFixture>
     private static string antiforgery(string html) =>
         Regex.Match(html, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
 
-    private async Task<HttpResponseMessage> login(HttpClient client, string user, string password)
+    private async Task<HttpResponseMessage> login(HttpClient client, string user, string password, string returnUrl = "")
     {
         var page = await client.GetStringAsync("/Account/Login");
-        return await client.PostAsync("/Account/Login", new FormUrlEncodedContent(new Dictionary<string, string>
-        {
-            ["Username"] = user, ["Password"] = password, ["button"] = "login", ["__RequestVerificationToken"] = antiforgery(page)
-        }));
+        return await post(client, "/Account/Login", page, ("Username", user), ("Password", password), ("button", "login"), ("ReturnUrl", returnUrl));
     }
+
+    /// <summary>Posts a form of the page (with its antiforgery token).</summary>
+    private static Task<HttpResponseMessage> post(HttpClient client, string path, string page, params (string, string)[] fields) =>
+        client.PostAsync(path, new FormUrlEncodedContent(fields.Append(("__RequestVerificationToken", antiforgery(page)))
+            .Select(f => new KeyValuePair<string, string>(f.Item1, f.Item2))));
+
+    private Uri location(HttpResponseMessage response) => new Uri(server.BaseAddress, response.Headers.Location!);
+
+    private static string parameter(string queryOrFragment, string name) => QueryHelpers.ParseQuery(queryOrFragment.TrimStart('#'))[name].ToString();
 
     [Fact]
     public async Task Login_with_wrong_password_is_refused_and_counted()
@@ -99,5 +108,104 @@ public class IdentityServerTests : IClassFixture<ServerFixture>
         var locked = await json(await token(client, request("bob")));
         Assert.Equal("invalid_request", locked.GetProperty("error").GetString());
         Assert.Equal("user locked out", locked.GetProperty("error_description").GetString());
+    }
+
+    private const string WpfRedirect = "http://localhost/cyroRel.Client.WPF";
+
+    [Fact]
+    public async Task Code_flow_sends_user_to_login_and_issues_refreshable_tokens()
+    {
+        using var client = server.CreateClient();
+        var verifier = Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N");
+        var challenge = Base64UrlEncoder.Encode(SHA256.HashData(Encoding.ASCII.GetBytes(verifier)));
+        var authorize = QueryHelpers.AddQueryString("/connect/authorize", new Dictionary<string, string?>
+        {
+            ["client_id"] = "cyroRel.Client", ["redirect_uri"] = WpfRedirect, ["response_type"] = "code id_token", ["nonce"] = "n1",
+            ["scope"] = "openid cyroRel.Core.API offline_access", ["code_challenge"] = challenge, ["code_challenge_method"] = "S256"
+        });
+
+        var toLogin = location(await client.GetAsync(authorize));
+        Assert.Equal("/Account/Login", toLogin.AbsolutePath);
+        var returnUrl = parameter(toLogin.Query, "returnUrl");
+        var loggedIn = await login(client, "alice@example.test", ServerFixture.Password, returnUrl);
+        Assert.Equal(returnUrl, loggedIn.Headers.Location!.OriginalString);
+        var answer = (await client.GetAsync(returnUrl)).Headers.Location!;
+        Assert.StartsWith(WpfRedirect + "#", answer.OriginalString);
+
+        var tokens = await json(await token(client, ("grant_type", "authorization_code"), ("client_id", "cyroRel.Client"),
+            ("code", parameter(answer.Fragment, "code")), ("redirect_uri", WpfRedirect), ("code_verifier", verifier)));
+        Assert.Equal("1", new JwtSecurityTokenHandler().ReadJwtToken(tokens.GetProperty("access_token").GetString()).Subject);
+        var refreshed = await json(await token(client, ("grant_type", "refresh_token"), ("client_id", "cyroRel.Client"),
+            ("refresh_token", tokens.GetProperty("refresh_token").GetString()!)));
+        client.DefaultRequestHeaders.Authorization = new("Bearer", refreshed.GetProperty("access_token").GetString());
+        Assert.Equal("1", (await json(await client.GetAsync("/connect/userinfo"))).GetProperty("sub").GetString());
+    }
+
+    [Fact]
+    public async Task Registered_user_confirms_email_sets_first_password_and_signs_in()
+    {
+        using var client = server.CreateClient();
+        Assert.True((await json(await client.GetAsync("/Account/Register?userId=3"))).GetProperty("success").GetBoolean());
+        var link = server.Repository.Mails.Single(m => m.User.Id == 3).Link;
+
+        var form = location(await client.GetAsync(link));
+        Assert.Equal("/Account/ResetPassword", form.AbsolutePath);
+        Assert.True(server.Repository.Infos[3].EmailConfirmed);
+        var saved = await post(client, "/Account/ResetPassword", await client.GetStringAsync(form), ("Email", "carol@example.test"),
+            ("Password", "First-Pass1"), ("ConfirmPassword", "First-Pass1"), ("Code", parameter(form.Query, "code")), ("IsNewUser", "true"));
+        Assert.Equal(HttpStatusCode.Redirect, saved.StatusCode);
+
+        using var browser = server.CreateClient();
+        Assert.Equal(HttpStatusCode.Redirect, (await login(browser, "carol@example.test", "First-Pass1")).StatusCode);
+    }
+
+    [Fact]
+    public async Task Forgotten_password_is_reset_from_the_mailed_link()
+    {
+        using var client = server.CreateClient();
+        var sent = await post(client, "/Account/ForgotPassword", await client.GetStringAsync("/Account/ForgotPassword"),
+            ("Email", "dave@example.test"), ("button", "send"));
+        Assert.Equal("/Account/ForgotPasswordConfirmation", sent.Headers.Location!.OriginalString);
+        var link = new Uri(server.Repository.Mails.Single(m => m.User.Id == 4).Link);
+
+        var reset = await post(client, "/Account/ResetPassword", await client.GetStringAsync(link), ("Email", "dave@example.test"),
+            ("Password", "New-Pass2"), ("ConfirmPassword", "New-Pass2"), ("Code", parameter(link.Query, "code")));
+        Assert.Equal(HttpStatusCode.Redirect, reset.StatusCode);
+
+        using var browser = server.CreateClient();
+        Assert.Equal(HttpStatusCode.OK, (await login(browser, "dave@example.test", ServerFixture.Password)).StatusCode);
+        Assert.Equal(HttpStatusCode.Redirect, (await login(browser, "dave@example.test", "New-Pass2")).StatusCode);
+    }
+
+    [Fact]
+    public async Task Enabled_two_factor_sign_in_asks_for_the_authenticator_code()
+    {
+        using var client = server.CreateClient();
+        await login(client, "erin@example.test", ServerFixture.Password);
+        var setup = await client.GetStringAsync("/Authenticator/EnableAuthenticator");
+        var key = Regex.Match(setup, "<code id=\"sharedKey\">([^<]+)</code>").Groups[1].Value;
+        await post(client, "/Authenticator/EnableAuthenticator", setup, ("Code", totp(key)));
+        Assert.True(server.Repository.Infos[5].TwoFactorEnabled);
+        Assert.Equal(key, server.Repository.Infos[5].TwoFactorKey);
+
+        using var browser = server.CreateClient();
+        var second = await login(browser, "erin@example.test", ServerFixture.Password);
+        Assert.Equal("/Authenticator/Login", location(second).AbsolutePath);
+        Assert.DoesNotContain(second.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application"));
+        var signedIn = await post(browser, "/Authenticator/Login", await browser.GetStringAsync(location(second)), ("Code", totp(key)));
+        Assert.Equal(HttpStatusCode.Redirect, signedIn.StatusCode);
+        Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application"));
+    }
+
+    /// <summary>The code an authenticator app shows now for the base32 key (RFC 6238: HMAC-SHA1, 30 s, 6 digits).</summary>
+    private static string totp(string key)
+    {
+        var bits = string.Concat(key.TrimEnd('=').Select(c => Convert.ToString("ABCDEFGHIJKLMNOPQRSTUVWXYZ234567".IndexOf(c), 2).PadLeft(5, '0')));
+        var secret = Enumerable.Range(0, bits.Length / 8).Select(i => Convert.ToByte(bits.Substring(i * 8, 8), 2)).ToArray();
+        var step = BitConverter.GetBytes(DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 30);
+        if (BitConverter.IsLittleEndian) Array.Reverse(step);
+        var hash = HMACSHA1.HashData(secret, step);
+        int o = hash[^1] & 15;
+        return ((((hash[o] & 0x7f) << 24) | (hash[o + 1] << 16) | (hash[o + 2] << 8) | hash[o + 3]) % 1000000).ToString("D6");
     }
 }

@@ -27,6 +27,10 @@ public sealed class ServerFixture : IAsyncLifetime
         var hash = new PasswordHasher<NorneniaUser>().HashPassword(null!, Password);
         addUser(1, "alice", "alice@example.test", hash, lockedUntil: null);
         addUser(2, "bob", "bob@example.test", hash, lockedUntil: DateTime.UtcNow.AddHours(1));
+        addUser(4, "dave", "dave@example.test", hash, lockedUntil: null);
+        addUser(5, "erin", "erin@example.test", hash, lockedUntil: null);
+        // A new user: no login data yet, so no confirmed e-mail and no password.
+        Repository.Users[3] = new NorneniaUser(id: 3, name: "carol", emailAddress: "carol@example.test", tenantId: 1, isActive: true);
 
         var args = new[]
         {
