@@ -105,7 +105,7 @@ public partial class DocumentBasket : CyroRelWindow
         var result = new Field(fieldName, fieldType, fieldLabel);
         if (!String.IsNullOrEmpty(style))
         {
-            result.Settings.CellValuePresenterStyle = FindResource(style) as Style;
+            result.Settings.CellValuePresenterStyle = TryFindResource(style) as Style;
         }
         result.Width = columnWidth.ToFieldLength(); ;
         return result;
