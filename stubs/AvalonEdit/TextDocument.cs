@@ -1,12 +1,13 @@
 // Stand-in for ICSharpCode.AvalonEdit.Document.TextDocument (AvalonEdit, not served by any
 // registry here): the editable text of an editor, owned by the thread that created it.
 using System;
+using System.ComponentModel;
 using System.Text;
 using System.Threading;
 
 namespace ICSharpCode.AvalonEdit.Document
 {
-  public sealed class TextDocument
+  public sealed class TextDocument : INotifyPropertyChanged
   {
     private readonly StringBuilder _text = new StringBuilder();
     private Thread _owner = Thread.CurrentThread;
@@ -20,6 +21,9 @@ namespace ICSharpCode.AvalonEdit.Document
 
     /// <summary>Raised after the text changed.</summary>
     public event EventHandler TextChanged;
+
+    /// <summary>Raised for Text and TextLength after the text changed, so a view bound to Text follows it.</summary>
+    public event PropertyChangedEventHandler PropertyChanged;
 
     /// <summary>The whole text. Reading or writing from a thread other than the owner throws.</summary>
     public string Text
@@ -59,6 +63,8 @@ namespace ICSharpCode.AvalonEdit.Document
       if (length == 0 && text.Length == 0) return;
       _text.Remove(offset, length).Insert(offset, text);
       TextChanged?.Invoke(this, EventArgs.Empty);
+      PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Text)));
+      PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(TextLength)));
     }
 
     public void VerifyAccess()
