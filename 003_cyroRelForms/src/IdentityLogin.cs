@@ -304,7 +304,7 @@ namespace cyroRel.Forms
                 {
                     new KeyValuePair<string, string>("grant_type", "refresh_token"),
                     new KeyValuePair<string, string>("refresh_token", token.RefreshToken),
-                    new KeyValuePair<string, string>("client_id", "YOUR_OIDC_CLIENT_ID"),
+                    new KeyValuePair<string, string>("client_id", "cyroRel.Client"),
                     new KeyValuePair<string, string>("redirect_uri", "http://localhost/cyroRel.Client.WPF")
                 });
 
@@ -426,7 +426,7 @@ namespace cyroRel.Forms
             return new OidcClientOptions
             {
                 Authority = identityUrl,
-                ClientId = "YOUR_OIDC_CLIENT_ID",
+                ClientId = "cyroRel.Client",
                 RedirectUri = "http://localhost/cyroRel.Client.WPF",
                 Scope = "openid offline_access cyroRel.Core.API",
                 FilterClaims = false,
