@@ -886,7 +886,7 @@ namespace cyroRel.Standalone
             _toggles = new Dictionary<RibbonToogleButtonType, bool>();
     
             foreach (RibbonButtonType e in Enum.GetValues(typeof(RibbonButtonType)).Cast<RibbonButtonType>())
-                _buttons.Add(e, new RibbonButton(true, false) { Enabled = true, Type = e });
+                _buttons[e] = new RibbonButton(true, false) { Enabled = true, Type = e };
 
             foreach (RibbonGroupType e in Enum.GetValues(typeof(RibbonGroupType)).Cast<RibbonGroupType>())
                 _groups.Add(e, new RibbonGroup(true, false) { Type = e });
