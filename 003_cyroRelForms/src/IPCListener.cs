@@ -63,7 +63,7 @@ namespace cyroRel.Forms
 
             switch (dataGram.Message.Command)
             {
-                case IPCMessageCommands.MoveToItemUri:
+                case IPCMessageCommands.BrowseItem:
                     // Data[0] names the client that should act; desktop and Outlook instances both
                     // receive the message, and each ignores messages meant for the other.
                     if (dataGram.Message.Data == null || dataGram.Message.Data.Length == 0)
@@ -73,7 +73,7 @@ namespace cyroRel.Forms
                         return;
 
                     if ((_viewModel.IsInOutlook && preferredClient != PreferredClient.Outlook) ||
-                        (!_viewModel.IsInOutlook && preferredClient != PreferredClient.Desktop))
+                        (!_viewModel.IsInOutlook && preferredClient != PreferredClient.Standalone))
                     {
                         return;
                     }
@@ -94,7 +94,7 @@ namespace cyroRel.Forms
 
                     return;
 
-                case IPCMessageCommands.SearchQuery:
+                case IPCMessageCommands.Search:
 
                     // The list is copied because FindFormId takes the form.id pair out of it
                     // before the rest is parsed.

@@ -1788,7 +1788,7 @@ namespace cyroRel.Forms
                         }
 
                         var client = new cyroRel.API.IPC.Helper(ChannelNames.ClientChannelPrefix);
-                        client.SendCommandWithoutCheck(IPCMessageCommands.ClientLoginChanged);
+                        client.SendCommandWithoutCheck(IPCMessageCommands.Connect);
                     }
                     else
                     {

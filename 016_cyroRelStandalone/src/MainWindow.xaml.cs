@@ -377,7 +377,7 @@ namespace cyroRel.Standalone
 
 					// The reply goes to the shared callback channel and names this client
 					// "Standalone".
-					this.ipcHelper.SendCommandWithoutCheck(IPCMessageCommands.AliveMessage, null, callbackChannel, new[] { "Standalone" });
+					this.ipcHelper.SendCommandWithoutCheck(IPCMessageCommands.IsAlive, null, callbackChannel, new[] { "Standalone" });
 				}
 			}
 		}

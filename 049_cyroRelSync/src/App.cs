@@ -136,9 +136,9 @@ namespace cyroRel.Sync
               if(cyroRelUriInfo.HasItemUri) {
                 var environmentName = cyroRelUriInfo.Environmentname;
                 string[] viewRoles = null;
-                firstTimeAction = new IPCMessageWrapper(new IPCMessage() { Command = IPCMessageCommands.Browse_Item, ItemUris = cyroRelUriInfo.AllItemUris.ToArray(), Data = viewRoles });
+                firstTimeAction = new IPCMessageWrapper(new IPCMessage() { Command = IPCMessageCommands.BrowseItem, ItemUris = cyroRelUriInfo.AllItemUris.ToArray(), Data = viewRoles });
               } else {
-                firstTimeAction = new IPCMessageWrapper(new IPCMessage() { Command = IPCMessageCommands.Browse_Item, Data = cyroRelUriInfo.URIParams() });
+                firstTimeAction = new IPCMessageWrapper(new IPCMessage() { Command = IPCMessageCommands.BrowseItem, Data = cyroRelUriInfo.URIParams() });
               }
 
               break;
@@ -149,9 +149,9 @@ namespace cyroRel.Sync
             }
             case "preview":
               if(cyroRelUriInfo.HasItemUri) {
-                firstTimeAction = new IPCMessageWrapper(new IPCMessage() { Command = IPCMessageCommands.Preview_Item, ItemUri = cyroRelUriInfo.FirstItemUri });
+                firstTimeAction = new IPCMessageWrapper(new IPCMessage() { Command = IPCMessageCommands.Preview, ItemUri = cyroRelUriInfo.FirstItemUri });
               } else {
-                firstTimeAction = new IPCMessageWrapper(new IPCMessage() { Command = IPCMessageCommands.Preview_Item, Data = cyroRelUriInfo.URIParams() });
+                firstTimeAction = new IPCMessageWrapper(new IPCMessage() { Command = IPCMessageCommands.Preview, Data = cyroRelUriInfo.URIParams() });
               }
 
               break;
@@ -160,13 +160,13 @@ namespace cyroRel.Sync
               // If no url parameter is present, firstTimeAction stays null and the instance starts
               // without any action.
               if(cyroRelUriInfo.TryGetValue("url", out StringValues url)) {
-                firstTimeAction = new IPCMessageWrapper(new IPCMessage() { Command = IPCMessageCommands.Browse_Workflow, Data = url });
+                firstTimeAction = new IPCMessageWrapper(new IPCMessage() { Command = IPCMessageCommands.BrowseWF, Data = url });
               }
 
               break;
             }
             case "archive":
-              firstTimeAction = new IPCMessageWrapper(new IPCMessage() { Command = IPCMessageCommands.Archive_Document_FromSync, Data = cyroRelUriInfo.URIParams("ARCHIVEPARAMS") });
+              firstTimeAction = new IPCMessageWrapper(new IPCMessage() { Command = IPCMessageCommands.Archive, Data = cyroRelUriInfo.URIParams("ARCHIVEPARAMS") });
               break;
             case "properties":
             case "edit":

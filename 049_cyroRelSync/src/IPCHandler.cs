@@ -90,10 +90,10 @@ internal class IPCHandler
 			var msg = (TypedDataGram<IPCMessage>)e.DataGram;
 			var message = msg.Message;
 
-			// While offline only None and OfflineMailOpen get through, because opening an offline
+			// While offline only Undefined and OpenOfflineMail get through, because opening an offline
 			// mail needs only the local mirror. Every other command shows the offline notice and
 			// is dropped.
-			if (Worker.IsOffline && message.Command != IPCMessageCommands.None && message.Command != IPCMessageCommands.OfflineMailOpen)
+			if (Worker.IsOffline && message.Command != IPCMessageCommands.Undefined && message.Command != IPCMessageCommands.OpenOfflineMail)
 			{
 				CommonService.MessageBoxHelper.ShowFailureUI(Localization.Sync_NotAvailableWhenOffline);
 				return;
@@ -102,7 +102,7 @@ internal class IPCHandler
 			// InitRequest and both EditProperties commands skip ProcessCommonData, because their
 			// helpers decode the payload themselves. For every other command, ProcessCommonData
 			// returning false ends handling with no further action.
-			if (message?.Command.HasAny(IPCMessageCommands.InitRequest, IPCMessageCommands.EditPropertiesEmail, IPCMessageCommands.EditPropertiesFromItemUris) != true && !ProcessCommonData(message.Data))
+			if (message?.Command.HasAny(IPCMessageCommands.CommandAction, IPCMessageCommands.Edit, IPCMessageCommands.Properties) != true && !ProcessCommonData(message.Data))
 			{
 				return;
 			}
@@ -110,10 +110,10 @@ internal class IPCHandler
 			var success = 0;
 			switch (message.Command)
 			{
-				case IPCMessageCommands.ArchiveDeletedFilesSync:
+				case IPCMessageCommands.MarkSynced:
 					Syncer.MarkFileSynced(message.Data[0], new DocumentMetadata(message.ItemUri));
 					return;
-				case IPCMessageCommands.SyncOfflineComplete:
+				case IPCMessageCommands.RefreshOffline:
 					if (_serverSyncHandler.syncOfflineRunning)
 					{
 						// cancel out of sync offline folders
@@ -128,7 +128,7 @@ internal class IPCHandler
 					}
 					await _serverSyncHandler.SyncOfflineFolders();
 					return;
-				case IPCMessageCommands.OfflineMailOpen:
+				case IPCMessageCommands.OpenOfflineMail:
 					var mailId = message.Data[0];
 					var localMirrorRoot = Environment.ExpandEnvironmentVariables(Worker.LocalMirrorRoot);
 					// Both paths are made absolute before the prefix check, so a mailId with ".."
@@ -171,8 +171,16 @@ internal class IPCHandler
 						h.SendCommandSessionLocal(IPCMessageCommands.CheckFilesAreOffline, null, "client", message.Data);
 					}
 					break;
-				case IPCMessageCommands.PreviewDocument:
-				case IPCMessageCommands.MultiSelectContextMenuBrowse:
+				case IPCMessageCommands.Search:
+					// A search link is run by the client window (IPCListener), which reads the
+					// key/value pairs of Data.
+					using (var h = new API.IPC.Helper())
+					{
+						h.SendCommandSessionLocal(IPCMessageCommands.Search, null, "client", message.Data);
+					}
+					return;
+				case IPCMessageCommands.Preview:
+				case IPCMessageCommands.BrowseItem:
 					if (message.Data == null)
 					{
 						break;
@@ -214,7 +222,7 @@ internal class IPCHandler
 					// the switch opens the preview or browse.
 					message.ItemUri = foundItemUri;
 					break;
-				case IPCMessageCommands.OpenWorkflowPortalBrowserSync:
+				case IPCMessageCommands.BrowseWF:
 					if (!Worker.MainSettingsProvider.IsVisible(SettingsName.WFActivate))
 					{
 						CommonService.MessageBoxHelper.ShowWarningUI(Localization.WF_NotAllowedToOpenUrl);
@@ -296,10 +304,10 @@ internal class IPCHandler
 						return;
 					}
 					break;
-				case IPCMessageCommands.ArchiveSync:
+				case IPCMessageCommands.Archive:
 					await StartArchiveFromIpcArchive(message);
 					return;
-				case IPCMessageCommands.InitRequest:
+				case IPCMessageCommands.CommandAction:
 					{
 						var cmdActionResult = cyroRelIPCMessageHelper.BuildForCommandAction(message);
 						if (cmdActionResult != null)
@@ -315,8 +323,8 @@ internal class IPCHandler
 						}
 						break;
 					}
-				case IPCMessageCommands.EditPropertiesFromItemUris:
-				case IPCMessageCommands.EditPropertiesEmail:
+				case IPCMessageCommands.Properties:
+				case IPCMessageCommands.Edit:
 					{
 						var cmdActionResult = cyroRelIPCMessageHelper.BuildForEditProperties(message);
 						if (cmdActionResult != null)
@@ -329,7 +337,7 @@ internal class IPCHandler
 							// Only the first decoded URI is used; an empty list makes First throw,
 							// and the outer catch logs it.
 							var lazyItem = new ItemURI(cmdActionResult.ItemUris.First());
-							if (message.Command == IPCMessageCommands.EditPropertiesFromItemUris)
+							if (message.Command == IPCMessageCommands.Properties)
 							{
 								if (HierarchyItemChangedEventToken != null)
 								{
@@ -360,7 +368,7 @@ internal class IPCHandler
 									await ExecuteCommandAction("FolderEditAttributesCommandAction", lazyItem);
 								}
 							}
-							else if (message.Command == IPCMessageCommands.EditPropertiesEmail)
+							else if (message.Command == IPCMessageCommands.Edit)
 							{
 								await ExecuteCommandAction("DocumentOpenCommandAction", lazyItem);
 							}
@@ -375,7 +383,7 @@ internal class IPCHandler
 			if (message.ItemUris?.Any() == true || message.ItemUri != null)
 			{
 				Log.Debug("listener_MessageReceived(itemURIs={Uri}", string.Join(", ", message.ItemUris ?? Array.Empty<string>()));
-				if (message.Command == IPCMessageCommands.MultiSelectContextMenuBrowse)
+				if (message.Command == IPCMessageCommands.BrowseItem)
 				{
 					// Null entries are removed and the single ItemUri is merged in only if it is
 					// not already present, so browse gets each URI once.
@@ -397,13 +405,13 @@ internal class IPCHandler
 					// ItemUri.
 					switch (message.Command)
 					{
-						case IPCMessageCommands.PreviewDocument:
+						case IPCMessageCommands.Preview:
 							await ExecuteCommandAction("DocumentPreviewCommandAction", item);
 							break;
 						case IPCMessageCommands.FollowUp:
 							await ExecuteCommandAction("DocumentFollowUpCommandAction", item);
 							break;
-						case IPCMessageCommands.ReSend:
+						case IPCMessageCommands.EmailLink:
 							await ExecuteCommandAction("ItemSendAsEmailLinkCommandAction", item);
 							break;
 						case IPCMessageCommands.DocHistory:

@@ -178,7 +178,7 @@ namespace cyroRel.Shell.Common
                             case IPCMessageCommands.Connect:
                                 ReInitializeHierarchyProvider(false);
                                 break;
-                            case IPCMessageCommands.Disconnect:
+                            case IPCMessageCommands.Logout:
                                 HierarchyProvider.Disconnect();
                                 break;
                         }

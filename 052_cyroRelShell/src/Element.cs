@@ -1842,7 +1842,7 @@ namespace cyroRel.Shell
 
         public override bool OnProperties(ExecuteMenuitemsEventArgs e)
         {
-            return this.SendCommandHelper(e.Children[0], IPCMessageCommands.DOCPROP);
+            return this.SendCommandHelper(e.Children[0], IPCMessageCommands.Properties);
         }
 
 
@@ -2530,19 +2530,19 @@ namespace cyroRel.Shell
                     this.OnOpen(e);
                     break;
                 case "preview":
-                    if (!SendCommandHelper(e.Children[0], IPCMessageCommands.PREVIEW))
+                    if (!SendCommandHelper(e.Children[0], IPCMessageCommands.Preview))
                         MessageBox.Show("Cannot start Preview command", "cyroRel", MessageBoxButtons.OK);
                     break;
                 case "followup":
-                    if (!SendCommandHelper(e.Children[0], IPCMessageCommands.FOLLOWUP))
+                    if (!SendCommandHelper(e.Children[0], IPCMessageCommands.FollowUp))
                         MessageBox.Show("Cannot start Preview command", "cyroRel", MessageBoxButtons.OK);
                     break;
                 case "emailLink":
-                    if (!SendCommandHelper(e.Children[0], IPCMessageCommands.FILESENDTO))
+                    if (!SendCommandHelper(e.Children[0], IPCMessageCommands.EmailLink))
                         MessageBox.Show("Cannot start Email command", "cyroRel", MessageBoxButtons.OK);
                     break;
                 case "history":
-                    if (!SendCommandHelper(e.Children[0], IPCMessageCommands.DOCHISTORY))
+                    if (!SendCommandHelper(e.Children[0], IPCMessageCommands.DocHistory))
                         MessageBox.Show("Cannot start DocHistory command", "cyroRel", MessageBoxButtons.OK);
                     break;
                 case "folderFav":
@@ -2587,7 +2587,7 @@ namespace cyroRel.Shell
                         }
                         else
                         {
-                            this.CommonWorker.IPCHelper.SendCommandSessionLocal(IPCMessageCommands.REINIT, null, "sync", null, null);
+                            this.CommonWorker.IPCHelper.SendCommandSessionLocal(IPCMessageCommands.RefreshOffline, null, "sync", null, null);
                         }
                     }
                     break;

@@ -610,7 +610,7 @@ namespace cyroRel.Shell
         {
           if (e.Data.GetData(DataFormats.FileDrop) is string[] files && files.Length > 0)
           {
-            if (CommonWorker.IPCHelper.SendCommandSessionLocal(Nornenia.Unify.Common.IPCMessageCommands.eSyncSingleFolder, null, "sync", files))
+            if (CommonWorker.IPCHelper.SendCommandSessionLocal(Nornenia.Unify.Common.IPCMessageCommands.Archive, null, "sync", files))
             {
               e.Data.PerformedDropEffect = e.Effect;
               // For a move, reporting paste success tells the source that it may delete its

@@ -364,7 +364,7 @@ namespace cyroRel.OutlookAddin
                                payload.Channel,
                                "Outlook",
                                responseChannel);
-                    _ipcHelper.SendCommandWithoutCheck(IPCMessageCommands.ResponseMessageToWhoIsAlive,
+                    _ipcHelper.SendCommandWithoutCheck(IPCMessageCommands.IsAlive,
                                                        null,
                                                        responseChannel,
                                                        new[] { "Outlook" });

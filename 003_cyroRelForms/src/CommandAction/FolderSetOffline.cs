@@ -53,7 +53,7 @@ namespace cyroRel.Forms.CommandAction
                 // After saving, other processes in the session are told to resynchronise WebDAV so
                 // they pick up the new offline folder.
                 using (var ipc = new cyroRel.API.IPC.Helper()) {
-                    ipc.SendCommandSessionLocal(IPCMessageCommands.SynchronizeWebDav, null, "sync");
+                    ipc.SendCommandSessionLocal(IPCMessageCommands.RefreshOffline, null, "sync");
                 }
             }
         }

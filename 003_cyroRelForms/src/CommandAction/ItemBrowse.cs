@@ -238,9 +238,9 @@ namespace cyroRel.Forms.CommandAction
             // standalone does not need to restart
             using (cyroRel.API.IPC.Helper ipcHelperSend = new cyroRel.API.IPC.Helper())
             {
-                _log.Debug("Sending {Command:l}-Command to {PreferredClient}", IPCMessageCommands.OpenClientLink, preferredClient);
+                _log.Debug("Sending {Command:l}-Command to {PreferredClient}", IPCMessageCommands.BrowseItem, preferredClient);
                 // All items go in one message, addressed by the client name in the data array.
-                ipcHelperSend.SendCommandSessionLocal(IPCMessageCommands.OpenClientLink, null, "client", new[] { preferredClient.ToString() }, itemUris.ToArray());
+                ipcHelperSend.SendCommandSessionLocal(IPCMessageCommands.BrowseItem, null, "client", new[] { preferredClient.ToString() }, itemUris.ToArray());
             }
         }
 

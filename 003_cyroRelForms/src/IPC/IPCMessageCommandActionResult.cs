@@ -6,7 +6,7 @@ using System.Linq;
 namespace cyroRel.Forms.IPC;
 
 /// <summary>
-/// Result of reading an ActionClick message. The item URIs are stored encoded and decoded on each
+/// Result of reading a CommandAction message. The item URIs are stored encoded and decoded on each
 /// read.
 /// </summary>
 public class IPCMessageCommandActionResult : IPCMessageBase

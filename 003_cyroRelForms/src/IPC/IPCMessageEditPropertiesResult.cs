@@ -5,7 +5,7 @@ using System.Linq;
 namespace cyroRel.Forms.IPC;
 
 /// <summary>
-/// Result of reading a ViewItem or ViewItemEdit message. The item URIs stay encoded until ItemUris
+/// Result of reading a Properties or Edit message. The item URIs stay encoded until ItemUris
 /// is read.
 /// </summary>
 public class IPCMessageEditPropertiesResult : IPCMessageBase

@@ -70,7 +70,7 @@ public class IPCMessageHelper : IIPCMessageHelper
 		data.Add(info.SP);
 		// All item URIs travel in ItemUris and ItemUri stays null; the reader accepts either
 		// field.
-		return BuildMessage(IPCMessageCommands.ActionClick, itemUris: info.AllItemUris.ToArray(), data: data.ToArray());
+		return BuildMessage(IPCMessageCommands.CommandAction, itemUris: info.AllItemUris.ToArray(), data: data.ToArray());
 	}
 
 	public IPCMessageCommandActionResult? BuildForCommandAction(IPCMessage message)
@@ -79,7 +79,7 @@ public class IPCMessageHelper : IIPCMessageHelper
 		{
 			return null;
 		}
-		if (IPCMessageCommands.ActionClick != message.Command)
+		if (IPCMessageCommands.CommandAction != message.Command)
 		{
 			return null;
 		}
@@ -149,7 +149,7 @@ public class IPCMessageHelper : IIPCMessageHelper
 
 	public IPCMessageWrapper? BuildForEditProperties(bool isEdit, string[] allItemUris, string[]? data = null)
 	{
-		var cmd = isEdit ? IPCMessageCommands.ViewItemEdit : IPCMessageCommands.ViewItem;
+		var cmd = isEdit ? IPCMessageCommands.Edit : IPCMessageCommands.Properties;
 		// The first URI goes to ItemUri and the rest to ItemUris; for example ["a","b","c"] gives
 		// ItemUri "a" and ItemUris ["b","c"]. An empty array gives a null ItemUri and an empty
 		// ItemUris.
@@ -162,7 +162,7 @@ public class IPCMessageHelper : IIPCMessageHelper
 		{
 			return null;
 		}
-		if (IPCMessageCommands.ViewItemEdit != message.Command && IPCMessageCommands.ViewItem != message.Command)
+		if (IPCMessageCommands.Edit != message.Command && IPCMessageCommands.Properties != message.Command)
 		{
 			return null;
 		}

@@ -170,7 +170,7 @@ using Resources = cyroRel.Resources;
                         _tempClientSettings.OfflineItems = OfflineItems.Select(i => i.OriginalItem).ToList();
 
                         using (var ipc = new IPCHelper())
-                            ipc.SendCommandSessionLocal(IPCMessageCommands.CfgClientProfileChanged, null, "sync");
+                            ipc.SendCommandSessionLocal(IPCMessageCommands.RefreshOffline, null, "sync");
                     }
                 }
                 catch (Exception ex)
@@ -419,7 +419,7 @@ using Resources = cyroRel.Resources;
                         // Other client processes are told of the logout before this one
                         // disconnects.
                         var ipc = new IPCHelper(ChannelNames.ClientChannelPrefix);
-                        ipc.SendCommandWithoutCheck(IPCMessageCommands.ILOut);
+                        ipc.SendCommandWithoutCheck(IPCMessageCommands.Logout);
                         _hierarchyProvider.Disconnect();
                     }
                     _logoutWindowOpen = false;

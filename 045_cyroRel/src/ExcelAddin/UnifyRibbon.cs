@@ -276,7 +276,7 @@ namespace cyroRel.ExcelAddin
 
             // Cleared so the timer waits for the reply to this command and not for an earlier one.
             IpcHelper.LastCallbackMessage = null;
-            bool successfullPipeCommandSend = IpcHelper.SendCommandSessionLocal(IPCMessageCommands.synchronize, null, "sync", new[] { App_ActiveWorkbook_FullName() });
+            bool successfullPipeCommandSend = IpcHelper.SendCommandSessionLocal(IPCMessageCommands.Archive, null, "sync", new[] { App_ActiveWorkbook_FullName() });
             if (!successfullPipeCommandSend) { CommonService.MessageBoxHelper.ShowFailure($"Could not send Archive command"); return; }
 
             // Polls every 3 seconds on a thread-pool thread until a reply arrives. There is no
@@ -442,7 +442,7 @@ namespace cyroRel.ExcelAddin
             DocumentMetadata remote = BaseMetadata.DeSerializeObject<DocumentMetadata>(remoteFile);
             // Unlike OnPropertiesAction, remote is not checked for null here. Enabling the button
             // only checks that the sidecar file is not empty.
-            if (!IpcHelper.SendCommandSessionLocal(IPCMessageCommands.CreateEmailLink, remote.ItemUri, "sync")) { CommonService.MessageBoxHelper.ShowInfo($"Could not send EmailLink command"); return; }
+            if (!IpcHelper.SendCommandSessionLocal(IPCMessageCommands.EmailLink, remote.ItemUri, "sync")) { CommonService.MessageBoxHelper.ShowInfo($"Could not send EmailLink command"); return; }
         }
 
         #endregion

@@ -54,7 +54,7 @@ public class SendToArchive : SendToExtension
         // The sync runs in another process through session-local IPC, and the call's result is
         // discarded.
         _ = Worker.Instance.IPCHelper.SendCommandSessionLocal(
-            IPCMessageCommands.Sync, null, "sync", Files, null);
+            IPCMessageCommands.Archive, null, "sync", Files, null);
 
         // Returns None so the shell takes no copy action of its own.
         return DragDropEffects.None;

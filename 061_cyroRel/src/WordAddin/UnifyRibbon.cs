@@ -331,7 +331,7 @@ namespace cyroRel.WordAddin
             IpcHelper.LastCallbackMessage = null;
             // The name is read again after saving, because SaveActiveDocument may have moved the
             // document to a temp path.
-            bool success = IpcHelper.SendCommandSessionLocal(IPCMessageCommands.MSWordArchiveLocal, null, @"sync", new string[] { filename = App_ActiveDocument_FullName() });
+            bool success = IpcHelper.SendCommandSessionLocal(IPCMessageCommands.Archive, null, @"sync", new string[] { filename = App_ActiveDocument_FullName() });
 
             if (success)
             {
@@ -570,7 +570,7 @@ namespace cyroRel.WordAddin
             }
             // Unlike OnPropertiesAction, this does not check ItemUri, so a null or empty URI is
             // still sent.
-            bool success = IpcHelper.SendCommandSessionLocal(IPCMessageCommands.CreateEmailLink, metadata.ItemUri, @"sync");
+            bool success = IpcHelper.SendCommandSessionLocal(IPCMessageCommands.EmailLink, metadata.ItemUri, @"sync");
             if (!success)
             {
                 CommonService.MessageBoxHelper.ShowInfo("Could not send EmailLink command");

@@ -335,7 +335,7 @@ public class ArchiveProcessor : IArchiveProcessor
             else if (currentFile.Ref is string path && path.StartsWith(tempPath))
             {
                 using cyroRel.API.IPC.Helper helper = new();
-                helper.SendCommandSessionLocal(IPCMessageCommands.ClientResult, createdHierarchyItems.FirstOrDefault()?.ItemUri, "sync", [path]);
+                helper.SendCommandSessionLocal(IPCMessageCommands.MarkSynced, createdHierarchyItems.FirstOrDefault()?.ItemUri, "sync", [path]);
             }
 
             currentFile.IsChecked = false;

@@ -8,7 +8,6 @@ public enum PreferredClient
 	Prompt,
 	Standalone,
 	Outlook,
-	// members cyroRel.Forms (003) names and no part declared (IPCListener, ItemBrowse)
+	// member cyroRel.Forms (003) names and no part declared (ItemBrowse, SelectPreferredClient)
 	Undefined = 3,
-	Desktop = 4,
 }
