@@ -12,16 +12,16 @@ public class CyroRelLinkVerbTests
     private static CyroRelUriInfo Link(string arg) => new(new Uri(arg));
 
     [Fact]
-    public void Edit_and_properties_links_become_view_item_messages()
+    public void Edit_and_properties_links_become_edit_and_properties_messages()
     {
         var edit = Helper.BuildForEditProperties(Link("cyrorel:edit?uri=nornenia-item://hierarchy=1;a&uris=nornenia-item://hierarchy=1;b&uris=nornenia-item://hierarchy=1;c&environmentname=Prod&sp=S1"));
-        Assert.Equal(IPCMessageCommands.ViewItemEdit, edit.Message.Command);
+        Assert.Equal(IPCMessageCommands.Edit, edit.Message.Command);
         Assert.Equal("nornenia-item://hierarchy=1;a", edit.Message.ItemUri);
         Assert.Equal(new[] { "nornenia-item://hierarchy=1;b", "nornenia-item://hierarchy=1;c" }, edit.Message.ItemUris);
         Assert.Equal(new[] { "Prod", "S1" }, edit.Message.Data);
 
         var properties = Helper.BuildForEditProperties(Link("cyrorel:Properties?uris=nornenia-item://hierarchy=1;a"));
-        Assert.Equal(IPCMessageCommands.ViewItem, properties.Message.Command);
+        Assert.Equal(IPCMessageCommands.Properties, properties.Message.Command);
         Assert.Null(properties.Message.Data);
 
         // no item: App keeps no first-time action; another verb is not an edit/properties link
@@ -35,7 +35,7 @@ public class CyroRelLinkVerbTests
         Assert.Null(Helper.BuildForCommandAction(Link("cyrorel:commandaction?uri=nornenia-item://hierarchy=1;a")));
 
         var sent = Helper.BuildForCommandAction(Link("cyrorel:commandaction?name=Export&param=p1&uri=nornenia-item://hierarchy=1;a&uris=nornenia-item://hierarchy=1;b&environmentname=Prod"));
-        Assert.Equal(IPCMessageCommands.ActionClick, sent.Message.Command);
+        Assert.Equal(IPCMessageCommands.CommandAction, sent.Message.Command);
         Assert.Null(sent.Message.ItemUri);
         Assert.Equal(new[] { "Export", null, "p1", "Prod", null }, sent.Message.Data);
 
