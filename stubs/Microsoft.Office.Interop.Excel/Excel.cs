@@ -1,4 +1,4 @@
-// Stand-in for Microsoft.Office.Interop.Excel: the COM interfaces Excel implements, with the members 045 calls (signatures as the PIA declares them; optional arguments are Type.Missing).
+// Stand-in for Microsoft.Office.Interop.Excel: the COM interfaces Excel implements, with the members and events 045 uses (signatures as the PIA declares them; optional arguments are Type.Missing).
 using System.Runtime.InteropServices;
 
 namespace Microsoft.Office.Interop.Excel
@@ -10,9 +10,27 @@ namespace Microsoft.Office.Interop.Excel
         Sheets Worksheets { get; }
     }
 
-    public interface Application : _Application
+    public interface Application : _Application, AppEvents_Event
     {
     }
+
+    /// <summary>The Excel application events an add-in subscribes to (raised by Excel).</summary>
+    public interface AppEvents_Event
+    {
+        event AppEvents_NewWorkbookEventHandler NewWorkbook;
+        event AppEvents_SheetActivateEventHandler SheetActivate;
+        event AppEvents_WindowActivateEventHandler WindowActivate;
+        event AppEvents_WorkbookActivateEventHandler WorkbookActivate;
+        event AppEvents_WorkbookBeforeCloseEventHandler WorkbookBeforeClose;
+        event AppEvents_WorkbookOpenEventHandler WorkbookOpen;
+    }
+
+    public delegate void AppEvents_NewWorkbookEventHandler(Workbook Wb);
+    public delegate void AppEvents_SheetActivateEventHandler(object Sh);
+    public delegate void AppEvents_WindowActivateEventHandler(Workbook Wb, Window Wn);
+    public delegate void AppEvents_WorkbookActivateEventHandler(Workbook Wb);
+    public delegate void AppEvents_WorkbookBeforeCloseEventHandler(Workbook Wb, ref bool Cancel);
+    public delegate void AppEvents_WorkbookOpenEventHandler(Workbook Wb);
 
     public interface Workbooks : System.Collections.IEnumerable
     {

@@ -1,4 +1,4 @@
-// Stand-in for Microsoft.Office.Interop.Word: the COM interfaces Word implements, with the members 061 calls (signatures as the PIA declares them).
+// Stand-in for Microsoft.Office.Interop.Word: the COM interfaces Word implements, with the members and events 061 uses (signatures as the PIA declares them).
 namespace Microsoft.Office.Interop.Word
 {
     public interface _Application
@@ -7,9 +7,25 @@ namespace Microsoft.Office.Interop.Word
         Document ActiveDocument { get; }
     }
 
-    public interface Application : _Application
+    public interface Application : _Application, ApplicationEvents4_Event
     {
     }
+
+    /// <summary>The Word application events an add-in subscribes to (raised by Word).</summary>
+    public interface ApplicationEvents4_Event
+    {
+        event ApplicationEvents4_DocumentChangeEventHandler DocumentChange;
+        event ApplicationEvents4_DocumentOpenEventHandler DocumentOpen;
+        event ApplicationEvents4_DocumentBeforeCloseEventHandler DocumentBeforeClose;
+        event ApplicationEvents4_NewDocumentEventHandler NewDocument;
+        event ApplicationEvents4_WindowActivateEventHandler WindowActivate;
+    }
+
+    public delegate void ApplicationEvents4_DocumentChangeEventHandler();
+    public delegate void ApplicationEvents4_DocumentOpenEventHandler(Document Doc);
+    public delegate void ApplicationEvents4_DocumentBeforeCloseEventHandler(Document Doc, ref bool Cancel);
+    public delegate void ApplicationEvents4_NewDocumentEventHandler(Document Doc);
+    public delegate void ApplicationEvents4_WindowActivateEventHandler(Document Doc, Window Wn);
 
     public interface Documents : System.Collections.IEnumerable
     {

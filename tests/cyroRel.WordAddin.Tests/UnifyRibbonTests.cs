@@ -1,3 +1,5 @@
+using System.Diagnostics;
+using cyroRel.API.IPC;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Word;
 using cyroRel.WordAddin;
@@ -17,35 +19,77 @@ public class UnifyRibbonTests : IDisposable
         public string Tag => null;
     }
 
+    private sealed class RibbonUI : IRibbonUI
+    {
+        public int Invalidated;
+        public void Invalidate() => Interlocked.Increment(ref Invalidated);
+        public void InvalidateControl(string ControlID) => Interlocked.Increment(ref Invalidated);
+    }
+
     private sealed class Doc : Document
     {
+        public App Owner { get; init; }
         public string FullName { get; set; }
         public bool Saved { get; set; } = true;
         public void SaveAs2(ref object FileName, ref object FileFormat, ref object LockComments, ref object Password, ref object AddToRecentFiles,
             ref object WritePassword, ref object ReadOnlyRecommended, ref object EmbedTrueTypeFonts, ref object SaveNativePictureFormat,
             ref object SaveFormsData, ref object SaveAsAOCELetter, ref object Encoding, ref object InsertLineBreaks, ref object AllowSubstitutions,
-            ref object LineEnding, ref object AddBiDiMarks, ref object CompatibilityMode) => throw new NotSupportedException();
-        public void Close(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument) => throw new NotSupportedException();
+            ref object LineEnding, ref object AddBiDiMarks, ref object CompatibilityMode) => Saved = true;
+        public void Close(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument)
+        {
+            Interlocked.Increment(ref Owner.Closed);
+            Owner.Docs.Remove(this);
+        }
     }
 
     private sealed class Docs : List<Document>, Documents
     {
+        public App Owner { get; init; }
         public Document Open(ref object FileName, ref object ConfirmConversions, ref object ReadOnly, ref object AddToRecentFiles,
             ref object PasswordDocument, ref object PasswordTemplate, ref object Revert, ref object WritePasswordDocument,
             ref object WritePasswordTemplate, ref object Format, ref object Encoding, ref object Visible, ref object OpenAndRepair,
-            ref object DocumentDirection, ref object NoEncodingDialog, ref object XMLTransform) => throw new NotSupportedException();
+            ref object DocumentDirection, ref object NoEncodingDialog, ref object XMLTransform)
+        {
+            Interlocked.Increment(ref Owner.Opened);
+            var doc = new Doc { Owner = Owner, FullName = (string)FileName };
+            Add(doc);
+            return doc;
+        }
     }
 
     private sealed class App : Application
     {
-        public Docs Docs { get; } = new Docs();
+        public int Closed, Opened;
+        public App() { Docs = new Docs { Owner = this }; }
+        public Docs Docs { get; }
         public Documents Documents => Docs;
         public Document ActiveDocument => Docs.LastOrDefault();
+        public event ApplicationEvents4_DocumentChangeEventHandler DocumentChange;
+        public event ApplicationEvents4_DocumentOpenEventHandler DocumentOpen;
+        public event ApplicationEvents4_DocumentBeforeCloseEventHandler DocumentBeforeClose;
+        public event ApplicationEvents4_NewDocumentEventHandler NewDocument;
+        public event ApplicationEvents4_WindowActivateEventHandler WindowActivate;
+
+        public void RaiseAll(Document doc)
+        {
+            bool cancel = false;
+            DocumentOpen?.Invoke(doc);
+            DocumentChange?.Invoke();
+            WindowActivate?.Invoke(doc, null);
+            NewDocument?.Invoke(doc);
+            DocumentBeforeClose?.Invoke(doc, ref cancel);
+        }
     }
 
     private readonly string _file = Path.Combine(Path.GetTempPath(), "cyroRelWord_" + Guid.NewGuid().ToString("N") + ".docx");
+    private Process _sync;
 
-    public void Dispose() => File.Delete(_file + ".remote");
+    public void Dispose()
+    {
+        File.Delete(_file + ".remote");
+        File.Delete(_file);
+        if (_sync != null) { _sync.Kill(); _sync.WaitForExit(); }
+    }
 
     [Fact]
     public void Archive_is_offered_until_the_document_is_archived_then_properties_and_email_link()
@@ -55,7 +99,7 @@ public class UnifyRibbonTests : IDisposable
 
         Assert.False(ribbon.GetEnabled(new Control("UnRibbonButtonArchive"))); // no document open
 
-        app.Docs.Add(new Doc { FullName = _file });
+        app.Docs.Add(new Doc { Owner = app, FullName = _file });
         Assert.True(ribbon.GetEnabled(new Control("UnRibbonButtonArchive2")));
         Assert.False(ribbon.GetEnabled(new Control("UnRibbonButtonProperties")));
         Assert.False(ribbon.GetVisible(new Control("UnRibbonButtonProperties3")));
@@ -65,5 +109,50 @@ public class UnifyRibbonTests : IDisposable
         Assert.True(ribbon.GetEnabled(new Control("UnRibbonButtonEmailLink2")));
         Assert.True(ribbon.GetVisible(new Control("UnRibbonButtonProperties")));
         Assert.False(ribbon.GetVisible(new Control("OfficeBackStage_NotArchivedWarning2")));
+    }
+
+    // At its start the add-in sets up the process service, through which the IPC helper starts cyroRel.Sync when it is not running.
+    [Fact]
+    public void The_start_initialises_the_process_service()
+    {
+        new WordAddinPlugin.WordAddin().CreateRibbonExtensibilityObject(new App());
+
+        Assert.True(cyroRel.Common.Services.CommonService.HasProcessService);
+    }
+
+    // Word's document and window events redraw the ribbon, so its state follows the active document.
+    [Fact]
+    public void Document_and_window_events_redraw_the_ribbon()
+    {
+        var app = new App();
+        var ui = new RibbonUI();
+        var ribbon = (UnifyRibbon)new WordAddinPlugin.WordAddin().CreateRibbonExtensibilityObject(app);
+        ribbon.Ribbon_Load(ui);
+
+        app.RaiseAll(new Doc { Owner = app, FullName = _file });
+
+        Assert.Equal(5, ui.Invalidated);
+    }
+
+    // Two Archive clicks wait for two replies: the one reply that came reopens the document once.
+    [Fact]
+    public void One_archive_reply_reopens_the_document_once()
+    {
+        IpcIsolation.Use();
+        _sync = IpcIsolation.StartSyncProcess();
+        File.WriteAllText(_file, "text");
+        var app = new App();
+        var ribbon = (UnifyRibbon)new WordAddinPlugin.WordAddin().CreateRibbonExtensibilityObject(app);
+        ribbon.Ribbon_Load(new RibbonUI());
+        app.Docs.Add(new Doc { Owner = app, FullName = _file });
+
+        ribbon.OnAction(new Control("UnRibbonButtonArchive"));
+        ribbon.OnAction(new Control("UnRibbonButtonArchive2"));
+        using (var sync = new Helper()) sync.SendSyncCommand(_file);
+        for (int i = 0; i < 100 && app.Opened == 0; i++) Thread.Sleep(100);
+        Thread.Sleep(3500); // one more poll of the reply timers
+
+        Assert.Equal(1, app.Closed);
+        Assert.Equal(1, app.Opened);
     }
 }

@@ -287,11 +287,13 @@ namespace cyroRel.ExcelAddin
             {
                 //the callback does not receive the result at the same time as it receives the message that the command was sent
                 //so we wait ourselves for being sure it was send and we are able to read the last callback message
-                if (IpcHelper.LastCallbackMessage != null)
+                // The reply is taken out, so it stops this timer only: the timer of another click
+                // goes on waiting for its own reply.
+                string resultCallback;
+                if ((resultCallback = System.Threading.Interlocked.Exchange(ref IpcHelper.LastCallbackMessage, null)) != null)
                 {
                     waitTimer.Stop();
-                    string resultCallback;
-                    if ("nothing" != (resultCallback = IpcHelper.LastCallbackMessage))
+                    if ("nothing" != resultCallback)
                     {
                         // On success the workbook is closed, any temp file is deleted, and the
                         // path returned in the reply is opened. Closing must come before the

@@ -15,7 +15,9 @@ namespace cyroRel.ExcelAddinPlugin
 
         public static void DebugMsg(string lpOutputString)
         {
-            OutputDebugString("ExcelAddinPlugin: " + lpOutputString);
+            // The Win32 debug channel exists on Windows only; elsewhere the message is dropped.
+            if (OperatingSystem.IsWindows())
+                OutputDebugString("ExcelAddinPlugin: " + lpOutputString);
         }
 
         public UnifyRibbon _unifyRibbon;
@@ -50,6 +52,18 @@ namespace cyroRel.ExcelAddinPlugin
         public OfficeRibbonBase CreateRibbonExtensibilityObject(Excel.Application application)
         {
             this.Application = application;
+            // As every host of cyroRel.API does at its start: the process service lets the IPC
+            // helper find and start cyroRel.Sync when it is not running.
+            cyroRel.API.Extensions.EnsureCommonServiceInitialized();
+            // The ribbon state follows the active workbook, so Excel's workbook, sheet and window
+            // events redraw it.
+            var events = (Excel.AppEvents_Event)application;
+            events.WorkbookOpen += Application_WorkbookOpen;
+            events.WorkbookBeforeClose += Application_DocumentBeforeClose;
+            events.NewWorkbook += Application_NewWorkbook;
+            events.SheetActivate += Application_SheetActivate;
+            events.WindowActivate += Application_WindowActivate;
+            events.WorkbookActivate += Application_WorkbookActivate;
             // The ribbon reaches Excel only through _thisAddin, so it must be set before Office
             // calls any ribbon callback.
             _unifyRibbon = new UnifyRibbon();

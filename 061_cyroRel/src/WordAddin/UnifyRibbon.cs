@@ -341,12 +341,14 @@ namespace cyroRel.WordAddin
                 waitTimer.Elapsed += (s, e) =>
                 {
                     string reOpenFile;
-                    if ((reOpenFile = IpcHelper.LastCallbackMessage) != null)
+                    // The reply is taken out, so it stops this timer only: the timer of another
+                    // click goes on waiting for its own reply.
+                    if ((reOpenFile = Interlocked.Exchange(ref IpcHelper.LastCallbackMessage, null)) != null)
                     {
                         waitTimer.Stop();
                         // The reply "nothing" means there is no file to reopen, and the current
                         // document is left open.
-                        if ("nothing" != (reOpenFile = IpcHelper.LastCallbackMessage))
+                        if ("nothing" != reOpenFile)
                         {
                             // The close, delete and open steps each take the IpcHelper lock on
                             // their own, so other code that locks IpcHelper can run between them.

@@ -32,7 +32,9 @@ namespace cyroRel.WordAddinPlugin
         /// </summary>
         public static void DebugMsg(string lpOutputString)
         {
-            OutputDebugString("WordAddinPlugin: " + lpOutputString);
+            // The Win32 debug channel exists on Windows only; elsewhere the message is dropped.
+            if (OperatingSystem.IsWindows())
+                OutputDebugString("WordAddinPlugin: " + lpOutputString);
         }
 
         public Microsoft.Office.Interop.Word.Application Application { get; private set; }
@@ -43,6 +45,17 @@ namespace cyroRel.WordAddinPlugin
             // Application must be set before the ribbon exists, because the ribbon's enabled and
             // visible callbacks read Application.Documents.
             Application = application;
+            // As every host of cyroRel.API does at its start: the process service lets the IPC
+            // helper find and start cyroRel.Sync when it is not running.
+            cyroRel.API.Extensions.EnsureCommonServiceInitialized();
+            // The ribbon state follows the active document, so Word's document and window events
+            // redraw it.
+            var events = (ApplicationEvents4_Event)application;
+            events.DocumentOpen += Application_DocumentOpen;
+            events.DocumentBeforeClose += Application_DocumentBeforeClose;
+            events.DocumentChange += Application_DocumentChange;
+            events.WindowActivate += Application_WindowActivate;
+            events.NewDocument += Application_NewDocument;
             _unifyRibbon = new UnifyRibbon();
             // The back reference lets the ribbon reach the Word Application.
             _unifyRibbon._thisAddin = this;
