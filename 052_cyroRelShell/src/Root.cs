@@ -26,7 +26,7 @@ namespace cyroRel.Shell
   /// COM class id of the namespace extension; changing it registers a different folder and orphans
   /// the existing registration.
   /// </summary>
-  [Guid("B4486A35-F86F-4199-B431-2FA5AFFC095A")]
+  [Guid("B4486A35-F86F-4199-B431-2FA5AFFC095A"), ComVisible(true)]
   public partial class Root : NSEFolder, IcyroRelNSEItem
   {
     internal static readonly ILogger log = Log.ForContext<Root>();

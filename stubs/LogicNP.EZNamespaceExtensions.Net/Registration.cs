@@ -1,6 +1,7 @@
 // Stand-in for LogicNP EZNamespaceExtensions.Net: registration of a namespace extension class under HKCR\CLSID (what the library's
 // RegisterExtension writes for the [Guid] class and its NSETargetInfo targets). Windows only (registry).
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 
@@ -9,6 +10,9 @@ namespace LogicNP.EZNamespaceExtensions
     internal static class Registration
     {
         private static string Clsid(Type type) => "{" + type.GUID.ToString().ToUpperInvariant() + "}";
+
+        /// <summary>The comhost the SDK builds beside the assembly (EnableComHosting): Explorer loads the .NET server through it.</summary>
+        internal static string ComHost(Type type) => Path.Combine(Path.GetDirectoryName(type.Assembly.Location), type.Assembly.GetName().Name + ".comhost.dll");
 
         internal static void Register(Type type)
         {
@@ -20,7 +24,7 @@ namespace LogicNP.EZNamespaceExtensions
                 if (targets.Length > 0) clsid.SetValue(null, targets[0].Name);
                 using (var server = clsid.CreateSubKey("InProcServer32"))
                 {
-                    server.SetValue(null, "mscoree.dll");
+                    server.SetValue(null, ComHost(type));
                     server.SetValue("Class", type.FullName);
                     server.SetValue("Assembly", type.Assembly.FullName);
                     server.SetValue("ThreadingModel", "Apartment");
