@@ -1,5 +1,5 @@
 // Stand-in for VSTO's Microsoft.Office.Tools.Common: the add-in life cycle (Initialize -> FinishInitialization -> Startup ... OnShutdown ->
-// Shutdown: the hooks the add-ins override; the VSTO loader that calls them is not part of this build) and custom task panes (a WinForms control docked in the Office window). The panes keep their
+// Shutdown: the hooks the add-ins override, called through IEntryPoint and IAddInExtension by the VSTO loader, which is not part of this build) and custom task panes (a WinForms control docked in the Office window). The panes keep their
 // state and raise their change events; showing them is the Office host's part.
 using System;
 using System.Collections;
@@ -80,8 +80,14 @@ namespace Microsoft.Office.Tools
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
+    /// <summary>What the VSTO runtime asks the add-in for besides the life cycle: the ribbon (IRibbonExtensibility's id).</summary>
+    public interface IAddInExtension
+    {
+        object RequestService(Guid serviceGuid);
+    }
+
     /// <summary>Base of a VSTO add-in: host items come from the service provider the loader passes in.</summary>
-    public abstract class AddInBase : ISupportInitialize
+    public abstract class AddInBase : ISupportInitialize, IEntryPoint, IAddInExtension
     {
         private readonly IServiceProvider _serviceProvider;
 
@@ -111,5 +117,13 @@ namespace Microsoft.Office.Tools
 
         public virtual void BeginInit() { }
         public virtual void EndInit() { }
+
+        void IEntryPoint.Initialize(IServiceProvider hostContext) => Initialize();
+        void IEntryPoint.InitializeDataBindings() => InitializeDataBindings();
+        void IEntryPoint.FinishInitialization() => FinishInitialization();
+        void IEntryPoint.OnShutdown() => OnShutdown();
+
+        object IAddInExtension.RequestService(Guid serviceGuid) =>
+            serviceGuid == typeof(IRibbonExtensibility).GUID ? CreateRibbonExtensibilityObject() : null;
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for Microsoft.VisualStudio.Tools.Applications.Runtime (VSTO runtime): StartupObjectAttribute marks the add-in's entry class;
-// ICachedDataHost is the document data cache (Outlook add-ins have none: DataHost stays null there).
+// ICachedDataHost is the document data cache (Outlook add-ins have none: DataHost stays null there); IEntryPoint is what the runtime
+// calls on the add-in object it creates.
 using System;
 
 namespace Microsoft.VisualStudio.Tools.Applications.Runtime
@@ -19,5 +20,14 @@ namespace Microsoft.VisualStudio.Tools.Applications.Runtime
         void StopCaching(object hostObject, string memberName);
         bool IsCached(object hostObject, string memberName);
         bool NeedsFill(object hostObject, string memberName);
+    }
+
+    /// <summary>The calls the VSTO runtime makes on the add-in it created, in this order; Startup runs in FinishInitialization.</summary>
+    public interface IEntryPoint
+    {
+        void Initialize(IServiceProvider hostContext);
+        void InitializeDataBindings();
+        void FinishInitialization();
+        void OnShutdown();
     }
 }
