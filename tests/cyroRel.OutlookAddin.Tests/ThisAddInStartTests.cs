@@ -21,7 +21,7 @@ public class ThisAddInStartTests
         using var alive = new Helper(ChannelNames.ClientAliveChannelPrefix);
         alive.ListenerMessageReceived += (s, e) =>
         {
-            if (e.DataGram is TypedDataGram<IPCMessage> gram && gram.Message?.Command == IPCMessageCommands.ResponseMessageToWhoIsAlive)
+            if (e.DataGram is TypedDataGram<IPCMessage> gram && gram.Message?.Command == IPCMessageCommands.IsAlive)
                 answer = gram.Message.Data;
         };
         using (var ping = new Helper())

@@ -492,7 +492,7 @@ using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
         {
             // When the button name does not contain the prefix, the whole name reaches Enum.Parse,
             // and Enum.Parse throws unless that name is a FileSize member.
-            var fileSize = buttonType.ToString().Replace("FileSize_", "");
+            var fileSize = buttonType.ToString().Replace("Ribbon_Filesize_Button_", "").Replace("FileSize_", "");
 
             if (string.IsNullOrEmpty(fileSize))
             {
