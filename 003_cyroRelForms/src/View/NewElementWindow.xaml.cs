@@ -72,7 +72,7 @@ namespace cyroRel.Forms.View
             // Selecting the name text on load lets the user overwrite the proposed name by typing.
             this.Loaded += (s, e) =>
                 {
-                    this.txtName.SelectedText = viewModel.ElementName;
+                    this.txtName.SelectAll();
                 };
         }
 

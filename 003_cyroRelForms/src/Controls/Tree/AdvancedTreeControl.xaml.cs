@@ -49,6 +49,8 @@ namespace cyroRel.Forms.Controls.Tree
             ViewModel = (AdvancedTreeViewModel)grid.DataContext;
             xamDataTree.IsVisibleChanged += xamDataTree_IsVisibleChanged;
             xamDataTree.Loaded += xamDataTree_Loaded;
+            // The node the user activates becomes the view model's selection (NodeSelectedEvent).
+            xamDataTree.ActiveNodeChanged += (s, e) => ViewModel?.SelectDataItem(e.NewActiveTreeNode?.Data as IAdvancedTreeViewNode);
         }
 
         private void xamDataTree_Loaded(object sender, RoutedEventArgs e)
