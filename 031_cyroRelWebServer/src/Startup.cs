@@ -147,6 +147,9 @@ namespace cyroRel.Web.Server
             // across origins.
             services.AddMvc(options =>
             {
+                // The code base builds with nullable annotations on; as in the code's own (nullable-free)
+                // setting, a non-nullable reference property is not implicitly a required field.
+                options.SuppressImplicitRequiredAttributeForNonNullableReferenceTypes = true;
                 options.Filters.Add(new Microsoft.AspNetCore.Mvc.TypeFilterAttribute(typeof(EncryptedUriActionFilter)));
                 options.Filters.Add(typeof(ApiExceptionFilter));
                 options.Filters.Add<SecurityHeadersAttribute>();

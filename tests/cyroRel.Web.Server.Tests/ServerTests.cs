@@ -59,3 +59,36 @@ public class ServerTests
         Assert.Equal(503, ex.StatusCode);
     }
 }
+
+public class WorkflowWebHookTests : IClassFixture<ServerFixture>
+{
+    private readonly ServerFixture server;
+
+    public WorkflowWebHookTests(ServerFixture server)
+    {
+        this.server = server;
+    }
+
+    private Task<HttpResponseMessage> Post(string body, string secret)
+    {
+        var signature = "sha256=" + Convert.ToHexString(System.Security.Cryptography.HMACSHA256.HashData(
+            System.Text.Encoding.UTF8.GetBytes(secret), System.Text.Encoding.UTF8.GetBytes(body))).ToLowerInvariant();
+        var request = new HttpRequestMessage(HttpMethod.Post, "/__api/WebHook/ipwf") { Content = new StringContent(body, System.Text.Encoding.UTF8, "application/json") };
+        request.Headers.Add(cyroRel.Web.Hooks.Client.VerifySignature.SignatureHeaderName, signature);
+        return server.Client.SendAsync(request);
+    }
+
+    [Fact]
+    public async Task Signed_workflow_change_binds_and_a_wrong_signature_is_refused()
+    {
+        // the data as the workflow server sends it: some members absent, the principal as a plain object
+        var data = "{\"WorkflowId\":\"w1\",\"Event\":\"Started\",\"Principal\":{\"Type\":\"User\",\"UID\":\"7\"},\"Step\":{\"Caption\":\"Approve\"}}";
+        var body = Newtonsoft.Json.JsonConvert.SerializeObject(new { id = "e1", @event = "IPWF.Change", attempt = 1, jsonData = data });
+
+        var accepted = await Post(body, "mysecret");
+        var refused = await Post(body, "othersecret");
+
+        Assert.Equal(HttpStatusCode.OK, accepted.StatusCode);
+        Assert.False(refused.IsSuccessStatusCode);
+    }
+}

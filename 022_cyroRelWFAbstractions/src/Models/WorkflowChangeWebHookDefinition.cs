@@ -22,10 +22,9 @@ namespace cyroRel.WF.Abstractions.Models
     public IEnumerable<string> ItemUris { get; set; }
     public string Event { get; set; }
     /// <summary>
-    /// Declared as an interface, so Newtonsoft.Json needs type information or a converter to
-    /// deserialize it.
+    /// The concrete reference type (as Step and Workflow use), so Newtonsoft.Json can build it from the webhook data.
     /// </summary>
-    public IWorkflowPrincipalRef Principal { get; set; }
+    public WorkflowPrincipalRef Principal { get; set; }
     public WorkflowStepInfoDTO Step { get; set; }
     public DTO.PendingUserWorkflowResultDTO Workflow { get; set; }
   }

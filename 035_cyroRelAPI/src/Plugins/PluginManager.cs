@@ -23,6 +23,8 @@ using NorneniaStopWatch = Nornenia.Unify.Common.NorneniaStopWatch; // the global
 public class PluginManager : IPluginManager
 {
     private static readonly ILog _log = LogManager.GetLogger(typeof(PluginManager));
+    // Named semaphores exist on Windows only; elsewhere this one serialises the updates of the process.
+    private static readonly Semaphore _processSemaphore = new(1, 1);
     public const string PluginLastWriteFile = "_cyroRelPluginsDownloadInfo.txt";
     public const string PluginLastWriteFileFormat = "yyyy-MM-dd HH:mm:ss";
     private readonly AggregateCatalog _catalog;
@@ -293,7 +295,7 @@ public class PluginManager : IPluginManager
 
             var appName = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
             var createdNew = false;
-            semaphore = new(0, 1, appName, out createdNew);
+            semaphore = OperatingSystem.IsWindows() ? new(0, 1, appName, out createdNew) : _processSemaphore;
             _log.Debug($"Semaphore created, createdNew='{createdNew}'");
             if (!createdNew)
             {
