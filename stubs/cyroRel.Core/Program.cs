@@ -1,8 +1,9 @@
-// Stand-in for the cyroRel.Core server (Admin API now; Core API and document services belong here too): the host.
+// Stand-in for the cyroRel.Core server (Admin API, document services; Core API belongs here too): the host.
 using System.Net;
 using System.Security.Cryptography.X509Certificates;
 using cyroRel.Core;
 using cyroRel.Core.AdminApi;
+using cyroRel.Core.Soap;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
 
 var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
@@ -27,6 +28,14 @@ builder.Services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme)
         options.Audience = AdminApiRoutes.Audience;
         options.MapInboundClaims = false;
     });
+// The document services take the users' tokens for the core API (audience cyroRel.Core.API), from the same identity server.
+builder.Services.AddAuthentication()
+    .AddJwtBearer(DocumentServices.Scheme, options =>
+    {
+        options.Authority = config["Urls:cyroRelIdentity"];
+        options.Audience = DocumentServices.Audience;
+        options.MapInboundClaims = false;
+    });
 builder.Services.AddAuthorization();
 
 builder.Services.AddSingleton(Store.Load(Path.Combine(builder.Environment.ContentRootPath, config["Store:Seed"] ?? "seed.json")));
@@ -35,4 +44,5 @@ var app = builder.Build();
 app.UseAuthentication();
 app.UseAuthorization();
 app.MapAdminApi();
+app.MapDocumentServices();
 app.Run();

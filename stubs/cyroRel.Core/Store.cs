@@ -21,6 +21,8 @@ public partial class Store
         var store = new Store();
         store.SeedUsers(seed.RootElement);
         store.SeedGroups(seed.RootElement);
+        store.SeedDocuments(seed.RootElement);
+        store.SeedUserItems(seed.RootElement);
         return store;
     }
 
