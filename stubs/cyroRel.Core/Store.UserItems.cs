@@ -1,5 +1,5 @@
 // Stand-in for the cyroRel.Core server: what users keep on items of the document store — settings, favourites
-// and other element links, subscriptions, reminders, notes, shares, item links and locks — seeded from the seed file.
+// and other element links, the server's and tenants' administrators, subscriptions, reminders, notes, shares, item links and locks — seeded from the seed file.
 using System.Text.Json;
 using Nornenia.Unify.Common;
 
@@ -87,6 +87,10 @@ public partial class Store
         public DateTime Since { get; set; }
     }
 
+    /// <summary>Users who administer the whole server (root) and their tenant.</summary>
+    public List<int> RootAdministrators { get; } = new();
+    public List<int> TenantAdministrators { get; } = new();
+
     public List<ElementLink> ElementLinks { get; } = new();
     public List<Subscription> Subscriptions { get; } = new();
     public List<Reminder> Reminders { get; } = new();
@@ -117,6 +121,8 @@ public partial class Store
                 Name = s.Name, Level = s.Level, Value = s.Value, TenantId = s.TenantId, HierarchyId = s.HierarchyId, SiteId = s.SiteId,
                 FormatId = s.FormatId, UserId = s.UserId, ItemUri = s.ItemUri, Enabled = true, Modified = DateTime.UtcNow
             });
+        RootAdministrators.AddRange(ReadDocumentList<int>(seed, "rootAdministrators"));
+        TenantAdministrators.AddRange(ReadDocumentList<int>(seed, "tenantAdministrators"));
         ElementLinks.AddRange(ReadDocumentList<ElementLink>(seed, "elementLinks"));
         Subscriptions.AddRange(ReadDocumentList<Subscription>(seed, "subscriptions"));
         Reminders.AddRange(ReadDocumentList<Reminder>(seed, "reminders"));
@@ -128,16 +134,33 @@ public partial class Store
             .Concat(Notes.Select(n => n.Id)).Concat(Shares.Select(s => s.Id)).Concat(ItemLinks.Select(l => l.Id)).DefaultIfEmpty(0).Max());
     }
 
+    /// <summary>Every group (the principals of the document services).</summary>
+    public List<Group> AllGroups()
+    {
+        lock (sync) return groups.Values.OrderBy(g => g.Id).ToList();
+    }
+
     /// <summary>
-    /// The setting of the name that applies: enabled, at the caller's level or above, on the given
-    /// hierarchy/format/item or on none; the most specific level wins.
+    /// The enabled settings of the name that apply to the user on the hierarchy, format and item (a folder
+    /// setting also applies below the folder unless the match must be exact), up to the level given; the
+    /// most specific level first.
     /// </summary>
-    public Setting? FindSetting(string name, int userId, int hierarchyId, int formatId, string? itemUri) =>
-        Settings.Where(s => s.Enabled && string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase)
+    public List<Setting> ApplicableSettings(string name, int userId, int hierarchyId, int formatId, string? itemUri,
+        bool exactFolderMatch = false, SettingsLevel maxLevel = SettingsLevel.User)
+    {
+        bool onItem(string? settingUri) => string.IsNullOrEmpty(settingUri) || string.Equals(settingUri, itemUri, StringComparison.OrdinalIgnoreCase)
+            || (!exactFolderMatch && itemUri != null && (itemUri.StartsWith(settingUri + "\\,", StringComparison.OrdinalIgnoreCase)
+                || itemUri.StartsWith(settingUri + "@", StringComparison.OrdinalIgnoreCase)));
+        return Settings.Where(s => s.Enabled && string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase) && s.Level <= maxLevel
                 && (s.UserId == 0 || s.UserId == userId)
                 && (s.HierarchyId == 0 || s.HierarchyId == hierarchyId)
                 && (s.FormatId == 0 || s.FormatId == formatId)
-                && (string.IsNullOrEmpty(s.ItemUri) || string.Equals(s.ItemUri, itemUri, StringComparison.OrdinalIgnoreCase)))
-            .OrderByDescending(s => (int)s.Level)
-            .FirstOrDefault();
+                && onItem(s.ItemUri))
+            .OrderByDescending(s => (int)s.Level).ThenByDescending(s => s.ItemUri?.Length ?? 0)
+            .ToList();
+    }
+
+    /// <summary>The setting of the name that applies (see <see cref="ApplicableSettings"/>), null when none does.</summary>
+    public Setting? FindSetting(string name, int userId, int hierarchyId, int formatId, string? itemUri) =>
+        ApplicableSettings(name, userId, hierarchyId, formatId, itemUri).FirstOrDefault();
 }

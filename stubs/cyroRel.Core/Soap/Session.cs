@@ -1,5 +1,6 @@
 // Stand-in for the cyroRel.Core server's document services: the operations of a session's start (version check,
-// Bundle_InitProvider and the lists it loads: areas, favourites, administrable sites, search forms).
+// Bundle_InitProvider and the lists it loads: areas, favourites, administrable sites, search forms; the caller's
+// administrator roles).
 using System.Reflection;
 using cyroRel.API.UnifyWcfService;
 using Nornenia.Unify.Common;
@@ -67,5 +68,22 @@ public partial class UnifyWcfOperations
     {
         lock (Store.Sync)
             return Store.SearchForms.Select(f => new SearchFormInfo { FormID = f.Id, Header = f.Header }).ToList();
+    }
+}
+
+public partial class NorneniaWcfOperations
+{
+    /// <summary>The caller administers the whole server.</summary>
+    public bool IsRoot()
+    {
+        lock (Store.Sync)
+            return Store.RootAdministrators.Contains(UserId);
+    }
+
+    /// <summary>The caller administers the tenant (a root administrator does too).</summary>
+    public bool IsTenantAdmin()
+    {
+        lock (Store.Sync)
+            return Store.TenantAdministrators.Contains(UserId) || Store.RootAdministrators.Contains(UserId);
     }
 }

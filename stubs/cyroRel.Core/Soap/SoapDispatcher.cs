@@ -33,6 +33,12 @@ public sealed class SoapDispatcher
             var handler = operationsType.GetMethod(description.Name, BindingFlags.Public | BindingFlags.Instance, parameters);
             operations[description.Messages[0].Action] = new Operation(description, handler);
         }
+        // A public method named after an operation must take the contract's parameters, else the operation would stay unserved.
+        var mismatched = operationsType.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+            .Where(m => operations.Values.Any(o => o.Description.Name == m.Name) && !operations.Values.Any(o => o.Handler == m))
+            .Select(m => m.Name).ToList();
+        if (mismatched.Count > 0)
+            throw new InvalidOperationException($"{operationsType.Name}: {string.Join(", ", mismatched)} do not take the parameters of the {contract.Name} operation of that name.");
     }
 
     /// <summary>Names of the operations that have a handler (for the start log).</summary>
