@@ -1,8 +1,9 @@
-// Stand-in for the cyroRel.Core server (Admin API, document services; Core API belongs here too): the host.
+// Stand-in for the cyroRel.Core server (Admin API, document services, Core REST API): the host.
 using System.Net;
 using System.Security.Cryptography.X509Certificates;
 using cyroRel.Core;
 using cyroRel.Core.AdminApi;
+using cyroRel.Core.CoreApi;
 using cyroRel.Core.Soap;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
 
@@ -45,4 +46,5 @@ app.UseAuthentication();
 app.UseAuthorization();
 app.MapAdminApi();
 app.MapDocumentServices();
+app.MapCoreApi();
 app.Run();

@@ -1,5 +1,5 @@
 // Stand-in for the cyroRel.Core server: what users keep on items of the document store — settings, favourites
-// and other element links, the server's and tenants' administrators, subscriptions, reminders, notes, shares, item links and locks — seeded from the seed file.
+// and other element links, the users' pictures, the server's and tenants' administrators, subscriptions, reminders, notes, shares, item links and locks — seeded from the seed file.
 using System.Text.Json;
 using Nornenia.Unify.Common;
 
@@ -91,6 +91,14 @@ public partial class Store
     public List<int> RootAdministrators { get; } = new();
     public List<int> TenantAdministrators { get; } = new();
 
+    /// <summary>The users' pictures (PNG) by user id; 0: the picture of users without one.</summary>
+    public Dictionary<int, byte[]> Avatars { get; } = new();
+
+    public byte[]? FindAvatar(int userId)
+    {
+        lock (sync) return Avatars.GetValueOrDefault(userId);
+    }
+
     public List<ElementLink> ElementLinks { get; } = new();
     public List<Subscription> Subscriptions { get; } = new();
     public List<Reminder> Reminders { get; } = new();
@@ -113,6 +121,13 @@ public partial class Store
         public string? ItemUri { get; set; }
     }
 
+    private sealed class AvatarSeed
+    {
+        public int UserId { get; set; }
+        /// <summary>The picture, base64.</summary>
+        public string Png { get; set; } = "";
+    }
+
     private void SeedUserItems(JsonElement seed)
     {
         foreach (var s in ReadDocumentList<SettingSeed>(seed, "settings"))
@@ -123,6 +138,8 @@ public partial class Store
             });
         RootAdministrators.AddRange(ReadDocumentList<int>(seed, "rootAdministrators"));
         TenantAdministrators.AddRange(ReadDocumentList<int>(seed, "tenantAdministrators"));
+        foreach (var avatar in ReadDocumentList<AvatarSeed>(seed, "avatars"))
+            Avatars[avatar.UserId] = Convert.FromBase64String(avatar.Png);
         ElementLinks.AddRange(ReadDocumentList<ElementLink>(seed, "elementLinks"));
         Subscriptions.AddRange(ReadDocumentList<Subscription>(seed, "subscriptions"));
         Reminders.AddRange(ReadDocumentList<Reminder>(seed, "reminders"));

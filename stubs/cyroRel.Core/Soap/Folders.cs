@@ -312,3 +312,9 @@ public partial class NorneniaWcfOperations
         }
     }
 }
+
+public partial class UnifyWcfOperations
+{
+    /// <summary>The breadcrumb as text: the names of the area, the folders down to the item and the item, joined by '/'.</summary>
+    public string GetBreadcrumb(string itemUri) => string.Join("/", GetBreadcrumbPath(itemUri).Select(p => p.Name));
+}
