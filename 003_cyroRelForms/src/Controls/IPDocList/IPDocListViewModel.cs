@@ -174,7 +174,7 @@ namespace cyroRel.Forms.Controls.IPDocList
                             {
                                 // A clone is stored so later changes to the shared selected format
                                 // do not change _loadedFormat and still count as a difference.
-                                _loadedFormat = UIStateService.Instance.SelectedElementFormat.Clone();
+                                _loadedFormat = UIStateService.Instance.SelectedElementFormat?.Clone();
                                 await CheckCurrentlayout(itemUri);
                                 // Refresh actions touch the grid, so they are marshalled to the UI
                                 // dispatcher from this background loop.
@@ -945,7 +945,7 @@ namespace cyroRel.Forms.Controls.IPDocList
                 // see format changes for the same folder.
                 if (SetProperty(ref _currentItemUri, value))
                 {
-                    _loadedFormat = UIStateService.Instance.SelectedElementFormat.Clone();
+                    _loadedFormat = UIStateService.Instance.SelectedElementFormat?.Clone();
                 }
             }
         }
