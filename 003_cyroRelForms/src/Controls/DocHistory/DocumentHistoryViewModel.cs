@@ -411,6 +411,14 @@ namespace cyroRel.Forms.Controls.DocHistory
 
         private bool _documentsLoading = true;
 
+        /// <summary>
+        /// Filter row and group-by area of the history grid (the names the document grid's view
+        /// model uses); the window offers no toggle for them, so both stay off.
+        /// </summary>
+        public bool Filtering { get; }
+
+        public bool Grouping { get; }
+
         [System.Obsolete("Design time contructor", true)]
         public DocumentHistoryViewModel()
         {
