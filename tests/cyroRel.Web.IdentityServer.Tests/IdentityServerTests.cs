@@ -6,6 +6,8 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.IdentityModel.Tokens;
+using IdentityModel.OidcClient;
+using IdentityModel.OidcClient.Browser;
 
 namespace cyroRel.Web.IdentityServer.Tests;
 
@@ -112,33 +114,48 @@ public class IdentityServerTests : IClassFixture<ServerFixture>
 
     private const string WpfRedirect = "http://localhost/cyroRel.Client.WPF";
 
+    /// <summary>
+    /// The desktop client's login: 003 IdentityLogin's OidcClient options (code flow with PKCE), its browser here
+    /// signing in through the login form, then IdentityLogin's own refresh request.
+    /// </summary>
     [Fact]
-    public async Task Code_flow_sends_user_to_login_and_issues_refreshable_tokens()
+    public async Task Desktop_client_login_issues_refreshable_tokens()
     {
         using var client = server.CreateClient();
-        var verifier = Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N");
-        var challenge = Base64UrlEncoder.Encode(SHA256.HashData(Encoding.ASCII.GetBytes(verifier)));
-        var authorize = QueryHelpers.AddQueryString("/connect/authorize", new Dictionary<string, string?>
+        var oidcClient = new OidcClient(new OidcClientOptions
         {
-            ["client_id"] = "cyroRel.Client", ["redirect_uri"] = WpfRedirect, ["response_type"] = "code id_token", ["nonce"] = "n1",
-            ["scope"] = "openid cyroRel.Core.API offline_access", ["code_challenge"] = challenge, ["code_challenge_method"] = "S256"
+            Authority = server.BaseAddress.ToString(),
+            ClientId = "cyroRel.Client",
+            RedirectUri = WpfRedirect,
+            Scope = "openid offline_access cyroRel.Core.API",
+            FilterClaims = false,
+            Browser = new FormLoginBrowser(async returnUrl => await login(client, "alice@example.test", ServerFixture.Password, returnUrl), client),
+            BackchannelHandler = new HttpClientHandler { ServerCertificateCustomValidationCallback = HttpClientHandler.DangerousAcceptAnyServerCertificateValidator }
         });
 
-        var toLogin = location(await client.GetAsync(authorize));
-        Assert.Equal("/Account/Login", toLogin.AbsolutePath);
-        var returnUrl = parameter(toLogin.Query, "returnUrl");
-        var loggedIn = await login(client, "alice@example.test", ServerFixture.Password, returnUrl);
-        Assert.Equal(returnUrl, loggedIn.Headers.Location!.OriginalString);
-        var answer = (await client.GetAsync(returnUrl)).Headers.Location!;
-        Assert.StartsWith(WpfRedirect + "#", answer.OriginalString);
+        var loginResult = await oidcClient.LoginAsync(new LoginRequest());
+        Assert.False(loginResult.IsError, loginResult.Error);
+        Assert.Equal("1", new JwtSecurityTokenHandler().ReadJwtToken(loginResult.AccessToken).Subject);
 
-        var tokens = await json(await token(client, ("grant_type", "authorization_code"), ("client_id", "cyroRel.Client"),
-            ("code", parameter(answer.Fragment, "code")), ("redirect_uri", WpfRedirect), ("code_verifier", verifier)));
-        Assert.Equal("1", new JwtSecurityTokenHandler().ReadJwtToken(tokens.GetProperty("access_token").GetString()).Subject);
-        var refreshed = await json(await token(client, ("grant_type", "refresh_token"), ("client_id", "cyroRel.Client"),
-            ("refresh_token", tokens.GetProperty("refresh_token").GetString()!)));
+        var refreshed = await json(await token(client, ("grant_type", "refresh_token"), ("refresh_token", loginResult.RefreshToken),
+            ("client_id", "cyroRel.Client"), ("redirect_uri", WpfRedirect)));
         client.DefaultRequestHeaders.Authorization = new("Bearer", refreshed.GetProperty("access_token").GetString());
         Assert.Equal("1", (await json(await client.GetAsync("/connect/userinfo"))).GetProperty("sub").GetString());
+    }
+
+    /// <summary>Opens the authorize URL, signs in on the login page it leads to and returns the redirect to the client.</summary>
+    private sealed class FormLoginBrowser(Func<string, Task<HttpResponseMessage>> signIn, HttpClient client) : IBrowser
+    {
+        public async Task<BrowserResult> InvokeAsync(BrowserOptions options, CancellationToken cancellationToken = default)
+        {
+            var toLogin = (await client.GetAsync(options.StartUrl, cancellationToken)).Headers.Location!;
+            var returnUrl = parameter(new Uri(client.BaseAddress!, toLogin).Query, "returnUrl");
+            await signIn(returnUrl);
+            var answer = (await client.GetAsync(returnUrl, cancellationToken)).Headers.Location!.OriginalString;
+            return answer.StartsWith(options.EndUrl)
+                ? new BrowserResult { ResultType = BrowserResultType.Success, Response = answer }
+                : new BrowserResult { ResultType = BrowserResultType.UnknownError, Error = answer };
+        }
     }
 
     [Fact]

@@ -113,7 +113,7 @@ namespace cyroRel.Web.IdentityServer.Config
                            {
                                ClientId = "cyroRel.Client",
                                ClientName = "cyroRel.Client WPF login",
-                               AllowedGrantTypes = GrantTypes.Hybrid,
+                               AllowedGrantTypes = GrantTypes.Code,
                                AllowAccessTokensViaBrowser = true,
                                RequireConsent = false,
                                RequireClientSecret = false,
