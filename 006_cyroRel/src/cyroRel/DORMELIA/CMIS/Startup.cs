@@ -49,7 +49,7 @@ namespace cyroRel.DORMELIA.CMIS
                 c.SwaggerDoc("v1", new OpenApiInfo { Title = "cyroRel.DORMELIA.CMIS", Version = "v1" });
                 // Several actions share a route and differ only by cmisselector/cmisaction.
                 c.ResolveConflictingActions(descriptions => descriptions.First());
-                // Public helpers without an HTTP method attribute (e.g. GetContentStream) are not API operations.
+                // Public helpers without an HTTP method attribute are not API operations.
                 c.DocInclusionPredicate((_, description) => description.HttpMethod != null);
             });
             services.AddHttpLogging(options => options.LoggingFields = HttpLoggingFields.RequestPropertiesAndHeaders | HttpLoggingFields.ResponseStatusCode);

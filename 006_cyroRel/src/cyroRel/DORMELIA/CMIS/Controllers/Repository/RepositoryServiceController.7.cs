@@ -21,6 +21,7 @@ using Microsoft.Extensions.Logging;
 using Microsoft.VisualBasic;
 using cyroRel.DORMELIA.CMIS.Common;
 using cyroRel.DORMELIA.CMIS.DB;
+using cyroRel.DORMELIA.CMIS.Routing;
 using cyroRel.Core.API.Extensions.ClientProvider;
 using Nornenia;
 using Nornenia.Archive;
@@ -247,6 +248,9 @@ END;
         /// on disk. Otherwise it downloads from the web service, pinned to a version if the row is
         /// not current.
         /// </summary>
+        [HttpGet("{repositoryId}/folder")]
+        [QueryParameterCmisSelector(CmisSelector.content)]
+        [ApiExplorerSettings(IgnoreApi = true)]
         public async Task<IActionResult> GetContentStream([FromRoute] string repositoryId,
                                                           [FromQuery] string objectId,
                                                           [FromQuery] string? range = null,
