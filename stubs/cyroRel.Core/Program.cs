@@ -47,4 +47,5 @@ app.UseAuthorization();
 app.MapAdminApi();
 app.MapDocumentServices();
 app.MapCoreApi();
+app.MapCoreItemApi();
 app.Run();

@@ -82,6 +82,8 @@ public partial class Store
         public int ModifierId { get; set; }
         public DateTime Modified { get; set; }
         public DocumentVersion Current => Versions[^1];
+        /// <summary>The date until which the document is kept (none: no retention).</summary>
+        public DateTime? Retention { get; set; }
     }
 
     public sealed class DocumentVersion

@@ -8,6 +8,9 @@ public class Group
     public int TenantId { get; set; }
     /// <summary>Ids of the member users.</summary>
     public List<int> Members { get; set; } = new();
+    /// <summary>The group's principal name ("name@domain"), by which calls may act for it.</summary>
+    public string Fqdn { get; set; }
+    public string EmailAddress { get; set; }
 }
 
 public partial class Store

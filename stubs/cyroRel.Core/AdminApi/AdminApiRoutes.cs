@@ -13,5 +13,6 @@ public static class AdminApiRoutes
         api.MapUsers();
         api.MapGroups();
         api.MapTextTemplates();
+        api.MapSettings();
     }
 }

@@ -10,7 +10,8 @@ public static class Users
     public record PatchOperation(string Op, string Path, JsonElement Value, string From);
 
     /// <summary>The part of 025's PrincipalSearchOptions the search reads.</summary>
-    public record PrincipalSearchOptions(bool IncludeUsers, List<string> DeletedStates, List<int> IDs);
+    public record PrincipalSearchOptions(bool IncludeUsers, List<string> DeletedStates, List<int> IDs,
+        string SearchCriteria = null, bool IncludeGroups = false, List<string> SearchScope = null);
 
     public static void MapUsers(this RouteGroupBuilder api)
     {
@@ -29,8 +30,10 @@ public static class Users
         api.MapPost("/users/principals", ([FromBody] PrincipalSearchOptions options, int? tenantId, Store store) =>
             Results.Ok(new
             {
-                users = options.IncludeUsers ? store.FindUsers(options.IDs, tenantId, options.DeletedStates) : new List<User>(),
-                groups = Array.Empty<object>(),
+                users = options.IncludeUsers
+                    ? store.FindUsers(options.IDs, tenantId, options.DeletedStates).Where(u => Principals.Matches(options, u.Name, u.FullName, u.EmailAddress, u.Fqdn)).ToList()
+                    : new List<User>(),
+                groups = options.IncludeGroups ? Principals.FindGroups(store, options, tenantId) : new List<Group>(),
                 userReferences = Array.Empty<object>(),
                 groupReferences = Array.Empty<object>()
             }));
