@@ -2,6 +2,11 @@ using System.Net;
 using cyroRel.CloudSync.API;
 using cyroRel.CloudSync.DB;
 using cyroRel.CloudSync.O365;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -49,6 +54,40 @@ public class CloudSyncTests
         Assert.Equal((CloudType.O365, 3, 5, "t1"), (cloud.Type, cloud.CyroRelTenant, cloud.ArchiveId, cloud.TenantCloud));
         var sub = Assert.Single(store.ListSubscription(cloud.CloudId));
         Assert.Equal(("/drives/d/root", -1, false), (sub.Resource, sub.Settings.RetentionMonths, sub.Settings.DeleteOnArchive));
+    }
+
+    [Fact]
+    public async Task Config_AddSubscription_StoresAFolderOfTheCoreServer_AndRefusesAnUnknownOne()
+    {
+        const string Projects = "nornenia-item://hierarchy=1@path=1$10";
+        const string Unknown = "nornenia-item://hierarchy=1@path=1$99";
+        // The core server's folder check (HEAD api/v1/folders): a folder it holds answers 200 with its URI in X-ItemUri.
+        var asked = new List<string>();
+        var builder = WebApplication.CreateSlimBuilder();
+        builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, 0));
+        await using var core = builder.Build();
+        core.MapMethods("/api/v1/folders", new[] { HttpMethods.Head }, (HttpContext http, string itemUri) =>
+        {
+            lock (asked) asked.Add(itemUri);
+            if (itemUri != Projects)
+                return Results.NotFound();
+            http.Response.Headers["X-ItemUri"] = itemUri;
+            return Results.Ok();
+        });
+        await core.StartAsync();
+        var coreUrl = core.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First() + "/";
+
+        using var env = new TestEnvironment(coreUrl: coreUrl);
+        Assert.Equal(0, Program.Main(new[] { "/dbUpgrade" }));
+        Assert.Equal(0, Program.Main(new[] { "/CONFIG", "/AddCloud", "/Name", "c1", "/Tenant", "1", "/ArchiveId", "1", "/TenantCloud", "t1" }));
+        Assert.Equal(0, Program.Main(new[] { "/CONFIG", "/AddSubscription", "/Resource", "/drives/d1/root", "/FolderUri", Projects }));
+        Assert.Equal(1, Program.Main(new[] { "/CONFIG", "/AddSubscription", "/Resource", "/drives/d2/root", "/FolderUri", Unknown }));
+
+        Assert.Equal(new[] { Projects, Unknown }, asked);
+        using var context = env.CreateContext();
+        var store = new SubscriptionStoreDB(NullLogger<SubscriptionStoreDB>.Instance, context);
+        var sub = Assert.Single(store.ListSubscription(Assert.Single(store.ListClouds()).CloudId));
+        Assert.Equal(("/drives/d1/root", Projects), (sub.Resource, sub.FolderUri));
     }
 
     [Fact]

@@ -20,11 +20,13 @@ internal sealed class TestEnvironment : IDisposable
     private static readonly string[] Keys =
     {
         "DB__ConnectionString", "Urls__cloudsync", "Host__Certificates__Default__Path", "Host__Certificates__Default__Password", "O365__Disable",
+        "Urls__cyroRelCore",
     };
 
     private readonly string dir = Directory.CreateTempSubdirectory("cloudsync-test").FullName;
 
-    public TestEnvironment(bool o365Disabled = true)
+    /// <param name="coreUrl">The core server the program calls (Urls:cyroRelCore); none: the address of appsettings.json.</param>
+    public TestEnvironment(bool o365Disabled = true, string coreUrl = null)
     {
         DbPath = Path.Combine(dir, "cloudsync.db");
         Port = FreePort();
@@ -35,6 +37,7 @@ internal sealed class TestEnvironment : IDisposable
         Environment.SetEnvironmentVariable("Host__Certificates__Default__Path", pfx);
         Environment.SetEnvironmentVariable("Host__Certificates__Default__Password", "test");
         Environment.SetEnvironmentVariable("O365__Disable", o365Disabled ? "true" : "false");
+        Environment.SetEnvironmentVariable("Urls__cyroRelCore", coreUrl);
     }
 
     public string DbPath { get; }

@@ -3,14 +3,21 @@ using System.Net.Http.Headers;
 using System.Net.Sockets;
 using System.Text;
 using cyroRel.DORMELIA.CMIS;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 
 namespace cyroRel.DORMELIA.CMIS.Tests;
 
 /// <summary>
 /// The server as Program builds it (appsettings.json, UseCustomKestrel, Startup), on HTTPS with
-/// the development certificate made at start, on a free 127.0.0.1 port.
+/// the development certificate made at start, on a free 127.0.0.1 port. Its core server is an
+/// in-test Admin API whose default database is SQL Server at a closed 127.0.0.1 port.
 /// </summary>
 public sealed class CmisServerFixture : IAsyncLifetime
 {
@@ -18,24 +25,42 @@ public sealed class CmisServerFixture : IAsyncLifetime
   public const string Password = "test-password";
 
   private IHost host;
+  private WebApplication adminApi;
+  private int dbSettingReads;
   public HttpClient Client { get; private set; }
   public string BaseUrl { get; private set; }
+  /// <summary>How often the default database setting was read from the Admin API.</summary>
+  public int DbSettingReads => Volatile.Read(ref dbSettingReads);
+
+  private static int FreePort()
+  {
+    using var probe = new TcpListener(IPAddress.Loopback, 0);
+    probe.Start();
+    return ((IPEndPoint)probe.LocalEndpoint).Port;
+  }
 
   public async Task InitializeAsync()
   {
-    int port;
-    using (var probe = new TcpListener(IPAddress.Loopback, 0))
+    var builder = WebApplication.CreateSlimBuilder();
+    builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, 0));
+    adminApi = builder.Build();
+    var database = $"Server=127.0.0.1,{FreePort()};Database=cyroRel;User Id=test;Password=test;Connect Timeout=5";
+    adminApi.MapGet("/admin/v1/settings/db/default", () =>
     {
-      probe.Start();
-      port = ((IPEndPoint)probe.LocalEndpoint).Port;
-    }
-    BaseUrl = $"https://127.0.0.1:{port}";
+      Interlocked.Increment(ref dbSettingReads);
+      return Results.Json(new { archiveId = 1, name = "test", isDefault = true, dbType = "MSSQL", dbScheme = "dbo", dbConnectionString = database });
+    });
+    await adminApi.StartAsync();
+    var coreUrl = adminApi.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First() + "/";
+
+    BaseUrl = $"https://127.0.0.1:{FreePort()}";
     var files = Path.Combine(Path.GetTempPath(), "cmis-tests-" + Guid.NewGuid().ToString("N"));
 
     host = Program.CreateHostBuilder(Array.Empty<string>())
       .ConfigureAppConfiguration(b => b.AddInMemoryCollection(new Dictionary<string, string>
       {
         ["Urls:cyroRelDormeliaCmis"] = BaseUrl,
+        ["Urls:cyroRelCore"] = coreUrl,
         ["cyroRel.DORMELIA.CMIS:User"] = User,
         ["cyroRel.DORMELIA.CMIS:Password"] = Password,
         ["cyroRel.DORMELIA.CMIS:FileLocation"] = files,
@@ -60,6 +85,8 @@ public sealed class CmisServerFixture : IAsyncLifetime
       await host.StopAsync();
       host.Dispose();
     }
+    if (adminApi != null)
+      await adminApi.DisposeAsync();
   }
 
   public static AuthenticationHeaderValue Basic(string user, string password)
@@ -94,6 +121,21 @@ public class CmisServerTests : IClassFixture<CmisServerFixture>
 
     Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
     Assert.Contains(response.Headers.WwwAuthenticate, h => h.Scheme == "Basic");
+  }
+
+  [Fact]
+  public async Task ContentDownload_ReachesGetContentStream_WhichReadsTheDatabaseFromTheAdminApi()
+  {
+    // cmisselector=content picks GetContentStream; it opens the repository's database, whose kind
+    // and connection it reads from the Admin API. No SQL Server answers there, so the request fails
+    // at the connection (500) instead of reaching the catch-all route (400).
+    using var request = new HttpRequestMessage(HttpMethod.Get, "/api/cmis/1.1/browser/test/folder?cmisselector=content&objectId=1");
+    request.Headers.Authorization = CmisServerFixture.Basic(CmisServerFixture.User, CmisServerFixture.Password);
+
+    var response = await server.Client.SendAsync(request);
+
+    Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+    Assert.Equal(1, server.DbSettingReads);
   }
 
   [Fact]
