@@ -20,6 +20,8 @@ if (string.IsNullOrWhiteSpace(certificatePath))
 var certificate = X509CertificateLoader.LoadPkcs12FromFile(Path.Combine(builder.Environment.ContentRootPath, certificatePath),
     config["Host:Certificates:Default:Password"]);
 builder.WebHost.ConfigureKestrel(kestrel => kestrel.Listen(IPAddress.Loopback, address.Port, listen => listen.UseHttps(certificate)));
+// Names of folders and documents go into response headers (X-WebDavName …) as UTF-8.
+builder.WebHost.ConfigureKestrel(kestrel => kestrel.ResponseHeaderEncodingSelector = _ => System.Text.Encoding.UTF8);
 
 // Callers sign in at the identity server (Urls:cyroRelIdentity); its tokens are checked against its published keys.
 builder.Services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme)
