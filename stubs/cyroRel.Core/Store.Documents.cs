@@ -46,6 +46,11 @@ public partial class Store
         public bool Required { get; set; }
         public bool ReadOnly { get; set; }
         public bool Hidden { get; set; }
+        /// <summary>How the field is shown and entered (Lookup: values of the lookup table <see cref="LookupId"/>).</summary>
+        public CustomFormats Format { get; set; }
+        public int LookupId { get; set; }
+        /// <summary>Longest text the field takes (0: the column's default, 255).</summary>
+        public int MaxLength { get; set; }
     }
 
     public sealed class Folder

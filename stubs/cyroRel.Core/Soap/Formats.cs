@@ -43,6 +43,7 @@ public static class Formats
             {
                 Caption = setting.Caption, CommonName = field.ToString(), Order = order++, ColumnWidth = 150,
                 IsRequired = setting.Required, ReadOnly = setting.ReadOnly,
+                Format = setting.Format != CustomFormats.None ? setting.Format : ItemNames.DefaultFormat(field.ToString()), LookupRepositoryId = setting.LookupId, MaxLength = setting.MaxLength > 0 ? setting.MaxLength : 255,
             }.Initialize(field, visible: !setting.Hidden));
         order = 0;
         foreach (var (field, setting) in DocumentFields(format))
@@ -50,6 +51,7 @@ public static class Formats
             {
                 Caption = setting.Caption, CommonName = DocumentProperty(field), Order = order++, ColumnWidth = 150,
                 IsRequired = setting.Required, ReadOnly = setting.ReadOnly,
+                Format = setting.Format != CustomFormats.None ? setting.Format : ItemNames.DefaultFormat(field.ToString()), LookupRepositoryId = setting.LookupId, MaxLength = setting.MaxLength > 0 ? setting.MaxLength : 255,
             }.Initialize(field, visible: !setting.Hidden));
         return result;
     }
