@@ -143,11 +143,6 @@ namespace Nornenia.Unify.Common
             return uri;
         }
 
-        public string GetEtag()
-        {
-            return $"\"{ItemUri}-{Version}-{ModifiedDate.Ticks}\"";
-        }
-
         public HierarchyDocument Clone()
         {
             var clone = (HierarchyDocument)MemberwiseClone();

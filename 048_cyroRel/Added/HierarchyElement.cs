@@ -139,11 +139,6 @@ namespace Nornenia.Unify.Common
             return AllowedChildTypes(parentType).Contains(childType);
         }
 
-        public string GetEtag()
-        {
-            return $"\"{ItemUri}-{ModifiedDate.Ticks}\"";
-        }
-
         public HierarchyElement Clone()
         {
             var clone = (HierarchyElement)MemberwiseClone();
