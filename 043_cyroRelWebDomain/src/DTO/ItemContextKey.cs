@@ -99,9 +99,10 @@ public enum ItemContexts
     CustomIcon = 1 << 11,
     Toggles = 1 << 12,
     Custom = 1 << 13,
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (Document/FolderContextProvider); new bits, not in All
-    OperationRelated = 1 << 14,
-    FolderRelated = 1 << 15,
+    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (Document/FolderContextProvider): the contexts
+    // those providers fill (a document's name, extension and size; a folder's name)
+    OperationRelated = WebDavName | Extension | Filesize,
+    FolderRelated = WebDavName,
     /// <summary>
     /// All leaves out Custom; it has to be OR'ed in separately.
     /// </summary>

@@ -11,7 +11,8 @@ using static cyroRel.Web.Domain.LogExtensions;
 namespace cyroRel.Web.EnterpriseServices.Providers;
 
 /// <summary>
-/// Fills the basic document and folder flags every other context provider depends on.
+/// Fills the basic document and folder flags every other context provider depends on: document or folder, flat AU or
+/// mailbox, special view, the folder, read-only.
 /// </summary>
 public class DefaultContextProvider : AbstractContextProvider
 {
@@ -31,7 +32,7 @@ public class DefaultContextProvider : AbstractContextProvider
 
     public override ICollection<ItemContextKey> Provides =>
         new List<ItemContextKey>
-            { ItemContextKey.IsDoc, ItemContextKey.IsFlatAU, ItemContextKey.IsFlatAuOrMailbox };
+            { ItemContextKey.IsDoc, ItemContextKey.IsFlatAU, ItemContextKey.IsFlatAuOrMailbox, ItemContextKey.IS_SPECIAL_URL, ItemContextKey.FolderItemUri, ItemContextKey.IsReadOnly };
 
     public override ICollection<ItemContextKey> Requires => new List<ItemContextKey> { ItemContextKey.ItemUri };
 
@@ -54,6 +55,14 @@ public class DefaultContextProvider : AbstractContextProvider
         response[ItemContextKey.IsFlatAuOrMailbox] =
             isFlatAu ||
             provider.U.IsMailbox(itemUri);
+
+        // Special views have no rights to ask for; other items are read-only when the user may not change them.
+        var isSpecialUrl = itemUri.IsSpecialUrl();
+        response[ItemContextKey.IS_SPECIAL_URL] = isSpecialUrl;
+        response[ItemContextKey.FolderItemUri] = itemUri.GetFolderItemUri();
+        response[ItemContextKey.IsReadOnly] = isSpecialUrl || !(response.GetValueAs(ItemContextKey.IsDoc, false)
+            ? await provider.U.Security_IsAllowedAsync(itemUri, Nornenia.Security.DocumentRights.ModifyAllowed)
+            : await provider.U.Security_IsAllowedAsync(itemUri, Nornenia.Security.FolderRights.Modify)).Result;
 
         return response;
     }

@@ -21,14 +21,14 @@ public class PdfContextProvider : AbstractContextProvider
 
     public override ICollection<ItemContextKey> Provides => new List<ItemContextKey>
     {
-        ItemContextKey.IS_CAN_CONVERT_DOCUMENT_TO_PDF,
+        ItemContextKey.CanPdf,
         ItemContextKey.IS_DOCUMENT_NEED_CONVERT_TO_PDF,
         ItemContextKey.IsPdf
     };
 
     public override ICollection<ItemContextKey> Requires => new List<ItemContextKey>
     {
-        ItemContextKey.ELEMENT_NAME,
+        ItemContextKey.Extension,
         ItemContextKey.IsDoc
     };
 
@@ -46,18 +46,18 @@ public class PdfContextProvider : AbstractContextProvider
         CancellationToken cancellationToken = default)
     {
         response = await base.Provide(response, request, cancellationToken);
-        var name = response.GetValueAs<string>(ItemContextKey.ELEMENT_NAME);
+        var name = response.GetValueAs<string>(ItemContextKey.Extension);
         // With no status present, StatusNone is used, so the item counts as not needing
         // conversion.
         var statuses = response.GetValueAs(ItemContextKey.ItemStatus, ItemStatusesDTO.None);
         response[ItemContextKey.IS_DOCUMENT_NEED_CONVERT_TO_PDF] =
             statuses.HasFlag(ItemStatusesDTO.StatusNotInPdf);
-        // ELEMENT_NAME is compared whole, ignoring case, so only a value equal to ".pdf" counts as
+        // The extension is compared whole, ignoring case, so only a value equal to ".pdf" counts as
         // PDF.
         response[ItemContextKey.IsPdf] = name.Equals(".pdf", StringComparison.OrdinalIgnoreCase);
         // A leading dot is stripped before the case-insensitive lookup, so ".DOCX" and "docx"
         // match the same configured entry.
-        response[ItemContextKey.IS_CAN_CONVERT_DOCUMENT_TO_PDF] =
+        response[ItemContextKey.CanPdf] =
             configService.GeneralConfig.GetConversionExtensions()
                 .Contains(name.TrimStart('.'), StringComparer.OrdinalIgnoreCase);
         return response;
