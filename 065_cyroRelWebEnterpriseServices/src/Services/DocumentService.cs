@@ -592,12 +592,12 @@ public class DocumentService : IDocumentService
         // the form.
         doc.ItemUri = itemUri + "@eid=00000000|000|000|0000000000000000000000000";
 
-        var result = await getDocForm(itemUri, DocumentVisibility.WritePrompting, doc, cancellationToken);
+        var result = await getDocForm(itemUri, DocumentVisibility.NewClassification, doc, cancellationToken);
         return (await formEnrichers.Enrich(result, new Dictionary<string, object?>()
         {
             ["fileId"] = tusFileId,
             ["itemUri"] = itemUri,
-            ["visibility"] = DocumentVisibility.WritePrompting,
+            ["visibility"] = DocumentVisibility.NewClassification,
         }, cancellationToken)) as FormResultDTO;
     }
 
@@ -623,7 +623,7 @@ public class DocumentService : IDocumentService
 
     public async Task<FormResultDTO> GetDocForm(string itemUri, CancellationToken cancellationToken = default)
     {
-        return await getDocForm(itemUri, DocumentVisibility.Write, null, cancellationToken);
+        return await getDocForm(itemUri, DocumentVisibility.EditClassification, null, cancellationToken);
     }
 
     /// <summary>

@@ -26,7 +26,4 @@ public enum DocumentVisibility
 	Grid = 0x400,
 	Browse = 0x800,
 	None = 0, // no flag set (0 was unused)
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService)
-	Write = 0x1000,
-	WritePrompting = 0x2000,
 }
