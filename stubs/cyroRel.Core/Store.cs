@@ -24,6 +24,7 @@ public partial class Store
         store.SeedDocuments(seed.RootElement);
         store.SeedUserItems(seed.RootElement);
         store.SeedDatabases(seed.RootElement);
+        store.SeedForms(seed.RootElement);
         return store;
     }
 
