@@ -3,29 +3,8 @@
 // RuleThreadPool and the Reflection.MyClassTypeName helper.
 using System.Diagnostics;
 
-namespace Nornenia.Audit.Config
-{
-    public partial class NorneniaAuditConfiguration
-    {
-        /// <summary>Name of the configuration section Manager.Config reads.</summary>
-        public const string NorneniaAuditConfigurationSectionName = "nornenia.audit";
-    }
-}
-
 namespace Nornenia.Audit
 {
-    /// <summary>Where an audit entry comes from (AuditLogEntry.Source).</summary>
-    public static class RuleSource
-    {
-        /// <summary>Entries sent through the audit WCF service (and the manager's start-up entry).</summary>
-        public const int WCF = 1;
-    }
-
-    /// <summary>The rule engine's worker side; its type names the log4net logger of the rule books.</summary>
-    internal static class RuleThreadPool
-    {
-    }
-
     internal static class Reflection
     {
         /// <summary>Full name of the class whose code calls this method (for logger names).</summary>

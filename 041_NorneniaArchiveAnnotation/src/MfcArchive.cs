@@ -7,29 +7,10 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Text;
 
 namespace Nornenia.Archive.Annotation
 {
-    /// <summary>A serialization archive over a stream, either loading or storing.</summary>
-    public abstract class Archive
-    {
-        protected Archive(Stream stream, ArchiveOp op)
-        {
-            Stream = stream;
-            Op = op;
-        }
-
-        public Stream Stream { get; }
-
-        public ArchiveOp Op { get; }
-
-        public bool IsStoring() => Op == ArchiveOp.store;
-
-        public bool IsLoading() => Op == ArchiveOp.load;
-    }
-
     /// <summary>Reads or writes values in the binary form of an MFC CArchive.</summary>
     public class MfcArchive : Archive
     {
@@ -212,47 +193,5 @@ namespace Nornenia.Archive.Annotation
             lf.lfFaceName = nul >= 0 ? face.Substring(0, nul) : face;
             return lf;
         }
-    }
-
-    /// <summary>The Win32 LOGFONTW structure (font of stamp and text items).</summary>
-    [Serializable]
-    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
-    public class LOGFONT
-    {
-        public const int LF_FACESIZE = 32;
-        public int lfHeight;
-        public int lfWidth;
-        public int lfEscapement;
-        public int lfOrientation;
-        public int lfWeight;
-        public byte lfItalic;
-        public byte lfUnderline;
-        public byte lfStrikeOut;
-        public byte lfCharSet;
-        public byte lfOutPrecision;
-        public byte lfClipPrecision;
-        public byte lfQuality;
-        public byte lfPitchAndFamily;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = LF_FACESIZE)]
-        public string lfFaceName;
-    }
-
-    /// <summary>One choice of a stamp combo field: display name and stored value.</summary>
-    [Serializable]
-    public class LookupMap
-    {
-        public LookupMap()
-        {
-        }
-
-        public LookupMap(string name, object value)
-        {
-            Name = name;
-            Value = value;
-        }
-
-        public string Name { get; set; }
-
-        public object Value { get; set; }
     }
 }

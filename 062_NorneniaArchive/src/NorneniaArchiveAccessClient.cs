@@ -8,46 +8,8 @@
 // (NorneniaArchiveAccessInt.7.cs). The engine's main table is 032's A.c5fa62ee6cfe6927ab054052ec9b4745c.
 using System;
 
-internal static class ProtectedStrings
-{
-    public static string Get(int id)
-    {
-        throw new NotSupportedException("Hidden string " + id + " (ProtectedStrings) is not available: the string table is not in the repository.");
-    }
-}
-
-namespace Internal
-{
-    internal static class Strings
-    {
-        public static string Get(int id)
-        {
-            throw new NotSupportedException("Hidden string " + id + " (Internal.Strings) is not available: the string table is not in the repository.");
-        }
-    }
-}
-
-namespace A
-{
-    internal static class StringTable
-    {
-        public static string Get(int id)
-        {
-            throw new NotSupportedException("Hidden string " + id + " (A.StringTable) is not available: the string table is not in the repository.");
-        }
-    }
-}
-
 namespace Nornenia.Archive
 {
-    internal static class Translator
-    {
-        public static string GetString(int id)
-        {
-            throw new NotSupportedException("Hidden string " + id + " (Translator) is not available: the string table is not in the repository.");
-        }
-    }
-
     internal static partial class NorneniaArchiveAccessClient
     {
         public static string Translate(int id)

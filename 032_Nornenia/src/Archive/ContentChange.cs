@@ -4,13 +4,6 @@ using System.Collections.Generic;
 
 namespace Nornenia.Archive
 {
-    /// <summary>A content to add: its properties and its file.</summary>
-    public class ContentSimple
-    {
-        public IDescValue[] Properties { get; set; }
-        public NorneniaFileInfoSimple ContentFile { get; set; }
-    }
-
     /// <summary>One change of a document's contents (create, remove or change the content Conid).</summary>
     public class ContentChange
     {
@@ -26,5 +19,4 @@ namespace Nornenia.Archive
         public ContentSimple Content { get; set; }
         public IList<NorneniaFileInfoSimple> Annotations { get; set; }
     }
-
 }

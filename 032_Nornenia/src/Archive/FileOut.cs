@@ -2,11 +2,7 @@
 // (INorneniaArchive, NorneniaArchiveAccess) and 062/053 use, declared nowhere in the repo.
 // Members are those the callers use.
 using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Globalization;
 using System.IO;
-using Nornenia.API;
 
 namespace Nornenia.Archive
 {
@@ -37,55 +33,6 @@ namespace Nornenia.Archive
         {
             File?.Dispose();
             File = null;
-        }
-    }
-
-    /// <summary>A client file given with its name, size and MD5 (a new content or an annotation).</summary>
-    public class NorneniaFileInfoSimple
-    {
-        public Stream File { get; set; }
-        public string FileName { get; set; }
-        public long Size { get; set; }
-        public Md5Value Md5 { get; set; }
-    }
-
-    /// <summary>An entry of the archive recycle bin.</summary>
-    [Serializable]
-    public class RecycleBinEntry
-    {
-        public int Id { get; set; }
-        public DateTime DeletionDate { get; set; }
-        public int UserId { get; set; }
-        public string UserName { get; set; }
-        public string Name { get; set; }
-        public string[] Breadcrumb { get; set; }
-        public string ItemUri { get; set; }
-        public string TextEid { get; set; }
-        public RecycleBinDeleteError ErrorCode { get; set; }
-        public string ErrorText { get; set; }
-    }
-
-    /// <summary>Converts an EID from and to its text form (property grids, configuration).</summary>
-    public class EidValueConverter : TypeConverter
-    {
-        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
-            => sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
-
-        public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
-            => destinationType == typeof(string) || base.CanConvertTo(context, destinationType);
-
-        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
-        {
-            if (value is string s)
-                return string.IsNullOrEmpty(s) ? null : new EID(s);
-            return base.ConvertFrom(context, culture, value);
-        }
-
-        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
-        {
-            if (destinationType == typeof(string) && value is EID eid)
-                return eid.TextEid;
-            return base.ConvertTo(context, culture, value, destinationType);
         }
     }
 }

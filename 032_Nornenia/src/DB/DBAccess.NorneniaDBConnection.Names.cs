@@ -66,6 +66,9 @@ namespace Nornenia.DB
 
             /// <summary>Name of a session-context variable (nornenia_GetContext key).</summary>
             private static string KeyToString(NorneniaContextVariable key) => key.ToString();
+
+            public static (string commonConnectionString, int overrideTimeout, DbMode dbMode) getConnectionStringInfo(string connectionString)
+                => ExtractAdditionalParams(connectionString);
         }
 
         public partial class NorneniaDBDataAdapter

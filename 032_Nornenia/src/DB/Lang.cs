@@ -2,52 +2,6 @@
 // Nornenia.DB.Lang, LangId) that the first commit reads are declared nowhere and no .resx is in the
 // repo. Written in their plainest form: SQL keywords and prefixes as the code needs them, message
 // texts from their key names.
-namespace Nornenia
-{
-    public static class Strings
-    {
-        // Parameter markers: '@' for SQL Server and stored procedures, ':' for Oracle bind
-        // variables; a bind variable whose name is a reserved word gets the suffix.
-        public const string IDS_DBSTPARAMPREFIX = "@";
-        public const string IDS_DBVAREXPRPARAMPREFIX = ":";
-        public const string IDS_DBVAREXPRRESERVEDSUFFIX = "_";
-        // Oracle returns 'Y'/'N' for flags.
-        public const string IDS_ORACLEYES = "Y";
-        public const string IDS_ORACLEYESLC = "y";
-        public const string IDS_CONVSTRINGTOENUMNOENUM = "T must be an enumerated type";
-        public const string IDS_INVALIDDBSOURCETYPE = "Invalid database type: {0}";
-        public const string IDMSG_CONNSTRING = "Connecting to database {0} (type {1})";
-
-        public const string EXCEPTION_RESOURCES = "Nornenia.Archive.Exceptions";
-
-        public const string rstrNorneniaSharedArchivCheckFailed = "rstrNorneniaSharedArchivCheckFailed";
-        public const string rstrNorneniaSharedArchiveNotWritable = "rstrNorneniaSharedArchiveNotWritable";
-        public const string rstrNorneniaSharedStoreNotFound = "rstrNorneniaSharedStoreNotFound";
-        public const string rstrNorneniaSharedFileNotFound = "rstrNorneniaSharedFileNotFound";
-        public const string rstrNorneniaSharedArchivBusy = "rstrNorneniaSharedArchivBusy";
-        public const string rstrNorneniaSharedFileProtect = "rstrNorneniaSharedFileProtect";
-        public const string rstrHsmCreateOp = "rstrHsmCreateOp";
-        public const string rstrHsmArchiveOp = "rstrHsmArchiveOp";
-        public const string rstrHsmRetriveOp = "rstrHsmRetriveOp";
-        public const string rstrHsmDeleteOp = "rstrHsmDeleteOp";
-        public const string rstrHsmDuplicateOp = "rstrHsmDuplicateOp";
-        public const string rstrHsmExtendRetentionOp = "rstrHsmExtendRetentionOp";
-        public const string rstrErrNorneniaDocCheckedOutError = "rstrErrNorneniaDocCheckedOutError";
-        public const string rstrNorneniaHelperDocCheckedInError = "rstrNorneniaHelperDocCheckedInError";
-        public const string rstrNorneniaHelperDocCheckedOutError = "rstrNorneniaHelperDocCheckedOutError";
-        public const string rstrNorneniaArchiveContentNotFound = "rstrNorneniaArchiveContentNotFound";
-    }
-
-    /// <summary>Resource keys of archive messages.</summary>
-    public static class LangId
-    {
-        public const string ExtByIdNotFound = "ExtByIdNotFound";
-    }
-}
-
-namespace NorneniaUtils.Consts { }
-namespace NorneniaUtils.Lang { }
-
 namespace Nornenia.DB
 {
     /// <summary>SQL type names, DDL templates and messages of the DB layer.</summary>
@@ -123,14 +77,5 @@ namespace Nornenia.DB
             public const string UNKNOWNCOLUMN = "UNKNOWNCOLUMN";
             public const string WRONGDATABASELINQOPERATIONS = "WRONGDATABASELINQOPERATIONS";
         }
-    }
-}
-
-namespace DmsResources
-{
-    /// <summary>Texts of the web streaming helpers (Nornenia.Archive.Extensions).</summary>
-    public static class GenericWebApplication
-    {
-        public const string ErrorStreamingDor = "Error while streaming the document.";
     }
 }

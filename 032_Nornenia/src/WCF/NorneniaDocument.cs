@@ -9,52 +9,6 @@ using Nornenia.Archive;
 namespace Nornenia.WCF
 {
     [DataContract]
-    public class NameValue
-    {
-        public NameValue()
-        {
-        }
-
-        public NameValue(string name, object value)
-        {
-            Name = name;
-            Value = value;
-        }
-
-        [DataMember]
-        public string Name { get; set; }
-
-        [DataMember]
-        public object Value { get; set; }
-
-        /// <summary>False when the value is null or DBNull.</summary>
-        public bool HasValue => Value != null && !(Value is DBNull);
-
-        public override string ToString() => Name + "=" + (Value ?? "null");
-    }
-
-    [DataContract]
-    public class ArchiveOptions
-    {
-        [DataMember]
-        public int? ExplicitRetentionTimeMonths { get; set; }
-
-        [DataMember]
-        public int ExplicitStorageSchemeId { get; set; }
-
-        [DataMember]
-        public bool RawMode { get; set; }
-    }
-
-    [DataContract]
-    public class RetrieveOptions
-    {
-        /// <summary>Deliver the stored bytes without conversion.</summary>
-        [DataMember]
-        public bool RawMode { get; set; }
-    }
-
-    [DataContract]
     public class NorneniaDocument
     {
         /// <summary>Travels as <see cref="EidText"/>.</summary>

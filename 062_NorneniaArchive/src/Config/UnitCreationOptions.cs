@@ -24,14 +24,4 @@ namespace Nornenia.Archive.Config
         cyroRelFlatAU = 1 << 11,
         AUWithoutPrefix = 1 << 12,
     }
-
-    /// <summary>The tables of a unit: description (documents), content, extension and info.</summary>
-    public enum TableType
-    {
-        None,
-        Description,
-        Content,
-        Extension,
-        Info,
-    }
 }

@@ -3,17 +3,6 @@ using System.Collections.Generic;
 
 namespace BriveVan
 {
-	/// <summary>Error raised for a failing RFC call (return code, key and message of RFC_ERROR_INFO).</summary>
-	public class RfcException : Exception
-	{
-		public _RFC_RC ReturnCode { get; }
-
-		public RfcException(_RFC_RC rc, string message) : base(message)
-		{
-			ReturnCode = rc;
-		}
-	}
-
 	/// <summary>
 	/// The members of Rfc that were native code (NW RFC SDK calls), lost with the C++/CLI source. They call the
 	/// entry points of the sapnwrfc stand-in, which report that the SAP library is not available.

@@ -7,18 +7,8 @@ using Nornenia.Archive;
 using Nornenia.Config;
 using static Nornenia.DB.DBAccess;
 
-namespace BriveVan.Barcode
-{
-	/// <summary>The SAP document id descriptor barcodes and documents are linked by.</summary>
-	public static class SapDocId
-	{
-		public const string PropertyName = "SAPDOCID";
-	}
-}
-
 namespace BriveVan.ContentServer.Barcode
 {
-
 	/// <summary>
 	/// Sends the barcodes of archived documents to SAP (042 BriveVan.Barcode). For each repository with barcode="true"
 	/// (or the named one) the repository's barcodeQuery is run on the archive database; its rows (barcode, document id,

@@ -37,22 +37,3 @@ namespace Nornenia.Unify.CommonItemURI
 		}
 	}
 }
-
-namespace System.Diagnostics.CodeAnalysis
-{
-	[AttributeUsage(AttributeTargets.Method | AttributeTargets.Property, AllowMultiple = true, Inherited = false)]
-	internal sealed class MemberNotNullWhenAttribute : Attribute
-	{
-		public MemberNotNullWhenAttribute(bool returnValue, string member) { ReturnValue = returnValue; Members = new[] { member }; }
-		public MemberNotNullWhenAttribute(bool returnValue, params string[] members) { ReturnValue = returnValue; Members = members; }
-		public bool ReturnValue { get; }
-		public string[] Members { get; }
-	}
-
-	[AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.ReturnValue, AllowMultiple = true, Inherited = false)]
-	internal sealed class NotNullIfNotNullAttribute : Attribute
-	{
-		public NotNullIfNotNullAttribute(string parameterName) { ParameterName = parameterName; }
-		public string ParameterName { get; }
-	}
-}

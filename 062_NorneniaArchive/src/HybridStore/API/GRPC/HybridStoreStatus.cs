@@ -4,12 +4,6 @@
 // ProtectedStrings), so the values follow the WCF contract's enums of the same names.
 namespace HybridStore.API.GRPC
 {
-    internal enum HsFileType
-    {
-        World = 0,
-        Local = 1,
-    }
-
     internal enum HybridStoreStatus
     {
         Ok = 0,

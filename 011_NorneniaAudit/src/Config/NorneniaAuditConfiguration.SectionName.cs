@@ -1,0 +1,8 @@
+namespace Nornenia.Audit.Config
+{
+    public partial class NorneniaAuditConfiguration
+    {
+        /// <summary>Name of the configuration section Manager.Config reads.</summary>
+        public const string NorneniaAuditConfigurationSectionName = "nornenia.audit";
+    }
+}

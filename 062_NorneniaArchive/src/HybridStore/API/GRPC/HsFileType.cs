@@ -1,0 +1,8 @@
+namespace HybridStore.API.GRPC
+{
+    internal enum HsFileType
+    {
+        World = 0,
+        Local = 1,
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace Nornenia.Archive.HybridStore
+{
+    /// <summary>Creates the HybridStore client for an archive (ArchiveConfiguration, HybridStoreEnabled archives).</summary>
+    public static class HybridStoreAccessFactory
+    {
+        /// <summary>
+        /// The WCF client (HybridStoreAccess). The gRPC client HybridStoreAccessGrpc is not in the
+        /// build (its generated messages and service stub are missing, see notes issue14.md).
+        /// </summary>
+        public static IHybridStoreAccess Create(string urlOrName, Guid tenant, short archiveId, TimeSpan timeout)
+        {
+            return new HybridStoreAccess(urlOrName, tenant, archiveId, timeout);
+        }
+    }
+}
