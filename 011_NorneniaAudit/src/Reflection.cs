@@ -1,6 +1,3 @@
-// Added for the build (issue 12): members the audit engine uses and declares nowhere in the repo:
-// the configuration section name, RuleSource (values of AuditLogEntry.Source), the logger anchor
-// RuleThreadPool and the Reflection.MyClassTypeName helper.
 using System.Diagnostics;
 
 namespace Nornenia.Audit

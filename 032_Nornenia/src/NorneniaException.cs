@@ -1,5 +1,3 @@
-// Added for the build (issue 12): the exception base class and the localisable message text
-// (LangString) that the first commit's exceptions derive from and throw; declared nowhere in the repo.
 using System;
 using System.Globalization;
 using System.Linq;

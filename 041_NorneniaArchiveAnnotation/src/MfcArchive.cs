@@ -1,8 +1,6 @@
-// Added for the build (issue 12): the MFC CArchive reader/writer that the annotation items serialize
-// through (MfcArchive), its base Archive (named by IArchiveSerialization), LOGFONT and LookupMap;
-// declared nowhere in the repo. The binary layout follows MFC's CArchive: little-endian integers,
-// BOOL as a 32-bit int, CString with the MFC length prefix (0xFF/0xFFFE marks UTF-16 text),
-// COLORREF as 0x00BBGGRR, CPoint as two and CRect as four 32-bit ints, LOGFONTW as 92 bytes.
+// The MFC CArchive reader/writer the annotation items serialize through. Binary layout as MFC's CArchive:
+// little-endian integers, BOOL as a 32-bit int, CString with the MFC length prefix (0xFF/0xFFFE marks
+// UTF-16 text), COLORREF as 0x00BBGGRR, CPoint as two and CRect as four 32-bit ints, LOGFONTW as 92 bytes.
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;

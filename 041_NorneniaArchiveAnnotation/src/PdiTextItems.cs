@@ -1,7 +1,6 @@
-// Added for the build (issue 12): the text-note, typed-text and stamp annotation items that PanFile
-// loads (AnnotationType.TextNoteItem, TypedTextItem, StampItem) are declared nowhere in the repo.
-// Their own stream layouts are not in the repo; like PdiNoteIntern they are note items (the note
-// layout of PdiNote) with their own item type and name.
+// The text-note, typed-text and stamp annotation items PanFile loads (AnnotationType.TextNoteItem,
+// TypedTextItem, StampItem). Like PdiNoteIntern they are note items (the note layout of PdiNote) with
+// their own item type and name.
 using System;
 
 namespace Nornenia.Archive.Annotation

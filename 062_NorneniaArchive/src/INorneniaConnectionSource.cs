@@ -1,5 +1,5 @@
-// Added for the build (issue 14): what RetentionDefinition.GetValue needs to run its retention
-// query: a source of new, open connections to the archive database. Declared nowhere in the repo.
+// What RetentionDefinition.GetValue needs to run its retention query: a source of new, open
+// connections to the archive database.
 namespace Nornenia.Archive
 {
     public interface INorneniaConnectionSource

@@ -1,5 +1,5 @@
-// Added for the build (issue 14): the names under which Config/Client/Archive.cs converts retention
-// definitions; they point at the readable twins buildNew / renew in src/RetentionDefinition.cs.
+// The names under which Config/Client/Archive.cs converts retention definitions; they hand on to
+// buildNew / renew (RetentionDefinition.cs).
 namespace Nornenia.Archive
 {
     public partial class RetentionDefinition

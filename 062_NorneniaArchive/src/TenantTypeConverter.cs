@@ -1,6 +1,3 @@
-// Added for the build (issue 14): the type converters NorneniaConfigSection puts on its "status"
-// and "tenantId" attributes; declared nowhere in the repo. They turn the attribute text into the
-// property type and back.
 using System;
 using System.ComponentModel;
 using System.Globalization;

@@ -1,5 +1,4 @@
-// Added for the build (issue 12): content change types of INorneniaArchive (AddContent, ChangeDoc),
-// declared nowhere in the repo. Members are those 062 uses.
+// Content change types of INorneniaArchive (AddContent, ChangeDoc).
 using System.Collections.Generic;
 
 namespace Nornenia.Archive

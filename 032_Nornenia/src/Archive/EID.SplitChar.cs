@@ -1,5 +1,5 @@
-// Added for the build (issue 12): the separator of the EID text form that EID.cs splits on and
-// declares nowhere ("00000180-a00-000-DOCID": ToString/Prefix join the parts with '-').
+// Separator of the EID text form ("00000180-a00-000-DOCID"): ToString/Prefix join the parts
+// with it and EID.cs splits on it.
 namespace Nornenia.Archive
 {
     public partial class EID

@@ -1,6 +1,3 @@
-// Added for the build (issue 12): the kinds of "other" file id that FileID.OtherID holds and that
-// NorneniaArchiveAccess lists as known DataContract types; declared nowhere in the repo. Members
-// are those the callers (032, 062) use.
 using System;
 using System.Runtime.Serialization;
 

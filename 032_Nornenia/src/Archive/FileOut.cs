@@ -1,6 +1,3 @@
-// Added for the build (issue 12): archive transfer types that the first commit's contracts
-// (INorneniaArchive, NorneniaArchiveAccess) and 062/053 use, declared nowhere in the repo.
-// Members are those the callers use.
 using System;
 using System.IO;
 

@@ -1,9 +1,3 @@
-// Added for the build (issue 12): the name tables of the archive model that the first commit reads
-// and declares nowhere: built-in property names of contents (Constants) and documents
-// (IDocumentDescription.IDocDescNames), the archive table-name patterns (NorneniaArchive), and the
-// binary (de)serialisation names FileID uses. The values are written from the names (the schema
-// scripts that held them are not in the repo); table patterns follow the "PAMAU_<unit>_DESC" form
-// 006 names.
 namespace Nornenia.Archive
 {
     internal partial class InternalCont

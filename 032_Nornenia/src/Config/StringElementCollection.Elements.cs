@@ -1,6 +1,5 @@
-// Added for the build (issue 12): the rest of the partial StringElementCollection (its element type,
-// the ConfigurationElementCollection overrides and IList<string>), of which the first commit holds
-// only the enumerator.
+// The element type of StringElementCollection, its ConfigurationElementCollection overrides and
+// its IList<string> members.
 using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;

@@ -1,6 +1,5 @@
-// Added for the build (issue 12): Cryptography.Crypter, which 023 and 053 call for their stored
-// passwords, is declared nowhere in the repo; it is this assembly's CryptographyCrypter (same static
-// encrypt/decrypt) under the name those callers use. The key values stay the placeholders of
+// Cryptography.Crypter: the stored-password encryption under the name the SAP callers use; it hands
+// on to CryptographyCrypter (same static encrypt/decrypt). The key values are the placeholders of
 // IDEncrypter.cs: configuration supplies the secret.
 namespace Cryptography
 {

@@ -1,6 +1,4 @@
-// Added for the build (issue 12): further DB-layer members the first commit uses and declares
-// nowhere. Names with a readable twin hand on to it (named in each comment); the rest get the
-// behaviour their callers need.
+// Other names of ColumnInfo members; each hands on to its readable twin.
 namespace Nornenia.DB
 {
     public partial class ColumnInfo

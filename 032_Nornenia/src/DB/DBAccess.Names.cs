@@ -1,6 +1,5 @@
-// Added for the build (issue 12): static members of DBAccess that the first commit uses under
-// hashed or other names and declares nowhere; each points at its readable twin or is declared
-// with the behaviour its callers need.
+// Members of DBAccess under hashed or other names: each hands on to its readable twin (named in its
+// comment) or has the behaviour its callers need.
 using System.Collections.Generic;
 using Serilog;
 using System;

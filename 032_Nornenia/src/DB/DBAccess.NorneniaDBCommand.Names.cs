@@ -1,8 +1,6 @@
-// Added for the build (issue 12): NorneniaDBCommand comes from several decompile passes, so one
-// member has different names in different partial files. The names used but declared nowhere are
-// pointed here at the readable member they stand for (declared in DBAccess.3.2.cs,
-// DBAccess.14.cs, Access.Command.cs, DBAccess.NorneniaDBCommand.cs); members with no readable twin
-// are declared with the behaviour their callers need.
+// The partial files of NorneniaDBCommand name one member differently. The other names hand on here to
+// the readable member they stand for (declared in DBAccess.3.2.cs, DBAccess.14.cs, Access.Command.cs,
+// DBAccess.NorneniaDBCommand.cs); members with no readable twin have the behaviour their callers need.
 using System;
 using System.Collections.Generic;
 using System.Data;

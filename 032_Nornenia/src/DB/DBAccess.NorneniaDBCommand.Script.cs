@@ -1,7 +1,6 @@
-// Added for the build (issue 12): literal formatters that NorneniaDBCommand's
-// CreateExecutableSqlStatement (DBAccess.13.cs) uses to write a command with its parameter values
-// as a runnable script; declared nowhere in the repo. The Oracle BLOB and binary forms hand on to
-// the readable twins in Access.Command.cs (BinaryToHexString).
+// Literal formatters that CreateExecutableSqlStatement (DBAccess.13.cs) uses to write a command with its
+// parameter values as a runnable script. The Oracle BLOB and binary forms hand on to BinaryToHexString
+// (Access.Command.cs).
 using System;
 using System.Globalization;
 using System.Text;

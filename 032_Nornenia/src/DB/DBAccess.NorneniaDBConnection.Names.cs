@@ -1,7 +1,7 @@
-// Added for the build (issue 12): NorneniaDBConnection and NorneniaDBDataAdapter members that the
-// first commit uses under hashed or other names and declares nowhere. Each hashed name points at
-// its readable twin (DBAccess.15.cs fields, DBAccess.17.cs adapter fields, DBAccess.Impl.cs
-// ConvertConnectionString); the rest is declared with the behaviour its callers need.
+// NorneniaDBConnection and NorneniaDBDataAdapter members under hashed or other names. Each hashed name
+// hands on to its readable twin (DBAccess.15.cs fields, DBAccess.17.cs adapter fields, DBAccess.Impl.cs
+// ConvertConnectionString); getConnectionStringInfo (NorneniaConfigSection.DatabaseMode) is
+// ExtractAdditionalParams: the connection string split into driver part, command timeout and DbMode.
 using System;
 using System.Data;
 using System.Data.Common;

@@ -1,6 +1,7 @@
-// Added for the build (issue 12): members of the DB layer that the first commit uses and declares
-// nowhere (script modes, ScriptLogger.Begin, SetupAssemblyScriptLogger, the public
-// NorneniaDBCommand.ExecuteNonQuery, DBTable.ToSqlDefinition).
+// The script-logging connection (DBConnectionLogger), its script loggers and the script modes. Hashed
+// names hand on to their readable twins in DBAccess.Logger.cs. DBConnectionLogger's static list
+// NotAllowedCallingAssembliesForUpgradeMode (DBAccess.Logger.cs) is filled from the hidden string table,
+// so the type cannot be initialised without it.
 using System;
 using System.Linq;
 using System.Reflection;

@@ -1,7 +1,5 @@
-// Added for the build (issue 12): the string resources of the Nornenia assembly (Nornenia.Strings,
-// Nornenia.DB.Lang, LangId) that the first commit reads are declared nowhere and no .resx is in the
-// repo. Written in their plainest form: SQL keywords and prefixes as the code needs them, message
-// texts from their key names.
+// The DB layer's string resources as constants: SQL keywords and prefixes as the code needs them,
+// message texts from their key names.
 namespace Nornenia.DB
 {
     /// <summary>SQL type names, DDL templates and messages of the DB layer.</summary>

@@ -1,7 +1,5 @@
-// Added for the build (issue 12): the stop watch that times DB and archive operations
-// (namespace NorneniaStopWatch, used as NorneniaStopWatch.NorneniaStopWatch.Create(swLog, info, args)
-// and NorneniaStopWatch.SwLog); declared nowhere in the repo. 048's Nornenia.Unify.Common
-// NorneniaStopWatch is a later, different API.
+// The stop watch that times DB and archive operations: NorneniaStopWatch.Create(swLog, info, args) with a
+// SwLog. Nornenia.Unify.Common.NorneniaStopWatch (cyroRel.Common) is a different API.
 using System;
 using System.Diagnostics;
 using System.Linq;

@@ -1,3 +1,5 @@
+// WCF transfer objects of Nornenia.WCF (NameValue, ArchiveOptions, RetrieveOptions, NorneniaDocument)
+// that NorneniaArchiveWcf maps to and from, with the data contracts of the generated client copy.
 using System;
 using System.Runtime.Serialization;
 

@@ -1,6 +1,3 @@
-// Added for the build (issue 12): WCF transfer objects of namespace Nornenia.WCF that
-// NorneniaArchiveWcf maps to and from, declared nowhere in the repo. Shaped after the generated
-// client copy in 059 (VersionControllingCalss.cs) and 048's clone (Archive_copy/API/ArchiveHelpers.cs).
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

@@ -1,7 +1,5 @@
-// Added for the build (issue 12): the string-table decoders that the first commit calls are
-// declared nowhere in the repo. They are declared here with the signature their callers use and
-// decode nothing: every call throws NotSupportedException naming the id. No plain text stands in
-// for a hidden string.
+// Hidden string table: decodes nothing. Every call throws NotSupportedException naming the id; no plain
+// text stands in for a hidden string.
 using System;
 
 namespace Nornenia.WCF

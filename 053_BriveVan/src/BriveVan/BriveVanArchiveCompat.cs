@@ -1,4 +1,4 @@
-// Members 053 calls in the older (BriveVan-era) shape of the Nornenia API, handed on to the members 032 has now.
+// Members called in the older shape of the Nornenia API, handed on to the current members.
 using Nornenia.DB;
 
 namespace BriveVan

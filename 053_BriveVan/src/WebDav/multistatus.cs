@@ -1,3 +1,5 @@
+// WebDAV (RFC 4918, namespace "DAV:") multistatus response in the XmlSerializer form of the request
+// classes (propfind, propertyupdate).
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;

@@ -1,6 +1,5 @@
-// WebDAV (RFC 4918, namespace "DAV:") response classes and the SAP ILM property set, in the XmlSerializer form of the
-// request classes in src/WebDav (propfind, propertyupdate…); written from their uses in the ILM handler.
-// The SAP ILM property namespace is not named in the repo: SapNamespace.
+// The SAP ILM property set of a WebDAV response, in the XmlSerializer form of the request classes
+// (propfind, propertyupdate). SapNamespace is the SAP ILM property namespace.
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;

@@ -1,8 +1,7 @@
-// Added for the build (issue 14): the audit event kinds the engine writes (AuditLogEntry.Action =
-// event name) and the config section names in <auditing event="...">; declared nowhere in the repo.
-// DocumentEvent/ContentEvent are category bits: the engine tests (e & DocumentEvent) == DocumentEvent
-// to pick the log source, so every document event carries DocumentEvent and every content event
-// carries ContentEvent.
+// The audit event kinds the engine writes (AuditLogEntry.Action = event name) and the config section
+// names in <auditing event="...">. DocumentEvent/ContentEvent are category bits: the engine tests
+// (e & DocumentEvent) == DocumentEvent to pick the log source, so every document event carries
+// DocumentEvent and every content event carries ContentEvent.
 using System;
 
 namespace Nornenia.Archive.Audit

@@ -1,7 +1,7 @@
-// Added for the build (issue 14): constants of the unit configurator (Config/UnitCreationSettings.cs)
-// declared nowhere in the repo. VALID_SQL_PREFIX is the default table prefix of a new unit: the
-// configurator itself creates units with TablePrefix "T" (UnitConfigurator.2.cs) and strips that
-// prefix from table names when it builds constraint names (UnitConfigurator.4.cs).
+// Constants of the unit configurator (Config/UnitCreationSettings.cs). VALID_SQL_PREFIX is the default
+// table prefix of a new unit: the configurator itself creates units with TablePrefix "T"
+// (UnitConfigurator.2.cs) and strips that prefix from table names when it builds constraint names
+// (UnitConfigurator.4.cs).
 namespace Nornenia.Archive.Config
 {
     internal static class Constants

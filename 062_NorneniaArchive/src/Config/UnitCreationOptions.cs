@@ -1,7 +1,4 @@
-// Added for the build (issue 14): unit creation options and table kinds used by the unit
-// configurator (Config/UnitConfigurator*, DBUtility FeatureColumn, ConfigurationService);
-// declared nowhere in the repo. UnitCreationOptions is a flag set: callers combine options and
-// test them with HasFlag / UnitCreationOptionsHelper.HasOption.
+// A flag set: callers combine options and test them with HasFlag / UnitCreationOptionsHelper.HasOption.
 using System;
 
 namespace Nornenia.Archive.Config

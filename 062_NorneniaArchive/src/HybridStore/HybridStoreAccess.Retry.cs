@@ -1,3 +1,5 @@
+// RetryCall, which every HybridStore operation goes through (retryMax, GetRetryWait,
+// IsRetryableError, Connect).
 using System;
 using System.ServiceModel;
 using System.Threading;

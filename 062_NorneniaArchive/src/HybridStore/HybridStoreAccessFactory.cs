@@ -7,7 +7,7 @@ namespace Nornenia.Archive.HybridStore
     {
         /// <summary>
         /// The WCF client (HybridStoreAccess). The gRPC client HybridStoreAccessGrpc is not in the
-        /// build (its generated messages and service stub are missing, see notes issue14.md).
+        /// build (its generated messages and service stub are missing).
         /// </summary>
         public static IHybridStoreAccess Create(string urlOrName, Guid tenant, short archiveId, TimeSpan timeout)
         {

@@ -1,8 +1,3 @@
-// Added for the build (issue 14): the HybridStore WCF client types that the svcutil-generated
-// files in src/HybridStore use but that are missing from the repo (the data contracts of the
-// HybridStore.API service, the write/list/download message contracts and the connection helper).
-// Written from their uses: HybridStoreAccess, HsFileVerification, the Hs*Response and Tenant*/Admin*
-// message contracts. The service itself is outside the repo.
 using System;
 using System.ServiceModel;
 using System.ServiceModel.Channels;

@@ -1,7 +1,3 @@
-// Added for the build (issue 14): the IHybridStoreConfig message contracts that src/HybridStore/HybridStore.cs
-// (the svcutil-generated tenant administration contract) names but the repo lacks. Every request
-// carries the tenant (clientId), as the generated Tenant* requests in src/HybridStore do; nothing in
-// the repo reads other members of these messages, so no others are declared.
 using System;
 using System.ServiceModel;
 

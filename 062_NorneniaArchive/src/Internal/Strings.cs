@@ -1,3 +1,5 @@
+// Hidden string table: decodes nothing. Every call throws NotSupportedException naming the id; no plain
+// text stands in for a hidden string.
 using System;
 
 namespace Internal

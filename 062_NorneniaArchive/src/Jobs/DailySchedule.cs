@@ -1,8 +1,3 @@
-// Added for the build (issue 14): the job description of the job manager (IJobManager, Job,
-// JobManager) and its schedule types, missing on the server side. The data contract follows the
-// generated client copy in 059 (src/Service/VersionControllingCalss.cs: JobDescription,
-// DailySchedule, Time in namespace .../Nornenia.Archive.Jobs); the behaviour (HasSchedule,
-// FindSchedule, DailySchedule.Always, Time text form and limits) is written from JobManager's use.
 using System;
 using System.Runtime.Serialization;
 

@@ -1,3 +1,5 @@
+// The job description of the job manager (IJobManager, Job, JobManager), with the data contract of
+// the client's generated copy (namespace .../Nornenia.Archive.Jobs).
 using System;
 using System.Collections.Generic;
 using System.Linq;

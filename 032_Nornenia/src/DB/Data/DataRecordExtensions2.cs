@@ -1,6 +1,3 @@
-// Added for the build (issue 12): the reader extensions of namespace Nornenia.DB.Data that 056
-// (Plugin.cs) calls as rd.GetValue<T>("column") and rd.ConvertValue<T>("column"); declared nowhere.
-// They hand on to DBAccess.ConvertValue<T>(IDataRecord, string).
 using System.Data;
 
 namespace Nornenia.DB.Data

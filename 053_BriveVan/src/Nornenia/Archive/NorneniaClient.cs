@@ -8,7 +8,7 @@ namespace Nornenia.Archive
 	/// .NET Remoting client of 062's ArchiveServer: gets the remoted NorneniaArchiveAccess (032) from the channel the
 	/// section "Nornenia.Archive.Server" (ArchiveSvSection) of the config file names — IPC port name, else TCP port on
 	/// this machine — and connects to an archive.
-	/// The object URI is that of the missing ArchiveClient base (waits for 062): ObjectUri.
+	/// The object URI (ObjectUri) is that of the ArchiveClient base, which is not in the build.
 	/// </summary>
 	public class NorneniaClient
 	{

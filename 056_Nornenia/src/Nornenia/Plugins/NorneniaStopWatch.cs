@@ -1,6 +1,5 @@
-// Added for the build (issue 12): the log4net stop watch that Plugin.cs uses as
-// "using (new NorneniaStopWatch(log, info))"; declared nowhere in the repo (032's
-// NorneniaStopWatch.NorneniaStopWatch is the Serilog one with another API).
+// The log4net stop watch Plugin.cs uses as "using (new NorneniaStopWatch(log, info))"; the Nornenia
+// assembly's NorneniaStopWatch.NorneniaStopWatch is the Serilog one with another API.
 using System;
 using System.Diagnostics;
 using log4net;

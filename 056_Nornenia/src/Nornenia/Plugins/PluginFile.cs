@@ -1,6 +1,3 @@
-// Added for the build (issue 12): the file records of a plug-in (PluginFile) and their legacy
-// assembly view (PluginAssembly) that Plugin.cs loads from and stores in the plug-in assembly
-// table; declared nowhere in the repo. Members are those Plugin.cs uses.
 using System;
 
 namespace Nornenia.Plugins

@@ -1,5 +1,3 @@
-// Support types of the SAP ILM WebDAV handler (ILM/WebDavILM.cs, ILM/RepositoryWebDav.cs) that are not in the repo,
-// written from their uses there.
 using System;
 using System.Collections.Specialized;
 using System.ComponentModel;

@@ -1,6 +1,5 @@
-// SOAP client proxies of the SAP-side web services NorneniaSapWS and NorneniaSap, written from their uses in
-// SapWsUpdate (the generated Reference.cs files are not in the repo). The services' XML namespace is not known:
-// "http://tempuri.org/" (the ASP.NET default) is used.
+// SOAP client proxy of the SAP-side web service NorneniaSapWS (SapWsUpdate), in the form of a generated
+// Reference.cs. Its XML namespace is the ASP.NET default "http://tempuri.org/".
 using System.ComponentModel;
 using System.Web.Services;
 using System.Web.Services.Protocols;

@@ -1,6 +1,5 @@
-// Support for the ItemURI source of 048 compiled into this net48 assembly (see the csproj):
-// the NameValue base (048 keeps it in its Added/NameValue.cs with a gRPC AnyType member that needs 048's cyroRel.Common)
-// and the nullable attributes .NET Framework lacks.
+// NameValue for the ItemURI source of cyroRel.Common compiled into this net48 assembly (see the csproj);
+// cyroRel.Common's own NameValue carries a gRPC AnyType member that needs cyroRel.Common.
 using System;
 using System.Runtime.Serialization;
 using ProtoBuf;

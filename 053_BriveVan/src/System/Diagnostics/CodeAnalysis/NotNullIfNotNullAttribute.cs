@@ -1,3 +1,4 @@
+// Nullable attribute .NET Framework lacks, used by the ItemURI source compiled in.
 namespace System.Diagnostics.CodeAnalysis
 {
 	[AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.ReturnValue, AllowMultiple = true, Inherited = false)]

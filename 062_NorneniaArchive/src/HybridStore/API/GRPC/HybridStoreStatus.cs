@@ -1,7 +1,6 @@
-// Added for the build (issue 14): the two enums of the HybridStore gRPC contract
-// (HybridStoreReflection lists them as the file's enum types; Proto.cs uses HsFileType.World as the
-// default). The .proto and its descriptor are not in the repo (the descriptor text is behind
-// ProtectedStrings), so the values follow the WCF contract's enums of the same names.
+// Enums of the HybridStore gRPC contract (HybridStoreReflection lists them as the file's enum types;
+// Proto.cs uses HsFileType.World as the default). The values follow the WCF contract's enums of the same
+// names.
 namespace HybridStore.API.GRPC
 {
     internal enum HybridStoreStatus

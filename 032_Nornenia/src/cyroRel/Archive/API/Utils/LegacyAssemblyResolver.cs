@@ -1,7 +1,6 @@
-// Added for the build (issue 12): the assembly resolver that NorneniaConfigLoader attaches,
-// declared nowhere in the repo. It answers the legacy names of this assembly ("nornenia.utils",
-// "pamutils"), as NorneniaConfigLoader.AssemblyResolve does, so configuration sections typed
-// with the old assembly names still load.
+// Answers the legacy names of this assembly ("nornenia.utils", "pamutils"), as
+// NorneniaConfigLoader.AssemblyResolve does, so configuration sections typed with the old assembly names
+// still load.
 using System;
 using System.Reflection;
 
