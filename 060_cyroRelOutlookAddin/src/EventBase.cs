@@ -73,35 +73,4 @@ namespace cyroRel.OutlookAddin
             Activate = null;
         }
     }
-
-}
-
-namespace cyroRel.OutlookAddin.Events
-{
-    public class EventBaseArgs : EventArgs
-    {
-        public EventBaseArgs(EventBase source) { Source = source; }
-        public EventBase Source { get; }
-    }
-
-    /// <summary>Events of a folder window (ExplorerEvents_10).</summary>
-    public class ExplorerEvents : EventBase
-    {
-        /// <summary>The folder window's source interface (Activate, SelectionChange, Close ...).</summary>
-        internal static readonly Guid SourceInterface = new Guid("0006304F-0000-0000-C000-000000000046");
-
-        public ExplorerEvents(Application application, Explorer explorer)
-            : base(application, explorer, SourceInterface) { }
-
-        public Explorer Explorer => (Explorer)Window;
-    }
-
-    /// <summary>Events of an item window (InspectorEvents_10).</summary>
-    public class InspectorEvents : EventBase
-    {
-        public InspectorEvents(Application application, Inspector inspector)
-            : base(application, inspector, new Guid("0006302A-0000-0000-C000-000000000046")) { }
-
-        public Inspector Inspector => (Inspector)Window;
-    }
 }

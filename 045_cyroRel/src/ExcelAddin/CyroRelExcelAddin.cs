@@ -5,12 +5,6 @@ using System.Runtime.InteropServices;
 
 namespace cyroRel.ExcelAddin
 {
-    /// <summary>Base of the ribbon objects the loader hands to Office.</summary>
-    [ComVisible(true)]
-    public abstract class OfficeRibbonBase
-    {
-    }
-
     /// <summary>Base of the Excel plug-ins the loader creates.</summary>
     [ComVisible(true)]
     public abstract class CyroRelExcelAddin

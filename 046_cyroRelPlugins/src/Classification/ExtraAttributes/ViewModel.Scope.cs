@@ -5,17 +5,10 @@
 // which 035's plug-in interfaces require). The generation-B members that those files call on the
 // generation-A classes are added here, handing on to the generation-A state.
 using cyroRel.API;
-using cyroRel.Utils;
 using Nornenia.Unify.Common;
 
 namespace cyroRel.Plugins.Classification.ExtraAttributes
 {
-    public static partial class ExtraAttributesStatics
-    {
-        /// <summary>The scope given to InitializeScope, or null before that.</summary>
-        internal static IExtraAttributesScope CurrentScope => _scope;
-    }
-
     public partial class ViewModel
     {
         /// <summary>Generation B (ViewModel.2.cs) kept the UI state of the last initialized form in a
@@ -25,26 +18,5 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
         /// <summary>Generation B kept the form values in a static field; BaseEditorControl.3.cs reads it.
         /// Here: the form values of the current scope.</summary>
         internal static ObservableDictionary<string, object> formDict => ExtraAttributesStatics.CurrentScope?.FormDict;
-    }
-
-    public partial class ModuleCache
-    {
-        /// <summary>From the other version (ModuleCache.cs): a cache bound to one provider, as
-        /// ViewModel.cs creates it for its scope.</summary>
-        public ModuleCache(IHierarchyProvider provider)
-        {
-            Provider = provider;
-        }
-    }
-}
-
-namespace cyroRel.Plugins.Classification.ExtraAttributes.DataProvider
-{
-    public abstract partial class BaseDataProvider
-    {
-        /// <summary>The provider and UI state of the scope given to Initialize (the generation-B
-        /// data providers read these).</summary>
-        protected IHierarchyProvider Provider => Scope.Provider;
-        protected IUIStateService UiStateInstance => Scope.UiStateInstance;
     }
 }

@@ -4,9 +4,6 @@
 //   the root's direct children: ConfigParser's fallback reads each child of the root as one definition.
 // - ExtraAttributeNOCONFIG: the config object of editors without settings (Boolean, Email); the
 //   config window hides the Config property for it.
-using System;
-using System.Collections.Generic;
-
 namespace Nornenia.Unify.Common
 {
     [Serializable]
@@ -14,10 +11,5 @@ namespace Nornenia.Unify.Common
     {
         [System.Xml.Serialization.XmlElement("ExtraAttributeDefinition")]
         public List<ExtraAttributeDefinition> Attributes { get; set; } = new List<ExtraAttributeDefinition>();
-    }
-
-    [Serializable]
-    public class ExtraAttributeNOCONFIG : ExtraAttributeConfigBase
-    {
     }
 }

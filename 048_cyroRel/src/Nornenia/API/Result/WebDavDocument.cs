@@ -7,25 +7,8 @@ using System.Runtime.Serialization;
 using Nornenia.Archive;
 using ProtoBuf;
 
-namespace Nornenia.API
-{
-    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API"), ProtoContract]
-    public class PagingOptions
-    {
-        [DataMember, ProtoMember(1)] public int? PageNum { get; set; }
-        [DataMember, ProtoMember(2)] public int? PageSize { get; set; }
-    }
-}
-
 namespace Nornenia.API.Result
 {
-    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API.Result"), ProtoContract]
-    public class DavHierarchyItem
-    {
-        [DataMember, ProtoMember(1)] public string Uri { get; set; }
-        [DataMember, ProtoMember(2)] public string WebDavName { get; set; }
-    }
-
     [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API.Result"), ProtoContract]
     public class WebDavDocument
     {

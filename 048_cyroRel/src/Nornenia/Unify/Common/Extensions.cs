@@ -1,11 +1,8 @@
 // Added for the build: the Nornenia.Unify.Common extension helpers (ToStringEx, NullToString, CloneList,
 // ItemURIEquals, EqualsItemUri, StartsWithItemUri, TryParseObjectAsEnumOrDefault) that the callers use
 // and no part declares. SearchURI calls them as Extensions.ToStringEx(...).
-using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using System.Text;
 
 namespace Nornenia.Unify.Common
@@ -175,35 +172,5 @@ namespace Nornenia.Unify.Common
         /// gives null, an empty oldValue leaves the source as it is.</summary>
         public static string ReplaceAll(this string source, string oldValue, string newValue)
             => source == null || string.IsNullOrEmpty(oldValue) ? source : source.Replace(oldValue, newValue ?? string.Empty);
-    }
-}
-
-namespace cyroRel.Utils
-{
-    /// <summary>Overloads of cyroRel.Utils helpers that 048 calls and 044 does not have.</summary>
-    public static class CommonUtilsExtensions
-    {
-        /// <summary>Null-safe hash code (0 for null), as an extension (CommonHelper.SafeGetHashCode).</summary>
-        public static int SafeGetHashCode<T>(this T value) => CommonHelper.SafeGetHashCode(value);
-
-        /// <summary>Rotates the bits of a hash code left (CommonHelper.ROL), as an extension.</summary>
-        public static int ROL(this int value, int count) => CommonHelper.ROL(value, count);
-
-        /// <summary>Runs the action for every item.</summary>
-        public static void Foreach<T>(this IEnumerable<T> items, Action<T> action)
-        {
-            if (items == null) return;
-            foreach (var item in items) action(item);
-        }
-
-        /// <summary>Joins the non-empty strings with ", ".</summary>
-        public static string JoinNotNullOrEmpty(this IEnumerable<string> self) => self.JoinNotNullOrEmpty(", ");
-
-        /// <summary>"TypeName(v1, v2, ...)" with each value formatted by FormatValue.</summary>
-        public static string FormatToString(this object self, object firstValue, params object[] moreValues)
-        {
-            var values = new[] { firstValue }.Concat(moreValues ?? Array.Empty<object>());
-            return self.GetType().Name + "(" + string.Join(", ", values.Select(v => v.FormatValue())) + ")";
-        }
     }
 }

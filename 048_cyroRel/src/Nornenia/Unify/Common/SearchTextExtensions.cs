@@ -1,9 +1,5 @@
 // Added (issue 18): string helpers the 003 client calls on setting values and search fields but that are
 // declared nowhere in the first commit. In Nornenia.Unify.Common because every caller imports it.
-using System;
-using System.Collections.Generic;
-using System.Linq;
-
 namespace Nornenia.Unify.Common
 {
     public static class SearchTextExtensions
@@ -31,15 +27,5 @@ namespace Nornenia.Unify.Common
 
         /// <summary>A search text can be searched for when it holds something other than white space.</summary>
         public static bool IsValidSearchText(this string searchText) => !string.IsNullOrWhiteSpace(searchText);
-    }
-
-    /// <summary>
-    /// SearchQuery.Clone as the 003 client calls it (ResultListContextor, DisplayContextorDD, SearchForm,
-    /// CurrentSearchQuery): a deep copy over the query's protobuf contract, like CloneNotNull, but null stays null.
-    /// </summary>
-    public static class SearchQueryCloneObjectExtensions
-    {
-        public static Search.SearchQuery Clone(this Search.SearchQuery query)
-            => query == null ? null : ProtoBuf.Serializer.DeepClone(query);
     }
 }

@@ -1,67 +1,6 @@
 // Added for the build: helper classes that 048 (and 003/016/035/052/065) call and no part declares:
 // Nornenia.Unify.Common.ExpressionHelper, Nornenia.Unify.Common.SerializationHelper,
 // Nornenia.Unify.Common.DDE.NativeMethods, and the hint-string builders of HintsCollection.
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Linq.Expressions;
-using Newtonsoft.Json;
-using Nornenia.Unify.Common.Search;
-using Nornenia.Unify.CommonItemURI;
-
-namespace Nornenia.Unify.Common
-{
-    public static class ExpressionHelper
-    {
-        /// <summary>
-        /// The name of the member the expression reads (a property, field or local) and its current
-        /// value; any other expression is named by its text.
-        /// </summary>
-        public static NameValue GetNameValue(Expression<Func<object>> expression)
-        {
-            if (expression == null) throw new ArgumentNullException(nameof(expression));
-            Expression body = expression.Body;
-            if (body is UnaryExpression unary && (unary.NodeType == ExpressionType.Convert || unary.NodeType == ExpressionType.ConvertChecked))
-                body = unary.Operand;
-            string name = body is MemberExpression member ? member.Member.Name : body.ToString();
-            return new NameValue(name, expression.Compile().Invoke());
-        }
-    }
-}
-
-namespace Nornenia.Unify.Common
-{
-    /// <summary>JSON (Newtonsoft) helpers for job messages, settings and stored search queries.</summary>
-    public static class SerializationHelper
-    {
-        private static readonly JsonSerializerSettings SearchQuerySettings = new JsonSerializerSettings
-        {
-            // SearchParam.Values is typed object: the concrete value types travel with the JSON
-            TypeNameHandling = TypeNameHandling.Auto,
-            NullValueHandling = NullValueHandling.Ignore,
-        };
-
-        public static string ToJSON(object value) => value == null ? null : JsonConvert.SerializeObject(value);
-
-        /// <summary>Null or blank text gives default.</summary>
-        public static T FromJSON<T>(string json) => string.IsNullOrWhiteSpace(json) ? default : JsonConvert.DeserializeObject<T>(json);
-
-        public static string ToJSONSearchQuery(SearchQuery query) => query == null ? null : JsonConvert.SerializeObject(query, SearchQuerySettings);
-
-        /// <summary>Reads a query written by ToJSONSearchQuery; null or blank text gives null.</summary>
-        public static SearchQuery FromJSONSearchQuery(string json) =>
-            string.IsNullOrWhiteSpace(json) ? null : JsonConvert.DeserializeObject<SearchQuery>(json, SearchQuerySettings);
-
-        /// <summary>
-        /// A job's settings as the XML payload of JobQueue_AddAsync: 032's Serialization.WriteXmlData (the object in XmlSerializer
-        /// form, UTF-8 bytes; null gives null). Callers: 066 JobQueueViewModel `jobSettings.WriteSettingsXML()` (its .2 copy
-        /// `SerializationHelper.WriteSettingsXML(setting)`); the reading twin is 062 DeleteJob
-        /// `desc.ReadSettingsXML&lt;DeleteJobSettings&gt;(true)` (a plain public-member settings class read back as XML).
-        /// </summary>
-        public static byte[] WriteSettingsXML<T>(this T settings) where T : class => Nornenia.Utils.Serialization.WriteXmlData(settings);
-    }
-}
-
 namespace Nornenia.Unify.Common.DDE
 {
     internal static class NativeMethods
@@ -108,21 +47,5 @@ namespace Nornenia.Unify.Common.DDE
             void SetStateBits(uint grfStateBits, uint grfMask);
             void Stat(out System.Runtime.InteropServices.ComTypes.STATSTG pstatstg, uint grfStatFlag);
         }
-    }
-
-    /// <summary>The OLE OBJECTDESCRIPTOR ("Object Descriptor" clipboard format) header; cyroRel.Forms (003) DataObjectEx and 066 WpfHelpers fill it.</summary>
-    [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
-    public struct OBJECTDESCRIPTOR
-    {
-        public uint cbSize;
-        public Guid clsid;
-        public System.Runtime.InteropServices.ComTypes.DVASPECT dwDrawAspect;
-        public int sizelCx;
-        public int sizelCy;
-        public int pointlX;
-        public int pointlY;
-        public uint dwStatus;
-        public uint dwFullUserTypeName;
-        public uint dwSrcOfCopy;
     }
 }

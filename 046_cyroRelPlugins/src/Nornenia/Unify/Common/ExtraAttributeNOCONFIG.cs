@@ -1,0 +1,7 @@
+namespace Nornenia.Unify.Common
+{
+    [Serializable]
+    public class ExtraAttributeNOCONFIG : ExtraAttributeConfigBase
+    {
+    }
+}

@@ -1,0 +1,29 @@
+using System.Runtime.Serialization;
+using ProtoBuf;
+
+namespace Nornenia.Unify.Common
+{
+    [ProtoContract, DataContract]
+    public class Workflow
+    {
+        [DataMember, ProtoMember(1)] public string Name { get; set; }
+        [DataMember, ProtoMember(2)] public string Description { get; set; }
+        [DataMember, ProtoMember(3)] public string StartLink { get; set; }
+        // Added (issue 5): the workflow's request path (003 WorkflowList/…StartWFQuick, 035 PurgeRequestFinish filter workflows by it).
+        [DataMember, ProtoMember(4)] public string FullRequestPath { get; set; }
+        // Added (issue 9, session 3): the process start's id and display name (065 AxonIvyWorkflowProvider.GetNewWorkflows).
+        [DataMember, ProtoMember(5)] public long Id { get; set; }
+        [DataMember, ProtoMember(6)] public string DisplayName { get; set; }
+
+        /// <summary>The start URL of the workflow for an item: StartLink with the item URI appended as query value.</summary>
+        public string GetWorkflowStartURL(string itemUri)
+        {
+            if (string.IsNullOrEmpty(itemUri) || string.IsNullOrEmpty(StartLink))
+                return StartLink;
+            var separator = StartLink.Contains('?') ? "&" : "?";
+            return StartLink + separator + "itemUri=" + Uri.EscapeDataString(itemUri);
+        }
+
+        public override string ToString() => $"Workflow: Name='{Name.ToStringEx()}', StartLink='{StartLink.ToStringEx()}'";
+    }
+}
