@@ -1,7 +1,5 @@
-// Added for the build: member-level merge for Localization. The built designer is
-// Localization.2.Designer.cs (622 keys); the other version, Localization.Designer.cs (76 keys, not
-// built), has three keys the built one lacks and ModuleCacheExtensions.cs uses. They are copied here
-// (values in Localization.resx, from the designer comments).
+// The built designer is Localization.2.Designer.cs; the other version, Localization.Designer.cs (not built), has
+// three keys the built one lacks and ModuleCacheExtensions.cs uses. They stand here (values in Localization.resx).
 namespace cyroRel.Plugins {
     
     public partial class Localization {

@@ -4,9 +4,8 @@ using System.IO;
 namespace cyroRel.Sync
 {
   /// <summary>
-  /// The tray icons App sets on the notify icon (missing from the first commit, where they were a
-  /// designer resource class). The .ico files are blank 16x16 placeholders (the artwork is not in
-  /// the repo), embedded as cyroRel.Sync.Icons.&lt;name&gt;.ico.
+  /// The tray icons App sets on the notify icon. The .ico files are blank 16x16 placeholders (the
+  /// artwork is not in the repo), embedded as cyroRel.Sync.Icons.&lt;name&gt;.ico.
   /// </summary>
   internal static class Icons
   {

@@ -1,5 +1,4 @@
-// Added for the build: Worker.InitMainSettingsProvider, called by ReloadSettings and by the offline start-up
-// path of Worker.cs and declared in no file of the first commit.
+// Worker.InitMainSettingsProvider, called by ReloadSettings and by the offline start-up path of Worker.cs.
 using cyroRel.API;
 using Nornenia.Unify.Common;
 using System.Linq;

@@ -1,6 +1,6 @@
-// Missing own type of 052 (declared nowhere; Element creates, serializes, downloads and opens it): the shell item of one archived
-// document inside an Element folder. Its id-list data is header + ItemUri + FileName (same scheme as Element's); its mirror entry is
-// the placeholder file + ".remote" companion that Syncer keeps next to the mirror folder of the parent.
+// The shell item of one archived document inside an Element folder (Element creates, serializes, downloads and
+// opens it). Its id-list data is header + ItemUri + FileName (same scheme as Element's); its mirror entry is the
+// placeholder file + ".remote" companion that Syncer keeps next to the mirror folder of the parent.
 using System;
 using System.IO;
 using cyroRel.Shell.Common;

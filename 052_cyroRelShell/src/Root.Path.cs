@@ -1,6 +1,6 @@
-// Added for the build (issue 21): Root.ROOT_PATH, which 052's Worker (RefreshRootAndExplorer, RefreshShell, NotifyUpdated) hands to
-// Root.Initialize and which no part declared: the shell parsing name of the namespace root, which Root registers under
-// My Computer (NSETarget.eMyComputerFolder) with the class id of its [Guid].
+// Root.ROOT_PATH, which Worker (RefreshRootAndExplorer, RefreshShell, NotifyUpdated) hands to Root.Initialize: the
+// shell parsing name of the namespace root, which Root registers under My Computer (NSETarget.eMyComputerFolder)
+// with the class id of its [Guid].
 namespace cyroRel.Shell
 {
   public partial class Root

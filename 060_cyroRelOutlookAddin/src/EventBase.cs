@@ -1,7 +1,8 @@
-// Missing own types (cyroRel.OutlookAddin.Events, named by ThisAddIn.cs): per-window event sinks. ThisAddIn creates one for each
-// Explorer/Inspector window, listens to Activate (to build the postponed task pane and to show the cyroRel ribbons only in the main
-// explorer) and lets it go when the window closes. The sink joins the window's COM source interface (ExplorerEvents_10 /
-// InspectorEvents_10) by dispatch id; IsRegistered is false when the window is not a COM object that offers it.
+// Per-window event sinks (cyroRel.OutlookAddin.Events, named by ThisAddIn.cs). ThisAddIn creates one for each
+// Explorer/Inspector window, listens to Activate (to build the postponed task pane and to show the cyroRel ribbons
+// only in the main explorer) and lets it go when the window closes. The sink joins the window's COM source interface
+// (ExplorerEvents_10 / InspectorEvents_10) by dispatch id; IsRegistered is false when the window is not a COM object
+// that offers it.
 using System;
 using System.Runtime.InteropServices;
 using cyroRel.OutlookAddin.Events;

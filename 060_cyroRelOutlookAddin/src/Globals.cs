@@ -1,5 +1,5 @@
-// Missing VSTO designer part (ThisAddIn.Designer.cs normally generates it): the add-in-wide globals ThisAddIn.cs and the form-region
-// collections (src/ThisAddin.Designer.cs) use.
+// The VSTO designer part (ThisAddIn.Designer.cs normally generates it): the add-in-wide globals ThisAddIn.cs and the
+// form-region collections (ThisAddin.Designer.cs) use.
 namespace cyroRel.OutlookAddin
 {
     internal sealed partial class Globals

@@ -1,6 +1,7 @@
-// Added for the build: ThisAddIn's two calls into cyroRel.Forms.OutlookFunctions (003). Its parameters are 003's embedded (NoPIA,
-// [TypeIdentifier]) MailItem; without an Outlook interop assembly the compiler cannot match that type to 060's own copy (CS1748),
-// while the runtime unifies the two copies by type equivalence. So the calls are forwarded by reflection; the work is 003's.
+// ThisAddIn's two calls into cyroRel.Forms.OutlookFunctions. Their parameters are cyroRel.Forms' embedded (NoPIA,
+// [TypeIdentifier]) MailItem; without an Outlook interop assembly the compiler cannot match that type to this
+// assembly's own copy (CS1748), while the runtime unifies the two copies by type equivalence. So the calls are
+// forwarded by reflection; the work is cyroRel.Forms'.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,8 @@
-// Missing own type (named by ThisAddIn.cs and OutlookRibbon.cs): the Outlook ribbon. Office gets it from CreateRibbonExtensibilityObject,
-// reads the ribbon XML (GetCustomUI) and calls the callbacks below by name. 003's MainViewModel drives it through ISharedRibbon
-// (OutlookRibbon): enabled/visible state per button, group and tab (a user value plus an optional "system" value that overrides it),
-// custom labels, toggle states. Clicks go back to the add-in through the events (ThisAddIn wires them, see ThisAddIn.Added.cs).
+// The Outlook ribbon (named by ThisAddIn.cs and OutlookRibbon.cs). Office gets it from CreateRibbonExtensibilityObject,
+// reads the ribbon XML (GetCustomUI) and calls the callbacks below by name. cyroRel.Forms' MainViewModel drives it through
+// ISharedRibbon (OutlookRibbon): enabled/visible state per button, group and tab (a user value plus an optional "system"
+// value that overrides it), custom labels, toggle states. Clicks go back to the add-in through the events (ThisAddIn
+// wires them, see ThisAddIn.Startup.cs).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

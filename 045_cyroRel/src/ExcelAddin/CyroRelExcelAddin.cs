@@ -1,4 +1,4 @@
-// Missing own types of the Office COM loader contract ("Mandatory Ole Hooks"): the loader creates the add-in (a CyroRelExcelAddin),
+// Types of the Office COM loader contract ("Mandatory Ole Hooks"): the loader creates the add-in (a CyroRelExcelAddin),
 // calls its CreateRibbonExtensibilityObject(Application) and hands the returned OfficeRibbonBase (also an IRibbonExtensibility)
 // to Excel, which then calls the ribbon callbacks named in the ribbon XML by name (IDispatch), so the ribbon object is COM-visible.
 using System.Runtime.InteropServices;

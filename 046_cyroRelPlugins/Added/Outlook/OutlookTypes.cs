@@ -1,10 +1,8 @@
-// Added for the build: NoPIA (type-equivalent, [TypeIdentifier]) declarations of the Outlook object
-// model types that the embedded interop types of 046/066 name but that are declared nowhere in the
-// repo (no Outlook interop assembly is served). Only members that callers in the repo use are
-// declared. They are dispatch interfaces (InterfaceIsIDispatch): calls go through IDispatch by DispId,
-// so no vtable gaps are needed. Guids/DispIds are those of the Outlook type library (msoutl.olb) as
-// far as known; members whose DispId could not be checked here (no Outlook on this machine) carry no
-// DispId, so the runtime binds them by name through IDispatch.GetIDsOfNames.
+// NoPIA (type-equivalent, [TypeIdentifier]) declarations of the Outlook object model types that the embedded
+// interop types name (no Outlook interop assembly is served). They are dispatch interfaces (InterfaceIsIDispatch):
+// calls go through IDispatch by DispId, so no vtable gaps are needed. Guids/DispIds are those of the Outlook type
+// library (msoutl.olb) as far as known; members whose DispId could not be checked carry no DispId, so the runtime
+// binds them by name through IDispatch.GetIDsOfNames.
 using System;
 using System.Collections;
 using System.Runtime.InteropServices;

@@ -1,6 +1,5 @@
-// Added for the build: declared nowhere in the first commit. A grid row of the extra-attributes
-// forms: a dynamic object whose members are dictionary entries with case-insensitive names
-// ({Url} finds "url"), raising PropertyChanged when an entry changes (grid bindings).
+// A grid row of the extra-attributes forms: a dynamic object whose members are dictionary entries with
+// case-insensitive names ({Url} finds "url"), raising PropertyChanged when an entry changes (grid bindings).
 using System;
 using System.Collections;
 using System.Collections.Generic;

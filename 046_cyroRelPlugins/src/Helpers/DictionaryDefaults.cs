@@ -1,5 +1,5 @@
-// Added for the build: Config.2.cs reads plug-in settings with pluginConfig.GetOrDefault(key, defaultValue);
-// 044's DictionaryExtensions only has GetOrDefault(key, Func<TKey, TValue> defaultFactory).
+// Config.2.cs reads plug-in settings with pluginConfig.GetOrDefault(key, defaultValue); cyroRel.Utils'
+// DictionaryExtensions only has GetOrDefault(key, Func<TKey, TValue> defaultFactory).
 using System.Collections.Generic;
 
 namespace cyroRel.Plugins.Helpers

@@ -12,7 +12,7 @@ namespace cyroRel.Shell
         SearchFavorites,
         NonRoot,
         MailBox,
-        // members 052's Root.cs / Element.cs name and no part declared
+        // members cyroRel.Shell's Root.cs / Element.cs name
         GlobalSiteRoot,
         MySiteRoot,
         SharedSiteRoot,

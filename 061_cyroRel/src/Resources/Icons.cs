@@ -1,6 +1,6 @@
-// Missing resource class cyroRel.Resources.Icons (it belongs in 020 cyroRel.Resources, which does not have it yet; a type in this
-// source wins over an imported one, so this copy can stay until 020 has it). The artwork is not in the repo: each icon is a blank
-// transparent bitmap of the size its name gives.
+// Resource class cyroRel.Resources.Icons (it belongs in cyroRel.Resources, which does not have it; a type in this
+// source wins over an imported one). The artwork is not in the repo: each icon is a blank transparent bitmap of the
+// size its name gives.
 using System.Collections.Concurrent;
 using System.Drawing;
 

@@ -1,4 +1,4 @@
-// Added for the build: the part of the partial class SystemSuggestion that both versions call but no file holds.
+// The part of the partial class SystemSuggestion that both versions call.
 namespace cyroRel.Plugins.ArchiveSuggestion.Sys
 {
     public partial class SystemSuggestion

@@ -1,7 +1,4 @@
-// Added for the build: cyroRel.API.TokenizerEx is declared nowhere in the first commit (048 holds
-// only the static Tokenizer.GetTokens). Written from its callers (046 editors/data providers/view
-// models, 065) and from the token syntax the expression builder offers
-// (Classification/ExtraAttributes/ExpressionBuilderDialog.xaml.cs):
+// The token syntax the expression builder offers (Classification/ExtraAttributes/ExpressionBuilderDialog.xaml.cs):
 //   {Folder.ItemUri} {Folder-1.<field>} {Folder.<field>.5} {Folder.<field>.2.++}
 //   {Doc.ItemUri} {Doc.<field>} {<attribute>} {ItemUri} {Date:d} {Time:t} {DateTime:G} {GUID}
 //   {User.ID} {User.Name}; with the email/file flags also {Email.<property>} / {File.<property>}.

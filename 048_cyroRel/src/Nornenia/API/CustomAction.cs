@@ -1,6 +1,3 @@
-// Added for the build: Nornenia.API principal and custom-action contracts that 048 (PrincipalSearchResult,
-// CustomActionList, IGrpcApiAuthenticated) uses but no part declares. Members follow the WCF data
-// contracts of the same names in 059 (namespace http://schemas.datacontract.org/2004/07/Nornenia.API).
 using System.Runtime.Serialization;
 using ProtoBuf;
 

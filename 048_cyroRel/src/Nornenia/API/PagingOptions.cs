@@ -1,3 +1,6 @@
+// Paging and WebDAV result contracts that IGrpcApiAuthenticated and the client's NorneniaWCF/UnifyWCF proxies name;
+// members as the WCF data contracts of the same names (namespaces http://schemas.datacontract.org/2004/07/Nornenia.API
+// and .../Nornenia.API.Result).
 using System.Runtime.Serialization;
 using ProtoBuf;
 

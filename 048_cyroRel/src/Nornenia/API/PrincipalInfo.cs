@@ -1,3 +1,6 @@
+// Principal and custom-action contracts of Nornenia.API (PrincipalSearchResult, CustomActionList,
+// IGrpcApiAuthenticated); members as the WCF data contracts of the same names
+// (namespace http://schemas.datacontract.org/2004/07/Nornenia.API).
 using System.Runtime.Serialization;
 using ProtoBuf;
 

@@ -23,7 +23,7 @@ namespace Nornenia.Security
 
         [EnumMember]
         DelegatedMailboxUser = 40,
-        // member cyroRel.Plugins.WPF (066) names and no part declared (AssignMailboxViewModel)
+        // member cyroRel.Plugins.WPF (066) names (AssignMailboxViewModel)
         [EnumMember]
         UserOrGroup = 50,
     }

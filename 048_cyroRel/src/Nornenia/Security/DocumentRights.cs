@@ -57,10 +57,8 @@ public enum DocumentRights : uint
 	NoAccess = 0u,
 	[EnumMember]
 	FullAccess = uint.MaxValue,
-	// members cyroRel.Forms (003) names and no part declared (DocumentActivate, DocumentAddFavorite, DocumentEditAttributes, DocumentHistory, DocumentLock, DocumentSaveAs, DocumentSecurity, ElementTreeViewModel, ItemSendAsEmail(Link)CommandActionPlugin, LockListViewModel, ReminderItemControl, UserOrGroupShareInfoVisual)
-	// (session 4, W5: CreateSubdocuments, ChangeProperties, SingleFileDragAndDrop, DML and CreateLink were removed; their 003
-	// callers name the first-commit right they test: Create, ModifyAllowed, Create, DeleteAllowed, Create. Their bits
-	// 0x100000, 0x200000, 0x800000, 0x4000000, 0x8000000 are free for new members below.)
+	// rights cyroRel.Forms checks (in DocumentActivate, DocumentAddFavorite, DocumentEditAttributes, DocumentHistory, DocumentLock, DocumentSaveAs, DocumentSecurity, ElementTreeViewModel, ItemSendAsEmail(Link)CommandActionPlugin, LockListViewModel, ReminderItemControl, UserOrGroupShareInfoVisual).
+	// The bits 0x100000, 0x200000, 0x800000, 0x4000000, 0x8000000 are free.
 	[EnumMember]
 	Export = 0x80000u,
 	[EnumMember]
@@ -77,13 +75,13 @@ public enum DocumentRights : uint
 	OpenMyElement = 0x40000000u,
 	[EnumMember]
 	Admin = 0x80000000u,
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (ResultFlagsContextProvider: the document
+	// members cyroRel.Web.EnterpriseServices (065) names (ResultFlagsContextProvider: the document
 	// freeze/unfreeze result actions); no right of any part is a freeze right, so they take bits freed above
 	[EnumMember]
 	Freeze = 0x100000u,
 	[EnumMember]
 	UnFreeze = 0x200000u,
-	// member cyroRel.Web.EnterpriseServices (065) names and no part declared (ShareExtensions.ToShareAccessControlListTypeArray:
+	// member cyroRel.Web.EnterpriseServices (065) names (ShareExtensions.ToShareAccessControlListTypeArray:
 	// with DeleteAllowed the minimum to share a document); no right of any part is the same, so it takes a bit freed above
 	[EnumMember]
 	CreateInherited = 0x4000000u,

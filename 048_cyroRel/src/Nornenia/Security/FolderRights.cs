@@ -41,7 +41,7 @@ public enum FolderRights : uint
 	/// </summary>
 	[EnumMember]
 	FullAccess = uint.MaxValue,
-	// members cyroRel.Forms (003) names and no part declared (ClassificationDefaultElementViewModel, FieldSelectionViewModel, FolderNewQuick, FolderPasteAsLink, FolderStartWFQuick, ItemPurgeRequestAdd, LayoutSave, ReminderItemControl.xaml)
+	// members cyroRel.Forms (003) names (ClassificationDefaultElementViewModel, FieldSelectionViewModel, FolderNewQuick, FolderPasteAsLink, FolderStartWFQuick, ItemPurgeRequestAdd, LayoutSave, ReminderItemControl.xaml)
 	[EnumMember]
 	ClassificationEdit = 0x1000u,
 	[EnumMember]
@@ -60,14 +60,14 @@ public enum FolderRights : uint
 	GrantDeleteOnFolder = 0x800000u,
 	[EnumMember]
 	Admin = 0x1000000u,
-	// member cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarItemService); a free bit
+	// member cyroRel.Web.EnterpriseServices (065) names (SidebarItemService); a free bit
 	[EnumMember]
 	HasDeletedAccess = 0x2000000u,
-	// member cyroRel.Web.EnterpriseServices (065) names and no part declared (ResultFlagsContextProvider: folder-item
+	// member cyroRel.Web.EnterpriseServices (065) names (ResultFlagsContextProvider: folder-item
 	// freeze/unfreeze result actions); a free bit
 	[EnumMember]
 	Freeze = 0x4000000u,
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (ShareExtensions.ToShareAccessControlListTypeArray:
+	// members cyroRel.Web.EnterpriseServices (065) names (ShareExtensions.ToShareAccessControlListTypeArray:
 	// the minimum to share a folder); free bits
 	[EnumMember]
 	CreateLinkedDocumentsWithoutInherit = 0x8000000u,

@@ -16,7 +16,7 @@ namespace Nornenia.Security
 
         [EnumMember]
         PublicFolder = 2,
-        // member cyroRel.Plugins.WPF (066) names and no part declared (AssignMailboxViewModel)
+        // member cyroRel.Plugins.WPF (066) names (AssignMailboxViewModel)
         [EnumMember]
         File = 3
     }

@@ -17,7 +17,7 @@ namespace cyroRel.Common
         INDIRECTLY_DELETED,
         [EnumMember]
         DIRECTLY_DELETED,
-        // members cyroRel.Forms (003) names and no part declared (BreadcrumbViewModel, MainViewModel)
+        // members cyroRel.Forms (003) names (BreadcrumbViewModel, MainViewModel)
         [EnumMember]
         Deleted_Element_Edit = 4,
         [EnumMember]

@@ -67,7 +67,7 @@ namespace cyroRel.Common
         CanNotLink = 24,
         [EnumMember]
         CanNotFetchElementsOrFormats = 25,
-        // members cyroRel.Forms (003) names and no part declared (CannotTransferElementVisualFormatter, CannotTransferViewModel)
+        // members cyroRel.Forms (003) names (CannotTransferElementVisualFormatter, CannotTransferViewModel)
         [EnumMember]
         Multiple = 27,
         [EnumMember]

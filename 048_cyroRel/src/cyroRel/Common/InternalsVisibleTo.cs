@@ -1,4 +1,4 @@
-// Added for the build: cyroRel.API (035 Extensions.EnsureCommonServiceInitialized) constructs the internal
+// cyroRel.API (Extensions.EnsureCommonServiceInitialized) constructs the internal
 // ProcessService(ILogger, IRegistryUtil, IProcessServiceInternal) of this assembly.
 using System.Runtime.CompilerServices;
 

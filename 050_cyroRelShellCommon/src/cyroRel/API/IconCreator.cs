@@ -1,5 +1,5 @@
-// Added for the build: cyroRel.API.IconCreator.GetFileIcon (DocumentMetadata.GetThumbnailPreview), declared in no
-// file of the first commit. Internal, so it cannot clash with an IconCreator another assembly may declare.
+// cyroRel.API.IconCreator.GetFileIcon (DocumentMetadata.GetThumbnailPreview). Internal, so it cannot clash with an
+// IconCreator another assembly may declare.
 using cyroRel.Common.IconCreator;
 using System;
 using System.Drawing;

@@ -1,9 +1,7 @@
-// Added for the build: member-level merge for BaseEditorControl. The built version is
-// BaseEditorControl.3.cs (generation B, which the web server 065 compiles against:
-// Initialize(provider, uiState, eventAggregator, attributes, item), static _imageUtils). 035's
-// IExtraAttributeEditor (generation A) also asks for Initialize(IInitializeScope), and 066 reads
-// Base.Scope: these two members are taken from the other version, BaseEditorControl.cs, and hand the
-// scope on to the generation-B Initialize.
+// The built version of BaseEditorControl is BaseEditorControl.3.cs (generation B, which the web server compiles
+// against: Initialize(provider, uiState, eventAggregator, attributes, item), static _imageUtils). IExtraAttributeEditor
+// (generation A) also asks for Initialize(IInitializeScope), and the WPF plug-ins read Base.Scope: these two members
+// come from the other version, BaseEditorControl.cs, and hand the scope on to the generation-B Initialize.
 using System;
 using cyroRel.API.Plugins;
 

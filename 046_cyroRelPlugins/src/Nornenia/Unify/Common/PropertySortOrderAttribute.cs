@@ -1,5 +1,5 @@
-// Added for the build: declared nowhere in the first commit. The editor-control configs mark their
-// properties with [PropertySortOrder(n)] so property editors list them in that order.
+// The editor-control configs mark their properties with [PropertySortOrder(n)] so property editors list them in
+// that order.
 using System;
 
 namespace Nornenia.Unify.Common

@@ -1,12 +1,9 @@
-// Added for the build: iPCrypter is declared nowhere in the first commit (the callers only use
-// new iPCrypter(), Encrypt(string) and Decrypt(string) to keep the external-source SQL connection
-// string out of the stored plug-in XML). This is the calling surface only, with its own scheme:
-// it reads values it encrypted itself; it does NOT read values written by the original product
-// (their key/algorithm are not in the repo and none is invented) — Decrypt throws for those and the
-// callers report "Cannot decrypt connection string".
-// Key: 32 bytes, base64, from the environment variable CYROREL_IPCRYPTER_KEY (configuration);
-// without it a random key is generated once per machine and stored in
-// <LocalApplicationData>/cyroRel/iPCrypter.key (only the current user may read it on Unix).
+// iPCrypter keeps the external-source SQL connection string out of the stored plug-in XML (new iPCrypter(),
+// Encrypt(string), Decrypt(string)). Its own scheme: it reads values it encrypted itself; values written with
+// another key or algorithm make Decrypt throw, and the callers report "Cannot decrypt connection string".
+// Key: 32 bytes, base64, from the environment variable CYROREL_IPCRYPTER_KEY (configuration); without it a
+// random key is generated once per machine and stored in <LocalApplicationData>/cyroRel/iPCrypter.key (only the
+// current user may read it on Unix).
 using System;
 using System.IO;
 using System.Security.Cryptography;

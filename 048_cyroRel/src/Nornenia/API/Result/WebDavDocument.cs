@@ -1,8 +1,3 @@
-// Added for the build: Nornenia.API paging and WebDAV result contracts that 048's IGrpcApiAuthenticated
-// (and 035's NorneniaWCF/UnifyWCF proxies) name but no part declares. Members follow the WCF data contracts
-// of the same names in 059 (UnifyDoc_WCF.cs PagingOptions, SysResourceAPI.cs DavHierarchyItem/WebDavDocument;
-// namespaces http://schemas.datacontract.org/2004/07/Nornenia.API and .../Nornenia.API.Result).
-// One declaration each: 035 uses these (its own copy in 035/Added/ServiceModelTypes.cs was dropped).
 using System.Runtime.Serialization;
 using Nornenia.Archive;
 using ProtoBuf;

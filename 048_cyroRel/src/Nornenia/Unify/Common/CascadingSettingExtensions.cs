@@ -1,5 +1,5 @@
-// Added for the build: CascadingSetting.Clone, which 035's SettingsProvider calls on the shared SettingsDefaults
-// ("a clone of the default is used so later edits cannot alter the shared defaults"): a deep copy, every Setting copied.
+// CascadingSetting.Clone, which the API's SettingsProvider calls on the shared SettingsDefaults ("a clone of the
+// default is used so later edits cannot alter the shared defaults"): a deep copy, every Setting copied.
 using System.Linq;
 
 namespace Nornenia.Unify.Common

@@ -53,7 +53,7 @@ public enum CustomFormats
     Number_CurrencyDollarThreeDecimal = 20,
     [EnumMember]
     Number_IntegerNumberNotFormatted = 21,
-    // members cyroRel.Forms (003) names and no part declared (ClassificationDefaultDocumentViewModel, DocumentHistoryViewModel, ElementAttributeDefaultDescription, ElementAttributeTextEx, FieldViewSettingsVisual, HeadersAndElementFormatManager, HighlightTextBlock, ModifyFieldViewModel, TokenViewModel, UnifyDateTimeEditor)
+    // members cyroRel.Forms (003) names (ClassificationDefaultDocumentViewModel, DocumentHistoryViewModel, ElementAttributeDefaultDescription, ElementAttributeTextEx, FieldViewSettingsVisual, HeadersAndElementFormatManager, HighlightTextBlock, ModifyFieldViewModel, TokenViewModel, UnifyDateTimeEditor)
     [EnumMember]
     DateLong = 23,
     [EnumMember]
@@ -98,7 +98,7 @@ public enum CustomFormats
     Lookup = 55,
     [EnumMember]
     FullText = 56,
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+    // members cyroRel.Web.EnterpriseServices (065) names (DtoExtensions)
     [EnumMember] AccessType5Options = 57,
     [EnumMember] AnnotationResourceTag = 58,
     [EnumMember] CollectionResourceTag = 59,
@@ -120,15 +120,15 @@ public enum CustomFormats
     [EnumMember] ResourceTemplateTypes = 75,
     [EnumMember] SubscriptionMethod = 76,
     [EnumMember] Width = 77,
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+    // members cyroRel.Web.EnterpriseServices (065) names (SearchExtensions)
     [EnumMember] ExplicitLink = 78,
     [EnumMember] FileExtension = 79,
     [EnumMember] MailTo = 80,
     [EnumMember] VersionCombo = 81,
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService, FormService)
+    // members cyroRel.Web.EnterpriseServices (065) names (DocumentService, FormService)
     [EnumMember] ShortDateTime = 82,
     [EnumMember] TextList = 83,
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ItemFields, HierarchyDocumentExtensions)
+    // members cyroRel.Web.EnterpriseServices (065) names (ItemFields, HierarchyDocumentExtensions)
     [EnumMember] Number2_EUR = 84,
     [EnumMember] Number2_USD = 85,
     [EnumMember] Number3_USD = 86,
@@ -138,7 +138,7 @@ public enum CustomFormats
     [EnumMember] LookupReference = 91,
     [EnumMember] LookupTranslation = 92,
     [EnumMember] FileSizeFormatClasification = 93,
-    // members cyroRel.Shell (052) names and no part declared (Element)
+    // members cyroRel.Shell (052) names (Element)
     [EnumMember] Single = 94,
     [EnumMember] Integer = 95,
     [EnumMember] Int64 = 96,
@@ -158,9 +158,9 @@ public enum CustomFormats
     [EnumMember] ElementTypeFolder = 111,
     [EnumMember] unify4ItemuriTemplatePart = 112,
     [EnumMember] EncryptedText = 113,
-    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (ItemNoteExtensions)
+    // member cyroRel.Web.EnterpriseServices (065) names (ItemNoteExtensions)
     [EnumMember] DateTimeCommonWithSeconds = 114,
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (FieldViewSettingsExtensions: not sortable; FolderService: lookup formats)
+    // members cyroRel.Web.EnterpriseServices (065) names (FieldViewSettingsExtensions: not sortable; FolderService: lookup formats)
     [EnumMember] Photo = 116,
     [EnumMember] QRCode = 117,
     [EnumMember] StaticPhoto = 118,

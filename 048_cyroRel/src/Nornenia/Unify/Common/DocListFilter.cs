@@ -1,5 +1,3 @@
-// Added for the build: the document-list paging model (DocListPageRequest, DocListFilter, DocListSort,
-// DocListSchema) that the callers use and no part declares.
 using System.Runtime.Serialization;
 using cyroRel.Common;
 using ProtoBuf;

@@ -1,3 +1,4 @@
+// The document-list paging model: DocListPageRequest, DocListFilter, DocListSort, DocListSchema.
 using System.Runtime.Serialization;
 using ProtoBuf;
 

@@ -17,7 +17,7 @@ public enum DocListPropertyType
 	DateTimeOffsetValue,
 	ByteValue,
 	ObjectValue,
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (FieldViewSettingsExtensions.ToDocListPropertyType: column kinds; its TEXT is StringValue)
+	// members cyroRel.Web.EnterpriseServices (065) names (FieldViewSettingsExtensions.ToDocListPropertyType: column kinds; its TEXT is StringValue)
 	COMBO = 24,
 	FILESIZE = 25,
 	ENUM = 26,

@@ -98,7 +98,7 @@ public enum DocumentField
 	ARCHIVEID = 87,
 	ATTACH = 88,
 	MailId = 89,
-	// members cyroRel.Forms (003) names and no part declared (ClassificationDefaultDocumentViewModel, DateGridConverter, DocumentBasket.xaml, DocumentHistoryGrid.xaml, DocumentHistoryViewModel, DocumentHistoryWindow.xaml, ModifyFieldViewModel, RelatedDocumentsWindow.xaml, SearchResultFullTextControl.xaml, SearchResultItemExtraFieldViewModel and 6 more)
+	// members cyroRel.Forms (003) names (ClassificationDefaultDocumentViewModel, DateGridConverter, DocumentBasket.xaml, DocumentHistoryGrid.xaml, DocumentHistoryViewModel, DocumentHistoryWindow.xaml, ModifyFieldViewModel, RelatedDocumentsWindow.xaml, SearchResultFullTextControl.xaml, SearchResultItemExtraFieldViewModel and 6 more)
 	Field1600 = 90,
 	Field1601 = 91,
 	Field1602 = 92,
@@ -145,20 +145,20 @@ public enum DocumentField
 	PackageNo = 228,
 	CreationTime = 245,
 	ModifyTime = 246,
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService)
+	// members cyroRel.Web.EnterpriseServices (065) names (DocumentService)
 	DOC_SIZE = 249,
 	DOC_SIZE_LONG = 250,
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (HierarchyDocumentExtensions)
+	// members cyroRel.Web.EnterpriseServices (065) names (HierarchyDocumentExtensions)
 	IconItemStatus = 251,
 	IsWritable = 252,
-	// members cyroRel.Shell (052) names and no part declared (Element)
+	// members cyroRel.Shell (052) names (Element)
 	ModifiedNumeric = 253,
 	Boilerplate3 = 254,
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchService)
+	// members cyroRel.Web.EnterpriseServices (065) names (SearchService)
 	TEMPLATE_NAME = 255,
 	OWNER_USER = 256,
 	COMBINED_FILE_SIZE_FOR_DOC_TREE = 257,
-	// members cyroRel.Forms (003) names and no part declared (DocumentGridControl: the NORNENIA grid columns)
+	// members cyroRel.Forms (003) names (DocumentGridControl: the NORNENIA grid columns)
 	SourcePath = 258,
 	SourcePathTags = 259,
 	DocTitle = 262,
@@ -166,7 +166,7 @@ public enum DocumentField
 	OwnerGroups = 264,
 	SourceAccount = 265,
 	ItemStatusHash = 266,
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (FieldViewSettingsExtensions: not sortable / list column types)
+	// members cyroRel.Web.EnterpriseServices (065) names (FieldViewSettingsExtensions: not sortable / list column types)
 	DocTypeCaption = 267,
 	HasNotes = 268,
 	Rights = 269,
@@ -198,7 +198,7 @@ public enum DocumentField
 	Attribute_23 = 296,
 	Attribute_24 = 297,
 	Attribute_25 = 298,
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (FolderService: principal-lookup and external-link columns)
+	// members cyroRel.Web.EnterpriseServices (065) names (FolderService: principal-lookup and external-link columns)
 	COMPLETEDBY = 299,
 	SHAREDWITH = 300,
 	EXTERNALLINK = 301,

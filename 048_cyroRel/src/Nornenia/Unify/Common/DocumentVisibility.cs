@@ -21,12 +21,12 @@ public enum DocumentVisibility
 	/// </summary>
 	[Obsolete("Don't use this flag. Use VisibilityMaskBuilder.Build() to get the default value for an DocumentSetting", true)]
 	Default = 0x7F,
-	// members cyroRel.Forms (003) names and no part declared (DocumentHistoryGrid.xaml, HeadersAndElementFormatManager, ModifyFieldViewModel, ViewModel.2)
+	// members cyroRel.Forms (003) names (DocumentHistoryGrid.xaml, HeadersAndElementFormatManager, ModifyFieldViewModel, ViewModel.2)
 	VisibleInViewAndEditRequired = 0x200,
 	Grid = 0x400,
 	Browse = 0x800,
 	None = 0, // no flag set (0 was unused)
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService)
+	// members cyroRel.Web.EnterpriseServices (065) names (DocumentService)
 	Write = 0x1000,
 	WritePrompting = 0x2000,
 }

@@ -87,7 +87,7 @@ public enum ElementField
 	Rank = 72,
 	WorkItemID = 73,
 	ParentWorkItemID = 74,
-	// members cyroRel.Forms (003) names and no part declared (ClassificationDefaultElementViewModel, HeadersAndElementFormatManager, KidsGridView.xaml, ModifyFieldViewModel, SearchResultItemExtraFieldViewModel, SecurityControlViewModel, ShareViewModel, ViewModel)
+	// members cyroRel.Forms (003) names (ClassificationDefaultElementViewModel, HeadersAndElementFormatManager, KidsGridView.xaml, ModifyFieldViewModel, SearchResultItemExtraFieldViewModel, SecurityControlViewModel, ShareViewModel, ViewModel)
 	LastEditUserId = 75,
 	Measure1 = 77,
 	Measure2 = 78,
@@ -113,25 +113,25 @@ public enum ElementField
 	TagOd = 104,
 	CreationTime = 105,
 	ModifyTime = 106,
-	// members cyroRel.Shell (052) names and no part declared (Element)
+	// members cyroRel.Shell (052) names (Element)
 	NameOnDisk = 107,
 	Comment = 108,
-	// member cyroRel.Web.EnterpriseServices (065) names and no part declared (ArchiveTargetService)
+	// member cyroRel.Web.EnterpriseServices (065) names (ArchiveTargetService)
 	ImageFullPath = 109,
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchService)
+	// members cyroRel.Web.EnterpriseServices (065) names (SearchService)
 	OWNER_GROUP = 110,
 	OWNER_USER = 111,
-	// members cyroRel.Plugins.WPF (066) names and no part declared (ExternalSource ViewModel: 28/29 number, 30/31 text extra fields; 046's copy names them nornenia_f0021/22, f0011/12)
+	// members cyroRel.Plugins.WPF (066) names (ExternalSource ViewModel: 28/29 number, 30/31 text extra fields; 046's copy names them nornenia_f0021/22, f0011/12)
 	ExtraField28 = 112,
 	ExtraField29 = 113,
 	ExtraField30 = 114,
 	ExtraField31 = 115,
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (FieldViewSettingsExtensions: not sortable)
+	// members cyroRel.Web.EnterpriseServices (065) names (FieldViewSettingsExtensions: not sortable)
 	NiceState = 116,
 	LockMachineName = 117,
 	DocTypeCaption = 118,
 	HasNotes = 119,
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (FolderService.GetClassificationFields)
+	// members cyroRel.Web.EnterpriseServices (065) names (FolderService.GetClassificationFields)
 	IMAGEDATA = 120,
 	ARCHIVINGPOINT = 121,
 	OWNER = 122,

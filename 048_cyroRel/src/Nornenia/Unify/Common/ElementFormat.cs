@@ -1,5 +1,4 @@
-// Added for the build: Nornenia.Unify.Common.ElementFormat (the classification format of a folder:
-// its field view settings and plug-ins), declared in no part. Members are the ones the callers use.
+// The classification format of a folder: its field view settings and plug-ins.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -17,7 +17,7 @@ public enum ElementFormatScope
 	[Obsolete("Not supported!", true)]
 	ApplyToChildren,
 	ApplyToElementAndChildren,
-	// members cyroRel.Forms (003) names and no part declared (AssignElementFormatViewModel, ElementTreeViewModel)
+	// members cyroRel.Forms (003) names (AssignElementFormatViewModel, ElementTreeViewModel)
 	RecursiveCollectionElements = 7,
 	RecursiveCollections = 8,
 	RecursiveElements = 9,

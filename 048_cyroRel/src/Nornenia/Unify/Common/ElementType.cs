@@ -18,7 +18,7 @@ public enum ElementType
 	Item,
 	// 004 ElementFormatSelection: parent type of the default ElementTypes list
 	Plate,
-	// members cyroRel.Forms (003) names and no part declared (AssignElementFormatViewModel, BaseCommand, Config, ConfigModel, ConfigWindow.xaml, DocumentNew, ElementTreeGlobalSiteViewModel, ElementTreeMySiteViewModel, ElementTreeSharedSiteViewModel, FieldSelectionViewModel, FolderAddFavorite, FolderAssignFormat and 4 more)
+	// members cyroRel.Forms (003) names (AssignElementFormatViewModel, BaseCommand, Config, ConfigModel, ConfigWindow.xaml, DocumentNew, ElementTreeGlobalSiteViewModel, ElementTreeMySiteViewModel, ElementTreeSharedSiteViewModel, FieldSelectionViewModel, FolderAddFavorite, FolderAssignFormat and 4 more)
 	Collection = 11,
 	Docs = 12,
 	Document = 13,
@@ -31,7 +31,7 @@ public enum ElementType
 	ElementPFolder = 20,
 	FolderOrDocument = 21,
 	Any = 22,
-	// members cyroRel.Forms (003) names as HierarchyElementType and no part declared (DocumentPaste: a database node, FolderStartWFQuick: a file element)
+	// members cyroRel.Forms (003) names as HierarchyElementType (DocumentPaste: a database node, FolderStartWFQuick: a file element)
 	Database = 23,
 	File = 24,
 }

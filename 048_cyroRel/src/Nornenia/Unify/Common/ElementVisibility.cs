@@ -15,7 +15,7 @@ public enum ElementVisibility
 	SearchResult = 0x10,
 	[Obsolete("Don't use this flag. Use VisibilityMaskBuilder.Build() to get the default value for an ElementSetting", true)]
 	Default = 0x1F,
-	// members cyroRel.Forms (003) names and no part declared (ClassificationDefaultElementViewModel, HeadersAndElementFormatManager, KidsGridView.xaml, ViewModel)
+	// members cyroRel.Forms (003) names (ClassificationDefaultElementViewModel, HeadersAndElementFormatManager, KidsGridView.xaml, ViewModel)
 	None = 0, // no flag set (0 was unused)
 	Show = 0x100,
 	Grid = 0x200,

@@ -8,6 +8,6 @@ public enum EmailPreferredClient
 	Prompt,
 	Outlook,
 	Notes,
-	// members cyroRel.Forms (003) names and no part declared (ItemSendAsEmailCommandActionPlugin, ItemSendAsEmailLinkCommandActionPlugin)
+	// members cyroRel.Forms (003) names (ItemSendAsEmailCommandActionPlugin, ItemSendAsEmailLinkCommandActionPlugin)
 	NotSet = 3,
 }

@@ -1,6 +1,4 @@
-// Added for the build: the Nornenia.Unify.Common extension helpers (ToStringEx, NullToString, CloneList,
-// ItemURIEquals, EqualsItemUri, StartsWithItemUri, TryParseObjectAsEnumOrDefault) that the callers use
-// and no part declares. SearchURI calls them as Extensions.ToStringEx(...).
+// SearchURI calls these as Extensions.ToStringEx(...).
 using System.Collections;
 using System.Globalization;
 using System.Text;

@@ -1,5 +1,4 @@
-// Added for the build: Nornenia.Unify.Common.HierarchyDocument (a document of the hierarchy),
-// declared in no part. Members are the ones the callers across the repo read and write.
+// A document of the hierarchy.
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

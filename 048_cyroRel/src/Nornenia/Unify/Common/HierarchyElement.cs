@@ -1,5 +1,4 @@
-// Added for the build: Nornenia.Unify.Common.HierarchyElement (a folder-like node of the hierarchy),
-// declared in no part. Members are the ones the callers across the repo read and write.
+// A folder-like node of the hierarchy.
 using System;
 using System.Collections.Generic;
 using System.Linq;

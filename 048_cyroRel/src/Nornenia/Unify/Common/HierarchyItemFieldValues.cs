@@ -1,5 +1,5 @@
-// Added for the build: writing a field of a HierarchyDocument/HierarchyElement through its indexer
-// (046 Stuff.SetStatusAttribute, DocAttributes, ItemFieldsDataProvider write item[field] = value).
+// Writing a field of a HierarchyDocument/HierarchyElement through its indexer (the plug-ins' Stuff.SetStatusAttribute,
+// DocAttributes, ItemFieldsDataProvider write item[field] = value).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

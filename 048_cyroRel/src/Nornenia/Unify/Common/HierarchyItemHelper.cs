@@ -1,6 +1,5 @@
-// Added for the build: Nornenia.Unify.Common.HierarchyItemHelper.MapByCommonName, which both
-// ItemValidationsUtils call and no part declares. It maps a document's extra fields from the source
-// element format to the target format by the fields' CommonName.
+// MapByCommonName, which both ItemValidationsUtils call: it maps a document's extra fields from the source element
+// format to the target format by the fields' CommonName.
 using System;
 using System.Collections.Generic;
 using System.Linq;

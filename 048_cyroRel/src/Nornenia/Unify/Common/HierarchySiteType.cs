@@ -43,7 +43,7 @@ namespace Nornenia.Unify.Common
         // 050/052 (project folders get the single-folder shell icon), 003 and 065 (project sites)
         [EnumMember]
         Project = 10,
-        // members cyroRel.Forms (003) names and no part declared (AdminFolderViewModel, AssignElementFormatViewModel, AssignmentViewModel, BaseCommand, BreadcrumbViewModel, ClassificationEditViewModel, DocListViewModelBase, DocumentActivate, DocumentAddFavorite, DocumentBasketViewModel, DocumentCopy, DocumentCut and 52 more)
+        // members cyroRel.Forms (003) names (AdminFolderViewModel, AssignElementFormatViewModel, AssignmentViewModel, BaseCommand, BreadcrumbViewModel, ClassificationEditViewModel, DocListViewModelBase, DocumentActivate, DocumentAddFavorite, DocumentBasketViewModel, DocumentCopy, DocumentCut and 52 more)
         [EnumMember]
         Site = 103,
         [EnumMember]
@@ -192,7 +192,7 @@ namespace Nornenia.Unify.Common
         Root = 190,
         [EnumMember]
         FolderRepository = 191,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions, HierarchyProviderExtensions); its FlatAU is AUSites
+        // members cyroRel.Web.EnterpriseServices (065) names (DtoExtensions, HierarchyProviderExtensions); its FlatAU is AUSites
         [EnumMember]
         Fileshare = 192,
         [EnumMember]
@@ -203,27 +203,27 @@ namespace Nornenia.Unify.Common
         VirtualSite = 195,
         [EnumMember]
         ComputerData = 196,
-        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+        // member cyroRel.Web.EnterpriseServices (065) names (SearchExtensions)
         [EnumMember]
         Live = 198,
-        // members cyroRel.Shell (052) names and no part declared (Root, Element)
+        // members cyroRel.Shell (052) names (Root, Element)
         [EnumMember] MailBox_Archive = 201,
         [EnumMember] eEvSiteType_Customer = 202,
         [EnumMember] eEvSiteType_ServerSite = 203,
         [EnumMember] eEvSiteType_DefProcess = 204,
         [EnumMember] eEvSiteType_Configuration = 205,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ViewNameContextProvider)
+        // members cyroRel.Web.EnterpriseServices (065) names (ViewNameContextProvider)
         [EnumMember] RepoUCP = 206,
         [EnumMember] CoreFolder = 207,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarItemService)
+        // members cyroRel.Web.EnterpriseServices (065) names (SidebarItemService)
         [EnumMember] Calendar = 208,
         [EnumMember] Dashboard = 209,
         [EnumMember] Reports = 210,
         [EnumMember] TaskManagement = 211,
         [EnumMember] EaflLibrary = 212,
-        // member 035 (HierarchyProvider.Search_ConvertUri) names and no part declared
+        // member 035 (HierarchyProvider.Search_ConvertUri) names
         [EnumMember] DocumentAdministration = 213,
-        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchSuggestionProvider)
+        // member cyroRel.Web.EnterpriseServices (065) names (SearchSuggestionProvider)
         [EnumMember] RegularSite = 214,
     }
 }

@@ -34,7 +34,7 @@ public enum ItemStatuses
 	Deleted = 0x8000,
 	// 046 TemplateChecker: the cached template of the document is up to date
 	UpToDate = 0x10000,
-	// members cyroRel.Forms (003) names and no part declared (ClassificationViewModel, DocumentLock, DocumentUnlock, FolderDelete, TreeNodeVisual)
+	// members cyroRel.Forms (003) names (ClassificationViewModel, DocumentLock, DocumentUnlock, FolderDelete, TreeNodeVisual)
 	Unknown = 0x20000,
 	ValidateIsLocked = 0x40000,
 	ClientHelperIsLockedUpdated = 0x80000,

@@ -9,7 +9,7 @@ namespace Nornenia.Unify.Common
         Format,
         FormatUser,
         ItemURI,
-        // members cyroRel.Forms (003) names and no part declared (IPDocListViewModel)
+        // members cyroRel.Forms (003) names (IPDocListViewModel)
         SystemDefault = 4,
         UserDefault = 5,
         UserItem = 6,

@@ -1,7 +1,6 @@
-// Added for the build: Nornenia.Unify.Common.LoggingLockingList<T>, declared in no part. SearchURI keeps
-// its attributes in one ("SearchURI Attributes") and calls Add, AddRange, Remove, Count and LINQ over it.
-// A list whose every access takes a lock and that logs its changes under its name (IUseLoggingLock:
-// the lock object is recreated when a deserialised instance arrives without one, as SearchURI notes).
+// SearchURI keeps its attributes in one ("SearchURI Attributes") and calls Add, AddRange, Remove, Count and LINQ
+// over it. A list whose every access takes a lock and that logs its changes under its name (IUseLoggingLock: the
+// lock object is recreated when a deserialised instance arrives without one, as SearchURI notes).
 using System;
 using System.Collections;
 using System.Collections.Generic;

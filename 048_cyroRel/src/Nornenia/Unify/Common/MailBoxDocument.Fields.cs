@@ -1,5 +1,5 @@
-// Added (issue 9): the MailField indexer 065 DocumentService (mailbox document form: mail[mfv.Field]) reads; declared nowhere.
-// Each MailField maps to the MailBoxDocument property holding that value; a field the document does not carry gives null.
+// The MailField indexer the web server's DocumentService reads (mailbox document form: mail[mfv.Field]). Each
+// MailField maps to the MailBoxDocument property holding that value; a field the document does not carry gives null.
 namespace Nornenia.Unify.Common
 {
     public partial class MailBoxDocument

@@ -22,7 +22,7 @@ namespace Nornenia.Unify.Common
         // members 035 (ItemsFetcher) uses
         MESSAGECLASS = 12,
         DOC_EXTENSION = 13,
-        // members cyroRel.Shell (052) names and no part declared (Element)
+        // members cyroRel.Shell (052) names (Element)
         Status = 16,
         SendDateTimeNumeric = 17,
         DeliveryDateTimeNumeric = 18

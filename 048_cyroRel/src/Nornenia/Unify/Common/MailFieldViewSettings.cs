@@ -1,5 +1,4 @@
-// Added for the build: Nornenia.Unify.Common.MailFieldViewSettings (view settings of the mail columns),
-// declared in no part; shaped like its siblings ElementFieldViewSettings / DocumentFieldViewSettings.
+// View settings of the mail columns, shaped like its siblings ElementFieldViewSettings / DocumentFieldViewSettings.
 using System;
 using System.Collections.Generic;
 using System.Linq;

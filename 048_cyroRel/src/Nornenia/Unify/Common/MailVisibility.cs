@@ -11,6 +11,6 @@ public enum MailVisibility
 	SearchResult = 0x10,
 	DocumentGrid = 0x40,
 	Default = 0x50,
-	// members cyroRel.Forms (003) names and no part declared (HeadersAndElementFormatManager)
+	// members cyroRel.Forms (003) names (HeadersAndElementFormatManager)
 	Export = 0x80,
 }

@@ -24,7 +24,7 @@ public enum MyUserResourceItem
 	Lock = 6,
 	[EnumMember]
 	Share = 7,
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+	// members cyroRel.Web.EnterpriseServices (065) names (DtoExtensions)
 	[EnumMember]
 	MyDoc = 8,
 	[EnumMember]
@@ -33,7 +33,7 @@ public enum MyUserResourceItem
 	MyProcess = 10,
 	[EnumMember]
 	MyMailAddress = 11,
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (CardItemConversion)
+	// members cyroRel.Web.EnterpriseServices (065) names (CardItemConversion)
 	[EnumMember]
 	Document = 12,
 	[EnumMember]

@@ -18,14 +18,14 @@ public enum MyUserResourceType
 	Search = 3,
 	[EnumMember]
 	Task = 4,
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+	// members cyroRel.Web.EnterpriseServices (065) names (DtoExtensions)
 	[EnumMember]
 	Application = 5,
 	[EnumMember]
 	Authors = 6,
 	[EnumMember]
 	Process = 7,
-	// members cyroRel.Web.EnterpriseServices (065) names and no part declared (CardItemConversion)
+	// members cyroRel.Web.EnterpriseServices (065) names (CardItemConversion)
 	[EnumMember]
 	File = 8,
 	[EnumMember]

@@ -49,7 +49,7 @@ public class NameValueCollectionEx : Collection<NameValue>
         return this;
     }
 
-    // Added (issue 5): name/value pair, for the collection initializers { { "itemUri", itemUri } } of the 035 HierarchyProvider members.
+    // Name/value pair, for collection initializers such as { { "itemUri", itemUri } } (HierarchyProvider).
     public void Add(string name, object? value) => Add(new NameValue(name, value));
 
     public override String ToString()

@@ -1,6 +1,3 @@
-// Added for the build: Nornenia.Unify.Common types the client parts (003, 035, 046/066, 049, 050/052, 060,
-// 061) use and no part declares: ObservableDictionary, BaseMetadata, IPCMessage, and the extra-attribute
-// definition model of the classification plug-ins. Members are the ones those callers use.
 using System.Collections;
 using System.Collections.Specialized;
 using System.ComponentModel;

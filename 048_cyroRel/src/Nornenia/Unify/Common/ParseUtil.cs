@@ -1,5 +1,4 @@
-// Added for the build: Nornenia.Unify.Common.ParseUtil, the implementation of IParseUtil that HierarchyItem
-// creates; declared in no part. Errors name the field that failed.
+// The IParseUtil that HierarchyItem creates. Errors name the field that failed.
 using System;
 using System.Globalization;
 

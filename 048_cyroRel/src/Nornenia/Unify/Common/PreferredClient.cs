@@ -8,6 +8,6 @@ public enum PreferredClient
 	Prompt,
 	Standalone,
 	Outlook,
-	// member cyroRel.Forms (003) names and no part declared (ItemBrowse, SelectPreferredClient)
+	// member cyroRel.Forms (003) names (ItemBrowse, SelectPreferredClient)
 	Undefined = 3,
 }

@@ -1,6 +1,3 @@
-// Added for the build: Nornenia.Unify.Common model types that the callers across the repo use and no
-// part declares (Reminder, ItemLink, MessageRecipientById, share infos, Layout, MailBoxDocument, ...).
-// Members are the ones the callers read and write; the wire attributes follow 048's model classes.
 using System.Runtime.Serialization;
 using ProtoBuf;
 

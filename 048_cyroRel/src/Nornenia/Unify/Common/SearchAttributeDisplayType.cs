@@ -16,10 +16,10 @@ public enum SearchAttributeDisplayType
 	Hidden = 2,
 	[EnumMember]
 	Invalid = 3,
-	// members cyroRel.Forms (003) names and no part declared (SearchFormKeywordParser)
+	// members cyroRel.Forms (003) names (SearchFormKeywordParser)
 	[EnumMember]
 	Text = 4,
-	// member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchParamConversionBase)
+	// member cyroRel.Web.EnterpriseServices (065) names (SearchParamConversionBase)
 	[EnumMember]
 	Original = 5,
 }

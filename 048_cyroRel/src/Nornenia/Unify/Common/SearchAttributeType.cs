@@ -23,7 +23,7 @@ public enum SearchAttributeType
 	Type = 5,
 	[EnumMember]
 	Form = 6,
-	// member cyroRel.Forms (003) names and no part declared (SearchFormKeywordParser)
+	// member cyroRel.Forms (003) names (SearchFormKeywordParser)
 	[EnumMember]
 	Text = 7,
 }

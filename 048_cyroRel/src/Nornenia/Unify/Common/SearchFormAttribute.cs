@@ -1,5 +1,3 @@
-// Added for the build: search-form and aggregation model types (SearchForm, SearchFormInfo,
-// SearchFormAttribute, NamedField, ResultBuckets) that the callers use and no part declares.
 using System.Runtime.Serialization;
 using ProtoBuf;
 

@@ -8,7 +8,7 @@ namespace Nornenia.Unify.Common
         NotSet = 0,
         FieldAttribute = 1,
         SearchBox = 2,
-        // members cyroRel.Forms (003) names and no part declared: a search form wizard's result column
+        // members cyroRel.Forms (003) names: a search form wizard's result column
         // (SearchFormAttributeDetailViewModel) and the merged xdata fields, which have no field of their own (FormFieldsFilterViewModel)
         SearchResult = 4,
         XdataColumns = 5

@@ -69,7 +69,7 @@ namespace Nornenia.Unify.Common
         GeoAreaWithin = 25,
         GeoAreaPoint = 26,
         ContextorContains = 27,
-        // members cyroRel.Forms (003) names and no part declared (MoreButtonViewModel, SearchFormAttributeDetailViewModel, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, SearchFormFieldTypeEnumHelper)
+        // members cyroRel.Forms (003) names (MoreButtonViewModel, SearchFormAttributeDetailViewModel, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, SearchFormFieldTypeEnumHelper)
         List = 28,
         Date_Equal = 32,
         Date_LessThan = 33,
@@ -150,7 +150,7 @@ namespace Nornenia.Unify.Common
         OverlapsArea = 110,
         WithinArea = 111,
         AreaInArea = 112,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions, SearchParamConversion(Base), the *SearchParam helpers)
+        // members cyroRel.Web.EnterpriseServices (065) names (SearchExtensions, SearchParamConversion(Base), the *SearchParam helpers)
         Category = 113,
         DateTimeRangeFrom = 114,
         DateTimeRangeTo = 115,

@@ -15,10 +15,10 @@ namespace Nornenia.Unify.Common
         CustomNode,
 
         Auto,
-        // members cyroRel.Forms (003) names and no part declared (SearchFormAttributeWizardViewModel)
+        // members cyroRel.Forms (003) names (SearchFormAttributeWizardViewModel)
         Tokenized = 4,
         DirectMatches = 5,
-        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+        // member cyroRel.Web.EnterpriseServices (065) names (SearchExtensions)
         Metadata = 6,
     }
 }

@@ -54,7 +54,7 @@ namespace Nornenia.Unify.Common
         /// the field set is the result of the inverted index lookup queries 
         /// </summary>
         DecimalFieldOnly,
-        // members cyroRel.Forms (003) names and no part declared (DisplayContextorDDViewModel, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, SearchFormFieldTypeEnumHelper, SearchFormKeywordParser)
+        // members cyroRel.Forms (003) names (DisplayContextorDDViewModel, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, SearchFormFieldTypeEnumHelper, SearchFormKeywordParser)
         Text = 9,
         BigText = 10,
         Double = 12,
@@ -75,7 +75,7 @@ namespace Nornenia.Unify.Common
         File = 27,
         Number = 29,
         Loop = 30,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+        // members cyroRel.Web.EnterpriseServices (065) names (SearchExtensions)
         Long = 32,
         LongArray = 33,
         Memo = 34,

@@ -1,7 +1,7 @@
-// Added for the build: SearchQuery.CloneNotNull, called by 035 FavoriteSearchesCache (compares a caller's query on a copy it
-// then normalises) and 003 ElementTreeMySiteViewModel (changes a copy of the current query). A deep copy over the query's
-// protobuf contract (all its members are ProtoMembers; client-side enum values survive, unlike a DataContract round trip);
-// a null query gives a new, empty query, so the caller always gets an object it may change.
+// SearchQuery.CloneNotNull, for callers that compare a query on a copy they then normalise, or change a copy of the
+// current query. A deep copy over the query's protobuf contract (all its members are ProtoMembers; client-side enum
+// values survive, unlike a DataContract round trip); a null query gives a new, empty query, so the caller always
+// gets an object it may change.
 using Nornenia.Unify.Common.Search;
 
 namespace Nornenia.Unify.Common

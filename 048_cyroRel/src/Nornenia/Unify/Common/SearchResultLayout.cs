@@ -11,7 +11,7 @@ namespace Nornenia.Unify.Common
         Grid = 1,
         Map = 2,
         Calendar = 3,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+        // members cyroRel.Web.EnterpriseServices (065) names (SearchExtensions)
         Change = 4,
         Explore = 5,
         Regular = 6,

@@ -1,5 +1,5 @@
-// Added (issue 18): string helpers the 003 client calls on setting values and search fields but that are
-// declared nowhere in the first commit. In Nornenia.Unify.Common because every caller imports it.
+// String helpers the client calls on setting values and search fields. In Nornenia.Unify.Common because every
+// caller imports it.
 namespace Nornenia.Unify.Common
 {
     public static class SearchTextExtensions

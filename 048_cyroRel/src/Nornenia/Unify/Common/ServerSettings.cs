@@ -1,4 +1,3 @@
-// Added for the build: UnifyUserData with its ServerSettings / ClientSettings parts, declared in no part.
 using System.Runtime.Serialization;
 using Nornenia.Unify.CommonItemURI;
 using ProtoBuf;

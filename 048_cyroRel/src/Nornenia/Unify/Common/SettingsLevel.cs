@@ -22,7 +22,7 @@ public enum SettingsLevel
 	UserFolder = 0x100,
 	// 066 ExportSettingsViewModel: a setting value taken over from a higher level (skipped like Default when exporting)
 	Inherited = 0x200,
-	// members cyroRel.Forms (003) names and no part declared (ArchiveProcessor, AssignmentViewModel, DuplicatesViewModel, MainViewModel, SearchResultFullTextViewModel, SelectPreferredClientViewModel, SelectPreferredEmailViewModel)
+	// members cyroRel.Forms (003) names (ArchiveProcessor, AssignmentViewModel, DuplicatesViewModel, MainViewModel, SearchResultFullTextViewModel, SelectPreferredClientViewModel, SelectPreferredEmailViewModel)
 	Server = 0x400,
 	DBName = 0x800,
 	Local = 0x1000,

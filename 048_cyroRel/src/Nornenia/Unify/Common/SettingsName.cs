@@ -275,7 +275,7 @@ namespace Nornenia.Unify.Common
         // member 049 (cyroRel.Sync /cleanup) reads: the folder of the login cache that the cleanup batch removes
         [SettingInfo("Folder of the login cache (environment variables allowed) that cyroRel.Sync /cleanup removes; empty = none", SettingsLevel.Admin | SettingsLevel.Tenant, false)]
         LOGIN_CACHE = 75,
-        // members cyroRel.Forms (003) names and no part declared (AdminFolderViewModel, ArchiveProcessor, AssignmentViewModel, AssignmentWindow.xaml, DisplayContextorDDViewModel, DocumentShare, DocumentStartWFQuick, DuplicatesViewModel, ElementTreeNodeVisual, FolderEditAttributes, FolderShare, FolderStartWFQuick and 9 more)
+        // members cyroRel.Forms (003) names (AdminFolderViewModel, ArchiveProcessor, AssignmentViewModel, AssignmentWindow.xaml, DisplayContextorDDViewModel, DocumentShare, DocumentStartWFQuick, DuplicatesViewModel, ElementTreeNodeVisual, FolderEditAttributes, FolderShare, FolderStartWFQuick and 9 more)
         SkyBoxWFPortalURL = 76,
         SearchViewFields = 77,
         BucketCountInDropDown = 78,
@@ -310,7 +310,7 @@ namespace Nornenia.Unify.Common
         MaximumResultsPopout = 135,
         Search_TermsAggregation_Categories = 136,
         SortingFields = 137,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (Provider, FolderService, SearchService, SidebarService, SidebarItemService, AxonIvyWorkflowProvider)
+        // members cyroRel.Web.EnterpriseServices (065) names (Provider, FolderService, SearchService, SidebarService, SidebarItemService, AxonIvyWorkflowProvider)
         CalendarSettings = 140,
         DashboardSettings = 142,
         HIERARCHY_EXPAND_LOCK = 145,
@@ -324,7 +324,7 @@ namespace Nornenia.Unify.Common
         WorkflowReport = 153,
         _AxonIvyPortalUrl = 154,
         _AxonIvyStartCriteria = 155,
-        // members cyroRel.Shell (052) names and no part declared (Root)
+        // members cyroRel.Shell (052) names (Root)
         eAllGSFolders = 156,
         eConfFolder = 157,
         eAllProcessFolders = 158,

@@ -1,5 +1,4 @@
-// Added for the build: Nornenia.Unify.Common.SupportedCultures, which 004 (CultureVisual), 003 and 046/066 use but no part
-// declares. The culture list is the interface-language list of the web client (043 Cultures.Languages), in the same order.
+// The culture list is the interface-language list of the web client (Cultures.Languages), in the same order.
 using System.Collections.Generic;
 using System.Linq;
 

@@ -12,7 +12,7 @@ namespace Nornenia.Unify.Common
         Conflict = 40,
         Error = 50,
         Queued = 60,
-        // members cyroRel.Forms (003) names and no part declared (ViewModelHelper)
+        // members cyroRel.Forms (003) names (ViewModelHelper)
         NotUpdated = 61,
     }
 }

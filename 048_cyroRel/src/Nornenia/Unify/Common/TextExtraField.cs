@@ -1,5 +1,5 @@
-// Added for the build: Nornenia.Unify.Common.TextExtraField, the text sibling of DateTimeExtraField and
-// NumberExtraField (listed in HierarchyItemExtraField's ProtoInclude 200 / KnownType), declared in no part.
+// The text sibling of DateTimeExtraField and NumberExtraField (listed in HierarchyItemExtraField's ProtoInclude
+// 200 / KnownType).
 using System;
 using System.Runtime.Serialization;
 using cyroRel.Utils;

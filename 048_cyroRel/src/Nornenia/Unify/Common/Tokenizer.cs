@@ -1,11 +1,10 @@
-// Added for the build: Nornenia.Unify.Common.Tokenizer, the template token engine declared in no part.
-// Written from its callers: DocTemplateTokenizerReplacer and the plug-ins (static GetTokens),
-// CalendarHelper.FormatTemplate (new Tokenizer(begin, end, true, false) and Parse with the token values
-// as "sample", an element built from the "itemUri" token and an ElementFormat), the expression builder of
-// 046 (new Tokenizer('{', '}', true), Parse("{date:d}", null, null)) and the token names these offer:
-// {name} from the sample values, {ItemUri}, {Folder.<CommonName>} / {element.<CommonName>},
-// {Doc.<CommonName>}, {Date:fmt}, {Time:fmt}, {DateTime:fmt}, {GUID}; a text after ':' is the format.
-// Folder-up, counter (".++") and user tokens need the services of the client; TokenizerEx (046) adds them.
+// The template token engine: static GetTokens (DocTemplateTokenizerReplacer and the plug-ins),
+// CalendarHelper.FormatTemplate (new Tokenizer(begin, end, true, false) and Parse with the token values as
+// "sample", an element built from the "itemUri" token and an ElementFormat), the plug-ins' expression builder
+// (new Tokenizer('{', '}', true), Parse("{date:d}", null, null)). Tokens: {name} from the sample values,
+// {ItemUri}, {Folder.<CommonName>} / {element.<CommonName>}, {Doc.<CommonName>}, {Date:fmt}, {Time:fmt},
+// {DateTime:fmt}, {GUID}; a text after ':' is the format. Folder-up, counter (".++") and user tokens need the
+// services of the client; TokenizerEx (cyroRel.Plugins) adds them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -40,7 +40,7 @@ namespace Nornenia.Unify.Common
         List = 9,
         [EnumMember]
         Folder = 10,
-        // members cyroRel.Forms (003) names and no part declared (DisplayContextorDDViewModel, FormFieldsFetcher, ModifyFieldViewModel, SearchFormFieldTypeEnumHelper)
+        // members cyroRel.Forms (003) names (DisplayContextorDDViewModel, FormFieldsFetcher, ModifyFieldViewModel, SearchFormFieldTypeEnumHelper)
         [EnumMember]
         Simple = 12,
         [EnumMember]
@@ -53,7 +53,7 @@ namespace Nornenia.Unify.Common
         Collection = 19,
         [EnumMember]
         File = 20,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+        // members cyroRel.Web.EnterpriseServices (065) names (DtoExtensions)
         [EnumMember]
         AttributeDefinition = 21,
         [EnumMember]
@@ -68,7 +68,7 @@ namespace Nornenia.Unify.Common
         RelationDefinition = 26,
         [EnumMember]
         RelationalID = 27,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+        // members cyroRel.Web.EnterpriseServices (065) names (SearchExtensions)
         [EnumMember]
         Binary = 28,
         [EnumMember]
@@ -79,7 +79,7 @@ namespace Nornenia.Unify.Common
         NumberArray = 33,
         [EnumMember]
         StringArray = 34,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchService)
+        // members cyroRel.Web.EnterpriseServices (065) names (SearchService)
         WKH = 35,
         ELEMENTEXTRASORT = 36,
         NON_ENCRYPTED = 37,

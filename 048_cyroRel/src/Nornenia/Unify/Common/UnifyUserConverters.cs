@@ -1,6 +1,6 @@
-// Added for the build: UnifyUser -> Nornenia.API.UserDetails (035 HierarchyProviderCache.SetUnifyUser stores users as
-// UserDetails). The other direction and the group converter are 035's cyroRel.API.PrincipalInfoConverters.
-// PrincipalSource and UserType carry the same values (NotSet, database, AD, External).
+// UnifyUser -> Nornenia.API.UserDetails (HierarchyProviderCache.SetUnifyUser stores users as UserDetails). The
+// other direction and the group converter are cyroRel.API.PrincipalInfoConverters. PrincipalSource and UserType
+// carry the same values (NotSet, database, AD, External).
 using System;
 using Nornenia.API;
 

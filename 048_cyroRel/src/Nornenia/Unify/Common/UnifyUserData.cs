@@ -1,3 +1,4 @@
+// A user's data with its ServerSettings / ClientSettings parts.
 using System.Runtime.Serialization;
 using ProtoBuf;
 

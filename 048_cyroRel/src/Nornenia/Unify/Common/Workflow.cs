@@ -9,9 +9,9 @@ namespace Nornenia.Unify.Common
         [DataMember, ProtoMember(1)] public string Name { get; set; }
         [DataMember, ProtoMember(2)] public string Description { get; set; }
         [DataMember, ProtoMember(3)] public string StartLink { get; set; }
-        // Added (issue 5): the workflow's request path (003 WorkflowList/…StartWFQuick, 035 PurgeRequestFinish filter workflows by it).
+        // The workflow's request path (WorkflowList/…StartWFQuick and PurgeRequestFinish filter workflows by it).
         [DataMember, ProtoMember(4)] public string FullRequestPath { get; set; }
-        // Added (issue 9, session 3): the process start's id and display name (065 AxonIvyWorkflowProvider.GetNewWorkflows).
+        // The process start's id and display name (AxonIvyWorkflowProvider.GetNewWorkflows).
         [DataMember, ProtoMember(5)] public long Id { get; set; }
         [DataMember, ProtoMember(6)] public string DisplayName { get; set; }
 

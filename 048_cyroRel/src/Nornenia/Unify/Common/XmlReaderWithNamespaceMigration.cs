@@ -1,8 +1,7 @@
-// Added for the build: 035 FolderTemplateAccess, 046/003 Storage read stored XML through XmlReaderWithNamespaceMigration
-// ("migration of XML namespaces to new names"), declared nowhere; the table of old -> new namespaces is not in the repo.
-// One public copy here for 035, 046 and 003 (was an internal copy in each of 035 and 046): every node of the wrapped reader is handed
-// on unchanged, so data under the current namespaces reads as before and data under older namespaces fails as without a
-// migration.
+// Stored XML is read through XmlReaderWithNamespaceMigration ("migration of XML namespaces to new names") by
+// FolderTemplateAccess and Storage. The table of old -> new namespaces is not known: every node of the wrapped
+// reader is handed on unchanged, so data under the current namespaces reads as before and data under older
+// namespaces fails as without a migration.
 using System.Xml;
 
 namespace Nornenia.Unify.Common

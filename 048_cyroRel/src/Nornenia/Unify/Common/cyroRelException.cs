@@ -1,5 +1,5 @@
-// Added (issue 5): the exception the cyroRel client code throws with a cyroRelStatus (035 PurgeRequestFinish throws it;
-// 003 PurgeRequestHelper, 046/066 SettingsViewModelBase read ErrorCode / ErrorMessage from it, next to cyroRelFault).
+// The exception the client code throws with a cyroRelStatus (PurgeRequestFinish throws it; PurgeRequestHelper and
+// SettingsViewModelBase read ErrorCode / ErrorMessage from it, next to cyroRelFault).
 using System;
 
 namespace Nornenia.Unify.Common

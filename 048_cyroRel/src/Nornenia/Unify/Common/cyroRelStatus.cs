@@ -104,7 +104,7 @@ namespace Nornenia.Unify.Common
         REQESTED_VERSION_NOT_FOUND = 108,
         // member 035 (PurgeRequestFinish: the confirmation workflow is not configured uniquely) uses
         INVALID_WORKFLOWS = 502,
-        // members cyroRel.Forms (003) names and no part declared (FolderPasteAsLink, PurgeRequestHelper)
+        // members cyroRel.Forms (003) names (FolderPasteAsLink, PurgeRequestHelper)
         Recursion = 603,
         NoMatchingMetaData = 604,
         InvalidOperation = 605,

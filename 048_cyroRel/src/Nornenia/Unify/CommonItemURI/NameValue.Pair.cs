@@ -1,5 +1,5 @@
-// Added for the build: Nornenia.Unify.CommonItemURI.NameValue, the base of NameValueEx, declared in no part.
-// Name/Value pair; Value is typed object, so protobuf carries it through an AnyType field like SearchParam does.
+// NameValue, the base of NameValueEx: a name/value pair. Value is typed object, so protobuf carries it through an
+// AnyType field like SearchParam does.
 using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;

@@ -39,7 +39,7 @@ namespace cyroRel.Common.DocTemplates
 
         [EnumMember]
         DocTemplateHasHierarchyDocuments = 0x00040000,
-        // member cyroRel.Plugins.WPF (066) names and no part declared (ConvertToTemplateCommandAction: marks an existing template)
+        // member cyroRel.Plugins.WPF (066) names (ConvertToTemplateCommandAction: marks an existing template)
         [EnumMember]
         TemplateDefinition = 0x00080000,
     }

@@ -29,14 +29,14 @@ namespace cyroRel.Common.FolderTemplates
         Short,
         [EnumMember]
         None,
-        // members cyroRel.Plugins.WPF (066) names and no part declared (ManageTemplatesWindow, SaveCommandAction)
+        // members cyroRel.Plugins.WPF (066) names (ManageTemplatesWindow, SaveCommandAction)
         [EnumMember]
         DirectChildrenOnly = 4,
         [EnumMember]
         NecessaryDataWithoutElementStructure = 5,
         [EnumMember]
         ClippingInformation = 6,
-        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (FolderTemplatesPluginHelper.GetTemplates: ids and display data only)
+        // member cyroRel.Web.EnterpriseServices (065) names (FolderTemplatesPluginHelper.GetTemplates: ids and display data only)
         [EnumMember]
         OnlyIDAndVisual = 7,
     }

@@ -10,7 +10,7 @@ namespace cyroRel.Common.Hints
         Link = 2,
         ArchiveUnit = 3,
         Permission = 4,
-        // members cyroRel.Forms (003) names and no part declared (QueryHintsControl.xaml)
+        // members cyroRel.Forms (003) names (QueryHintsControl.xaml)
         HistoryTable = 5,
         ArchiveTable = 6,
         SimpleTable = 7,
@@ -46,7 +46,7 @@ namespace cyroRel.Common.Hints
         Paging,
         Count,
         Position,
-        // members cyroRel.Forms (003) names and no part declared (QueryHintsControl.xaml)
+        // members cyroRel.Forms (003) names (QueryHintsControl.xaml)
         SELECT = 6,
     }
 }

@@ -19,7 +19,7 @@ namespace cyroRel.Common.ItemOperations
         LinkAlreadyExists,
         FailedToCreateLink,
         WrongOperation,
-        // members cyroRel.Forms (003) names and no part declared (DocumentPasteAsLink)
+        // members cyroRel.Forms (003) names (DocumentPasteAsLink)
         ItemLink_Failed_Notification = 14,
     }
 }

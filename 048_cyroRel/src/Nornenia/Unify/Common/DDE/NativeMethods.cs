@@ -1,6 +1,3 @@
-// Added for the build: helper classes that 048 (and 003/016/035/052/065) call and no part declares:
-// Nornenia.Unify.Common.ExpressionHelper, Nornenia.Unify.Common.SerializationHelper,
-// Nornenia.Unify.Common.DDE.NativeMethods, and the hint-string builders of HintsCollection.
 namespace Nornenia.Unify.Common.DDE
 {
     internal static class NativeMethods

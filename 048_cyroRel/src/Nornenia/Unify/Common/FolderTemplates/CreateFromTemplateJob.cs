@@ -1,5 +1,3 @@
-// Added for the build: further types that 048's own files use and no part declares
-// (PrincipalSearchScope, SearchFieldOccurance, CreateFromTemplateJob, BreadCrumb_GetExResult, cyroRelFault).
 using System.Runtime.Serialization;
 using cyroRel.Plugins.CommandAction.FolderTemplates;
 

@@ -1,7 +1,6 @@
-// Added for the build: the folder template services that 035's FolderTemplateFactory (and 046/066's own factories) create,
-// declared nowhere; written from their interfaces (IItemUriRelocator, IHierarchyElementCreator, IFolderTemplateUtils) and
-// from the callers. The folder tree is created by the server job CreateFromTemplateJob (IFolderTemplateAccess.CreateJob /
-// GetJob, as 065 FolderTemplatesPluginHelper drives it); its done message names the new folder.
+// The folder template services that FolderTemplateFactory creates (IItemUriRelocator, IHierarchyElementCreator,
+// IFolderTemplateUtils). The folder tree is created by the server job CreateFromTemplateJob
+// (IFolderTemplateAccess.CreateJob / GetJob); its done message names the new folder.
 using cyroRel.Common.FolderTemplates;
 using cyroRel.Plugins.CommandAction.FolderTemplates;
 using Nornenia.Unify.CommonItemURI;

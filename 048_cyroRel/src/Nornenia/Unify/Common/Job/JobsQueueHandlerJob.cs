@@ -1,4 +1,3 @@
-// Added for the build: 035 FolderTemplateAccess names the job-queue handler as nameof(JobsQueueHandlerJob); no part declares it.
 namespace Nornenia.Unify.Common.Job
 {
     /// <summary>

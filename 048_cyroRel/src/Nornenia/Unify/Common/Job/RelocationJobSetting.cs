@@ -1,8 +1,7 @@
-// Added for the build (session 4, helper P): the settings of a relocation job (JobTypes.RelocationJob), named by 066
-// JobQueueViewModel(.2) and declared nowhere. Members from those callers, which fill them from the JobQueue plug-in
-// config (046 Classification/JobQueue/Config.cs: RetentionTimeMonths int, StorageSchemeId int, KeepVersions bool) and
-// queue them with SerializationHelper.WriteSettingsXML (XmlSerializer form: <RelocationJobSetting> with one element per
-// member). Twin: 062 Jobs/DeleteJob.cs, whose DeleteJobSettings is a plain public-member class the job reads back as XML.
+// The settings of a relocation job (JobTypes.RelocationJob). The JobQueue view models fill them from the JobQueue
+// plug-in config (Classification/JobQueue/Config.cs: RetentionTimeMonths int, StorageSchemeId int, KeepVersions bool)
+// and queue them with SerializationHelper.WriteSettingsXML (XmlSerializer form: <RelocationJobSetting> with one
+// element per member), as the server's DeleteJobSettings is read back as XML.
 namespace Nornenia.Unify.Common.Job
 {
     public class RelocationJobSetting

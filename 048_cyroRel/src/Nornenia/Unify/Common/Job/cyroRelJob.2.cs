@@ -46,7 +46,7 @@ namespace Nornenia.Unify.Common.Job
 
         [EnumMember]
         FinishedWithErrors = -2,
-        // member cyroRel.Plugins.WPF (066) names and no part declared (JobQueueViewModel): a running state, so positive
+        // member cyroRel.Plugins.WPF (066) names (JobQueueViewModel): a running state, so positive
         [EnumMember]
         Queued = 2,
     }

@@ -55,10 +55,10 @@ namespace Nornenia.Unify.Common.Search
         /// </summary>
         [EnumMember]
         VeryHuge = 7,
-        // members cyroRel.Forms (003) names and no part declared (SearchFormWizardViewModel)
+        // members cyroRel.Forms (003) names (SearchFormWizardViewModel)
         [EnumMember]
         Default = 8,
-        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (FileSizeSearchParam)
+        // member cyroRel.Web.EnterpriseServices (065) names (FileSizeSearchParam)
         [EnumMember]
         Any = 9,
     }

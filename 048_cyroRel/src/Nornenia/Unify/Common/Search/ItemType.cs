@@ -25,15 +25,15 @@ namespace Nornenia.Unify.Common.Search
         /// </summary>
         [EnumMember]
         Document = 0x02,
-        // members cyroRel.Forms (003) names and no part declared (AssignmentViewModel, SearchFormWizardViewModel)
+        // members cyroRel.Forms (003) names (AssignmentViewModel, SearchFormWizardViewModel)
         [EnumMember]
         ElementList = 5,
         [EnumMember]
         Default = 6,
-        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (ItemTypeSearchParam)
+        // member cyroRel.Web.EnterpriseServices (065) names (ItemTypeSearchParam)
         [EnumMember]
         Any = 7,
-        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (OfflineService)
+        // member cyroRel.Web.EnterpriseServices (065) names (OfflineService)
         [EnumMember]
         Element = 8,
     };

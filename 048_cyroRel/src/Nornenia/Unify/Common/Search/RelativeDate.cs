@@ -61,10 +61,10 @@ namespace Nornenia.Unify.Common.Search
         /// </summary>
         [EnumMember]
         LastYear = 8,
-        // members cyroRel.Forms (003) names and no part declared (SearchFormWizardViewModel)
+        // members cyroRel.Forms (003) names (SearchFormWizardViewModel)
         [EnumMember]
         Default = 9,
-        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (RelativeDateSearchParam)
+        // member cyroRel.Web.EnterpriseServices (065) names (RelativeDateSearchParam)
         [EnumMember]
         Any = 10,
     }

@@ -25,7 +25,7 @@ namespace Nornenia.Unify.Common.Search
         /// </summary>
         [EnumMember]
         CustomNode,
-        // members cyroRel.Forms (003) names and no part declared (CSVExporter, CurrentSearchQueryViewModel, DisplayGeoValueViewModel, DisplayNumberViewModel, DisplayRelativeDateValueViewModel, DisplayTextBoxViewModel, DuplicateDocumentsLocator, SearchViewModel)
+        // members cyroRel.Forms (003) names (CSVExporter, CurrentSearchQueryViewModel, DisplayGeoValueViewModel, DisplayNumberViewModel, DisplayRelativeDateValueViewModel, DisplayTextBoxViewModel, DuplicateDocumentsLocator, SearchViewModel)
         [EnumMember]
         Item = 3,
         [EnumMember]
@@ -38,22 +38,22 @@ namespace Nornenia.Unify.Common.Search
         Number = 7,
         [EnumMember]
         Real = 8,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+        // members cyroRel.Web.EnterpriseServices (065) names (DtoExtensions)
         [EnumMember]
         RelationDefinition = 9,
         [EnumMember]
         SearchReferenceMargin = 10,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+        // members cyroRel.Web.EnterpriseServices (065) names (SearchExtensions)
         [EnumMember]
         Metadata = 11,
         [EnumMember]
         Value = 12,
-        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (OfflineService)
+        // member cyroRel.Web.EnterpriseServices (065) names (OfflineService)
         Object = 13,
         // member 035 Search_ConvertUri_Parse and 065 SearchSuggestionProvider name for a field key whose search type is not "AllNodes"
         [EnumMember]
         Store = 14,
-        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (FolderService: deep folder-tree search by folder name)
+        // member cyroRel.Web.EnterpriseServices (065) names (FolderService: deep folder-tree search by folder name)
         [EnumMember]
         Element = 15,
     }

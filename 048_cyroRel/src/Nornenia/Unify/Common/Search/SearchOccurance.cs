@@ -38,7 +38,7 @@ namespace Nornenia.Unify.Common.Search
         Filter = 4,
         [EnumMember]
         None = 0,
-        // members cyroRel.Forms (003) names and no part declared (ContextorLinkButtonViewModel, DisplayDateTimeViewModel, DisplayDateViewModel, DisplayRelativeDateValueViewModel, DisplayTextBoxViewModel, DuplicateDocumentsLocator, SearchQueryFormatter)
+        // members cyroRel.Forms (003) names (ContextorLinkButtonViewModel, DisplayDateTimeViewModel, DisplayDateViewModel, DisplayRelativeDateValueViewModel, DisplayTextBoxViewModel, DuplicateDocumentsLocator, SearchQueryFormatter)
         [EnumMember]
         Include = 5,
         [EnumMember]

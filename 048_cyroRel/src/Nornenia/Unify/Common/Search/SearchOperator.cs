@@ -134,7 +134,7 @@ namespace Nornenia.Unify.Common.Search
         [EnumMember]
         Script = 20,
         None = 0,
-        // members cyroRel.Forms (003) names and no part declared (DisplayContextorDDViewModel, DisplayDateViewModel, DisplayTextBoxViewModel, DisplayViewModelBase.2, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, SearchQueryFormatter)
+        // members cyroRel.Forms (003) names (DisplayContextorDDViewModel, DisplayDateViewModel, DisplayTextBoxViewModel, DisplayViewModelBase.2, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, SearchQueryFormatter)
         Contains = 103,
         GreaterThanEqualTo_LessThanEqualTo = 105,
         SelectPresets = 110,
@@ -163,18 +163,18 @@ namespace Nornenia.Unify.Common.Search
         IntersectsBox = 141,
         DistanceMaximum = 142,
         Overlaps = 143,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions, SearchParamConversion)
+        // members cyroRel.Web.EnterpriseServices (065) names (DtoExtensions, SearchParamConversion)
         BooleanOperatorAnd = 144,
         DefinableRelation = 145,
         NumericOperatorGreaterOrEquals = 146,
         NumericOperatorLessOrEquals = 147,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions, StringSearchParam)
+        // members cyroRel.Web.EnterpriseServices (065) names (SearchExtensions, StringSearchParam)
         KeywordWildcard = 148,
         NotContains = 149,
         NotEquals = 150,
         NotIn = 151,
         Wildcard = 152,
-        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchQueryConversion)
+        // member cyroRel.Web.EnterpriseServices (065) names (SearchQueryConversion)
         CustomAdvanced = 153,
     }
 }

@@ -35,7 +35,7 @@ namespace Nornenia.Unify.Common.Search
         /// </summary>
         [EnumMember]
         Site = 3,
-        // members cyroRel.Forms (003) names and no part declared (AssignmentViewModel, DuplicateDocumentsLocator, ElementTreeMySiteViewModel, FTDocList.xaml, FormFieldsFilterViewModel, IPCListener, SearchFormViewModel, SearchFormWizardViewModel, SearchQueryFormatter, SearchResultFullTextViewModel, SearchScopeHelper, SearchViewModel and 1 more)
+        // members cyroRel.Forms (003) names (AssignmentViewModel, DuplicateDocumentsLocator, ElementTreeMySiteViewModel, FTDocList.xaml, FormFieldsFilterViewModel, IPCListener, SearchFormViewModel, SearchFormWizardViewModel, SearchQueryFormatter, SearchResultFullTextViewModel, SearchScopeHelper, SearchViewModel and 1 more)
         [EnumMember]
         Folder = 4,
         [EnumMember]
@@ -76,21 +76,21 @@ namespace Nornenia.Unify.Common.Search
         FormItemId = 22,
         [EnumMember]
         NoFilter = 23,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+        // members cyroRel.Web.EnterpriseServices (065) names (SearchExtensions)
         [EnumMember]
         ItemUri = 24,
         [EnumMember]
         Root = 25,
-        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchService)
+        // member cyroRel.Web.EnterpriseServices (065) names (SearchService)
         [EnumMember]
         CurrentDocument = 26,
-        // member 035 (HierarchyProvider.Search_ConvertUri) names and no part declared
+        // member 035 (HierarchyProvider.Search_ConvertUri) names
         [EnumMember]
         FolderId = 27,
-        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchSuggestionProvider)
+        // member cyroRel.Web.EnterpriseServices (065) names (SearchSuggestionProvider)
         [EnumMember]
         AllNodesAndVersions = 28,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (FolderService: deep folder-tree search below a site root / below a folder)
+        // members cyroRel.Web.EnterpriseServices (065) names (FolderService: deep folder-tree search below a site root / below a folder)
         [EnumMember]
         CurrentBranch = 29,
         [EnumMember]
@@ -111,10 +111,10 @@ namespace Nornenia.Unify.Common.Search
 
         [EnumMember]
         Both,
-        // members cyroRel.Forms (003) names and no part declared (DuplicateDocumentsLocator)
+        // members cyroRel.Forms (003) names (DuplicateDocumentsLocator)
         [EnumMember]
         NoDeleted = 3,
-        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (OfflineService)
+        // member cyroRel.Web.EnterpriseServices (065) names (OfflineService)
         DeletedNotSet = 4,
     }
 

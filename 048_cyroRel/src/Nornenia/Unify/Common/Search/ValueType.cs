@@ -91,7 +91,7 @@ namespace Nornenia.Unify.Common.Search
 
         [EnumMember]
         Number = 0x0C,
-        // members cyroRel.Forms (003) names and no part declared (DisplayContextorDDViewModel, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, TokenViewModel, resultlistcontextorviewmodel)
+        // members cyroRel.Forms (003) names (DisplayContextorDDViewModel, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, TokenViewModel, resultlistcontextorviewmodel)
         [EnumMember]
         NumericBetween = 13,
         [EnumMember]
@@ -114,12 +114,12 @@ namespace Nornenia.Unify.Common.Search
         GeopointsByRadius = 23,
         [EnumMember]
         GeoareasByRadius = 24,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+        // members cyroRel.Web.EnterpriseServices (065) names (DtoExtensions)
         [EnumMember]
         BuiltinStatus = 25,
         [EnumMember]
         Numeric = 26,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions, the *SearchParam helpers)
+        // members cyroRel.Web.EnterpriseServices (065) names (SearchExtensions, the *SearchParam helpers)
         [EnumMember]
         Boolean = 27,
         [EnumMember]
@@ -132,7 +132,7 @@ namespace Nornenia.Unify.Common.Search
         NumberArray = 31,
         [EnumMember]
         StringArray = 32,
-        // member cyroRel.API (035) names and no part declared (SearchHelper: attribute and fileHashes searches)
+        // member cyroRel.API (035) names (SearchHelper: attribute and fileHashes searches)
         [EnumMember]
         Custom = 33,
         // same numbers as SearchValueTypeDTO.Link, .IUID and .Advanced (065 DtoExtensions casts by number)

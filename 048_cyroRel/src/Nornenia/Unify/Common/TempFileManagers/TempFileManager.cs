@@ -1,6 +1,3 @@
-// Added for the build: small types that 048's own files use and no part declares
-// (FILEDESCRIPTOR, IComponent, IDriveItemId, ITemplatePathInfo, TextPosition, FolderTemplateScope,
-// HintsCollection, TempFile/TempFileManager). Each is written from its callers in 048/035.
 namespace Nornenia.Unify.Common.TempFileManagers
 {
     /// <summary>

@@ -1,3 +1,6 @@
+// NoPIA ([TypeIdentifier]) declarations of the Outlook windows the add-in names that the copy in cyroRel.Plugins
+// lacks (no Outlook interop assembly is served). Dispatch interfaces with the Guids of the Outlook type library;
+// members without DispId are bound by name through IDispatch.
 using System.Runtime.InteropServices;
 
 namespace Microsoft.Office.Interop.Outlook

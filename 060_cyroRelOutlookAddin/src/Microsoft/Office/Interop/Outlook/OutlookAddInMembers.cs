@@ -1,6 +1,3 @@
-// Added for the build: NoPIA ([TypeIdentifier]) declarations of the Outlook windows 060 names that the one copy in 046/066 lacks
-// (no Outlook interop assembly is served). Dispatch interfaces; Guids of the Outlook type library as far as known (no Outlook here
-// to check); members without DispId are bound by name through IDispatch.
 namespace Microsoft.Office.Interop.Outlook
 {
     /// <summary>
