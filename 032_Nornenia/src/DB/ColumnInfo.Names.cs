@@ -1,0 +1,11 @@
+// Other names of ColumnInfo members; each hands on to its readable twin.
+namespace Nornenia.DB
+{
+    public partial class ColumnInfo
+    {
+        /// <summary>The column name (Name).</summary>
+        public string LongName => Name;
+
+        public string ColumnName => Name;
+    }
+}

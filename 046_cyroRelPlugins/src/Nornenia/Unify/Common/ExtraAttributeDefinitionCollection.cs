@@ -1,0 +1,12 @@
+// The XML root under which Config serializes its attribute list ("Attributes" entry of the plug-in config) and
+// ConfigParser reads it back. The definitions are the root's direct children: ConfigParser's fallback reads each
+// child of the root as one definition.
+namespace Nornenia.Unify.Common
+{
+    [Serializable]
+    public class ExtraAttributeDefinitionCollection
+    {
+        [System.Xml.Serialization.XmlElement("ExtraAttributeDefinition")]
+        public List<ExtraAttributeDefinition> Attributes { get; set; } = new List<ExtraAttributeDefinition>();
+    }
+}

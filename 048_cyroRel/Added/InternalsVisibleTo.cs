@@ -1,9 +1,0 @@
-// Added for the build: cyroRel.API (035 Extensions.EnsureCommonServiceInitialized) constructs the internal
-// ProcessService(ILogger, IRegistryUtil, IProcessServiceInternal) of this assembly.
-using System.Runtime.CompilerServices;
-
-[assembly: InternalsVisibleTo("cyroRel.API")]
-// cyroRel.Forms (003) DataObjectEx calls the internal Nornenia.Unify.Common.DDE.NativeMethods (ole32 stream/storage interop).
-[assembly: InternalsVisibleTo("cyroRel.Forms")]
-// cyroRel.Plugins.WPF (066) WpfHelpers DataObjectEx calls the same NativeMethods (ole32 stream/storage interop).
-[assembly: InternalsVisibleTo("cyroRel.Plugins.WPF")]

@@ -1,0 +1,18 @@
+// The settings of a relocation job (JobTypes.RelocationJob). The JobQueue view models fill them from the JobQueue
+// plug-in config (Classification/JobQueue/Config.cs: RetentionTimeMonths int, StorageSchemeId int, KeepVersions bool)
+// and queue them with SerializationHelper.WriteSettingsXML (XmlSerializer form: <RelocationJobSetting> with one
+// element per member), as the server's DeleteJobSettings is read back as XML.
+namespace Nornenia.Unify.Common.Job
+{
+    public class RelocationJobSetting
+    {
+        /// <summary>Months a document stays unpublished before it qualifies for deletion (plug-in config RetentionTimeMonths).</summary>
+        public int RetentionTimeMonths { get; set; }
+
+        /// <summary>Target storage scheme (plug-in config StorageSchemeId; -1 there = not set).</summary>
+        public int StorageSchemeId { get; set; }
+
+        /// <summary>Keep the document versions when relocating (plug-in config KeepVersions).</summary>
+        public bool KeepVersions { get; set; }
+    }
+}

@@ -1,0 +1,38 @@
+// NameValue for the ItemURI source of cyroRel.Common compiled into this net48 assembly (see the csproj);
+// cyroRel.Common's own NameValue carries a gRPC AnyType member that needs cyroRel.Common.
+using System;
+using System.Runtime.Serialization;
+using ProtoBuf;
+
+namespace Nornenia.Unify.CommonItemURI
+{
+	[Serializable()]
+	[ProtoContract, ProtoInclude(100, typeof(NameValueEx))]
+	[DataContract(Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API")]
+	[KnownType(typeof(DBNull)), KnownType(typeof(NameValueEx))]
+	public class NameValue
+	{
+		[DataMember, ProtoMember(1)]
+		public string Name { get; set; }
+
+		[DataMember]
+		public object Value { get; set; }
+
+		public NameValue()
+		{
+		}
+
+		public NameValue(string name, object value)
+		{
+			Name = name;
+			Value = value;
+		}
+
+		public NameValue Clone() => new NameValue(Name, Value);
+
+		public override string ToString()
+		{
+			return string.Format("{0}={1}", Name, Value);
+		}
+	}
+}
