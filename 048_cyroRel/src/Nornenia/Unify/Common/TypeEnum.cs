@@ -80,8 +80,11 @@ namespace Nornenia.Unify.Common
         [EnumMember]
         StringArray = 34,
         // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchService)
+        [EnumMember]
         WKH = 35,
+        [EnumMember]
         ELEMENTEXTRASORT = 36,
+        [EnumMember]
         NON_ENCRYPTED = 37,
     }
 }

@@ -49,6 +49,7 @@ namespace Nornenia.Unify.Common.Search
         [EnumMember]
         Value = 12,
         // member cyroRel.Web.EnterpriseServices (065) names and no part declared (OfflineService)
+        [EnumMember]
         Object = 13,
         // member 035 Search_ConvertUri_Parse and 065 SearchSuggestionProvider name for a field key whose search type is not "AllNodes"
         [EnumMember]

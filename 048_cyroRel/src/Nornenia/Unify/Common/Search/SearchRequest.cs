@@ -115,6 +115,7 @@ namespace Nornenia.Unify.Common.Search
         [EnumMember]
         NoDeleted = 3,
         // member cyroRel.Web.EnterpriseServices (065) names and no part declared (OfflineService)
+        [EnumMember]
         DeletedNotSet = 4,
     }
 
