@@ -223,7 +223,7 @@ namespace cyroRel.Web.EnterpriseServices.Services.Workflow
                                 Name = string.IsNullOrWhiteSpace(workflow.Name) ? workflow.DisplayName : workflow.Name,
                                 Description = workflow.Description,
                                 Mode = WorkflowDTO.WorkflowMode.Pop,
-                                StartLink = workflow.GetWorkflowStartURL(provider.U, new List<string> { itemUri })
+                                StartLink = workflow.GetWorkflowStartURL(provider.U, itemUri == null ? null : new List<string> { itemUri })
                             });
         }
 
