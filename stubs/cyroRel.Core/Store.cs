@@ -23,6 +23,7 @@ public partial class Store
         store.SeedGroups(seed.RootElement);
         store.SeedDocuments(seed.RootElement);
         store.SeedUserItems(seed.RootElement);
+        store.SeedSearch(seed.RootElement);
         return store;
     }
 
