@@ -20,7 +20,7 @@ public partial class UnifyWcfOperations
         return (compatible, ServerVersion, text);
     }
 
-    /// <summary>The signed-in user, the user's server and client settings, the mail fields and the server version.</summary>
+    /// <summary>The signed-in user, the user's server and client settings (as the user's clients stored them), the mail fields and the server version.</summary>
     public InitProviderResult Bundle_InitProvider(bool slim)
     {
         var user = Store.FindUser(UserId);
@@ -31,7 +31,7 @@ public partial class UnifyWcfOperations
             return new InitProviderResult
             {
                 User = Items.ToUnifyUser(user),
-                UserData = new UnifyUserData
+                UserData = Store.FindUserData(UserId) ?? new UnifyUserData
                 {
                     ServerSettings = new ServerSettings(),
                     ClientSettings = new ClientSettings { Language = Store.FindSetting(nameof(ClientSettings.Language), UserId, 0, 0, null)?.Value ?? user.Language },

@@ -1,0 +1,21 @@
+// Stand-in for the cyroRel.Core server: the settings each user's clients store on the server (UnifyUserData: server
+// settings and client settings such as the items kept offline), kept per user for the life of the process.
+using Nornenia.Unify.Common;
+
+namespace cyroRel.Core;
+
+public partial class Store
+{
+    private readonly Dictionary<int, UnifyUserData> userData = new();
+
+    /// <summary>The user's stored settings; null when the user's clients have stored none.</summary>
+    public UnifyUserData? FindUserData(int userId)
+    {
+        lock (sync) return userData.GetValueOrDefault(userId);
+    }
+
+    public void SetUserData(int userId, UnifyUserData data)
+    {
+        lock (sync) userData[userId] = data;
+    }
+}
