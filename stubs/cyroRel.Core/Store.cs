@@ -24,6 +24,7 @@ public partial class Store
         store.SeedDocuments(seed.RootElement);
         store.SeedUserItems(seed.RootElement);
         store.SeedSearch(seed.RootElement);
+        store.SeedWorkflows(seed.RootElement);
         return store;
     }
 
