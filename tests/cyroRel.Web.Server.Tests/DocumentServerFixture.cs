@@ -68,6 +68,8 @@ public sealed class DocumentServerFixture : IAsyncLifetime
         Environment.SetEnvironmentVariable("Urls__cyroRelCore", CoreAddress.ToString());
         Environment.SetEnvironmentVariable("Authentication__Authority", Authority);
         Environment.SetEnvironmentVariable("General__UploadTemp", Path.Combine(tempDir, "tus"));
+        // items kept offline (the offline list) are a feature the configuration turns on
+        Environment.SetEnvironmentVariable("FeatureManagement__Offline", "true");
         typeof(Program).GetProperty(nameof(Program.PathToContentRoot), BindingFlags.Public | BindingFlags.Static)!.SetValue(null, AppContext.BaseDirectory);
         var configuration = new ConfigurationBuilder()
             .SetBasePath(AppContext.BaseDirectory)

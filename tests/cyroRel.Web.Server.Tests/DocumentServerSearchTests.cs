@@ -1,0 +1,106 @@
+using System.Net;
+using System.Net.Http.Json;
+using System.Text.Json;
+
+namespace cyroRel.Web.Server.Tests;
+
+/// <summary>Search, user home, workflows and the offline list of the web server, answered by the document-server stand-in.</summary>
+[Collection(nameof(DocumentServerCollection))]
+public class DocumentServerSearchTests
+{
+    private const string Templates = "nornenia-item://hierarchy=1@path=1$12";
+    private const string Invoices = "nornenia-item://hierarchy=1@path=1$10\\,2$11";
+
+    private readonly DocumentServerFixture server;
+
+    public DocumentServerSearchTests(DocumentServerFixture server)
+    {
+        this.server = server;
+    }
+
+    /// <summary>A signed-in client of the web server for another seeded user.</summary>
+    private HttpClient ClientFor(int userId)
+    {
+        var client = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = HttpClientHandler.DangerousAcceptAnyServerCertificateValidator })
+        {
+            BaseAddress = server.Client.BaseAddress
+        };
+        client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", server.Token(userId));
+        client.DefaultRequestHeaders.Accept.ParseAdd("application/json");
+        return client;
+    }
+
+    private static async Task<JsonElement> Send(HttpClient client, HttpMethod method, string path, object? body = null)
+    {
+        var response = await client.SendAsync(new HttpRequestMessage(method, path) { Content = body == null ? null : JsonContent.Create(body) });
+        var text = await response.Content.ReadAsStringAsync();
+        Assert.True(response.StatusCode == HttpStatusCode.OK, $"{method} {path}: {(int)response.StatusCode} {text}");
+        return JsonDocument.Parse(text).RootElement;
+    }
+
+    private Task<JsonElement> Search(object request) => Send(server.Client, HttpMethod.Put, "/__api/Search", request);
+
+    private static IEnumerable<string?> Titles(JsonElement result) => result.GetProperty("rows").EnumerateObject().Select(r => r.Value.GetProperty("title").GetString());
+
+    [Fact]
+    public async Task Free_text_search_finds_documents_by_name_and_text_counts_the_hits_and_runs_a_saved_favourite()
+    {
+        var byName = await Search(new { searchText = "plan", pageNum = 0 });
+        Assert.Contains("Project plan", Titles(byName));
+        var itemTypes = byName.GetProperty("aggregations").EnumerateArray().Single(a => a.GetProperty("name").GetString() == "ItemType");
+        Assert.Equal(byName.GetProperty("totalCount").GetInt32(), itemTypes.GetProperty("buckets").EnumerateArray().Sum(b => b.GetProperty("count").GetInt32()));
+
+        Assert.Contains("Project plan", Titles(await Search(new { searchText = "delivery", pageNum = 0 })));   // a word of the current version's text only
+        Assert.Equal(0, (await Search(new { searchText = "zebra", pageNum = 0 })).GetProperty("totalCount").GetInt32());
+
+        var id = (await Send(server.Client, HttpMethod.Put, "/__api/Search/fav", new { searchText = "delivery", pageNum = 0, name = "Deliveries" })).GetString();
+        var options = await Send(server.Client, HttpMethod.Get, "/__api/Search/sayt?keyword=");
+        Assert.Contains(options.EnumerateArray(), o => o.GetProperty("label").GetString() == "Deliveries" && o.GetProperty("item").GetProperty("id").GetString() == id);
+        Assert.Contains("Project plan", Titles(await Search(new { searchType = "Favorite", id, pageNum = 0 })));
+    }
+
+    [Fact]
+    public async Task The_user_home_lists_a_favourite_until_it_is_removed()
+    {
+        Assert.True((await Send(server.Client, HttpMethod.Put, "/__api/User/fav", new { itemUri = Templates, name = "Templates" })).GetBoolean());
+        var card = Assert.Single((await Send(server.Client, HttpMethod.Get, "/__api/User/cards")).EnumerateArray(), c => c.GetProperty("uri").GetString() == Templates);
+        Assert.Equal("folder", card.GetProperty("type").GetString());
+        Assert.Equal("Company/Templates", card.GetProperty("bcText").GetString());
+
+        Assert.True((await Send(server.Client, HttpMethod.Delete, "/__api/User/fav?itemUri=" + Uri.EscapeDataString(Templates))).GetBoolean());
+        Assert.DoesNotContain((await Send(server.Client, HttpMethod.Get, "/__api/User/cards")).EnumerateArray(), c => c.GetProperty("uri").GetString() == Templates);
+    }
+
+    [Fact]
+    public async Task Workflows_answer_with_the_starts_and_open_tasks_of_each_user()
+    {
+        static IEnumerable<string?> ids(JsonElement cards) => cards.EnumerateArray().Select(c => c.GetProperty("extras").GetProperty("wfid").GetString());
+
+        Assert.Contains((await Send(server.Client, HttpMethod.Get, "/__api/Workflow/providers")).EnumerateArray(), p => p.GetProperty("provider").GetString() == "AxonIvy");
+        var alice = ids(await Send(server.Client, HttpMethod.Get, "/__api/Workflow/cards")).ToList();
+        Assert.Contains("new-501", alice);      // a start of her group
+        Assert.DoesNotContain("new-502", alice);  // bob's start
+        Assert.Contains("601", alice);          // her task
+        Assert.Contains("602", alice);          // her group's task
+
+        using var bob = ClientFor(2);
+        var bobs = ids(await Send(bob, HttpMethod.Get, "/__api/Workflow/cards")).ToList();
+        Assert.Contains("new-502", bobs);
+        Assert.DoesNotContain("601", bobs);
+    }
+
+    [Fact]
+    public async Task The_offline_list_shows_a_kept_folder_with_its_breadcrumb_and_last_change()
+    {
+        using var bob = ClientFor(2);
+        Assert.NotNull((await Send(bob, HttpMethod.Post, "/__api/Offline", new { itemUri = Invoices })).GetString());
+
+        var item = Assert.Single((await Send(bob, HttpMethod.Get, "/__api/Offline/all")).EnumerateArray());
+        Assert.Equal(Invoices, item.GetProperty("itemUri").GetString());
+        Assert.Equal("Company/Projects/Invoices", item.GetProperty("breadcrumb").GetProperty("text").GetString());
+        Assert.Equal(JsonValueKind.String, item.GetProperty("lastUpdate").ValueKind);   // the newest change below the folder, found by the search
+
+        Assert.True((await Send(bob, HttpMethod.Delete, "/__api/Offline?itemUri=" + Uri.EscapeDataString(Invoices))).GetBoolean());
+        Assert.Empty((await Send(bob, HttpMethod.Get, "/__api/Offline/all")).EnumerateArray());
+    }
+}
