@@ -25,6 +25,8 @@ public partial class Store
         store.SeedUserItems(seed.RootElement);
         store.SeedDatabases(seed.RootElement);
         store.SeedForms(seed.RootElement);
+        store.SeedSearch(seed.RootElement);
+        store.SeedWorkflows(seed.RootElement);
         return store;
     }
 

@@ -115,6 +115,7 @@ namespace Nornenia.Unify.Common.Search
         [EnumMember]
         NoDeleted = 3,
         // member cyroRel.Web.EnterpriseServices (065) names (OfflineService)
+        [EnumMember]
         DeletedNotSet = 4,
     }
 
