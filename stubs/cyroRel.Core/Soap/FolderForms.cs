@@ -192,7 +192,7 @@ public partial class NorneniaWcfOperations
 {
     /// <summary>
     /// Creates a folder below an area or folder from the element's field list (WebDavName, ElementType, the format's
-    /// Text/Number/Date fields). The list carries no format: the folder takes the area's format of its element type.
+    /// Text/Number/Date fields). The list carries no format: the folder takes the area's format of its element type (before one of every area).
     /// The name must be given and free; the type must be one that may stand below the parent. Returns the new folder's URI.
     /// </summary>
     public string RepositoryCreateItem(string itemUriParent, List<NameValue> masterItemFields)
@@ -213,7 +213,8 @@ public partial class NorneniaWcfOperations
             var siblings = Store.ChildFolders(parent.Area.Id, parent.Folder?.Id ?? 0).Where(f => !f.Deleted).ToList();
             if (siblings.Any(f => string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase)))
                 throw new SoapFault(cyroRelStatus.NotAllowed, $"A folder named '{name}' exists already.");
-            var format = Store.Formats.FirstOrDefault(f => f.ElementType == type && (f.AreaId == parent.Area.Id || f.AreaId == 0))
+            var format = Store.Formats.Where(f => f.ElementType == type && (f.AreaId == parent.Area.Id || f.AreaId == 0))
+                .OrderBy(f => f.AreaId == parent.Area.Id ? 0 : 1).FirstOrDefault()
                 ?? throw new SoapFault(cyroRelStatus.NotFoundFormat, $"The area '{parent.Area.Name}' has no format for a {type}.");
             var now = DateTime.UtcNow;
             var folder = new Folder
