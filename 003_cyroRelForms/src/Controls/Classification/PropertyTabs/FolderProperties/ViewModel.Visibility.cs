@@ -4,15 +4,6 @@
 using System.Linq;
 using System.Windows;
 
-namespace cyroRel.Forms.Controls.Classification.PropertyTabs.FileProperties
-{
-    public partial class ViewModel
-    {
-        public bool IsCreatedVisible => IsVisible(IsCreatedByVisibility, IsCreationOnVisibility);
-        public bool IsModifiedVisible => IsVisible(IsModifiedByVisibility, IsModifiedOnVisibility);
-    }
-}
-
 namespace cyroRel.Forms.Controls.Classification.PropertyTabs.FolderProperties
 {
     public partial class ViewModel

@@ -3,17 +3,6 @@
 // cyroRel.Forms itself; the runtime unifies them with the Office type library by Guid + name.
 using System.Runtime.InteropServices;
 
-namespace Microsoft.Office.Interop.Outlook
-{
-    /// <summary>The Outlook Application coclass interface (MainViewModel.SetOutlookApp receives the host's instance).</summary>
-    [TypeIdentifier]
-    [ComImport]
-    [Guid("00063001-0000-0000-C000-000000000046")]
-    public interface Application : _Application
-    {
-    }
-}
-
 namespace Microsoft.Office.Core
 {
     /// <summary>Docking position of an Office custom task pane (office.dll, MsoCTPDockPosition).</summary>
