@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using cyroRel.API.Plugins;
 
 namespace cyroRel.Common.WPF.Services.ContextMenuManager
 {
@@ -17,20 +15,5 @@ namespace cyroRel.Common.WPF.Services.ContextMenuManager
     void CheckMenuConditions(ObservableCollection<ContextMenuItemVisual> contextMenuItems);
 
     void CheckMenuConditions(ObservableCollection<ContextMenuItemVisual> contextMenuItems, object argument);
-  }
-
-  /// <summary>The steps ContextMenuManagerCommon calls on itself (replaceable for tests).</summary>
-  internal interface IContextMenuManagerCommonInternal
-  {
-    void createSubMenuItems(object argument, ContextMenuItemVisual item, IEnumerable<CommandActionItemBase> cmditems);
-
-    string localizeHeaderByCommand(string header, string commandVerb, LocalizerResult result);
-  }
-
-  /// <summary>Marks the begin and the end of a reported action (menu click, command call).</summary>
-  public enum EventStatus
-  {
-    Begin,
-    End
   }
 }
