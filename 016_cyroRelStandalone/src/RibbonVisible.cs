@@ -5,64 +5,6 @@ using cyroRel.SharedRibbon;
 namespace cyroRel.Standalone
 {
   /// <summary>
-  /// State of one ribbon element as MainWindowViewModel keeps it (missing from the first commit;
-  /// written from its callers). Two layers: the user/host value (Visible, Enabled) and a system
-  /// override (VisibleSystem, EnabledSystem) that, when not null, wins over it.
-  /// </summary>
-  public abstract class RibbonElementState
-  {
-    protected RibbonElementState(bool visible, bool? visibleSystem)
-    {
-      Visible = visible;
-      VisibleSystem = visibleSystem;
-    }
-
-    public bool Visible { get; private set; }
-    public bool? VisibleSystem { get; private set; }
-
-    public bool GetVisible() => VisibleSystem ?? Visible;
-
-    /// <summary>Sets the value; true when it changed.</summary>
-    public bool UpdateVisible(bool visible)
-    {
-      if (Visible == visible)
-        return false;
-      Visible = visible;
-      return true;
-    }
-
-    /// <summary>Sets the override (null = none); true when it changed.</summary>
-    public bool UpdateVisibleSystem(bool? visible)
-    {
-      if (VisibleSystem == visible)
-        return false;
-      VisibleSystem = visible;
-      return true;
-    }
-  }
-
-  public class RibbonButton : RibbonElementState
-  {
-    public RibbonButton(bool visible, bool? visibleSystem) : base(visible, visibleSystem) { }
-    public RibbonButtonType Type { get; set; }
-    public bool Enabled { get; set; }
-    public bool? EnabledSystem { get; set; }
-    public bool GetEnabled() => EnabledSystem ?? Enabled;
-  }
-
-  public class RibbonGroup : RibbonElementState
-  {
-    public RibbonGroup(bool visible, bool? visibleSystem) : base(visible, visibleSystem) { }
-    public RibbonGroupType Type { get; set; }
-  }
-
-  public class RibbonTab : RibbonElementState
-  {
-    public RibbonTab(bool visible, bool? visibleSystem) : base(visible, visibleSystem) { }
-    public RibbonTabType Type { get; set; }
-  }
-
-  /// <summary>
   /// Which buttons a group shows and which groups a tab shows (MainWindowViewModel.CheckGroupVisibility
   /// / CheckTabVisibility): a group is hidden when none of its buttons is visible, a tab when none of
   /// its groups is. Written from the host code that sets these groups (003 MainViewModel) and the
