@@ -1,7 +1,6 @@
-// Added for the build (issue 18): cyroRel.Forms.ErrorCollector, named by OneClassificationVisual and
-// ReminderItemControl and declared nowhere. One validating control's errors, reported to the window's shared
-// ErrorCollectorTracker under keys unique to this control (owner type + instance), so several controls with
-// equal column names do not clear each other's errors.
+// cyroRel.Forms.ErrorCollector, used by OneClassificationVisual and ReminderItemControl. One validating control's
+// errors, reported to the window's shared ErrorCollectorTracker under keys unique to this control (owner type +
+// instance), so several controls with equal column names do not clear each other's errors.
 using System.Threading;
 
 namespace cyroRel.Forms

@@ -1,5 +1,5 @@
-// Added for the build (issue 18): the two expression helpers MicroItem and DisplayViewModelBase use for their
-// property-change subscriptions (OnPropertyChanged(() => Prop, callback)); declared nowhere in the repo.
+// The two expression helpers MicroItem and DisplayViewModelBase use for their property-change subscriptions
+// (OnPropertyChanged(() => Prop, callback)).
 using System.Linq.Expressions;
 
 namespace cyroRel.Forms

@@ -12,7 +12,7 @@ using Serilog;
 namespace cyroRel.Forms
 {
   /// <summary>
-  /// The members of the missing cyroRel.Forms.Helper that need cyroRel.API (035), the 004
+  /// The members of cyroRel.Forms.Helper that need cyroRel.API (035), the 004
   /// cyroRel.Common.WPF.Helper or the Infragistics editors (see Helper.cs).
   /// </summary>
   public static partial class Helper

@@ -1,4 +1,4 @@
-// DocumentsToClipboard, apart from Helper.Api.cs because it needs DataObjectEx (issue 18).
+// DocumentsToClipboard, apart from Helper.Api.cs because it needs DataObjectEx.
 using System;
 using System.Linq;
 using System.Windows;

@@ -17,9 +17,8 @@ using Serilog;
 namespace cyroRel.Forms
 {
   /// <summary>
-  /// Shared UI helpers of the client (missing from the first commit; written from its callers in
-  /// 003, 016, 049 and 060). The members that need cyroRel.API or the 004 helper are in
-  /// Helper.Api.cs.
+  /// Shared UI helpers of the client (used by 003, 016, 049 and 060). The members that need
+  /// cyroRel.API or the 004 helper are in Helper.Api.cs.
   /// </summary>
   public static partial class Helper
   {

@@ -1,5 +1,5 @@
-// Added for the build (issue 18, session 3): HierarchyItem.Update(changed), which SaveClassificationHelper calls to copy a
-// plug-in's changes into the caller's existing instance ("so references the caller holds see the new values"); declared nowhere.
+// HierarchyItem.Update(changed), which SaveClassificationHelper calls to copy a plug-in's changes into the caller's
+// existing instance ("so references the caller holds see the new values").
 using System.Reflection;
 
 namespace cyroRel.Forms

@@ -1,5 +1,5 @@
-// Added for the build: HierarchyDocumentVisualWithChildren turns the thumbnail bytes from the server into an image
-// with thumbnailResult.Result.CreateBitmapImage(); no part declares it.
+// HierarchyDocumentVisualWithChildren turns the thumbnail bytes from the server into an image with
+// thumbnailResult.Result.CreateBitmapImage().
 using System.IO;
 using System.Windows.Media.Imaging;
 

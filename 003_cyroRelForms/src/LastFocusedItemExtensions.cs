@@ -1,5 +1,5 @@
-// Added for the build: RibbonButtonStateChecker tests `!lastFocusedItem.IsNull()` before reading the item
-// (UIStateService.ElementViewLastFocusedItem may be unset); no part declares IsNull.
+// RibbonButtonStateChecker tests `!lastFocusedItem.IsNull()` before reading the item
+// (UIStateService.ElementViewLastFocusedItem may be unset).
 namespace cyroRel.Forms
 {
     public static class LastFocusedItemExtensions

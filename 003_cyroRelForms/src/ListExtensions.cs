@@ -1,6 +1,5 @@
-// Added for the build (issue 18, session 3): the two List<T>.AddOrUpdate forms AssignmentRuleViewModel and IndexMapControl
-// call, and ICollection<T>.AddRange (DocumentGridControl adds to the grid's selected records) None (ReminderItemControl) and Replace (AddReminder)
-// — declared nowhere in the repo.
+// The two List<T>.AddOrUpdate forms AssignmentRuleViewModel and IndexMapControl call, and ICollection<T>.AddRange
+// (DocumentGridControl adds to the grid's selected records), None (ReminderItemControl) and Replace (AddReminder).
 namespace cyroRel.Forms
 {
     public static class ListExtensions

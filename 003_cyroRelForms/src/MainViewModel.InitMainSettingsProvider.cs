@@ -1,7 +1,7 @@
-// Added: MainViewModel.InitMainSettingsProvider was declared nowhere. Called once the hierarchy
-// provider is initialized; it (re)creates the static MainSettingsProvider that the client reads
-// with MainViewModel.MainSettingsProvider[...] / IsVisible / Convert. SettingsProvider throws
-// KeyNotFoundException for a name it was not given, so the list holds every name those callers read.
+// MainViewModel.InitMainSettingsProvider, called once the hierarchy provider is initialized; it (re)creates the
+// static MainSettingsProvider that the client reads with MainViewModel.MainSettingsProvider[...] / IsVisible / Convert.
+// SettingsProvider throws KeyNotFoundException for a name it was not given, so the list holds every name those
+// callers read.
 using cyroRel.API;
 using cyroRel.Forms.Services;
 using Nornenia.Unify.Common;

@@ -1,7 +1,7 @@
-// Added for the build (issue 18, session 3, helper A4): NumberToNullableDecimal, which the classification view models use to
-// store and read number attributes (an element's value, an edited decimal?) and no part declares. "Stored as a nullable decimal,
-// so an empty value is not forced to a number": null, DBNull and blank text give null; numbers are converted; text is read
-// in the invariant culture, then the current one, and gives null when it is no number.
+// NumberToNullableDecimal, which the classification view models use to store and read number attributes (an
+// element's value, an edited decimal?). "Stored as a nullable decimal, so an empty value is not forced to a number":
+// null, DBNull and blank text give null; numbers are converted; text is read in the invariant culture, then the
+// current one, and gives null when it is no number.
 using System;
 using System.Globalization;
 

@@ -1,7 +1,7 @@
-// Added for the build (issue 18): OutlookDataObject, which DataObjects (GetDragDropFiles, ExtractOutlookAttachments) names and
-// no part declares. It reads the virtual files that Outlook puts on a drag or the clipboard: "FileGroupDescriptorW" gives the
-// file names (read with 048's DdeUtils), "FileContents" one medium per file, fetched by its index (lindex) through the COM
-// IDataObject: an IStream or HGLOBAL (attachments) or an IStorage (a mail, copied into an in-memory compound file = the .msg).
+// OutlookDataObject, which DataObjects (GetDragDropFiles, ExtractOutlookAttachments) uses. It reads the virtual
+// files that Outlook puts on a drag or the clipboard: "FileGroupDescriptorW" gives the file names (read with 048's
+// DdeUtils), "FileContents" one medium per file, fetched by its index (lindex) through the COM IDataObject: an
+// IStream or HGLOBAL (attachments) or an IStorage (a mail, copied into an in-memory compound file = the .msg).
 // Any other format is handed on to the wrapped data object.
 using System;
 using System.IO;

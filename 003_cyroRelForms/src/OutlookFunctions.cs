@@ -16,8 +16,8 @@ using Exception = System.Exception;
 namespace cyroRel.Forms
 {
   /// <summary>
-  /// The Outlook side of the client (missing from the first commit; written from its callers in
-  /// 003, 049 and 060, and shaped like its Lotus Notes counterpart NotesFunctions): selected mails,
+  /// The Outlook side of the client (used by 003, 049 and 060, and shaped like its Lotus Notes
+  /// counterpart NotesFunctions): selected mails,
   /// .msg files of mails, new mails from the server's mail templates, and reminder tasks and
   /// appointments. Outlook is driven late-bound (IDispatch) through the application the host hands
   /// in (SetOutlook) or the running Outlook; the typed MailItem comes from the NoPIA copies in

@@ -1,6 +1,6 @@
-// Added for the build (issue 18): GetWindowFromGetViewControlObject, called by the property tabs (Share, History,
-// Reminders, ItemNotes) on the last argument of IPropertyTab.GetViewControl and declared nowhere. The host passes
-// its dialog (or a control inside it); the tabs use the window as owner of the dialogs they open.
+// GetWindowFromGetViewControlObject, called by the property tabs (Share, History, Reminders, ItemNotes) on the last
+// argument of IPropertyTab.GetViewControl. The host passes its dialog (or a control inside it); the tabs use the
+// window as owner of the dialogs they open.
 using System.Windows;
 
 namespace cyroRel.Forms

@@ -1,6 +1,7 @@
-// Added for the build (issue 18, session 3): SearchFormFieldTypeEnum.ToSearchValueType(), which DisplayViewModelBase uses to
-// find the value type of a search form field and no part declares, and SearchFormAttribute.AsValueType. Mapped by meaning (the two enums number their members
-// differently): text kinds give String, date-only kinds Date, whole-number kinds Number, Double Decimal, the rest their namesake.
+// SearchFormFieldTypeEnum.ToSearchValueType(), which DisplayViewModelBase uses to find the value type of a search
+// form field, and SearchFormAttribute.AsValueType. Mapped by meaning (the two enums number their members
+// differently): text kinds give String, date-only kinds Date, whole-number kinds Number, Double Decimal, the rest
+// their namesake.
 using SearchValueType = Nornenia.Unify.Common.Search.ValueType;
 
 namespace cyroRel.Forms

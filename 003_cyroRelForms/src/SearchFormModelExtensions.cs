@@ -1,5 +1,5 @@
-// Added for the build (issue 18, session 3, helper A4): the search-form generation members the 003 callers use on the 048 model
-// types and no part declares (C# 14 extension members, so the static ones are called on the type as the callers write them):
+// The search-form generation members the 003 callers use on the 048 model types (C# 14 extension members, so the
+// static ones are called on the type as the callers write them):
 // - SearchFormAttribute.ConvertToSearchParams / ConvertToSearchParamsString / ConvertToSearchAttributesString: a form field's
 //   defaults (DefaultSearchAttributeString) are one search attribute per entry in SearchAttribute's text form "Name:Value",
 //   read as 065 SearchParamConversionBase reads them (new SearchAttribute(input, Original, …)); GetValueForSearch: the value as

@@ -7,9 +7,8 @@ namespace cyroRel.Forms.Controls
 {
   /// <summary>
   /// A ListBox whose items (of type T, held in an IList&lt;T&gt; ItemsSource) can be reordered by
-  /// drag and drop. Missing from the first commit; written from its subclasses
-  /// CommandActionsListBox and SearchFormAttributeDragDropListBox (which rebuilds the item style
-  /// with the same two handlers and overrides Move).
+  /// drag and drop. Base of CommandActionsListBox and SearchFormAttributeDragDropListBox (which
+  /// rebuilds the item style with the same two handlers and overrides Move).
   /// </summary>
   public class DragAndDropListBox<T> : ListBox where T : class
   {

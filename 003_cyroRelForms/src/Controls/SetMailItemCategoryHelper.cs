@@ -10,8 +10,7 @@ namespace cyroRel.Forms.Controls
 {
   /// <summary>
   /// Marks an archived Outlook mail with the post-archive category (server setting
-  /// EmailPostArchiveCategory, read through RequireOutlookDataForDragAndDrop). Missing from the
-  /// first commit; written from its caller ArchiveProcessor and ISetMailItemCategoryHelper.
+  /// EmailPostArchiveCategory, read through RequireOutlookDataForDragAndDrop), for ArchiveProcessor.
   /// </summary>
   public class SetMailItemCategoryHelper : ISetMailItemCategoryHelper
   {

@@ -1,6 +1,6 @@
-// Added for the build (issue 18, session 3, helper A4): the converter FTDocList's custom-format cells bind their value through
-// (ConverterParameter = the column's CustomFormats) and no part declares: the value as the format shows it in the UI
-// (048 CustomFormats.FormattedValue, UI mask, the binding's culture); without a format the value's text. One way only.
+// The converter FTDocList's custom-format cells bind their value through (ConverterParameter = the column's
+// CustomFormats): the value as the format shows it in the UI (048 CustomFormats.FormattedValue, UI mask, the
+// binding's culture); without a format the value's text. One way only.
 using System;
 using System.Globalization;
 using System.Windows.Data;

@@ -5,9 +5,9 @@ using System.Windows.Data;
 namespace cyroRel.Forms.Converters
 {
   /// <summary>
-  /// Byte count to readable size ("512 B", "1.5 KB", "3.25 MB", ...; steps of 1024). Missing from
-  /// the first commit; written from its caller CustomFormat ("converts bytes to interpretable
-  /// values"). Values that are not numbers pass through unchanged.
+  /// Byte count to readable size ("512 B", "1.5 KB", "3.25 MB", ...; steps of 1024), for
+  /// CustomFormat ("converts bytes to interpretable values"). Values that are not numbers pass
+  /// through unchanged.
   /// </summary>
   public class FileSizeConverter : IValueConverter
   {

@@ -1,5 +1,5 @@
-// Added for the build (issue 18, session 3, helper A4): the three value parsers SearchFormKeywordParser.parseValue calls and the
-// first commit lacks. "field.Name=Operator(arguments)": text fields take Equals/Contains/StartsWith/EndsWith with the text as is;
+// The three value parsers SearchFormKeywordParser.parseValue calls.
+// "field.Name=Operator(arguments)": text fields take Equals/Contains/StartsWith/EndsWith with the text as is;
 // date and number fields take Equals, From, To and FromTo (dates also the *WithTime forms, which keep the time of day),
 // FromTo with two arguments separated by ',' giving a From and a To attribute. An operator the type does not take goes to
 // ParseFailed; a value that does not parse (ToDateTime gives DateTime.MaxValue, ToDecimal NaN, both after their message) gives null.

@@ -1,5 +1,5 @@
-// Added: the missing half of SettingsViewModel: the constructor SettingsWindow calls with (settings, this),
-// GenerateAboutText (AboutText / HtmlAboutDocument build it lazily) and ClearUserLayouts_Execute (ClearUserLayouts command).
+// The constructor of SettingsViewModel that SettingsWindow calls with (settings, this), GenerateAboutText
+// (AboutText / HtmlAboutDocument build it lazily) and ClearUserLayouts_Execute (ClearUserLayouts command).
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,5 +1,5 @@
-// Added: the constructor half of AdminViewModel (AdminWindow creates it with (this, new CalendarHelper()));
-// the first-commit file declares the fields, commands and handlers it wires up but never sets them.
+// The constructor of AdminViewModel (AdminWindow creates it with (this, new CalendarHelper())): it sets the
+// fields, commands and handlers that AdminViewModel.cs declares and wires up.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Added: DummySettingsProvider, which GlobalSiteOwnersViewModel sets while a new global site is being created
+// DummySettingsProvider, which GlobalSiteOwnersViewModel sets while a new global site is being created
 // ("a new site has no stored settings yet, so a dummy provider stands in and ModifySite is never reached to save it").
 using System;
 using cyroRel.API;

@@ -1,6 +1,6 @@
-// Added: the runtime constructor of AssignmentViewModel (AssignmentWindow creates it with (this, deleteFilesAfterwards));
-// the first-commit file has only the designer constructor and declares the services, trees and the suggestion queue this
-// one sets up (Dispose/shutdownFindTargetsTask take them down again).
+// The runtime constructor of AssignmentViewModel (AssignmentWindow creates it with (this, deleteFilesAfterwards)), beside
+// the designer constructor of AssignmentViewModel.cs: it sets up the services, trees and the suggestion queue declared there
+// (Dispose/shutdownFindTargetsTask take them down again).
 using System.Collections.Generic;
 using System.Linq;
 using cyroRel.API;

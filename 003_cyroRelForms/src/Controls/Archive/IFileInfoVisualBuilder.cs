@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-// using cyroRel.Forms.Resources.Localization; -- not built: names what exists nowhere (issue 18)
+// using cyroRel.Forms.Resources.Localization; -- not built: names what exists nowhere
 using Microsoft.Office.Interop.Outlook;
-// using cyroRel.Common.Outlook; -- not built: names what exists nowhere (issue 18)
-// using Item = Microsoft.Office.Interop.Outlook._MailItem; -- not built: unused alias of a type no part declares (issue 18)
+// using cyroRel.Common.Outlook; -- not built: names what exists nowhere
+// using Item = Microsoft.Office.Interop.Outlook._MailItem; -- not built: unused alias of a type no part declares
 
 namespace cyroRel.Forms.Controls.Archive
 {

@@ -7,9 +7,8 @@ namespace cyroRel.Forms.Controls.Classification
 {
   /// <summary>
   /// Base of the field view models of the default classification element (ElementAttributeTextEx,
-  /// ...DateEx, ...NumberEx, ...Image, ...DefaultName, ...DefaultDescription, ...DefaultDates).
-  /// Missing from the first commit; written from those subclasses and from
-  /// ClassificationDefaultElementViewModel (which enables/disables, focuses and reads the values).
+  /// ...DateEx, ...NumberEx, ...Image, ...DefaultName, ...DefaultDescription, ...DefaultDates);
+  /// ClassificationDefaultElementViewModel enables/disables, focuses and reads the values.
   /// </summary>
   public abstract class ElementAttribute : BaseNotifyPropertyChanged
   {

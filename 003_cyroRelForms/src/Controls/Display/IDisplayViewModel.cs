@@ -4,8 +4,8 @@ namespace cyroRel.Forms.Controls.Display;
 
 /// <summary>
 /// A view model of a search-form display control (labels, search boxes, buttons, contextors...).
-/// Missing from the first commit: its callers only hold and type-test it (DisplayVM, DisplayFields,
-/// DefaultValueVM) and bind the views to it, so it carries no members beyond change notification.
+/// Its callers only hold and type-test it (DisplayVM, DisplayFields, DefaultValueVM) and bind the
+/// views to it, so it carries no members beyond change notification.
 /// </summary>
 public interface IDisplayViewModel : INotifyPropertyChanged
 {

@@ -1,5 +1,5 @@
-// Added for the build (issue 18, session 3, helper A4): the two static field initializers KidsGridView calls on DocList
-// (DocList.InitializeField_CellValuePresenterStyleForCustomFormat / InitializeField_SetupIconItemStatus) and no part declares.
+// The two static field initializers KidsGridView calls on DocList
+// (DocList.InitializeField_CellValuePresenterStyleForCustomFormat / InitializeField_SetupIconItemStatus).
 // They do what FTDocList.xaml.cs does for the same columns (it calls the first one): a text-only cell template whose value goes through
 // CustomFormatsConverter with the column's format, and the item-status icon column (blank label, auto width, no sorting by
 // label click, no filter, no group-by, style "IconItemStatusStyle2", never hidden). C# 14 static extension members, so

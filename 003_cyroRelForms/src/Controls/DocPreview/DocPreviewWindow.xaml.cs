@@ -1,7 +1,7 @@
-// Added for the build: the HTML preview window (003 DocumentGridcyroRelViewModel.ShowDocumentViewer opens it, DocPreviewViewModel.Window
-// holds it); its code-behind and XAML are in no part. Written from the callers: ctor(DocPreviewCache, ItemURI), DocumentChanged(ItemURI)
-// (DocumentGridcyroRelViewModel.w_DocumentChanged, DocListViewModelBase.DocPreviewWindow_DocumentChanged), the view model's
-// Next/PreviousDocumentRequested and WindowCloseRequested events, and the DocPreviewWindowKey window setting of SettingService.
+// The HTML preview window (003 DocumentGridcyroRelViewModel.ShowDocumentViewer opens it, DocPreviewViewModel.Window
+// holds it): ctor(DocPreviewCache, ItemURI), DocumentChanged(ItemURI) (DocumentGridcyroRelViewModel.w_DocumentChanged,
+// DocListViewModelBase.DocPreviewWindow_DocumentChanged), the view model's Next/PreviousDocumentRequested and
+// WindowCloseRequested events, and the DocPreviewWindowKey window setting of SettingService.
 using System.Windows;
 using System.Windows.Controls;
 using cyroRel.Configuration;

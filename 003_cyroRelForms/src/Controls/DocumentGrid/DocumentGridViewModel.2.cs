@@ -2,43 +2,43 @@ using cyroRel.API;
 using cyroRel.API.Interfaces;
 using cyroRel.Common;
 using cyroRel.Common.WPF.CommonServices;
-// using cyroRel.Common.WPF.ValueConverters; -- not built: names what exists nowhere (issue 18)
+// using cyroRel.Common.WPF.ValueConverters; -- not built: names what exists nowhere
 using cyroRel.Configuration;
-// using cyroRel.Configuration.API; -- not built: names what exists nowhere (issue 18)
-// using cyroRel.Forms.Controls.Notification; -- not built: names what exists nowhere (issue 18)
-// using cyroRel.Forms.Controls.ObjectSelection; -- not built: names what exists nowhere (issue 18)
+// using cyroRel.Configuration.API; -- not built: names what exists nowhere
+// using cyroRel.Forms.Controls.Notification; -- not built: names what exists nowhere
+// using cyroRel.Forms.Controls.ObjectSelection; -- not built: names what exists nowhere
 using cyroRel.Forms.Services;
-// using cyroRel.Forms.Services.Keyboard; -- not built: names what exists nowhere (issue 18)
-// using cyroRel.Forms.Services.Login; -- not built: names what exists nowhere (issue 18)
-// using cyroRel.Forms.Services.Thread; -- not built: names what exists nowhere (issue 18)
+// using cyroRel.Forms.Services.Keyboard; -- not built: names what exists nowhere
+// using cyroRel.Forms.Services.Login; -- not built: names what exists nowhere
+// using cyroRel.Forms.Services.Thread; -- not built: names what exists nowhere
 using cyroRel.Forms.ViewModel;
-// using cyroRel.Forms.Views.HelpSearch; -- not built: names what exists nowhere (issue 18)
+// using cyroRel.Forms.Views.HelpSearch; -- not built: names what exists nowhere
 using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
 using cyroRel.Utils;
 using Microsoft.Extensions.Logging;
 using Nornenia.Unify.Common;
-// using Nornenia.Unify.Configuration; -- not built: names what exists nowhere (issue 18)
-// using Nornenia.Unify.ConvertUtils; -- not built: names what exists nowhere (issue 18)
+// using Nornenia.Unify.Configuration; -- not built: names what exists nowhere
+// using Nornenia.Unify.ConvertUtils; -- not built: names what exists nowhere
 using Nornenia.Unify.CommonItemURI;
 using System;
 using System.Windows;
-// using cyroRel.Forms.Services.Message; -- not built: names what exists nowhere (issue 18)
-// using cyroRel.Forms.Services.Logger; -- not built: names what exists nowhere (issue 18)
+// using cyroRel.Forms.Services.Message; -- not built: names what exists nowhere
+// using cyroRel.Forms.Services.Logger; -- not built: names what exists nowhere
 using Nornenia.Security;
-// using cyroRel.Forms.Services.RenameService; -- not built: names what exists nowhere (issue 18)
-// using static cyroRel.Forms.Controls.Import.ImportWindowViewModel; -- not built: names what exists nowhere (issue 18)
-// using cyroRel.Common.WPF.Models; -- not built: names what exists nowhere (issue 18)
+// using cyroRel.Forms.Services.RenameService; -- not built: names what exists nowhere
+// using static cyroRel.Forms.Controls.Import.ImportWindowViewModel; -- not built: names what exists nowhere
+// using cyroRel.Common.WPF.Models; -- not built: names what exists nowhere
 using System.Collections.Concurrent;
 using Prism.Commands;
 using System.Windows.Ink;
-// using cyroRel.Forms.ViewModel.Interfaces; -- not built: names what exists nowhere (issue 18)
+// using cyroRel.Forms.ViewModel.Interfaces; -- not built: names what exists nowhere
 using FontWeight = System.Windows.FontWeight;
-// using cyroRel.Forms.Controls.Export; -- not built: names what exists nowhere (issue 18)
-// using static Nornenia.Unify.Configuration.HierarchyStageConstants; -- not built: names what exists nowhere (issue 18)
+// using cyroRel.Forms.Controls.Export; -- not built: names what exists nowhere
+// using static Nornenia.Unify.Configuration.HierarchyStageConstants; -- not built: names what exists nowhere
 using Prism.Interactivity.InteractionRequest;
-// using cyroRel.Forms.Interfaces; -- not built: names what exists nowhere (issue 18)
-// using Unify.Controls; -- not built: names what exists nowhere (issue 18)
-// using Nornenia.Unify.Resources; -- not built: names what exists nowhere (issue 18)
+// using cyroRel.Forms.Interfaces; -- not built: names what exists nowhere
+// using Unify.Controls; -- not built: names what exists nowhere
+// using Nornenia.Unify.Resources; -- not built: names what exists nowhere
 
 namespace cyroRel.Forms.Controls.DocumentGrid
 {

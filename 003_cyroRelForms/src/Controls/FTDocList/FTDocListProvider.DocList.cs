@@ -1,7 +1,7 @@
-// Added for the build (issue 18, session 3): the IDocListDataProvider members of FTDocListProvider, whose first-commit half
-// holds only the ctor, the obsolete count overload and ResetCache ("keeps no cache"). The full-text hit list reads
-// through the hierarchy provider's document list (IHierarchyProvider.DocList) as IPDocListProvider reads through its
-// IItemListProvider, without the count cache: every call goes to the server.
+// The IDocListDataProvider members of FTDocListProvider (FTDocListProvider.cs holds the ctor, the obsolete count
+// overload and ResetCache, "keeps no cache"). The full-text hit list reads through the hierarchy provider's document
+// list (IHierarchyProvider.DocList) as IPDocListProvider reads through its IItemListProvider, without the count
+// cache: every call goes to the server.
 using cyroRel.API;
 using cyroRel.API.Plugins;
 using Nornenia.Unify.Common;

@@ -1,6 +1,6 @@
-// Added: the constructor half of FieldSelectionViewModel (FieldSelectionWindow creates it with
-// (this, element, preSelectFormatId, preSelectElementType) before InitializeComponent); the first-commit file
-// declares the collections, commands, helpers and preselection fields it sets but never sets them.
+// The constructor of FieldSelectionViewModel (FieldSelectionWindow creates it with
+// (this, element, preSelectFormatId, preSelectElementType) before InitializeComponent): it sets the collections,
+// commands, helpers and preselection fields that FieldSelectionViewModel.cs declares.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

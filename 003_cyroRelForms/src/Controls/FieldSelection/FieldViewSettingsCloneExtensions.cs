@@ -1,7 +1,7 @@
-// Added for the build (issue 18): Clone of the document/element field view settings, which FieldSelectionViewModel
-// (ShowModifyFieldWindow: the modify window edits a copy) calls and no part declares. A member-by-member copy of the
-// shared FieldViewSettings members (the list of 048's FieldViewSettings copy constructor), the field and the visibility
-// (048's copy constructors of the two subtypes are obsolete with error).
+// Clone of the document/element field view settings, which FieldSelectionViewModel (ShowModifyFieldWindow: the
+// modify window edits a copy) calls. A member-by-member copy of the shared FieldViewSettings members (the list of
+// 048's FieldViewSettings copy constructor), the field and the visibility (048's copy constructors of the two
+// subtypes are obsolete with error).
 using Nornenia.Unify.Common;
 
 namespace cyroRel.Forms.Controls.FieldSelection

@@ -1,6 +1,6 @@
-// Added for the build (issue 18): the parameterless constructor that CannotTransferWindow's design-time constructor
-// ([Obsolete("Only for design time", true)]) calls and that the view model's first half lacks. Like the runtime
-// constructor it leaves no source, target or result null; the services stay unset (the designer only shows bindings).
+// The parameterless constructor that CannotTransferWindow's design-time constructor
+// ([Obsolete("Only for design time", true)]) calls. Like the runtime constructor it leaves no source, target or
+// result null; the services stay unset (the designer only shows bindings).
 using System;
 using Nornenia.Unify.CommonItemURI;
 

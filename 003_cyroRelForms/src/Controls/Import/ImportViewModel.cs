@@ -1,6 +1,5 @@
-// Added: ImportViewModel was declared nowhere in the first commit. Written from its callers
-// (ImportWindow.xaml.cs, MainViewModel) and the files beside it (ImportValues, ImportViewModel_Utils,
-// ApplyToAllScope): every file is classified into the target element through the classification
+// The view model behind ImportWindow (ImportWindow.xaml.cs, MainViewModel; with ImportValues, ImportViewModel_Utils,
+// ApplyToAllScope beside it): every file is classified into the target element through the classification
 // window, one after the other, as ImportViewModel_Processor does for copies.
 using System;
 using System.Collections.Generic;

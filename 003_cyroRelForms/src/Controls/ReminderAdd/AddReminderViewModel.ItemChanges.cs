@@ -1,6 +1,5 @@
-// Added for the build (issue 18, session 3): the per-row handler AddReminderViewModel attaches to each reminder row
-// (reminders_CollectionChanged) and the first-commit file lacks: a change in a row updates the window's dirty and valid
-// states, which drive OK/Apply/Close.
+// The per-row handler AddReminderViewModel attaches to each reminder row (reminders_CollectionChanged): a change
+// in a row updates the window's dirty and valid states, which drive OK/Apply/Close.
 using System.ComponentModel;
 
 namespace cyroRel.Forms.Controls.ReminderAdd

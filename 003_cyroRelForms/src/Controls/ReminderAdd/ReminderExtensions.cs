@@ -1,6 +1,5 @@
-// Added for the build (issue 18, session 3): what the reminder views read and the 048 Reminder model does not carry:
-// whether the reminder is stored already (ReminderItemViewModel.IsDBEntry: it has a ReminderID) and whether its item is a
-// document (item URI with an element id) or a folder (any other valid item URI).
+// What the reminder views read and the 048 Reminder model does not carry: whether its item is a document (item URI
+// with an element id) or a folder (any other valid item URI).
 using Nornenia.Unify.CommonItemURI;
 
 namespace cyroRel.Forms.Controls.ReminderAdd

@@ -1,6 +1,6 @@
-// Added for the build (issue 18, session 3): the handler ReminderListWindow.xaml names on the title of a timeline event
-// and the code-behind lacks: the reminder the event stands for becomes the list's selected reminder (whose setter moves
-// the timeline's selected event to it, setSelectedEventToCurrentItem).
+// The handler ReminderListWindow.xaml names on the title of a timeline event: the reminder the event stands for
+// becomes the list's selected reminder (whose setter moves the timeline's selected event to it,
+// setSelectedEventToCurrentItem).
 using System.Windows;
 using System.Windows.Input;
 

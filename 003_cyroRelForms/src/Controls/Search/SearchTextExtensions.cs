@@ -1,7 +1,7 @@
-// Added for the build (issue 18, session 3, helper A4): RemoveSearchTokens, which SearchViewModel calls on its search text
-// when it builds the SearchQuery and no part declares. The text holds the parameter tokens "{CommonName=Values}"
-// (SearchParam.GetCombinedForView, found with SearchViewModel.AttributeRegex) next to the free text; the parameters go into
-// SearchQuery.Parameters, so the search text is the free text without them (the spaces they leave are collapsed).
+// RemoveSearchTokens, which SearchViewModel calls on its search text when it builds the SearchQuery. The text holds
+// the parameter tokens "{CommonName=Values}" (SearchParam.GetCombinedForView, found with SearchViewModel.AttributeRegex)
+// next to the free text; the parameters go into SearchQuery.Parameters, so the search text is the free text without
+// them (the spaces they leave are collapsed).
 using System.Text.RegularExpressions;
 
 namespace cyroRel.Forms.Controls.Search

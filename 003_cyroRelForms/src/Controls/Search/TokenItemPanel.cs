@@ -6,8 +6,7 @@ namespace cyroRel.Forms.Controls.Search
 {
   /// <summary>
   /// Items panel of the search form's token list (SearchFormControl.xaml: ItemGap, Orientation):
-  /// stacks the tokens in one direction with ItemGap between neighbours. Missing from the first
-  /// commit; written from that XAML.
+  /// stacks the tokens in one direction with ItemGap between neighbours.
   /// </summary>
   public class TokenItemPanel : Panel
   {

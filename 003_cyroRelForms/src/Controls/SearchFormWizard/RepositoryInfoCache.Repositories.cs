@@ -1,6 +1,6 @@
-// Added for the build (issue 18, session 3): IRepositoryInfoCache.GetRepositories of RepositoryInfoCache (the first-commit
-// half declares allRepositoriesCacheKey for it but not the method): the lookup repositories (id, name) through
-// IHierarchyProvider.ElementFormat_GetLookupRepositoriesAsync, cached like the repository fields.
+// IRepositoryInfoCache.GetRepositories of RepositoryInfoCache (RepositoryInfoCache.cs declares allRepositoriesCacheKey
+// for it): the lookup repositories (id, name) through IHierarchyProvider.ElementFormat_GetLookupRepositoriesAsync,
+// cached like the repository fields.
 using cyroRel.API;
 using cyroRel.API.Cache;
 

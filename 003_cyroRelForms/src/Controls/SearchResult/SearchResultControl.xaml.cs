@@ -1,10 +1,10 @@
-// using cyroRel.Forms.Controls.Common; -- not built: names what exists nowhere (issue 18)
+// using cyroRel.Forms.Controls.Common; -- not built: names what exists nowhere
 using cyroRel.Forms.Controls.Display;
-// using cyroRel.Forms.Controls.SearchResultMap; -- not built: names what exists nowhere (issue 18)
+// using cyroRel.Forms.Controls.SearchResultMap; -- not built: names what exists nowhere
 using cyroRel.Forms.Resources;
 using cyroRel.Utils;
 using Nornenia.Unify.Common;
-// using Nornenia.Unify.Common.SearchResult; -- not built: names what exists nowhere (issue 18)
+// using Nornenia.Unify.Common.SearchResult; -- not built: names what exists nowhere
 using System.Windows;
 using System.Windows.Controls;
 

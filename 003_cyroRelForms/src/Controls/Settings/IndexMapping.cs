@@ -1,5 +1,5 @@
-// Added for the build (issue 18, session 3): the value model of the index-map setting edited by IndexMapControl
-// (stored as JSON through SerializationHelper); declared nowhere in the repo. Members are the ones the control uses.
+// The value model of the index-map setting edited by IndexMapControl (stored as JSON through SerializationHelper).
+// Members are the ones the control uses.
 namespace cyroRel.Forms.Controls.Settings
 {
     /// <summary>The stored setting: the list of search index maps.</summary>

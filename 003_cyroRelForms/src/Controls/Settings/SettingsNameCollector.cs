@@ -1,8 +1,8 @@
-// Added: the settings windows (AdminWindow, SettingsWindow) hand their SettingsProvider the names of
-// the settings their controls show; the lists were built nowhere. SettingsProvider only loads and
-// saves the names it is given (an unlisted name throws KeyNotFoundException), so the list is read
-// from the window's own settings controls (every element with a SettingsName set in the XAML), or for a
-// settings level from the SettingInfo of the SettingsName members (FieldSelectionViewModel: the format's settings).
+// The settings windows (AdminWindow, SettingsWindow) hand their SettingsProvider the names of the settings their
+// controls show. SettingsProvider only loads and saves the names it is given (an unlisted name throws
+// KeyNotFoundException), so the list is read from the window's own settings controls (every element with a
+// SettingsName set in the XAML), or for a settings level from the SettingInfo of the SettingsName members
+// (FieldSelectionViewModel: the format's settings).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

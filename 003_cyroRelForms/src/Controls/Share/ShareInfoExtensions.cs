@@ -1,7 +1,7 @@
-// Added for the build (issue 18): FixMaps / ToGroupDetails, called by ShareNotificationArguments and ShareViewModel
-// and declared nowhere. A share info read from the server carries its permissions keyed by UnifyUser/UnifyGroup;
-// the share UI and the notifications count and compare the Nornenia.API UserDetails/GroupDetails maps, so FixMaps
-// fills those from the Unify maps (entries already there are kept).
+// FixMaps / ToGroupDetails, called by ShareNotificationArguments and ShareViewModel. A share info read from the
+// server carries its permissions keyed by UnifyUser/UnifyGroup; the share UI and the notifications count and compare
+// the Nornenia.API UserDetails/GroupDetails maps, so FixMaps fills those from the Unify maps (entries already there
+// are kept).
 using Nornenia.API;
 using Nornenia.Unify.Common;
 

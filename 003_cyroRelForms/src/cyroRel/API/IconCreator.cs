@@ -1,6 +1,6 @@
-// Added for the build (issue 18): cyroRel.API.IconCreator.GetFileBitmapNetFix, called by 003 (IconReader, the
-// FileProperties tab) and 049 (LocalDocumentMetadata.FileIcon) and declared in no file of the first commit. It returns
-// a WPF BitmapSource, so it cannot live in the WPF-free cyroRel.API assembly; the namespace is the one its callers name.
+// cyroRel.API.IconCreator.GetFileBitmapNetFix, called by 003 (IconReader, the FileProperties tab) and 049
+// (LocalDocumentMetadata.FileIcon). It returns a WPF BitmapSource, so it cannot live in the WPF-free cyroRel.API
+// assembly; the namespace is the one its callers name.
 // The shell icon of a file name (by extension; the file need not exist), converted to a frozen BitmapSource.
 using System.Runtime.InteropServices;
 using System.Windows;

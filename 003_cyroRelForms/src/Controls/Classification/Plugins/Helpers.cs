@@ -1,24 +1,24 @@
 using System.Windows;
-// using Aga.Controls.Tree; -- not built: names what exists nowhere (issue 18)
+// using Aga.Controls.Tree; -- not built: names what exists nowhere
 using cyroRel.API;
-// using cyroRel.API.WCF.NET; -- not built: names what exists nowhere (issue 18)
+// using cyroRel.API.WCF.NET; -- not built: names what exists nowhere
 using cyroRel.Resources;
-// using cyroRel.ShPg.BOL; -- not built: names what exists nowhere (issue 18)
-// using cyroRel.ShPg.BOL.Predefined; -- not built: names what exists nowhere (issue 18)
+// using cyroRel.ShPg.BOL; -- not built: names what exists nowhere
+// using cyroRel.ShPg.BOL.Predefined; -- not built: names what exists nowhere
 using cyroRel.SharedRibbon;
 using cyroRel.Utils;
-// using cyroRel.Utils.Cmd; -- not built: names what exists nowhere (issue 18)
-// using cyroRel.Utils.DataAccessorFlags; -- not built: names what exists nowhere (issue 18)
-// using cyroRel.Utils.Interop.XmlSerializer; -- not built: names what exists nowhere (issue 18)
-// using cyroRel.Utils.Localization; -- not built: names what exists nowhere (issue 18)
-// using cyroRel.Utils.Predefined; -- not built: names what exists nowhere (issue 18)
-// using cyroRel.Utils.Privileges; -- not built: names what exists nowhere (issue 18)
+// using cyroRel.Utils.Cmd; -- not built: names what exists nowhere
+// using cyroRel.Utils.DataAccessorFlags; -- not built: names what exists nowhere
+// using cyroRel.Utils.Interop.XmlSerializer; -- not built: names what exists nowhere
+// using cyroRel.Utils.Localization; -- not built: names what exists nowhere
+// using cyroRel.Utils.Predefined; -- not built: names what exists nowhere
+// using cyroRel.Utils.Privileges; -- not built: names what exists nowhere
 using log4net;
 using Microsoft.Win32;
 using Nornenia.Unify.Common;
-// using Nornenia.Unify.Common.Classifications; -- not built: names what exists nowhere (issue 18)
-// using Nornenia.Unify.Common.Structures; -- not built: names what exists nowhere (issue 18)
-// using Nornenia.Unify.Common.Units; -- not built: names what exists nowhere (issue 18)
+// using Nornenia.Unify.Common.Classifications; -- not built: names what exists nowhere
+// using Nornenia.Unify.Common.Structures; -- not built: names what exists nowhere
+// using Nornenia.Unify.Common.Units; -- not built: names what exists nowhere
 using System;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
@@ -29,7 +29,7 @@ using System.Windows.Controls;
 using System.Windows.Diagnostics;
 using System.Reflection.Metadata;
 using System.Xml.XPath;
-// using Curion.WPF.Windows; -- not built: names what exists nowhere (issue 18)
+// using Curion.WPF.Windows; -- not built: names what exists nowhere
 
 namespace cyroRel.Forms.Controls.Classification.Plugins
 {

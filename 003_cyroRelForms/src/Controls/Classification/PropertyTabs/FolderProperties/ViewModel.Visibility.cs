@@ -1,6 +1,5 @@
-// Added for the build (issue 18, session 3): the members the File/Folder properties tab view models name and "must exist
-// elsewhere in this partial class" (FolderProperties/ViewModel.cs): a group (created / modified) is shown when one of its
-// two lines (by, on) is shown.
+// The members the File/Folder properties tab view models name and "must exist elsewhere in this partial class"
+// (FolderProperties/ViewModel.cs): a group (created / modified) is shown when one of its two lines (by, on) is shown.
 using System.Linq;
 using System.Windows;
 

@@ -1,6 +1,5 @@
-// Added for the build (issue 18): NoPIA (type-equivalent) declarations of the two Office interop types
-// cyroRel.Forms names that the copies kept in 046 do not hold. With embedded interop types these lived in
-// cyroRel.Forms itself; the runtime unifies them with the Office type library by Guid + name.
+// NoPIA (type-equivalent) declaration of an Outlook interop type cyroRel.Forms names that the copies kept in 046
+// do not hold. The runtime unifies it with the Office type library by Guid + name.
 using System.Runtime.InteropServices;
 
 namespace Microsoft.Office.Interop.Outlook
