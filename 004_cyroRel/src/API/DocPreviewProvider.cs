@@ -1,6 +1,5 @@
-// Added for the build: cyroRel.API.DocPreviewProvider, the client of the document preview service, declared in no part.
-// Written from its callers: 035 Cache/ThumbnailCache.cs and Cache/DocImageCache.cs (compiled in this project) and 003
-// Controls/DocPreview (DocPreviewViewModel, DocPageViewModel). It lives here, not in 035, because GetBitmapSource is WPF
+// cyroRel.API.DocPreviewProvider, the client of the document preview service, used by 035 Cache/ThumbnailCache.cs
+// and Cache/DocImageCache.cs (compiled in this project) and 003 Controls/DocPreview (DocPreviewViewModel, DocPageViewModel). It lives here, not in 035, because GetBitmapSource is WPF
 // and 035 stays WPF-free; the namespace is the callers' (cyroRel.API).
 //
 // No client of any part has a page-preview operation (010 only has /api/v1/docs/thumbnail, which needs a core API token

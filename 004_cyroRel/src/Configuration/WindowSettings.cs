@@ -1,7 +1,7 @@
-// Added for the build: cyroRel.Configuration.WindowSettings, which 003, 016 and 066 windows create (declared in no part).
-// It keeps a window's place, size and state, plus the custom string of an ICustomSettingAccessor, under a key,
-// through WindowSettingDTO (its stored shape). Built here, not in cyroRel.Configuration, because it needs WPF and
-// WindowSettingDTO, which live in this assembly.
+// cyroRel.Configuration.WindowSettings, which 003, 016 and 066 windows create. It keeps a window's place, size and
+// state, plus the custom string of an ICustomSettingAccessor, under a key, through WindowSettingDTO (its stored
+// shape). Built here, not in cyroRel.Configuration, because it needs WPF and WindowSettingDTO, which live in this
+// assembly.
 using System;
 using System.ComponentModel;
 using System.Linq;

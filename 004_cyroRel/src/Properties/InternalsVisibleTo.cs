@@ -1,5 +1,5 @@
-// Added for the build: cyroRel.Forms (003) Services/ContextMenuManager/ContextMenuManager.cs derives from
-// ContextMenuManagerBase and uses its internal members (_log, _swLog, controlIdentifierToContextMenuItemMap, CreateCommand).
+// cyroRel.Forms (003) Services/ContextMenuManager/ContextMenuManager.cs derives from ContextMenuManagerBase and
+// uses its internal members (_log, _swLog, controlIdentifierToContextMenuItemMap, CreateCommand).
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("cyroRel.Forms")]

@@ -1,7 +1,7 @@
-// Added for the build: cyroRel.API.Cache.ReadyItemCollection<T>, which 035 Cache/ThumbnailCache.cs (compiled in this project)
-// enumerates; declared in no part. Written from that caller: items come from a (blocking) source, each is handed to `process`;
-// true = ready (yielded), false = not yet (tried again at the time `nextAttempt` gives, UTC), null = finished without result
-// (dropped). Items waiting for another try do not hold up new items from the source.
+// cyroRel.API.Cache.ReadyItemCollection<T>, which 035 Cache/ThumbnailCache.cs (compiled in this project) enumerates:
+// items come from a (blocking) source, each is handed to `process`; true = ready (yielded), false = not yet (tried
+// again at the time `nextAttempt` gives, UTC), null = finished without result (dropped). Items waiting for another
+// try do not hold up new items from the source.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;

@@ -1,4 +1,4 @@
-// Added for the build: strongly-typed class of Icons.resx in the namespace CallNumberButtonCommand resolves
+// Strongly-typed class of Icons.resx in the namespace CallNumberButtonCommand resolves
 // (Resources.Icons from cyroRel.Common.WPF binds to cyroRel.Common.Resources).
 namespace cyroRel.Common.Resources {
     internal class Icons {

@@ -1,6 +1,6 @@
-// Added for the build: cyroRel.Common.WPF.WindowSizeToContentHelper, the attached properties 049's ConflictWindow and
-// StatusWindow set (declared in no part). Set on a window or on an element inside one, they limit the window that
-// holds the element; ApplyOnceOnly sizes the window to its content once and then keeps that size.
+// cyroRel.Common.WPF.WindowSizeToContentHelper, the attached properties 049's ConflictWindow and StatusWindow set.
+// Set on a window or on an element inside one, they limit the window that holds the element; ApplyOnceOnly sizes
+// the window to its content once and then keeps that size.
 using System;
 using System.Windows;
 using System.Windows.Threading;
