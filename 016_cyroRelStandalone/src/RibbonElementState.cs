@@ -1,9 +1,9 @@
 namespace cyroRel.Standalone
 {
   /// <summary>
-  /// State of one ribbon element as MainWindowViewModel keeps it (missing from the first commit;
-  /// written from its callers). Two layers: the user/host value (Visible, Enabled) and a system
-  /// override (VisibleSystem, EnabledSystem) that, when not null, wins over it.
+  /// State of one ribbon element as MainWindowViewModel keeps it. Two layers: the user/host value
+  /// (Visible, Enabled) and a system override (VisibleSystem, EnabledSystem) that, when not null,
+  /// wins over it.
   /// </summary>
   public abstract class RibbonElementState
   {

@@ -10,7 +10,7 @@ namespace cyroRel.Standalone
   /// <summary>
   /// Binds a ribbon control of MainWindow.xaml to the getter methods of MainWindowViewModel that
   /// take the control's enum name (GetVisibleButton, GetLabelButton, GetImageButton, GetVisibleGroup,
-  /// GetVisibleTab). Missing from the first commit (the XAML was a skeleton); MainWindow.UpdateVisibile/
+  /// GetVisibleTab). MainWindow.UpdateVisibile/
   /// UpdateLabel/UpdateImage refresh these bindings by element name.
   /// </summary>
   public class RibbonMethodConverter : IValueConverter

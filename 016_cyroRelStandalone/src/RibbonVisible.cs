@@ -7,8 +7,8 @@ namespace cyroRel.Standalone
   /// <summary>
   /// Which buttons a group shows and which groups a tab shows (MainWindowViewModel.CheckGroupVisibility
   /// / CheckTabVisibility): a group is hidden when none of its buttons is visible, a tab when none of
-  /// its groups is. Written from the host code that sets these groups (003 MainViewModel) and the
-  /// controls of MainWindow.xaml.
+  /// its groups is, as the host code sets these groups (003 MainViewModel) and as the controls of
+  /// MainWindow.xaml are laid out.
   /// </summary>
   public static class RibbonVisible
   {
