@@ -1,7 +1,6 @@
-// Added for the build: NoPIA (type-equivalent, [TypeIdentifier]) declarations of the Outlook object model
-// types that 066's code names but that are declared nowhere in the repo (no Outlook interop assembly is
-// served; 046's Added/Outlook/OutlookTypes.cs holds the others). Only members that 066's callers use are
-// declared. Dispatch interfaces (InterfaceIsIDispatch); members carry no DispId where it could not be
+// NoPIA (type-equivalent, [TypeIdentifier]) declarations of the Outlook object model types that 066's code names
+// (no Outlook interop assembly is served; 046's OutlookTypes.cs holds the others). Only members that 066's callers
+// use are declared. Dispatch interfaces (InterfaceIsIDispatch); members carry no DispId where it could not be
 // checked here, so the runtime binds them by name through IDispatch.GetIDsOfNames.
 using System.Runtime.InteropServices;
 

@@ -1,4 +1,4 @@
-// Added for the build: tests/cyroRel.Plugins.WPF.Tests checks the internal PurgeRequest lookup rule (Common.GetLookupId).
+// tests/cyroRel.Plugins.WPF.Tests checks the internal PurgeRequest lookup rule (Common.GetLookupId).
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("cyroRel.Plugins.WPF.Tests")]

@@ -1,5 +1,5 @@
-// Added for the build: ExportFiles/ExportFilesViewModel.cs formats its localized texts with "text".Format(args),
-// an extension declared nowhere in the repo. string.Format with the text as the format.
+// ExportFiles/ExportFilesViewModel.cs formats its localized texts with "text".Format(args): string.Format with the
+// text as the format.
 namespace cyroRel.Plugins.WPF
 {
     internal static class StringFormatExtensions

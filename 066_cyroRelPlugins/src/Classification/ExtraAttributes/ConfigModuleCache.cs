@@ -1,7 +1,7 @@
-// Added for the build: the extra-attributes Config that 046 builds (Config.2.cs, generation B) takes its UI state
-// from the current scope but has no module-cache parameter; the 066 callers wrote
-// `new Config(pluginConfig, uiState, moduleCache)` (generation A, Config.cs), whose constructor ends with
-// ApplyModuleCache. This is that method of Config.cs, as an extension the callers chain after the constructor.
+// The extra-attributes Config that 046 builds (Config.2.cs, generation B) takes its UI state from the current scope
+// but has no module-cache parameter; the 066 callers write `new Config(pluginConfig, uiState, moduleCache)`
+// (generation A, Config.cs), whose constructor ends with ApplyModuleCache. This is that method of Config.cs, as an
+// extension the callers chain after the constructor.
 namespace cyroRel.Plugins.Classification.ExtraAttributes
 {
     internal static class ConfigModuleCache

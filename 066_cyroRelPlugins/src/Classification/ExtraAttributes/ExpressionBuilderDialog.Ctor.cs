@@ -1,5 +1,5 @@
-// Added for the build: the constructor of the expression builder dialog, which ConfigBooleanExpression/ConfigStringExpression
-// call and neither 066 copy (ExpressionBuilderDialog.xaml.cs / .2.xaml.cs) declares; taken from 046's copy of the same dialog.
+// The constructor of the expression builder dialog, which ConfigBooleanExpression/ConfigStringExpression call
+// (neither ExpressionBuilderDialog.xaml.cs nor .2.xaml.cs declares one); as in 046's copy of the same dialog.
 using System.Collections.Generic;
 using Nornenia.Unify.Common;
 

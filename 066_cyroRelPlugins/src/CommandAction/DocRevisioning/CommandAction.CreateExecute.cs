@@ -1,9 +1,9 @@
-// Added for the build: the "create working copy" half of the partial DocRevisioning CommandAction, which CommandAction.cs
-// names (Execute = CreateExecute) and no 066 file of its generation declares. Done as the other copy (CommandAction.2.cs)
-// does it — duplicate the selected document, then link the copy back to the original — with the operations 035 has:
-// Document_CopyAsync into the current folder (for Api.Document_Duplicate) and ItemLink_CreateAsync from the copy to the
-// original as ItemLinkType.DocumentFinal, the link StepAction.PublishFinalRevision follows from the working copy to its
-// final document. (Document_RecalcAsync of the copy's name has no operation here; the copy keeps the name the server gives.)
+// The "create working copy" half of the partial DocRevisioning CommandAction, which CommandAction.cs names
+// (Execute = CreateExecute). Done as the other copy (CommandAction.2.cs) does it: duplicate the selected document,
+// then link the copy back to the original, with the operations 035 has: Document_CopyAsync into the current folder
+// (for Api.Document_Duplicate) and ItemLink_CreateAsync from the copy to the original as ItemLinkType.DocumentFinal,
+// the link StepAction.PublishFinalRevision follows from the working copy to its final document.
+// (Document_RecalcAsync of the copy's name has no operation here; the copy keeps the name the server gives.)
 using System;
 using System.Linq;
 using cyroRel.API;

@@ -1,7 +1,7 @@
-// Added for the build: the revisioning configuration lists users and groups from IUserGroupProvider.UserGroup_ListAsync
-// (Nornenia.API principals) in UserOrGroupVisual (046), whose constructors take the principals of the WCF service contract
-// (cyroRel.API.Service, the same data contract "Nornenia.API" by name). These copy the members UserOrGroupVisual reads
-// (id, names, source, type, tenant, deletion state; the enums share their numbers) from one to the other.
+// The revisioning configuration lists users and groups from IUserGroupProvider.UserGroup_ListAsync (Nornenia.API
+// principals) in UserOrGroupVisual (046), whose constructors take the principals of the WCF service contract
+// (cyroRel.API.Service, the same data contract "Nornenia.API" by name). These copy the members UserOrGroupVisual
+// reads (id, names, source, type, tenant, deletion state; the enums share their numbers) from one to the other.
 using Api = Nornenia.API;
 using Svc = cyroRel.API.Service;
 

@@ -1,4 +1,4 @@
-// Added for the build: the WPF DataObjectEx (WPF/WpfHelpers/WpfHelpers.generated.cs) logs through a log4net logger named `log`
+// The WPF DataObjectEx (WPF/WpfHelpers/WpfHelpers.generated.cs) logs through a log4net logger named `log`
 // (Extensions.Exception(log, ...), log.Warn(message, ex)); its base, 048's Nornenia.Unify.Common.DDE.DataObjectEx, has a Serilog `log`.
 namespace cyroRel.Plugins.WPF.WpfHelpers
 {

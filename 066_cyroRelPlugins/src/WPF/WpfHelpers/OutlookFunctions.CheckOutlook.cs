@@ -1,5 +1,5 @@
-// Added for the build: the other half of the partial class OutlookFunctions (WPF/WpfHelpers/WpfHelpers.generated.cs),
-// which calls CheckOutlook() before each Outlook call but is declared nowhere.
+// CheckOutlook of the partial class OutlookFunctions (WPF/WpfHelpers/WpfHelpers.generated.cs), which calls it
+// before each Outlook call.
 using System;
 
 namespace cyroRel.Plugins.WPF.WpfHelpers

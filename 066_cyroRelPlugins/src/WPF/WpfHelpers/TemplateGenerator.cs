@@ -1,6 +1,6 @@
-// Added for the build: cyroRel.Plugins.WPF.WpfHelpers.TemplateGenerator, called by EmbeddedGridColumnFactory (066 and
-// 046 copies) and declared nowhere: a DataTemplate whose visual tree is built by a factory delegate (each
-// instantiation of the template calls the delegate once and shows what it returns).
+// cyroRel.Plugins.WPF.WpfHelpers.TemplateGenerator, called by EmbeddedGridColumnFactory (066 and 046 copies): a
+// DataTemplate whose visual tree is built by a factory delegate (each instantiation of the template calls the
+// delegate once and shows what it returns).
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,7 +1,7 @@
-// Added for the build: Tokenizer.GetAvailableTokens, called by the extra-attributes ConfigWindow (066 and 046 copies) and
-// declared nowhere. It lists the token names the item-name template's auto-complete popup offers (TextBoxAutoComplete
-// inserts the chosen word after '{' and adds '}'), i.e. the tokens ExpressionBuilderDialog.initBuilder offers, without
-// the braces and without its per-field variants (".5", ".2.++", format suffixes).
+// Tokenizer.GetAvailableTokens, called by the extra-attributes ConfigWindow (066 and 046 copies). It lists the token
+// names the item-name template's auto-complete popup offers (TextBoxAutoComplete inserts the chosen word after '{'
+// and adds '}'), i.e. the tokens ExpressionBuilderDialog.initBuilder offers, without the braces and without its
+// per-field variants (".5", ".2.++", format suffixes).
 using System.Collections.Generic;
 using System.Linq;
 using cyroRel.Plugins.Classification.ExtraAttributes;

@@ -1,6 +1,6 @@
-// Added for the build: Nornenia.Unify.Common.CommonHelper is named by FolderTemplateHelper.cs and
-// EditCommandAction.cs (alias) but declared nowhere (044's cyroRel.Utils.CommonHelper lacks this member).
-// Only the member 066 calls. Internal: other parts keep their own CommonHelper.
+// Nornenia.Unify.Common.CommonHelper, used by FolderTemplateHelper.cs and EditCommandAction.cs (alias); 044's
+// cyroRel.Utils.CommonHelper lacks this member. Only the member 066 calls. Internal: other parts keep their own
+// CommonHelper.
 using System;
 using System.Linq;
 

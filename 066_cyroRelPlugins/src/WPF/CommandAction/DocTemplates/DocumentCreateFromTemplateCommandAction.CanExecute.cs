@@ -1,7 +1,7 @@
-// Added for the build: the other half of the partial class DocumentCreateFromTemplateCommandAction
-// (WPF/CommandAction/DocTemplates/DocumentCreateFromTemplateCommandAction.cs), which calls CanExecute()
-// and implements ICommandAction but declares no CanExecute. Same rule as the other copies of the class
-// (066 .2.cs, 046): a selected element format and at least one DocTemplate.
+// CanExecute of the partial class DocumentCreateFromTemplateCommandAction
+// (WPF/CommandAction/DocTemplates/DocumentCreateFromTemplateCommandAction.cs, which calls CanExecute() and implements
+// ICommandAction). Same rule as the other copies of the class (066 .2.cs, 046): a selected element format and at
+// least one DocTemplate.
 using System.Collections.Generic;
 using System.Linq;
 using cyroRel.API;

@@ -1,6 +1,6 @@
-// Added for the build: the selection handler of the embedded grid that EmbeddedGridColumnFactory.cs (a partial class)
-// subscribes and no 066 file declares; taken from 046's copy of the same factory (Grid_SelectionChanged), with its
-// static ViewModel.suspendPropertyChanged read as the scope's SuspendPropertyChanged (the 066 generation's scope).
+// The selection handler of the embedded grid that EmbeddedGridColumnFactory.cs (a partial class) subscribes; as in
+// 046's copy of the same factory (Grid_SelectionChanged), with its static ViewModel.suspendPropertyChanged read as
+// the scope's SuspendPropertyChanged (the 066 generation's scope).
 using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows.Data;
