@@ -1,0 +1,10 @@
+// Whether the reminder is stored already (ReminderItemViewModel.IsDBEntry: it has a ReminderID), which the reminder
+// views read and the 048 Reminder model does not carry.
+namespace cyroRel.Forms.Controls.ReminderAdd
+{
+    public partial class ReminderItemViewModel
+    {
+        /// <summary>True for a reminder read from the server (it has an id); false for one not saved yet.</summary>
+        public bool IsDBEntry => Reminder?.ReminderID != null;
+    }
+}
