@@ -42,6 +42,7 @@ builder.Services.AddAuthorization();
 builder.Services.AddSingleton(Store.Load(Path.Combine(builder.Environment.ContentRootPath, config["Store:Seed"] ?? "seed.json")));
 
 var app = builder.Build();
+app.Services.GetRequiredService<Store>().MailLog = app.Services.GetRequiredService<ILoggerFactory>().CreateLogger("cyroRel.Core.Mails");
 app.UseAuthentication();
 app.UseAuthorization();
 app.MapAdminApi();

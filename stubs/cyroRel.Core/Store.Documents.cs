@@ -139,6 +139,11 @@ public partial class Store
         Formats.AddRange(ReadDocumentList<Format>(seed, "formats"));
         Folders.AddRange(ReadDocumentList<Folder>(seed, "folders"));
         Documents.AddRange(ReadDocumentList<Document>(seed, "documents"));
+        if (seed.TryGetProperty("drafts", out var drafts))
+        {
+            Folders.AddRange(ReadDocumentList<Folder>(drafts, "folders"));
+            Documents.AddRange(ReadDocumentList<Document>(drafts, "documents"));
+        }
         SearchForms.AddRange(ReadDocumentList<SearchForm>(seed, "searchForms"));
         Plugins.AddRange(ReadDocumentList<Plugin>(seed, "plugins"));
         var seeded = DateTime.UtcNow;

@@ -42,6 +42,16 @@ public partial class Store
         public DateTime Due { get; set; }
         public string? Text { get; set; }
         public List<int> Recipients { get; set; } = new();
+        /// <summary>A group the reminder is for (instead of users).</summary>
+        public int? RecipientGroupId { get; set; }
+        public ReminderPriority Priority { get; set; } = ReminderPriority.Normal;
+        /// <summary>How the recipient is reminded: "Mail", "Calendar", "Task".</summary>
+        public List<string> Channels { get; set; } = new();
+        /// <summary>The mail that reminds the recipient when the reminder is due (see Store.Mails.cs).</summary>
+        public string? NotificationMessageId { get; set; }
+        public DateTime Created { get; set; }
+        public int ModifierId { get; set; }
+        public DateTime Modified { get; set; }
     }
 
     public sealed class Note
@@ -52,6 +62,11 @@ public partial class Store
         public string Text { get; set; } = "";
         public DateTime Created { get; set; }
         public DateTime Modified { get; set; }
+        /// <summary>The note this one answers (0: none).</summary>
+        public long ParentId { get; set; }
+        /// <summary>The kind of note (ItemNoteType name) and its extra values, as the client gives them.</summary>
+        public string? Type { get; set; }
+        public Dictionary<string, object>? Extras { get; set; }
     }
 
     public sealed class Share
@@ -66,6 +81,10 @@ public partial class Store
         public string? Name { get; set; }
         public DateTime Created { get; set; }
         public DateTime? Expires { get; set; }
+        /// <summary>Groups the item is shared with.</summary>
+        public List<int> Groups { get; set; } = new();
+        /// <summary>The access of single receivers ("user:2", "group:10") where it is not <see cref="Access"/>.</summary>
+        public Dictionary<string, string> AccessOf { get; set; } = new();
     }
 
     /// <summary>A link between two items (document to document or folder).</summary>
@@ -85,6 +104,8 @@ public partial class Store
         public string ItemUri { get; set; } = "";
         public int UserId { get; set; }
         public DateTime Since { get; set; }
+        /// <summary>The machine the user locked the document on.</summary>
+        public string? Machine { get; set; }
     }
 
     /// <summary>Users who administer the whole server (root) and their tenant.</summary>
