@@ -43,6 +43,14 @@ public sealed class DocumentServerFixture : IAsyncLifetime
     /// <summary>Where the web server's plug-in manager puts the plug-ins it downloads (035 HierarchyProvider).</summary>
     public string PluginFolder { get; private set; } = null!;
 
+    private readonly System.Text.StringBuilder coreLog = new();
+
+    /// <summary>What the stand-in has written to its console (its log, with the mails it records).</summary>
+    public string CoreLog
+    {
+        get { lock (coreLog) return coreLog.ToString(); }
+    }
+
     /// <summary>The plug-in assembly the stand-in hands out (beside its program).</summary>
     public string ServedPlugin => Path.Combine(Path.GetDirectoryName(CoreProgram)!, "cyroRel.Plugins.dll");
 
@@ -165,7 +173,7 @@ public sealed class DocumentServerFixture : IAsyncLifetime
         start.Environment["SSL_CERT_FILE"] = Path.Combine(tempDir, "trust.pem");
         var process = Process.Start(start)!;
         var listening = new TaskCompletionSource<Uri>(TaskCreationOptions.RunContinuationsAsynchronously);
-        var log = new System.Text.StringBuilder();
+        var log = coreLog;
         process.OutputDataReceived += (_, e) =>
         {
             lock (log) log.AppendLine(e.Data);
