@@ -27,22 +27,22 @@ public partial class NorneniaWcfOperations
     }
 
     /// <summary>The caller's right on a document.</summary>
-    public bool IsDocumentOperationAllowed(string user, DocumentRights right, string docUri, List<NameValue> properties)
+    public bool IsDocumentOperationAllowed(string user, Nornenia.Security.DocumentRights right, string docUri, List<NameValue> properties)
     {
         lock (Store.Sync)
         {
             var item = Items.Get(Store, docUri);
             var document = item.Document ?? throw new SoapFault(cyroRelStatus.NotFoundDocument, $"The item '{docUri}' is no document.");
             var deleted = document.Deleted || item.Folder?.Deleted == true;
-            if (right == DocumentRights.IsReadOnly)
+            if (right == Nornenia.Security.DocumentRights.IsReadOnly)
                 return deleted;
             return Allowed(user, item.Area, deleted, right switch
             {
-                DocumentRights.NoAccess => Kind.None,
-                DocumentRights.Read or DocumentRights.Export or DocumentRights.ViewContents or DocumentRights.ViewAnnotation or DocumentRights.ViewPdf
-                    or DocumentRights.ViewTiff or DocumentRights.DownloadFile or DocumentRights.ShowHistory or DocumentRights.PrintAllowed
-                    or DocumentRights.SaveIsAllowed or DocumentRights.CopyIsAllowed or DocumentRights.SendByEmailIsAllowed => Kind.Read,
-                DocumentRights.ChangePermission or DocumentRights.FullAccess => Kind.Administer,
+                Nornenia.Security.DocumentRights.NoAccess => Kind.None,
+                Nornenia.Security.DocumentRights.Read or Nornenia.Security.DocumentRights.Export or Nornenia.Security.DocumentRights.ViewContents or Nornenia.Security.DocumentRights.ViewAnnotation or Nornenia.Security.DocumentRights.ViewPdf
+                    or Nornenia.Security.DocumentRights.ViewTiff or Nornenia.Security.DocumentRights.DownloadFile or Nornenia.Security.DocumentRights.ShowHistory or Nornenia.Security.DocumentRights.PrintAllowed
+                    or Nornenia.Security.DocumentRights.SaveIsAllowed or Nornenia.Security.DocumentRights.CopyIsAllowed or Nornenia.Security.DocumentRights.SendByEmailIsAllowed => Kind.Read,
+                Nornenia.Security.DocumentRights.ChangePermission or Nornenia.Security.DocumentRights.FullAccess => Kind.Administer,
                 _ => Kind.Change,
             });
         }
