@@ -111,6 +111,21 @@ public class UnifyRibbonTests : IDisposable
         Assert.False(ribbon.GetVisible(new Control("OfficeBackStage_NotArchivedWarning2")));
     }
 
+    // The sync marks a filed document with its metadata file; Properties and E-mail link read the item URI from it.
+    [Fact]
+    public void The_metadata_file_the_sync_writes_gives_the_add_in_the_item_uri()
+    {
+        // the sync's metadata of a filed document (built without the shell worker the sync runs in)
+        var synced = (cyroRel.Shell.Common.Metadata.DocumentMetadata)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(cyroRel.Shell.Common.Metadata.DocumentMetadata));
+        synced.ItemUri = "nornenia-item://hierarchy=1@path=1$10@eid=7";
+        File.WriteAllText(_file, "text");
+        Assert.True(cyroRel.Shell.Common.Sync.Syncer.MarkFileSynced(_file, synced));
+
+        var metadata = Nornenia.Unify.Common.BaseMetadata.DeSerializeObject<UnifyRibbon.DocumentMetadata>(_file + ".remote");
+
+        Assert.Equal("nornenia-item://hierarchy=1@path=1$10@eid=7", metadata.ItemUri);
+    }
+
     // At its start the add-in sets up the process service, through which the IPC helper starts cyroRel.Sync when it is not running.
     [Fact]
     public void The_start_initialises_the_process_service()

@@ -40,7 +40,7 @@ namespace Nornenia.Unify.Common
             var directory = Path.GetDirectoryName(fileName);
             if (!string.IsNullOrEmpty(directory)) Directory.CreateDirectory(directory);
             using var stream = File.Create(fileName);
-            new DataContractSerializer(typeof(T)).WriteObject(stream, value);
+            FileSerializer(typeof(T)).WriteObject(stream, value);
         }
 
         /// <summary>Reads a file written by SerializeObject; a missing file gives default.</summary>
@@ -48,8 +48,14 @@ namespace Nornenia.Unify.Common
         {
             if (string.IsNullOrEmpty(fileName) || !File.Exists(fileName)) return default;
             using var stream = File.OpenRead(fileName);
-            return (T)new DataContractSerializer(typeof(T)).ReadObject(stream);
+            return (T)FileSerializer(typeof(T)).ReadObject(stream);
         }
+
+        /// <summary>
+        /// The files share one root element, so a file the sync writes with its metadata type reads into the
+        /// metadata type of an add-in (the members of the base come first; those of another subclass are skipped).
+        /// </summary>
+        private static DataContractSerializer FileSerializer(Type type) => new(type, "Metadata", "http://schemas.datacontract.org/2004/07/Nornenia.Unify.Common");
 
         public static byte[] SerializeByte<T>(T value)
         {
