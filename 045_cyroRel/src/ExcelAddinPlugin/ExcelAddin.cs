@@ -49,12 +49,20 @@ namespace cyroRel.ExcelAddinPlugin
             return Application;
         }
 
+        // Kept apart so that only a Windows start loads the WPF types it names.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void InitializeFormsCommonService() => cyroRel.Forms.Helper.InitializeCommonService(null);
+
         public OfficeRibbonBase CreateRibbonExtensibilityObject(Excel.Application application)
         {
             this.Application = application;
             // As every host of cyroRel.API does at its start: the process service lets the IPC
-            // helper find and start cyroRel.Sync when it is not running.
-            cyroRel.API.Extensions.EnsureCommonServiceInitialized();
+            // helper find and start cyroRel.Sync when it is not running; the message boxes and window
+            // owners of cyroRel.Forms are WPF, which exists on Windows only.
+            if (OperatingSystem.IsWindows())
+                InitializeFormsCommonService();
+            else
+                cyroRel.API.Extensions.EnsureCommonServiceInitialized();
             // The ribbon state follows the active workbook, so Excel's workbook, sheet and window
             // events redraw it.
             var events = (Excel.AppEvents_Event)application;

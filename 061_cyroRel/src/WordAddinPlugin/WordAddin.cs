@@ -40,14 +40,22 @@ namespace cyroRel.WordAddinPlugin
         public Microsoft.Office.Interop.Word.Application Application { get; private set; }
         #endregion
 
+        // Kept apart so that only a Windows start loads the WPF types it names.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void InitializeFormsCommonService() => cyroRel.Forms.Helper.InitializeCommonService(null);
+
         public OfficeRibbonBase CreateRibbonExtensibilityObject(Microsoft.Office.Interop.Word.Application application)
         {
             // Application must be set before the ribbon exists, because the ribbon's enabled and
             // visible callbacks read Application.Documents.
             Application = application;
             // As every host of cyroRel.API does at its start: the process service lets the IPC
-            // helper find and start cyroRel.Sync when it is not running.
-            cyroRel.API.Extensions.EnsureCommonServiceInitialized();
+            // helper find and start cyroRel.Sync when it is not running; the message boxes and window
+            // owners of cyroRel.Forms are WPF, which exists on Windows only.
+            if (OperatingSystem.IsWindows())
+                InitializeFormsCommonService();
+            else
+                cyroRel.API.Extensions.EnsureCommonServiceInitialized();
             // The ribbon state follows the active document, so Word's document and window events
             // redraw it.
             var events = (ApplicationEvents4_Event)application;
