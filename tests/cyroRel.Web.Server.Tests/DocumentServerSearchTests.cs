@@ -59,6 +59,17 @@ public class DocumentServerSearchTests
         Assert.Contains("Project plan", Titles(await Search(new { searchType = "Favorite", id, pageNum = 0 })));
     }
 
+    // A filter of the request (as a click on a bucket sends it) comes with the default operator, Equals.
+    [Fact]
+    public async Task A_filter_narrows_the_hits_to_the_documents_whose_field_equals_its_value()
+    {
+        var all = await Search(new { searchText = "example", pageNum = 0 });
+        var filtered = await Search(new { searchText = "example", pageNum = 0, filters = new[] { new { name = "TEXT1", value = "Invoice to Example Ltd" } } });
+
+        Assert.True(all.GetProperty("totalCount").GetInt32() > 1);
+        Assert.Equal("Invoice 2026-001", Assert.Single(Titles(filtered)));
+    }
+
     [Fact]
     public async Task The_user_home_lists_a_favourite_until_it_is_removed()
     {

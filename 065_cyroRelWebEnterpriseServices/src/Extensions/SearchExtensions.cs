@@ -57,7 +57,7 @@ public static class SearchExtensions
             [SearchFormFieldDisplayTypeEnum.ExcludeCategory] = SearchOperator.NotIn,
             [SearchFormFieldDisplayTypeEnum.MultiSelect] = SearchOperator.In,
             [SearchFormFieldDisplayTypeEnum.Lookup] = SearchOperator.In,
-            [SearchFormFieldDisplayTypeEnum.Default] = SearchOperator.Equal
+            [SearchFormFieldDisplayTypeEnum.Equals] = SearchOperator.Equal
         };
 
     public static IList<IGridColumn> ToGridColumnList(

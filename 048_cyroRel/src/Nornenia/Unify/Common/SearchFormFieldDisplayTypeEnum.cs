@@ -154,7 +154,6 @@ namespace Nornenia.Unify.Common
         Category = 113,
         DateTimeRangeFrom = 114,
         DateTimeRangeTo = 115,
-        Default = 116,
         DoesNotContain = 117,
         ExactMatch = 118,
         ExcludeCategory = 119,
