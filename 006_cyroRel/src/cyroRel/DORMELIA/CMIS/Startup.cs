@@ -34,7 +34,7 @@ namespace cyroRel.DORMELIA.CMIS
         }
 
         /// <summary>
-        /// Registers the services the code asks for (missing from the first commit): controllers
+        /// Registers the services the code asks for: controllers
         /// with the CMIS JSON options and exception filter, Swagger, HTTP logging, Basic
         /// authentication, the settings, the query parser, the repository database factory, the
         /// WCF access, the virus scanner, the memory cache and the Core/Admin API clients.

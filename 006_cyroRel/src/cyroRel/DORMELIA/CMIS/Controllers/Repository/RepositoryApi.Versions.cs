@@ -5,9 +5,8 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository;
 public partial record RepositoryApi
 {
   /// <summary>
-  /// Missing from the first commit; written from its three calls in GetDocumentVersions, which
-  /// list a checked-out series as: the private working copy, the current stored version, then the
-  /// older versions. Each listed object gets its versioning flags; the PWC's id becomes the
+  /// Sets the versioning flags of one object of a series as GetDocumentVersions lists it: the
+  /// private working copy, the current stored version, then the older versions. Each listed object gets its versioning flags; the PWC's id becomes the
   /// series' checked-out id (shown on the other versions), and the id to read the stored document
   /// with is the plain (non-PWC) one.
   /// </summary>

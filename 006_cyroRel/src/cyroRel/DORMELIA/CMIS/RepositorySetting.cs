@@ -1,8 +1,8 @@
 namespace cyroRel.DORMELIA.CMIS;
 
 /// <summary>
-/// One entry of "cyroRel.DORMELIA.CMIS:Repositories" (missing from the first commit; written from its
-/// callers: RepositoryApi, RepositoryServiceController, RepositoryDatabaseFactory).
+/// One entry of "cyroRel.DORMELIA.CMIS:Repositories", read by RepositoryApi,
+/// RepositoryServiceController and RepositoryDatabaseFactory.
 /// </summary>
 public record RepositorySetting
 {
