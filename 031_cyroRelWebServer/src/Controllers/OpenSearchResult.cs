@@ -1,4 +1,4 @@
-// Missing from the first commit: the result OpenSearchController.OpenSearchDescriptionDocument
+// The result OpenSearchController.OpenSearchDescriptionDocument
 // returns, an OpenSearch 1.1 description document (application/opensearchdescription+xml) whose
 // search URL template points at the controller's RSS search action.
 using System.Text;
