@@ -1,4 +1,4 @@
-// Added (issue 9): ErrorCodes named by 065 ExtraAttributesGridConversion (ApiException statusCode argument) and declared nowhere.
+// Status codes the server's conversions send (065 ExtraAttributesGridConversion: the ApiException statusCode argument).
 namespace cyroRel.Web.Domain.Extensions;
 
 public static partial class HttpContextExtensions

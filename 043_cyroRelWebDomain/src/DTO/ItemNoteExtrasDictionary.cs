@@ -1,8 +1,7 @@
-// Missing from the first commit: the note extras and PDF shape DTOs that ItemNoteExtrasJsonConverter,
-// PdfShapeJsonConverter (043) and ItemNoteExtensions (065) create and read.
+// The free extras of a note, which ItemNoteExtrasJsonConverter (043) and ItemNoteExtensions (065)
+// create and read.
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 
 namespace cyroRel.Web.Domain.DTO;
@@ -37,18 +36,4 @@ public class ItemNoteExtrasDictionary : IItemNoteExtras
             result[entry.Key] = entry.Value is JValue v ? v.Value : entry.Value is JToken t ? t.ToString(Formatting.None) : entry.Value;
         return result;
     }
-}
-
-/// <summary>
-/// A rectangle drawn on a PDF page. Its geometry is the client's own: every member besides "$type"
-/// is kept as sent and written back unchanged.
-/// </summary>
-public class PdfShapeRectangle : IPdfShape
-{
-    [JsonProperty("$type")]
-    [JsonConverter(typeof(StringEnumConverter), true)]
-    public PdfShapeType Type => PdfShapeType.Rectangle;
-
-    [JsonExtensionData]
-    public IDictionary<string, JToken> Data { get; set; } = new Dictionary<string, JToken>();
 }

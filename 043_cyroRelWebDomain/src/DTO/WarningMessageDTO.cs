@@ -1,4 +1,4 @@
-// Missing from the first commit: the warning that 065 (AxonIvyWorkflowProvider) hands to the client
+// The warning that 065 (AxonIvyWorkflowProvider) hands to the client
 // as the Extra of an ApiException; the message is a client localization key such as
 // "$itemActions:wf_start.forbidden".
 using System.Diagnostics.CodeAnalysis;

@@ -1,30 +1,9 @@
-// Missing from the first commit: the user DTOs of the web API, written from their callers
-// (065 UserSettingService/DtoExtensions, 031 UserController, 043 Cultures and UserSettingsResultDTO).
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using cyroRel.Web.Domain.ConfigDTO;
-using Newtonsoft.Json;
 using SkiaSharp;
 
 namespace cyroRel.Web.Domain.DTO;
-
-[ExcludeFromCodeCoverage]
-public class LanguageInfoDTO
-{
-    /// <summary>Culture name, e.g. "de-AT".</summary>
-    public string Code { get; set; }
-    public string Name { get; set; }
-    /// <summary>Region shown after the name; null for a neutral culture.</summary>
-    [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
-    public string Region { get; set; }
-}
-
-/// <summary>The settings a user may change in the web client.</summary>
-[ExcludeFromCodeCoverage]
-public class UserSettingsDTO
-{
-    public string Language { get; set; }
-}
 
 /// <summary>The signed-in user and what the web client needs at start (GET __api/User/user).</summary>
 [ExcludeFromCodeCoverage]
@@ -69,12 +48,4 @@ public class UserInfoResultDTO
         using var data = image.Encode(SKEncodedImageFormat.Jpeg, 85);
         return Convert.ToBase64String(data.ToArray());
     }
-}
-
-/// <summary>A form field with its value and size in the client (0 = no explicit size).</summary>
-[ExcludeFromCodeCoverage]
-public class FieldDefinitionDTO : FieldDefinitionWithExtrasBaseDTO
-{
-    public int Width { get; set; }
-    public int Height { get; set; }
 }

@@ -1,5 +1,4 @@
-// Missing from the first commit: the file store behind RasterMapConfigRepository. Written from its
-// caller: one JSON file (relative names are taken beside the program) whose top-level members are
+// The file store behind RasterMapConfigRepository: one JSON file (relative names are taken beside the program) whose top-level members are
 // the records.
 using System.IO;
 using Newtonsoft.Json;

@@ -1,4 +1,4 @@
-// Missing from the first commit: the Salesforce Canvas signed request (POST form field
+// The Salesforce Canvas signed request (POST form field
 // "signed_request"), which 031 (RedirectSalesforceRequests) and 065 (ImpersonationService) check
 // with the connected app's consumer secret. Format (Salesforce Canvas):
 // "<base64url(HMAC-SHA256(secret, payload))>.<payload>", payload = base64url(JSON).
