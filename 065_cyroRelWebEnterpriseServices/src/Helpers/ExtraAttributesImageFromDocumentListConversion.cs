@@ -1,7 +1,7 @@
-// Added (issue 9): ImageFromDocumentList conversion, named by ExtraAttributesFieldConversion and declared nowhere. Written
-// from its siblings and 046's ImageFromDocumentListEditorControl ("Renders an image in the current folder or a default
-// image": Width, Height, Image, DefaultImage, CreatePlaceholder): an image file given as value, else the default image
-// from the plugins folder, as Base64.
+// ImageFromDocumentList conversion, named by ExtraAttributesFieldConversion. Like its siblings and after 046's
+// ImageFromDocumentListEditorControl ("Renders an image in the current folder or a default image": Width, Height,
+// Image, DefaultImage, CreatePlaceholder): an image file given as value, else the default image from the plugins
+// folder, as Base64.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,8 +1,8 @@
-// Missing from the first commit: SearchQuery.HandleMultiValueParams, called by SearchQueryConversion.CreateSearchQuery after all
-// parameters are in place, and declared nowhere (no twin in any part). Written from its callers: right after it, a quick search
-// leaves "in list" parameters (SearchOperator.In, "the result belongs to a list of values") with their own node type, and
-// DecimalSearchParam already sends an equality over several values as In. Filters with several values (StringSearchParam's
-// arrays, FixJArray's lists of favourites/recents) otherwise keep Equal with a list; here they get the same rule.
+// SearchQuery.HandleMultiValueParams, called by SearchQueryConversion.CreateSearchQuery after all parameters are in
+// place. Right after it, a quick search leaves "in list" parameters (SearchOperator.In, "the result belongs to a list
+// of values") with their own node type, and DecimalSearchParam already sends an equality over several values as In.
+// Filters with several values (StringSearchParam's arrays, FixJArray's lists of favourites/recents) otherwise keep
+// Equal with a list; here they get the same rule.
 using System.Collections;
 using Nornenia.Unify.Common.Search;
 

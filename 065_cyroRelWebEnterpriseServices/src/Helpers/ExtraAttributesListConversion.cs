@@ -1,6 +1,6 @@
-// Added (issue 9): List_Combo conversion, named by ExtraAttributesFieldConversion and declared nowhere. Written from its
-// siblings (ExtraAttributesLookupConversion: LookupValueDTO(s) to the client, key or text back) and from 046's
-// ListComboEditorControlConfig (a fixed list of strings, IsMultiple, UseContains).
+// List_Combo conversion, named by ExtraAttributesFieldConversion. Like its siblings (ExtraAttributesLookupConversion:
+// LookupValueDTO(s) to the client, key or text back) and after 046's ListComboEditorControlConfig (a fixed list of
+// strings, IsMultiple, UseContains).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,6 @@
-// Added: SearchService.getSearchResultRowAttribute, called by the first commit's SearchService (row attributes of a search
-// hit) and declared nowhere. One visible extra field of a hit becomes one row attribute: its caption, the value formatted
-// by getFormattedValue (principals, sizes, dates, text links) and the field's common name.
+// SearchService.getSearchResultRowAttribute, called by SearchService for the row attributes of a search hit. One
+// visible extra field of a hit becomes one row attribute: its caption, the value formatted by getFormattedValue
+// (principals, sizes, dates, text links) and the field's common name.
 using cyroRel.Web.Domain.DTO;
 using Nornenia.Unify.Common;
 

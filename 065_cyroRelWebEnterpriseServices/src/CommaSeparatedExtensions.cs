@@ -1,4 +1,4 @@
-// Missing from the first commit: ExtractFromCommaSeparated, called by Provider (SearchScopeData), SearchService (SORT_BUCKETS)
+// ExtractFromCommaSeparated, called by Provider (SearchScopeData), SearchService (SORT_BUCKETS)
 // and AxonIvyWorkflowProvider (_AxonIvyStartCriteria) on comma-separated setting values.
 namespace cyroRel.Web.EnterpriseServices;
 

@@ -1,6 +1,6 @@
-// Added (issue 9): ImageBasedFolder conversion, named by ExtraAttributesFieldConversion and declared nowhere. Written from
-// its siblings and 046's ImageBasedFolderEditorControl ("Always references the existing Folder Classification Image":
-// Width, Height, DefaultImage): the folder's own image as Base64, else the default image from the plugins folder.
+// ImageBasedFolder conversion, named by ExtraAttributesFieldConversion. Like its siblings and after 046's
+// ImageBasedFolderEditorControl ("Always references the existing Folder Classification Image": Width, Height,
+// DefaultImage): the folder's own image as Base64, else the default image from the plugins folder.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,6 @@
-// Missing from the first commit: AddGroup, called by DtoExtensions (AnyWords of the free-text search: the words as one
-// group added with Should occurrence). Written with the group markers SearchQuery.AddSearchParamWithGrouping knows:
-// a nameless GroupBegin marker carrying the group's occurrence, the group's parameters, a nameless GroupEnd marker.
+// AddGroup, called by DtoExtensions (AnyWords of the free-text search: the words as one group added with Should
+// occurrence). It uses the group markers SearchQuery.AddSearchParamWithGrouping knows: a nameless GroupBegin marker
+// carrying the group's occurrence, the group's parameters, a nameless GroupEnd marker.
 using Nornenia.Unify.Common.Search;
 
 namespace cyroRel.Web.EnterpriseServices.Extensions;
