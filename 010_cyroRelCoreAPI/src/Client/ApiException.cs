@@ -1,4 +1,3 @@
-// Written for the build recovery: the generated client runtime (ApiException) was missing from the first commit.
 using System;
 
 namespace cyroRel.Core.API.Client

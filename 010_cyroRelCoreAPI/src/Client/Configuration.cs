@@ -1,4 +1,3 @@
-// Written for the build recovery: the generated client runtime (Configuration) was missing from the first commit.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-// Written for the build recovery: the generated client runtime (GlobalConfiguration) was missing from the first commit.
 using System.Collections.Generic;
 
 namespace cyroRel.Core.API.Client

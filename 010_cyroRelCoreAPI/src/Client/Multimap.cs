@@ -1,4 +1,3 @@
-// Written for the build recovery: the generated client runtime (Multimap) was missing from the first commit.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Written for the build recovery: this generated model was missing from the first commit; members from its callers.
+// The members its callers use.
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

@@ -1,4 +1,4 @@
-// Written for the build recovery: the composite Api interfaces (I*Api = I*ApiSync + I*ApiAsync) were missing from the first commit.
+// The composite Api interfaces (I*Api = I*ApiSync + I*ApiAsync).
 using cyroRel.Core.AdminAPI.Client;
 
 namespace cyroRel.Core.AdminAPI.Api

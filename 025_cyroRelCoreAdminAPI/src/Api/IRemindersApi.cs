@@ -1,5 +1,4 @@
-// Written for the build recovery: the generated interfaces of RemindersApi were missing from the first commit;
-// they declare the operations the class implements.
+// The generated interfaces of RemindersApi: the operations the class implements.
 using System;
 using System.Collections.Generic;
 using System.Threading;

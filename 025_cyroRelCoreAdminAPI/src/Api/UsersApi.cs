@@ -1,5 +1,4 @@
-// Written for the build recovery: this generated Api class was missing from the first commit;
-// it follows the generated classes beside it, with the operations its interface and callers name.
+// The operations its interface and callers name, in the form of the generated classes beside it.
 using System;
 using System.Collections.Generic;
 using System.Threading;

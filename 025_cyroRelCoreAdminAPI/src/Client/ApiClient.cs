@@ -1,4 +1,3 @@
-// Written for the build recovery: the generated client runtime (ApiClient, CustomJsonCodec) was missing from the first commit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

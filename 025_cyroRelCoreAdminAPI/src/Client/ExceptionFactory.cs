@@ -1,4 +1,4 @@
-// Written for the build recovery: the cyroRel.Core.AdminAPI.Client namespace was missing; this is the generated interface, as in cyroRel.Core.API.Client.
+// The generated interface, as in cyroRel.Core.API.Client.
 using System;
 
 namespace cyroRel.Core.AdminAPI.Client

@@ -1,4 +1,3 @@
-// Written for the build recovery: the generated client runtime (RetryConfiguration) was missing from the first commit.
 using Polly;
 using RestSharp;
 

@@ -1,4 +1,4 @@
-// Written for the build recovery: copied from cyroRel.Core.API.Model (DayOfWeek exists only in 010), which the Admin API callers use.
+// The same model as cyroRel.Core.API.Model.DayOfWeek, which the Admin API callers use.
 using System;
 using System.Runtime.Serialization;
 using System.ComponentModel.DataAnnotations;

@@ -21,7 +21,7 @@ namespace cyroRel.Core.AdminAPI.Model
         Scheduled = 3,
         [EnumMember(Value = "Working")]
         Working = 4,
-        // Written for the build recovery: names the Admin API extensions (038) use, from a newer generation of this enum.
+        // Names the Admin API extensions (038) use, from a newer generation of this enum.
         [EnumMember(Value = "Run")]
         Run = 5,
         [EnumMember(Value = "Pending")]

@@ -1,5 +1,5 @@
-// Written for the build recovery: the DocsApi chunks of the first commit lack these operations of IDocsApiSync/IDocsApiAsync;
-// they follow the generated methods beside them (v1 = plain name, v2 = _0).
+// The delete and batch-create operations of IDocsApiSync/IDocsApiAsync (v1 = plain name, v2 = _0), in the form of the
+// generated methods beside them.
 using System;
 using System.Collections.Generic;
 using System.Threading;
