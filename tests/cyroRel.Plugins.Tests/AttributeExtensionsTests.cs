@@ -17,7 +17,7 @@ public class AttributeExtensionsTests
         Assert.Same(attributes[0], attributes.GetByName("ORDERDATE"));
         Assert.Same(attributes[0], attributes.GetByDataSource("erp"));
         Assert.Null(attributes.GetByName("Missing"));
-        // called as the 046 extension (048's ExtraAttributeDefinition.GetDisplayName instance method hides it, see notes)
+        // called as the 046 extension (048's ExtraAttributeDefinition.GetDisplayName instance method hides it)
         Assert.Equal("Order Date", AttributeExtensions.GetDisplayName(attributes[0]));
         Assert.Equal("Kunde", AttributeExtensions.GetDisplayName(attributes[1]));
     }

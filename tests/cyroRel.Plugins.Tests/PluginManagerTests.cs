@@ -13,7 +13,7 @@ public class PluginManagerTests
         try
         {
             var assembly = typeof(MatchSuggestion).Assembly.Location;
-            // lower-case name: on Linux the host's "*plugin*.dll" pattern is case-sensitive (see notes)
+            // lower-case name: on Linux the host's "*plugin*.dll" pattern is case-sensitive
             File.Copy(assembly, Path.Combine(folder.FullName, Path.GetFileName(assembly).ToLowerInvariant()));
 
             var manager = new PluginManager();

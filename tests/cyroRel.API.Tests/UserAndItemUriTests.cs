@@ -5,8 +5,9 @@ using cyroRel.Web.Secure;
 
 namespace cyroRel.API.Tests;
 
-/// <summary>Issue 5 follow-ups: admin flags (NorneniaWCF IsTenantAdmin / IsRoot on an in-test SOAP endpoint) and DecryptItemUri.</summary>
-public class FollowupTests
+/// <summary>HierarchyProvider's user members (admin flags: NorneniaWCF IsTenantAdmin / IsRoot; client settings) on an in-test
+/// SOAP endpoint, and DecryptItemUri.</summary>
+public class UserAndItemUriTests
 {
     private const string Ns = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/";
 

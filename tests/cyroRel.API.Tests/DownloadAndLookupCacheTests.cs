@@ -5,8 +5,8 @@ using System.Text.RegularExpressions;
 
 namespace cyroRel.API.Tests;
 
-/// <summary>Misc members of HierarchyProvider (download to temp file, lookup cache) against an in-test SOAP endpoint on 127.0.0.1 (WCF path).</summary>
-public class MiscTests
+/// <summary>HierarchyProvider's download to a temp file and lookup cache against an in-test SOAP endpoint on 127.0.0.1 (WCF path).</summary>
+public class DownloadAndLookupCacheTests
 {
     private const string Ns = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/";
 
