@@ -1,5 +1,5 @@
-// Stand-in for LogicNP EZNamespaceExtensions.Net: the internal interop pieces that 037's files (a fragment of this library) use but that
-// are not in the repo: native structs/enums (shell and COM layouts), the IStream handle behind ComStream, the rest of ComStream, and the
+// Stand-in for LogicNP EZNamespaceExtensions.Net: the internal interop pieces that 037's files (a fragment of this library) use:
+// native structs/enums (shell and COM layouts), the IStream handle behind ComStream, the rest of ComStream, and the
 // ShellViewSite that hosts an NSEShellView (the ICommDlgBrowser-style site Explorer talks to).
 using System;
 using System.IO;

@@ -1,5 +1,5 @@
 // Stand-in for the Infragistics XamDiagram collections (Infragistics.WPF.Controls.Charts.XamDiagram), not served by any registry.
-// Written for the repo's fragment 068 (XamDiagram): the item collection and the selection.
+// Used by part 068 (XamDiagram): the item collection and the selection.
 namespace Infragistics.Controls.Charts
 {
     using System;

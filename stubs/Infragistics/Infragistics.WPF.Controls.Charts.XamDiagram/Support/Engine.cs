@@ -1,5 +1,5 @@
 // Stand-in for the Infragistics XamDiagram engine pieces (Infragistics.WPF.Controls.Charts.XamDiagram), not served by any registry.
-// Written for the repo's fragment 068 (XamDiagram): bounds index, intersections, resizing, the overview pane, drawing hosts,
+// Used by part 068 (XamDiagram): bounds index, intersections, resizing, the overview pane, drawing hosts,
 // the items-source wrapper, visual data, commands, undo and small geometry helpers.
 namespace Infragistics.Controls.Charts
 {

@@ -1,5 +1,5 @@
 // Stand-in for the Infragistics XamDiagram undo units (Infragistics.WPF.Controls.Charts.XamDiagram), not served by any registry.
-// Written for the repo's fragment 068 (XamDiagram); the undo framework itself is in Infragistics.WPF (Infragistics.Undo).
+// Used by part 068 (XamDiagram); the undo framework itself is in Infragistics.WPF (Infragistics.Undo).
 namespace Infragistics.Controls.Charts
 {
     using System;

@@ -1,5 +1,5 @@
 // Stand-in for the Infragistics XamSyntaxEditor support types and the TextDocument engine
-// (Infragistics.WPF.Controls.Editors.XamSyntaxEditor), not served by any registry. Written for the repo's fragment 069.
+// (Infragistics.WPF.Controls.Editors.XamSyntaxEditor), not served by any registry. Used by part 069.
 namespace Infragistics
 {
     using System;

@@ -1,5 +1,5 @@
 // Stand-in for the Infragistics undo framework (InfragisticsWPF, Infragistics.Undo), not served by any registry.
-// Written for the repo's fragments 068 (XamDiagram) and 069 (XamSyntaxEditor): a working undo/redo history with transactions.
+// Used by parts 068 (XamDiagram) and 069 (XamSyntaxEditor): a working undo/redo history with transactions.
 namespace Infragistics.Undo
 {
     using System;
