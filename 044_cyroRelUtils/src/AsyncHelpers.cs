@@ -7,10 +7,9 @@ using System.Threading.Tasks;
 namespace cyroRel.Utils
 {
     /// <summary>
-    /// Written for the build (the type was missing; 046 calls AsyncHelpers.RunSync): runs an async
-    /// function to completion on the calling thread. The continuations are pumped on this thread
-    /// through its own synchronization context, so code after an await stays on the caller's
-    /// thread (e.g. the UI thread) without deadlocking on it.
+    /// Runs an async function to completion on the calling thread (046 calls AsyncHelpers.RunSync).
+    /// The continuations are pumped on this thread through its own synchronization context, so code
+    /// after an await stays on the caller's thread (e.g. the UI thread) without deadlocking on it.
     /// </summary>
     public static class AsyncHelpers
     {

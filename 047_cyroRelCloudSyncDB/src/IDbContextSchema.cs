@@ -3,7 +3,6 @@ namespace cyroRel.CloudSync.DB
     /// <summary>
     /// Gives migrations the schema of the running context (CloudSyncDbContext implements it;
     /// DbSchemaAwareMigrationAssembly hands it to migrations whose constructor takes it).
-    /// Missing from the first commit; written from its callers.
     /// </summary>
     public interface IDbContextSchema
     {

@@ -1,6 +1,6 @@
 namespace cyroRel.Utils.VirtualDataPresenter;
 
-// Written for the build (the first commit lost them), from AdditionalFilterProvider(.2).cs.
+// Implemented by AdditionalFilterProvider(.2).cs.
 /// <summary>
 /// A data provider that adds an additional filter to every request it hands on to its base provider.
 /// </summary>

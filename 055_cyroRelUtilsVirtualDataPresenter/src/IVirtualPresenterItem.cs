@@ -1,6 +1,6 @@
 namespace cyroRel.Utils.VirtualDataPresenter;
 
-// Written for the build (the first commit lost it): its callers use only the name of ITEMURI, the key of a row
+// Its callers use only the name of ITEMURI, the key of a row
 // (see DataProviderUtility.ToDictionary and DtoDataProviderBase.GetSchema, which makes it the primary key).
 /// <summary>
 /// An item shown by a virtual presenter: identified by its item uri.

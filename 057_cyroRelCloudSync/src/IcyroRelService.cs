@@ -6,7 +6,7 @@ namespace cyroRel.CloudSync
 {
     /// <summary>
     /// Writes into cyroRel through the Core and Admin REST APIs (folders, documents, security,
-    /// principals). Missing from the first commit; written from cyroRelService and its callers.
+    /// principals). cyroRelService implements it.
     /// </summary>
     public interface IcyroRelService
     {

@@ -6,8 +6,8 @@ namespace cyroRel.CloudSync
     /// <summary>
     /// OneDrive's QuickXorHash (the hash Graph reports in File.Hashes.QuickXorHash): a 160-bit
     /// XOR of the bytes, each shifted 11 bits further than the last, with the length XOR-ed
-    /// into the last 64 bits. Missing from the first commit (BackgroundSyncService.DownloadFile
-    /// compares it, base64, with the server's value); written after the published algorithm.
+    /// into the last 64 bits, after the published algorithm. BackgroundSyncService.DownloadFile
+    /// compares it, base64, with the server's value.
     /// </summary>
     public class QuickXorHash : HashAlgorithm
     {

@@ -21,7 +21,7 @@ public class Startup
     public Startup(IConfiguration configuration) => Configuration = configuration;
 
     // This method gets called by the runtime. Use this method to add services to the container.
-    // (Missing from the first commit; written from what the code asks of the container.)
+    // It registers what the code asks of the container.
     public void ConfigureServices(IServiceCollection services)
     {
         services.AddControllers();

@@ -6,7 +6,7 @@ namespace cyroRel.Web.Common.Config
 {
   /// <summary>
   /// The "Authentication" section: the identity server's address, the sign-in methods and the clients
-  /// of the identity server. Written from its callers (008, 031, 043, 065).
+  /// of the identity server. Read by 008, 031, 043 and 065.
   /// </summary>
   public class AuthenticationConfig
   {

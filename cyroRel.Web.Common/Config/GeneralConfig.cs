@@ -3,8 +3,8 @@ using System;
 namespace cyroRel.Web.Common.Config
 {
   /// <summary>
-  /// The "General" section shared by the cyroRel web services. Written from its callers (008, 031,
-  /// 043, 065); the web server's extras live in 043's GeneralConfigWithExtras.
+  /// The "General" section shared by the cyroRel web services (008, 031, 043, 065); the web
+  /// server's extras live in 043's GeneralConfigWithExtras.
   /// </summary>
   public class GeneralConfig
   {

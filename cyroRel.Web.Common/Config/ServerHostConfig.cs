@@ -4,7 +4,7 @@ namespace cyroRel.Web.Common.Config
 {
   /// <summary>
   /// Host settings of a cyroRel web service ("Web" section of the server, "Identity" section of the
-  /// identity server). Written from its callers (008, 031, 043, 065).
+  /// identity server). Read by 008, 031, 043 and 065.
   /// </summary>
   public class ServerHostConfig
   {

@@ -4,7 +4,7 @@ namespace cyroRel.Web.Common.Config
 {
   /// <summary>
   /// The "Urls" section of the cyroRel configuration: the addresses of the cyroRel services.
-  /// Written from its callers (022, 031, 043, 057, 065, 008), which bind it with
+  /// Its callers (022, 031, 043, 057, 065, 008) bind it with
   /// <c>GetSection("Urls").Get&lt;UrlsConfig&gt;()</c> and derive their own UrlsConfigExtended from it.
   /// </summary>
   public class UrlsConfig

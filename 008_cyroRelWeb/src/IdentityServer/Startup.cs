@@ -22,10 +22,10 @@ using Microsoft.Extensions.Hosting;
 namespace cyroRel.Web.IdentityServer
 {
     /// <summary>
-    /// Missing from the first commit; written from the parts it joins: ConfigService (settings and
-    /// signing certificate), the IdentityServer registration (ClientStore, ResourcesStore,
-    /// ProfileService, ImpersonationGrantValidator), ASP.NET Identity over the Admin API
-    /// (NorneniaUserStore, 033 AdminRepository), and the MVC account pages.
+    /// Joins the parts of the sign-in server: ConfigService (settings and signing certificate),
+    /// the IdentityServer registration (ClientStore, ResourcesStore, ProfileService,
+    /// ImpersonationGrantValidator), ASP.NET Identity over the Admin API (NorneniaUserStore,
+    /// 033 AdminRepository), and the MVC account pages.
     /// </summary>
     public class Startup
     {

@@ -1,8 +1,8 @@
 namespace cyroRel.WF.Abstractions.Config
 {
     /// <summary>
-    /// The "ActionableMessages" part of <see cref="MailConfig"/> (missing from the first commit).
-    /// Nothing in the repo reads a member of it, so it has none yet.
+    /// The "ActionableMessages" part of <see cref="MailConfig"/>. Nothing reads a member of it, so
+    /// it has none.
     /// </summary>
     public class ActionableMessageConfig
     {

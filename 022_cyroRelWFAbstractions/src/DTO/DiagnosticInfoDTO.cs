@@ -5,8 +5,8 @@ using Newtonsoft.Json.Linq;
 namespace cyroRel.WF.Abstractions.DTO
 {
     /// <summary>
-    /// The diagnostic information of the WF service (api/Diagnostic/diag; missing from the first
-    /// commit). No caller reads a particular entry, so every value of the report is kept by name.
+    /// The diagnostic information of the WF service (api/Diagnostic/diag). No caller reads a
+    /// particular entry, so every value of the report is kept by name.
     /// </summary>
     public class DiagnosticInfoDTO
     {

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 namespace cyroRel.WF.Abstractions.DTO
 {
     /// <summary>
-    /// One workflow instance found by the raw search of the workflow engine (api/RawSearch; missing
-    /// from the first commit). Filtered by terms, status (<see cref="WorkflowCoreStatusDTO"/>),
+    /// One workflow instance found by the raw search of the workflow engine (api/RawSearch).
+    /// Filtered by terms, status (<see cref="WorkflowCoreStatusDTO"/>),
     /// type and creation time; its steps are listed as <see cref="WorkflowSearchResultStepInfoDTO"/>.
     /// </summary>
     public class WorkflowSearchResultDTO

@@ -5,8 +5,8 @@ using Newtonsoft.Json.Linq;
 namespace cyroRel.WF.Abstractions.Models
 {
     /// <summary>
-    /// One hit of the advanced (full-text) workflow search index, see IAdvancedSearchIndex (missing
-    /// from the first commit). The index stores the searchable fields of a workflow instance by
+    /// One hit of the advanced (full-text) workflow search index, see IAdvancedSearchIndex.
+    /// The index stores the searchable fields of a workflow instance by
     /// name (IAdvancedSearchIndex.GetSearchFields lists them); every field of the hit other than
     /// the Id is kept in <see cref="Fields"/>.
     /// </summary>

@@ -3,7 +3,7 @@ using System;
 namespace cyroRel.WF.Abstractions.Models
 {
     /// <summary>
-    /// The class behind <see cref="IWorkflowAction"/> (missing from the first commit): an action a
+    /// The class behind <see cref="IWorkflowAction"/>: an action a
     /// workflow step offers to a user, as the WF service returns it (Workflow/{id}/actions,
     /// BusinessProcessFlow/{flowId}/{taskId}/actions) and as step infos and approval DTOs carry it.
     /// </summary>

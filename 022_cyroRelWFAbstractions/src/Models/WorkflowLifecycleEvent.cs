@@ -3,9 +3,9 @@ using System;
 namespace cyroRel.WF.Abstractions.Models
 {
     /// <summary>
-    /// A raw lifecycle event of a workflow instance in the workflow engine (missing from the first
-    /// commit), carried by the raw webhooks (RawWorkflowWebHookData, RawApprovalWebHookData). Those
-    /// report the runtime type name of the event, so the engine's specific events derive from it.
+    /// A raw lifecycle event of a workflow instance in the workflow engine, carried by the raw webhooks
+    /// (RawWorkflowWebHookData, RawApprovalWebHookData). Those report the runtime type name of the
+    /// event, so the engine's specific events derive from it.
     /// </summary>
     public class WorkflowLifecycleEvent
     {

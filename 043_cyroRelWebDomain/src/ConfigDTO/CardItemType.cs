@@ -19,7 +19,7 @@ public enum CardItemType
 
     ArchiveTarget,
 
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+    // members cyroRel.Web.EnterpriseServices (065) names (DtoExtensions)
     Authors,
 
     Mail,
@@ -30,16 +30,16 @@ public enum CardItemType
 
     Resource,
 
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ArchiveTargetService)
+    // members cyroRel.Web.EnterpriseServices (065) names (ArchiveTargetService)
     LocateTemplate,
 
     Select,
 
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (CardItemConversion)
+    // members cyroRel.Web.EnterpriseServices (065) names (CardItemConversion)
     File,
 
     TimeFrame,
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (WorkflowService)
+    // members cyroRel.Web.EnterpriseServices (065) names (WorkflowService)
     Procedure,
     TaskExternalLink
 }

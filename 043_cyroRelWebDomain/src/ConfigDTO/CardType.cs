@@ -21,7 +21,7 @@ public enum CardType
 
     Reminder,
 
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+    // members cyroRel.Web.EnterpriseServices (065) names (DtoExtensions)
     Folder,
 
     Document,
@@ -32,17 +32,17 @@ public enum CardType
 
     MailAddress,
 
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (UserHomeService)
+    // members cyroRel.Web.EnterpriseServices (065) names (UserHomeService)
     Review,
 
     RequestAccess,
 
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (CardItemConversion)
+    // members cyroRel.Web.EnterpriseServices (065) names (CardItemConversion)
     Annotation,
 
     Version,
 
     SharedDocument,
-    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (WorkflowService)
+    // member cyroRel.Web.EnterpriseServices (065) names (WorkflowService)
     Automatic
 }

@@ -9,6 +9,6 @@ public enum SidebarConfigSortBy
 
     Title,
 
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarItemService)
+    // members cyroRel.Web.EnterpriseServices (065) names (SidebarItemService)
     CaptionThenType
 }

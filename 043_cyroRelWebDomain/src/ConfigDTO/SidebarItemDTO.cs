@@ -19,11 +19,11 @@ namespace cyroRel.Web.Domain.ConfigDTO
             /// Explicitly numbered 3; numeric value 2 is not assigned to any member.
             /// </summary>
             Offline = 3,
-            // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+            // members cyroRel.Web.EnterpriseServices (065) names (DtoExtensions)
             Config = 4,
-        // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarService)
+        // member cyroRel.Web.EnterpriseServices (065) names (SidebarService)
         PersonalSites = 5,
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarItemService)
+        // members cyroRel.Web.EnterpriseServices (065) names (SidebarItemService)
         SiteType = 6,
         }
 

@@ -11,22 +11,22 @@ public enum ViewName
 
     mailbox,
 
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions)
+    // members cyroRel.Web.EnterpriseServices (065) names (DtoExtensions)
     Standard,
 
     Process,
 
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ViewNameContextProvider)
+    // members cyroRel.Web.EnterpriseServices (065) names (ViewNameContextProvider)
     Root,
 
     Group,
 
     Primary,
 
-    // member 065 names and no part declared (SidebarService)
+    // member 065 names (SidebarService)
     Default,
 
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarItemService)
+    // members cyroRel.Web.EnterpriseServices (065) names (SidebarItemService)
     Calendar,
 
     Tasks,

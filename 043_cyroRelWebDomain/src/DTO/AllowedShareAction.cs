@@ -24,7 +24,7 @@ public enum AllowedShareAction
     Pdf = 1 << 5,
     Anonym = 1 << 6,
     WebShare = 1 << 7,
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ShareService.GetShareContext, ShareExtensions.ToDTO)
+    // members cyroRel.Web.EnterpriseServices (065) names (ShareService.GetShareContext, ShareExtensions.ToDTO)
     Access = 1 << 8,
     DownloadAsEml = 1 << 9,
     EmailShareExternalUsersEmails = 1 << 10,

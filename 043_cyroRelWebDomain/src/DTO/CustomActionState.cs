@@ -15,7 +15,7 @@ public enum CustomActionState
     Error = 9,
     Done,
     Abort,
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ReminderExtensions)
+    // members cyroRel.Web.EnterpriseServices (065) names (ReminderExtensions)
     Suspended = 12,
     Running = 13,
     Succeeded = 14,

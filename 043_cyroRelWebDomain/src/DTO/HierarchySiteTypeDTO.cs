@@ -15,7 +15,7 @@ public enum HierarchySiteTypeDTO
     AUSites = 6,
     // appended members take the number of the HierarchySiteType member of the same job (048), since DtoExtensions.ToDto casts;
     // Share and Home have none there and keep numbers no HierarchySiteType member uses
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions, HierarchyProviderExtensions, BreadcrumbParser); its FlatAU is AUSites
+    // members cyroRel.Web.EnterpriseServices (065) names (DtoExtensions, HierarchyProviderExtensions, BreadcrumbParser); its FlatAU is AUSites
     Fileshare = 192,
     UserFileshare = 193,
     EnvironmentProcess = 194,
@@ -24,9 +24,9 @@ public enum HierarchySiteTypeDTO
     Project = 10,
     Share = 14,
     System = 143,
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SidebarItemService)
+    // members cyroRel.Web.EnterpriseServices (065) names (SidebarItemService)
     Calendar = 208,
     TaskManagement = 211,
-    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (FolderService.isBrowseAllowed)
+    // member cyroRel.Web.EnterpriseServices (065) names (FolderService.isBrowseAllowed)
     Home = 18,
 }

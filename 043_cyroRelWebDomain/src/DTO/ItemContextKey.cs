@@ -99,7 +99,7 @@ public enum ItemContexts
     CustomIcon = 1 << 11,
     Toggles = 1 << 12,
     Custom = 1 << 13,
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (Document/FolderContextProvider): the contexts
+    // members cyroRel.Web.EnterpriseServices (065) names (Document/FolderContextProvider): the contexts
     // those providers fill (a document's name, extension and size; a folder's name)
     OperationRelated = WebDavName | Extension | Filesize,
     FolderRelated = WebDavName,

@@ -29,9 +29,9 @@ public enum ItemStatusesDTO
     /// </summary>
     Deleted = 536870912, // 0x20000000
     IsSigned = 1073741824, // 0x40000000
-    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (PdfContextProvider); a free bit
+    // member cyroRel.Web.EnterpriseServices (065) names (PdfContextProvider); a free bit
     StatusNotInPdf = 268435456, // 0x10000000
-    // member 065 names and no part declared (SubscriptionService); a free bit
+    // member 065 names (SubscriptionService); a free bit
     IsDocOrFolder = 134217728, // 0x08000000
 #pragma warning restore CS1591
 }

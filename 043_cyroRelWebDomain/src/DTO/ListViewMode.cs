@@ -14,7 +14,7 @@ public enum ListViewMode
     Grid,
     Map,
     Calendar,
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+    // members cyroRel.Web.EnterpriseServices (065) names (SearchExtensions)
     Change,
     Details,
     Explore

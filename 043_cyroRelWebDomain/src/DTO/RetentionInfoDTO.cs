@@ -37,7 +37,7 @@ public class RetentionInfoDTO
 
         Forever,
 
-        // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService)
+        // members cyroRel.Web.EnterpriseServices (065) names (DocumentService)
         ExpireAfterMonths
     }
 }

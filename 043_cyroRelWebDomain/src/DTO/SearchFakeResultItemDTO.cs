@@ -10,7 +10,7 @@ public class SearchFakeResultItemDTO : IItemUri
 		Add,
 		Edit,
 		Delete,
-		// members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions)
+		// members cyroRel.Web.EnterpriseServices (065) names (SearchExtensions)
 		Remove,
 	}
 

@@ -53,7 +53,7 @@ public class SearchFilterDTO
 		/// its number.
 		/// </summary>
 		NotEquals = 100,
-		// members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions, SearchParamConversion, the *SearchParam helpers);
+		// members cyroRel.Web.EnterpriseServices (065) names (SearchExtensions, SearchParamConversion, the *SearchParam helpers);
 		// numbered from 201, unused in 048 SearchFormFieldDisplayTypeEnum (065 DtoExtensions casts by number)
 		After = 201,
 		Before = 202,
@@ -80,7 +80,7 @@ public class SearchFilterDTO
 		NotZero = 224,
 		ShowOnly = 225,
 		StartsWithEx = 226,
-		// member 065 ExtraAttributesFullTextLookupConversion names and no part declared
+		// member 065 ExtraAttributesFullTextLookupConversion names
 		FullTextLookup = 227,
 	}
 

@@ -17,8 +17,8 @@ public enum SearchRequestType
     Form,
     Url,
     Lookup,
-    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (FormService)
+    // member cyroRel.Web.EnterpriseServices (065) names (FormService)
     Custom,
-    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchQueryConversion: a stored report form)
+    // member cyroRel.Web.EnterpriseServices (065) names (SearchQueryConversion: a stored report form)
     ReportForm,
 }

@@ -9,7 +9,7 @@ public enum SearchScopeDTO
     AllSites,
     AllFolders,
     CurrentFolder,
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchExtensions);
+    // members cyroRel.Web.EnterpriseServices (065) names (SearchExtensions);
     // same numbers as 048 SearchScope.Folder, .Hierarchy and .Root (065 DtoExtensions casts by number)
     Folder = 4,
     Hierarchy = 17,

@@ -35,7 +35,7 @@ public enum SearchValueTypeDTO
 
     Advanced = 101,
 
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DtoExtensions, SearchParamConversion)
+    // members cyroRel.Web.EnterpriseServices (065) names (DtoExtensions, SearchParamConversion)
     // a name 048 Search.ValueType also has carries its number there (065 DtoExtensions casts by number); the others are unused in ValueType
     Unknown = 102,
     Text = 103,
@@ -59,7 +59,7 @@ public enum SearchValueTypeDTO
     RegEx = 121,
     StringArray = 32,
     StringList = 123,
-    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SearchQueryConversion: the $SEARCHTEXT$ filter)
+    // member cyroRel.Web.EnterpriseServices (065) names (SearchQueryConversion: the $SEARCHTEXT$ filter)
     Value = 124,
 #pragma warning restore CS1591
 }

@@ -12,13 +12,13 @@ public enum ServerEventActionType
     delete,
     refresh,
     view,
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService)
+    // members cyroRel.Web.EnterpriseServices (065) names (DocumentService)
     Update,
     ReStore,
-    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (ReminderService)
+    // member cyroRel.Web.EnterpriseServices (065) names (ReminderService)
     Reminder,
-    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SubscriptionService)
+    // member cyroRel.Web.EnterpriseServices (065) names (SubscriptionService)
     FAVORITES,
-    // member 065 names and no part declared (SearchService)
+    // member 065 names (SearchService)
     FAVORITE_ADDED
 }

@@ -23,14 +23,14 @@ public enum ServerEventItemType
 
     toast,
 
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (DocumentService, FormService)
+    // members cyroRel.Web.EnterpriseServices (065) names (DocumentService, FormService)
     DocumentVersion,
 
     Element,
 
-    // member cyroRel.Web.EnterpriseServices (065) names and no part declared (SubscriptionService)
+    // member cyroRel.Web.EnterpriseServices (065) names (SubscriptionService)
     NEWS,
 
-    // member 065 names and no part declared (SearchService)
+    // member 065 names (SearchService)
     USER
 }

@@ -16,7 +16,7 @@ public enum ShareNotifyType
 
     [EnumMember(Value = "none")] None,
 
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ShareService.AddShare default,
+    // members cyroRel.Web.EnterpriseServices (065) names (ShareService.AddShare default,
     // ShareExtensions.ToUpdatedShareDTO default); its "Daily"/"Anonymous" are Updated/All above
     [EnumMember(Value = "explicitprincipals")] ExplicitPrincipals,
 

@@ -19,7 +19,7 @@ public enum ShareType
 
     [EnumMember(Value = "pdf")] Pdf,
 
-    // members cyroRel.Web.EnterpriseServices (065) names and no part declared (ShareService.AddShare: Unknown/Direct are
+    // members cyroRel.Web.EnterpriseServices (065) names (ShareService.AddShare: Unknown/Direct are
     // refused as not implemented; Email sends the items' links by mail, ShareExtensions.ToEmlStream calls it LinkedContainer)
     [EnumMember(Value = "unknown")] Unknown,
 

@@ -5,8 +5,8 @@ using System.Reflection;
 
 namespace cyroRel.Utils.PropertySupport
 {
-    // Written for the build: the constructor of GenericPropertyDescriptor was missing from the
-    // first commit. It binds the descriptor to one instance and one of its properties.
+    // The constructor of GenericPropertyDescriptor: it binds the descriptor to one instance and one
+    // of its properties.
     public partial class GenericPropertyDescriptor
     {
         public GenericPropertyDescriptor(object instance, PropertyInfo pInfo)

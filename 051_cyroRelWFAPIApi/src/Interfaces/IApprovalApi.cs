@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 namespace cyroRel.WF.API.Api
 {
     /// <summary>
-    /// The synchronous operations of ApprovalApi (interface missing from the first commit; written from ApprovalApi.cs).
+    /// The synchronous operations of ApprovalApi (as ApprovalApi.cs implements them).
     /// </summary>
     public interface IApprovalApiSync : IApiAccessor
     {
@@ -35,7 +35,7 @@ namespace cyroRel.WF.API.Api
     }
 
     /// <summary>
-    /// The asynchronous operations of ApprovalApi (interface missing from the first commit; written from ApprovalApi.cs).
+    /// The asynchronous operations of ApprovalApi (as ApprovalApi.cs implements them).
     /// </summary>
     public interface IApprovalApiAsync : IApiAccessor
     {
@@ -74,7 +74,7 @@ namespace cyroRel.WF.API.Api
     }
 
     /// <summary>
-    /// All operations of ApprovalApi (missing from the first commit).
+    /// All operations of ApprovalApi.
     /// </summary>
     public interface IApprovalApi : IApprovalApiSync, IApprovalApiAsync
     {

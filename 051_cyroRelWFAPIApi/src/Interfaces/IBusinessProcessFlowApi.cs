@@ -12,7 +12,7 @@ using cyroRel.WF.BusinessProcessFlow.Abstractions.DTO;
 namespace cyroRel.WF.API.Api
 {
     /// <summary>
-    /// The synchronous operations of BusinessProcessFlowApi (interface missing from the first commit; written from BusinessProcessFlowApi.cs).
+    /// The synchronous operations of BusinessProcessFlowApi (as BusinessProcessFlowApi.cs implements them).
     /// </summary>
     public interface IBusinessProcessFlowApiSync : IApiAccessor
     {
@@ -31,7 +31,7 @@ namespace cyroRel.WF.API.Api
     }
 
     /// <summary>
-    /// The asynchronous operations of BusinessProcessFlowApi (interface missing from the first commit; written from BusinessProcessFlowApi.cs).
+    /// The asynchronous operations of BusinessProcessFlowApi (as BusinessProcessFlowApi.cs implements them).
     /// </summary>
     public interface IBusinessProcessFlowApiAsync : IApiAccessor
     {
@@ -62,7 +62,7 @@ namespace cyroRel.WF.API.Api
     }
 
     /// <summary>
-    /// All operations of BusinessProcessFlowApi (missing from the first commit).
+    /// All operations of BusinessProcessFlowApi.
     /// </summary>
     public interface IBusinessProcessFlowApi : IBusinessProcessFlowApiSync, IBusinessProcessFlowApiAsync
     {

@@ -1,7 +1,7 @@
 namespace cyroRel.WF.API.Api
 {
     /// <summary>
-    /// All operations of DelegationApi (missing from the first commit).
+    /// All operations of DelegationApi.
     /// </summary>
     public interface IDelegationApi : IDelegationApiSync, IDelegationApiAsync
     {

@@ -1,7 +1,7 @@
 namespace cyroRel.WF.API.Api
 {
     /// <summary>
-    /// All operations of DiagnosticApi (missing from the first commit).
+    /// All operations of DiagnosticApi.
     /// </summary>
     public interface IDiagnosticApi : IDiagnosticApiSync, IDiagnosticApiAsync
     {

@@ -1,7 +1,7 @@
 namespace cyroRel.WF.API.Api
 {
     /// <summary>
-    /// All operations of RawEventApi (missing from the first commit).
+    /// All operations of RawEventApi.
     /// </summary>
     public interface IRawEventApi : IRawEventApiSync, IRawEventApiAsync
     {

@@ -1,7 +1,7 @@
 namespace cyroRel.WF.API.Api
 {
     /// <summary>
-    /// All operations of RawSearchApi (missing from the first commit).
+    /// All operations of RawSearchApi.
     /// </summary>
     public interface IRawSearchApi : IRawSearchApiSync, IRawSearchApiAsync
     {

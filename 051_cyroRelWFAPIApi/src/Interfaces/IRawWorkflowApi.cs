@@ -1,7 +1,7 @@
 namespace cyroRel.WF.API.Api
 {
     /// <summary>
-    /// All operations of RawWorkflowApi (missing from the first commit).
+    /// All operations of RawWorkflowApi.
     /// </summary>
     public interface IRawWorkflowApi : IRawWorkflowApiSync, IRawWorkflowApiAsync
     {

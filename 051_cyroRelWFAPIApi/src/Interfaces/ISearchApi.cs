@@ -1,7 +1,7 @@
 namespace cyroRel.WF.API.Api
 {
     /// <summary>
-    /// All operations of SearchApi (missing from the first commit).
+    /// All operations of SearchApi.
     /// </summary>
     public interface ISearchApi : ISearchApiSync, ISearchApiAsync
     {

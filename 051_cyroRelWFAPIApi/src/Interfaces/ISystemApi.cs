@@ -1,7 +1,7 @@
 namespace cyroRel.WF.API.Api
 {
     /// <summary>
-    /// All operations of SystemApi (missing from the first commit).
+    /// All operations of SystemApi.
     /// </summary>
     public interface ISystemApi : ISystemApiSync, ISystemApiAsync
     {

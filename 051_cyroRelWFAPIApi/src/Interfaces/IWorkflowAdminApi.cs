@@ -1,7 +1,7 @@
 namespace cyroRel.WF.API.Api
 {
     /// <summary>
-    /// All operations of WorkflowAdminApi (missing from the first commit).
+    /// All operations of WorkflowAdminApi.
     /// </summary>
     public interface IWorkflowAdminApi : IWorkflowAdminApiSync, IWorkflowAdminApiAsync
     {

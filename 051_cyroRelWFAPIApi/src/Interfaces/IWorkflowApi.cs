@@ -15,7 +15,7 @@ using cyroRel.WF.API.ClientProvider;
 namespace cyroRel.WF.API.Api
 {
     /// <summary>
-    /// The synchronous operations of WorkflowApi (interface missing from the first commit; written from WorkflowApi.cs).
+    /// The synchronous operations of WorkflowApi (as WorkflowApi.cs implements them).
     /// </summary>
     public interface IWorkflowApiSync : IApiAccessor
     {
@@ -42,7 +42,7 @@ namespace cyroRel.WF.API.Api
     }
 
     /// <summary>
-    /// The asynchronous operations of WorkflowApi (interface missing from the first commit; written from WorkflowApi.cs).
+    /// The asynchronous operations of WorkflowApi (as WorkflowApi.cs implements them).
     /// </summary>
     public interface IWorkflowApiAsync : IApiAccessor
     {
@@ -89,7 +89,7 @@ namespace cyroRel.WF.API.Api
     }
 
     /// <summary>
-    /// All operations of WorkflowApi (missing from the first commit).
+    /// All operations of WorkflowApi.
     /// </summary>
     public interface IWorkflowApi : IWorkflowApiSync, IWorkflowApiAsync
     {

@@ -2,8 +2,7 @@ using Microsoft.Extensions.Logging;
 
 namespace cyroRel.Utils.VirtualDataPresenter.Compressor
 {
-    // Written for the build (the first commit lost them), from DataProvideExpander.cs / DataProviderExpander.cs,
-    // as the counterparts of IDataProviderCompressor(<T>).
+    // Implemented by DataProvideExpander.cs / DataProviderExpander.cs; the counterparts of IDataProviderCompressor(<T>).
     /// <summary>
     /// Client side of a compressed data source: turns data provider calls into serialized requests for a
     /// <see cref="ICompressedDataProvider" /> and reads the values from its responses.

@@ -8,9 +8,9 @@ namespace cyroRel.CloudSync.Cmd
 {
     /// <summary>
     /// The /CONFIG command: lists and edits the clouds and subscriptions in the database, and
-    /// picks the cloud and subscriptions for /SyncNow, /ClearEmptyFolder and /Dump.
-    /// Missing from the first commit; written from its callers in Program and the set-value
-    /// helpers of CmdArguments (forUpdate: only the given switches change a stored entry).
+    /// picks the cloud and subscriptions for /SyncNow, /ClearEmptyFolder and /Dump. Program calls
+    /// it with the set-value helpers of CmdArguments (forUpdate: only the given switches change a
+    /// stored entry).
     /// </summary>
     class CmdConfigure
     {

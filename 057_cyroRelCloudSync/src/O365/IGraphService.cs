@@ -4,8 +4,8 @@ using Microsoft.Graph.Models;
 namespace cyroRel.CloudSync.O365;
 
 /// <summary>
-/// Access to Microsoft Graph (drives, items, subscriptions). Missing from the first commit;
-/// written from GraphService and its callers (BackgroundSyncService, Program /Dump).
+/// Access to Microsoft Graph (drives, items, subscriptions). GraphService implements it;
+/// BackgroundSyncService and Program (/Dump) call it.
 /// </summary>
 public interface IGraphService
 {

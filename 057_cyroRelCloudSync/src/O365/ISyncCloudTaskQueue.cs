@@ -3,9 +3,8 @@ using System.Threading;
 namespace cyroRel.CloudSync.O365
 {
     /// <summary>
-    /// The kinds of work the background sync service handles. Missing from the first commit;
-    /// written from BackgroundSyncService.ExecuteTask and Program's ManualSyncType, whose numbers
-    /// (SyncSubscription = 0, ClearEmptyFolder = 3) it keeps.
+    /// The kinds of work the background sync service handles (BackgroundSyncService.ExecuteTask).
+    /// The numbers are those of Program's ManualSyncType (SyncSubscription = 0, ClearEmptyFolder = 3).
     /// </summary>
     public enum SyncType
     {
@@ -21,7 +20,7 @@ namespace cyroRel.CloudSync.O365
 
     /// <summary>
     /// The queue between the notification controller / timers and the background sync service.
-    /// Missing from the first commit; SyncCloudTaskQueue implements it.
+    /// SyncCloudTaskQueue implements it.
     /// </summary>
     public interface ISyncCloudTaskQueue
     {

@@ -6,8 +6,8 @@ namespace cyroRel.CloudSync.Permissions;
 public static partial class PermissionHelper
 {
     /// <summary>
-    /// Maps the Graph roles of a folder permission to cyroRel item rights (missing from the first
-    /// commit; written from its caller BackgroundSyncService.CreatecyroRelSecurity): read gives the
+    /// Maps the Graph roles of a folder permission to cyroRel item rights (for
+    /// BackgroundSyncService.CreatecyroRelSecurity): read gives the
     /// read rights, write adds create/modify/delete, owner adds share and change of permissions.
     /// </summary>
     public static List<ItemAllowedRights> GetcyroRelRights(Roles role)

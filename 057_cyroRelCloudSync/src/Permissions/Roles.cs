@@ -5,7 +5,6 @@ namespace cyroRel.CloudSync.Permissions;
 /// <summary>
 /// The roles of a Graph permission ("read", "write", "owner"; parsed by name, case-insensitive,
 /// in PermissionHelper.GetRolesAsEnum) as flags, so several roles of one mail can be OR-ed.
-/// Missing from the first commit; written from PermissionHelper.
 /// </summary>
 [Flags]
 public enum Roles

@@ -8,8 +8,8 @@ namespace cyroRel.Web.Common.Config.Registry
 {
   /// <summary>
   /// Configuration from the 32-bit view of HKEY_LOCAL_MACHINE (the callers pass a subkey such as
-  /// <c>Software\HS Europe\Config\Urls</c> and the section name "Urls"). Written from its callers
-  /// (057, 006, 008, 031), which add it as the first, lowest-priority source.
+  /// <c>Software\HS Europe\Config\Urls</c> and the section name "Urls"). Its callers
+  /// (057, 006, 008, 031) add it as the first, lowest-priority source.
   /// </summary>
   public static class RegistryConfigurationExtensions
   {

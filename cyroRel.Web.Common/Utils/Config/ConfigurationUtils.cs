@@ -11,8 +11,8 @@ using Microsoft.Extensions.Configuration;
 namespace cyroRel.Web.Common.Utils.Config
 {
   /// <summary>
-  /// Reading typed settings and the host certificate. Written from its callers (008 ConfigService
-  /// and Program).
+  /// Reading typed settings and the host certificate (for 008's ConfigService and
+  /// Program).
   /// </summary>
   public static class ConfigurationUtils
   {

@@ -10,9 +10,9 @@ namespace cyroRel.Web.Common.Utils.Config
 {
   /// <summary>
   /// Kestrel set-up shared by the self-hosted cyroRel services (057 cloudsync, 008 identity,
-  /// 031 server). Written from its callers and from 006's older copy (which takes the service
-  /// name as a string): the endpoint is read from "UrlsDocker:&lt;service&gt;", else from
-  /// "Urls:&lt;service&gt;"; only scheme, host and port are bound.
+  /// 031 server), like 006's own copy (which takes the service name as a string): the endpoint
+  /// is read from "UrlsDocker:&lt;service&gt;", else from "Urls:&lt;service&gt;"; only scheme,
+  /// host and port are bound.
   /// </summary>
   public static class UseCustomKestrelExtension
   {

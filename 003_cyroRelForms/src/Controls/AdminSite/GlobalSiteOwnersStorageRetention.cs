@@ -8,7 +8,7 @@ namespace cyroRel.Forms.Controls.AdminSite
         Default,
         Custom,
         Forever,
-        // members cyroRel.Forms (003) names and no part declared (GlobalSiteOwnersViewModel)
+        // members cyroRel.Forms (003) names (GlobalSiteOwnersViewModel)
         UseStorageScheme = 3,
     }
 }

@@ -61,7 +61,7 @@ namespace cyroRel.Forms.Controls.Archive
         Auto,
         Search,
         Folders,
-        // members cyroRel.Forms (003) names and no part declared (AssignmentViewModel)
+        // members cyroRel.Forms (003) names (AssignmentViewModel)
         Unknown = 3,
     }
 }

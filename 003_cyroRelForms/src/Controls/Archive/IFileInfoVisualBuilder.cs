@@ -3,7 +3,7 @@ using System.Collections.Generic;
 // using cyroRel.Forms.Resources.Localization; -- not built: names what exists nowhere
 using Microsoft.Office.Interop.Outlook;
 // using cyroRel.Common.Outlook; -- not built: names what exists nowhere
-// using Item = Microsoft.Office.Interop.Outlook._MailItem; -- not built: unused alias of a type no part declares
+// using Item = Microsoft.Office.Interop.Outlook._MailItem; -- not built: unused alias of a type this project does not declare
 
 namespace cyroRel.Forms.Controls.Archive
 {

@@ -10,7 +10,7 @@ using Microsoft.Extensions.Logging;
 namespace cyroRel.Web.IdentityServer.Helpers
 {
     /// <summary>
-    /// The ASP.NET Identity user store of the sign-in server (missing from the first commit): users
+    /// The ASP.NET Identity user store of the sign-in server: users
     /// and their local login data (password hash, e-mail confirmation, lockout, second factor and its
     /// authenticator key, security stamp) live in the cyroRel Admin API and are read and written
     /// through <see cref="IAdminRepository"/>. Users are created and deleted in the Admin API, not here.

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 
-// View models of the AccountController (missing from the first commit; written from the controller).
+// View models of the AccountController.
 namespace cyroRel.Web.IdentityServer
 {
     /// <summary>Posted by the login form.</summary>

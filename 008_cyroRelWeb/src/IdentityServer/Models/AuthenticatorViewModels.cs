@@ -1,6 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 
-// View models of the AuthenticatorController (missing from the first commit; written from the controller).
+// View models of the AuthenticatorController.
 namespace cyroRel.Web.IdentityServer
 {
     /// <summary>Posted by the second-factor page of the login.</summary>

@@ -7,7 +7,7 @@ using cyroRel.Web.Identity.Services;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Http;
 
-// Missing from the first commit; written from AccountController's calls.
+// The account operations AccountController calls.
 namespace cyroRel.Web.IdentityServer
 {
     /// <summary>Builds the view models of the login and logout pages.</summary>

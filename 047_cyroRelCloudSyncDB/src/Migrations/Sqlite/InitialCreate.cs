@@ -7,8 +7,8 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace cyroRel.CloudSync.DB.Migrations.Sqlite
 {
     /// <summary>
-    /// The first commit has migrations for SQL Server and Oracle only, so /dbUpgrade left a SQLite
-    /// database without tables. This one creates the tables of the current model (InitialCreate,
+    /// The SQLite migration behind /dbUpgrade (the other migrations are for SQL Server and Oracle).
+    /// It creates the tables of the current model (InitialCreate,
     /// TOA and CloudSettings of the other providers in one step), with the same names.
     /// SQLite has no schemas: the schema is passed on and ignored by the provider.
     /// </summary>
