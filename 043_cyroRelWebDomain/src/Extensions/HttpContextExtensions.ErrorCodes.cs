@@ -1,0 +1,11 @@
+// Status codes the server's conversions send (065 ExtraAttributesGridConversion: the ApiException statusCode argument).
+namespace cyroRel.Web.Domain.Extensions;
+
+public static partial class HttpContextExtensions
+{
+    public static class ErrorCodes
+    {
+        /// <summary>HTTP status sent when a server-side conversion exceeds its time limit.</summary>
+        public const int Timeout = Microsoft.AspNetCore.Http.StatusCodes.Status408RequestTimeout;
+    }
+}
