@@ -1,11 +1,7 @@
-// WCF endpoint behaviours that WcfProxy adds and no part declares:
-// - CyroRelUserEndpointBehavior sends the bearer token (HTTP "Authorization: Bearer ...") and the impersonated
-//   user ("X-Impersonation", as the Core API names that header) with every request. The factory variant reads
-//   them per channel from the CyroRelUserContext extension that WcfProxy.AddCyroRelUserContext adds; the client
-//   variant carries them itself.
-// - NorneniaTraceEndpointBehavior logs each request action and the reply time (WCFTracingEnabled).
+// The WCF endpoint behaviour WcfProxy adds: it sends the bearer token (HTTP "Authorization: Bearer ...") and the impersonated
+// user ("X-Impersonation", as the Core API names that header) with every request. The factory variant reads them per channel
+// from the CyroRelUserContext extension that WcfProxy.AddCyroRelUserContext adds; the client variant carries them itself.
 using System;
-using System.Diagnostics;
 using System.Net;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
@@ -75,39 +71,6 @@ namespace cyroRel.API
             }
 
             public void AfterReceiveReply(ref Message reply, object correlationState) { }
-        }
-    }
-
-    public class NorneniaTraceEndpointBehavior : IEndpointBehavior
-    {
-        private static readonly ILog _log = LogManager.GetLogger("cyroRel.API.WcfTrace");
-
-        public void AddBindingParameters(ServiceEndpoint endpoint, BindingParameterCollection bindingParameters) { }
-        public void ApplyDispatchBehavior(ServiceEndpoint endpoint, EndpointDispatcher endpointDispatcher) { }
-        public void Validate(ServiceEndpoint endpoint) { }
-
-        public void ApplyClientBehavior(ServiceEndpoint endpoint, ClientRuntime clientRuntime)
-        {
-            clientRuntime.ClientMessageInspectors.Add(new Inspector(endpoint.Address?.Uri));
-        }
-
-        private sealed class Inspector : IClientMessageInspector
-        {
-            private readonly Uri _address;
-            public Inspector(Uri address) { _address = address; }
-
-            public object BeforeSendRequest(ref Message request, IClientChannel channel)
-            {
-                var action = request.Headers.Action;
-                _log.Info($"WCF request {action} to {_address}");
-                return (action, Stopwatch.StartNew());
-            }
-
-            public void AfterReceiveReply(ref Message reply, object correlationState)
-            {
-                if (correlationState is ValueTuple<string, Stopwatch> state)
-                    _log.Info($"WCF reply for {state.Item1} after {state.Item2.ElapsedMilliseconds} ms{(reply.IsFault ? " (fault)" : "")}");
-            }
         }
     }
 }

@@ -16,12 +16,6 @@ using Nornenia.Unify.CommonItemURI;
 
 namespace cyroRel.API
 {
-  public partial interface IDocumentProvider
-  {
-    Task<HierarchyProviderResult<CreateDocumentResult>> Document_CreateAsync(HierarchyDocument document, string filepath, HierarchyElement parentElement,
-      bool rawMode = false, IProgress<int> progress = null, CancellationToken? cancelToken = null);
-  }
-
   public partial class HierarchyProvider
   {
     public async Task<HierarchyProviderResult<CreateDocumentResult>> Document_CreateAsync(HierarchyDocument document, string filepath, HierarchyElement parentElement,

@@ -1,10 +1,5 @@
-// Client-side types that cyroRel.API (and its callers in 003/046/066) use but no part declares.
 using System;
-using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.Threading.Tasks;
-using Nornenia.Unify.Common.FolderTemplates;
-using cyroRel.Common.Drive;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
 
@@ -83,74 +78,5 @@ namespace cyroRel.API
         public bool Deleted => Item?.Deleted ?? false;
 
         public override string ToString() => ItemUri ?? "<null>";
-    }
-}
-
-namespace cyroRel.API.FolderTemplates
-{
-    /// <summary>The current element as the old folder-template UI reads it.</summary>
-    public interface IUriInfos : IFolderTemplateAccess
-    {
-        ElementType ElementType { get; }
-        string ItemUri { get; }
-        int CurrentUserId { get; }
-    }
-}
-
-namespace cyroRel.API.Drive
-{
-    /// <summary>Resolves drive storage ids through the hierarchy provider (optionally cached).</summary>
-    public interface IDriveStorageIdToolsHelper
-    {
-        Task<List<DriveItemId>> Drive_ResolveIDs(DriveItemId id);
-        void ClearCache();
-        // the rest of the members DriveStorageIdToolsHelper implements and DriveStorageIdToolsHelperService forwards (issue 5)
-        int CacheCount { get; }
-        Task<(List<DriveItemId> cachedPath, DriveItemId missingId)> Drive_ResolveIDs_FromCache(DriveItemId id);
-        void UpdateCache(DriveItemId newId);
-        event EventHandler<DriveStorageIdToolsCacheEventArgs> CacheUpdated;
-    }
-}
-
-namespace cyroRel.API.Plugins
-{
-    /// <summary>One data source of the extra-attribute configuration: which data provider serves it, with what config.</summary>
-    public class ExtraAttributeDataProviderSource
-    {
-        public string SourceName { get; set; }
-        public string DataProviderName { get; set; }
-        public bool IsReadonly { get; set; }
-        public ExtraAttributeConfigBase Config { get; set; }
-    }
-}
-
-namespace cyroRel.Common.Breadcrumb
-{
-    /// <summary>
-    /// Caches the results of an <see cref="IBreadcrumbBuilderEx"/> per (item uri, WebDAV name, deleted state);
-    /// only results with data are kept.
-    /// </summary>
-    public class BreadcrumbBuilderExCache : IBreadcrumbBuilderEx
-    {
-        private readonly IBreadcrumbBuilderEx _builder;
-        private readonly ConcurrentDictionary<(string, string, BreadcrumbDataDeletedValues), BreadCrumb_GetExResult> _cache = new();
-
-        public BreadcrumbBuilderExCache(IBreadcrumbBuilderEx builder)
-        {
-            _builder = builder ?? throw new ArgumentNullException(nameof(builder));
-        }
-
-        public async Task<BreadCrumb_GetExResult> BreadCrumb_GetExAsync(string itemUri, string webDavName, BreadcrumbDataDeletedValues isDeleted = BreadcrumbDataDeletedValues.UNKNOWN)
-        {
-            var key = (itemUri?.ToUpperInvariant(), webDavName, isDeleted);
-            if (_cache.TryGetValue(key, out var cached))
-                return cached;
-            var result = await _builder.BreadCrumb_GetExAsync(itemUri, webDavName, isDeleted);
-            if (result?.bcData != null)
-                _cache[key] = result;
-            return result;
-        }
-
-        public void ClearCache() => _cache.Clear();
     }
 }

@@ -51,6 +51,20 @@ namespace cyroRel.API
             if (log.IsInfoEnabled) log.Info(methodName + ": " + prefix + Text(messageFunc));
         }
 
+        /// <summary>
+        /// _log.MyInfo/MyDebug(() => value1, () => value2, "message") as cyroRel.Forms' ResultListSAYTViewModel calls them on its
+        /// log4net logger: the calling member, the message and the two values, built only when the level is enabled.
+        /// </summary>
+        public static void MyInfo(this ILog log, Func<object> value1, Func<object> value2, string message, [CallerMemberName] string methodName = "")
+        {
+            if (log.IsInfoEnabled) log.Info(methodName + ": " + message + " (" + Text(value1) + ", " + Text(value2) + ")");
+        }
+
+        public static void MyDebug(this ILog log, Func<object> value1, Func<object> value2, string message, [CallerMemberName] string methodName = "")
+        {
+            if (log.IsDebugEnabled) log.Debug(methodName + ": " + message + " (" + Text(value1) + ", " + Text(value2) + ")");
+        }
+
         public static void MyError(this ILog log, string message, Exception exception = null, [CallerMemberName] string methodName = "")
         {
             if (log.IsErrorEnabled) log.Error(methodName + ": " + message, exception);

@@ -1,20 +1,10 @@
-// Added for the build: what SettingsProvider.cs uses and no part declares.
 using System;
 using System.Threading.Tasks;
 using Nornenia.Unify.Common;
 
 namespace cyroRel.API
 {
-  /// <summary>
-  /// The two special values of a visibility setting (SettingsProvider.IsVisible); any other value is the id of the group
-  /// that sees the element. The visibility settings default to "0" (SettingsDefaults), which shows the element to everybody.
-  /// </summary>
-  public enum UserGroup
-  {
-    NotForAnyone = -1,
-    Everyone = 0,
-  }
-
+  /// <summary>The string, nullable and short-form settings helpers SettingsProvider.cs and the settings callers use.</summary>
   public static class SettingsProviderExtensions
   {
     /// <summary>True when both are null or both hold the same text (ordinal); the save check of SettingsProvider.</summary>

@@ -16,34 +16,6 @@ using cyroRel.API.UnifyWcfService;
 using log4net;
 using Nornenia.Unify.Common;
 
-namespace cyroRel.API.UnifyWcfService
-{
-    [ServiceContract(Namespace = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/", Name = "IUnifyWcf", ConfigurationName = "cyroRel.API.UnifyWcfService.IUnifyWcfSearch")]
-    public interface IUnifyWcfSearch
-    {
-        [OperationContract(Action = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/IUnifyWcf/DoFulltextDidYouMeanSearch", ReplyAction = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/IUnifyWcf/DoFulltextDidYouMeanSearchResponse")]
-        Task<List<SearchSuggestion>> DoFulltextDidYouMeanSearchAsync(string searchTerm);
-
-        [OperationContract(Action = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/IUnifyWcf/DoFulltextSearchAsYouType", ReplyAction = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/IUnifyWcf/DoFulltextSearchAsYouTypeResponse")]
-        Task<List<SearchSuggestion>> DoFulltextSearchAsYouTypeAsync(SearchURI searchURI, List<SearchParameter> searchParams);
-
-        [OperationContract(Action = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/IUnifyWcf/HashSearch", ReplyAction = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/IUnifyWcf/HashSearchResponse")]
-        Task<SearchResult> HashSearchAsync(string unqiueHash, string versionIndependentHash, bool excludeUniqueHash, int page, int pageSize, HierarchySiteType siteType);
-    }
-
-    public class UnifyWcfSearchClient : ClientBase<IUnifyWcfSearch>, IUnifyWcfSearch
-    {
-        public UnifyWcfSearchClient(Binding binding, EndpointAddress remoteAddress) : base(binding, remoteAddress) { }
-
-        public Task<List<SearchSuggestion>> DoFulltextDidYouMeanSearchAsync(string searchTerm) => Channel.DoFulltextDidYouMeanSearchAsync(searchTerm);
-
-        public Task<List<SearchSuggestion>> DoFulltextSearchAsYouTypeAsync(SearchURI searchURI, List<SearchParameter> searchParams) => Channel.DoFulltextSearchAsYouTypeAsync(searchURI, searchParams);
-
-        public Task<SearchResult> HashSearchAsync(string unqiueHash, string versionIndependentHash, bool excludeUniqueHash, int page, int pageSize, HierarchySiteType siteType)
-            => Channel.HashSearchAsync(unqiueHash, versionIndependentHash, excludeUniqueHash, page, pageSize, siteType);
-    }
-}
-
 namespace cyroRel.API
 {
     /// <summary>Proxy of the UnifyWCF search operations, built as <see cref="UnifyWcf"/>.</summary>
@@ -148,23 +120,6 @@ namespace cyroRel.API
                 all.AddRange(formats.Result);
             }
             return TaskResultTools.NewSuccessTaskResult(all).ToHierarchyProviderResult(parameters());
-        }
-    }
-
-    /// <summary>
-    /// _log.MyInfo/MyDebug(() => value1, () => value2, "message") as cyroRel.Forms' ResultListSAYTViewModel calls them on its
-    /// log4net logger: the calling member, the message and the two values, built only when the level is enabled.
-    /// </summary>
-    public static partial class Extensions
-    {
-        public static void MyInfo(this ILog log, Func<object> value1, Func<object> value2, string message, [System.Runtime.CompilerServices.CallerMemberName] string methodName = "")
-        {
-            if (log.IsInfoEnabled) log.Info(methodName + ": " + message + " (" + Text(value1) + ", " + Text(value2) + ")");
-        }
-
-        public static void MyDebug(this ILog log, Func<object> value1, Func<object> value2, string message, [System.Runtime.CompilerServices.CallerMemberName] string methodName = "")
-        {
-            if (log.IsDebugEnabled) log.Debug(methodName + ": " + message + " (" + Text(value1) + ", " + Text(value2) + ")");
         }
     }
 }

@@ -1,23 +1,9 @@
-// Added for the build (issue 18, session 3, helper A): members of the NorneniaWCF data contracts that cyroRel.Forms (003)
-// reads and that the contract stubs in Added/WcfDataContracts.cs leave out.
-using System.Runtime.Serialization;
-
-namespace cyroRel.API.Service
-{
-    /// <summary>AdminGetTenants result row (003 AdminViewModel lists the tenants by id and name).</summary>
-    public partial class Tenant
-    {
-        [DataMember] public int Id { get; set; }
-        [DataMember] public string Name { get; set; }
-    }
-}
+using System;
+using Microsoft.Extensions.Caching.Memory;
+using Microsoft.Extensions.Primitives;
 
 namespace cyroRel.API.Cache
 {
-    using System;
-    using Microsoft.Extensions.Caching.Memory;
-    using Microsoft.Extensions.Primitives;
-
     /// <summary>CacheAdd for callers that log through Serilog (003 RepositoryInfoCache, LocalizationCache): the same entry
     /// options as CachingExtensions.CacheAdd, evictions logged at debug level when debug was on at insert time.</summary>
     public static class SerilogCachingExtensions

@@ -34,10 +34,10 @@ namespace cyroRel.API.Service
     public partial class TableDetails { [DataMember] public ExtensionDataObject ExtensionData { get; set; } }
 
     [DataContract(Name = "Tenant", Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API")]
-    public partial class Tenant { [DataMember] public ExtensionDataObject ExtensionData { get; set; } }
+    public partial class Tenant { [DataMember] public ExtensionDataObject ExtensionData { get; set; } [DataMember] public int Id { get; set; } [DataMember] public string Name { get; set; } } // AdminGetTenants rows: 003 AdminViewModel lists the tenants by id and name
 
     [DataContract(Name = "StorageSchemeInfo", Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API")]
-    public partial class StorageSchemeInfo { [DataMember] public ExtensionDataObject ExtensionData { get; set; } }
+    public partial class StorageSchemeInfo { [DataMember] public ExtensionDataObject ExtensionData { get; set; } [DataMember] public int Id { get; set; } [DataMember] public string Name { get; set; } [DataMember] public string Description { get; set; } } // the same members as cyroRel.Archive_copy.API.StorageSchemeInfo
 
     [DataContract(Name = "RepositoryDTO", Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API")]
     public partial class RepositoryDTO { [DataMember] public ExtensionDataObject ExtensionData { get; set; } }
@@ -90,7 +90,7 @@ namespace cyroRel.API.Service
     public partial class NameValue1 { [DataMember] public string Name { get; set; } [DataMember] public object Value { get; set; } }
 
     [DataContract(Name = "LocalizationValue", Namespace = "http://schemas.datacontract.org/2004/07/wpcommon")]
-    public partial class LocalizationValue { [DataMember] public string Key { get; set; } [DataMember] public string Value { get; set; } [DataMember] public string Language { get; set; } [DataMember] public string Area { get; set; } }
+    public partial class LocalizationValue { [DataMember] public string Key { get; set; } [DataMember] public string Value { get; set; } [DataMember] public string Language { get; set; } [DataMember] public string Area { get; set; } [DataMember] public int Id { get; set; } } // 066 ExportImport keys a format's localizations by their numeric id
 
     [DataContract(Name = "UserInfo", Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API")]
     public partial class UserInfo { [DataMember] public int Id { get; set; } [DataMember] public string Name { get; set; } [DataMember] public string DisplayName { get; set; } [DataMember] public string FullName { get; set; } [DataMember] public string Email { get; set; } [DataMember] public int TenantId { get; set; } }
@@ -99,7 +99,7 @@ namespace cyroRel.API.Service
     public partial class GroupInfo { [DataMember] public int Id { get; set; } [DataMember] public string Name { get; set; } [DataMember] public string DisplayName { get; set; } [DataMember] public string Description { get; set; } [DataMember] public string Email { get; set; } [DataMember] public int TenantId { get; set; } }
 
     [DataContract(Name = "LookupRepository", Namespace = "http://schemas.datacontract.org/2004/07/HierarchyCommon")]
-    public partial class LookupRepository { [DataMember] public int RepositoryId { get; set; } [DataMember] public string RepositoryName { get; set; } [DataMember] public string RepositoryDesc { get; set; } [DataMember] public string Owner { get; set; } [DataMember] public int TenantId { get; set; } } // member names as src/HierarchyProviderInternal.cs uses them
+    public partial class LookupRepository { [DataMember] public int RepositoryId { get; set; } [DataMember] public string RepositoryName { get; set; } [DataMember] public string RepositoryDesc { get; set; } [DataMember] public string Owner { get; set; } [DataMember] public int TenantId { get; set; } [DataMember] public string TableName { get; set; } [DataMember] public bool IsView { get; set; } } // member names as src/HierarchyProviderInternal.cs uses them; the purge lookups are views over a table (TableName, IsView)
 
     [DataContract(Name = "ComponentStatus", Namespace = "http://schemas.datacontract.org/2004/07/Nornenia")]
     public enum ComponentStatus { [EnumMember] Pending, [EnumMember] Enabled, [EnumMember] Disabled }

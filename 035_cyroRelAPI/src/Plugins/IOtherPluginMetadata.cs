@@ -1,0 +1,6 @@
+namespace cyroRel.API.Plugins
+{
+    /// <summary>MEF metadata view of the other plug-ins PluginManager loads: Name and Description of the export
+    /// (ExportMetadata or an IPluginMetadata export attribute).</summary>
+    public interface IOtherPluginMetadata : IPluginMetadata { }
+}
