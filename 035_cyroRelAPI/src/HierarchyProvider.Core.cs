@@ -235,6 +235,10 @@ namespace cyroRel.API
         public static global::Nornenia.Unify.Common.NorneniaStopWatch StartStopWatch(IHierarchyProvider provider, [CallerMemberName] string methodName = "")
             => new global::Nornenia.Unify.Common.NorneniaStopWatch(nameof(HierarchyProvider), methodName);
 
+        /// <summary>Times the calling member with its arguments in the log entry (GlobalSite_FindArchiveOptionsAsync passes refresh).</summary>
+        public global::Nornenia.Unify.Common.NorneniaStopWatch StartStopWatch(string methodName, params object[] arguments)
+            => new global::Nornenia.Unify.Common.NorneniaStopWatch(nameof(HierarchyProvider), methodName, arguments);
+
         #endregion
 
         public void Dispose()

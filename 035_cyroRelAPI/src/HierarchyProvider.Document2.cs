@@ -125,6 +125,42 @@ namespace cyroRel.API
       return taskResult.ToHierarchyProviderResultNotNull<List<MailFieldViewSettings>, List<MailFieldViewSettings>>(a => a ?? new List<MailFieldViewSettings>(), parameters());
     }
 
+    /// <summary>The lookup repositories as (id, name): NorneniaWCF AdminGetLookupTableRepositoriesSummary (the (id, name)
+    /// summary the callers — 046 ModuleCache, PurgeRequest, 003 FieldSelection — read). A null list becomes empty.</summary>
+    public async Task<HierarchyProviderResult<List<KeyValuePair<int, string>>>> ElementFormat_GetLookupRepositoriesAsync()
+      => (await WcfAsync(c => c.AdminGetLookupTableRepositoriesSummaryAsync(), null, nameof(ElementFormat_GetLookupRepositoriesAsync)))
+        .ToHierarchyProviderResultNotNull(a => a ?? new List<KeyValuePair<int, string>>());
+
+    /// <summary>The rows of lookup repository <paramref name="lookupRepositoryId"/> (keys SEQID, PARENTSEQID, VALUE and further columns),
+    /// filtered by keyword / parent keyword when given (NorneniaWCF GetLookupValues; the gRPC contract has no such operation).</summary>
+    public async Task<HierarchyProviderResult<List<Dictionary<string, string>>>> ElementFormat_GetLookupValuesAsync(int lookupRepositoryId, string keyword = null, string parentKeyword = null)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => lookupRepositoryId, () => keyword, () => parentKeyword);
+      using var psw = StartStopWatch(this, nameof(ElementFormat_GetLookupValuesAsync));
+      return (await WcfAsync(c => c.GetLookupValuesAsync(lookupRepositoryId, keyword, parentKeyword), parameters, nameof(ElementFormat_GetLookupValuesAsync)))
+        .ToHierarchyProviderResult(parameters());
+    }
+
+    /// <summary>
+    /// The element formats a kid of an element of <paramref name="parentFormat"/> may have (003 Kids plugin configuration): those of
+    /// every element type allowed below the format's type (HierarchyElement.AllowedChildTypes, as the configuration's own fallback
+    /// list), each listed with ElementFormat_ListMultipleAsync in the format's site and hierarchy. The first failure is returned as is.
+    /// </summary>
+    public async Task<HierarchyProviderResult<List<ElementFormatInfo>>> ElementFormat_ListMultipleForElementFormatAsync(ElementFormat parentFormat)
+    {
+      ArgumentNullException.ThrowIfNull(parentFormat);
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => parentFormat.Id, () => parentFormat.ElementType, () => parentFormat.SiteId, () => parentFormat.HierarchyId);
+      var all = new List<ElementFormatInfo>();
+      foreach (var type in HierarchyElement.AllowedChildTypes(parentFormat.ElementType))
+      {
+        var formats = await ElementFormat_ListMultipleAsync(type, parentFormat.SiteId, parentFormat.HierarchyId);
+        if (!formats.IsSuccess)
+          return formats;
+        all.AddRange(formats.Result);
+      }
+      return TaskResultTools.NewSuccessTaskResult(all).ToHierarchyProviderResult(parameters());
+    }
+
     #endregion
 
     #region PurgeRequest (UnifyWCF PurgeJob_*; the gRPC contract has no purge operations)
@@ -186,6 +222,44 @@ namespace cyroRel.API
       using var psw = StartStopWatch();
       TaskResult<int> taskResult = await WcfUnifyAsync(a => a.PurgeJob_AddItemsByQueryJobAsync(purgeId, searchQuery), parameters);
       return taskResult.ToHierarchyProviderResult(parameters());
+    }
+
+    /// <summary>Deletes a purge request (UnifyWCF PurgeJob_Delete; the gRPC contract has no purge operation).</summary>
+    public async Task<HierarchyProviderResult> PurgeRequest_DeleteAsync(string purgeId)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => purgeId);
+      using var psw = StartStopWatch(this, nameof(PurgeRequest_DeleteAsync));
+      TaskResult taskRes = await WcfUnifyAsync(a => a.PurgeJob_DeleteAsync(purgeId), parameters, nameof(PurgeRequest_DeleteAsync));
+      return new HierarchyProviderResult(taskRes, parameters());
+    }
+
+    /// <summary>
+    /// Ensures one lookup repository of the purge module (src/HierarchyProvider.7.cs PurgeRequest_EnsureLookupsAsync calls it),
+    /// written from src/HierarchyProviderInternal.cs PurgeRequest_EnsureLookupsAsync (the twin, out of the build): the tenant's
+    /// repository named definitionUri is looked up; if none, it is created as a view over viewUri. Failures are logged and rethrown.
+    /// </summary>
+    private async Task EnsurePurgeLookupRepositoryAsync(string definitionUri, int tenantId, string viewUri, string viewDisplayName)
+    {
+      try
+      {
+        var allLookups = (await WcfAsync(a => a.AdminGetLookupRepositoriesAsync(tenantId), includeTakeValueToLogText: "PurgeRequest_EnsureLookupsAsync")).ResultOrThrow("PurgeRequest_EnsureLookupsAsync");
+        var requestRep = allLookups?.FirstOrDefault(r => r.RepositoryName == definitionUri);
+        if (requestRep == null)
+        {
+          requestRep = new cyroRel.API.Service.LookupRepository { TenantId = tenantId, RepositoryName = definitionUri, Owner = null, RepositoryDesc = viewDisplayName, TableName = viewUri, IsView = true };
+          requestRep.RepositoryId = (await WcfAsync(a => a.AdminCreateLookupRepositoryAsync(requestRep), includeTakeValueToLogText: "PurgeRequest_EnsureLookupsAsync")).ResultOrThrow("PurgeRequest_EnsureLookupsAsync");
+          _log.InfoCmn(() => $"PurgeRequest: Created Repository '{requestRep.RepositoryName}' for '{requestRep.TableName}', got id: {requestRep.RepositoryId}", "PurgeRequest_EnsureLookupsAsync");
+        }
+        else
+        {
+          _log.InfoCmn(() => $"PurgeRequest: found Repository '{requestRep.RepositoryName}' for '{requestRep.TableName}', with id: {requestRep.RepositoryId}", "PurgeRequest_EnsureLookupsAsync");
+        }
+      }
+      catch (Exception ex)
+      {
+        _log.Error($"Error creating the lookup {definitionUri}!", ex);
+        throw;
+      }
     }
 
     #endregion
@@ -644,6 +718,7 @@ namespace cyroRel.API
 
 namespace cyroRel.API
 {
+  using System.Diagnostics;
   using cyroRel.API.GRPC;
   using cyroRel.Archive_copy.API;
   using Nornenia.Unify.Common.TempFileManagers;
@@ -731,6 +806,66 @@ namespace cyroRel.API
       }
       md5.TransformFinalBlock(Array.Empty<byte>(), 0, 0);
       return (handle ?? wcfHandle?.FromWcfNorneniaFileHandle(), Convert.ToHexString(md5.Hash).ToLowerInvariant());
+    }
+
+    /// <summary>
+    /// Creates the document below the parent element, the mirror of Document_ModifyContentAndAttributesAsync / Document_MoveAsync:
+    /// uploads the file, describes the document with one content that points at the upload and creates it (gRPC DocumentCreate,
+    /// else NorneniaWCF DocumentCreate) with the archive options of the server settings. rawMode is the archive options' RawMode:
+    /// the element image that HierarchyProvider.2.cs resizes itself is stored as it is (true); user files go through the server's
+    /// normal processing (false).
+    /// </summary>
+    public async Task<HierarchyProviderResult<CreateDocumentResult>> Document_CreateAsync(HierarchyDocument document, string filepath, HierarchyElement parentElement,
+      bool rawMode = false, IProgress<int> progress = null, CancellationToken? cancelToken = null)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx { { nameof(document), document?.WebDavName }, { nameof(filepath), filepath }, { nameof(parentElement), parentElement?.ItemUri } };
+      using var psw = StartStopWatch(this, nameof(Document_CreateAsync));
+      var result = TaskResultTools.NewFailedHierarchyProviderResult<CreateDocumentResult>(null, parameters());
+      try
+      {
+        long length = new FileInfo(filepath).Length;
+        var (fileHandle, md5) = await uploadFile(filepath, progress, cancelToken ?? CancellationToken.None);
+
+        var norneniaDocument = document.CreateNorneniaDocument();
+        norneniaDocument.Contents = new List<Service.NorneniaContent>
+        {
+          new Service.NorneniaContent
+          {
+            File = new Service.NorneniaFile
+            {
+              Action = Service.NorneniaFile.ActionFlag.upload,
+              CheckSum = md5,
+              FileName = string.IsNullOrEmpty(document.WebDavName) ? Path.GetFileName(filepath) : document.WebDavName,
+              ExternalId = new Service.NorneniaFile.NorneniaFileInfo { ExternalId = fileHandle?.ToWcfNorneniaFileHandle(), Size = length }
+            }
+          }
+        };
+        norneniaDocument.ContentCount = 1;
+
+        var archiveOptions = FindArchiveOptionsFromServerSettings(parentElement.ItemUri) ?? new ArchiveOptions();
+        archiveOptions.RawMode = rawMode;
+
+        var created = gRpcActive
+          ? await GrpcAsync(client => client.DocumentCreate(parentElement.ItemUri, archiveOptions, norneniaDocument, State), parameters, nameof(Document_CreateAsync))
+          : await WcfAsync(client => client.DocumentCreateAsync(parentElement.ItemUri, norneniaDocument, cyroRel.Archive_copy.API.ArchiveOptionsExtension2.ToWcfArchiveOptions(archiveOptions)), parameters, nameof(Document_CreateAsync));
+
+        // The document only counts as created when the server names its new item URI.
+        if (created.IsSuccess && !string.IsNullOrEmpty(created.Result))
+        {
+          result.Result = new CreateDocumentResult { ItemUri = new ItemURI(created.Result), ParentElement = parentElement };
+          result.SetSuccess();
+        }
+        else
+        {
+          result.SetFailed(created.Exception);
+        }
+      }
+      catch (Exception ex)
+      {
+        result.SetFailed(ex);
+        _log.Exception(ex, nameof(Document_CreateAsync));
+      }
+      return result;
     }
 
     /// <summary>
@@ -938,6 +1073,67 @@ namespace cyroRel.API
         _log.Exception(ex, nameof(Document_DownloadAndOpenAsync));
         return TaskResultTools.NewFailedHierarchyProviderResult<string>(ex, new NameValueCollectionEx { { "ItemUri", itemUri }, { "Path", downloaded.Result } });
       }
+    }
+
+    /// <summary>Opens the document for editing: through its WebDAV URL, else downloaded to a temp file (true once it is opened).</summary>
+    public async Task<HierarchyProviderResult<bool>> Document_OpenAsync(HierarchyDocument document)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => document.ItemUri);
+      using var psw = StartStopWatch(this, nameof(Document_OpenAsync));
+      var webDav = await Document_OpenWithWebdavAsync(document);
+      if (webDav.IsFailure || webDav.Result)
+        return webDav;
+      var downloaded = await Document_DownloadAndOpenAsync(document.ItemUri, document.WebDavName);
+      return downloaded.IsFailure
+        ? TaskResultTools.NewFailureTaskResult<bool>(downloaded.Exception).ToHierarchyProviderResult(parameters())
+        : TaskResultTools.NewSuccessTaskResult(true).ToHierarchyProviderResult(parameters());
+    }
+
+    /// <summary>
+    /// Opens the document from its WebDAV http URL with the program the shell associates with it. False (success) when the
+    /// server gives no WebDAV URL, so the caller can fall back to a download; a failure when the URL cannot be read.
+    /// </summary>
+    public async Task<HierarchyProviderResult<bool>> Document_OpenWithWebdavAsync(HierarchyDocument document)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => document.ItemUri);
+      var url = await Document_GetWebDavHttpUrlAsync(document.ItemUri);
+      if (url.IsFailure)
+        return TaskResultTools.NewFailureTaskResult<bool>(url.Exception).ToHierarchyProviderResult(parameters());
+      if (string.IsNullOrEmpty(url.Result))
+        return TaskResultTools.NewSuccessTaskResult(false).ToHierarchyProviderResult(parameters());
+      try
+      {
+        using (Process.Start(new ProcessStartInfo(url.Result) { UseShellExecute = true })) { }
+        return TaskResultTools.NewSuccessTaskResult(true).ToHierarchyProviderResult(parameters());
+      }
+      catch (Exception ex)
+      {
+        return TaskResultTools.NewFailureTaskResult<bool>(ex).ToHierarchyProviderResult(parameters());
+      }
+    }
+
+    /// <summary>
+    /// Opens the document's cloud (web) address in the default browser: true once started, false when the document has none.
+    /// The address is the CloudInfo.WebUrl Document_GetCloudInfoAsync gives (065's DocumentService.GetCloudInfo hands the same to the
+    /// browser client).
+    /// </summary>
+    public async Task<HierarchyProviderResult<bool>> Document_OpenInBrowserAsync(string itemUri)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx { { "ItemUri", itemUri } };
+      var cloudInfo = await Document_GetCloudInfoAsync(itemUri);
+      if (cloudInfo.IsFailure)
+        return TaskResultTools.NewFailedHierarchyProviderResult<bool>(cloudInfo.Exception, parameters());
+      if (string.IsNullOrEmpty(cloudInfo.Result?.WebUrl))
+        return TaskResultTools.NewSuccessTaskResult(false).ToHierarchyProviderResult(parameters());
+      try
+      {
+        using (System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(cloudInfo.Result.WebUrl) { UseShellExecute = true })) { }
+      }
+      catch (Exception ex)
+      {
+        return TaskResultTools.NewFailedHierarchyProviderResult<bool>(ex, parameters());
+      }
+      return TaskResultTools.NewSuccessTaskResult(true).ToHierarchyProviderResult(parameters());
     }
 
     /// <summary>

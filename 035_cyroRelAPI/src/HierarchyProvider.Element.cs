@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using cyroRel.Common;
@@ -12,19 +13,27 @@ using cyroRel.Common.GRPC;
 using Microsoft.AspNetCore.JsonPatch.Operations;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
+using UserDetails = Nornenia.API.UserDetails;
 
 namespace cyroRel.API
 {
   public partial class HierarchyProvider
   {
-    /// <summary>Times the calling member with its arguments in the log entry (GlobalSite_FindArchiveOptionsAsync passes refresh).</summary>
-    public global::Nornenia.Unify.Common.NorneniaStopWatch StartStopWatch(string methodName, params object[] arguments)
-      => new global::Nornenia.Unify.Common.NorneniaStopWatch(nameof(HierarchyProvider), methodName, arguments);
-
     /// <summary>The favourite item URIs as last read; Element_MoveAsync/Document_MoveAsync drop them so they are read again.</summary>
     private List<string> _favoriteItemUris;
 
     #region Element
+
+    /// <summary>Gets the whole element (gRPC GetHierarchyElement, else UnifyWCF GetHierarchyElement).</summary>
+    public async Task<HierarchyProviderResult<HierarchyElement>> Element_GetAsync(string itemUri)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => itemUri);
+      using var psw = StartStopWatch(this, nameof(Element_GetAsync));
+      TaskResult<HierarchyElement> taskResult = gRpcActive
+        ? await GrpcAsync(a => a.GetHierarchyElement(itemUri, State), parameters, nameof(Element_GetAsync))
+        : await WcfUnifyAsync(a => a.GetHierarchyElementAsync(itemUri), parameters, nameof(Element_GetAsync));
+      return taskResult.ToHierarchyProviderResult<HierarchyElement>((System.Collections.ObjectModel.Collection<NameValue>)parameters());
+    }
 
     /// <summary>
     /// Deletes the element: a logical delete (the element goes to the recycle bin, as 003 FolderDelete expects), then, when
@@ -51,6 +60,82 @@ namespace cyroRel.API
         : TaskResultTools.NewFailureTaskResult<bool>(deleteResult.Exception).ToHierarchyProviderResult(parameters());
       _log.MyDebug(() => result);
       return result;
+    }
+
+    /// <summary>
+    /// Deletes the element; permanently = a physical delete (NorneniaWCF RepositoryDeleteItem, no recycle bin), after the
+    /// dependent objects (reminders, links, subscriptions) when deleteDependentObjects is set; otherwise the logical
+    /// Element_DeleteAsync(itemUri, deleteDependentObjects).
+    /// </summary>
+    public async Task<HierarchyProviderResult<bool>> Element_DeleteAsync(string itemUri, bool permanently, bool deleteDependentObjects = true)
+    {
+      if (!permanently)
+        return await Element_DeleteAsync(itemUri, deleteDependentObjects);
+
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => itemUri, () => deleteDependentObjects);
+      if (deleteDependentObjects)
+      {
+        TaskResult dependents = gRpcActive
+          ? await GrpcAsync(a => a.DeleteItemDependentObjects(itemUri, State), parameters, nameof(Element_DeleteAsync))
+          : await WcfUnifyAsync(a => a.DeleteItemDependentObjectsAsync(itemUri), parameters, nameof(Element_DeleteAsync));
+        if (!dependents.IsSuccess)
+          return TaskResultTools.NewFailureTaskResult<bool>(dependents.Exception).ToHierarchyProviderResult(parameters());
+      }
+      return await RepositoryDeleteItem_Internal(itemUri);
+    }
+
+    /// <summary>
+    /// Restores a logically deleted folder from the recycle bin (RepositoryLogicalRestoreItem), undoing Element_DeleteAsync's logical
+    /// delete: gRPC with the provider State when gRpcActive, else the NorneniaWCF operation of the same name.
+    /// </summary>
+    public async Task<HierarchyProviderResult> DocumentFolder_UnDeleteElementAsync(string itemUri)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => itemUri);
+      using var psw = StartStopWatch(nameof(DocumentFolder_UnDeleteElementAsync));
+      TaskResult taskResult = gRpcActive
+        ? await GrpcAsync(a => a.RepositoryLogicalRestoreItem(itemUri, State), parameters, nameof(DocumentFolder_UnDeleteElementAsync))
+        : await WcfAsync(a => a.RepositoryLogicalRestoreItemAsync(itemUri), parameters, nameof(DocumentFolder_UnDeleteElementAsync));
+      return new HierarchyProviderResult(taskResult, parameters());
+    }
+
+    /// <summary>
+    /// Creates the element below the parent: the element goes as the name-value list Element_ModifyAsync sends (RepositoryCreateItem,
+    /// gRPC or NorneniaWCF); the result names the new item URI with the element read back.
+    /// </summary>
+    [System.Runtime.Versioning.SupportedOSPlatform("windows7.0")]
+    public async Task<HierarchyProviderResult<AddElementResult>> Element_AddAsync(HierarchyElement newElement, string parentItemUri)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx { { nameof(newElement), newElement?.WebDavName }, { nameof(parentItemUri), parentItemUri } };
+      using var psw = StartStopWatch(this, nameof(Element_AddAsync));
+      var fields = newElement.ToCommonNameValueList();
+      TaskResult<string> created = gRpcActive
+        ? await GrpcAsync(a => a.RepositoryCreateItem(parentItemUri, fields, State), parameters, nameof(Element_AddAsync))
+        : await WcfAsync(a => a.RepositoryCreateItemAsync(parentItemUri, fields), parameters, nameof(Element_AddAsync));
+      var result = TaskResultTools.NewFailedHierarchyProviderResult<AddElementResult>(null, parameters());
+      if (created.IsSuccess && !string.IsNullOrEmpty(created.Result))
+      {
+        var added = new AddElementResult();
+        added.NewItemUris.Add(created.Result);
+        var element = await Element_GetAsync(created.Result);
+        if (element.IsSuccess && element.Result != null)
+          added.CreatedElements.Add(element.Result);
+        result.Result = added;
+        result.SetSuccess();
+      }
+      else
+      {
+        result.SetFailed(created.Exception);
+      }
+      return result;
+    }
+
+    /// <summary>Fits the longer side of the element image to 250 pixels, the thumbnail rule of the product's element images (043 Base64Image.GetThumbnailSize).</summary>
+    [System.Runtime.Versioning.SupportedOSPlatform("windows7.0")]
+    private static Image Element_ResizeImage(Image image)
+    {
+      const double longerSide = 250;
+      double ratio = image.Width > image.Height ? longerSide / image.Width : longerSide / image.Height;
+      return new Bitmap(image, new Size((int)(image.Width * ratio), (int)(image.Height * ratio)));
     }
 
     /// <summary>
@@ -222,6 +307,30 @@ namespace cyroRel.API
           visibleRoot = entry.ItemURI;
       }
       return TaskResultTools.NewSuccessTaskResult(new AreaDetails(folderUri, siteType, visibleRoot, HierarchySiteType.DeletedDocuments));
+    }
+
+    #endregion
+
+    #region GlobalSite owners (the owners GlobalSite_GetAsync returns)
+
+    /// <summary>The owner users of the site (GlobalSite_GetAsync → Users).</summary>
+    public async Task<HierarchyProviderResult<List<UnifyUser>>> GlobalSite_GetUsersAsync(string itemUri)
+      => GlobalSiteOwners(await GlobalSite_GetAsync(itemUri), s => s.Users);
+
+    /// <summary>The owner groups of the site (GlobalSite_GetAsync → Groups).</summary>
+    public async Task<HierarchyProviderResult<List<UnifyGroup>>> GlobalSite_GetGroupsAsync(string itemUri)
+      => GlobalSiteOwners(await GlobalSite_GetAsync(itemUri), s => s.Groups);
+
+    /// <summary>The owner users of the site with their details (GlobalSite_GetAsync → UserDetails).</summary>
+    public async Task<HierarchyProviderResult<List<UserDetails>>> GlobalSite_GetUsersDetailsAsync(string itemUri)
+      => GlobalSiteOwners(await GlobalSite_GetAsync(itemUri), s => s.UserDetails);
+
+    private static HierarchyProviderResult<List<T>> GlobalSiteOwners<T>(HierarchyProviderResult<GlobalSite> site, Func<GlobalSite, List<T>> owners)
+    {
+      var taskResult = site.IsSuccess && site.Result != null
+        ? TaskResultTools.NewSuccessTaskResult(owners(site.Result) ?? new List<T>())
+        : TaskResultTools.NewFailureTaskResult<List<T>>(site.Exception ?? new KeyNotFoundException("Global site not found"));
+      return taskResult.ToHierarchyProviderResult(site.Parameters);
     }
 
     #endregion

@@ -19,6 +19,7 @@ using cyroRel.Common;
 using cyroRel.Common.GRPC;
 using cyroRel.Common.Notes;
 using cyroRel.Utils;
+using cyroRel.Web.Secure;
 using Microsoft.Extensions.Caching.Memory;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Job;
@@ -274,6 +275,39 @@ namespace cyroRel.API
     {
       var setting = AsyncHelpers.RunSync(() => Setting_GetValueAsync(SettingsName.EmailPostArchiveCategory, 0, 0, 0, null));
       return new RequireOutlookDataForDragAndDropResult { EmailPostArchiveCategory = setting.IsSuccess ? setting.Result : null };
+    }
+
+    #endregion
+
+    #region Item URI encryption
+
+    // The item-URI encryption of 063 cyroRel.Web.Secure (Crypto.DecryptItemUri), with the rule of 003's IPCMessageBase.DecodeItemURI:
+    // plain hierarchy URIs pass unless forced; on failure throw or hand back the input.
+    private const string PlainHierarchyUriPrefix = "nornenia-item://hierarchy=";
+
+    /// <summary>
+    /// Decrypts an item URI that came encrypted from outside (web links, IPC). A plain
+    /// "nornenia-item://hierarchy=" URI is handed back as is unless <paramref name="force"/> is set (secure
+    /// parameters were found, so the URIs are expected encrypted). When decryption fails the exception is
+    /// thrown with <paramref name="failOnError"/>, else the input is handed back.
+    /// </summary>
+    public string DecryptItemUri(string itemUri, bool force, bool failOnError = true)
+    {
+      if (itemUri == null)
+        return null;
+      if (!force && itemUri.StartsWith(PlainHierarchyUriPrefix, StringComparison.InvariantCultureIgnoreCase))
+        return itemUri;
+      try
+      {
+        return Crypto.DecryptItemUri(itemUri);
+      }
+      catch (Exception ex)
+      {
+        _log.Error($"DecryptItemUri failed for {itemUri}", ex);
+        if (failOnError)
+          throw;
+        return itemUri;
+      }
     }
 
     #endregion

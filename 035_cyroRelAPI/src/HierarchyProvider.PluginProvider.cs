@@ -56,29 +56,3 @@ namespace cyroRel.API
     }
   }
 }
-
-namespace cyroRel.API
-{
-  public partial class HierarchyProvider
-  {
-    /// <summary>Deletes a purge request (UnifyWCF PurgeJob_Delete; the gRPC contract has no purge operation).</summary>
-    public async Task<HierarchyProviderResult> PurgeRequest_DeleteAsync(string purgeId)
-    {
-      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => purgeId);
-      using var psw = StartStopWatch(this, nameof(PurgeRequest_DeleteAsync));
-      TaskResult taskRes = await WcfUnifyAsync(a => a.PurgeJob_DeleteAsync(purgeId), parameters, nameof(PurgeRequest_DeleteAsync));
-      return new HierarchyProviderResult(taskRes, parameters());
-    }
-
-    /// <summary>Gets the whole element (gRPC GetHierarchyElement, else UnifyWCF GetHierarchyElement).</summary>
-    public async Task<HierarchyProviderResult<HierarchyElement>> Element_GetAsync(string itemUri)
-    {
-      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => itemUri);
-      using var psw = StartStopWatch(this, nameof(Element_GetAsync));
-      TaskResult<HierarchyElement> taskResult = gRpcActive
-        ? await GrpcAsync(a => a.GetHierarchyElement(itemUri, State), parameters, nameof(Element_GetAsync))
-        : await WcfUnifyAsync(a => a.GetHierarchyElementAsync(itemUri), parameters, nameof(Element_GetAsync));
-      return taskResult.ToHierarchyProviderResult<HierarchyElement>((System.Collections.ObjectModel.Collection<NameValue>)parameters());
-    }
-  }
-}

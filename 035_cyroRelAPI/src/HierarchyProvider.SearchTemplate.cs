@@ -3,6 +3,7 @@
 // operation of the 059 proxies; see the README (notes on issue 5-search)).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -20,6 +21,7 @@ using SearchForm = Nornenia.Unify.Common.SearchForm;
 using SearchResult = Nornenia.Unify.Common.SearchResult;
 using TreeItem = Nornenia.Unify.Common.TreeItem;
 using FormField = Nornenia.Unify.Common.FormField;
+using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 
 namespace cyroRel.API
 {
@@ -142,6 +144,116 @@ namespace cyroRel.API
         ? await GrpcAsync(a => a.SearchFreeTextCustom(query, names, State), parameters, nameof(Search_FreeTextCustomAsync))
         : await WcfUnifyAsync(a => a.SearchFreeTextCustomAsync(query, names), parameters, nameof(Search_FreeTextCustomAsync));
       return taskResult.ToHierarchyProviderResult<SearchResultCustom>(parameters());
+    }
+
+    // Hash search, "did you mean" and search as you type: the gRPC contract has no such operations; the UnifyWCF service has them,
+    // through the contract IUnifyWcfSearch and its proxy.
+    private UnifyWcfSearch _unifyWcfSearch;
+    private UnifyWcf _unifyWcfSearchFor;
+
+    /// <summary>The search proxy for the current UnifyWcf proxy (same configuration, user and token; made again when the WCF proxies are).</summary>
+    private UnifyWcfSearch UnifyWcfSearch
+    {
+      get
+      {
+        if (UnifyWcf == null)
+          InitializeWcf();
+        if (_unifyWcfSearch == null || !ReferenceEquals(_unifyWcfSearchFor, UnifyWcf))
+        {
+          _unifyWcfSearch = new UnifyWcfSearch(Configuration, _log, nameof(HierarchyProvider), AllowFactoryCache, ImpersonationUser, _state?.BearerToken?.Token);
+          _unifyWcfSearchFor = UnifyWcf;
+        }
+        return _unifyWcfSearch;
+      }
+    }
+
+    /// <summary>Documents whose file has the given hash (UnifyWCF HashSearch), one page; the unique hash left out when asked.</summary>
+    public async Task<HierarchyProviderResult<SearchResult>> Search_HashAsync(string uniqueHash, string versionIndependentHash, bool excludeUniqueHash, int page, int pageSize, HierarchySiteType siteType = HierarchySiteType.NotSet)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => uniqueHash, () => versionIndependentHash, () => excludeUniqueHash, () => page, () => pageSize, () => siteType);
+      using var psw = StartStopWatch();
+      TaskResult<SearchResult> taskResult = await WcfCallAsync(() => UnifyWcfSearch.Channel,
+        c => c.HashSearchAsync(uniqueHash, versionIndependentHash, excludeUniqueHash, page, pageSize, siteType), parameters, nameof(Search_HashAsync));
+      return taskResult.ToHierarchyProviderResult(parameters());
+    }
+
+    /// <summary>"Did you mean" suggestions for a search word (UnifyWCF DoFulltextDidYouMeanSearch); the word is in the result's parameters as "searchTerm".</summary>
+    public async Task<HierarchyProviderResult<List<SearchSuggestion>>> Search_DoFulltextDidYouMeanSearchAsync(string searchTerm)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => searchTerm);
+      using var psw = StartStopWatch();
+      TaskResult<List<SearchSuggestion>> taskResult = await WcfCallAsync(() => UnifyWcfSearch.Channel,
+        c => c.DoFulltextDidYouMeanSearchAsync(searchTerm), parameters, nameof(Search_DoFulltextDidYouMeanSearchAsync));
+      return taskResult.ToHierarchyProviderResultNotNull<List<SearchSuggestion>, List<SearchSuggestion>>(a => a ?? new List<SearchSuggestion>(), parameters());
+    }
+
+    /// <summary>Search-as-you-type suggestions for a search (UnifyWCF DoFulltextSearchAsYouType); the search is in the result's parameters as "searchUri".</summary>
+    public async Task<HierarchyProviderResult<List<SearchSuggestion>>> Search_DoFulltextSearchAsYouTypeAsync(SearchURI searchUri, List<SearchParameter> searchParams)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => searchUri, () => searchParams);
+      using var psw = StartStopWatch();
+      TaskResult<List<SearchSuggestion>> taskResult = await WcfCallAsync(() => UnifyWcfSearch.Channel,
+        c => c.DoFulltextSearchAsYouTypeAsync(searchUri, searchParams), parameters, nameof(Search_DoFulltextSearchAsYouTypeAsync));
+      return taskResult.ToHierarchyProviderResultNotNull<List<SearchSuggestion>, List<SearchSuggestion>>(a => a ?? new List<SearchSuggestion>(), parameters());
+    }
+
+    /// <summary>
+    /// Applies one key/value pair of Search_ConvertUri (HierarchyProvider.8.cs) to <paramref name="searchQuery"/>; throws naming
+    /// <paramref name="label"/> when the pair cannot be applied, which Search_ConvertUri turns into a failed result. The keys are those
+    /// of 065's SearchSuggestionProvider.defaultSearchSuggestionProvider, which builds the same one-hit query from the same kind of
+    /// filters: "SearchText", "AdvancedSearchText" and "&lt;searchType&gt;.&lt;FieldCommonName&gt;[.&lt;TypeEnum&gt;]", the field resolved through
+    /// the list of all form fields (the cache); values are parsed and the document restriction is built as there.
+    /// </summary>
+    private static async Task Search_ConvertUri_Parse(string key, string value, string label, SearchQuery searchQuery, IAllFormFieldsCache cache)
+    {
+      if (string.Equals(key, "SearchText", StringComparison.OrdinalIgnoreCase))
+      {
+        searchQuery.SearchText = value;
+        return;
+      }
+      if (string.Equals(key, "AdvancedSearchText", StringComparison.OrdinalIgnoreCase))
+      {
+        if (!bool.TryParse(value, out var advanced))
+          throw new FormatException($"{label}: failed to parse AdvancedSearchText='{value}' to Boolean");
+        searchQuery.AdvancedSearchText = advanced;
+        return;
+      }
+      if (!key.Contains('.'))
+        throw new ArgumentException($"{label}: unknown key='{key}'");
+
+      string[] parts = key.Split('.');
+      if (parts.Length > 3)
+        throw new ArgumentException($"{label}: unknown split for key='{key}'");
+      string searchType = parts[0].Trim(), fieldCommonName = parts[1].Trim();
+      if (searchType.Length == 0 || fieldCommonName.Length == 0)
+        throw new ArgumentException($"{label}: search type or field common name is empty");
+
+      FormField formField = (await cache.GetAllFormFieldsCached()).FirstOrDefault(f => string.Equals(f.FieldCommonName, fieldCommonName, StringComparison.OrdinalIgnoreCase)
+                                                                                        && f.FieldDescriptions != null && f.FieldDescriptions.Count > 0);
+      if (formField == null)
+        throw new ArgumentException($"{label}: no field with the CommonName='{fieldCommonName}'");
+      // A missing or unknown third part falls back to the field's own type.
+      if (parts.Length != 3 || !Enum.TryParse(parts[2].Trim(), out TypeEnum typeEnum))
+        typeEnum = formField.FieldDescriptions.First().FieldType;
+
+      var param = new SearchParam
+      {
+        CommonName = fieldCommonName, Occurance = SearchOccurance.Must, Operator = SearchOperator.Equal, ValType = SearchParam.FromTypeEnum(typeEnum), Values = value,
+        NodeType = string.Equals(searchType, "AllNodes", StringComparison.OrdinalIgnoreCase) ? SearchNodeType.AllNodes : SearchNodeType.Store
+      };
+      if (typeEnum == TypeEnum.Decimal)
+        param.Values = decimal.TryParse(value, out var number) ? number : throw new FormatException($"{label}: failed to parse value='{value}' to decimal");
+      else if (typeEnum == TypeEnum.DateTime)
+        param.Values = DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out var date) ? date : throw new FormatException($"{label}: failed to parse value='{value}' to DateTime");
+
+      // A "DOC" field restricts the query to documents, once however many such keys come.
+      if (string.Equals(searchType, "DOC", StringComparison.OrdinalIgnoreCase)
+          && searchQuery.Parameters?.Any(p => p.CommonName == SearchParam.CommonNameItemType) != true)
+        searchQuery.AddSearchParam(new SearchParam
+        {
+          CommonName = SearchParam.CommonNameItemType, Occurance = SearchOccurance.Must, Operator = SearchOperator.Equal, ValType = Nornenia.Unify.Common.Search.ValueType.Numeric, Values = ItemType.Document
+        });
+      searchQuery.AddSearchParam(param);
     }
   }
 

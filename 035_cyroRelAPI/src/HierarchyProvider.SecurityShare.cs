@@ -226,13 +226,3 @@ namespace cyroRel.API
     #endregion
   }
 }
-
-namespace cyroRel.API
-{
-  public partial class HierarchyProvider
-  {
-    /// <summary>IStorageIdResolver: resolves the id through the gRPC DriveResolveIds operation (exceptions propagate, as DriveStorageIdTools expects).</summary>
-    public Task<List<cyroRel.Common.Drive.DriveItemId>> Drive_ResolveIDs(cyroRel.Common.Drive.DriveItemId id)
-      => Client.DriveResolveIds(id, State);
-  }
-}

@@ -20,6 +20,7 @@ using cyroRel.Templates.Renderer.SharpScript;
 using cyroRel.Utils;
 using Nornenia.API;
 using Nornenia.Unify.Common;
+using INorneniaWCF = cyroRel.API.Service.INorneniaWCF;
 using ItemURI = Nornenia.Unify.CommonItemURI.ItemURI;
 using UserDetails = Nornenia.API.UserDetails;
 
@@ -89,6 +90,13 @@ namespace cyroRel.API
             }
             return token;
         }
+
+        /// <summary>The TokenInfo saved for the current environment (<see cref="TokenInfo.Empty"/> if none), read through the configuration
+        /// (registry, protected by the configuration's token serializer).</summary>
+        public TokenInfo GetSavedBearerToken() => Configuration.ReadTokenInfo();
+
+        /// <summary>Saves the TokenInfo for the current environment; false if it could not be stored.</summary>
+        public bool SetSavedBearerToken(TokenInfo tokenInfo) => Configuration.SaveTokenInfo(tokenInfo);
 
         #endregion
 
@@ -275,6 +283,10 @@ namespace cyroRel.API
 
         #region Service calls
 
+        /// <summary>Interface (client) version of cyroRel.API, the same value Version_GetServiceVersionExAsync sends as client version.</summary>
+        public static ServiceVersion InterfaceVersion { get; } =
+            new ServiceVersion(typeof(HierarchyProvider).Assembly.GetName().Version ?? new Version(0, 0));
+
         /// <summary>Checks the client version against the service: (compatible, service version, service version text).</summary>
         public async Task<HierarchyProviderResult<ValueTuple<bool, ServiceVersion, string>>> Version_GetServiceVersionExAsync()
         {
@@ -342,6 +354,31 @@ namespace cyroRel.API
 
         public UserDetails GetCurrentUserDetailsSync()
             => _cache.GetUserDetails(CurrentUserId) ?? (CurrentUserId.HasValue ? AsyncHelpers.RunSync(GetCurrentUserDetails) : null);
+
+        // IsTenantAdmin / IsRootAdmin: the NorneniaWCF operations IsTenantAdmin / IsRoot, asked once per signed-in user.
+        private Tuple<int, bool> _isTenantAdmin;
+        private Tuple<int, bool> _isRootAdmin;
+
+        /// <summary>The signed-in user is administrator of its tenant (NorneniaWCF IsTenantAdmin); false while nobody is signed in or the call fails.</summary>
+        public bool IsTenantAdmin => AdminFlag(ref _isTenantAdmin, c => c.IsTenantAdminAsync(), nameof(IsTenantAdmin));
+
+        /// <summary>The signed-in user is administrator of the root (NorneniaWCF IsRoot); false while nobody is signed in or the call fails.</summary>
+        public bool IsRootAdmin => AdminFlag(ref _isRootAdmin, c => c.IsRootAsync(), nameof(IsRootAdmin));
+
+        /// <summary>The answer is kept for the user it was asked for; a failed call is not kept, so the next read asks again.</summary>
+        private bool AdminFlag(ref Tuple<int, bool> cached, Func<INorneniaWCF, Task<bool>> operation, string methodName)
+        {
+            if (!(CurrentUserId is int userId))
+                return false;
+            var known = cached;
+            if (known != null && known.Item1 == userId)
+                return known.Item2;
+            var result = AsyncHelpers.RunSync(() => WcfAsync(operation, null, methodName));
+            if (!result.IsSuccess)
+                return false;
+            cached = Tuple.Create(userId, result.Result);
+            return result.Result;
+        }
 
         #endregion
 

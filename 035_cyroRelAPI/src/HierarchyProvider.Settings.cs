@@ -82,11 +82,65 @@ namespace cyroRel.API
       return await Setting_GetClientSettingsAsync();
     }
 
+    // The user data is one UnifyUserData {ServerSettings, ClientSettings} that UnifyWCF GetServerSettings hands out and
+    // SetServerSettings stores; the client settings are put into the stored user data.
+    /// <summary>
+    /// Stores the client settings of the signed-in user: the stored user data is read (UnifyWCF GetServerSettings),
+    /// its ClientSettings replaced and written back (SetServerSettings), so the server settings stay as they are.
+    /// The cached client settings are dropped.
+    /// </summary>
+    public async Task<HierarchyProviderResult> Setting_SetClientSettingsAsync(ClientSettings clientSettings)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => clientSettings);
+      using var psw = StartStopWatch(this, nameof(Setting_SetClientSettingsAsync));
+      TaskResult taskRes = await WcfUnifyAsync(async a =>
+      {
+        var userData = await a.GetServerSettingsAsync() ?? new UnifyUserData();
+        userData.ClientSettings = clientSettings;
+        await a.SetServerSettingsAsync(userData);
+      }, parameters, nameof(Setting_SetClientSettingsAsync));
+      Cache.SetClientSettings(CurrentUserId ?? 0, null);
+      return new HierarchyProviderResult(taskRes, parameters());
+    }
+
     [Obsolete("Use Setting_GetServerSettingsCachedAsync instead.")]
     public UnifyUserData ServerSettings => AsyncHelpers.RunSync(() => Setting_GetServerSettingsCachedAsync()).Result;
 
     [Obsolete("Use Setting_GetClientSettingsCachedAsync instead.")]
     public UnifyUserData ClientSettings => AsyncHelpers.RunSync(() => Setting_GetClientSettingsCachedAsync()).Result;
+
+    // The kind of the server's database (003 QueryHintsControl offers the MSSQL or the Oracle query hints by it). No WCF/gRPC
+    // operation of the client carries it; it is read as 057 CyroRelDbConfig and 006 RepositoryDatabaseFactory read it, through the
+    // core admin API GET /admin/v1/settings/db/default (025 SettingsApi.GetDbDefault), once per provider from the environment's
+    // CoreUrl with the session's bearer token. MSSQL -> MSSQL, Oracle -> ORACLE; another kind or no CoreUrl -> NotSet; a
+    // refused/failed read (e.g. a token without the admin API scope) gives NotSet this time and is tried again on the next access.
+    // With NotSet the control offers neither database's hints.
+    private DatabaseTypeServer? _databaseType;
+
+    public DatabaseTypeServer DatabaseType => (_databaseType ??= DatabaseType_Read()) ?? DatabaseTypeServer.NotSet;
+
+    /// <summary>The server's database kind; null when the read failed, so the next access tries again.</summary>
+    private DatabaseTypeServer? DatabaseType_Read()
+    {
+      string coreUrl = Configuration?.CurrentEnvironment?.CoreUrl;
+      if (string.IsNullOrEmpty(coreUrl))
+        return DatabaseTypeServer.NotSet;
+      try
+      {
+        var settings = new cyroRel.Core.AdminAPI.Api.SettingsApi(new cyroRel.Core.AdminAPI.Client.Configuration { BasePath = coreUrl, AccessToken = _state?.BearerToken?.Token });
+        return settings.GetDbDefault()?.DbType switch
+        {
+          cyroRel.Core.AdminAPI.Model.DatabaseType.MSSQL => DatabaseTypeServer.MSSQL,
+          cyroRel.Core.AdminAPI.Model.DatabaseType.Oracle => DatabaseTypeServer.ORACLE,
+          _ => DatabaseTypeServer.NotSet,
+        };
+      }
+      catch (Exception ex)
+      {
+        _log.Exception(ex);
+        return null;
+      }
+    }
 
     #endregion
 
@@ -358,6 +412,113 @@ namespace cyroRel.API
         ? await GrpcAsync(a => a.UserIsEmailUniqueForCreate(itemUri, email, State), parameters, nameof(User_IsEmailUniqueForCreateAsync))
         : await WcfAsync(a => a.UserIsEmailUniqueForCreateAsync(itemUri, email), parameters, nameof(User_IsEmailUniqueForCreateAsync));
       return taskResult.ToHierarchyProviderResult(parameters());
+    }
+
+    // The synchronous Active Directory administration (003 AdminUserTabViewModel, ADSearchViewModel): each returns the
+    // *CompletedEventArgs of HierarchyProviderEventArgs.2.cs (Result Success/Failure, Exception set).
+    private static T ToEventArgs<T>(TaskResult taskResult, T args, Func<NameValueCollectionEx> parameters, string callerMemberName)
+      where T : HierarchyProviderEventArgs
+    {
+      args.Result = taskResult.OperationResult;
+      args.Exception = taskResult.IsFailure ? taskResult.Exception : null;
+      args.CallerMemberName = callerMemberName;
+      args.Parameters = parameters?.Invoke() ?? new NameValueCollectionEx();
+      return args;
+    }
+
+    /// <summary>The AD domains the server searches (UnifyWCF GetSearchAdDomains). userState is not used.</summary>
+    public GetAdDomainsCompletedEventArgs UserGroup_GetAdDomainsEventArgs(object userState)
+    {
+      using var psw = StartStopWatch(this, nameof(UserGroup_GetAdDomainsEventArgs));
+      var taskResult = AsyncHelpers.RunSync(() => WcfUnifyAsync(a => a.GetSearchAdDomainsAsync(), null, nameof(UserGroup_GetAdDomainsEventArgs)));
+      var args = ToEventArgs(taskResult, new GetAdDomainsCompletedEventArgs(), null, nameof(UserGroup_GetAdDomainsEventArgs));
+      args.Domains = taskResult.IsSuccess ? taskResult.Result ?? new List<string>() : null;
+      return args;
+    }
+
+    /// <summary>
+    /// The active groups imported from the Active Directory (principal source AD), each with its active member users
+    /// (UserGroup_GetGroupsAndUsersByGroupIdAsync, the way the admin tab loads the root group).
+    /// </summary>
+    public GetADGroupsCompletedEventArgs UserGroup_GetADGroups()
+    {
+      using var psw = StartStopWatch(this, nameof(UserGroup_GetADGroups));
+      var args = new GetADGroupsCompletedEventArgs { CallerMemberName = nameof(UserGroup_GetADGroups) };
+      var list = AsyncHelpers.RunSync(() => UserGroup_ListAsync(new PrincipalSearchOptions
+      {
+        IncludeGroups = true,
+        DeletedStates = new List<UserDeletionState> { UserDeletionState.Active },
+      }));
+      if (list.IsFailure)
+      {
+        args.Exception = list.Exception;
+        return args;
+      }
+
+      var groups = new List<UnifyGroup>();
+      foreach (var group in list.Result?.Groups?.Where(g => g != null && g.PrincipalSource == PrincipalSource.AD) ?? Enumerable.Empty<GroupDetails>())
+      {
+        var withUsers = AsyncHelpers.RunSync(() => UserGroup_GetGroupsAndUsersByGroupIdAsync(group.Id));
+        if (withUsers.IsFailure)
+        {
+          args.Exception = withUsers.Exception;
+          return args;
+        }
+        var unifyGroup = withUsers.Result ?? group.ToUnifyGroup();
+        unifyGroup.Users ??= new List<UnifyUser>();
+        groups.Add(unifyGroup);
+      }
+
+      args.Groups = groups;
+      args.Result = HierarchyProviderOperationResult.Success;
+      return args;
+    }
+
+    /// <summary>
+    /// Imports the AD group with this Guid, or updates the group imported from it, with its members (NorneniaWCF
+    /// AdSyncImportOrUpdateGroup; the same call serves both, isAdGroup only tells which of the two the caller holds).
+    /// The server runs it at once, so no job id is returned (JobId stays null).
+    /// </summary>
+    public SyncADGroupCompletedEventArgs UserGroup_SyncADGroup(string guid, bool isAdGroup)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => guid, () => isAdGroup);
+      using var psw = StartStopWatch(this, nameof(UserGroup_SyncADGroup));
+      if (!Guid.TryParse(guid, out var groupGuid))
+      {
+        return ToEventArgs(TaskResultTools.NewFailureTaskResult(new ArgumentException($"'{guid}' is not a Guid", nameof(guid))),
+          new SyncADGroupCompletedEventArgs(), parameters, nameof(UserGroup_SyncADGroup));
+      }
+      var taskResult = AsyncHelpers.RunSync(() => WcfAsync(a => a.AdSyncImportOrUpdateGroupAsync(groupGuid), parameters, nameof(UserGroup_SyncADGroup)));
+      return ToEventArgs(taskResult, new SyncADGroupCompletedEventArgs(), parameters, nameof(UserGroup_SyncADGroup));
+    }
+
+    /// <summary>Deletes the (imported) group (NorneniaWCF GroupDelete).</summary>
+    public RemoveADGroupCompletedEventArgs UserGroup_RemoveADGroup(int groupId)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => groupId);
+      using var psw = StartStopWatch(this, nameof(UserGroup_RemoveADGroup));
+      var taskResult = AsyncHelpers.RunSync(() => WcfAsync(a => a.GroupDeleteAsync(groupId), parameters, nameof(UserGroup_RemoveADGroup)));
+      return ToEventArgs(taskResult, new RemoveADGroupCompletedEventArgs(), parameters, nameof(UserGroup_RemoveADGroup));
+    }
+
+    /// <summary>Makes the user a member of the group (NorneniaWCF UserAdminAddMembers).</summary>
+    public UserAddToGroupCompletedEventArgs UserGroup_UserAddToGroup(int userId, int groupId)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => userId, () => groupId);
+      using var psw = StartStopWatch(this, nameof(UserGroup_UserAddToGroup));
+      var taskResult = AsyncHelpers.RunSync(() => WcfAsync(a => a.UserAdminAddMembersAsync(
+        new PrincipalInfo { Id = groupId, PrincipalType = PrincipalType.Group },
+        new List<PrincipalInfo> { new PrincipalInfo { Id = userId, PrincipalType = PrincipalType.User } }), parameters, nameof(UserGroup_UserAddToGroup)));
+      return ToEventArgs(taskResult, new UserAddToGroupCompletedEventArgs(), parameters, nameof(UserGroup_UserAddToGroup));
+    }
+
+    /// <summary>Removes the user from the group (NorneniaWCF UserRemoveFromGroup).</summary>
+    public UserRemoveFromGroupCompletedEventArgs UserGroup_UserRemoveFromGroup(int userId, int groupId)
+    {
+      Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => userId, () => groupId);
+      using var psw = StartStopWatch(this, nameof(UserGroup_UserRemoveFromGroup));
+      var taskResult = AsyncHelpers.RunSync(() => WcfAsync(a => a.UserRemoveFromGroupAsync(userId, groupId), parameters, nameof(UserGroup_UserRemoveFromGroup)));
+      return ToEventArgs(taskResult, new UserRemoveFromGroupCompletedEventArgs(), parameters, nameof(UserGroup_UserRemoveFromGroup));
     }
 
     #endregion

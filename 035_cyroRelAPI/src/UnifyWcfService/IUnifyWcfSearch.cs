@@ -1,3 +1,6 @@
+// The UnifyWCF search operations HashSearch, DoFulltextDidYouMeanSearch and DoFulltextSearchAsYouType (the gRPC contract has
+// none of them). IUnifyWcf must stay implementable by 059's generated UnifyWcfClient, which lacks them, so they have a contract
+// of their own: same service namespace, contract name and SOAP actions, so the same endpoint answers it.
 using System.Collections.Generic;
 using System.ServiceModel;
 using System.Threading.Tasks;
