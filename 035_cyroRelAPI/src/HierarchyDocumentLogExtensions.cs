@@ -5,7 +5,7 @@ using Nornenia.Unify.CommonItemURI;
 namespace cyroRel.API
 {
   /// <summary>
-  /// Names the first-commit Document_MoveAsync logs a HierarchyDocument by (FileName, FolderItemUri) and 048's HierarchyDocument
+  /// Names Document_MoveAsync logs a HierarchyDocument by (FileName, FolderItemUri) and 048's HierarchyDocument
   /// does not carry: C# 14 extension properties, so the wire/JSON shape of HierarchyDocument stays as it is.
   /// </summary>
   internal static class HierarchyDocumentLogExtensions

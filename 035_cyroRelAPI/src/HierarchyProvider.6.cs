@@ -147,7 +147,7 @@ namespace cyroRel.API
         /// <param name="itemUri">The itemUri.</param>
         /// <param name="newUserNote">The note.</param>
         /// <returns>Note's content.</returns>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // UserNote over WCF/gRPC: ItemNotesFixForWcfWrite/ItemNotesFixForWcfRead (the 'special way' null extras travel) are written nowhere, nor CurrentLogin and the 3-argument ItemNotes_CreateAsync(login, uri, note); built instead: Added/HierarchyProvider.Misc.cs (UserNote_Create / UnifyWCF ItemNotes_Create, as src/HierarchyProviderInternal.cs)
+#if HIERARCHYPROVIDER_OLDER_GENERATION // UserNote over WCF/gRPC: ItemNotesFixForWcfWrite/ItemNotesFixForWcfRead (the 'special way' null extras travel) are written nowhere, nor CurrentLogin and the 3-argument ItemNotes_CreateAsync(login, uri, note); built instead: HierarchyProvider.Misc.cs (UserNote_Create / UnifyWCF ItemNotes_Create, as src/HierarchyProviderInternal.cs)
         public async Task<HierarchyProviderResult<UserNote>> ItemNotes_CreateAsync(string itemUri,
             UserNote newUserNote)
         {
@@ -231,7 +231,7 @@ namespace cyroRel.API
             return result;
         }
         
-#if OLDER_VERSION_OF_ITEMNOTES_MODIFY // the older of the two first-commit ItemNotes_ModifyAsync(string, UserNote) (the other: HierarchyProvider.ItemNotes.cs); neither builds (ItemNotesFixForWcfWrite/Read, CurrentLogin exist nowhere): Added/HierarchyProvider.Misc.cs is built
+#if OLDER_VERSION_OF_ITEMNOTES_MODIFY // the older of the two ItemNotes_ModifyAsync(string, UserNote) (the other: HierarchyProvider.ItemNotes.cs); neither builds (ItemNotesFixForWcfWrite/Read, CurrentLogin exist nowhere): HierarchyProvider.Misc.cs is built
         /// <summary>
         /// Modifies an existing item note.
         /// </summary>

@@ -1,7 +1,6 @@
-// Added for the build: the core of the HierarchyProvider facade, declared in none of its 23 partial files
-// (constructors as callers use them, the logger, State, the transport choice gRPC/WCF and the three call
-// wrappers GrpcAsync/WcfAsync/WcfUnifyAsync every member goes through, the NorneniaWcf/UnifyWcf proxies,
-// the gRPC client, the stopwatch). Written from the calls in the partial files and in 003/035/065.
+// The core of the HierarchyProvider facade: the constructors as callers use them, the logger, State, the transport choice
+// gRPC/WCF and the call wrappers GrpcAsync/WcfAsync/WcfUnifyAsync every member goes through, the NorneniaWcf/UnifyWcf proxies,
+// the gRPC client, the stopwatch.
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
@@ -45,7 +44,7 @@ namespace cyroRel.API
             ImpersonationUser = impersonationUser;
             AllowFactoryCache = allowFactoryCache;
             _state = HierarchyProviderState.Create((bearerToken, 0, Configuration?.Language));
-            DocList = new DocListProvider(this); // the getter-only DocList of HierarchyProvider.cs (was never set)
+            DocList = new DocListProvider(this); // the getter-only DocList of HierarchyProvider.cs
             if (initializeWcf)
                 InitializeWcf();
         }

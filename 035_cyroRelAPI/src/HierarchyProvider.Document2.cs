@@ -1,6 +1,6 @@
-// Added for the build (issue 5, "Document" area): IDocumentProvider / IDocument_GetByItemUriAsync / IElementFormatProvider /
-// IPurgeRequestProvider / IShellExtensionProvider members that have no first-commit body in a shape that exists, written as thin calls:
-// gRPC when active and the gRPC client has the operation, else the UnifyWCF / NorneniaWCF operation of the same name.
+// The IDocumentProvider / IDocument_GetByItemUriAsync / IElementFormatProvider / IPurgeRequestProvider / IShellExtensionProvider
+// members of HierarchyProvider, written as thin calls: gRPC when active and the gRPC client has the operation, else the
+// UnifyWCF / NorneniaWCF operation of the same name.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -235,8 +235,8 @@ namespace cyroRel.API
 
     /// <summary>
     /// Ensures one lookup repository of the purge module (src/HierarchyProvider.7.cs PurgeRequest_EnsureLookupsAsync calls it),
-    /// written from src/HierarchyProviderInternal.cs PurgeRequest_EnsureLookupsAsync (the twin, out of the build): the tenant's
-    /// repository named definitionUri is looked up; if none, it is created as a view over viewUri. Failures are logged and rethrown.
+    /// as src/HierarchyProviderInternal.cs PurgeRequest_EnsureLookupsAsync (not built) does: the tenant's repository named
+    /// definitionUri is looked up; if none, it is created as a view over viewUri. Failures are logged and rethrown.
     /// </summary>
     private async Task EnsurePurgeLookupRepositoryAsync(string definitionUri, int tenantId, string viewUri, string viewDisplayName)
     {
@@ -641,7 +641,7 @@ namespace cyroRel.API
 
 namespace cyroRel.API
 {
-  // WebDAV path <-> item URI resolution that the first-commit GetWebDavFromUri / GetUriFromWebDav / ShellExtension_* bodies call.
+  // WebDAV path <-> item URI resolution that GetWebDavFromUri / GetUriFromWebDav / ShellExtension_* call.
   public partial class HierarchyProvider
   {
     /// <summary>The WebDAV full path of an item URI (gRPC/NorneniaWCF WebDavResolveUriToFullPath).</summary>
@@ -658,7 +658,7 @@ namespace cyroRel.API
 
 namespace cyroRel.API
 {
-  // IShellExtensionProvider: the interface's one/two-argument forms over the first-commit
+  // IShellExtensionProvider: the interface's one/two-argument forms over
   // ShellExtension_GetPathFromItemUriAsync(rootPath, itemUri, pathOnDisk) (HierarchyProvider.ShellExtensionp.cs).
   public partial class HierarchyProvider
   {
@@ -683,7 +683,7 @@ namespace cyroRel.API
 
 namespace cyroRel.API
 {
-  // The call shapes HierarchyProvider_APIDocument_Ext.cs (first commit) uses unqualified: MyDebug(_log, ...), Exception(_log, ...),
+  // The call shapes HierarchyProvider_APIDocument_Ext.cs uses unqualified: MyDebug(_log, ...), Exception(_log, ...),
   // SetSuccess/SetFailed(result, ...), NewFailedHierarchyProviderResult<T>(...) — forwarded to LogExtensions / TaskResultTools.
   public partial class HierarchyProvider
   {
@@ -726,8 +726,8 @@ namespace cyroRel.API
   using RetrieveOptions = cyroRel.Archive_copy.API.RetrieveOptions;
   using WcfNorneniaDocument = cyroRel.API.Service.NorneniaDocument;
 
-  // Content transfer: retrieve (with content info), upload, download, archive options — used by Document_DownloadAsync and the
-  // mended first-commit Document_ModifyContentAndAttributesAsync / Document_MoveAsync.
+  // Content transfer: retrieve (with content info), upload, download, archive options — used by Document_CreateAsync,
+  // Document_DownloadAsync, Document_ModifyContentAndAttributesAsync and Document_MoveAsync — and the document open operations.
   public partial class HierarchyProvider
   {
     private const int UploadPartLength = 1024 * 1024;

@@ -1,7 +1,7 @@
-// Added for the build: the IElementProvider / IFolderItemProvider / ITreeItemProvider / IItemLinkProvider / IBreadcrumbProvider(Ex)
-// members of HierarchyProvider that have no first-commit body (or only one of another generation, e.g. HierarchyProvider.5.cs).
-// Same shape as HierarchyProvider.PluginProvider.cs: gRPC with the provider State when gRpcActive, else the UnifyWCF/NorneniaWCF
-// operation of the same name; the result as HierarchyProviderResult<T>.
+// The IElementProvider / IFolderItemProvider / ITreeItemProvider / IItemLinkProvider / IBreadcrumbProvider(Ex) members of
+// HierarchyProvider (HierarchyProvider.5.cs holds another generation of BreadCrumb_GetPathAsync). Same shape as
+// HierarchyProvider.PluginProvider.cs: gRPC with the provider State when gRpcActive, else the UnifyWCF/NorneniaWCF operation
+// of the same name; the result as HierarchyProviderResult<T>.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,6 +1,6 @@
-// Added for the build: the members of HierarchyProvider.ElementListProvider (IItemListProvider over the element
-// list of one element format) that its partial class in HierarchyProvider.3.cs calls or its interface requires.
-// Same shape as DocListProvider there: gRPC with the provider State, else the UnifyWCF ElementList* operations.
+// The members of HierarchyProvider.ElementListProvider (IItemListProvider over the element list of one element format) that
+// its partial class in HierarchyProvider.3.cs calls or its interface requires. Same shape as DocListProvider there: gRPC with
+// the provider State, else the UnifyWCF ElementList* operations.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

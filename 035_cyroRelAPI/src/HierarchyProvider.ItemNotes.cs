@@ -61,7 +61,7 @@ namespace cyroRel.API
         /// Reads notes of one item; comment_id, pageSize and pageNum are passed through unchanged,
         /// including null.
         /// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // UserNote over WCF/gRPC: ItemNotesFixForWcfRead/Write (the 'special way' null extras travel), GrpcSerializers.ItemNotes*Request, gRPC ItemNotes_Read/ModifyAsync(request) and string.FromString() exist nowhere; built instead: Added/HierarchyProvider.Misc.cs (UserNote_Read/Modify, UnifyWCF ItemNotes_Read/Modify, as src/HierarchyProviderInternal.cs)
+#if HIERARCHYPROVIDER_OLDER_GENERATION // UserNote over WCF/gRPC: ItemNotesFixForWcfRead/Write (the 'special way' null extras travel), GrpcSerializers.ItemNotes*Request, gRPC ItemNotes_Read/ModifyAsync(request) and string.FromString() exist nowhere; built instead: HierarchyProvider.Misc.cs (UserNote_Read/Modify, UnifyWCF ItemNotes_Read/Modify, as src/HierarchyProviderInternal.cs)
         public async Task<HierarchyProviderResult<List<UserNote>>> ItemNotes_ReadAsync(
             string itemUri, long? comment_id, int? pageSize, int? pageNum)
         {
@@ -240,7 +240,7 @@ namespace cyroRel.API
             return result;
         }
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // UserNote over WCF/gRPC: ItemNotesFixForWcfRead/Write (the 'special way' null extras travel), GrpcSerializers.ItemNotes*Request, gRPC ItemNotes_Read/ModifyAsync(request) and string.FromString() exist nowhere; built instead: Added/HierarchyProvider.Misc.cs (UserNote_Read/Modify, UnifyWCF ItemNotes_Read/Modify, as src/HierarchyProviderInternal.cs) (the other first-commit version, src/HierarchyProvider.6.cs under OLDER_VERSION_OF_ITEMNOTES_MODIFY, needs the same helpers plus CurrentLogin)
+#if HIERARCHYPROVIDER_OLDER_GENERATION // UserNote over WCF/gRPC: ItemNotesFixForWcfRead/Write (the 'special way' null extras travel), GrpcSerializers.ItemNotes*Request, gRPC ItemNotes_Read/ModifyAsync(request) and string.FromString() exist nowhere; built instead: HierarchyProvider.Misc.cs (UserNote_Read/Modify, UnifyWCF ItemNotes_Read/Modify, as src/HierarchyProviderInternal.cs) (the other version, src/HierarchyProvider.6.cs under OLDER_VERSION_OF_ITEMNOTES_MODIFY, needs the same helpers plus CurrentLogin)
         public async Task<HierarchyProviderResult<UserNote>> ItemNotes_ModifyAsync(string itemUri,
             UserNote toModifyUserNote)
         {

@@ -1,10 +1,9 @@
-// Added for the build: the IHierarchyProvider members of the "misc" providers that no first-commit body covers
-// (ILayoutProvider, INotificationProvider, IJobQueueProvider, ISqlProvider, IWorkflowProvider, ILocalizationProvider,
-// the cached ILookupProvider members, plugin data, the obsolete UserNote overloads of IItemNoteProvider, ElementList,
-// DownloadFirstContentInfoTempFileAsync, RequireOutlookDataForDragAndDrop) plus the helpers the mended first-commit
-// bodies in HierarchyProvider.6/.7/.ItemNotes.cs call (LookupCache, WrapResult, ItemNoteRestoreExtra).
-// Same shape as HierarchyProvider.PluginProvider.cs: gRPC when active and the gRPC client has the operation, else
-// the UnifyWCF / NorneniaWCF operation of the 059 proxies.
+// The IHierarchyProvider members of the "misc" providers (ILayoutProvider, INotificationProvider, IJobQueueProvider,
+// ISqlProvider, IWorkflowProvider, ILocalizationProvider, the cached ILookupProvider members, plugin data, the obsolete
+// UserNote overloads of IItemNoteProvider, ElementList, DownloadFirstContentInfoTempFileAsync, RequireOutlookDataForDragAndDrop,
+// DecryptItemUri) plus the helpers HierarchyProvider.6/.7/.ItemNotes.cs call (LookupCache, WrapResult, ItemNoteRestoreExtra).
+// Same shape as HierarchyProvider.PluginProvider.cs: gRPC when active and the gRPC client has the operation, else the
+// UnifyWCF / NorneniaWCF operation of the 059 proxies.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -105,8 +104,8 @@ namespace cyroRel.API
       }
     }
 
-    // The first-commit UserNote bodies (src/HierarchyProvider.6.cs Create, src/HierarchyProvider.ItemNotes.cs Read/Modify) stay fenced:
-    // their ItemNotesFixForWcfWrite/Read helpers (how null extras travel) are written nowhere; these follow src/HierarchyProviderInternal.cs.
+    // The UserNote bodies of src/HierarchyProvider.6.cs (Create) and src/HierarchyProvider.ItemNotes.cs (Read/Modify) stay fenced:
+    // their ItemNotesFixForWcfWrite/Read helpers (how null extras travel) exist nowhere; these follow src/HierarchyProviderInternal.cs.
     [Obsolete("Migrate to use ItemNote: Use ItemNotes_CreateAsync(ItemNote), Will be removed 2026.1")]
     public async Task<HierarchyProviderResult<UserNote>> ItemNotes_CreateAsync(string itemUri, UserNote newUserNote)
     {

@@ -1,6 +1,6 @@
-// Added for the build: the IPluginProvider/IPluginProviderInternal/IHierarchyProviderInternal members PluginManager calls
-// (written from PluginManager and 046 ImageUtils/CommandActionLoader: the central folder receives the downloaded plug-ins of the
-// environment, the active path is the shadow copy the application loads from, '...\Plugins\{Name}').
+// The IPluginProvider/IPluginProviderInternal/IHierarchyProviderInternal members PluginManager calls (as PluginManager and
+// 046 ImageUtils/CommandActionLoader use them: the central folder receives the downloaded plug-ins of the environment, the
+// active path is the shadow copy the application loads from, '...\Plugins\{Name}').
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,10 +1,9 @@
-// Added for the build: the session members of the HierarchyProvider facade (Initialize / Create / Disconnect, the
-// identity-login helper, connection state and its events, the version check, Bundle_InitProvider and what it brings
-// back: current user, settings, mail fields; site items, favorites, administrable sites, search forms, the client-side
-// special area elements). Written from the callers in 003 (MainViewModel, IPCListener, SettingsViewModel), 050 Worker,
-// 016, 065 and 066 and from the IHierarchyProvider documentation; the operations are the ones of the gRPC client
-// (Bundle_InitProvider, ListAdministrableSites, ListSearchFormInfos, GrpcApiAnonymousClient.ServiceVersionCheck) and of
-// the UnifyWCF proxy (Bundle_InitProvider, ServiceVersionCheckEx, ListHierarchyAreas, GetFavoriteItemUris, ...).
+// The session members of the HierarchyProvider facade (Initialize / Create / Disconnect, the identity-login helper and the
+// saved token, connection state and its events, the version check, Bundle_InitProvider and what it brings back: current user,
+// settings, mail fields; site items, favorites, administrable sites, search forms, the client-side special area elements).
+// The operations are the ones of the gRPC client (Bundle_InitProvider, ListAdministrableSites, ListSearchFormInfos,
+// GrpcApiAnonymousClient.ServiceVersionCheck) and of the UnifyWCF proxy (Bundle_InitProvider, ServiceVersionCheckEx,
+// ListHierarchyAreas, GetFavoriteItemUris, ...).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -274,7 +274,6 @@ namespace cyroRel.API
             _log.MyDebug(() => res);
             return res;
         }
-        // (fence removed in session 3, issue19: DocTemplate_ReplaceDocumentNameAsync is in Added/HierarchyProvider.ForPluginsWpf.cs)
         public async Task<HierarchyProviderResult<string>> DocTemplate_CalculateTargetDocumentName(DocTemplate template, string targetElementItemUri, IAutoIdGenerator autoIdGenerator)
         {
             // A template without a document name succeeds with a null name and makes no server

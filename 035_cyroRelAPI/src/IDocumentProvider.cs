@@ -19,11 +19,11 @@ namespace cyroRel.API
         Task<HierarchyProviderResult<Stream>> Document_GetPdfStreamAsync(string itemUri, bool deleteOnClose, IProgress<int> progress = null);
 
         Task<HierarchyProviderResult<string>> Document_GetWebDavHttpUrlAsync(string itemUri, bool? identityAuthentication = null);
-        // 052 Element.OnOpen; Added/HierarchyProvider.ForShell.cs
+        // 052 Element.OnOpen
         Task<HierarchyProviderResult<bool>> Document_OpenWithWebdavAsync(HierarchyDocument document);
-        // 003 DocumentOpen/ClassificationViewModel/FTDocList/OneSearchResultVisual, 046/066 DocTemplates; Added/HierarchyProvider.ForForms3.cs
+        // 003 DocumentOpen/ClassificationViewModel/FTDocList/OneSearchResultVisual, 046/066 DocTemplates
         Task<HierarchyProviderResult<bool>> Document_OpenAsync(HierarchyDocument document);
-        // 003 DocListViewModelBase.OpenCloudSync_Execute ("open in cloud"); Added/HierarchyProvider.OpenInBrowser.cs
+        // 003 DocListViewModelBase.OpenCloudSync_Execute ("open in cloud")
         Task<HierarchyProviderResult<bool>> Document_OpenInBrowserAsync(string itemUri);
 
         Task<HierarchyProviderResult> Document_ModifyContentAndAttributesAsync(HierarchyDocument document, string filepath, IProgress<int> progress = null, CancellationToken? cancelToken = null);

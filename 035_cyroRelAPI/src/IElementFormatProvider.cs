@@ -10,10 +10,10 @@ namespace cyroRel.API
         /// <summary>GetElementFormat(ownerFormatId)</summary>
         Task<HierarchyProviderResult<ElementFormat>> ElementFormat_GetByIdAsync(int formatId);
 
-        /// <summary>The lookup repositories (id, name): NorneniaWCF AdminGetLookupTableRepositoriesSummary (Added/HierarchyProvider.ForPluginsWpf.cs, issue 19).</summary>
+        /// <summary>The lookup repositories (id, name): NorneniaWCF AdminGetLookupTableRepositoriesSummary.</summary>
         Task<HierarchyProviderResult<List<KeyValuePair<int, string>>>> ElementFormat_GetLookupRepositoriesAsync();
 
-        /// <summary>The rows (SEQID, PARENTSEQID, VALUE, further columns) of a lookup repository: NorneniaWCF GetLookupValues (Added/HierarchyProvider.ForForms3.cs).</summary>
+        /// <summary>The rows (SEQID, PARENTSEQID, VALUE, further columns) of a lookup repository: NorneniaWCF GetLookupValues.</summary>
         Task<HierarchyProviderResult<List<Dictionary<string, string>>>> ElementFormat_GetLookupValuesAsync(int lookupRepositoryId, string keyword = null, string parentKeyword = null);
 
         /// <summary>GetElementFormatByItemUri(itemURI)</summary>
@@ -25,7 +25,7 @@ namespace cyroRel.API
         /// <summary>ListElementFormatsForElement(element, type, listAllElementTypes)</summary>
         Task<HierarchyProviderResult<List<ElementFormatInfoWithCount>>> ElementFormat_ListMultipleForElementAsync(HierarchyElement element, ElementType type, bool listAllElementTypes);
 
-        /// <summary>The formats of the element types allowed below the format's type, in its site/hierarchy (helper A4: Added/HierarchyProvider.HelperA4.cs)</summary>
+        /// <summary>The formats of the element types allowed below the format's type, in its site/hierarchy</summary>
         Task<HierarchyProviderResult<List<ElementFormatInfo>>> ElementFormat_ListMultipleForElementFormatAsync(ElementFormat parentFormat);
 
         /// <summary>CreateElementFormat(elementFormat): the new format id</summary>

@@ -43,9 +43,9 @@ namespace cyroRel.API
         /// <param name="itemUri">the uri of the element to be deleted.</param>
         /// <param name="deleteDependentObjects">if set to <c>true</c> [delete dependent objects].</param>
         Task<HierarchyProviderResult<bool>> Element_DeleteAsync(string itemUri, bool deleteDependentObjects = true);
-        // 052 Worker.DeleteFolder (permanently: true); Added/HierarchyProvider.ForShell.cs
+        // 052 Worker.DeleteFolder (permanently: true)
         Task<HierarchyProviderResult<bool>> Element_DeleteAsync(string itemUri, bool permanently, bool deleteDependentObjects = true);
-        // 065 FolderService.RestoreFolder; Added/HierarchyProvider.S4W3.cs
+        // 065 FolderService.RestoreFolder
         Task<HierarchyProviderResult> DocumentFolder_UnDeleteElementAsync(string itemUri);
 
         /// <summary>
@@ -193,7 +193,7 @@ namespace cyroRel.API
         /// <returns></returns>
         Task<HierarchyProviderResult<Nornenia.Unify.Common.ServerSettings.ArchiveOptions>> GlobalSite_FindArchiveOptionsAsync(string itemUri, bool refresh = false);
 
-        // Added (003 GlobalSiteOwnersViewModel): the owners of the site (Added/HierarchyProvider.HelperA2.cs)
+        // the owners of the site (003 GlobalSiteOwnersViewModel)
         Task<HierarchyProviderResult<List<UnifyUser>>> GlobalSite_GetUsersAsync(string itemUri);
         Task<HierarchyProviderResult<List<UnifyGroup>>> GlobalSite_GetGroupsAsync(string itemUri);
         Task<HierarchyProviderResult<List<Nornenia.API.UserDetails>>> GlobalSite_GetUsersDetailsAsync(string itemUri);
@@ -254,8 +254,8 @@ namespace cyroRel.API
         ITemplateProvider,
         IPurgeRequestProvider,
         IFolderTemplateProvider,
-        cyroRel.Common.Drive.IStorageIdResolver, // DriveStorageIdToolsHelperService passes the provider as its resolver (issue 5)
-        IDocTemplateProvider, // the DocTemplate_* operations HierarchyProvider implements (Added/HierarchyProvider.ForPluginsWpf.cs, issue 19)
+        cyroRel.Common.Drive.IStorageIdResolver, // DriveStorageIdToolsHelperService passes the provider as its resolver
+        IDocTemplateProvider, // the DocTemplate_* operations HierarchyProvider implements
         IDisposable
     {
 
@@ -404,7 +404,7 @@ namespace cyroRel.API
         bool IsInitialized { get; }
         bool IsTenantAdmin { get; }
         bool IsRootAdmin { get; }
-#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider yet (issue 5)
+#if HIERARCHYPROVIDER_PENDING // not implemented by HierarchyProvider
         bool IsMailboxAdminSync();
 #endif
         bool IsCompatible { get; }
@@ -440,7 +440,7 @@ namespace cyroRel.API
         bool HasHierarchySettingsProvider { get; }
         SettingsProvider HierarchySettingsProvider { get; }
         List<SearchFormInfo> SearchForms { get; }
-        DatabaseTypeServer DatabaseType { get; } // session 4 (F): Added/HierarchyProvider.S4F.cs
+        DatabaseTypeServer DatabaseType { get; } // read from the core admin API (HierarchyProvider.Settings.cs)
         ITemplateEngine LocalTemplateEngine { get; }
         /// <summary>
         /// Downloads into a temp file and returns its path in the result. Progress is reported as

@@ -26,7 +26,7 @@ namespace cyroRel.API
 
 		Task<HierarchyProviderResult<List<ResultBuckets>>> Search_TermsAggregationAsync(SearchQuery query, List<NamedField> fields);
 
-		// helper A4 (issue 18, session 3): UnifyWCF search operations cyroRel.Forms calls (Added/HierarchyProvider.HelperA4.cs)
+		// UnifyWCF search operations cyroRel.Forms calls
 		Task<HierarchyProviderResult<SearchResult>> Search_HashAsync(string uniqueHash, string versionIndependentHash, bool excludeUniqueHash, int page, int pageSize, HierarchySiteType siteType = HierarchySiteType.NotSet);
 
 		Task<HierarchyProviderResult<List<SearchSuggestion>>> Search_DoFulltextDidYouMeanSearchAsync(string searchTerm);

@@ -44,7 +44,7 @@ namespace cyroRel.API
 
 		Task<HierarchyProviderResult<bool>> UserGroup_IsUserInGroup(int userId, int groupId);
 
-		// Added (003 AdminUserTabViewModel / ADSearchViewModel, synchronous event-args generation): Added/HierarchyProvider.HelperA2.cs
+		// 003 AdminUserTabViewModel / ADSearchViewModel: the synchronous event-args generation
 		GetAdDomainsCompletedEventArgs UserGroup_GetAdDomainsEventArgs(object userState);
 		GetADGroupsCompletedEventArgs UserGroup_GetADGroups();
 		SyncADGroupCompletedEventArgs UserGroup_SyncADGroup(string guid, bool isAdGroup);

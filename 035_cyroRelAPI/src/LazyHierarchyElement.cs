@@ -9,7 +9,7 @@ namespace cyroRel.API
     /// A selected hierarchy element that is read only when needed: the element and its format come from
     /// the given values or getters, else they are fetched once through the hierarchy provider.
     /// </summary>
-    public class LazyHierarchyElement : LazyHierarchyItem<HierarchyElement> // base: Added/HierarchyProvider.ForForms.cs (issue 18)
+    public class LazyHierarchyElement : LazyHierarchyItem<HierarchyElement>
     {
         private readonly IHierarchyProvider _hierarchyProvider;
         private readonly Func<HierarchyElement> _elementGetter;

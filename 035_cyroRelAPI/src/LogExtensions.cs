@@ -1,6 +1,6 @@
-// log4net (ILog) logging helpers that cyroRel.API calls on its loggers (_log.MyDebug(...), Extensions.Exception(_log, ex)...)
-// and that no part declares. They mirror 048's Log4NetCompat (the same helpers for Serilog): the message is built only
-// when the level is enabled, and the calling member's name is put in front where Log4NetCompat does so.
+// log4net (ILog) logging helpers that cyroRel.API calls on its loggers (_log.MyDebug(...), Extensions.Exception(_log, ex)...).
+// They mirror 048's Log4NetCompat (the same helpers for Serilog): the message is built only when the level is enabled, and
+// the calling member's name is put in front where Log4NetCompat does so.
 using System;
 using System.Linq;
 using System.Linq.Expressions;
@@ -112,7 +112,7 @@ namespace cyroRel.API
         }
 
         /// <summary>Logs the exception at Error level with an empty message. The (log, exception, message) form is 048's
-        /// Nornenia.Unify.Common.Extensions.Exception; a second copy here made those calls ambiguous.</summary>
+        /// Nornenia.Unify.Common.Extensions.Exception; a copy here would make those calls ambiguous.</summary>
         public static void Exception(this ILog log, Exception exception)
         {
             if (log.IsErrorEnabled) log.Error(string.Empty, exception);

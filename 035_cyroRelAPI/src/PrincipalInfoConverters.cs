@@ -1,6 +1,6 @@
-// Added for the build: the principal converters the facade names (HierarchyProvider.11.cs PrincipalInfoConverters.ToUnifyUser/
-// ToUnifyGroup, HierarchyProvider.General.cs userDetails.ToUnifyUser()): the Nornenia.API principals the gRPC/WCF user
-// operations return, mapped onto the Nornenia.Unify.Common UnifyUser/UnifyGroup the IUserGroupProvider members hand out.
+// The principal converters the facade names (HierarchyProvider.11.cs PrincipalInfoConverters.ToUnifyUser/ToUnifyGroup,
+// HierarchyProvider.General.cs userDetails.ToUnifyUser()): the Nornenia.API principals the gRPC/WCF user operations return,
+// mapped onto the Nornenia.Unify.Common UnifyUser/UnifyGroup the IUserGroupProvider members hand out.
 using Nornenia.API;
 using Nornenia.Unify.Common;
 using UserInfo = cyroRel.API.Service.UserInfo;

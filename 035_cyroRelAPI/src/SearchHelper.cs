@@ -95,7 +95,7 @@ namespace cyroRel.API
                 Operator = SearchOperator.Equal,
                 ValType = ValueType.Custom
             };
-            q.AddSearchParam(attributeParam); // was: q.Parameters = new List<SearchParam>() { attributeParam }; — dropped the hierarchy filter added above
+            q.AddSearchParam(attributeParam); // added to the parameters, so the hierarchy filter above stays
 
             var searchresult = await Provider.Search_FreeTextAsync(q);
 
@@ -165,7 +165,7 @@ namespace cyroRel.API
                 Operator = SearchOperator.Equal,
                 ValType = ValueType.Custom
             };
-            q.AddSearchParam(hashParameter); // was: q.Parameters = new List<SearchParam>() { hashParameter }; — dropped the hierarchy filter added above
+            q.AddSearchParam(hashParameter); // added to the parameters, so the hierarchy filter above stays
             var searchresult = await Provider.Search_FreeTextAsync(q);
 
             return prepSearchResults(searchresult);

@@ -10,7 +10,7 @@ namespace cyroRel.API.Drive
     {
         Task<List<DriveItemId>> Drive_ResolveIDs(DriveItemId id);
         void ClearCache();
-        // the rest of the members DriveStorageIdToolsHelper implements and DriveStorageIdToolsHelperService forwards (issue 5)
+        // the rest of the members DriveStorageIdToolsHelper implements and DriveStorageIdToolsHelperService forwards
         int CacheCount { get; }
         Task<(List<DriveItemId> cachedPath, DriveItemId missingId)> Drive_ResolveIDs_FromCache(DriveItemId id);
         void UpdateCache(DriveItemId newId);

@@ -7,7 +7,7 @@ namespace cyroRel.API.Plugins
   {
     Suggested = 0,
     System = 1,
-    // member cyroRel.Forms (003) names and no part declared: the "n more" leaf after the first page of an archive search
+    // the "n more" leaf after the first page of an archive search
     // (AssignmentViewModel); below the others, as SuggestionsTreeNodeModel sorts by type descending
     MoreLeaf = -1
   }

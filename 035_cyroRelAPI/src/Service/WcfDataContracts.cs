@@ -1,5 +1,5 @@
-// Data contracts of the NorneniaWCF/UnifyWCF services that the generated 059 proxies name but no part
-// declares. Written here (cyroRel.API) in the namespaces the proxies use; members only where 035 reads them.
+// Data contracts of the NorneniaWCF/UnifyWCF services that the generated 059 proxies name, in the namespaces the proxies use;
+// members only where cyroRel.API and its callers read them.
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

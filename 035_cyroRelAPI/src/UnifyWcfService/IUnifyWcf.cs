@@ -1,5 +1,5 @@
-// Service contract of the UnifyWcf WCF service, declared nowhere in the repo: written from the operations
-// that 059's generated client (cyroRel.API.WCF.NET.cs) calls through base.Channel (SOAP namespace and Action names as svcutil writes them).
+// Service contract of the UnifyWcf WCF service: the operations that 059's generated client (cyroRel.API.WCF.NET.cs) calls
+// through base.Channel (SOAP namespace and Action names as svcutil writes them).
 namespace cyroRel.API.UnifyWcfService
 {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "2.1.0")]
