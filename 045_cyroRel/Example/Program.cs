@@ -17,33 +17,8 @@ namespace cyroRel.ExcelAddin.Example
 {
     internal static class Program
     {
-        private static string _work;
-
-        /// <summary>A path as the output shows it: relative to the example's folder.</summary>
-        internal static string Show(string path) => path == null ? "-" : Path.IsPathRooted(path) ? Path.GetRelativePath(_work, path) : path;
-
-        private static int Main(string[] args)
-        {
-            if (args.Length == 2 && args[0] == SyncSide.Argument)
-                return SyncSide.Run(args[1], (remoteFile, itemUri) => BaseMetadata.SerializeObject(new UnifyRibbon.DocumentMetadata { ItemUri = itemUri }, remoteFile));
-
-            var work = _work = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "cyroRel.ExcelAddin.Example-" + Environment.ProcessId)).FullName;
-            Console.WriteLine($"Example folder (deleted at the end): {work}");
-            // Windows sets %temp%; the add-in saves a never-saved workbook there
-            Environment.SetEnvironmentVariable("temp", work);
-            var sync = SyncSide.Start(work);
-            try
-            {
-                Run(work);
-            }
-            finally
-            {
-                sync.Kill();
-                sync.WaitForExit();
-                Directory.Delete(work, true);
-            }
-            return 0;
-        }
+        private static int Main(string[] args) =>
+            OfficeHost.Main(args, "cyroRel.ExcelAddin", (remoteFile, itemUri) => BaseMetadata.SerializeObject(new UnifyRibbon.DocumentMetadata { ItemUri = itemUri }, remoteFile), Run);
 
         private static void Run(string work)
         {
@@ -69,50 +44,23 @@ namespace cyroRel.ExcelAddin.Example
                 Console.WriteLine();
                 open();
                 State(ribbon, excel, ui);
-                Press(ribbon, "UnRibbonButtonArchive");
+                OfficeHost.Press(ribbon.OnAction, "UnRibbonButtonArchive");
                 // the add-in polls for cyroRel.Sync's reply every 3 s, then closes the workbook and opens the filed copy
                 for (int i = 0; i < 100 && !ribbon.GetEnabled(new Control("UnRibbonButtonProperties")); i++) Thread.Sleep(100);
                 State(ribbon, excel, ui);
-                Press(ribbon, "UnRibbonButtonProperties");
-                Press(ribbon, "UnRibbonButtonEmailLink2");
+                OfficeHost.Press(ribbon.OnAction, "UnRibbonButtonProperties");
+                OfficeHost.Press(ribbon.OnAction, "UnRibbonButtonEmailLink2");
             }
 
             Console.WriteLine();
             excel.Activate(excel.Books.First());
             State(ribbon, excel, ui);
-            Console.WriteLine($"  open workbooks: {string.Join(", ", excel.Books.Select(w => Show(w.FullName)))}");
+            Console.WriteLine($"  open workbooks: {string.Join(", ", excel.Books.Select(w => OfficeHost.Show(w.FullName)))}");
             Console.WriteLine($"  saved copies of never-saved workbooks left in %temp%: {Directory.GetFiles(work, "cyroRelExcel (*).xlsx").Length}");
         }
 
-        private static void Press(UnifyRibbon ribbon, string id)
-        {
-            Console.WriteLine($"  press {id}");
-            ribbon.OnAction(new Control(id));
-            Thread.Sleep(500); // lets the cyroRel.Sync stand-in print what it got
-        }
-
-        private static void State(UnifyRibbon ribbon, ExcelApp excel, RibbonUI ui)
-        {
-            string S(string id) => $"{id.Replace("UnRibbonButton", "")} {(ribbon.GetEnabled(new Control(id)) ? "on" : "off")}";
-            Console.WriteLine($"  ribbon ({ui.Invalidated} redraws so far), active '{Show(excel.ActiveWorkbook?.FullName)}': " +
-                              $"{S("UnRibbonButtonArchive")}, {S("UnRibbonButtonProperties")}, {S("UnRibbonButtonEmailLink")}");
-        }
-    }
-
-    /// <summary>Excel's ribbon UI object: Invalidate makes Excel ask every callback again.</summary>
-    internal sealed class RibbonUI : IRibbonUI
-    {
-        public int Invalidated;
-        public void Invalidate() => Interlocked.Increment(ref Invalidated);
-        public void InvalidateControl(string ControlID) => Interlocked.Increment(ref Invalidated);
-    }
-
-    internal sealed class Control : IRibbonControl
-    {
-        public Control(string id) { Id = id; }
-        public string Id { get; }
-        public object Context => null;
-        public string Tag => null;
+        private static void State(UnifyRibbon ribbon, ExcelApp excel, RibbonUI ui) =>
+            OfficeHost.State(ribbon.GetEnabled, ui, excel.ActiveWorkbook?.FullName);
     }
 
     /// <summary>Excel: the open workbooks (the last one is active, each with one sheet) and the application events it raises.</summary>
@@ -136,7 +84,7 @@ namespace cyroRel.ExcelAddin.Example
         {
             var book = new Book(this, file, true);
             Books.Add(book);
-            Console.WriteLine($"  Excel opens {Program.Show(file)}: WorkbookOpen, WorkbookActivate");
+            Console.WriteLine($"  Excel opens {OfficeHost.Show(file)}: WorkbookOpen, WorkbookActivate");
             WorkbookOpen?.Invoke(book);
             WorkbookActivate?.Invoke(book);
             return book;
@@ -155,7 +103,7 @@ namespace cyroRel.ExcelAddin.Example
         {
             Books.Remove(book);
             Books.Add(book);
-            Console.WriteLine($"  Excel activates the window of {Program.Show(book.FullName)}: WindowActivate, SheetActivate");
+            Console.WriteLine($"  Excel activates the window of {OfficeHost.Show(book.FullName)}: WindowActivate, SheetActivate");
             WindowActivate?.Invoke(book, null);
             SheetActivate?.Invoke(null);
         }
@@ -163,7 +111,7 @@ namespace cyroRel.ExcelAddin.Example
         internal void Close(Book book)
         {
             bool cancel = false;
-            Console.WriteLine($"  Excel closes {Program.Show(book.FullName)}: WorkbookBeforeClose");
+            Console.WriteLine($"  Excel closes {OfficeHost.Show(book.FullName)}: WorkbookBeforeClose");
             WorkbookBeforeClose?.Invoke(book, ref cancel);
             if (!cancel) Books.Remove(book);
         }
@@ -206,14 +154,14 @@ namespace cyroRel.ExcelAddin.Example
         {
             _content += " (edited)";
             Saved = false;
-            Console.WriteLine($"  the user edits {Program.Show(FullName)}");
+            Console.WriteLine($"  the user edits {OfficeHost.Show(FullName)}");
         }
 
         public void Save()
         {
             File.WriteAllText(FullName, _content);
             Saved = true;
-            Console.WriteLine($"  Excel saves {Program.Show(FullName)}");
+            Console.WriteLine($"  Excel saves {OfficeHost.Show(FullName)}");
         }
 
         public void SaveAs(object Filename, object FileFormat, object Password, object WriteResPassword, object ReadOnlyRecommended, object CreateBackup,

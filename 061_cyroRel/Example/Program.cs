@@ -17,33 +17,8 @@ namespace cyroRel.WordAddin.Example
 {
     internal static class Program
     {
-        private static string _work;
-
-        /// <summary>A path as the output shows it: relative to the example's folder.</summary>
-        internal static string Show(string path) => path == null ? "-" : Path.IsPathRooted(path) ? Path.GetRelativePath(_work, path) : path;
-
-        private static int Main(string[] args)
-        {
-            if (args.Length == 2 && args[0] == SyncSide.Argument)
-                return SyncSide.Run(args[1], (remoteFile, itemUri) => BaseMetadata.SerializeObject(new UnifyRibbon.DocumentMetadata { ItemUri = itemUri }, remoteFile));
-
-            var work = _work = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "cyroRel.WordAddin.Example-" + Environment.ProcessId)).FullName;
-            Console.WriteLine($"Example folder (deleted at the end): {work}");
-            // Windows sets %temp%; the add-in saves a never-saved document there
-            Environment.SetEnvironmentVariable("temp", work);
-            var sync = SyncSide.Start(work);
-            try
-            {
-                Run(work);
-            }
-            finally
-            {
-                sync.Kill();
-                sync.WaitForExit();
-                Directory.Delete(work, true);
-            }
-            return 0;
-        }
+        private static int Main(string[] args) =>
+            OfficeHost.Main(args, "cyroRel.WordAddin", (remoteFile, itemUri) => BaseMetadata.SerializeObject(new UnifyRibbon.DocumentMetadata { ItemUri = itemUri }, remoteFile), Run);
 
         private static void Run(string work)
         {
@@ -69,50 +44,23 @@ namespace cyroRel.WordAddin.Example
                 Console.WriteLine();
                 open();
                 State(ribbon, word, ui);
-                Press(ribbon, "UnRibbonButtonArchive");
+                OfficeHost.Press(ribbon.OnAction, "UnRibbonButtonArchive");
                 // the add-in polls for cyroRel.Sync's reply every 3 s, then closes the document and opens the filed copy
                 for (int i = 0; i < 100 && !ribbon.GetEnabled(new Control("UnRibbonButtonProperties")); i++) Thread.Sleep(100);
                 State(ribbon, word, ui);
-                Press(ribbon, "UnRibbonButtonProperties");
-                Press(ribbon, "UnRibbonButtonEmailLink2");
+                OfficeHost.Press(ribbon.OnAction, "UnRibbonButtonProperties");
+                OfficeHost.Press(ribbon.OnAction, "UnRibbonButtonEmailLink2");
             }
 
             Console.WriteLine();
             word.Activate(word.Docs.First());
             State(ribbon, word, ui);
-            Console.WriteLine($"  open documents: {string.Join(", ", word.Docs.Select(d => Show(d.FullName)))}");
+            Console.WriteLine($"  open documents: {string.Join(", ", word.Docs.Select(d => OfficeHost.Show(d.FullName)))}");
             Console.WriteLine($"  saved copies of never-saved documents left in %temp%: {Directory.GetFiles(work, "cyroRel (*).docx").Length}");
         }
 
-        private static void Press(UnifyRibbon ribbon, string id)
-        {
-            Console.WriteLine($"  press {id}");
-            ribbon.OnAction(new Control(id));
-            Thread.Sleep(500); // lets the cyroRel.Sync stand-in print what it got
-        }
-
-        private static void State(UnifyRibbon ribbon, Word word, RibbonUI ui)
-        {
-            string S(string id) => $"{id.Replace("UnRibbonButton", "")} {(ribbon.GetEnabled(new Control(id)) ? "on" : "off")}";
-            Console.WriteLine($"  ribbon ({ui.Invalidated} redraws so far), active '{Show(word.ActiveDocument?.FullName)}': " +
-                              $"{S("UnRibbonButtonArchive")}, {S("UnRibbonButtonProperties")}, {S("UnRibbonButtonEmailLink")}");
-        }
-    }
-
-    /// <summary>Word's ribbon UI object: Invalidate makes Word ask every callback again.</summary>
-    internal sealed class RibbonUI : IRibbonUI
-    {
-        public int Invalidated;
-        public void Invalidate() => Interlocked.Increment(ref Invalidated);
-        public void InvalidateControl(string ControlID) => Interlocked.Increment(ref Invalidated);
-    }
-
-    internal sealed class Control : IRibbonControl
-    {
-        public Control(string id) { Id = id; }
-        public string Id { get; }
-        public object Context => null;
-        public string Tag => null;
+        private static void State(UnifyRibbon ribbon, Word word, RibbonUI ui) =>
+            OfficeHost.State(ribbon.GetEnabled, ui, word.ActiveDocument?.FullName);
     }
 
     /// <summary>Word: the open documents (the last one is active) and the application events it raises.</summary>
@@ -134,7 +82,7 @@ namespace cyroRel.WordAddin.Example
         {
             var doc = new Doc(this, file, true);
             Docs.Add(doc);
-            Console.WriteLine($"  Word opens {Program.Show(file)}: DocumentOpen, DocumentChange");
+            Console.WriteLine($"  Word opens {OfficeHost.Show(file)}: DocumentOpen, DocumentChange");
             DocumentOpen?.Invoke(doc);
             DocumentChange?.Invoke();
             return doc;
@@ -153,14 +101,14 @@ namespace cyroRel.WordAddin.Example
         {
             Docs.Remove(doc);
             Docs.Add(doc);
-            Console.WriteLine($"  Word activates the window of {Program.Show(doc.FullName)}: WindowActivate");
+            Console.WriteLine($"  Word activates the window of {OfficeHost.Show(doc.FullName)}: WindowActivate");
             WindowActivate?.Invoke(doc, null);
         }
 
         internal void Close(Doc doc)
         {
             bool cancel = false;
-            Console.WriteLine($"  Word closes {Program.Show(doc.FullName)}: DocumentBeforeClose, DocumentChange");
+            Console.WriteLine($"  Word closes {OfficeHost.Show(doc.FullName)}: DocumentBeforeClose, DocumentChange");
             DocumentBeforeClose?.Invoke(doc, ref cancel);
             if (cancel) return;
             Docs.Remove(doc);
@@ -204,7 +152,7 @@ namespace cyroRel.WordAddin.Example
             FullName = (string)FileName;
             File.WriteAllText(FullName, _text);
             Saved = true;
-            Console.WriteLine($"  Word saves {Program.Show(FullName)}");
+            Console.WriteLine($"  Word saves {OfficeHost.Show(FullName)}");
         }
 
         public void Close(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument) => _word.Close(this);
