@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using cyroRel.API.IPC;
+using cyroRel.Office.Tests;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
 using cyroRel.ExcelAddin;
