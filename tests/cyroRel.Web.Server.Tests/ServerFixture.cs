@@ -7,6 +7,9 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 
+// The fixtures hand the server its settings through process-wide environment variables: their collections run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace cyroRel.Web.Server.Tests;
 
 /// <summary>

@@ -60,7 +60,8 @@ public class ServerTests
     }
 }
 
-public class WorkflowWebHookTests : IClassFixture<ServerFixture>
+[Collection(nameof(ServerCollection))]
+public class WorkflowWebHookTests
 {
     private readonly ServerFixture server;
 
