@@ -52,8 +52,7 @@ public partial class NorneniaWcfOperations
 
     private bool Allowed(string? user, Store.Area area, bool deleted, Kind kind)
     {
-        var who = string.IsNullOrEmpty(user) ? Store.FindUser(UserId) : Store.FindUsers(null, null, null)
-            .FirstOrDefault(u => string.Equals(u.Name, user, StringComparison.OrdinalIgnoreCase) || string.Equals(u.Fqdn, user, StringComparison.OrdinalIgnoreCase));
+        var who = string.IsNullOrEmpty(user) ? Store.FindUser(UserId) : Store.FindUser(user, null, null);
         if (who == null || !who.IsActive || who.DeletionState != "Active")
             return false;
         return kind switch
