@@ -1,24 +1,7 @@
 using cyroRel.Templates.Abstractions.Models;
 using cyroRel.Templates.Abstractions.Services;
-using cyroRel.Templates.Transformer.ExtractImageSources;
-using cyroRel.Templates.Transformer.MjmlToHtml;
 
 namespace cyroRel.Templates.Tests;
-
-/// <summary>The MJML pipeline as 035 (MjmlTransformerPipeline) builds it.</summary>
-internal class MjmlPipeline : ITemplateTransformerPipeline
-{
-    public TransformerPipelineEntry Entry => TransformerPipelineEntry.Render;
-
-    public Task<IEnumerable<ITemplateTransformer>> GetTransformers() => Task.FromResult<IEnumerable<ITemplateTransformer>>(new ITemplateTransformer[]
-    {
-        new ExtractImageSourcesTransformer(MjmlToHtmlTransformer.ImageTags, "imageObjects"),
-        new MjmlToHtmlTransformer()
-    });
-
-    public Task<bool> ShouldExecute(ITemplateContext templateContext, IRenderResult? renderResult)
-        => Task.FromResult((renderResult?.Content ?? templateContext.TemplateData)?.Contains("<mjml>") == true);
-}
 
 /// <summary>Templates kept in memory by id and culture (a host of the engine, for tests).</summary>
 internal class MemoryStorage : IStorageProvider

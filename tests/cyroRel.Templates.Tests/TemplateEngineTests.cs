@@ -1,3 +1,4 @@
+using cyroRel.API.Templates;
 using cyroRel.Templates.Abstractions;
 using cyroRel.Templates.Abstractions.Models;
 using cyroRel.Templates.Engine;
@@ -20,7 +21,7 @@ public class TemplateEngineTests
     [Fact]
     public async Task RendersTokenAndArgumentThroughMjmlPipeline()
     {
-        var engine = CreateEngine(null, new MjmlPipeline());
+        var engine = CreateEngine(null, new MjmlTransformerPipeline());
         var result = await engine.RenderTemplateAsync(new TemplateContext
         {
             Culture = "en-US",
@@ -36,7 +37,7 @@ public class TemplateEngineTests
         Assert.Contains("Document Q3 & Q4.pdf", result.Content); // Mjml.Net writes text entities decoded
         Assert.Contains("<html", result.Content);
         Assert.DoesNotContain("<mj-", result.Content);
-        Assert.Equal(new[] { "https://127.0.0.1/logo.png" }, (IEnumerable<string>)result.PassingObjects["imageObjects"]);
+        Assert.Equal(new[] { "https://127.0.0.1/logo.png" }, (IEnumerable<string>)result.PassingObjects[MjmlTransformerPipeline.ImageTargetObjectName]);
         Assert.True(result.AllTokensResolved());
     }
 
@@ -93,7 +94,7 @@ public class TemplateEngineTests
     [Fact]
     public async Task ValidateReportsMjmlErrorWithItsLine()
     {
-        var engine = CreateEngine(null, new MjmlPipeline());
+        var engine = CreateEngine(null, new MjmlTransformerPipeline());
         var result = await engine.Validate(new TemplateContext { TemplateData = "<mjml><mj-body>\n<mj-text>outside a column</mj-text></mj-body></mjml>" });
 
         Assert.False(result.Successful);
