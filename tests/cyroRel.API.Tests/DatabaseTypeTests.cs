@@ -1,7 +1,6 @@
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using Nornenia.Unify.Common;
+using static cyroRel.API.Tests.SoapEndpoint;
 
 namespace cyroRel.API.Tests;
 
@@ -12,13 +11,8 @@ public class DatabaseTypeTests
     [Fact]
     public async Task DatabaseType_is_read_from_the_admin_db_setting_of_the_core_url()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        using var listener = new HttpListener();
-        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-        listener.Start();
+        var port = FreePort();
+        using var listener = Listen(port);
         var served = Task.Run(async () =>
         {
             var ctx = await listener.GetContextAsync();

@@ -1,61 +1,11 @@
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Text.RegularExpressions;
+using static cyroRel.API.Tests.SoapEndpoint;
 
 namespace cyroRel.API.Tests;
 
 /// <summary>Document / purge request members of HierarchyProvider against an in-test SOAP endpoint on 127.0.0.1 (WCF path).</summary>
 public class DocumentTests
 {
-    private const string Ns = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/";
-
-    private static int FreePort()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        var port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
-    }
-
-    private static UnifyConfiguration Config(int port)
-    {
-        var config = UnifyConfiguration.LoadFromFile(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config"));
-        config.SetCurrentEnvironmentForTest(new EnvironmentAddress("test", "test"));
-        config.NorneniaWcf = $"basic.http://127.0.0.1:{port}/NorneniaWCF.svc";
-        config.UnifyWcf = $"basic.http://127.0.0.1:{port}/UnifyWcf.svc";
-        return config;
-    }
-
-    /// <summary>Answers each request with the body the function gives for (SOAP action, request); yields what arrived.</summary>
-    private static Task<List<(string action, string request)>> Serve(HttpListener listener, int count, Func<string, string, string> respond) => Task.Run(async () =>
-    {
-        var seen = new List<(string, string)>();
-        for (var i = 0; i < count; i++)
-        {
-            var ctx = await listener.GetContextAsync();
-            var action = ctx.Request.Headers["SOAPAction"];
-            var request = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
-            seen.Add((action, request));
-            var bytes = Encoding.UTF8.GetBytes($"<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body>{respond(action, request)}</s:Body></s:Envelope>");
-            ctx.Response.ContentType = "text/xml; charset=utf-8";
-            await ctx.Response.OutputStream.WriteAsync(bytes);
-            ctx.Response.Close();
-        }
-        return seen;
-    });
-
-    private static HttpListener Listen(int port)
-    {
-        var listener = new HttpListener();
-        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-        listener.Start();
-        return listener;
-    }
-
-    private static string Op(string action) => Regex.Match(action, @"/(\w+)""$").Groups[1].Value;
-
     [Fact]
     public async Task Document_DownloadAsync_retrieves_the_content_handle_and_writes_the_content_under_its_file_name()
     {
@@ -113,24 +63,6 @@ public class DocumentTests
             Assert.Contains(">req-1<", seen[1].request);
         }
     }
-
-    /// <summary>Answers every call until the listener stops: the function's body, else an empty response of the operation.</summary>
-    private static Task ServeUntilStopped(HttpListener listener, List<(string action, string request)> seen, Func<string, string> respond) => Task.Run(async () =>
-    {
-        while (listener.IsListening)
-        {
-            HttpListenerContext ctx;
-            try { ctx = await listener.GetContextAsync(); } catch (HttpListenerException) { break; } catch (ObjectDisposedException) { break; }
-            var action = ctx.Request.Headers["SOAPAction"];
-            var request = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
-            seen.Add((action, request));
-            var body = respond(Op(action)) ?? $"<{Op(action)}Response xmlns=\"{Ns}\"/>";
-            var bytes = Encoding.UTF8.GetBytes($"<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body>{body}</s:Body></s:Envelope>");
-            ctx.Response.ContentType = "text/xml; charset=utf-8";
-            await ctx.Response.OutputStream.WriteAsync(bytes);
-            ctx.Response.Close();
-        }
-    });
 
     [Fact]
     public async Task Element_AddAsync_creates_the_item_below_the_parent_and_reports_its_new_uri()

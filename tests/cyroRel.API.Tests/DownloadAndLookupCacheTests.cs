@@ -1,59 +1,11 @@
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Text.RegularExpressions;
+using static cyroRel.API.Tests.SoapEndpoint;
 
 namespace cyroRel.API.Tests;
 
 /// <summary>HierarchyProvider's download to a temp file and lookup cache against an in-test SOAP endpoint on 127.0.0.1 (WCF path).</summary>
 public class DownloadAndLookupCacheTests
 {
-    private const string Ns = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/";
-
-    private static int FreePort()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        var port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
-    }
-
-    private static UnifyConfiguration Config(int port)
-    {
-        var config = UnifyConfiguration.LoadFromFile(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config"));
-        config.SetCurrentEnvironmentForTest(new EnvironmentAddress("test", "test"));
-        config.NorneniaWcf = $"basic.http://127.0.0.1:{port}/NorneniaWCF.svc";
-        config.UnifyWcf = $"basic.http://127.0.0.1:{port}/UnifyWcf.svc";
-        return config;
-    }
-
-    /// <summary>Answers each request with the body the function gives for (SOAP action, request); yields what arrived.</summary>
-    private static Task<List<(string action, string request)>> Serve(HttpListener listener, int count, Func<string, string, string> respond) => Task.Run(async () =>
-    {
-        var seen = new List<(string, string)>();
-        for (var i = 0; i < count; i++)
-        {
-            var ctx = await listener.GetContextAsync();
-            var action = ctx.Request.Headers["SOAPAction"];
-            var request = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
-            seen.Add((action, request));
-            var bytes = Encoding.UTF8.GetBytes($"<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body>{respond(action, request)}</s:Body></s:Envelope>");
-            ctx.Response.ContentType = "text/xml; charset=utf-8";
-            await ctx.Response.OutputStream.WriteAsync(bytes);
-            ctx.Response.Close();
-        }
-        return seen;
-    });
-
-    private static HttpListener Listen(int port)
-    {
-        var listener = new HttpListener();
-        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-        listener.Start();
-        return listener;
-    }
-
     private sealed class Progress : IProgress<int>
     {
         public readonly List<int> Values = new();
@@ -113,7 +65,7 @@ public class DownloadAndLookupCacheTests
         Assert.NotNull(b.Result);
         Assert.True(deleted.Result);
         Assert.Equal(new[] { "LookupGetFields", "LookupDeleteRows", "LookupGetFields" },
-            seen.Select(s => Regex.Match(s.action, @"/(\w+)""$").Groups[1].Value));
+            seen.Select(s => Op(s.action)));
         Assert.Contains(">5<", seen[1].request);
     }
 }

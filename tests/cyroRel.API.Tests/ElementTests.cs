@@ -1,57 +1,11 @@
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using Nornenia.Unify.Common;
+using static cyroRel.API.Tests.SoapEndpoint;
 
 namespace cyroRel.API.Tests;
 
 /// <summary>Element/ItemLink members of HierarchyProvider against an in-test SOAP endpoint on 127.0.0.1 (WCF path).</summary>
 public class ElementTests
 {
-    private const string Ns = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/";
-
-    private static int FreePort()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        var port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
-    }
-
-    private static UnifyConfiguration Config(int port)
-    {
-        var config = UnifyConfiguration.LoadFromFile(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config"));
-        config.SetCurrentEnvironmentForTest(new EnvironmentAddress("test", "test"));
-        config.NorneniaWcf = $"basic.http://127.0.0.1:{port}/NorneniaWCF.svc";
-        config.UnifyWcf = $"basic.http://127.0.0.1:{port}/UnifyWcf.svc";
-        return config;
-    }
-
-    /// <summary>Serves the given SOAP response bodies one request after the other; yields the SOAP actions and request texts.</summary>
-    private static Task<List<(string action, string request)>> Serve(HttpListener listener, params string[] responseBodies) => Task.Run(async () =>
-    {
-        var seen = new List<(string, string)>();
-        foreach (var body in responseBodies)
-        {
-            var ctx = await listener.GetContextAsync();
-            seen.Add((ctx.Request.Headers["SOAPAction"], await new StreamReader(ctx.Request.InputStream).ReadToEndAsync()));
-            var bytes = Encoding.UTF8.GetBytes($"<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body>{body}</s:Body></s:Envelope>");
-            ctx.Response.ContentType = "text/xml; charset=utf-8";
-            await ctx.Response.OutputStream.WriteAsync(bytes);
-            ctx.Response.Close();
-        }
-        return seen;
-    });
-
-    private static HttpListener Listen(int port)
-    {
-        var listener = new HttpListener();
-        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-        listener.Start();
-        return listener;
-    }
-
     [Fact]
     public async Task Element_DeleteAsync_deletes_logically_then_removes_the_dependent_objects()
     {

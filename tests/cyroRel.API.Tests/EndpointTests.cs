@@ -1,5 +1,4 @@
 using System.Net;
-using System.Net.Sockets;
 using System.ServiceModel;
 using System.Text;
 using cyroRel.API.GRPC;
@@ -12,20 +11,12 @@ using Microsoft.Extensions.DependencyInjection;
 using Nornenia.Unify.Common;
 using ProtoBuf.Grpc;
 using ProtoBuf.Grpc.Server;
+using static cyroRel.API.Tests.SoapEndpoint;
 
 namespace cyroRel.API.Tests;
 
 public class EndpointTests
 {
-    private static int FreePort()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        var port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
-    }
-
     // Stand-in for the Core gRPC service (anonymous part): answers the version check with its own version.
     private sealed class AnonymousService : IGrpcApiAnonymous
     {

@@ -1,31 +1,13 @@
 using System.Net;
-using System.Net.Sockets;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Text;
+using static cyroRel.API.Tests.SoapEndpoint;
 
 namespace cyroRel.API.Tests;
 
 public class HierarchyProviderTests
 {
-    private static int FreePort()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        var port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
-    }
-
-    private static UnifyConfiguration Config(string norneniaWcf)
-    {
-        var config = UnifyConfiguration.LoadFromFile(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config"));
-        // environment without CoreUrl: the provider uses WCF
-        config.SetCurrentEnvironmentForTest(new EnvironmentAddress("test", "test"));
-        config.NorneniaWcf = norneniaWcf;
-        return config;
-    }
-
     [Theory]
     [InlineData("basic.http://127.0.0.1/x", typeof(BasicHttpBinding), "http://127.0.0.1/x/basic")]
     [InlineData("net.tcpa://127.0.0.1/x", typeof(NetTcpBinding), "net.tcp://127.0.0.1/x/tcpa")]
@@ -51,9 +33,7 @@ public class HierarchyProviderTests
     public async Task A_HierarchyProvider_call_reaches_the_NorneniaWCF_endpoint_through_its_own_proxy()
     {
         var port = FreePort();
-        using var listener = new HttpListener();
-        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-        listener.Start();
+        using var listener = Listen(port);
         string soapAction = null, path = null, request = null;
         var serve = Task.Run(async () =>
         {
@@ -61,20 +41,19 @@ public class HierarchyProviderTests
             soapAction = ctx.Request.Headers["SOAPAction"];
             path = ctx.Request.Url.AbsolutePath;
             request = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
-            const string ns = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/";
-            var bytes = Encoding.UTF8.GetBytes($"<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><ActionResetResponse xmlns=\"{ns}\"/></s:Body></s:Envelope>");
+            var bytes = Encoding.UTF8.GetBytes($"<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><ActionResetResponse xmlns=\"{Ns}\"/></s:Body></s:Envelope>");
             ctx.Response.ContentType = "text/xml; charset=utf-8";
             await ctx.Response.OutputStream.WriteAsync(bytes);
             ctx.Response.Close();
         });
 
-        using var provider = new HierarchyProvider(Config($"basic.http://127.0.0.1:{port}/NorneniaWCF.svc"), allowFactoryCache: false);
+        using var provider = new HierarchyProvider(Config(port), allowFactoryCache: false);
         Assert.False(provider.gRpcActive);
         var result = await provider.CustomMenuAction_ResetAsync("mainPagelet", 42);
         await serve;
 
         Assert.True(result.IsSuccess, result.Exception?.ToString());
-        Assert.Equal("\"http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/ActionReset\"", soapAction);
+        Assert.Equal($"\"{Ns}INorneniaWCF/ActionReset\"", soapAction);
         Assert.Equal("/NorneniaWCF.svc/basic", path);
         Assert.Contains("mainPagelet", request);
         Assert.Contains(">42<", request);
@@ -83,7 +62,7 @@ public class HierarchyProviderTests
     [Fact]
     public async Task A_HierarchyProvider_call_to_an_unreachable_endpoint_gives_a_failed_result()
     {
-        using var provider = new HierarchyProvider(Config($"basic.http://127.0.0.1:{FreePort()}/NorneniaWCF.svc"), allowFactoryCache: false);
+        using var provider = new HierarchyProvider(Config(FreePort()), allowFactoryCache: false);
         var result = await provider.CustomMenuAction_ResetAsync("p", 1);
         Assert.True(result.IsFailure);
         Assert.NotNull(result.Exception);

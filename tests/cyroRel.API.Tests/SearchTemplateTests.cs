@@ -1,65 +1,22 @@
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using Nornenia.Unify.Common;
+using static cyroRel.API.Tests.SoapEndpoint;
 
 namespace cyroRel.API.Tests;
 
 /// <summary>Search/Reminder members of HierarchyProvider against an in-test SOAP endpoint on 127.0.0.1 (WCF path).</summary>
 public class SearchTemplateTests
 {
-    private const string Ns = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/";
-
-    private static int FreePort()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        var port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
-    }
-
-    private static UnifyConfiguration Config(int port)
-    {
-        var config = UnifyConfiguration.LoadFromFile(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config"));
-        config.SetCurrentEnvironmentForTest(new EnvironmentAddress("test", "test"));
-        config.NorneniaWcf = $"basic.http://127.0.0.1:{port}/NorneniaWCF.svc";
-        config.UnifyWcf = $"basic.http://127.0.0.1:{port}/UnifyWcf.svc";
-        return config;
-    }
-
-    /// <summary>Serves one SOAP request with the given response body; yields (SOAPAction, request text).</summary>
-    private static Task<(string action, string request)> ServeOnce(HttpListener listener, string responseBody) => Task.Run(async () =>
-    {
-        var ctx = await listener.GetContextAsync();
-        var action = ctx.Request.Headers["SOAPAction"];
-        var request = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
-        var bytes = Encoding.UTF8.GetBytes($"<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body>{responseBody}</s:Body></s:Envelope>");
-        ctx.Response.ContentType = "text/xml; charset=utf-8";
-        await ctx.Response.OutputStream.WriteAsync(bytes);
-        ctx.Response.Close();
-        return (action, request);
-    });
-
-    private static HttpListener Listen(int port)
-    {
-        var listener = new HttpListener();
-        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-        listener.Start();
-        return listener;
-    }
-
     [Fact]
     public async Task Search_CreateFormAsync_sends_the_form_as_BasicForm_and_returns_the_new_form_id()
     {
         var port = FreePort();
         using var listener = Listen(port);
-        var serve = ServeOnce(listener, $"<CreateFormResponse xmlns=\"{Ns}\"><CreateFormResult>17</CreateFormResult></CreateFormResponse>");
+        var serve = Serve(listener, $"<CreateFormResponse xmlns=\"{Ns}\"><CreateFormResult>17</CreateFormResult></CreateFormResponse>");
 
         using var provider = new HierarchyProvider(Config(port), allowFactoryCache: false);
         var form = new SearchForm { ID = -1, Header = "Invoices 2026", ItemURI = "nornenia-item://hierarchy=3" };
         var result = await provider.Search_CreateFormAsync(form);
-        var (action, request) = await serve;
+        var (action, request) = (await serve).Single();
 
         Assert.True(result.IsSuccess, result.Exception?.ToString());
         Assert.Equal(17, result.Result);
@@ -73,12 +30,12 @@ public class SearchTemplateTests
     {
         var port = FreePort();
         using var listener = Listen(port);
-        var serve = ServeOnce(listener, $"<DeleteReminderResponse xmlns=\"{Ns}\"/>");
+        var serve = Serve(listener, $"<DeleteReminderResponse xmlns=\"{Ns}\"/>");
 
         using var provider = new HierarchyProvider(Config(port), allowFactoryCache: false);
         var noId = await provider.Reminder_DeleteAsync(new Reminder());
         var result = await provider.Reminder_DeleteAsync(new Reminder { ReminderID = 4711 });
-        var (action, request) = await serve;
+        var (action, request) = (await serve).Single();
 
         Assert.True(noId.IsFailure);
         Assert.True(result.IsSuccess, result.Exception?.ToString());

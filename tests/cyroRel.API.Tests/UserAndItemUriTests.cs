@@ -1,7 +1,5 @@
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using cyroRel.Web.Secure;
+using static cyroRel.API.Tests.SoapEndpoint;
 
 namespace cyroRel.API.Tests;
 
@@ -9,50 +7,18 @@ namespace cyroRel.API.Tests;
 /// SOAP endpoint, and DecryptItemUri.</summary>
 public class UserAndItemUriTests
 {
-    private const string Ns = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/";
-
-    private static int FreePort()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        var port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
-    }
-
-    private static HierarchyProvider Provider(int port)
-    {
-        var config = UnifyConfiguration.LoadFromFile(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config"));
-        config.SetCurrentEnvironmentForTest(new EnvironmentAddress("test", "test"));
-        config.NorneniaWcf = $"basic.http://127.0.0.1:{port}/NorneniaWCF.svc";
-        config.UnifyWcf = $"basic.http://127.0.0.1:{port}/UnifyWcf.svc";
-        return new HierarchyProvider(config, allowFactoryCache: false);
-    }
-
     [Fact]
     public async Task Admin_flags_are_asked_from_the_server_once_for_the_signed_in_user()
     {
         var port = FreePort();
-        using var listener = new HttpListener();
-        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-        listener.Start();
-        var serve = Task.Run(async () =>
+        using var listener = Listen(port);
+        var serve = Serve(listener, 2, (action, _) =>
         {
-            var ops = new List<string>();
-            for (var i = 0; i < 2; i++)
-            {
-                var ctx = await listener.GetContextAsync();
-                var op = ctx.Request.Headers["SOAPAction"].Trim('"').Split('/').Last();
-                ops.Add(op);
-                var value = op == "IsTenantAdmin" ? "true" : "false";
-                var bytes = Encoding.UTF8.GetBytes($"<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><{op}Response xmlns=\"{Ns}\"><{op}Result>{value}</{op}Result></{op}Response></s:Body></s:Envelope>");
-                ctx.Response.ContentType = "text/xml; charset=utf-8";
-                await ctx.Response.OutputStream.WriteAsync(bytes);
-                ctx.Response.Close();
-            }
-            return ops;
+            var op = Op(action);
+            var value = op == "IsTenantAdmin" ? "true" : "false";
+            return $"<{op}Response xmlns=\"{Ns}\"><{op}Result>{value}</{op}Result></{op}Response>";
         });
-        using var provider = Provider(port);
+        using var provider = new HierarchyProvider(Config(port), allowFactoryCache: false);
 
         Assert.False(provider.IsTenantAdmin); // nobody signed in: no call
         typeof(HierarchyProvider).GetProperty(nameof(HierarchyProvider.State))!
@@ -61,7 +27,7 @@ public class UserAndItemUriTests
         Assert.True(provider.IsTenantAdmin); // kept for user 7
         Assert.False(provider.IsRootAdmin);
 
-        Assert.Equal(new[] { "IsTenantAdmin", "IsRoot" }, await serve.WaitAsync(TimeSpan.FromSeconds(30)));
+        Assert.Equal(new[] { "IsTenantAdmin", "IsRoot" }, (await serve.WaitAsync(TimeSpan.FromSeconds(30))).Select(s => Op(s.action)));
     }
 
     [Fact]
@@ -69,35 +35,23 @@ public class UserAndItemUriTests
     {
         const string common = "http://schemas.datacontract.org/2004/07/Nornenia.Unify.Common";
         var port = FreePort();
-        using var listener = new HttpListener();
-        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-        listener.Start();
-        var serve = Task.Run(async () =>
+        using var listener = Listen(port);
+        var serve = Serve(listener, 2, (action, _) =>
         {
-            var seen = new List<(string op, string request)>();
-            for (var i = 0; i < 2; i++)
-            {
-                var ctx = await listener.GetContextAsync();
-                var op = ctx.Request.Headers["SOAPAction"].Trim('"').Split('/').Last();
-                seen.Add((op, await new StreamReader(ctx.Request.InputStream).ReadToEndAsync()));
-                // the stored user data has server settings (one archive option of site://9)
-                var result = op == "GetServerSettings"
-                    ? $"<GetServerSettingsResult xmlns:a=\"{common}\"><a:ServerSettings><a:GlobalSiteArchiveOptions><a:ServerSettings.ArchiveOptions><a:SiteItemUri>site://9</a:SiteItemUri></a:ServerSettings.ArchiveOptions></a:GlobalSiteArchiveOptions></a:ServerSettings></GetServerSettingsResult>"
-                    : "";
-                var bytes = Encoding.UTF8.GetBytes($"<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><{op}Response xmlns=\"{Ns}\">{result}</{op}Response></s:Body></s:Envelope>");
-                ctx.Response.ContentType = "text/xml; charset=utf-8";
-                await ctx.Response.OutputStream.WriteAsync(bytes);
-                ctx.Response.Close();
-            }
-            return seen;
+            var op = Op(action);
+            // the stored user data has server settings (one archive option of site://9)
+            var result = op == "GetServerSettings"
+                ? $"<GetServerSettingsResult xmlns:a=\"{common}\"><a:ServerSettings><a:GlobalSiteArchiveOptions><a:ServerSettings.ArchiveOptions><a:SiteItemUri>site://9</a:SiteItemUri></a:ServerSettings.ArchiveOptions></a:GlobalSiteArchiveOptions></a:ServerSettings></GetServerSettingsResult>"
+                : "";
+            return $"<{op}Response xmlns=\"{Ns}\">{result}</{op}Response>";
         });
-        using var provider = Provider(port);
+        using var provider = new HierarchyProvider(Config(port), allowFactoryCache: false);
 
         var result = await provider.Setting_SetClientSettingsAsync(new Nornenia.Unify.Common.ClientSettings { Language = "de" });
 
         Assert.True(result.IsSuccess, result.Exception?.ToString());
         var seen = await serve.WaitAsync(TimeSpan.FromSeconds(30));
-        Assert.Equal(new[] { "GetServerSettings", "SetServerSettings" }, seen.Select(s => s.op));
+        Assert.Equal(new[] { "GetServerSettings", "SetServerSettings" }, seen.Select(s => Op(s.action)));
         Assert.Contains(">de<", seen[1].request);        // the new client settings
         Assert.Contains(">site://9<", seen[1].request);  // the stored server settings are kept
     }
@@ -105,7 +59,7 @@ public class UserAndItemUriTests
     [Fact]
     public void DecryptItemUri_decrypts_encrypted_uris_and_passes_plain_ones()
     {
-        using var provider = Provider(FreePort());
+        using var provider = new HierarchyProvider(Config(FreePort()), allowFactoryCache: false);
         const string plain = "nornenia-item://hierarchy=4/folder=12";
 
         Assert.Equal(plain, provider.DecryptItemUri(Crypto.EncryptItemUri(plain), force: true));
