@@ -37,7 +37,7 @@ public class EmailHashSearchSuggestionTests
         var hashParam = Assert.Single(query.Parameters, p => p.CommonName == "fileHashes");
         Assert.Equal("01D9A3F2", hashParam.Values);
         Assert.Equal(SearchOccurance.Must, hashParam.Occurance);
-        // the hierarchy filter added before the hash parameter is kept (it was replaced by the hash parameter)
+        // the search stays within the hierarchy's sites: their itemUri filter is sent together with the hash parameter
         Assert.Contains(query.Parameters, p => p.CommonName == "itemUri" && p.Operator == SearchOperator.SearchAsYouTypeStartsWith);
         // no hash in the mail: no search at all
         Assert.Null(await suggestion.GetTargets(new Dictionary<string, object>(), CancellationToken.None));
