@@ -2,6 +2,8 @@ using System.Text.Json;
 using cyroRel.CloudSync.API;
 using cyroRel.CloudSync.API.O365;
 
+namespace cyroRel.CloudSync.API.Tests;
+
 public class SubscriptionSettingsTests
 {
     private static SubscriptionSettings RoundTrip(SubscriptionSettings s)

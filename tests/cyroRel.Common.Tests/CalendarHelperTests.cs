@@ -1,7 +1,7 @@
 using cyroRel.Common;
 using Nornenia.Unify.Common;
 
-namespace CyroRelCommonTests;
+namespace cyroRel.Common.Tests;
 
 public class CalendarHelperTests
 {

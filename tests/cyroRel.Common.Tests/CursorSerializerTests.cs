@@ -2,7 +2,7 @@ using System.ComponentModel;
 using cyroRel.Common.Pagination;
 using Nornenia.Unify.Common;
 
-namespace CyroRelCommonTests;
+namespace cyroRel.Common.Tests;
 
 public class CursorSerializerTests
 {

@@ -1,6 +1,6 @@
 using Nornenia.Unify.CommonItemURI;
 
-namespace CyroRelCommonTests;
+namespace cyroRel.Common.Tests;
 
 public class ItemUriTests
 {

@@ -4,7 +4,7 @@ using Nornenia.Security;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;
 
-namespace CyroRelCommonTests;
+namespace cyroRel.Common.Tests;
 
 public class ItemValidationsTests
 {

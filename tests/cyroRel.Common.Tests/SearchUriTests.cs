@@ -1,6 +1,6 @@
 using Nornenia.Unify.Common;
 
-namespace CyroRelCommonTests;
+namespace cyroRel.Common.Tests;
 
 public class SearchUriTests
 {

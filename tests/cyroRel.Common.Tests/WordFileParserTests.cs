@@ -3,7 +3,7 @@ using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
 using cyroRel.FileParsers;
 
-namespace CyroRelCommonTests;
+namespace cyroRel.Common.Tests;
 
 public class WordFileParserTests
 {

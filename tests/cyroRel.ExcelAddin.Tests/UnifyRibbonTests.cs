@@ -1,6 +1,6 @@
 using System.Diagnostics;
 using cyroRel.API.IPC;
-using cyroRel.Office.Tests;
+using cyroRel.WordAddin.Tests;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
 using cyroRel.ExcelAddin;

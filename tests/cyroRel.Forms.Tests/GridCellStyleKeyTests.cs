@@ -1,6 +1,8 @@
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 
+namespace cyroRel.Forms.Tests;
+
 // The document grids of 003 look their cell styles up by key in code (FindResource throws on a key it cannot find), and
 // their XAML names keys as {StaticResource}, which fails the load of the view. Every such key must be in the view's
 // own XAML or in 003's common dictionary, and a view whose code looks a style up must merge that dictionary.

@@ -3,6 +3,8 @@ using cyroRel.Registry;
 using cyroRel.Registry.RegFile;
 using Microsoft.Extensions.Logging.Abstractions;
 
+namespace cyroRel.Registry.Tests;
+
 public class RegFileManagerTests : IDisposable
 {
     private readonly string _dir = Directory.CreateTempSubdirectory("regfile").FullName;

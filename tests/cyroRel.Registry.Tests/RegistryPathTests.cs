@@ -1,5 +1,7 @@
 using cyroRel.Registry;
 
+namespace cyroRel.Registry.Tests;
+
 public class RegistryPathTests
 {
     [Theory]

@@ -2,6 +2,8 @@ using System.Globalization;
 using System.Reflection;
 using cyroRel.Resources;
 
+namespace cyroRel.Resources.Tests;
+
 public class LocalizationTests
 {
     [Fact]

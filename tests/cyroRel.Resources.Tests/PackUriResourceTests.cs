@@ -5,6 +5,8 @@ using System.Resources;
 using System.Text.RegularExpressions;
 using Nornenia.Unify.Common;
 
+namespace cyroRel.Resources.Tests;
+
 // WPF resolves /<assembly>;component/<path> to the entry <path in lower case> of <assembly>.g.resources (a .xaml to its
 // .baml). Every such URI the XAML and code of the repo name must be an entry of the built assembly it names.
 public class PackUriResourceTests

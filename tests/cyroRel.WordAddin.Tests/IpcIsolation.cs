@@ -1,7 +1,7 @@
 // Shared by the Word and Excel add-in tests (the Excel test project links this file).
 using System.Diagnostics;
 
-namespace cyroRel.Office.Tests;
+namespace cyroRel.WordAddin.Tests;
 
 // The IPC channels of the session are shared by every process of the user: this test process registers its listeners under its own
 // temp folder, and a process named cyroRel.Sync stands for the running sync tool (035 Helper.CheckSyncTool looks for it by name).

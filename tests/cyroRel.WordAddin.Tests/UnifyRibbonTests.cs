@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using cyroRel.API.IPC;
-using cyroRel.Office.Tests;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Word;
 using cyroRel.WordAddin;
