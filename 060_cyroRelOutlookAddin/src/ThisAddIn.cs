@@ -395,6 +395,7 @@ namespace cyroRel.OutlookAddin
             }
 
             _outlookPanelUserControl = new OutlookPanelUserControl(_unifyRibbon.OutlookRibbon);
+            _outlookPanelViewModel = _outlookPanelUserControl.GetOutlookPanelViewModel();
             _taskPane = this.CustomTaskPanes.Add(_outlookPanelUserControl, titel);
             _taskPane.VisibleChanged += _taskPane_VisibleChanged;
             _taskPane.DockPositionChanged += _taskPane_DockPositionChanged;

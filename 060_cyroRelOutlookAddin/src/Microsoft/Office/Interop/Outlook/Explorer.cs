@@ -13,5 +13,8 @@ namespace Microsoft.Office.Interop.Outlook
     public interface Explorer
     {
         string Caption { get; }
+
+        /// <summary>Brings the window to the front.</summary>
+        void Activate();
     }
 }
