@@ -21,7 +21,7 @@ namespace cyroRel.Web.Server.Services
   /// Verifies the licence file ("General:LicenseFile", default "cyroRel.Web.Server.license" beside
   /// the program). A licence counts only when its signature verifies against the public key the
   /// product ships; that key is not part of this repository, so no file can be verified here and
-  /// the server runs unlicensed (IsValid false): uploads and editing are refused. Nothing in the
+  /// the server runs unlicensed (IsValid false): uploads are refused. Nothing in the
   /// configuration can make a licence valid.
   /// </summary>
   public class LicenseVerifyService : ILicenseVerifyService
@@ -79,7 +79,7 @@ namespace cyroRel.Web.Server.Services
         verifiedFileTime = fileTime;
         if (fileTime == null)
         {
-          logger.Warning("No licence file at {licenseFile}: the server runs without a valid licence (no uploads, no editing)", LicenseFile);
+          logger.Warning("No licence file at {licenseFile}: the server runs without a valid licence (no uploads)", LicenseFile);
         }
         else if (productPublicKey == null)
         {
