@@ -99,6 +99,27 @@ public class ItemOperationsTests
     }
 
     [Fact]
+    public async Task A_form_save_and_a_version_restore_are_refused_to_another_user_while_the_document_is_locked()
+    {
+        var notes = (await Listing(Drafts))["Meeting notes.txt"].Uri;
+        using var bob = ClientOf(2);
+        async Task<HttpResponseMessage> Save()
+        {
+            var form = JsonDocument.Parse(await Send(bob, HttpMethod.Get, "/__api/Doc/form?" + Query(notes))).RootElement;
+            return await bob.PostAsJsonAsync("/__api/Doc/form", new { itemUri = notes, etag = form.GetProperty("etag").GetString(),
+                values = new { ip = new Dictionary<string, string> { ["$NAME$"] = "Meeting notes.txt", ["TEXT1"] = "Weekly meeting" } } });
+        }
+        Task<HttpResponseMessage> Restore() => bob.PutAsJsonAsync("/__api/Doc/version", new { itemUri = notes, version = 1 });
+
+        Assert.Equal("true", await Send(HttpMethod.Put, "/__api/Item/lock", new { itemUri = notes }));
+        Assert.Equal("false", await (await Save()).Content.ReadAsStringAsync());
+        Assert.Contains("'Meeting notes.txt' is locked by Alice Example", await (await Restore()).Content.ReadAsStringAsync());
+        Assert.Equal("true", await Send(HttpMethod.Delete, "/__api/Item/lock?" + Query(notes)));
+        Assert.Equal("true", await (await Save()).Content.ReadAsStringAsync());
+        Assert.Equal("true", await (await Restore()).Content.ReadAsStringAsync());
+    }
+
+    [Fact]
     public async Task A_user_subscribes_to_a_document_and_sets_a_reminder_that_is_mailed_then_removes_both()
     {
         var notes = (await Listing(Drafts))["Meeting notes.txt"].Uri;

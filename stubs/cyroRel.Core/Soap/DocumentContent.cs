@@ -206,6 +206,7 @@ public partial class NorneniaWcfOperations
             var document = Documents.Get(Store, itemTextUri);
             if (document.Deleted)
                 throw new SoapFault(cyroRelStatus.NotFoundDocument, $"The document '{itemTextUri}' is deleted.");
+            UserItemUris.CheckNotLockedByOther(Store, document, UserId);
             var name = Documents.Name(webDoc);
             if (name != null)
             {
@@ -305,6 +306,7 @@ public partial class NorneniaWcfOperations
         lock (Store.Sync)
         {
             var document = Documents.Get(Store, documentItemUri);
+            UserItemUris.CheckNotLockedByOther(Store, document, UserId);
             if (keepVersions == null || keepVersions.Count == 0)
                 throw new SoapFault(cyroRelStatus.InvalidArgument, "No version to keep is given.");
             var current = document.Current;
@@ -319,6 +321,7 @@ public partial class NorneniaWcfOperations
         lock (Store.Sync)
         {
             var document = Documents.Get(Store, documentItemUriWithVersion);
+            UserItemUris.CheckNotLockedByOther(Store, document, UserId);
             if (new ItemURI(documentItemUriWithVersion).EidVersion <= 0)
                 throw new SoapFault(cyroRelStatus.InvalidArgument, $"'{documentItemUriWithVersion}' names no version.");
             var version = Documents.Version(document, documentItemUriWithVersion);
