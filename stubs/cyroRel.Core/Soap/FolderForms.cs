@@ -191,7 +191,7 @@ public partial class UnifyWcfOperations
 public partial class NorneniaWcfOperations
 {
     /// <summary>
-    /// Creates a folder below an area or folder from the element's field list (WebDavName, ElementType, the format's
+    /// Creates a folder below an area or folder from the element's field list (WebDavName, Description, ElementType, the format's
     /// Text/Number/Date fields). The list carries no format: the folder takes the area's format of its element type (before one of every area).
     /// The name must be given and free; the type must be one that may stand below the parent. Returns the new folder's URI.
     /// </summary>
@@ -220,7 +220,7 @@ public partial class NorneniaWcfOperations
             var folder = new Folder
             {
                 Id = Store.NextId(), AreaId = parent.Area.Id, ParentId = parent.Folder?.Id ?? 0, Name = name, ElementType = type, FormatId = format.Id,
-                CreatorId = UserId, Created = now, ModifierId = UserId, Modified = now,
+                Description = Text(fields, ElementField.Description), CreatorId = UserId, Created = now, ModifierId = UserId, Modified = now,
             };
             SetFormatFields(folder, fields);
             Store.Folders.Add(folder);
@@ -228,7 +228,7 @@ public partial class NorneniaWcfOperations
         }
     }
 
-    /// <summary>Writes the folder's name and format fields from its field list; returns the folder's URI.</summary>
+    /// <summary>Writes the folder's name, description and format fields from its field list; returns the folder's URI.</summary>
     public string RepositoryModifyItem(string itemUri, List<NameValue> masterItemFields)
     {
         lock (Store.Sync)
@@ -242,6 +242,8 @@ public partial class NorneniaWcfOperations
                     throw new SoapFault(cyroRelStatus.NotAllowed, $"A folder named '{name}' exists already.");
                 folder.Name = name;
             }
+            if (fields.ContainsKey(ElementField.Description))
+                folder.Description = Text(fields, ElementField.Description);
             SetFormatFields(folder, fields);
             folder.ModifierId = UserId;
             folder.Modified = DateTime.UtcNow;
