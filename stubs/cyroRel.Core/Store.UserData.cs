@@ -14,6 +14,14 @@ public partial class Store
         lock (sync) return userData.GetValueOrDefault(userId);
     }
 
+    /// <summary>The user's client settings as stored; none stored: the user's language (its Language setting, else the user's own).</summary>
+    public ClientSettings ClientSettingsOf(User user)
+    {
+        lock (sync)
+            return userData.GetValueOrDefault(user.Id)?.ClientSettings
+                ?? new ClientSettings { Language = FindSetting(nameof(ClientSettings.Language), user.Id, 0, 0, null)?.Value ?? user.Language };
+    }
+
     public void SetUserData(int userId, UnifyUserData data)
     {
         lock (sync) userData[userId] = data;

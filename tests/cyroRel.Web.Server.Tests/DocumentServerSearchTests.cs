@@ -114,4 +114,16 @@ public class DocumentServerSearchTests
         Assert.True((await Send(bob, HttpMethod.Delete, "/__api/Offline?itemUri=" + Uri.EscapeDataString(Invoices))).GetBoolean());
         Assert.Empty((await Send(bob, HttpMethod.Get, "/__api/Offline/all")).EnumerateArray());
     }
+
+    [Fact]
+    public async Task A_folder_kept_offline_is_in_the_users_client_settings_that_the_admin_api_gives()
+    {
+        Assert.NotNull((await Send(server.Client, HttpMethod.Post, "/__api/Offline", new { itemUri = Templates })).GetString());
+
+        var users = new cyroRel.Core.AdminAPI.Api.UsersApi(new cyroRel.Core.AdminAPI.Client.Configuration
+            { BasePath = server.CoreAddress.ToString().TrimEnd('/'), AccessToken = server.Token(1, "cyroRel.Core.AdminAPI") });
+        var settings = await users.GetUserClientSettingsAsync(1);
+        Assert.Equal(Templates, Assert.Single(settings.OfflineItems).ItemUri);
+        Assert.True((await Send(server.Client, HttpMethod.Delete, "/__api/Offline?itemUri=" + Uri.EscapeDataString(Templates))).GetBoolean());
+    }
 }

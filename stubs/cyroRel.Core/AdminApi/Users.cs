@@ -21,11 +21,9 @@ public static class Users
         api.MapGet("/users/find", (string? fqdn, Guid? guid, string? email, Store store) =>
             store.FindUser(fqdn, guid, email) is { } user ? Results.Ok(user) : Results.NotFound());
 
-        // The server keeps no other client settings; the language is the user's.
+        // The client settings the user's clients stored, as the document services' session start gives them.
         api.MapGet("/users/{id:int}/clientsettings", (int id, Store store) =>
-            store.FindUser(id) is { } user
-                ? Results.Ok(new { language = user.Language, offlineItems = Array.Empty<object>(), lastItemUri = (string)null, lastDocumentItemUris = Array.Empty<string>() })
-                : Results.NotFound());
+            store.FindUser(id) is { } user ? Results.Ok(store.ClientSettingsOf(user)) : Results.NotFound());
 
         api.MapPost("/users/principals", ([FromBody] PrincipalSearchOptions options, int? tenantId, Store store) =>
             Results.Ok(new

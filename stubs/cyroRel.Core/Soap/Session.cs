@@ -34,7 +34,7 @@ public partial class UnifyWcfOperations
                 UserData = Store.FindUserData(UserId) ?? new UnifyUserData
                 {
                     ServerSettings = new ServerSettings(),
-                    ClientSettings = new ClientSettings { Language = Store.FindSetting(nameof(ClientSettings.Language), UserId, 0, 0, null)?.Value ?? user.Language },
+                    ClientSettings = Store.ClientSettingsOf(user),
                 },
                 MailFields = slim ? null : new List<MailFieldViewSettings>(),
                 ServiceVersion = ServerVersion,
