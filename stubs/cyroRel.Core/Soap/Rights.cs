@@ -1,6 +1,7 @@
 // Stand-in for the cyroRel.Core server's document services: whether the caller may do an operation on a folder or
-// document. The store keeps no access lists: every active user may work on the items of every area, the area's
-// administrators alone may change its permissions and formats, and a deleted item may only be read (and is read-only).
+// document. The checks read the user's state, the area's administrators and whether the item is deleted, not the item
+// rights PATCH v1/rights/item stores: every active user may work on the items of every area, the area's administrators
+// alone may change its permissions and formats, and a deleted item may only be read (and is read-only).
 using Nornenia.Security;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.CommonItemURI;

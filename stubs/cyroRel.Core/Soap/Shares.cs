@@ -1,6 +1,6 @@
 // Stand-in for the cyroRel.Core server's document services: shares of documents and folders with users and groups
 // (the receivers are told by mail), their names, and the caller's rights on an item that decide what may be shared.
-// The store keeps no access lists: every active user may work on the items of every area, the area's administrators
+// The stored item rights are not read: every active user may work on the items of every area, the area's administrators
 // alone may change permissions, a deleted item may only be read and a document locked by another user not be changed.
 using cyroRel.Common;
 using Nornenia.Security;
