@@ -1,13 +1,12 @@
 // Stand-in for the cyroRel.Core server: the mails the document services send (share notices, reminders) — recorded
 // with the other mails and written to the log, never sent.
-using System.Text;
 using System.Text.Json;
 
 namespace cyroRel.Core;
 
 public partial class Store
 {
-    /// <summary>Where the mails of the document services are written (the server's log).</summary>
+    /// <summary>Where the recorded mails are written (the server's log).</summary>
     public ILogger? MailLog { get; set; }
 
     /// <summary>Records a mail of the document services and writes it to the log, one template value a line.</summary>
@@ -21,13 +20,7 @@ public partial class Store
             RecipientAddress = recipientAddress ?? recipient.EmailAddress,
             TemplateValues = values.ToDictionary(v => v.Key, v => JsonSerializer.SerializeToElement(v.Value, Json)),
         };
-        var id = RecordMail(mail);
-        var text = new StringBuilder();
-        foreach (var (name, value) in values)
-            text.Append('\n').Append(name).Append(": ").Append(value);
-        MailLog?.LogInformation("Mail {id} '{template}' ({culture}) to {name} <{address}>, not sent:{values}",
-            id, mail.TemplateId, mail.TemplateCulture, mail.RecipientName, mail.RecipientAddress, text.ToString());
-        return id;
+        return RecordMail(mail);
     }
 
     /// <summary>Takes back a recorded mail (a reminder that changed or went away); false when there is none of that id.</summary>
