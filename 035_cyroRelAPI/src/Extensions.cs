@@ -44,6 +44,7 @@ namespace cyroRel.API
             nameValues.SetValueOrNull(element, ElementField.ModifiedName);
             nameValues.SetValueOrNull(element, ElementField.WebDavName);
             nameValues.SetValueOrNull(element, ElementField.DisplayName);
+            nameValues.SetValueOrNull(element, ElementField.Description);
 
             // ElementType and Virtual are read straight from the indexer without the
             // null-for-empty rules, so they are sent as stored even when zero.
@@ -84,6 +85,7 @@ namespace cyroRel.API
             nameValues.SetValueOrNull(element, ElementField.ModifiedName);
             nameValues.SetValueOrNull(element, ElementField.WebDavName);
             nameValues.SetValueOrNull(element, ElementField.DisplayName);
+            nameValues.SetValueOrNull(element, ElementField.Description);
 
             nameValues.Add(new NameValue() { Name = Nornenia.Unify.Common.HierarchyElement.ColumnName(ElementField.ElementType),
                                              Value = element[ElementField.ElementType] });

@@ -84,6 +84,23 @@ public class DocumentWriteTests
     }
 
     [Fact]
+    public async Task A_folder_description_saved_through_the_form_is_read_back()
+    {
+        string Description(JsonElement form) =>
+            form.GetProperty("fields").EnumerateArray().Single(f => f.GetProperty("name").GetString() == "Description").GetProperty("value").ToString();
+        var created = await Json(await server.Client.PutAsJsonAsync("/__api/Folder/form", new { itemUri = Templates, formatId = 100,
+            values = new { ip = new Dictionary<string, string> { ["$NAME$"] = "Described", ["Description"] = "folder made by me", ["Text1"] = "Globex" } } }));
+        var folder = created.GetProperty("itemUri").GetString()!;
+        var form = await Get("/__api/Folder/form", folder);
+        Assert.Equal("folder made by me", Description(form));
+
+        var saved = await server.Client.PostAsJsonAsync("/__api/Folder/form", new { itemUri = folder, etag = form.GetProperty("etag").GetString(),
+            values = new { ip = new Dictionary<string, string> { ["$NAME$"] = "Described", ["Description"] = "offers only", ["Text1"] = "Globex" } } });
+        Assert.True((await Json(saved)).GetBoolean());
+        Assert.Equal("offers only", Description(await Get("/__api/Folder/form", folder)));
+    }
+
+    [Fact]
     public async Task An_uploaded_file_becomes_a_document_with_the_form_fields()
     {
         var itemUri = await CreateDocument(await CreateFolder("Uploads"), "offer.txt", "Offer for Globex."u8.ToArray(), new Dictionary<string, string> { ["$NAME$"] = "offer.txt", ["Text1"] = "Offer", ["Number1"] = "42.5" });
