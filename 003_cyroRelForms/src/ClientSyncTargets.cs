@@ -1,8 +1,9 @@
-// The IPC target names the callers send to with IPC.Helper.SendCommandSessionLocal ("sync" = the sync
-// client, "client" = the desktop client; see IPCMessageWrapper, FolderSetOffline, ItemBrowse). Lower-case
-// member names, because the caller sends ToString() as the target.
 namespace cyroRel.Forms;
 
+/// <summary>
+/// The IPC target names IPC.Helper.SendCommandSessionLocal sends to: "sync" is the sync client, "client" the desktop
+/// client. The member names are lower-case because the caller sends ToString() as the target.
+/// </summary>
 public enum ClientSyncTargets
 {
     sync,

@@ -1,10 +1,11 @@
-// cyroRel.Forms.ErrorCollector, used by OneClassificationVisual and ReminderItemControl. One validating control's
-// errors, reported to the window's shared ErrorCollectorTracker under keys unique to this control (owner type +
-// instance), so several controls with equal column names do not clear each other's errors.
 using System.Threading;
 
 namespace cyroRel.Forms
 {
+    /// <summary>
+    /// One validating control's errors, reported to the window's shared ErrorCollectorTracker under keys unique to this
+    /// control (owner type + instance), so several controls with equal column names do not clear each other's errors.
+    /// </summary>
     public class ErrorCollector
     {
         private static int _instanceCounter;

@@ -1,9 +1,10 @@
-// The two expression helpers MicroItem and DisplayViewModelBase use for their property-change subscriptions
-// (OnPropertyChanged(() => Prop, callback)).
 using System.Linq.Expressions;
 
 namespace cyroRel.Forms
 {
+    /// <summary>
+    /// Expression helpers for property-change subscriptions written as OnPropertyChanged(() =&gt; Prop, callback).
+    /// </summary>
     public static class ExpressionExtensions
     {
         /// <summary>Evaluates the expression now (the current value of the property it names).</summary>

@@ -1,4 +1,3 @@
-// DocumentsToClipboard, apart from Helper.Api.cs because it needs DataObjectEx.
 using System;
 using System.Linq;
 using System.Windows;

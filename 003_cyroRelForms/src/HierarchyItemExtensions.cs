@@ -1,9 +1,11 @@
-// HierarchyItem.Update(changed), which SaveClassificationHelper calls to copy a plug-in's changes into the caller's
-// existing instance ("so references the caller holds see the new values").
 using System.Reflection;
 
 namespace cyroRel.Forms
 {
+    /// <summary>
+    /// SaveClassificationHelper copies a plug-in's changes into the caller's existing instance with Update, so
+    /// references the caller holds see the new values.
+    /// </summary>
     public static class HierarchyItemExtensions
     {
         /// <summary>Copies every public read/write property value of changedItem into existingItem (null changedItem: nothing).</summary>

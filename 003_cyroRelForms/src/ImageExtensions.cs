@@ -1,5 +1,3 @@
-// HierarchyDocumentVisualWithChildren turns the thumbnail bytes from the server into an image with
-// thumbnailResult.Result.CreateBitmapImage().
 using System.IO;
 using System.Windows.Media.Imaging;
 

@@ -1,5 +1,3 @@
-// RibbonButtonStateChecker tests `!lastFocusedItem.IsNull()` before reading the item
-// (UIStateService.ElementViewLastFocusedItem may be unset).
 namespace cyroRel.Forms
 {
     public static class LastFocusedItemExtensions

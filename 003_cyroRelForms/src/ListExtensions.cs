@@ -1,5 +1,3 @@
-// The two List<T>.AddOrUpdate forms AssignmentRuleViewModel and IndexMapControl call, and ICollection<T>.AddRange
-// (DocumentGridControl adds to the grid's selected records), None (ReminderItemControl) and Replace (AddReminder).
 namespace cyroRel.Forms
 {
     public static class ListExtensions

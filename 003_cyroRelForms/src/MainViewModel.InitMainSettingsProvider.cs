@@ -1,7 +1,3 @@
-// MainViewModel.InitMainSettingsProvider, called once the hierarchy provider is initialized; it (re)creates the
-// static MainSettingsProvider that the client reads with MainViewModel.MainSettingsProvider[...] / IsVisible / Convert.
-// SettingsProvider throws KeyNotFoundException for a name it was not given, so the list holds every name those
-// callers read.
 using cyroRel.API;
 using cyroRel.Forms.Services;
 using Nornenia.Unify.Common;
@@ -11,6 +7,11 @@ namespace cyroRel.Forms
 {
     public partial class MainViewModel
     {
+        /// <summary>
+        /// The settings the client reads through MainViewModel.MainSettingsProvider[...], IsVisible and Convert.
+        /// SettingsProvider throws KeyNotFoundException for a name it was not given, so the list holds every name those
+        /// callers read.
+        /// </summary>
         private static readonly SettingsName[] MainSettingsNames =
         [
             SettingsName.DIRECT_DOWNLOAD_EXTENSIONS, SettingsName.DeleteSource, SettingsName.DocManagement,

@@ -1,7 +1,3 @@
-// NumberToNullableDecimal, which the classification view models use to store and read number attributes (an
-// element's value, an edited decimal?). "Stored as a nullable decimal, so an empty value is not forced to a number":
-// null, DBNull and blank text give null; numbers are converted; text is read in the invariant culture, then the
-// current one, and gives null when it is no number.
 using System;
 using System.Globalization;
 
@@ -9,6 +5,11 @@ namespace cyroRel.Forms
 {
     public static class NumberExtensions
     {
+        /// <summary>
+        /// A number attribute (an element's value, an edited decimal?) as a nullable decimal, so an empty value is not
+        /// forced to a number: null, DBNull and blank text give null; numbers are converted; text is read in the
+        /// invariant culture, then in the current one, and gives null when it is no number.
+        /// </summary>
         public static decimal? NumberToNullableDecimal(this object value)
         {
             switch (value)

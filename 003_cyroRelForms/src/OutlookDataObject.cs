@@ -1,8 +1,3 @@
-// OutlookDataObject, which DataObjects (GetDragDropFiles, ExtractOutlookAttachments) uses. It reads the virtual
-// files that Outlook puts on a drag or the clipboard: "FileGroupDescriptorW" gives the file names (read with 048's
-// DdeUtils), "FileContents" one medium per file, fetched by its index (lindex) through the COM IDataObject: an
-// IStream or HGLOBAL (attachments) or an IStorage (a mail, copied into an in-memory compound file = the .msg).
-// Any other format is handed on to the wrapped data object.
 using System;
 using System.IO;
 using System.Linq;
@@ -13,6 +8,12 @@ using ComTypes = System.Runtime.InteropServices.ComTypes;
 
 namespace cyroRel.Forms
 {
+    /// <summary>
+    /// Reads the virtual files that Outlook puts on a drag or the clipboard: "FileGroupDescriptorW" gives the file
+    /// names (read with DdeUtils), "FileContents" one medium per file, fetched by its index (lindex) through the COM
+    /// IDataObject: an IStream or HGLOBAL (attachments) or an IStorage (a mail, copied into an in-memory compound file,
+    /// the .msg). Any other format is handed on to the wrapped data object.
+    /// </summary>
     public class OutlookDataObject
     {
         private const string FileGroupDescriptorW = "FileGroupDescriptorW";

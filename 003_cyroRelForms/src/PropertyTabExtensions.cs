@@ -1,10 +1,11 @@
-// GetWindowFromGetViewControlObject, called by the property tabs (Share, History, Reminders, ItemNotes) on the last
-// argument of IPropertyTab.GetViewControl. The host passes its dialog (or a control inside it); the tabs use the
-// window as owner of the dialogs they open.
 using System.Windows;
 
 namespace cyroRel.Forms
 {
+    /// <summary>
+    /// The property tabs (Share, History, Reminders, ItemNotes) get the host's dialog, or a control inside it, as the
+    /// last argument of IPropertyTab.GetViewControl and use its window as owner of the dialogs they open.
+    /// </summary>
     public static class PropertyTabExtensions
     {
         /// <summary>The window the GetViewControl argument is or lives in; null when it is neither.</summary>

@@ -1,13 +1,14 @@
-// SearchFormFieldTypeEnum.ToSearchValueType(), which DisplayViewModelBase uses to find the value type of a search
-// form field, and SearchFormAttribute.AsValueType. Mapped by meaning (the two enums number their members
-// differently): text kinds give String, date-only kinds Date, whole-number kinds Number, Double Decimal, the rest
-// their namesake.
 using SearchValueType = Nornenia.Unify.Common.Search.ValueType;
 
 namespace cyroRel.Forms
 {
     public static class SearchFormFieldTypeExtensions
     {
+        /// <summary>
+        /// The search value type of a search form field type, mapped by meaning (the two enums number their members
+        /// differently): text kinds give String, date-only kinds Date, whole-number kinds Number, Double Decimal, the
+        /// rest their namesake.
+        /// </summary>
         public static SearchValueType ToSearchValueType(this SearchFormFieldTypeEnum fieldType) => fieldType switch
         {
             SearchFormFieldTypeEnum.String or SearchFormFieldTypeEnum.Mixed or SearchFormFieldTypeEnum.Text or SearchFormFieldTypeEnum.BigText

@@ -1,15 +1,3 @@
-// The search-form generation members the 003 callers use on the 048 model types (C# 14 extension members, so the
-// static ones are called on the type as the callers write them):
-// - SearchFormAttribute.ConvertToSearchParams / ConvertToSearchParamsString / ConvertToSearchAttributesString: a form field's
-//   defaults (DefaultSearchAttributeString) are one search attribute per entry in SearchAttribute's text form "Name:Value",
-//   read as 065 SearchParamConversionBase reads them (new SearchAttribute(input, Original, …)); GetValueForSearch: the value as
-//   searched, wrapped into the field's lookup search value when the field has a lookup (as DisplayTextBoxViewModel does).
-// - SearchForm.GetCommonNameOrSearchBoxName: the member name of an attribute in the rendered form (SearchFormControl.GetObject);
-//   the search box has no common name and is named "$SEARCHTEXT$", the name 065 gives it. GetDefaultLayout: the CSV layout
-//   (SearchFormControl.FormMaker → MakeCsvForm, one row per line) listing the visible attributes in their order, one per row;
-//   GetDefaultSearchBoxFormatLayout: that layout for a form holding only the search box.
-// - ResultBuckets.GetValueType: the search value type of an aggregation's field type; SearchFormFieldTypeEnum.ToValueType: the
-//   attribute value type of a form field type (null when it has none); List<SearchParam>.AddGroup as 065 SearchParamListExtensions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,6 +10,23 @@ using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 
 namespace cyroRel.Forms
 {
+    /// <summary>
+    /// Search-form generation members of the model types (C# 14 extension members, so the static ones are called on the
+    /// type):
+    /// - SearchFormAttribute.ConvertToSearchParams / ConvertToSearchParamsString / ConvertToSearchAttributesString: a
+    ///   form field's defaults (DefaultSearchAttributeString) are one search attribute per entry in SearchAttribute's
+    ///   text form "Name:Value", read as SearchParamConversionBase reads them; GetValueForSearch: the value as
+    ///   searched, wrapped into the field's lookup search value when the field has a lookup (as DisplayTextBoxViewModel
+    ///   does).
+    /// - SearchForm.GetCommonNameOrSearchBoxName: the member name of an attribute in the rendered form
+    ///   (SearchFormControl.GetObject); the search box has no common name and is named "$SEARCHTEXT$", as the web
+    ///   services name it. GetDefaultLayout: the CSV layout (SearchFormControl.FormMaker, MakeCsvForm: one row per
+    ///   line) listing the visible attributes in their order, one per row; GetDefaultSearchBoxFormatLayout: that layout
+    ///   for a form holding only the search box.
+    /// - ResultBuckets.GetValueType: the search value type of an aggregation's field type;
+    ///   SearchFormFieldTypeEnum.ToValueType: the attribute value type of a form field type (null when it has none);
+    ///   List&lt;SearchParam&gt;.AddGroup as the web services' SearchParamListExtensions.
+    /// </summary>
     public static class SearchFormModelExtensions
     {
         /// <summary>The member name of the search box in a rendered search form.</summary>

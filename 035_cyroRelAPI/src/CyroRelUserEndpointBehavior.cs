@@ -1,6 +1,3 @@
-// The WCF endpoint behaviour WcfProxy adds: it sends the bearer token (HTTP "Authorization: Bearer ...") and the impersonated
-// user ("X-Impersonation", as the Core API names that header) with every request. The factory variant reads them per channel
-// from the CyroRelUserContext extension that WcfProxy.AddCyroRelUserContext adds; the client variant carries them itself.
 using System;
 using System.Net;
 using System.ServiceModel;
@@ -11,6 +8,12 @@ using log4net;
 
 namespace cyroRel.API
 {
+    /// <summary>
+    /// The WCF endpoint behaviour WcfProxy adds: it sends the bearer token (HTTP "Authorization: Bearer ...") and the
+    /// impersonated user ("X-Impersonation", as the Core API names that header) with every request. The factory variant
+    /// reads them per channel from the CyroRelUserContext extension that WcfProxy.AddCyroRelUserContext adds; the
+    /// client variant carries them itself.
+    /// </summary>
     public class CyroRelUserEndpointBehavior : IEndpointBehavior
     {
         public const string ImpersonationHeader = "X-Impersonation";

@@ -1,6 +1,3 @@
-// The core of the HierarchyProvider facade: the constructors as callers use them, the logger, State, the transport choice
-// gRPC/WCF and the call wrappers GrpcAsync/WcfAsync/WcfUnifyAsync every member goes through, the NorneniaWcf/UnifyWcf proxies,
-// the gRPC client, the stopwatch.
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;

@@ -1,5 +1,3 @@
-// The members the DocTemplate operations of src/HierarchyProvider.cs call (list cache reset, placeholder resolution of document
-// names) and OpenLocalFile of IDocTemplateProvider.
 using System;
 using System.Linq.Expressions;
 using System.Threading.Tasks;

@@ -1,6 +1,3 @@
-// The IDocumentProvider / IDocument_GetByItemUriAsync / IElementFormatProvider / IPurgeRequestProvider / IShellExtensionProvider
-// members of HierarchyProvider, written as thin calls: gRPC when active and the gRPC client has the operation, else the
-// UnifyWCF / NorneniaWCF operation of the same name.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,5 +1,3 @@
-// IStorageIdResolver of the drive storage ids: DriveStorageIdToolsHelperService (src/Drive) hands the provider to
-// DriveStorageIdToolsHelper (048) as its resolver. The gRPC contract has DriveResolveIds; no WCF operation exists.
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

@@ -1,7 +1,3 @@
-// The IElementProvider / IFolderItemProvider / ITreeItemProvider / IItemLinkProvider / IBreadcrumbProvider(Ex) members of
-// HierarchyProvider (HierarchyProvider.5.cs holds another generation of BreadCrumb_GetPathAsync). Same shape as
-// HierarchyProvider.PluginProvider.cs: gRPC with the provider State when gRpcActive, else the UnifyWCF/NorneniaWCF operation
-// of the same name; the result as HierarchyProviderResult<T>.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

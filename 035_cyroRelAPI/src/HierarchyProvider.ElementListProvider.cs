@@ -1,6 +1,3 @@
-// The members of HierarchyProvider.ElementListProvider (IItemListProvider over the element list of one element format) that
-// its partial class in HierarchyProvider.3.cs calls or its interface requires. Same shape as DocListProvider there: gRPC with
-// the provider State, else the UnifyWCF ElementList* operations.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -12,6 +9,10 @@ namespace cyroRel.API
 {
   public partial class HierarchyProvider
   {
+    /// <summary>
+    /// The item list over the element list of one element format: gRPC with the provider State, else the UnifyWCF
+    /// ElementList* operations.
+    /// </summary>
     internal partial class ElementListProvider
     {
       private async Task<HierarchyProviderResult<List<Dictionary<string, object>>>> ElementListGetPageAsync(DocListPageRequest request)

@@ -1,9 +1,3 @@
-// The IHierarchyProvider members of the "misc" providers (ILayoutProvider, INotificationProvider, IJobQueueProvider,
-// ISqlProvider, IWorkflowProvider, ILocalizationProvider, the cached ILookupProvider members, plugin data, the obsolete
-// UserNote overloads of IItemNoteProvider, ElementList, DownloadFirstContentInfoTempFileAsync, RequireOutlookDataForDragAndDrop,
-// DecryptItemUri) plus the helpers HierarchyProvider.6/.7/.ItemNotes.cs call (LookupCache, WrapResult, ItemNoteRestoreExtra).
-// Same shape as HierarchyProvider.PluginProvider.cs: gRPC when active and the gRPC client has the operation, else the
-// UnifyWCF / NorneniaWCF operation of the 059 proxies.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,3 @@
-// The IPluginProvider/IPluginProviderInternal/IHierarchyProviderInternal members PluginManager calls (as PluginManager and
-// 046 ImageUtils/CommandActionLoader use them: the central folder receives the downloaded plug-ins of the environment, the
-// active path is the shadow copy the application loads from, '...\Plugins\{Name}').
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,9 +14,11 @@ namespace cyroRel.API
     private static string PluginRoot =>
       Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "cyroRel");
 
+    /// <summary>The folder that receives the downloaded plug-ins of the environment.</summary>
     public string Plugin_GetCentralPluginFolder()
       => Path.Combine(PluginRoot, "CentralPlugins", Configuration?.CurrentEnvironment?.Name ?? "Default");
 
+    /// <summary>The shadow copy the application loads its plug-ins from ('...\Plugins\{Name}').</summary>
     public string Plugin_GetActivePath()
       => Path.Combine(PluginRoot, "Plugins", System.Reflection.Assembly.GetEntryAssembly()?.GetName().Name ?? "Default");
 

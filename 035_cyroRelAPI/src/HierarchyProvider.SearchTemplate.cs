@@ -1,5 +1,3 @@
-// The ISearchProvider, IReminderProvider, ITemplateProvider and IFolderTemplateProvider members of HierarchyProvider (thin
-// calls: gRPC when active and the gRPC client has the operation, else the UnifyWCF/NorneniaWCF operation of the 059 proxies).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,8 +1,3 @@
-// The ISecurityProvider and IShareProvider members of HierarchyProvider. The rule/ACL write members take the logic of the
-// excluded HierarchyProvider.11_Security.cs (another generation: explicit IHierarchyProviderInternal members over `*_Action`
-// calls that exist nowhere): gRPC when active, else NorneniaWCF, the arguments as parameters of the result; set-rules-order is
-// WCF only there and here. The share members call the operations of GrpcApiAuthenticatedClient (region "Document Sharing") or
-// of the UnifyWCF proxy.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

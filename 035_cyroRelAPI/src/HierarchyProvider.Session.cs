@@ -1,9 +1,3 @@
-// The session members of the HierarchyProvider facade (Initialize / Create / Disconnect, the identity-login helper and the
-// saved token, connection state and its events, the version check, Bundle_InitProvider and what it brings back: current user,
-// settings, mail fields; site items, favorites, administrable sites, search forms, the client-side special area elements).
-// The operations are the ones of the gRPC client (Bundle_InitProvider, ListAdministrableSites, ListSearchFormInfos,
-// GrpcApiAnonymousClient.ServiceVersionCheck) and of the UnifyWCF proxy (Bundle_InitProvider, ServiceVersionCheckEx,
-// ListHierarchyAreas, GetFavoriteItemUris, ...).
 using System;
 using System.Collections.Generic;
 using System.Linq;

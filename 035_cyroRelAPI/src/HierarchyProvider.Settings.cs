@@ -1,7 +1,3 @@
-// The ISettingProvider / IUserGroupProvider members and the settings/user members of IHierarchyProvider (Admin_GetTenants/
-// AllHierarchies, HierarchySettingsProvider, ServerSettings/ClientSettings, DatabaseType, CalculateLocalMirrorRoot). Thin calls
-// in the style of HierarchyProvider.PluginProvider.cs: gRPC where the gRPC client has the operation, else the UnifyWCF /
-// NorneniaWCF operation of the 059 proxies. The gRPC contract has no settings operations: Setting_* go over UnifyWCF.
 using System;
 using System.Collections.Generic;
 using System.IO;

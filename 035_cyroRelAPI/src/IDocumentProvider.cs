@@ -1,5 +1,3 @@
-// The document operations of the hierarchy provider: the ones HierarchyProvider implements, in the signatures it implements
-// them with, typed as the callers read them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,6 +8,10 @@ using Nornenia.Unify.Common;
 
 namespace cyroRel.API
 {
+    /// <summary>
+    /// The document operations of the hierarchy provider, in the signatures HierarchyProvider implements them with and
+    /// typed as the callers read them.
+    /// </summary>
     public interface IDocumentProvider
     {
         Task<HierarchyProviderResult<string>> Document_MoveAsync(HierarchyDocument sourceDocument, string targetItemUri);

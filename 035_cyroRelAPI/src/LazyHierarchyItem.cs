@@ -1,5 +1,3 @@
-// The common shape of the lazily read selections (LazyHierarchyElement, LazyHierarchyDocument): the item uri is known
-// at once, the item itself is fetched on first read.
 namespace cyroRel.API
 {
     /// <summary>A selected hierarchy item known by its uri, read through the hierarchy provider only when needed.</summary>

@@ -1,6 +1,3 @@
-// log4net (ILog) logging helpers that cyroRel.API calls on its loggers (_log.MyDebug(...), Extensions.Exception(_log, ex)...).
-// They mirror 048's Log4NetCompat (the same helpers for Serilog): the message is built only when the level is enabled, and
-// the calling member's name is put in front where Log4NetCompat does so.
 using System;
 using System.Linq;
 using System.Linq.Expressions;
@@ -9,6 +6,11 @@ using log4net;
 
 namespace cyroRel.API
 {
+    /// <summary>
+    /// log4net (ILog) logging helpers for the loggers of cyroRel.API (_log.MyDebug(...), Extensions.Exception(_log,
+    /// ex)...), the same helpers as Log4NetCompat has for Serilog: the message is built only when the level is enabled,
+    /// and the calling member's name is put in front where Log4NetCompat does so.
+    /// </summary>
     public static partial class Extensions
     {
         private static string Text<T>(Func<T> messageFunc) => messageFunc == null ? string.Empty : messageFunc()?.ToString() ?? string.Empty;

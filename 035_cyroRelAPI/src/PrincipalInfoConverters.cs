@@ -1,12 +1,13 @@
-// The principal converters the facade names (HierarchyProvider.11.cs PrincipalInfoConverters.ToUnifyUser/ToUnifyGroup,
-// HierarchyProvider.General.cs userDetails.ToUnifyUser()): the Nornenia.API principals the gRPC/WCF user operations return,
-// mapped onto the Nornenia.Unify.Common UnifyUser/UnifyGroup the IUserGroupProvider members hand out.
 using Nornenia.API;
 using Nornenia.Unify.Common;
 using UserInfo = cyroRel.API.Service.UserInfo;
 
 namespace cyroRel.API
 {
+  /// <summary>
+  /// Maps the Nornenia.API principals that the gRPC/WCF user operations return onto the Nornenia.Unify.Common
+  /// UnifyUser/UnifyGroup that the IUserGroupProvider members hand out.
+  /// </summary>
   public static class PrincipalInfoConverters
   {
     /// <summary>PrincipalSource and UserType share their numbers (cyroRel/NORNENIA 1, AD 2, External 3).</summary>

@@ -1,5 +1,3 @@
-// Proxy of the UnifyWCF search operations, built like UnifyWcf: a cached channel factory with the per-channel user context,
-// or a client with the user behaviour.
 using System;
 using System.ServiceModel;
 using cyroRel.API.UnifyWcfService;
@@ -7,7 +5,10 @@ using log4net;
 
 namespace cyroRel.API
 {
-    /// <summary>Proxy of the UnifyWCF search operations, built as <see cref="UnifyWcf"/>.</summary>
+    /// <summary>
+    /// Proxy of the UnifyWCF search operations, built as <see cref="UnifyWcf"/>: a cached channel factory with the
+    /// per-channel user context, or a client with the user behaviour.
+    /// </summary>
     public class UnifyWcfSearch : WcfProxy
     {
         private ChannelFactory<IUnifyWcfSearch> _factoryChannel;

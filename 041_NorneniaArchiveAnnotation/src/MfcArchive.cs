@@ -1,6 +1,3 @@
-// The MFC CArchive reader/writer the annotation items serialize through. Binary layout as MFC's CArchive:
-// little-endian integers, BOOL as a 32-bit int, CString with the MFC length prefix (0xFF/0xFFFE marks
-// UTF-16 text), COLORREF as 0x00BBGGRR, CPoint as two and CRect as four 32-bit ints, LOGFONTW as 92 bytes.
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -9,7 +6,12 @@ using System.Text;
 
 namespace Nornenia.Archive.Annotation
 {
-    /// <summary>Reads or writes values in the binary form of an MFC CArchive.</summary>
+    /// <summary>
+    /// Reads or writes values in the binary form of an MFC CArchive. Binary layout as MFC's CArchive: little-endian
+    /// integers, BOOL as a 32-bit int, CString with the MFC length prefix (0xFF/0xFFFE marks UTF-16 text), COLORREF as
+    /// 0x00BBGGRR, CPoint as two and CRect as four 32-bit ints, LOGFONTW as 92 bytes. The annotation items serialize
+    /// through it.
+    /// </summary>
     public class MfcArchive : Archive
     {
         private readonly BinaryReader reader;

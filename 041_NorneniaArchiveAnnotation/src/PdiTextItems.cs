@@ -1,10 +1,11 @@
-// The text-note, typed-text and stamp annotation items PanFile loads (AnnotationType.TextNoteItem,
-// TypedTextItem, StampItem). Like PdiNoteIntern they are note items (the note layout of PdiNote) with
-// their own item type and name.
 using System;
 
 namespace Nornenia.Archive.Annotation
 {
+    /// <summary>
+    /// The text-note annotation item (AnnotationType.TextNoteItem) that PanFile loads: a note item (the note layout of
+    /// PdiNote) with its own item type and name, like PdiNoteIntern.
+    /// </summary>
     [Serializable]
     public class PdiText : PdiNote
     {
@@ -15,6 +16,10 @@ namespace Nornenia.Archive.Annotation
         }
     }
 
+    /// <summary>
+    /// The typed-text annotation item (AnnotationType.TypedTextItem) that PanFile loads: a note item (the note layout
+    /// of PdiNote) with its own item type and name, like PdiNoteIntern.
+    /// </summary>
     [Serializable]
     public class PdiTypedText : PdiNote
     {
@@ -25,6 +30,10 @@ namespace Nornenia.Archive.Annotation
         }
     }
 
+    /// <summary>
+    /// The stamp annotation item (AnnotationType.StampItem) that PanFile loads: a note item (the note layout of
+    /// PdiNote) with its own item type and name, like PdiNoteIntern.
+    /// </summary>
     [Serializable]
     public class PdiStamp : PdiNote
     {

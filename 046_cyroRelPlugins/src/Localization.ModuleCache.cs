@@ -1,5 +1,3 @@
-// The built designer is Localization.2.Designer.cs; the other version, Localization.Designer.cs (not built), has
-// three keys the built one lacks and ModuleCacheExtensions.cs uses. They stand here (values in Localization.resx).
 namespace cyroRel.Plugins {
     
     public partial class Localization {

@@ -1,4 +1,3 @@
-// Worker.InitMainSettingsProvider, called by ReloadSettings and by the offline start-up path of Worker.cs.
 using cyroRel.API;
 using Nornenia.Unify.Common;
 using System.Linq;

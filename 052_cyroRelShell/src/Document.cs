@@ -1,6 +1,3 @@
-// The shell item of one archived document inside an Element folder (Element creates, serializes, downloads and
-// opens it). Its id-list data is header + ItemUri + FileName (same scheme as Element's); its mirror entry is the
-// placeholder file + ".remote" companion that Syncer keeps next to the mirror folder of the parent.
 using System;
 using System.IO;
 using cyroRel.Shell.Common;
@@ -11,6 +8,11 @@ using Serilog;
 
 namespace cyroRel.Shell
 {
+    /// <summary>
+    /// The shell item of one archived document inside an Element folder (Element creates, serializes, downloads and
+    /// opens it). Its id-list data is header + ItemUri + FileName (the same scheme as Element's); its mirror entry is
+    /// the placeholder file + ".remote" companion that Syncer keeps next to the mirror folder of the parent.
+    /// </summary>
     public class Document : NSEItem, IcyroRelNSEItem
     {
         internal static readonly ILogger log = Log.ForContext<Document>();

@@ -1,8 +1,3 @@
-// Per-window event sinks (cyroRel.OutlookAddin.Events, named by ThisAddIn.cs). ThisAddIn creates one for each
-// Explorer/Inspector window, listens to Activate (to build the postponed task pane and to show the cyroRel ribbons
-// only in the main explorer) and lets it go when the window closes. The sink joins the window's COM source interface
-// (ExplorerEvents_10 / InspectorEvents_10) by dispatch id; IsRegistered is false when the window is not a COM object
-// that offers it.
 using System;
 using System.Runtime.InteropServices;
 using cyroRel.OutlookAddin.Events;
@@ -11,8 +6,12 @@ using Microsoft.Office.Interop.Outlook;
 namespace cyroRel.OutlookAddin
 {
     /// <summary>
-    /// Base of the window sinks. It lives in cyroRel.OutlookAddin itself: ThisAddIn names it unqualified next to
-    /// "using Prism.Events" (whose EventBase it must win over) and "using cyroRel.OutlookAddin.Events".
+    /// Base of the window sinks (cyroRel.OutlookAddin.Events). ThisAddIn creates one for each Explorer/Inspector
+    /// window, listens to Activate (to build the postponed task pane and to show the cyroRel ribbons only in the main
+    /// explorer) and lets it go when the window closes. The sink joins the window's COM source interface
+    /// (ExplorerEvents_10 / InspectorEvents_10) by dispatch id; IsRegistered is false when the window is not a COM
+    /// object that offers it. It lives in cyroRel.OutlookAddin itself: ThisAddIn names it unqualified next to "using
+    /// Prism.Events" (whose EventBase it must win over) and "using cyroRel.OutlookAddin.Events".
     /// </summary>
     public abstract class EventBase
     {

@@ -1,7 +1,9 @@
-// The VSTO designer part (ThisAddIn.Designer.cs normally generates it): the add-in-wide globals ThisAddIn.cs and the
-// form-region collections (ThisAddin.Designer.cs) use.
 namespace cyroRel.OutlookAddin
 {
+    /// <summary>
+    /// The add-in-wide globals that ThisAddIn and the form-region collections use: the VSTO designer part that
+    /// ThisAddIn.Designer.cs normally generates.
+    /// </summary>
     internal sealed partial class Globals
     {
         private Globals() { }

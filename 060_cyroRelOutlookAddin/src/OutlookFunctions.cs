@@ -1,7 +1,3 @@
-// ThisAddIn's two calls into cyroRel.Forms.OutlookFunctions. Their parameters are cyroRel.Forms' embedded (NoPIA,
-// [TypeIdentifier]) MailItem; without an Outlook interop assembly the compiler cannot match that type to this
-// assembly's own copy (CS1748), while the runtime unifies the two copies by type equivalence. So the calls are
-// forwarded by reflection; the work is cyroRel.Forms'.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,6 +6,12 @@ using Microsoft.Office.Interop.Outlook;
 
 namespace cyroRel.OutlookAddin
 {
+    /// <summary>
+    /// ThisAddIn's two calls into cyroRel.Forms.OutlookFunctions. Their parameters are cyroRel.Forms' embedded (NoPIA,
+    /// [TypeIdentifier]) MailItem; without an Outlook interop assembly the compiler cannot match that type to this
+    /// assembly's own copy (CS1748), while the runtime unifies the two copies by type equivalence. So the calls are
+    /// forwarded by reflection; the work is cyroRel.Forms'.
+    /// </summary>
     internal static class OutlookFunctions
     {
         private static object call(string name, MailItem mailItem)

@@ -1,8 +1,3 @@
-// The Outlook ribbon (named by ThisAddIn.cs and OutlookRibbon.cs). Office gets it from CreateRibbonExtensibilityObject,
-// reads the ribbon XML (GetCustomUI) and calls the callbacks below by name. cyroRel.Forms' MainViewModel drives it through
-// ISharedRibbon (OutlookRibbon): enabled/visible state per button, group and tab (a user value plus an optional "system"
-// value that overrides it), custom labels, toggle states. Clicks go back to the add-in through the events (ThisAddIn
-// wires them, see ThisAddIn.Startup.cs).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,6 +10,12 @@ using Office = Microsoft.Office.Core;
 
 namespace cyroRel.OutlookAddin
 {
+    /// <summary>
+    /// The Outlook ribbon. Office gets it from CreateRibbonExtensibilityObject, reads the ribbon XML (GetCustomUI) and
+    /// calls its callbacks by name. cyroRel.Forms' MainViewModel drives it through ISharedRibbon (OutlookRibbon):
+    /// enabled/visible state per button, group and tab (a user value plus an optional "system" value that overrides
+    /// it), custom labels, toggle states. Clicks go back to the add-in through the events, which ThisAddIn wires.
+    /// </summary>
     [ComVisible(true)]
     public class UnifyRibbon : Office.IRibbonExtensibility
     {

@@ -1,5 +1,3 @@
-// The names under which Config/Client/Archive.cs converts retention definitions; they hand on to
-// buildNew / renew (RetentionDefinition.cs).
 namespace Nornenia.Archive
 {
     public partial class RetentionDefinition

@@ -1,5 +1,3 @@
-// ExtractFromCommaSeparated, called by Provider (SearchScopeData), SearchService (SORT_BUCKETS)
-// and AxonIvyWorkflowProvider (_AxonIvyStartCriteria) on comma-separated setting values.
 namespace cyroRel.Web.EnterpriseServices;
 
 public static class CommaSeparatedExtensions

@@ -1,6 +1,3 @@
-// The token half of partial class Provider (Provider.cs calls InitializeTokenProvider from GetProviderFor). It fills
-// what the rest of Provider expects: the Unify session of the token, the plug-ins, the user's settings (tokenSettings),
-// the inactivity entry (setTokenInactivityTimeout), WebUrl and CoreUrl.
 using cyroRel.API;
 using cyroRel.Web.Common.Config;
 using cyroRel.Web.Domain;

@@ -1,7 +1,3 @@
-// Execute() of the FolderPurgeRequestCancel / FolderPurgeRequestFinish command actions (abstract in BaseCommand;
-// FolderPurgeRequestCancel.cs / FolderPurgeRequestFinish.cs hold the rest: Initialize with the shared 035 PurgeRequestCancel /
-// PurgeRequestFinish logic, visibility, DeleteCompletedRefresh). Errors are shown with the PurgeRequest_Error* texts and the
-// known-status hints of PurgeRequestHelper, as ItemPurgeRequestAdd does.
 using cyroRel.API.Events;
 using cyroRel.Common;
 using cyroRel.Forms.Helpers;

@@ -1,6 +1,3 @@
-// The converter FTDocList's custom-format cells bind their value through (ConverterParameter = the column's
-// CustomFormats): the value as the format shows it in the UI (048 CustomFormats.FormattedValue, UI mask, the
-// binding's culture); without a format the value's text. One way only.
 using System;
 using System.Globalization;
 using System.Windows.Data;
@@ -8,6 +5,11 @@ using Nornenia.Unify.Common;
 
 namespace cyroRel.Forms.Converters;
 
+/// <summary>
+/// A value as its custom format shows it in the UI (CustomFormats.FormattedValue with the UI mask and the binding's
+/// culture; the format is the ConverterParameter, as in FTDocList's custom-format cells); without a format the value's
+/// text. One way only.
+/// </summary>
 public class CustomFormatsConverter : IValueConverter
 {
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>

@@ -1,8 +1,3 @@
-// The three value parsers SearchFormKeywordParser.parseValue calls.
-// "field.Name=Operator(arguments)": text fields take Equals/Contains/StartsWith/EndsWith with the text as is;
-// date and number fields take Equals, From, To and FromTo (dates also the *WithTime forms, which keep the time of day),
-// FromTo with two arguments separated by ',' giving a From and a To attribute. An operator the type does not take goes to
-// ParseFailed; a value that does not parse (ToDateTime gives DateTime.MaxValue, ToDecimal NaN, both after their message) gives null.
 using System;
 using System.Collections.Generic;
 using Nornenia.Unify.Common;
@@ -11,6 +6,10 @@ namespace cyroRel.Forms.ViewModel
 {
     public partial class SearchFormKeywordParser
     {
+        /// <summary>
+        /// The value of "field.Name=Operator(arguments)" for a text field: Equals, Contains, StartsWith or EndsWith
+        /// with the text as is. Another operator goes to ParseFailed.
+        /// </summary>
         private ParseResult[] ParseValueString(string key, string value, SearchFormFieldDisplayTypeEnum displayOp, SearchFormFieldTypeEnum fieldType)
         {
             SearchAttributeOperator op;
@@ -28,6 +27,12 @@ namespace cyroRel.Forms.ViewModel
             return new[] { new ParseResult { displayOp = displayOp, value = value, op = op } };
         }
 
+        /// <summary>
+        /// The value of "field.Name=Operator(arguments)" for a date field: Equals, From, To and FromTo, also in the
+        /// *WithTime forms, which keep the time of day; FromTo takes two arguments separated by ',' and gives a From
+        /// and a To attribute. Another operator goes to ParseFailed; a value that does not parse (ToDateTime gives
+        /// DateTime.MaxValue after its message) gives null.
+        /// </summary>
         private ParseResult[] ParseValueDateTime(string key, string value, SearchFormFieldDisplayTypeEnum displayOp, SearchFormFieldTypeEnum fieldType)
         {
             bool withTime = displayOp == SearchFormFieldDisplayTypeEnum.EqualsWithTime || displayOp == SearchFormFieldDisplayTypeEnum.FromWithTime
@@ -47,6 +52,11 @@ namespace cyroRel.Forms.ViewModel
             });
         }
 
+        /// <summary>
+        /// The value of "field.Name=Operator(arguments)" for a number field: Equals, From, To and FromTo; FromTo takes
+        /// two arguments separated by ',' and gives a From and a To attribute. Another operator goes to ParseFailed; a
+        /// value that does not parse (ToDecimal gives NaN after its message) gives null.
+        /// </summary>
         private ParseResult[] ParseValueDecimal(string key, string value, SearchFormFieldDisplayTypeEnum displayOp, SearchFormFieldTypeEnum fieldType)
         {
             var ops = displayOp == SearchFormFieldDisplayTypeEnum.EqualsWithTime || displayOp == SearchFormFieldDisplayTypeEnum.FromWithTime

@@ -1,5 +1,3 @@
-// The constructor of SettingsViewModel that SettingsWindow calls with (settings, this), GenerateAboutText
-// (AboutText / HtmlAboutDocument build it lazily) and ClearUserLayouts_Execute (ClearUserLayouts command).
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

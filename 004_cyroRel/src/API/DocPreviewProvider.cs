@@ -1,18 +1,3 @@
-// cyroRel.API.DocPreviewProvider, the client of the document preview service, used by 035 Cache/ThumbnailCache.cs
-// and Cache/DocImageCache.cs (compiled in this project) and 003 Controls/DocPreview (DocPreviewViewModel, DocPageViewModel). It lives here, not in 035, because GetBitmapSource is WPF
-// and 035 stays WPF-free; the namespace is the callers' (cyroRel.API).
-//
-// No client of any part has a page-preview operation (010 only has /api/v1/docs/thumbnail, which needs a core API token
-// that these callers never hand over), so the request shape is this class's own, kept in one place (PageUri):
-//   GET {webUrl}/preview/page?itemUri=<item URI>&page=<0-based page index>[&highlight=<word>]...
-// sent with the Windows credentials of the user (the callers pass no token). The answer is the page image;
-//   202 Accepted      -> PagePreviewResponse.Processing (the body is what the service shows meanwhile; Retry-After = seconds
-//                        until the next try),
-//   other 2xx         -> Completed,
-//   any other status  -> Error (the error body is still handed back, the callers read it like a page);
-// header X-Page-Count = number of pages of the document (0 / unchanged when absent).
-// The callers need System.Net.HttpWebResponse objects (they read, close and dispose them), which only HttpWebRequest
-// hands out; the async thumbnail overload (no response object) uses HttpClient.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,7 +21,20 @@ namespace cyroRel.API
         public int PageCount { get; set; }
     }
 
-    /// <summary>Fetches rendered document pages from the preview service at the environment's web address.</summary>
+    /// <summary>
+    /// Fetches rendered document pages from the preview service at the environment's web address. It lives in this WPF
+    /// assembly because GetBitmapSource returns a WPF image; the namespace is the callers' (cyroRel.API).
+    /// The request (built in PageUri), sent with the Windows credentials of the user (the callers pass no token):
+    ///   GET {webUrl}/preview/page?itemUri=&lt;item URI&gt;&amp;page=&lt;0-based page index&gt;[&amp;highlight=&lt;word&gt;]...
+    /// The answer is the page image:
+    ///   202 Accepted: PagePreviewResponse.Processing (the body is what the service shows meanwhile; Retry-After = seconds
+    ///   until the next try);
+    ///   other 2xx: Completed;
+    ///   any other status: Error (the error body is still handed back, the callers read it like a page);
+    /// header X-Page-Count = number of pages of the document (0 / unchanged when absent).
+    /// The callers need HttpWebResponse objects (they read, close and dispose them), which only HttpWebRequest hands out;
+    /// the async thumbnail overload (no response object) uses HttpClient.
+    /// </summary>
     public class DocPreviewProvider
     {
         public const string PageCountHeader = "X-Page-Count";

@@ -1,7 +1,3 @@
-// cyroRel.Configuration.WindowSettings, which 003, 016 and 066 windows create. It keeps a window's place, size and
-// state, plus the custom string of an ICustomSettingAccessor, under a key, through WindowSettingDTO (its stored
-// shape). Built here, not in cyroRel.Configuration, because it needs WPF and WindowSettingDTO, which live in this
-// assembly.
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -9,6 +5,11 @@ using System.Windows;
 
 namespace cyroRel.Configuration
 {
+    /// <summary>
+    /// Keeps a window's place, size and state, plus the custom string of an ICustomSettingAccessor, under a key,
+    /// through WindowSettingDTO (its stored shape). It lives here, not in cyroRel.Configuration, because it needs WPF
+    /// and WindowSettingDTO, which are in this assembly.
+    /// </summary>
     public class WindowSettings
     {
         private readonly Window _window;

@@ -1,5 +1,3 @@
-// The delete and batch-create operations of IDocsApiSync/IDocsApiAsync (v1 = plain name, v2 = _0), in the form of the
-// generated methods beside them.
 using System;
 using System.Collections.Generic;
 using System.Threading;

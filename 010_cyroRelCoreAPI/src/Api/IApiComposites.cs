@@ -1,4 +1,3 @@
-// The composite Api interfaces (I*Api = I*ApiSync + I*ApiAsync).
 using cyroRel.Core.API.Client;
 
 namespace cyroRel.Core.API.Api

@@ -1,4 +1,3 @@
-// The operations its interface and callers name, in the form of the generated classes beside it.
 using System;
 using System.Collections.Generic;
 using System.Threading;

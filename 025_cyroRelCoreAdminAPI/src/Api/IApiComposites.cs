@@ -1,4 +1,3 @@
-// The composite Api interfaces (I*Api = I*ApiSync + I*ApiAsync).
 using cyroRel.Core.AdminAPI.Client;
 
 namespace cyroRel.Core.AdminAPI.Api

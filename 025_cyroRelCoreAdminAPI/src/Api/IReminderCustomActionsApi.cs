@@ -1,4 +1,3 @@
-// The generated interfaces of ReminderCustomActionsApi: the operations the class implements.
 using System;
 using System.Collections.Generic;
 using System.Threading;

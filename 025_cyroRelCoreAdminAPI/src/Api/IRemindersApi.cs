@@ -1,4 +1,3 @@
-// The generated interfaces of RemindersApi: the operations the class implements.
 using System;
 using System.Collections.Generic;
 using System.Threading;

@@ -1,4 +1,3 @@
-// The generated interface, as in cyroRel.Core.API.Client.
 namespace cyroRel.Core.AdminAPI.Client
 {
     /// <summary>

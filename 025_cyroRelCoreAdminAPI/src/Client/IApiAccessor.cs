@@ -1,4 +1,3 @@
-// The generated interface, as in cyroRel.Core.API.Client.
 using System;
 
 namespace cyroRel.Core.AdminAPI.Client

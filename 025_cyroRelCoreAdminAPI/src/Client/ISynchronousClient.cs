@@ -1,4 +1,3 @@
-// The generated interface, as in cyroRel.Core.API.Client.
 using RestSharp;
 
 namespace cyroRel.Core.AdminAPI.Client

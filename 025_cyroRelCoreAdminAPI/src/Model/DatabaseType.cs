@@ -1,4 +1,3 @@
-// The members its callers use.
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;

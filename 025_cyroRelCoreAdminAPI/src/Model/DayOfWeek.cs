@@ -1,4 +1,3 @@
-// The same model as cyroRel.Core.API.Model.DayOfWeek, which the Admin API callers use.
 using System;
 using System.Runtime.Serialization;
 using System.ComponentModel.DataAnnotations;

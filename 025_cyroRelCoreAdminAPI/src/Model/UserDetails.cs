@@ -1,4 +1,3 @@
-// The members its callers use.
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

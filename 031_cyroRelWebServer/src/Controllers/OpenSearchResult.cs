@@ -1,12 +1,13 @@
-// The result OpenSearchController.OpenSearchDescriptionDocument
-// returns, an OpenSearch 1.1 description document (application/opensearchdescription+xml) whose
-// search URL template points at the controller's RSS search action.
 using System.Text;
 using System.Xml;
 using Microsoft.AspNetCore.Mvc;
 
 namespace cyroRel.Web.Server.Controllers
 {
+	/// <summary>
+	/// The result of OpenSearchController.OpenSearchDescriptionDocument: an OpenSearch 1.1 description document
+	/// (application/opensearchdescription+xml) whose search URL template points at the controller's RSS search action.
+	/// </summary>
 	public class OpenSearchResult : ActionResult
 	{
 		public const string ContentType = "application/opensearchdescription+xml";

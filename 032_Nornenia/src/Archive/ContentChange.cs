@@ -1,4 +1,3 @@
-// Content change types of INorneniaArchive (AddContent, ChangeDoc).
 using System.Collections.Generic;
 
 namespace Nornenia.Archive

@@ -1,4 +1,3 @@
-// Table-name patterns of an archive unit, in the "PAMAU_<unit>_DESC" form.
 namespace Nornenia.Archive
 {
     /// <summary>Table-name patterns of an archive unit: {0} schema, {1} unit name (PREFIX: {1} prefix, {2} name).</summary>

@@ -1,5 +1,3 @@
-// The element type of StringElementCollection, its ConfigurationElementCollection overrides and
-// its IList<string> members.
 using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;

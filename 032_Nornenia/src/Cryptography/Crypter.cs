@@ -1,8 +1,9 @@
-// Cryptography.Crypter: the stored-password encryption under the name the SAP callers use; it hands
-// on to CryptographyCrypter (same static encrypt/decrypt). The key values are the placeholders of
-// IDEncrypter.cs: configuration supplies the secret.
 namespace Cryptography
 {
+    /// <summary>
+    /// The stored-password encryption under the name the SAP callers use; it hands on to CryptographyCrypter (the same
+    /// static encrypt/decrypt). Its key values are placeholders: configuration supplies the secret.
+    /// </summary>
     public static class Crypter
     {
         public static string encrypt(string s) => Nornenia.Utils.CryptographyCrypter.encrypt(s);

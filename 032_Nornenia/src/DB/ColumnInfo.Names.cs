@@ -1,4 +1,3 @@
-// Other names of ColumnInfo members; each hands on to its readable twin.
 namespace Nornenia.DB
 {
     public partial class ColumnInfo

@@ -1,5 +1,3 @@
-// Members of DBAccess under hashed or other names: each hands on to its readable twin (named in its
-// comment) or has the behaviour its callers need.
 using System.Collections.Generic;
 using Serilog;
 using System;

@@ -1,6 +1,3 @@
-// The partial files of NorneniaDBCommand name one member differently. The other names hand on here to
-// the readable member they stand for (declared in DBAccess.3.2.cs, DBAccess.14.cs, Access.Command.cs,
-// DBAccess.NorneniaDBCommand.cs); members with no readable twin have the behaviour their callers need.
 using System;
 using System.Collections.Generic;
 using System.Data;

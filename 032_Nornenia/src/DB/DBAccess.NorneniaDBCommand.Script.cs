@@ -1,6 +1,3 @@
-// Literal formatters that CreateExecutableSqlStatement (DBAccess.13.cs) uses to write a command with its
-// parameter values as a runnable script. The Oracle BLOB and binary forms hand on to BinaryToHexString
-// (Access.Command.cs).
 using System;
 using System.Globalization;
 using System.Text;

@@ -1,7 +1,3 @@
-// NorneniaDBConnection and NorneniaDBDataAdapter members under hashed or other names. Each hashed name
-// hands on to its readable twin (DBAccess.15.cs fields, DBAccess.17.cs adapter fields, DBAccess.Impl.cs
-// ConvertConnectionString); getConnectionStringInfo (NorneniaConfigSection.DatabaseMode) is
-// ExtractAdditionalParams: the connection string split into driver part, command timeout and DbMode.
 using System;
 using System.Data;
 using System.Data.Common;

@@ -1,7 +1,3 @@
-// The script-logging connection (DBConnectionLogger), its script loggers and the script modes. Hashed
-// names hand on to their readable twins in DBAccess.Logger.cs. DBConnectionLogger's static list
-// NotAllowedCallingAssembliesForUpgradeMode (DBAccess.Logger.cs) is filled from the hidden string table,
-// so the type cannot be initialised without it.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -202,6 +198,10 @@ namespace Nornenia.DB
                 => string.Format("UPDATE {0} SET {1} = {2}", fullTableName, columnName, sequenceSelect ?? sequenceName + ".NEXTVAL");
         }
 
+        /// <summary>
+        /// The script-logging connection. Its static list NotAllowedCallingAssembliesForUpgradeMode is filled from the
+        /// hidden string table, so the type cannot be initialised without it.
+        /// </summary>
         public partial class DBConnectionLogger
         {
             // hashed fields with a readable twin in DBAccess.Logger.cs

@@ -1,5 +1,3 @@
-// The DB layer's string resources as constants: SQL keywords and prefixes as the code needs them,
-// message texts from their key names.
 namespace Nornenia.DB
 {
     /// <summary>SQL type names, DDL templates and messages of the DB layer.</summary>

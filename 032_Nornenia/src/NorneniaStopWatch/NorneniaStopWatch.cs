@@ -1,5 +1,3 @@
-// The stop watch that times DB and archive operations: NorneniaStopWatch.Create(swLog, info, args) with a
-// SwLog. Nornenia.Unify.Common.NorneniaStopWatch (cyroRel.Common) is a different API.
 using System;
 using System.Diagnostics;
 using System.Linq;
@@ -8,8 +6,9 @@ using System.Threading;
 namespace NorneniaStopWatch
 {
     /// <summary>
-    /// Times a block: <c>using (NorneniaStopWatch.Create(swLog, "info", args)) { ... }</c> logs the
-    /// start and, on Dispose, the elapsed milliseconds with the info and arguments.
+    /// Times a block: <c>using (NorneniaStopWatch.Create(swLog, "info", args)) { ... }</c> logs the start and, on
+    /// Dispose, the elapsed milliseconds with the info and arguments. It times the DB and archive operations;
+    /// Nornenia.Unify.Common.NorneniaStopWatch is another type with another API.
     /// </summary>
     public class NorneniaStopWatch : IDisposable
     {

@@ -1,10 +1,12 @@
-// WCF transfer objects of Nornenia.WCF (NameValue, ArchiveOptions, RetrieveOptions, NorneniaDocument)
-// that NorneniaArchiveWcf maps to and from, with the data contracts of the generated client copy.
 using System;
 using System.Runtime.Serialization;
 
 namespace Nornenia.WCF
 {
+    /// <summary>
+    /// A name/value pair of the WCF transfer objects that NorneniaArchiveWcf maps to and from, with the data contract
+    /// of the generated client.
+    /// </summary>
     [DataContract]
     public class NameValue
     {

@@ -1,5 +1,3 @@
-// Drive storage id resolution: DriveStorageIdToolsHelperService (src/Drive) hands the IHierarchyProvider to
-// DriveStorageIdToolsHelper as its IStorageIdResolver (048). The gRPC contract has DriveResolveIds; no WCF operation exists.
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

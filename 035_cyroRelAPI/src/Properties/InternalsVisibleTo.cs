@@ -1,7 +1,7 @@
-// The tests set the current environment through UnifyConfiguration.SetCurrentEnvironmentForTest (internal, "only for the
-// UnifyConfiguration test") instead of the Windows registry.
 using System.Runtime.CompilerServices;
 
+// The tests set the current environment through UnifyConfiguration.SetCurrentEnvironmentForTest (internal, "only for the
+// UnifyConfiguration test") instead of the Windows registry.
 [assembly: InternalsVisibleTo("cyroRel.API.Tests")]
 // 016's diagnostic window (/MessageBoxTest) reads the token serializers' internal members (_fallback, Encode/DecodeBearerToken)
 [assembly: InternalsVisibleTo("cyroRel.Standalone")]

@@ -1,7 +1,9 @@
-// Service contract of the NorneniaWCF WCF service: the operations that 059's generated client (NorneniaWCFClient.cs) calls
-// through base.Channel (SOAP namespace and Action names as svcutil writes them).
 namespace cyroRel.API.Service
 {
+    /// <summary>
+    /// Service contract of the NorneniaWCF service: the operations that the generated NorneniaWCFClient calls through
+    /// base.Channel, with the SOAP namespace and Action names as svcutil writes them.
+    /// </summary>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "2.1.0")]
     [System.ServiceModel.ServiceContractAttribute(Namespace="http://www.lormezo.com/webservices/NORNENIA-STORAGE/", ConfigurationName="cyroRel.API.Service.INorneniaWCF")]
     public interface INorneniaWCF

@@ -1,5 +1,3 @@
-// The NorneniaWCF administrator checks (IsRoot, IsTenantAdmin) on the generated client of 059, in its form: the call goes
-// through base.Channel.
 namespace cyroRel.API.Service
 {
     public partial class NorneniaWCFClient

@@ -1,5 +1,3 @@
-// Data contracts of the NorneniaWCF/UnifyWCF services that the generated 059 proxies name, in the namespaces the proxies use;
-// members only where cyroRel.API and its callers read them.
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

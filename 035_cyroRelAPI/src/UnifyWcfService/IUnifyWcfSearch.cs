@@ -1,6 +1,3 @@
-// The UnifyWCF search operations HashSearch, DoFulltextDidYouMeanSearch and DoFulltextSearchAsYouType (the gRPC contract has
-// none of them). IUnifyWcf must stay implementable by 059's generated UnifyWcfClient, which lacks them, so they have a contract
-// of their own: same service namespace, contract name and SOAP actions, so the same endpoint answers it.
 using System.Collections.Generic;
 using System.ServiceModel;
 using System.Threading.Tasks;
@@ -8,6 +5,12 @@ using Nornenia.Unify.Common;
 
 namespace cyroRel.API.UnifyWcfService
 {
+    /// <summary>
+    /// The UnifyWCF search operations HashSearch, DoFulltextDidYouMeanSearch and DoFulltextSearchAsYouType, which the
+    /// gRPC contract does not have. IUnifyWcf must stay implementable by the generated UnifyWcfClient, which lacks
+    /// them, so they have a contract of their own with the same service namespace, contract name and SOAP actions: the
+    /// same endpoint answers it.
+    /// </summary>
     [ServiceContract(Namespace = "http://www.lormezo.com/webservices/NORNENIA-STORAGE/", Name = "IUnifyWcf", ConfigurationName = "cyroRel.API.UnifyWcfService.IUnifyWcfSearch")]
     public interface IUnifyWcfSearch
     {

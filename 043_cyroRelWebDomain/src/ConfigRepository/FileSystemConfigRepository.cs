@@ -1,11 +1,13 @@
-// The file store behind RasterMapConfigRepository: one JSON file (relative names are taken beside the program) whose top-level members are
-// the records.
 using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace cyroRel.Web.Domain.ConfigRepository;
 
+/// <summary>
+/// The file store behind RasterMapConfigRepository: one JSON file (a relative name is taken beside the program) whose
+/// top-level members are the records.
+/// </summary>
 public class FileSystemConfigRepository<T> : IConfigRepository<T>
 {
     private static readonly SemaphoreSlim fileLock = new(1, 1);

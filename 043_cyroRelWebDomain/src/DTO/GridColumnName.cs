@@ -1,9 +1,10 @@
-// The special grid column names GridColumnExtensions compares column names with (by nameof).
-// The names are those the server adds to or keeps out of lists (065 FieldViewSettingsExtensions,
-// SearchService, FolderService).
 namespace cyroRel.Web.Domain.DTO;
 
-/// <summary>Columns whose width is calculated from their content in a special way.</summary>
+/// <summary>
+/// Columns whose width is calculated from their content in a special way. The names are those the server adds to or
+/// keeps out of lists (FieldViewSettingsExtensions, SearchService, FolderService); GridColumnExtensions compares column
+/// names with them by nameof.
+/// </summary>
 public enum GridColumnName
 {
     ExtensionIcon,

@@ -1,5 +1,3 @@
-// The free extras of a note, which ItemNoteExtrasJsonConverter (043) and ItemNoteExtensions (065)
-// create and read.
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

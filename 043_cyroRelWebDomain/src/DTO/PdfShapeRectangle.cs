@@ -1,4 +1,3 @@
-// A PDF shape as PdfShapeJsonConverter (043) and ItemNoteExtensions (065) create and read it.
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;

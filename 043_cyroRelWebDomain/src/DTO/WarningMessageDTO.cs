@@ -1,10 +1,11 @@
-// The warning that 065 (AxonIvyWorkflowProvider) hands to the client
-// as the Extra of an ApiException; the message is a client localization key such as
-// "$itemActions:wf_start.forbidden".
 using System.Diagnostics.CodeAnalysis;
 
 namespace cyroRel.Web.Domain.DTO;
 
+/// <summary>
+/// The warning a workflow provider (AxonIvyWorkflowProvider) hands to the client as the Extra of an ApiException; the
+/// message is a client localization key such as "$itemActions:wf_start.forbidden".
+/// </summary>
 [ExcludeFromCodeCoverage]
 public class WarningMessageDTO
 {

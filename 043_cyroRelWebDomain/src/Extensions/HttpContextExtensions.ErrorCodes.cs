@@ -1,8 +1,8 @@
-// Status codes the server's conversions send (065 ExtraAttributesGridConversion: the ApiException statusCode argument).
 namespace cyroRel.Web.Domain.Extensions;
 
 public static partial class HttpContextExtensions
 {
+    /// <summary>Status codes the server's conversions send as the statusCode of an ApiException.</summary>
     public static class ErrorCodes
     {
         /// <summary>HTTP status sent when a server-side conversion exceeds its time limit.</summary>

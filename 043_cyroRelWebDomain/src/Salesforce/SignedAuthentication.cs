@@ -1,13 +1,14 @@
-// The Salesforce Canvas signed request (POST form field
-// "signed_request"), which 031 (RedirectSalesforceRequests) and 065 (ImpersonationService) check
-// with the connected app's consumer secret. Format (Salesforce Canvas):
-// "<base64url(HMAC-SHA256(secret, payload))>.<payload>", payload = base64url(JSON).
 using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json;
 
 namespace cyroRel.Web.Domain.Salesforce
 {
+    /// <summary>
+    /// The Salesforce Canvas signed request (POST form field "signed_request"), checked with the connected app's
+    /// consumer secret. Format (Salesforce Canvas): "base64url(HMAC-SHA256(secret, payload)).payload", where payload is
+    /// base64url(JSON).
+    /// </summary>
     public class SignedAuthentication
     {
         public SignedAuthentication(string consumerSecret, string signedRequest)

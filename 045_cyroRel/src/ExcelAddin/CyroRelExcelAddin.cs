@@ -1,11 +1,13 @@
-// Types of the Office COM loader contract ("Mandatory Ole Hooks"): the loader creates the add-in (a CyroRelExcelAddin),
-// calls its CreateRibbonExtensibilityObject(Application) and hands the returned OfficeRibbonBase (also an IRibbonExtensibility)
-// to Excel, which then calls the ribbon callbacks named in the ribbon XML by name (IDispatch), so the ribbon object is COM-visible.
 using System.Runtime.InteropServices;
 
 namespace cyroRel.ExcelAddin
 {
-    /// <summary>Base of the Excel plug-ins the loader creates.</summary>
+    /// <summary>
+    /// Base of the Excel plug-ins the Office COM loader creates ("Mandatory Ole Hooks"): the loader calls its
+    /// CreateRibbonExtensibilityObject(Application) and hands the returned OfficeRibbonBase (also an
+    /// IRibbonExtensibility) to Excel, which then calls the ribbon callbacks named in the ribbon XML by name
+    /// (IDispatch), so the ribbon object is COM-visible.
+    /// </summary>
     [ComVisible(true)]
     public abstract class CyroRelExcelAddin
     {

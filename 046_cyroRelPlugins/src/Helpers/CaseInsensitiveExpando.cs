@@ -1,5 +1,3 @@
-// A grid row of the extra-attributes forms: a dynamic object whose members are dictionary entries with
-// case-insensitive names ({Url} finds "url"), raising PropertyChanged when an entry changes (grid bindings).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,6 +6,10 @@ using System.Dynamic;
 
 namespace cyroRel.Plugins.Helpers
 {
+    /// <summary>
+    /// A grid row of the extra-attributes forms: a dynamic object whose members are dictionary entries with
+    /// case-insensitive names ({Url} finds "url"), raising PropertyChanged when an entry changes (grid bindings).
+    /// </summary>
     [Serializable]
     public class CaseInsensitiveExpando : DynamicObject, IDictionary<string, object>, INotifyPropertyChanged
     {

@@ -1,9 +1,11 @@
-// Config.2.cs reads plug-in settings with pluginConfig.GetOrDefault(key, defaultValue); cyroRel.Utils'
-// DictionaryExtensions only has GetOrDefault(key, Func<TKey, TValue> defaultFactory).
 using System.Collections.Generic;
 
 namespace cyroRel.Plugins.Helpers
 {
+    /// <summary>
+    /// GetOrDefault with a default value, as the plug-in config is read (pluginConfig.GetOrDefault(key, defaultValue));
+    /// cyroRel.Utils' DictionaryExtensions only has GetOrDefault(key, Func&lt;TKey, TValue&gt; defaultFactory).
+    /// </summary>
     internal static class DictionaryDefaults
     {
         /// <summary>The value of key, or defaultValue when the dictionary is null or lacks the key.</summary>

@@ -1,7 +1,3 @@
-// Missing own types of 050 (namespace cyroRel.Shell.Common.IPCProcessing, which 049's Worker and 052's RealShellApiServer import): the IPC API
-// between cyroRel.Sync and the Explorer extension. The sync side calls ShellIPCApi; the shell side serves SyncIPCApi (052's
-// RealShellApiServer) on IPCApiConstants.ShellListenerChannel. Messages are IPCMessages with the Sync_* commands, carried by
-// XDMessaging like the other cyroRel IPC.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -11,7 +7,11 @@ using XDMessaging.Messages;
 
 namespace cyroRel.Shell.Common.IPCProcessing
 {
-    /// <summary>Client used by the sync process: asks the shell extension to refresh.</summary>
+    /// <summary>
+    /// Client used by the sync process: asks the shell extension to refresh. The shell side serves the requests with
+    /// SyncIPCApi on IPCApiConstants.ShellListenerChannel; messages are IPCMessages with the Sync_* commands, carried by
+    /// XDMessaging like the other cyroRel IPC.
+    /// </summary>
     public class ShellIPCApi
     {
         private readonly IXDBroadcaster _broadcaster;

@@ -1,4 +1,3 @@
-// Moved here from 052_cyroRelShell/src/ElementMetadata.cs (that file holds 052's old ElementMetadata and stays out of the build); 050's metadata and extensions use it.
 namespace cyroRel.Shell
 {
     public enum ElementRootType

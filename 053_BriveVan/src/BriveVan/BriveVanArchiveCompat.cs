@@ -1,10 +1,13 @@
-// Members called in the older shape of the Nornenia API, handed on to the current members.
 using Nornenia.DB;
 
 namespace BriveVan
 {
 	using Nornenia.Archive;
 
+	/// <summary>
+	/// Single-value forms of archive calls (one descriptor, one content id, a connection without a transaction), handed
+	/// on to the array and transaction forms of INorneniaArchive.
+	/// </summary>
 	public static class BriveVanArchiveCompat
 	{
 		/// <summary>Retrieve by one descriptor (the 032 API takes an array).</summary>

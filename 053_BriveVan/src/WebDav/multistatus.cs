@@ -1,11 +1,13 @@
-// WebDAV (RFC 4918, namespace "DAV:") multistatus response in the XmlSerializer form of the request
-// classes (propfind, propertyupdate).
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
 namespace WebDav
 {
+	/// <summary>
+	/// WebDAV (RFC 4918, namespace "DAV:") multistatus response, in the XmlSerializer form of the request classes
+	/// (propfind, propertyupdate).
+	/// </summary>
 	[Serializable]
 	[XmlType(AnonymousType = true, Namespace = "DAV:")]
 	[XmlRoot(Namespace = "DAV:", IsNullable = false)]

@@ -1,5 +1,3 @@
-// The SAP ILM property set of a WebDAV response, in the XmlSerializer form of the request classes
-// (propfind, propertyupdate). SapNamespace is the SAP ILM property namespace.
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
@@ -27,6 +25,10 @@ namespace WebDav
 		public List<string> @case { get; set; } = new List<string>();
 	}
 
+	/// <summary>
+	/// The SAP ILM property set of a WebDAV response, in the XmlSerializer form of the request classes (propfind,
+	/// propertyupdate). SapNamespace is the SAP ILM property namespace.
+	/// </summary>
 	[Serializable]
 	[XmlType(AnonymousType = true, Namespace = "DAV:")]
 	[XmlRoot(Namespace = "DAV:", IsNullable = false)]

@@ -1,11 +1,13 @@
-// The audit event kinds the engine writes (AuditLogEntry.Action = event name) and the config section
-// names in <auditing event="...">. DocumentEvent/ContentEvent are category bits: the engine tests
-// (e & DocumentEvent) == DocumentEvent to pick the log source, so every document event carries
-// DocumentEvent and every content event carries ContentEvent.
 using System;
 
 namespace Nornenia.Archive.Audit
 {
+    /// <summary>
+    /// The audit event kinds the engine writes (AuditLogEntry.Action = event name) and the config section names in
+    /// &lt;auditing event="..."&gt;. DocumentEvent and ContentEvent are category bits: the engine tests (e &amp;
+    /// DocumentEvent) == DocumentEvent to pick the log source, so every document event carries DocumentEvent and every
+    /// content event carries ContentEvent.
+    /// </summary>
     [Flags]
     public enum ArchiveAuditEvents
     {

@@ -1,8 +1,10 @@
-// A flag set: callers combine options and test them with HasFlag / UnitCreationOptionsHelper.HasOption.
 using System;
 
 namespace Nornenia.Archive.Config
 {
+    /// <summary>
+    /// A flag set: callers combine options and test them with HasFlag or UnitCreationOptionsHelper.HasOption.
+    /// </summary>
     [Flags]
     public enum UnitCreationOptions
     {

@@ -1,5 +1,3 @@
-// RetryCall, which every HybridStore operation goes through (retryMax, GetRetryWait,
-// IsRetryableError, Connect).
 using System;
 using System.ServiceModel;
 using System.Threading;

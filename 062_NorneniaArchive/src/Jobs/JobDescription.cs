@@ -1,5 +1,3 @@
-// The job description of the job manager (IJobManager, Job, JobManager), with the data contract of
-// the client's generated copy (namespace .../Nornenia.Archive.Jobs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,6 +5,10 @@ using System.Runtime.Serialization;
 
 namespace Nornenia.Archive.Jobs
 {
+    /// <summary>
+    /// The job description of the job manager (IJobManager, Job, JobManager), with the data contract the client's
+    /// generated proxy uses (namespace .../Nornenia.Archive.Jobs).
+    /// </summary>
     [Serializable]
     [DataContract(Name = "JobDescription", Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.Archive.Jobs")]
     public class JobDescription

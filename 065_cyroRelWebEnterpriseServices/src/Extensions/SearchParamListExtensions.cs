@@ -1,10 +1,12 @@
-// AddGroup, called by DtoExtensions (AnyWords of the free-text search: the words as one group added with Should
-// occurrence). It uses the group markers SearchQuery.AddSearchParamWithGrouping knows: a nameless GroupBegin marker
-// carrying the group's occurrence, the group's parameters, a nameless GroupEnd marker.
 using Nornenia.Unify.Common.Search;
 
 namespace cyroRel.Web.EnterpriseServices.Extensions;
 
+/// <summary>
+/// Condition groups in a parameter list, with the group markers SearchQuery.AddSearchParamWithGrouping knows: a
+/// nameless GroupBegin marker carrying the group's occurrence, the group's parameters, a nameless GroupEnd marker. The
+/// free-text search adds its AnyWords this way, as one group with Should occurrence.
+/// </summary>
 public static class SearchParamListExtensions
 {
     /// <summary>Appends <paramref name="group"/> as one condition group with occurrence <paramref name="occurance"/>; an empty group adds nothing.</summary>

@@ -1,6 +1,3 @@
-// ImageBasedFolder conversion, named by ExtraAttributesFieldConversion. Like its siblings and after 046's
-// ImageBasedFolderEditorControl ("Always references the existing Folder Classification Image": Width, Height,
-// DefaultImage): the folder's own image as Base64, else the default image from the plugins folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +11,11 @@ using static cyroRel.Plugins.Classification.ExtraAttributes.EditorControl.ImageB
 
 namespace cyroRel.Web.EnterpriseServices.Helpers;
 
+/// <summary>
+/// ImageBasedFolder conversion, named by ExtraAttributesFieldConversion. As the ImageBasedFolder editor control
+/// ("Always references the existing Folder Classification Image": Width, Height, DefaultImage): the folder's own image
+/// as Base64, else the default image from the plugins folder.
+/// </summary>
 public class ExtraAttributesImageBasedFolderConversion : IExtraAttributesSizeFieldConversion
 {
     public ExtraAttributesImageBasedFolderConversion(IHierarchyProvider provider, IUIStateService uiStateService, IList<ExtraAttributeDefinition> attributes,

@@ -1,7 +1,3 @@
-// ImageFromDocumentList conversion, named by ExtraAttributesFieldConversion. Like its siblings and after 046's
-// ImageFromDocumentListEditorControl ("Renders an image in the current folder or a default image": Width, Height,
-// Image, DefaultImage, CreatePlaceholder): an image file given as value, else the default image from the plugins
-// folder, as Base64.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,6 +11,11 @@ using static cyroRel.Plugins.Classification.ExtraAttributes.EditorControl.ImageF
 
 namespace cyroRel.Web.EnterpriseServices.Helpers;
 
+/// <summary>
+/// ImageFromDocumentList conversion, named by ExtraAttributesFieldConversion. As the ImageFromDocumentList editor
+/// control ("Renders an image in the current folder or a default image": Width, Height, Image, DefaultImage,
+/// CreatePlaceholder): an image file given as value, else the default image from the plugins folder, as Base64.
+/// </summary>
 public class ExtraAttributesImageFromDocumentListConversion : IExtraAttributesSizeFieldConversion
 {
     public ExtraAttributesImageFromDocumentListConversion(IHierarchyProvider provider, IUIStateService uiStateService, IList<ExtraAttributeDefinition> attributes,

@@ -1,6 +1,3 @@
-// List_Combo conversion, named by ExtraAttributesFieldConversion. Like its siblings (ExtraAttributesLookupConversion:
-// LookupValueDTO(s) to the client, key or text back) and after 046's ListComboEditorControlConfig (a fixed list of
-// strings, IsMultiple, UseContains).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +13,11 @@ using static cyroRel.Plugins.Classification.ExtraAttributes.EditorControl.ListCo
 
 namespace cyroRel.Web.EnterpriseServices.Helpers;
 
+/// <summary>
+/// List_Combo conversion, named by ExtraAttributesFieldConversion: the fixed list of strings of the ListCombo editor
+/// config (IsMultiple, UseContains) goes to the client as LookupValueDTO(s), as in ExtraAttributesLookupConversion, and
+/// the key or text comes back.
+/// </summary>
 public class ExtraAttributesListConversion : IExtraAttributesLookupFieldConversion
 {
     private const int PageSize = 10;

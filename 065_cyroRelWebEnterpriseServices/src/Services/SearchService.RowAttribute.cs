@@ -1,6 +1,3 @@
-// SearchService.getSearchResultRowAttribute, called by SearchService for the row attributes of a search hit. One
-// visible extra field of a hit becomes one row attribute: its caption, the value formatted by getFormattedValue
-// (principals, sizes, dates, text links) and the field's common name.
 using cyroRel.Web.Domain.DTO;
 using Nornenia.Unify.Common;
 
@@ -8,6 +5,10 @@ namespace cyroRel.Web.EnterpriseServices.Services;
 
 public partial class SearchService
 {
+	/// <summary>
+	/// One visible extra field of a search hit as a row attribute: its caption, the value formatted by
+	/// getFormattedValue (principals, sizes, dates, text links) and the field's common name.
+	/// </summary>
 	private SummaryAttributeDTO getSearchResultRowAttribute(SearchResultItemExtraField field, string commonName)
 		=> new SummaryAttributeDTO(field.Caption, getFormattedValue(field))
 		{

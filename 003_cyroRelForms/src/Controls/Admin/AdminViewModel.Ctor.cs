@@ -1,5 +1,3 @@
-// The constructor of AdminViewModel (AdminWindow creates it with (this, new CalendarHelper())): it sets the
-// fields, commands and handlers that AdminViewModel.cs declares and wires up.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

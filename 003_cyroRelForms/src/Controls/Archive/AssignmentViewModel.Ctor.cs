@@ -1,6 +1,3 @@
-// The runtime constructor of AssignmentViewModel (AssignmentWindow creates it with (this, deleteFilesAfterwards)), beside
-// the designer constructor of AssignmentViewModel.cs: it sets up the services, trees and the suggestion queue declared there
-// (Dispose/shutdownFindTargetsTask take them down again).
 using System.Collections.Generic;
 using System.Linq;
 using cyroRel.API;

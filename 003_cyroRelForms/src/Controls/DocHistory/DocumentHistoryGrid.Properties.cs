@@ -1,5 +1,3 @@
-// The bindable properties DocumentHistoryWindow.xaml sets on DocumentHistoryGrid (BackColor, Filtering, Grouping,
-// ItemsSource). Each passes its value on to the inner documentGrid, the way cyroRelXamDataGrid switches filtering and grouping.
 using System.Collections;
 using System.Windows;
 using System.Windows.Media;

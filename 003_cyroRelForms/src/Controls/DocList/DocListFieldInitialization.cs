@@ -1,9 +1,3 @@
-// The two static field initializers KidsGridView calls on DocList
-// (DocList.InitializeField_CellValuePresenterStyleForCustomFormat / InitializeField_SetupIconItemStatus).
-// They do what FTDocList.xaml.cs does for the same columns (it calls the first one): a text-only cell template whose value goes through
-// CustomFormatsConverter with the column's format, and the item-status icon column (blank label, auto width, no sorting by
-// label click, no filter, no group-by, style "IconItemStatusStyle2", never hidden). C# 14 static extension members, so
-// DocList itself stays as it is.
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -13,6 +7,12 @@ using Nornenia.Unify.Common;
 
 namespace cyroRel.Forms.Controls.DocList;
 
+/// <summary>
+/// Static field initializers on DocList, as C# 14 static extension members: a text-only cell template whose value goes
+/// through CustomFormatsConverter with the column's format, and the item-status icon column (blank label, auto width,
+/// no sorting by label click, no filter, no group-by, style "IconItemStatusStyle2", never hidden), the way FTDocList
+/// sets up the same columns.
+/// </summary>
 public static class DocListFieldInitialization
 {
     extension(DocList)

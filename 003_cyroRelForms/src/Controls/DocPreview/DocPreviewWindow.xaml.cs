@@ -1,7 +1,3 @@
-// The HTML preview window (003 DocumentGridcyroRelViewModel.ShowDocumentViewer opens it, DocPreviewViewModel.Window
-// holds it): ctor(DocPreviewCache, ItemURI), DocumentChanged(ItemURI) (DocumentGridcyroRelViewModel.w_DocumentChanged,
-// DocListViewModelBase.DocPreviewWindow_DocumentChanged), the view model's Next/PreviousDocumentRequested and
-// WindowCloseRequested events, and the DocPreviewWindowKey window setting of SettingService.
 using System.Windows;
 using System.Windows.Controls;
 using cyroRel.Configuration;
@@ -10,6 +6,11 @@ using Nornenia.Unify.CommonItemURI;
 
 namespace cyroRel.Forms.Controls.DocPreview
 {
+    /// <summary>
+    /// The HTML preview window of a document list (DocumentGridcyroRelViewModel.ShowDocumentViewer opens it): it
+    /// follows the view model's next/previous document and close requests, reports the document it moves to through
+    /// DocumentChanged and keeps its place and size under the DocPreviewWindowKey window setting.
+    /// </summary>
     public partial class DocPreviewWindow : CyroRelWindow
     {
         public delegate void DocumentChangedHandler(ItemURI itemURI);

@@ -1,13 +1,13 @@
-// The IDocListDataProvider members of FTDocListProvider (FTDocListProvider.cs holds the ctor, the obsolete count
-// overload and ResetCache, "keeps no cache"). The full-text hit list reads through the hierarchy provider's document
-// list (IHierarchyProvider.DocList) as IPDocListProvider reads through its IItemListProvider, without the count
-// cache: every call goes to the server.
 using cyroRel.API;
 using cyroRel.API.Plugins;
 using Nornenia.Unify.Common;
 
 namespace cyroRel.Forms.Controls.FTDocList;
 
+/// <summary>
+/// The full-text hit list reads through the hierarchy provider's document list (IHierarchyProvider.DocList), as
+/// IPDocListProvider reads through its IItemListProvider, but without a count cache: every call goes to the server.
+/// </summary>
 public partial class FTDocListProvider
 {
     public Task<int> GetDocListCount(string uri, List<DocListFilter> filter)

@@ -1,6 +1,3 @@
-// The constructor of FieldSelectionViewModel (FieldSelectionWindow creates it with
-// (this, element, preSelectFormatId, preSelectElementType) before InitializeComponent): it sets the collections,
-// commands, helpers and preselection fields that FieldSelectionViewModel.cs declares.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -1,11 +1,13 @@
-// Clone of the document/element field view settings, which FieldSelectionViewModel (ShowModifyFieldWindow: the
-// modify window edits a copy) calls. A member-by-member copy of the shared FieldViewSettings members (the list of
-// 048's FieldViewSettings copy constructor), the field and the visibility (048's copy constructors of the two
-// subtypes are obsolete with error).
 using Nornenia.Unify.Common;
 
 namespace cyroRel.Forms.Controls.FieldSelection
 {
+    /// <summary>
+    /// Copies of the document and element field view settings, for the modify window of FieldSelectionViewModel, which
+    /// edits a copy: the shared FieldViewSettings members (those the FieldViewSettings copy constructor copies), the
+    /// field and the visibility. The copy constructors of the two subtypes are obsolete with error, so they cannot be
+    /// used.
+    /// </summary>
     public static class FieldViewSettingsCloneExtensions
     {
         public static DocumentFieldViewSettings Clone(this DocumentFieldViewSettings settings)

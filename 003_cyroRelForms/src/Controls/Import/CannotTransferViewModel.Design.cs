@@ -1,6 +1,3 @@
-// The parameterless constructor that CannotTransferWindow's design-time constructor
-// ([Obsolete("Only for design time", true)]) calls. Like the runtime constructor it leaves no source, target or
-// result null; the services stay unset (the designer only shows bindings).
 using System;
 using Nornenia.Unify.CommonItemURI;
 
@@ -8,6 +5,10 @@ namespace cyroRel.Forms.Controls.Import
 {
     public partial class CannotTransferViewModel
     {
+        /// <summary>
+        /// For CannotTransferWindow's design-time constructor. Like the runtime constructor it leaves no source, target
+        /// or result null; the services stay unset (the designer only shows bindings).
+        /// </summary>
         [Obsolete("Only for design time", true)]
         public CannotTransferViewModel()
         {

@@ -1,6 +1,3 @@
-// The view model behind ImportWindow (ImportWindow.xaml.cs, MainViewModel; with ImportValues, ImportViewModel_Utils,
-// ApplyToAllScope beside it): every file is classified into the target element through the classification
-// window, one after the other, as ImportViewModel_Processor does for copies.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -17,6 +14,10 @@ using Serilog;
 
 namespace cyroRel.Forms.Controls.Import;
 
+/// <summary>
+/// The view model behind ImportWindow: every file is classified into the target element through the classification
+/// window, one after the other, as ImportViewModel_Processor does for copies.
+/// </summary>
 public class ImportViewModel : INotifyPropertyChanged
 {
     private static readonly ILogger _log = Log.ForContext<ImportViewModel>();

@@ -1,11 +1,13 @@
-// The per-row handler AddReminderViewModel attaches to each reminder row (reminders_CollectionChanged): a change
-// in a row updates the window's dirty and valid states, which drive OK/Apply/Close.
 using System.ComponentModel;
 
 namespace cyroRel.Forms.Controls.ReminderAdd
 {
     public partial class AddReminderViewModel
     {
+        /// <summary>
+        /// Attached to each reminder row: a change in a row updates the window's dirty and valid states, which drive
+        /// OK/Apply/Close.
+        /// </summary>
         private void reminderItemViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             updateIsDirty();

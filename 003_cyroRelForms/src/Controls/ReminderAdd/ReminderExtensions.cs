@@ -1,9 +1,11 @@
-// What the reminder views read and the 048 Reminder model does not carry: whether its item is a document (item URI
-// with an element id) or a folder (any other valid item URI).
 using Nornenia.Unify.CommonItemURI;
 
 namespace cyroRel.Forms.Controls.ReminderAdd
 {
+    /// <summary>
+    /// What the reminder views read and the Reminder model does not carry: whether its item is a document (item URI
+    /// with an element id) or a folder (any other valid item URI).
+    /// </summary>
     public static class ReminderExtensions
     {
         extension(Reminder reminder)

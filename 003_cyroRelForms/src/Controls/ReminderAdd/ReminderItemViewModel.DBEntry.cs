@@ -1,5 +1,3 @@
-// Whether the reminder is stored already (ReminderItemViewModel.IsDBEntry: it has a ReminderID), which the reminder
-// views read and the 048 Reminder model does not carry.
 namespace cyroRel.Forms.Controls.ReminderAdd
 {
     public partial class ReminderItemViewModel

@@ -1,7 +1,3 @@
-// RemoveSearchTokens, which SearchViewModel calls on its search text when it builds the SearchQuery. The text holds
-// the parameter tokens "{CommonName=Values}" (SearchParam.GetCombinedForView, found with SearchViewModel.AttributeRegex)
-// next to the free text; the parameters go into SearchQuery.Parameters, so the search text is the free text without
-// them (the spaces they leave are collapsed).
 using System.Text.RegularExpressions;
 
 namespace cyroRel.Forms.Controls.Search
@@ -12,6 +8,11 @@ namespace cyroRel.Forms.Controls.Search
         private static readonly Regex _token = new Regex("\\{.[^\\{\\}]*?=.[^\\{\\}]*?\\}");
         private static readonly Regex _spaces = new Regex("\\s{2,}");
 
+        /// <summary>
+        /// The free text of a search text: without the parameter tokens "{CommonName=Values}"
+        /// (SearchParam.GetCombinedForView), which go into SearchQuery.Parameters instead; the spaces they leave are
+        /// collapsed.
+        /// </summary>
         public static string RemoveSearchTokens(this string text)
         {
             if (string.IsNullOrEmpty(text))

@@ -1,6 +1,3 @@
-// IRepositoryInfoCache.GetRepositories of RepositoryInfoCache (RepositoryInfoCache.cs declares allRepositoriesCacheKey
-// for it): the lookup repositories (id, name) through IHierarchyProvider.ElementFormat_GetLookupRepositoriesAsync,
-// cached like the repository fields.
 using cyroRel.API;
 using cyroRel.API.Cache;
 
@@ -8,6 +5,10 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
 {
     public partial class RepositoryInfoCache
     {
+        /// <summary>
+        /// The lookup repositories (id, name) through IHierarchyProvider.ElementFormat_GetLookupRepositoriesAsync,
+        /// cached like the repository fields.
+        /// </summary>
         public List<KeyValuePair<int, string>> GetRepositories()
         {
             string key = GetCacheKey(allRepositoriesCacheKey);

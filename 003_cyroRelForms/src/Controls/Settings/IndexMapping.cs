@@ -1,8 +1,9 @@
-// The value model of the index-map setting edited by IndexMapControl (stored as JSON through SerializationHelper).
-// Members are the ones the control uses.
 namespace cyroRel.Forms.Controls.Settings
 {
-    /// <summary>The stored setting: the list of search index maps.</summary>
+    /// <summary>
+    /// The value of the index-map setting that IndexMapControl edits, stored as JSON through SerializationHelper: the
+    /// list of search index maps.
+    /// </summary>
     public class IndexMapping
     {
         public List<IndexMap> Mappings { get; set; } = [];

@@ -1,8 +1,3 @@
-// The settings windows (AdminWindow, SettingsWindow) hand their SettingsProvider the names of the settings their
-// controls show. SettingsProvider only loads and saves the names it is given (an unlisted name throws
-// KeyNotFoundException), so the list is read from the window's own settings controls (every element with a
-// SettingsName set in the XAML), or for a settings level from the SettingInfo of the SettingsName members
-// (FieldSelectionViewModel: the format's settings).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -12,6 +7,12 @@ using Nornenia.Unify.Common;
 
 namespace cyroRel.Forms.Controls.Settings
 {
+    /// <summary>
+    /// The names of the settings a settings window (AdminWindow, SettingsWindow) shows, for its SettingsProvider, which
+    /// only loads and saves the names it is given (an unlisted name throws KeyNotFoundException). They are read from
+    /// the window's own settings controls (every element with a SettingsName set in the XAML), or for a settings level
+    /// from the SettingInfo of the SettingsName members.
+    /// </summary>
     public static class SettingsNameCollector
     {
         /// <summary>

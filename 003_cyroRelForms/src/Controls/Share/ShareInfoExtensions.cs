@@ -1,12 +1,13 @@
-// FixMaps / ToGroupDetails, called by ShareNotificationArguments and ShareViewModel. A share info read from the
-// server carries its permissions keyed by UnifyUser/UnifyGroup; the share UI and the notifications count and compare
-// the Nornenia.API UserDetails/GroupDetails maps, so FixMaps fills those from the Unify maps (entries already there
-// are kept).
 using Nornenia.API;
 using Nornenia.Unify.Common;
 
 namespace cyroRel.Forms.Controls.Share
 {
+    /// <summary>
+    /// A share info read from the server carries its permissions keyed by UnifyUser/UnifyGroup; the share UI and the
+    /// share notifications count and compare the Nornenia.API UserDetails/GroupDetails maps, so FixMaps fills those
+    /// from the Unify maps (entries already there are kept).
+    /// </summary>
     public static class ShareInfoExtensions
     {
         public static GroupDetails ToGroupDetails(this UnifyGroup group)

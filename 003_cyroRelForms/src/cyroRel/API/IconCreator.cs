@@ -1,7 +1,3 @@
-// cyroRel.API.IconCreator.GetFileBitmapNetFix, called by 003 (IconReader, the FileProperties tab) and 049
-// (LocalDocumentMetadata.FileIcon). It returns a WPF BitmapSource, so it cannot live in the WPF-free cyroRel.API
-// assembly; the namespace is the one its callers name.
-// The shell icon of a file name (by extension; the file need not exist), converted to a frozen BitmapSource.
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Interop;
@@ -10,6 +6,10 @@ using cyroRel.Common.IconCreator;
 
 namespace cyroRel.API
 {
+    /// <summary>
+    /// GetFileBitmapNetFix returns a WPF BitmapSource, so it cannot live in the WPF-free cyroRel.API assembly; it lives
+    /// here under the namespace its callers name.
+    /// </summary>
     public static class IconCreator
     {
         private const uint SHGFI_ICON = 0x100;

@@ -1,7 +1,3 @@
-// cyroRel.API.Cache.ReadyItemCollection<T>, which 035 Cache/ThumbnailCache.cs (compiled in this project) enumerates:
-// items come from a (blocking) source, each is handed to `process`; true = ready (yielded), false = not yet (tried
-// again at the time `nextAttempt` gives, UTC), null = finished without result (dropped). Items waiting for another
-// try do not hold up new items from the source.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -12,6 +8,11 @@ using System.Threading.Tasks;
 
 namespace cyroRel.API.Cache
 {
+    /// <summary>
+    /// Items come from a (blocking) source and each is handed to process: true means ready (yielded), false not yet
+    /// (tried again at the time nextAttempt gives, UTC), null finished without result (dropped). Items waiting for
+    /// another try do not hold up new items from the source.
+    /// </summary>
     public class ReadyItemCollection<T> : IEnumerable<T>
     {
         private readonly IEnumerable<T> _source;

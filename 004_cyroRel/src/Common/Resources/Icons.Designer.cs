@@ -1,6 +1,8 @@
-// Strongly-typed class of Icons.resx in the namespace CallNumberButtonCommand resolves
-// (Resources.Icons from cyroRel.Common.WPF binds to cyroRel.Common.Resources).
 namespace cyroRel.Common.Resources {
+    /// <summary>
+    /// Strongly-typed class of Icons.resx, in the namespace where CallNumberButtonCommand finds it (Resources.Icons in
+    /// cyroRel.Common.WPF binds to cyroRel.Common.Resources).
+    /// </summary>
     internal class Icons {
         private static global::System.Resources.ResourceManager resourceMan;
 

@@ -1,12 +1,14 @@
-// cyroRel.Common.WPF.WindowSizeToContentHelper, the attached properties 049's ConflictWindow and StatusWindow set.
-// Set on a window or on an element inside one, they limit the window that holds the element; ApplyOnceOnly sizes
-// the window to its content once and then keeps that size.
 using System;
 using System.Windows;
 using System.Windows.Threading;
 
 namespace cyroRel.Common.WPF
 {
+    /// <summary>
+    /// Attached size limits for a window (ConflictWindow and StatusWindow set them). Set on a window or on an element
+    /// inside one, they limit the window that holds the element; ApplyOnceOnly sizes the window to its content once and
+    /// then keeps that size.
+    /// </summary>
     public static class WindowSizeToContentHelper
     {
         public static readonly DependencyProperty ApplyOnceOnlyProperty = DependencyProperty.RegisterAttached(

@@ -1,5 +1,3 @@
-// Reader extensions rd.GetValue<T>("column") and rd.ConvertValue<T>("column"); they hand on to
-// DBAccess.ConvertValue<T>(IDataRecord, string).
 using System.Data;
 
 namespace Nornenia.DB.Data

@@ -1,4 +1,3 @@
-// The part of the partial class SystemSuggestion that both versions call.
 namespace cyroRel.Plugins.ArchiveSuggestion.Sys
 {
     public partial class SystemSuggestion

@@ -1,11 +1,3 @@
-// The token syntax the expression builder offers (Classification/ExtraAttributes/ExpressionBuilderDialog.xaml.cs):
-//   {Folder.ItemUri} {Folder-1.<field>} {Folder.<field>.5} {Folder.<field>.2.++}
-//   {Doc.ItemUri} {Doc.<field>} {<attribute>} {ItemUri} {Date:d} {Time:t} {DateTime:G} {GUID}
-//   {User.ID} {User.Name}; with the email/file flags also {Email.<property>} / {File.<property>}.
-// "-n" goes n folders up, ".n" takes the first non-empty value from the folder and up to n folders
-// above it, ".++" takes the next number of a counter field and records the field in AutoidSource
-// (the caller increments and saves it). A text after ':' is the format. Unknown tokens stay in the
-// text unchanged; known tokens without a value become empty.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -16,6 +8,16 @@ using Nornenia.Unify.CommonItemURI;
 
 namespace cyroRel.API
 {
+    /// <summary>
+    /// The token syntax the expression builder (ExpressionBuilderDialog) offers:
+    ///   {Folder.ItemUri} {Folder-1.&lt;field&gt;} {Folder.&lt;field&gt;.5} {Folder.&lt;field&gt;.2.++}
+    ///   {Doc.ItemUri} {Doc.&lt;field&gt;} {&lt;attribute&gt;} {ItemUri} {Date:d} {Time:t} {DateTime:G} {GUID}
+    ///   {User.ID} {User.Name}; with the email/file flags also {Email.&lt;property&gt;} / {File.&lt;property&gt;}.
+    /// "-n" goes n folders up, ".n" takes the first non-empty value from the folder and up to n folders above it, ".++"
+    /// takes the next number of a counter field and records the field in AutoidSource (the caller increments and saves
+    /// it). A text after ':' is the format. Unknown tokens stay in the text unchanged; known tokens without a value
+    /// become empty.
+    /// </summary>
     public class TokenizerEx : Tokenizer
     {
         private readonly IHierarchyProvider _provider;

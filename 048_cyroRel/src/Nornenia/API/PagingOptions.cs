@@ -1,11 +1,12 @@
-// Paging and WebDAV result contracts that IGrpcApiAuthenticated and the client's NorneniaWCF/UnifyWCF proxies name;
-// members as the WCF data contracts of the same names (namespaces http://schemas.datacontract.org/2004/07/Nornenia.API
-// and .../Nornenia.API.Result).
 using System.Runtime.Serialization;
 using ProtoBuf;
 
 namespace Nornenia.API
 {
+    /// <summary>
+    /// Paging of a list request, with the members of the WCF data contract of the same name (namespace
+    /// http://schemas.datacontract.org/2004/07/Nornenia.API).
+    /// </summary>
     [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API"), ProtoContract]
     public class PagingOptions
     {

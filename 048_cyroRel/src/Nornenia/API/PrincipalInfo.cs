@@ -1,11 +1,12 @@
-// Principal and custom-action contracts of Nornenia.API (PrincipalSearchResult, CustomActionList,
-// IGrpcApiAuthenticated); members as the WCF data contracts of the same names
-// (namespace http://schemas.datacontract.org/2004/07/Nornenia.API).
 using System.Runtime.Serialization;
 using ProtoBuf;
 
 namespace Nornenia.API
 {
+    /// <summary>
+    /// A user or group principal (UserDetails, GroupDetails), with the members of the WCF data contract of the same
+    /// name (namespace http://schemas.datacontract.org/2004/07/Nornenia.API).
+    /// </summary>
     [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API"), ProtoContract]
     [ProtoInclude(100, typeof(UserDetails)), ProtoInclude(200, typeof(GroupDetails))]
     [KnownType(typeof(UserDetails)), KnownType(typeof(GroupDetails))]

@@ -1,5 +1,3 @@
-// cyroRel.API.IconCreator.GetFileIcon (DocumentMetadata.GetThumbnailPreview). Internal, so it cannot clash with an
-// IconCreator another assembly may declare.
 using cyroRel.Common.IconCreator;
 using System;
 using System.Drawing;
@@ -7,6 +5,7 @@ using System.Runtime.InteropServices;
 
 namespace cyroRel.API
 {
+    /// <summary>Internal, so it cannot clash with an IconCreator another assembly declares.</summary>
     internal static class IconCreator
     {
         private const uint SHGFI_ICON = 0x100;

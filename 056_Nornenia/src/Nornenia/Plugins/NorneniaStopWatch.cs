@@ -1,12 +1,14 @@
-// The log4net stop watch Plugin.cs uses as "using (new NorneniaStopWatch(log, info))"; the Nornenia
-// assembly's NorneniaStopWatch.NorneniaStopWatch is the Serilog one with another API.
 using System;
 using System.Diagnostics;
 using log4net;
 
 namespace Nornenia.Plugins
 {
-    /// <summary>Logs the elapsed time of a block at Debug level when disposed.</summary>
+    /// <summary>
+    /// Logs the elapsed time of a block at Debug level when disposed. Plugin uses it as "using (new
+    /// NorneniaStopWatch(log, info))"; NorneniaStopWatch.NorneniaStopWatch of the Nornenia assembly is the Serilog stop
+    /// watch, with another API.
+    /// </summary>
     internal sealed class NorneniaStopWatch : IDisposable
     {
         private readonly ILog log;

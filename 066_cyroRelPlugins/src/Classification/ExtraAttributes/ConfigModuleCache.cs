@@ -1,9 +1,10 @@
-// The extra-attributes Config that 046 builds (Config.2.cs, generation B) takes its UI state from the current scope
-// but has no module-cache parameter; the 066 callers write `new Config(pluginConfig, uiState, moduleCache)`
-// (generation A, Config.cs), whose constructor ends with ApplyModuleCache. This is that method of Config.cs, as an
-// extension the callers chain after the constructor.
 namespace cyroRel.Plugins.Classification.ExtraAttributes
 {
+    /// <summary>
+    /// The extra-attributes Config takes its UI state from the current scope and has no module-cache parameter: the
+    /// callers chain ApplyModuleCache after its constructor, the step the constructor that takes a module cache ends
+    /// with.
+    /// </summary>
     internal static class ConfigModuleCache
     {
         /// <summary>Sets the cache on each attribute and source and on their direct Config (Config.cs ApplyModuleCache); returns the config.</summary>

@@ -1,5 +1,3 @@
-// The constructor of the expression builder dialog, which ConfigBooleanExpression/ConfigStringExpression call
-// (neither ExpressionBuilderDialog.xaml.cs nor .2.xaml.cs declares one); as in 046's copy of the same dialog.
 using System.Collections.Generic;
 using Nornenia.Unify.Common;
 

@@ -1,9 +1,3 @@
-// The "create working copy" half of the partial DocRevisioning CommandAction, which CommandAction.cs names
-// (Execute = CreateExecute). Done as the other copy (CommandAction.2.cs) does it: duplicate the selected document,
-// then link the copy back to the original, with the operations 035 has: Document_CopyAsync into the current folder
-// (for Api.Document_Duplicate) and ItemLink_CreateAsync from the copy to the original as ItemLinkType.DocumentFinal,
-// the link StepAction.PublishFinalRevision follows from the working copy to its final document.
-// (Document_RecalcAsync of the copy's name has no operation here; the copy keeps the name the server gives.)
 using System;
 using System.Linq;
 using cyroRel.API;
@@ -13,7 +7,12 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 {
     public partial class CommandAction
     {
-        /// <summary>async void: failures end the method quietly, as in the other copy.</summary>
+        /// <summary>
+        /// Creates a working copy: duplicates the selected document into the current folder (Document_CopyAsync) and
+        /// links the copy to the original as ItemLinkType.DocumentFinal (ItemLink_CreateAsync), the link
+        /// StepAction.PublishFinalRevision follows from the working copy to its final document; the copy keeps the name
+        /// the server gives. async void: failures end the method quietly, as in the other copy.
+        /// </summary>
         private async void CreateExecute()
         {
             if (_uiStateInstance.SelectedDocuments.Count != 1)

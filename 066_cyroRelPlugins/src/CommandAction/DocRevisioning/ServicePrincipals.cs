@@ -1,12 +1,14 @@
-// The revisioning configuration lists users and groups from IUserGroupProvider.UserGroup_ListAsync (Nornenia.API
-// principals) in UserOrGroupVisual (046), whose constructors take the principals of the WCF service contract
-// (cyroRel.API.Service, the same data contract "Nornenia.API" by name). These copy the members UserOrGroupVisual
-// reads (id, names, source, type, tenant, deletion state; the enums share their numbers) from one to the other.
 using Api = Nornenia.API;
 using Svc = cyroRel.API.Service;
 
 namespace cyroRel.Plugins.CommandAction.DocRevisioning
 {
+    /// <summary>
+    /// The revisioning configuration lists users and groups from IUserGroupProvider.UserGroup_ListAsync (Nornenia.API
+    /// principals) in UserOrGroupVisual, whose constructors take the principals of the WCF service contract
+    /// (cyroRel.API.Service, the same data contract "Nornenia.API" by name). These copy the members UserOrGroupVisual
+    /// reads (id, names, source, type, tenant, deletion state; the enums share their numbers) from one to the other.
+    /// </summary>
     internal static class ServicePrincipals
     {
         public static Svc.UserDetails ToServiceUserDetails(this Api.UserDetails user)

@@ -1,5 +1,3 @@
-// CheckOutlook of the partial class OutlookFunctions (WPF/WpfHelpers/WpfHelpers.generated.cs), which calls it
-// before each Outlook call.
 using System;
 
 namespace cyroRel.Plugins.WPF.WpfHelpers

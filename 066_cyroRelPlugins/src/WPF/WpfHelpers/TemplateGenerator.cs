@@ -1,12 +1,13 @@
-// cyroRel.Plugins.WPF.WpfHelpers.TemplateGenerator, called by EmbeddedGridColumnFactory (066 and 046 copies): a
-// DataTemplate whose visual tree is built by a factory delegate (each instantiation of the template calls the
-// delegate once and shows what it returns).
 using System;
 using System.Windows;
 using System.Windows.Controls;
 
 namespace cyroRel.Plugins.WPF.WpfHelpers
 {
+    /// <summary>
+    /// A DataTemplate whose visual tree is built by a factory delegate: each instantiation of the template calls the
+    /// delegate once and shows what it returns.
+    /// </summary>
     public static class TemplateGenerator
     {
         private sealed class FactoryHost : ContentControl

@@ -1,7 +1,3 @@
-// Tokenizer.GetAvailableTokens, called by the extra-attributes ConfigWindow (066 and 046 copies). It lists the token
-// names the item-name template's auto-complete popup offers (TextBoxAutoComplete inserts the chosen word after '{'
-// and adds '}'), i.e. the tokens ExpressionBuilderDialog.initBuilder offers, without the braces and without its
-// per-field variants (".5", ".2.++", format suffixes).
 using System.Collections.Generic;
 using System.Linq;
 using cyroRel.Plugins.Classification.ExtraAttributes;
@@ -9,6 +5,11 @@ using Nornenia.Unify.Common;
 
 namespace cyroRel.API
 {
+    /// <summary>
+    /// The token names the auto-complete popup of the item-name template offers (TextBoxAutoComplete inserts the chosen
+    /// word after '{' and adds '}'): the tokens ExpressionBuilderDialog.initBuilder offers, without the braces and
+    /// without its per-field variants (".5", ".2.++", format suffixes).
+    /// </summary>
     internal static class TokenizerAvailableTokens
     {
         /// <summary>Folder/document fields of the format (the complete default format when null), the attributes usable in

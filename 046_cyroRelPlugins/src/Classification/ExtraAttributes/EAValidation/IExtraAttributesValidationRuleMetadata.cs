@@ -1,8 +1,10 @@
-// The MEF metadata view that ValidationRulesLoader imports the validation rules with
-// (ExportFactory<IExtraAttributesValidationRule, IExtraAttributesValidationRuleMetadata>). Its members are the
-// ExportMetadata keys the rules carry ("Name", "Description").
 namespace cyroRel.Plugins.Classification.ExtraAttributes.EAValidation
 {
+    /// <summary>
+    /// The MEF metadata view ValidationRulesLoader imports the validation rules with
+    /// (ExportFactory&lt;IExtraAttributesValidationRule, IExtraAttributesValidationRuleMetadata&gt;). Its members are
+    /// the ExportMetadata keys the rules carry ("Name", "Description").
+    /// </summary>
     public interface IExtraAttributesValidationRuleMetadata
     {
         string Name { get; }

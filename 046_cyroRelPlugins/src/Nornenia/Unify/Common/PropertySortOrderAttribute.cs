@@ -1,5 +1,3 @@
-// The editor-control configs mark their properties with [PropertySortOrder(n)] so property editors list them in
-// that order.
 using System;
 
 namespace Nornenia.Unify.Common

@@ -1,9 +1,3 @@
-// iPCrypter keeps the external-source SQL connection string out of the stored plug-in XML (new iPCrypter(),
-// Encrypt(string), Decrypt(string)). Its own scheme: it reads values it encrypted itself; values written with
-// another key or algorithm make Decrypt throw, and the callers report "Cannot decrypt connection string".
-// Key: 32 bytes, base64, from the environment variable CYROREL_IPCRYPTER_KEY (configuration); without it a
-// random key is generated once per machine and stored in <LocalApplicationData>/cyroRel/iPCrypter.key (only the
-// current user may read it on Unix).
 using System;
 using System.IO;
 using System.Security.Cryptography;
@@ -11,6 +5,13 @@ using System.Text;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>
+    /// Keeps the external-source SQL connection string out of the stored plug-in XML. Its own scheme: it reads values
+    /// it encrypted itself; values written with another key or algorithm make Decrypt throw, and the callers report
+    /// "Cannot decrypt connection string". Key: 32 bytes, base64, from the environment variable CYROREL_IPCRYPTER_KEY
+    /// (configuration); without it a random key is generated once per machine and stored in
+    /// &lt;LocalApplicationData&gt;/cyroRel/iPCrypter.key (only the current user may read it on Unix).
+    /// </summary>
     public class iPCrypter
     {
         public const string KeyEnvironmentVariable = "CYROREL_IPCRYPTER_KEY";

@@ -1,9 +1,11 @@
-// CascadingSetting.Clone, which the API's SettingsProvider calls on the shared SettingsDefaults ("a clone of the
-// default is used so later edits cannot alter the shared defaults"): a deep copy, every Setting copied.
 using System.Linq;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>
+    /// Deep copies of a cascading setting, every Setting copied. The settings provider clones the shared
+    /// SettingsDefaults so later edits cannot alter the shared defaults.
+    /// </summary>
     public static class CascadingSettingExtensions
     {
         public static CascadingSetting Clone(this CascadingSetting source)

@@ -1,4 +1,3 @@
-// The document-list paging model: DocListPageRequest, DocListFilter, DocListSort, DocListSchema.
 using System.Runtime.Serialization;
 using ProtoBuf;
 

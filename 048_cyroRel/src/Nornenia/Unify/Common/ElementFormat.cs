@@ -1,4 +1,3 @@
-// The classification format of a folder: its field view settings and plug-ins.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,6 +7,7 @@ using ProtoBuf;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>The classification format of a folder: its field view settings and plug-ins.</summary>
     [Serializable, ProtoContract, DataContract]
     public class ElementFormat : IEquatable<ElementFormat>
     {

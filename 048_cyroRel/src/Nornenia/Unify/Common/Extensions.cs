@@ -1,4 +1,3 @@
-// SearchURI calls these as Extensions.ToStringEx(...).
 using System.Collections;
 using System.Globalization;
 using System.Text;

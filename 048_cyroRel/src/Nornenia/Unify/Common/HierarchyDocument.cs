@@ -1,4 +1,3 @@
-// A document of the hierarchy.
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
@@ -8,6 +7,7 @@ using ProtoBuf;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>A document of the hierarchy.</summary>
     [Serializable]
     [ProtoContract]
     [DataContract]

@@ -1,4 +1,3 @@
-// A folder-like node of the hierarchy.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +8,7 @@ using ProtoBuf;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>A folder-like node of the hierarchy.</summary>
     [Serializable]
     [ProtoContract]
     [DataContract]

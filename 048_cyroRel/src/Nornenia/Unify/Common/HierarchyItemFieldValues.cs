@@ -1,5 +1,3 @@
-// Writing a field of a HierarchyDocument/HierarchyElement through its indexer (the plug-ins' Stuff.SetStatusAttribute,
-// DocAttributes, ItemFieldsDataProvider write item[field] = value).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -7,6 +5,10 @@ using System.Reflection;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>
+    /// Writes a field of a HierarchyDocument or HierarchyElement through its indexer (the plug-ins write item[field] =
+    /// value, e.g. Stuff.SetStatusAttribute, DocAttributes, ItemFieldsDataProvider).
+    /// </summary>
     internal static class HierarchyItemFieldValues
     {
         /// <summary>

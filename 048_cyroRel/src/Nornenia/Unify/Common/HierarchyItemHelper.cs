@@ -1,11 +1,13 @@
-// MapByCommonName, which both ItemValidationsUtils call: it maps a document's extra fields from the source element
-// format to the target format by the fields' CommonName.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>
+    /// Maps a document's extra fields from the source element format to the target format by the fields' CommonName
+    /// (both ItemValidationsUtils call MapByCommonName).
+    /// </summary>
     public static class HierarchyItemHelper
     {
         public static HierarchyDocument MapByCommonName(HierarchyDocument sourceDocument, ElementFormat sourceElementFormat, ElementFormat targetElementFormat,

@@ -1,6 +1,3 @@
-// SearchURI keeps its attributes in one ("SearchURI Attributes") and calls Add, AddRange, Remove, Count and LINQ
-// over it. A list whose every access takes a lock and that logs its changes under its name (IUseLoggingLock: the
-// lock object is recreated when a deserialised instance arrives without one, as SearchURI notes).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,6 +6,11 @@ using Serilog;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>
+    /// A list whose every access takes a lock and that logs its changes under its name; SearchURI keeps its attributes
+    /// in one ("SearchURI Attributes"). IUseLoggingLock: the lock object is recreated when a deserialised instance
+    /// arrives without one.
+    /// </summary>
     public class LoggingLockingList<T> : IEnumerable<T>, IUseLoggingLock
     {
         private static readonly ILogger _log = Serilog.Log.ForContext<LoggingLockingList<T>>();

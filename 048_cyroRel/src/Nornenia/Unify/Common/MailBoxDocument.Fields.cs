@@ -1,9 +1,11 @@
-// The MailField indexer the web server's DocumentService reads (mailbox document form: mail[mfv.Field]). Each
-// MailField maps to the MailBoxDocument property holding that value; a field the document does not carry gives null.
 namespace Nornenia.Unify.Common
 {
     public partial class MailBoxDocument
     {
+        /// <summary>
+        /// The value of a mail field (the web server's DocumentService reads mail[mfv.Field] for the mailbox document
+        /// form): the MailBoxDocument property holding that value; a field the document does not carry gives null.
+        /// </summary>
         public object this[MailField field] => field switch
         {
             MailField.ReceivedDate => Mail_ReceivedDate,

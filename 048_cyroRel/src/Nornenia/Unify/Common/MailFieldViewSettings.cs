@@ -1,4 +1,3 @@
-// View settings of the mail columns, shaped like its siblings ElementFieldViewSettings / DocumentFieldViewSettings.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,6 +7,9 @@ using ProtoBuf;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>
+    /// View settings of the mail columns, shaped like ElementFieldViewSettings and DocumentFieldViewSettings.
+    /// </summary>
     [Serializable, ProtoContract]
     public class MailFieldViewSettings : FieldViewSettings, IEquatable<MailFieldViewSettings>
     {

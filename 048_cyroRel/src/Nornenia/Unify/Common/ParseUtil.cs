@@ -1,9 +1,9 @@
-// The IParseUtil that HierarchyItem creates. Errors name the field that failed.
 using System;
 using System.Globalization;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>The IParseUtil that HierarchyItem creates. Errors name the field that failed.</summary>
     public class ParseUtil : IParseUtil
     {
         public string CastAsString(string v, object value)

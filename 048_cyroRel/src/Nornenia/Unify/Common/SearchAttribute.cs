@@ -1,11 +1,3 @@
-// An attribute of a search term (name, value, operator, how it is displayed).
-// Text form, as a raw SearchURI term saved as a recent search (RecentSearches.cs) shows it:
-// "SelectedElementItemURI:pamuri{1}:"documents:om-0x4b-0x2-0":07331918-…" — the name, ':', the
-// value as is (it may hold ':', '"', '{'); SearchURI joins attributes with single spaces and compares
-// terms token by token at whitespace (StringEqual), so a value runs to the next whitespace.
-// CreateSearchAttributes reads that form for the hidden attributes SearchURI writes and reads
-// (CollectHiddenAttributes / ExtractHiddenAttributes). The Display pass recognises no display attribute
-// (type, operator, typed value) and leaves the text as the search term.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +7,15 @@ using cyroRel.Utils;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>
+    /// An attribute of a search term (name, value, operator, how it is displayed). Its text form, as a raw SearchURI
+    /// term saved as a recent search shows it: "SelectedElementItemURI:pamuri{1}:"documents:om-0x4b-0x2-0":07331918-…":
+    /// the name, ':', the value as is (it may hold ':', '"', '{'). SearchURI joins attributes with single spaces and
+    /// compares terms token by token at whitespace (StringEqual), so a value runs to the next whitespace.
+    /// CreateSearchAttributes reads that form for the hidden attributes SearchURI writes and reads
+    /// (CollectHiddenAttributes / ExtractHiddenAttributes). The Display pass recognises no display attribute (type,
+    /// operator, typed value) and leaves the text as the search term.
+    /// </summary>
     [DataContract]
     public class SearchAttribute
     {

@@ -1,7 +1,9 @@
-// String helpers the client calls on setting values and search fields. In Nornenia.Unify.Common because every
-// caller imports it.
 namespace Nornenia.Unify.Common
 {
+    /// <summary>
+    /// String helpers the client calls on setting values and search fields, in Nornenia.Unify.Common because every
+    /// caller imports it.
+    /// </summary>
     public static class SearchTextExtensions
     {
         /// <summary>The entries of a comma-separated setting value, trimmed, blanks dropped; empty for null or blank.</summary>

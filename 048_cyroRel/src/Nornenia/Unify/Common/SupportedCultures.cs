@@ -1,9 +1,12 @@
-// The culture list is the interface-language list of the web client (Cultures.Languages), in the same order.
 using System.Collections.Generic;
 using System.Linq;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>
+    /// The cultures of the interface: the interface-language list of the web client (Cultures.Languages), in the same
+    /// order.
+    /// </summary>
     public static class SupportedCultures
     {
         /// <summary>Names of the supported cultures; the first is the default.</summary>

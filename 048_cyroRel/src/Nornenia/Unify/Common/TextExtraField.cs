@@ -1,5 +1,3 @@
-// The text sibling of DateTimeExtraField and NumberExtraField (listed in HierarchyItemExtraField's ProtoInclude
-// 200 / KnownType).
 using System;
 using System.Runtime.Serialization;
 using cyroRel.Utils;
@@ -7,6 +5,10 @@ using ProtoBuf;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>
+    /// A text field value of a hierarchy item, beside DateTimeExtraField and NumberExtraField (listed in
+    /// HierarchyItemExtraField's ProtoInclude 200 / KnownType).
+    /// </summary>
     [ProtoContract]
     [DataContract]
     public class TextExtraField : HierarchyItemExtraField, IEquatable<TextExtraField>

@@ -1,10 +1,3 @@
-// The template token engine: static GetTokens (DocTemplateTokenizerReplacer and the plug-ins),
-// CalendarHelper.FormatTemplate (new Tokenizer(begin, end, true, false) and Parse with the token values as
-// "sample", an element built from the "itemUri" token and an ElementFormat), the plug-ins' expression builder
-// (new Tokenizer('{', '}', true), Parse("{date:d}", null, null)). Tokens: {name} from the sample values,
-// {ItemUri}, {Folder.<CommonName>} / {element.<CommonName>}, {Doc.<CommonName>}, {Date:fmt}, {Time:fmt},
-// {DateTime:fmt}, {GUID}; a text after ':' is the format. Folder-up, counter (".++") and user tokens need the
-// services of the client; TokenizerEx (cyroRel.Plugins) adds them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,6 +5,15 @@ using System.Linq;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>
+    /// The template token engine: static GetTokens (DocTemplateTokenizerReplacer and the plug-ins),
+    /// CalendarHelper.FormatTemplate (new Tokenizer(begin, end, true, false) and Parse with the token values as
+    /// "sample", an element built from the "itemUri" token and an ElementFormat), the plug-ins' expression builder (new
+    /// Tokenizer('{', '}', true), Parse("{date:d}", null, null)). Tokens: {name} from the sample values, {ItemUri},
+    /// {Folder.&lt;CommonName&gt;} / {element.&lt;CommonName&gt;}, {Doc.&lt;CommonName&gt;}, {Date:fmt}, {Time:fmt},
+    /// {DateTime:fmt}, {GUID}; a text after ':' is the format. Folder-up, counter (".++") and user tokens need the
+    /// services of the client; TokenizerEx (cyroRel.Plugins) adds them.
+    /// </summary>
     public class Tokenizer
     {
         private readonly char _beginDelimiter = '{';

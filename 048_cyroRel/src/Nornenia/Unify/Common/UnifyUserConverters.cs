@@ -1,11 +1,13 @@
-// UnifyUser -> Nornenia.API.UserDetails (HierarchyProviderCache.SetUnifyUser stores users as UserDetails). The
-// other direction and the group converter are cyroRel.API.PrincipalInfoConverters. PrincipalSource and UserType
-// carry the same values (NotSet, database, AD, External).
 using System;
 using Nornenia.API;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>
+    /// UnifyUser to Nornenia.API.UserDetails (HierarchyProviderCache.SetUnifyUser stores users as UserDetails). The
+    /// other direction and the group converter are cyroRel.API.PrincipalInfoConverters. PrincipalSource and UserType
+    /// carry the same values (NotSet, database, AD, External).
+    /// </summary>
     public static class UnifyUserConverters
     {
         public static UserDetails ToUserDetails(this UnifyUser unifyUser)

@@ -1,9 +1,9 @@
-// A user's data with its ServerSettings / ClientSettings parts.
 using System.Runtime.Serialization;
 using ProtoBuf;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>A user's data with its ServerSettings and ClientSettings parts.</summary>
     [ProtoContract, DataContract]
     public class UnifyUserData
     {

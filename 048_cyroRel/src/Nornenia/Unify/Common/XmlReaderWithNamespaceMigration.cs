@@ -1,11 +1,13 @@
-// Stored XML is read through XmlReaderWithNamespaceMigration ("migration of XML namespaces to new names") by
-// FolderTemplateAccess and Storage. The table of old -> new namespaces is not known: every node of the wrapped
-// reader is handed on unchanged, so data under the current namespaces reads as before and data under older
-// namespaces fails as without a migration.
 using System.Xml;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>
+    /// Stored XML is read through this reader ("migration of XML namespaces to new names") by FolderTemplateAccess and
+    /// Storage. No table of old and new namespaces is known: every node of the wrapped reader is handed on unchanged,
+    /// so data under the current namespaces reads as before and data under other namespaces fails as without a
+    /// migration.
+    /// </summary>
     public sealed class XmlReaderWithNamespaceMigration : XmlReader
     {
         private readonly XmlReader _inner;

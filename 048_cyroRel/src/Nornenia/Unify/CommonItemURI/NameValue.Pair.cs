@@ -1,5 +1,3 @@
-// NameValue, the base of NameValueEx: a name/value pair. Value is typed object, so protobuf carries it through an
-// AnyType field like SearchParam does.
 using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
@@ -8,6 +6,10 @@ using ProtoBuf;
 
 namespace Nornenia.Unify.CommonItemURI
 {
+    /// <summary>
+    /// A name/value pair, the base of NameValueEx. Value is typed object, so protobuf carries it through an AnyType
+    /// field, as SearchParam does.
+    /// </summary>
     [Serializable()]
     [ProtoContract, ProtoInclude(100, typeof(NameValueEx))]
     [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API")]

@@ -1,11 +1,13 @@
-// SOAP client proxy of the SAP-side web service NorneniaSap (SapWsUpdate), in the form of a generated
-// Reference.cs. Its XML namespace is the ASP.NET default "http://tempuri.org/".
 using System.ComponentModel;
 using System.Web.Services;
 using System.Web.Services.Protocols;
 
 namespace BriveVan.ContentServer.Sap
 {
+	/// <summary>
+	/// SOAP client proxy of the SAP-side web service NorneniaSap (SapWsUpdate), in the form of a generated
+	/// Reference.cs. Its XML namespace is the ASP.NET default "http://tempuri.org/".
+	/// </summary>
 	[DesignerCategory("code")]
 	[WebServiceBinding(Name = "NorneniaSapSoap", Namespace = "http://tempuri.org/")]
 	public class NorneniaSap : SoapHttpClientProtocol

@@ -1,11 +1,13 @@
-// SOAP client proxy of the SAP-side web service NorneniaSapWS (SapWsUpdate), in the form of a generated
-// Reference.cs. Its XML namespace is the ASP.NET default "http://tempuri.org/".
 using System.ComponentModel;
 using System.Web.Services;
 using System.Web.Services.Protocols;
 
 namespace BriveVan.ContentServer.SapWs
 {
+	/// <summary>
+	/// SOAP client proxy of the SAP-side web service NorneniaSapWS (SapWsUpdate), in the form of a generated
+	/// Reference.cs. Its XML namespace is the ASP.NET default "http://tempuri.org/".
+	/// </summary>
 	[DesignerCategory("code")]
 	[WebServiceBinding(Name = "NorneniaSapWSSoap", Namespace = "http://tempuri.org/")]
 	public class NorneniaSapWS : SoapHttpClientProtocol

@@ -1,11 +1,13 @@
-// NameValue for the ItemURI source of cyroRel.Common compiled into this net48 assembly (see the csproj);
-// cyroRel.Common's own NameValue carries a gRPC AnyType member that needs cyroRel.Common.
 using System;
 using System.Runtime.Serialization;
 using ProtoBuf;
 
 namespace Nornenia.Unify.CommonItemURI
 {
+	/// <summary>
+	/// A name/value pair for the ItemURI source of cyroRel.Common that this net48 assembly compiles in;
+	/// cyroRel.Common's own NameValue carries a gRPC AnyType member that needs cyroRel.Common.
+	/// </summary>
 	[Serializable()]
 	[ProtoContract, ProtoInclude(100, typeof(NameValueEx))]
 	[DataContract(Namespace = "http://schemas.datacontract.org/2004/07/Nornenia.API")]

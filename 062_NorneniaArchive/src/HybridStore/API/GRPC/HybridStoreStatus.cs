@@ -1,8 +1,9 @@
-// Enums of the HybridStore gRPC contract (HybridStoreReflection lists them as the file's enum types;
-// Proto.cs uses HsFileType.World as the default). The values follow the WCF contract's enums of the same
-// names.
 namespace HybridStore.API.GRPC
 {
+    /// <summary>
+    /// Status of the HybridStore gRPC contract (HybridStoreReflection lists it among the file's enum types); the values
+    /// follow the WCF contract's enum of the same name.
+    /// </summary>
     internal enum HybridStoreStatus
     {
         Ok = 0,

@@ -1,11 +1,12 @@
-// Nornenia.Unify.Common.CommonHelper, used by FolderTemplateHelper.cs and EditCommandAction.cs (alias); 044's
-// cyroRel.Utils.CommonHelper lacks this member. Only the member 066 calls. Internal: other parts keep their own
-// CommonHelper.
 using System;
 using System.Linq;
 
 namespace Nornenia.Unify.Common
 {
+    /// <summary>
+    /// Internal, so it does not clash with the CommonHelper of other assemblies; cyroRel.Utils.CommonHelper lacks this
+    /// member.
+    /// </summary>
     internal static class CommonHelper
     {
         /// <summary>

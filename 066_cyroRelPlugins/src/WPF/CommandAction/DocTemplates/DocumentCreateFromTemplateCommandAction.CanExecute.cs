@@ -1,7 +1,3 @@
-// CanExecute of the partial class DocumentCreateFromTemplateCommandAction
-// (WPF/CommandAction/DocTemplates/DocumentCreateFromTemplateCommandAction.cs, which calls CanExecute() and implements
-// ICommandAction). Same rule as the other copies of the class (066 .2.cs, 046): a selected element format and at
-// least one DocTemplate.
 using System.Collections.Generic;
 using System.Linq;
 using cyroRel.API;
@@ -13,6 +9,7 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
 {
     public partial class DocumentCreateFromTemplateCommandAction
     {
+        /// <summary>True with a selected element format and at least one document template.</summary>
         public bool CanExecute()
         {
             if (_uiStateInstance == null || _uiStateInstance.SelectedElementFormat == null)

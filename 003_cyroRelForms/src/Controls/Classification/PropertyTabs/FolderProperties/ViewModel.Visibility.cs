@@ -1,5 +1,3 @@
-// The members the File/Folder properties tab view models name and "must exist elsewhere in this partial class"
-// (FolderProperties/ViewModel.cs): a group (created / modified) is shown when one of its two lines (by, on) is shown.
 using System.Linq;
 using System.Windows;
 
@@ -7,7 +5,9 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.FolderProperties
 {
     public partial class ViewModel
     {
+        /// <summary>Whether the created group is shown: when its "by" or its "on" line is shown.</summary>
         public bool IsCreatedVisible => IsVisible(IsCreatedByVisibility, IsCreationOnVisibility);
+        /// <summary>Whether the modified group is shown: when its "by" or its "on" line is shown.</summary>
         public bool IsModifiedVisible => IsVisible(IsModifiedByVisibility, IsModifiedOnVisibility);
     }
 }

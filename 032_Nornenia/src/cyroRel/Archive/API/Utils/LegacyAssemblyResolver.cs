@@ -1,11 +1,12 @@
-// Answers the legacy names of this assembly ("nornenia.utils", "pamutils"), as
-// NorneniaConfigLoader.AssemblyResolve does, so configuration sections typed with the old assembly names
-// still load.
 using System;
 using System.Reflection;
 
 namespace cyroRel.Archive.API.Utils
 {
+    /// <summary>
+    /// Answers the legacy names of this assembly ("nornenia.utils", "pamutils"), as
+    /// NorneniaConfigLoader.AssemblyResolve does, so configuration sections typed with those assembly names still load.
+    /// </summary>
     public static class LegacyAssemblyResolver
     {
         public static Assembly AssemblyResolve(object sender, ResolveEventArgs args)

@@ -1,6 +1,3 @@
-// The folder template services that FolderTemplateFactory creates (IItemUriRelocator, IHierarchyElementCreator,
-// IFolderTemplateUtils). The folder tree is created by the server job CreateFromTemplateJob
-// (IFolderTemplateAccess.CreateJob / GetJob); its done message names the new folder.
 using cyroRel.Common.FolderTemplates;
 using cyroRel.Plugins.CommandAction.FolderTemplates;
 using Nornenia.Unify.CommonItemURI;

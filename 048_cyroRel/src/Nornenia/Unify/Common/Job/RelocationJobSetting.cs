@@ -1,9 +1,11 @@
-// The settings of a relocation job (JobTypes.RelocationJob). The JobQueue view models fill them from the JobQueue
-// plug-in config (Classification/JobQueue/Config.cs: RetentionTimeMonths int, StorageSchemeId int, KeepVersions bool)
-// and queue them with SerializationHelper.WriteSettingsXML (XmlSerializer form: <RelocationJobSetting> with one
-// element per member), as the server's DeleteJobSettings is read back as XML.
 namespace Nornenia.Unify.Common.Job
 {
+    /// <summary>
+    /// The settings of a relocation job (JobTypes.RelocationJob). The JobQueue view models fill them from the JobQueue
+    /// plug-in config (RetentionTimeMonths int, StorageSchemeId int, KeepVersions bool) and queue them with
+    /// SerializationHelper.WriteSettingsXML (XmlSerializer form: RelocationJobSetting with one element per member), as
+    /// the server reads its job settings back as XML.
+    /// </summary>
     public class RelocationJobSetting
     {
         /// <summary>Months a document stays unpublished before it qualifies for deletion (plug-in config RetentionTimeMonths).</summary>

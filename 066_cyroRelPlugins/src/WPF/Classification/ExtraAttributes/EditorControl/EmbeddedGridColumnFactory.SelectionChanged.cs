@@ -1,6 +1,3 @@
-// The selection handler of the embedded grid that EmbeddedGridColumnFactory.cs (a partial class) subscribes; as in
-// 046's copy of the same factory (Grid_SelectionChanged), with its static ViewModel.suspendPropertyChanged read as
-// the scope's SuspendPropertyChanged (the 066 generation's scope).
 using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows.Data;
