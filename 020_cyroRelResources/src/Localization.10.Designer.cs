@@ -1,6 +1,6 @@
 namespace cyroRel.Resources {
-    // Keys of the lost tail chunk (after UnRibbonButtonTimeFromTo_ToolTip) and a few lost from the
-    // middle, rebuilt from the callers in 003/004/016/046/049/060 in the designer's own style.
+    // Keys the callers in 003/004/016/046/049/060 read that the other Localization parts do not declare
+    // (those after UnRibbonButtonTimeFromTo_ToolTip and a few from the middle), in the designer's own style.
     public partial class Localization {
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace Nornenia
         Pending,
         Enabled,
         Disabled,
-        // older names of Enabled that 062 (Nornenia.Archive) uses
+        // other names of Enabled that 062 (Nornenia.Archive) uses
         Active = Enabled,
         Online = Enabled
     }

@@ -231,7 +231,7 @@ namespace cyroRel.API
             return result;
         }
         
-#if OLDER_VERSION_OF_ITEMNOTES_MODIFY // the older of the two ItemNotes_ModifyAsync(string, UserNote) (the other: HierarchyProvider.ItemNotes.cs); neither builds (ItemNotesFixForWcfWrite/Read, CurrentLogin exist nowhere): HierarchyProvider.Misc.cs is built
+#if OLDER_VERSION_OF_ITEMNOTES_MODIFY // one of the two ItemNotes_ModifyAsync(string, UserNote) (the other: HierarchyProvider.ItemNotes.cs); neither builds (ItemNotesFixForWcfWrite/Read, CurrentLogin exist nowhere): HierarchyProvider.Misc.cs is built
         /// <summary>
         /// Modifies an existing item note.
         /// </summary>

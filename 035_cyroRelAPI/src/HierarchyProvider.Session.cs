@@ -297,7 +297,7 @@ namespace cyroRel.API
             return taskResult.ToHierarchyProviderResult<ValueTuple<bool, ServiceVersion, string>>(parameters());
         }
 
-        /// <summary>The older form of Version_GetServiceVersionExAsync: (compatible, service version).</summary>
+        /// <summary>Version_GetServiceVersionExAsync as a pair: (compatible, service version).</summary>
         [Obsolete("Unused? Will be removed 2026.3", true)]
         public async Task<HierarchyProviderResult<Tuple<bool, ServiceVersion>>> Version_GetServiceVersionAsync()
         {

@@ -199,7 +199,7 @@ namespace cyroRel.Web.Domain
         /// </summary>
         WF_GETERROR = 5400,
 
-        // Event names of the newer enum that 002, 031 and 065 use;
+        // Event names that 002, 031 and 065 use;
         // their numbers are not known, so they are numbered from 10000 on in name order.
         API_ERROR = 10000,
         ARGUMENT_CONVERSION = 10001,

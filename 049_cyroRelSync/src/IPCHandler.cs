@@ -99,7 +99,7 @@ internal class IPCHandler
 				return;
 			}
 
-			// InitRequest and both EditProperties commands skip ProcessCommonData, because their
+			// CommandAction, Edit and Properties skip ProcessCommonData, because their
 			// helpers decode the payload themselves. For every other command, ProcessCommonData
 			// returning false ends handling with no further action.
 			if (message?.Command.HasAny(IPCMessageCommands.CommandAction, IPCMessageCommands.Edit, IPCMessageCommands.Properties) != true && !ProcessCommonData(message.Data))

@@ -32,7 +32,7 @@ namespace cyroRel.WF.API.Api
     }
 
     /// <summary>
-    /// Older in-file copies of IWebHooksApiSync (a repeat of IWebHooksApiSync.cs) and IWebHooksApiAsync
+    /// In-file copies of IWebHooksApiSync (a repeat of IWebHooksApiSync.cs) and IWebHooksApiAsync
     /// (a subset of IWebHooksApiAsync.cs, which WebHooksApi and the web server use): nested here so they
     /// do not clash with the separate files; nothing uses them.
     /// </summary>

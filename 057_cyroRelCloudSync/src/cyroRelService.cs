@@ -135,8 +135,8 @@ namespace cyroRel.CloudSync
                 groupId: groupId,
                 allowedRights: new System.Collections.Generic.List<ItemAllowedRights>
                 {
-                    // The rights of 010's ItemAllowedRights (the newer names of this list, e.g.
-                    // ViewImmediately or DownloadAsOwner, are not in the generated client): all but NoAccess.
+                    // The rights of 010's ItemAllowedRights, all but NoAccess (rights such as ViewImmediately
+                    // or DownloadAsOwner are not in the generated client).
                     ItemAllowedRights.FolderRead,
                     ItemAllowedRights.FolderCreate,
                     ItemAllowedRights.FolderModify,

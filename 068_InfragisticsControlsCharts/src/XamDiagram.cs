@@ -191,7 +191,7 @@ namespace Infragistics.Controls.Charts
 
         #endregion //Cursors and Masks
 
-#if XAMDIAGRAM_BUBBLE_ROUTED_EVENTS // older copy of the routed events (Bubble, custom delegates); the product's handlers match XamDiagram.2.cs
+#if XAMDIAGRAM_BUBBLE_ROUTED_EVENTS // the routed events as Bubble events with custom delegates; the product's handlers match the Direct EventHandler<T> events of XamDiagram.2.cs
         #region Routed Events
 
         #region ItemAdding

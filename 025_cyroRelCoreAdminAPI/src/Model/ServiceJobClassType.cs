@@ -44,7 +44,7 @@ namespace cyroRel.Core.AdminAPI.Model
         VersionCleanUp = 12,
         [EnumMember(Value = "AdminLoader")]
         AdminLoader = 13,
-        // Names the Admin API extensions (038) use, from a newer generation of this enum.
+        // Names the Admin API extensions (038) use.
         [EnumMember(Value = "Generic32")]
         Generic32 = 14,
         [EnumMember(Value = "Generic64")]

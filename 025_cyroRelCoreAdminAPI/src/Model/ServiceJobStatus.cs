@@ -21,7 +21,7 @@ namespace cyroRel.Core.AdminAPI.Model
         Scheduled = 3,
         [EnumMember(Value = "Working")]
         Working = 4,
-        // Names the Admin API extensions (038) use, from a newer generation of this enum.
+        // Names the Admin API extensions (038) use.
         [EnumMember(Value = "Run")]
         Run = 5,
         [EnumMember(Value = "Pending")]

@@ -13,7 +13,7 @@ namespace Nornenia.DB
         len,
         prec,
         precAndScale,
-        // names of the older API that 056 uses
+        // other names of these values, which 056 uses
         fixed_len = prec,
         not_fixed_len = len,
         no_len = none,

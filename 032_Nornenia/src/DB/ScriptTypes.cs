@@ -29,7 +29,7 @@ namespace Nornenia.DB
         Config = 16,                // Script that contains configuration logic, i.e. for HOST config or MASTER config or similar (Type 8)
         ServerSettings = 17,        // Script that contains ServerSetting definitions and content (Type X)
         Login = 18,                 // Script run on behalf of a login/plug-in registration (named by 056)
-        Script = Custom,            // older name of Custom (named by 056)
+        Script = Custom,            // other name of Custom (named by 056)
     }
 
     public enum SetupType

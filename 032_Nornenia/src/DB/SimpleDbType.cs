@@ -17,7 +17,7 @@ namespace Nornenia.DB
         Binary,
         DateTime,
         Xml,
-        // names of the older API that 056 uses
+        // other names of these values, which 056 uses
         String = NVarchar,
         AnsiString = Varchar,
         Boolean = Bool

@@ -193,7 +193,7 @@ namespace cyroRel.API.GRPC
             var callContext     = CreateCallContext(null, state?.CancellationToken ?? CancellationToken.None, credentials: callCredentials);
             // keepVersions is placed in the request as it stands. The returned item describes the
             // purge failure reported by the server.
-            return await DocumentCleanupVersion(state, documentItemUri, keepVersions); // DocumentDeletePurge is the older name of the contract's DocumentCleanupVersion
+            return await DocumentCleanupVersion(state, documentItemUri, keepVersions); // DocumentDeletePurge is the contract's DocumentCleanupVersion under another name
         }
 
         public async Task<TreeItem> GetTreeItem(string itemUriOrLink, TreeItemMode mode, IHierarchyProviderState state)

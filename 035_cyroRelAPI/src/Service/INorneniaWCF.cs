@@ -1466,7 +1466,7 @@ namespace cyroRel.API.Service
         [System.ServiceModel.OperationContractAttribute(Action="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/NorneniaVersion", ReplyAction="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/NorneniaVersionResponse")]
         System.Threading.Tasks.Task<string> NorneniaVersionAsync();
 
-        // IsRoot / IsTenantAdmin: operations of the older generated client (035 src/Service/NorneniaWCFClient.cs, not built);
+        // IsRoot / IsTenantAdmin: operations of the other generated client (035 src/Service/NorneniaWCFClient.cs, not built);
         // HierarchyProvider.IsRootAdmin / IsTenantAdmin call them.
         [System.ServiceModel.OperationContractAttribute(Action="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/IsRoot", ReplyAction="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/IsRootResponse")]
         bool IsRoot();

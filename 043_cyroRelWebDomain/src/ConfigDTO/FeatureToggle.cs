@@ -44,7 +44,7 @@ public enum FeatureToggle
 
     workflowService,
 
-    // Members of the newer toggle set that 031 and 065 name.
+    // Members that 031 and 065 name.
     // The names are configuration keys ("FeatureManagement:<name>"), which are read without regard
     // to case, so e.g. Offline and offline name the same toggle.
 

@@ -44,7 +44,7 @@ public enum ItemContextKey
     [EnumMember(Value = "isLockedForUser")] IsLockedForUser,
     [EnumMember(Value = "custom")] Custom,
 
-    // Keys of the newer enum that 031 and 065 use; without an
+    // Keys that 031 and 065 use; without an
     // EnumMember name they go to the client under their member names.
     Count,
     CreatePdfForAttachments,

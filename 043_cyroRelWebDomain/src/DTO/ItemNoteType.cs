@@ -10,7 +10,7 @@ public enum ItemNoteType
     PdfHighlight,
 
     // The note types of the back end that 065 (ItemNoteExtensions) reads from UserNote.type
-    // (newer names): a plain note and a PDF comment.
+    // (the back end's names): a plain note and a PDF comment.
     IMPLICIT,
 
     PDFCOMMENT

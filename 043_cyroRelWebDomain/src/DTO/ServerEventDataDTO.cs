@@ -132,7 +132,7 @@ public class ServerEventTaskData : ServerEventItemUriDataDTO
     }
 
     /// <summary>
-    /// The task event of a workflow webhook (031 WebHookController, newer shape): the workflow is
+    /// The task event of a workflow webhook (031 WebHookController, task shape): the workflow is
     /// the parent, Item the item URI, RootFolder the item's folder, Assignee who the task is for.
     /// </summary>
     public ServerEventTaskData(string ParentId, string Item, string RootFolder, string Assignee)

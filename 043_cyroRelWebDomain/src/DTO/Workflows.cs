@@ -112,7 +112,7 @@ public class WorkflowDTO
         Process,
         Routing,
         ToDo,
-        // newer names that 031 (cyroRelWorkflowProvider) uses
+        // names that 031 (cyroRelWorkflowProvider) uses
         Common,
         Specific
     }
@@ -122,7 +122,7 @@ public class WorkflowDTO
         Window,
         Modal,
         Docked,
-        // newer name that 031 (cyroRelWorkflowProvider) uses
+        // name that 031 (cyroRelWorkflowProvider) uses
         Range
     }
 
@@ -134,7 +134,7 @@ public class WorkflowDTO
         Unset,
         Start,
         Pending,
-        // newer name that 031 (cyroRelWorkflowProvider) uses
+        // name that 031 (cyroRelWorkflowProvider) uses
         Task,
         // members cyroRel.Web.EnterpriseServices (065) names (WorkflowService, AxonIvyWorkflowProvider)
         Massprocessing,

@@ -13,7 +13,7 @@ public enum FormEnricherType
 
     Search = 3,
 
-    // Member of the newer enum that 002 and 065 name:
+    // Member that 002 and 065 name:
     // None in a request selects every enricher.
     None = -1,
 

@@ -7,9 +7,8 @@ using System.Text;
 namespace BriveVan
 {
 	/// <summary>
-	/// The members of ErpSignature that were native code (SSF calls); lost with the C++/CLI source.
-	/// They call the SSF entry point of the sapnwrfc stand-in, which verifies a signature against the users'
-	/// certificates.
+	/// The SSF (Secure Store and Forward) calls of ErpSignature: they call the SSF entry point of the sapnwrfc
+	/// stand-in, which verifies a signature against the users' certificates.
 	/// </summary>
 	public partial class ErpSignature
 	{

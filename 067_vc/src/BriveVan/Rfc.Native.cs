@@ -4,13 +4,13 @@ using System.Collections.Generic;
 namespace BriveVan
 {
 	/// <summary>
-	/// The members of Rfc that were native code (NW RFC SDK calls), lost with the C++/CLI source. They call the
-	/// entry points of the sapnwrfc stand-in, which report that the SAP library is not available.
+	/// The NW RFC SDK calls of Rfc: they call the entry points of the sapnwrfc stand-in, which report that the SAP
+	/// library is not available.
 	/// </summary>
 	public partial class Rfc
 	{
-		/// <summary>The table marshalling of the native bridge is lost with the C++/CLI source.</summary>
-		private const string NativeLost = "The native SAP RFC bridge is not available.";
+		/// <summary>Message of the function-module calls that pass tables: they have no table marshalling to the SAP RFC library.</summary>
+		private const string RfcBridgeNotAvailable = "The native SAP RFC bridge is not available.";
 
 		private unsafe void Connect()
 		{
@@ -72,21 +72,21 @@ namespace BriveVan
 		public IDictionary<string, SapIndexUpdate> GetIndexUpdate(string functionName, string contRep, List<string> docIds)
 		{
 			PrepareFunction(functionName);
-			throw new NotSupportedException(NativeLost);
+			throw new NotSupportedException(RfcBridgeNotAvailable);
 		}
 
 		/// <summary>Sends document values to the function module; returns the rows SAP refused.</summary>
 		public IList<SapInfoError> SendUpdates(string functionName, List<SapUpdateInfo> infos)
 		{
 			PrepareFunction(functionName);
-			throw new NotSupportedException(NativeLost);
+			throw new NotSupportedException(RfcBridgeNotAvailable);
 		}
 
 		/// <summary>Sends barcodes to the function module; returns the rows SAP refused.</summary>
 		public IList<SapBarcodeInfoError> SendBarcodes(string functionName, List<SapBarcodeInfo> infos)
 		{
 			PrepareFunction(functionName);
-			throw new NotSupportedException(NativeLost);
+			throw new NotSupportedException(RfcBridgeNotAvailable);
 		}
 
 		public unsafe void LogOff()

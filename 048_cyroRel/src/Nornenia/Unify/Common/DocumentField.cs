@@ -80,7 +80,7 @@ public enum DocumentField
 	CustomStatus = 70,
 	CheckoutId = 71,
 	CheckoutDate = 72,
-	// members 035 (Extensions, ItemsFetcher) uses: new fields take new numbers, the upper-case names are the older names of existing fields
+	// members 035 (Extensions, ItemsFetcher) uses: new fields take new numbers, the upper-case names are further names of existing fields
 	DocumentUrl = 74,
 	DocumentShortText = 75,
 	DocumentPriority = 76,

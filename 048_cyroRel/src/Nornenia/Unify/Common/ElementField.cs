@@ -81,7 +81,7 @@ public enum ElementField
 	CustomStatus = 66,
 	FileSize = 67,
 	DisplayPath = 68,
-	// members 035 (Extensions, ItemsFetcher) uses: new fields take new numbers, the others are older names of existing fields
+	// members 035 (Extensions, ItemsFetcher) uses: new fields take new numbers, the others are further names of existing fields
 	Virtual = 69,
 	DisplayName = 71,
 	Rank = 72,

@@ -46,7 +46,7 @@ namespace Nornenia.Unify.Common
         [DataMember, ProtoMember(27)] public string ActionError { get; set; }
         [DataMember, ProtoMember(28)] public bool ActiveForCurrentUser { get; set; }
 
-        /// <summary>Same value as ItemUri (older callers spell it ItemURI).</summary>
+        /// <summary>Same value as ItemUri (some callers spell it ItemURI).</summary>
         [IgnoreDataMember]
         public string ItemURI { get => ItemUri; set => ItemUri = value; }
 

@@ -1082,7 +1082,7 @@ namespace cyroRel.Common.Purge
     }
 }
 
-#if DUPLICATE_BROWSE_CURSOR // older copy of Pagination/BrowseCursorSegment.cs and Pagination/BrowsePageCursor.cs (those are built)
+#if DUPLICATE_BROWSE_CURSOR // a second copy of Pagination/BrowseCursorSegment.cs and Pagination/BrowsePageCursor.cs (those are built)
 namespace cyroRel.Common.Pagination
 {
     using System;

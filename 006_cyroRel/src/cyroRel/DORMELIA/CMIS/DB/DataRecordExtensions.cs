@@ -5,7 +5,7 @@ namespace cyroRel.DORMELIA.CMIS.DB;
 
 /// <summary>
 /// The row readers call Nornenia.DB's GetValue/ConvertValue as extension methods of the data
-/// record (a newer Nornenia.DB than 032's, where they are plain static methods of DBAccess).
+/// record (in 032's Nornenia.DB they are plain static methods of DBAccess).
 /// Only the calls made here; each hands on to DBAccess.
 /// </summary>
 internal static class DataRecordExtensions

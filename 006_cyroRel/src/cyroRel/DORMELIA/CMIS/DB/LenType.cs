@@ -1,8 +1,8 @@
 namespace cyroRel.DORMELIA.CMIS.DB;
 
 /// <summary>
-/// The table definitions (CSDBI.cs) name the column length kinds as a newer Nornenia.DB does
-/// (LenType.Precision/Length/None); 032's enum calls them prec/len/none. These names, in the
+/// The table definitions (CSDBI.cs) name the column length kinds LenType.Precision/Length/None;
+/// 032's enum calls them prec/len/none. These names, in the
 /// tables' own namespace, stand for 032's values.
 /// </summary>
 internal static class LenType

@@ -6,8 +6,8 @@ using FolderTemplate = cyroRel.Plugins.CommandAction.FolderTemplates.FolderTempl
 namespace Nornenia.Unify.Common.FolderTemplates
 {
     /// <summary>
-    /// The older folder template utilities: persistence through IFolderTemplateAccess, the checks through IAllowedChecks,
-    /// folder creation through IHierarchyElementCreator.
+    /// The folder template utilities of the obsolete template API: persistence through IFolderTemplateAccess, the checks
+    /// through IAllowedChecks, folder creation through IHierarchyElementCreator.
     /// </summary>
     [Obsolete("Use IFolderTemplateChecks and IHierarchyElementCreator for the new Templates")]
     public class FolderTemplateUtils : IFolderTemplateUtils

@@ -405,7 +405,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
                     continue;
                 }
 
-                var updatedWithUser = false; // was modelMode.HasFlag(ModelModes.WithUser): no ModelModes value (in any generation) marks user input and no caller sets one
+                var updatedWithUser = false; // no ModelModes value marks user input and no caller sets one
                 var dpIsNone = dp is NoneDataProvider;
 
                 // A mapped field is overwritten only in user mode, when its data provider is a
