@@ -1,9 +1,3 @@
-// The session members of the HierarchyProvider facade (Initialize / Create / Disconnect, the identity-login helper and the
-// saved token, connection state and its events, the version check, Bundle_InitProvider and what it brings back: current user,
-// settings, mail fields; site items, favorites, administrable sites, search forms, the client-side special area elements).
-// The operations are the ones of the gRPC client (Bundle_InitProvider, ListAdministrableSites, ListSearchFormInfos,
-// GrpcApiAnonymousClient.ServiceVersionCheck) and of the UnifyWCF proxy (Bundle_InitProvider, ServiceVersionCheckEx,
-// ListHierarchyAreas, GetFavoriteItemUris, ...).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -303,7 +297,7 @@ namespace cyroRel.API
             return taskResult.ToHierarchyProviderResult<ValueTuple<bool, ServiceVersion, string>>(parameters());
         }
 
-        /// <summary>The older form of Version_GetServiceVersionExAsync: (compatible, service version).</summary>
+        /// <summary>Version_GetServiceVersionExAsync as a pair: (compatible, service version).</summary>
         [Obsolete("Unused? Will be removed 2026.3", true)]
         public async Task<HierarchyProviderResult<Tuple<bool, ServiceVersion>>> Version_GetServiceVersionAsync()
         {

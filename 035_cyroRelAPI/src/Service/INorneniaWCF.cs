@@ -1,7 +1,9 @@
-// Service contract of the NorneniaWCF WCF service: the operations that 059's generated client (NorneniaWCFClient.cs) calls
-// through base.Channel (SOAP namespace and Action names as svcutil writes them).
 namespace cyroRel.API.Service
 {
+    /// <summary>
+    /// Service contract of the NorneniaWCF service: the operations that the generated NorneniaWCFClient calls through
+    /// base.Channel, with the SOAP namespace and Action names as svcutil writes them.
+    /// </summary>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "2.1.0")]
     [System.ServiceModel.ServiceContractAttribute(Namespace="http://www.lormezo.com/webservices/NORNENIA-STORAGE/", ConfigurationName="cyroRel.API.Service.INorneniaWCF")]
     public interface INorneniaWCF
@@ -1464,7 +1466,7 @@ namespace cyroRel.API.Service
         [System.ServiceModel.OperationContractAttribute(Action="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/NorneniaVersion", ReplyAction="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/NorneniaVersionResponse")]
         System.Threading.Tasks.Task<string> NorneniaVersionAsync();
 
-        // IsRoot / IsTenantAdmin: operations of the older generated client (035 src/Service/NorneniaWCFClient.cs, not built);
+        // IsRoot / IsTenantAdmin: operations of the other generated client (035 src/Service/NorneniaWCFClient.cs, not built);
         // HierarchyProvider.IsRootAdmin / IsTenantAdmin call them.
         [System.ServiceModel.OperationContractAttribute(Action="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/IsRoot", ReplyAction="http://www.lormezo.com/webservices/NORNENIA-STORAGE/INorneniaWCF/IsRootResponse")]
         bool IsRoot();

@@ -1,6 +1,3 @@
-// The folder template services that FolderTemplateFactory creates (IItemUriRelocator, IHierarchyElementCreator,
-// IFolderTemplateUtils). The folder tree is created by the server job CreateFromTemplateJob
-// (IFolderTemplateAccess.CreateJob / GetJob); its done message names the new folder.
 using cyroRel.Common.FolderTemplates;
 using cyroRel.Plugins.CommandAction.FolderTemplates;
 using Nornenia.Unify.CommonItemURI;
@@ -9,8 +6,8 @@ using FolderTemplate = cyroRel.Plugins.CommandAction.FolderTemplates.FolderTempl
 namespace Nornenia.Unify.Common.FolderTemplates
 {
     /// <summary>
-    /// The older folder template utilities: persistence through IFolderTemplateAccess, the checks through IAllowedChecks,
-    /// folder creation through IHierarchyElementCreator.
+    /// The folder template utilities of the obsolete template API: persistence through IFolderTemplateAccess, the checks
+    /// through IAllowedChecks, folder creation through IHierarchyElementCreator.
     /// </summary>
     [Obsolete("Use IFolderTemplateChecks and IHierarchyElementCreator for the new Templates")]
     public class FolderTemplateUtils : IFolderTemplateUtils
