@@ -24,8 +24,7 @@ namespace cyroRel.Forms
     ///   line) listing the visible attributes in their order, one per row; GetDefaultSearchBoxFormatLayout: that layout
     ///   for a form holding only the search box.
     /// - ResultBuckets.GetValueType: the search value type of an aggregation's field type;
-    ///   SearchFormFieldTypeEnum.ToValueType: the attribute value type of a form field type (null when it has none);
-    ///   List&lt;SearchParam&gt;.AddGroup as the web services' SearchParamListExtensions.
+    ///   SearchFormFieldTypeEnum.ToValueType: the attribute value type of a form field type (null when it has none).
     /// </summary>
     public static class SearchFormModelExtensions
     {
@@ -136,20 +135,5 @@ namespace cyroRel.Forms
             SearchFormFieldTypeEnum.DecimalFieldOnly => AttributeValueType.DecimalFieldOnly,
             _ => null,
         };
-
-        /// <summary>Appends <paramref name="group"/> as one condition group (GroupBegin marker, the parameters, GroupEnd marker) with occurrence <paramref name="occurance"/>; an empty group adds nothing.</summary>
-        public static void AddGroup(this List<SearchParam> parameters, SearchOccurance occurance, IEnumerable<SearchParam> group)
-        {
-            ArgumentNullException.ThrowIfNull(parameters);
-            var items = group?.ToList() ?? new List<SearchParam>();
-            if (items.Count == 0)
-            {
-                return;
-            }
-
-            parameters.Add(new SearchParam { Operator = SearchOperator.GroupBegin, Occurance = occurance });
-            parameters.AddRange(items);
-            parameters.Add(new SearchParam { Operator = SearchOperator.GroupEnd, Occurance = occurance });
-        }
     }
 }

@@ -1,11 +1,10 @@
-using Nornenia.Unify.Common.Search;
-
-namespace cyroRel.Web.EnterpriseServices.Extensions;
+namespace Nornenia.Unify.Common.Search;
 
 /// <summary>
 /// Condition groups in a parameter list, with the group markers SearchQuery.AddSearchParamWithGrouping knows: a
 /// nameless GroupBegin marker carrying the group's occurrence, the group's parameters, a nameless GroupEnd marker. The
-/// free-text search adds its AnyWords this way, as one group with Should occurrence.
+/// web server's free-text search adds its AnyWords this way, as one group with Should occurrence; the client's
+/// contextor search its selected values, as one group with Must occurrence.
 /// </summary>
 public static class SearchParamListExtensions
 {
