@@ -42,17 +42,14 @@ public class ExtraAttributesImageBasedFolderConversion : IExtraAttributesSizeFie
             return ValueTask.FromResult<object>(Base64Image.ToString(stream));
         }
 
-        var defaultImage = getConfig(attributeDefinition)?.DefaultImage;
-        if (!string.IsNullOrEmpty(defaultImage))
-        {
-            var path = Path.Combine(Plugins.PluginsPath, defaultImage);
-            if (File.Exists(path))
-            {
-                return ValueTask.FromResult<object>(Base64Image.ToString(path));
-            }
-        }
+        return DefaultImage(getConfig(attributeDefinition)?.DefaultImage);
+    }
 
-        return ValueTask.FromResult<object>(null);
+    /// <summary>An image editor's default image, a file in the plug-ins folder, as Base64; null when none is set or the file is missing.</summary>
+    internal static ValueTask<object> DefaultImage(string defaultImage)
+    {
+        var path = string.IsNullOrEmpty(defaultImage) ? null : Path.Combine(Plugins.PluginsPath, defaultImage);
+        return ValueTask.FromResult<object>(File.Exists(path) ? Base64Image.ToString(path) : null);
     }
 
     /// <summary>The image belongs to the folder, not to the attribute: the value is stored as it comes.</summary>

@@ -39,17 +39,7 @@ public class ExtraAttributesImageFromDocumentListConversion : IExtraAttributesSi
             return ValueTask.FromResult<object>(Base64Image.ToString(file));
         }
 
-        var defaultImage = getConfig(attributeDefinition)?.DefaultImage;
-        if (!string.IsNullOrEmpty(defaultImage))
-        {
-            var path = Path.Combine(Plugins.PluginsPath, defaultImage);
-            if (File.Exists(path))
-            {
-                return ValueTask.FromResult<object>(Base64Image.ToString(path));
-            }
-        }
-
-        return ValueTask.FromResult<object>(null);
+        return ExtraAttributesImageBasedFolderConversion.DefaultImage(getConfig(attributeDefinition)?.DefaultImage);
     }
 
     public ValueTask<object> ConvertFromDTOValue(ExtraAttributeDefinition attributeDefinition, object value, CancellationToken cancellationToken = default)
