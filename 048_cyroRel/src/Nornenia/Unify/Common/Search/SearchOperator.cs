@@ -133,48 +133,87 @@ namespace Nornenia.Unify.Common.Search
         /// </summary>
         [EnumMember]
         Script = 20,
+        [EnumMember]
         None = 0,
         // members cyroRel.Forms (003) names (DisplayContextorDDViewModel, DisplayDateViewModel, DisplayTextBoxViewModel, DisplayViewModelBase.2, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, SearchQueryFormatter)
+        [EnumMember]
         Contains = 103,
+        [EnumMember]
         GreaterThanEqualTo_LessThanEqualTo = 105,
+        [EnumMember]
         SelectPresets = 110,
+        [EnumMember]
         Is = 111,
+        [EnumMember]
         Keyword = 112,
+        [EnumMember]
         IsNot = 113,
+        [EnumMember]
         GreaterThanOrEqualMonth = 120,
+        [EnumMember]
         TextContains = 121,
+        [EnumMember]
         SundayBefore = 123,
+        [EnumMember]
         MondayBefore = 124,
+        [EnumMember]
         PreviousFridayUtil3PM = 125,
+        [EnumMember]
         TextEqualAny = 126,
+        [EnumMember]
         RealIntersect = 127,
+        [EnumMember]
         Exists = 128,
+        [EnumMember]
         FullText = 129,
+        [EnumMember]
         PageQuery = 130,
+        [EnumMember]
         PreviousWeekdayUntil = 131,
+        [EnumMember]
         VectorSearch = 132,
+        [EnumMember]
         LessThanTime = 134,
+        [EnumMember]
         GreaterThanTime = 135,
+        [EnumMember]
         Search = 136,
+        [EnumMember]
         EntityJson = 137,
+        [EnumMember]
         InCircleStrict = 138,
+        [EnumMember]
         InBox = 139,
+        [EnumMember]
         IntersectsCircle = 140,
+        [EnumMember]
         IntersectsBox = 141,
+        [EnumMember]
         DistanceMaximum = 142,
+        [EnumMember]
         Overlaps = 143,
         // members cyroRel.Web.EnterpriseServices (065) names (DtoExtensions, SearchParamConversion)
+        [EnumMember]
         BooleanOperatorAnd = 144,
+        [EnumMember]
         DefinableRelation = 145,
+        [EnumMember]
         NumericOperatorGreaterOrEquals = 146,
+        [EnumMember]
         NumericOperatorLessOrEquals = 147,
         // members cyroRel.Web.EnterpriseServices (065) names (SearchExtensions, StringSearchParam)
+        [EnumMember]
         KeywordWildcard = 148,
+        [EnumMember]
         NotContains = 149,
+        [EnumMember]
         NotEquals = 150,
+        [EnumMember]
         NotIn = 151,
+        [EnumMember]
         Wildcard = 152,
         // member cyroRel.Web.EnterpriseServices (065) names (SearchQueryConversion)
+        [EnumMember]
         CustomAdvanced = 153,
     }
 }
