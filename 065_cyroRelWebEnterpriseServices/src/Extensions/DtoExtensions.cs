@@ -120,14 +120,17 @@ public static class DtoExtensions
     /// <returns>ValueType</returns>
     public static ValueType FromDto(this SearchValueTypeDTO searchValueType)
     {
-        // FileSizeInKb exists only on the DTO side and maps to the backend's Numeric type; every
-        // other value converts directly.
-        if (searchValueType == SearchValueTypeDTO.FileSizeInKb)
+        // The DTO-only types map to the backend type of their kind; every other value converts
+        // directly.
+        return searchValueType switch
         {
-            return ValueType.Numeric;
-        }
-
-        return (ValueType)searchValueType;
+            SearchValueTypeDTO.FileSizeInKb => ValueType.Numeric,
+            SearchValueTypeDTO.Text or SearchValueTypeDTO.RegEx => ValueType.String,
+            SearchValueTypeDTO.Long => ValueType.Integer,
+            SearchValueTypeDTO.GeoDistance => ValueType.GeoPoint,
+            SearchValueTypeDTO.GeoPolygon => ValueType.GeoArea,
+            _ => (ValueType)searchValueType
+        };
     }
 
     /// <summary>

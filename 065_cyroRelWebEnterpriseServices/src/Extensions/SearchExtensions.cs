@@ -385,8 +385,9 @@ public static class SearchExtensions
     public static Nornenia.Unify.Common.Search.SearchOperator ToSearchOperator(
         this SearchFormFieldDisplayTypeEnum op)
     {
-        // Throws KeyNotFoundException for display types that are not in the map.
-        return _displayTypeToOperatorMap[op];
+        // A display type that is not in the map gives no operator here (the query takes None as Equal); the
+        // conversion helpers set their own.
+        return _displayTypeToOperatorMap.TryGetValue(op, out var searchOperator) ? searchOperator : Nornenia.Unify.Common.Search.SearchOperator.None;
     }
 
     public static SearchScopeDTO ToSearchScope(this string itemUri, string searchScope = null)
