@@ -128,9 +128,12 @@ public class ItemOperationsTests
         var subscribed = JsonDocument.Parse(await Send(HttpMethod.Get, "/__api/Item/subscribed?" + Query(notes))).RootElement;
         Assert.Equal("Weekly meeting", subscribed.GetProperty("name").GetString());
 
-        var id = await Send(HttpMethod.Post, "/__api/Item/reminder", new { itemUri = notes, date = DateTimeOffset.Now.AddDays(3), reason = "Prepare the budget", priority = 2, type = 4 });
+        // a time given with another offset than the server's keeps its instant
+        var due = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(3).AddHours(7.5)).ToOffset(TimeSpan.FromHours(5.75));
+        var id = await Send(HttpMethod.Post, "/__api/Item/reminder", new { itemUri = notes, date = due, reason = "Prepare the budget", priority = 2, type = 4 });
         var reminder = Assert.Single(JsonDocument.Parse(await Send(HttpMethod.Get, "/__api/Item/reminders?" + Query(notes))).RootElement.EnumerateArray());
         Assert.Equal(id, reminder.GetProperty("id").GetInt32().ToString());
+        Assert.Equal(due, reminder.GetProperty("date").GetDateTimeOffset());
         Assert.Equal("Prepare the budget", reminder.GetProperty("reason").GetString());
         var mail = reminder.GetProperty("notificationMessageID").GetString();
         await AssertLogged($"Mail {mail} 'Reminder' (en) to Alice Example <alice@example.test>");

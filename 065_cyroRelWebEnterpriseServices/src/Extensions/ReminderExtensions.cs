@@ -109,8 +109,8 @@ public static class ReminderExtensions
             ReminderID = reminder.Id,
             ItemURI = new ItemURI(reminder.ItemUri),
 
-            ReminderDate = reminder.Date.DateTime,
-            CreationDate = reminder.CreationDate?.DateTime ?? DateTime.Now,
+            ReminderDate = reminder.Date.LocalDateTime,
+            CreationDate = reminder.CreationDate?.LocalDateTime ?? DateTime.Now,
             LastModifiedDate = DateTime.Now,
 
             CreatorID = reminder.Creator?.Id ?? principal.Id,
