@@ -41,13 +41,25 @@ public class DateTimeSearchParam : SearchParamConversionBase
                 case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Before:
                 case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.After:
                 case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.GreaterThan:
+                case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.LessThan:
                 case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.LessThanOrEqual:
                 case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.GreaterThanOrEqual:
                 {
-                    // A value that cannot be parsed gives null, which is stored as the values
-                    // without raising an error.
+                    // A value that cannot be parsed gives no parameter.
                     var date = parse(filter.Value?.ToString());
+                    if (date is null)
+                    {
+                        return null;
+                    }
+
                     searchParam.Values = date;
+                    searchParam.Operator = filter.Op switch
+                    {
+                        SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Before or SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.LessThan => SearchOperator.Less,
+                        SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.After or SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.GreaterThan => SearchOperator.Greater,
+                        SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.GreaterThanOrEqual => SearchOperator.GreaterOrEqual,
+                        _ => SearchOperator.LessOrEqual
+                    };
                     break;
                 }
                 case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.CreatedToday:
@@ -69,7 +81,7 @@ public class DateTimeSearchParam : SearchParamConversionBase
                     }
 
                     searchParam.Values = relativeDate;
-                    searchParam.ValType = Nornenia.Unify.Common.Search.ValueType.Date;
+                    searchParam.ValType = Nornenia.Unify.Common.Search.ValueType.RelativeDate;
                     break;
                 }
                 case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Between:
@@ -88,6 +100,7 @@ public class DateTimeSearchParam : SearchParamConversionBase
                         dts[^1] = dts.Last().AddDays(1).AddTicks(-1);
 
                         searchParam.Values = dts;
+                        searchParam.Operator = SearchOperator.Between;
                     }
                     catch (Exception ex)
                         when (ex is JsonReaderException or InvalidCastException)
@@ -124,16 +137,15 @@ public class DateTimeSearchParam : SearchParamConversionBase
                             LoggingEvents.SearchError, 500, createErrorExtra(searchParam));
                     }
                     case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Equals:
-                    case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.LessThan:
                     case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.NotZero:
                     {
                         // This covers one whole day, from its first tick to its last. It is sent
-                        // with the NotIn operator and returns null when the value is not a date.
+                        // with the Between operator and returns null when the value is not a date.
                         var value = parse(filter.Value?.ToString());
                         if (value is DateTime dt)
                         {
                             searchParam.Values = new List<DateTime>() { dt, dt.AddDays(1).AddTicks(-1) };
-                            searchParam.Operator = SearchOperator.NotIn;
+                            searchParam.Operator = SearchOperator.Between;
                             break;
                         }
                     return null;

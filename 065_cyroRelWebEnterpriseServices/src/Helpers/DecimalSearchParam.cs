@@ -69,6 +69,9 @@ public class DecimalSearchParam : SearchParamConversionBase
                 break;
             case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Between when searchParam.Values == null:
                 return null;
+            case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Between when searchParam.Values is IList<decimal> { Count: 2 }:
+                searchParam.Operator = SearchOperator.Between;
+                break;
         }
 
         return searchParam;

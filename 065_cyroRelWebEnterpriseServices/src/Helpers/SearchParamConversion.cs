@@ -37,9 +37,8 @@ public class SearchParamConversion : SearchParamConversionBase {
 			case SearchValueTypeDTO.RegEx:
 			case SearchValueTypeDTO.Like:
 				var searchParam = new StringSearchParam(provider).CreateSearchParam(filter);
-				// The "#" field is renamed to search hashtags. A null result from the string
-				// converter would throw here.
-				if (filter.Name == "#")
+				// The "#" field is renamed to search hashtags.
+				if (filter.Name == "#" && searchParam != null)
 					searchParam.CommonName = "hashtags";
 				return searchParam;
 			case SearchValueTypeDTO.GeoDistance:

@@ -27,14 +27,13 @@ public class StringSearchParam : SearchParamConversionBase
     private TokenizerEx _tokenizer;
 
     /// <summary>
-    /// NotEqual maps to Equal here; the three "Ex" types map to Wildcard and get their asterisks
-    /// from GetWildcardString.
+    /// The three "Ex" types map to Wildcard and get their asterisks from GetWildcardString.
     /// </summary>
     private readonly Dictionary<SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO, SearchOperator> _displayTypeToOperatorMap = new() {
         { SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Contains, SearchOperator.Contains },
         { SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.NotContains, SearchOperator.NotContains },
         { SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.Equals, SearchOperator.Equal },
-        { SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.NotEquals, SearchOperator.Equal },
+        { SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.NotEquals, SearchOperator.NotEquals },
         { SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.BothWithEx, SearchOperator.Wildcard },
         { SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.EndsWithEx, SearchOperator.Wildcard },
         { SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.StartsWithEx, SearchOperator.Wildcard }
@@ -67,11 +66,11 @@ public class StringSearchParam : SearchParamConversionBase
 
     private object ParseValue(SearchFilterDTO filter)
     {
-        // An array value yields one wildcard string per element, so a string array is stored as
+        // An array value yields one wildcard string per element, so a list of strings is stored as
         // Values.
         if (filter.Value is JArray array)
         {
-            return array.Select(v => GetWildcardString(_tokenizer.Parse(v.ToString(), null, null, null, null, null, null), filter.Op)).ToArray();
+            return array.Select(v => GetWildcardString(_tokenizer.Parse(v.ToString(), null, null, null, null, null, null), filter.Op)).ToList();
         }
         return GetWildcardString(_tokenizer.Parse(filter.Value?.ToString(), null, null, null, null, null, null), filter.Op);
     }

@@ -192,6 +192,9 @@ public partial class UnifyWcfOperations
                 => values.Any(v => test(DocListFilterOperator.Contains, pattern(v))),
             SearchOperator.NotContains => !values.Any(v => test(DocListFilterOperator.Contains, pattern(v))),
             SearchOperator.SearchAsYouTypeStartsWith => values.Any(v => test(DocListFilterOperator.StartsWith, Rows.Text(v).TrimEnd('*'))),
+            // an item without a value in the field matches no comparison
+            SearchOperator.Between or SearchOperator.GreaterThanEqualTo_LessThanEqualTo or SearchOperator.Greater or SearchOperator.GreaterOrEqual
+                or SearchOperator.Less or SearchOperator.LessOrEqual when text.Length == 0 => false,
             SearchOperator.Between or SearchOperator.GreaterThanEqualTo_LessThanEqualTo when values.Count == 2 =>
                 test(DocListFilterOperator.GreaterOrEqual, values[0]) && test(DocListFilterOperator.LessOrEqual, values[1]),
             SearchOperator.Greater => test(DocListFilterOperator.Greater, values[0]),
