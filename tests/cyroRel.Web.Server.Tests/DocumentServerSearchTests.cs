@@ -59,6 +59,24 @@ public class DocumentServerSearchTests
         Assert.Contains("Project plan", Titles(await Search(new { searchType = "Favorite", id, pageNum = 0 })));
     }
 
+    [Fact]
+    public async Task Advanced_search_text_finds_by_any_words_words_phrase_and_non_words_and_a_saved_one_is_listed_run_and_deleted()
+    {
+        Assert.Equal("Project plan", Assert.Single(Titles(await Search(new { searchText = new { anyWords = "plan" }, pageNum = 0 }))));
+        Assert.Equal(0, (await Search(new { searchText = new { anyWords = "zebra" }, pageNum = 0 })).GetProperty("totalCount").GetInt32());
+        Assert.Equal("Project plan", Assert.Single(Titles(await Search(new { searchText = new { words = "plan" }, pageNum = 0 }))));
+        Assert.Equal("Project plan", Assert.Single(Titles(await Search(new { searchText = new { phrase = "first quarter" }, pageNum = 0 }))));
+        Assert.Equal(0, (await Search(new { searchText = new { phrase = "quarter first" }, pageNum = 0 })).GetProperty("totalCount").GetInt32());
+        Assert.Equal("Projects", Assert.Single(Titles(await Search(new { searchText = new { words = "example", nonWords = "invoice" }, pageNum = 0 }))));
+
+        var id = (await Send(server.Client, HttpMethod.Put, "/__api/Search/fav", new { searchText = new { anyWords = "plan" }, pageNum = 0, name = "Plans" })).GetString();
+        var options = await Send(server.Client, HttpMethod.Get, "/__api/Search/sayt?keyword=");
+        Assert.Contains(options.EnumerateArray(), o => o.GetProperty("label").GetString() == "Plans" && o.GetProperty("item").GetProperty("id").GetString() == id);
+        Assert.Equal("Project plan", Assert.Single(Titles(await Search(new { searchType = "Favorite", id, pageNum = 0 }))));
+        Assert.True((await Send(server.Client, HttpMethod.Delete, "/__api/User/fav?linkId=" + id)).GetBoolean());
+        Assert.DoesNotContain((await Send(server.Client, HttpMethod.Get, "/__api/Search/sayt?keyword=")).EnumerateArray(), o => o.GetProperty("label").GetString() == "Plans");
+    }
+
     // A filter of the request (as a click on a bucket sends it) comes with the default operator, Equals.
     [Fact]
     public async Task A_filter_narrows_the_hits_to_the_documents_whose_field_equals_its_value()
@@ -68,6 +86,19 @@ public class DocumentServerSearchTests
 
         Assert.True(all.GetProperty("totalCount").GetInt32() > 1);
         Assert.Equal("Invoice 2026-001", Assert.Single(Titles(filtered)));
+    }
+
+    // The Location field (TEXT3) of the Project folder format holds a point: Project plan in Vienna, Memo in Lisbon.
+    [Fact]
+    public async Task A_geo_filter_finds_the_documents_whose_point_lies_within_its_circle_or_polygon()
+    {
+        Task<JsonElement> near(object valueType, string op, string value) =>
+            Search(new { pageNum = 0, filters = new[] { new { name = "TEXT3", valueType, op, value } } });
+
+        Assert.Equal("Project plan", Assert.Single(Titles(await near(113, "GeoRadius", "48.21,16.37,5000"))));
+        Assert.Equal("Memo", Assert.Single(Titles(await near("GeoPolygon", "GeoPolygon", "38,-10;39.5,-10;39.5,-8;38,-8"))));
+        var all = (await Search(new { pageNum = 0 })).GetProperty("totalCount").GetInt32();
+        Assert.Equal(all, (await near(113, "GeoRadius", ",,5000")).GetProperty("totalCount").GetInt32());   // no point: no filter
     }
 
     [Fact]

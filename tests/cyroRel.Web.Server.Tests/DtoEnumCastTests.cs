@@ -35,8 +35,8 @@ public class DtoEnumCastTests
     public void EveryDtoEnumMemberConvertsToItsNamesake()
     {
         Check<SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO, SearchFormFieldDisplayTypeEnum>(d => d.FromDto(), c => c.ToDto());
-        // FileSizeInKb is mapped to Numeric by FromDto itself
-        Check<SearchValueTypeDTO, ValueType>(d => d.FromDto(), c => c.ToDto(), "FileSizeInKb", "None", "NotSet");
+        // FromDto maps the DTO-only types to the backend type of their kind (FileSizeInKb to Numeric, Text and RegEx to String, …)
+        Check<SearchValueTypeDTO, ValueType>(d => d.FromDto(), c => c.ToDto(), "FileSizeInKb", "Text", "RegEx", "Long", "GeoDistance", "GeoPolygon", "None", "NotSet");
         Check<ItemLinkTypeDTO, ItemLinkType>(null, c => c.ToDto());
         Check<ElementTypeDTO, ElementType>(d => d.FromDto(), c => c.ToDto());
         Check<HierarchySiteTypeDTO, HierarchySiteType>(null, c => c.ToDto(), "VirtualSite", "ComputerData");

@@ -180,16 +180,15 @@ public static class DtoExtensions
             .Select(p =>
             {
                 string str = p.GetCombinedForView();
-                // A parameter without a combined form adds an empty string, so the list keeps one
-                // entry per kept parameter.
-                if (str is null)
+                // A parameter without a combined form (such as a nameless group marker) adds an
+                // empty string, so the list keeps one entry per kept parameter.
+                if (string.IsNullOrEmpty(str))
                 {
                     return String.Empty;
                 }
 
-                // The first and last character of the combined form are cut, so the string must be
-                // at least two characters long or Substring throws. Example: "[size=5]" becomes
-                // "size=5".
+                // The first and last character of the combined form are cut. Example: "[size=5]"
+                // becomes "size=5".
                 str = str.Substring(1, str.Length - 2);
                 return str;
             }).ToList();

@@ -1,12 +1,13 @@
 // Stand-in for the cyroRel.Core server's document services: the search over the store — the folders and documents
-// whose names, field values and text content hold the words of the search text and that match the query's parameters,
-// scope and deleted state, sorted and paged (SearchFreeText); the formats of the hits with their fields
+// whose names, field values and text content hold the words of the search text and that match the query's parameters
+// (a "lat,lon" field within a circle or polygon for the geo values), scope and deleted state, sorted and paged (SearchFreeText); the formats of the hits with their fields
 // (SearchFreeTextFormats); the values of fields over all hits with their counts (SearchTermsAggregation); the users'
 // saved searches (recent and favourite search terms) and the mail field view settings.
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 using Nornenia.Unify.Common;
 using Nornenia.Unify.Common.Search;
+using Nornenia.Unify.Common.Search.Geo;
 using Nornenia.Unify.CommonItemURI;
 using static cyroRel.Core.Store;
 using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
@@ -168,12 +169,51 @@ public partial class UnifyWcfOperations
         return required && (shoulds == 0 || should);
     }
 
-    /// <summary>One parameter against the hit's property of its common name ("ipAll": the hit's text, as search words).</summary>
+    /// <summary>The point of a "lat,lon" field value (none: no value or no point).</summary>
+    private static GeoPointValue? PointOf(object? value)
+    {
+        try
+        {
+            return GeoPointValue.FromInvariantString(Rows.Text(value));
+        }
+        catch (Exception e) when (e is ArgumentException or FormatException)
+        {
+            return null;
+        }
+    }
+
+    /// <summary>The great-circle distance of two points in metres (haversine, mean earth radius).</summary>
+    private static double MetresBetween(GeoPointValue a, double latitude, double longitude)
+    {
+        static double radians(double degrees) => degrees * Math.PI / 180;
+        var h = Math.Pow(Math.Sin(radians(latitude - a.Latitude) / 2), 2)
+            + Math.Cos(radians(a.Latitude)) * Math.Cos(radians(latitude)) * Math.Pow(Math.Sin(radians(longitude - a.Longitude) / 2), 2);
+        return 2 * 6371008.8 * Math.Asin(Math.Min(1, Math.Sqrt(h)));
+    }
+
+    /// <summary>Whether the point lies inside the polygon of the corners (even-odd rule, latitude and longitude as plane coordinates).</summary>
+    private static bool Inside(GeoPointValue point, List<GeoPointValue> corners)
+    {
+        var inside = false;
+        for (int i = 0, j = corners.Count - 1; i < corners.Count; j = i++)
+            if ((corners[i].Latitude > point.Latitude) != (corners[j].Latitude > point.Latitude)
+                && point.Longitude < corners[j].Longitude + (point.Latitude - corners[j].Latitude) * (corners[i].Longitude - corners[j].Longitude) / (corners[i].Latitude - corners[j].Latitude))
+                inside = !inside;
+        return inside;
+    }
+
+    /// <summary>
+    /// One parameter against the hit's property of its common name ("ipAll": the hit's text, as search words; a circle
+    /// or shape value: the property's point within it).
+    /// </summary>
     private static bool Matches(Hit hit, SearchParam parameter)
     {
         var p = parameter.ConvertPredefined();
         if (string.Equals(p.CommonName, "ipAll", StringComparison.OrdinalIgnoreCase))
             return MatchesText(hit, TermsOf(Rows.Text(p.Values)));
+        if (p.Values is GeoCircle or GeoShape)
+            return PointOf(hit.Properties.GetValueOrDefault(p.CommonName)) is { } point
+                && (p.Values is GeoCircle circle ? MetresBetween(point, circle.Latitude, circle.Longitude) <= circle.Radius : Inside(point, ((GeoShape)p.Values).Coordinates));
         var values = p.Values is System.Collections.IEnumerable list and not string ? list.Cast<object?>().ToList() : new List<object?> { p.Values };
         bool test(DocListFilterOperator op, object? value) =>
             Rows.Query(new[] { hit.Properties }, new[] { new DocListFilter { PropertyName = p.CommonName, Operator = op, Value = value } }, null, p.CommonName).Count == 1;
