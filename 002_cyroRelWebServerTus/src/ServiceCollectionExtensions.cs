@@ -12,6 +12,7 @@ namespace cyroRel.Web.Server.Tus
         {
             if (tusOptions == null) throw new ArgumentNullException(nameof(tusOptions));
 
+            tusOptions.TusTempDir = Environment.ExpandEnvironmentVariables(tusOptions.TusTempDir);
             if (!Directory.Exists(tusOptions.TusTempDir))
             {
                 // Created at registration so the disk store and the cleanup job find the folder

@@ -34,7 +34,7 @@ namespace cyroRel.Web.Server.Tus
             var tusConfiguration = new TusConfiguration
             {
                 TusOptions = options,
-                Store = new TusDiskStore(options.TusTempDir, true),
+                Store = new TusDiskStore(Environment.ExpandEnvironmentVariables(options.TusTempDir), true),
                 UrlPath = options.UploadRoute,
                 Expiration = new SlidingExpiration(TimeSpan.FromMinutes(options.ExpirationMinutes)),
                 Events = new Events()
@@ -44,14 +44,22 @@ namespace cyroRel.Web.Server.Tus
         }
 
         /// <summary>
-        /// Reassigns the event handlers on the shared singleton every request so they use the
-        /// scoped worker of that request; concurrent requests overwrite each other's handlers.
+        /// Builds a per-request copy of the shared configuration whose event handlers use the
+        /// scoped worker of that request.
         /// </summary>
         public static Task<DefaultTusConfiguration> UseTusConfiguration(this Microsoft.AspNetCore.Http.HttpContext httpContext)
         {
             if (httpContext == null) throw new ArgumentNullException(nameof(httpContext));
 
-            var tusConfiguration = httpContext.RequestServices.GetRequiredService<TusConfiguration>();
+            var sharedConfiguration = httpContext.RequestServices.GetRequiredService<TusConfiguration>();
+            var tusConfiguration = new TusConfiguration
+            {
+                TusOptions = sharedConfiguration.TusOptions,
+                Store = sharedConfiguration.Store,
+                UrlPath = sharedConfiguration.UrlPath,
+                Expiration = sharedConfiguration.Expiration,
+                Events = new Events()
+            };
             var tusWorker = httpContext.RequestServices.GetRequiredService<ITusWorker>();
            
             tusConfiguration.Events.OnAuthorizeAsync = tusWorker.OnAuthorizeAsync;

@@ -4,8 +4,7 @@ namespace cyroRel.Web.Server.Tus
     {
         public bool SkipAmsiTest { get; set; }
         /// <summary>
-        /// Environment variables such as %TEMP% are not expanded here, so the folder is used as
-        /// written.
+        /// Environment variables such as %TEMP% are expanded when the tus services are added.
         /// </summary>
         public string TusTempDir { get; set; } = @"%TEMP%\tusfiles\";
         public string UploadRoute { get; set; } = "/__up";

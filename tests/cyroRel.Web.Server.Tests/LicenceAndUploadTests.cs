@@ -102,6 +102,18 @@ public sealed class LicenceAndUploadTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task Each_upload_request_keeps_the_callbacks_of_its_own_worker()
+    {
+        using var first = app.Services.CreateScope();
+        using var second = app.Services.CreateScope();
+
+        var firstConfiguration = await new DefaultHttpContext { RequestServices = first.ServiceProvider }.UseTusConfiguration();
+        await new DefaultHttpContext { RequestServices = second.ServiceProvider }.UseTusConfiguration();
+
+        Assert.Same(first.ServiceProvider.GetRequiredService<ITusWorker>(), firstConfiguration.Events.OnAuthorizeAsync.Target);
+    }
+
+    [Fact]
     public async Task Tus_endpoint_refuses_an_upload_and_stores_nothing()
     {
         var request = new HttpRequestMessage(HttpMethod.Post, "/__up");
