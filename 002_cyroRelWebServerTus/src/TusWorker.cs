@@ -29,10 +29,10 @@ namespace cyroRel.Web.Server.Tus
         private readonly TusConfiguration tusConfiguration;
         private readonly ITusDocumentHandler documentHandler;
         /// <summary>
-        /// Static and reassigned by every constructor, so each request re-creates the scanner and a
-        /// failed self-test disables scanning for all requests.
+        /// Created by every constructor, so each request re-creates the scanner and a failed
+        /// self-test only affects that worker.
         /// </summary>
-        private static MalwareScanner? scanner;
+        private MalwareScanner? scanner;
         private readonly IDirectory directory;
         private static readonly Serilog.ILogger logger = Log.ForContext<TusWorker>();
 
@@ -234,7 +234,8 @@ namespace cyroRel.Web.Server.Tus
             String filename = metadata.GetFilename(true);
             logger.LogDebug("TusWorker start scanning {uploadId}", file.Id);
             // The filename is passed so the scanner can report and judge the content by name.
-            if (scanner.HasVirus(await file.GetContentAsync(cancellationToken), filename))
+            using var content = await file.GetContentAsync(cancellationToken);
+            if (scanner.HasVirus(content, filename))
             {
                 logger.LogError("{ns} Scanning of {uploadId} ({filename}) failed! Deleting...", nameof(TusWorker), file.Id, filename);
                 throw new InvalidOperationException($"Upload {file.Id} ({filename}) failed AmSI scanning!");
