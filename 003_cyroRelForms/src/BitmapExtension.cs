@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media;
@@ -19,6 +20,10 @@ namespace cyroRel.Forms
     #region Private Members
 
     private static readonly ILog _log = LogManager.GetLogger("cyroRel.Forms.BitmapExtension");
+
+    [DllImport("gdi32.dll")]
+    [return: MarshalAs(UnmanagedType.Bool)]
+    private static extern bool DeleteObject(IntPtr hObject);
 
     #endregion
 
@@ -60,12 +65,20 @@ namespace cyroRel.Forms
 
     public static BitmapSource ConvertBitmap(this Bitmap source)
     {
-      // GetHbitmap creates a GDI bitmap handle that this method does not release.
-      return Imaging.CreateBitmapSourceFromHBitmap(
-                source.GetHbitmap(),
-                IntPtr.Zero,
-                Int32Rect.Empty,
-                BitmapSizeOptions.FromEmptyOptions());
+      // GetHbitmap creates a GDI bitmap handle that is released once the BitmapSource is created.
+      var hBitmap = source.GetHbitmap();
+      try
+      {
+        return Imaging.CreateBitmapSourceFromHBitmap(
+                  hBitmap,
+                  IntPtr.Zero,
+                  Int32Rect.Empty,
+                  BitmapSizeOptions.FromEmptyOptions());
+      }
+      finally
+      {
+        DeleteObject(hBitmap);
+      }
     }
 
     public static Bitmap BitmapFromSource(BitmapSource bitmapsource)
@@ -77,7 +90,8 @@ namespace cyroRel.Forms
         enc.Frames.Add(BitmapFrame.Create(bitmapsource));
         enc.Save(outStream);
         // The Bitmap is created while the stream is still open, inside the using block.
-        bitmap = new Bitmap(outStream);
+        using (var streamBitmap = new Bitmap(outStream))
+          bitmap = new Bitmap(streamBitmap);
       }
       return bitmap;
     }
@@ -94,6 +108,18 @@ namespace cyroRel.Forms
 
         case System.Drawing.Imaging.PixelFormat.Format32bppRgb:
           return PixelFormats.Bgr32;
+
+        case System.Drawing.Imaging.PixelFormat.Format32bppPArgb:
+          return PixelFormats.Pbgra32;
+
+        case System.Drawing.Imaging.PixelFormat.Format1bppIndexed:
+          return PixelFormats.Indexed1;
+
+        case System.Drawing.Imaging.PixelFormat.Format4bppIndexed:
+          return PixelFormats.Indexed4;
+
+        case System.Drawing.Imaging.PixelFormat.Format8bppIndexed:
+          return PixelFormats.Indexed8;
       }
 
       // Formats not listed map to a default WPF PixelFormat.
