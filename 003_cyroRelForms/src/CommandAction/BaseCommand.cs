@@ -60,12 +60,12 @@ public abstract class SubscribeBase : BaseCommandWithArgument
 
     // Distinct by LinkWebdavUrl, take first
     var sMap = subscriptions
-      .GroupBy(a => a.Url)
+      .GroupBy(a => a.Url, StringComparer.InvariantCultureIgnoreCase)
       .ToDictionary(k => k.Key, v => v.FirstOrDefault(), StringComparer.InvariantCultureIgnoreCase);
 
     // Merge distinct by WebDavName with subscription.
     var rkhm = items
-      .GroupBy(a => a.WebDavName)
+      .GroupBy(a => a.WebDavName, StringComparer.InvariantCultureIgnoreCase)
       .ToDictionary(k => k.Key, v => v.FirstOrDefault(), StringComparer.InvariantCultureIgnoreCase)
       .Select(a => new { item = a.Value, subscription = sMap.GetOrDefault(a.Key) })
       .Where(a => a.subscription != null)
