@@ -23,6 +23,9 @@ public class FolderIsItemUri : ICommandCondition
     if (string.IsNullOrEmpty(conditionParam))
       return true;
 
+    if (UIStateService.Instance.ActiveTreeNode == null)
+      return false;
+
     return new ItemURI(UIStateService.Instance.ActiveTreeNode.Item.ItemURI) >= new ItemURI(conditionParam);
   }
 }
