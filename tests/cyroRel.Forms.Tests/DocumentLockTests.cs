@@ -32,3 +32,24 @@ public class DocumentLockTests
         Assert.False(Visible("recycleddocuments", others));
     }
 }
+
+// DocumentActivate.ShouldBeVisible: restoring is offered for a selected version, not for the current document.
+public class DocumentActivateTests
+{
+    private const string Doc = "nornenia-item://hierarchy=51@path=78$-4369\\,82$-8918@eid=0000000000100720190809100646111220001";
+
+    private static bool Visible(string itemUri)
+    {
+        var state = new UIStateServiceBasic { SelectedDocumentsItemUris = new List<string> { itemUri } };
+        var command = new DocumentActivate();
+        command.Initialize(DispatchProxy.Create<IHierarchyProvider, SearchQueryFormatterOperatorTests.NoProvider>(), state, null);
+        return command.ShouldBeVisible();
+    }
+
+    [Fact]
+    public void Activate_is_offered_for_a_version_only()
+    {
+        Assert.True(Visible(Doc + "@version=2"));
+        Assert.False(Visible(Doc));
+    }
+}

@@ -155,5 +155,5 @@ public class DocumentActivate : BaseCommand
     public override bool ShouldBeVisible() =>
         CanExecute() && base
             .ShouldBeVisible() && UIStateInstance.SelectedDocumentsItemUris?.FirstOrDefault() is { } selectedItemUri
-                               && new ItemURI(selectedItemUri).EidVersion == 0;
+                               && new ItemURI(selectedItemUri).EidVersion != 0;
 }
