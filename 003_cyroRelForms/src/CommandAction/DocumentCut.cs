@@ -69,6 +69,8 @@ namespace cyroRel.Forms.CommandAction
         /// </summary>
         public override bool ShouldBeVisible()
         {
+            if (UIStateInstance.SelectedDocuments == null)
+                return true;
             foreach (var doc in UIStateInstance.SelectedDocuments)
             {
                 if (HierarchyProvider.FavoriteItemUris.Contains(doc.ItemUri))
