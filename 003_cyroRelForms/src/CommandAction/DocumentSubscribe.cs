@@ -24,7 +24,7 @@ namespace cyroRel.Forms.CommandAction
 
             // The selection is captured before the progress window starts, so the worker uses the
             // documents selected at click time.
-            List<HierarchyDocument> selectedHierarchyDocuments = UIStateInstance.SelectedDocuments;
+            List<HierarchyDocument> selectedHierarchyDocuments = UIStateInstance.SelectedDocuments.ToList();
             ProgressWindow.Start(p =>
             {
                 // The progress callback is synchronous, so the async subscribe is run to
