@@ -91,8 +91,8 @@ namespace cyroRel.Forms.CommandAction
             {
                 foreach (var folder in realFolders)
                 {
-                    // In multi-element mode only the first real folder is looked at, and the loop
-                    // leaves after it whether or not it was a short link.
+                    // In multi-element mode every real folder is looked at, and each short link
+                    // among them is unlinked.
                     if (useMultipleElements)
                     {
                         if (folder.Item.Status.GetValueOrDefault().HasFlag(ItemStatuses.ShortLink))
@@ -110,7 +110,7 @@ namespace cyroRel.Forms.CommandAction
 
                             refreshes.Add(completed);
                         }
-                        break;
+                        continue;
                     }
 
                     // In single mode the active tree node decides; its parent node is assumed to
