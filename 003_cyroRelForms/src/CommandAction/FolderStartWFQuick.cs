@@ -187,9 +187,9 @@ namespace cyroRel.Forms.CommandAction
                 return;
             }
 
-            // Uses the selection from the UI state rather than the argument, so the folder started
-            // on is the one selected at click time.
-            string selectedFolderUri = UIStateInstance.SelectedHierarchyElement.ItemUri;
+            // Uses the folder from the argument, so the folder started on is the one checked by
+            // CanExecute.
+            string selectedFolderUri = SelectedHierarchyElement(argument).ItemUri;
 
             if (ValidateFolderRights(selectedFolderUri, wf, true))
             {
