@@ -859,6 +859,12 @@ namespace cyroRel.Forms.Controls.Admin
 
             if (_hierarchyProvider.IsRootAdmin)
             {
+                if (UnifyUserData?.ServerSettings is null)
+                {
+                    CommonService.MessageBoxHelper.ShowFailureUI(cyroRel.Resources.Localization.Settings_ErrorSaving, null, _window);
+                    return;
+                }
+
                 // Unset properties are filled with defaults before sending, so a partial object is
                 // never written to the server.
                 UnifyUserData.ServerSettings.SetUndefinedPropertiesToDefaults();
