@@ -353,7 +353,7 @@ namespace cyroRel.Forms.Controls.AdminSite
 
                         // Groups are added before user details, so the owner list always shows
                         // groups first.
-                        Owners.Clear();
+                        Helper.CurrentDispatcher.Invoke(() => Owners.Clear());
                         foreach (UnifyGroup group in groups.Result)
                             Helper.CurrentDispatcher.Invoke(() => Owners.Add(new UserOrGroupVisual(group)));
 
@@ -387,8 +387,11 @@ namespace cyroRel.Forms.Controls.AdminSite
                         {
                             // Skips duplicates, so a second Visible event does not add the same
                             // schemes again.
-                            if (!AvailableSchemas.Contains(scheme))
-                                AvailableSchemas.Add(scheme);
+                            Helper.CurrentDispatcher.Invoke(() =>
+                            {
+                                if (!AvailableSchemas.Contains(scheme))
+                                    AvailableSchemas.Add(scheme);
+                            });
                         }
 
                         gs = await _hierarchyProvider.GlobalSite_GetAsync(ItemUri);
@@ -651,6 +654,7 @@ namespace cyroRel.Forms.Controls.AdminSite
                 CommonService.MessageBoxHelper.ShowFailure(_window, Localization.GlobalSiteOwners_Error_CreateSite);
                 // Allow re-attempt in the same instance
                 _globalSite = new GlobalSite();
+                _globalSite.Site = HierarchyPropertiesGlobalSiteType.GLOBALSITE;
                 SetLoading(false);
             }
             else
