@@ -31,8 +31,8 @@ namespace cyroRel.Forms.Controls.Archive
         public IAdvancedTreeViewNode[] Path { get; }
 
         /// <summary>
-        /// Calls the hierarchy provider synchronously on each get and is true only when the rights
-        /// include Create; any failure gives false.
+        /// Calls the model's hierarchy provider (without a model the default one) synchronously on
+        /// each get and is true only when the rights include Create; any failure gives false.
         /// </summary>
         public bool HasTargetAndRight
         {
@@ -43,7 +43,7 @@ namespace cyroRel.Forms.Controls.Archive
                     return false;
                 }
 
-                HierarchyProviderResult<DocumentRightList> result = AsyncHelpers.RunSync(() => Model.HierarchyProvider.Security_GetDocumentRights(Target.ItemUri));
+                HierarchyProviderResult<DocumentRightList> result = AsyncHelpers.RunSync(() => (Model?.HierarchyProvider ?? HierarchyProviderService.Instance.HierarchyProvider).Security_GetDocumentRights(Target.ItemUri));
                 if (result.IsSuccess)
                 {
                     var rights = result.Result.Rights;
@@ -92,7 +92,7 @@ namespace cyroRel.Forms.Controls.Archive
 
             // Empty and null nodes give the shared EmptyTarget instance, which must not get a
             // Model assigned.
-            if (node == null || node is EmptyTarget)
+            if (node == null || result is EmptyTarget)
             {
                 return result;
             }
@@ -105,7 +105,7 @@ namespace cyroRel.Forms.Controls.Archive
         {
             var result = TryParse(node);
 
-            if (node == null || node is EmptyTarget)
+            if (node == null || result is EmptyTarget)
             {
                 return result;
             }
