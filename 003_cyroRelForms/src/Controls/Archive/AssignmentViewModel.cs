@@ -577,7 +577,7 @@ public partial class AssignmentViewModel : ViewModelBase, ICustomSettingAccessor
             ID = Guid.Empty,
             ItemUri = archiveTarget.TargetItemUri,
             Breadcrumb = archiveTarget.TargetBreadcrumb,
-            Name = archiveTargets.Last(),
+            Name = archiveTargets?.Last(),
 
             MatchOperand = ArchiveSuggestionMatchOperand.AND,
             Matches = new List<ArchiveSuggestionPatternDefinition>()
@@ -1496,8 +1496,8 @@ public partial class AssignmentViewModel : ViewModelBase, ICustomSettingAccessor
         await Folders.InitialiteWithFirstLevel();
         Folders.NodeSelectedEvent += (_, node) => foldersNodeSelectedEvent(node);
         Folders.IsLoadingEvent += (s, isLoading) => UpdateIsLoading(TargetView.Folders, isLoading
-            ? LoadingType.LoadingInForeground
-            : LoadingType.NotLoadingInForeground);
+            ? LoadingType.LoadingInBackground
+            : LoadingType.NotLoadingInBackground);
     }
 
     /// <summary>
