@@ -16,6 +16,7 @@ namespace cyroRel.Forms.Controls
   {
     public AttributesSelectionCombo()
     {
+      SetValue(SelectedAttributesProperty, new ObservableCollection<AttributeSelectionVisual>());
       InitializeComponent();
     }
 
