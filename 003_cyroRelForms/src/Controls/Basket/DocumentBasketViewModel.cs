@@ -86,6 +86,13 @@ public class DocumentBasketViewModel : ViewModelBase
                 return;
             }
 
+            // The basket has not loaded yet; clear the selection so the action can be picked again.
+            if (Documents == null)
+            {
+                Helper.CurrentDispatcher.BeginInvoke(new System.Action(() => SelectedCommandAction = null), DispatcherPriority.ApplicationIdle);
+                return;
+            }
+
             // The action applies to every document in the basket, not to the grid selection. The
             // hierarchy element comes from the main UI state.
             var state = new UIStateServiceBasic
