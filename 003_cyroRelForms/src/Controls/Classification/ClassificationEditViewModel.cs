@@ -255,6 +255,7 @@ using Resources = cyroRel.Resources;
 			if (resultTask.Exception != null)
 			{
 				_log.Error(resultTask.Exception, "Error calling _hierarchyProvider.Element_ModifyAsync");
+				EndModifyElement();
 				// Rethrows so the background task faults and StartBackgroundTask logs it as well.
 				throw resultTask.Exception;
 			}
@@ -267,7 +268,7 @@ using Resources = cyroRel.Resources;
 					// Plugin save steps run before the form is unlocked and before views are told
 					// to refresh.
 					RunAfterSaveClassification_Update(newelement);
-					IsClassificationElementEnabled = true;
+					EndModifyElement();
 					ButtonsVisible = false;
 					IsDirty = false;
 
