@@ -379,14 +379,14 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
     {
         if (result.IsSuccess)
         {
+            // The moved element is fetched again for the plugins and the default-button save.
+            var hierarchyElement = AsyncHelpers.RunSync(() => _hierarchyProvider.Element_GetAsync(result.Result)).Result;
+
             //save customizations
-            this.RunAfterSaveClassification(ItemOperation.Move, CurrentDocument);
+            this.RunAfterSaveClassification(ItemOperation.Move, hierarchyElement);
 
             if (ExecuteDefaultButton != null)
             {
-                // The moved element is fetched again only when a handler is listening, since only
-                // the default-button save needs it.
-                var hierarchyElement = AsyncHelpers.RunSync(() => _hierarchyProvider.Element_GetAsync(result.Result)).Result;
                 ExecuteDefaultButton(this, ExecuteDefaultButtonEventArgs.CreateSave(hierarchyElement));
             }
             Window.ItemUris.Add(result.Result);
@@ -611,6 +611,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
             if (skipCurrentIndex)
             {
                 NextFile();
+                return;
             }
 
             // With apply-to-all the next item is saved without user input unless the user
@@ -1085,12 +1086,12 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
     }
 
     /// <summary>
-    /// The message is passed through String.Format even without args, so braces in it must be
-    /// escaped.
+    /// The message is passed through String.Format only when args are given, so braces in it
+    /// must be escaped only then.
     /// </summary>
     private bool QueryYesNoUI(string format, params object[] args)
     {
-        return CommonService.MessageBoxHelper.QueryYesNoUI(Window, String.Format(format, args));
+        return CommonService.MessageBoxHelper.QueryYesNoUI(Window, args == null || args.Length == 0 ? format : String.Format(format, args));
     }
 
     private void ShowFailureUI(string message, string caption = null)
