@@ -405,7 +405,7 @@ namespace cyroRel.Forms.Controls.Classification
         if (!string.IsNullOrEmpty(firstTabPluginName) && firstTabPluginName.Equals(pTab.Metadata.Name, StringComparison.InvariantCultureIgnoreCase))
         {
           // index 0 is for attributes tab
-          firstTabIndex = index + 1;
+          firstTabIndex = this.PropertyTabs.Items.Count;
         }
 
         // Flags are reset before registering, so a freshly created tab starts as clean and valid.
