@@ -74,7 +74,7 @@ public class ElementAttributeDefaultDescription : ElementAttribute, IDataErrorIn
                     // An exact, case-sensitive match keeps the stored description selected. When
                     // nothing matches, the first list item is preselected instead.
                     var res = lookupValues.FirstOrDefault(x => x.Equals(_description));
-                    if (string.IsNullOrEmpty(res))
+                    if (string.IsNullOrEmpty(res) && lookupValues.Count > 0)
                         _selectedLookupValue = _lookupValues.GetItemAt(0) as string;
                     else
                         _selectedLookupValue = res;
@@ -101,7 +101,7 @@ public class ElementAttributeDefaultDescription : ElementAttribute, IDataErrorIn
                         _lookupValues = new CollectionView(lookupValues);
 
                         var res = lookupValues.FirstOrDefault(x => x.Equals(_description));
-                        if (string.IsNullOrEmpty(res))
+                        if (string.IsNullOrEmpty(res) && lookupValues.Count > 0)
                             _selectedLookupValue = _lookupValues.GetItemAt(0) as string;
                         else
                             _selectedLookupValue = res;
