@@ -291,9 +291,7 @@ namespace cyroRel.Forms.Controls.Classification
                     {
                         _hasLookupExtraFields = _lookupRepValues.First().Keys.Count > 3; //SEQID,PARENTSEQID,VALUE
                     }
-                    // Unlike the other overload, a null VALUE here throws instead of being
-                    // skipped.
-                    var values = _lookupRepValues.Select(x => x["VALUE"].ToString().Trim()).ToList();
+                    var values = _lookupRepValues.Select(x => x["VALUE"]?.ToString()?.Trim()).ToList();
                     values.RemoveAll(x => string.IsNullOrEmpty(x));
                     _lookupValues = new CollectionView(values);
 
@@ -584,8 +582,8 @@ namespace cyroRel.Forms.Controls.Classification
                 {
                     // First match wins if several rows share a VALUE; a null selection matches
                     // none.
-                    var selectedRepValue = _lookupRepValues.FirstOrDefault(x => x.ContainsKey("VALUE")
-                                                                                && x["VALUE"].Equals(value, StringComparison.InvariantCultureIgnoreCase));
+                    var selectedRepValue = _lookupRepValues?.FirstOrDefault(x => x.ContainsKey("VALUE")
+                                                                                && x["VALUE"]?.Equals(value, StringComparison.InvariantCultureIgnoreCase) == true);
 
                     if (selectedRepValue != null)
                     {
