@@ -461,7 +461,7 @@ namespace cyroRel.Forms.Controls.Classification.Plugins.Kids.ServerPaging
             DocList.DocList gridViewDataPresenter = sender as DocList.DocList;
             if (gridViewDataPresenter?.SelectedItems?.Records != null)
             {
-                foreach (DataRecord record in gridViewDataPresenter.SelectedItems.Records)
+                foreach (DataRecord record in gridViewDataPresenter.SelectedItems.Records.OfType<DataRecord>())
                 {
                     string itemUri = DocList.DocList.GetItemUri(record);
                     ItemStatuses? itemStatus = DocList.DocList.GetItemStatus(record);
