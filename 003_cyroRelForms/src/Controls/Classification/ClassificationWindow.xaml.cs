@@ -462,7 +462,7 @@ namespace cyroRel.Forms.Controls.Classification
         var config = new Config(plugin.PluginConfig);
 
         return MainViewModel.pluginManager.propertyTabPlugins.Plugins.Where(
-          pt => config.TabNames.Contains(pt.Metadata.Name)).ToList();
+          pt => config.TabNames != null && config.TabNames.Contains(pt.Metadata.Name)).ToList();
       }
 
       // get default tabs

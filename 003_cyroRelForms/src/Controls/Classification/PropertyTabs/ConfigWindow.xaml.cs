@@ -33,9 +33,9 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs
 
 				foreach (var tp in MainViewModel.pluginManager.propertyTabPlugins.Plugins)
 				{
-					// Names compare exactly and case-sensitively. This throws if TabNames is null,
-					// which happens when the config was built from a null dictionary.
-					bool isChecked = currentConfig.TabNames.Contains(tp.Metadata.Name);
+					// Names compare exactly and case-sensitively. A null TabNames, as when the config
+					// was built from a null dictionary, leaves every tab unchecked.
+					bool isChecked = currentConfig.TabNames != null && currentConfig.TabNames.Contains(tp.Metadata.Name);
 
 					TabNames.Add(new CheckedListItem<IPropertyTabMetadata>(tp.Metadata, isChecked));
 				}
