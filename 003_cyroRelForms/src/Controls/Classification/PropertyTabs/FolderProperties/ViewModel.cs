@@ -66,6 +66,8 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.FolderProperties
             // Element.ItemUri; a non-HierarchyElement item gives null here and that read then
             // throws.
             Element = hierarchyItem as HierarchyElement;
+            Breadcrumb = null;
+            BreadcrumbOriginal = null;
             // Fire-and-forget: the control returns at once and the breadcrumbs appear later;
             // exceptions in the task are not observed.
             _ = Task.Run(InitializeAsync);
@@ -74,27 +76,28 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.FolderProperties
 
         private async Task InitializeAsync()
         {
-            var breadCrumb = await GetBreadcrumb(Element.ItemUri);
+            var element = Element;
+            var breadCrumb = await GetBreadcrumb(element.ItemUri);
             if (breadCrumb != null)
             {
                 // The load runs on a pool thread, so bound properties are assigned through the UI
                 // dispatcher.
-                DispatcherHelper.InvokeUi(() => Breadcrumb = breadCrumb);
+                DispatcherHelper.InvokeUi(() => { if (Element == element) Breadcrumb = breadCrumb; });
             }
 
             // For non-share items the linked item's path is loaded as the original path, but only
             // when its URI differs from the item's own, so an item that links to itself shows no
             // original path.
-            var item = new ItemURI(Element.ItemUri);
+            var item = new ItemURI(element.ItemUri);
             if (!item.IsShare)
             {
                 string uri = item.GetLinkedItemUri().ToString();
-                if (uri != Element.ItemUri)
+                if (uri != element.ItemUri)
                 {
                     var originalBreadcrumb = await GetBreadcrumb(uri);
                     if (originalBreadcrumb != null)
                     {
-                        DispatcherHelper.InvokeUi(() => BreadcrumbOriginal = originalBreadcrumb);
+                        DispatcherHelper.InvokeUi(() => { if (Element == element) BreadcrumbOriginal = originalBreadcrumb; });
                     }
                 }
             }
@@ -104,8 +107,8 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.FolderProperties
             => GetBreadcrumb(_hierarchyProvider, itemUri);
 
         /// <summary>
-        /// Returns null when the provider reports failure, so callers skip the assignment and keep
-        /// the previous value.
+        /// Returns null when the provider reports failure, so callers skip the assignment and the
+        /// breadcrumb stays empty.
         /// </summary>
         internal static async Task<BreadcrumbData> GetBreadcrumb(IHierarchyProvider provider, string itemUri)
         {
