@@ -234,9 +234,9 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.History
             Command = new DelegateCommand(() => {
                 vm.hvm.Button_Activate.Execute(this);
             }, () => {
-                // Activation is enabled by IsOpenEnabled, and the switch above raises
-                // CanExecuteChanged for this command only on IsActivateEnabled changes.
-                return vm.hvm.IsOpenEnabled;
+                // Activation is enabled by IsActivateEnabled, and the switch above raises
+                // CanExecuteChanged for this command on IsActivateEnabled changes.
+                return vm.hvm.IsActivateEnabled;
             });
         }
 
