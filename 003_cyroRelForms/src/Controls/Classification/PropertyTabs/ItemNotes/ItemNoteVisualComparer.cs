@@ -36,13 +36,14 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.ItemNotes
             }
             else
             {
-                // Notes with different parents are placed by comparing one note's ParentId with
-                // the other's Id, so a reply sorts after the note it answers.
+                // When one note is a root or the parent of the other, notes with different parents
+                // are placed by comparing one note's ParentId with the other's Id, so a reply sorts
+                // after the note it answers.
                 if (x.ParentId != y.ParentId)
                 {
                     // An Id or ParentId of 0 means the value is not set yet, so that side is
                     // skipped and the other direction is tried.
-                    if (y.ParentId != 0 && x.Id != 0)
+                    if (y.ParentId != 0 && x.Id != 0 && (x.ParentId == 0 || y.ParentId == x.Id))
                     {
                         if (y.ParentId < x.Id)
                         {
@@ -57,13 +58,13 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.ItemNotes
                             return (-1, @"y is greater (y is a child in parent x)");
                         }
                     }
-                    else if (x.ParentId != 0 && y.Id != 0)
+                    else if (x.ParentId != 0 && y.Id != 0 && (y.ParentId == 0 || x.ParentId == y.Id))
                     {
                         if (x.ParentId < y.Id)
                         {
                             return (-1, @"y is greater: not my parent -> go to later parent");
                         }
-                        else if (y.ParentId > x.Id)
+                        else if (x.ParentId > y.Id)
                         {
                             return (1, @"x is greater: not my parent -> go to earlier parent");
                         }
