@@ -50,9 +50,9 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.ItemNotes
                 {
                     int pos = txtNewComment.CaretIndex;
                     txtNewComment.Text = txtNewComment.Text.Insert(pos, System.Environment.NewLine);
-                    // Moves the caret by one character, although Environment.NewLine is two
+                    // Moves the caret past every character of Environment.NewLine, which is two
                     // characters on Windows.
-                    txtNewComment.CaretIndex = pos + 1;
+                    txtNewComment.CaretIndex = pos + System.Environment.NewLine.Length;
                 });
             }
         }
