@@ -320,7 +320,7 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.ItemNotes
             // The save blocks the caller until every new note has been sent, one after another.
             AsyncHelpers.RunSync(() => SaveNewNotes(hierarchyItem.ItemUri, Notes.Select(a => a.ItemNote)));
 
-            return true;
+            return Notes.All(a => a.ItemNote.Id != 0);
         }
 
         private async Task SaveNewNotes(string itemUri, IEnumerable<ItemNote> notes)
@@ -336,8 +336,8 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.ItemNotes
                 {
                     //New note created by user
                     var saveTask = await _hierarchyProvider.ItemNotes_CreateAsync(itemUri, note);
-                    // A failed create leaves Id at 0, so the next SAVE tries that note again. The
-                    // method still returns true either way.
+                    // A failed create leaves Id at 0, so the next SAVE tries that note again, and
+                    // ExecuteCommand returns false.
                     if (saveTask.IsSuccess)
                     {
                         //Update ID of the note.
@@ -499,7 +499,7 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.ItemNotes
                 {
                     // A comment that is empty or only whitespace is ignored with no message,
                     // unlike Reply, which shows one.
-                    if (string.IsNullOrEmpty(_newComment.Trim()))
+                    if (string.IsNullOrWhiteSpace(_newComment))
                         return;
 
                     IsDirty = true;
