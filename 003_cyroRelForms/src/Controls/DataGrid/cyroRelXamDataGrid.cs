@@ -53,7 +53,7 @@ namespace cyroRel.Forms.Controls.DataGrid
         }
         /// <summary>
         /// Grouping on shows the group-by area, already expanded, above the data. Grouping off
-        /// hides the area and clears saved field extent customizations.
+        /// hides the area and clears saved grouping and sorting customizations.
         /// </summary>
         private static void groupingPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -71,7 +71,7 @@ namespace cyroRel.Forms.Controls.DataGrid
             }
             if (!val)
             {
-                grid.ClearCustomizations(CustomizationType.FieldExtent);
+                grid.ClearCustomizations(CustomizationType.GroupingAndSorting);
             }
         }
         
