@@ -66,7 +66,7 @@ public partial class DisplayContextorDDControl : UserControl
         //START: Binding for editor textbox
         var txtBox = FindChild(this, typeof(SpecializedTextBox)) as SpecializedTextBox;
 
-        if (BindingOperations.GetBindingExpression(txtBox, TextBox.TextProperty) is null)
+        if (txtBox is not null && BindingOperations.GetBindingExpression(txtBox, TextBox.TextProperty) is null)
         {
             var bd = new Binding
             {
