@@ -627,7 +627,14 @@ namespace cyroRel.Forms.Controls.Display
                         _log.Debug("LoadSeachContextorsLoop: searchQuery consuming: {SearchQuery}", searchQuery);
                         // The loop awaits each search before taking the next, so two fetches for
                         // this field never run at the same time.
-                        await LoadSearchContextors(searchQuery).ConfigureAwait(false);
+                        try
+                        {
+                            await LoadSearchContextors(searchQuery).ConfigureAwait(false);
+                        }
+                        catch (Exception ex)
+                        {
+                            _log.Error(ex, "LoadSeachContextorsLoop: searchQuery failed: {SearchQuery}", searchQuery);
+                        }
                         var duration = start.Elapsed;
                         _log.Debug("LoadSeachContextorsLoop: searchQuery consumed after {Duration}: {SearchQuery}", duration, searchQuery);
                     }
@@ -714,27 +721,33 @@ namespace cyroRel.Forms.Controls.Display
 
                     ContextorValueViewModel[] selectedValues = null;
 
-                    // The selection is carried over by Bucket identity. Selected values whose
-                    // bucket is missing from the new result are dropped.
-                    bool anyIsBucket = SelectedContextorValues.Any(a => a.Bucket != null);
-                    if (anyIsBucket)
+                    _SAYTDelayContextor.Dispatcher.Invoke(() =>
                     {
-                        var selectedBuckets = SelectedContextorValues.Select(a => a.Bucket)
-                            .Distinct()
-                            .ToArray();
+                        // The selection is carried over by Bucket identity. Selected values whose
+                        // bucket is missing from the new result are dropped.
+                        bool anyIsBucket = SelectedContextorValues.Any(a => a.Bucket != null);
+                        if (anyIsBucket)
+                        {
+                            var selectedBuckets = SelectedContextorValues.Select(a => a.Bucket)
+                                .Distinct()
+                                .ToArray();
 
-                        var notCanceleds = newItems.Where(b => selectedBuckets.Contains(b.Bucket));
-                        selectedValues = notCanceleds.ToArray();
-                    }
+                            var notCanceleds = newItems.Where(b => selectedBuckets.Contains(b.Bucket));
+                            selectedValues = notCanceleds.ToArray();
+                        }
 
-                    ContextorValues = newItems;
-                    // When selectedValues stays null, SelectContextorValues clears the selection.
-                    SelectContextorValues(selectedValues);
+                        ContextorValues = newItems;
+                        // When selectedValues stays null, SelectContextorValues clears the selection.
+                        SelectContextorValues(selectedValues);
+                    });
                 }
                 else
                 {
-                    ContextorValues = new List<ContextorValueViewModel>();
-                    ClearSelectedContextorValues();
+                    _SAYTDelayContextor.Dispatcher.Invoke(() =>
+                    {
+                        ContextorValues = new List<ContextorValueViewModel>();
+                        ClearSelectedContextorValues();
+                    });
                 }
             }
             finally
