@@ -79,12 +79,8 @@ namespace cyroRel.Forms.Controls.Display
             OnCallbackAdded = () =>
             {
                 _log.Debug("on callback added invoked, will trigger ValueChangedCallbacks");
-                // AddRange appends to the list returned by the lower end, so that list is extended
-                // in place.
-                List<SearchParam> sp = _fromVM.Value;
-                sp.AddRange(_toVM.Value);
-
-                Value = sp;
+                // The combined value is rebuilt from both ends, without changing either end's list.
+                FromValueChanged(_fromVM.Value);
             };
         }
 

@@ -56,14 +56,9 @@ namespace cyroRel.Forms.Controls.Display
                 else
                     clearVM.ClearVisibility = Visibility.Collapsed; 
             });
-            // New callbacks get both raw ends concatenated; AddRange extends the lower end's list
-            // in place.
-            OnCallbackAdded = () => {
-                List<SearchParam> sp = _fromVM.Value;
-                sp.AddRange(_toVM.Value);
-
-                Value = sp;
-            };
+            // New callbacks get the combined value rebuilt from both ends, without changing either
+            // end's list.
+            OnCallbackAdded = () => FromValueChanged(_fromVM.Value);
         }
 
         private void ToValueChanged(List<SearchParam> newToAttr)
