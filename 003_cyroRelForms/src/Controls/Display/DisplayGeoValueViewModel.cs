@@ -153,7 +153,7 @@ namespace cyroRel.Forms.Controls.Display
                     return null;
 
                 // return cached value after parsed once
-                if (null != _point)
+                if (null != _shape)
                     return _shape;
 
                 try
