@@ -491,6 +491,8 @@ namespace cyroRel.Forms.Controls.DocHistory
                 else
                 {
                     _log.Error("Failed getting DefaultFormat");
+                    DocumentsLoading = false;
+                    return;
                 }
             }
 
@@ -517,6 +519,13 @@ namespace cyroRel.Forms.Controls.DocHistory
 
 			// Unlike the format lookup above, this needs a non-null doc and is not guarded.
 			HierarchyProviderResult<List<HierarchyDocument>> historyResult = await cyroRel.Forms.Services.HierarchyProviderService.Instance.HierarchyProvider.Document_GetVersionsAsync(doc.ItemUri);
+
+            if (historyResult?.Result == null)
+            {
+                _log.Error("Failed getting versions for itemUri={ItemUri}", doc.ItemUri);
+                DocumentsLoading = false;
+                return;
+            }
 
             var documents = new ObservableCollection<HierarchyDocumentHistoryVisual>();
             foreach (HierarchyDocument document in historyResult.Result)
