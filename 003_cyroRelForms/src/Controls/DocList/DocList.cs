@@ -181,11 +181,14 @@ public class DocList : XamDataPresenter
         // Only a weak reference to the control is passed to the static handler, so the shutdown
         // subscription does not itself reference the control. Completing the queue on shutdown
         // lets the background loop leave GetConsumingEnumerable.
-        Dispatcher.ShutdownStarted += (s, e) => { Dispatcher_Shutdown(new WeakReference(this)); };
+        WeakReference weakSelf = new(this);
+        Dispatcher.ShutdownStarted += (s, e) => { Dispatcher_Shutdown(weakSelf); };
+        Loaded += DocList_Loaded;
+        Unloaded += DocList_Unloaded;
     }
 
     /// <summary>
-    /// Runs on a thread-pool thread for the life of the control and builds the non-virtualized
+    /// Runs on a thread-pool thread while the control is loaded and builds the non-virtualized
     /// table off the UI thread. Any exception ends the loop for good, after which non-virtualized
     /// requests are queued but never processed.
     /// </summary>
@@ -218,6 +221,27 @@ public class DocList : XamDataPresenter
         if (weak.IsAlive)
         {
             (weak.Target as DocList)?._notVirtualizedProcessingQueue.CompleteAdding();
+        }
+    }
+
+    private bool _notVirtualizedProcessingQueueIdle;
+
+    private void DocList_Unloaded(object sender, RoutedEventArgs e)
+    {
+        if (!_notVirtualizedProcessingQueue.IsAddingCompleted)
+        {
+            _notVirtualizedProcessingQueue.CompleteAdding();
+            _notVirtualizedProcessingQueue = new BlockingCollection<Tuple<IDocListDataProvider, string>>();
+            _notVirtualizedProcessingQueueIdle = true;
+        }
+    }
+
+    private void DocList_Loaded(object sender, RoutedEventArgs e)
+    {
+        if (_notVirtualizedProcessingQueueIdle && !_notVirtualizedProcessingQueue.IsAddingCompleted)
+        {
+            _notVirtualizedProcessingQueueIdle = false;
+            _ = Task.Run(NotVirtualizedProcessingQueueThread);
         }
     }
 
@@ -541,7 +565,7 @@ public class DocList : XamDataPresenter
     public static ItemStatuses? GetItemStatus(DataRecord dRecord)
     {
         var x = GetCellValue(dRecord, "IconItemStatus");
-        return x == null ? null : (ItemStatuses)Convert.ToInt32(x);
+        return x == null || x is DBNull ? null : (ItemStatuses)Convert.ToInt32(x);
     }
 
     /// <summary>
