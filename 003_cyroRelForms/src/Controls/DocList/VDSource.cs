@@ -13,7 +13,7 @@ namespace cyroRel.Forms.Controls.DocList
     {
         protected override IDataSourceVirtualDataProvider ResolveDataProviderOverride()
         {
-            return new VDSourceDataProvider();
+            return new VDSourceDataProvider { Provider = Provider, Uri = Uri };
         }
         #region Properties
         public static readonly DependencyProperty ProviderProperty = DependencyProperty.Register("Provider", typeof(IDocListDataProvider), typeof(VDSource),
