@@ -245,8 +245,8 @@ namespace cyroRel.Forms.Controls.DocList
 
         /// <summary>
         /// Requests are recorded in Requests (high priority at the front) and forwarded to the
-        /// worker. A zero count from the last load stops all paging until sort, filter or a new
-        /// worker resets it.
+        /// worker. A zero count from the last load stops all paging until sort, filter, provider,
+        /// address, fields or a new worker resets it.
         /// </summary>
         public void AddPageRequest(int pageIndex, DataSourcePageRequestPriority priority)
         {
@@ -270,6 +270,8 @@ namespace cyroRel.Forms.Controls.DocList
             if (Worker == null)
             {
                 CreateWorker();
+                if (Worker == null)
+                    return;
             }
 
             if (priority == DataSourcePageRequestPriority.High)
@@ -464,7 +466,7 @@ namespace cyroRel.Forms.Controls.DocList
             RefreshInternal();
             // Worker is null here if Provider or Uri is unset, since CreateWorker then returns
             // without creating one.
-            Worker.AddPageRequest(0, DataSourcePageRequestPriority.Normal);
+            Worker?.AddPageRequest(0, DataSourcePageRequestPriority.Normal);
         }
 
         public void RemoveAllPageRequests()
@@ -555,6 +557,8 @@ namespace cyroRel.Forms.Controls.DocList
                 // refreshes.
                 if (old != _provider)
                 {
+                    IsCountZero = false;
+                    _currentSchema = null;
                     QueueAutoRefresh();
                     if (Valid() && DeferAutoRefresh)
                     {
@@ -576,6 +580,8 @@ namespace cyroRel.Forms.Controls.DocList
                 _propertiesRequested = (_fieldsRequested2 == null) ? null : _fieldsRequested2.ToArray();
                 if (old != _fieldsRequested2)
                 {
+                    IsCountZero = false;
+                    _currentSchema = null;
                     QueueAutoRefresh();
                     if (Valid() && DeferAutoRefresh)
                     {
@@ -597,6 +603,8 @@ namespace cyroRel.Forms.Controls.DocList
                 _uri = value;
                 if (old != _uri)
                 {
+                    IsCountZero = false;
+                    _currentSchema = null;
                     QueueAutoRefresh();
                     if (Valid() && DeferAutoRefresh)
                     {
@@ -657,7 +665,7 @@ namespace cyroRel.Forms.Controls.DocList
             if (_pageLoaded != null)
             {
                 // A fullCount of 0 latches IsCountZero, which blocks further page requests and
-                // refreshes until sort, filter or a new worker clears it.
+                // refreshes until sort, filter, provider, address, fields or a new worker clears it.
                 if (fullCount == 0)
                 {
                     IsCountZero = true;
@@ -665,8 +673,8 @@ namespace cyroRel.Forms.Controls.DocList
 
                 _currentFullCount = fullCount;
 
-                // The schema is taken only from the first loaded page after construction and is
-                // never replaced later, even when fields change.
+                // The schema is taken from the first loaded page after construction or after the
+                // provider, address or fields change.
                 if (_currentSchema == null)
                 {
                     IDataSourceSchema newSchema = null;
