@@ -378,7 +378,7 @@ namespace cyroRel.Forms.Controls.DocList
       }
       else if (oFilterE.HasOperator && oFilterE.IsOperation)
       {
-        if (!CheckSpecialCase(oFilterE, filter))
+        if (!CheckSpecialCase(oFilterE, filter) && oFilterE.Operator != FilterExpressionOperatorType.Or)
         {
           CheckFilter(oFilterE.Left as FilterExpression, filter);
           CheckFilter(oFilterE.Right as FilterExpression, filter);
