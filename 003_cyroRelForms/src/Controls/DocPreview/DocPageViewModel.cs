@@ -233,21 +233,28 @@ namespace cyroRel.Forms.Controls.DocPreview
 			}
 		}
 
-		private void GetPageImageTimerTick(object sender, EventArgs e)
+		private async void GetPageImageTimerTick(object sender, EventArgs e)
 		{
-			var ppr = GetPagePreviewResult();
-			if (ppr == null)
+			var timer = sender as DispatcherTimer;
+			timer.Stop();
+			var ppr = await Task.Run(() => GetPagePreviewResult());
+			if (_t != timer)
 				return;
-			// The image is set on the dispatcher thread, while the request itself runs on the
-			// timer's thread.
+			if (ppr == null)
+			{
+				timer.Start();
+				return;
+			}
+			// The image is set on the dispatcher thread, while the request itself runs on a
+			// thread-pool thread.
 			Helper.CurrentDispatcher.Invoke(() =>
 			{
 				SetPageImage(ppr);
 				if (ppr.PageNumberTotal != 0 && ImageLoaded != null)
 					ImageLoaded(ppr.PageNumberTotal);
 			});
-			if (ppr.StatusResponse != 0)
-				(sender as DispatcherTimer).Stop();
+			if (ppr.StatusResponse == 0)
+				timer.Start();
 		}
 
 		private void SetPageImage(PagePreviewResult pagePreviewWebResult)
