@@ -308,7 +308,7 @@ namespace cyroRel.Forms.Controls.DocPreview
 					if (previousPrevious == null)
 					{
 						var i = _docList.GetPreviousItemUriByStartIndex(previous.Index);
-						if (i.Key != 0 && !string.IsNullOrEmpty(i.Value))
+						if (i.Key >= 0 && !string.IsNullOrEmpty(i.Value))
 						{
 							var itemUri = new ItemURI(i.Value);
 							_asyncCache[itemUri] = new DocPreviewCacheItem(i.Key, itemUri);
