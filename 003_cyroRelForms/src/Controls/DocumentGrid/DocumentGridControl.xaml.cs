@@ -743,9 +743,8 @@ namespace cyroRel.Forms.Controls.DocumentGrid
             // _wasCellCTX == false is a ContextMenu Event for DataGrid!
             if (!_wasCellCTX)
             {
-                // This only repeats the value tested above; the flag set by a cell click is never
-                // reset here, so once a cell menu has opened, later openings on empty grid space
-                // also go through the cell branch below.
+                // This only repeats the value tested above; the flag set by a cell click is reset
+                // in the cell branch below, so later openings on empty grid space come here.
                 _wasCellCTX = false;
 
                 var viewModel = DataContext as DocumentGridViewModel;
@@ -765,10 +764,14 @@ namespace cyroRel.Forms.Controls.DocumentGrid
                 }
             }
             // _wasCellCTX == true DataRecordCellArea ContextMenuOpening is calling first
-            else if (_emptyMenuDocuments)
+            else
             {
-                //no Menu available -> do not open menu
-                e.Handled = true;
+                _wasCellCTX = false;
+                if (_emptyMenuDocuments)
+                {
+                    //no Menu available -> do not open menu
+                    e.Handled = true;
+                }
             }
         }
 
