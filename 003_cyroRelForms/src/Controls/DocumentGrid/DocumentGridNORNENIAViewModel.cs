@@ -236,8 +236,18 @@ namespace cyroRel.Forms.Controls.DocumentGrid
                     if (itemUriProcessingQueue.Count == 0)   // wenn in der Zwischenzeit bereits ein Eintrag hinzugefügt wird, muss der aktuell zu bearbetaende übersprungen werden!
                     {
                         DocumentsLoading = true;
-                        LoadDocsAndHeaderforItemUri(item);
-                        DocumentsLoading = false;
+                        try
+                        {
+                            LoadDocsAndHeaderforItemUri(item);
+                        }
+                        catch (Exception ex)
+                        {
+                            _log.Exception(ex, "");
+                        }
+                        finally
+                        {
+                            DocumentsLoading = false;
+                        }
                     }
                 }
             });
