@@ -134,11 +134,21 @@ namespace cyroRel.Forms.Controls.DocumentGrid
                     if (itemUriProcessingQueue.Count == 0)
                     {
                         // DocumentsLoading is raised before and lowered after each load so the
-                        // view can show progress; an exception inside the load would leave it set
-                        // to true.
+                        // view can show progress; it is lowered even when the load throws, and the
+                        // loop goes on with the next uri.
                         DocumentsLoading = true;
-                        LoadDocsAndHeaderforItemUri(itemUri);
-                        DocumentsLoading = false;
+                        try
+                        {
+                            LoadDocsAndHeaderforItemUri(itemUri);
+                        }
+                        catch (Exception ex)
+                        {
+                            _log.Exception(ex, $"Could not load itemUri='{itemUri.ToStringEx()}'");
+                        }
+                        finally
+                        {
+                            DocumentsLoading = false;
+                        }
                     }
                 }
             });
