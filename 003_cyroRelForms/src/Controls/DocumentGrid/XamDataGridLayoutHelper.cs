@@ -175,8 +175,10 @@ namespace cyroRel.Forms.Controls.DocumentGrid
                 if (fieldNames.Contains(fieldParts[0].Trim()))
                     ret.AppendFormat("{0}{1}", field, ",");
             }
-            // Removes the last appended comma. If no entry matched, the builder is empty and
-            // Remove(-1, 1) throws ArgumentOutOfRangeException.
+            // Removes the last appended comma. If no entry matched, the builder is empty and an
+            // empty list is returned.
+            if (ret.Length == 0)
+                return string.Empty;
             return ret.Remove(ret.Length - 1, 1).ToString();
         }
 
@@ -320,7 +322,7 @@ namespace cyroRel.Forms.Controls.DocumentGrid
             if (fieldListAttributes != null)
             {
                 var fieldList = fieldListAttributes.Value;
-                // This throws if none of the entries in the fieldList is an allowed field.
+                // This yields an empty list if none of the entries in the fieldList is an allowed field.
                 var validFieldList = ValidateFieldsLayoutFieldListNode(validFields, fieldList);
                 fieldListAttributes.SetValue(validFieldList);
             }
@@ -392,7 +394,7 @@ namespace cyroRel.Forms.Controls.DocumentGrid
                 ResolveIsFieldInUse(validFields, fieldList);
                 foreach (var x in validFields.Where(x => x.IsFieldInUse == false))
                 {
-                    fieldList = fieldList + ", " + x.ExtendedInfo;
+                    fieldList = fieldList + ", " + x.Name;
                 }
                 fieldListAttributes.SetValue(fieldList);
             }
@@ -465,6 +467,10 @@ namespace cyroRel.Forms.Controls.DocumentGrid
 
             var appendFieldsTolayout = ValidDataGridLayoutCustomization(customlayout, validFields.Select(x => x.Name).ToList());
             if (!TryCheckLayout(appendFieldsTolayout, expectedKey))
+                return false;
+
+            var customFieldList = XElement.Parse(appendFieldsTolayout).XPathSelectElement("fieldLayouts/fieldLayout").Attribute("fieldList");
+            if (customFieldList != null && customFieldList.Value == "")
                 return false;
 
             var newFields = MergeNewFieldsIntoValidLayout(appendFieldsTolayout, validFields.ToList());
