@@ -79,7 +79,7 @@ namespace cyroRel.Forms.Controls.DropDown
             {
                 var oldValue = _selectedDDItem;
                 SetProperty(ref _selectedDDItem, value);
-                if (_selectedDDItem != oldValue)
+                if (_selectedDDItem != oldValue && _selectedDDItem != null)
                 {
                     valueChangedCallbacks.Invoke(_selectedDDItem.Value);
                 }

@@ -88,11 +88,10 @@ namespace cyroRel.Forms.Controls.List
             get { return _selectedDDItem; }
             set
             {
-                // Value callbacks fire only when the selected reference really changes. Setting
-                // null dereferences null here.
+                // Value callbacks fire only when the selected reference really changes to an item.
                 var oldValue = _selectedDDItem;
                 SetProperty(ref _selectedDDItem, value);
-                if (_selectedDDItem != oldValue)
+                if (_selectedDDItem != oldValue && _selectedDDItem != null)
                 {
                     valueChangedCallbacks.Invoke(_selectedDDItem.Value);
                 }
