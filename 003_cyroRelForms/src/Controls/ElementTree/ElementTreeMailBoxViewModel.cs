@@ -120,9 +120,8 @@ public class ElementTreeMailBoxViewModel : ElementTreeBaseViewModel
     {
         if (null != SelectedElementTreeNodeVisual)
         {
-            // Despite the method name, this reloads the children of the selected node, while the
-            // sibling method below reloads the item itself.
-            await SelectedElementTreeNodeVisual.UpdateChildrenWithoutCheck();
+            // Reloads the selected node's item itself.
+            await SelectedElementTreeNodeVisual.UpdateItem();
             _eventAggregator.GetEvent<SelectNodeAfterElementTreeChangedEvent>().Publish(null);
         }
     }
