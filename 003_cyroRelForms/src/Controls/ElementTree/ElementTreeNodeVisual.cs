@@ -399,7 +399,7 @@ namespace cyroRel.Forms.Controls.ElementTree
             if (itemUri.StartsWith("nornenia-item://hierarchy=0@sf=") || (_parent != null && _parent.SearchQuery != null))
             {
                 // no caching wanted
-                var (result, searchQuery, searchLevel) = await _viewModel.GetTreeItemChilds(itemUri, _parent.SearchQuery, _parent.SearchLevel);
+                var (result, searchQuery, searchLevel) = await _viewModel.GetTreeItemChilds(itemUri, _parent?.SearchQuery, _parent?.SearchLevel ?? SearchLevel);
                 // These are stored on this node so its own children continue the same search at
                 // the next level.
                 SearchQuery = searchQuery; // store query for recursive sub-searches
