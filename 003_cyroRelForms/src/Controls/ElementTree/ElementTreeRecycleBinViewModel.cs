@@ -332,12 +332,14 @@ public class ElementTreeRecycleBinViewModel : ElementTreeBaseViewModel
                             // pass. It stops at the first level that has no matching child and
                             // selects the deepest node reached.
                             ElementTreeNodeVisual? foundChild = null;
+                            var currentNode = node;
                             while (childLevelCount > rootLevelCount)
                             {
-                                childItemUri = uri.GetUri(rootLevelCount++);
-                                foreach (var childNode in node.Children)
+                                childItemUri = uri.GetUri(++rootLevelCount);
+                                foundChild = null;
+                                foreach (var childNode in currentNode.Children?.ToArray() ?? Array.Empty<ElementTreeNodeVisual>())
                                 {
-                                    if (string.Equals(node?.Item?.ItemURI, childItemUri, StringComparison.InvariantCulture))
+                                    if (string.Equals(childNode?.Item?.ItemURI, childItemUri, StringComparison.InvariantCulture))
                                         foundChild = childNode;
                                 }
 
@@ -345,10 +347,11 @@ public class ElementTreeRecycleBinViewModel : ElementTreeBaseViewModel
                                 {
                                     // IsSelected is set through the dispatcher because this method
                                     // can continue on a thread other than the UI thread.
-                                    Helper.CurrentDispatcher.Invoke(() => node.IsSelected = true);
-                                    return node;
+                                    Helper.CurrentDispatcher.Invoke(() => currentNode.IsSelected = true);
+                                    return currentNode;
                                 }
 
+                                currentNode = foundChild;
                                 root = new ItemURI(childItemUri);
                             }
 
