@@ -281,8 +281,8 @@ using Resources = cyroRel.Resources;
 
         /// <summary>
         /// Pages through the query, calling ItemsLoaded with the running item offset for each page.
-        /// The loop ends on cancellation or on a short page; an exact multiple of PageSize costs
-        /// one extra, empty request.
+        /// The loop ends on a short page, and cancellation throws; an exact multiple of PageSize
+        /// costs one extra, empty request.
         /// </summary>
         private async Task FetchSearchResultItems(
             CSVExporterScope scope,
@@ -345,7 +345,7 @@ using Resources = cyroRel.Resources;
 
                     if (scope.CancelToken.IsCancellationRequested)
                     {
-                        break;
+                        scope.CancelToken.ThrowIfCancellationRequested();
                     }
 
                     // A page shorter than PageSize is taken as the last one.
@@ -372,6 +372,15 @@ using Resources = cyroRel.Resources;
 
         private async Task WriteRecords(CSVExporterScope scope, int step, List<SearchResultItem> items, HeadersAndElementFormatManager efFormatMapper, CsvWriter cw, IProgressRange progress)
         {
+            // The header row is written once, before the first record of the first page.
+            if (step == 0 && items.Count > 0)
+            {
+                foreach (var header in efFormatMapper.Headers.Take(MaxCSVColumns))
+                {
+                    cw.WriteField(header);
+                }
+                await cw.NextRecordAsync();
+            }
             foreach (var item in items)
             {
                 dynamic record = efFormatMapper.Map(item, MaxCSVColumns, scope.Culture);
