@@ -138,10 +138,27 @@ namespace cyroRel.Forms.Controls.ExportToPst
 
       // The export runs in the background and this method returns at once; StartNew with an async
       // lambda yields a task of a task, and neither is awaited, so exceptions from the export are
-      // not observed here.
+      // caught and logged inside the lambda, and the window is closed.
       Task.Factory.StartNew(async () =>
       {
-        await DoExportCSV(searchQuery, targetCSVPath);
+        try
+        {
+          await DoExportCSV(searchQuery, targetCSVPath);
+        }
+        catch (Exception ex)
+        {
+          _log.Error(ex, "CSV export failed");
+          try
+          {
+            InternalLog(ex.Message, true);
+          }
+          catch (Exception logEx)
+          {
+            _log.Error(logEx, "Writing the export log failed");
+          }
+
+          CloseWindow!();
+        }
       });
 
       if (_shouldCancel)
