@@ -240,8 +240,9 @@ public class ExportToPSTViewModel : BindableBase, IDisposable
             StatusProgress = Localization.EmailExportGatheringInformation;
 
             // A stored item count means the structure was already counted in an earlier run, so
-            // the count is not repeated.
-            if (eb.NumberOfItems == 0)
+            // the count is not repeated once the structure is in the batch. Otherwise it is
+            // repeated, as the per-folder mail lists it fills are not stored.
+            if (eb.NumberOfItems == 0 || !eb.QueryFinished)
             {
                 try
                 {
@@ -281,6 +282,9 @@ public class ExportToPSTViewModel : BindableBase, IDisposable
                 // step 2, a) exporting the structure to the batch object
                 internalLog("StartExportPst is exporting the folder structure...");
 
+                // Entries left by an unfinished earlier run are added again below.
+                eb.ExportEntries.Clear();
+
                 try
                 {
                     AsyncHelpers.RunSync(() => ExportStructure(exportRootItemUri, "",
@@ -296,6 +300,11 @@ public class ExportToPSTViewModel : BindableBase, IDisposable
 
                     throw new Exception(" exportStructure failed: " + aggEx.InnerException!.Message, aggEx.InnerException);
                 }
+            }
+            if (cancellationToken.IsCancellationRequested)
+            {
+                CloseWindow();
+                return;
             }
             eb.QueryFinished = true;
             eb.Save();
