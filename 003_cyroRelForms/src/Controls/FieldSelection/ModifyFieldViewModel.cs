@@ -186,6 +186,8 @@ namespace cyroRel.Forms.Controls.FieldSelection
             Notify(nameof(SelectedLookupRepository));
             Notify(nameof(IsLookupRepositoriesEnabled));
             Notify(nameof(ColumnWidth));
+            Notify(nameof(ColumnWidthHint));
+            Notify(nameof(SeparatorChar));
             Notify("IsColumnWidthEnabled");
             Notify(nameof(LocID));
             Notify(nameof(SystemField));
