@@ -268,8 +268,8 @@ using Resources = cyroRel.Resources;
         }
 
         /// <summary>
-        /// Only the first call per hit starts a load: null means never requested, false loading,
-        /// true done.
+        /// Only the first call per hit, or the first after a release, starts a load: null means
+        /// not requested, false loading, true done.
         /// </summary>
         public void AnnounceImageRequired() {
             if (this.IsDocument) {
@@ -322,12 +322,15 @@ using Resources = cyroRel.Resources;
         }
 
         /// <summary>
-        /// Frees the bitmaps but leaves ThumbnailLoaded true, so AnnounceImageRequired will not
-        /// reload it.
+        /// Frees the bitmaps and, once a load has finished, clears ThumbnailLoaded so
+        /// AnnounceImageRequired will reload it.
         /// </summary>
         public void ReleaseImage() {
             DocumentThumbnailCropped = null;
             DocumentThumbnail = null;
+            if (ThumbnailLoaded == true) {
+                ThumbnailLoaded = null;
+            }
             Status = $"image released";
         }
 
