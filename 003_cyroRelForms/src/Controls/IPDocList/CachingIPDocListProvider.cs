@@ -79,9 +79,13 @@ public class CachingIPDocListProvider : IDocListDataProvider
         => _provider.GetDocPositionForSelect(request, selectUri);
 
     /// <summary>
-    /// This forwards to the wrapped provider only, and the schema entry held here is kept.
+    /// This clears the schema entry held here and forwards to the wrapped provider.
     /// </summary>
-    public void ResetCache() => _provider.ResetCache();
+    public void ResetCache()
+    {
+        _schemaCache = null;
+        _provider.ResetCache();
+    }
 
 
 }
