@@ -298,7 +298,7 @@ public class ImportValues
 
         IsValid = true;
 
-        return false;
+        return IsValid;
     }
 
     public string TargetItemUri { get; }
