@@ -548,9 +548,9 @@ public class ImportViewModel_Processor : IImportViewModel_Processor, IImportView
         sourceElement.WebDavName = newWebDavName;
 
         var classificationWndTask = ImportUtils.newClassificationWndTask();
-        // Unlike the document paths, an error result is not checked here, so the wait below
-        // follows even if the window failed to open.
-        await Me.RunUIAsync(
+        // As in the document paths, an error result ends the rename without waiting for the
+        // window.
+        bool hasError = await Me.RunUIAsync(
                 "Error opening the classification window",
                 () =>
                 {
@@ -562,6 +562,11 @@ public class ImportViewModel_Processor : IImportViewModel_Processor, IImportView
                     ImportUtils.Show(window);
                 }
             );
+
+        if (hasError)
+        {
+            return null;
+        }
 
         return await ImportUtils
             .waitAndReturnItemUri(classificationWndTask, null)
