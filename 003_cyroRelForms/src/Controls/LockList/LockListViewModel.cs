@@ -153,8 +153,8 @@ namespace cyroRel.Forms.Controls.LockList
                 // replaces every row object.
                 var oldSelectedItemUri = currentSelection?.ItemUri;
                 
-                // The list is cleared off the UI thread while the view may still be bound to it.
-                _locks.Clear();
+                // New rows are collected in a separate list; the bound list is refilled on the UI thread.
+                var newLocks = new List<LockListItemViewModel>();
                 var locksResult = await _hierarchyProvider.Share_GetLockInfosWithLinksAsync(null);
                 if (locksResult.IsSuccess && locksResult.Result != null)
                 {
@@ -163,7 +163,7 @@ namespace cyroRel.Forms.Controls.LockList
                         // User lookups run one after another, so each lock owner not yet cached
                         // costs one extra round trip.
                         var vm = new LockListItemViewModel(item, await LoadUser(item.LockUserId));
-                        _locks.Add(vm);
+                        newLocks.Add(vm);
                     }
 
                     // When the server clipped the result, the count shown is only the number of
@@ -176,6 +176,8 @@ namespace cyroRel.Forms.Controls.LockList
                     // dispatcher thread.
                     DispatcherHelper.InvokeUi(() =>
                     {
+                        _locks.Clear();
+                        _locks.AddRange(newLocks);
                         LocksView = CollectionViewSource.GetDefaultView(_locks);
 
                         // Restore selection if old item still exists
@@ -208,6 +210,7 @@ namespace cyroRel.Forms.Controls.LockList
                 {
                     DispatcherHelper.InvokeUi(() =>
                     {
+                        _locks.Clear();
                         LocksView = CollectionViewSource.GetDefaultView(_locks);
                         LocksView.MoveCurrentToFirst();
                         LocksView.Refresh();
