@@ -26,10 +26,10 @@ namespace cyroRel.Forms.Controls.LockList
         public object? GetGroupByValue(GroupByRecord groupByRecord, DataRecord record)
         {
             var x = record?.DataItem as LockListItemViewModel;
-            var value = groupByRecord?.Value as UnifyUser;
+            var value = x?.LockUser;
 
-            // The description comes from the record's lock user even when the group value is not a
-            // UnifyUser.
+            // The description is the record's lock user name, null when the record has no lock
+            // user.
             groupByRecord.Description = x?.LockUser?.DisplayName;
             
             if (value is null)
