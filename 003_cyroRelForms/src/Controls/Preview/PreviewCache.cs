@@ -266,7 +266,7 @@ public class PreviewCache : ViewModelBase
             if (prevPrevIndex >= 0 && _cache.Values.FirstOrDefault(x => x.Index == prevPrevIndex) == null)
             {
                 var tuple = _docList.GetPreviousItemUriByStartIndex(previousItem.Index);
-                if (tuple.Key != 0 && !string.IsNullOrEmpty(tuple.Value))
+                if (!string.IsNullOrEmpty(tuple.Value))
                 {
                     var itemUriNewItem = tuple.Value;
                     _cache[itemUriNewItem] =
