@@ -76,10 +76,19 @@ public class PreviewCacheItem(
 
     private async Task InitializeAsync()
     {
-        var iURI = new ItemURI(ItemUri);
+        try
+        {
+            var iURI = new ItemURI(ItemUri);
 
-        var extension = await LoadDocument(iURI);
-        await LoadContent(extension);
+            var extension = await LoadDocument(iURI);
+            await LoadContent(extension);
+        }
+        catch (Exception ex)
+        {
+            _log.Error(ex, "Failed to load the preview for itemUri={ItemUri}", ItemUri);
+            FilePath = null;
+            Reason = ex.Message;
+        }
 
         // The state becomes Initialized even when loading failed; callers tell success from
         // failure by FilePath and Reason, not by State.
