@@ -105,7 +105,7 @@ namespace cyroRel.Forms.Controls.Related.Utils {
                     ItemURI uri = new ItemURI(item.ItemUri);
                     // Drops hits with the same TextEid as doc, which leaves the document itself
                     // out of its own relations.
-                    if (!uri.TextEid.Equals(docTextEid)) {
+                    if (!string.Equals(uri.TextEid, docTextEid)) {
                         result.Add(new RelationsHelperResult(RelationType.RelHash, uri));
                     }
                 }
