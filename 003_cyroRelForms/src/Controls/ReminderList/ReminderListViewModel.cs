@@ -454,7 +454,13 @@ using ViewModelBase = cyroRel.Forms.ViewModel.ViewModelBase;
             _hierarchyProvider.Reminder_GetAsync(_hierarchyProvider.GetCurrentUserIdOrAnonymousSync(), _hierarchyProvider.GetCurrentUserIdOrAnonymousSync())
                 .ContinueWith(resTask =>
                 {
-                    // resTask.Result rethrows if the task faulted, and then IsLoading stays true.
+                    // A faulted or cancelled task is logged and the loading indicator is reset.
+                    if (resTask.IsFaulted || resTask.IsCanceled)
+                    {
+                        _log.Error(resTask.Exception, "WCF call failed");
+                        IsLoading = false;
+                        return;
+                    }
                     remindersReceived(resTask.Result);
                 });
         }
