@@ -99,6 +99,11 @@ namespace cyroRel.Forms.Controls.ResultListDidYouMean
           if (result.OperationResult == HierarchyProviderOperationResult.Failure)
           {
             _log.Exception(result.Exception, "Did you mean search threw an Exception");
+            Helper.CurrentDispatcher.Invoke(new Action(() =>
+            {
+              RaiseResultCompleted();
+              IsLoading = false;
+            }));
           }
           else
           {
@@ -107,6 +112,11 @@ namespace cyroRel.Forms.Controls.ResultListDidYouMean
             if (_currentSearchUri == null || resultSearchUri == null || !_currentSearchUri.WordAtCaret.Equals(resultSearchUri))
             {
               _log.MyDebug("result is not for current searchuri, doing nothing");
+              Helper.CurrentDispatcher.Invoke(new Action(() =>
+              {
+                RaiseResultCompleted();
+                IsLoading = false;
+              }));
               return;
             }
             ObservableCollection<ResultSAYTVisual> tempResults = new ObservableCollection<ResultSAYTVisual>();

@@ -97,6 +97,11 @@ namespace cyroRel.Forms.Controls.ResultListSAYT
           if (result.OperationResult == HierarchyProviderOperationResult.Failure)
           {
             _log.Exception(result.Exception, "Search as you type search threw an Exception");
+            Helper.CurrentDispatcher.Invoke(new Action(() =>
+            {
+              RaiseResultCompleted();
+              IsLoading = false;
+            }));
           }
           else
           {
@@ -105,6 +110,11 @@ namespace cyroRel.Forms.Controls.ResultListSAYT
             if (_currentSearchUri == null || resultSearchUri == null || !_currentSearchUri.Equals(resultSearchUri, true))
             {
               _log.MyDebug("result is not for current searchuri, doing nothing");
+              Helper.CurrentDispatcher.Invoke(new Action(() =>
+              {
+                RaiseResultCompleted();
+                IsLoading = false;
+              }));
               return;
             }
 
