@@ -36,6 +36,7 @@ namespace cyroRel.Forms.Controls.SearchForm
       {SearchFormFieldDisplayTypeEnum.DateTime_Equal, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Equal}},
       {SearchFormFieldDisplayTypeEnum.DateTime_LessThan, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.LessThanTime}},
       {SearchFormFieldDisplayTypeEnum.DateTime_GreaterThan, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.GreaterThanTime}},
+      {SearchFormFieldDisplayTypeEnum.Text_EqualsTP, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Search}},
       {SearchFormFieldDisplayTypeEnum.Text_EqualsTS, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Search}},
       {SearchFormFieldDisplayTypeEnum.Text_Like, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Search}},
       {SearchFormFieldDisplayTypeEnum.Text_Search, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Search}},
