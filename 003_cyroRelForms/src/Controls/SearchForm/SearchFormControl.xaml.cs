@@ -173,6 +173,9 @@ namespace cyroRel.Forms.Controls.SearchForm
             // old one.
             Helper.CurrentDispatcher.Invoke(() =>
             {
+                if (Context == null)
+                    return;
+
                 Context.PropertyChanged += Context_PropertyChanged;
 
                 if (Context.SearchForm != null)
