@@ -172,7 +172,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
                     _hierarchyProvider.BreadCrumb_GetAsync(EffectiveItemURI).ContinueWith(a => BreadcrumbReceived(EffectiveItemURI, a.Result));
                     break;
                 case SearchScope.FormItemId:
-                    EffectiveItemURI = new ItemURI(ItemURI.ShortRootUrl);
+                    EffectiveItemURI = ItemURI == null ? null : new ItemURI(ItemURI.ShortRootUrl);
                     _hierarchyProvider.BreadCrumb_GetAsync(EffectiveItemURI).ContinueWith(a => BreadcrumbReceived(EffectiveItemURI, a.Result));
                     break;
                 case SearchScope.NoFilter:
