@@ -156,12 +156,13 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
                 }
                 else
                 {
+                    t.GetAwaiter().GetResult();
                     return null;
                 }
 
             }).Result;
-            // Sorted by Name with the default string comparer. If the load failed, Attributes is
-            // null and this line throws.
+            // Sorted by Name with the default string comparer. If the load failed, the query's
+            // error has already been thrown by .Result above.
             Attributes.Sort((x, y) => Comparer<string>.Default.Compare(x.Name, y.Name));
         }
     }
