@@ -63,6 +63,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
             // DataContext is only set when the window was not closed during construction, hence
             // the null-conditional.
             ViewModel?.Dispose();
+            base.OnClosed(e);
         }
     }
 }
