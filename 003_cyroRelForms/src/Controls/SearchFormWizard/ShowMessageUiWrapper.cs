@@ -42,7 +42,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
                     Parent.ShowMessageUI("{0}", Prefix);
             }
             else if (msg != null)
-                Parent.ShowMessageUI(msg);
+                Parent.ShowMessageUI("{0}", msg);
             else
                 Parent.ShowMessageUI(null);
         }
