@@ -122,8 +122,8 @@ namespace cyroRel.Forms.Controls.SearchLinkButton
             {
                 _searchFormInfo = value;
 
-                // Throws if the value is null.
-                DisplayText = _searchFormInfo.Header;
+                // A null value clears the display text.
+                DisplayText = _searchFormInfo?.Header;
             }
         }
 
@@ -134,7 +134,11 @@ namespace cyroRel.Forms.Controls.SearchLinkButton
             {
                 if (SetProperty(ref _mode, value))
                 {
-                    UpdateToolTip();
+                    var displayText = UpdateToolTip();
+                    if (_mode == SearchLinkButtonMode.SearchQuery && displayText != null)
+                    {
+                        DisplayText = displayText;
+                    }
                 }
             }
         }
