@@ -45,11 +45,13 @@ namespace cyroRel.Forms.Controls.SearchResultPagingFullText
 
         /// <summary>
         /// Each change of data context adds another ScrollIntoView lambda, and a null VM here
-        /// throws. The scroll-to-top handler is removed before it is added, so it stays attached
+        /// is skipped. The scroll-to-top handler is removed before it is added, so it stays attached
         /// only once.
         /// </summary>
         private void SearchResultFullTextControl_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            if (VM == null)
+                return;
             VM.ScrollIntoViewRequest += (visual, index) =>
             {
                 SearchResultsListView.ScrollIntoView(visual);
