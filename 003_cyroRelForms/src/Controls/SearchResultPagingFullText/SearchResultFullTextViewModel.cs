@@ -262,7 +262,8 @@ namespace cyroRel.Forms.Controls.SearchResultPagingFullText
                 return;
             
             CurrentPageNumber--; 
-            Task.Run(() => SetVisuals(CurrentPageNumber));
+            int page = CurrentPageNumber;
+            Task.Run(() => SetVisualsLocked(page));
         });
 
 
@@ -272,7 +273,8 @@ namespace cyroRel.Forms.Controls.SearchResultPagingFullText
                 return;
             
             CurrentPageNumber++; 
-            Task.Run(() => SetVisuals(CurrentPageNumber));
+            int page = CurrentPageNumber;
+            Task.Run(() => SetVisualsLocked(page));
         });
 
         /// <summary>
@@ -365,6 +367,10 @@ namespace cyroRel.Forms.Controls.SearchResultPagingFullText
                             await semaphore.WaitAsync();
                             await SearchResultRequiredOccured(payload);
                         }
+                        catch (Exception e)
+                        {
+                            _log.Error(e, "SearchRequestsThread: Request failed");
+                        }
                         finally
                         {
                             semaphore.Release();
@@ -404,6 +410,9 @@ namespace cyroRel.Forms.Controls.SearchResultPagingFullText
 
 
             _query = query;
+            RaisePropertyChanged(nameof(ShowSearchInAllSites));
+            RaisePropertyChanged(nameof(ShowSearchInAllFolders));
+            RaisePropertyChanged(nameof(SearchInAllFoldersText));
 
             _autoBrowseToItem = payload.AutoBrowseToItem;
 
@@ -562,6 +571,19 @@ namespace cyroRel.Forms.Controls.SearchResultPagingFullText
             }
 
             return results;
+        }
+
+        private async Task SetVisualsLocked(int pageIndex)
+        {
+            await semaphore.WaitAsync();
+            try
+            {
+                await SetVisuals(pageIndex);
+            }
+            finally
+            {
+                semaphore.Release();
+            }
         }
 
         private async Task SetVisuals(int pageIndex)
