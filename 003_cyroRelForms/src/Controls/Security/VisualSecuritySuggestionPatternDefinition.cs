@@ -321,11 +321,11 @@ namespace cyroRel.Forms.Controls.Security
                 vsspd.MatchPropertiesPropertyName = string.Join(",", item.VisualMatchProperties.Where(mp => mp.IsSelected).Select(mp => mp.PropertyName));
 
                 var isFolder = item.VisualMatchProperties.Where(mp => mp.IsSelected).Select(mp => mp.IsFolder);
-                // The folder flag is copied only when exactly one property is selected; otherwise
+                // The folder flag is copied only when all selected properties share it; otherwise
                 // the default is kept.
-                if (isFolder != null && isFolder.Count() == 1)
+                if (isFolder != null && isFolder.Distinct().Count() == 1)
                 {
-                    vsspd.IsFolder = isFolder.Single();
+                    vsspd.IsFolder = isFolder.First();
                 }
 
                 outterJoin.Add(vsspd);
