@@ -43,12 +43,11 @@ public class IntegerComboControlConverterBase : IComboControlConverter
 
     public virtual object FindItem(object[] items, string settingsValue)
     {
-        // A parse failure leaves parsedValue at 0, so unparsable text matches an item 0 if the
-        // list has one.
-        _ = int.TryParse(settingsValue, out var parsedValue);
-        // FirstOrDefault over ints yields 0, not null, when nothing matches, so HasValue reports a
-        // value even for a miss.
-        return items?.OfType<int>()?.FirstOrDefault(i => i == parsedValue);
+        // Unparsable text matches no item.
+        if (!int.TryParse(settingsValue, out var parsedValue))
+            return null;
+        // Items are lifted to int? so a miss yields null rather than 0.
+        return items?.OfType<int>()?.Cast<int?>()?.FirstOrDefault(i => i == parsedValue);
     }
 
     public virtual object ToDefaultItem(object[] items, bool hasValue) =>
@@ -147,7 +146,7 @@ public partial class ComboControl : SettingUIBaseControl
         // Nornenia.Setting has a mechanishm to update/refresh contols holding invalid values.
         // However it doesn't invalidate them just because a list of possible values have been changed.
         // So we have to do it manually by setting an invalid value.
-        if (newValue.Any() && SelectedItem == null)
+        if (newValue?.Any() == true && SelectedItem == null)
         {
             string originalValue = _value!;
             // Changing the backing field first makes the following assignment differ, so the
