@@ -167,6 +167,8 @@ public partial class IndexMapControl : SettingUIBaseControl
                 catch (Exception exc)
                 {
                     _log.Error(exc, "Failed to deserialize the value={Value} to IndexMapping!", _value);
+                    _loadedIndexMapping = null;
+                    _currentIndexMapping = new IndexMapping() { Mappings = [] };
                 }
                 if (_currentIndexMapping?.Mappings?.Count > 0)
                 {

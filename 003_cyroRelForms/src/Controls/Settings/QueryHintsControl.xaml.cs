@@ -575,6 +575,11 @@ namespace cyroRel.Forms.Controls.Settings
                     catch (Exception ex)
                     {
                         _log.Error(ex, "Failed to deserialize the value={Value' to HintsSettings!", _value);
+                        _loadedHintsSettings = null;
+                        if (SettingsName == SettingsName.DBQueryHints)
+                            _currentHintsSettings = new cyroRel.Common.Hints.HintsSettings();
+                        else if (SettingsName == SettingsName.DBQueryFolderHints)
+                            _currentHintsSettings = new cyroRel.Common.Hints.FolderHintsSettings();
                     }
 
                     // This rebuilds one HintVisual per query-type hint, in stored order. The first
