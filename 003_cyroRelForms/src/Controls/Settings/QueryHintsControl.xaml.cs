@@ -522,6 +522,10 @@ namespace cyroRel.Forms.Controls.Settings
                         }
                     }
 
+                    Button_AddSortDefaultASC.RaiseCanExecuteChanged();
+                    Button_AddSortDefaultDESC.RaiseCanExecuteChanged();
+                    Button_AddCount.RaiseCanExecuteChanged();
+
                     UpdateValue();
                     CommonService.MessageBoxHelper.ShowInfo(Localization.QueryHints_Import_Successfull);
                 }
@@ -593,6 +597,10 @@ namespace cyroRel.Forms.Controls.Settings
                             SelectedHintIndex = _hints.FirstOrDefault();
                         }
                     }
+
+                    Button_AddSortDefaultASC.RaiseCanExecuteChanged();
+                    Button_AddSortDefaultDESC.RaiseCanExecuteChanged();
+                    Button_AddCount.RaiseCanExecuteChanged();
                 }
                 else
                 {
