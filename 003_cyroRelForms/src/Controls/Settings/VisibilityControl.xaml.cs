@@ -139,8 +139,8 @@ public partial class VisibilityControl : SettingUIBaseControl
         get => _value;
         set
         {
-            // A null value becomes an empty string, which is neither "-1" nor "0" and goes to
-            // Int32.Parse, which throws on it, as it does on any non-numeric text.
+            // A null value becomes an empty string, which is neither "-1" nor "0"; it and any
+            // non-numeric text are treated as group id 0.
             _value = value?.Trim() ?? string.Empty;
             RaisePropertyChanged(nameof(Value));
 
@@ -160,7 +160,7 @@ public partial class VisibilityControl : SettingUIBaseControl
             else
             {
                 _siteVisible = true;
-                SelectedGroupID = Int32.Parse(_value);
+                SelectedGroupID = Int32.TryParse(_value, out var groupId) ? groupId : 0;
             }
 
             //ensure fake group to set UI properly if GROUPID == EVERYONE or VALUE == "-1"
