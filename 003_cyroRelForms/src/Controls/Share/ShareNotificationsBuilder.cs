@@ -225,9 +225,9 @@ namespace cyroRel.Forms.Controls.Share
                 return UserGroupTuple.DoNotSentResult;
             }
 
-            // A new share skips the dialog and always sends to everyone with access; only an
-            // update asks the user.
-            var result = arguments.CreateNew ? ShareNotificationResult.SendToAll : M2.QueryUser(owner, arguments);
+            // Both a new share and an update ask the user; the dialog receives CreateNew through
+            // the arguments.
+            var result = M2.QueryUser(owner, arguments);
             
             switch (result)
             {
