@@ -86,8 +86,8 @@ namespace cyroRel.Forms.Controls.ShareList
         {
             Task.Run(async () =>
             {
-                // Runs on a worker thread, so IsLoading changes and the list fill happen off the
-                // dispatcher; only the view swap below is marshalled back.
+                // Runs on a worker thread, so IsLoading changes happen off the dispatcher; the
+                // list fill and the view swap below are marshalled back.
                 IsLoading = true;
 
                 // The URI is captured before the list is cleared, because the old item objects are
@@ -95,22 +95,21 @@ namespace cyroRel.Forms.Controls.ShareList
                 var oldSelectedItem = SharesView?.CurrentItem as ShareListItemViewModel;
                 var oldSelectedItemUri = oldSelectedItem?.ItemUri;
 
-                _shares.Clear();
+                var newShares = new List<ShareListItemViewModel>();
                 var shareInfos = await getAllShareInfos();
 
                 var elementShareInfos = shareInfos.ElementShareInfos;
                 var documentShareInfos = shareInfos.DocumentShareInfos;
 
-                // If both requests fail the view is left as it was, although _shares has already
-                // been cleared.
+                // If both requests fail the view and _shares are left as they were.
                 if (elementShareInfos != null || documentShareInfos != null)
                 {
                     if (elementShareInfos != null)
-                        _shares.AddRange(elementShareInfos
+                        newShares.AddRange(elementShareInfos
                             .Select(s => new ShareListItemViewModel(s, s.UserPermissions.Keys, s.GroupPermissions.Keys)));
 
                     if (documentShareInfos != null)
-                        _shares.AddRange(documentShareInfos
+                        newShares.AddRange(documentShareInfos
                             .Select(s => new ShareListItemViewModel(s, s.UserPermissions.Keys, s.GroupPermissions.Keys)));
 
                     await Helper.CurrentDispatcher.InvokeAsync(() =>
@@ -119,6 +118,9 @@ namespace cyroRel.Forms.Controls.ShareList
                         // updating SelectedShare.
                         if (SharesView != null)
                             this.SharesView.CurrentChanged -= sharesView_CurrentChanged;
+
+                        _shares.Clear();
+                        _shares.AddRange(newShares);
 
                         SharesView = CollectionViewSource.GetDefaultView(_shares);
                         this.SharesView.CurrentChanged += sharesView_CurrentChanged;
