@@ -104,7 +104,16 @@ namespace cyroRel.Forms.Controls.Tree
 
             TreeNodeVisual selectedTreeItem = null;
 
-            List<TreeItem> treeItems = await _viewModel.GetTreeItems(Item.ItemURI);
+            List<TreeItem> treeItems;
+            try
+            {
+                treeItems = await _viewModel.GetTreeItems(Item.ItemURI);
+            }
+            catch
+            {
+                IsLoading = false;
+                throw;
+            }
 
             List<TreeNodeVisual> oldChildren = new List<TreeNodeVisual>(Children);
 
