@@ -174,6 +174,9 @@ namespace cyroRel.Forms.Controls.Tree
             TreeNodeVisual? parentNode = null;
             int levels = itemUri.GetLevelCount();
 
+            if (HierarchyNodeVisuals == null)
+                return;
+
             SetNodeExpandedState(HierarchyNodeVisuals, false); //Collapse все узлы
 
             var rootSize = _hierarchyProvider.GetSiteItemsSync().ByHierarchyId(itemUri.HierarchyID);
@@ -194,7 +197,8 @@ namespace cyroRel.Forms.Controls.Tree
 
             if (!parentNode.IsAlreadyUpdated)
             {
-                Task.Run(() => parentNode.UpdateChildren());
+                var rootNode = parentNode;
+                Task.Run(() => rootNode.UpdateChildren());
             }
 
             // Walks the URI one level at a time, from the site root down; a level that cannot be
@@ -234,7 +238,8 @@ namespace cyroRel.Forms.Controls.Tree
 
                         parentNode.Children = new ObservableCollection<TreeNodeVisual>();
                         parentNode.Children.Add(curNode);
-                        Task.Run(() => parentNode.UpdateChildrenWithoutCheck());
+                        var nodeToUpdate = parentNode;
+                        Task.Run(() => nodeToUpdate.UpdateChildrenWithoutCheck());
                     }
 
 
