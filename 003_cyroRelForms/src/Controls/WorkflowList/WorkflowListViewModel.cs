@@ -67,9 +67,15 @@ namespace cyroRel.Forms.Controls.WorkflowList
             IsLoading = true;
 
             // The continuation can run off the UI thread, so TasksReceived moves the list changes
-            // onto the dispatcher. Result throws again if the task faulted.
+            // onto the dispatcher. A faulted or cancelled fetch is logged and ends the loading state.
             _hierarchyProvider.Workflow_GetUserTasksAsync().ContinueWith((resTask) =>
             {
+                if (resTask.IsFaulted || resTask.IsCanceled)
+                {
+                    _log.Error(resTask.Exception, "wcf call not successful");
+                    IsLoading = false;
+                    return;
+                }
                 TasksReceived(resTask.Result);
             });
         }
