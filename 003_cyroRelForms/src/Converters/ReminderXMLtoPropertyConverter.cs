@@ -34,6 +34,9 @@ namespace cyroRel.Forms.Converters
       // The parameter must name a public instance property of the view model, matched exactly by
       // name.
       object propertyValue = vmType.GetProperty(propertyToFind).GetValue(vm);
+      if (propertyValue is null)
+        // No property value to convert, we are done
+        return Binding.DoNothing;
 
       // A bool bound to a Visibility target maps true to Visible and false to Collapsed.
       if (propertyValue.GetType() == typeof(bool) && targetType.Name == "Visibility")
