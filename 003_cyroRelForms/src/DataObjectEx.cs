@@ -640,110 +640,119 @@ namespace cyroRel.Forms
                         };
                         STGMEDIUM data;
                         iDataObject.GetData(ref formatetc, out data);
-                        switch (data.tymed)
+                        try
                         {
-                            case TYMED.TYMED_HGLOBAL:
-                                {
-                                    string parent = Path.GetDirectoryName(item.FileName);
-                                    string parentPath = string.Empty;
-                                    if (!string.IsNullOrEmpty(parent) && pathTable.TryGetValue(parent, out parentPath))
+                            switch (data.tymed)
+                            {
+                                case TYMED.TYMED_HGLOBAL:
                                     {
-                                        // A file inside an already created folder is written there
-                                        // and is not returned separately. Its name is reduced to
-                                        // the last path part.
-                                        bHandled = true;
-                                        item.FileName = Path.GetFileName(item.FileName);
+                                        string parent = Path.GetDirectoryName(item.FileName);
+                                        string parentPath = string.Empty;
+                                        if (!string.IsNullOrEmpty(parent) && pathTable.TryGetValue(parent, out parentPath))
+                                        {
+                                            // A file inside an already created folder is written there
+                                            // and is not returned separately. Its name is reduced to
+                                            // the last path part.
+                                            bHandled = true;
+                                            item.FileName = Path.GetFileName(item.FileName);
+                                        }
+                                        else
+                                        {
+                                            parentPath = System.IO.Path.Combine(TempFileManagers.GlobalTempFileManager.Instance.TempPath, Guid.NewGuid().ToString("N"));
+                                            Directory.CreateDirectory(parentPath);
+                                        }
+                                        string path2 = EnsureInsideFolder(parentPath, PathHelper.BuildPath(parentPath, item.FileName));
+                                        IntPtr pStream = data.unionmember;
+                                        System.Runtime.InteropServices.ComTypes.IStream stream = null;
+                                        // The HGLOBAL belongs to the medium, so fDeleteOnRelease is
+                                        // false.
+                                        NativeMethods.CreateStreamOnHGlobal(pStream, false, out stream);
+                                        var fileSize = SaveStreamToFile(stream, path2);
+                                        AddTempFile(path2);
+                                        item.SetPath(path2, fileSize);
                                     }
-                                    else
-                                    {
-                                        parentPath = System.IO.Path.Combine(TempFileManagers.GlobalTempFileManager.Instance.TempPath, Guid.NewGuid().ToString("N"));
-                                        Directory.CreateDirectory(parentPath);
-                                    }
-                                    string path2 = EnsureInsideFolder(parentPath, PathHelper.BuildPath(parentPath, item.FileName));
-                                    IntPtr pStream = data.unionmember;
-                                    System.Runtime.InteropServices.ComTypes.IStream stream = null;
-                                    // The HGLOBAL belongs to the medium, so fDeleteOnRelease is
-                                    // false.
-                                    NativeMethods.CreateStreamOnHGlobal(pStream, false, out stream);
-                                    var fileSize = SaveStreamToFile(stream, path2);
-                                    AddTempFile(path2);
-                                    item.SetPath(path2, fileSize);
-                                }
-                                break;
+                                    break;
 
-                            case TYMED.TYMED_ISTREAM:
-                                {
-                                    string parent = Path.GetDirectoryName(item.FileName);
-                                    string parentPath = string.Empty;
-                                    if (!string.IsNullOrEmpty(parent) && pathTable.TryGetValue(parent, out parentPath))
+                                case TYMED.TYMED_ISTREAM:
                                     {
-                                        bHandled = true;
-                                        item.FileName = Path.GetFileName(item.FileName);
+                                        string parent = Path.GetDirectoryName(item.FileName);
+                                        string parentPath = string.Empty;
+                                        if (!string.IsNullOrEmpty(parent) && pathTable.TryGetValue(parent, out parentPath))
+                                        {
+                                            bHandled = true;
+                                            item.FileName = Path.GetFileName(item.FileName);
+                                        }
+                                        else
+                                        {
+                                            parentPath = System.IO.Path.Combine(TempFileManagers.GlobalTempFileManager.Instance.TempPath, Guid.NewGuid().ToString("N"));
+                                            Directory.CreateDirectory(parentPath);
+                                        }
+                                        string path2 = EnsureInsideFolder(parentPath, PathHelper.BuildPath(parentPath, item.FileName));
+                                        System.Runtime.InteropServices.ComTypes.IStream stream = (System.Runtime.InteropServices.ComTypes.IStream)Marshal.GetObjectForIUnknown(data.unionmember);
+                                        var fileSize = SaveStreamToFile(stream, path2);
+                                        AddTempFile(path2);
+                                        item.SetPath(path2, fileSize);
                                     }
-                                    else
-                                    {
-                                        parentPath = System.IO.Path.Combine(TempFileManagers.GlobalTempFileManager.Instance.TempPath, Guid.NewGuid().ToString("N"));
-                                        Directory.CreateDirectory(parentPath);
-                                    }
-                                    string path2 = EnsureInsideFolder(parentPath, PathHelper.BuildPath(parentPath, item.FileName));
-                                    System.Runtime.InteropServices.ComTypes.IStream stream = (System.Runtime.InteropServices.ComTypes.IStream)Marshal.GetObjectForIUnknown(data.unionmember);
-                                    var fileSize = SaveStreamToFile(stream, path2);
-                                    AddTempFile(path2);
-                                    item.SetPath(path2, fileSize);
-                                }
-                                break;
+                                    break;
 
-                            case TYMED.TYMED_ISTORAGE:
-                                {
-                                    string parent = Path.GetDirectoryName(item.FileName);
-                                    string parentPath = string.Empty;
-                                    if (!string.IsNullOrEmpty(parent) && pathTable.TryGetValue(parent, out parentPath))
+                                case TYMED.TYMED_ISTORAGE:
                                     {
-                                        bHandled = true;
-                                        item.FileName = Path.GetFileName(item.FileName);
+                                        string parent = Path.GetDirectoryName(item.FileName);
+                                        string parentPath = string.Empty;
+                                        if (!string.IsNullOrEmpty(parent) && pathTable.TryGetValue(parent, out parentPath))
+                                        {
+                                            bHandled = true;
+                                            item.FileName = Path.GetFileName(item.FileName);
+                                        }
+                                        else
+                                        {
+                                            parentPath = System.IO.Path.Combine(TempFileManagers.GlobalTempFileManager.Instance.TempPath, Guid.NewGuid().ToString("N"));
+                                            Directory.CreateDirectory(parentPath);
+                                        }
+                                        string path = EnsureInsideFolder(parentPath, PathHelper.BuildPath(parentPath, item.FileName));
+                                        Guid istorage_ID = typeof(Nornenia.Unify.Common.DDE.NativeMethods.IStorage).GUID;
+                                        object ppObjOpen = null;
+                                        // Recreates the source's compound storage as a file on disk.
+                                        // The HRESULT is checked before the cast, because a failure
+                                        // leaves ppObjOpen null.
+                                        int hr = Nornenia.Unify.Common.DDE.NativeMethods.StgCreateStorageEx(path, Nornenia.Unify.Common.DDE.NativeMethods.STGM.STGM_CREATE | Nornenia.Unify.Common.DDE.NativeMethods.STGM.STGM_READWRITE | Nornenia.Unify.Common.DDE.NativeMethods.STGM.STGM_SHARE_EXCLUSIVE, 0, 0, IntPtr.Zero, IntPtr.Zero, ref istorage_ID, ref ppObjOpen);
+                                        if (hr < 0)
+                                        {
+                                            throw Marshal.GetExceptionForHR(hr);
+                                        }
+                                        Nornenia.Unify.Common.DDE.NativeMethods.IStorage source = (Nornenia.Unify.Common.DDE.NativeMethods.IStorage)ppObjOpen;
+                                        Nornenia.Unify.Common.DDE.NativeMethods.IStorage sourceFrom = (Nornenia.Unify.Common.DDE.NativeMethods.IStorage)Marshal.GetObjectForIUnknown(data.unionmember);
+                                        sourceFrom.CopyTo(0, null, IntPtr.Zero, source);
+                                        source.Commit(0);
+                                        Marshal.ReleaseComObject(source);
+                                        AddTempFile(path);
+                                        item.SetPath(path);
                                     }
-                                    else
-                                    {
-                                        parentPath = System.IO.Path.Combine(TempFileManagers.GlobalTempFileManager.Instance.TempPath, Guid.NewGuid().ToString("N"));
-                                        Directory.CreateDirectory(parentPath);
-                                    }
-                                    string path = EnsureInsideFolder(parentPath, PathHelper.BuildPath(parentPath, item.FileName));
-                                    Guid istorage_ID = typeof(Nornenia.Unify.Common.DDE.NativeMethods.IStorage).GUID;
-                                    object ppObjOpen = null;
-                                    // Recreates the source's compound storage as a file on disk.
-                                    // The HRESULT is checked before the cast, because a failure
-                                    // leaves ppObjOpen null.
-                                    int hr = Nornenia.Unify.Common.DDE.NativeMethods.StgCreateStorageEx(path, Nornenia.Unify.Common.DDE.NativeMethods.STGM.STGM_CREATE | Nornenia.Unify.Common.DDE.NativeMethods.STGM.STGM_READWRITE | Nornenia.Unify.Common.DDE.NativeMethods.STGM.STGM_SHARE_EXCLUSIVE, 0, 0, IntPtr.Zero, IntPtr.Zero, ref istorage_ID, ref ppObjOpen);
-                                    if (hr < 0)
-                                    {
-                                        throw Marshal.GetExceptionForHR(hr);
-                                    }
-                                    Nornenia.Unify.Common.DDE.NativeMethods.IStorage source = (Nornenia.Unify.Common.DDE.NativeMethods.IStorage)ppObjOpen;
-                                    Nornenia.Unify.Common.DDE.NativeMethods.IStorage sourceFrom = (Nornenia.Unify.Common.DDE.NativeMethods.IStorage)Marshal.GetObjectForIUnknown(data.unionmember);
-                                    sourceFrom.CopyTo(0, null, IntPtr.Zero, source);
-                                    source.Commit(0);
-                                    Marshal.ReleaseComObject(source);
-                                    AddTempFile(path);
-                                    item.SetPath(path);
-                                }
-                                break;
+                                    break;
 
-                            case TYMED.TYMED_FILE:
-                                // The source already holds the data in a file of its own, so the
-                                // path is used in place.
-                                string filePath = Marshal.PtrToStringUni(data.unionmember);
-                                // do not copy the file, just reference it
-                                item.SetPath(filePath);
-                                break;
+                                case TYMED.TYMED_FILE:
+                                    // The source already holds the data in a file of its own, so the
+                                    // path is used in place.
+                                    string filePath = Marshal.PtrToStringUni(data.unionmember);
+                                    // do not copy the file, just reference it
+                                    item.SetPath(filePath);
+                                    break;
 
-                            // Combined flags are not expected in a returned medium, so such an
-                            // item is added without a path.
-                            case TYMED.TYMED_HGLOBAL | TYMED.TYMED_FILE:
-                                // when filesize > 50MB [PANDORA-75]
-                                break;
+                                // Combined flags are not expected in a returned medium, so such an
+                                // item is added without a path.
+                                case TYMED.TYMED_HGLOBAL | TYMED.TYMED_FILE:
+                                    // when filesize > 50MB [PANDORA-75]
+                                    break;
 
-                            default:
-                                break;
+                                default:
+                                    break;
+                            }
+                        }
+                        finally
+                        {
+                            // A file medium is kept, because its path is referenced in place.
+                            if (data.tymed != TYMED.TYMED_FILE)
+                                NativeMethods_Windows.ReleaseStgMedium(ref data);
                         }
                         if (!bHandled)
                             sis.Add(item);
@@ -1277,6 +1286,9 @@ namespace cyroRel.Forms
                 [PreserveSig]
                 uint GiveFeedback([In, MarshalAs(UnmanagedType.U4)] DragDropEffects dwEffect);
             }
+
+            [DllImport("ole32.dll")]
+            public static extern void ReleaseStgMedium(ref STGMEDIUM pmedium);
 
             [DllImport("ole32.dll", EntryPoint = "DoDragDrop")]
             public static extern int DoDragDrop(

@@ -343,70 +343,81 @@ namespace cyroRel.Plugins.WPF.WpfHelpers
 					System.Runtime.InteropServices.ComTypes.STGMEDIUM medium;
 					((System.Runtime.InteropServices.ComTypes.IDataObject)dataObject).GetData(ref format, out medium);
 					Nornenia.Unify.Common.DDE.SelectedItem item = new Nornenia.Unify.Common.DDE.SelectedItem(descriptors[index], (string)null);
-					switch (medium.tymed)
+					try
 					{
-						case System.Runtime.InteropServices.ComTypes.TYMED.TYMED_HGLOBAL:
+						switch (medium.tymed)
 						{
-							// Each file gets its own GUID-named folder, so two attachments with
-							// the same name cannot overwrite each other. BuildPath is given a
-							// limit of 250 for the full path.
-							string folder = System.IO.Path.Combine(Nornenia.Unify.Common.TempFileManagers.GlobalTempFileManager.Instance.TempPath, System.Guid.NewGuid().ToString("N"));
-							System.IO.Directory.CreateDirectory(folder);
-							string filePath = Nornenia.Unify.Common.PathHelper.BuildPath(folder, item.FileName, 250);
-							System.Runtime.InteropServices.ComTypes.IStream stream = null;
-							// Passing false means the stream does not free the HGLOBAL when it is
-							// released.
-							Nornenia.Unify.Common.DDE.NativeMethods.CreateStreamOnHGlobal(medium.unionmember, false, out stream);
-							long size = SaveStreamToFile(stream, filePath);
-							AddTempFile(filePath);
-							item.SetPath(filePath, size);
-							break;
-						}
-						case System.Runtime.InteropServices.ComTypes.TYMED.TYMED_ISTREAM:
-						{
-							string folder = System.IO.Path.Combine(Nornenia.Unify.Common.TempFileManagers.GlobalTempFileManager.Instance.TempPath, System.Guid.NewGuid().ToString("N"));
-							System.IO.Directory.CreateDirectory(folder);
-							string filePath = Nornenia.Unify.Common.PathHelper.BuildPath(folder, item.FileName, 250);
-							System.Runtime.InteropServices.ComTypes.IStream stream = (System.Runtime.InteropServices.ComTypes.IStream)System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(medium.unionmember);
-							long size = SaveStreamToFile(stream, filePath);
-							AddTempFile(filePath);
-							item.SetPath(filePath, size);
-							break;
-						}
-						case System.Runtime.InteropServices.ComTypes.TYMED.TYMED_ISTORAGE:
-						{
-							string folder = System.IO.Path.Combine(Nornenia.Unify.Common.TempFileManagers.GlobalTempFileManager.Instance.TempPath, System.Guid.NewGuid().ToString("N"));
-							System.IO.Directory.CreateDirectory(folder);
-							string filePath = Nornenia.Unify.Common.PathHelper.BuildPath(folder, item.FileName, 250);
-							// Storage content, such as a message, is copied into a new compound
-							// file on disk. Its size is not known, so SetPath gets null.
-							System.Guid storageGuid = typeof(Nornenia.Unify.Common.DDE.NativeMethods.IStorage).GUID;
-							object storageObject = null;
-							int hr = Nornenia.Unify.Common.DDE.NativeMethods.StgCreateStorageEx(filePath,
-								Nornenia.Unify.Common.DDE.NativeMethods.STGM.STGM_CREATE | Nornenia.Unify.Common.DDE.NativeMethods.STGM.STGM_SHARE_EXCLUSIVE | Nornenia.Unify.Common.DDE.NativeMethods.STGM.STGM_READWRITE,
-								0u, 0u, System.IntPtr.Zero, System.IntPtr.Zero, ref storageGuid, ref storageObject);
-							// A failing HRESULT from creating the storage file is turned into an
-							// exception, which leaves GetFiles.
-							if (hr < 0)
+							case System.Runtime.InteropServices.ComTypes.TYMED.TYMED_HGLOBAL:
 							{
-								throw System.Runtime.InteropServices.Marshal.GetExceptionForHR(hr);
+								// Each file gets its own GUID-named folder, so two attachments with
+								// the same name cannot overwrite each other. BuildPath is given a
+								// limit of 250 for the full path.
+								string folder = System.IO.Path.Combine(Nornenia.Unify.Common.TempFileManagers.GlobalTempFileManager.Instance.TempPath, System.Guid.NewGuid().ToString("N"));
+								System.IO.Directory.CreateDirectory(folder);
+								string filePath = Nornenia.Unify.Common.PathHelper.BuildPath(folder, item.FileName, 250);
+								System.Runtime.InteropServices.ComTypes.IStream stream = null;
+								// Passing false means the stream does not free the HGLOBAL when it is
+								// released.
+								Nornenia.Unify.Common.DDE.NativeMethods.CreateStreamOnHGlobal(medium.unionmember, false, out stream);
+								long size = SaveStreamToFile(stream, filePath);
+								AddTempFile(filePath);
+								item.SetPath(filePath, size);
+								break;
 							}
-							Nornenia.Unify.Common.DDE.NativeMethods.IStorage storage = (Nornenia.Unify.Common.DDE.NativeMethods.IStorage)storageObject;
-							Nornenia.Unify.Common.DDE.NativeMethods.IStorage source = (Nornenia.Unify.Common.DDE.NativeMethods.IStorage)System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(medium.unionmember);
-							source.CopyTo(0, null, System.IntPtr.Zero, storage);
-							storage.Commit(0);
-							System.Runtime.InteropServices.Marshal.ReleaseComObject(storage);
-							AddTempFile(filePath);
-							item.SetPath(filePath, null);
-							break;
+							case System.Runtime.InteropServices.ComTypes.TYMED.TYMED_ISTREAM:
+							{
+								string folder = System.IO.Path.Combine(Nornenia.Unify.Common.TempFileManagers.GlobalTempFileManager.Instance.TempPath, System.Guid.NewGuid().ToString("N"));
+								System.IO.Directory.CreateDirectory(folder);
+								string filePath = Nornenia.Unify.Common.PathHelper.BuildPath(folder, item.FileName, 250);
+								System.Runtime.InteropServices.ComTypes.IStream stream = (System.Runtime.InteropServices.ComTypes.IStream)System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(medium.unionmember);
+								long size = SaveStreamToFile(stream, filePath);
+								AddTempFile(filePath);
+								item.SetPath(filePath, size);
+								break;
+							}
+							case System.Runtime.InteropServices.ComTypes.TYMED.TYMED_ISTORAGE:
+							{
+								string folder = System.IO.Path.Combine(Nornenia.Unify.Common.TempFileManagers.GlobalTempFileManager.Instance.TempPath, System.Guid.NewGuid().ToString("N"));
+								System.IO.Directory.CreateDirectory(folder);
+								string filePath = Nornenia.Unify.Common.PathHelper.BuildPath(folder, item.FileName, 250);
+								// Storage content, such as a message, is copied into a new compound
+								// file on disk. Its size is not known, so SetPath gets null.
+								System.Guid storageGuid = typeof(Nornenia.Unify.Common.DDE.NativeMethods.IStorage).GUID;
+								object storageObject = null;
+								int hr = Nornenia.Unify.Common.DDE.NativeMethods.StgCreateStorageEx(filePath,
+									Nornenia.Unify.Common.DDE.NativeMethods.STGM.STGM_CREATE | Nornenia.Unify.Common.DDE.NativeMethods.STGM.STGM_SHARE_EXCLUSIVE | Nornenia.Unify.Common.DDE.NativeMethods.STGM.STGM_READWRITE,
+									0u, 0u, System.IntPtr.Zero, System.IntPtr.Zero, ref storageGuid, ref storageObject);
+								// A failing HRESULT from creating the storage file is turned into an
+								// exception, which leaves GetFiles.
+								if (hr < 0)
+								{
+									throw System.Runtime.InteropServices.Marshal.GetExceptionForHR(hr);
+								}
+								Nornenia.Unify.Common.DDE.NativeMethods.IStorage storage = (Nornenia.Unify.Common.DDE.NativeMethods.IStorage)storageObject;
+								Nornenia.Unify.Common.DDE.NativeMethods.IStorage source = (Nornenia.Unify.Common.DDE.NativeMethods.IStorage)System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(medium.unionmember);
+								source.CopyTo(0, null, System.IntPtr.Zero, storage);
+								storage.Commit(0);
+								System.Runtime.InteropServices.Marshal.ReleaseComObject(storage);
+								AddTempFile(filePath);
+								item.SetPath(filePath, null);
+								break;
+							}
+							// The source already holds the content in a file, so its path is used as
+							// is and nothing is added to the temp files.
+							case System.Runtime.InteropServices.ComTypes.TYMED.TYMED_FILE:
+							{
+								string filePath = System.Runtime.InteropServices.Marshal.PtrToStringUni(medium.unionmember);
+								item.SetPath(filePath, null);
+								break;
+							}
 						}
-						// The source already holds the content in a file, so its path is used as
-						// is and nothing is added to the temp files.
-						case System.Runtime.InteropServices.ComTypes.TYMED.TYMED_FILE:
+					}
+					finally
+					{
+						// A file medium is kept, because its path is used in place.
+						if (medium.tymed != System.Runtime.InteropServices.ComTypes.TYMED.TYMED_FILE)
 						{
-							string filePath = System.Runtime.InteropServices.Marshal.PtrToStringUni(medium.unionmember);
-							item.SetPath(filePath, null);
-							break;
+							Nornenia.Unify.Common.DDE.NativeMethods.ReleaseStgMedium(ref medium);
 						}
 					}
 					// An item is added even when the medium is none of the handled kinds. In that

@@ -14,6 +14,9 @@ namespace Nornenia.Unify.Common.DDE
         internal static extern int CreateStreamOnHGlobal(IntPtr hGlobal, bool fDeleteOnRelease, out System.Runtime.InteropServices.ComTypes.IStream ppstm);
 
         [System.Runtime.InteropServices.DllImport("ole32.dll")]
+        internal static extern void ReleaseStgMedium(ref System.Runtime.InteropServices.ComTypes.STGMEDIUM pmedium);
+
+        [System.Runtime.InteropServices.DllImport("ole32.dll")]
         internal static extern int StgCreateStorageEx([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPWStr)] string pwcsName, STGM grfMode, uint stgfmt, uint grfAttrs, IntPtr pStgOptions, IntPtr pSecurityDescriptor, ref Guid riid, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.IUnknown)] ref object ppObjectOpen);
 
         [Flags]
