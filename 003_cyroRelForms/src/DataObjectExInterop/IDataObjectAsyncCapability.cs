@@ -18,13 +18,13 @@ public interface IDataObjectAsyncCapability
     /// PreserveSig returns the HRESULT as is instead of throwing an exception.
     /// </summary>
     [PreserveSig]
-    uint SetAsyncMode([MarshalAs(UnmanagedType.VariantBool)] bool fDoOpAsync);
+    uint SetAsyncMode([MarshalAs(UnmanagedType.Bool)] bool fDoOpAsync);
     [PreserveSig]
-    uint GetAsyncMode([MarshalAs(UnmanagedType.VariantBool)] out bool fIsOpAsync);
+    uint GetAsyncMode([MarshalAs(UnmanagedType.Bool)] out bool fIsOpAsync);
     [PreserveSig]
     uint StartOperation(IBindCtx? reserved);
     [PreserveSig]
-    uint InOperation([MarshalAs(UnmanagedType.VariantBool)] out bool fInAsyncOp);
+    uint InOperation([MarshalAs(UnmanagedType.Bool)] out bool fInAsyncOp);
     [PreserveSig]
     uint EndOperation(int hResult, IBindCtx? reserved, DragDropEffects dwEffects);
 }
