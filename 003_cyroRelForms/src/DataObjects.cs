@@ -165,14 +165,18 @@ namespace cyroRel.Forms
             {
                 //Get the filename
                 var fileName = new StringBuilder("");
-                using (var fileGroupDescriptor = (Stream)data.GetData("FileGroupDescriptor"))
+                var unicode = !data.GetDataPresent("FileGroupDescriptor");
+                using (var fileGroupDescriptor = (Stream)data.GetData(unicode ? "FileGroupDescriptorW" : "FileGroupDescriptor"))
                 {
-                    var fileNameBytes = new byte[512];
-                    fileGroupDescriptor.Read(fileNameBytes, 0, 512);
-                    for (int i = 76; fileNameBytes[i] != 0; ++i)
-                    {
-                        fileName.Append(Convert.ToChar(fileNameBytes[i]));
-                    }
+                    var fileNameBytes = new byte[unicode ? 1024 : 512];
+                    fileGroupDescriptor.Read(fileNameBytes, 0, fileNameBytes.Length);
+                    if (unicode)
+                        fileName.Append(Encoding.Unicode.GetString(fileNameBytes, 76, 520).Split('\0')[0]);
+                    else
+                        for (int i = 76; fileNameBytes[i] != 0; ++i)
+                        {
+                            fileName.Append(Convert.ToChar(fileNameBytes[i]));
+                        }
                     fileGroupDescriptor.Close();
                 }
 
