@@ -72,9 +72,11 @@ namespace cyroRel.Forms
         else
           X = new Controls.DocPreview.DocPreviewViewModel(item);
 
-        // Reused view models keep links from the old order unless relinked here; the first item
-        // keeps its old Previous and the last keeps its old Next.
+        // Reused view models keep links from the old order unless relinked here, so both links
+        // are reset before the item is linked to its neighbours in the new order.
         ViewModels.Add(item.HierarchyDocument.Id, X);
+        X.Previous = null;
+        X.Next = null;
 
         if(Previous != null)
         {
