@@ -33,23 +33,23 @@ namespace cyroRel.Forms
         /// </summary>
         public static BitmapSource GetIconFromExtension(string extension, IconSize iconSize = IconSize.Small, bool linkOverlay = false) 
         {
-            if (extension.StartsWith("."))
-                extension = extension.Substring(1);
-
-            // The "?link" suffix keeps overlay icons apart from plain ones in the cache, e.g.
-            // "pdf?link" next to "pdf".
-            var key = new Tuple<string, IconSize>(extension + (linkOverlay ? "?link" : null), iconSize);
-
             // Any failure, including a null extension, is logged and gives null; null is not
             // cached, so a later call tries again.
             try
             {
+                if (extension.StartsWith("."))
+                    extension = extension.Substring(1);
+
+                // The "?link" suffix keeps overlay icons apart from plain ones in the cache, e.g.
+                // "pdf?link" next to "pdf".
+                var key = new Tuple<string, IconSize>(extension + (linkOverlay ? "?link" : null), iconSize);
+
                 if (Icons.TryGetValue(key, out BitmapSource value))
                     return value;
 
                 // Two threads may both build the same icon; the last write wins, which does no
                 // harm because the images are the same.
-                return Icons[key] = GetBitmapSource(extension, iconSize, false);
+                return Icons[key] = GetBitmapSource(extension, iconSize, linkOverlay);
             }
             catch (Exception ex)
             {
