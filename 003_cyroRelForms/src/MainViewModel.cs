@@ -274,8 +274,16 @@ namespace cyroRel.Forms
             var loginTask = new TaskCompletionSource<(IdentityLoginSuccessValues success, TokenInfo newToken)>();
             System.Windows.Application.Current.Dispatcher.InvokeAsync(async () =>
             {
-                var result = await ilh.Login(forceLogin);
-                loginTask.SetResult(result);
+                try
+                {
+                    var result = await ilh.Login(forceLogin);
+                    loginTask.SetResult(result);
+                }
+                catch (Exception ex)
+                {
+                    _log.Error(ex, "ShowLoginWindowUI: Error during login");
+                    loginTask.SetResult((IdentityLoginSuccessValues.Failed, default(TokenInfo)));
+                }
             });
 
             _log.Information("ShowLoginWindowUI: waiting for Login Window to close...");

@@ -468,8 +468,16 @@ namespace cyroRel.Sync
         var comp = new TaskCompletionSource<(IdentityLoginSuccessValues loginValues, TokenInfo newToken)>();
         _ = Dispatcher.InvokeAsync(async () =>
         {
-          var ret = await ilh.Login(false);
-          comp.SetResult(ret); //using the local Method
+          try
+          {
+            var ret = await ilh.Login(false);
+            comp.SetResult(ret); //using the local Method
+          }
+          catch(Exception ex)
+          {
+            Log.Error(ex, "Login failed");
+            comp.SetResult((IdentityLoginSuccessValues.Failed, default(TokenInfo)));
+          }
         });
         //wait until finished but "do some UI stuff meanwhile"
         while(!comp.Task.IsCompleted)
