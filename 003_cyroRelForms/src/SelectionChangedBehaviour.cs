@@ -15,14 +15,17 @@ namespace cyroRel.Forms
             new PropertyMetadata(PropertyChangedCallback));
 
         /// <summary>
-        /// Subscribes on each change of the Command value. The target must be a Selector, otherwise
-        /// the cast throws.
+        /// Subscribes once, however often the Command value changes. The target must be a
+        /// Selector, otherwise the cast throws.
         /// </summary>
         public static void PropertyChangedCallback(DependencyObject depObj, DependencyPropertyChangedEventArgs args)
         {
             Selector element = (Selector)depObj;
             if (element != null)
+            {
+                element.SelectionChanged -= SelectionChanged;
                 element.SelectionChanged += SelectionChanged;
+            }
         }
 
         public static ICommand GetCommand(UIElement element)
