@@ -21,7 +21,7 @@ namespace cyroRel.Forms.Services.Caches
         /// </summary>
         protected virtual IList<Type> ReadOnlyList 
         {
-            get { return _list.ToList().AsReadOnly(); } 
+            get { lock (_listLock) return _list.ToList().AsReadOnly(); } 
         }
 
         public virtual void Add(Type item)
