@@ -211,7 +211,10 @@ namespace cyroRel.Forms.Services
                                 _selectedDocuments = new List<HierarchyDocument>();
                             }
 
-                            _selectedDocumentsItemUrisChanged = false;
+                            if (ReferenceEquals(selectedDocumentsItemUris, _selectedDocumentsItemUris))
+                            {
+                                _selectedDocumentsItemUrisChanged = false;
+                            }
                         }
                     }
                 }
@@ -526,7 +529,7 @@ namespace cyroRel.Forms.Services
             this._selectedHierarchyElementItemURIChanged = true;
             this._selectedHierarchyElementItemURIChangedEF = true;
             ElementViewLastFocusedItem?.SetElementItemUri(_selectedHierarchyElementStringItemUri);
-            EventAggregator.GetEvent<SelectedHierarchyElementStringItemUriChangedEvent>().Publish(new SelectedHierarchyElementEventArg((string)_selectedHierarchyElementItemURI, this._selectedHierarchyElementStringItemUris));
+            EventAggregator.GetEvent<SelectedHierarchyElementStringItemUriChangedEvent>().Publish(new SelectedHierarchyElementEventArg(_selectedHierarchyElementStringItemUri, this._selectedHierarchyElementStringItemUris));
         }
     }
 }
