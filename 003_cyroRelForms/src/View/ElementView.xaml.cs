@@ -185,8 +185,8 @@ namespace cyroRel.Forms.View
 
             public static double FromString(string value, ILogger log = null)
             {
-                // A null value throws here; values without the trailing percent sign are rejected.
-                if (value.EndsWith("%") == false)
+                // A null value and values without the trailing percent sign are rejected.
+                if (value == null || value.EndsWith("%") == false)
                 {
                     log?.Warning("Cannot adjust grid splitter: Invalid value {Value}", value);
                     return double.NaN;
