@@ -37,11 +37,12 @@ namespace cyroRel.Forms.View
             {
                 viewModel.CloseWindow = delegate
                 {
-                    // IsThreadModal tells whether a modal loop runs on this thread, taken here as
-                    // the ShowDialog case.
+                    // IsThreadModal tells whether a modal loop runs on this thread; that loop may
+                    // belong to another dialog, so a window not shown with ShowDialog falls back.
                     if (System.Windows.Interop.ComponentDispatcher.IsThreadModal)
                     {
-                        this.DialogResult = false;
+                        try { this.DialogResult = false; }
+                        catch (InvalidOperationException) { this.WindowDialogResult = false; }
                     }
                     else
                     {
@@ -58,7 +59,8 @@ namespace cyroRel.Forms.View
                 {
                     if (System.Windows.Interop.ComponentDispatcher.IsThreadModal)
                     {
-                        this.DialogResult = true;
+                        try { this.DialogResult = true; }
+                        catch (InvalidOperationException) { this.WindowDialogResult = true; }
                     }
                     else
                     {

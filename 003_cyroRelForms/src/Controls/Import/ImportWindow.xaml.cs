@@ -69,7 +69,7 @@ public partial class ImportWindow : CyroRelWindow
     {
         // DialogResult may only be set while the window is shown with ShowDialog; otherwise the
         // result goes to WindowDialogResult.
-        if (ComponentDispatcher.IsThreadModal)
+        if (ComponentDispatcher.IsThreadModal && Helper.IsWindowModal(this))
         {
             DialogResult = result;
         }
