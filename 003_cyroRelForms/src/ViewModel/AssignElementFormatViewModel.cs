@@ -185,7 +185,7 @@ namespace cyroRel.Forms.ViewModel
 
         public bool Button_AddFormat_CanExecute()
         {
-            return true;
+            return _selectedElementFormat != null;
         }
 
         public void Button_OK_Execute()
@@ -194,7 +194,7 @@ namespace cyroRel.Forms.ViewModel
             // prompt or a failure keeps it open.
             if (Apply())
             {
-                CloseWindow.Invoke();
+                (CloseWindowOK ?? CloseWindow).Invoke();
             }
         }
 
@@ -308,6 +308,7 @@ namespace cyroRel.Forms.ViewModel
         {
             Button_Apply.RaiseCanExecuteChanged();
             Button_OK.RaiseCanExecuteChanged();
+            Button_AddFormat.RaiseCanExecuteChanged();
         }
 
         #endregion
