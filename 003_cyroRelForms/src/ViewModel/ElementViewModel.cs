@@ -186,19 +186,23 @@ using Resources = cyroRel.Resources;
                     Task.Run(async () =>
                     {
                         var result = await _hierarchyProvider.ElementFormat_GetByIdAsync(_selectedHierarchyElement.FormatId);
-                        if (result.IsSuccess && result.Result != null)
+                        // The editor is built and shown on the UI thread.
+                        Helper.CurrentDispatcher.Invoke(() =>
                         {
-                            // Guards against the selection having moved to an element with another
-                            // format while the fetch ran.
-                            if (result.Result.Id == _selectedHierarchyElement.FormatId)
-                                SelectedElementFormat = result.Result;
-                        }
-                        else // Do it for default format
-                        {
-                            // Failure or no result clears the format, which leaves the empty
-                            // editor showing.
-                            SelectedElementFormat = null;
-                        }
+                            if (result.IsSuccess && result.Result != null)
+                            {
+                                // Guards against the selection having moved to an element with
+                                // another format while the fetch ran.
+                                if (result.Result.Id == _selectedHierarchyElement?.FormatId)
+                                    SelectedElementFormat = result.Result;
+                            }
+                            else // Do it for default format
+                            {
+                                // Failure or no result clears the format, which leaves the empty
+                                // editor showing.
+                                SelectedElementFormat = null;
+                            }
+                        });
                     });
                 }
             }
