@@ -205,7 +205,7 @@ public class NewElementViewModel : ViewModelBase, IDataErrorInfo, IDisposable
                 {
                     // Keeps the current selection if it survives the removal; otherwise falls back
                     // to the first entry, or null if the list is now empty.
-                    int currentSelectedFormatId = SelectedElementFormat.ElementFormatInfo.FormatId;
+                    int? currentSelectedFormatId = SelectedElementFormat?.ElementFormatInfo.FormatId;
                     ElementFormats.Remove(foundItem);
 
                     SelectedElementFormat =
