@@ -103,13 +103,22 @@ namespace cyroRel.Forms.ViewModel
             // The parameter must be a boxed Visibility; any other type makes this cast throw.
             if ((Visibility)p == Visibility.Visible)
             {
-                // Rules load off the UI thread. If loading throws, SetLoading(false) is skipped
-                // and the exception stays inside the unobserved task.
+                // Rules load off the UI thread. If loading throws, the exception is logged and
+                // the loading state is still cleared.
                 Task.Run(async () =>
                 {
-                    await _securityControlViewModel.LoadSecurityRules();
-
-                    SetLoading(false);
+                    try
+                    {
+                        await _securityControlViewModel.LoadSecurityRules();
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Error(ex, "Failed to load security rules");
+                    }
+                    finally
+                    {
+                        SetLoading(false);
+                    }
                 });
             }
         }
