@@ -267,9 +267,9 @@ using Resources = cyroRel.Resources;
                 var result = await _hierarchyProvider.ElementLink_RemoveSubscription(item.OriginalLink.ID);
                 if(result.IsSuccess)
                 {
-                    // The index is used again after the await, so it relies on the list not being
-                    // changed while the removal runs.
-                    SubscriptionItems.RemoveAt(index);
+                    // The item itself is removed after the await, so changes to the list while the
+                    // removal runs do not matter.
+                    SubscriptionItems.Remove(item);
                     return;
                 }
 
