@@ -44,14 +44,25 @@ namespace cyroRel.API.Icons
 
         private static readonly ILogger _log = Log.ForContext(typeof(BitmapExtension));
 
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         #region Bitmap Manipulation Methods
         public static BitmapSource ConvertBitmap(this Bitmap source)
         {
-            return Imaging.CreateBitmapSourceFromHBitmap(
-                           source.GetHbitmap(),
-                           IntPtr.Zero,
-                           Int32Rect.Empty,
-                           BitmapSizeOptions.FromEmptyOptions());
+            var hBitmap = source.GetHbitmap();
+            try
+            {
+                return Imaging.CreateBitmapSourceFromHBitmap(
+                               hBitmap,
+                               IntPtr.Zero,
+                               Int32Rect.Empty,
+                               BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
 
         /// <summary>
@@ -66,13 +77,16 @@ namespace cyroRel.API.Icons
                 var enc = new BmpBitmapEncoder();
                 enc.Frames.Add(BitmapFrame.Create(bitmapsource));
                 enc.Save(outStream);
-                bitmap = new Bitmap(outStream);
+                using (var decoded = new Bitmap(outStream))
+                {
+                    bitmap = new Bitmap(decoded);
+                }
             }
             return bitmap;
         }
 
         /// <summary>
-        /// Only 24bpp RGB, 32bpp ARGB and 32bpp RGB are mapped; any other format yields a default
+        /// Only 8bpp indexed, 24bpp RGB, 32bpp ARGB, 32bpp PARGB and 32bpp RGB are mapped; any other format yields a default
         /// PixelFormat. GDI+ stores these formats in blue, green, red byte order, so they map to
         /// the Bgr and Bgra formats.
         /// </summary>
@@ -88,6 +102,12 @@ namespace cyroRel.API.Icons
 
                 case System.Drawing.Imaging.PixelFormat.Format32bppRgb:
                     return PixelFormats.Bgr32;
+
+                case System.Drawing.Imaging.PixelFormat.Format32bppPArgb:
+                    return PixelFormats.Pbgra32;
+
+                case System.Drawing.Imaging.PixelFormat.Format8bppIndexed:
+                    return PixelFormats.Indexed8;
             }
             return new PixelFormat();
         }
