@@ -185,10 +185,10 @@ namespace cyroRel.Common.WPF.Controls
                     ElementTypes.FirstOrDefault();
 
                 // The previous format is matched by both id and category; failing that, the first
-                // format of the same category is taken, which may be null.
+                // format of the selected category is taken, which may be null.
                 SelectedElementFormat =
                     newValue.FirstOrDefault(a => a?.ElementFormatInfo?.FormatId == selectedFormat?.ElementFormatInfo?.FormatId && a?.ElementFormatInfo?.ElementType == selectedFormat?.ElementFormatInfo?.ElementType) ??
-                    newValue.FirstOrDefault(a => a?.ElementFormatInfo?.ElementType == selectedFormat?.ElementFormatInfo?.ElementType);
+                    newValue.FirstOrDefault(a => a?.ElementFormatInfo?.ElementType == SelectedElementType?.Type);
             }
         }
 
