@@ -75,6 +75,7 @@ namespace cyroRel.Common.WPF.Controls
         private void RunUpdateNameFilter(string nameFilter = null)
         {
             StopUpdateNameFilterTrigger();
+            StopClearNameFilterTrigger();
 
             // An empty prefix commits at once instead of waiting for the timers.
             if (string.IsNullOrEmpty(nameFilter))
