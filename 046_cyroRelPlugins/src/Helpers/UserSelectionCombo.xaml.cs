@@ -23,6 +23,7 @@ namespace cyroRel.Plugins.Helpers
         {
             DataContext = this;
             InitializeComponent();
+            SetCurrentValue(SelectedTargetsProperty, new ObservableCollection<UserOrGroupVisual>());
         }
 
         /// <summary>
@@ -42,7 +43,7 @@ namespace cyroRel.Plugins.Helpers
             (d as UserSelectionCombo)?.selectedTargetsChanged(e.NewValue as ObservableCollection<UserOrGroupVisual>);
         }
 
-        public static readonly DependencyProperty SelectedTargetsProperty = DependencyProperty.Register("SelectedTargets", typeof(ObservableCollection<UserOrGroupVisual>), typeof(UserSelectionCombo), new PropertyMetadata(new ObservableCollection<UserOrGroupVisual>(), selectedTargetsChanged));
+        public static readonly DependencyProperty SelectedTargetsProperty = DependencyProperty.Register("SelectedTargets", typeof(ObservableCollection<UserOrGroupVisual>), typeof(UserSelectionCombo), new PropertyMetadata(null, selectedTargetsChanged));
         [Bindable(true)]
         public ObservableCollection<UserOrGroupVisual> SelectedTargets
         {

@@ -14,8 +14,9 @@ namespace cyroRel.Plugins.WPF.WpfHelpers;
 public partial class UserSelectionCombo
 {
     /// <summary>
-    /// Both default collections are created once in the metadata, so every instance that never sets
-    /// these properties shares the same list.
+    /// The AvailableTargets default collection is created once in the metadata and shared by every
+    /// instance that never sets it. SelectedTargets gets its own collection per instance in the
+    /// constructor.
     /// </summary>
     public static readonly DependencyProperty AvailableTargetsProperty =
         DependencyProperty.Register("AvailableTargets", typeof(ObservableCollection<UserOrGroupVisual>),
@@ -24,7 +25,7 @@ public partial class UserSelectionCombo
     public static readonly DependencyProperty SelectedTargetsProperty =
         DependencyProperty.Register("SelectedTargets", typeof(ObservableCollection<UserOrGroupVisual>),
             typeof(UserSelectionCombo),
-            new PropertyMetadata(new ObservableCollection<UserOrGroupVisual>(), selectedTargetsChanged));
+            new PropertyMetadata(null, selectedTargetsChanged));
 
     /// <summary>
     /// Reentrancy counter: selecting items below raises SelectionChanged, which rewrites
@@ -39,6 +40,7 @@ public partial class UserSelectionCombo
         // properties.
         DataContext = this;
         InitializeComponent();
+        SetCurrentValue(SelectedTargetsProperty, new ObservableCollection<UserOrGroupVisual>());
     }
 
     [Bindable(true)]

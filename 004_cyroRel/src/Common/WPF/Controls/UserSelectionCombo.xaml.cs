@@ -22,10 +22,10 @@ public partial class UserSelectionCombo : UserControl
 
   public static readonly DependencyProperty AvailableTargetsProperty = DependencyProperty.Register(nameof(AvailableTargets), typeof(ObservableCollection<UserOrGroupVisual>), typeof(UserSelectionCombo), new PropertyMetadata(null, AvailableTargetsChanged));
   /// <summary>
-  /// This default collection instance is shared by every control that never sets SelectedTargets,
-  /// so items added through the UI land in that one shared list.
+  /// Each control gets its own default collection in the constructor, so items added through the UI
+  /// stay with that control when SelectedTargets is never set.
   /// </summary>
-  public static readonly DependencyProperty SelectedTargetsProperty = DependencyProperty.Register(nameof(SelectedTargets), typeof(ObservableCollection<UserOrGroupVisual>), typeof(UserSelectionCombo), new PropertyMetadata(new ObservableCollection<UserOrGroupVisual>(), SelectedTargetsChanged));
+  public static readonly DependencyProperty SelectedTargetsProperty = DependencyProperty.Register(nameof(SelectedTargets), typeof(ObservableCollection<UserOrGroupVisual>), typeof(UserSelectionCombo), new PropertyMetadata(null, SelectedTargetsChanged));
 
   private ObservableCollection<UserOrGroupVisual> _currentItemsSource;
   /// <summary>
@@ -37,6 +37,7 @@ public partial class UserSelectionCombo : UserControl
   public UserSelectionCombo()
   {
     InitializeComponent();
+    SetCurrentValue(SelectedTargetsProperty, new ObservableCollection<UserOrGroupVisual>());
   }
 
   [Bindable(true)]
