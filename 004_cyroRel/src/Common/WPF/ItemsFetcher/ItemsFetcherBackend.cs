@@ -47,7 +47,7 @@ namespace cyroRel.Common.WPF.ItemsFetcher
 				query += $"{Environment.NewLine}{Environment.NewLine}{exception?.Message}";
 			}
 
-			return (!MessageBoxHelper.QueryYesNo(query))
+			return (MessageBoxHelper.QueryYesNo(query))
 				? QueryAbortResult.Abort
 				: QueryAbortResult.Continue;
 		}
@@ -72,7 +72,7 @@ namespace cyroRel.Common.WPF.ItemsFetcher
 				query += $"{Environment.NewLine}{Environment.NewLine}{exception?.Message}";
 			}
 
-			return (!MessageBoxHelper.QueryYesNo(query))
+			return (MessageBoxHelper.QueryYesNo(query))
 				? QueryAbortResult.Abort
 				: QueryAbortResult.Continue;
 		}
