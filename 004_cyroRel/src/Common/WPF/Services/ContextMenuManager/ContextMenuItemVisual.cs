@@ -69,10 +69,11 @@ namespace cyroRel.Common.WPF.Services.ContextMenuManager
         private DelayedAction _callGetItems;
         private bool _subItemsLoaded;
         private bool _loadSubItems;
+        private object _loadArgument;
 
         /// <summary>
-        /// The delayed loader is built once and keeps the argument from the first call. Later calls
-        /// only clear the loaded flag so the next hover loads again.
+        /// The delayed loader is built once and uses the argument from the latest call. Later calls
+        /// only update the argument and clear the loaded flag so the next hover loads again.
         /// </summary>
         public void ActivateLoadSubItems(object argument)
         {
@@ -86,9 +87,10 @@ namespace cyroRel.Common.WPF.Services.ContextMenuManager
                         // Set before loading, so hover events during or after the load start
                         // nothing more.
                         this._subItemsLoaded = true;
-                        ContextMenuManagerBase.ContextMenuManagerCommon.LoadSubMenuItems(this.CommandVerb, this, argument);
+                        ContextMenuManagerBase.ContextMenuManagerCommon.LoadSubMenuItems(this.CommandVerb, this, this._loadArgument);
                     }, 250);
                 }
+                _loadArgument = argument;
                 _loadSubItems = true;
                 _subItemsLoaded = false;
             }
