@@ -368,7 +368,7 @@ namespace cyroRel.Common.WPF.Visuals
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (UserId ?? GroupId)?.GetHashCode() ?? 0;
         }
         #endregion
     }
