@@ -578,6 +578,14 @@ namespace cyroRel.DORMELIA.CMIS.Query
 
                 case RuleConstants.RULE_BOOLEANFACTOR_NOT: {
                     //Negate the boolean
+                    var group = FindUserObject<List<SearchParam>>(args.Token, 1);
+                    if (group != null && group.Count > 0) {
+                        // A parenthesized child is negated through its first entry, which is the
+                        // group-begin marker or the single condition.
+                        group[0].Not = true;
+                        args.Token.UserObject = group;
+                        break;
+                    }
                     var param = GetUserObject<SearchParam>(args.Token, 1);
                     // Sets Not on the SearchParam object that the child built.
                     param.Not = true;
