@@ -148,7 +148,8 @@ public record SearchParam
         else if (SearchOp == SearchOperator.Any)
         {
             query = string.Format(
-                "ANY {0} {1}{2} {3} ",
+                "{0,3}  ANY {1} {2}{3} {4} ",
+                Condition,
                 Name,                                                           // property name
                 Not ? " NOT " : " ",
                 "IN",                                                           // operator keyword
@@ -162,19 +163,36 @@ public record SearchParam
         {
             query = ")";
         }
+        else if (SearchOp == SearchOperator.IsNull)
+        {
+            query = string.Format(
+                "{0,3}  {1}{2} {3} ",
+                Condition,
+                Not ? " NOT " : " ",
+                Name,                                                           // property name
+                QueryOperator(SearchOp));                                       // operator keyword
+        }
         else
         {
             query = string.Format(
-                "{0,3}  {1}{2} {3} '{4}' ",
+                "{0,3}  {1}{2} {3} {4} ",
                 Condition,
                 Not ? " NOT " : " ",
                 Name,                                                           // property name
                 QueryOperator(SearchOp),                                        // operator keyword
-                ValueAsString);                                                 // comma-separated values
+                SearchOp == SearchOperator.In ? "(" + QuotedValues(",") + ")"
+                    : SearchOp == SearchOperator.Between ? QuotedValues(" AND ")
+                    : QuoteValue(ValueAsString));                               // comma-separated values
         }
 
         return query;
     }
+
+    private static string QuoteValue(object value) =>
+        "'" + Convert.ToString(value).Replace("'", "''") + "'";
+
+    private string QuotedValues(string separator) =>
+        string.Join(separator, (Value is string || Value is not System.Collections.IEnumerable items ? ValueAsList : items.Cast<object>()).Select(QuoteValue));
 
     /// <summary>
     /// <see cref="Value"/> is kept as <see langword="object"/> to store items of different types (string, int, DateTime, etc.).
@@ -227,7 +245,7 @@ public record SearchParam
                 return valueAsString;
             }
 
-            IEnumerable<object> valuesAsList = Value as IEnumerable<object>;
+            IEnumerable<object> valuesAsList = (Value as System.Collections.IEnumerable)?.Cast<object>();
             if (valuesAsList != null)
             {
                 return "(" + string.Join(',', valuesAsList) + ")";
