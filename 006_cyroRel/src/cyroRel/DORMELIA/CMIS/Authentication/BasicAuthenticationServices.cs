@@ -123,10 +123,9 @@ namespace cyroRel.DORMELIA.CMIS.Authentication
                 // Decode from Base64 to string
                 string decodedUsernamePassword = Encoding.UTF8.GetString(Convert.FromBase64String(encodedUsernamePassword));
                 // Split username and password
-                string[] values = decodedUsernamePassword.Split(':', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
-                // A colon inside the password gives three parts and is rejected, e.g. "u:a:b";
-                // "u:" gives one part once empty entries are dropped. Spaces around both values
-                // are also trimmed.
+                string[] values = decodedUsernamePassword.Split(':', 2);
+                // Only the first colon separates the parts, so a password may contain colons,
+                // e.g. "u:a:b"; "u" gives one part. Both values are kept exactly as sent.
                 if (values.Length != 2)
                 {
                     Logger.LogWarning("Unauthorized: Basic authorization header is invalid (parts: {length})!", values.Length);
