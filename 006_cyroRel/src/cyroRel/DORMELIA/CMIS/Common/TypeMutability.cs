@@ -20,7 +20,7 @@ public class TypeMutability
     /// </summary>
     public static TypeMutability None { get => new() { Create = false, Update = false, Delete = false }; }
 
-    public static TypeMutability All { get => new() { Create = false, Update = false, Delete = false }; }
+    public static TypeMutability All { get => new() { Create = true, Update = true, Delete = true }; }
 
     public static TypeMutability ReadOnly { get => new() { Create = true, Update = false, Delete = false }; }
 }
