@@ -31,7 +31,8 @@ namespace cyroRel.DORMELIA.CMIS.Common
         {
             int userNameSize = 250; //You need to allow at least 250 bytes
             StringBuilder username = new StringBuilder(userNameSize);
-            GetUserNameEx(EXTENDED_NAME_FORMAT.NameUserPrincipal, username, ref userNameSize);
+            if (GetUserNameEx(EXTENDED_NAME_FORMAT.NameUserPrincipal, username, ref userNameSize) == 0)
+                return null;
             // The call writes the name length back into userNameSize, so the buffer is cut to
             // exactly that many characters.
             username.Length = userNameSize;

@@ -119,9 +119,9 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository {
             if (!Directory.Exists(FileLocation)) {
                 Directory.CreateDirectory(FileLocation);
             }
-            // Overrides the default user name with the current UPN, lower-cased, so comparisons do
-            // not depend on case.
-            UserName = UserHelper.GetCurrentUPN().ToLowerInvariant();
+            // Overrides the default user name with the current UPN, when there is one, lower-cased,
+            // so comparisons do not depend on case.
+            UserName = UserHelper.GetCurrentUPN()?.ToLowerInvariant() ?? UserName;
             _cache = cache;
         }
 
