@@ -205,9 +205,9 @@ public partial record RepositoryApi
 	}
 	private CmisObject RowToObjectCheckPwc(IRepositoryDatabase repDb, EID eid, CmisDocumentDetailRow? docRow, CmisObjectDetails objectDetails, DatabaseCtx? dbCtx = null, TypeDefinition? optionalTypeDefinition = null) 
 	{ 
-		// Only the user holding the checkout sees the working copy from disk. Everyone else, or a
-		// missing data file, falls through to the stored row.
-		if (IsSelfCheckOut(docRow)) 
+		// Only the user holding the checkout, or a call without a stored row, sees the working
+		// copy from disk. Everyone else, or a missing data file, falls through to the stored row.
+		if (docRow == null || IsSelfCheckOut(docRow)) 
 		{ 
 			var pwcDataFn = this.PwcPathData(eid); 
 			if (File.Exists(pwcDataFn)) 
