@@ -163,6 +163,7 @@ public partial record RepositoryApi
                 catch (CmisException ex) when (ex.ErrorType == CmisErrorType.objectNotFound)
                 {
                     // The PWC version 0 does not have any contents stream before the first checkin
+                    return results;
                 }
             }
             results.Add(orgDoc);
