@@ -334,9 +334,10 @@ public partial record RepositoryApi
 	/// </summary>
 	private static List<T> ReadValues<T>(XmlReader reader)
 	{
+		var isEmpty = reader.IsEmptyElement;
 		reader.ReadStartElement();
 		var result = new List<T>();
-		if (!reader.IsEmptyElement)
+		if (!isEmpty)
 		{
 			while (reader.NodeType == XmlNodeType.Element && reader.LocalName == "value")
 			{
