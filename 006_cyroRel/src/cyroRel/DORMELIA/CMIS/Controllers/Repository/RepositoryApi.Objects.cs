@@ -158,7 +158,7 @@ public partial record RepositoryApi
 		using (var dbCtx = repDb.CreateDbContext(dbCtxShared))
 		{
 			var id = ToFolderId(objectId);
-			var folderRow = repDb.FindFolder(id, dbCtx) ?? throw new CmisException(CmisErrorType.objectNotFound, "Unable to find the folder with id '" + objectId + "'.");
+			var folderRow = repDb.FindFolderParent(id, dbCtx) ?? throw new CmisException(CmisErrorType.objectNotFound, "Unable to find the parent folder of the folder: '" + objectId + "'.");
 			var retVal = RowToObject(repDb, folderRow, objectDetails, dbCtx);
 			return retVal;
 		}
