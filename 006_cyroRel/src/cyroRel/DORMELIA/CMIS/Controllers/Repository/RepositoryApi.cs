@@ -427,6 +427,8 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository {
                 // The row id comes from the stored type, not from the caller's IdDb.
                 dbType.Id = oldType.IdDb;
                 repDb.UpdateType(dbType, dbCtx);
+                typesTxt.TryRemove(typeId, out var _);
+                typesNum.TryRemove(oldType.IdDb, out var _);
             }
         }
 
