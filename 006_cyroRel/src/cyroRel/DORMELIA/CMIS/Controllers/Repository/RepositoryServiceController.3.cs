@@ -168,16 +168,17 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
             if (numFolders < 0)
                 numFolders = 0;
 
-            // Documents are only needed for the slots folders did not fill; e.g. take 5 with 3
-            // folders leaves 2. With take 0 or no maxItems this is -1.
-            var numDocsToReturn = (take > 0) ? take - folders.Count : -1;
+            // Documents are only needed for the rows up to maxCount that folders did not fill; e.g.
+            // skip 0, take 5 (6 rows) with 3 folders leaves 3. With take 0 or no maxItems this is
+            // -1.
+            var numDocsToReturn = (take > 0) ? maxCount - folders.Count : -1;
             if (numDocsToReturn > 0 || maxItems == null)
             {
                 var (docs, numDocs) = repoApi.GetFolderDocuments(repoInfo, objectId, details, 0, maxCount, orderBy, dbCtx);
 
                 // Documents are merged only when folders do not already fill the page, so with a
                 // full page of folders the documents are counted but not listed.
-                if (folders.Count < take || take == -1) // Add documents to the folders list only when we have to (folders count is less than the maxItems value or when maxItems is not provided)
+                if (folders.Count < maxCount || take == -1) // Add documents to the folders list only when we have to (folders count is less than the maxItems value or when maxItems is not provided)
                 {
                     folders.AddRange(docs);
                     sqlFilter?.Apply(docs);                        // Apply sqlFilter on 'docs' list
@@ -197,7 +198,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
             // Folders and documents come from separate queries, so the merged list must be sorted
             // again before paging or items would appear out of order.
             var sort = CreateSort(orderBy);
-            SortCmisObjects(folders, sort);
+            folders = SortCmisObjects(folders, sort);
             var hasMore = false;
             var result = folders.Skip(skip);
             if (take >= 0)
