@@ -264,13 +264,22 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
                     _logger.LogWarning("CheckOut: The document with id '{objectId}' is not the latest version (version: {version}, latest: {latestVersion})", objectId, eid.Version, dbDoc.Version);
                 }
 
-                // The lock is taken before the PWC is created. If PwcCreate fails the lock stays
-                // held. No Commit is called on this context.
+                // The lock is taken before the PWC is created. If PwcCreate fails the lock is
+                // released again. The context is committed once the PWC is created.
                 await lockService.CheckOut(fullUri, "CMIS").ConfigureAwait(false);
 
-                var result = repInfo.PwcCreate(repDb, eid.Eid, objectDetails, dbCtx);
+                try
+                {
+                    var result = repInfo.PwcCreate(repDb, eid.Eid, objectDetails, dbCtx);
 
-                return result;
+                    dbCtx.Commit();
+                    return result;
+                }
+                catch
+                {
+                    await lockService.CheckIn(fullUri).ConfigureAwait(false);
+                    throw;
+                }
             }
 
         }
