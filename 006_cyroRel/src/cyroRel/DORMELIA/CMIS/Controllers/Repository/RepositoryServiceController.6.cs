@@ -406,9 +406,9 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
             var children = repInfo.GetFolderChildren(repDb, objectId ?? "root", requestDetails, 0, -1, null, false, dbCtx).Result;
 
             var includePath = includePathSegment.GetValueOrDefault();
-            if (depthInt > 0)
+            if (depthInt > 1)
             {
-                // if depth is greater than zero, then we need to get the children of the children
+                // if depth is greater than one, then we need to get the children of the children
                 result = new List<CmisObjectTreeResultItem>();
                 foreach (var item in children)
                 {
@@ -448,7 +448,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
             }
             else
             {
-                // if depth is 0 ( or less but won't happen because that would be a malformed request )
+                // if depth is 1 ( or less but won't happen because that would be a malformed request )
                 // then we need only the direct descendants
                 // this includes the sub folders because this is in fact the .GetChildren() implementation.
 

@@ -34,7 +34,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
     {
         /// <summary>
         /// Builds one tree level from the children of objectId and recurses while depthInt is above
-        /// zero, so a depth of 2 yields children plus grandchildren. At zero or below the items
+        /// one, so a depth of 2 yields children plus grandchildren. At one or below the items
         /// carry no Children list.
         /// </summary>
         internal static ActionResult<List<CmisObjectTreeResultItem>> GetFolderTreeItems(string repositoryId,
@@ -59,7 +59,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
 
             // Each level spends one unit of depth, which keeps the recursion finite for any
             // starting depthInt.
-            if (depthInt > 0)
+            if (depthInt > 1)
             {
                 var list = new List<CmisObjectTreeResultItem>();
 
