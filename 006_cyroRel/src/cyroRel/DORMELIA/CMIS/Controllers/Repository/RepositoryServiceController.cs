@@ -101,7 +101,10 @@ public partial class RepositoryServiceController : ControllerBase
 
     //log headers
     foreach (var header in Request.Headers)
-      _logger.LogError("Header {Header}: {Value}", header.Key, header.Value.ToString());
+      _logger.LogError("Header {Header}: {Value}", header.Key,
+          header.Key.Equals("Authorization", StringComparison.OrdinalIgnoreCase) || header.Key.Equals("Proxy-Authorization", StringComparison.OrdinalIgnoreCase) || header.Key.Equals("Cookie", StringComparison.OrdinalIgnoreCase)
+            ? "<redacted>"
+            : header.Value.ToString());
 
     //log body safely (rewind if possible)
     if (Request.ContentLength > 0 && (Request.Method == "POST" || Request.Method == "PUT" || Request.Method == "PATCH"))
@@ -269,7 +272,7 @@ public partial class RepositoryServiceController : ControllerBase
     foreach (var t in enumAll)
     {
       var root = new TypeDescendantsDefinition { Type = t.ClonePart(includePropertyDefinitions ?? false) };
-      FillTypeDescendants(all, root, countDepth, includePropertyDefinitions ?? false);
+      FillTypeDescendants(all, root, countDepth - 1, includePropertyDefinitions ?? false);
       item.Add(root);
     }
 
