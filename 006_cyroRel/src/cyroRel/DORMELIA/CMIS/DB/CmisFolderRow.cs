@@ -58,7 +58,7 @@ namespace cyroRel.DORMELIA.CMIS.DB
             this.FullPath = reader.GetValue<string>(++colPos);
             this.Data = reader.GetValue<string>(++colPos);
             // A null base type column means a plain folder.
-            this.BaseTypeId = (PredefinedType?)reader.ConvertValue<short>(++colPos) ?? PredefinedType.Folder;
+            this.BaseTypeId = reader.IsDBNull(++colPos) ? PredefinedType.Folder : (PredefinedType?)reader.ConvertValue<short>(colPos);
 
             return colPos;
         }
@@ -85,7 +85,7 @@ namespace cyroRel.DORMELIA.CMIS.DB
             // Three trailing union columns are skipped before the full path.
             colPos += 3; // Skip last of union and directory and reconstructed partial
             this.FullPath = reader.GetValue<string>(++colPos);
-            this.BaseTypeId = (PredefinedType?)reader.ConvertValue<short>(++colPos) ?? PredefinedType.Folder;
+            this.BaseTypeId = reader.IsDBNull(++colPos) ? PredefinedType.Folder : (PredefinedType?)reader.ConvertValue<short>(colPos);
 
             return colPos;
         }
