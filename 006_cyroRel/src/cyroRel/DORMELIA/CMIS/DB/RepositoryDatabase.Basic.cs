@@ -1178,6 +1178,8 @@ public class RepositoryDatabase : IRepositoryDatabase
         {
             CmisFolderRow res = new();
             res.ReadUnion(reader, colPos);
+            // Folder rows span the same 18 union columns as document rows.
+            colPos += 18;
             return res;
         }
 
@@ -1273,8 +1275,8 @@ public class RepositoryDatabase : IRepositoryDatabase
                               $") L{
                                   strwhere}\r\n" +
                               $"    UNION ALL\r\n" +
-                              $"    select 'F' as VERINFO, {"l.Id, null as Docid , null as version, l.ParentId, l.ObjectTypeId,l.Data, null as HasContent,l.NAME as WEBDAVNAME,l.Description     ,l.CreatedBy   ,l.CreationDate   ,l.ModifiedBy       ,l.ModifiedDate       ,null as DOCCHECKOUTSTATUS, null as DOCCHECKOUTNAME, NULL as DOCFILESIZE, FullPath, BaseTypeId"} from {TabFolder.TableName + " l"}{
-                                  UseNoLock} " +
+                              $"    select * from (select 'F' as VERINFO, {"l.Id, null as Docid , null as version, l.ParentId, l.ObjectTypeId,l.Data, null as HasContent,l.NAME as WEBDAVNAME,l.Description as DOCNAME,l.CreatedBy as DOCCREATORID,l.CreationDate as DOCCREATIONDATE,l.ModifiedBy as DOCLASTMODIFIEDID,l.ModifiedDate as DOCLASTMODIFIEDDATE,null as DOCCHECKOUTSTATUS, null as DOCCHECKOUTNAME, NULL as DOCFILESIZE, FullPath, BaseTypeId"} from {TabFolder.TableName + " l"}{
+                                  UseNoLock}) L" +
                               $"{strwhere}\r\n" +
                               $") L";
                 }
@@ -1287,8 +1289,8 @@ public class RepositoryDatabase : IRepositoryDatabase
                               $") L{
                                   strwhere}\r\n" +
                               $"    UNION ALL\r\n" +
-                              $"    select {"l.Id, null as Docid , null as version, l.ParentId, l.ObjectTypeId,l.Data, null as HasContent,l.NAME as WEBDAVNAME,l.Description     ,l.CreatedBy   ,l.CreationDate   ,l.ModifiedBy       ,l.ModifiedDate       ,null as DOCCHECKOUTSTATUS, null as DOCCHECKOUTNAME, NULL as DOCFILESIZE, FullPath, BaseTypeId"} from {TabFolder.TableName + " l"}{
-                                  UseNoLock} " +
+                              $"    select * from (select {"l.Id, null as Docid , null as version, l.ParentId, l.ObjectTypeId,l.Data, null as HasContent,l.NAME as WEBDAVNAME,l.Description as DOCNAME,l.CreatedBy as DOCCREATORID,l.CreationDate as DOCCREATIONDATE,l.ModifiedBy as DOCLASTMODIFIEDID,l.ModifiedDate as DOCLASTMODIFIEDDATE,null as DOCCHECKOUTSTATUS, null as DOCCHECKOUTNAME, NULL as DOCFILESIZE, FullPath, BaseTypeId"} from {TabFolder.TableName + " l"}{
+                                  UseNoLock}) L" +
                               $"{strwhere}\r\n" +
                               $") L";
                 }
@@ -1420,11 +1422,15 @@ public class RepositoryDatabase : IRepositoryDatabase
         // later joined in as an XMLTABLE.
         var xmlForSort = dbCmd.IsOracle ? new List<PropertyDefinition>() : null;
 
+        // Union queries expose the document columns only through the outer alias L, so they sort
+        // on the document fields and read them from L.
+        var unionSort = type.BaseId == BaseObjectTypeId.CmisSecondary || (searchAllVersions && type.BaseId == BaseObjectTypeId.CmisDocument);
+
         // Paging applies only when both a positive maxItems and a skipCount are given. Otherwise
         // all matching rows are returned.
         if (maxItems > 0 && skipCount != null)
         {
-            xmlForSort = QueryAddSorting(queryParser.SortOrder, dbCmd, type, wVersions, sqlend, true, usedXmlTypes, xmlForSort);
+            xmlForSort = QueryAddSorting(queryParser.SortOrder, dbCmd, type, wVersions && !unionSort, sqlend, true, usedXmlTypes, xmlForSort);
             QueryAddPaging(dbCmd, skipCount.Value, maxItems.Value, sqlend);
         }
         else
@@ -1434,12 +1440,15 @@ public class RepositoryDatabase : IRepositoryDatabase
             var wPaging = false;
             if (fetchTotalCount && dbCmd.IsOracle)
                 wPaging = true;
-            xmlForSort = QueryAddSorting(queryParser.SortOrder, dbCmd, type, wVersions, sqlend, wPaging, usedXmlTypes, xmlForSort);
+            xmlForSort = QueryAddSorting(queryParser.SortOrder, dbCmd, type, wVersions && !unionSort, sqlend, wPaging, usedXmlTypes, xmlForSort);
             if (wPaging)
             {
                 QueryAddPaging(dbCmd, 0, -1, sqlend);
             }
         }
+
+        if (unionSort)
+            sqlend.Replace(" d.", " L.");
 
         if (dbCmd.IsOracle)
         {
@@ -1456,10 +1465,10 @@ public class RepositoryDatabase : IRepositoryDatabase
         {
             StringBuilder nsDef = new("WITH XMLNAMESPACES (\r\n");
             nsDef.AppendLine(string.Join(",\r\n", nsPrefixesUsed.Select(ns => "    '" + ns.Key + "' as " + ns.Value)));
-            nsDef.AppendLine(")\r\n");
+            nsDef.AppendLine(string.IsNullOrEmpty(queriedCheckedOut) ? ")\r\n" : "),");
             // The namespace declaration is placed at the very start of the statement, ahead of any
             // IN_TREE common table expression text.
-            dbCmd.CommandText = $"{nsDef}{queriedCheckedOut}select {strselect} from {strfrom}{sqlend}";
+            dbCmd.CommandText = $"{nsDef}{(string.IsNullOrEmpty(queriedCheckedOut) ? queriedCheckedOut : queriedCheckedOut.Substring("WITH ".Length))}select {strselect} from {strfrom}{sqlend}";
         }
         else
         {
