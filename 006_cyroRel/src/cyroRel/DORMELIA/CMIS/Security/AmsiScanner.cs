@@ -67,14 +67,14 @@ public sealed class AmsiScanner : IVirusScanner, IDisposable
             if (hr != 0)
             {
                 _logger.LogWarning("AmsiOpenSession failed with HRESULT 0x{Hr:X8}. Skipping scan for '{ContentName}'.", hr, contentName);
-                return VirusScanResult.NotDetected;
+                return VirusScanResult.Detected;
             }
 
             hr = AmsiScanBuffer(_amsiContext, content[0], (uint)content.Length, contentName, session, out var amsiResult);
             if (hr != 0)
             {
                 _logger.LogWarning("AmsiScanBuffer failed with HRESULT 0x{Hr:X8} for '{ContentName}'.", hr, contentName);
-                return VirusScanResult.NotDetected;
+                return VirusScanResult.Detected;
             }
 
             var scanResult = InterpretResult(amsiResult);
