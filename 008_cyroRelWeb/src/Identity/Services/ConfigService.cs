@@ -56,7 +56,7 @@ namespace cyroRel.Web.Identity.Services
             }
 
             // Precedence is explicit CoreUrl, then Urls:cyroRelCore, then the built-in default.
-            // The default is also written back to Urls so both sections agree.
+            // The default is also written back to Urls, when present, so both sections agree.
             if (String.IsNullOrEmpty(this.GeneralConfig.CoreUrl))
             {
                 if (this.UrlsConfig?.cyroRelCore != null)
@@ -66,13 +66,16 @@ namespace cyroRel.Web.Identity.Services
                 else
                 {
                     this.GeneralConfig.CoreUrl = this.GeneralConfig.GetCoreUrl();
-                    this.UrlsConfig.cyroRelCore = new Uri(this.GeneralConfig.CoreUrl);
+                    if (this.UrlsConfig != null)
+                    {
+                        this.UrlsConfig.cyroRelCore = new Uri(this.GeneralConfig.CoreUrl);
+                    }
                 }
             }
 
             if (String.IsNullOrEmpty(this.AuthConfig.IPWorkflow?.RedirectUrl?.ToString()))
             {
-                if (this.UrlsConfig.cyroRelWF == null)
+                if (this.UrlsConfig?.cyroRelWF == null)
                 {
                     this.AuthConfig.IPWorkflow.Enabled = false;
                 }
