@@ -80,6 +80,18 @@ public class TemplateEngineTests
     }
 
     [Fact]
+    public async Task ArgumentCallingPartialWithItsOwnArgumentRenders()
+    {
+        var storage = new MemoryStorage();
+        storage.Templates[("footer", "en")] = "<!--\nsig: Regards\n-->\n -- {{ sig }}";
+
+        var result = await CreateEngine(storage).RenderTemplateAsync(new TemplateContext { TemplateData = "<!--\nsubject: Hi{{ partial('footer') }}\n-->\nBody", Culture = "en-US" });
+
+        Assert.Equal("Hi -- Regards", result.Arguments["subject"]);
+        Assert.Equal("Regards", result.Arguments["sig"]);
+    }
+
+    [Fact]
     public async Task ValidateReportsUnresolvedTokenAsError()
     {
         var result = await CreateEngine().Validate(new TemplateContext { TemplateData = "Hi {{ t('unknown') }}", InlineResolver = Resolve },

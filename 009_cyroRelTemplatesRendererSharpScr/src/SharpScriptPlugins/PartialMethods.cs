@@ -71,7 +71,7 @@ namespace cyroRel.Templates.Renderer.SharpScript.SharpScriptPlugins
                     var renderedArguments = argumentParser.ParseArguments(template.Data, out var skip);
                     if (renderedArguments.Any())
                     {
-                        context.Arguments ??= new Dictionary<string, string>();
+                        context.Arguments = context.Arguments == null ? new Dictionary<string, string>() : new Dictionary<string, string>(context.Arguments);
                         foreach (var arg in renderedArguments)
                         {
                             // Partial arguments replace same-named context arguments; having
