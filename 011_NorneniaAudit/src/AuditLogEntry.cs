@@ -45,19 +45,19 @@ namespace Nornenia.Audit
             {
                 if (Match != null)
                 {
-                    var matcher = new Regex(@"\$\d*", RegexOptions.Multiline | RegexOptions.Compiled | RegexOptions.CultureInvariant);
-                    foreach (Match match in matcher.Matches(parm.Value))
+                    var matcher = new Regex(@"\$\d+", RegexOptions.Multiline | RegexOptions.Compiled | RegexOptions.CultureInvariant);
+                    return matcher.Replace(parm.Value, match =>
                     {
                         int tag = Int16.Parse(match.Value.Substring(1));
                         if (Match.Groups.Count > tag)
                         {
                             if (Match.Groups[tag].Captures.Count > 0)
                             {
-                                string replaceString = match.Value;
-                                return parm.Value.Replace(replaceString, Match.Groups[tag].Captures[0].Value);
+                                return Match.Groups[tag].Captures[0].Value;
                             }
                         }
-                    }
+                        return match.Value;
+                    });
                 }
             }
             return parm.Value;
