@@ -39,7 +39,7 @@ namespace Nornenia.Audit.Config
         {
             get
             {
-                if (!Convert.ToString(this[@"grouping"]).Equals(@"or", StringComparison.InvariantCultureIgnoreCase))
+                if (Convert.ToString(this[@"grouping"]).Equals(@"or", StringComparison.InvariantCultureIgnoreCase))
                 {
                     return AndOr.Or;
                 }
