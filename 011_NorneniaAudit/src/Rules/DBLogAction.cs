@@ -74,7 +74,7 @@ namespace Nornenia.Audit.Rules
                         if (int.TryParse(userId, out var uidInt))
                             query += " AND USER_ID=" + cmd.AddParameterIn("sParam_user_id", DbType.Int32, uidInt) + " ";
                         else
-                            query += " AND USER_ID_NAME="
+                            query += " AND USER_ID_NAME LIKE "
                                 + cmd.AddParameterIn("sParam_user_id", DbType.String, currentEnclosedString(userId))
                                 + " ";
                     }
@@ -87,7 +87,7 @@ namespace Nornenia.Audit.Rules
 
                     if (!string.IsNullOrEmpty(action))
                     {
-                        query += " AND ACTION=" + cmd.AddParameterIn("ACTION", DbType.String, currentEnclosedString(action)) + " ";
+                        query += " AND ACTION LIKE " + cmd.AddParameterIn("ACTION", DbType.String, currentEnclosedString(action)) + " ";
                     }
 
                     if (!string.IsNullOrEmpty(objectId))
@@ -118,7 +118,7 @@ namespace Nornenia.Audit.Rules
                     }
 
                     if (query.EndsWith("WHERE 1=1 "))
-                        query = query.Substring(0, query.Length - 4);
+                        query = query.Substring(0, query.Length - 10);
 
                     if (query.EndsWith("AND "))
                         query = query.Substring(0, query.Length - 6);
