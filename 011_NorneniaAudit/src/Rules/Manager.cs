@@ -48,6 +48,11 @@ namespace Nornenia.Audit.Rules
         /// </summary>
         private bool? _init;
 
+        /// <summary>
+        /// Disposing?
+        /// </summary>
+        private volatile bool _disposing;
+
         public Manager()
         {
             _threadPool = new List<Thread>();
@@ -264,7 +269,7 @@ namespace Nornenia.Audit.Rules
                     // how much log enties are we processing?
                     int entryCount = flushAll ? _logQueue.Count : Config.BatchSize;
                     // take entries until the batch size is reached or the queue is empty
-                    if (_logQueue.Count > 0 && _logQueue.Count >= entryCount)
+                    if (_logQueue.Count > 0 && (_logQueue.Count >= entryCount || _disposing))
                     {
                         if (flushAll)
                             LogHelper.MyDebugThread(_log, () => $"Flushing all '{entryCount}' messages");
@@ -285,6 +290,11 @@ namespace Nornenia.Audit.Rules
                                 batch.Add(logEntry);
                             }
                         }
+                    }
+                    else if (_disposing && !flushAll)
+                    {
+                        // nothing left to process while disposing - exit
+                        commit = true;
                     }
                 }
 
@@ -313,6 +323,8 @@ namespace Nornenia.Audit.Rules
             if (commit)
             {
                 LogHelper.MyDebugThread(_log, () => $"Queue commit received, exiting");
+                // wake the next waiting thread so it can exit too
+                _waitHandle.Set();
             }
         }
 
@@ -333,6 +345,8 @@ namespace Nornenia.Audit.Rules
             {
                 // stop the timer
                 _timer?.Change(0, Timeout.Infinite);
+
+                _disposing = true;
 
                 // flush whole queue
                 for (int i = 0; i < _threadPool.Count; i++)
