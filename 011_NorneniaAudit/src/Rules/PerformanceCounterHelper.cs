@@ -37,6 +37,7 @@ namespace Nornenia.Audit.Rules
                 }
 
                 CounterCreationDataCollection ccdc = new CounterCreationDataCollection();
+                Dictionary<string, bool> addedCounterNames = new Dictionary<string, bool>(StringComparer.OrdinalIgnoreCase);
 
                 foreach (RuleActionConfiguration handlerConfig in configEnumerator[Id])
                 {
@@ -54,8 +55,12 @@ namespace Nornenia.Audit.Rules
                            : PerformanceCounterType.NumberOfItems32);
 
                     // All actions that name the same category add their counters to one
-                    // collection. Two actions with the same CounterName in one category give
-                    // duplicate entries.
+                    // collection. A CounterName already added to the category is added only once.
+                    if (addedCounterNames.ContainsKey(handlerConfig.Parameters["CounterName"].Value))
+                    {
+                        continue;
+                    }
+                    addedCounterNames.Add(handlerConfig.Parameters["CounterName"].Value, true);
                     CounterCreationData newPerfCounter = new CounterCreationData(handlerConfig.Parameters["CounterName"].Value , perfCtrHelp, perfCtrType);
                     ccdc.Add(newPerfCounter);
 
