@@ -25,20 +25,22 @@ namespace cyroRel.Core.API.Extensions
         public static T CallWithDefaultHeader<T, Q>(this Q api, Func<Q, T> method, string key, string value)
             where Q : IApiAccessor
         {
+            var hadPrevious = api.Configuration.DefaultHeaders.TryGetValue(key, out var previous);
             try
             {
-                // An existing value for the key is kept and is not overwritten by the value passed
-                // in.
-                if (!api.Configuration.DefaultHeaders.ContainsKey(key))
-                    api.Configuration.DefaultHeaders.Add(key, value);
+                // The value passed in is used for the call; an existing value for the key is
+                // restored afterwards.
+                api.Configuration.DefaultHeaders[key] = value;
                 return method(api);
             }
             finally
             {
-                // Runs even when the method throws. It also removes a header that was already
-                // present before the call, so a caller-set default with this key is lost
-                // afterwards.
-                api.Configuration.DefaultHeaders.Remove(key);
+                // Runs even when the method throws. A header that was already present before the
+                // call is put back, so a caller-set default with this key is kept.
+                if (hadPrevious)
+                    api.Configuration.DefaultHeaders[key] = previous;
+                else
+                    api.Configuration.DefaultHeaders.Remove(key);
             }
         }
 
