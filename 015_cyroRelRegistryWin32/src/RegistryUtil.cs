@@ -300,7 +300,7 @@ namespace cyroRel.Registry.Win32
                     // The remainder after the existing path is created relative to the opened
                     // existing key. CreateSubKey also opens the key when it already exists.
                     var split = registryPath.Path.Substring(existingPath.Path.Length);
-                    using var createdSubKey = key.CreateSubKey(split);
+                    using var createdSubKey = createIfNotExists ? key.CreateSubKey(split) : key.OpenSubKey(split);
                     if (createdSubKey == null)
                         throw new Exception($"Failed to create sub key: {split} in {key}");
 
