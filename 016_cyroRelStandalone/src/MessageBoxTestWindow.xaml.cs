@@ -84,7 +84,16 @@ public partial class MessageBoxTestWindow : Window
 
 	private void Timer_Tick(object? sender, EventArgs e)
 	{
-		RefreshTokenDetails();
+		RefreshValidText();
+	}
+
+	private void RefreshValidText()
+	{
+		tbValid.Text = ti?.HasValue == true
+			? ((ti.Valid > TimeSpan.Zero)
+				? $"Token valid {ti.Valid.FormatDuration(false, true, false)} from {ti.ValidFrom} to {ti.ValidTo}"
+				: $"TOKEN EXPIRED! Valid from {ti.ValidFrom} to {ti.ValidTo}")
+			: NOT_AVAILABLE;
 	}
 
 	#endregion
@@ -647,15 +656,17 @@ public partial class MessageBoxTestWindow : Window
 		{
 			gdWebDav.IsEnabled = true;
 		}
+		string? localMirrorRoot = null;
 		try
 		{
 			gdWebDav.IsEnabled = false;
-			var shellPath = await HierarchyProviderService.Instance.HierarchyProvider.ShellExtension_GetPathOnDiskFromItemUriAsync(LocalMirrorRoot, ItemUri);
+			localMirrorRoot = LocalMirrorRoot;
+			var shellPath = await HierarchyProviderService.Instance.HierarchyProvider.ShellExtension_GetPathOnDiskFromItemUriAsync(localMirrorRoot, ItemUri);
 			ShellPath = shellPath.ResultOrThrow(nameof(BtnConvertItemUri_Click));
 		}
 		catch (Exception ex)
 		{
-			MessageBoxHelperService.ShowMessageBox(owner, ex.Message, $"ShellExtension_GetPathOnDiskFromItemUriAsync({LocalMirrorRoot}, {ItemUri}) failed", icon: MessageBoxImage.Error);
+			MessageBoxHelperService.ShowMessageBox(owner, ex.Message, $"ShellExtension_GetPathOnDiskFromItemUriAsync({localMirrorRoot}, {ItemUri}) failed", icon: MessageBoxImage.Error);
 		}
 		finally
 		{
