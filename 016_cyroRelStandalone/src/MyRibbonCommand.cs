@@ -55,7 +55,7 @@ namespace cyroRel.Standalone
             {
                 // Posted to the application dispatcher, so handlers run on the UI thread even when
                 // called from a worker.
-                Application.Current.Dispatcher.BeginInvoke(() => CanExecuteChanged(this, EventArgs.Empty));
+                Application.Current.Dispatcher.BeginInvoke(() => CanExecuteChanged?.Invoke(this, EventArgs.Empty));
             }
         }
     }
