@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using System.Windows.Threading;
 
 namespace cyroRel.Standalone
 {
@@ -64,12 +65,13 @@ namespace cyroRel.Standalone
                     splashWindow.Show();
 
                     // Waits up to 5 seconds, polling every 100 ms, for Loaded to set _wasLoaded.
-                    // Sleeping here blocks the calling thread, so Loaded must be raised on another
-                    // thread for this to finish early.
+                    // Queued dispatcher work is processed between sleeps, so Loaded can be raised
+                    // on the calling thread and finish this early.
                     DateTime timeout = DateTime.Now.AddSeconds(5);
                     do
                     {
                         System.Threading.Thread.Sleep(100);
+                        splashWindow.Dispatcher.Invoke(DispatcherPriority.Background, new Action(delegate { }));
 
                         if (_wasLoaded)
                         {
