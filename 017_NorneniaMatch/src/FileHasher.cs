@@ -169,16 +169,21 @@ public class FileHasher : IFileHasher
 			return new FileMatchInfo();
 		}
 
+		var startPosition = stream.CanSeek ? stream.Position : 0;
 		try
 		{
 			return filehasher.HashStream(stream, fileName);
 		}
 		catch (Exception)
 		{
-			// The retry reuses a stream the failed hasher may already have read, since no rewind
-			// happens here.
+			// The retry rewinds a seekable stream to where the failed hasher started reading.
 			if (filehasher != defaultHasher)
 			{
+				if (stream.CanSeek)
+				{
+					stream.Position = startPosition;
+				}
+
 				return defaultHasher.HashStream(stream, fileName);
 			}
 

@@ -59,4 +59,14 @@ public class FileHasherTests
 		Assert.Equal(new FileHasherMd5().HashData(data, "x").UniqueHash, result.UniqueHash);
 		Assert.Null(result.VersionIndependentHash);
 	}
+
+	[Fact]
+	public void UnreadableMsgStreamFallsBackToMd5OfWholeContent()
+	{
+		var data = Encoding.UTF8.GetBytes("this is no Outlook message");
+
+		var result = new FileHasher().HashStream(new MemoryStream(data, false), "broken.msg");
+
+		Assert.Equal(new FileHasherMd5().HashData(data, "x").UniqueHash, result.UniqueHash);
+	}
 }
