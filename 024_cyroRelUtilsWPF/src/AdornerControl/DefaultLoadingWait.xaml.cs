@@ -62,7 +62,7 @@ namespace cyroRel.Utils.WPF.AdornerControl
 		private void Stop()
 		{
 			animationTimer.Stop();
-			Mouse.OverrideCursor = Cursors.Arrow;
+			Mouse.OverrideCursor = null;
 			animationTimer.Tick -= this.HandleAnimationTick;
 		}
 
