@@ -166,8 +166,8 @@ namespace cyroRel.Utils.WPF
                     return;
 
                 case AsyncEventHandlerOption.RunParallel:
-                    // WaitAll blocks the calling thread instead of awaiting.
-                    Task.WaitAll(getActions().Select(action => action.InvokeAsync(sender, eventArgs)).ToArray());
+                    // WhenAll is awaited, so the calling thread is not blocked.
+                    await Task.WhenAll(getActions().Select(action => action.InvokeAsync(sender, eventArgs)).ToArray());
                     return;
 
                 default:

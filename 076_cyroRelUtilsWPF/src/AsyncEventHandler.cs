@@ -128,11 +128,11 @@ namespace cyroRel.Utils.WPF
                     }
                 case AsyncEventHandlerOptions.RunParallel:
                     {
-                        // Starts every handler's InvokeAsync and blocks the calling thread until
-                        // all tasks complete, instead of awaiting them.
-                        Task.WaitAll(getActions()
-                                     .Select(action => action.InvokeAsync(sender, eventArgs))
-                                     .ToArray());
+                        // Starts every handler's InvokeAsync and awaits them all, so the calling
+                        // thread is not blocked.
+                        await Task.WhenAll(getActions()
+                                           .Select(action => action.InvokeAsync(sender, eventArgs))
+                                           .ToArray());
 
                         break;
                     }
