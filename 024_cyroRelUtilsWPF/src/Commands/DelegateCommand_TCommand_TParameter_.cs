@@ -21,6 +21,10 @@ namespace cyroRel.Utils.WPF.Commands
         /// evaluation, so the first evaluation always raises the event.
         /// </summary>
         private bool? _lastCanExecute;
+        /// <summary>
+        /// Set while CanExecuteChanged is being raised, so requeries made by its handlers do not raise it again.
+        /// </summary>
+        private bool _raisingCanExecuteChanged;
 
         [CanBeNull]
         private ILogger Log { get; }
@@ -158,10 +162,21 @@ namespace cyroRel.Utils.WPF.Commands
             var canExecute = EvaluateCanExecute(command, parameter);
             _lastCanExecute = canExecute;
             // Every call re-evaluates and stores the result. Any call that flips the state raises
-            // CanExecuteChanged, including the calls made from Begin/EndExecute.
+            // CanExecuteChanged, including the calls made from Begin/EndExecute, unless it is a
+            // requery made while that event is already being raised.
             var canExecuteChanged = lastCanExecute != canExecute;
-            if (canExecuteChanged)
-                RaiseCanExecuteChanged(command);
+            if (canExecuteChanged && !_raisingCanExecuteChanged)
+            {
+                _raisingCanExecuteChanged = true;
+                try
+                {
+                    RaiseCanExecuteChanged(command);
+                }
+                finally
+                {
+                    _raisingCanExecuteChanged = false;
+                }
+            }
 
             return canExecute;
         }
