@@ -28,7 +28,7 @@ namespace cyroRel.Utils.WPF.Converters {
         case MessageBoxImage.Question:
           return WPFCommonIcons.Question;
         case MessageBoxImage.Exclamation:
-          return WPFCommonIcons.Question;
+          return WPFCommonIcons.Exclamination;
         case MessageBoxImage.Asterisk:
           return WPFCommonIcons.Asterisk;
         default:
