@@ -183,8 +183,9 @@ public abstract class ValidationBase<TViewModel> : IValidateBase, IDisposable wh
                 foreach (var validator in _validators)
                     _ = validator.Value?.Invoke(this, [validator.Key]);
             if (_matchValidators != null)
-                foreach (var validator in _matchValidators)
-                    _ = validator.Value?.Invoke(this, [null]);
+                foreach (var property in _model.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public).Select(p => p.Name).Distinct())
+                    if (_validators?.ContainsKey(property) != true)
+                        _ = _matchValidators.FirstOrDefault(a => a.Key.IsMatch(property)).Value?.Invoke(this, [property]);
         } else
             _ = FindValidatorByPropertyName(propertyName)?.Invoke(this, [propertyName]);
     }

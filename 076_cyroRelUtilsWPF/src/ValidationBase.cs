@@ -171,10 +171,11 @@ namespace cyroRel.Utils.WPF {
         foreach (var property in _validators)
           property.Value?.Invoke(this, new object[] {property.Key});
 
-        // Pattern validators get a single null argument, because no concrete property name applies
-        // when everything is revalidated.
-        foreach (var property in _matchValidators)
-          property.Value?.Invoke(this, new object[1]);
+        // Each model property without a named validator goes to the first pattern validator that
+        // matches its name.
+        foreach (var property in _model.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public).Select(p => p.Name).Distinct())
+          if (!_validators.ContainsKey(property))
+            _matchValidators.FirstOrDefault(a => a.Key.IsMatch(property)).Value?.Invoke(this, new object[] {property});
       }
       else {
         // Unlike the full pass, this path checks _disposed inside findValidatorByPropertyName.

@@ -35,7 +35,37 @@ public class ValidationTests
         protected override void LogError(Func<string> message, Exception exception = null) { }
     }
 
+    public sealed class CodeModel : ValidatingViewModelBase
+    {
+        private string _code;
+        public string Code { get => _code; set { _code = value; RaisePropertyChanged(nameof(Code)); } }
+    }
+
+    // A validator bound by a name pattern instead of an exact name.
+    private sealed class CodeValidator : ValidationBase<CodeModel>
+    {
+        public CodeValidator(CodeModel model) : base(model) { }
+
+        [ValidationMethodMatch("^Code$")]
+        private void ValidateCode(string propertyName) =>
+            ValidateAndSetErrors(propertyName, Model.Code, NotNullOrWhiteSpace);
+
+        protected override void LogError(Func<string> message, Exception exception = null) { }
+    }
+
     public ValidationTests() => DispatcherHelper.UpdateUIDispatcher(new InlineDispatcher());
+
+    [Fact]
+    public void Validate_of_all_properties_gives_pattern_validators_the_property_name()
+    {
+        var model = new CodeModel();
+        using var validator = new CodeValidator(model);
+
+        validator.Validate();
+
+        Assert.True(validator.HasErrors);
+        Assert.NotEmpty(model.GetErrors(nameof(CodeModel.Code)).Cast<string>());
+    }
 
     [Fact]
     public void Property_change_runs_the_attributed_validator_and_sets_the_model_errors()
