@@ -85,6 +85,7 @@ namespace cyroRel.WPF.ImageViewer
         {
             // The wheel handler is attached here, in Loaded, rather than in the constructor. The
             // constructor comment explains why.
+            Box.MouseWheel -= this.Box_MouseWheel;
             Box.MouseWheel += this.Box_MouseWheel;
 
             this.CheckAnimationClock(true);
@@ -179,6 +180,12 @@ namespace cyroRel.WPF.ImageViewer
             {
                 Box.StopAnimating();
             }
+
+            var previousImage = Box.Image;
+            Box.Image = null;
+            previousImage?.Dispose();
+            _multiTifImage?.Dispose();
+            _multiTifImage = null;
 
             try
             {
@@ -570,9 +577,16 @@ namespace cyroRel.WPF.ImageViewer
             _multiTifCurrentPage = page;
 
             // Pages are numbered from 1 here but frames from 0, so page 1 selects frame 0 and page
-            // 5 of 5 selects frame 4. Selecting a frame changes the image object that the box
-            // already shows, so only a repaint is needed and the box keeps its zoom and scroll.
+            // 5 of 5 selects frame 4. Selecting a frame changes the multi-page image object. If the
+            // box shows a rotated or mirrored copy instead, the copy is replaced by that object.
             _multiTifImage.SelectActiveFrame(FrameDimension.Page, _multiTifCurrentPage - 1);
+            if (!ReferenceEquals(Box.Image, _multiTifImage))
+            {
+                var shownCopy = Box.Image;
+                Box.Image = _multiTifImage;
+                shownCopy?.Dispose();
+            }
+
             Box.Invalidate();
         }
 
