@@ -137,7 +137,7 @@ namespace Infragistics.Controls.Primitives
             {
                 return _currentSource == CursorSource.CustomCursorTemplate
                     && ((_toolTip != null && !_toolTip.IsOpen) ||
-                        (_adorner != null && _adorner.Parent == null));
+                        (_adorner != null && VisualTreeHelper.GetParent(_adorner) == null));
             }
         }
 
@@ -242,7 +242,7 @@ namespace Infragistics.Controls.Primitives
                 }
 
                 // Checking the parent prevents adding the same adorner to the layer twice.
-                if (_adorner != null && _adorner.Parent == null)
+                if (_adorner != null && VisualTreeHelper.GetParent(_adorner) == null)
                     _adornerLayer.Add(_adorner);
 
                 // NOTE: We need to call measure here to ensure that the cursor
