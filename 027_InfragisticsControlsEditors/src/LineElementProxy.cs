@@ -455,6 +455,7 @@ namespace Infragistics.Controls.Editors
             this.RichTextLine = richTextLine;
 			this.LayoutBlockResolvedShading = layoutBlockResolvedShading;
 			this.DocumentView = documentView;
+            IContentElementHost previousContentElementHost = this.ContentElementHost ?? contentElementHost;
             this.ContentElementHost = contentElementHost;
             this._smallestContentItemOffsetY = null;
 
@@ -464,7 +465,7 @@ namespace Infragistics.Controls.Editors
 			// reset cached values
 			this.ResetCachedValues();
 
-            this.CleanupImageElements(contentElementHost);
+            this.CleanupImageElements(previousContentElementHost);
         }
         
         #endregion //SetupForReuse
@@ -960,9 +961,9 @@ namespace Infragistics.Controls.Editors
                     return 0;
                 }
                 // Only reached when at least one of the two nullable flags is non-null. The caller
-                // checks that, but a null flag here would still throw.
-                isStrikeThrough = currentLineContent.StrikeThrough.Value;
-                isDoubleStrikeThrough = currentLineContent.DoubleStrikeThrough.Value;
+                // checks that, and a null flag here is treated as false.
+                isStrikeThrough = currentLineContent.StrikeThrough == true;
+                isDoubleStrikeThrough = currentLineContent.DoubleStrikeThrough == true;
                 if (!isDoubleStrikeThrough && !isStrikeThrough)
                 {
                     return 0;
@@ -1609,6 +1610,8 @@ namespace Infragistics.Controls.Editors
 					(object)this.FontSpecification == (object)lineContent.Font &&
                     this.UnderlineType == settings.UnderlineType &&
                     this.UnderlineColor == settings.UnderlineColor &&
+                    this.StrikeThrough == settings.StrikeThrough &&
+                    this.DoubleStrikeThrough == settings.DoubleStrikeThrough &&
                     this.IsParagraphMark == lineContent.IsParagraphMark &&
                 
                     this.IsNewLine == lineContent.IsNewLine &&
