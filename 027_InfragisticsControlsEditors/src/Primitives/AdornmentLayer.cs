@@ -115,14 +115,21 @@ namespace Infragistics.Controls.Editors.Primitives
 			UIElementCollection children			= this.Children;
 			int					childrenCount		= children.Count;
 
+			double maxChildWidth = 0;
+			double maxChildHeight = 0;
+
 			for ( int i = 0; i < childrenCount; i++ )
 			{
 				children[ i ].Measure( availableSize );
+				maxChildWidth = Math.Max( maxChildWidth, children[ i ].DesiredSize.Width );
+				maxChildHeight = Math.Max( maxChildHeight, children[ i ].DesiredSize.Height );
 			}
 
-			// The layer always claims the whole available size, so an infinite available size is
-			// passed back unchanged.
-			return availableSize;
+			// The layer claims the whole available size; an infinite dimension is replaced by the
+			// largest desired size among the children.
+			return new System.Windows.Size(
+				double.IsInfinity( availableSize.Width ) ? maxChildWidth : availableSize.Width,
+				double.IsInfinity( availableSize.Height ) ? maxChildHeight : availableSize.Height );
 		}
 		#endregion // MeasureOverride
 
