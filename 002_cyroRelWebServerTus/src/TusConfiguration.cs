@@ -34,7 +34,7 @@ namespace cyroRel.Web.Server.Tus
             var tusConfiguration = new TusConfiguration
             {
                 TusOptions = options,
-                Store = new TusDiskStore(Environment.ExpandEnvironmentVariables(options.TusTempDir), true),
+                Store = new TusDiskStore(options.TusTempDir, true),
                 UrlPath = options.UploadRoute,
                 Expiration = new SlidingExpiration(TimeSpan.FromMinutes(options.ExpirationMinutes)),
                 Events = new Events()
