@@ -78,6 +78,7 @@ namespace Infragistics.Controls.Editors.Primitives
 			// The border is invalidated on every measure, so it redraws against the freshly
 			// created content elements.
 			_borderRenderingSurface.InvalidateVisual();
+			desiredSize = RichTextEditorUtilities.GetNonNanSize(availableSize, desiredSize);
 			_borderRenderingSurface.Measure(desiredSize);
 
 			// When the provider reports NaN for a dimension, GetNonNanSize resolves it using
