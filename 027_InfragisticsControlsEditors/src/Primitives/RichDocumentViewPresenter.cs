@@ -1171,6 +1171,9 @@ namespace Infragistics.Controls.Editors.Primitives
 		private void SyncZoomLevel()
 		{
 			// Zoom is uniform: X and Y always get the same resolved zoom level.
+			if (_textAreaScaleTransform == null)
+				return;
+
 			_textAreaScaleTransform.ScaleX = this.RichTextEditor.ZoomLevelResolved;
 			_textAreaScaleTransform.ScaleY = this.RichTextEditor.ZoomLevelResolved;
 		}
