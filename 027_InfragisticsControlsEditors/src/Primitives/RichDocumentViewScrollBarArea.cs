@@ -171,8 +171,8 @@ namespace Infragistics.Controls.Editors.Primitives
         /// Identifies the <see cref="ScrollBarVisibility"/> dependency property
         /// </summary>
         public static readonly DependencyProperty ScrollBarVisibilityProperty = DependencyPropertyUtilities.Register("ScrollBarVisibility",
-            typeof(Visibility), typeof(RichDocumentViewScrollBarArea), DependencyPropertyUtilities.CreateMetadata(
-                KnownBoxes.VisibilityCollapsedBox
+            typeof(ScrollBarVisibility), typeof(RichDocumentViewScrollBarArea), DependencyPropertyUtilities.CreateMetadata(
+                ScrollBarVisibility.Hidden
                 ));
         
         /// <summary>
