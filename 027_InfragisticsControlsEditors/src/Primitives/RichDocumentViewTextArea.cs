@@ -254,10 +254,9 @@ namespace Infragistics.Controls.Editors.Primitives
         internal bool ContainsX(Point pointRelativeToTextArea)
         {
             double horizontalViewOffset = this.DocumentView.HorizontalViewOffset;
-            // Unlike ContainsPoint, the right bound here is ActualWidth itself, not offset +
-            // ActualWidth.
+            // As in ContainsPoint, the right bound here is offset + ActualWidth.
             bool returnValue = pointRelativeToTextArea.X >= horizontalViewOffset &&
-                               pointRelativeToTextArea.X <= this.ActualWidth;
+                               pointRelativeToTextArea.X <= horizontalViewOffset + this.ActualWidth;
             return returnValue;
         }
 
