@@ -500,6 +500,20 @@ namespace Infragistics.Controls.Editors.Primitives
 						break;
 					}
 
+					case RichTextEditorCommandType.DeleteNextWord:
+					{
+						selection.SelectNextWord();
+						documentView.KeyboardHandler.SimulateBackspace();
+						break;
+					}
+
+					case RichTextEditorCommandType.DeletePreviousWord:
+					{
+						selection.SelectPreviousWord();
+						documentView.KeyboardHandler.SimulateBackspace();
+						break;
+					}
+
 					case RichTextEditorCommandType.ContextMenu:
 					{
 						documentView.ShowContextMenu();
