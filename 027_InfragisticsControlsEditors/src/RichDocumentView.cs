@@ -679,7 +679,9 @@ namespace Infragistics.Controls.Editors
             {
                 if (this.LayoutStyle == RichDocumentViewLayoutStyle.WebLayout)
                 {
-                    return Math.Max(0, this.MaximumVerticalScrollExtent);
+                    var textArea = this.Presenter.TextArea;
+                    double viewportHeight = textArea != null ? textArea.ActualHeight : 0;
+                    return Math.Max(0, this.MaximumVerticalScrollExtent - viewportHeight);
                 }
                 else
                     return 0;
@@ -2585,6 +2587,12 @@ namespace Infragistics.Controls.Editors
         {
             _updateCachedPositionInfoAfterNextLayout = true;
 
+            if (_layoutManager != null)
+            {
+                _layoutManager.PropertyChanged -= new PropertyChangedEventHandler(OnLayoutManagerPropertyChanged);
+                _layoutManager.PropertyChanged += new PropertyChangedEventHandler(OnLayoutManagerPropertyChanged);
+            }
+
             if (this.RichTextEditor != null)
             {
                 var dispatcher = this.RichTextEditor.Dispatcher;
@@ -2616,7 +2624,7 @@ namespace Infragistics.Controls.Editors
             UnloadAdornmentGenerators();
 
             // Unsubscribes so the layout manager no longer keeps this view alive. _layoutManager
-            // stays set, and it is only subscribed again through the getter when it is null.
+            // stays set, and it is subscribed again in OnLoaded.
             if (_layoutManager != null)
                 _layoutManager.PropertyChanged -= new PropertyChangedEventHandler(OnLayoutManagerPropertyChanged);
 
