@@ -128,6 +128,9 @@ namespace Infragistics.Controls.Editors
 
         private void _selectionManager_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
+            if (this._adornmentsInitialized == false)
+                return;
+
             string propName = e.PropertyName;
             // When the selection collapses to a caret, the highlight is hidden unless a
             // multi-select mouse gesture is under way.
