@@ -414,7 +414,7 @@ namespace Infragistics.Controls.Editors
 							e.Handled = true;
 							return;
 						case Key.U:
-							if ( document == null || !PresentationUtilities.IsModifierPressed( ModifierKeys.Control, ModifierKeys.None ) )
+							if ( document == null || isReadOnly || !PresentationUtilities.IsModifierPressed( ModifierKeys.Control, ModifierKeys.None ) )
 								break;
 
 							selection.ToggleSingleUnderlineFormatting( );
@@ -740,7 +740,7 @@ namespace Infragistics.Controls.Editors
 					dview.LayoutManager.EnsureStatusIsComplete();
 
 					// make sure the line index is still within the layout block
-					lineIndexBefore = Math.Min( lineIndexBefore, ( (ParagraphLayoutNode)layoutBlockBefore ).LineCount );
+					lineIndexBefore = Math.Min( lineIndexBefore, ( (ParagraphLayoutNode)layoutBlockBefore ).LineCount - 1 );
 
 					lineBefore = ( (ParagraphLayoutNode)layoutBlockBefore ).GetLineAtIndex( lineIndexBefore );
 					int offsetAfter = RichTextEditorUtilities.GetDocumentOffsetOfRichTextLine( lineBefore, (ParagraphLayoutNode)layoutBlockBefore );
@@ -851,7 +851,7 @@ namespace Infragistics.Controls.Editors
 					int col = tableCellLayoutNode.Column;
 
 					// check if this is the last cell in the table
-					if ( row == rowCount - 1 && col == columnCount - 1 )
+					if ( !isShiftPressed && row == rowCount - 1 && col == columnCount - 1 )
 					{
 						// start an undo transaction
 						RichTextDocument document = documentView.Document;
