@@ -2146,8 +2146,8 @@ namespace Infragistics.Controls.Editors
         /// <returns>Gets a bool.</returns>
         internal static bool ShouldLayoutDocumentSynchronously(RichTextDocument document)
         {
-            // Small documents (fewer than 1000 offsets) that contain a top-level table return
-            // false. Every other case returns true.
+            // Only small documents (fewer than 1000 offsets) without a top-level table return
+            // true. Every other case returns false.
             if (document != null
                 &&
                 document.AggregateOffsetCount < 1000)
@@ -2167,7 +2167,7 @@ namespace Infragistics.Controls.Editors
                 return true;
             }
 
-            return true;
+            return false;
         } 
         #endregion ShouldLayoutDocumentSynchronously	
 
