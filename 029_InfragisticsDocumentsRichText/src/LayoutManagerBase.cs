@@ -103,6 +103,10 @@ namespace Infragistics.Documents.RichText
 				int floatingBlockStartIndex = 0;
 				int floatingBlockCount = _floatingBlocks.Count;					
 				
+				// Validation happens before the search so the list is sorted and the cached
+				// offsets used by the search are current.
+				this.ValidateBlockInfo();
+
 				// With six or fewer blocks a linear scan from index 0 is used; above that a
 				// halving search picks a start index so blocks far above the viewport are skipped.
 				// This relies on _floatingBlocks being sorted by cached Y offset, which
@@ -190,9 +194,9 @@ namespace Infragistics.Documents.RichText
 					{
 						#region Content Plane
 
-						// Validation sorts the list and caches offsets; the start index found
-						// above came from offsets cached before this call, so a resort here can
-						// shift which block the scan begins at.
+						// Validation sorts the list and caches offsets; it already ran before the
+						// start index was found above, so the order the scan uses is the order
+						// the search used.
 						this.ValidateBlockInfo();
 
 						for (int index = floatingBlockStartIndex; index < floatingBlockCount; index++)
