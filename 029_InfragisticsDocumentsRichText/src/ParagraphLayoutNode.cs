@@ -76,8 +76,8 @@ namespace Infragistics.Documents.RichText
 
 				double x = this.OverallOffsetX.LogicalPixels;
 				double y = this.OverallOffsetY.LogicalPixels;
-				double w = this.Height.LogicalPixels;
-				double h = Math.Max( 0, Extent.RoundToIntegralDevicePixel( Extent.Max( this.Width, _constraintX ).LogicalPixels - ((font == null) ? new Extent() : font.WidthOfParagraphMark).LogicalPixels / 2 ) );
+				double h = this.Height.LogicalPixels;
+				double w = Math.Max( 0, Extent.RoundToIntegralDevicePixel( Extent.Max( this.Width, _constraintX ).LogicalPixels - ((font == null) ? new Extent() : font.WidthOfParagraphMark).LogicalPixels / 2 ) );
 
 				Rect? rect = this.CalculateRectInsideMargins( x, y, w, h );
 				if ( false == rect.HasValue )
@@ -89,7 +89,7 @@ namespace Infragistics.Documents.RichText
 				// then have the height stretch beyond to it.
 				if ( this.GetFlag( InternalFlags.MergesBordersWithNextSibling ) )
 				{
-					double diff = (y + w) - r.Bottom;
+					double diff = (y + h) - r.Bottom;
 					r.Height += diff + Extent.HalfLogicalToDevicePixelFactor;
 				}
 
@@ -469,9 +469,9 @@ namespace Infragistics.Documents.RichText
 				if ( false == line.HasBlockContent )
 					continue;
 
-				// Lines whose right edge reaches the viewport's right edge are skipped. Content is
+				// Lines whose right edge lies left of the viewport's left edge are skipped. Content is
 				// then gathered only up to the viewport's right side.
-				if ( viewport.Right <= parentOffsetX + line.Width.LogicalPixels )
+				if ( parentOffsetX + line.Width.LogicalPixels < viewport.Left )
 					continue;
 
 				foreach ( RichTextLineContent content in line.GetLineContent( parentOffsetX, viewport.Right - parentOffsetX ) )
