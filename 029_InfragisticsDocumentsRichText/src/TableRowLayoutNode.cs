@@ -1218,7 +1218,7 @@ namespace Infragistics.Documents.RichText
                     {
                         // The cells are in ascending column order so no need to search further,
                         // if the columnIndex is less than the column we are checking, get out
-                        return null;
+                        break;
                     }
                 }
             }
