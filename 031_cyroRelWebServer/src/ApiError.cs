@@ -44,6 +44,6 @@ public class ApiError: ProblemDetails
     {
         Title = exception?.Message;
         Status = 500;
-        Detail = exception?.StackTrace;
+        Detail = exception == null ? null : "The server could not complete the request.";
     }
 }
