@@ -148,10 +148,10 @@ public class ItemController : Controller {
 
 	[HttpGet("subscribed")]
 	public Task<SubscribeResponseDTO>? IsSubscribedBy(string itemUri, CancellationToken cancellationToken = default) {
-		// This returns a null task, not a task holding null, so the framework has nothing to
-		// await. Keep that in mind before changing the return type.
+		// Without a subscription service this returns a completed task holding null, so the
+		// framework still has a task to await.
 		if (subscriptionService == null)
-			return null;
+			return Task.FromResult<SubscribeResponseDTO>(null!);
 		return subscriptionService.IsSubscribedBy(itemUri, cancellationToken);
     }
 
@@ -173,7 +173,7 @@ public class ItemController : Controller {
 
 	[HttpGet("activity")]
 	public async Task<ActivitiesDTO> GetItemActivities(string itemUri, CancellationToken cancellationToken = default) {
-		logger.LogInformation(LoggingEvents.GetActivity, "GetActivities {itemUri}", itemUri);
+		logger.Information("GetActivities {itemUri}", itemUri);
 		// Documents and folders keep their activity in different services, so the item kind is
 		// resolved first. The same split is used by delete, restore, transfer, lock and unlock.
 		var isDoc = await documentService.IsDoc(itemUri, cancellationToken);
@@ -327,21 +327,21 @@ public class ItemController : Controller {
 	[HttpGet("note")]
 	public Task<ActivityDTO>? GetNote(string itemUri, int noteId, CancellationToken cancellationToken = default) {
 		if (noteService == null)
-			return null;
+			return Task.FromResult<ActivityDTO>(null!);
 		return noteService.GetNote(itemUri, noteId, cancellationToken);
 	}
 
 	[HttpPost("note")]
 	public Task<ActivityDTO>? AddNote([FromBody] ActivityDTO dto, CancellationToken cancellationToken = default) {
 		if (noteService == null)
-			return null;
+			return Task.FromResult<ActivityDTO>(null!);
 		return noteService.AddNote(dto, cancellationToken);
 	}
 
 	[HttpPut("note")]
 	public Task<ActivityDTO>? UpdateNote([FromBody] ActivityDTO dto, CancellationToken cancellationToken = default) {
 		if (noteService == null)
-			return null;
+			return Task.FromResult<ActivityDTO>(null!);
 		return noteService.UpdateNote(dto, cancellationToken);
 	}
 
