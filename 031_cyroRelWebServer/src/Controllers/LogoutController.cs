@@ -32,7 +32,7 @@ namespace cyroRel.Web.Server.Controllers {
         
         [HttpPost]
         [AllowAnonymous]
-        public async Task<IActionResult> Index(string logout_token) {
+        public async Task<IActionResult> Index([FromForm] string logout_token) {
 
             // The response must not be cached, so every logout notice reaches the server.
             Response.Headers.Add("Cache-Control", "no-cache, no-store");
