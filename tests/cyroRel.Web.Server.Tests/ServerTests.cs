@@ -38,6 +38,16 @@ public class ServerTests
     }
 
     [Fact]
+    public async Task OpenSearch_search_answers_with_the_whole_feed()
+    {
+        var response = await server.Client.GetAsync("/__api/OpenSearch/search?term=plan");
+        var body = await response.Content.ReadAsStringAsync();
+
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        Assert.EndsWith("</rss>", body.TrimEnd());
+    }
+
+    [Fact]
     public async Task Authorized_action_refuses_an_anonymous_call()
     {
         var response = await server.Client.GetAsync("/__api/User");

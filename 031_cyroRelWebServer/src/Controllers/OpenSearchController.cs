@@ -37,7 +37,7 @@ namespace cyroRel.Web.Server.Controllers
 			{
 				ShortName = "cyroRelOpenSearch",
 				Description = "cyroRel Search",
-				SearchUrlTemplate = Url.Action("Search", "OpenSearch", new { searchTerms = "{searchTerms}", userEmail = "{sfdc:userEmail}", count = "{count?}", sortField = "{sfdc:sortField?}", sortDirection = "{sfdc:sortDirection?}" }, "https")
+				SearchUrlTemplate = Url.Action("Search", "OpenSearch", new { term = "{searchTerms}", userEmail = "{sfdc:userEmail}", count = "{count?}", sortField = "{sfdc:sortField?}", sortDirection = "{sfdc:sortDirection?}" }, "https")
 					.Replace("%7B", "{", StringComparison.OrdinalIgnoreCase)
 					.Replace("%3A", ":", StringComparison.OrdinalIgnoreCase)
 					.Replace("%7D", "}", StringComparison.OrdinalIgnoreCase)
@@ -75,7 +75,7 @@ namespace cyroRel.Web.Server.Controllers
 				OmitXmlDeclaration = true,
 			};
 
-			using var xmlWriter = XmlWriter.Create(HttpContext.Response.Body, xmlWriterSettings);
+			await using var xmlWriter = XmlWriter.Create(HttpContext.Response.Body, xmlWriterSettings);
 
 			// These prefixes are declared once on the root element. OmitDuplicates keeps the child
 			// elements that use them from declaring the namespaces again.
