@@ -230,9 +230,8 @@ namespace cyroRel.Web.Server.DomainServices
         /// <inheritdoc />
         public async Task<IEnumerable<WorkflowProviderDTO>> GetEnabledProviders(CancellationToken cancellationToken = default)
         {
-            // Returns empty when the first provider reports disabled, even if a later one is
-            // enabled, since IsEnabled with no name checks only the first provider.
-            if (workflowProviders == null || !workflowProviders.Any() || !await IsEnabled(null, cancellationToken))
+            // Each provider is asked individually, so only those reporting enabled are listed.
+            if (workflowProviders == null || !workflowProviders.Any())
             {
                 return Array.Empty<WorkflowProviderDTO>();
             }
