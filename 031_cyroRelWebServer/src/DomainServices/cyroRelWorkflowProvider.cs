@@ -419,15 +419,17 @@ public class cyroRelWorkflowProvider(IWfApiClients wfApiClients, IConfigService 
             {
                 if (principalRef.Type == WorkflowPrincipalType.User)
                 {
-                    // Every user ref must appear in the batch result, otherwise First throws.
-                    var p = users.First(u => u.Id.ToString(CultureInfo.InvariantCulture).Equals(principalRef.UID, StringComparison.OrdinalIgnoreCase));
-                    statusApprovers.Add(getPrincipal(p));
+                    // A user ref missing from the batch result is skipped.
+                    var p = users.FirstOrDefault(u => u.Id.ToString(CultureInfo.InvariantCulture).Equals(principalRef.UID, StringComparison.OrdinalIgnoreCase));
+                    if (p != null)
+                        statusApprovers.Add(getPrincipal(p));
                 }
                 else if (principalRef.Type == WorkflowPrincipalType.Group)
                 {
-                    // Every group ref must appear in the batch result, otherwise First throws.
-                    var p = groups.First(g => g.Id.ToString(CultureInfo.InvariantCulture).Equals(principalRef.UID, StringComparison.OrdinalIgnoreCase));
-                    statusApprovers.Add(getPrincipal(p));
+                    // A group ref missing from the batch result is skipped.
+                    var p = groups.FirstOrDefault(g => g.Id.ToString(CultureInfo.InvariantCulture).Equals(principalRef.UID, StringComparison.OrdinalIgnoreCase));
+                    if (p != null)
+                        statusApprovers.Add(getPrincipal(p));
                 }
             }
         }
