@@ -28,7 +28,7 @@ namespace cyroRel.Web.Server.Enterprise.Helpers
 			// they write.
 			context.Response.OnStarting(
 				() => {
-					context.Response.Headers.Add("Server", string.Empty);
+					context.Response.Headers["Server"] = string.Empty;
 					return Task.CompletedTask;
 				}
 			);
