@@ -58,7 +58,8 @@ namespace cyroRel.Web.Server.Helpers
 
 			// Each browser log entry is written to Serilog under "JS.<logger>", along with its
 			// page URL and correlation id.
-			ClientLogMessage clientLogObj = LogMessageHelpers.DeserializeIfPossible<ClientLogMessage>(finalLogData.FinalMessage);
+			ClientLogMessage clientLogObj = LogMessageHelpers.DeserializeIfPossible<ClientLogMessage>(finalLogData.FinalMessage)
+				?? new ClientLogMessage { Message = finalLogData.FinalMessage };
 
             string correlationId = finalLogData.LogRequest.Headers["x-correlation-id"];
 
