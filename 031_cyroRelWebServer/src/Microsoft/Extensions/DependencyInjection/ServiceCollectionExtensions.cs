@@ -71,15 +71,19 @@ namespace Microsoft.Extensions.DependencyInjection
       var fallbackSettings = new List<KeyValuePair<string, string>>();
 
       // Writes "true" or "false" per feature, for example FeatureManagement:Notes=false when no
-      // INoteService is registered.
+      // INoteService is registered. An implemented feature that is already configured keeps its setting.
       foreach (var featureMap in featureServiceMapping)
       {
+        if (implementedFeatures.Contains(featureMap.Key.Name) && configuration.GetSection($"FeatureManagement:{featureMap.Value}").Exists())
+        {
+          continue;
+        }
         fallbackSettings.Add(new KeyValuePair<string, string>($"FeatureManagement:{featureMap.Value}", implementedFeatures.Contains(featureMap.Key.Name).ToString().ToLowerInvariant())
         );
       }
 
-      // Sources added later override earlier ones, so these computed values take priority over any
-      // explicit setting in the supplied configuration.
+      // Sources added later override earlier ones, so these computed values take priority over the
+      // supplied configuration for the features they contain.
       return new ConfigurationBuilder()
         .AddConfiguration(configuration)
         .AddInMemoryCollection(fallbackSettings)
