@@ -163,7 +163,7 @@ namespace cyroRel.Web.Server.Services
 							existingMatch.ItemActions.Categories = existingMatch.ItemActions.Categories.UnionBy(config.ItemActions.Categories, a => a.Id).ToList();
 							// This also unions Actions, and it runs even when the incoming entry
 							// carries Categories but no Actions.
-							existingMatch.ItemActions.Actions = existingMatch.ItemActions.Actions.UnionBy(config.ItemActions.Actions, a => a.Id).ToList();
+							existingMatch.ItemActions.Actions = (existingMatch.ItemActions.Actions ?? Enumerable.Empty<ItemActionConfig>()).UnionBy(config.ItemActions.Actions ?? Enumerable.Empty<ItemActionConfig>(), a => a.Id).ToList();
 						}
 					}
 					if(config.FormActions?.Actions != null)
@@ -194,10 +194,10 @@ namespace cyroRel.Web.Server.Services
 					config.ItemActions ??= new();
 					// Null ItemActions on an AlwaysDefaults entry contributes an empty list
 					// instead of throwing.
-					config.ItemActions.Actions = config.ItemActions.Actions.UnionBy(alwaysDefaultsList.SelectMany(a => a.ItemActions?.Actions ?? new List<ItemActionConfig>()), a => a.Id).ToList();
-					config.ItemActions.Categories = config.ItemActions.Categories.UnionBy(alwaysDefaultsList.SelectMany(a => a.ItemActions?.Categories ?? new List<ItemActionCategoryConfig>()), a => a.Id).ToList();
+					config.ItemActions.Actions = (config.ItemActions.Actions ?? Enumerable.Empty<ItemActionConfig>()).UnionBy(alwaysDefaultsList.SelectMany(a => a.ItemActions?.Actions ?? new List<ItemActionConfig>()), a => a.Id).ToList();
+					config.ItemActions.Categories = (config.ItemActions.Categories ?? Enumerable.Empty<ItemActionCategoryConfig>()).UnionBy(alwaysDefaultsList.SelectMany(a => a.ItemActions?.Categories ?? new List<ItemActionCategoryConfig>()), a => a.Id).ToList();
 					config.FormActions ??= new();
-					config.FormActions.Actions = config.FormActions.Actions.UnionBy(alwaysDefaultsList.SelectMany(a => a.FormActions?.Actions ?? new List<FormActionConfig>()), a => a.Id).ToList();
+					config.FormActions.Actions = (config.FormActions.Actions ?? Enumerable.Empty<FormActionConfig>()).UnionBy(alwaysDefaultsList.SelectMany(a => a.FormActions?.Actions ?? new List<FormActionConfig>()), a => a.Id).ToList();
 				}
 			}
 
