@@ -105,7 +105,7 @@ namespace cyroRel.Web.Server.Services.Salesforce
 			response.StatusCode = 418;
 
 			byte[] errorMessage = Encoding.UTF8.GetBytes("Sorry, something went wrong with your cyroRel.Web Salesforce App, please contact your Administrator.");
-			response.Body.Write(errorMessage, 0, errorMessage.Length);
+			response.Body.WriteAsync(errorMessage, 0, errorMessage.Length).GetAwaiter().GetResult();
 
 			context.Result = RuleResult.EndResponse;
 		}
