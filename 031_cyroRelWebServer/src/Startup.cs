@@ -331,9 +331,9 @@ namespace cyroRel.Web.Server
             // Auto-set default wwwroot folder
             if (string.IsNullOrWhiteSpace(env.WebRootPath))
             {
-                // When no wwwroot was found at startup, the working directory is used as the
+                // When no wwwroot was found at startup, the content root is used as the
                 // fallback root.
-                env.WebRootPath = System.IO.Path.Combine(Environment.CurrentDirectory, "wwwroot");
+                env.WebRootPath = System.IO.Path.Combine(env.ContentRootPath, "wwwroot");
             }
 
             app.UseStaticFiles(new StaticFileOptions
