@@ -1210,7 +1210,8 @@ namespace Nornenia.Archive.API
 				args.Document = doc;
                 args.RetentionTimeMonths = retentionTimeInMonths;
                 ReadingRetentionTime(args);
-                if (args.Handled)
+                res = args.Handled;
+                if (res)
                     retentionTimeInMonths = args.RetentionTimeMonths;
 			}
             return res;
