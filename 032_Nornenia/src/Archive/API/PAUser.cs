@@ -30,9 +30,12 @@ namespace Nornenia.Archive.API
             this.TenantId = tenantId;            
         }
 
-        public int Id { get; }
-        public string Name { get; }
-        public int TenantId { get; }
+        [DataMember]
+        public int Id { get; private set; }
+        [DataMember]
+        public string Name { get; private set; }
+        [DataMember]
+        public int TenantId { get; private set; }
 
         /// <summary>
         /// Id 0 marks an invalid or unset user.
