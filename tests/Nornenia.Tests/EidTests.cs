@@ -30,6 +30,14 @@ public class EidTests
     }
 
     [Fact]
+    public void Ids_differing_only_in_letter_case_are_one_key_in_a_hash_set()
+    {
+        var set = new HashSet<EID> { new EID("00000180-a00-019-" + DocId) };
+
+        Assert.Contains(new EID("00000180-a00-019-" + DocId.ToLowerInvariant()), set);
+    }
+
+    [Fact]
     public void Invalid_text_throws_NorneniaArgumentException()
     {
         Assert.Throws<NorneniaArgumentException>(() => new EID("00000180-a00-019"));

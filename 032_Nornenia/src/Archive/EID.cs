@@ -28,7 +28,7 @@ namespace Nornenia.Archive
     /// var str = converter.ConvertFrom(location);
     /// ```
     /// </remarks>
-    [Serializable, DataContract]
+    [Serializable]
     [System.ComponentModel.TypeConverter(typeof(EidValueConverter))]
     [DebuggerStepThrough]
     public partial class EID : ISerializable,
@@ -548,7 +548,7 @@ namespace Nornenia.Archive
             cKod <<= 16;
             cKod += ArchiveUnit;
             if (!String.IsNullOrEmpty(DocID))
-                cKod += DocID.GetHashCode();
+                cKod += StringComparer.CurrentCultureIgnoreCase.GetHashCode(DocID);
             return cKod;
         }
 

@@ -46,7 +46,6 @@ namespace Nornenia.Unify.CommonItemURI
     [Serializable]
     [ProtoContract]
     [TypeConverter(typeof(EIDConverter))]
-    [DataContract]
     public class EID : ISerializable, IComparable<EID>, IEquatable<EID>
     {
         public static readonly EID Empty = new EID(0, 0, 0, "00000000000000000000000");
