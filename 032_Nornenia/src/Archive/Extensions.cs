@@ -52,6 +52,7 @@ namespace Nornenia.Archive
             // Streams source to the client in blocks while feeding an MD5 over every byte read;
             // size must equal the stream's remaining length, because the hash is compared only
             // when it reaches exactly zero.
+            bool headersSent = false;
             try
             {
                 // calculate the file encoding
@@ -74,6 +75,8 @@ namespace Nornenia.Archive
 
                 // md5 checksum
                 var md5 = MD5.Create();
+                bool hashChecked = false;
+                Decoder decoder = convertToUtf8Encoding ? sourceEncoding.GetDecoder() : null;
 
                 byte[] buffer = new byte[intBlockSize];
 
@@ -88,7 +91,7 @@ namespace Nornenia.Archive
 
                     length = source.Read(buffer, 0, buffer.Length);
                     // Counts down the bytes still expected; if the stream ends early or runs long,
-                    // size never hits zero and the checksum is never compared.
+                    // size is not zero at the end of the stream and the data is reported as corrupt.
                     size -= length;
 
                     // md5 checksum
@@ -96,12 +99,13 @@ namespace Nornenia.Archive
                     // Runs once on the read that consumes the last expected byte, before that
                     // block is written, so a mismatch throws before the final block reaches the
                     // client.
-                    if (size == 0)
+                    if (size == 0 && !hashChecked)
                     {
                         // Finalizes with an empty block, since every byte has already gone through
                         // TransformBlock.
                         var bytes_final = md5.TransformFinalBlock(buffer, 0, 0); // will be 0
                         var md5_value = (Md5Value)md5.Hash;
+                        hashChecked = true;
 
                         // die letzten 32KB müssen es unbedingt sein - sonst kann die Prüfung fehlschlagen
                         if (md5_value != md5Val)
@@ -114,9 +118,10 @@ namespace Nornenia.Archive
                     {
                         if (convertToUtf8Encoding)
                         {
-                            // Each block is decoded on its own, so a multi-byte character split
-                            // across two blocks decodes as replacement characters at the boundary.
-                            char[] cText = sourceEncoding.GetChars(buffer, 0, length);
+                            // The decoder keeps its state between blocks, so a multi-byte character
+                            // split across two blocks stays whole.
+                            char[] cText = new char[decoder.GetCharCount(buffer, 0, length)];
+                            decoder.GetChars(buffer, 0, length, cText, 0);
                             UTF8Encoding utf8 = new UTF8Encoding();
                             byte[] utf8Bytes = utf8.GetBytes(cText);
                             string encText = utf8.GetString(utf8Bytes);
@@ -131,9 +136,15 @@ namespace Nornenia.Archive
                         // Flushes after every block so the client receives data as it is read
                         // rather than once the whole document is buffered.
                         response.Flush();
+                        headersSent = true;
                     }
                     else
                     {
+                        if (size != 0)
+                        {
+                            md5.TransformFinalBlock(buffer, 0, 0);
+                            throw new NorneniaDataCorruptionException(null, md5Val.AsString, ((Md5Value)md5.Hash).AsString);
+                        }
                         break;
                     }
                 }
@@ -155,10 +166,12 @@ namespace Nornenia.Archive
                 // the response is ended.
                 System.Diagnostics.Trace.WriteLine(e.ToString());
                 // Status-Code setzen
-                response.StatusCode = 500; // Status-Code muss gesetzt werden, bevor irgendwas anderes in die Response gelangt
-                // Setting the status code fails if headers have already been sent by an earlier
-                // Flush, so this only works when the failure happens before the first block goes
-                // out.
+                if (!headersSent)
+                {
+                    response.StatusCode = 500; // Status-Code muss gesetzt werden, bevor irgendwas anderes in die Response gelangt
+                }
+                // Once an earlier Flush has sent the headers the status code can no longer be
+                // set, so it is set only while no block has gone out yet.
                 response.Write(DmsResources.GenericWebApplication.ErrorStreamingDor);
                 // Response-Ausgabe ordnungsgemäss beenden
                 response.End();
@@ -206,7 +219,8 @@ namespace Nornenia.Archive
             {
                 System.Diagnostics.Trace.WriteLine(e.ToString());
                 // Status-Code setzen
-                response.StatusCode = 500; // Status-Code muss gesetzt werden, bevor irgendwas anderes in die Response gelangt
+                if (!response.HeadersWritten)
+                    response.StatusCode = 500; // Status-Code muss gesetzt werden, bevor irgendwas anderes in die Response gelangt
                 response.Write(DmsResources.GenericWebApplication.ErrorStreamingDor);
                 // Response-Ausgabe ordnungsgemäss beenden
                 response.End();
@@ -289,7 +303,8 @@ namespace Nornenia.Archive
             {
                 System.Diagnostics.Trace.WriteLine(e.ToString());
                 // Status-Code setzen
-                response.StatusCode = 500; // Status-Code muss gesetzt werden, bevor irgendwas anderes in die Response gelangt
+                if (!response.HeadersWritten)
+                    response.StatusCode = 500; // Status-Code muss gesetzt werden, bevor irgendwas anderes in die Response gelangt
                 response.Write(DmsResources.GenericWebApplication.ErrorStreamingDor);
                 // Response-Ausgabe ordnungsgemäss beenden
                 response.End();
