@@ -157,7 +157,7 @@ namespace Nornenia.Archive
 
             FileID fid = (FileID)obj;
 
-            if (this.IsHsm())
+            if (this.IsHsm() || fid.IsHsm())
             {
                 return this.HsmID == fid.HsmID;
             } 
