@@ -470,9 +470,11 @@ namespace Nornenia.Archive
                 long length = file.Length;
 
                 // The stream is handed to info and stays open there. CreateMD5 reads it, and this
-                // method does not rewind it afterwards.
+                // method rewinds it afterwards.
                 var clientFile = file.OpenRead();
-                info.SetClientFile(clientFile, name, length, Helper.CreateMD5(clientFile));
+                var md5 = Helper.CreateMD5(clientFile);
+                clientFile.Position = 0;
+                info.SetClientFile(clientFile, name, length, md5);
             }
 
             /// <summary>
@@ -502,9 +504,11 @@ namespace Nornenia.Archive
 
                 if (changeName)
                 {
-                    // This branch hashes a second time through Helper.CreateMD5, and that leaves
-                    // the stream position where the read ended.
-                    info.SetClientFile(clientFile, file.Name, length, Helper.CreateMD5(clientFile));
+                    // This branch hashes a second time through Helper.CreateMD5, and the stream
+                    // is rewound again after that read.
+                    var nameHash = Helper.CreateMD5(clientFile);
+                    clientFile.Position = 0;
+                    info.SetClientFile(clientFile, file.Name, length, nameHash);
                 }
                 else
                 {
@@ -531,10 +535,11 @@ namespace Nornenia.Archive
 
                 foreach (var ext in content.Extensions)
                 {
-                    // The extension template is filled in but is not attached to c here.
+                    // The extension template is filled in and attached to c here.
                     var temp = paa.ExtTemplate();
                     temp.ExType = ext.ExType;
                     SetClientFile(ext.FilePath, temp.File);
+                    c.Extensions.Add(temp);
                 }
 
                 return c;
