@@ -69,19 +69,18 @@ namespace Nornenia
             }
  
             /// <summary>
-            /// Close only closes the inner stream and never calls Clean. The null-conditional keeps
-            /// Close harmless after Dispose has cleared the field.
+            /// Stream.Dispose ends in Close, so Close runs the same cleanup as Dispose. Dispose
+            /// checks the field, which keeps Close harmless after Dispose has cleared it.
             /// </summary>
             public override void Close()
             {
-                this.outputStream?.Close();
+                this.Dispose();
             }
  
             /// <summary>
-            /// This hides Stream.Dispose rather than overriding it, so the cleanup runs only when
-            /// Dispose is called through a ChunkingWriterStream reference. A using block or call
-            /// through a Stream reference goes to the base Dispose, which ends in Close and skips
-            /// Clean.
+            /// This hides Stream.Dispose rather than overriding it. A using block or call through a
+            /// Stream reference goes to the base Dispose, which ends in Close, and Close calls
+            /// this method.
             /// </summary>
             public new void Dispose()
             {
