@@ -237,13 +237,15 @@ namespace Nornenia
 			PathInfo pf;
 			lock (AllPaths)
 			{
-				// The entry is removed and disposed whatever DecreaseUsage returns, and Dispose
-				// wipes the folder's tmp and info files.
+				// The entry is removed and disposed once DecreaseUsage reports no helper left, and
+				// Dispose wipes the folder's tmp and info files.
 				if (AllPaths.TryGetValue(this.pathBase, out pf))
 				{
-					pf.DecreaseUsage();
-					AllPaths.Remove(this.pathBase);
-					pf.Dispose();
+					if (pf.DecreaseUsage())
+					{
+						AllPaths.Remove(this.pathBase);
+						pf.Dispose();
+					}
 				}
 			}
 		}
