@@ -199,8 +199,8 @@ namespace Nornenia.SAP
             public new Repository this[int index]
             {
                 get { return (Repository)BaseGet(index); }
-                // Inserts at the index via BaseAdd rather than replacing the element stored there.
-                set { BaseAdd(index, value); }
+                // Replaces the element stored at the index; at the end it appends.
+                set { if (index >= 0 && index < Count) BaseRemoveAt(index); BaseAdd(index, value); }
             }
             public void Add(Repository item)
             {

@@ -604,9 +604,8 @@ namespace Nornenia.Archive
             public new Archive.Unit this[int index]
             {
                 get { return (Archive.Unit)BaseGet(index); }
-                // BaseAdd with an index inserts at that position instead of replacing the element
-                // there, and the later elements shift by one.
-                set { BaseAdd(index, value); }
+                // The element at the index is replaced; at the end the new one is appended.
+                set { if (index >= 0 && index < Count) BaseRemoveAt(index); BaseAdd(index, value); }
             }
 
             public void Add(Archive.Unit item)
@@ -698,7 +697,7 @@ namespace Nornenia.Archive
             public new Archive this[int index]
             {
                 get { return (Archive)BaseGet(index); }
-                set { BaseAdd(index, value); }
+                set { if (index >= 0 && index < Count) BaseRemoveAt(index); BaseAdd(index, value); }
             }
 
             public bool RemoveById(short id)
@@ -1363,7 +1362,7 @@ namespace Nornenia.Archive
             public MetaData this[int index]
             {
                 get { return (MetaData)BaseGet(index); }
-                set { BaseAdd(index, value); }
+                set { if (index >= 0 && index < Count) BaseRemoveAt(index); BaseAdd(index, value); }
             }
 
             public void Add(MetaData item)

@@ -95,7 +95,9 @@ namespace Nornenia.Config
             }
             set
             {
-                // This inserts at the index through BaseAdd rather than replacing in place.
+                // The element at the index, if any, is removed before the new one is added there.
+                if (idx >= 0 && idx < Count)
+                    BaseRemoveAt(idx);
                 BaseAdd(idx, value);
             }
         }

@@ -590,8 +590,7 @@ namespace BriveVan.ContentServer
             }
 
             /// <summary>
-            /// The setter inserts at the index through BaseAdd(index, value); it does not replace
-            /// the element at that position.
+            /// The setter replaces the element at the index; at the end it appends.
             /// </summary>
             public Repository this[int index]
             {
@@ -599,7 +598,7 @@ namespace BriveVan.ContentServer
                 {
                     return (Repository)BaseGet(index);
                 }
-                set { BaseAdd(index, value); }
+                set { if (index >= 0 && index < Count) BaseRemoveAt(index); BaseAdd(index, value); }
             }
 
             public void Add(Repository item)
