@@ -53,5 +53,18 @@ public class ConfigLoaderTests : IDisposable
         Assert.Throws<ConfigurationErrorsException>(() => new NorneniaConfigLoader<TestSection>().Load(a));
     }
 
+    [Fact]
+    public void A_json_file_is_replaced_by_the_config_file_its_appSettings_name()
+    {
+        Write("b.config", """<testSection server="127.0.0.1" />""");
+        string json = Path.Combine(dir, "appsettings.json");
+        File.WriteAllText(json, """{ "appSettings": { "NorneniaConfig": "b.config" } }""");
+
+        var loader = new NorneniaConfigLoader<TestSection>("NorneniaConfig");
+        TestSection section = loader.Load(json);
+
+        Assert.Equal("127.0.0.1", section.Server);
+    }
+
     public void Dispose() => Directory.Delete(dir, true);
 }

@@ -32,6 +32,8 @@ namespace Nornenia.Config {
         private string _fileName = null;
         private Configuration config = null;
         private static bool disableConfigFileWatch = false;
+        [ThreadStatic]
+        private static bool resolvingOhSqlServer;
         public delegate void ConfigChangedEvt();
         private ConfigChangedEvt configChanged = null;
         private readonly ILogger log = Serilog.Log.ForContext(Serilog.Core.Constants.SourceContextPropertyName, "NorneniaConfigLoader", false);
@@ -162,9 +164,14 @@ namespace Nornenia.Config {
             }
             else
                         if (string.Equals(asmName.Name, "ohsqlserver", StringComparison.InvariantCultureIgnoreCase) &&
-                            isNotStrongNamed) {
+                            isNotStrongNamed && !resolvingOhSqlServer) {
 
-                return Assembly.Load("ohsqlserver");
+                resolvingOhSqlServer = true;
+                try {
+                    return Assembly.Load("ohsqlserver");
+                } finally {
+                    resolvingOhSqlServer = false;
+                }
             }
             // Returning null lets other AssemblyResolve handlers, or normal failure, take over.
             return null;
@@ -214,8 +221,10 @@ namespace Nornenia.Config {
                     var stream = new MemoryStream(Encoding.UTF8.GetBytes(json)))
                 {
 
-                    // DataContractJsonSerializer's reader exposes the JSON as XML under a root
-                    // element. That lets XPath select appSettings entries by their key attribute.
+                    // DataContractJsonSerializer's reader exposes the JSON as XML under an element
+                    // named root; each property becomes an element of its name, or an item element
+                    // whose item attribute holds a name that is no valid XML name. That lets XPath
+                    // select the entries of the appSettings object by their key.
                     var reader = JsonReaderWriterFactory.CreateJsonReader(stream, new XmlDictionaryReaderQuotas());
                     var root = new XmlDocument();
                     root.Load(reader);
@@ -223,7 +232,7 @@ namespace Nornenia.Config {
                     // Keys are tried in the order given in the key string, and the first match
                     // wins. Empty pieces, such as those from "a||b", are skipped.
                     foreach (var p in key.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries)) {
-                        var node = root.SelectSingleNode("/appSettings/add[@key = '" + p);
+                        var node = root.SelectSingleNode("/root/appSettings/*[local-name() = '" + p + "' or @item = '" + p + "']");
                         if (node != null) {
                             return node.InnerText;
                         }
