@@ -464,8 +464,9 @@ namespace Nornenia.DB
                 if (null == s) return NorneniaStringFormator.NullString;
 
                 // Quotes are doubled before splitting, so every chunk length counts the escaped
-                // form. A chunk boundary can fall between the two quotes of a doubled pair.
-                IEnumerable<string> chunks = SplitByLength(s.Replace("'", "''"), 8100);
+                // form. A chunk boundary never falls between the two quotes of a doubled pair.
+                if (s.Length == 0) return AsValid(s, false);
+                IEnumerable<string> chunks = SplitEscapedByLength(s.Replace("'", "''"), 8100);
                 string result = string.Empty;
                 bool isFirst = true;
                 foreach (string chunk in chunks)
@@ -473,11 +474,25 @@ namespace Nornenia.DB
                     if (!isFirst)
                         result += " || ";
                     // Each piece becomes its own TO_CLOB literal joined with ||. An empty string
-                    // produces no chunks and returns an empty result, not a quoted empty literal.
+                    // is returned above as a quoted empty literal.
                     result = result + "TO_CLOB('" + chunk + "')";
                     isFirst = false;
                 }
                 return result;
+            }
+
+            private static IEnumerable<string> SplitEscapedByLength(string str, int maxLength)
+            {
+                int index = 0;
+                while (index < str.Length)
+                {
+                    int length = Math.Min(maxLength, str.Length - index);
+                    int quotes = 0;
+                    for (int i = index + length - 1; i >= index && str[i] == '\''; i--) quotes++;
+                    if (quotes % 2 == 1 && index + length < str.Length && length > 1) length--;
+                    yield return str.Substring(index, length);
+                    index += length;
+                }
             }
 
             private static string AsValid(object val, bool national)
