@@ -185,7 +185,7 @@ namespace Nornenia.DB
                         break;
                     case "real":
                         this.Type = "real";
-                        this.LenType = LenType.prec;
+                        this.LenType = LenType.none;
                         break;
                     case "datetime":
                         this.Type = "datetime";
