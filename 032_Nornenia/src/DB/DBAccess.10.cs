@@ -30,13 +30,12 @@ namespace Nornenia.DB
             internal virtual IScriptLogger BeginScript()
             {
                 // When no transaction is open and creation is not on demand, this starts the
-                // transaction and returns before registering as the active script logger.
+                // transaction before registering as the active script logger.
                 if (this.ConnectionLogger.IsInTransaction == false)
                 {
                     if (!this.CreateScriptOnDemand)
                     {
                         this.ConnectionLogger.StartTransaction();
-                        return this;
                     }
                 }
 
@@ -131,14 +130,14 @@ namespace Nornenia.DB
                     {
                         Guid script_guid = Guid.NewGuid();
                         
-                        // On MSSQL the id is read as the current MAX(ID) with no increment. On
-                        // other databases GetNextScriptId supplies it. An empty table yields 0,
-                        // because Convert.ToInt32 turns DBNull into 0.
+                        // On MSSQL the id is the current MAX(ID) plus one. On other databases
+                        // GetNextScriptId supplies it. An empty table yields 1, because
+                        // Convert.ToInt32 turns DBNull into 0.
                         if (this.ConnectionLogger.IsMSSQL)
                         {
                             using (NorneniaDBCommand command = this.ConnectionLogger.CreateCommand(this.ConnectionLogger.LogTransaction, "SELECT MAX(ID) FROM \"" + this.ConnectionLogger.DefaultSchema + "\".\"IP_SCRIPT\""))
                             {
-                                i = Convert.ToInt32(command.ExecuteScalar());
+                                i = Convert.ToInt32(command.ExecuteScalar()) + 1;
                             }
                         }
                         else
