@@ -302,7 +302,7 @@ namespace Nornenia.DB
                     cmd.AddValue(ConnectionLogger.SetupVersionTab.SETUP_TYPE, ConnectionLogger.SetupType);
                     cmd.AddValue(ConnectionLogger.SetupVersionTab.CREATED_FROM_PROCESS, this.callingProcess);
                     cmd.AddValue(ConnectionLogger.SetupVersionTab.CREATED_FROM_ASSEMBLY, this.callingAssemblyName);
-                    cmd.AddValue(ConnectionLogger.SetupVersionTab.STATUS, (int)ComponentStatus.Enabled);
+                    cmd.AddValue(ConnectionLogger.SetupVersionTab.STATUS, (int)ComponentStatus.Pending);
                     cmd.AddValue(ConnectionLogger.SetupVersionTab.PREVIOUS_VERSION_ID, ConnectionLogger.GetLastSetupVersionIdFromDB());
                     cmd.TurnOffLoggingCheck();
 
@@ -611,7 +611,9 @@ namespace Nornenia.DB
             private int GetScriptSectionIdForScriptType()
             {
                 using (var c = ConnectionLogger.CreateCommand(ConnectionLogger.LogTransaction, 
-                    "select " + ConnectionLogger.DefaultSchema + ".SEQU_NORNENIA_PLATFORM_TABS.nextval from dual"))
+                    ConnectionLogger.IsMSSQL
+                        ? "use " + ConnectionLogger.DefaultSchema + "; select next value for SEQU_NORNENIA_PLATFORM_TABS"
+                        : "select " + ConnectionLogger.DefaultSchema + ".SEQU_NORNENIA_PLATFORM_TABS.nextval from dual"))
                 {
                     return Convert.ToInt32(c.ExecuteScalar());
                 }
