@@ -62,6 +62,19 @@ public class DbCommandBuilderTests
         Assert.Equal("SELECT * FROM dbo.JOBS", cmd.CommandText);
     }
 
+    [Fact]
+    public void SQL_Server_stored_procedure_statement_passes_named_arguments_after_EXEC()
+    {
+        using var proc = new NorneniaDBCommandBuilder.StoredProcedure(Connection(DatabaseType.SQLSERVER), null, "dbo.SET_STATE");
+        NorneniaDBCommand cmd = proc.CreateCommand();
+        cmd.AddParameterIn("ID", DbType.Int32, 3);
+
+        string statement = cmd.CreateExecutableSqlStatement();
+
+        Assert.Contains("EXEC dbo.SET_STATE\r\n@ID=@", statement);
+        Assert.DoesNotContain("=>", statement);
+    }
+
     [Theory]
     [InlineData(DatabaseType.SQLSERVER, false, "@ID")]
     [InlineData(DatabaseType.ORACLE, false, ":ID")]

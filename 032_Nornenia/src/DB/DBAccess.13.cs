@@ -399,9 +399,10 @@ namespace Nornenia.DB
                                 _ = sbO.AppendLine(sbOracleParam.ToString());
                             }
                         }
-                        // For stored procedures, a named-argument list "name=>value" is collected.
-                        // Oracle values use the ":p" prefix, and SQL Server marks output, in-out
-                        // and return parameters with "output".
+                        // For stored procedures, a named-argument list is collected, "name=>value"
+                        // for Oracle and "@name=@value" for SQL Server. Oracle values use the ":p"
+                        // prefix, and SQL Server marks output, in-out and return parameters with
+                        // "output".
                         if (c341e68cb9c87377d105e185057de8732.CommandType == CommandType.StoredProcedure)
                         {
                             if (sbSP == null)
@@ -412,8 +413,12 @@ namespace Nornenia.DB
                             {
                                 _ = sbSP.Append(",");
                             }
+                            if (IsMSSQL && !param.ParameterName.StartsWith("@"))
+                            {
+                                _ = sbSP.Append("@");
+                            }
                             _ = sbSP.Append(param.ParameterName);
-                            _ = sbSP.Append("=>");
+                            _ = sbSP.Append(IsMSSQL ? "=@" : "=>");
                             if (IsOracle)
                             {
                                 _ = sbSP.Append(":p");
@@ -464,10 +469,10 @@ namespace Nornenia.DB
                 _ = sb.Append(cmd);
                 if (c341e68cb9c87377d105e185057de8732.CommandType == CommandType.StoredProcedure)
                 {
-                    // For Oracle, ";" is appended after the procedure name and ")" after the
+                    // For Oracle, "(" is appended after the procedure name and ")" after the
                     // argument list; SQL Server puts the argument list after EXEC on a new line.
                     if (IsOracle)
-                        _ = sb.Append(";");
+                        _ = sb.Append("(");
                     else
                         _ = sb.Append("\r\n");
                     _ = sb.Append(sbSP?.ToString());
