@@ -147,7 +147,7 @@ namespace Nornenia.DB
                     case "xml":
                         return DBAccess.FieldType.XML;
                     case "timestamp":
-                        return DBAccess.FieldType.DATE;
+                        return DBAccess.FieldType.VARBINARY;
                     default:
                         // Any name not listed, the empty string included, ends here. The message
                         // gets colType as passed, not lowered, so it shows the caller's spelling.

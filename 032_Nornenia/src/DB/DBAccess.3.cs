@@ -64,7 +64,7 @@ namespace Nornenia.DB
                     case "decimal":
                         return DbType.Decimal;
                     case "float":
-                        return DbType.Single;
+                        return DbType.Double;
                     case "varchar":
                         return DbType.AnsiString;
                     case "nvarchar":
@@ -98,7 +98,7 @@ namespace Nornenia.DB
                     case "xml":
                         return DbType.Xml;
                     case "timestamp":
-                        return DbType.DateTime;
+                        return DbType.Binary;
                     // Any SQL Server type name not listed here, including sized forms such as
                     // "varchar(50)", ends in an exception rather than a default DbType.
                     default:
