@@ -422,12 +422,12 @@ namespace Nornenia.DB {
 				return "";
 			var clist = connectionString.Split(';');
 			for(int i = 0; i < clist.Length; i++) {
-				// Only the first part starting with PWD is masked, and the loop stops there. A key
-				// spelled differently, such as Password=, is left as it is, so
+				// Every part starting with PWD or Password is masked, so
 				// "Server=x;PWD=secret;User=y" logs as "Server=x;PWD=***;User=y".
 				if (clist[i].Trim().StartsWith("PWD", StringComparison.InvariantCultureIgnoreCase)) {
 					clist[i] = "PWD=***"; 
-					break;
+				} else if (clist[i].Trim().StartsWith("Password", StringComparison.InvariantCultureIgnoreCase)) {
+					clist[i] = "Password=***";
 				}
 			}
 			return string.Join(";", clist);
