@@ -136,12 +136,12 @@ namespace Nornenia.DB
         // A new version can't be committed while this field still marks an earlier one as open.
         if (cf4f3dda1baea76d3651ca77aa2d22569)
           throw new NotSupportedException("Cannot commit new setup version when the existing one has not been committed yet.");
+        // The caller's assembly decides which version logger is used, so this must be called
+        // directly from that assembly.
+        Assembly callingAssembly = Assembly.GetCallingAssembly();
         try
         {
           int ScriptIdAtOldVersionScript = 0;
-          // The caller's assembly decides which version logger is used, so this must be called
-          // directly from that assembly.
-          Assembly callingAssembly = Assembly.GetCallingAssembly();
           string lower = callingAssembly.ManifestModule.Name.ToLower();
           (bool flag1, bool flag2, bool flag3) = IsNorneniaAssembly(c838dfdfed8fd8b57ad805a1ae997942b, lower);
           if ((flag1 && flag2) || (!flag1 && !flag2))
@@ -168,7 +168,22 @@ namespace Nornenia.DB
         {
           // Any failure, including the access check above, marks the version as failed before the
           // original exception is rethrown.
-          SetSetupVersionAsFailed(ex.ToString());
+          SetSetupVersionAsFailed(ex.ToString(), callingAssembly);
+          throw;
+        }
+      }
+
+      private void SetSetupVersionAsFailed(string errorMessage, Assembly callingAssembly)
+      {
+        DBAccess.SetupModificationsVersionLogger setupModificationsVersionLogger = null;
+        try
+        {
+          setupModificationsVersionLogger = Factory.GetSetupModificationsVersionLogger(callingAssembly);
+          setupModificationsVersionLogger.SetAsFailed(errorMessage);
+        }
+        catch (OperationCanceledException)
+        {
+          setupModificationsVersionLogger.SetAsFailed(errorMessage);
           throw;
         }
       }
