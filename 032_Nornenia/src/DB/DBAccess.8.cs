@@ -78,9 +78,9 @@ namespace Nornenia.DB
                 {
                     // On SQL Server, NOCHECK keeps existing rows from being validated against the
                     // new key, so the statement succeeds even if current data breaks it.
-                    string noCheck = IsMSSQL ? @"NOCHECK" : string.Empty;
+                    string noCheck = IsMSSQL ? @" WITH NOCHECK" : string.Empty;
                     string cascade = foreignKey.DeleteCascade ? @" ON DELETE CASCADE" : string.Empty;
-                    string sql = @"ALTER TABLE " + foreignKey.Owner + "." + foreignKey.TableName + @" ADD " + noCheck + @" CONSTRAINT "
+                    string sql = @"ALTER TABLE " + foreignKey.Owner + "." + foreignKey.TableName + noCheck + @" ADD CONSTRAINT "
                         + foreignKey.ForeignKeyName + @" FOREIGN KEY (" + foreignKey.ColumnName + @") REFERENCES "
                         + foreignKey.ReferencedColumn.Owner + "." + foreignKey.ReferencedColumn.TableName + "(" + foreignKey.ReferencedColumn.ColumnName + @")" + cascade;
                     ExecuteScript(transaction, sql, ref scriptText, mode);
@@ -125,6 +125,8 @@ namespace Nornenia.DB
                             // name shorter than three characters throws
                             // ArgumentOutOfRangeException.
                             keyColumns.Append(column.SortOrder.ToString().Substring(0, 3));
+                            if (column.SortOrder.ToString().StartsWith("Des", StringComparison.OrdinalIgnoreCase))
+                                keyColumns.Append("C");
                         }
                         // Included columns are emitted as INCLUDE(...) only on SQL Server.
                         if (column.Role == IndexColumnRole.Included && IsMSSQL)
@@ -197,7 +199,7 @@ namespace Nornenia.DB
                 {
                     throw new ArgumentException("カラム名[" + columnInfo.ColumnName + "]が不正です。", "columnName");
                 }
-                string sql = IsMSSQL ? @"ALTER TABLE " + fullTableName + @" ADD CONSTRAINT " + columnInfo.DefaultValue + @" DEFAULT " + columnInfo.ColumnName
+                string sql = IsMSSQL ? @"ALTER TABLE " + fullTableName + @" ADD DEFAULT " + columnInfo.DefaultValue + @" FOR " + columnInfo.ColumnName
                     : @"ALTER TABLE " + fullTableName + @" MODIFY " + columnInfo.ColumnName + @" DEFAULT " + columnInfo.DefaultValue;
                 ExecuteScript(transaction, sql, ref scriptText, mode);
             }
@@ -367,7 +369,7 @@ namespace Nornenia.DB
                             .SetForeignKey(@"FK_SP_SV", ScriptTab.VERSION_ID.Name, DBColumnBase.FromColumnInfo(SetupVersionTab.TableName, SetupVersionTab.ID))
                             .SetForeignKey(@"FK_SP_PG", ScriptTab.PACKAGE_ID.Name, DBColumnBase.FromColumnInfo(ScriptPackageTab.TableName, ScriptPackageTab.ID))
                         .Indexes
-                            .NewIndex(this, true, new SortByColumn(ScriptTab.SCRIPT_GUID.Name), @"UK_SP_GUID");
+                            .NewIndex(this, true, new SortByColumn(ScriptTab.SCRIPT_GUID.Name), @"UK_S_GUID");
                     PrepareTable(DefaultSchema + @".IP_SCRIPT", LogTransaction, ScriptExecutionMode.Record, ref scriptText);
                     bool created = CreateTable(LogTransaction, table, ref scriptText, ScriptExecutionMode.Record);
                 }
