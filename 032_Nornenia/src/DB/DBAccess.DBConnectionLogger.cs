@@ -104,11 +104,14 @@ namespace Nornenia.DB
 
           if (version != null)
           {
-            sql.Append(" AND " +
-              this.SetupVersionTab.MAJOR + " >= " + dbCmd.AddParameterIn(this.SetupVersionTab.MAJOR, version.Major) +
-              " AND " + this.SetupVersionTab.MINOR + " >= " + dbCmd.AddParameterIn(this.SetupVersionTab.MINOR, version.Minor) +
-              " AND " + this.SetupVersionTab.BUILD + " >= " + dbCmd.AddParameterIn(this.SetupVersionTab.BUILD, version.Build) +
-              " AND " + this.SetupVersionTab.REVISION + " >= " + dbCmd.AddParameterIn(this.SetupVersionTab.REVISION, version.Revision));
+            sql.Append(" AND (" +
+              this.SetupVersionTab.MAJOR + " > " + dbCmd.AddParameterIn(this.SetupVersionTab.MAJOR.Name + "1", SetupVersionTab.MAJOR, version.Major) +
+              " OR (" + this.SetupVersionTab.MAJOR + " = " + dbCmd.AddParameterIn(this.SetupVersionTab.MAJOR.Name + "2", SetupVersionTab.MAJOR, version.Major) +
+              " AND (" + this.SetupVersionTab.MINOR + " > " + dbCmd.AddParameterIn(this.SetupVersionTab.MINOR.Name + "1", SetupVersionTab.MINOR, version.Minor) +
+              " OR (" + this.SetupVersionTab.MINOR + " = " + dbCmd.AddParameterIn(this.SetupVersionTab.MINOR.Name + "2", SetupVersionTab.MINOR, version.Minor) +
+              " AND (" + this.SetupVersionTab.BUILD + " > " + dbCmd.AddParameterIn(this.SetupVersionTab.BUILD.Name + "1", SetupVersionTab.BUILD, version.Build) +
+              " OR (" + this.SetupVersionTab.BUILD + " = " + dbCmd.AddParameterIn(this.SetupVersionTab.BUILD.Name + "2", SetupVersionTab.BUILD, version.Build) +
+              " AND " + this.SetupVersionTab.REVISION + " >= " + dbCmd.AddParameterIn(this.SetupVersionTab.REVISION, version.Revision) + "))))))");
           }
 
           // The descending order over all four parts puts the highest version first; only that
@@ -415,7 +418,7 @@ namespace Nornenia.DB
                 // the next column.
                 if (this.IsMSSQL && (!isScript || tableCasCha))
                 {
-                  var s = string.Format("IDENTITY({0},{1})", column.IdentitySpecification.Seed, column.IdentitySpecification.Increment);
+                  var s = string.Format(" IDENTITY({0},{1})", column.IdentitySpecification.Seed, column.IdentitySpecification.Increment);
                   addSql.AppendLine(s);
                 }
               }
