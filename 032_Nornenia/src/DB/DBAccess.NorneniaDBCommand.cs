@@ -521,7 +521,7 @@ namespace Nornenia.DB
                                     {
                                         if (i == 0)
                                             sb[i] = paramChar;
-                                        else if (!Char.IsLetterOrDigit(sb[i - 1]) && Char.IsLetterOrDigit(sb[i + 1]))
+                                        else if (sb[i - 1] != ':' && !Char.IsLetterOrDigit(sb[i - 1]) && Char.IsLetterOrDigit(sb[i + 1]))
                                             sb[i] = paramChar;
                                     }
                                 }
