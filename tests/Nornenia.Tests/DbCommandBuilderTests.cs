@@ -75,6 +75,16 @@ public class DbCommandBuilderTests
         Assert.DoesNotContain("=>", statement);
     }
 
+    [Fact]
+    public void Range_select_on_SQL_Server_orders_the_row_numbers()
+    {
+        // 062 DeleteJob.FetchDocuments reads a block of document ids this way.
+        using var cmd = NorneniaDBCommandBuilder.SelectCommand(Connection(DatabaseType.SQLSERVER), null,
+            new[] { "DOCID" }, "DOCID", "dbo.DOCS", null, null, 0, 100);
+
+        Assert.Contains("ROW_NUMBER() OVER (ORDER BY DOCID)", cmd.CommandText);
+    }
+
     [Theory]
     [InlineData(DatabaseType.SQLSERVER, false, "@ID")]
     [InlineData(DatabaseType.ORACLE, false, ":ID")]

@@ -505,10 +505,10 @@ WHERE RowNumber BETWEEN {4} AND {5}
 "
                             #endregion
                             , colsStr
-                            , orderBy
+                            , "ORDER BY " + orderBy
                             , tableName
                             , condition.ToString()
-                            , cmd.AddParameterIn("startNo", DbType.Int32, startRow)
+                            , cmd.AddParameterIn("startNo", DbType.Int32, startRow + 1)
                             , cmd.AddParameterIn("endNo", DbType.Int32, endRow)
 
                         );
@@ -528,8 +528,8 @@ OFFSET {5} LIMIT {4}
                             , colsStr
                             , tableName
                             , condition.ToString()
-                            , orderBy
-                            , cmd.AddParameterIn("endNo", DbType.Int32, endRow)
+                            , string.IsNullOrEmpty(orderBy) ? "" : "ORDER BY " + orderBy
+                            , cmd.AddParameterIn("endNo", DbType.Int32, endRow - startRow)
                             , cmd.AddParameterIn("startNo", DbType.Int32, startRow)
 
                         );
@@ -621,7 +621,7 @@ WHERE RowNumber BETWEEN {5} AND {6}
                         , tableName
                         , condition.ToString()
                         , func
-                        , cmd.AddParameterIn("startNo", DbType.Int32, startNo)
+                        , cmd.AddParameterIn("startNo", DbType.Int32, startNo + 1)
                         , cmd.AddParameterIn("endNo", DbType.Int32, endNo)
                     );
                     #endregion
@@ -642,7 +642,7 @@ OFFSET {5} LIMIT {4}
                         , tableName
                         , condition.ToString()
                         , orderBy
-                        , cmd.AddParameterIn("endNo", DbType.Int32, endNo)
+                        , cmd.AddParameterIn("endNo", DbType.Int32, searchPaging.Size)
                         , cmd.AddParameterIn("startNo", DbType.Int32, startNo)
                     );
                 }
