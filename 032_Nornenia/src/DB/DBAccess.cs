@@ -506,7 +506,7 @@ namespace Nornenia.DB
             else if (type == typeof(double)) return DbType.Double;
             else if (type == typeof(float)) return DbType.Single;
             else if (type == typeof(bool)) return DbType.Boolean;
-            else if (type == typeof(byte)) return DbType.Boolean;
+            else if (type == typeof(byte)) return DbType.Byte;
             else if (type == typeof(UInt32)) return DbType.Int32;
             else if (type == typeof(UInt16)) return DbType.Int16;
             else if (type == typeof(UInt64)) return DbType.Int64;
@@ -701,14 +701,14 @@ namespace Nornenia.DB
                     case System.Data.SqlDbType.Char: return System.Data.DbType.AnsiStringFixedLength;
                     case System.Data.SqlDbType.DateTime: return System.Data.DbType.DateTime;
                     case System.Data.SqlDbType.Decimal: return System.Data.DbType.Decimal;
-                    case System.Data.SqlDbType.Float: return System.Data.DbType.Single;
+                    case System.Data.SqlDbType.Float: return System.Data.DbType.Double;
                     case System.Data.SqlDbType.Image: return System.Data.DbType.Binary;
                     case System.Data.SqlDbType.Int: return System.Data.DbType.Int32;
                     case System.Data.SqlDbType.Money: return System.Data.DbType.Currency;
                     case System.Data.SqlDbType.NChar: return System.Data.DbType.StringFixedLength;
                     case System.Data.SqlDbType.NText: return System.Data.DbType.String;
                     case System.Data.SqlDbType.NVarChar: return System.Data.DbType.String;
-                    case System.Data.SqlDbType.Real: return System.Data.DbType.Double;
+                    case System.Data.SqlDbType.Real: return System.Data.DbType.Single;
                     case System.Data.SqlDbType.UniqueIdentifier: return System.Data.DbType.Guid;
                     case System.Data.SqlDbType.SmallDateTime: return System.Data.DbType.DateTime;
                     case System.Data.SqlDbType.SmallInt: return System.Data.DbType.Int16;
