@@ -410,7 +410,7 @@ namespace Nornenia.DB
 
                     // First create the insert statement
                     StringBuilder sbStatement = sbSelColumn.AppendFormat("INSERT INTO {0} (", strWholeTblName);
-                    sbSelData.Append(" VALUES (");
+                    sbSelData.Append(") VALUES (");
 
                     // Now go through all the args and attach them to the param list
                     for (int i = 0; i < args.Length; i += 2)
@@ -529,7 +529,7 @@ namespace Nornenia.DB
 
                     // First create the insert statement
                     StringBuilder sbStatement = sbSelColumn.AppendFormat("INSERT INTO {0} (", strWholeTblName);
-                    sbSelData.Append(" VALUES (");
+                    sbSelData.Append(") VALUES (");
 
                     // Now go through all the args and attach them to the param list
                     for (int i = 0; i < args.Length; i += (3))
