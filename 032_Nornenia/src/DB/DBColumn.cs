@@ -141,8 +141,9 @@ namespace Nornenia.DB
 			if (useLenType == LenType.len)
 			{
 				// Len1 equal to int.MaxValue marks a "MAX" length. No length is then written. The
-				// types listed below return early, and any other type falls through to the form
-				// without a length.
+				// types listed below return early, varchar and nvarchar are written as (MAX) on
+				// SQL Server, character types as CLOB or NCLOB on Oracle, and any other type
+				// falls through to the form without a length.
 				if (this.Len1 == int.MaxValue)
 				{
 					useLenType = LenType.none;
@@ -158,6 +159,10 @@ namespace Nornenia.DB
 						{
 							return string.Format("{0} {1} {2}", fieldName, this.Type, defaultValueWithNul);  // Ak je dlzka "MAX", tak to bude zbytocne, lebo datove typy ako napr. text, ntext nemaju viacej ako toto
 						}
+						else if (this.Type.IndexOf("varchar", System.StringComparison.OrdinalIgnoreCase) >= 0)
+						{
+							return string.Format("{0} {1}(MAX) {2}", fieldName, this.Type, defaultValueWithNul);
+						}
 					}
 					else if (dbConn.IsOracle)
 					{
@@ -171,6 +176,10 @@ namespace Nornenia.DB
 							// On Oracle, text, clob and nclob are all written as CLOB, whatever
 							// Type holds.
 							return string.Format("{0} CLOB {1}", fieldName, defaultValueWithNul);
+						}
+						else if (this.Type.IndexOf("char", System.StringComparison.OrdinalIgnoreCase) >= 0)
+						{
+							return string.Format("{0} {1} {2}", fieldName, this.Type.StartsWith("n", System.StringComparison.OrdinalIgnoreCase) ? "NCLOB" : "CLOB", defaultValueWithNul);
 						}
 					}
 				}
