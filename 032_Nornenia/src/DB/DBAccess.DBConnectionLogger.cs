@@ -302,9 +302,9 @@ namespace Nornenia.DB
           {
             ColumnInfo colInfo = colInfos.Find(delegate (ColumnInfo ci)
             {
-              // Column names are compared case-sensitively, so a column stored in a different case
-              // counts as missing and is added again.
-              return column.ColumnName == ci.ColumnName;
+              // Column names are compared ignoring case, as Oracle stores unquoted names in upper
+              // case.
+              return string.Equals(column.ColumnName, ci.ColumnName, StringComparison.InvariantCultureIgnoreCase);
             });
             if (colInfo == null)
             { // nem található az oszlop

@@ -75,12 +75,11 @@ namespace Nornenia.DB
                 {
                     if (IsMSSQL)
                     {
-                        // This looks in sys.objects with type 'U', not in sys.indexes, so the
-                        // match is on objects whose parent is the table.
-                        cmd.CommandText = "SELECT OBJECT_NAME(object_id) FROM sys.objects WHERE type = 'U' AND parent_object_id = OBJECT_ID(" +
+                        // This looks in sys.indexes, so the match is on indexes of the table.
+                        cmd.CommandText = "SELECT name FROM sys.indexes WHERE object_id = OBJECT_ID(" +
                                           cmd.AddParameterInValue("tableName", tableName?.ToUpper()) +
-                                          ") AND SCHEMA_NAME(SCHEMA_ID) = " + cmd.AddParameterInValue("owner", owner?.ToUpper()) +
-                                          " AND OBJECT_NAME(object_id) = " +
+                                          ") AND OBJECT_SCHEMA_NAME(object_id) = " + cmd.AddParameterInValue("owner", owner?.ToUpper()) +
+                                          " AND name = " +
                                           cmd.AddParameterInValue("indexName", indexName?.ToUpper());
                     }
                     else
@@ -117,7 +116,7 @@ namespace Nornenia.DB
                 if (string.IsNullOrEmpty(owner))
                     return string.Format("OBJECT_ID({0})", cmd.AddParameterInValue("tableName", tableName));
                 else
-                    return string.Format("OBJECT_ID({0}.{1})", cmd.AddParameterInValue("owner", owner), cmd.AddParameterInValue("tableName", tableName));
+                    return string.Format("OBJECT_ID({0} + '.' + {1})", cmd.AddParameterInValue("owner", owner), cmd.AddParameterInValue("tableName", tableName));
             }
 
             /// <summary>
@@ -171,7 +170,7 @@ namespace Nornenia.DB
                         " LEFT JOIN sys.extended_properties AS exts " +
                         " ON cols.object_id = exts.major_id AND cols.column_id = exts.minor_id AND exts.name = 'MS_Description' " +
                         "" +
-                        " LEFT OUTER JOIN sys.all_columns col ON cols.name = col.name " +
+                        " LEFT OUTER JOIN sys.all_columns col ON cols.object_id = col.object_id AND cols.column_id = col.column_id " +
                         "" +                        
                         " LEFT OUTER JOIN sys.default_constraints cm ON cols.default_object_id = cm.object_id AND cm.parent_column_id = cols.column_id " +
                         "" +
@@ -190,7 +189,7 @@ namespace Nornenia.DB
                         {
                             param = cmd.AddParameterInValue("owner", owner);
                             string param2 = cmd.AddParameterInValue("tableName", tableName);
-                            sSql += string.Format("cols.object_id = OBJECT_ID({0}.{1})", param, param2);
+                            sSql += string.Format("cols.object_id = OBJECT_ID({0} + '.' + {1})", param, param2);
                         }
                     }
                     else
@@ -452,9 +451,9 @@ namespace Nornenia.DB
                 if (string.IsNullOrEmpty(indexName))
                 {
                     // On Oracle a generated index name is prefixed with the owner, so the index is
-                    // created in the table's schema. If the owner is empty, this leaves a bare
-                    // leading dot.
-                    indexName = (IsOracle ? owner + "." : "") + GenerateIndexName(tableName, indexColumns);
+                    // created in the table's schema. If the owner is empty, no prefix is
+                    // added.
+                    indexName = (IsOracle && !string.IsNullOrEmpty(owner) ? owner + "." : "") + GenerateIndexName(tableName, indexColumns);
                 }
                 
 
@@ -472,9 +471,9 @@ namespace Nornenia.DB
                 if(IsOracle)
                 {
                     // Each column name is trimmed and then loses its first and last character,
-                    // which assumes quoted names. The Substring length comes from the untrimmed
-                    // name, so surrounding spaces can push the end past the string and throw.
-                    var processedColumnNames = columnNames.Select(n => n.Trim().Substring(1, n.Length - 2));
+                    // which assumes quoted names. The Substring length comes from the trimmed
+                    // name.
+                    var processedColumnNames = columnNames.Select(n => n.Trim()).Select(n => n.Substring(1, n.Length - 2));
 
                     // The table part is cut to 20 characters and the whole name to 30, the Oracle
                     // identifier limit. Example: a 25-character table with columns "A","B" gives
@@ -613,9 +612,8 @@ namespace Nornenia.DB
 
                     foreach (ColumnInfo ci in columnInfos)
                     {
-                        // Unlike CheckTableColumn, this comparison is case-sensitive, so a name
-                        // that differs only in case from an existing column is treated as missing.
-                        if (existing.Find(o => o.Name == ci.Name) == null)
+                        // Like CheckTableColumn, this comparison ignores case.
+                        if (existing.Find(o => string.Equals(o.Name, ci.Name, StringComparison.InvariantCultureIgnoreCase)) == null)
                         {
                             columnAdded = true;
 
