@@ -20,7 +20,7 @@ namespace Nornenia.DB
     /// </summary>
     public string TableName;
     /// <summary>
-    /// Columns beyond the fields with ColumnInfo objects
+    /// All columns read from the database, including those also bound to ColumnInfo fields
     /// </summary>
     public List<ColumnInfo> additionalColumns;
 
@@ -113,7 +113,7 @@ namespace Nornenia.DB
         sbScript.AppendFormat("public static NorneniaDBTableInfo {0} = new NorneniaDBTableInfo();\r\n", tableName);
         sbScript.Append("{\r\n");
 
-        sbScript.AppendFormat("{0}.TableName = \"{1}\";\r\n\r\n", tableName, "");
+        sbScript.AppendFormat("{0}.TableName = \"{1}\";\r\n\r\n", tableName, tablName);
         if (includeDefault)
         {
           sbScript.AppendFormat("{0}.additionalColumns = new List<ColumnInfo>() {{\r\n", tableName, "");
