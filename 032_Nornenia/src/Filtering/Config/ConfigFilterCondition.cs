@@ -89,7 +89,7 @@ namespace Nornenia.Filtering.Config
 		{
 			// Every attribute is part of the key, so elements that differ in any attribute are not
 			// treated as duplicates.
-			return string.Format("{0}{1}{2}{3}{4}", Name, Not, Operator, ValueTypeName, Value);
+			return string.Format("{0}{1}{2}{3}{4}", Name, Not, Operator, ValueTypeName, StrValue);
 		}
 	}
 }
