@@ -108,9 +108,9 @@ namespace Nornenia.Utils
                 logPath = Environment.ExpandEnvironmentVariables(logPath);
             }
 
-            // The file sink uses the lower of the two levels, the same as the logger minimum. The
-            // debug sink applies its own level.
-            LogEventLevel logLevel = MinimumLevel(levelFile, levelDebug);
+            // The file sink applies its own level, as does the debug sink. The logger minimum is
+            // the lower of the two levels.
+            LogEventLevel logLevel = ToLogLevel(levelFile);
 
             var loggerConfig = new LoggerConfiguration()
                 .MinimumLevel.Is(MinimumLevel(levelFile, levelDebug))                
