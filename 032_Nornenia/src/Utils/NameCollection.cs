@@ -310,8 +310,8 @@ namespace Nornenia.Utils
         {
             for (int i = 0; i < this.keys.Count; ++i)
             {
-                // Calls Equals on the stored value, so a stored null reference value throws here.
-                if (this.keys[i] == item.Key && this.vals[i].Equals(item.Value))
+                // Values are compared with the default equality comparer, so a stored null is handled.
+                if (this.keys[i] == item.Key && EqualityComparer<Tval>.Default.Equals(this.vals[i], item.Value))
                 {
                     return true;
                 }
@@ -351,7 +351,7 @@ namespace Nornenia.Utils
             this.CheckWrite();
             for (int i = 0; i < this.keys.Count; ++i)
             {
-                if (this.keys[i] == item.Key && this.vals[i].Equals(item.Value))
+                if (this.keys[i] == item.Key && EqualityComparer<Tval>.Default.Equals(this.vals[i], item.Value))
                 {
                     this.vals.RemoveAt(i);
                     this.keys.RemoveAt(i);
