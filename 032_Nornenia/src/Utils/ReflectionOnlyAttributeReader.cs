@@ -29,11 +29,11 @@ namespace Nornenia.Utils
             {
                 domain = AppDomain.CreateDomain(assemblyFile, null, setup);
                 var type = typeof(RemoteAttributeFinder);
-                // Loads this library's assembly by full name into the new domain.
+                // Loads this library's assembly from its file path into the new domain.
                 // RemoteAttributeFinder is a MarshalByRefObject, so the caller gets a proxy and
                 // every later call crosses the domain boundary.
-                attributeFinder = domain.CreateInstanceAndUnwrap(
-                    type.Assembly.FullName,
+                attributeFinder = domain.CreateInstanceFromAndUnwrap(
+                    type.Assembly.Location,
                     type.FullName) as RemoteAttributeFinder;
                 attributeFinder.LoadAssembly(assemblyFile);
             }
@@ -74,8 +74,8 @@ namespace Nornenia.Utils
             {
                 domain = AppDomain.CreateDomain(assemblyName, null, setup);
                 var type = typeof(RemoteAttributeFinder);
-                attributeFinder = domain.CreateInstanceAndUnwrap(
-                    type.Assembly.FullName,
+                attributeFinder = domain.CreateInstanceFromAndUnwrap(
+                    type.Assembly.Location,
                     type.FullName) as RemoteAttributeFinder;
                 attributeFinder.LoadAssembly(assemblyName, directory);
             }
@@ -250,6 +250,12 @@ namespace Nornenia.Utils
                 AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve -= this.AppDomain_ReflectionOnlyAssemblyResolve;
             }
 
+            public override object InitializeLifetimeService()
+            {
+                // Lives until the owning domain is unloaded on Dispose.
+                return null;
+            }
+
             public void LoadAssembly(string assemblyName, string directory)
             {
                 // basePath must be set before the load, because the resolve handler uses it for
@@ -394,6 +400,19 @@ namespace Nornenia.Utils
                     // CustomAttributeData reports enum arguments as their underlying integer, so
                     // they are rebuilt as the enum type here.
                     value = Enum.ToObject(arg.ArgumentType, arg.Value);
+                }
+                else if (arg.Value is System.Collections.ObjectModel.ReadOnlyCollection<CustomAttributeTypedArgument> items)
+                {
+                    Array array = Array.CreateInstance(arg.ArgumentType.GetElementType(), items.Count);
+                    for (int i = 0; i < items.Count; i++)
+                    {
+                        array.SetValue(ConvertTypedArgument(items[i]), i);
+                    }
+                    value = array;
+                }
+                else if (arg.Value is Type)
+                {
+                    value = arg.Value;
                 }
                 else
                 {
