@@ -67,8 +67,8 @@ namespace Nornenia.Utils
             using (MemoryStream ms = new MemoryStream())
             {
                 cereal.WriteObject(ms, obj);
-                // Decoded with Encoding.Default; FromJSON encodes with the same encoding.
-                return Encoding.Default.GetString(ms.ToArray());
+                // Decoded with Encoding.UTF8; FromJSON encodes with the same encoding.
+                return Encoding.UTF8.GetString(ms.ToArray());
             }
         }
 
@@ -78,7 +78,7 @@ namespace Nornenia.Utils
             if(string.IsNullOrEmpty(data))
                 return default(T);
             DataContractJsonSerializer cereal = new DataContractJsonSerializer(typeof(T));
-            using (MemoryStream ms = new MemoryStream(Encoding.Default.GetBytes(data)))
+            using (MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(data)))
             {
                 return cereal.ReadObject(ms) as T;
             }
@@ -172,7 +172,7 @@ namespace Nornenia.Utils
             using (MemoryStream ms = new MemoryStream())
             {
                 _serializer.Serialize(ms, data);
-                return Encoding.Default.GetString(ms.ToArray());
+                return Encoding.UTF8.GetString(ms.ToArray());
             }
         }
 
