@@ -12,7 +12,10 @@ namespace Nornenia.Utils
         /// Logs under the context name log4NetConfig, so these entries keep a recognisable source
         /// after the move to Serilog.
         /// </summary>
-        private static readonly ILogger log = Serilog.Log.ForContext(Serilog.Core.Constants.SourceContextPropertyName, nameof(log4NetConfig), false);
+        private static ILogger log
+        {
+            get { return Serilog.Log.ForContext(Serilog.Core.Constants.SourceContextPropertyName, nameof(log4NetConfig), false); }
+        }
 
         /// <summary>
         /// Once set, neither Configure nor UseDefault touches the logging setup again for the
