@@ -15,6 +15,7 @@ namespace cyroRel.API.Cache
         private readonly IMemoryCache _cache;
         private readonly TimeSpan _slidingExpiration;
         private CancellationTokenSource _resetCacheToken;
+        private readonly object _resetLock = new object();
 
         public CacheGroup(IMemoryCache cache, TimeSpan slidingExpiration)
         {
@@ -34,13 +35,18 @@ namespace cyroRel.API.Cache
         {
             // Each entry watches the current reset source, so Reset or Dispose clears it with the
             // group.
-            _cache.CacheAdd(key, value, _log, null, _slidingExpiration, new IChangeToken[] { new CancellationChangeToken(_resetCacheToken.Token) }, CacheItemPriority.Normal, null);
+            lock (_resetLock)
+            {
+                _cache.CacheAdd(key, value, _log, null, _slidingExpiration, new IChangeToken[] { new CancellationChangeToken(_resetCacheToken.Token) }, CacheItemPriority.Normal, null);
+            }
             return value;
         }
 
         /// <inheritdoc cref="ICacheGroup.Reset"/>
         public void Reset()
         {
+            lock (_resetLock)
+            {
             var oldToken = _resetCacheToken;
             if (oldToken != null && !oldToken.IsCancellationRequested && oldToken.Token.CanBeCanceled)
             {
@@ -55,6 +61,7 @@ namespace cyroRel.API.Cache
             }
 
             _resetCacheToken = new CancellationTokenSource();
+            }
         }
 
         public void Dispose()
