@@ -38,7 +38,8 @@ namespace cyroRel.API.Cache
 				return;
 			}
 			this._synchronising = true;
-
+			try
+			{
 			var saveItems = _cache.Values.Where(x => x.Item1 == CacheState.MemoryOnly).Select(x => x.Item2).ToList();
 			foreach (var i in saveItems)
 			{
@@ -51,13 +52,25 @@ namespace cyroRel.API.Cache
 				await hp.ElementLink_RemoveSearchTermFromFavoritesAsync(i.ID);
 			}
 
-			// This clears the cache and refills it from the server, so the MemoryOnly and Deleted
+			// This clears the cache and refills it from the server, so the saved MemoryOnly and Deleted
 			// entries are dropped and server IDs replace the local GetNextID values.
+			var pendingItems = _cache.Values.Where(x => x.Item1 == CacheState.MemoryOnly && !saveItems.Contains(x.Item2)).ToList();
 			await this.GetSearchTermsAsync(hp);
-
-			_synchronising = false;
+			foreach (var p in pendingItems)
+			{
+				_cache.TryAdd(p.Item2.ID, p);
+			}
+			}
+			finally
+			{
+				_synchronising = false;
+			}
 			_isStartup = false;
 			OnSynchronizeCacheAsyncCompleted();
+			if (IsDirty)
+			{
+				await SynchronizeCacheAsync();
+			}
 		}
 
 		private async Task GetSearchTermsAsync(IHierarchyProvider hp)

@@ -36,7 +36,8 @@ namespace cyroRel.API.Cache
 			}
 
 			_synchronising = true;
-
+			try
+			{
 			// 1. write changes to DB
 			List<RecentSearchItem> dirtyItems =
 				(from x in _cache.Values where x.Item1 == CacheState.MemoryOnly select x.Item2).ToList();
@@ -46,12 +47,24 @@ namespace cyroRel.API.Cache
 				await hp.ElementLink_SaveSearchTermAsRecentAsync(dirtyItem.SearchTerm);
 			}
 
-			// 2. reload all from DB
+			// 2. reload all from DB; entries added while saving are kept for the next sync
+			var pendingItems = _cache.Values.Where(x => x.Item1 == CacheState.MemoryOnly && !dirtyItems.Contains(x.Item2)).ToList();
 			await GetRecentSearchesAsync(hp);
-
-			_synchronising = false;
+			foreach (var p in pendingItems)
+			{
+				_cache.TryAdd(p.Item2.ID, p);
+			}
+			}
+			finally
+			{
+				_synchronising = false;
+			}
 			_isStartup = false;
 			OnSynchronizeCacheAsyncCompleted();
+			if (IsDirty)
+			{
+				await SynchronizeCacheAsync();
+			}
 		}
 
 		private async Task GetRecentSearchesAsync(IHierarchyProvider hp)
