@@ -24,6 +24,7 @@ namespace cyroRel.API.Cache
 		private readonly IMemoryCache _cache;
 		const string groupsKey = "Lookup";
 		const string Null = "<null>";
+		private static readonly object _groupsLock = new object();
 
 		public LookupCache(Microsoft.Extensions.Caching.Memory.IMemoryCache cache)
 		{
@@ -110,17 +111,26 @@ namespace cyroRel.API.Cache
 		private static string Format(List<SortOptions> sortOptions) => sortOptions == null ? Null : sortOptions.Select(a => $"{a.ColumnName  ?? Null}-{a?.SortDirection.ToString() ?? Null}").JoinNotNullOrEmpty(",") ?? "";
 
 		private ICacheGroup getGroupOrDefault(int lookupRepositoryID)
-			=>
+		{
+			lock (_groupsLock)
+			{
+				return
 					getOrCreateGroups().TryGetValue(lookupRepositoryID, out ICacheGroup value)
 						? value
 						: null;
+			}
+		}
 
 		/// <summary>
 		/// New groups use the 2-minute sliding expiry for their entries.
 		/// </summary>
 		private ICacheGroup getOrCreateGroup(int lookupRepositoryID)
-			=>
-			getGroupOrDefault(lookupRepositoryID) ?? (ICacheGroup)(getOrCreateGroups()[lookupRepositoryID] = new CacheGroup(_cache, _slidingExpiration));
+		{
+			lock (_groupsLock)
+			{
+				return getGroupOrDefault(lookupRepositoryID) ?? (ICacheGroup)(getOrCreateGroups()[lookupRepositoryID] = new CacheGroup(_cache, _slidingExpiration));
+			}
+		}
 		#region Fields
 
 		public (bool, List<HierarchyCommon.RepositoryField>) GetFields(int repositoryId) 
@@ -162,15 +172,18 @@ namespace cyroRel.API.Cache
 		/// </summary>
 		public void Reset()
 		{
-			Dictionary<int, ICacheGroup> map = getCacheGroupsOrDefault();
-
-			if (map != null)
+			lock (_groupsLock)
 			{
-				_cache.Remove(groupsKey);
-				ICacheGroup[] values = map.Values.ToArray();
-				map.Clear();
+				Dictionary<int, ICacheGroup> map = getCacheGroupsOrDefault();
 
-				values.ForEach(a => a.Dispose());
+				if (map != null)
+				{
+					_cache.Remove(groupsKey);
+					ICacheGroup[] values = map.Values.ToArray();
+					map.Clear();
+
+					values.ForEach(a => a.Dispose());
+				}
 			}
 		}
 	}
