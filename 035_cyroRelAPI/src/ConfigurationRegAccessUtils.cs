@@ -259,6 +259,7 @@ namespace cyroRel.API
                     Logger.WithWarning("Cannot delete bearer token in {path}/{valueName}: No registry setter available!")
                         .Args(relativeBearerTokenPath.GetRegEditPath(true), bearerTokenValue)
                         .Log();
+                    return;
                 }
 
                 using (var environmentKey = RegistryUtil.OpenExistingKey(relativeBearerTokenPath, RegistryView.Registry32, true))
@@ -278,6 +279,7 @@ namespace cyroRel.API
                     Logger.WithWarning("Cannot save bearer token in {path}/{valueName}: No registry setter available!")
                         .Args(relativeBearerTokenPath.GetRegEditPath(true), bearerTokenValue)
                         .Log();
+                    return;
                 }
 
                 // Unlike deletion, saving creates the environment key if it does not exist yet.
