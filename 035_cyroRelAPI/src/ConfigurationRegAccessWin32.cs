@@ -257,8 +257,8 @@ namespace cyroRel.API
                 {
                     if (string.IsNullOrEmpty(encryptedBearerToken))
                     {
-                        // This DeleteValue overload throws when the value does not exist.
-                        environmentKey.DeleteValue("BearerToken");
+                        // This DeleteValue overload does nothing when the value does not exist.
+                        environmentKey.DeleteValue("BearerToken", false);
                     }
                     else
                     {
