@@ -127,9 +127,9 @@ namespace cyroRel.API.Events
           myEventSubscription = new MyEventSubscription<TPayload>(actionReference, filterReference);
           break;
         case ThreadOption.UIThread:
-          // Captures the SynchronizationContext current at subscribe time. Subscribing to the UI
-          // thread has to happen on that thread.
-          myEventSubscription = new MyDispatcherEventSubscription<TPayload>(actionReference, filterReference, SynchronizationContext.Current);
+          // Uses the SynchronizationContext the aggregator assigned to this event, so subscribing
+          // may happen on any thread; without one, the context current at subscribe time is used.
+          myEventSubscription = new MyDispatcherEventSubscription<TPayload>(actionReference, filterReference, SynchronizationContext ?? SynchronizationContext.Current);
           break;
         case ThreadOption.BackgroundThread:
           myEventSubscription = new MyBackgroundEventSubscription<TPayload>(actionReference, filterReference);
