@@ -447,6 +447,7 @@ namespace cyroRel.API
             norneniaDoc.ChangeValueOrNull(hdoc, DocumentField.DocumentFlags);
             norneniaDoc.ChangeValueOrNull(hdoc, DocumentField.DocumentPriority);
             norneniaDoc.ChangeValueOrNull(hdoc, DocumentField.DocumentApprovalStatus);
+            norneniaDoc.ChangeValueOrNull(hdoc, DocumentField.DocumentApprover);
 
             if (hdoc.ExtraFields != null && hdoc.ExtraFields.Count > 0)
             {
@@ -509,6 +510,10 @@ namespace cyroRel.API
                 else if (value is List<string>)
                 {
                     pdoc.Desc.ChangeValueOrSetNew(HierarchyDocument.ColumnName(field), ((List<string>)value).ToStringJoin());
+                }
+                else if (value is Enum && Convert.ToInt32(value) != 0)
+                {
+                    pdoc.Desc.ChangeValueOrSetNew(HierarchyDocument.ColumnName(field), Convert.ToInt32(value));
                 }
                 else
                 {
@@ -863,7 +868,8 @@ namespace cyroRel.API
                     try
                     {
                         wfUri = new UriBuilder(workflow.StartLink);
-                        wfUri.Port = -1;
+                        if (wfUri.Uri.IsDefaultPort)
+                            wfUri.Port = -1;
                     }
                     catch (Exception ex)
                     {
@@ -883,7 +889,8 @@ namespace cyroRel.API
                     try
                     {
                         wfUri = new UriBuilder(completeUrl);
-                        wfUri.Port = -1;
+                        if (wfUri.Uri.IsDefaultPort)
+                            wfUri.Port = -1;
                     }
                     catch (Exception ex)
                     {
