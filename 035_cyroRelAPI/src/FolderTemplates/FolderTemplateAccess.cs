@@ -113,8 +113,7 @@ public class FolderTemplateAccess : IFolderTemplateAccess
     static readonly ILog _log = LogManager.GetLogger(typeof(FolderTemplateAccess));
 
     /// <summary>
-    /// A failed save is only logged, never thrown, so the caller is not told that the data was
-    /// lost.
+    /// A failed save is logged and thrown, so the caller is told that the data was not stored.
     /// </summary>
     private void SetData(List<byte> data)
     {
@@ -126,6 +125,7 @@ public class FolderTemplateAccess : IFolderTemplateAccess
         else
         {
             _log.Exception(result.Exception, $"Could not save templates.");
+            throw result.Exception ?? new Exception("Failed without exception");
         }
     }
 
