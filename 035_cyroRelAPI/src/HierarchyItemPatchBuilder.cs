@@ -113,8 +113,8 @@ public class HierarchyItemPatchBuilder : IHierarchyItemPatchBuilder
         return ops;
     }
 
-    private string GetFieldIdPath(DocumentField field) => $"/${field}";
-    private string GetFieldIdPath(ElementField field) => $"/${field}";
+    private string GetFieldIdPath(DocumentField field) => $"/{field}";
+    private string GetFieldIdPath(ElementField field) => $"/{field}";
 
     private string GetCommonNamePath(DocumentField field, ElementFormat format)
     {
