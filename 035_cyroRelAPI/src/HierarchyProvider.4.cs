@@ -346,7 +346,7 @@ namespace cyroRel.API
         /// <returns></returns>
         public HierarchyProviderResult<string> DocumentRetrieveBySearch(int hierarchyId, string searchField, object searchValue, string optionalPath)
         {
-            return Try("Document_RetrieveBySearch", new NameValueCollectionEx(() => hierarchyId, () => searchField, () => searchValue, () => optionalPath), client => client.DocumentRetrieveBySearch(hierarchyId, searchField, searchValue, null, State), client => client.DocumentRetrieveBySearchAsync(hierarchyId, searchField, searchValue, null));
+            return Try("Document_RetrieveBySearch", new NameValueCollectionEx(() => hierarchyId, () => searchField, () => searchValue, () => optionalPath), client => client.DocumentRetrieveBySearch(hierarchyId, searchField, searchValue, optionalPath, State), client => client.DocumentRetrieveBySearchAsync(hierarchyId, searchField, searchValue, optionalPath));
         }
 
         /// <summary>
