@@ -207,6 +207,8 @@ namespace cyroRel.API
                 };
             _log.MyDebug(af);
 
+            itemUri = itemUri.ToNonShareItemUri();
+
             // Disposed when the method returns, after the server call has completed. Changed
             // records whether the note was altered before sending.
             using var restoreExtra = new ItemNoteRestoreExtra(itemNote);
