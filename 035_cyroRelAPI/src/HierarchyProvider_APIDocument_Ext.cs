@@ -63,7 +63,8 @@ namespace cyroRel.API
                         if (taskFileDownload.IsFailure || taskFileDownload.Result == null)
                         {
                             SetFailed(result, taskFileDownload.Exception);
-                            break;
+                            MyDebug(_log, () => result, null, "Document_DownloadPdfAsync");
+                            return result;
                         }
 
                         continueId = taskFileDownload.Result.ContinueId;
