@@ -284,7 +284,7 @@ namespace cyroRel.API.ItemsFetcher
             properties.Item1.Add(docExtensionName);
           }
 
-          string subName = vs.GetMailFieldCommonName(MailField.MESSAGECLASS);
+          string subName = vs.GetMailFieldCommonName(MailField.Subject);
           if (subName != null && !string.IsNullOrEmpty(subName))
           {
             properties.Item1.Add(subName);
@@ -293,10 +293,10 @@ namespace cyroRel.API.ItemsFetcher
           // requests.
           properties.Item2.Add(new DocListSort { PropertyName = "DOCID", Direction = ListSortDirection.Descending });
 
-          // The arguments are passed by position: the DOC_EXTENSION column goes into the file-size
-          // slot and the MESSAGECLASS column into the subject slot, while webDavName and
-          // extensionName stay null.
-          return new EMailProperties(ElementFormat.GetMailElementFormatId, properties, itemUriName, webDavName, extensionName, docExtensionName, subName);
+          // The DOC_EXTENSION column goes into the extension slot and the Subject column into the
+          // subject slot, while webDavName and the file-size name stay null.
+          extensionName = docExtensionName;
+          return new EMailProperties(ElementFormat.GetMailElementFormatId, properties, itemUriName, webDavName, extensionName, null, subName);
         }
       }
       else 
