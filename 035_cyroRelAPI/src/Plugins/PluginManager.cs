@@ -302,6 +302,10 @@ public class PluginManager : IPluginManager
                 _log.Debug($"Wait for Semaphore to release");
                 var receivedSignal = semaphore.WaitOne(10000);
                 _log.Debug($"Continue processing after Semaphore was released, receivedSignal='{receivedSignal}'");
+                if (!receivedSignal)
+                {
+                    return TaskResultTools.NewFailedHierarchyProviderResult<DateTime>();
+                }
             }
 
             try
