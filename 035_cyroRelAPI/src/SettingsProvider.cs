@@ -310,7 +310,7 @@ namespace cyroRel.API
                 }
 
             }
-            catch (NotSupportedException)
+            catch (Exception)
             {
                 _log.WarnFunc(() => $"converting {name.ToString()} with value: {valueStr} threw an exception, returning defaultValue:{defaultValue.FormatValue()}");
 
@@ -416,7 +416,12 @@ namespace cyroRel.API
 
             if (setting?.Level == SettingsLevel)
             {
-                await HierarchyProvider.Setting_DeleteByIdAsync(setting.Id);
+                var r = await HierarchyProvider.Setting_DeleteByIdAsync(setting.Id);
+                if (r.IsFailure)
+                {
+                    _log.Exception(r.Exception, $"Cannot delete Setting {settingName}");
+                    return false;
+                }
                 CascadingSettings[settingName]?.Settings?.Remove(setting);
 
                 if (CascadingSettings[settingName]?.Settings?.Count == 0)

@@ -72,4 +72,14 @@ public class SettingsTests
         Assert.All(seen, s => Assert.Equal($"\"{Ns}INorneniaWCF/UserListPrincipals\"", s.action));
         Assert.Matches("<[^>]*IDs[^>]*>\\s*<[^>]*int[^>]*>11<", seen[1].request);
     }
+
+    [Fact]
+    public void Convert_gives_the_default_for_a_stored_value_that_is_not_a_number()
+    {
+        var settings = new SettingsProvider(null, SettingsLevel.User, new[] { SettingsName.SearchResultPageSize }, initialize: false);
+        settings.CascadingSettings[SettingsName.SearchResultPageSize] = new CascadingSetting { Settings = new List<Setting> { new Setting(0) { Level = SettingsLevel.User, Value = "many" } } };
+        settings.Initialized = true;
+
+        Assert.Equal(25, settings.Convert(SettingsName.SearchResultPageSize, 25));
+    }
 }
