@@ -81,7 +81,7 @@ namespace cyroRel.API
                 return eventArgs;
             }, _token);
 
-            _task.ContinueWith((a) =>
+            Task task = _task.ContinueWith((a) =>
             {
                 // A callback that throws is logged and skipped, so later callbacks still run; a
                 // cancel stops the rest.
@@ -107,6 +107,13 @@ namespace cyroRel.API
                 return eventArgs;
 
             }, _token, runAsync ? TaskContinuationOptions.ExecuteSynchronously : TaskContinuationOptions.NotOnCanceled, TaskScheduler.Default);
+
+            if (!_runSynchronously)
+            {
+                _returnAsyncEventArgs = new T();
+                _returnAsyncEventArgs.Tasks = new Task[] { _task, task };
+                _returnAsyncEventArgs.TokenSource = _tokenSource;
+            }
         }
 
         public WcfCallTask(Action<T> action, params Action<T>[] callbacks)
