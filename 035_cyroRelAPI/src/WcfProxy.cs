@@ -85,7 +85,7 @@ namespace cyroRel.API
             }
 
             // Search for or create a channel-factory from the cache
-            string key = string.Intern(urlOrName + "|" + timeOutSeconds +
+            string key = string.Intern(typeof(T).AssemblyQualifiedName + "|" + urlOrName + "|" + timeOutSeconds +
                           // key must reflect the pipeline shape: the same url/timeout with vs without a context must not share one factory
                           "|" + string.IsNullOrEmpty(ImpersonationUser) +
                           "|" + string.IsNullOrEmpty(BearerToken));
