@@ -66,6 +66,8 @@ public sealed class IdentityUtils : IIdentityUtils, IIdentityUtilsInternal, IDis
 
     DiscoveryCache IIdentityUtilsInternal.GetOrCreateDiscoveryCache(string identityAuthority)
     {
+        lock (_discoveryCaches)
+        {
         if (!_discoveryCaches.TryGetValue(identityAuthority, out var cache))
         {
             // The disposed check runs only when a cache has to be created. An authority that
@@ -86,6 +88,7 @@ public sealed class IdentityUtils : IIdentityUtils, IIdentityUtilsInternal, IDis
         cache.CacheDuration = DiscoveryCacheDuration;
 
         return cache;
+        }
     }
 
     async Task<DiscoveryDocumentResponse?> IIdentityUtilsInternal.GetDiscoveryDocument(string identityAuthority, ILogger log, LogLevel logLevelForRetries)
@@ -145,11 +148,14 @@ public sealed class IdentityUtils : IIdentityUtils, IIdentityUtilsInternal, IDis
             {
                 throw new ObjectDisposedException("This instance of IdentityUtils is already disposed");
             }
+            lock (_discoveryCaches)
+            {
             if (_httpClient == null)
             {
                 _httpClient = new HttpClient();
             }
             return _httpClient;
+            }
         }
     }
 
@@ -207,7 +213,7 @@ public sealed class IdentityUtils : IIdentityUtils, IIdentityUtilsInternal, IDis
         var tokenResponse = await HttpClient.RequestClientCredentialsTokenAsync(tokenRequest, cancellationToken).ConfigureAwait(false);
 
         if (true == tokenResponse?.IsError)
-            throw new TokenResponseException($"Error fetching client credential token from {FormatExtensions.FormatValue(tokenRequest?.Address)} for scope {FormatExtensions.FormatValue(tokenRequest?.Scope)} and clientId {FormatExtensions.FormatValue(tokenRequest?.ClientId)}: {tokenResponse.Error} (HTTP-{(int)tokenResponse.HttpResponse.StatusCode} {tokenResponse.HttpResponse.StatusCode})", tokenResponse);
+            throw new TokenResponseException($"Error fetching client credential token from {FormatExtensions.FormatValue(tokenRequest?.Address)} for scope {FormatExtensions.FormatValue(tokenRequest?.Scope)} and clientId {FormatExtensions.FormatValue(tokenRequest?.ClientId)}: {tokenResponse.Error} (HTTP-{(int?)tokenResponse.HttpResponse?.StatusCode} {tokenResponse.HttpResponse?.StatusCode})", tokenResponse);
 
         return tokenResponse;
     }
