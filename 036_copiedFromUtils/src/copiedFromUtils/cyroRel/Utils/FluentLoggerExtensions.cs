@@ -409,9 +409,8 @@ static class FluentLoggerExtensions
                         break;
                     }
 
-                    // The search for the closing brace starts at startIndex + 1, not after the
-                    // opening brace found above.
-                    var endBracketIndex = format.IndexOf("}", startIndex + 1, StringComparison.OrdinalIgnoreCase);
+                    // The search for the closing brace starts after the opening brace found above.
+                    var endBracketIndex = format.IndexOf("}", startBracketIndex + 1, StringComparison.OrdinalIgnoreCase);
                     if (endBracketIndex == -1)
                     {
                         traceError(format, values, $"Missing }} after position {startIndex + 1}");
