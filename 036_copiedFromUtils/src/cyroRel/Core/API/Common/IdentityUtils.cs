@@ -186,7 +186,7 @@ namespace cyroRel.Core.API.Common
         {
             TokenResponse tokenResponse = await HttpClient.RequestClientCredentialsTokenAsync(tokenRequest, cancellationToken).ConfigureAwait(false);
             if (tokenResponse?.IsError == true)
-                throw new TokenResponseException($"Error fetching client credential token from {tokenRequest?.Address.FormatValue()} for scope {tokenRequest?.Scope.FormatValue()} and clientId {tokenRequest?.ClientId.FormatValue()}: " + tokenResponse.Error + $" (HTTP-{(int)tokenResponse.HttpResponse.StatusCode} {tokenResponse.HttpResponse.StatusCode})", tokenResponse);
+                throw new TokenResponseException($"Error fetching client credential token from {tokenRequest?.Address.FormatValue()} for scope {tokenRequest?.Scope.FormatValue()} and clientId {tokenRequest?.ClientId.FormatValue()}: " + tokenResponse.Error + $" (HTTP-{(int?)tokenResponse.HttpResponse?.StatusCode} {tokenResponse.HttpResponse?.StatusCode})", tokenResponse);
 
             return tokenResponse;
         }
