@@ -85,8 +85,12 @@ namespace Interop {
 
         public override unsafe void Write(byte[] buffer, int offset, int count) {
             EnsureNotClosed();
-            fixed (byte* p = &buffer[0]) {
-                int hr = stream.WriteBytes(new IntPtr(p), buffer.Length, IntPtr.Zero);
+            ValidateBufferArguments(buffer, offset, count);
+            if (count == 0)
+                return;
+            fixed (byte* p = buffer) {
+                int hr = stream.WriteBytes(new IntPtr(p + offset), count, IntPtr.Zero);
+                Marshal.ThrowExceptionForHR(hr);
             }
         }
 
