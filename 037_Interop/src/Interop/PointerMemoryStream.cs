@@ -68,17 +68,21 @@ namespace Interop {
         /// -1.
         /// </summary>
         public override long Seek(long offset, SeekOrigin loc) {
+            long newPosition = position;
             switch (loc) {
                 case SeekOrigin.Begin:
-                    position = offset;
+                    newPosition = offset;
                     break;
                 case SeekOrigin.Current:
-                    position += offset;
+                    newPosition += offset;
                     break;
                 case SeekOrigin.End:
-                    position = length + offset;
+                    newPosition = length + offset;
                     break;
             }
+            if (newPosition < 0)
+                throw new IOException();
+            position = newPosition;
             return position;
         }
 
@@ -104,7 +108,7 @@ namespace Interop {
 
         public override long Position {
             get => position;
-            set => position = value;
+            set => position = value >= 0 ? value : throw new ArgumentOutOfRangeException(nameof(value));
         }
     }
 }
