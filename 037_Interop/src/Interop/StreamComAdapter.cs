@@ -84,7 +84,7 @@ namespace Interop {
                     case 1:  // STREAM_SEEK_CUR
                         // A zero offset only reports the current position without touching the
                         // inner stream.
-                        if (offset > 0) {
+                        if (offset != 0) {
                             InnerStream.Position = position + offset;
                             position += offset;
                         }
@@ -100,7 +100,7 @@ namespace Interop {
                     *newPosition = (ulong)position;
                 return 0;
             } catch {
-                return 1;
+                return -2147467259;  // E_FAIL
             }
         }
 
