@@ -120,10 +120,10 @@ public class GroupsApi : BaseAPI<Api.IGroupsApi>, IGroupsApi
     /// <returns>Task of list of UPNs</returns>
     public System.Threading.Tasks.Task<List<string>> AdminFetchGroupUPNs(int tenantId)
     {
-        // Unlike every other call in this class, this one passes null where ImpersonationUser
-        // would go, so it always runs as the caller and never as the impersonated user.
+        // Like every other call in this class, this one passes ImpersonationUser, so it runs as
+        // the impersonated user when one is set.
         return WithApi(
-            () => _api.AdminFetchGroupUPNsAsync(tenantId, null),
+            () => _api.AdminFetchGroupUPNsAsync(tenantId, ImpersonationUser),
             nameof(AdminFetchGroupUPNs)
         );
     }
