@@ -170,8 +170,7 @@ namespace Nornenia.Archive.Annotation
                 {
                     int annoType = br.ReadInt32();
                     // Data and StreamName stay null until the second loop; if it fails partway,
-                    // later entries keep null Data, which LoadAnnotations turns into a
-                    // MemoryStream and would throw on.
+                    // later entries keep null Data and are dropped in the catch below.
                     result.Add(new AnnoInfo() { AnnoType = (AnnotationType)annoType });
                 }
                 for (int i = 0; i < numAnnos; i++)
@@ -188,6 +187,7 @@ namespace Nornenia.Archive.Annotation
             catch (Exception e)
             {
                 log.Error(e);
+                result.RemoveAll(a => a.Data == null);
             }
             return result;
         }
