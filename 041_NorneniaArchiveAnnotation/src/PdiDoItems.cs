@@ -408,7 +408,7 @@ namespace Nornenia.Archive.Annotation
                     // A missing date is stored as an empty string and loads back as null.
                     if(CreationDate.HasValue)
 					{
-					    ar.Write(CreationDate.Value.ToString("dd-MM-yyyy"));
+					    ar.Write(CreationDate.Value.ToString("dd-MM-yyyy", global::System.Globalization.CultureInfo.InvariantCulture));
 					}
 					else
 					{
@@ -417,7 +417,7 @@ namespace Nornenia.Archive.Annotation
                     ar.Write(Creator);
                     if(ModifyDate.HasValue)
 					{
-					    ar.Write(ModifyDate.Value.ToString("dd-MM-yyyy"));
+					    ar.Write(ModifyDate.Value.ToString("dd-MM-yyyy", global::System.Globalization.CultureInfo.InvariantCulture));
 					}
 					else
 					{
@@ -586,7 +586,7 @@ namespace Nornenia.Archive.Annotation
                     ar.Write(Creator);
                     if(CreationDate.HasValue)
 					{
-					    ar.Write(CreationDate.Value.ToString("dd-MM-yyyy"));
+					    ar.Write(CreationDate.Value.ToString("dd-MM-yyyy", global::System.Globalization.CultureInfo.InvariantCulture));
 					}
 					else
 					{
@@ -594,7 +594,7 @@ namespace Nornenia.Archive.Annotation
 					}
                     if(ModifyDate.HasValue)
 					{
-					    ar.Write(ModifyDate.Value.ToString("dd-MM-yyyy"));
+					    ar.Write(ModifyDate.Value.ToString("dd-MM-yyyy", global::System.Globalization.CultureInfo.InvariantCulture));
 					}
 					else
 					{

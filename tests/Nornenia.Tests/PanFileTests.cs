@@ -28,4 +28,25 @@ public class PanFileTests
         Assert.Equal(new Point(70, 80), l.End);
         Assert.Equal(Color.FromArgb(255, 10, 20, 30).ToArgb(), l.PenColor.ToArgb());
     }
+
+    [Fact]
+    public void Note_dates_saved_under_a_thai_culture_read_back_unchanged()
+    {
+        var saved = System.Globalization.CultureInfo.CurrentCulture;
+        var ms = new MemoryStream();
+        try
+        {
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+            var note = new PdiNote { Text = "x", CreationDate = new DateTime(2024, 5, 17), ModifyDate = new DateTime(2024, 6, 1) };
+            new PanFile(new AnnotationList(new PdItem[] { note })).Save(ms);
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = saved;
+        }
+
+        var n = Assert.IsType<PdiNote>(Assert.Single(new PanFile(ms).Annos.Annotations));
+        Assert.Equal(new DateTime(2024, 5, 17), n.CreationDate);
+        Assert.Equal(new DateTime(2024, 6, 1), n.ModifyDate);
+    }
 }
