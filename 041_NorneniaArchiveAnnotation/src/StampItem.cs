@@ -33,19 +33,19 @@ namespace Nornenia.Archive.Annotation {
 				{
 					case StampItemType.STAMPTEXT:
 					case StampItemType.STAMPTEXT_OLD:
-						// A null body is skipped without writing anything, so a reader expecting
-						// that body will misread what follows.
-						if (this.StampText != null) this.StampText.Serialize(ar);
+						// A null body is written as a default body, so a reader expecting
+						// that body always finds one.
+						(this.StampText ?? new StampText()).Serialize(ar);
 						break;
 
 					case StampItemType.STAMPFIELD:
 					case StampItemType.STAMPFIELD_OLD:
-						if (this.StampField != null) this.StampField.Serialize(ar);
+						(this.StampField ?? new StampField()).Serialize(ar);
 						break;
 
 					case StampItemType.STAMPCOMBOFIELD:
 					case StampItemType.STAMPCOMBOFIELD_OLD:
-						if (this.StampComboField != null) this.StampComboField.Serialize(ar);
+						(this.StampComboField ?? new StampComboField()).Serialize(ar);
 						break;
 				}
 			}
