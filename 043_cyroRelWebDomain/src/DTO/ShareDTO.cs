@@ -120,6 +120,7 @@ public class ShareGroupPrincipalDTO : ISharePrincipalDTO
     /// Principal type.
     /// </summary>
     [JsonProperty("$type", Required = Required.Always)]
+    [JsonConverter(typeof(StringEnumConverter))]
     public SharePrincipalType Type => SharePrincipalType.Group;
 
     /// <summary>
