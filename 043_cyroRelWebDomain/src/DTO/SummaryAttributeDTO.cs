@@ -419,14 +419,15 @@ public class SummaryAttributeValueEnumDTO<T> : ISummaryAttributeValue
                 Icon = icons?.ContainsKey(a) == true ? icons[a] : null
             });
         // Each flag whose bits are all set in value is appended as "A, B" in declaration order. A
-        // member equal to 0 always passes HasFlag, so its label is always included.
+        // member equal to 0 is included only when value itself is 0.
         if (IsMulti)
         {
             foreach (var item in Enum)
             {
                 // For a composite member, HasFlag is true only when all of its bits are set, so
                 // both the composite and its parts can appear.
-                if (value.HasFlag(item.Value))
+                if (value.HasFlag(item.Value)
+                    && (!item.Value.Equals(default(T)) || value.Equals(default(T))))
                 {
                     // The first label has no separator, and later ones are prefixed with ", ".
                     RawValue = RawValue
