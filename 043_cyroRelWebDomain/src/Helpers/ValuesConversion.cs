@@ -31,11 +31,11 @@ public static class ValuesConversion {
     public static Dictionary<string, object?> ConvertFromDTO(this IDictionary<string, object?> values) {
         ArgumentNullException.ThrowIfNull(values);
 
-        // Union on key-value pairs does not remove duplicate keys with different values. In that
-        // case ToDictionary throws, so ea and ip must not share a field name with differing
-        // values.
+        // Union on key-value pairs does not remove duplicate keys with different values, so the
+        // pairs are grouped by key and the ea value is kept when ea and ip share a field name.
         return ConvertFromDTO(values, FieldNamespace.ea)
             .Union(ConvertFromDTO(values, FieldNamespace.ip))
-            .ToDictionary(t => t.Key, t => t.Value);
+            .GroupBy(t => t.Key)
+            .ToDictionary(g => g.Key, g => g.First().Value);
     }
 }
