@@ -20,6 +20,14 @@ public class UtilsTests
     }
 
     [Fact]
+    public void ArgumentParser_NumericSwitchAsLastArgumentGivesOne()
+    {
+        var parser = new ArgumentParser(new[] { "/verbose", "/count" }, new ArgumentSpec("verbose"), new ArgumentSpec("count"));
+
+        Assert.Equal(1, parser.Locate<int>("count"));
+    }
+
+    [Fact]
     public void HashUtil_ComputesKnownDigests()
     {
         var util = new HashUtil();

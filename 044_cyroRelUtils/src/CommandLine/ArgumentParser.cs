@@ -57,7 +57,7 @@ public class ArgumentParser
 				if (exactIndex >= 0)
 				{
 					value = argString.Substring(exactIndex + exactTerm.Length);
-					hasValue = true;
+					hasValue = value.Length > 0;
 					break;
 				}
 			}
