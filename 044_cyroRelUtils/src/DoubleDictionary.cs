@@ -203,7 +203,7 @@ namespace cyroRel.Utils
 
 		private void ReplaceMap(Dictionary<TKey1, IDictionary<TKey2, TValue>> map, TKey1 key1, IDictionary<TKey2, TValue> value)
 		{
-			if (!HandleDispose)
+			if (HandleDispose)
 			{
 				if (map.TryGetValue(key1, out var subMap) && subMap != null && !ReferenceEquals(subMap, value))
 				{
@@ -212,7 +212,7 @@ namespace cyroRel.Utils
 					subMap.Clear();
 				}
 
-				RemoveMap(map, key1);
+				map.Remove(key1);
 			}
 
 			map[key1] = value;
@@ -227,7 +227,7 @@ namespace cyroRel.Utils
 
 		private void ReplaceValue(IDictionary<TKey2, TValue> map, TKey2 key2, TValue value)
 		{
-			if (!HandleDispose && map.TryGetValue(key2, out var currentValue) && !ReferenceEquals(currentValue, value))
+			if (HandleDispose && map.TryGetValue(key2, out var currentValue) && !ReferenceEquals(currentValue, value))
 				DisposeValue(currentValue);
 			map[key2] = value;
 		}
