@@ -74,8 +74,11 @@ namespace cyroRel.Utils {
             // colons, then the member name.
             var resourceKey = value.GetType().FullName + "::" + enumName;
 
-            if (localizedNameMap.TryGetValue(resourceKey, out var name)) {
-                return name;
+            string name;
+            lock (localizedNameMap) {
+                if (localizedNameMap.TryGetValue(resourceKey, out name)) {
+                    return name;
+                }
             }
 
             //
@@ -83,7 +86,7 @@ namespace cyroRel.Utils {
             //         current thread's culture and its parent cultures.
 
             foreach (var localizedResourceTypeMap in EnumerateTypes(valueType, culture)) {
-                // The inner recheck covers another thread adding the same key between the unlocked
+                // The inner recheck covers another thread adding the same key between the first
                 // TryGetValue above and this lock.
                 lock (localizedNameMap) {
                     if (!localizedNameMap.TryGetValue(resourceKey, out name)) {
@@ -126,17 +129,12 @@ namespace cyroRel.Utils {
         private Dictionary<string, string> GetOrCreateNameMap(CultureInfo culture) {
             // Use the current culture, with hardcoded default to "en" when the thread is setup in an invariant culture
             var cultureKey = string.IsNullOrEmpty(culture?.Name) ? "en" : (culture?.Name ?? string.Empty);
-            // Because of this unlocked read, concurrent calls can race. The locked branch always
-            // replaces the entry, so two threads creating the same culture may each get a
-            // different dictionary.
-            if (_nameMap.TryGetValue(cultureKey, out var localizedNameMap)) {
-                return localizedNameMap;
-            }
-
             lock (_nameMap) {
-                localizedNameMap = new Dictionary<string, string>();
-                _nameMap[cultureKey] = localizedNameMap;
-                return _nameMap[cultureKey];
+                if (!_nameMap.TryGetValue(cultureKey, out var localizedNameMap)) {
+                    localizedNameMap = new Dictionary<string, string>();
+                    _nameMap[cultureKey] = localizedNameMap;
+                }
+                return localizedNameMap;
             }
         }
         //------------------------------ Type Map -------------------------------//
@@ -181,16 +179,13 @@ namespace cyroRel.Utils {
 
             // Use the current culture, with hardcoded default to "en" when the thread is setup in an invariant culture
             var cultureKey = string.IsNullOrEmpty(culture?.Name) ? "en" : (culture?.Name ?? "en");
-            if (_typeMap.TryGetValue(cultureKey, out var localizedResourceMap)) {
-                // Found already loaded resources for the current culture
-                return localizedResourceMap;
-            }
-
             lock (_typeMap) {
-                localizedResourceMap = new Dictionary<string, Dictionary<string, object>>();
-                _typeMap[cultureKey] = localizedResourceMap;
+                if (!_typeMap.TryGetValue(cultureKey, out var localizedResourceMap)) {
+                    localizedResourceMap = new Dictionary<string, Dictionary<string, object>>();
+                    _typeMap[cultureKey] = localizedResourceMap;
+                }
 
-                return _typeMap[cultureKey];
+                return localizedResourceMap;
             }
         }
 
@@ -217,10 +212,14 @@ namespace cyroRel.Utils {
                 var localizedTypeMap = GetOrCreateTypeMap(culture);
 
                 Dictionary<string, object> localizedResourceMap;
+                bool cached;
                 // When the cache holds this table, it is yielded here and the code falls through
                 // to the locked block, which yields it a second time. A cached null skips this
                 // yield, and an empty map is yielded after the lock instead.
-                if (localizedTypeMap.TryGetValue(resourceFileKey, out localizedResourceMap) && localizedResourceMap != null) {
+                lock (localizedTypeMap) {
+                    cached = localizedTypeMap.TryGetValue(resourceFileKey, out localizedResourceMap) && localizedResourceMap != null;
+                }
+                if (cached) {
                     // Got it from the cache
                     yield return localizedResourceMap;
                 }
