@@ -373,9 +373,9 @@ namespace cyroRel.Utils
                             TraceError(format, values, $"Too many values specified!");
                             break;
                         }
-                        // The search starts at valueIndex + 1, not startIndex, so a '}' found
-                        // before the '{' would give a negative Substring length and throw.
-                        var endIndex = format.IndexOf('}', valueIndex + 1);
+                        // The search starts after the '{', so a '}' found before it is not
+                        // taken as the end of the placeholder.
+                        var endIndex = format.IndexOf('}', startIndex + 1);
                         if (endIndex == -1)
                         {
                             TraceError(format, values, $"Missing }} after position {valueIndex + 1}");

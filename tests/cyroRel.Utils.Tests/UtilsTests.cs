@@ -28,6 +28,14 @@ public class UtilsTests
     }
 
     [Fact]
+    public void FormattedLogValues_LiteralClosingBraceBeforePlaceholder()
+    {
+        var values = new FluentLoggerExtensions.FormattedLogValues("a } b {x}", 5);
+
+        Assert.Equal("a } b 5", values.ToString());
+    }
+
+    [Fact]
     public void HashUtil_ComputesKnownDigests()
     {
         var util = new HashUtil();
