@@ -252,7 +252,7 @@ namespace cyroRel.Utils
                 }
                 catch (Exception ex)
                 {
-                    System.Diagnostics.Trace.TraceWarning($"Evaluation of {traceCategory} failed with: {ex}", $"{nameof(FluentLoggerExtensions)}.{nameof(Context)}.{traceCategory}");
+                    System.Diagnostics.Trace.TraceWarning("{0}: Evaluation of {1} failed with: {2}", $"{nameof(FluentLoggerExtensions)}.{nameof(Context)}.{traceCategory}", traceCategory, ex);
                     // A throwing @default would propagate. Lazy's default mode then caches that
                     // exception.
                     return @default();

@@ -304,7 +304,7 @@ namespace cyroRel.Utils
                     }
                     catch (Exception ex)
                     {
-                        Trace.TraceWarning($"Evaluation of {traceCategory} failed with: {ex}", $"FluentLoggerExtensions.Context.{traceCategory}");
+                        Trace.TraceWarning("{0}: Evaluation of {1} failed with: {2}", $"FluentLoggerExtensions.Context.{traceCategory}", traceCategory, ex);
 
                         return @default();
                     }

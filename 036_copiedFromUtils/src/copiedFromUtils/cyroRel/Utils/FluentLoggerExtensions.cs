@@ -234,7 +234,7 @@ static class FluentLoggerExtensions
             }
             catch (Exception ex)
             {
-                Trace.TraceWarning($"Evaluation of {traceCategory} failed with: {ex}", $"{nameof(FluentLoggerExtensions)}.{nameof(Context)}.{traceCategory}");
+                Trace.TraceWarning("{0}: Evaluation of {1} failed with: {2}", $"{nameof(FluentLoggerExtensions)}.{nameof(Context)}.{traceCategory}", traceCategory, ex);
                 return @default();
             }
         });
