@@ -100,8 +100,8 @@ namespace cyroRel.Utils
 
         /// <summary>
         /// Runs "dotnet --list-runtimes" and returns one folder per framework name: the highest
-        /// version with the requested major. Any exception along the way, including a version
-        /// string that Version rejects, discards every path found so far and yields an empty list.
+        /// version with the requested major. Lines whose version string Version rejects are skipped;
+        /// any other exception along the way discards every path found so far and yields an empty list.
         /// </summary>
         private List<string> GetNetRuntimePaths(int runtimeMajorVersion)
         {
@@ -168,8 +168,7 @@ namespace cyroRel.Utils
                         continue;
 
                     string versionString = words[1];
-                    Version version = new Version(versionString);
-                    if(version.Major != runtimeMajorVersion)
+                    if (!Version.TryParse(versionString, out Version version) || version.Major != runtimeMajorVersion)
                         continue;
 
                     string name = words[0];
