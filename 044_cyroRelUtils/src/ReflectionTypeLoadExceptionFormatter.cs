@@ -43,7 +43,7 @@ namespace cyroRel.Utils
                 ex.LoaderExceptions.ForEach(a =>
                 {
                     sb.AppendLine();
-                    sb.Append(a.Message);
+                    sb.Append(a?.Message);
                 });
             }
 
