@@ -184,7 +184,20 @@ namespace cyroRel.Utils
             LogDuration(start, 2, nameof(Enter));
 
             // Dispose will release again
-            return new SemaphoreScope(Release, TemporaryRelease, TemporaryLock, cancellationToken);
+            return CreateScope(cancellationToken);
+        }
+
+        /// <summary>
+        /// Builds a scope that releases on dispose only while it still holds its slot.
+        /// </summary>
+        private SemaphoreScope CreateScope(CancellationToken cancellationToken)
+        {
+            bool held = true;
+            return new SemaphoreScope(
+                () => { if (held) Release(); },
+                () => { TemporaryRelease(); held = false; },
+                token => { TemporaryLock(token); held = true; },
+                cancellationToken);
         }
 
         /// <summary>
@@ -211,7 +224,7 @@ namespace cyroRel.Utils
             LogDuration(start, 2, nameof(EnterAsync));
 
             // Dispose will release again
-            return new SemaphoreScope(Release, TemporaryRelease, TemporaryLock, cancellationToken);
+            return CreateScope(cancellationToken);
         }
 
         /// <summary>
