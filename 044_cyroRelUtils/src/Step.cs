@@ -65,7 +65,6 @@ namespace cyroRel.Utils
                 // Every change wakes all waiters, so each one re-checks its own step in a loop.
                 while (_value < step)
                 {
-                    Monitor.PulseAll(_lock);
                     // The timeout restarts after each wake-up, so the total wait can be longer
                     // than timeout.
                     bool res = timeout != null ? Monitor.Wait(_lock, timeout.Value) : Monitor.Wait(_lock);

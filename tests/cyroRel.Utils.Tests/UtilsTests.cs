@@ -36,6 +36,16 @@ public class UtilsTests
     }
 
     [Fact]
+    public async Task Step_TwoWaitersTimeOutOnUnreachedStep()
+    {
+        var step = new Step();
+        var waits = Task.WhenAll(new[] { 0, 1 }.Select(_ => Task.Run(() => step.Wait(1, TimeSpan.FromMilliseconds(200)))));
+
+        Assert.Same(waits, await Task.WhenAny(waits, Task.Delay(TimeSpan.FromSeconds(10))));
+        Assert.All(await waits, Assert.False);
+    }
+
+    [Fact]
     public void HashUtil_ComputesKnownDigests()
     {
         var util = new HashUtil();
