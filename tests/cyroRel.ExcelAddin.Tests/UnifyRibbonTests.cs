@@ -161,4 +161,28 @@ public class UnifyRibbonTests : IDisposable
         Assert.Equal(1, app.Closed);
         Assert.Equal(1, app.Opened);
     }
+
+    // The reply closes the archived workbook, even when another workbook became active while it was awaited.
+    [Fact]
+    public void Archive_reply_closes_the_archived_workbook_not_the_active_one()
+    {
+        IpcIsolation.Use();
+        _sync = IpcIsolation.StartSyncProcess();
+        File.WriteAllText(_file, "cells");
+        var app = new App();
+        var ribbon = (UnifyRibbon)new ExcelAddinPlugin.ExcelAddin().CreateRibbonExtensibilityObject(app);
+        ribbon.Ribbon_Load(new RibbonUI());
+        var archived = new Book { Owner = app, FullName = _file };
+        app.Books.Add(archived);
+        app.Sheets.Add(new object());
+
+        ribbon.OnAction(new Control("UnRibbonButtonArchive"));
+        var other = new Book { Owner = app, FullName = _file + ".other.xlsx" };
+        app.Books.Add(other);
+        using (var sync = new Helper()) sync.SendSyncCommand(_file);
+        for (int i = 0; i < 100 && app.Opened == 0; i++) Thread.Sleep(100);
+
+        Assert.DoesNotContain(archived, app.Books);
+        Assert.Contains(other, app.Books);
+    }
 }

@@ -273,6 +273,7 @@ namespace cyroRel.ExcelAddin
             string tempFile = SaveActiveWorkbook(activeWorkbookFileName);
 
             if (!App_ActiveWorkbook_Saved()) { App_ActiveWorkbook().Save(); }
+            var archivedWorkbook = App_ActiveWorkbook();
 
             // Cleared so the timer waits for the reply to this command and not for an earlier one.
             IpcHelper.LastCallbackMessage = null;
@@ -300,7 +301,7 @@ namespace cyroRel.ExcelAddin
                         // delete, because the file stays locked while it is open.
                         lock (IpcHelper)
                         {
-                            CloseActiveWorkbook();
+                            CloseWorkbook(archivedWorkbook);
                         }
                         if (!string.IsNullOrEmpty(tempFile))
                         {
@@ -366,6 +367,21 @@ namespace cyroRel.ExcelAddin
             {
                 _log.Debug($"all documents already closed?");
                 return true;
+            }
+        }
+
+        private bool CloseWorkbook(Excel.Workbook wb)
+        {
+            try
+            {
+                object missing = System.Type.Missing;
+                wb.Close(missing, missing, missing);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                _log.Error(ex, "failed to close archived document");
+                return false;
             }
         }
 

@@ -326,6 +326,7 @@ namespace cyroRel.WordAddin
             // Stops here if the save did not leave the document saved, for example when it was
             // cancelled or failed.
             if (!App_ActiveDocument_Saved()) return;
+            var archivedDocument = App_ActiveDocument();
 
             // The previous reply is cleared so the timer only acts on the reply to this request.
             IpcHelper.LastCallbackMessage = null;
@@ -356,7 +357,7 @@ namespace cyroRel.WordAddin
                             {
                                 // The document is closed before the temp file is deleted, because
                                 // Word holds the file open.
-                                CloseActiveDocument();
+                                CloseDocument(archivedDocument);
                             }
 
                             if (!string.IsNullOrEmpty(tempFile))
@@ -423,18 +424,17 @@ namespace cyroRel.WordAddin
         }
 
         /// <summary>
-        /// Close the active document without saving.
+        /// Close the given document without saving.
         /// </summary>
         /// <returns></returns>
-        private bool CloseActiveDocument()
+        private bool CloseDocument(Document document)
         {
             if (App_Documents().Count > 0)
             {
-                var activeDocument = App_ActiveDocument();
                 try
                 {
                     object opt = System.Reflection.Missing.Value;
-                    ((_Document) activeDocument).Close(ref opt, ref opt, ref opt);
+                    ((_Document) document).Close(ref opt, ref opt, ref opt);
                     return true;
                 }
                 catch (Exception ex)
