@@ -158,7 +158,7 @@ namespace cyroRel.Plugins.Classification.AttributeFlow
 
                     foreach (var stepName in stepNames)
                     {
-                        var foundStep = FlowSteps.FirstOrDefault((fs) => fs.StepName.Equals(stepName, StringComparison.InvariantCultureIgnoreCase));
+                        var foundStep = FlowSteps.FirstOrDefault((fs) => string.Equals(fs.StepName, stepName, StringComparison.InvariantCultureIgnoreCase));
                         if (foundStep == null)
                         {
                             this.FlowSteps.Add(new ConfigFlowStepVisual()

@@ -160,7 +160,7 @@ namespace cyroRel.Plugins.Classification.AttributeFlow
                         string[] listItems = documentField.ExtendedData.Split(';');
                         foreach (var li in listItems)
                         {
-                            if (FlowSteps.FirstOrDefault(fs => fs.StepName.Equals(li, StringComparison.InvariantCultureIgnoreCase)) == null)
+                            if (FlowSteps.FirstOrDefault(fs => string.Equals(fs.StepName, li, StringComparison.InvariantCultureIgnoreCase)) == null)
                                 FlowSteps.Add(new ConfigFlowStepVisual() { StepName = li });
                         }
                         OnPropertyChanged(nameof(FlowSteps));
