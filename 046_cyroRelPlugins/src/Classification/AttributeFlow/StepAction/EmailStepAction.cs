@@ -47,6 +47,9 @@ namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
 
                 Dictionary<string, object> Return = new Dictionary<string, object>();
                 Return["Recipients"] = Storage.SerializeByte<List<MessageRecipientById>>(Recipients);
+                Return["EmailTemplateId"] = EmailTemplateId;
+                Return["EmailSubject"] = EmailSubject;
+                Return["EmailBody"] = EmailBody;
                 return Return;
             }
             set
@@ -55,6 +58,9 @@ namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
                 // A missing "Recipients" key yields an empty list, so Execute can enumerate it
                 // without a null check.
                 Recipients = config.ContainsKey("Recipients") ? Storage.DeserializeByte<List<MessageRecipientById>>(config["Recipients"] as byte[]) : new List<MessageRecipientById>();
+                EmailTemplateId = config.ContainsKey("EmailTemplateId") ? config["EmailTemplateId"] as string : null;
+                EmailSubject = config.ContainsKey("EmailSubject") ? (config["EmailSubject"] as string ?? String.Empty) : String.Empty;
+                EmailBody = config.ContainsKey("EmailBody") ? (config["EmailBody"] as string ?? String.Empty) : String.Empty;
             }
         }
 
@@ -109,11 +115,11 @@ namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
                 })
             }).ConfigureAwait(false);
 
-            // The subject comes from the template's "subject" argument, so a template that does
-            // not define it fails the lookup.
+            // A non-empty EmailSubject is used; otherwise the subject comes from the template's
+            // "subject" argument, or is empty when the template does not define it.
             await _provider.Notification_CreateForRecipientsByIdAsync(new NotificationMessage
             {
-                Title = result.Arguments["subject"],
+                Title = !string.IsNullOrEmpty(EmailSubject) ? EmailSubject : (result.Arguments != null && result.Arguments.ContainsKey("subject") ? result.Arguments["subject"] : String.Empty),
                 Body = result.Content,
                 DeliveryDate = DateTime.UtcNow,
                 Priority = ReminderPriority.Medium,

@@ -100,7 +100,7 @@ namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
 
                 var notificationMessage = new NotificationMessage
                 {
-                    Title = renderResult.Arguments["subject"],
+                    Title = !string.IsNullOrEmpty(EmailSubject) ? EmailSubject : (renderResult.Arguments != null && renderResult.Arguments.ContainsKey("subject") ? renderResult.Arguments["subject"] : string.Empty),
                     Body = renderResult.Content,
                     DeliveryDate = DateTime.UtcNow,
                     Priority = ReminderPriority.Normal,
@@ -178,6 +178,9 @@ namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
                 return new Dictionary<string, object>
                 {
                     { "Recipients", Storage.SerializeByte(Recipients) },
+                    { "EmailTemplateId", EmailTemplateId },
+                    { "EmailSubject", EmailSubject },
+                    { "EmailBody", EmailBody },
                 };
             }
             set
@@ -187,6 +190,9 @@ namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
                 // Throws if value is not a Dictionary<string, object>, because cp is then null. A
                 // missing key gives an empty list.
                 Recipients = cp.ContainsKey("Recipients") ? Storage.DeserializeByte<List<MessageRecipientById>>(cp["Recipients"] as byte[]) : new List<MessageRecipientById>();
+                EmailTemplateId = cp.ContainsKey("EmailTemplateId") ? cp["EmailTemplateId"] as string : null;
+                EmailSubject = cp.ContainsKey("EmailSubject") ? (cp["EmailSubject"] as string ?? string.Empty) : string.Empty;
+                EmailBody = cp.ContainsKey("EmailBody") ? (cp["EmailBody"] as string ?? string.Empty) : string.Empty;
             }
         }
     }
