@@ -31,4 +31,28 @@ public class DocAttributesPrefillTests
         Assert.Equal("No 4711", doc[DocumentField.Text1]?.ToString());
         Assert.Equal(new[] { "Invoice" }, vm.lastDocFieldsChanged);
     }
+
+    [Fact]
+    public void Token_rule_fills_a_number_folder_field_from_the_file_name()
+    {
+        var config = new Config();
+        config.DocArchiveAttributes.Add(new DocArchiveAttribute
+        {
+            ID = Guid.NewGuid(), Name = "Folder.Amount", MatchType = MatchType.custom, Value = "{File.Name}",
+        });
+        var format = new ElementFormat
+        {
+            ElementFieldViewSettings = { new ElementFieldViewSettings { Field = ElementField.Number1, CommonName = "Amount" } },
+            Plugins = { new ElementFormatPluginInfo { IsEnabled = true, PluginName = "DocAttributes", PluginConfig = config.ConvertToPluginConfig() } },
+        };
+        var folder = new HierarchyElement { ItemUri = "nornenia-item://1/2" };
+        var doc = new HierarchyDocument { ItemUri = "nornenia-item://1/2/3", WebDavName = "42" };
+
+        var vm = new ViewModel();
+        vm.Initialize(null, null, null);
+        Assert.True(vm.GetCurrentConfig(format));
+        vm.UpdateDocAttributes(folder, format, doc);
+
+        Assert.Equal(42m, folder[ElementField.Number1]);
+    }
 }

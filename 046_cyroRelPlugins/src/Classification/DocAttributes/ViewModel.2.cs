@@ -326,7 +326,7 @@ namespace cyroRel.Plugins.Classification.DocAttributes
                 ElementFieldViewSettings fvds = elementFormat.ElementFieldViewSettings.FirstOrDefault(f => f.CommonName.Equals(fieldname[1], StringComparison.InvariantCultureIgnoreCase));
                 if (fvds != null)
                 {
-                    value = convertValue(value, HierarchyElement.Type(fvds.Field));
+                    value = value is string ? value : convertValue(value, HierarchyElement.Type(fvds.Field));
                     if (value is string)
                     {
                         if (fvds.Field == ElementField.ElementNameUI)
@@ -455,7 +455,9 @@ namespace cyroRel.Plugins.Classification.DocAttributes
                         NumberExtraField autoIdField = (NumberExtraField)autoIdEntry.Value.expectedAutoidField;
                         _log.DebugFunc(() => $"Incrementing {fieldCommonName} from {autoIdField.Value} at {autoIdElement.WebDavName} ({autoIdElement.ItemUri})");
                         autoIdField.Value++;
-                        AsyncHelpers.RunSync(() => Provider.Element_ModifyAsync(autoIdElement));
+                        var autoIdRes = AsyncHelpers.RunSync(() => Provider.Element_ModifyAsync(autoIdElement));
+                        if (autoIdRes.OperationResult != HierarchyProviderOperationResult.OK)
+                            _log.Exception(autoIdRes.Exception, $"Cannot update autoid counter {fieldCommonName} at {autoIdElement.ItemUri}");
                     }
             }
             return hierarchyItem;

@@ -426,7 +426,7 @@ namespace cyroRel.Plugins.Classification.DocAttributes
                     var elementFieldSettings = scope.Format.ElementFieldViewSettings?.FirstOrDefault(f => f.CommonName.EqualsCommonName(fieldname[1]));
                     if (elementFieldSettings != null)
                     {
-                        value = ConvertValue(value, HierarchyElement.Type(elementFieldSettings.Field));
+                        value = value is string ? value : ConvertValue(value, HierarchyElement.Type(elementFieldSettings.Field));
                         if (value is string)
                         {
                             if (elementFieldSettings.Field == ElementField.WebDavName)
@@ -591,9 +591,11 @@ namespace cyroRel.Plugins.Classification.DocAttributes
                         (HierarchyElement autoIdElement, NumberExtraField autoIdField) = source.Value;
                         _log.Debug($"Incrementing {fieldCommonName} from {autoIdField.Value} at {autoIdElement.WebDavName} ({autoIdElement.ItemUri})");
                         autoIdField.Value++;
-                        // The result of the save is discarded, so a failed save is not reported
-                        // here.
-                        _ = AsyncHelpers.RunSync(() => Provider.Element_ModifyAsync(autoIdElement, null));
+                        var autoIdRes = AsyncHelpers.RunSync(() => Provider.Element_ModifyAsync(autoIdElement, null));
+                        if (!autoIdRes.IsSuccess)
+                        {
+                            _log.Error(autoIdRes.Exception, "Cannot update autoid counter {FieldCommonName} at {ItemUri}", fieldCommonName, autoIdElement.ItemUri);
+                        }
                     }
                 }
             }
