@@ -282,6 +282,7 @@ namespace cyroRel.Plugins.Classification.ExternalSource
         #region GetCreateNewControl
 
         private NewControl _newControl;
+        private HierarchyItem _newControlItem;
 
         public object GetCreateNewControl(HierarchyElement parentHierarchyElement, ElementFormat elementFormat, Nornenia.Unify.Common.HierarchyItem hierarchyItem)
         {
@@ -302,6 +303,7 @@ namespace cyroRel.Plugins.Classification.ExternalSource
 
                 CurrentElementFormat = elementFormat;
                 CurrentHierarchyItem = hierarchyItem;
+                _newControlItem = hierarchyItem;
 
                 //// create viewmodel for actual UI
                 _newControl = new NewControl
@@ -335,9 +337,9 @@ namespace cyroRel.Plugins.Classification.ExternalSource
             {
                 try
                 {
-                    // When a create control exists it takes priority over the view control, so the
-                    // selection is read from the control last made for creation.
-                    UserControl ctrl = _newControl ?? _viewControl;
+                    // The create control is read for the item it was made for; any other item is
+                    // read from the view control.
+                    UserControl ctrl = (_newControl != null && ReferenceEquals(hierarchyItem, _newControlItem)) || _viewControl == null ? (UserControl)_newControl : _viewControl;
                     if (ctrl != null && ctrl.Dispatcher != null)
                     {
                         // WPF controls may only be touched on their own thread, so the combo is
@@ -355,9 +357,8 @@ namespace cyroRel.Plugins.Classification.ExternalSource
                                 {
                                     ((HierarchyElement)hierarchyItem).WebDavName = newId.Key;
                                 }
-                                // This writes to CurrentHierarchyItem, not the hierarchyItem
-                                // argument.
-                                setFieldValue(CurrentElementFormat, CurrentHierarchyItem as HierarchyElement, CurrentConfig.IdFieldName, newId.Value);
+                                // This writes to the hierarchyItem argument.
+                                setFieldValue(CurrentElementFormat, hierarchyItem as HierarchyElement, CurrentConfig.IdFieldName, newId.Value);
                             }
                         });
                     }
@@ -583,7 +584,7 @@ namespace cyroRel.Plugins.Classification.ExternalSource
                     }
                     else if (dataValue is NumberExtraField)
                     {
-                        hierarchyItem[idFieldView.Field] = decimal.Parse(value as string);
+                        (hierarchyItem[idFieldView.Field] as NumberExtraField).Value = decimal.Parse(value as string);
                     }
                 }
             }

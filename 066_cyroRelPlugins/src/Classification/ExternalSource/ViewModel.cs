@@ -36,6 +36,7 @@ namespace cyroRel.Plugins.Classification.ExternalSource
         public DataList list;
         private ExternalSourceConfigWindow _cfgWindow;
         private ExternalSourceNewControl _newControl;
+        private HierarchyItem _newControlItem;
         private ExternalSourceViewControl _viewControl;
 
         private IValidationRulesLoader ValidationRulesLoader { get; set; }
@@ -235,6 +236,7 @@ namespace cyroRel.Plugins.Classification.ExternalSource
 
                 CurrentElementFormat = elementFormat;
                 CurrentHierarchyItem = hierarchyItem;
+                _newControlItem = hierarchyItem;
 
                 _newControl = new ExternalSourceNewControl()
                 {
@@ -264,9 +266,10 @@ namespace cyroRel.Plugins.Classification.ExternalSource
             {
                 try
                 {
-                    // The create control is preferred when both exist. With no control, or nothing
-                    // selected in the combo, the item is returned with nothing written.
-                    UserControl ctrl = (UserControl)_newControl ?? _viewControl;
+                    // The create control is read for the item it was made for; any other item is
+                    // read from the view control. With no control, or nothing selected in the
+                    // combo, the item is returned with nothing written.
+                    UserControl ctrl = (_newControl != null && ReferenceEquals(hierarchyItem, _newControlItem)) || _viewControl == null ? (UserControl)_newControl : _viewControl;
                     if (ctrl != null && ctrl.Dispatcher != null)
                     {
                         // Invoke runs synchronously on the control's UI thread, so the field has
@@ -284,7 +287,7 @@ namespace cyroRel.Plugins.Classification.ExternalSource
                                 {
                                     ((HierarchyElement)hierarchyItem).WebDavName = i.Key;
                                 }
-                                setFieldValue(CurrentElementFormat, CurrentHierarchyItem as HierarchyElement, CurrentConfig.IdFieldName, i.Value);
+                                setFieldValue(CurrentElementFormat, hierarchyItem as HierarchyElement, CurrentConfig.IdFieldName, i.Value);
                             }
                         }));
                     }
@@ -492,7 +495,7 @@ namespace cyroRel.Plugins.Classification.ExternalSource
                 {
                     // The value must be a numeric string in the current culture, e.g. "42" becomes
                     // 42m. Otherwise Decimal.Parse throws to the caller.
-                    hierarchyItem[elementFieldViewSettings.Field] = Decimal.Parse(value as string);
+                    (hierarchyItem[elementFieldViewSettings.Field] as NumberExtraField).Value = Decimal.Parse(value as string);
                 }
             }
         }
