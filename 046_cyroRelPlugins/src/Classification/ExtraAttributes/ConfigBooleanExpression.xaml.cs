@@ -285,6 +285,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
             }
 
             // Users are listed before groups; each entry carries either a UserId or a GroupId.
+            if (psp == null) return;
             foreach (UserDetails u in psp.Users)
             {
                 _availableTargets.Add(new UserOrGroupVisual(u, isTemplate: false));
@@ -367,7 +368,8 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
             {
                 Targets.Clear();
                 // If matches NOT -> Secure not checkbox is checked
-                IsSecureNotChecked = match.Groups[1]?.Value?.StartsWith("NOT") == true;
+                _isSecureNot = match.Groups[1]?.Value?.StartsWith("NOT") == true;
+                this.OnPropertyChanged("IsSecureNotChecked");
 
                 // E.g. convert({user.ingroup.58},'System.Boolean')
                 foreach (string groupIdSplit in match.Groups[2].Value.Split(','))

@@ -85,6 +85,7 @@ public partial class ConfigBooleanExpression : UserControl, INotifyPropertyChang
             }
         }
 
+        if (principalSearchResult == null) return;
         foreach (var user in principalSearchResult.Users)
         {
             _availableTargets.Add(new UserOrGroupVisual(user, false));
@@ -343,7 +344,8 @@ public partial class ConfigBooleanExpression : UserControl, INotifyPropertyChang
         {
             Targets.Clear();
 
-            IsSecureNotChecked = m.Groups[1]?.Value?.StartsWith("NOT") == true;
+            _isSecureNot = m.Groups[1]?.Value?.StartsWith("NOT") == true;
+            OnPropertyChanged("IsSecureNotChecked");
 
             string[] userGroupIds = m.Groups[2].Value.Split(',');
             foreach (string usersGroupString in userGroupIds)

@@ -274,6 +274,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
             }
 
             // Users are listed before groups in AvailableTargets.
+            if (searchResult == null) return;
             foreach (var target in searchResult.Users)
             {
                 _availableTargets.Add(new UserOrGroupVisual(target, false));
@@ -358,7 +359,8 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
                 // reparse.
                 Targets.Clear();
 
-                IsSecureNotChecked = m.Groups[1]?.Value.StartsWith("NOT") == true;
+                _isSecureNot = m.Groups[1]?.Value.StartsWith("NOT") == true;
+                OnPropertyChanged("IsSecureNotChecked");
 
                 foreach (string targetId in m.Groups[2].Value.Split(','))
                 {
