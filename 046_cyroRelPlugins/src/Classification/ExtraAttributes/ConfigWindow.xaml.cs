@@ -372,7 +372,8 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
             {
                 return new DelegateCommand(() =>
                 {
-                    // SelectedIndex is -1 when nothing is selected, and RemoveAt then throws.
+                    // SelectedIndex is -1 when nothing is selected, and nothing is removed then.
+                    if (ListBoxFields.SelectedIndex < 0) return;
                     currentConfig.Attributes.RemoveAt(ListBoxFields.SelectedIndex);
                     ListBoxFields.Items.Refresh();
                     gridLocalizations.DataSource = null;
@@ -478,6 +479,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
             {
                 return new DelegateCommand(() =>
                 {
+                    if (ListBoxSources.SelectedIndex < 0) return;
                     currentConfig.DataProviderSources.RemoveAt(ListBoxSources.SelectedIndex);
                     ListBoxSources.Items.Refresh();
                     gridLocalizations.DataSource = null;
