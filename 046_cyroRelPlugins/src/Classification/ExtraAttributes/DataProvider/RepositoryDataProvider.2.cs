@@ -260,6 +260,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.DataProvider
                     {
                         return await UpdateRows(item, cfg, seqIdAttr, values).ConfigureAwait(false);
                     }
+                    values[cfg.ColumnMappings.GetLookupColumnName(seqIdAttr.Name)] = seqIdAttr.Value;
                 }
             }
 
