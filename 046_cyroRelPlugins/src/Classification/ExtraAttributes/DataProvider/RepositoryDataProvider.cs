@@ -168,6 +168,9 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.DataProvider
                 {
                     if (object.Equals(seqIdAttr.Value, 0))
                         return await UpdateRows(item, cfg, seqIdAttr, values).ConfigureAwait(false);
+                    var seqIdColumnName = cfg.ColumnMappings?.GetLookupColumnName(seqIdAttr.Name);
+                    if (seqIdColumnName != null && values != null)
+                        values[seqIdColumnName] = seqIdAttr.Value;
                 }
             }
             return await UpdateRows(item, cfg, seqIdAttr, values).ConfigureAwait(false);
