@@ -53,9 +53,9 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
         }
 
         /// <summary>
-        /// Written by BeforeSaveClassification and consumed by AfterSaveClassification. It is only
-        /// reassigned when SaveExtraAttributesAsync completes, so a failed or non-document save
-        /// leaves the previous list in place.
+        /// Written by BeforeSaveClassification and consumed by AfterSaveClassification. It is
+        /// emptied at the start of every before-save, so a failed or non-document save leaves
+        /// an empty list.
         /// </summary>
         private List<string> _runInSaveAfter = new List<string>();
         /// <summary>
@@ -65,6 +65,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
         public override async Task<T> BeforeSaveClassification<T>(T hierarchyItem, ItemOperation operation)
         {
             HierarchyDocument document = hierarchyItem as HierarchyDocument;
+            _runInSaveAfter = new List<string>();
 
             if (document != null)
             {
