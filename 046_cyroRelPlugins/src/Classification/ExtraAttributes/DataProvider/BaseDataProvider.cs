@@ -105,7 +105,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.DataProvider
                 {
                     _log.Error(ex, "BuildSearchValue expression {Expr} is not evaluating into a String!", expr);
                 }
-                catch (SyntaxErrorException ex)
+                catch (InvalidExpressionException ex)
                 {
                     _log.Error(ex, "BuildSearchValue expression {Expr} error while evaluating", expr);
                 }

@@ -211,7 +211,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
             {
                 _log.Warn(new[] { $"ParseTokens inputValue '{inputValue}': Expression '{expr}' is not evaluating into a String!", scope?.Invoke() }.JoinNotNull(" "), ice);
             }
-            catch (System.Data.SyntaxErrorException see)
+            catch (System.Data.InvalidExpressionException see)
             {
                 _log.Warn(new[] { $"ParseTokens inputValue '{inputValue}': Expression '{expr}' error while evaluating", scope?.Invoke() }.JoinNotNull(" "), see);
             }

@@ -192,7 +192,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
                 _log.Warning(ex, "ParseTokens inputValue {InputValue}: Expression {Expr} is not evaluating into a String! in scope {Scope}", inputValue, evaluated, scope?.Invoke());
                 // keep result
             }
-            catch (SyntaxErrorException ex)
+            catch (InvalidExpressionException ex)
             {
                 _log.Warning(ex, "ParseTokens inputValue {InputValue}: Expression {Expr} error while evaluating in scope {Scope}", inputValue, evaluated, scope?.Invoke());
                 // keep result;
