@@ -203,6 +203,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl {
 
       _log.DebugFunc(() => $"invalidateCommands({source.ToStringEx()})");
       ButtonAddCommand.RaiseCanExecuteChanged();
+      ButtonAddLinkCommand?.RaiseCanExecuteChanged();
       ButtonDelete.RaiseCanExecuteChanged();
       ButtonEmail.RaiseCanExecuteChanged();
     }

@@ -224,8 +224,8 @@ public class ButtonBarFactory : BaseColumnFactory {
             .ContinueWith((_) => throttling = false);
 
         _log.Debug("invalidateCommands({Source})", source);
-        // ButtonAddLinkCommand is not refreshed here.
         this.ButtonAddCommand.RaiseCanExecuteChanged();
+        this.ButtonAddLinkCommand?.RaiseCanExecuteChanged();
         this.ButtonDelete.RaiseCanExecuteChanged();
         this.ButtonEmail.RaiseCanExecuteChanged();
     }
