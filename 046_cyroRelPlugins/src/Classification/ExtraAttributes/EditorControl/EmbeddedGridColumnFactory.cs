@@ -96,7 +96,9 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
             {
                 dynamic style = form.TryFindResource(this.StyleName);
                 ctl.Style = style;
-                ctl.grid.Style = style;
+                Style gridStyle = style as Style;
+                if (gridStyle != null && (gridStyle.TargetType == null || gridStyle.TargetType.IsInstanceOfType(ctl.grid)))
+                    ctl.grid.Style = style;
             }
 
 

@@ -127,10 +127,12 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
             if (!string.IsNullOrEmpty(StyleName))
             {
                 // TryFindResource returns object, so dynamic allows the assignment without a cast.
-                // The same resource is applied to both the control and its inner grid.
+                // The inner grid gets the resource too when the style can apply to it.
                 dynamic resource = form.TryFindResource(StyleName);
                 ctl.Style = resource;
-                ctl.grid.Style = resource;
+                Style gridStyle = resource as Style;
+                if (gridStyle != null && (gridStyle.TargetType == null || gridStyle.TargetType.IsInstanceOfType(ctl.grid)))
+                    ctl.grid.Style = resource;
             }
 
             // Create datagrid columns
