@@ -111,6 +111,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
                     {
                         // use the target of the link
                         itemUri.EidLink = null;
+                        itemUri.Eid = null;
                         return await FetchOrGetElement(itemUri);
                     }
                     else

@@ -69,10 +69,12 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
 
                 if (doc_item.EidLink != null)
                 {
-                    // For the target, only the link is removed and the remaining URI is fetched.
+                    // For the target, the link and the Eid are removed and the remaining URI is
+                    // fetched.
                     if (targetElement)
                     {
                         doc_item.EidLink = null; // Delete the Link to return the target folder
+                        doc_item.Eid = null;
                         return await FetchOrGetElement(doc_item);
                     }
                     // Otherwise the element is the item the link points to, with its Eid cleared.
