@@ -76,7 +76,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
 					}
 					else
 					{
-						string text = _imageUtils?.ToPathInPluginFolder(_defaultImage);
+						string text = ImageUtils?.ToPathInPluginFolder(_defaultImage);
 						if (text != null)
 						{
 							// The prefix shows whether the path resolved: "OK: ", "NOT FOUND: ",
