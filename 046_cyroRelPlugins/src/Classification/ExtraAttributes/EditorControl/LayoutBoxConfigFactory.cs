@@ -90,9 +90,10 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
 
             if (ctrl is TabItem tab)
             {
-                // Deselects the tab so a hidden tab is never left selected; then the first visible
+                // Deselects the tab if it is hidden so it is never left selected; then the first visible
                 // sibling is selected if none is.
-                tab.IsSelected = false;
+                if (ctrl.Visibility != Visibility.Visible)
+                    tab.IsSelected = false;
                 // Assumes the tab sits directly in a TabControl whose items are all TabItems;
                 // otherwise the cast or the null parent throws.
                 var tabControl = tab.Parent as TabControl;

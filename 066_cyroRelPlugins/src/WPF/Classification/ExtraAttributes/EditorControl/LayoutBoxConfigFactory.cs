@@ -78,11 +78,12 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
     {
       LayoutBoxConfigFactory._log.Debug("Setting Visibility for box named {BoxName}", (object) box.Name);
       ctrl.Visibility = (this.BooleanTokenParser((string) box.Name, box.IsVisibleExpression, "BoxConfig.IsVisibleExpression") ? Visibility.Visible : Visibility.Collapsed);
-      // Tab items are deselected before the checks below, so flag2 is only true when another
-      // visible tab is still selected.
+      // Hidden tab items are deselected before the checks below, so flag2 is only true when a
+      // visible tab is selected.
       if (!(ctrl is TabItem))
         return;
-      ((TabItem) ctrl).IsSelected = false;
+      if (ctrl.Visibility != Visibility.Visible)
+        ((TabItem) ctrl).IsSelected = false;
       TabControl parent = ((TabItem) ctrl).Parent as TabControl;
       // flag1 is true if any tab in the control is visible. flag2 is true if a visible tab is also
       // selected.
