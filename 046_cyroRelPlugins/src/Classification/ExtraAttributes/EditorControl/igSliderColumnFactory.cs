@@ -107,7 +107,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
             ctl.AutoToolTipPlacement = System.Windows.Controls.Primitives.AutoToolTipPlacement.None;
             // Snapping keeps the value on tick marks, so with TickFrequency 5 on 0..100 only
             // multiples of 5 can be chosen; a TickFrequency of 0 leaves no ticks to snap to.
-            ctl.IsSnapToTickEnabled = true;
+            ctl.IsSnapToTickEnabled = TickFrequency > 0;
 
             ctl.Width = Width;
             ctl.Height = Height;
