@@ -289,7 +289,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
                     // rows.
                     if (!string.IsNullOrEmpty(Config.SeqIdColumn))
                     {
-                        Stuff.AsObservable(grid.ItemsSource).CollectionChanged -= ItemsSource_CollectionChanged;
+                        Dispatcher.Invoke(() => Stuff.AsObservable(grid.ItemsSource).CollectionChanged -= ItemsSource_CollectionChanged);
                     }
                     Dispatcher.Invoke(() =>
                     {
@@ -317,7 +317,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
                     });
                     if (!string.IsNullOrEmpty(Config.SeqIdColumn))
                     {
-                        Stuff.AsObservable(grid.ItemsSource).CollectionChanged += ItemsSource_CollectionChanged;
+                        Dispatcher.Invoke(() => Stuff.AsObservable(grid.ItemsSource).CollectionChanged += ItemsSource_CollectionChanged);
                     }
                 }
             }
@@ -361,8 +361,8 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
             }
             for (int i = 0; i < sourceData.Count; i++)
             {
-                // Works on a copy of the row dictionary.
-                IDictionary<string, object> row = new Dictionary<string, object>(sourceData[i] as IDictionary<string, object>);
+                // Works on the row dictionary itself.
+                IDictionary<string, object> row = sourceData[i] as IDictionary<string, object>;
                 // A row already edited and recorded in AuditLog.UpdatedRows replaces the freshly
                 // loaded one, so pending edits survive paging, sorting and filtering reloads.
                 if (serverSideData)
@@ -471,10 +471,10 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
                         IDictionary<string, object> newFullRow = e.NewItems[0] as IDictionary<string, object>;
                         if (!newFullRow.ContainsKey(Config.SeqIdColumn) || newFullRow[Config.SeqIdColumn] == null)
                         {
-                            // New rows get negative ids taken from the count of pending new rows:
-                            // none pending gives -1, two pending give -3. Positive ids stay with
-                            // rows from the data source.
-                            seqId = (AuditLog.NewRows.Count + 1) * -1; // using negative range (-1 ... -Ninf)
+                            // New rows get negative ids one below the lowest pending new-row id:
+                            // none pending gives -1, pending -1 and -2 give -3. Positive ids stay
+                            // with rows from the data source.
+                            seqId = AuditLog.NewRows.Select(r => Convert.ToInt32(r[Config.SeqIdColumn])).DefaultIfEmpty(0).Min() - 1; // using negative range (-1 ... -Ninf)
                             newFullRow[Config.SeqIdColumn] = seqId;
                             Extensions.DebugFunc(_log, () => $"adding new SEQID: {seqId}");
                             AuditLog.NewRows.Add(newFullRow);
@@ -798,11 +798,11 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
                 grid.SelectedItems.CopyTo(selected, 0);
                 foreach (object s in selected)
                 {
-                    // A row with id -1 (client-side data, or no id) is removed. Any other id is
-                    // added to AuditLog.DeletedIds and the row stays; a positive id is then drawn
-                    // with the "x" marker.
+                    // A row with a negative id (client-side data, no id, or an unsaved new row) is
+                    // removed. Any other id is added to AuditLog.DeletedIds and the row stays; a
+                    // positive id is then drawn with the "x" marker.
                     int seqId = (serverSideData) ? getSeqId(s as CaseInsensitiveExpando) : -1;
-                    if (seqId == -1) // local data
+                    if (seqId < 0) // local data
                     {
                         rows.Remove(s);
                     }
@@ -1227,6 +1227,10 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
                         Config.SortDirection = ListSortDirection.Ascending;
                     }
                     // Sorting starts again from the first page.
+                    if (this.PageNum == 1)
+                    {
+                        LoadData();
+                    }
                     this.PageNum = 1;
                 }
             }

@@ -350,7 +350,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes
                     {
                         // The handler is detached while the page is refilled, so loaded rows are
                         // not logged as user changes. The finally block always reattaches it.
-                        grid.ItemsSource.AsObservable().CollectionChanged -= new NotifyCollectionChangedEventHandler(ItemsSource_CollectionChanged);
+                        Dispatcher.Invoke(() => grid.ItemsSource.AsObservable().CollectionChanged -= new NotifyCollectionChangedEventHandler(ItemsSource_CollectionChanged));
                     }
                     Dispatcher.Invoke(() =>
                     {
@@ -384,7 +384,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes
                 {
                     if (!string.IsNullOrEmpty(Config.SeqIdColumn))
                     {
-                        grid.ItemsSource.AsObservable().CollectionChanged += new NotifyCollectionChangedEventHandler(ItemsSource_CollectionChanged);
+                        Dispatcher.Invoke(() => grid.ItemsSource.AsObservable().CollectionChanged += new NotifyCollectionChangedEventHandler(ItemsSource_CollectionChanged));
                     }
                     cyroRel.Utils.DispatcherHelper.InvokeUi(() => IsBusy = false);
                 }
@@ -439,7 +439,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes
             }
             for (int i = 0; i < sourceData.Count; i++)
             {
-                var row = new Dictionary<string, object>(sourceData[i] as IDictionary<string, object>);
+                var row = sourceData[i] as IDictionary<string, object>;
                 if (this.serverSideData)
                 {
                     var seqid = this.getSeqId(row);
@@ -539,10 +539,10 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes
                     if (!newrow.ContainsKey(Config.SeqIdColumn) || newrow[Config.SeqIdColumn] == null)
                     {
                         // A row added without a sequence id is new and gets a negative one, so it
-                        // can never collide with a server id; with two entries already in
-                        // AuditLog.NewRows the next row gets -3. The Remove and Replace branches
-                        // tell new rows from stored rows by the sign.
-                        seqid = (AuditLog.NewRows.Count + 1) * (-1);
+                        // can never collide with a server id; it is one below the lowest pending
+                        // new-row id, so with -1 and -2 in AuditLog.NewRows the next row gets -3.
+                        // The Remove and Replace branches tell new rows from stored rows by the sign.
+                        seqid = AuditLog.NewRows.Select(r => Convert.ToInt32(r[Config.SeqIdColumn])).DefaultIfEmpty(0).Min() - 1;
                         newrow[Config.SeqIdColumn] = seqid;
 
                         _log.Debug("adding new SEQID {SeqId}", seqid);
@@ -864,11 +864,12 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes
                 grid.SelectedItems.CopyTo(removedItems, 0);
                 foreach (var item in removedItems)
                 {
-                    // Client-side data always gets -1 here, so the row leaves the collection. A
-                    // server-side row with an id other than -1 stays visible and is only recorded
-                    // in AuditLog.DeletedIds, so grid_LoadingRow can mark it.
+                    // Client-side data always gets -1 here, so the row leaves the collection, as
+                    // does an unsaved new row (negative id). A server-side row with a positive id
+                    // stays visible and is only recorded in AuditLog.DeletedIds, so
+                    // grid_LoadingRow can mark it.
                     var seqid = serverSideData ? getSeqId(item as CaseInsensitiveExpando) : -1;
-                    if (seqid == -1)
+                    if (seqid < 0)
                     {
                         data.Remove(item);
                     }
@@ -1283,6 +1284,10 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes
                         Config.SortColumnIndex = _config.Columns.FindIndex(c => c.CommonName.Equals(attr.Name, StringComparison.InvariantCultureIgnoreCase));
                         Config.SortDirection = ListSortDirection.Ascending;
                     }
+                    // The PageNum setter reloads only when the page changes, so on page 1 the
+                    // data is loaded here.
+                    if (PageNum == 1)
+                        LoadData();
                     PageNum = 1;//go back to the first page. applies sorting and gets data after that.
                 }
                 return;
