@@ -57,8 +57,8 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
             {
                 Uri result = null;
                 string value = Convert.ToString(args.NewValue);
-                // Without a template the named browser cannot be looked up, and the new value is
-                // not navigated to.
+                // Without a template the named browser cannot be looked up, so the current value is
+                // navigated to once the control has loaded.
                 if (that.Template is { })
                 {
                     // The browser is found by its name in the XAML, so renaming that element
@@ -79,7 +79,23 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
                         }
                     }
                 }
+                else
+                {
+                    that.Loaded -= that.OnLoadedNavigate;
+                    that.Loaded += that.OnLoadedNavigate;
+                }
             }
+        }
+
+        /// <summary>
+        /// Navigates to the current <see cref="URL"/> once the control has loaded.
+        /// </summary>
+        /// <param name="sender">The sender.</param>
+        /// <param name="e">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
+        private void OnLoadedNavigate(object sender, RoutedEventArgs e)
+        {
+            Loaded -= OnLoadedNavigate;
+            OnUrlPropertyChanged(this, new DependencyPropertyChangedEventArgs(UrlProperty, null, URL));
         }
 
         /// <summary>
