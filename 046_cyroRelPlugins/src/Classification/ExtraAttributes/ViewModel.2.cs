@@ -35,9 +35,9 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
 		{
 			base.Initialize(provider, UIStateInstance, EventAggregator);
 
-			ModuleCache.Instance.Set(_provider);
-
 			_provider = provider;
+
+			ModuleCache.Instance.Set(_provider);
 			_uiStateInstance = UIStateInstance;
 			_eventAggregator = EventAggregator;
 
@@ -88,7 +88,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
 		internal void OnErrorsChanged(string propertyName)
 		{
 			if (ErrorsChanged != null) {
-				ErrorsChanged(HasErrors, new DataErrorsChangedEventArgs(propertyName));
+				ErrorsChanged(this, new DataErrorsChangedEventArgs(propertyName));
 			}
 		}
 
@@ -199,6 +199,7 @@ public override object GetViewControl(ElementFormat elementFormat, HierarchyItem
 			// Deferred providers run for every item type, before the AutoId step that only
 			// elements reach.
 			AsyncHelpers.RunSync(() => RunAfterSaveDataAsync(hierarchyItem, operation, _runInSaveAfter));
+			_runInSaveAfter = null;
 
 			if (hierarchyItem is HierarchyElement) {
 				HierarchyElement element = ((HierarchyElement) (object) hierarchyItem);
@@ -381,9 +382,8 @@ public override object GetViewControl(ElementFormat elementFormat, HierarchyItem
 
 		protected string GetTokenizedWebDavName(HierarchyItem hierarchyItem)
 		{
-			// Computed once, then reused by SaveAutoId to decide whether to persist the counter.
-			if (!isNewItem.HasValue)
-				isNewItem = CalculateIsNewItem(hierarchyItem);
+			// Computed for each item, then reused by SaveAutoId to decide whether to persist the counter.
+			isNewItem = CalculateIsNewItem(hierarchyItem);
 
 			_log.DebugFunc(() => $"getTokenizedWebDavName.{nameof(isNewItem)} = {isNewItem.Value}");
 

@@ -246,6 +246,7 @@ public partial class ViewModel : ClassificationExAsyncBase, INotifyDataErrorInfo
         // This runs outside the try block, so exceptions from after-save providers are not caught
         // here. AutoId errors below are caught and shown.
         await this.RunAfterSaveDataAsync(hierarchyItem, operation, this._runInSaveAfter);
+        this._runInSaveAfter = null;
 
         if (hierarchyItem is HierarchyElement element)
         {
