@@ -71,8 +71,8 @@ public partial class ViewModel : ClassificationExAsyncBase, INotifyDataErrorInfo
     Func<object> IExtraAttributesScope.GetWindow { get; set; }
     ModelModes IExtraAttributesScope.Mode { get; set; }
 
-    Dictionary<string, IExtraAttributeEditor> IInitializeScope.EditorInstances { get; }
-    Dictionary<string, IExtraAttributeDataProvider> IInitializeScope.DataProviderInstances { get; }
+    Dictionary<string, IExtraAttributeEditor> IInitializeScope.EditorInstances { get; } = new Dictionary<string, IExtraAttributeEditor>();
+    Dictionary<string, IExtraAttributeDataProvider> IInitializeScope.DataProviderInstances { get; } = new Dictionary<string, IExtraAttributeDataProvider>();
 
     private IModuleCache _state_ModuleCache;
     /// <summary>
@@ -447,9 +447,9 @@ public partial class ViewModel : ClassificationExAsyncBase, INotifyDataErrorInfo
 
     protected async Task<string> GetTokenizedWebDavName(HierarchyItem hierarchyItem)
     {
-        // This is computed on the first call and kept for the lifetime of this instance.
-        // SaveAutoId reads the same cached value.
-        this.isNewItem ??= CalculateIsNewItem(hierarchyItem);
+        // This is computed on every call for the item being saved.
+        // SaveAutoId reads the value stored by the latest call.
+        this.isNewItem = CalculateIsNewItem(hierarchyItem);
         _log.Debug("getTokenizedWebDavName.isNewItem={CalculateIsNewItem}", this.isNewItem.Value);
 
         // With no template, the existing WebDavName is kept and no uniqueness check is made.
@@ -686,7 +686,7 @@ public partial class ViewModel : ClassificationExAsyncBase, INotifyDataErrorInfo
         // ReSharper disable once UseNullPropagation
         if (this.ErrorsChanged is not null)
         {
-            this.ErrorsChanged(this.HasErrors, new DataErrorsChangedEventArgs(propertyName));
+            this.ErrorsChanged(this, new DataErrorsChangedEventArgs(propertyName));
         }
     }
 
