@@ -8,17 +8,16 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
 		public class DropHnd : IDropTarget
 		{
 			/// <summary>
-			/// Static and set once, so every DropHnd forwards drops to the first GuiEditor passed
+			/// Set per instance, so each DropHnd forwards drops to the GuiEditor passed
 			/// in.
 			/// </summary>
-			private static GuiEditor _instance;
+			private GuiEditor _instance;
 
 			/// <summary>
-			/// Ctor creates a singleton.
+			/// Ctor stores the owning editor.
 			/// </summary>
 			public DropHnd(GuiEditor instance)
 			{
-				if (_instance == null)
 				{
 					_instance = instance;
 				}
@@ -35,7 +34,11 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
 				// The target must be a XamDiagram and the data a toolbox item. Content and Tag are
 				// copied so addItem can find the template.
 				XamDiagram xam = (XamDiagram)dropInfo.VisualTarget;
-				DiagramToolboxItem data = (DiagramToolboxItem)dropInfo.Data;
+				DiagramToolboxItem data = dropInfo.Data as DiagramToolboxItem;
+				if (data == null)
+				{
+					return;
+				}
 
 				DiagramNode node = new DiagramNode();
 				node.Content = data.Item.Content;

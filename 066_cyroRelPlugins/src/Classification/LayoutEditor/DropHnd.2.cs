@@ -7,17 +7,13 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
     public class DropHnd : IDropTarget
     {
         /// <summary>
-        /// Static and set only by the first constructor call; every later DropHnd reuses that first
-        /// editor and ignores its own argument.
+        /// Set per instance: each DropHnd forwards drops to the editor it was created for.
         /// </summary>
-        private static GuiEditor _instance;
+        private GuiEditor _instance;
 
         public DropHnd(GuiEditor instance)
         {
-            if (_instance == null)
-            {
-                _instance = instance;
-            }
+            _instance = instance;
         }
 
         public void DragOver(DropInfo dropInfo)
@@ -28,10 +24,12 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
 
         public void Drop(DropInfo dropInfo)
         {
-            // Both casts throw if the drop lands on something other than a diagram or carries
-            // non-toolbox data.
             XamDiagram diagram = (XamDiagram)dropInfo.VisualTarget;
-            DiagramToolboxItem toolboxItem = (DiagramToolboxItem)dropInfo.Data;
+            DiagramToolboxItem toolboxItem = dropInfo.Data as DiagramToolboxItem;
+            if (toolboxItem == null)
+            {
+                return;
+            }
 
             DiagramNode zz = new DiagramNode();
             zz.Content = toolboxItem.Item.Content;

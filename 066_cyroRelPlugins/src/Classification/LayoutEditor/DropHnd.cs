@@ -7,17 +7,13 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
   public class DropHnd : IDropTarget
   {
     /// <summary>
-    /// Static: only the first handler created stores its editor, and every later handler uses that
-    /// same editor.
+    /// Set per instance: each handler forwards drops to the editor it was created for.
     /// </summary>
-    private static GuiEditor _instance;
+    private GuiEditor _instance;
 
     public DropHnd(GuiEditor instance)
     {
-      if (_instance == null)
-      {
-        _instance = instance;
-      }
+      _instance = instance;
     }
 
     public void DragOver(DropInfo dropInfo)
@@ -29,7 +25,11 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
     public void Drop(DropInfo dropInfo)
     {
       XamDiagram xamDiagram = (XamDiagram)dropInfo.VisualTarget;
-      DiagramToolboxItem diagramToolboxItem = (DiagramToolboxItem)dropInfo.Data;
+      DiagramToolboxItem diagramToolboxItem = dropInfo.Data as DiagramToolboxItem;
+      if (diagramToolboxItem == null)
+      {
+        return;
+      }
       // Builds a new node from the toolbox item's content and tag instead of placing the toolbox
       // node.
       DiagramNode node = new DiagramNode();
