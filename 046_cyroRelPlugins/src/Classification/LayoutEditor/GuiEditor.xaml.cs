@@ -87,21 +87,15 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
                 {
                     _inSelectionCall = true;
                     Clearselection();
-                    int index = objectDropDown.SelectedIndex;
-                    List<NodeVisual> nList = (List<NodeVisual>)objectDropDown.ItemsSource;
-                    // Bounds-checked so that a stale index or a null ItemsSource leaves the
-                    // selection cleared instead of throwing.
-                    if (index >= 0 && nList != null && nList.Count > index)
+                    // A null value leaves the selection cleared.
+                    _selectedNV = value;
+                    if (_selectedNV != null)
                     {
-                        _selectedNV = nList[index];
-                        if (_selectedNV != null)
-                        {
-                            _selectedNV.Node.IsSelected = true;
-                            string guid = NodeManager.GetGuid(_selectedNV.Node);
-                            propGrid.SelectedObject = controller.activeDesign.nManager.GetProperties(guid);
-                        }
-                        NotifyPropertyChanged(nameof(SelectedNode));
+                        _selectedNV.Node.IsSelected = true;
+                        string guid = NodeManager.GetGuid(_selectedNV.Node);
+                        propGrid.SelectedObject = controller.activeDesign.nManager.GetProperties(guid);
                     }
+                    NotifyPropertyChanged(nameof(SelectedNode));
                 }
                 _inSelectionCall = false;
             }
@@ -222,6 +216,8 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
             controller.Reset();
             controller.InitializeToolbar(attributes);
             initialize(controller.Attributes);
+            filteredRecords.Source = _categories[0].Items;
+            toolboxSource.ItemsSource = filteredRecords.View;
 
             controller.LoadLayoutFromString(this.diag, false, layout);
             logs.ItemsSource = ErrorLogger.Instance.Values;
@@ -284,6 +280,7 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
             if (duplicateNode != null)
             {
                 source.Items.Remove(duplicateNode);
+                duplicateNode = null;
             }
         }
 

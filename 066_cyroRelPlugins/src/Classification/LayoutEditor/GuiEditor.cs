@@ -73,9 +73,7 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
         }
 
         /// <summary>
-        /// The setter takes the selection from objectDropDown's SelectedIndex in its ItemsSource,
-        /// not from the assigned value. An index of -1 or past the end leaves everything deselected
-        /// and raises no change notification.
+        /// The setter selects the assigned node; null leaves everything deselected.
         /// </summary>
         public NodeVisual SelectedNode
         {
@@ -90,19 +88,14 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
                     this._inSelectionCall = true;
                     // Clears first so only one node stays selected across all group diagrams.
                     this.Clearselection();
-                    int selectedIndex = this.objectDropDown.SelectedIndex;
-                    List<NodeVisual> itemsSource = (List<NodeVisual>)this.objectDropDown.ItemsSource;
-                    if (selectedIndex >= 0 && itemsSource != null && itemsSource.Count > selectedIndex)
+                    this._selectedNV = value;
+                    if (this._selectedNV != null)
                     {
-                        this._selectedNV = itemsSource[selectedIndex];
-                        if (this._selectedNV != null)
-                        {
-                            this._selectedNV.Node.IsSelected = true;
-                            string guid = NodeManager.GetGuid(_selectedNV.Node);
-                            this.propGrid.SelectedObject = this.controller.activeDesign.nManager.GetProperties(guid);
-                        }
-                        this.NotifyPropertyChanged("SelectedNode");
+                        this._selectedNV.Node.IsSelected = true;
+                        string guid = NodeManager.GetGuid(_selectedNV.Node);
+                        this.propGrid.SelectedObject = this.controller.activeDesign.nManager.GetProperties(guid);
                     }
+                    this.NotifyPropertyChanged("SelectedNode");
                 }
                 this._inSelectionCall = false;
             }
@@ -207,6 +200,8 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
             this.controller.Reset();
             this.controller.InitializeToolbar(attributes);
             initialize(controller.Attributes);
+            filteredRecords.Source = this._categories[0].Items;
+            toolboxSource.ItemsSource = filteredRecords.View;
             this.controller.LoadLayoutFromString(diag, false, layout);
             logs.ItemsSource = ErrorLogger.Instance.Values;
         }
@@ -264,6 +259,7 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
             if (duplicateNode != null)
             {
                 xamDiagram.Items.Remove(this.duplicateNode);
+                this.duplicateNode = null;
             }
         }
 
