@@ -57,6 +57,10 @@ namespace cyroRel.Plugins.CommandAction.AssignMailbox
 
         public void Button_OK_Execute()
         {
+            if (acl == null)
+            {
+                return;
+            }
             //iterate through all _assignedInfos if  added is true then add it to acl list
             foreach (var oneItem in _assignedInfos)
             {
@@ -281,7 +285,7 @@ namespace cyroRel.Plugins.CommandAction.AssignMailbox
             else
             {
                 _log.ErrorFunc(() => "Failed to get the Security definition for itemUri='" + itemUri.ToStringEx() + "'");
-                // On failure acl stays null, so pressing OK would fail when it reaches acl.Rights.
+                // On failure acl stays null, so pressing OK writes nothing and the window stays open.
                 return;
             }
         }
