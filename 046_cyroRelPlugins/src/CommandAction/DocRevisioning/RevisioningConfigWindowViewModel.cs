@@ -150,7 +150,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
                 }
             }
             else {
-                _revisionConfig = new RevisionConfig(getPluginInfo().PluginConfig);
+                _revisionConfig = new RevisionConfig(AttributeFlowPluginInfo.PluginConfig);
             }
         }
 

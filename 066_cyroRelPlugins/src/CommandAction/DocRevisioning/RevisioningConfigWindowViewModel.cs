@@ -164,7 +164,8 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 		protected void createRevisionConfig()
 		{
 			// created via Wizard
-			if (elementFormat.Plugins.FirstOrDefault(p => p.PluginName.Equals("AttributeFlow", StringComparison.InvariantCultureIgnoreCase)) == null)
+			var attributeFlowPluginInfo = elementFormat.Plugins.FirstOrDefault(p => p.PluginName.Equals("AttributeFlow", StringComparison.InvariantCultureIgnoreCase));
+			if (attributeFlowPluginInfo == null)
 			{
 				_revisionConfig = new RevisionConfig();
 				// is there a Revision Status?
@@ -190,7 +191,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 				return;
 			}
 			// no Wizard
-			_revisionConfig = new RevisionConfig(getPluginInfo().PluginConfig);
+			_revisionConfig = new RevisionConfig(attributeFlowPluginInfo.PluginConfig);
 		}
 
 		/// <summary>
