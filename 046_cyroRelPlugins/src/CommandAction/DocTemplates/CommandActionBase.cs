@@ -114,7 +114,7 @@ namespace cyroRel.Plugins.CommandAction.DocTemplates
         }
 
         /// <summary>
-        /// Single-entry cache of URI, answer and expiry; the right checked is not part of the key.
+        /// Single-entry cache of right and URI, answer and expiry; the right checked is part of the key.
         /// </summary>
         System.ValueTuple<string, bool, System.DateTime> _cached2;
         private async Task<bool> Security_IsAllowedAsync(string docUriOrLink, Nornenia.Security.DocumentRights rights = Nornenia.Security.DocumentRights.Read) {
@@ -122,14 +122,14 @@ namespace cyroRel.Plugins.CommandAction.DocTemplates
                 return false;
             }
             var cached = _cached2;
-            // A hit returns the stored answer for any right, so a read check followed within five
-            // seconds by a write check on the same URI gets the read answer.
-            if (string.Equals(docUriOrLink, cached.Item1) && System.DateTime.Now < cached.Item3) {
+            var key = rights + "|" + docUriOrLink;
+            // A hit returns the stored answer only for the same right and URI within five seconds.
+            if (string.Equals(key, cached.Item1) && System.DateTime.Now < cached.Item3) {
                 return cached.Item2;
             }
             var res = await _hierarchyProvider.Security_IsAllowedAsync(docUriOrLink, rights);
             if (res.OperationResult == HierarchyProviderOperationResult.Success) {
-                _cached2 = (docUriOrLink, res.Result, System.DateTime.Now.AddSeconds(5));
+                _cached2 = (key, res.Result, System.DateTime.Now.AddSeconds(5));
             }
             // Any non-OK result counts as not allowed and is not cached.
             return res.OperationResult == HierarchyProviderOperationResult.Success && res.Result == true;

@@ -107,20 +107,20 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
             }
 
             //Only allow request once in 5 seconds
-            if ((string.Equals(docUriOrLink, _cached2.Item1)) && (DateTime.Now < _cached2.Item3))
+            if ((string.Equals(docUriOrLink, _cached2.ItemUri)) && _cached2.Rights == rights && (DateTime.Now < _cached2.CacheTime))
             {
-                return _cached2.Item2;
+                return _cached2.CanRead;
             }
 
             var allowed = await _hierarchyProvider.Security_IsAllowedAsync(docUriOrLink, rights);
             // Failed calls are not cached, so the next query retries. A failure reports false.
             if(allowed.IsSuccess)
-            _cached2 = (docUriOrLink, allowed.Result, DateTime.Now.AddSeconds(5));
+            _cached2 = (docUriOrLink, rights, allowed.Result, DateTime.Now.AddSeconds(5));
             return allowed.IsSuccess && allowed.Result;
         }
 
         private (string ItemUri, HierarchyProviderResult<DocTemplate> Templates , DateTime CacheTime) _cached1;
-        private (string ItemUri, bool CanRead , DateTime CacheTime) _cached2;
+        private (string ItemUri, DocumentRights Rights, bool CanRead , DateTime CacheTime) _cached2;
         protected async Task<HierarchyProviderResult<DocTemplate>> DocTemplate_GetByDocumentItemUriAsync(string itemUri)
         {
             if (string.IsNullOrEmpty(itemUri))
