@@ -78,6 +78,8 @@ public class Config
   /// <param name="provider">The CyroRel hierarchy provider</param>
   public Config(Dictionary<string, string> pluginConfig, IHierarchyProvider provider)
   {
+    TemplateIDs = new string[0];
+
     if (pluginConfig != null)
     {
       // The debug check avoids building the dictionary text when debug logging is off.
