@@ -51,8 +51,8 @@ namespace cyroRel.Plugins.CommandAction.DocTemplates
             {
                 currentConfig = value;
                 TemplateNames = new ObservableCollection<CheckedListItem<DocTemplate>>();
-                // Throws if the template fetch failed, because the null array is enumerated.
-                foreach (DocTemplate dto in docTemplates)
+                // A failed template fetch yields an empty list.
+                foreach (DocTemplate dto in docTemplates ?? new DocTemplate[] { })
                 {
                     bool isChecked = false
                         || (null != currentConfig.TemplateIDs && currentConfig.TemplateIDs.Contains(dto.Id));

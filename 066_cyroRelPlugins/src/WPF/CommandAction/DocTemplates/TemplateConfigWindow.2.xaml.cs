@@ -43,8 +43,8 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
                 currentConfig = value;
 
                 TemplateNames = new ObservableCollection<CheckedListItem<DocTemplate>>();
-                // Throws if the template lookup failed, because docTemplates is then null.
-                foreach (var dt in docTemplates)
+                // A failed template lookup yields an empty list.
+                foreach (var dt in docTemplates ?? Array.Empty<DocTemplate>())
                 {
                     var chk = true == currentConfig.TemplateIDs?.Contains(dt.Id);
 

@@ -63,7 +63,8 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
         currentConfig = value;
 
         TemplateNames = new System.Collections.ObjectModel.ObservableCollection<CheckedListItem<DocTemplate>>();
-        foreach (var entry in docTemplates!)
+        // A failed template fetch yields an empty list.
+        foreach (var entry in docTemplates ?? Array.Empty<DocTemplate>())
         {
           // Templates are matched by Id first. Name matching applies only to configurations in the
           // older name-based format.
