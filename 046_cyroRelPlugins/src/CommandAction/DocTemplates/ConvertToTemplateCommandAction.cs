@@ -92,8 +92,8 @@ namespace cyroRel.Plugins.CommandAction.DocTemplates
                         // A failed delete may leave the document changed, so the list is refreshed
                         // anyway.
                         shouldRefresh = true;
-                    } else if (!removeTemplateRes.Result.HasFlag(DocTemplateChanges.Documents)) {
-                        // Refreshes when the delete result does not report Documents.
+                    } else if (removeTemplateRes.Result.HasFlag(DocTemplateChanges.Documents)) {
+                        // Refreshes when the delete result reports Documents.
                         shouldRefresh = true;
                     }
                 }

@@ -101,7 +101,7 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
                     CommonService.MessageBoxHelper.ShowFailure(null, Localization.DocTemplates_Error_DeleteFailedDetails);
                     shouldRefresh = true;
                 }
-                else if (!deleteResults.Result.HasFlag(DocTemplateChanges.doctemplatesDocChanged))
+                else if (deleteResults.Result.HasFlag(DocTemplateChanges.doctemplatesDocChanged))
                     shouldRefresh = true;
             }
 

@@ -119,9 +119,9 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
                         //but, you still created a template-document so list needs a refresh
                         shouldRefresh = true;
                     }
-                    else if (!deletedResult.Result.HasFlag(DocTemplateChanges.HierarchyDocumentChanged))
+                    else if (deletedResult.Result.HasFlag(DocTemplateChanges.HierarchyDocumentChanged))
                     {
-                        //you still created a template-document so list needs a refresh
+                        //the delete changed the document, so the list needs a refresh
                         shouldRefresh = true;
                     }
                 }
