@@ -35,7 +35,7 @@ namespace cyroRel.Plugins.CommandAction.DocTemplates
         #endregion
 
         #region IDocumentFromTemplateCreator methods
-        public async System.Threading.Tasks.Task<(string documentName, string createdFilePath, ErrorValuesList errors)> createDocAsync(
+        public async System.Threading.Tasks.Task<(string createdFilePath, string documentName, ErrorValuesList errors)> createDocAsync(
             System.Windows.Window owner, IProgressDialogContext ctx, string templateId, string targetDocumentName, string targetElementItemUri, bool detailedErrorMessages)
         {
             // Creation fills 0-20 of the overall range and download fills 20-100, so a create
@@ -44,12 +44,13 @@ namespace cyroRel.Plugins.CommandAction.DocTemplates
             var createProgress = new cyroRel.Utils.ProgressSplit(progress, 0, 20) { StatusPrefix = "Creating" };
             var downloadDocument = new cyroRel.Utils.ProgressSplit(progress, 20, 100) { StatusPrefix = "Downloading" };
             var cts = new System.Threading.CancellationTokenSource();
+            System.Threading.Tasks.Task watcher = null;
             if (ctx != null)
             {   // Watch for cancellation
                 // Polls the dialog every 250 ms because the dialog only exposes a pending flag.
                 // The loop ends when the user cancels or when cts is cancelled after the download,
                 // so it does not outlive the call.
-                System.Threading.Tasks.Task.Run(() =>
+                watcher = System.Threading.Tasks.Task.Run(() =>
                 {
                     while (true)
                     {
@@ -63,7 +64,7 @@ namespace cyroRel.Plugins.CommandAction.DocTemplates
 
                         System.Threading.Thread.Sleep(250);
                     }
-                }).ConfigureAwait(false);
+                });
 
                 // Progress may change on a worker thread after ConfigureAwait(false), so reports
                 // are marshalled to the UI thread.
@@ -76,6 +77,8 @@ namespace cyroRel.Plugins.CommandAction.DocTemplates
                 };
             }
 
+            try
+            {
             // Start Progress
             createProgress.Current = 10;
 
@@ -132,6 +135,14 @@ namespace cyroRel.Plugins.CommandAction.DocTemplates
             // Returns the cleaned file name, not the server's raw name, so it matches the file on
             // disk.
             return (createdFilePath, reducedFileName.FileName, errors);
+            }
+            finally
+            {
+                cts.Cancel();
+                if (watcher != null)
+                    await watcher.ConfigureAwait(false);
+                cts.Dispose();
+            }
         }
         #endregion
 

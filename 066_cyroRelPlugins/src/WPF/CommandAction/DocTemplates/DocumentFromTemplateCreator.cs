@@ -38,12 +38,13 @@ public class DocumentFromTemplateCreator : IDocumentFromTemplateCreator
     // Progress setup
     var progress = new ProgressRange(0, 100);
     var cts = new CancellationTokenSource();
+    Task? watcher = null;
     if (ctx != null)
     {
       // This poller checks the dialog's cancel flag every 250 ms and turns it into token
-      // cancellation. It is not awaited. It stops when the dialog cancels or when cts is cancelled
-      // after the download.
-      _ = Task.Run(() =>
+      // cancellation. It stops when the dialog cancels or when cts is cancelled at the end of
+      // this call.
+      watcher = Task.Run(() =>
       {
         while (true)
         {
@@ -56,7 +57,7 @@ public class DocumentFromTemplateCreator : IDocumentFromTemplateCreator
             break;
           Thread.Sleep(250);
         }
-      }).ConfigureAwait(false);
+      });
 
       progress.PropertyChanged += (s, e) =>
       {
@@ -72,6 +73,8 @@ public class DocumentFromTemplateCreator : IDocumentFromTemplateCreator
     var progressCreate = new ProgressSplit(progress, min: 0, max: 20) { StatusPrefix = "Creating" };
     var progressDownload = new ProgressSplit(progress, min: 20, max: 100) { StatusPrefix = "Downloading" };
 
+    try
+    {
     progressCreate.Current = 10;
 
     // Step #1 : create new temp document
@@ -115,6 +118,14 @@ public class DocumentFromTemplateCreator : IDocumentFromTemplateCreator
     progressDownload.Current = 100;
 
     return (targetFullPath: tempPath, targetFileName: tempFileDescriptor.FileName, errors);
+    }
+    finally
+    {
+      cts.Cancel();
+      if (watcher != null)
+        await watcher.ConfigureAwait(false);
+      cts.Dispose();
+    }
   }
 
 
