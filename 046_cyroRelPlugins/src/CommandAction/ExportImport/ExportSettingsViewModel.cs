@@ -489,7 +489,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                         if (_uiStateInstance.SelectedElementFormat.Id != 0)
                         {
                             var ef = _uiStateInstance.SelectedElementFormat;
-                            if (ef != null)
+                            if (ef != null && !package.Formats.Exists(pkgef => pkgef.Id == ef.Id))
                             {
                                 _log.Debug($"Adding current element format: {ef}");
                                 package.Formats.Add(ef);
@@ -560,8 +560,8 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                     // re-run with the reduced selection.
                     if (searchLocErrors && !AllowInvalidLocalizations)
                     {
-                        RemoveSelectedSearchForm(a => !a.InvalidLocalization.Any());
-                        RemoveSelectedSearchForm(a => !a.InvalidPath.Any());
+                        RemoveSelectedSearchForm(a => a.InvalidLocalization?.Any() != true);
+                        RemoveSelectedSearchForm(a => a.InvalidPath?.Any() != true);
                         hasErrors = null;
                     }
 

@@ -251,7 +251,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
 
                     if (localizationError && !AllowInvalidLocalizations)
                     {
-                        RemoveSelectedSearchForm(a => !a.InvalidLocalization.Any());
+                        RemoveSelectedSearchForm(a => a.InvalidLocalization?.Any() != true);
                         withLocalizationError = null;
                     }
 

@@ -524,7 +524,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                 if (_uiStateInstance.SelectedElementFormat.Id != 0)
                 {
                     var efi = _uiStateInstance.SelectedElementFormat;
-                    if (efi != null)
+                    if (efi != null && !package.Formats.Exists(pkgef => pkgef.Id == efi.Id))
                     {
                         _log.Debug("Adding current element format: {Format}", efi);
                         package.Formats.Add(efi);
@@ -808,8 +808,8 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
             // their localization and path marks, and the step fails as well.
             if (hasLocErrors && !AllowInvalidLocalizations)
             {
-                RemoveSelectedSearchForm(a => !a.InvalidLocalization.Any());
-                RemoveSelectedSearchForm(a => !a.InvalidPath.Any());
+                RemoveSelectedSearchForm(a => a.InvalidLocalization?.Any() != true);
+                RemoveSelectedSearchForm(a => a.InvalidPath?.Any() != true);
                 result = null;
             }
             if (!result.HasValue)

@@ -254,7 +254,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
 
                     if (invalidLocalization && !AllowInvalidLocalizations)
                     {
-                        RemoveSelectedSearchForm(a => !a.InvalidLocalization.Any());
+                        RemoveSelectedSearchForm(a => a.InvalidLocalization?.Any() != true);
                         importResult = null;
                     }
 
