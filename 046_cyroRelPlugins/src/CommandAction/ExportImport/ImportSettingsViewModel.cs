@@ -938,7 +938,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                         {
                             failed |= UpdateElementFormatWithLocIDs(targetFormat, elementFormatInfo, pkgLogIdMap, language, valueFilteredLocalizations, locTask.Result);
                             var updateLocIdsTask = await _provider.ElementFormat_ModifyAsync(targetFormat);
-                            if (updateLocIdsTask.OperationResult == default(HierarchyProviderOperationResult))
+                            if (updateLocIdsTask.OperationResult != HierarchyProviderOperationResult.OK)
                             {
                                 _log.Error("Could update " + elementFormatInfo + " with language " + language, updateLocIdsTask.Exception);
                                 failed = true;
@@ -1277,7 +1277,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
 
         private async Task<bool> CreateDocTemplateDocument(FullDocTemplate dt, HierarchyElement folder, string skipped, String caption)
         {
-            var contentFile = Path.Combine(Path.GetTempPath(), dt.Document.WebDavName);
+            var contentFile = Path.Combine(Path.GetTempPath(), Path.GetFileName(dt.Document.WebDavName));
             try
             {
                 File.WriteAllBytes(contentFile, dt.Content);
@@ -1337,7 +1337,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
 
             try
             {
-                using (var stream = File.Open(packageFilename, FileMode.Open))
+                using (var stream = File.Open(packageFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     bool loadOnlyXml = xmlFormat == true;
                     bool loadOnlyBinary = xmlFormat == false;

@@ -957,7 +957,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
         {
             try
             {
-                using (var stream = File.Open(packageFilename, FileMode.Open))
+                using (var stream = File.Open(packageFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     bool loadOnlyXml = xmlFormat ?? false;
                     bool loadOnlyBinary = false == xmlFormat;
