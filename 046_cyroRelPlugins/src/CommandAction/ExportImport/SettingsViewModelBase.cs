@@ -256,9 +256,9 @@ public abstract class SettingsViewModelBase : BindableBase
             {
                 _log.Error("Error in initialization.", ex);
                 ShowError("Error initializing window! See logs for details.", "Error");
-                // After a failed initialization the window closes through CloseOK, not Close, and
+                // After a failed initialization the window closes through Close, not CloseOK, and
                 // the error box has already been shown.
-                DispatcherHelper.InvokeUi(CloseOK);
+                DispatcherHelper.InvokeUi(Close);
             }
             finally
             {
@@ -523,10 +523,10 @@ public abstract class SettingsViewModelBase : BindableBase
 
     protected string CheckAndFormatErrorMessage<T>(HierarchyProviderResult<T> result, Func<string> action)
     {
-        // Any non-default OperationResult yields null, so only a result whose OperationResult is
-        // the enum's default value (its zero member) produces a message. A null result also yields
+        // An Ok OperationResult yields null, so only a result whose OperationResult is not Ok
+        // produces a message. A null result also yields
         // null, which callers read as "nothing to report".
-        if (result is null || result.OperationResult != default(HierarchyProviderOperationResult))
+        if (result is null || result.OperationResult == HierarchyProviderOperationResult.Ok)
         {
             return null;
         }

@@ -282,9 +282,9 @@ public abstract class SettingsViewModelBase : BindableBase, ILogAndShow
       {
         _log.Error(ex, "Error in initialization.");
         Show.Error("Error initializing window! See logs for details.", null);
-        // After an initialization error the window is closed through CloseOK. The finally block
+        // After an initialization error the window is closed through Close. The finally block
         // still runs afterwards and resets the busy state.
-        DispatcherHelper.InvokeUi(CloseOK);
+        DispatcherHelper.InvokeUi(Close);
       }
       finally
       {
