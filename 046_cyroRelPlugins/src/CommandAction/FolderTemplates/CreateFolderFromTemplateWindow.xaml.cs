@@ -116,7 +116,10 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
                 var nameValidateResult = await _provider.Element_ValidateNameForCreateAsync(TargetFolderName, parentElement?.ItemUri, SelectedTemplate.Folder.FormatId);
                 if (nameValidateResult.OperationResult != HierarchyProviderOperationResult.Success)
                 {
-                    throw nameValidateResult.Exception;
+                    if (nameValidateResult.Exception != null)
+                        _log.Exception(nameValidateResult.Exception);
+                    ShowGenericError(nameValidateResult.Exception?.Message ?? nameValidateResult.OperationResult.ToString());
+                    return;
                 }
                 // A recommended name means the name is already taken. The suggestion replaces the
                 // typed name and the dialog stays open, so the user confirms it with another
@@ -451,6 +454,14 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
                 // ran.
                 if (_disposed) { return; }
                 DispatcherHelper.InvokeUi(() => this.Templates = myTemplates);
+            }
+            catch (Exception ex)
+            {
+                _log.Exception(ex);
+                if (!_disposed)
+                {
+                    DispatcherHelper.InvokeUi(() => CommonService.MessageBoxHelper.ShowFailure(this, ex.Message, this.Title));
+                }
             }
             finally
             {

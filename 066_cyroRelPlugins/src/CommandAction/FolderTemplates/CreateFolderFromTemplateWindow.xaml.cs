@@ -65,7 +65,11 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
                     TargetFolderName, parentElement?.ItemUri, SelectedTemplate.Folder.FormatId);
 
                 if (nameUniqueResult.IsFailure)
-                    throw nameUniqueResult.Exception;
+                {
+                    _log.Error(nameUniqueResult.Exception, "Error occurred");
+                    ShowGenericError(nameUniqueResult.Exception?.Message ?? nameUniqueResult.OperationResult.ToString());
+                    return;
+                }
 
                 // A recommended name means the requested name is taken; the suggestion replaces
                 // the typed name and the dialog stays open so the user can confirm with OK.
@@ -415,6 +419,14 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
                 else
                 {
                     await GetOldTemplates().ConfigureAwait(false);
+                }
+            }
+            catch (Exception ex)
+            {
+                _log.Error(ex, "Error occurred");
+                if (!_disposed)
+                {
+                    DispatcherHelper.InvokeUi(() => CommonService.MessageBoxHelper.ShowFailure(this, ex.Message, this.Title));
                 }
             }
             finally
