@@ -28,7 +28,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
 	/// </summary>
 	public partial class ManageTemplatesWindow : Window, INotifyPropertyChanged
 	{
-		private static readonly ILog _log = LogManager.GetLogger();
+		private static readonly ILog _log = LogManager.GetLogger(typeof(ManageTemplatesWindow));
 
 		private readonly IHierarchyProvider _provider;
 		private readonly IEventAggregator _eventAggregator;
@@ -160,6 +160,10 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
 					else
 						_log.DebugFunc(() => $"Not saving FolderTemplate {dialog.TargetName.ToStringEx()}: No changes made!");
 				}
+			}
+			catch (Exception ex)
+			{
+				_log.Error("Editing FolderTemplate failed", ex);
 			}
 			finally
 			{

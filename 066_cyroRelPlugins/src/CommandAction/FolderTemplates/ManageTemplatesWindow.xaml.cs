@@ -182,6 +182,10 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
           _log.Debug("Not saving FolderTemplate {ViewModel}: No changes made!", (object) viewModel);
         }
       }
+      catch (Exception ex)
+      {
+        _log.Error(ex, "Editing FolderTemplate failed");
+      }
       finally
       {
         SetProcessing(false);
