@@ -73,7 +73,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates {
 
                 var remote = await _provider.UserGroup_ListAsync(options);
 
-                if (remote.OperationResult == HierarchyProviderOperationResult.OK && remote.Result != null) {
+                if (remote?.OperationResult == HierarchyProviderOperationResult.OK && remote.Result != null) {
                     _memcache.Add(cacheKey, 
                         remote.Result, 
                         new CacheItemPolicy { 
@@ -81,6 +81,10 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates {
                         });
                     cachedUsers = remote.Result;
                 }
+            }
+
+            if (cachedUsers == null) {
+                return;
             }
 
             // Users come before groups, and GetSelected keeps that order for the selected lists.

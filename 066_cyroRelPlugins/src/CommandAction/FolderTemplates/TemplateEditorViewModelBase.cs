@@ -186,6 +186,11 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
                     _log.Debug("using {NumUsers} users and {NumGroups} groups from cache", cachedUsers.Users?.Count ?? 0, cachedUsers.Groups?.Count ?? 0);
                 }
 
+                if (cachedUsers == null)
+                {
+                    return;
+                }
+
                 // ShowDeleted is read only here. A null value counts as false, so deleted accounts
                 // are hidden.
                 DispatcherHelper.InvokeUi(() => UpdateAvailableTargetsUI(cachedUsers, ShowDeleted.GetValueOrDefault()));
