@@ -20,7 +20,9 @@ namespace cyroRel.Plugins.Helpers.Curion_Replacement
             // Walks backwards so that inserted spaces do not shift indexes still to be visited.
             for (int i = list.Count - 1; i >= 1; i += -1)
             {
-                if (list[i] == char.ToUpper(list[i], System.Globalization.CultureInfo.CurrentCulture) && list[i - 1] == char.ToLower(list[i - 1], System.Globalization.CultureInfo.CurrentCulture))
+                if (list[i] == char.ToUpper(list[i], System.Globalization.CultureInfo.CurrentCulture) && list[i - 1] == char.ToLower(list[i - 1], System.Globalization.CultureInfo.CurrentCulture)
+                    && !char.IsWhiteSpace(list[i]) && list[i] != '_' && !char.IsWhiteSpace(list[i - 1]) && list[i - 1] != '_'
+                    && !(char.IsDigit(list[i]) && char.IsDigit(list[i - 1])))
                 {
                     list.Insert(i, ' ');
                 }
