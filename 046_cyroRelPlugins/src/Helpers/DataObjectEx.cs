@@ -23,6 +23,9 @@ namespace cyroRel.Plugins.Helpers
     {
         private System.Windows.Forms.DataObject dataObject;
         protected override IDataObject iDataObject => dataObject;
+
+        [DllImport("ole32.dll")]
+        private static extern void ReleaseStgMedium(ref STGMEDIUM pmedium);
         private DataObjectEx(System.Windows.Forms.DataObject dataObject)
         {
             this.dataObject = dataObject;
@@ -176,6 +179,7 @@ namespace cyroRel.Plugins.Helpers
                                 // stream does not free it on release.
                                 NativeMethods.CreateStreamOnHGlobal(ptr, false, ref stream);
                                 var sunbyts = SaveStreamToFile(stream, tempPath);
+                                Marshal.ReleaseComObject(stream);
 
                                 AddTempFile(tempPath);
                                 item.SetPath(tempPath, sunbyts);
@@ -189,6 +193,7 @@ namespace cyroRel.Plugins.Helpers
 
                                 var item_stream = (IStream)Marshal.GetObjectForIUnknown(medium.unionmember);
                                 var sunbyts = SaveStreamToFile(item_stream, tempPath2);
+                                Marshal.ReleaseComObject(item_stream);
 
                                 AddTempFile(tempPath2);
                                 item.SetPath(tempPath2, sunbyts);
@@ -209,7 +214,9 @@ namespace cyroRel.Plugins.Helpers
                                     throw Marshal.GetExceptionForHR(hr);
 
                                 var fs = (NativeMethods.IStorage)storageObj;
-                                ((NativeMethods.IStorage)Marshal.GetObjectForIUnknown(medium.unionmember)).CopyTo(0, null, IntPtr.Zero, fs);
+                                var sourceStorage = (NativeMethods.IStorage)Marshal.GetObjectForIUnknown(medium.unionmember);
+                                sourceStorage.CopyTo(0, null, IntPtr.Zero, fs);
+                                Marshal.ReleaseComObject(sourceStorage);
                                 // Commit must run before release, or the copied storage may not be
                                 // written to disk.
                                 fs.Commit(0);
@@ -227,6 +234,9 @@ namespace cyroRel.Plugins.Helpers
                                 break;
                             }
                     }
+                    // A file medium is kept, because its path is used in place.
+                    if (medium.tymed != TYMED.TYMED_FILE)
+                        ReleaseStgMedium(ref medium);
                     // Items whose medium type matches no case are still added, without a path set.
                     result.Add(item);
                 }
