@@ -13,7 +13,7 @@ namespace cyroRel.Plugins.Helpers.Melriria_Replacement
                 l[0] = char.ToUpper(l[0], CultureInfo.CurrentCulture);
             for (int i = l.Count - 1; i >= 1; i--)
             {
-                if (l[i] == char.ToUpper(l[i], CultureInfo.CurrentCulture) && l[i - 1] == char.ToLower(l[i - 1], CultureInfo.CurrentCulture))
+                if (char.IsUpper(l[i]) && l[i - 1] == char.ToLower(l[i - 1], CultureInfo.CurrentCulture))
                     l.Insert(i, ' ');
                 else if (l[i] == '_')
                     l[i] = ' ';
