@@ -64,7 +64,8 @@ namespace cyroRel.Plugins.Helpers
 
             if (SelectedTargets == null)
             {
-                SelectedTargets = new ObservableCollection<UserOrGroupVisual>();
+                SelectedTargets = new ObservableCollection<UserOrGroupVisual>(cbList.SelectedItems?.Cast<object>().Select(item => item as UserOrGroupVisual) ?? Enumerable.Empty<UserOrGroupVisual>());
+                return;
             }
             else
             {

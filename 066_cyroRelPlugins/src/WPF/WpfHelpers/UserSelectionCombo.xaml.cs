@@ -127,7 +127,10 @@ public partial class UserSelectionCombo
         var combo = (XamComboEditor)sender;
 
         if (SelectedTargets == null)
-            SelectedTargets = new ObservableCollection<UserOrGroupVisual>();
+        {
+            SelectedTargets = new ObservableCollection<UserOrGroupVisual>(combo.SelectedItems?.Cast<object>().Select(item => item as UserOrGroupVisual) ?? Enumerable.Empty<UserOrGroupVisual>());
+            return;
+        }
         else
             SelectedTargets.Clear();
 
