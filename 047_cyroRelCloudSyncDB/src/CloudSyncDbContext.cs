@@ -188,7 +188,7 @@ namespace cyroRel.CloudSync.DB
         internal CloudSyncDbContext(DbContextOptions<CloudSyncDbContext> options)
             : base(options)
         {
-            var dbConfig = options.GetExtension<DBConfigContextExtension>();
+            var dbConfig = options.FindExtension<DBConfigContextExtension>();
             this.db = dbConfig?.DbConfig;
 
             ConfigureOptions(options);
@@ -200,7 +200,7 @@ namespace cyroRel.CloudSync.DB
         /// </summary>
         public CloudSyncDbContext(DbContextOptions options) : base(options)
         {
-            var dbConfig = options.GetExtension<DBConfigContextExtension>();
+            var dbConfig = options.FindExtension<DBConfigContextExtension>();
             this.db = dbConfig?.DbConfig;
         }
 
