@@ -11,8 +11,8 @@ namespace cyroRel.CloudSync.DB
     public class DBConfigContextExtension : IDbContextOptionsExtension
     {
         /// <summary>
-        /// Reuses and changes an extension that is already present, so every options instance
-        /// holding it sees the new config.
+        /// Creates a new extension even when one is already present, so other options instances
+        /// holding the old one keep their config.
         /// </summary>
         internal static DBConfigContextExtension GetOrCreateExtension(DbContextOptionsBuilder optionsBuilder, DBConfig dBConfig)
         {
@@ -23,8 +23,7 @@ namespace cyroRel.CloudSync.DB
             }
             else
             {
-                old.DbConfig = dBConfig;
-                return old;
+                return new DBConfigContextExtension(dBConfig);
             }
 
         }
