@@ -58,7 +58,7 @@ namespace cyroRel.CloudSync.DB.Migrations.Oracle
                     TENANT_CLOUD = table.Column<string>("VARCHAR2(50)", unicode: false, maxLength: 50, nullable: false),
                     TENANT_IP = table.Column<int>("NUMBER(10)", nullable: false)
                 },
-                null,
+                _schema.Schema,
                 table => { table.PrimaryKey("PK_IP_CLOUD", x => x.CLOUD_ID); });
 
 
@@ -78,7 +78,7 @@ namespace cyroRel.CloudSync.DB.Migrations.Oracle
                     CLIENT_STATE = table.Column<string>("VARCHAR2(300)", unicode: false, maxLength: 300, nullable: true),
                     DELTA = table.Column<string>("VARCHAR2(300)", unicode: false, maxLength: 300, nullable: true)
                 },
-                null,
+                _schema.Schema,
                 table =>
                 {
                     // ID, not CLOUD_ID, is the key here, so one cloud can own several of these
@@ -135,7 +135,7 @@ namespace cyroRel.CloudSync.DB.Migrations.Oracle
                 "IX_IP_CLOUD_N",
                 "IP_CLOUD",
                 "NAME",
-                schema: null,
+                schema: _schema.Schema,
                 unique: true);
 
             // Backs lookups and cascade deletes from IP_CLOUD to its subscription rows.
@@ -143,7 +143,7 @@ namespace cyroRel.CloudSync.DB.Migrations.Oracle
                 "IX_IP_CLOUD_O365_C",
                 "IP_CLOUD_O365",
                 "CLOUD_ID",
-                schema: null,
+                schema: _schema.Schema,
                 unique: false);
 
             // Backs lookups and cascade deletes from IP_CLOUD_O365 to its items.
@@ -151,7 +151,7 @@ namespace cyroRel.CloudSync.DB.Migrations.Oracle
                 "IX_IP_CLOUD_O365_ITEM_C",
                 "IP_CLOUD_O365_ITEM",
                 "CLOUD_ID",
-                schema: null,
+                schema: _schema.Schema,
                 unique: false);
 
             // Non-unique index for finding items by archive document id.
@@ -159,7 +159,7 @@ namespace cyroRel.CloudSync.DB.Migrations.Oracle
                 "IX_IP_CLOUD_O365_ITEM_D",
                 "IP_CLOUD_O365_ITEM",
                 "DOCID",
-                schema: null,
+                schema: _schema.Schema,
                 unique: false);
 
             // Non-unique index for finding items by cloud item id.
@@ -167,7 +167,7 @@ namespace cyroRel.CloudSync.DB.Migrations.Oracle
                 "IX_IP_CLOUD_O365_ITEM_I",
                 "IP_CLOUD_O365_ITEM",
                 "ITEM_ID",
-                schema: null,
+                schema: _schema.Schema,
                 unique: false);
         }
 
@@ -179,15 +179,15 @@ namespace cyroRel.CloudSync.DB.Migrations.Oracle
         {
             migrationBuilder.DropTable(
                 "IP_CLOUD_O365_ITEM",
-                null);
+                _schema.Schema);
 
             migrationBuilder.DropTable(
                 "IP_CLOUD_O365",
-                null);
+                _schema.Schema);
 
             migrationBuilder.DropTable(
                 "IP_CLOUD",
-                null);
+                _schema.Schema);
         }
 
         /// <summary>
