@@ -349,9 +349,9 @@ namespace cyroRel.CloudSync.DB
                 ParentFolderLevel= CountString(c.FolderUri,@"\,")
             };
 
-            // System.Text.Json gives untyped dictionary values back as JsonElement. They are
-            // replaced in place by bool, decimal or string so callers get plain CLR values. Values
-            // that are already other types are left as they are.
+            // System.Text.Json gives untyped dictionary values back as JsonElement. Scalar ones are
+            // replaced in place by bool, decimal or string so callers get plain CLR values. Objects
+            // and arrays stay JsonElement. Values that are already other types are left as they are.
             if (null != res?.Settings.Extra)
             {
                 foreach (var item in res.Settings.Extra.Keys)
@@ -368,6 +368,8 @@ namespace cyroRel.CloudSync.DB
                             // All JSON numbers become decimal, so a stored 5 comes back as 5m, not
                             // as an int.
                             case JsonValueKind.Number: res.Settings.Extra[item] = val.GetDecimal(); break;
+                            case JsonValueKind.Object:
+                            case JsonValueKind.Array: break;
                             default: res.Settings.Extra[item] = val.GetString(); break;
                         }
                     }

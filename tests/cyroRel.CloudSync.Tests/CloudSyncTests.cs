@@ -39,6 +39,22 @@ public class CloudSyncTests
     }
 
     [Fact]
+    public void A_subscription_with_a_list_in_its_extra_settings_is_found()
+    {
+        using var env = new TestEnvironment();
+        Assert.Equal(0, Program.Main(new[] { "/dbUpgrade" }));
+
+        using var context = env.CreateContext();
+        var store = new SubscriptionStoreDB(NullLogger<SubscriptionStoreDB>.Instance, context);
+        var cloudId = store.AddCloud(new CloudDto { Type = CloudType.O365, Name = "c1", CyroRelTenant = 3, TenantCloud = "t", ArchiveId = 5 });
+        var settings = new SubscriptionSettings { Extra = new() { ["folders"] = new[] { "a", "b" } } };
+        store.AddSubscription(cloudId, new SubscriptionO365Dto { SubscriptionId = "s1", Resource = "/drives/d/root", Settings = settings, Expiration = DateTime.UtcNow.AddHours(2) });
+
+        var (_, sub) = store.FindSubscription("s1");
+        Assert.Equal(2, ((System.Text.Json.JsonElement)sub.Settings.Extra["folders"]).GetArrayLength());
+    }
+
+    [Fact]
     public void Config_AddsCloudAndSubscription_AndRejectsAMissingArgument()
     {
         using var env = new TestEnvironment();
