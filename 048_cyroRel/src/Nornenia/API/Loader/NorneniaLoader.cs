@@ -70,7 +70,15 @@ namespace Nornenia.API.Loader
 			}
 			set
 			{
-				this[component] = value;
+				int index = FindIndex(depObj => IsEqual(component, depObj));
+				if (index >= 0)
+				{
+					base[index] = value;
+				}
+				else
+				{
+					Add(value);
+				}
 			}
 		}
 
