@@ -85,8 +85,8 @@ namespace Nornenia.Security
         public override int GetHashCode()
         {
             // The ?? operators bind looser than ^, so once Name is non-null the hash is only
-            // RuleId combined with Name, and the list hash used is reference based.
-            var hash = RuleId.GetHashCode() ^ Name?.GetHashCode() ?? Description?.GetHashCode() ?? 0 ^ FormatId.GetHashCode() ^ ItemId.GetHashCode() ^ RuleType.GetHashCode() ^ AclId.GetHashCode() ^ SecurityRuleParams?.GetHashCode();
+            // RuleId combined with Name, and the list contributes only its count.
+            var hash = RuleId.GetHashCode() ^ Name?.GetHashCode() ?? Description?.GetHashCode() ?? 0 ^ FormatId.GetHashCode() ^ ItemId.GetHashCode() ^ RuleType.GetHashCode() ^ AclId.GetHashCode() ^ SecurityRuleParams?.Count;
             return hash ?? 0;
         }
     }
