@@ -77,7 +77,7 @@ namespace Nornenia.Security
             var hash = Name?.GetHashCode() ?? RuleParamType.GetHashCode() ^ Occurance.GetHashCode() ^ SearchOp?.GetHashCode() ?? UseNotOperator.GetHashCode();
             if (Values != null && Values != System.DBNull.Value)
             {
-                hash ^= Values.GetHashCode();
+                hash ^= Values is Array ? StructuralComparisons.StructuralEqualityComparer.GetHashCode(Values) : Values.GetHashCode();
             }
             return hash;
         }
