@@ -534,9 +534,9 @@ namespace Nornenia.Unify.Common.DDE
 
         protected long SaveStreamToFile(System.IO.Stream source, string targetPath)
         {
-            // File.OpenWrite does not truncate. A target that is longer than the source keeps its
-            // old trailing bytes.
-            using (var targetStream = File.OpenWrite(targetPath))
+            // FileMode.Create truncates an existing target, so none of its old trailing bytes
+            // remain.
+            using (var targetStream = new FileStream(targetPath, FileMode.Create, FileAccess.Write, FileShare.None))
                 return CopyStream(source, targetStream);
         }
 
@@ -552,7 +552,7 @@ namespace Nornenia.Unify.Common.DDE
 
         protected long SaveStreamToFile(ComTypes.IStream source, string targetPath)
         {
-            using (var targetStream = File.OpenWrite(targetPath))
+            using (var targetStream = new FileStream(targetPath, FileMode.Create, FileAccess.Write, FileShare.None))
                 return CopyStream(source, targetStream);
         }
 
