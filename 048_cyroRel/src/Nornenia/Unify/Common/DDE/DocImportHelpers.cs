@@ -380,6 +380,21 @@ namespace Nornenia.Unify.Common.DDE
             return fileCount < 0 ? 0 : Math.Min(fileCount, available);
         }
 
+        /// <summary>
+        /// Dates that cannot be expressed as a FILETIME, such as DateTime.MinValue, give 0.
+        /// </summary>
+        private static long ToFileTimeOrZero(DateTime date)
+        {
+            try
+            {
+                return date.ToFileTime();
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                return 0;
+            }
+        }
+
         public static List<FILEDESCRIPTOR> GetFileDescriptorFromClipboard(Func<string, System.IO.MemoryStream> fetchClipboardStream)
         {
             // The Unicode format is tried first; the ANSI format is read only when the Unicode one
@@ -466,8 +481,8 @@ namespace Nornenia.Unify.Common.DDE
 
                 foreach (var item in SelectedItems)
                 {
-                    var creationDate = item.CreationDate.ToFileTime();
-                    var modifiedDate = item.ModifiedDate.ToFileTime();
+                    var creationDate = ToFileTimeOrZero(item.CreationDate);
+                    var modifiedDate = ToFileTimeOrZero(item.ModifiedDate);
 
                     // A local path takes its size from disk and sets FD_FILESIZE; otherwise the
                     // stored FileSize is sent without that flag.
@@ -517,8 +532,8 @@ namespace Nornenia.Unify.Common.DDE
 
                 foreach (var item in SelectedItems)
                 {
-                    var creationDate = item.CreationDate.ToFileTime();
-                    var modifiedDate = item.ModifiedDate.ToFileTime();
+                    var creationDate = ToFileTimeOrZero(item.CreationDate);
+                    var modifiedDate = ToFileTimeOrZero(item.ModifiedDate);
 
                     var size = item.HasPath() ? new System.IO.FileInfo(item.Path).Length : item.FileSize;
                     var flags = item.HasPath() ? FileDescriptorFlags.FD_FILESIZE : 0;
