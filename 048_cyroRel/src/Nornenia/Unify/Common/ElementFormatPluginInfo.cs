@@ -87,13 +87,14 @@ namespace Nornenia.Unify.Common
         }
 
         /// <summary>
-        /// Combines the config dictionary's own hash, while Equals compares its contents, so equal
-        /// instances with different dictionary objects may hash differently.
+        /// Combines the config's key/value pairs regardless of order, matching the content
+        /// comparison in Equals.
         /// </summary>
         public override int GetHashCode()
         {
             return IsEnabled.GetHashCode() ^ CommonHelper.SafeHashCodeIfNotNull(PluginName)
-                ^ CommonHelper.SafeHashCodeIfNotNull(PluginConfig);
+                ^ (PluginConfig == null ? 0 : PluginConfig.Aggregate(PluginConfig.Count,
+                    (h, p) => unchecked(h ^ (p.Key.GetHashCode() * 31 + (p.Value?.GetHashCode() ?? 0)))));
         }
 
         public override string ToString()
