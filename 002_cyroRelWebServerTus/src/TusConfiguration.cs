@@ -24,8 +24,8 @@ namespace cyroRel.Web.Server.Tus
         }
 
         /// <summary>
-        /// Builds one configuration shared by all requests; the callbacks in Events are filled in
-        /// per request by UseTusConfiguration.
+        /// Builds one configuration shared by all requests; UseTusConfiguration copies it per
+        /// request and sets the callbacks in that copy's Events.
         /// </summary>
         public static TusConfiguration CreateTusConfiguration(IServiceProvider serviceProvider, TusOptions options)
         {

@@ -752,7 +752,7 @@ namespace cyroRel.Forms
                         {
                             // A file medium is kept, because its path is referenced in place.
                             if (data.tymed != TYMED.TYMED_FILE)
-                                NativeMethods_Windows.ReleaseStgMedium(ref data);
+                                NativeMethods.ReleaseStgMedium(ref data);
                         }
                         if (!bHandled)
                             sis.Add(item);
@@ -1286,9 +1286,6 @@ namespace cyroRel.Forms
                 [PreserveSig]
                 uint GiveFeedback([In, MarshalAs(UnmanagedType.U4)] DragDropEffects dwEffect);
             }
-
-            [DllImport("ole32.dll")]
-            public static extern void ReleaseStgMedium(ref STGMEDIUM pmedium);
 
             [DllImport("ole32.dll", EntryPoint = "DoDragDrop")]
             public static extern int DoDragDrop(

@@ -297,8 +297,8 @@ namespace cyroRel.Registry.Win32
                 // characters also passes.
                 if (registryPath.Path.StartsWith(existingPath.Path, StringComparison.InvariantCultureIgnoreCase))
                 {
-                    // The remainder after the existing path is created relative to the opened
-                    // existing key. CreateSubKey also opens the key when it already exists.
+                    // The remainder after the existing path is opened relative to the opened
+                    // existing key; with createIfNotExists it is created when missing.
                     var split = registryPath.Path.Substring(existingPath.Path.Length);
                     using var createdSubKey = createIfNotExists ? key.CreateSubKey(split) : key.OpenSubKey(split);
                     if (createdSubKey == null)

@@ -87,6 +87,10 @@ public partial class MessageBoxTestWindow : Window
 		RefreshValidText();
 	}
 
+	/// <summary>
+	/// A positive Valid counts as valid. Zero or negative is shown as expired, always with the
+	/// from/to bounds.
+	/// </summary>
 	private void RefreshValidText()
 	{
 		tbValid.Text = ti?.HasValue == true
@@ -556,19 +560,13 @@ public partial class MessageBoxTestWindow : Window
 		{
 			tbxRefresh.Text = ti.RefreshToken;
 			tbxIssuer.Text = ti.Issuer;
-			// A positive Valid counts as valid. Zero or negative is shown as expired, always with
-			// the from/to bounds.
-			tbValid.Text = (ti.Valid > TimeSpan.Zero)
-				? $"Token valid {ti.Valid.FormatDuration(false, true, false)} from {ti.ValidFrom} to {ti.ValidTo}"
-				: $"TOKEN EXPIRED! Valid from {ti.ValidFrom} to {ti.ValidTo}"
-				;
 		}
 		else
 		{
 			tbxRefresh.Text = null;
 			tbxIssuer.Text = null;
-			tbValid.Text = NOT_AVAILABLE;
 		}
+		RefreshValidText();
 	}
 	#endregion
 	#region WebDav / ItemUri conversion

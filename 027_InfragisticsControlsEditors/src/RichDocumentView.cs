@@ -679,9 +679,7 @@ namespace Infragistics.Controls.Editors
             {
                 if (this.LayoutStyle == RichDocumentViewLayoutStyle.WebLayout)
                 {
-                    var textArea = this.Presenter.TextArea;
-                    double viewportHeight = textArea != null ? textArea.ActualHeight : 0;
-                    return Math.Max(0, this.MaximumVerticalScrollExtent - viewportHeight);
+                    return Math.Max(0, this.MaximumVerticalScrollExtent - this.LastVisibleTextAreaPoint.Y);
                 }
                 else
                     return 0;

@@ -211,8 +211,6 @@ namespace cyroRel.Utils
 						DisposeValue(item.Value);
 					subMap.Clear();
 				}
-
-				map.Remove(key1);
 			}
 
 			map[key1] = value;

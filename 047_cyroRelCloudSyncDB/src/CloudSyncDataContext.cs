@@ -39,7 +39,9 @@ namespace cyroRel.CloudSync.DB
         /// </summary>
         public static DbContextOptionsBuilder UseDbConfig(this DbContextOptionsBuilder optionsBuilder, DBConfig dBConfig, bool init = true)
         {
-            var extension = DBConfigContextExtension.GetOrCreateExtension(optionsBuilder, dBConfig);
+            // A new extension even when one is already present, so other options instances holding
+            // the old one keep their config.
+            var extension = new DBConfigContextExtension(dBConfig);
             ((IDbContextOptionsBuilderInfrastructure)optionsBuilder).AddOrUpdateExtension(extension);
 
             if (init)

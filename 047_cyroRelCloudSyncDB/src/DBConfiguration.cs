@@ -10,25 +10,7 @@ namespace cyroRel.CloudSync.DB
     /// </summary>
     public class DBConfigContextExtension : IDbContextOptionsExtension
     {
-        /// <summary>
-        /// Creates a new extension even when one is already present, so other options instances
-        /// holding the old one keep their config.
-        /// </summary>
-        internal static DBConfigContextExtension GetOrCreateExtension(DbContextOptionsBuilder optionsBuilder, DBConfig dBConfig)
-        {
-            var old = optionsBuilder.Options.FindExtension<DBConfigContextExtension>();
-            if (old == null)
-            {
-                return new DBConfigContextExtension(dBConfig);
-            }
-            else
-            {
-                return new DBConfigContextExtension(dBConfig);
-            }
-
-        }
-
-        public DBConfig DbConfig { get; private set; }
+        public DBConfig DbConfig { get; }
 
 
         public DBConfigContextExtension(DBConfig config)

@@ -37,12 +37,11 @@ namespace cyroRel.Forms.View
             {
                 viewModel.CloseWindow = delegate
                 {
-                    // IsThreadModal tells whether a modal loop runs on this thread; that loop may
-                    // belong to another dialog, so a window not shown with ShowDialog falls back.
-                    if (System.Windows.Interop.ComponentDispatcher.IsThreadModal)
+                    // DialogResult may only be set while the window is shown with ShowDialog; otherwise
+                    // the result goes to WindowDialogResult.
+                    if (System.Windows.Interop.ComponentDispatcher.IsThreadModal && Helper.IsWindowModal(this))
                     {
-                        try { this.DialogResult = false; }
-                        catch (InvalidOperationException) { this.WindowDialogResult = false; }
+                        this.DialogResult = false;
                     }
                     else
                     {
@@ -57,10 +56,9 @@ namespace cyroRel.Forms.View
             {
                 viewModel.CloseWindowOK = delegate
                 {
-                    if (System.Windows.Interop.ComponentDispatcher.IsThreadModal)
+                    if (System.Windows.Interop.ComponentDispatcher.IsThreadModal && Helper.IsWindowModal(this))
                     {
-                        try { this.DialogResult = true; }
-                        catch (InvalidOperationException) { this.WindowDialogResult = true; }
+                        this.DialogResult = true;
                     }
                     else
                     {

@@ -37,7 +37,7 @@ namespace Nornenia.Audit.Rules
                 }
 
                 CounterCreationDataCollection ccdc = new CounterCreationDataCollection();
-                Dictionary<string, bool> addedCounterNames = new Dictionary<string, bool>(StringComparer.OrdinalIgnoreCase);
+                HashSet<string> addedCounterNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
                 foreach (RuleActionConfiguration handlerConfig in configEnumerator[Id])
                 {
@@ -56,11 +56,10 @@ namespace Nornenia.Audit.Rules
 
                     // All actions that name the same category add their counters to one
                     // collection. A CounterName already added to the category is added only once.
-                    if (addedCounterNames.ContainsKey(handlerConfig.Parameters["CounterName"].Value))
+                    if (!addedCounterNames.Add(handlerConfig.Parameters["CounterName"].Value))
                     {
                         continue;
                     }
-                    addedCounterNames.Add(handlerConfig.Parameters["CounterName"].Value, true);
                     CounterCreationData newPerfCounter = new CounterCreationData(handlerConfig.Parameters["CounterName"].Value , perfCtrHelp, perfCtrType);
                     ccdc.Add(newPerfCounter);
 

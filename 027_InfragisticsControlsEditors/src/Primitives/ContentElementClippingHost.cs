@@ -78,12 +78,12 @@ namespace Infragistics.Controls.Editors.Primitives
 			// The border is invalidated on every measure, so it redraws against the freshly
 			// created content elements.
 			_borderRenderingSurface.InvalidateVisual();
-			desiredSize = RichTextEditorUtilities.GetNonNanSize(availableSize, desiredSize);
-			_borderRenderingSurface.Measure(desiredSize);
 
 			// When the provider reports NaN for a dimension, GetNonNanSize resolves it using
-			// availableSize, so the layout system never receives a NaN desired size.
-			return RichTextEditorUtilities.GetNonNanSize(availableSize, desiredSize);
+			// availableSize, so neither the border nor the layout system receives a NaN size.
+			desiredSize = RichTextEditorUtilities.GetNonNanSize(availableSize, desiredSize);
+			_borderRenderingSurface.Measure(desiredSize);
+			return desiredSize;
 		}
 
 		#endregion MeasureOverride

@@ -504,11 +504,9 @@ namespace Nornenia.Archive
 
                 if (changeName)
                 {
-                    // This branch hashes a second time through Helper.CreateMD5, and the stream
-                    // is rewound again after that read.
-                    var nameHash = Helper.CreateMD5(clientFile);
-                    clientFile.Position = 0;
-                    info.SetClientFile(clientFile, file.Name, length, nameHash);
+                    // The hash of the whole file taken above serves here too, and the stream stays at
+                    // its start.
+                    info.SetClientFile(clientFile, file.Name, length, hash);
                 }
                 else
                 {

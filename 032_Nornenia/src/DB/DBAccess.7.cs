@@ -192,17 +192,7 @@ namespace Nornenia.DB
 
       public void SetSetupVersionAsFailed(string errorMessage)
       {
-        DBAccess.SetupModificationsVersionLogger setupModificationsVersionLogger = null;
-        try
-        {
-          setupModificationsVersionLogger = Factory.GetSetupModificationsVersionLogger(Assembly.GetCallingAssembly());
-          setupModificationsVersionLogger.SetAsFailed(errorMessage);
-        }
-        catch (OperationCanceledException)
-        {
-          setupModificationsVersionLogger.SetAsFailed(errorMessage);
-          throw;
-        }
+        SetSetupVersionAsFailed(errorMessage, Assembly.GetCallingAssembly());
       }
 
       /// <summary>

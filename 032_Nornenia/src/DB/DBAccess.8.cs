@@ -121,9 +121,9 @@ namespace Nornenia.DB
                                 keyColumns.Append(", ");
                             keyColumns.Append(column.ColumnName);
                             keyColumns.Append(@" ");
-                            // Uses the first three characters of the sort order's enum name. A
-                            // name shorter than three characters throws
-                            // ArgumentOutOfRangeException.
+                            // Uses the first three characters of the sort order's enum name, and a
+                            // "C" after "Des", so the keyword is ASC or DESC. A name shorter than
+                            // three characters throws ArgumentOutOfRangeException.
                             keyColumns.Append(column.SortOrder.ToString().Substring(0, 3));
                             if (column.SortOrder.ToString().StartsWith("Des", StringComparison.OrdinalIgnoreCase))
                                 keyColumns.Append("C");

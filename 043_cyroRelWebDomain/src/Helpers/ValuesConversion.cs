@@ -31,11 +31,10 @@ public static class ValuesConversion {
     public static Dictionary<string, object?> ConvertFromDTO(this IDictionary<string, object?> values) {
         ArgumentNullException.ThrowIfNull(values);
 
-        // Union on key-value pairs does not remove duplicate keys with different values, so the
-        // pairs are grouped by key and the ea value is kept when ea and ip share a field name.
+        // The ea pairs come first, so the union by key keeps the ea value when ea and ip share a
+        // field name.
         return ConvertFromDTO(values, FieldNamespace.ea)
-            .Union(ConvertFromDTO(values, FieldNamespace.ip))
-            .GroupBy(t => t.Key)
-            .ToDictionary(g => g.Key, g => g.First().Value);
+            .UnionBy(ConvertFromDTO(values, FieldNamespace.ip), t => t.Key)
+            .ToDictionary(t => t.Key, t => t.Value);
     }
 }

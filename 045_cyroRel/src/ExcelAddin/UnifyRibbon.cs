@@ -344,11 +344,10 @@ namespace cyroRel.ExcelAddin
             return string.Empty;
         }
 
-        private bool CloseActiveWorkbook()
+        private bool CloseWorkbook(Excel.Workbook wb)
         {
             if (App_Workbooks().Count > 0)
             {
-                var wb = App_ActiveWorkbook();
                 try
                 {
                     object missing = System.Type.Missing;
@@ -359,7 +358,7 @@ namespace cyroRel.ExcelAddin
                 }
                 catch (Exception ex)
                 {
-                    _log.Error(ex, "failed to close active document");
+                    _log.Error(ex, "failed to close archived document");
                     return false;
                 }
             }
@@ -367,21 +366,6 @@ namespace cyroRel.ExcelAddin
             {
                 _log.Debug($"all documents already closed?");
                 return true;
-            }
-        }
-
-        private bool CloseWorkbook(Excel.Workbook wb)
-        {
-            try
-            {
-                object missing = System.Type.Missing;
-                wb.Close(missing, missing, missing);
-                return true;
-            }
-            catch (Exception ex)
-            {
-                _log.Error(ex, "failed to close archived document");
-                return false;
             }
         }
 

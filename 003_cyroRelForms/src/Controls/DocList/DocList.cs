@@ -189,8 +189,8 @@ public class DocList : XamDataPresenter
 
     /// <summary>
     /// Runs on a thread-pool thread while the control is loaded and builds the non-virtualized
-    /// table off the UI thread. Any exception ends the loop for good, after which non-virtualized
-    /// requests are queued but never processed.
+    /// table off the UI thread. Any exception ends the loop until the control is unloaded and loaded
+    /// again; until then non-virtualized requests are queued but never processed.
     /// </summary>
     private async Task NotVirtualizedProcessingQueueThread()
     {

@@ -331,12 +331,11 @@ public class ElementTreeRecycleBinViewModel : ElementTreeBaseViewModel
                             // Children are already loaded, so the walk goes one level deeper per
                             // pass. It stops at the first level that has no matching child and
                             // selects the deepest node reached.
-                            ElementTreeNodeVisual? foundChild = null;
                             var currentNode = node;
                             while (childLevelCount > rootLevelCount)
                             {
                                 childItemUri = uri.GetUri(++rootLevelCount);
-                                foundChild = null;
+                                ElementTreeNodeVisual? foundChild = null;
                                 foreach (var childNode in currentNode.Children?.ToArray() ?? Array.Empty<ElementTreeNodeVisual>())
                                 {
                                     if (string.Equals(childNode?.Item?.ItemURI, childItemUri, StringComparison.InvariantCulture))
@@ -355,16 +354,8 @@ public class ElementTreeRecycleBinViewModel : ElementTreeBaseViewModel
                                 root = new ItemURI(childItemUri);
                             }
 
-                            if (foundChild != null)
-                            {
-                                Helper.CurrentDispatcher.Invoke(() => foundChild.IsSelected = true);
-                                return foundChild;
-                            }
-                            else
-                            {
-                                Helper.CurrentDispatcher.Invoke(() => node.IsSelected = true);
-                                return node;
-                            }
+                            Helper.CurrentDispatcher.Invoke(() => currentNode.IsSelected = true);
+                            return currentNode;
                         }
 
                         // No children are loaded yet, so the items on the path down to the target

@@ -343,10 +343,7 @@ using Resources = cyroRel.Resources;
                     await ItemsLoaded(current, result.Result.Items);
                     current += result.Result.Items.Count;
 
-                    if (scope.CancelToken.IsCancellationRequested)
-                    {
-                        scope.CancelToken.ThrowIfCancellationRequested();
-                    }
+                    scope.CancelToken.ThrowIfCancellationRequested();
 
                     // A page shorter than PageSize is taken as the last one.
                     if (scope.SearchQuery.PageSize != result.Result.Items.Count)

@@ -26,16 +26,12 @@ namespace cyroRel.Forms.Controls.LockList
         public object? GetGroupByValue(GroupByRecord groupByRecord, DataRecord record)
         {
             var x = record?.DataItem as LockListItemViewModel;
-            var value = x?.LockUser;
+            var name = x?.LockUser?.DisplayName;
 
-            // The description is the record's lock user name, null when the record has no lock
-            // user.
-            groupByRecord.Description = x?.LockUser?.DisplayName;
-            
-            if (value is null)
-                return null;
-
-            return value.DisplayName;
+            // The description and the group value are the record's lock user name, null when the
+            // record has no lock user.
+            groupByRecord.Description = name;
+            return name;
         }
 
         public int Compare(object? x, object? y)

@@ -62,7 +62,7 @@ namespace cyroRel.Plugins.CommandAction.DocTemplates
                         if (cts.IsCancellationRequested)
                             break;
 
-                        System.Threading.Thread.Sleep(250);
+                        cts.Token.WaitHandle.WaitOne(250);
                     }
                 });
 

@@ -55,7 +55,7 @@ public class DocumentFromTemplateCreator : IDocumentFromTemplateCreator
           }
           if (cts.IsCancellationRequested)
             break;
-          Thread.Sleep(250);
+          cts.Token.WaitHandle.WaitOne(250);
         }
       });
 

@@ -1177,9 +1177,7 @@ public class RepositoryDatabase : IRepositoryDatabase
         if (reader.IsDBNull(colPos + 2))
         {
             CmisFolderRow res = new();
-            res.ReadUnion(reader, colPos);
-            // Folder rows span the same 18 union columns as document rows.
-            colPos += 18;
+            colPos = res.ReadUnion(reader, colPos);
             return res;
         }
 
