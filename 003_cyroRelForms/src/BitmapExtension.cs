@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media;
@@ -20,10 +19,6 @@ namespace cyroRel.Forms
     #region Private Members
 
     private static readonly ILog _log = LogManager.GetLogger("cyroRel.Forms.BitmapExtension");
-
-    [DllImport("gdi32.dll")]
-    [return: MarshalAs(UnmanagedType.Bool)]
-    private static extern bool DeleteObject(IntPtr hObject);
 
     #endregion
 
@@ -63,38 +58,15 @@ namespace cyroRel.Forms
     }
 
 
-    public static BitmapSource ConvertBitmap(this Bitmap source)
-    {
-      // GetHbitmap creates a GDI bitmap handle that is released once the BitmapSource is created.
-      var hBitmap = source.GetHbitmap();
-      try
-      {
-        return Imaging.CreateBitmapSourceFromHBitmap(
-                  hBitmap,
-                  IntPtr.Zero,
-                  Int32Rect.Empty,
-                  BitmapSizeOptions.FromEmptyOptions());
-      }
-      finally
-      {
-        DeleteObject(hBitmap);
-      }
-    }
+    /// <summary>
+    /// The GDI bitmap handle is released once the BitmapSource is created.
+    /// </summary>
+    public static BitmapSource ConvertBitmap(this Bitmap source) => cyroRel.API.Icons.BitmapExtension.ConvertBitmap(source);
 
-    public static Bitmap BitmapFromSource(BitmapSource bitmapsource)
-    {
-      Bitmap bitmap;
-      using (var outStream = new MemoryStream())
-      {
-        BitmapEncoder enc = new BmpBitmapEncoder();
-        enc.Frames.Add(BitmapFrame.Create(bitmapsource));
-        enc.Save(outStream);
-        // The Bitmap is created while the stream is still open, inside the using block.
-        using (var streamBitmap = new Bitmap(outStream))
-          bitmap = new Bitmap(streamBitmap);
-      }
-      return bitmap;
-    }
+    /// <summary>
+    /// The returned Bitmap is a copy that does not hold the encoded stream.
+    /// </summary>
+    public static Bitmap BitmapFromSource(BitmapSource bitmapsource) => cyroRel.API.Icons.BitmapExtension.BitmapFromSource(bitmapsource);
 
     private static System.Windows.Media.PixelFormat ConvertPixelFormat(System.Drawing.Imaging.PixelFormat sourceFormat)
     {
