@@ -123,7 +123,7 @@ namespace Nornenia.Unify.Common
             }
             catch (Exception ex)
             {
-                _log.Error(ex, "Error during watching of {Path} (TimerCallback)", fsw.Path);
+                _log.Error(ex, "Error during watching of {Path} (TimerCallback)", fsw?.Path);
             }
             finally
             {
@@ -344,6 +344,7 @@ namespace Nornenia.Unify.Common
                     fsw.Dispose();
                 changes.CompleteAdding();
                 fsw.Dispose();
+                fsw = null;
             }
             fileEventsDict.Clear();
             if (timer != null)
