@@ -675,7 +675,7 @@ namespace Nornenia.Unify.Common.Search
                     else
                     {
                       SearchLookupValue values7 = Values as SearchLookupValue;
-                      strValues = values7 != null ? $"{{{CommonName}={values7.Values}}}" : Values?.ToString();
+                      strValues = values7 != null ? $"{values7.Values}" : Values?.ToString();
                     }
                   }
                 }
@@ -722,11 +722,16 @@ namespace Nornenia.Unify.Common.Search
         switch (result)
         {
           case TypeEnum.Decimal:
+            object decimalValues = SearchParam.ParseDecimal(strValue);
+            // A value that doesn't parse as a number but names a FileSize comes back as that
+            // preset, so ConvertPredefined can expand it later.
+            if (decimalValues == null && Enum.TryParse<FileSize>(strValue, out FileSize presetSize))
+              decimalValues = (object) presetSize;
             return new SearchParam()
             {
               CommonName = commonName,
-              Values = SearchParam.ParseDecimal(strValue),
-              ValType = ValueType.Decimal,
+              Values = decimalValues,
+              ValType = decimalValues is FileSize ? ValueType.FileSize : ValueType.Decimal,
               Occurance = SearchOccurance.Must,
               Operator = result1
             };
