@@ -134,7 +134,7 @@ namespace Nornenia.Unify.Common
 				Occurance == toCompare.Occurance &&
 				SearchOp == toCompare.SearchOp &&
 				SiteType == toCompare.SiteType &&
-				Values == toCompare.Values)
+				object.Equals(Values, toCompare.Values))
 			{
 				return true;
 			}
