@@ -83,6 +83,7 @@ namespace Nornenia.Unify.Common
             ret.ContextorFilter = this.ContextorFilter;
 
             ret.WordAtCaret = this.WordAtCaret;
+            ret.UseWildCard = this.UseWildCard;
             return ret;
         }
 
