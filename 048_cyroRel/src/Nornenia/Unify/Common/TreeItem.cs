@@ -139,9 +139,9 @@ namespace Nornenia.Unify.Common
         public override int GetHashCode()
         {
             // Hashing CustomStatus must agree with Equals, which compares list contents; two equal
-            // items need the same hash.
+            // items need the same hash. ItemURI is left out, because ItemURIEquals can match
+            // differently written URIs.
             return
-                ItemURI.SafeHashCodeIfNotNull() ^
                 ID.GetHashCode() ^
                 WebDavName.SafeHashCodeIfNotNull() ^
                 ElementType.GetHashCode() ^

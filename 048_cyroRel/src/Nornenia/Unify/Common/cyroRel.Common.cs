@@ -154,10 +154,10 @@ namespace Nornenia.Unify.Common
 
 		public override int GetHashCode()
 		{
-			// The hash combines the same fields that Equals compares, so equal items give equal
-			// hashes when they are used as keys in a dictionary or set.
-			return ItemUri.SafeHashCodeIfNotNull() ^
-			ImportName.SafeHashCodeIfNotNull() ^
+			// The hash combines the fields that Equals compares, except ItemUri, whose custom
+			// comparison can match differently written URIs. Equal items give equal hashes when
+			// they are used as keys in a dictionary or set.
+			return ImportName.SafeHashCodeIfNotNull() ^
 			WebDavName.SafeHashCodeIfNotNull() ^
 			Deleted.GetHashCode() ^
 			CreatorId.GetHashCode() ^
