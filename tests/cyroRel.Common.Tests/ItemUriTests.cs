@@ -22,4 +22,17 @@ public class ItemUriTests
         Assert.Equal(uri.ShortUrl, again.ShortUrl);
         Assert.True(uri.Equals(again));
     }
+
+    [Fact]
+    public void Document_link_whose_folder_key_holds_a_brace_builds_its_short_url_and_reads_back()
+    {
+        var document = new ItemURI("nornenia-item://hierarchy=51@path=78$-4369\\,82$Nr{7}@eid=0000000000100720190809100646111220001");
+        var folder = new ItemURI("nornenia-item://hierarchy=51@path=78$-4369");
+        folder.EidLink = new ItemURI.LinkDocEntry(document, 5);
+
+        var text = folder.ShortUrl;
+
+        Assert.Equal("nornenia-item://hierarchy=51@path=78$-4369@eidLink=5_51_78:-4369_82:Nr{7}_0000000000100720190809100646111220001", text);
+        Assert.Equal(text, new ItemURI(text).ShortUrl);
+    }
 }

@@ -467,9 +467,11 @@ namespace Nornenia.Unify.CommonItemURI
       for (int i = 0; i < maxLevelCount; i++)
       {
         // This stops only when both trees are shorter than the limit. If just one is shorter, the
-        // index below throws ArgumentOutOfRange.
+        // paths are not equal.
         if (compareUpToLevel.HasValue && i >= this.Hierarchy.LevelCount && i >= uri.Hierarchy.LevelCount)
           break;
+        if (i >= this.Hierarchy.LevelCount || i >= uri.Hierarchy.LevelCount)
+          return false;
 
         HierarchyLevel thisLevel = Hierarchy.Levels[i];
 
@@ -1271,7 +1273,7 @@ namespace Nornenia.Unify.CommonItemURI
       else
       {
         // The link text starts with its own "@eidLink=", so no separator is added here.
-        itemUrl.AppendFormat(EidLink.ToStringWithParam(forceSimple));
+        itemUrl.Append(EidLink.ToStringWithParam(forceSimple));
       }
 
       // A version is written only when positive, so version 0 and negative versions are dropped
