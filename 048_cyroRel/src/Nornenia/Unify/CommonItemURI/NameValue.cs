@@ -69,7 +69,7 @@ namespace Nornenia.Unify.CommonItemURI
     {
         [DataMember, ProtoMember(1)]
         public string Name { get; set; }
-        [ProtoMember(2)]
+        [DataMember, ProtoMember(2)]
         public string Value { get; set; }
         public NameValueString()
         {
