@@ -71,6 +71,9 @@ namespace cyroRel.Common
     [KnownType(typeof(PurgeItemStatus))]
     [KnownType(typeof(System.Collections.Generic.List<PurgeItemStatus>))]
 
+    [KnownType(typeof(SearchLookupValue))]
+    [KnownType(typeof(System.Collections.Generic.List<SearchLookupValue>))]
+
 
 
     public sealed class AnyType : IEquatable<AnyType>
