@@ -70,7 +70,7 @@ namespace cyroRel.Common
         {
             get
             {
-                if (_deletedFixed == null)
+                if (_deletedFixed == null || _deletedFixed.Length != Parts.Length)
                 {
                     // Parts may fill _deletedFixed itself; the value computed here replaces it,
                     // sized to the full Parts count.
@@ -731,9 +731,10 @@ namespace cyroRel.Common
                 // The Breadcrumb is representing an item with EID, then remove EID and return it
                 if (ItemURI.HasEid)
                 {
-                    ItemURI.Eid = null;
+                    var itemURIWithoutEid = new ItemURI((string)ItemURI);
+                    itemURIWithoutEid.Eid = null;
 
-                    return new BreadcrumbData(nextBreadcrumbText, ItemURI.ToString(), null, null, HierarchySiteType.NotSet, Validated);
+                    return new BreadcrumbData(nextBreadcrumbText, itemURIWithoutEid.ToString(), null, null, HierarchySiteType.NotSet, Validated);
                 }
 
                 // The ItemURI can not be parsed
