@@ -118,7 +118,7 @@ namespace cyroRel.Common.DocTemplates
         /// Setters only notice when a list is replaced. Edits made inside a list are caught by
         /// rebuilding the list parts on each read and comparing them with the last ones. Example:
         /// IsDefault true, IsMessage null, IDs ["a", null], NamePatterns null, TemplatePath "p"
-        /// gives "1nsa;nsp".
+        /// gives "1nI4:sa;nsp".
         /// </summary>
         public string Identifier
         {
@@ -142,8 +142,8 @@ namespace cyroRel.Common.DocTemplates
                     var identBuiilder = new StringBuilder()
                         .Append(ToIdentifier(IsDefault))
                         .Append(ToIdentifier(IsMessage))
-                        .Append(idsIdentifier)
-                        .Append(namePatternsIdentifier)
+                        .Append(idsIdentifier == null ? null : "I" + idsIdentifier.Length + ":" + idsIdentifier)
+                        .Append(namePatternsIdentifier == null ? null : "N" + namePatternsIdentifier.Length + ":" + namePatternsIdentifier)
                         .Append(ToIdentifier(TemplatePath))
                     ;
                     _identifier = identBuiilder.ToString();
