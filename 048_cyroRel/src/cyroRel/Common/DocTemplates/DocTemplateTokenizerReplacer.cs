@@ -76,8 +76,8 @@ public class DocTemplateTokenizerReplacer : IDocTemplateTokenizerReplacer
 
         var fvs = scope.TargetElementFormat!.ElementFieldViewSettings.GetFirstFieldViewSettings<ElementFieldViewSettings>(tokenSplit[1]);
         object? fieldValue;
-        // If the caption is not on the target element, parent levels are searched, but the value
-        // stays null, so the token becomes empty.
+        // If the caption is not on the target element, parent levels are searched and the value is
+        // read from the parent element whose format defines it.
         if (fvs == null)
         {
             var t = await findField(targetElement.ItemUri, tokenSplit[1]);
@@ -87,7 +87,7 @@ public class DocTemplateTokenizerReplacer : IDocTemplateTokenizerReplacer
                 targetElement = t.Item2;
             }
 
-            fieldValue = null;
+            fieldValue = t != null ? targetElement[fvs!.Field] : null;
         }
         else
         {
