@@ -296,7 +296,7 @@ public class DriveStorageIdToolsCache : IStorageIdResolver, IDriveStorageIdTools
             if (cached.Count > 0)
             {
                 result.AddRange(cached);
-                id = remaining;
+                id = new DriveItemId { StorageId = id.StorageId, ItemUri = remaining.ItemUri, Breadcrumb = id.Breadcrumb };
             }
         }
         if (!DriveStorageIdTools.IsInvalidOrRoot(id.StorageId))
@@ -306,7 +306,7 @@ public class DriveStorageIdToolsCache : IStorageIdResolver, IDriveStorageIdTools
             if (cached.Count > 0)
             {
                 result.AddRange(cached);
-                id = remaining;
+                id = new DriveItemId { StorageId = remaining.StorageId, ItemUri = id.ItemUri, Breadcrumb = id.Breadcrumb };
             }
         }
 
@@ -322,11 +322,6 @@ public class DriveStorageIdToolsCache : IStorageIdResolver, IDriveStorageIdTools
             foreach (DriveItemId newID in newIDs)
             {
                 // Update the cache with the new item
-                if (!DriveStorageIdTools.IsInvalidOrRoot(newID.StorageId))
-                {
-                    UpdateCache(newID, false);
-                }
-
                 if (!DriveStorageIdTools.IsInvalidOrRoot(newID.StorageId))
                 {
                     UpdateCache(newID, true);
