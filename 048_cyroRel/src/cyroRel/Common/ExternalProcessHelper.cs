@@ -27,6 +27,8 @@ namespace cyroRel.Common
 
 		private static bool initLoggingDone = false;
 
+		private static bool initDone = false;
+
 		[DllImport("kernel32.dll", EntryPoint = "OutputDebugString")]
 		private static extern void OutputDebugString(string lpOutputString);
 
@@ -38,7 +40,7 @@ namespace cyroRel.Common
 		/// </summary>
 		public static void Init(string logPrefix, bool addAssemblyResolve, params string[] assemblyPaths)
 		{
-			if (string.Equals(logPrefix, LogPrefix, StringComparison.OrdinalIgnoreCase))
+			if (initDone && string.Equals(logPrefix, LogPrefix, StringComparison.OrdinalIgnoreCase))
 			{
 				return;
 			}
@@ -61,6 +63,7 @@ namespace cyroRel.Common
 			// The prefix is stored only after the process name step, so messages logged from that
 			// step still carry the old prefix.
 			LogPrefix = logPrefix;
+			initDone = true;
 			// Called with no path, so InitLogging leaves the flag unset and this call only reports
 			// its current value.
 			InitLogging();
