@@ -8,6 +8,7 @@ namespace cyroRel.Common.GRPC;
 /// side clears the other so the two never disagree.
 /// </summary>
 [DebuggerDisplay("{Text}")]
+[ProtoContract]
 public class DateTimeEx
 {
     DateOnly? _date;
@@ -34,7 +35,7 @@ public class DateTimeEx
     public DateTimeKind Kind
     {
         get => _kind;
-        set { _kind = value; _dateTime = null; _dateTimeOffset = null; }
+        set { _date = Date; _time = Time; _kind = value; _dateTime = null; _dateTimeOffset = null; }
     }
 
     public DateTime DateTime
@@ -42,12 +43,12 @@ public class DateTimeEx
         // Builds the DateTime from the parts once and caches it; a missing date or time falls back
         // to MinValue, so an empty instance yields midnight on 0001-01-01.
         get => _dateTime ?? (_dateTime = new DateTime(_date ?? DateOnly.MinValue, _time ?? TimeOnly.MinValue, _kind)).Value;
-        set { _dateTime = value; _date = null; _time = null; }
+        set { _dateTime = value; _kind = value.Kind; _date = null; _time = null; }
     }
 
     /// <summary>
     /// Debugger text lists only the parts set as fields, so a value assigned through DateTime shows
-    /// just its kind letter, or U if the kind was never set.
+    /// just its kind letter.
     /// </summary>
     public string? Text
     {
