@@ -301,8 +301,8 @@ namespace cyroRel.Common.Hints
             {
                 switch (dBSearchQueryType)
                 {
-                    case DBSearchQueryType.Sort:
-                    case DBSearchQueryType.Sort_Filter:
+                    case DBSearchQueryType.List:
+                    case DBSearchQueryType.Position:
                         var hintsForSort = hintsSettings
                            .HintsByQueryType
                            ?.OfType<HintsForSort>()
