@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Nornenia.Unify.Common;
@@ -135,11 +136,11 @@ namespace cyroRel.Common.Hints
                         {
                             str.Append(" = ");
 
-                            // Numbers go out unquoted via ToString; everything else is quoted,
-                            // with inner single quotes doubled.
+                            // Numbers go out unquoted in invariant format; everything else is
+                            // quoted, with inner single quotes doubled.
                             if (IsNumber(variable.Value))
                             {
-                                str.Append($"{variable.Value.ToString()}");
+                                str.Append(Convert.ToString(variable.Value, CultureInfo.InvariantCulture));
                             }
                             else
                             {
