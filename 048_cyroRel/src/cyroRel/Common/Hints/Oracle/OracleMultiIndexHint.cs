@@ -19,9 +19,9 @@ namespace cyroRel.Common.Hints.Oracle
 
         protected OracleMultiIndexHint(OracleMultiIndexHint other) : base(other)
         {
-            // Shares the list with the source, so adding an index to the clone also changes the
-            // original.
-            IndexNames = other.IndexNames;
+            // Copies the list from the source, so adding an index to the clone leaves the original
+            // unchanged.
+            IndexNames = other.IndexNames?.ToList();
         }
 
         [Newtonsoft.Json.JsonProperty(propertyName: "IN", Required = Newtonsoft.Json.Required.Always)]

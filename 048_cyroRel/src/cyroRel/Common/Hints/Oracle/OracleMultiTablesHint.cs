@@ -21,9 +21,9 @@ namespace cyroRel.Common.Hints.Oracle
 
         protected OracleMultiTablesHint(OracleMultiTablesHint other)
         {
-            // Shares TableTypes with the source and leaves TableAliases null until SetTableAliases
+            // Copies TableTypes from the source and leaves TableAliases null until SetTableAliases
             // is called.
-            this.TableTypes = other.TableTypes;
+            this.TableTypes = other.TableTypes?.ToList();
         }
 
         [Newtonsoft.Json.JsonProperty(propertyName: "T")]
