@@ -71,8 +71,8 @@ namespace cyroRel.Common.Pagination
         }
 
         /// <summary>
-        /// Getter-only, so protobuf-net and JSON cannot set it on the way in; the two constructors
-        /// are the only writers shown.
+        /// Getter-only: protobuf-net fills it through its backing field on the way in, JSON cannot
+        /// set it; the two constructors are the only writers shown.
         /// </summary>
         [ProtoMember(1)]
         public string ItemUri { get; }
