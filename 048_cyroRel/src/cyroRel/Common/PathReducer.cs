@@ -184,8 +184,11 @@ namespace cyroRel.Common
 						file.FileNameWithoutExtension.Substring(0, num--) + file.Extension));
 					try
 					{
-						File.Create(text).Dispose();
-						File.Delete(text);
+						if (!File.Exists(text))
+						{
+							File.Create(text).Dispose();
+							File.Delete(text);
+						}
 					}
 					catch (DirectoryNotFoundException)
 					{
