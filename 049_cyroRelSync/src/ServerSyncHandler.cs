@@ -38,6 +38,8 @@ namespace cyroRel.Sync
 
         private static System.Timers.Timer serverSyncTimer;
 
+        private static bool serverSyncStopped;
+
         /// <summary>
         /// Is the offline sync running?
         /// </summary>
@@ -147,6 +149,7 @@ namespace cyroRel.Sync
                 // A short first delay runs the first pass soon after start; the real interval is
                 // set after each pass.
                 serverSyncTimer.Interval = 1000;
+                serverSyncStopped = false;
                 serverSyncTimer.Start();
             }
 
@@ -161,6 +164,7 @@ namespace cyroRel.Sync
                 // Cancelling stops the offline folder loop at its next check; SyncOfflineFolders
                 // replaces the token when it finishes so a later run is not cancelled at once.
                 cancelToken.Cancel();
+                serverSyncStopped = true;
                 serverSyncTimer.Stop();
             }
 
@@ -192,9 +196,8 @@ namespace cyroRel.Sync
                 string[] subDirs = new string[0];
                 try
                 {
-                    // The same pattern filters subfolder names too, so only folders whose names
-                    // match it are entered when recursing.
-                    subDirs = Directory.GetDirectories(dir, search_pattern, SearchOption.TopDirectoryOnly);
+                    // Every subfolder is entered when recursing; the pattern filters files only.
+                    subDirs = Directory.GetDirectories(dir, "*", SearchOption.TopDirectoryOnly);
                 }
                 catch
                 {
@@ -228,7 +231,8 @@ namespace cyroRel.Sync
                 serverSyncTimerRunning = true;
 
                 // The timer is disabled for the whole pass so a long sync cannot queue further
-                // ticks; the finally block re-enables it with the configured interval.
+                // ticks; the finally block re-enables it with the configured interval unless Stop
+                // was called.
                 serverSyncTimer.Enabled = false;
 
                 _syncListViewModel.ProcessingCountInc();
@@ -368,13 +372,13 @@ namespace cyroRel.Sync
             finally
             {
                 // The finally block always runs, so the processing counter is balanced and the
-                // timer restarts even after an error.
+                // timer restarts even after an error, unless Stop was called.
                 _syncListViewModel.LastSync = DateTime.Now;
                 _syncListViewModel.ProcessingCountDec();
                 // The first tick fires after one second (see Start); every later pass waits
                 // ShellSyncInterval seconds, e.g. 60 gives 60000 ms.
                 serverSyncTimer.Interval = Worker.ShellSyncInterval * 1000;
-                serverSyncTimer.Enabled = true;
+                serverSyncTimer.Enabled = !serverSyncStopped;
                 serverSyncTimerRunning = false;
             }
         }
@@ -435,12 +439,14 @@ namespace cyroRel.Sync
             }
 
             // The flag is set only after the settings call succeeds, so a failed call leaves it
-            // unset; an exception thrown after this point leaves it set and blocks later runs.
+            // unset; the finally block below clears it again even if the run throws.
             syncOfflineRunning = true;
             // A copy of the list is walked so changes to the settings object cannot disturb the
             // loop.
             var offlineItems = new List<OfflineItem>(settingResult.Result.ClientSettings.OfflineItems);
             _syncListViewModel.ProcessingCountInc();
+            try
+            {
 
             // Usage is measured once per run and then adjusted per file, so the limit check below
             // runs against this running estimate.
@@ -547,14 +553,15 @@ namespace cyroRel.Sync
 
                     try
                     {
-                        CheckMirrorFolder(item.ItemUri, path);
+                        var passStart = DateTime.Now.ToLocalTime();
+                        await CheckMirrorFolder(item.ItemUri, path);
 
                         // A null LastSync means no earlier sync, so every folder and document is
                         // checked; otherwise only those changed since then.
                         var allOK = await GetChanges(item.ItemUri, sitetype, status.LastSync, bc);
                         // LastSync is advanced even when the pass reported errors, so unchanged
                         // items are skipped on the next run.
-                        status.LastSync = DateTime.Now.ToLocalTime();
+                        status.LastSync = passStart;
 
                         if (allOK)
                         {
@@ -604,11 +611,15 @@ namespace cyroRel.Sync
                 }
             }
 
-            _syncListViewModel.ProcessingCountDec();
-            _syncListViewModel.LastSync = DateTime.Now;
-            // A new token lets later runs proceed after a Stop cancelled this one.
-            cancelToken = new CancellationTokenSource();
-            syncOfflineRunning = false;
+            }
+            finally
+            {
+                _syncListViewModel.ProcessingCountDec();
+                _syncListViewModel.LastSync = DateTime.Now;
+                // A new token lets later runs proceed after a Stop cancelled this one.
+                cancelToken = new CancellationTokenSource();
+                syncOfflineRunning = false;
+            }
         }
 
         /// <summary>
@@ -844,6 +855,7 @@ namespace cyroRel.Sync
                                         }
                                         else
                                         {
+                                            LocalMirrorDiskUsage += doc.FileSize;
                                             try
                                             {
                                                 // A shortcut named after the archive id is created
@@ -950,10 +962,10 @@ namespace cyroRel.Sync
 
         /// <summary>
         /// Checks every folder from the mirror root down to path, building the item URI one level
-        /// at a time to match each folder. Being async void, callers cannot await it, and its
-        /// exceptions do not reach the caller's catch.
+        /// at a time to match each folder. Callers await it, so its exceptions reach the caller's
+        /// catch.
         /// </summary>
-        private async void CheckMirrorFolder(string uri, string path)
+        private async Task CheckMirrorFolder(string uri, string path)
         {
             // The +1 drops the separator after the root, e.g. root "C:\M" and path "C:\M\Site\A"
             // give "Site" and "A".
