@@ -291,10 +291,11 @@ namespace cyroRel.Shell.Common.Metadata
                     if (result.IsSuccess && result.Result != null && result.Result.Length > 0)
                     {
                         using (var ms = new MemoryStream(result.Result))
+                        using (var img = Image.FromStream(ms))
                         {
-                            // Disposing the stream after Image.FromStream can make later use of
-                            // the bitmap fail, because GDI+ may keep reading from the stream.
-                            return Image.FromStream(ms) as Bitmap;
+                            // GDI+ may keep reading from the stream, so an independent copy is
+                            // returned before the stream is disposed.
+                            return new Bitmap(img);
                         }
                     }
                 }
