@@ -161,11 +161,11 @@ namespace cyroRel.Shell.Common.Metadata
 
         /// <summary>
         /// This compares the raw fields. When no disk name was ever set, it is null and returns
-        /// true whenever _name is not null.
+        /// false.
         /// </summary>
         public bool HasVirtualName()
         {
-            return _nameOnDisk != _name;
+            return !string.IsNullOrEmpty(_nameOnDisk) && _nameOnDisk != _name;
         }
 
         /// <summary>
