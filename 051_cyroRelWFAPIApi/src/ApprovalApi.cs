@@ -409,16 +409,16 @@ namespace cyroRel.WF.API.Api
             localVarRequestOptions.Data = body;
 
             // authentication (ApiKeyHeader) required
-            if (!String.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!String.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
                 // The key comes from the possibly cloned configuration, unlike the synchronous
                 // path, which always uses this.Configuration. A per-request action can therefore
                 // change or drop the key for this call only.
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.DeleteAsync<bool>("/api/Approval/wf/{workflowId}", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.DeleteAsync<bool>("/api/Approval/wf/{workflowId}", localVarRequestOptions, (localVarConfiguration ?? this.Configuration), cancellationToken).ConfigureAwait(false);
 
             // The factory check happens after the awaited DELETE, so a thrown exception arrives
             // after the server has acted.
@@ -664,14 +664,14 @@ namespace cyroRel.WF.API.Api
             if (apiVersion != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "api-version", apiVersion));
 
             // authentication (ApiKeyHeader) required
-            if (!String.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!String.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
                 // The key comes from the per-request clone when an action was given.
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.GetAsync<cyroRel.WF.ApprovalWorkflow.Abstractions.DTO.ApprovalActionsDTO>("/api/Approval/wf/{workflowId}/approvalActions", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<cyroRel.WF.ApprovalWorkflow.Abstractions.DTO.ApprovalActionsDTO>("/api/Approval/wf/{workflowId}/approvalActions", localVarRequestOptions, (localVarConfiguration ?? this.Configuration), cancellationToken).ConfigureAwait(false);
 
             // The factory runs after the awaited GET completes.
             if (ExceptionFactory != null)
@@ -877,14 +877,14 @@ namespace cyroRel.WF.API.Api
             if (apiVersion != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "api-version", apiVersion));
 
             // authentication (ApiKeyHeader) required
-            if (!String.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!String.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
                 // The key is read from the per-request configuration.
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.GetAsync<cyroRel.WF.ApprovalWorkflow.Abstractions.DTO.ApprovalResultDTO>("/api/Approval/wf/{workflowId}", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<cyroRel.WF.ApprovalWorkflow.Abstractions.DTO.ApprovalResultDTO>("/api/Approval/wf/{workflowId}", localVarRequestOptions, (localVarConfiguration ?? this.Configuration), cancellationToken).ConfigureAwait(false);
 
             // The factory runs after the awaited GET.
             if (ExceptionFactory != null)
@@ -1104,13 +1104,13 @@ namespace cyroRel.WF.API.Api
             if (apiVersion != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "api-version", apiVersion));
 
             // authentication (ApiKeyHeader) required
-            if (!String.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!String.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.GetAsync<cyroRel.WF.ApprovalWorkflow.Abstractions.DTO.ApproverActionsDTO>("/api/Approval/wf/{workflowId}/approverActions", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<cyroRel.WF.ApprovalWorkflow.Abstractions.DTO.ApproverActionsDTO>("/api/Approval/wf/{workflowId}/approverActions", localVarRequestOptions, (localVarConfiguration ?? this.Configuration), cancellationToken).ConfigureAwait(false);
 
             // The factory runs after the awaited GET has returned.
             if (ExceptionFactory != null)
@@ -1308,13 +1308,13 @@ namespace cyroRel.WF.API.Api
             if (apiVersion != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "api-version", apiVersion));
 
             // authentication (ApiKeyHeader) required
-            if (!String.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!String.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.GetAsync<cyroRel.WF.ApprovalWorkflow.Abstractions.DTO.ApproverResultDTO>("/api/Approval/req/{requestId}", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<cyroRel.WF.ApprovalWorkflow.Abstractions.DTO.ApproverResultDTO>("/api/Approval/req/{requestId}", localVarRequestOptions, (localVarConfiguration ?? this.Configuration), cancellationToken).ConfigureAwait(false);
 
             // The factory check runs after the awaited GET.
             if (ExceptionFactory != null)
@@ -1534,13 +1534,13 @@ namespace cyroRel.WF.API.Api
             if (apiVersion != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "api-version", apiVersion));
 
             // authentication (ApiKeyHeader) required
-            if (!String.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!String.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.GetAsync<List<cyroRel.WF.ApprovalWorkflow.Abstractions.DTO.ApprovalResultDTO>>("/api/Approval/req/pending", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<List<cyroRel.WF.ApprovalWorkflow.Abstractions.DTO.ApprovalResultDTO>>("/api/Approval/req/pending", localVarRequestOptions, (localVarConfiguration ?? this.Configuration), cancellationToken).ConfigureAwait(false);
 
             // The factory runs after the awaited GET.
             if (ExceptionFactory != null)
@@ -1764,13 +1764,13 @@ namespace cyroRel.WF.API.Api
             localVarRequestOptions.Data = approverResponseRequestDTO;
 
             // authentication (ApiKeyHeader) required
-            if (!String.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!String.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.PutAsync<bool>("/api/Approval/req/{requestId}", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.PutAsync<bool>("/api/Approval/req/{requestId}", localVarRequestOptions, (localVarConfiguration ?? this.Configuration), cancellationToken).ConfigureAwait(false);
 
             // The factory check runs after the awaited PUT has completed.
             if (ExceptionFactory != null)
@@ -1974,13 +1974,13 @@ namespace cyroRel.WF.API.Api
             localVarRequestOptions.Data = newApprovalRequestDTO;
 
             // authentication (ApiKeyHeader) required
-            if (!String.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!String.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.PostAsync<cyroRel.WF.ApprovalWorkflow.Abstractions.DTO.ApprovalResultDTO>("/api/Approval/wf", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.PostAsync<cyroRel.WF.ApprovalWorkflow.Abstractions.DTO.ApprovalResultDTO>("/api/Approval/wf", localVarRequestOptions, (localVarConfiguration ?? this.Configuration), cancellationToken).ConfigureAwait(false);
 
             // The factory is consulted only after the awaited POST.
             if (ExceptionFactory != null)
