@@ -334,6 +334,7 @@ namespace cyroRel.WF.API.Api
                 // sets is the one read below.
                 configuration(localVarConfiguration);
             }
+            cyroRel.WF.API.Client.IReadableConfiguration localVarReadableConfiguration = (cyroRel.WF.API.Client.IReadableConfiguration)localVarConfiguration ?? this.Configuration;
 
             // New options per call, as on the synchronous path.
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -379,16 +380,16 @@ namespace cyroRel.WF.API.Api
 
             // On the WithConfig path the key comes from the possibly cloned and customised
             // configuration, so a callback can supply or replace the key for this call only.
-            if (!String.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!String.IsNullOrEmpty(localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
             {
-                // The value sent is the one from localVarConfiguration, which matches what was
-                // just checked.
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                // The value sent is the one from localVarReadableConfiguration, which matches what
+                // was just checked.
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
             }
             // make the HTTP request
 
 
-            var localVarResponse = await this.AsynchronousClient.GetAsync<List<WorkflowAction>>("/api/BusinessProcessFlow/{flowId}/{taskId}/actions", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<List<WorkflowAction>>("/api/BusinessProcessFlow/{flowId}/{taskId}/actions", localVarRequestOptions, localVarReadableConfiguration, cancellationToken).ConfigureAwait(false);
 
             // The async path maps responses with the same factory and the same operation name, so
             // errors surface identically to the synchronous call.
@@ -530,6 +531,7 @@ namespace cyroRel.WF.API.Api
                 // localVarConfiguration now points at the clone.
                 configuration(localVarConfiguration);
             }
+            cyroRel.WF.API.Client.IReadableConfiguration localVarReadableConfiguration = (cyroRel.WF.API.Client.IReadableConfiguration)localVarConfiguration ?? this.Configuration;
 
             // Fresh options for this request.
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -564,14 +566,14 @@ namespace cyroRel.WF.API.Api
 
             // The key is taken from the per-request configuration, so a callback override applies
             // here.
-            if (!String.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!String.IsNullOrEmpty(localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
             }
             // make the HTTP request
 
 
-            var localVarResponse = await this.AsynchronousClient.GetAsync<FlowDTO>("/api/BusinessProcessFlow/{flowId}", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<FlowDTO>("/api/BusinessProcessFlow/{flowId}", localVarRequestOptions, localVarReadableConfiguration, cancellationToken).ConfigureAwait(false);
 
             // The same mapping rule applies to the async flow read.
             if (ExceptionFactory != null)
@@ -753,6 +755,7 @@ namespace cyroRel.WF.API.Api
                 // later would send the unmodified key.
                 configuration(localVarConfiguration);
             }
+            cyroRel.WF.API.Client.IReadableConfiguration localVarReadableConfiguration = (cyroRel.WF.API.Client.IReadableConfiguration)localVarConfiguration ?? this.Configuration;
 
             // New options per insert.
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -800,14 +803,14 @@ namespace cyroRel.WF.API.Api
             localVarRequestOptions.Data = flowTaskConfig;
 
             // The per-call key, if a callback set one, is what authenticates this insert.
-            if (!String.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!String.IsNullOrEmpty(localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
             }
             // make the HTTP request
 
 
-            var localVarResponse = await this.AsynchronousClient.PutAsync<FlowDTO>("/api/BusinessProcessFlow/{flowId}", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.PutAsync<FlowDTO>("/api/BusinessProcessFlow/{flowId}", localVarRequestOptions, localVarReadableConfiguration, cancellationToken).ConfigureAwait(false);
 
             // The async insert is mapped with the same operation name as the synchronous one.
             if (ExceptionFactory != null)
@@ -966,6 +969,7 @@ namespace cyroRel.WF.API.Api
                 // along with the headers.
                 configuration(localVarConfiguration);
             }
+            cyroRel.WF.API.Client.IReadableConfiguration localVarReadableConfiguration = (cyroRel.WF.API.Client.IReadableConfiguration)localVarConfiguration ?? this.Configuration;
 
             // New options per async answer.
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -1009,14 +1013,14 @@ namespace cyroRel.WF.API.Api
             localVarRequestOptions.Data = taskResponseDTO;
 
             // The key is read from the per-request configuration.
-            if (!String.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!String.IsNullOrEmpty(localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
             }
             // make the HTTP request
 
 
-            var localVarResponse = await this.AsynchronousClient.PostAsync<Object>("/api/BusinessProcessFlow/{flowId}/{taskId}", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.PostAsync<Object>("/api/BusinessProcessFlow/{flowId}/{taskId}", localVarRequestOptions, localVarReadableConfiguration, cancellationToken).ConfigureAwait(false);
 
             // Same as the synchronous answer: without a mapped exception the caller only sees the
             // ApiResponse.
@@ -1162,6 +1166,7 @@ namespace cyroRel.WF.API.Api
                 // built.
                 configuration(localVarConfiguration);
             }
+            cyroRel.WF.API.Client.IReadableConfiguration localVarReadableConfiguration = (cyroRel.WF.API.Client.IReadableConfiguration)localVarConfiguration ?? this.Configuration;
 
             // New options per async start.
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -1202,14 +1207,14 @@ namespace cyroRel.WF.API.Api
             localVarRequestOptions.Data = startBusinessProcessFlowDTO;
 
             // The per-call override of the key applies to this start.
-            if (!String.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!String.IsNullOrEmpty(localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
             }
             // make the HTTP request
 
 
-            var localVarResponse = await this.AsynchronousClient.PostAsync<FlowDTO>("/api/BusinessProcessFlow", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.PostAsync<FlowDTO>("/api/BusinessProcessFlow", localVarRequestOptions, localVarReadableConfiguration, cancellationToken).ConfigureAwait(false);
 
             // The async start uses the same mapping and operation name.
             if (ExceptionFactory != null)
@@ -1356,6 +1361,7 @@ namespace cyroRel.WF.API.Api
                 // The callback edits only the clone that DeleteAsync receives below.
                 configuration(localVarConfiguration);
             }
+            cyroRel.WF.API.Client.IReadableConfiguration localVarReadableConfiguration = (cyroRel.WF.API.Client.IReadableConfiguration)localVarConfiguration ?? this.Configuration;
 
             // Fresh options per async termination.
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -1396,14 +1402,14 @@ namespace cyroRel.WF.API.Api
             localVarRequestOptions.Data = body;
 
             // The key comes from the possibly customised clone.
-            if (!String.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!String.IsNullOrEmpty(localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
             }
             // make the HTTP request
 
 
-            var localVarResponse = await this.AsynchronousClient.DeleteAsync<Object>("/api/BusinessProcessFlow/{flowId}", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.DeleteAsync<Object>("/api/BusinessProcessFlow/{flowId}", localVarRequestOptions, localVarReadableConfiguration, cancellationToken).ConfigureAwait(false);
 
             // The async termination is mapped the same way.
             if (ExceptionFactory != null)
