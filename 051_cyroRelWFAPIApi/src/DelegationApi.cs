@@ -304,16 +304,18 @@ namespace cyroRel.WF.API.Api
             // The per-call action applies only when the shared Configuration is the concrete
             // Configuration type. With any other IReadableConfiguration, the action is ignored and
             // the shared object is used unchanged.
-            var localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            var localVarConcreteConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
+            if (configuration != null && localVarConcreteConfiguration != null)
             {
                 // The configuration is cloned before the action runs. This keeps the change
                 // confined to this request and leaves this.Configuration, which other calls share,
                 // untouched.
-                localVarConfiguration = cyroRel.WF.API.ClientProvider.ConfigurationExtensions.Clone(localVarConfiguration);
+                cyroRel.WF.API.Client.Configuration localVarClonedConfiguration = cyroRel.WF.API.ClientProvider.ConfigurationExtensions.Clone(localVarConcreteConfiguration);
                 // The action runs after cloning and before any header is built. That lets it
                 // change the API key used further down for this call only.
-                configuration(localVarConfiguration);
+                configuration(localVarClonedConfiguration);
+                localVarConfiguration = localVarClonedConfiguration;
             }
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -531,13 +533,15 @@ namespace cyroRel.WF.API.Api
             // The per-call action applies only when the shared Configuration is the concrete
             // Configuration type. Otherwise the action is skipped and the shared object is used as
             // it is.
-            var localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            var localVarConcreteConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
+            if (configuration != null && localVarConcreteConfiguration != null)
             {
                 // This clone keeps the per-call change off this.Configuration, which all calls on
                 // this instance share.
-                localVarConfiguration = cyroRel.WF.API.ClientProvider.ConfigurationExtensions.Clone(localVarConfiguration);
-                configuration(localVarConfiguration);
+                cyroRel.WF.API.Client.Configuration localVarClonedConfiguration = cyroRel.WF.API.ClientProvider.ConfigurationExtensions.Clone(localVarConcreteConfiguration);
+                configuration(localVarClonedConfiguration);
+                localVarConfiguration = localVarClonedConfiguration;
             }
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -772,13 +776,15 @@ namespace cyroRel.WF.API.Api
 
             // The per-call action applies only when the shared Configuration is the concrete
             // Configuration type. Otherwise the action is skipped.
-            var localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            var localVarConcreteConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
+            if (configuration != null && localVarConcreteConfiguration != null)
             {
                 // The configuration is cloned first so the action changes only this request and
                 // not the instance's shared configuration.
-                localVarConfiguration = cyroRel.WF.API.ClientProvider.ConfigurationExtensions.Clone(localVarConfiguration);
-                configuration(localVarConfiguration);
+                cyroRel.WF.API.Client.Configuration localVarClonedConfiguration = cyroRel.WF.API.ClientProvider.ConfigurationExtensions.Clone(localVarConcreteConfiguration);
+                configuration(localVarClonedConfiguration);
+                localVarConfiguration = localVarClonedConfiguration;
             }
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
