@@ -277,6 +277,7 @@ namespace cyroRel.WF.API.Api
                 clientConfig = clientConfig.Clone();
                 configuration(clientConfig);
             }
+            IReadableConfiguration localVarConfig = clientConfig ?? this.Configuration;
 
             RequestOptions localVarRequestOptions = new RequestOptions();
 
@@ -306,13 +307,13 @@ namespace cyroRel.WF.API.Api
             if (apiVersion != null) localVarRequestOptions.QueryParameters.Add(ClientUtils.ParameterToMultiMap("", "api-version", apiVersion));
             // The API key is read from the possibly cloned per-call configuration, so a
             // configuration action can change or clear it for this request alone.
-            if (!String.IsNullOrEmpty(clientConfig.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!String.IsNullOrEmpty(localVarConfig.GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", clientConfig.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfig.GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.GetAsync<DiagnosticInfoDTO>("/api/Diagnostic/diag", localVarRequestOptions, clientConfig, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<DiagnosticInfoDTO>("/api/Diagnostic/diag", localVarRequestOptions, localVarConfig, cancellationToken).ConfigureAwait(false);
 
             // The factory sees the full response and decides whether it becomes an exception. If
             // it returns null, the response is returned whatever its status.
@@ -449,6 +450,7 @@ namespace cyroRel.WF.API.Api
                 clientConfig = clientConfig.Clone();
                 configuration(clientConfig);
             }
+            IReadableConfiguration localVarConfig = clientConfig ?? this.Configuration;
 
             RequestOptions localVarRequestOptions = new RequestOptions();
 
@@ -477,13 +479,13 @@ namespace cyroRel.WF.API.Api
             if (apiVersion != null) localVarRequestOptions.QueryParameters.Add(ClientUtils.ParameterToMultiMap("", "api-version", apiVersion));
             // The key comes from the per-call configuration, so an action applied above can
             // override it for this request.
-            if (!String.IsNullOrEmpty(clientConfig.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!String.IsNullOrEmpty(localVarConfig.GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", clientConfig.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfig.GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.GetAsync<DiagnosticPartsInfoDTO>("/api/Diagnostic/features", localVarRequestOptions, clientConfig, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<DiagnosticPartsInfoDTO>("/api/Diagnostic/features", localVarRequestOptions, localVarConfig, cancellationToken).ConfigureAwait(false);
 
             // The factory gets the raw response. A null result means no exception, so the response
             // is returned as is.
