@@ -321,6 +321,7 @@ namespace cyroRel.WF.API.Api
                 clientConfig = clientConfig.Clone();
                 configuration(clientConfig);
             }
+            IReadableConfiguration requestConfig = clientConfig != null ? clientConfig : this.Configuration;
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
 
@@ -361,13 +362,13 @@ namespace cyroRel.WF.API.Api
             localVarRequestOptions.Data = body;
             // The key is read from the per-call configuration, so a configuration action can
             // replace it for this request.
-            if (!String.IsNullOrEmpty(clientConfig.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!String.IsNullOrEmpty(requestConfig.GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", clientConfig.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", requestConfig.GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = (await this.AsynchronousClient.PostAsync<Object>("/api/RawEvent/{eventName}/{eventKey}", localVarRequestOptions, clientConfig, cancellationToken).ConfigureAwait(false));
+            var localVarResponse = (await this.AsynchronousClient.PostAsync<Object>("/api/RawEvent/{eventName}/{eventKey}", localVarRequestOptions, requestConfig, cancellationToken).ConfigureAwait(false));
 
             // The factory decides from the full response whether to throw. A null result returns
             // the response unchanged.
