@@ -358,6 +358,7 @@ namespace cyroRel.WF.API.Api
                 // GlobalConfiguration.
                 configuration(localVarConfiguration);
             }
+            cyroRel.WF.API.Client.IReadableConfiguration localVarReadableConfiguration = (cyroRel.WF.API.Client.IReadableConfiguration)localVarConfiguration ?? this.Configuration;
 
             // From here the request is built exactly as in the blocking
             // SearchWorkflowsWithHttpInfo; changes to parameters or headers must be made in both
@@ -398,16 +399,15 @@ namespace cyroRel.WF.API.Api
             if (take != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "take", take));
             if (apiVersion != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "api-version", apiVersion));
 
-            // If Configuration is not the concrete Configuration class, the cast above yields null
-            // and this line throws NullReferenceException, whether or not a per-call action was
-            // given.
-            if (!String.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            // If Configuration is not the concrete Configuration class, the shared configuration
+            // is used as given for the key lookup and the request.
+            if (!String.IsNullOrEmpty(localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.GetAsync<WorkflowSearchResultPageDTO>("/api/RawSearch", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<WorkflowSearchResultPageDTO>("/api/RawSearch", localVarRequestOptions, localVarReadableConfiguration, cancellationToken).ConfigureAwait(false);
             // The factory is checked after the awaited call; a cancellation surfaces from GetAsync
             // before this point and bypasses the factory.
             if (ExceptionFactory != null)
