@@ -287,13 +287,14 @@ namespace cyroRel.WF.API.Api
 
             // Per-call changes apply only when the instance configuration is the concrete
             // Configuration type; otherwise the override callback is never run.
-            cyroRel.WF.API.Client.Configuration localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            if (configuration != null && this.Configuration is cyroRel.WF.API.Client.Configuration localVarBaseConfiguration)
             {
                 // The callback edits a clone, so one call's changes never reach the shared
                 // configuration or later calls.
-                localVarConfiguration = localVarConfiguration.Clone();
-                configuration(localVarConfiguration);
+                cyroRel.WF.API.Client.Configuration localVarClone = localVarBaseConfiguration.Clone();
+                configuration(localVarClone);
+                localVarConfiguration = localVarClone;
             }
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -469,11 +470,12 @@ namespace cyroRel.WF.API.Api
 
             // Same clone-then-apply rule as the other override methods; shared configuration stays
             // untouched.
-            cyroRel.WF.API.Client.Configuration localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            if (configuration != null && this.Configuration is cyroRel.WF.API.Client.Configuration localVarBaseConfiguration)
             {
-                localVarConfiguration = localVarConfiguration.Clone();
-                configuration(localVarConfiguration);
+                cyroRel.WF.API.Client.Configuration localVarClone = localVarBaseConfiguration.Clone();
+                configuration(localVarClone);
+                localVarConfiguration = localVarClone;
             }
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -661,11 +663,12 @@ namespace cyroRel.WF.API.Api
                 throw new cyroRel.WF.API.Client.ApiException(400, "Missing required parameter 'id' when calling RawWorkflowApi->StartNewWorkflow");
 
             // Per-call overrides apply to a clone only, as in the other operations.
-            cyroRel.WF.API.Client.Configuration localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            if (configuration != null && this.Configuration is cyroRel.WF.API.Client.Configuration localVarBaseConfiguration)
             {
-                localVarConfiguration = localVarConfiguration.Clone();
-                configuration(localVarConfiguration);
+                cyroRel.WF.API.Client.Configuration localVarClone = localVarBaseConfiguration.Clone();
+                configuration(localVarClone);
+                localVarConfiguration = localVarClone;
             }
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -844,11 +847,12 @@ namespace cyroRel.WF.API.Api
             if (id == null)
                 throw new cyroRel.WF.API.Client.ApiException(400, "Missing required parameter 'id' when calling RawWorkflowApi->SuspendWorkflow");
 
-            cyroRel.WF.API.Client.Configuration localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            if (configuration != null && this.Configuration is cyroRel.WF.API.Client.Configuration localVarBaseConfiguration)
             {
-                localVarConfiguration = localVarConfiguration.Clone();
-                configuration(localVarConfiguration);
+                cyroRel.WF.API.Client.Configuration localVarClone = localVarBaseConfiguration.Clone();
+                configuration(localVarClone);
+                localVarConfiguration = localVarClone;
             }
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -1021,11 +1025,12 @@ namespace cyroRel.WF.API.Api
                 throw new cyroRel.WF.API.Client.ApiException(400, "Missing required parameter 'id' when calling RawWorkflowApi->TerminateWorkflow");
 
             // Same override rule: the callback runs only on a clone of a concrete Configuration.
-            cyroRel.WF.API.Client.Configuration localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            if (configuration != null && this.Configuration is cyroRel.WF.API.Client.Configuration localVarBaseConfiguration)
             {
-                localVarConfiguration = localVarConfiguration.Clone();
-                configuration(localVarConfiguration);
+                cyroRel.WF.API.Client.Configuration localVarClone = localVarBaseConfiguration.Clone();
+                configuration(localVarClone);
+                localVarConfiguration = localVarClone;
             }
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
