@@ -291,15 +291,16 @@ namespace cyroRel.WF.API.Api
             if (apiVersion != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "api-version", apiVersion));
             // The API key comes from the per-call configuration, so a key set by the configuration
             // action applies to this request only.
-            if (!string.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            cyroRel.WF.API.Client.IReadableConfiguration localVarReadableConfiguration = (cyroRel.WF.API.Client.IReadableConfiguration)localVarConfiguration ?? this.Configuration;
+            if (!string.IsNullOrEmpty(localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
             }
 
 
             // make the HTTP request
 
-            var localVarResponse = await this.AsynchronousClient.GetAsync<Object>("/api/Search/fields", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<Object>("/api/Search/fields", localVarRequestOptions, localVarReadableConfiguration, cancellationToken).ConfigureAwait(false);
 
             // The factory sees every response, including successful ones; only a non-null result
             // is thrown, otherwise the response is returned as is.
@@ -555,15 +556,16 @@ namespace cyroRel.WF.API.Api
             localVarRequestOptions.Data = requestBody;
             // The API key comes from the per-call configuration, so a key set by the configuration
             // action applies to this request only.
-            if (!string.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            cyroRel.WF.API.Client.IReadableConfiguration localVarReadableConfiguration = (cyroRel.WF.API.Client.IReadableConfiguration)localVarConfiguration ?? this.Configuration;
+            if (!string.IsNullOrEmpty(localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
             }
 
 
             // make the HTTP request
 
-            var localVarResponse = await this.AsynchronousClient.PostAsync<Object>("/api/Search/saved", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.PostAsync<Object>("/api/Search/saved", localVarRequestOptions, localVarReadableConfiguration, cancellationToken).ConfigureAwait(false);
 
             // The factory sees every response, including successful ones; only a non-null result
             // is thrown, otherwise the response is returned as is.
@@ -809,15 +811,16 @@ namespace cyroRel.WF.API.Api
             if (apiVersion != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "api-version", apiVersion));
             // The API key comes from the per-call configuration, so a key set by the configuration
             // action applies to this request only.
-            if (!string.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            cyroRel.WF.API.Client.IReadableConfiguration localVarReadableConfiguration = (cyroRel.WF.API.Client.IReadableConfiguration)localVarConfiguration ?? this.Configuration;
+            if (!string.IsNullOrEmpty(localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarReadableConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
             }
 
 
             // make the HTTP request
 
-            var localVarResponse = await this.AsynchronousClient.GetAsync<Object>("/api/Search", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<Object>("/api/Search", localVarRequestOptions, localVarReadableConfiguration, cancellationToken).ConfigureAwait(false);
 
             // The factory sees every response, including successful ones; only a non-null result
             // is thrown, otherwise the response is returned as is.
