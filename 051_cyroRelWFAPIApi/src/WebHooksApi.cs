@@ -720,14 +720,14 @@ namespace cyroRel.WF.API.Api
 
             // Reads the key from the possibly cloned per-request configuration. A callback can
             // therefore set or replace the key for this request only.
-            if (!string.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!string.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
                 // The prefixed key value is what gets sent.
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.PostAsync<Guid>("/WebHooks/subscriptions", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.PostAsync<Guid>("/WebHooks/subscriptions", localVarRequestOptions, localVarConfiguration ?? this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // Checked after the await. Cancellation or transport failures surface from PostAsync
             // before this point and are not passed through the factory.
@@ -910,14 +910,14 @@ namespace cyroRel.WF.API.Api
 
 
             // The key comes from the per-request copy when a callback was given.
-            if (!string.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!string.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
                 // The prefixed value is sent.
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.DeleteAsync<Object>("/WebHooks", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.DeleteAsync<Object>("/WebHooks", localVarRequestOptions, localVarConfiguration ?? this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // Evaluated after the await completes.
             if (ExceptionFactory != null)
@@ -1104,14 +1104,14 @@ namespace cyroRel.WF.API.Api
 
 
             // The key comes from the per-request copy when present.
-            if (!string.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!string.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
                 // The prefixed value is sent.
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.DeleteAsync<Object>("/WebHooks/subscriptions/{id}", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.DeleteAsync<Object>("/WebHooks/subscriptions/{id}", localVarRequestOptions, localVarConfiguration ?? this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // Evaluated after the await.
             if (ExceptionFactory != null)
@@ -1299,14 +1299,14 @@ namespace cyroRel.WF.API.Api
 
 
             // The key comes from the per-request copy when present.
-            if (!string.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!string.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
                 // The prefixed value is sent.
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.GetAsync<List<IWebHookDefinition>>("/WebHooks/definitions", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<List<IWebHookDefinition>>("/WebHooks/definitions", localVarRequestOptions, localVarConfiguration ?? this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // Evaluated after the await.
             if (ExceptionFactory != null)
@@ -1518,14 +1518,14 @@ namespace cyroRel.WF.API.Api
 
 
             // The key comes from the per-request copy when present.
-            if (!string.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!string.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
                 // The prefixed value is sent.
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.GetAsync<WebHookEvent>("/WebHooks/events", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<WebHookEvent>("/WebHooks/events", localVarRequestOptions, localVarConfiguration ?? this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // Evaluated after the await.
             if (ExceptionFactory != null)
@@ -1746,14 +1746,14 @@ namespace cyroRel.WF.API.Api
 
 
             // The key comes from the per-request copy when present.
-            if (!string.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!string.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
                 // The prefixed value is sent.
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.GetAsync<List<WebHookSendAttempt>>("/WebHooks/attempts", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<List<WebHookSendAttempt>>("/WebHooks/attempts", localVarRequestOptions, localVarConfiguration ?? this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // Evaluated after the await.
             if (ExceptionFactory != null)
@@ -1964,14 +1964,14 @@ namespace cyroRel.WF.API.Api
 
 
             // The key comes from the per-request copy when present.
-            if (!string.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!string.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
                 // The prefixed value is sent.
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.GetAsync<List<WebHookSubscription>>("/WebHooks/subscriptions", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<List<WebHookSubscription>>("/WebHooks/subscriptions", localVarRequestOptions, localVarConfiguration ?? this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // Evaluated after the await.
             if (ExceptionFactory != null)
@@ -2168,14 +2168,14 @@ namespace cyroRel.WF.API.Api
 
 
             // The key comes from the per-request copy when present.
-            if (!string.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!string.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
                 // The prefixed value is sent.
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.GetAsync<WebHookEvent>("/WebHooks/events/{id}", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<WebHookEvent>("/WebHooks/events/{id}", localVarRequestOptions, localVarConfiguration ?? this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // Evaluated after the await.
             if (ExceptionFactory != null)
@@ -2372,14 +2372,14 @@ namespace cyroRel.WF.API.Api
 
 
             // The key comes from the per-request copy when present.
-            if (!string.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!string.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
                 // The prefixed value is sent.
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.GetAsync<WebHookSubscription>("/WebHooks/subscriptions/{id}", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<WebHookSubscription>("/WebHooks/subscriptions/{id}", localVarRequestOptions, localVarConfiguration ?? this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // Evaluated after the await.
             if (ExceptionFactory != null)
@@ -2599,14 +2599,14 @@ namespace cyroRel.WF.API.Api
 
             // The body, assigned just above, may be null. The key comes from the per-request copy
             // when present.
-            if (!string.IsNullOrEmpty(localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!string.IsNullOrEmpty((localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
                 // The prefixed value is sent.
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", localVarConfiguration.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (localVarConfiguration ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.PostAsync<Object>("/WebHooks/publish", localVarRequestOptions, localVarConfiguration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.PostAsync<Object>("/WebHooks/publish", localVarRequestOptions, localVarConfiguration ?? this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // Evaluated after the await, so the event has already been posted by this point.
             if (ExceptionFactory != null)
