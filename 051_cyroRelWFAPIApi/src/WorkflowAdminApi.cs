@@ -319,14 +319,14 @@ namespace cyroRel.WF.API.Api
 
             // The API key is read from config, which may be the per-call clone, so a key set by
             // the configuration action replaces the instance key for this request only.
-            if (!string.IsNullOrEmpty(config.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!string.IsNullOrEmpty((config ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", config.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (config ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.PostAsync<FindWorkflowsResultDTO>("/api/WorkflowAdmin/search", localVarRequestOptions, config, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.PostAsync<FindWorkflowsResultDTO>("/api/WorkflowAdmin/search", localVarRequestOptions, config ?? this.Configuration, cancellationToken).ConfigureAwait(false);
             // Runs after the await, so a failed response reaches the caller as a thrown exception
             // instead of a completed task carrying bad data.
             if (ExceptionFactory != null)
@@ -535,14 +535,14 @@ namespace cyroRel.WF.API.Api
 
             // The API key comes from config, which may be the per-call clone, so a key set by the
             // action applies only to this request.
-            if (!string.IsNullOrEmpty(config.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!string.IsNullOrEmpty((config ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", config.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (config ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.GetAsync<List<IWorkflowAction>>("/api/WorkflowAdmin/actions", localVarRequestOptions, config, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<List<IWorkflowAction>>("/api/WorkflowAdmin/actions", localVarRequestOptions, config ?? this.Configuration, cancellationToken).ConfigureAwait(false);
             // A null result from the factory means the response is accepted and returned.
             if (ExceptionFactory != null)
             {
@@ -729,14 +729,14 @@ namespace cyroRel.WF.API.Api
 
             // The API key comes from config, which may be the per-call clone, so a key set by the
             // action applies only to this request.
-            if (!string.IsNullOrEmpty(config.GetApiKeyWithPrefix("X-APIKEY")))
+            if (!string.IsNullOrEmpty((config ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY")))
             {
-                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", config.GetApiKeyWithPrefix("X-APIKEY"));
+                localVarRequestOptions.HeaderParameters.Add("X-APIKEY", (config ?? this.Configuration).GetApiKeyWithPrefix("X-APIKEY"));
             }
 
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.GetAsync<List<WorkflowDefinitionDTO>>("/api/WorkflowAdmin/definitions", localVarRequestOptions, config, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<List<WorkflowDefinitionDTO>>("/api/WorkflowAdmin/definitions", localVarRequestOptions, config ?? this.Configuration, cancellationToken).ConfigureAwait(false);
             // A null result from the factory means the response is accepted and returned.
             if (ExceptionFactory != null)
             {
