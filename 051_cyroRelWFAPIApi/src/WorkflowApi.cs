@@ -362,15 +362,15 @@ namespace cyroRel.WF.API.Api
             // This method is async, so the missing-workflowId ApiException above goes into the
             // returned task and surfaces on await, not at the call site. Without a callback, the
             // shared Configuration object is used as it is.
-            var localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            if (configuration != null && localVarConfiguration is cyroRel.WF.API.Client.Configuration localVarBaseConfiguration)
             {
                 // The callback receives the object returned by Clone rather than the shared
                 // Configuration. What it sets is read below for this request's API key and is
                 // passed to the async client, instead of being applied to this.Configuration
                 // directly.
-                localVarConfiguration = localVarConfiguration.Clone();
-                configuration(localVarConfiguration);
+                localVarConfiguration = localVarBaseConfiguration = localVarBaseConfiguration.Clone();
+                configuration(localVarBaseConfiguration);
             }
 
             // Options are built only after the configuration is settled, so the callback has
@@ -611,13 +611,13 @@ namespace cyroRel.WF.API.Api
 
             // Without a callback this is the shared Configuration object itself. The
             // missing-workflowId exception above goes into the task, not to the caller directly.
-            var localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            if (configuration != null && localVarConfiguration is cyroRel.WF.API.Client.Configuration localVarBaseConfiguration)
             {
                 // The callback gets the cloned object, so its changes are read for this request
                 // instead of being applied to this.Configuration directly.
-                localVarConfiguration = localVarConfiguration.Clone();
-                configuration(localVarConfiguration);
+                localVarConfiguration = localVarBaseConfiguration = localVarBaseConfiguration.Clone();
+                configuration(localVarBaseConfiguration);
             }
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -834,12 +834,12 @@ namespace cyroRel.WF.API.Api
 
             // With no callback, the shared object is used unchanged. A null workflowId has already
             // faulted the task above.
-            var localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            if (configuration != null && localVarConfiguration is cyroRel.WF.API.Client.Configuration localVarBaseConfiguration)
             {
                 // The callback works on the clone, and only this request reads from it.
-                localVarConfiguration = localVarConfiguration.Clone();
-                configuration(localVarConfiguration);
+                localVarConfiguration = localVarBaseConfiguration = localVarBaseConfiguration.Clone();
+                configuration(localVarBaseConfiguration);
             }
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -1048,12 +1048,12 @@ namespace cyroRel.WF.API.Api
         {
             // There is no required-parameter check in this operation, so the configuration step is
             // the first thing that runs.
-            var localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            if (configuration != null && localVarConfiguration is cyroRel.WF.API.Client.Configuration localVarBaseConfiguration)
             {
                 // The callback edits the clone, and this request reads its settings from it.
-                localVarConfiguration = localVarConfiguration.Clone();
-                configuration(localVarConfiguration);
+                localVarConfiguration = localVarBaseConfiguration = localVarBaseConfiguration.Clone();
+                configuration(localVarBaseConfiguration);
             }
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -1260,12 +1260,12 @@ namespace cyroRel.WF.API.Api
 
             // With no callback, this is the shared object. The null check above has already
             // faulted the task if workflowId was missing.
-            var localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            if (configuration != null && localVarConfiguration is cyroRel.WF.API.Client.Configuration localVarBaseConfiguration)
             {
                 // The callback's changes land on the clone, and this request reads from it.
-                localVarConfiguration = localVarConfiguration.Clone();
-                configuration(localVarConfiguration);
+                localVarConfiguration = localVarBaseConfiguration = localVarBaseConfiguration.Clone();
+                configuration(localVarBaseConfiguration);
             }
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -1489,12 +1489,12 @@ namespace cyroRel.WF.API.Api
         {
             // Nothing is validated first. The configuration is settled before any options are
             // built.
-            var localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            if (configuration != null && localVarConfiguration is cyroRel.WF.API.Client.Configuration localVarBaseConfiguration)
             {
                 // The callback works on the clone, which this request alone reads.
-                localVarConfiguration = localVarConfiguration.Clone();
-                configuration(localVarConfiguration);
+                localVarConfiguration = localVarBaseConfiguration = localVarBaseConfiguration.Clone();
+                configuration(localVarBaseConfiguration);
             }
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -1716,12 +1716,12 @@ namespace cyroRel.WF.API.Api
 
             // Both null checks above have already run, and their exceptions go into the returned
             // task.
-            var localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            if (configuration != null && localVarConfiguration is cyroRel.WF.API.Client.Configuration localVarBaseConfiguration)
             {
                 // The callback changes the clone only for this request.
-                localVarConfiguration = localVarConfiguration.Clone();
-                configuration(localVarConfiguration);
+                localVarConfiguration = localVarBaseConfiguration = localVarBaseConfiguration.Clone();
+                configuration(localVarBaseConfiguration);
             }
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -1927,12 +1927,12 @@ namespace cyroRel.WF.API.Api
                 throw new cyroRel.WF.API.Client.ApiException(400, "Missing required parameter 'workflowId' when calling WorkflowApi->GetWorkflowStrings");
 
             // Without a callback the shared object is used. The null check has already run.
-            var localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            if (configuration != null && localVarConfiguration is cyroRel.WF.API.Client.Configuration localVarBaseConfiguration)
             {
                 // The callback's changes go to the clone for this request.
-                localVarConfiguration = localVarConfiguration.Clone();
-                configuration(localVarConfiguration);
+                localVarConfiguration = localVarBaseConfiguration = localVarBaseConfiguration.Clone();
+                configuration(localVarBaseConfiguration);
             }
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -2118,12 +2118,12 @@ namespace cyroRel.WF.API.Api
         public async System.Threading.Tasks.Task<cyroRel.WF.API.Client.ApiResponse<bool>> HasAnyPendingWorkflowsWithHttpInfoWithConfigAsync(string itemUri = default, string apiVersion = default, System.Action<cyroRel.WF.API.Client.Configuration> configuration = default, string impersonationUid = default, System.Threading.CancellationToken cancellationToken = default)
         {
             // There are no checks in this operation. The configuration is settled first.
-            var localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            if (configuration != null && localVarConfiguration is cyroRel.WF.API.Client.Configuration localVarBaseConfiguration)
             {
                 // The callback changes the clone only.
-                localVarConfiguration = localVarConfiguration.Clone();
-                configuration(localVarConfiguration);
+                localVarConfiguration = localVarBaseConfiguration = localVarBaseConfiguration.Clone();
+                configuration(localVarBaseConfiguration);
             }
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
@@ -2314,12 +2314,12 @@ namespace cyroRel.WF.API.Api
         public async System.Threading.Tasks.Task<cyroRel.WF.API.Client.ApiResponse<bool>> StartWorkflowWithHttpInfoWithConfigAsync(string apiVersion = default, StartWorkflowRequestDTO startWorkflowRequestDTO = default, System.Action<cyroRel.WF.API.Client.Configuration> configuration = default, string impersonationUid = default, System.Threading.CancellationToken cancellationToken = default)
         {
             // There are no checks before the configuration step here.
-            var localVarConfiguration = this.Configuration as cyroRel.WF.API.Client.Configuration;
-            if (configuration != null && localVarConfiguration != null)
+            cyroRel.WF.API.Client.IReadableConfiguration localVarConfiguration = this.Configuration;
+            if (configuration != null && localVarConfiguration is cyroRel.WF.API.Client.Configuration localVarBaseConfiguration)
             {
                 // The callback changes the clone, which this request alone reads.
-                localVarConfiguration = localVarConfiguration.Clone();
-                configuration(localVarConfiguration);
+                localVarConfiguration = localVarBaseConfiguration = localVarBaseConfiguration.Clone();
+                configuration(localVarBaseConfiguration);
             }
 
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
