@@ -674,13 +674,13 @@ namespace cyroRel.Shell
         }
 
         /// <summary>
-        /// Looks up one child by display name, ignoring case. fullInfo defaults to false here,
-        /// while the private GetChildren overload defaults to true. A match gets its mirror entry
-        /// created without downloading document content.
+        /// Looks up one child by display name or on-disk name, ignoring case. fullInfo defaults to
+        /// false here, while the private GetChildren overload defaults to true. A match gets its
+        /// mirror entry created without downloading document content.
         /// </summary>
         public NSEItem GetChild(GetChildrenEventArgs e, string childName, bool fullInfo = false, TreeItem knownElement = null, HierarchyDocument knownDocument = null)
         {
-            var foundChild = this.GetChildren(e, childName: childName, fullInfo: fullInfo, knownElement: knownElement, knownDocument: knownDocument).FirstOrDefault(c => c.GetDisplayName().Equals(childName, StringComparison.InvariantCultureIgnoreCase));
+            var foundChild = this.GetChildren(e, childName: childName, fullInfo: fullInfo, knownElement: knownElement, knownDocument: knownDocument).FirstOrDefault(c => c.GetDisplayName().Equals(childName, StringComparison.InvariantCultureIgnoreCase) || string.Equals((c as Element)?.GetName(false), childName, StringComparison.InvariantCultureIgnoreCase));
             if (foundChild != null)
             {
                 this.EnsureMirrorItemCreatedForChild(foundChild, false);
@@ -1855,7 +1855,8 @@ namespace cyroRel.Shell
         /// Opens a single selected document. Online, it first tries WebDAV. If that returns false
         /// without a failure, the document is downloaded and opened through the shell, with the
         /// menu item's Tag as the verb ("open" when no Tag is set). Offline, the mirror copy is
-        /// opened directly. The method always returns true, even when opening failed.
+        /// opened directly. A single folder is left to the default handling; otherwise the method
+        /// returns true, even when opening failed.
         /// </summary>
         public override bool OnOpen(ExecuteMenuitemsEventArgs e)
         {
@@ -1864,6 +1865,10 @@ namespace cyroRel.Shell
                 if (e.Children.Length == 1)
                 {
                     var doc = e.Children[0] as Document;
+                    if (doc == null)
+                    {
+                        return base.OnOpen(e);
+                    }
                     if (doc != null && !IsOffline)
                     {
                         var worked = AsyncHelpers.RunSync(() => HierarchyProvider.Document_OpenWithWebdavAsync(doc.documentMetadata.Document));
@@ -2740,10 +2745,11 @@ namespace cyroRel.Shell
                                 }
                             }
                         }
-                        // The drop effect is reported back to the source. For a move,
-                        // PasteSucceded tells the source the paste is complete.
-                        e.Data.PerformedDropEffect = e.Effect;
-                        if (e.Data.PreferredDropEffect == DragDropEffects.Move)
+                        // The drop effect is reported back to the source. For a move where every
+                        // file was copied, PasteSucceded tells the source the paste is complete.
+                        var allCopied = failedFilesSB2.Length == 0 && !anyFolderIsDropped;
+                        e.Data.PerformedDropEffect = allCopied || e.Effect != DragDropEffects.Move ? e.Effect : DragDropEffects.Copy;
+                        if (allCopied && e.Data.PreferredDropEffect == DragDropEffects.Move)
                         {
                             e.Data.PasteSucceded = e.Effect;
                         }
