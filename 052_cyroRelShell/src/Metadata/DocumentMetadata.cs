@@ -43,12 +43,13 @@ namespace cyroRel.Shell.Metadata
                     HierarchyProviderResult<byte[]> txResult = AsyncHelpers.RunSync<HierarchyProviderResult<byte[]>>(() => Worker.Instance.HierarchyProvider.Document_GetThumbnailAsync(this.ItemUri));
                     if (txResult.OperationResult == HierarchyProviderOperationResult.Success && txResult.Result != null && txResult.Result.Length > 0)
                     {
-                        // The stream is disposed on return while the bitmap may still need it,
+                        // The decoded image is copied into a new bitmap before the stream is disposed,
                         // because GDI+ reads lazily from the source stream.
                         using (MemoryStream newMStreamImg = new MemoryStream(txResult.Result))
                         {
-                            // The "as" cast yields null if the decoded image is not a Bitmap.
-                            return System.Drawing.Image.FromStream(newMStreamImg) as System.Drawing.Bitmap;
+                            // The copy does not depend on the source stream once it is returned.
+                            using (System.Drawing.Image decodedImg = System.Drawing.Image.FromStream(newMStreamImg))
+                                return new System.Drawing.Bitmap(decodedImg);
                         }
                     }
                 }
