@@ -194,8 +194,8 @@ namespace cyroRel.Shell.Common.Metadata
             {
                 if (_serializedDocument == null && Document != null)
                 {
-                    // The bytes are created on first read and kept, so later changes to Document
-                    // are not reflected until refresh clears them.
+                    // The bytes are created on first read and kept, so later changes inside
+                    // Document are not reflected until refresh or setting Document clears them.
                     _serializedDocument = SerializeByte(Document);
                 }
                 return _serializedDocument;
@@ -267,6 +267,9 @@ namespace cyroRel.Shell.Common.Metadata
             set
             {
                 _document = value;
+                // The stored bytes are cleared too, so SerializedDocument is rebuilt from the new
+                // document.
+                _serializedDocument = null;
                 // A null value clears the field but leaves the cache alone. The next read can then
                 // pick the old document back up from the cache under ItemUri.
                 if (value != null)

@@ -132,9 +132,9 @@ namespace cyroRel.Shell.Metadata
             }
             set
             {
-                // Setting a document does not clear _serializedDocument, so stale bytes may
-                // remain.
+                // Setting a document clears _serializedDocument, so the bytes are rebuilt from it.
                 _document = value;
+                _serializedDocument = null;
                 if (value != null)
                     addCache(_document);                
             }
