@@ -187,8 +187,8 @@ public sealed class Worker : Common.Worker
             root.NotifyUpdated();
 
             // Explorer windows are refreshed only when running inside explorer.exe. The comparison
-            // needs argument 0 to be exactly that name; a full path does not match.
-            if (Environment.GetCommandLineArgs()[0].ToLower() == "explorer.exe")
+            // uses the file name of argument 0, so a full path also matches.
+            if (Path.GetFileName(Environment.GetCommandLineArgs()[0]).ToLower() == "explorer.exe")
             {
                 // Creates the shell application COM object by CLSID. throwOnError true makes a
                 // missing class raise an error, which the catch below logs.
@@ -239,8 +239,15 @@ public sealed class Worker : Common.Worker
 
             // Turns a mirror file path into its folder path relative to the mirror root. The +1
             // drops the separator: with root C:\M and file C:\M\A\b.txt the result is "A". A file
-            // directly under the root makes Substring throw, which the catch logs.
-            var folderMirrorPath = Path.GetDirectoryName(remoteFile).Substring(LocalMirrorRoot.Length + 1);
+            // directly under the root refreshes the root itself.
+            var folderPath = Path.GetDirectoryName(remoteFile);
+            if (folderPath.Length <= LocalMirrorRoot.Length)
+            {
+                root.RefreshView();
+                root.NotifyUpdated();
+                return;
+            }
+            var folderMirrorPath = folderPath.Substring(LocalMirrorRoot.Length + 1);
 
             Log.Debug("RefreshShell folder={FolderMirrorPath}", folderMirrorPath);
 
