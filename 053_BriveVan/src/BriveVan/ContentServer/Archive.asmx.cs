@@ -256,6 +256,7 @@ namespace BriveVan.ContentServer
             {
 
                 List<PdItem> annotations = new List<PdItem>();
+                List<WsExtension> droppedExtensions = new List<WsExtension>();
                 if (content.Exts != null && content.Exts.Count > 0)
                 {
                     foreach (WsExtension extension in content.Exts)
@@ -317,7 +318,16 @@ namespace BriveVan.ContentServer
                                 ChunkingCookie panChunkingCookie = wsNornenia.UploadStart(memoryStream.ToArray());
                                 extension.File.ExternalId.ExternalId = panChunkingCookie;
                             }
+                            else
+                            {
+                                // No annotation is kept, so the xml extension is not archived.
+                                droppedExtensions.Add(extension);
+                            }
                         }
+                    }
+                    foreach (WsExtension dropped in droppedExtensions)
+                    {
+                        content.Exts.Remove(dropped);
                     }
                 }
             }
