@@ -525,11 +525,11 @@ namespace BriveVan.ContentServer
 					{
 						if (!prop.HasValue)
 						{
-							// Contents without a compId get a name derived from the highest
-							// existing index. With "data" and "data2" present, the highest index
-							// is 2 and the empty one becomes "data2". With no numbered contents it
-							// becomes "data0".
-							int maxIndex = FindMaxConSapCompid(doc.Contents);
+							// Contents without a compId get a name derived from the next index
+							// after the highest existing one. With "data" and "data2" present, the
+							// empty one becomes "data3". With no numbered contents it
+							// becomes "data".
+							int maxIndex = FindMaxConSapCompid(doc.Contents) + 1;
 							// set it anyway
 							prop.Value = maxIndex == 1 ? "data" : $"data{maxIndex:D}";
 						}
@@ -705,7 +705,7 @@ namespace BriveVan.ContentServer
 						{
 							if (!prop.HasValue)
 							{
-								int maxIndex = FindMaxConSapCompid(d.Contents);
+								int maxIndex = FindMaxConSapCompid(d.Contents) + 1;
 								// set it anyway
 								prop.Value = maxIndex == 1 ? "data" : $"data{maxIndex:D}";
 							}
