@@ -310,6 +310,7 @@ namespace BriveVan.ContentServer {
           // form is logged only for debugging.
           if (Settings.urlCrypt != null) {
             redirectUrl = Settings.urlCrypt.EncryptQueryString(redirectUrl, true);
+            url.Clear().Append(redirectUrl);
           }
 
           log.Debug("The encrypted url is " + redirectUrl);
