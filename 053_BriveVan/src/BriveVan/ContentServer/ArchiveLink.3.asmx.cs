@@ -558,7 +558,7 @@ namespace BriveVan.ContentServer
 							b = source.Read(buf, 0, (int)(toOffset - fromOffset));
 							length += b;
 							target.Write(buf, 0, b);
-							b = 0;
+							fromOffset += b;
 						}
 						else
 						{
