@@ -56,7 +56,7 @@ public partial class ArchiveLink : IHttpHandler
 
         var reverse = endOffset >= 0 && startOffset > endOffset;
         if (reverse)
-            Swap(endOffset, startOffset);
+            (startOffset, endOffset) = (endOffset, startOffset);
 
         using (var file = GetFile(content.File.Id, paa, startOffset, endOffset))
         {
@@ -72,6 +72,15 @@ public partial class ArchiveLink : IHttpHandler
 
                 var state    = 0;
                 var searchCap = search.Length;
+                var fail      = new int[searchCap];
+                for (int i = 1, k = 0; i < searchCap; i++)
+                {
+                    while (k > 0 && search[i] != search[k])
+                        k = fail[k - 1];
+                    if (search[i] == search[k])
+                        k++;
+                    fail[i] = k;
+                }
                 while (true)
                 {
                     var charRead = reader.Read();
@@ -81,7 +90,11 @@ public partial class ArchiveLink : IHttpHandler
 
                     offsetRead++;
 
-                    if (byteSearch ? charRead == search[state] : char.ToLowerInvariant((char)charRead) == search[state])
+                    var c = byteSearch ? charRead : char.ToLowerInvariant((char)charRead);
+                    while (state > 0 && c != search[state])
+                        state = fail[state - 1];
+
+                    if (c == search[state])
                     {
                         state++;
                         if (state != searchCap) continue;
@@ -205,7 +218,7 @@ public partial class ArchiveLink : IHttpHandler
             WriteNameValue(context, true, "notAfter",     "", string.Format("{0} {1}", cert.NotAfter.ToShortDateString(),  cert.NotAfter.ToShortTimeString()));
 
             WriteNameValue(context, true, "keyInfo",      "", cert.GetCertHashString());
-            WriteNameValue(context, true, "certificate",  "", PathEncoder.Encode(cert.Export(X509ContentType.Cert).ToString()));
+            WriteNameValue(context, true, "certificate",  "", PathEncoder.Encode(Convert.ToBase64String(cert.Export(X509ContentType.Cert))));
 
         }
     }
