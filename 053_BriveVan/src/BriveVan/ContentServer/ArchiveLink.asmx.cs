@@ -311,7 +311,10 @@ namespace BriveVan.ContentServer
                 if (fromOffset > 0)
                 {
                     if (toOffset == -1)
-                        contentLength -= fromOffset;
+                    {
+                        if (hsmId > 0)
+                            contentLength -= fromOffset;
+                    }
                     else
                     {
                         if (hsmId > 0)
@@ -606,6 +609,8 @@ namespace BriveVan.ContentServer
                     errors[docId] = ret1;
                 else
                     errors.Add(docId, ret1);
+
+                if (ret == HttpStatusCode.Forbidden) archiveFailed = true;
             }
             else
             {
@@ -849,7 +854,11 @@ namespace BriveVan.ContentServer
             var descOrder = toOffset >= 0 && fromOffset > toOffset;
 
             if (descOrder)
-                Swap(toOffset, fromOffset);
+            {
+                var tmpOffset = toOffset;
+                toOffset = fromOffset;
+                fromOffset = tmpOffset;
+            }
 
             var data = new SapDescData();
             var key = new SapDescKey();
@@ -912,7 +921,7 @@ namespace BriveVan.ContentServer
                                         var last = int.Parse(data.Len, NumberStyles.Integer) + offset;
                                         if (fromOffset == 0 || fromOffset < offset)
                                         {
-                                            if (toOffset < 0 || (offset >= toOffset && last < toOffset))
+                                            if (toOffset < 0 || (offset < toOffset && last <= toOffset))
                                             {
                                                 searchOk = true;
                                                 continue;
