@@ -102,6 +102,8 @@ namespace BriveVan.ContentServer {
 		/// stay in use if reading fails partway.
 		/// </summary>
 		private static void Archivelink_ConfigChanged() {
+			var previous = Settings;
+			repositoriesLock.AcquireWriterLock(int.MaxValue);
 			try {
 				// The reload uses the overload without ipSettings, unlike startup.
 				Settings = ArchiveLinkSettings.ReadConfig();
@@ -109,7 +111,11 @@ namespace BriveVan.ContentServer {
 				SetSignatureAndCache();
 			}
 			catch ( Exception ex ) {
+				Settings = previous;
 				log.Error("ArchiveLink Config changed", ex);
+			}
+			finally {
+				repositoriesLock.ReleaseWriterLock();
 			}
 		}
 
