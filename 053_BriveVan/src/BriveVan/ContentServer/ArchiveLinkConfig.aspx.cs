@@ -123,10 +123,13 @@ namespace BriveVan.ContentServer
             // approval.
             Response.Cache.SetCacheability(HttpCacheability.NoCache);
 
-            // Both grids rebind on every request, so they always reflect the current folder
-            // contents.
-            GridViewSent.DataBind();
-            GridViewApproved.DataBind();
+            // Both grids bind on the first request; on postbacks they keep the rows that were
+            // shown until a handler rebinds them, so row commands address the displayed files.
+            if (!IsPostBack)
+            {
+                GridViewSent.DataBind();
+                GridViewApproved.DataBind();
+            }
         }
 
         protected void btnSubmit_Click(object sender, EventArgs e)
