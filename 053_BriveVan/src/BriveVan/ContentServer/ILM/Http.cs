@@ -175,9 +175,12 @@ namespace BriveVan.ContentServer.ILM
 		private void Timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
 		{
 			// Если вдруг таймер не был остановлен после окончания длинной операции
-			if (httpCtx != null)
+			lock (timerLock)
 			{
-				ContinueLongOperation(httpCtx.Response, counter);
+				if (timer != null && httpCtx != null)
+				{
+					ContinueLongOperation(httpCtx.Response, counter);
+				}
 			}
 		}
 
@@ -237,10 +240,13 @@ namespace BriveVan.ContentServer.ILM
 
 		void StopTimer()
 		{
-			if (timer != null)
+			lock (timerLock)
 			{
-				timer.Dispose();
-				timer = null;
+				if (timer != null)
+				{
+					timer.Dispose();
+					timer = null;
+				}
 			}
 		}
 
@@ -254,11 +260,7 @@ namespace BriveVan.ContentServer.ILM
 		{
 			// Reached with httpCtx still set only when no End method was called; then an error
 			// status and the stack trace are written and the response is ended.
-			if (timer != null)
-			{
-				timer.Dispose();
-				timer = null;
-			}
+			StopTimer();
 			if (httpCtx != null)
 			{
 				httpCtx.Response.BinaryWrite(Encoding.ASCII.GetBytes("HTTP/1.1 505 Generic Error\r\n\r\n"));
@@ -274,6 +276,7 @@ namespace BriveVan.ContentServer.ILM
 
 		private HttpContext httpCtx;
 		private Timer timer; // для автопродолжения
+		private readonly object timerLock = new object();
 		private int counter; // для ответа
 
 		#endregion
