@@ -75,7 +75,7 @@ namespace BriveVan.ContentServer.ILM
 				}
 				else
 				{
-					start = totalSize - end;
+					start = long.TryParse(rangeResult[1], out temp) && temp >= totalSize ? 0 : totalSize - end;
 					end = totalSize - 1;
 				}
 
