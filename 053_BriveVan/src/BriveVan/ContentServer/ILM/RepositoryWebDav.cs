@@ -385,7 +385,7 @@ namespace BriveVan.ContentServer.ILM
                     using (var dbFolderSelect = DbCreateSelectFolderInfo(db, document.ParentId))
                     {
                         var folder = ReadFolderFromDB(dbFolderSelect);
-                        document.SetParent(folder);
+                        document.SetParent(folder.ExpirationDate, folder.LegalHold);
                     }
                 }
                 return document;
@@ -493,7 +493,11 @@ namespace BriveVan.ContentServer.ILM
                             }
 
                             GetDocumentWriteHead(httpResponse, sapDocument, length, reqRange?.RequestRanges[0]);
-                            AddCompressionIfSupported(context);
+                            if (reqRange == null && IsCompressSupported(context))
+                            {
+                                AddCompressionIfSupported(context);
+                                httpResponse.Headers.Remove("Content-Length");
+                            }
                             httpResponse.TransmitStream(contentStream, 0);
                         }
 
@@ -521,7 +525,11 @@ namespace BriveVan.ContentServer.ILM
                         }
 
                         GetDocumentWriteHead(httpResponse, sapDocument, length, reqRange?.RequestRanges[0]);
-                        AddCompressionIfSupported(context);
+                        if (reqRange == null && IsCompressSupported(context))
+                        {
+                            AddCompressionIfSupported(context);
+                            httpResponse.Headers.Remove("Content-Length");
+                        }
 
                         if (reqRange != null)
                         {
@@ -825,6 +833,7 @@ namespace BriveVan.ContentServer.ILM
 
                 SapItem currentFolder = null;
                 INorneniaArchive paaServer = null;
+                var failedIds = new HashSet<long>();
 
                 var isFullBatch = true;
                 while (isFullBatch)
@@ -841,7 +850,8 @@ namespace BriveVan.ContentServer.ILM
                             // A batch holds at most 5000 documents. Reading row 5001 stops the
                             // reader and marks the batch as full, so the outer loop runs the same
                             // query again. That second run only returns the rest because each
-                            // handled document has its UPDATE_EXP_DATE cleared below.
+                            // handled document has its UPDATE_EXP_DATE cleared below, and
+                            // documents that failed in this run are skipped.
                             if (repack.Count >= 5000)
                             {
                                 isFullBatch = true;
@@ -855,6 +865,11 @@ namespace BriveVan.ContentServer.ILM
                             document.ParentId = ConvertValue<long>(dbReader, 9);
                             document.Docid = ConvertValue<string>(dbReader, 10);
                             ReadChildCommon(dbReader, document, null);
+
+                            if (failedIds.Contains(document.Id))
+                            {
+                                continue;
+                            }
 
                             repack.Add(document);
                         }
@@ -912,6 +927,7 @@ namespace BriveVan.ContentServer.ILM
                         catch (Exception ex)
                         {
                             log.Error("UpdateRetentionOnFiles: DOCID: " + document.Docid + " failed to update the retention time! Error: " + ex.Message, ex);
+                            failedIds.Add(document.Id);
                             // With an explicit item the first failure aborts the whole run, so no
                             // commit happens and the caller's transaction can roll back. In the
                             // batch run a failure is only logged and the loop continues.
@@ -1036,7 +1052,7 @@ namespace BriveVan.ContentServer.ILM
                 sapDocIdArchive.Value = SapDocument.AddSapDocIdLink(sapDocId) ?? Guid.NewGuid().ToString("N");
 
                 // Get content
-                var length = ArchiveLink.GetHeaderValue<long>(headers, "Content-Length", long.MaxValue);
+                var length = ArchiveLink.GetHeaderValue<long>(headers, "Content-Length", -1L);
 
                 // If byte size is lower than IlmMaxMemFileBytes the file is stored to memory,
                 // in other case the file is hold and transfered from the disk
