@@ -153,7 +153,7 @@ namespace BriveVan.ContentServer.ILM
 			// A single folder's parent is the repository itself, with no path parts.
 			if (pathSplitted.Length == 1)
 			{
-				return new WdPath(repository, null, null, null);
+				return new WdPath(repository, null, this.fullUrl.Remove(this.fullUrl.Length - this.relativ.Length - 1), null);
 			}
 			else
 			{
