@@ -643,7 +643,7 @@ th {
                 if (sapItem != null)
                 {
                     response.Write("<td>");
-                    response.Write(sapItem.Id);
+                    response.Write(HttpUtility.HtmlEncode(sapItem.Id));
                     response.Write("</td>");
 
                     isProtected = sapItem.IsProtected ? "x" : "";
@@ -652,11 +652,11 @@ th {
                     {
 
                         response.Write("<td>");
-                        response.Write(textEid + sapDoc.Docid);
+                        response.Write(HttpUtility.HtmlEncode(textEid + sapDoc.Docid));
                         response.Write("</td>");
 
                         response.Write("<td>");
-                        response.Write(sapDoc.AlDocId);
+                        response.Write(HttpUtility.HtmlEncode(sapDoc.AlDocId));
                         response.Write("</td>");
                     }
                     else
@@ -1150,6 +1150,7 @@ internal static string[] GenerateScriptSplitted(RepositoryWebDav rep, DatabaseTy
             // Without a name match, every repository on the same archive and unit is searched in
             // map order and the first hit wins.
             var reps = repositories.Values.Where(rep =>
+                                                rep.Detail != null &&
                                                 rep.Detail.ArchId == repository.ArchId &&
                                                 rep.Detail.UnitId == repository.UnitId);
 
@@ -1181,6 +1182,7 @@ internal static string[] GenerateScriptSplitted(RepositoryWebDav rep, DatabaseTy
         public static bool IsDocumentControlled(DBAccess.DBContext dbCtx, EID eid, out RepositoryWebDav.SapDocument sapDocument, out RepositoryWebDav repository)
         {
             var reps = repositories.Values.Where(rep =>
+                                                    rep.Detail != null &&
                                                     rep.Detail.ArchId == eid.Archive &&
                                                     rep.Detail.UnitId == eid.ArchiveUnit);
 
@@ -1212,6 +1214,7 @@ internal static string[] GenerateScriptSplitted(RepositoryWebDav rep, DatabaseTy
         public static IDocument FindArchiveLink(DBAccess.DBContext dbCtx, EID eid, string sapDocId, string contentRep, INorneniaArchive paa, out RepositoryWebDav repository)
         {
             var reps = repositories.Values.Where(rep =>
+                                                    rep.Detail != null &&
                                                     rep.Detail.ArchId == eid.Archive &&
                                                     rep.Detail.UnitId == eid.ArchiveUnit);
 
