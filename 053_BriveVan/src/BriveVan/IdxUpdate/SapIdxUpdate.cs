@@ -157,11 +157,11 @@ namespace BriveVan.IdxUpdate
             updOk.AddSetString("SAPIDXUPDATE = 0");
             updOk.Prepare();
 
-            // Runs last in each round. It releases all rows still at 100 or above. Rows already
-            // changed to 0, to a lower count, or by UpdateIdxUpdate are not touched.
+            // Runs last in each round. It releases all rows of this repository still at 100 or
+            // above. Rows already changed to 0, to a lower count, or by UpdateIdxUpdate are not touched.
             dbUpdSel.AddConditionString("SAPIDXUPDATE >= " + 100.ToString());
             dbUpdSel.AddSet("SAPIDXUPDATE", DbType.Int32, DBNull.Value);
-            dbUpdSel.AddSet("SAPREPOSITORY", DbType.AnsiString, contRep.Name, 2);
+            dbUpdSel.AddConditionEqual("SAPREPOSITORY", DbType.AnsiString, contRep.Name, 2);
             dbUpdSel.Prepare();
 
             dbCommRet.CommandText = string.Format("SELECT SAPDOCID FROM {0} WHERE SAPIDXUPDATE >= {1} AND SAPREPOSITORY = {2}",
@@ -198,7 +198,7 @@ namespace BriveVan.IdxUpdate
             do
             {
                updates.Clear();
-               count = all;
+               count = all - (warnings + errors);
                docIds.Clear();
                using (IDbTransaction trans = dbConnect.BeginTransaction())
                using (NorneniaStopWatch.NorneniaStopWatch.Create(pswLog, "UpdateIndexFromRepository(UpdateSelectDb)", contRep.Name, rowCount))

@@ -157,11 +157,12 @@ namespace BriveVan.SapUpdate
                updErr.AddSet("SAPFMUPDATE", DbType.Int32, 1);
                updErr.Prepare();
 
-               // Releases every row in claim state 5, including rows marked 1 afterwards within
-               // the same transaction. Marking errors only after this update keeps them at 1.
+               // Releases every row of this repository in claim state 5, including rows marked 1
+               // afterwards within the same transaction. Marking errors only after this update
+               // keeps them at 1.
                updOk.AddConditionString("SAPFMUPDATE = " + 5.ToString());
                updOk.AddSet("SAPFMUPDATE", DbType.Int32, DBNull.Value);
-               updOk.AddSet("SAPREPOSITORY", DbType.AnsiString, contRep.Name, 2);
+               updOk.AddConditionEqual("SAPREPOSITORY", DbType.AnsiString, contRep.Name, 2);
                updOk.Prepare();
 
                // Claims up to rowCount rows with state 0 for this repository. On SQL Server the

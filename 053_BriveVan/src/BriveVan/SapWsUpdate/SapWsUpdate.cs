@@ -140,7 +140,7 @@ namespace BriveVan.SapWsUpdate
                 // Set SAPIDXUPDATE = NULL for deprecated entries
                 dbCommSetDeprecated.AddConditionString("SAPIDXUPDATE >= 100");
                 dbCommSetDeprecated.AddSet("SAPIDXUPDATE", DbType.Int32, DBNull.Value);
-                dbCommSetDeprecated.AddSet("SAPREPOSITORY", DbType.AnsiString, contRep.Name, 2);
+                dbCommSetDeprecated.AddConditionEqual("SAPREPOSITORY", DbType.AnsiString, contRep.Name, 2);
                 dbCommSetDeprecated.Prepare();
 
                 // select the sapdocids
@@ -345,7 +345,7 @@ namespace BriveVan.SapWsUpdate
                         }
                         #endregion
 
-                        // set all >=100 as deprecated
+                        // set all >=100 of this repository as deprecated
                         dbCommSetDeprecated.Execute();
                         idbTrans.Commit();
                     }
