@@ -190,11 +190,13 @@ namespace BriveVan.SapUpdate
                   rfc = new Rfc(contRep.SapMsHost, contRep.SapMsServ, contRep.SapSysId, contRep.SapGroup, contRep.SapClient, contRep.SapUser, contRep.SapPass, contRep.SapLang, contRep.SapRouter, contRep.SapTrace);
                }
                List<SapUpdateInfo> rfcInfos = new List<SapUpdateInfo>();
+               int readRows;
 
                do
                {
                   // The list is cleared on every pass, so an empty read ends the loop.
                   rfcInfos.Clear();
+                  readRows = 0;
                   using (IDbTransaction trans = dbConnect.BeginTransaction())
                   using (NorneniaStopWatch.NorneniaStopWatch.Create(pswLog, "SendToRepository(UpdateDb)", contRep.Name, rowCount))
                   {
@@ -207,6 +209,7 @@ namespace BriveVan.SapUpdate
                      {
                         while (dr.Read())
                         {
+                           readRows++;
                            // Rows whose first selected field is NULL are skipped. They are still
                            // released by updOk, so they are not sent.
                            if (!dr.IsDBNull(0))
@@ -256,8 +259,13 @@ namespace BriveVan.SapUpdate
                         }
                         trans.Commit();
                      }
+                     else if (readRows > 0)
+                     {
+                        updOk.Execute();
+                        trans.Commit();
+                     }
                   }
-               } while (rfcInfos.Count > 0);
+               } while (readRows > 0);
             }
          }
 
