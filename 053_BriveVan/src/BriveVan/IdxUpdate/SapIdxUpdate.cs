@@ -267,7 +267,7 @@ namespace BriveVan.IdxUpdate
                            updOk.SetParamValue("SAPDOCID", descs[0].Value);
                            updOk.Execute();
                         }
-                        else if (siu.info[0].valName == "SAPIDXUPDATE")
+                        else if (siu.info.Count > 0 && siu.info[0].valName == "SAPIDXUPDATE")
                         {
                            errors++;
                            log.ErrorFormat("The document {0} generated an error, 'SAPIDXUPDATE' will be set to {1}!", siu.docid, siu.info[0].value);

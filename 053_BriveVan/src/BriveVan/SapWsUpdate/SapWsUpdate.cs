@@ -166,7 +166,7 @@ namespace BriveVan.SapWsUpdate
                 SapWsInitialize(contRep);
                 do
                 {
-                    startCount = all;
+                    startCount = all - (this.warnings + this.errors);
                     sapDocIds.Clear();
                     wsUpdates = new Dictionary<string, SapIndexUpdate>();
 
@@ -251,7 +251,7 @@ namespace BriveVan.SapWsUpdate
                                 dbCommSetError.Execute();
                             }
                             // ws update has set an error
-                            else if (wsUpdate.info[0].valName == "SAPIDXUPDATE")
+                            else if (wsUpdate.info.Count > 0 && wsUpdate.info[0].valName == "SAPIDXUPDATE")
                             {
                                 errors++;
                                 log.ErrorFormat("The document {0} generated an error, 'SAPIDXUPDATE' will be set to {1}!", wsUpdate.docid, wsUpdate.info[0].value);
