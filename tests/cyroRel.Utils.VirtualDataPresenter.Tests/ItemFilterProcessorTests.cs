@@ -62,4 +62,20 @@ public class ItemFilterProcessorTests
 
 		Assert.Equal(new[] { "Carl", "Bert" }, Processor().Filter(filter, Rows()).Select(r => (string)r["Name"]));
 	}
+
+	[Fact]
+	public void NegativeValueComparesWithUnsignedItems()
+	{
+		var rows = new List<Dictionary<string, object>>
+		{
+			new() { ["Name"] = "Anna", ["Size"] = 0u },
+			new() { ["Name"] = "Bert", ["Size"] = 7u },
+		};
+		var filter = new List<VirtualPresenterFilter>
+		{
+			new() { PropertyName = "Size", Operator = VirtualPresenterFilterOperator.Greater, Value = -1 }
+		};
+
+		Assert.Equal(new[] { "Anna", "Bert" }, Processor(matchOnInvalidFilter: false).Filter(filter, rows).Select(r => (string)r["Name"]));
+	}
 }

@@ -65,7 +65,11 @@ public class DateTimeCheckConverter : IDateTimeCheckConverter
 
 		if (value is string s)
 		{
-			// Offset parsing is tried first so that a string with an explicit offset keeps it;
+			// Strings such as "10:30" that are no date give a time-only result.
+			if (TimeSpan.TryParse(s, out ts))
+				return new(null, ts);
+
+			// Offset parsing is tried next so that a string with an explicit offset keeps it;
 			// plain strings parse here too and are taken as local.
 			if (DateTimeOffset.TryParse(s, out dto))
 			{
@@ -81,9 +85,6 @@ public class DateTimeCheckConverter : IDateTimeCheckConverter
 				return new(lt.Date, lt.TimeOfDay);
 			}
 
-			// Strings such as "10:30" that are no date fall back to a time-only result.
-			if (TimeSpan.TryParse(s, out ts))
-				return new(null, ts);
 		}
 
 		return null;
@@ -206,6 +207,12 @@ public class NumericCheckConverter : INumericCheckConverter
 
 		// Determine the index of the greatest type
 		int greatestTypeIndex = Math.Max(index1, index2);
+
+		// A negative value cannot be held by an unsigned type, so the next wider type is used
+		var greatestType = order[greatestTypeIndex];
+		if ((greatestType == typeof(byte) || greatestType == typeof(ushort) || greatestType == typeof(uint) || greatestType == typeof(ulong))
+			&& (Convert.ToDecimal(value1, CultureInfo.InvariantCulture) < 0 || Convert.ToDecimal(value2, CultureInfo.InvariantCulture) < 0))
+			greatestTypeIndex = greatestType == typeof(ulong) ? Array.IndexOf(order, typeof(decimal)) : greatestTypeIndex + 1;
 
 		// Convert the values to the greatest type
 		return (
