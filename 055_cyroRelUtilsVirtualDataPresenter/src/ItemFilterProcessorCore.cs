@@ -134,6 +134,10 @@ public class ItemFilterProcessorCore : IItemFilterProcessorCore, IItemFilterProc
             // First tries to bring the expected value to the item's type, then the reverse. For
             // example, item int 5 and expected string "5" gives int 5 on both sides.
             var convExpected = Convert.ChangeType(expected, having.GetType());
+            // A fractional value would be rounded to an integer item type and match unequal items.
+            if (expected is float or double or decimal && having is sbyte or byte or short or ushort or int or uint or long or ulong
+                && !object.Equals(Convert.ChangeType(convExpected, expected.GetType()), expected))
+                throw new InvalidCastException("Expected value can't be represented exactly in the item's type.");
             Log
                 .WithDebug("Converted expected: {value} {expected} into {havingType}")
                 .Args(expected, expected.GetType(), having.GetType())

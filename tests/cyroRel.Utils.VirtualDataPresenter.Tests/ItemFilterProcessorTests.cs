@@ -78,4 +78,15 @@ public class ItemFilterProcessorTests
 
 		Assert.Equal(new[] { "Anna", "Bert" }, Processor(matchOnInvalidFilter: false).Filter(filter, rows).Select(r => (string)r["Name"]));
 	}
+
+	[Fact]
+	public void EqualWithAFractionalValueMatchesNoIntegerItem()
+	{
+		var filter = new List<VirtualPresenterFilter>
+		{
+			new() { PropertyName = "Age", Operator = VirtualPresenterFilterOperator.Equal, Value = 30.4 }
+		};
+
+		Assert.Empty(Processor(matchOnInvalidFilter: false).Filter(filter, Rows()));
+	}
 }
