@@ -74,9 +74,9 @@ namespace Nornenia.Plugins
 			pluggableTypes = new List<string>();
 
 			this.pluginWatcher = new FileSystemWatcher();
-			// Only changes to a file named exactly Plugin.dll in the plugin folder itself trigger
-			// an automatic stop; other files and subfolders are ignored.
-			this.pluginWatcher.Filter = "Plugin.dll";
+			// Changes to any file in the plugin folder itself trigger an automatic stop;
+			// subfolders are ignored.
+			this.pluginWatcher.Filter = "*.*";
 			this.pluginWatcher.IncludeSubdirectories = false;
 			this.pluginWatcher.EnableRaisingEvents = false;
 			this.pluginWatcher.Changed += WatcherActionHandler;
@@ -389,7 +389,7 @@ namespace Nornenia.Plugins
 				if (!fromMainQuery)
 					loadingCommand = "select * from " + context.PluginFullTableName;
 				else
-					loadingCommand = "SELECT main.*, main.AssemblyFQNDictionary FROM " + context.PluginFullTableName;
+					loadingCommand = "SELECT main.*, main.AssemblyFQNDictionary FROM " + context.PluginFullTableName + " main";
         
 				using (IDataReader rd = connection.ExecuteSelect(transaction, loadingCommand, "id", id))
 				{
@@ -963,8 +963,8 @@ namespace Nornenia.Plugins
 			// Fire Event for Plugin going to stop
 			if (OnBeforeStop != null) OnBeforeStop(this, null);
 
-			if (loader != null) loader.Dispose();
-			if (domain != null) AppDomain.Unload(domain);
+			if (loader != null) { loader.Dispose(); loader = null; }
+			if (domain != null) { AppDomain.Unload(domain); domain = null; }
 			status = PluginStatus.Stopped;
 
 			// Fire Event for Plugin stoped
