@@ -81,7 +81,7 @@ namespace Nornenia.Plugins
                     // A script exists only on the logging path, and only when the connection's
                     // Factory is non-null. When it is null, schema changes run without script
                     // bookkeeping.
-                    using (var script = context?.Connection.Factory.BeginScript(ScriptType.Script))
+                    using (var script = context?.Connection.Factory?.BeginScript(ScriptType.Script))
                     {
                         try
                         {
@@ -714,7 +714,7 @@ namespace Nornenia.Plugins
             {
                 var obj = dbCommand.ExecuteScalar();
                 if (obj != null && obj != DBNull.Value)
-                    return true;
+                    return Convert.ToInt64(obj) > 0;
             }
 
             return false;
