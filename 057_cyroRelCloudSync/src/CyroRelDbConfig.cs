@@ -55,7 +55,7 @@ namespace cyroRel.CloudSync
          if (dbConfig != null && dbConfig.Type != DatabaseType.NotSet)
             this.config = dbConfig;
 
-         if (dbConfig == null && urlsConfig == null)
+         if (this.config == null && urlsConfig == null)
             throw new ArgumentNullException(nameof(urlsConfig), $"The argument '{nameof(UrlsConfigExtended)}? {nameof(urlsConfig)}' must be set if '{nameof(IDatabaseConfiguration)} config' is null!");
 
          cyroRelSettings = urlsConfig;
