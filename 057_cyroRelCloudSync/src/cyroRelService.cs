@@ -413,12 +413,12 @@ namespace cyroRel.CloudSync
 
         public async Task<int> FindUserByMail(int tenant, string userMail)
         {
-            // These caches are keyed by mail only, not by tenant, so the first tenant's result is
-            // reused for the same mail in other tenants. A missing user is cached as null and
-            // returned as 0.
-            string cacheKey = "UM|" + userMail;
+            // These caches are keyed by tenant and mail. A missing user is not kept in the cache
+            // and is returned as 0.
+            string cacheKey = "UM|" + tenant.ToString(CultureInfo.InvariantCulture) + "|" + userMail;
             var userId = await _memoryCache.GetOrCreateAsync(cacheKey, async cacheEntry =>
             {
+                SetCacheOptions(cacheEntry);
                 PrincipalSearchResult result = await _coreAdminApi.Users.FindPrincipalsAsync(new PrincipalSearchOptions(
                     searchCriteria: userMail,
                     includeUsers: true,
@@ -429,6 +429,10 @@ namespace cyroRel.CloudSync
                 _logger.LogInformation("Fetch User from cyroRel by mail: {userMail}, Tenant {tenant} -> found userId: {userId}", userMail, tenant, userId);
                 return userId;
             }).ConfigureAwait(false);
+            if (userId is null)
+            {
+                _memoryCache.Remove(cacheKey);
+            }
             return userId ?? 0;
         }
 
@@ -436,7 +440,7 @@ namespace cyroRel.CloudSync
         public async Task<int> FindUserByName(int tenant, string userName)
         {
             // Immediate scope finds only users defined directly in the tenant, not inherited ones.
-            string cacheKey = "UN|" + userName;
+            string cacheKey = "UN|" + tenant.ToString(CultureInfo.InvariantCulture) + "|" + userName;
             var userId = await _memoryCache.GetOrCreateAsync(cacheKey, async cacheEntry =>
             {
                 var result = await _coreAdminApi.Users.FindPrincipalsAsync(new PrincipalSearchOptions(
@@ -453,7 +457,7 @@ namespace cyroRel.CloudSync
 
         public async Task<int> FindGroupByMail(int tenant, string groupMail)
         {
-            string cacheKey = "GM|" + groupMail;
+            string cacheKey = "GM|" + tenant.ToString(CultureInfo.InvariantCulture) + "|" + groupMail;
             var groupId = await _memoryCache.GetOrCreateAsync(cacheKey, async cacheEntry =>
             {
                 var result = await _coreAdminApi.Users.FindPrincipalsAsync(new PrincipalSearchOptions(
@@ -531,12 +535,15 @@ namespace cyroRel.CloudSync
                 if (folderMax > 0 && totalcyroRelLevels >= folderMax)
                 {
                     // collect all name into a single folder.
-                    if (sbIP.Length == 0)
+                    if (sbIP.Length == 0 && i > 0)
                     {
                         sbIP.Append(folders[i - 1]);
                     }
 
-                    sbIP.Append('_');
+                    if (sbIP.Length > 0)
+                    {
+                        sbIP.Append('_');
+                    }
                     sbIP.Append(name);
                     name = sbIP.ToString();
                     // The joined folder keeps its full cloud path in metadata, because its name

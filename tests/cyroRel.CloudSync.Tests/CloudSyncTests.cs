@@ -2,14 +2,18 @@ using System.Net;
 using cyroRel.CloudSync.API;
 using cyroRel.CloudSync.DB;
 using cyroRel.CloudSync.O365;
+using cyroRel.Core.AdminAPI.Extensions.ClientProvider;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Caching.Memory;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging.Abstractions;
+using Microsoft.Extensions.Options;
 
 namespace cyroRel.CloudSync.Tests;
 
@@ -171,6 +175,26 @@ public class CloudSyncTests
         }
 
         Assert.Equal(new[] { "graph-sub-1" }, graph.Unsubscribed);
+    }
+
+    [Fact]
+    public async Task FindUserByMail_AsksEachTenant()
+    {
+        // The admin API knows the mail in tenant 1 as user 11 and in tenant 2 as user 22.
+        var builder = WebApplication.CreateSlimBuilder();
+        builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, 0));
+        await using var admin = builder.Build();
+        admin.MapPost("/admin/v1/users/principals", (int tenantId) => Results.Json(new { users = new[] { new { id = tenantId * 11 } } }));
+        await admin.StartAsync();
+        var adminUrl = admin.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First();
+
+        var service = new cyroRelService(NullLogger<cyroRelService>.Instance, null,
+            new AdminApiClients(new cyroRel.Core.AdminAPI.Client.Configuration { BasePath = adminUrl }),
+            new MemoryCache(new MemoryCacheOptions()), Options.Create(new AppSettings()),
+            new ConfigurationChangeTokenSource<AppSettings>(new ConfigurationBuilder().Build()));
+
+        Assert.Equal(11, await service.FindUserByMail(1, "ann@example.com"));
+        Assert.Equal(22, await service.FindUserByMail(2, "ann@example.com"));
     }
 
     private static async Task<SubscriptionO365Dto> WaitFor(TestEnvironment env, int subId, Func<SubscriptionO365Dto, bool> condition)
