@@ -812,7 +812,7 @@ namespace Infragistics.Windows.DataPresenter.DataSources
                 return;
             }
 
-            RefreshPrivate();
+            ProcessSortDescriptionsCollectionChanged();
         }
 
         #endregion //OnSortDescriptionsCollectionChanged
@@ -1223,7 +1223,7 @@ namespace Infragistics.Windows.DataPresenter.DataSources
 
             // GetRequestedFieldNamesAndTypes is called on the registered consumer.
             IAsyncPagingDataSourceConsumer consumer = this.CurrentConsumer;
-            var requestedFieldsAndTypes = consumer.GetRequestedFieldNamesAndTypes();
+            var requestedFieldsAndTypes = consumer != null ? consumer.GetRequestedFieldNamesAndTypes() : null;
             // The consumer's request wins. A field counts only if both its name and its mapped
             // framework type match an entry kept above. If nothing matches, PropertiesRequested
             // stays null.
