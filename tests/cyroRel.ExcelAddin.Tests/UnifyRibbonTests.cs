@@ -36,6 +36,7 @@ public class UnifyRibbonTests : IDisposable
             object AccessMode, object ConflictResolution, object AddToMru, object TextCodepage, object TextVisualLayout, object Local) => throw new NotSupportedException();
         public void Close(object SaveChanges, object Filename, object RouteWorkbook)
         {
+            Owner.Threads.Enqueue(Environment.CurrentManagedThreadId);
             Interlocked.Increment(ref Owner.Closed);
             Owner.Books.Remove(this);
         }
@@ -48,6 +49,7 @@ public class UnifyRibbonTests : IDisposable
             object IgnoreReadOnlyRecommended, object Origin, object Delimiter, object Editable, object Notify, object Converter, object AddToMru,
             object Local, object CorruptLoad)
         {
+            Owner.Threads.Enqueue(Environment.CurrentManagedThreadId);
             Interlocked.Increment(ref Owner.Opened);
             var book = new Book { Owner = Owner, FullName = Filename };
             Add(book);
@@ -60,6 +62,7 @@ public class UnifyRibbonTests : IDisposable
     private sealed class App : Application
     {
         public int Closed, Opened;
+        public readonly System.Collections.Concurrent.ConcurrentQueue<int> Threads = new();
         public App() { Books = new Books { Owner = this }; }
         public Books Books { get; }
         public SheetList Sheets { get; } = new SheetList();
@@ -83,6 +86,25 @@ public class UnifyRibbonTests : IDisposable
             WorkbookBeforeClose?.Invoke(book, ref cancel);
             WorkbookOpen?.Invoke(book);
         }
+    }
+
+    // Excel's thread: runs what is posted to it, one item after the other.
+    private sealed class UiThread : SynchronizationContext, IDisposable
+    {
+        private readonly System.Collections.Concurrent.BlockingCollection<(SendOrPostCallback, object)> _queue = new();
+        private readonly Thread _thread;
+        public UiThread()
+        {
+            _thread = new Thread(() =>
+            {
+                SetSynchronizationContext(this);
+                foreach (var (d, state) in _queue.GetConsumingEnumerable()) d(state);
+            }) { IsBackground = true };
+            _thread.Start();
+        }
+        public int ThreadId => _thread.ManagedThreadId;
+        public override void Post(SendOrPostCallback d, object state) => _queue.Add((d, state));
+        public void Dispose() => _queue.CompleteAdding();
     }
 
     private readonly string _file = Path.Combine(Path.GetTempPath(), "cyroRelExcel_" + Guid.NewGuid().ToString("N") + ".xlsx");
@@ -184,5 +206,33 @@ public class UnifyRibbonTests : IDisposable
 
         Assert.DoesNotContain(archived, app.Books);
         Assert.Contains(other, app.Books);
+    }
+
+    // Excel's objects belong to Excel's thread: the reply closes the archived workbook and opens the filed copy on the thread that
+    // pressed Archive.
+    [Fact]
+    public void The_archive_reply_is_handled_on_the_thread_that_pressed_archive()
+    {
+        IpcIsolation.Use();
+        _sync = IpcIsolation.StartSyncProcess();
+        File.WriteAllText(_file, "cells");
+        var app = new App();
+        var ribbon = (UnifyRibbon)new ExcelAddinPlugin.ExcelAddin().CreateRibbonExtensibilityObject(app);
+        ribbon.Ribbon_Load(new RibbonUI());
+        app.Books.Add(new Book { Owner = app, FullName = _file });
+        app.Sheets.Add(new object());
+
+        using var excel = new UiThread();
+        using (var pressed = new ManualResetEventSlim())
+        {
+            excel.Post(_ => { ribbon.OnAction(new Control("UnRibbonButtonArchive")); pressed.Set(); }, null);
+            Assert.True(pressed.Wait(10000));
+        }
+        using (var sync = new Helper()) sync.SendSyncCommand(_file);
+        for (int i = 0; i < 100 && app.Opened == 0; i++) Thread.Sleep(100);
+
+        Assert.Equal(1, app.Closed);
+        Assert.Equal(1, app.Opened);
+        Assert.Equal(new[] { excel.ThreadId, excel.ThreadId }, app.Threads);
     }
 }

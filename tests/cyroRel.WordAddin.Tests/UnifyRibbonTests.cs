@@ -37,6 +37,7 @@ public class UnifyRibbonTests : IDisposable
             ref object LineEnding, ref object AddBiDiMarks, ref object CompatibilityMode) => Saved = true;
         public void Close(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument)
         {
+            Owner.Threads.Enqueue(Environment.CurrentManagedThreadId);
             Interlocked.Increment(ref Owner.Closed);
             Owner.Docs.Remove(this);
         }
@@ -50,6 +51,7 @@ public class UnifyRibbonTests : IDisposable
             ref object WritePasswordTemplate, ref object Format, ref object Encoding, ref object Visible, ref object OpenAndRepair,
             ref object DocumentDirection, ref object NoEncodingDialog, ref object XMLTransform)
         {
+            Owner.Threads.Enqueue(Environment.CurrentManagedThreadId);
             Interlocked.Increment(ref Owner.Opened);
             var doc = new Doc { Owner = Owner, FullName = (string)FileName };
             Add(doc);
@@ -60,6 +62,7 @@ public class UnifyRibbonTests : IDisposable
     private sealed class App : Application
     {
         public int Closed, Opened;
+        public readonly System.Collections.Concurrent.ConcurrentQueue<int> Threads = new();
         public App() { Docs = new Docs { Owner = this }; }
         public Docs Docs { get; }
         public Documents Documents => Docs;
@@ -79,6 +82,25 @@ public class UnifyRibbonTests : IDisposable
             NewDocument?.Invoke(doc);
             DocumentBeforeClose?.Invoke(doc, ref cancel);
         }
+    }
+
+    // Word's thread: runs what is posted to it, one item after the other.
+    private sealed class UiThread : SynchronizationContext, IDisposable
+    {
+        private readonly System.Collections.Concurrent.BlockingCollection<(SendOrPostCallback, object)> _queue = new();
+        private readonly Thread _thread;
+        public UiThread()
+        {
+            _thread = new Thread(() =>
+            {
+                SetSynchronizationContext(this);
+                foreach (var (d, state) in _queue.GetConsumingEnumerable()) d(state);
+            }) { IsBackground = true };
+            _thread.Start();
+        }
+        public int ThreadId => _thread.ManagedThreadId;
+        public override void Post(SendOrPostCallback d, object state) => _queue.Add((d, state));
+        public void Dispose() => _queue.CompleteAdding();
     }
 
     private readonly string _file = Path.Combine(Path.GetTempPath(), "cyroRelWord_" + Guid.NewGuid().ToString("N") + ".docx");
@@ -169,5 +191,32 @@ public class UnifyRibbonTests : IDisposable
 
         Assert.Equal(1, app.Closed);
         Assert.Equal(1, app.Opened);
+    }
+
+    // Word's objects belong to Word's thread: the reply closes the archived document and opens the filed copy on the thread that
+    // pressed Archive.
+    [Fact]
+    public void The_archive_reply_is_handled_on_the_thread_that_pressed_archive()
+    {
+        IpcIsolation.Use();
+        _sync = IpcIsolation.StartSyncProcess();
+        File.WriteAllText(_file, "text");
+        var app = new App();
+        var ribbon = (UnifyRibbon)new WordAddinPlugin.WordAddin().CreateRibbonExtensibilityObject(app);
+        ribbon.Ribbon_Load(new RibbonUI());
+        app.Docs.Add(new Doc { Owner = app, FullName = _file });
+
+        using var word = new UiThread();
+        using (var pressed = new ManualResetEventSlim())
+        {
+            word.Post(_ => { ribbon.OnAction(new Control("UnRibbonButtonArchive")); pressed.Set(); }, null);
+            Assert.True(pressed.Wait(10000));
+        }
+        using (var sync = new Helper()) sync.SendSyncCommand(_file);
+        for (int i = 0; i < 100 && app.Opened == 0; i++) Thread.Sleep(100);
+
+        Assert.Equal(1, app.Closed);
+        Assert.Equal(1, app.Opened);
+        Assert.Equal(new[] { word.ThreadId, word.ThreadId }, app.Threads);
     }
 }

@@ -280,11 +280,13 @@ namespace cyroRel.ExcelAddin
             bool successfullPipeCommandSend = IpcHelper.SendCommandSessionLocal(IPCMessageCommands.Archive, null, "sync", new[] { App_ActiveWorkbook_FullName() });
             if (!successfullPipeCommandSend) { CommonService.MessageBoxHelper.ShowFailure($"Could not send Archive command"); return; }
 
-            // Polls every 3 seconds on a thread-pool thread until a reply arrives. There is no
-            // limit on attempts, so with no reply the timer keeps running. The reply "nothing"
-            // stops it without reopening anything.
-            var waitTimer = new Timer(3000);
-            waitTimer.Elapsed += (s, e) =>
+            // Polls every 3 seconds until a reply arrives. Each check is posted to the calling
+            // thread's context when there is one, else it runs on a thread-pool thread; the next
+            // check is started only after it. There is no limit on attempts, so with no reply the
+            // timer keeps running. The reply "nothing" stops it without reopening anything.
+            var waitTimer = new Timer(3000) { AutoReset = false };
+            var uiContext = System.Threading.SynchronizationContext.Current;
+            ElapsedEventHandler onElapsed = (s, e) =>
             {
                 //the callback does not receive the result at the same time as it receives the message that the command was sent
                 //so we wait ourselves for being sure it was send and we are able to read the last callback message
@@ -316,6 +318,15 @@ namespace cyroRel.ExcelAddin
                         }
                     }
                 }
+                else
+                {
+                    waitTimer.Start();
+                }
+            };
+            waitTimer.Elapsed += (s, e) =>
+            {
+                if (uiContext != null) uiContext.Post(_ => onElapsed(s, e), null);
+                else onElapsed(s, e);
             };
             waitTimer.Start();
         }

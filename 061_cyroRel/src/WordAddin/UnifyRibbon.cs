@@ -280,7 +280,7 @@ namespace cyroRel.WordAddin
                 }
 
                 // Redraws the ribbon right after the action. The reopen in OnArchiveAction happens
-                // later on a timer thread and does not trigger this redraw.
+                // later from a timer and does not trigger this redraw.
                 ribbon.Invalidate();
             }
 
@@ -336,10 +336,13 @@ namespace cyroRel.WordAddin
 
             if (success)
             {
-                // Runs every 3 seconds on a thread-pool thread until a reply arrives. There is no
-                // limit on retries or on time, so without a reply it keeps polling.
-                Timer waitTimer = new Timer(3000);
-                waitTimer.Elapsed += (s, e) =>
+                // Checks every 3 seconds until a reply arrives. Each check is posted to the
+                // calling thread's context when there is one, else it runs on a thread-pool
+                // thread; the next check is started only after it. There is no limit on retries
+                // or on time, so without a reply it keeps polling.
+                Timer waitTimer = new Timer(3000) { AutoReset = false };
+                SynchronizationContext uiContext = SynchronizationContext.Current;
+                ElapsedEventHandler onElapsed = (s, e) =>
                 {
                     string reOpenFile;
                     // The reply is taken out, so it stops this timer only: the timer of another
@@ -375,6 +378,15 @@ namespace cyroRel.WordAddin
                             }
                         }
                     }
+                    else
+                    {
+                        waitTimer.Start();
+                    }
+                };
+                waitTimer.Elapsed += (s, e) =>
+                {
+                    if (uiContext != null) uiContext.Post(_ => onElapsed(s, e), null);
+                    else onElapsed(s, e);
                 };
 
                 waitTimer.Start();
