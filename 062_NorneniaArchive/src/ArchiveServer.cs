@@ -91,9 +91,9 @@ namespace Nornenia.Archive
             RemoveIcp();
             CreateService(true);
             Hashtable hashtable = new Hashtable();
-            hashtable.Add("authorizedGroup", channelName);
+            hashtable.Add("name", channelName);
             hashtable.Add("secure", "true");
-            hashtable.Add("portName", uniqueName + "/Archive");
+            hashtable.Add("portName", channelName);
             CommonSecurityDescriptor commonSecurityDescriptor = ChannelSecurity(allowedUsers);
 
             BinaryServerFormatterSinkProvider remotingFormatter = new BinaryServerFormatterSinkProvider();
