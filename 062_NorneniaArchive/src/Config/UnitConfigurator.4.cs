@@ -89,7 +89,7 @@ namespace Nornenia.Archive.Config
 				tmp.Add(new ColumnType(DbType.Date, "date", LenType.NotSupported));
 				tmp.Add(new ColumnType(DbType.Decimal, "number", LenType.Precision));
 				tmp.Add(new ColumnType(DbType.Int32, "Integer", LenType.NotSupported));
-				tmp.Add(new ColumnType(DbType.Int64, "Long", LenType.NotSupported));
+				tmp.Add(new ColumnType(DbType.Int64, "Integer", LenType.NotSupported));
 				tmp.Add(new ColumnType(DbType.Double, "binary_double", LenType.Optional));
 			}
 			return tmp;
