@@ -30,14 +30,14 @@ namespace Nornenia.Archive.Config
                 string tableV = this.GetTableName(tabType, true);
 
                 string type = newColumn.guiName;
-                // A Len1 type gets one length, e.g. len1=40 gives "(40)". Len1Len2 also gets only
-                // len1 here. A Len2 type gets both, e.g. len1=10, len2=2 gives "(10,2)". Any other
+                // A Len1 type gets one length, e.g. len1=40 gives "(40)". Len1Len2 and Len2 types
+                // get both, e.g. len1=10, len2=2 gives "(10,2)". Any other
                 // length type adds no suffix.
-                if (newColumn.lenType == LenType.Len1 || newColumn.lenType == LenType.Len1Len2)
+                if (newColumn.lenType == LenType.Len1)
                 {
                     type += $"({len1})";
                 }
-                else if (newColumn.lenType == LenType.Len2)
+                else if (newColumn.lenType == LenType.Len1Len2 || newColumn.lenType == LenType.Len2)
                 {
                     type += $"({len1},{len2})";
                 }
@@ -234,8 +234,8 @@ namespace Nornenia.Archive.Config
                         }
 
                         // The constraint name repeats the bare table name, e.g. table DOCS gives
-                        // DOCS_PK_DOCS. The owner is not part of the ALTER TABLE here.
-                        string sql = $"ALTER TABLE {name} ADD CONSTRAINT {name}_PK_{name} PRIMARY KEY({pkfield})";
+                        // DOCS_PK_DOCS. The ALTER TABLE uses the full table name, owner included.
+                        string sql = $"ALTER TABLE {GetTableName(tab)} ADD CONSTRAINT {name}_PK_{name} PRIMARY KEY({pkfield})";
                         if (dbContext.Connection.TypeOfDb == DatabaseType.PostgreSQL)
                         {
                             // On PostgreSQL the sequence behind the key column is first tied to
@@ -294,8 +294,8 @@ namespace Nornenia.Archive.Config
             }
 
             /// <summary>
-            /// Every type other than Description reads the content table. Extension and Info
-            /// therefore list the content table's columns.
+            /// Extension and Info read their own tables, Description the description table. Every
+            /// other type reads the content table.
             /// </summary>
             public Column[] ListColumns(TableType tabType, bool includeSystem)
             {
@@ -306,7 +306,7 @@ namespace Nornenia.Archive.Config
                 string tableName;
                 if (tabType != TableType.Description)
                 {
-                    tableName = tableNames.Cont;
+                    tableName = tabType == TableType.Extension ? tableNames.Ext : tabType == TableType.Info ? tableNames.Info : tableNames.Cont;
                 }
                 else
                 {
