@@ -214,10 +214,10 @@ namespace Nornenia.Archive.HybridStore
                 return -1;
 
             DateTime dateTimeNow = System.DateTime.UtcNow;
-            // The result is months from retDate to now, counting calendar months only and ignoring
-            // days. For example, retDate 2030-03 seen in 2025-01 gives (2025-2030)*12+(1-3) = -62,
-            // so a future date gives a negative value. date2 is not used.
-            int months = (dateTimeNow.Year - retDate.Year) * 12 + (dateTimeNow.Month - retDate.Month);
+            // The result is months from now to retDate, counting calendar months only and ignoring
+            // days. For example, retDate 2030-03 seen in 2025-01 gives (2030-2025)*12+(3-1) = 62,
+            // so a past date gives a negative value. date2 is not used.
+            int months = (retDate.Year - dateTimeNow.Year) * 12 + (retDate.Month - dateTimeNow.Month);
             return months;
         }
 
