@@ -88,6 +88,7 @@ namespace Nornenia.Archive.ImportFilter
                     if (string.IsNullOrEmpty(value))
                     {
                         m_fileTypes = null;
+                        return;
                     }
 
                     var args = value.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
