@@ -182,7 +182,7 @@ namespace Nornenia.Archive.Jobs
 
 				List<SearchParam> sp = new List<SearchParam>(this.settings.Search);
 				if (!string.IsNullOrEmpty(this.lastDocIdSkipped))
-					sp.Add(new SearchParam(Criteria.c11e, false, SearchOperator.Equals, this.lastDocIdSkipped));
+					sp.Add(new SearchParam(Criteria.c11e, true, SearchOperator.Equals, this.lastDocIdSkipped));
 
 				// A BlockSize of zero or less is passed as -1.
 				using (NorneniaDBCommand cmd = NorneniaDBCommandBuilder.SelectCommand(conn, null, new string[] { Criteria.c11e }, Criteria.c11e, tableName, sp.ToArray(), cols, 0, this.settings.BlockSize > 0 ? this.settings.BlockSize : -1))
