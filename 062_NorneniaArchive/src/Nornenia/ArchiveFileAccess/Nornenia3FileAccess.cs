@@ -25,8 +25,8 @@ namespace Nornenia.ArchiveFileAccess
 
         /// <summary>
         /// Throws only when the module is loaded and fails every check; if it is not loaded,
-        /// nothing is checked. The parts are tested one by one with no precedence, so a higher
-        /// minor or build alone is enough.
+        /// nothing is checked. The parts are compared in order of precedence: major, then minor,
+        /// then build.
         /// </summary>
         void CheckLoadedVersion(Int32 version1, Int32 version2, Int32 version3)
         {
@@ -34,15 +34,15 @@ namespace Nornenia.ArchiveFileAccess
             {
                 if (m.ModuleName.Equals("NorneniaAccessTH2100.dll", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    if (m.FileVersionInfo.FileMajorPart >= version1)
+                    if (m.FileVersionInfo.FileMajorPart > version1)
                     {
                         return;
                     }
-                    else if (m.FileVersionInfo.FileMinorPart >= version2)
+                    else if (m.FileVersionInfo.FileMajorPart == version1 && m.FileVersionInfo.FileMinorPart > version2)
                     {
                         return;
                     }
-                    else if (m.FileVersionInfo.FileBuildPart >= version3)
+                    else if (m.FileVersionInfo.FileMajorPart == version1 && m.FileVersionInfo.FileMinorPart == version2 && m.FileVersionInfo.FileBuildPart >= version3)
                     {
                         return;
                     }
