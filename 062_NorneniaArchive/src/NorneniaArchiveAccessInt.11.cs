@@ -106,7 +106,7 @@ namespace Nornenia.Archive
           {
             if (rootonly)
             {
-              sql.AppendFormat("{0} Breadcrumb = ''''", whereClause, cmd.AddParameterIn("TenantId", DbType.Int32, tenantId));
+              sql.AppendFormat("{0} TenantId={1} AND Breadcrumb = ''", whereClause, cmd.AddParameterIn("TenantId", DbType.Int32, tenantId));
             }
             else
             {
@@ -349,8 +349,8 @@ namespace Nornenia.Archive
           string[] xstr=new String[]
           {
             String.Format("Delete From {0} where DocId={3}" , n.ExtV, n.Ext, n.Cont, conn.DbAccess.BuildParamName("DocId")),
-            String.Format("Delete From {0} where DocId=any (select {1} from {1} where DocId={2})"  , n.ContV, n.Cont, conn.DbAccess.BuildParamName("DocId")),
-            String.Format("Delete From {0} where DocId=any (select {1} from {1} where DocId={2})" , n.DescV, n.Desc, conn.DbAccess.BuildParamName("DocId")),
+            String.Format("Delete From {0} where DocId=any (select DocId from {1} where DocId={2})"  , n.ContV, n.Cont, conn.DbAccess.BuildParamName("DocId")),
+            String.Format("Delete From {0} where DocId=any (select DocId from {1} where DocId={2})" , n.DescV, n.Desc, conn.DbAccess.BuildParamName("DocId")),
             String.Format("Delete From {0} where DocId={2}" , n.Ext, n.Cont, conn.DbAccess.BuildParamName("DocId")),
             String.Format("Delete From {0} where DocId={1}" , n.Cont, conn.DbAccess.BuildParamName("DocId")),
             String.Format("Delete From {0} where DocId={1}" , n.Desc, conn.DbAccess.BuildParamName("DocId")),
