@@ -106,7 +106,7 @@ namespace Nornenia.Archive
 								p3f.Store = DBAccess.ConvertValue<string>(reader, "Store");
 								p3f.Med = DBAccess.ConvertValue<int>(reader, "Med");
 								p3f.Path = DBAccess.ConvertValue<string>(reader, "Path");
-								p3f.FileName = (ie.File != null) ? ie.File.Name : "";
+								p3f.FileName = (file.Name != null) ? file.Name : "";
 								if (param.CenteraEnabled)
 									p3f.CenteraID = DBAccess.ConvertValue<string>(reader, "CenteraClipID");
 								file.id.OtherID = p3f;
@@ -285,7 +285,7 @@ namespace Nornenia.Archive
 						// as a key.
 						val = GetAllOracleTables(tableName, c, t);
 					}
-					cmds.FormatCommandText(string.Concat("SELECT * FROM ", res, " WHERE UPPER(TABLE_NAME) = UPPER({0})"), cmds.AddParameterIn("PAR1", DbType.String, tableName));
+					cmds.FormatCommandText(string.Concat("SELECT * FROM ", res, ".", ss));
 					// SchemaOnly returns column metadata without fetching any rows.
 					using (IDataReader dataReader = cmds.ExecuteReader(CommandBehavior.SchemaOnly))
 					{
