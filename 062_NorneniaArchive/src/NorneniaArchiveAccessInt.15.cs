@@ -148,9 +148,9 @@ namespace Nornenia.Archive
                 int num = Array.IndexOf(names, text);
                 if (num >= 0)
                 {
-                  // The provider type code is read from the schema table's NumericPrecision entry
+                  // The provider type code is read from the schema table's ProviderType entry
                   // of the same ordinal and mapped to a DbType by the command.
-                  DbType dbType = norneniaDBCommand.DBTypeFromProvider(Convert.ToInt32(schemaTable.Rows[j]["NumericPrecision"]));
+                  DbType dbType = norneniaDBCommand.DBTypeFromProvider(Convert.ToInt32(schemaTable.Rows[j]["ProviderType"]));
                   // Add throws on a duplicate key, so a column name returned twice by the catalog
                   // query would fail here.
                   dictionary.Add((TField)Enum.Parse(typeof(TField), names[num]), dbType);
@@ -222,16 +222,16 @@ namespace Nornenia.Archive
                       // newly added there.
                       if (array3.Contains("NEED_DEFAULT_ARCHNUM"))
                       {
-                        // This branch uses dBContext directly, which is null on the logged path.
-                        ColumnInfo columnInfo = dBContext.Connection.GetColumnInfo("NEED_DEFAULT_ARCHNUM", SimpleDbType.Integer, 0, true);
-                        bool flag3 = dBContext.Connection.EnsureTableColum(null, value2.LastArchDate.Desc, columnInfo);
-                        bool flag4 = dBContext.Connection.EnsureTableColum(null, value2.LastArchDate.DescV, columnInfo);
+                        // This branch uses whichever context connection is present.
+                        NorneniaDBConnection needDefaultConn = dBContextLogger?.Connection ?? dBContext.Connection;
+                        ColumnInfo columnInfo = needDefaultConn.GetColumnInfo("NEED_DEFAULT_ARCHNUM", SimpleDbType.Integer, 0, true);
+                        bool flag3 = needDefaultConn.EnsureTableColum(null, value2.LastArchDate.Desc, columnInfo);
+                        bool flag4 = needDefaultConn.EnsureTableColum(null, value2.LastArchDate.DescV, columnInfo);
                         if (flag3)
                         {
-                          // On MSSQL the schema is taken from the second dot-separated part of the
-                          // Desc name.
-                          string text = dBContext.Connection.IsOracle ? string.Format("UPDATE {0} SET NEED_DEFAULT_ARCHNUM = 0", value2.LastArchDate.Desc) : string.Format("UPDATE [{0}].[{1}] SET NEED_DEFAULT_ARCHNUM = 0", value2.LastArchDate.Desc.Split('.')[1], value2.LastArchDate.Desc);
-                          int num = dBContext.Connection.ExecuteNonQuery(null, text);
+                          // The Desc name is used as stored, qualified or not.
+                          string text = needDefaultConn.IsOracle ? string.Format("UPDATE {0} SET NEED_DEFAULT_ARCHNUM = 0", value2.LastArchDate.Desc) : string.Format("UPDATE {0} SET NEED_DEFAULT_ARCHNUM = 0", value2.LastArchDate.Desc);
+                          int num = needDefaultConn.ExecuteNonQuery(null, text);
                         }
                       }
                       value2.LastArchDateDocTypes = GetColumnTypes<ValidColumnNames.DocField.Exclude>(value2.LastArchDate.Desc, dBContextLogger?.Connection ?? dBContext.Connection, flag2 ? dBContextLogger.Transaction : dBContext.Transaction);
@@ -245,12 +245,11 @@ namespace Nornenia.Archive
                       value2.AttachmentGZip = value2.LastArchDateContVersions.ContainsKey("COMPRESSED");
                       StringBuilder stringBuilder = new StringBuilder();
                       StringBuilder stringBuilder2 = new StringBuilder();
-                      // HSFILEID starts the extra content column list, so every later column is
-                      // appended after a leading comma; when HSFILEID is absent the list itself
-                      // begins with a comma.
+                      // HSFILEID starts the extra content column list; it and every later column
+                      // are appended after a leading comma, so the list itself begins with a comma.
                       if (value2.HybridStoreEnabled)
                       {
-                        stringBuilder2.Append("HSFILEID");
+                        stringBuilder2.Append(",HSFILEID");
                       }
                       foreach (NorneniaArchive.ArchDescVersion.NorneniaColumnInfo value3 in value2.LastArchDateVersions.Values)
                         stringBuilder.Append(",").Append(value3.ColumnName);
