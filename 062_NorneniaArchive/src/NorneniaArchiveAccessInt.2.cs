@@ -528,7 +528,7 @@ namespace Nornenia.Archive
                 // is called. When ignoreExistingInvalidScripts is false the first method is used;
                 // the overloads named IgnoreExistingInvalidScripts pass true and get the second
                 // one.
-                DBConnectionLogger.AuthorizeSetupVersion(setupType, Assembly.GetCallingAssembly());
+                DBConnectionLogger.AuthorizeSetupVersion(setupType, GetExternalCallingAssembly());
 
                 if(!ignoreExistingInvalidScripts)
                 {
@@ -538,6 +538,26 @@ namespace Nornenia.Archive
                 {
                     return archiveConfig.c60c2a30b8af1b65d8891851b642f09ce(setupType, systemArchiveConfig);
                 }
+            }
+
+            /// <summary>
+            /// Returns the assembly of the first method on the stack that is not declared in this class
+            /// </summary>
+            private static Assembly GetExternalCallingAssembly()
+            {
+                System.Diagnostics.StackFrame[] frames = new System.Diagnostics.StackTrace().GetFrames();
+                if(frames != null)
+                {
+                    foreach(System.Diagnostics.StackFrame frame in frames)
+                    {
+                        Type type = frame.GetMethod()?.DeclaringType;
+                        if(type != null && type != typeof(NorneniaArchiveConnection))
+                        {
+                            return type.Assembly;
+                        }
+                    }
+                }
+                return Assembly.GetCallingAssembly();
             }
 
             /// <summary>
@@ -817,11 +837,10 @@ namespace Nornenia.Archive
                 {
                     ArchiveInfo.UnitInfo item = new ArchiveInfo.UnitInfo();
 
-                    // The skip test reads the status of the archive, not of the unit. With
-                    // includeAllStates false, either every unit is listed or none is, and the
-                    // decision is the same for each pass of the loop.
+                    // The skip test reads the status of each unit. With includeAllStates false,
+                    // only active units are listed.
                     if(!includeAllStates
-                        && archiveConfig.ceed107e4426c05099532ee90d67b2e4a != ComponentStatus.Active)
+                        && unitConfig.ceed107e4426c05099532ee90d67b2e4a != ComponentStatus.Active)
                     {
                         continue;
                     }
