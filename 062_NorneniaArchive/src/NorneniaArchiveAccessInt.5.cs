@@ -122,9 +122,10 @@ namespace Nornenia.Archive
                                 }
                                 else
                                 {
-                                    // This branch reads RetTimePropUserProperty without the null
-                                    // check that the two branches above make.
-                                    retTimeMonth = arcInfo.RetTimePropUserProperty.GetRetTimeUserProp(currentArc, annotation);
+                                    // Without a configured RetTimePropUserProperty the month count
+                                    // stays at 0.
+                                    if (arcInfo.RetTimePropUserProperty != null)
+                                        retTimeMonth = arcInfo.RetTimePropUserProperty.GetRetTimeUserProp(currentArc, annotation);
                                 }
                             }
 
