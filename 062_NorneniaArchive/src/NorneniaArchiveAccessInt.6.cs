@@ -618,7 +618,7 @@ namespace Nornenia.Archive
 				
 				for (int i = unit.ContentsEx.Count - 1; i >= 0; i--)
 				{
-					int attachmentNumber = GetTypedValue(main.UserProps, Translator.GetString(58107), -5);
+					int attachmentNumber = GetTypedValue(unit.ContentsEx[i].UserProps, Translator.GetString(58107), -5);
 					if (attachmentNumber != -5 && attachmentNumber != -2)
 					{
 						PrepareAttachments(unit, true);
