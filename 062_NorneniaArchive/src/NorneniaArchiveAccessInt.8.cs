@@ -403,6 +403,14 @@ namespace Nornenia.Archive
                                                 }
                                             }
                                         }
+                                        else
+                                        {
+                                            FileIdGZip gZipFile = fileIDList[i].OtherID as FileIdGZip;
+                                            if (gZipFile != null)
+                                            {
+                                                DeleteFileFromHybridStorage(pamdb, gZipFile.PrimaryFile, true);
+                                            }
+                                        }
                                     }
                                 }
                             }
