@@ -94,7 +94,7 @@ namespace Nornenia.Archive
 									,
 									context.Unit.FileTable.Ext,
 									dbUpdateFile.AddParameterIn("RetainData", DbType.AnsiString, sDefaultRetention),
-									1);
+									dbUpdateFile.AddParameterIn("ExtId", DbType.AnsiString, eid.DocID));
 							}
 
 							#endregion Strings
@@ -180,6 +180,10 @@ namespace Nornenia.Archive
 
 					#region ArchiveContent1
 					InternalExtension iExt = in_ext as InternalExtension;
+					if (iExt == null)
+					{
+						throw new NorneniaArgumentException("ExtType", LangString.CreateOwnRes("UnknownExtensionType", in_ext.GetType().ToString()));
+					}
 					if (iExt != null && iExt.ExType == ExtensionType.Nornenia3)
 					{
 						throw new NorneniaArgumentException("ExtType", LangString.CreateOwnRes("UnknownExtensionType", iExt.ExType.ToString()));
@@ -355,7 +359,7 @@ namespace Nornenia.Archive
                     {
                         return HsmFileAccess.TryGetRetentionDate(hsmFileAccess.GetFileInfo(fileID.HsmID));
                     }
-                    else if (fileID.OtherID.GetType() == typeof(HybridStoreFile))
+                    else if (fileID.OtherID != null && fileID.OtherID.GetType() == typeof(HybridStoreFile))
                     {
                         var hybridFile = (HybridStoreFile)fileID.OtherID;
                         retentionDate = config.GetArchive(hybridFile.ArchiveId)
@@ -491,7 +495,7 @@ namespace Nornenia.Archive
                 var fileIdEmpty = fileID.OtherID as FileIdEmpty;
                 if (fileIdEmpty != null)
                 {
-                    fileIdEmpty.resolve_Empty();
+                    fileOut = fileIdEmpty.resolve_Empty();
                     return;
                 }
 
