@@ -336,10 +336,8 @@ namespace Nornenia.Archive
                             nornenia3File.Store = DBAccess.ConvertValue<string>(reader, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(70318));
                             nornenia3File.Med = DBAccess.ConvertValue<int>(reader, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(70346));
                             nornenia3File.Path = DBAccess.ConvertValue<string>(reader, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(70363));
-                            // The file name is taken from the extension's own File, which is still
-                            // unset at this point in a freshly created extension, so this always
-                            // yields an empty name.
-                            nornenia3File.FileName = (((object)internalExtension.File != null) ? internalExtension.File.Name : "");
+                            // The file name is taken from the name already read from the row.
+                            nornenia3File.FileName = fileInfo.Name;
                             if (unitDef.CenteraEnabled)
                             {
                                 nornenia3File.CenteraID = DBAccess.ConvertValue<string>(reader, A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(87338));
