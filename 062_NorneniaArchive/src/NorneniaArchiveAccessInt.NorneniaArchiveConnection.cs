@@ -212,15 +212,15 @@ namespace Nornenia.Archive
 
             private Permissions GetilRights(NorneniaDBCommand cmd, int norneniaRight)
             {
-                // Only parameter 3 changes per call, so one prepared command serves every right;
+                // Only parameter 4 changes per call, so one prepared command serves every right;
                 // the other parameters must already be bound by the caller.
-                cmd.SetParamValue(3, norneniaRight);
+                cmd.SetParamValue(4, norneniaRight);
                 using (IDataReader dr = cmd.ExecuteReader())
                 {
                     if (dr.Read())
                     {
-                        int rights = dr.ConvertValue<Int32>(0);
-                        Permissions forbidden = (Permissions)dr.ConvertValue<Int32>(1);
+                        int rights = dr.ConvertValue<Int32>(2);
+                        Permissions forbidden = (Permissions)dr.ConvertValue<Int32>(3);
                         // A row yields its granted bits minus its forbidden bits, e.g. rights
                         // 0b0111 with forbidden 0b0010 gives 0b0101. A forbidden bit always wins
                         // over a granted one.
@@ -286,12 +286,13 @@ namespace Nornenia.Archive
                         {
                             // The object id is fixed at 0, so only archive-unit-level rights are
                             // read, not per-object rights.
-                            cmd.CommandText = string.Format(@"SELECT ANET, ANNOTATIONTYPE, ATYPERIGHT, FORBIDDEN FROM {0}ARCUSERANNOTYPERIGHT WHERE USERID = {1} AND ARCHIVE = {2} AND ARCHIVEUNIT = {3} and OBJECTID = {4}"
+                            cmd.CommandText = string.Format(@"SELECT ANET, ANNOTATIONTYPE, ATYPERIGHT, FORBIDDEN FROM {0}ARCUSERANNOTYPERIGHT WHERE USERID = {1} AND ARCHIVE = {2} AND ARCHIVEUNIT = {3} and OBJECTID = {4} AND ANNOTATIONTYPE = {5}"
                                 , conInfo.ArcSchema
                                 , cmd.AddParameterIn("uid", DbType.Int32, userId)
                                 , cmd.AddParameterIn("archive", DbType.Int16, archive)
                                 , cmd.AddParameterIn("archiveUnit", DbType.Int16, archiveUnit)
-                                , cmd.AddParameterIn("objectId", DbType.Int16, 0));
+                                , cmd.AddParameterIn("objectId", DbType.Int16, 0)
+                                , cmd.AddParameterIn("annoType", DbType.Int32, 0));
                             return new AnnotationRights()
                             {
                                 FLineItem = GetilRights(cmd, 101),
@@ -347,12 +348,13 @@ namespace Nornenia.Archive
                         {
                             using (var cmd = wck.dbConnection.CreateCommand(wck.transaction))
                             {
-                                cmd.CommandText = string.Format(@"SELECT ANET, ANNOTATIONTYPE, ATYPERIGHT, FORBIDDEN FROM {0}ARCUSERANNOTYPERIGHT WHERE USERID = {1} AND ARCHIVE = {2} AND ARCHIVEUNIT = {3} and OBJECTID = {4}"
+                                cmd.CommandText = string.Format(@"SELECT ANET, ANNOTATIONTYPE, ATYPERIGHT, FORBIDDEN FROM {0}ARCUSERANNOTYPERIGHT WHERE USERID = {1} AND ARCHIVE = {2} AND ARCHIVEUNIT = {3} and OBJECTID = {4} AND ANNOTATIONTYPE = {5}"
                                     , conInfo.ArcSchema
                                     , cmd.AddParameterIn("uid", DbType.Int32, userId)
                                     , cmd.AddParameterIn("archive", DbType.Int16, archive)
                                     , cmd.AddParameterIn("archiveUnit", DbType.Int16, archiveUnit)
-                                    , cmd.AddParameterIn("objectId", DbType.Int32, 0));
+                                    , cmd.AddParameterIn("objectId", DbType.Int32, 0)
+                                    , cmd.AddParameterIn("annoType", DbType.Int32, 0));
 
                                 foreach (Stamp s in allStamps)
                                 {
