@@ -88,6 +88,7 @@ namespace Nornenia.Archive
 
 				foreach (InternalCont ic in doc.ContentsEx)
 				{
+					extsToDelete = null;
 					// Extensions removed from a content that still exists are queued the same way.
 					foreach (IExtension ie in ic.ExtensionsEx.Deleted)
 						if (ie.ExType != ExtensionType.Main)
@@ -260,7 +261,7 @@ namespace Nornenia.Archive
 					db.SetParamValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(50548), cont.Creator);
 					db.SetParamValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(50204), doc.Version);
 					db.SetParamValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(57402), cont.Version);
-					db.SetParamValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(57446), cont.LastModifiedDate);
+					db.SetParamValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(57446), now);
 					db.SetParamValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(49740), cont.LastModifiedId);
 					db.SetParamValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(50577), cont.LastModifiedUser);
 					db.SetParamValue(A.c5fa62ee6cfe6927ab054052ec9b4745c.c693ba16b3bc0f773b644f243e543af47(50503), cont.LastModifiedMachine);
