@@ -504,6 +504,7 @@ namespace Nornenia.Archive
 			{
 				IContent newCont = this.ConTemplate(doc.Eid.Archive, doc.Eid.ArchiveUnit);
 				chgCont_change(doc, content, newCont, extensions);
+				doc.Contents.Add(newCont);
 			}
 
 			/// <summary>
