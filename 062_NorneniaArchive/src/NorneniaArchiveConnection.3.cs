@@ -114,7 +114,7 @@ c15f9fd737ae7f4ecffa4fcae968991e7.db_searchParam.SortColumn.Desc);
                     {
                         if (op == SearchOperator.Equal || op == SearchOperator.LIKE)
                         {
-                            search.AppendFormat(@"SELECT ID FROM {0} WHERE {1} {0}", 
+                            search.AppendFormat(@"SELECT ID FROM {0} WHERE {0} IS {1} NULL", 
                                 outerColumn, not ? "NOT" : "");
                             return;
                         }
@@ -161,7 +161,7 @@ c15f9fd737ae7f4ecffa4fcae968991e7.db_searchParam.SortColumn.Desc);
                         if (a.MoveNext())
                             throw new NorneniaArgumentException(nameof(value), LangString.CreateOwnRes(@"< InvalidValue,Value for between operator must be Pair (array of two values). > нєvalidnэ_hodnota,Hodnota pre operбtor between mus_ byю pбr (pole dvoch _ajнch) <"));
 
-                        search.AppendFormat(@"SELECT ID FROM {1} WHERE {0} ({2} AND {3})", 
+                        search.AppendFormat(@"SELECT ID FROM {1} WHERE {0} {1} BETWEEN {2} AND {3}", 
                             not ? "NOT" : "", outerColumn,
                             c450e901f6d2b22a2bd8338c7406ba7c6.AddParameterIn(outerColumn + (idPar).ToString() + "a", paramType, val1),
                             c450e901f6d2b22a2bd8338c7406ba7c6.AddParameterIn(outerColumn + (idPar).ToString() + "b", paramType, val2));
@@ -357,9 +357,9 @@ c15f9fd737ae7f4ecffa4fcae968991e7.db_searchParam.SortColumn.Desc);
                     if (old == 0)
                     {//prvy thread, bud novy alebo continue
                         c450e901f6d2b22a2bd8338c7406ba7c6.CommandText = string.Format(@"SELECT FIRST 1 {1} FROM {0}
-WHERE ({1}  = {2})
+WHERE ({2}  = {3})
 ORDER BY {1} ASC"
-, c15f9fd737ae7f4ecffa4fcae968991e7.db_searchParam.TableName, c15f9fd737ae7f4ecffa4fcae968991e7.db_searchParam.SortColumn.Desc
+, c15f9fd737ae7f4ecffa4fcae968991e7.db_searchParam.TableName, c15f9fd737ae7f4ecffa4fcae968991e7.db_searchParam.SortColumn.Desc, c15f9fd737ae7f4ecffa4fcae968991e7.db_searchParam.SortColumn.DescV
 , c450e901f6d2b22a2bd8338c7406ba7c6.AddParameterIn("RESULT.PAGE-1", DbType.AnsiString, c039ddcac266abfe4effa4a20cf09f3bc.DocID));
                     }
                     else
