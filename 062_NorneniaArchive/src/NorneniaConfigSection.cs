@@ -313,7 +313,7 @@ namespace Nornenia.Archive
             get
             {
                 // The order is the explicit RootDirectory, then the registry installation folder,
-                // then the source file path. An empty string counts as not set at each step.
+                // then the folder of the source file. An empty string counts as not set at each step.
                 string ret = this.rootDirectory;
                 if (string.IsNullOrEmpty(ret))
                 {
@@ -326,9 +326,10 @@ namespace Nornenia.Archive
                 }
                 if (string.IsNullOrEmpty(ret))
                 {
-                    // Last fallback is the path of the file this section was read from, or null
+                    // Last fallback is the folder of the file this section was read from, or null
                     // when the section was not loaded from a file.
-                    ret = this.ElementInformation?.Source;
+                    string src = this.ElementInformation?.Source;
+                    ret = string.IsNullOrEmpty(src) ? src : System.IO.Path.GetDirectoryName(src);
                 }
                 return ret;
             }
@@ -959,11 +960,15 @@ namespace Nornenia.Archive
                 }
                 set
                 {
-                    // Default and ReadWrite leave the connection string untouched. A DatabaseMode
-                    // entry that is already present therefore stays as it is.
+                    // Default and ReadWrite remove any DatabaseMode entry and otherwise leave the
+                    // connection string untouched.
                     if ((value == DbMode.Default) || (value == DbMode.ReadWrite))
                     {
                         // stay with connection string which does not contain mode
+                        System.Data.Common.DbConnectionStringBuilder dcsb = new System.Data.Common.DbConnectionStringBuilder();
+                        dcsb.ConnectionString = this.dbConnectionString;
+                        if (dcsb.Remove("DatabaseMode"))
+                            this.dbConnectionString = dcsb.ConnectionString;
                     }
                     else
                     {

@@ -9,7 +9,7 @@ public class ArchiveConfigTests : IDisposable
 {
     private readonly string dir = Directory.CreateTempSubdirectory("nornenia-archive-cfg").FullName;
 
-    private NorneniaConfigSection Load(string unitBody, string archiveAttributes = "")
+    private NorneniaConfigSection Load(string unitBody, string archiveAttributes = "", string connectionString = "Server=127.0.0.1;Database=arch")
     {
         string path = Path.Combine(dir, "archive.config");
         File.WriteAllText(path, $"""
@@ -20,7 +20,7 @@ public class ArchiveConfigTests : IDisposable
               </configSections>
               <NorneniaArchiveConfig RootDirectory="{dir}">
                 <Archives>
-                  <add Name="Main" Id="1" DbType="SQLSERVER" DbScheme="dbo" DbConnectionString="Server=127.0.0.1;Database=arch" {archiveAttributes}>
+                  <add Name="Main" Id="1" DbType="SQLSERVER" DbScheme="dbo" DbConnectionString="{connectionString}" {archiveAttributes}>
                     <fileImportFilter allowIfNotFound="true">
                       <fileFilters>
                         <add allow="false" fileTypes=".exe;.bat" />
@@ -86,6 +86,20 @@ public class ArchiveConfigTests : IDisposable
         Assert.Equal(new[] { "DOCTYPE", "YEAR" }, rule.Parameters);
         Assert.Equal("/* rule */ select MONTHS from RET where TYPE = @DOCTYPE and YEAR = @YEAR", rule.Command);
         Assert.True(rule.IsAdvancedVersion());
+    }
+
+    [Fact]
+    public void Setting_an_archive_back_to_ReadWrite_lifts_the_restricted_mode_of_its_connection_string()
+    {
+        var section = Load("", connectionString: "Server=127.0.0.1;Database=arch;DatabaseMode=DbNoDdl");
+        NorneniaConfigSection.Archive archive = section.archives[0];
+        Assert.Equal(DbMode.DbNoDdl, archive.DatabaseMode);
+
+        archive.DatabaseMode = DbMode.ReadWrite;
+
+        Assert.NotEqual(DbMode.DbNoDdl, archive.DatabaseMode);
+        Assert.DoesNotContain("DatabaseMode", archive.dbConnectionString, StringComparison.OrdinalIgnoreCase);
+        Assert.Contains("Database=arch", archive.dbConnectionString, StringComparison.OrdinalIgnoreCase);
     }
 
     public void Dispose() => Directory.Delete(dir, true);
