@@ -33,7 +33,7 @@ namespace Nornenia.Archive
         private RetentionDefinitionNotFound createException(IDocument doc)
         {
             StringBuilder sbParams = new StringBuilder();
-            foreach (string param in Parameters)
+            foreach (string param in Parameters ?? new string[0])
             {
                 IDescValue up = doc.UserProps[param];
                 sbParams.AppendFormat("{0}='{1}'; ", param, up?.Value);
@@ -123,7 +123,7 @@ namespace Nornenia.Archive
             using (DBAccess.NorneniaDBCommand cmd = conn.CreateCommand(null, this.Command))
             {
                 // Empty parameter names, for instance from a trailing separator, are skipped.
-                foreach (string param in Parameters)
+                foreach (string param in Parameters ?? new string[0])
                 {
                     if (string.IsNullOrEmpty(param))
                         continue;
@@ -136,7 +136,7 @@ namespace Nornenia.Archive
                 int iRes;
                 // No row from the query falls back to Default, unless MustBeFound demands a hit,
                 // in which case the failure lists the parameter values used.
-                if (val == null)
+                if (val == null || val == DBNull.Value)
                 {
                     if (this.MustBeFound)
                         throw createException(doc);
