@@ -81,11 +81,14 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
 
 			var originalItemUri = document.ItemUri;
 			string? tmpFilePath = null;
+			string? tmpDir = null;
 			try
 			{
-				// The copy keeps the file name so the plugin sees the original extension; an
-				// existing temp file with that name is overwritten.
-				tmpFilePath = Path.Combine(Path.GetTempPath(), filename);
+				// The copy keeps the file name so the plugin sees the original extension; it is
+				// placed in its own temp folder so calls with the same file name do not collide.
+				tmpDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+				Directory.CreateDirectory(tmpDir);
+				tmpFilePath = Path.Combine(tmpDir, filename);
 				File.Copy(path, tmpFilePath, true);
 
 				// The plugin reads the file through the document's ItemUri, so it is pointed at
@@ -96,6 +99,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
 			finally
 			{
 				File.Delete(tmpFilePath!); // Delete file in temp
+				Directory.Delete(tmpDir!, true);
 				document.ItemUri = originalItemUri;
 			}
 		}
