@@ -241,7 +241,7 @@ public class ExtraAttributesConversion
                     gridConfig = getGridConfig(attr);
                     if (gridConfig != null)
                     {
-                        sortGrid(attr, gridConfig.SortColumn, gridConfig.SortDirection);
+                        sortGrid(attr, (string.IsNullOrWhiteSpace(gridConfig.SortColumn) ? gridConfig.SeqIdColumn : gridConfig.SortColumn) ?? string.Empty, gridConfig.SortDirection);
                     }
                 }
 
