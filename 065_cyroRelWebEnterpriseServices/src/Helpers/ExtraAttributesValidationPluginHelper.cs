@@ -34,7 +34,7 @@ public class ExtraAttributesValidationPluginHelper(IExtraAttributesPluginHelper 
                 {
                     // Cancellation returns null rather than a partial error dictionary, so callers
                     // must handle null.
-                    return null;
+                    return Task.FromResult<Dictionary<string, string>>(null);
                 }
 
                 // normalizace vstupnich dat

@@ -452,7 +452,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 var validator = new ExtraAttributesValidationPluginHelper(extraAttributesPluginHelper, extraAttributeConverter);
                 var validationDictionary = await validator.Validate(dto, cancellationToken);
                 // Plugin results are merged only when the plugin reported at least one problem.
-                if (validationDictionary.Count > 0)
+                if (validationDictionary?.Count > 0)
                 {
                     // union first to overwrite old values from the same key
                     result = result.Union(validationDictionary).ToDictionary(k => k.Key, v => v.Value);
