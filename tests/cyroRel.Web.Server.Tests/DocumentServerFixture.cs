@@ -95,15 +95,15 @@ public sealed class DocumentServerFixture : IAsyncLifetime
         Client.DefaultRequestHeaders.Accept.ParseAdd("application/json");
     }
 
-    /// <summary>An access token of the issuer for a user, as the identity server gives the browser client (cyroRel.Web): for the web API and the audience (by default the core API).</summary>
-    public string Token(int userId, string audience = "cyroRel.Core.API")
+    /// <summary>An access token of the issuer for a user, as the identity server gives the browser client (cyroRel.Web): for the web API and the audience (by default the core API); another token type by typ.</summary>
+    public string Token(int userId, string audience = "cyroRel.Core.API", string typ = "at+jwt")
     {
         var handler = new JwtSecurityTokenHandler();
         var token = new JwtSecurityToken(Authority, null,
             new[] { new Claim("sub", userId.ToString()), new Claim("client_id", "cyroRel.Web"), new Claim("aud", "cyroRel.Web.API"), new Claim("aud", audience) },
             DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow.AddMinutes(30),
             new SigningCredentials(new RsaSecurityKey(signingKey) { KeyId = "test" }, SecurityAlgorithms.RsaSha256));
-        token.Header["typ"] = "at+jwt";
+        token.Header["typ"] = typ;
         return handler.WriteToken(token);
     }
 

@@ -45,6 +45,18 @@ public class DocumentServerTests
     }
 
     [Fact]
+    public async Task A_signed_token_of_the_issuer_that_is_not_typed_as_an_access_token_is_refused()
+    {
+        // same issuer, key, user and audiences as the access token; typ JWT (as an ID token has)
+        using var request = new HttpRequestMessage(HttpMethod.Get, "/__api/User");
+        request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", server.Token(1, typ: "JWT"));
+        var response = await server.Client.SendAsync(request);
+
+        Assert.NotEqual(HttpStatusCode.OK, response.StatusCode);
+        Assert.DoesNotContain("Alice Example", await response.Content.ReadAsStringAsync());
+    }
+
+    [Fact]
     public async Task Folders_tree_and_lists_come_from_the_store_and_an_unknown_folder_is_refused()
     {
         var top = await Get("/__api/Folder/tree?itemUri=" + Uri.EscapeDataString(Area));

@@ -91,6 +91,13 @@ public static class ServiceCollectionExtensions
                                 throw new SecurityException("Token does not have the correct Typ");
                             }
                         }
+                        else if (context.SecurityToken is JsonWebToken jsonWebToken)
+                        {
+                            if (jsonWebToken.Typ?.Equals("at+jwt", StringComparison.OrdinalIgnoreCase) != true)
+                            {
+                                throw new SecurityException("Token does not have the correct Typ");
+                            }
+                        }
 
                         if (context.Options.TokenValidationParameters.SaveSigninToken && context != null)
                         {
