@@ -509,10 +509,10 @@ public partial class Provider : IProvider, IDisposable
             {
                 logger.LogError(LoggingEvents.DocumentSearch, e, "Failed to parse {SearchTerm} to SearchQuery",
                     rsi.SearchTerm);
+                continue;
             }
 
-            // A term that fails to parse is still added with a null query; its count call then
-            // throws on the null argument.
+            // A term that fails to parse is skipped, so only parsed queries are counted.
             result.Add((rsi, searchQuery, await GetSearchCount(user, searchQuery, rsi)));
         }
 
@@ -545,6 +545,7 @@ public partial class Provider : IProvider, IDisposable
             {
                 logger.LogError(LoggingEvents.DocumentSearch, e, "Failed to parse {SearchTerm} to SearchQuery",
                     rsi.SearchTerm);
+                continue;
             }
 
             result.Add((rsi, searchQuery, await GetSearchCount(user, searchQuery, rsi)));
