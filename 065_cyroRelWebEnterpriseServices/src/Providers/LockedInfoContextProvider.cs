@@ -34,9 +34,7 @@ public class LockedInfoContextProvider : AbstractContextProvider
 
     public override ICollection<ItemContextKey> Provides => new List<ItemContextKey>
     {
-        ItemContextKey.IS_LOCKED_INFO_EXISTS,
-        ItemContextKey.IS_LOCKED_BY_ME,
-        ItemContextKey.ELEMENT_NAME
+        ItemContextKey.IsLockedForUser
     };
 
     public override ICollection<ItemContextKey> Requires => new List<ItemContextKey>
