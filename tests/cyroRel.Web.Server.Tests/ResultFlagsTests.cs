@@ -36,7 +36,7 @@ public class ResultFlagsTests
     }
 
     [Fact]
-    public async Task Read_only_document_is_offered_freeze_by_right_but_no_unlock_or_read_only_toggle()
+    public async Task Read_only_document_is_offered_freeze_by_right_and_unmarking_but_no_unlock_or_marking_read_only()
     {
         using var scope = server.RequestScope();
         Assert.Contains(scope.ServiceProvider.GetServices<IItemContextProvider>(), p => p is ResultFlagsContextProvider);
@@ -64,6 +64,7 @@ public class ResultFlagsTests
         Assert.Equal(false, response[ItemContextKey.IS_RESULT_DOCUMENT_UNFREEZE]); // no UnFreeze right
         Assert.Equal(false, response[ItemContextKey.IS_RESULT_DOCUMENT_UNLOCK]);   // read-only, despite the Lock right
         Assert.Equal(false, response[ItemContextKey.IS_RESULT_DOCUMENT_READONLY]);
+        Assert.Equal(true, response[ItemContextKey.IS_RESULT_DOCUMENT_NOT_READONLY]); // read-only: the mark can be removed
         Assert.Equal(false, response[ItemContextKey.IS_CAN_MAKE_VERSION]);
     }
 }

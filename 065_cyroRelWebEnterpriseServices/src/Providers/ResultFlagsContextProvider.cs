@@ -150,7 +150,7 @@ public class ResultFlagsContextProvider : AbstractContextProvider
         var toBeMarkedAsReadOnly = !isSpecialUrl && !isReadOnly && documentRights.HasFlag(
                                        DocumentRights.ModifyAllowed) &&
                                    shouldBeVisible.GetValueAs(ItemContextKey.IS_RESULT_DOCUMENT_READONLY, false);
-        var toBeUnmarkedAsReadOnly = !isSpecialUrl && !isReadOnly && documentRights.HasFlag(
+        var toBeUnmarkedAsReadOnly = !isSpecialUrl && isReadOnly && documentRights.HasFlag(
                                          DocumentRights.ModifyAllowed) &&
                                      shouldBeVisible.GetValueAs(
                                          ItemContextKey.IS_RESULT_DOCUMENT_NOT_READONLY,
@@ -238,7 +238,7 @@ public class ResultFlagsContextProvider : AbstractContextProvider
                                                                shouldBeVisible.GetValueAs(
                                                                    ItemContextKey.IS_RESULT_DOCUMENT_READONLY,
                                                                    false);
-        response[ItemContextKey.IS_RESULT_DOCUMENT_NOT_READONLY] = !isSpecialUrl && !isReadOnly &&
+        response[ItemContextKey.IS_RESULT_DOCUMENT_NOT_READONLY] = !isSpecialUrl && isReadOnly &&
                                                                    documentRights.HasFlag(DocumentRights.ModifyAllowed) &&
                                                                    shouldBeVisible.GetValueAs(
                                                                        ItemContextKey.IS_RESULT_DOCUMENT_NOT_READONLY,
