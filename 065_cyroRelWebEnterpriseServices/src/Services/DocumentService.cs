@@ -377,8 +377,8 @@ public class DocumentService : IDocumentService
         doc.FileSize = fileSize;
 
         // This assignment replaces the name built above with a uniqueness-checked form of
-        // fileName.
-        doc.WebDavName = await provider.U.CheckNameUniqueness(true, itemUri, fileName, false);
+        // that name.
+        doc.WebDavName = await provider.U.CheckNameUniqueness(true, itemUri, doc.WebDavName, false);
 
         var result = await provider.U.Document_ModifyContentAndAttributesAsync(doc, localPath);
         if (result.OperationResult == HierarchyProviderOperationResult.Failure)
@@ -646,7 +646,7 @@ public class DocumentService : IDocumentService
             {
                 IsDoc = true,
                 FormatId = 0,
-                Name = doc.WebDavName
+                Name = doc?.WebDavName
             };
         }
 
