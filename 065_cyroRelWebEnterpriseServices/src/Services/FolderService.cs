@@ -1242,9 +1242,8 @@ namespace cyroRel.Web.EnterpriseServices.Services
             await csv.NextRecordAsync();
 
             // Reads pages of 100 rows; a short page ends the export. Page 0 may come back unpaged,
-            // and a page with more than 100 rows skips the loop entirely, giving a header-only
-            // file.
-            while (docsResult.RowCount > 0 && docsResult.RowCount <= 100)
+            // and a page with more than 100 rows is written whole and ends the export.
+            while (docsResult.RowCount > 0)
             {
                 foreach (DocRowResultDTO row in docsResult.Rows.Values)
                 {
