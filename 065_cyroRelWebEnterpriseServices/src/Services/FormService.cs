@@ -454,8 +454,8 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 // Plugin results are merged only when the plugin reported at least one problem.
                 if (validationDictionary?.Count > 0)
                 {
-                    // union first to overwrite old values from the same key
-                    result = result.Union(validationDictionary).ToDictionary(k => k.Key, v => v.Value);
+                    // plugin values overwrite old values from the same key
+                    foreach (var kv in validationDictionary) { result[kv.Key] = kv.Value; }
                 }
             }
 
