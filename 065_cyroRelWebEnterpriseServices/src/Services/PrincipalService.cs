@@ -126,7 +126,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             var hierarchyProviderResult = await ((IUserGroupProvider)provider.U).UserGroup_ListAsync(new PrincipalSearchOptions
             {
                 DeletedStates = [UserDeletionState.Active],
-                SearchCriteria = $"%{searchCriteria}%",
+                SearchCriteria = searchCriteria,
                 IncludeUsers = true,
                 SearchScope = [scope]
             });
