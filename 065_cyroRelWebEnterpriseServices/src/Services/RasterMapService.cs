@@ -101,9 +101,12 @@ namespace cyroRel.Web.EnterpriseServices.Services {
                 switch(layer.EditAction) {
                     case RasterMapLayerSaveRequestDTO.LayerEditAction.None: //no action on layer
                         // Unchanged layers are copied from the stored map by case-insensitive id.
-                        // A layer id with no match adds a null entry, and a missing stored map
+                        // A layer id with no match is skipped, and a missing stored map
                         // throws here.
-                        newMap.Layers.Add(oldMap.Layers.Find(ol => ol.Id.Equals(layer.Id, StringComparison.OrdinalIgnoreCase)));
+                        var existingLayer = oldMap.Layers.Find(ol => ol.Id.Equals(layer.Id, StringComparison.OrdinalIgnoreCase));
+                        if(existingLayer is not null) {
+                            newMap.Layers.Add(existingLayer);
+                        }
                         break;
 
                     case RasterMapLayerSaveRequestDTO.LayerEditAction.Add:
@@ -224,11 +227,11 @@ namespace cyroRel.Web.EnterpriseServices.Services {
             // doubled to stay inside the literal; a path such as C:\a'b becomes 'C:\a''b'. Tabs
             // separate the tokens because paths may contain spaces, and splitting on a tab keeps
             // each quoted path as one argument.
-            var arguments = Arguments.Replace("{input}", inputFilename.Replace("'", "''", StringComparison.Ordinal), StringComparison.OrdinalIgnoreCase)
-                                      .Replace("{outDir}", outDir.Replace("'", "''", StringComparison.Ordinal), StringComparison.OrdinalIgnoreCase);
+            var arguments = Arguments.Replace("{input}", doubleSingleQuotes(inputFilename), StringComparison.OrdinalIgnoreCase)
+                                      .Replace("{outDir}", doubleSingleQuotes(outDir), StringComparison.OrdinalIgnoreCase);
             // The leading & makes PowerShell invoke the quoted script path as a command; without
             // it the quoted path would be read as a plain string expression.
-            var args = $"&\t'{pathToScript.Replace("'", "''", StringComparison.Ordinal)}'\t{arguments}".Split('\t');
+            var args = $"&\t'{doubleSingleQuotes(pathToScript)}'\t{arguments}".Split('\t');
 
             _logger.LogDebug("RasterConversion commandline: {rasterConversion_pathToExe} {rasterConversion_arguments}", PathToExe, string.Join(' ', args));
             var cmd = Medallion.Shell.Command.Run(PathToExe,
@@ -259,6 +262,17 @@ namespace cyroRel.Web.EnterpriseServices.Services {
             cmd.Process.Dispose();
 
             return result.Success;
+        }
+
+        private static string doubleSingleQuotes(string value) {
+            var sb = new System.Text.StringBuilder(value.Length);
+            foreach(var c in value) {
+                sb.Append(c);
+                if(c is '\'' or '\u2018' or '\u2019' or '\u201A' or '\u201B') {
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString();
         }
 
         private RasterMapLayerDTO convertToRasterMapLayer(TileMapResource tileMap, RasterMapLayerSaveRequestDTO newLayer, string rasterId) {
@@ -303,9 +317,12 @@ namespace cyroRel.Web.EnterpriseServices.Services {
         public string Title { get; set; }
         public BoundingBoxXml BoundingBox { get; set; }
 
+        [XmlIgnore]
+        public IEnumerable<TileSetXml> TileSets { get => TileSetItems; set => TileSetItems = value?.ToArray(); }
+
         [XmlArray("TileSets")]
         [XmlArrayItem("TileSet", Type = typeof(TileSetXml))]
-        public IEnumerable<TileSetXml> TileSets { get; set; }
+        public TileSetXml[] TileSetItems { get; set; }
     }
     public class TileSetXml {
         [XmlAttribute]
