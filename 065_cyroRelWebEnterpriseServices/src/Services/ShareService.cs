@@ -238,7 +238,10 @@ public class ShareService : IShareService
 
         // Updating a link share means removing it and creating it again. If AddShare then fails,
         // the old share has already been removed.
-        await DeleteShare(itemUri, cancellationToken);
+        if (!await DeleteShare(itemUri, cancellationToken))
+        {
+            return false;
+        }
 
         // The share is rebuilt from the original settings, read before the delete, merged with the
         // request. GetShare must run before DeleteShare or those settings would already be gone.
