@@ -230,7 +230,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
                             var newsFeedItem = new NewsFeedItemDTO
                             {
-                                Category = item.Categories?.First()?.Name,
+                                Category = item.Categories?.FirstOrDefault()?.Name,
                                 Title = item.Title.Text,
                                 Name = Path.GetFileNameWithoutExtension(breadcrumb.Parts.Last().Text),
                                 Date = item.LastUpdatedTime.DateTime,
