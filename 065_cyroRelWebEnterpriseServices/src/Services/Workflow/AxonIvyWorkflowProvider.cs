@@ -211,10 +211,9 @@ namespace cyroRel.Web.EnterpriseServices.Services.Workflow
                     // The filter runs lazily, so cancellation is observed while the caller
                     // enumerates the results, not when this method returns.
                     cancellationToken.ThrowIfCancellationRequested();
-                    // When itemUri is given and forbidden, an exception has already been thrown,
-                    // so isForbidden is false here. Every workflow therefore passes, and the
-                    // start-criteria match has no effect on the result.
-                    return isStringMatching(matches, workflow.FullRequestPath) || !isForbidden;
+                    // When itemUri is given and forbidden, an exception has already been thrown.
+                    // Without start criteria every workflow passes; otherwise only matching ones.
+                    return matches == null || matches.Count == 0 || isStringMatching(matches, workflow.FullRequestPath);
                 }).
                 Select(workflow =>
                             new WorkflowDTO(Provider)
