@@ -1027,7 +1027,7 @@ namespace cyroRel.Sync
         Log.Information("checkFileVersion({MirrorPath}) Conflict!", mirrorPath);
         AddOrUpdate(new SyncListItem { Name = mirrorPath, Status = SyncStatus.Conflict, SyncMessage = string.Format(Localization.Sync_StatusConflict, serverdoc.Version, metadata.Version) });
 
-        var fileInfo = new FileInfo(remoteFile);
+        var fileInfo = new FileInfo(mirrorPath);
         var localDoc = new LocalDocumentMetadata { FileName = metadata.FileName, FileSize = fileInfo.Length, Modified = fileInfo.LastWriteTime, Author = metadata.Author, Version = metadata.Version };
 
         var dispatchTask = Dispatcher.InvokeAsync(() =>
@@ -1257,7 +1257,7 @@ namespace cyroRel.Sync
         {
           Worker.ReloadSettings(); //These settings could exist when the Logon was successful.
           if(MainViewModel.pluginManager == null)
-            _ = AsyncHelpers.RunSync(() => MainViewModel.Instance.InitializePlugins()); //ProcessConnectedReason
+            _pluginsPath = AsyncHelpers.RunSync(() => MainViewModel.Instance.InitializePlugins()); //ProcessConnectedReason
           var pluginsUpdated = AsyncHelpers.RunSync(() => MainViewModel.pluginManager.CheckIfPluginsWereUpdated(Worker.HierarchyProvider as HierarchyProvider));
           // Updated plugins trigger a restart with /restart. The semaphore then allows two
           // instances while the handover happens.
