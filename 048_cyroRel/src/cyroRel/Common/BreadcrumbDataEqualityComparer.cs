@@ -55,16 +55,7 @@ public class BreadcrumbDataEqualityComparer : IEqualityComparer<BreadcrumbData>
         return obj == null ? 0 : 0
             ^ Rol (SafeGetHashCode (obj?.Text), 0)
             ^ Rol (SafeGetHashCode (obj?.ItemUri), 1)
-            ^ Rol (SequenceHashCode (obj?.Deleted), 2);
-    }
-
-    private static int SequenceHashCode (IEnumerable<BreadcrumbDataDeletedValues> items)
-    {
-        var hash = 0;
-        if (items is null) return hash;
-        foreach (var item in items)
-            hash = unchecked (hash * 31 + SafeGetHashCode (item));
-        return hash;
+            ^ Rol (CommonHelper.SafeHashCodeIfNotNull (obj?.Deleted), 2);
     }
 
     private static int SafeGetHashCode (object obj) => CommonHelper.SafeGetHashCode (obj);
