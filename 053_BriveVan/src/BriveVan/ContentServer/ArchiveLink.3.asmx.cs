@@ -768,7 +768,7 @@ namespace BriveVan.ContentServer
 			error
 		}
 
-		private static void Swap<T>(T t1, T t2)
+		private static void Swap<T>(ref T t1, ref T t2)
 		{
 			T t = t1;
 			t1 = t2;

@@ -56,7 +56,7 @@ public partial class ArchiveLink : IHttpHandler
 
         var reverse = endOffset >= 0 && startOffset > endOffset;
         if (reverse)
-            (startOffset, endOffset) = (endOffset, startOffset);
+            Swap(ref endOffset, ref startOffset);
 
         using (var file = GetFile(content.File.Id, paa, startOffset, endOffset))
         {

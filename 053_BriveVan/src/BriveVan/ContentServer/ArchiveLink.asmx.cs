@@ -854,11 +854,7 @@ namespace BriveVan.ContentServer
             var descOrder = toOffset >= 0 && fromOffset > toOffset;
 
             if (descOrder)
-            {
-                var tmpOffset = toOffset;
-                toOffset = fromOffset;
-                fromOffset = tmpOffset;
-            }
+                Swap(ref toOffset, ref fromOffset);
 
             var data = new SapDescData();
             var key = new SapDescKey();

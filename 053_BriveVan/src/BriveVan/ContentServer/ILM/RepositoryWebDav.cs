@@ -493,11 +493,8 @@ namespace BriveVan.ContentServer.ILM
                             }
 
                             GetDocumentWriteHead(httpResponse, sapDocument, length, reqRange?.RequestRanges[0]);
-                            if (reqRange == null && IsCompressSupported(context))
-                            {
+                            if (reqRange == null)
                                 AddCompressionIfSupported(context);
-                                httpResponse.Headers.Remove("Content-Length");
-                            }
                             httpResponse.TransmitStream(contentStream, 0);
                         }
 
@@ -525,11 +522,8 @@ namespace BriveVan.ContentServer.ILM
                         }
 
                         GetDocumentWriteHead(httpResponse, sapDocument, length, reqRange?.RequestRanges[0]);
-                        if (reqRange == null && IsCompressSupported(context))
-                        {
+                        if (reqRange == null)
                             AddCompressionIfSupported(context);
-                            httpResponse.Headers.Remove("Content-Length");
-                        }
 
                         if (reqRange != null)
                         {
@@ -573,7 +567,8 @@ namespace BriveVan.ContentServer.ILM
         }
 
         /// <summary>
-        /// Add gzip or deflate compression, if the client is supporting the compressed output
+        /// Add gzip or deflate compression, if the client is supporting the compressed output. The
+        /// Content-Length of the uncompressed content is removed then.
         /// </summary>
         /// <param name="context"></param>
         public static void AddCompressionIfSupported(System.Web.HttpContext context)
@@ -590,6 +585,7 @@ namespace BriveVan.ContentServer.ILM
             {
                 response.Filter = new GZipStream(response.Filter, CompressionMode.Compress);
                 response.Headers.Remove("Content-Encoding");
+                response.Headers.Remove("Content-Length");
                 response.AppendHeader("Content-Encoding", "gzip");
                 response.AppendHeader("Vary", "Content-Encoding");
             }
@@ -597,6 +593,7 @@ namespace BriveVan.ContentServer.ILM
             {
                 response.Filter = new DeflateStream(response.Filter, CompressionMode.Compress);
                 response.Headers.Remove("Content-Encoding");
+                response.Headers.Remove("Content-Length");
                 response.AppendHeader("Content-Encoding", "deflate");
                 response.AppendHeader("Vary", "Content-Encoding");
             }
