@@ -1869,7 +1869,7 @@ namespace cyroRel.Shell
                     {
                         return base.OnOpen(e);
                     }
-                    if (doc != null && !IsOffline)
+                    if (!IsOffline)
                     {
                         var worked = AsyncHelpers.RunSync(() => HierarchyProvider.Document_OpenWithWebdavAsync(doc.documentMetadata.Document));
                         // A reported failure stops here with a message. A false result only means

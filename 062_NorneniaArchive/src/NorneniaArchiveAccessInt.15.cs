@@ -230,7 +230,7 @@ namespace Nornenia.Archive
                         if (flag3)
                         {
                           // The Desc name is used as stored, qualified or not.
-                          string text = needDefaultConn.IsOracle ? string.Format("UPDATE {0} SET NEED_DEFAULT_ARCHNUM = 0", value2.LastArchDate.Desc) : string.Format("UPDATE {0} SET NEED_DEFAULT_ARCHNUM = 0", value2.LastArchDate.Desc);
+                          string text = string.Format("UPDATE {0} SET NEED_DEFAULT_ARCHNUM = 0", value2.LastArchDate.Desc);
                           int num = needDefaultConn.ExecuteNonQuery(null, text);
                         }
                       }

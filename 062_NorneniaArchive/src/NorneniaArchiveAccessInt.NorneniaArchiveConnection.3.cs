@@ -184,7 +184,7 @@ namespace Nornenia.Archive
 					{
 						throw new NorneniaArgumentException("ExtType", LangString.CreateOwnRes("UnknownExtensionType", in_ext.GetType().ToString()));
 					}
-					if (iExt != null && iExt.ExType == ExtensionType.Nornenia3)
+					if (iExt.ExType == ExtensionType.Nornenia3)
 					{
 						throw new NorneniaArgumentException("ExtType", LangString.CreateOwnRes("UnknownExtensionType", iExt.ExType.ToString()));
 					}
