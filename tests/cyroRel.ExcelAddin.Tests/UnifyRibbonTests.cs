@@ -88,25 +88,6 @@ public class UnifyRibbonTests : IDisposable
         }
     }
 
-    // Excel's thread: runs what is posted to it, one item after the other.
-    private sealed class UiThread : SynchronizationContext, IDisposable
-    {
-        private readonly System.Collections.Concurrent.BlockingCollection<(SendOrPostCallback, object)> _queue = new();
-        private readonly Thread _thread;
-        public UiThread()
-        {
-            _thread = new Thread(() =>
-            {
-                SetSynchronizationContext(this);
-                foreach (var (d, state) in _queue.GetConsumingEnumerable()) d(state);
-            }) { IsBackground = true };
-            _thread.Start();
-        }
-        public int ThreadId => _thread.ManagedThreadId;
-        public override void Post(SendOrPostCallback d, object state) => _queue.Add((d, state));
-        public void Dispose() => _queue.CompleteAdding();
-    }
-
     private readonly string _file = Path.Combine(Path.GetTempPath(), "cyroRelExcel_" + Guid.NewGuid().ToString("N") + ".xlsx");
     private Process _sync;
 

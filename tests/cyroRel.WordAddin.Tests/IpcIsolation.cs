@@ -19,3 +19,22 @@ internal static class IpcIsolation
         return Process.Start(new ProcessStartInfo(link, "120") { UseShellExecute = false });
     }
 }
+
+// The Office application's thread: runs what is posted to it, one item after the other.
+internal sealed class UiThread : SynchronizationContext, IDisposable
+{
+    private readonly System.Collections.Concurrent.BlockingCollection<(SendOrPostCallback, object)> _queue = new();
+    private readonly Thread _thread;
+    public UiThread()
+    {
+        _thread = new Thread(() =>
+        {
+            SetSynchronizationContext(this);
+            foreach (var (d, state) in _queue.GetConsumingEnumerable()) d(state);
+        }) { IsBackground = true };
+        _thread.Start();
+    }
+    public int ThreadId => _thread.ManagedThreadId;
+    public override void Post(SendOrPostCallback d, object state) => _queue.Add((d, state));
+    public void Dispose() => _queue.CompleteAdding();
+}
