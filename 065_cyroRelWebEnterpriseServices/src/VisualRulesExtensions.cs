@@ -211,9 +211,8 @@ public static class VisualRulesExtensions
 
             foreach (var commonName in rule.TargetNames)
             {
-                // Unlike the data built above, this does not guard against a null Name, so an
-                // attribute with a null Name would throw here.
-                var attribute = row.Attributes.FirstOrDefault(a => a.Name.Equals(commonName, StringComparison.OrdinalIgnoreCase));
+                // As in the data built above, an attribute with a null Name is not matched.
+                var attribute = row.Attributes.FirstOrDefault(a => a.Name?.Equals(commonName, StringComparison.OrdinalIgnoreCase) ?? false);
 
                 if (attribute == null)
                     continue;
@@ -360,13 +359,12 @@ public static class VisualRulesExtensions
             return null;
 
         // The first rule set whose filters all pass wins, and a set with null Filters always
-        // matches. A filter passes when some field has its name and some field has its value. The
-        // two need not be the same field, so name "Status" with value "open" matches whenever any
-        // field holds "open".
+        // matches. A filter passes when some field has its name and that same field has its value,
+        // pairing each name with the value at the same position.
         return visualRule.Rules.FirstOrDefault(rule =>
             rule.Filters == null || rule.Filters.All(filter =>
-                names.Any(name => filter.Name.Equals(name, StringComparison.OrdinalIgnoreCase)) &&
-                values.Any(value => filter.Value.Equals(value, StringComparison.OrdinalIgnoreCase))));
+                names.Zip(values).Any(pair => filter.Name.Equals(pair.First, StringComparison.OrdinalIgnoreCase) &&
+                    filter.Value.Equals(pair.Second, StringComparison.OrdinalIgnoreCase))));
     }
 
     private static VisualRulesIconDTO getIcon(VisualRuleConfigDTO visualRule, VisualRuleSetConfigDTO ruleSet)
@@ -402,8 +400,11 @@ public static class VisualRulesExtensions
 
     private static string getColor(VisualRuleConfigDTO visualRule, VisualRuleSetConfigDTO ruleSet)
     {
-        // A colour set on the matched rule set overrides the rule-level colour. There is no
-        // TargetNames check here, unlike getIcon and getMarker.
+        // A colour set on the matched rule set overrides the rule-level colour. As in getIcon and
+        // getMarker, a rule without targets yields null.
+        if (visualRule?.TargetNames == null)
+            return null;
+
         return ruleSet?.Color ?? visualRule.Color;
     }
 
@@ -450,9 +451,8 @@ public static class VisualRulesExtensions
             return false;
 
         field.Extra ??= new Dictionary<string, object>();
-        // Dictionary.Add throws if the key already exists. A second rule that targets the same
-        // form field with the same kind of value would therefore fail here.
-        field.Extra.Add(key, value);
+        // The first rule that sets a key on a form field keeps it; later rules leave it as is.
+        field.Extra.TryAdd(key, value);
 
         return true;
     }
