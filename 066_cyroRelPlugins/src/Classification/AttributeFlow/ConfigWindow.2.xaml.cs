@@ -37,8 +37,8 @@ namespace cyroRel.Plugins.Classification.AttributeFlow
         }
 
         /// <summary>
-        /// Replacing the config rebuilds the step visuals only when it carries a step list;
-        /// otherwise FlowSteps keeps its previous value.
+        /// Replacing the config rebuilds the step visuals; a config without a step list gets an
+        /// empty one.
         /// </summary>
         public Config ConfigData
         {
@@ -46,12 +46,14 @@ namespace cyroRel.Plugins.Classification.AttributeFlow
             set
             {
                 currentConfig = value;
-                if (currentConfig.FlowSteps != null)
+                if (currentConfig.FlowSteps == null)
                 {
-                    // Needs AvailableTargets, which the constructor fills, so configs assigned
-                    // after construction see the loaded users and groups.
-                    FlowSteps = new ConfigFlowStepVisualList(currentConfig.FlowSteps, AvailableTargets);
+                    currentConfig.FlowSteps = new System.Collections.Generic.List<FlowStep>();
                 }
+
+                // Needs AvailableTargets, which the constructor fills, so configs assigned
+                // after construction see the loaded users and groups.
+                FlowSteps = new ConfigFlowStepVisualList(currentConfig.FlowSteps, AvailableTargets);
             }
         }
 
