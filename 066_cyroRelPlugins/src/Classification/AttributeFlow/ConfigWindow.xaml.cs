@@ -34,7 +34,7 @@ namespace cyroRel.Plugins.Classification.AttributeFlow
         }
 
         /// <summary>
-        /// The flow steps are rebuilt only when the config has them. Recipients are looked up in
+        /// A config without flow steps gets an empty step list. Recipients are looked up in
         /// AvailableTargets, so that list must be filled first; the constructor does this.
         /// </summary>
         public Config ConfigData
@@ -46,8 +46,9 @@ namespace cyroRel.Plugins.Classification.AttributeFlow
             set
             {
                 currentConfig = value;
-                if(currentConfig.FlowSteps != null)
-                    FlowSteps = new ConfigFlowStepVisualList(currentConfig.FlowSteps, AvailableTargets);
+                if(currentConfig.FlowSteps == null)
+                    currentConfig.FlowSteps = new List<FlowStep>();
+                FlowSteps = new ConfigFlowStepVisualList(currentConfig.FlowSteps, AvailableTargets);
             }
         }
 
