@@ -157,6 +157,7 @@ namespace cyroRel.Plugins.Classification.ExternalSource
             // The visibility must be set before createViewControl, because it only fills the items
             // list when the list is visible.
             ShowItemsList = Visibility.Visible;
+            _newControl = null;
             return createViewControl(elementFormat, hierarchyItem);
         }
 
@@ -281,7 +282,7 @@ namespace cyroRel.Plugins.Classification.ExternalSource
                 try 
                 {
                     // The create control wins over the view control whenever both exist, and
-                    // _newControl is never reset.
+                    // _newControl is reset when an edit control is requested.
                     UserControl ctrl = (_newControl != null) ? (UserControl)_newControl : _viewControl;
                     if (ctrl != null && ctrl.Dispatcher != null)
                     {
@@ -415,9 +416,8 @@ namespace cyroRel.Plugins.Classification.ExternalSource
                 }
                 else if (oldValue is NumberExtraField)
                 {
-                    // A number wrapper is replaced by a plain decimal, unlike the text branch,
-                    // which updates the wrapper in place.
-                    hierarchyItem[field.Field] = decimal.Parse(value as string);
+                    // The number wrapper is updated in place, like the text branch.
+                    (hierarchyItem[field.Field] as NumberExtraField).Value = decimal.Parse(value as string);
                 }
             }
         }
