@@ -471,7 +471,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
         public DelegateCommand btnDownField => _btnDownField;
         private bool MoveDownCanExecute()
         {
-            return ListBoxFields.SelectedIndex + 1 < this.ListBoxFields.Items.Count;
+            return ListBoxFields.SelectedIndex >= 0 && ListBoxFields.SelectedIndex + 1 < this.ListBoxFields.Items.Count;
         }
         private void MoveDownExecute()
         {
@@ -624,7 +624,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
         public DelegateCommand btnDownDataSource => _btnDownDataSource;
         private bool MoveDownDataSourceCanExecute()
         {
-            return ListBoxSources.SelectedIndex + 1 < this.ListBoxSources.Items.Count;
+            return ListBoxSources.SelectedIndex >= 0 && ListBoxSources.SelectedIndex + 1 < this.ListBoxSources.Items.Count;
         }
         private void MoveDownDataSourceExecute()
         {
