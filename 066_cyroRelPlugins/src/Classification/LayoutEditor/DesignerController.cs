@@ -228,10 +228,11 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
             // NodeMan has to be set before the XML is loaded into nodes, because the converters
             // read group settings through it while the diagram binds.
             NodePropConverter.NodeMan = activeDesign.nManager;
-            // The saved layout wraps the csv text in CDATA; these two replacements strip that
+            // The saved layout wraps the csv text in CDATA; these replacements strip that
             // wrapping and the split-CDATA sequence, so that csv is read as plain element text.
             content = content.Replace(@"]]]]><![CDATA[>", string.Empty);
             content = content.Replace("<csv><![CDATA[", "<csv>");
+            content = content.Replace("]]></csv>", "</csv>");
             xdoc.LoadXml(content);
 
             XmlElement root = xdoc.DocumentElement;
