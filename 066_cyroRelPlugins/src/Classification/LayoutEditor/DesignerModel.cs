@@ -145,6 +145,7 @@ public class DesignerModel : IClearable
 		var xamdiag = (XamDiagram)sender;
 		if (xamdiag != null)
 		{
+			xamdiag.Loaded -= tabItemHost_loaded;
 			XmlNode cont = nManager.GetContent(xamdiag.Tag.ToString());
 			InitializeGroupInTabItem(xamdiag, cont);
 		}
