@@ -44,7 +44,7 @@ namespace cyroRel.Plugins.Classification.LayoutEditor.Node
                 geometryGroup.Children.Add(text);
 
                 geometryGroup.Children.Add(rect);
-                return rect;
+                return geometryGroup;
             }
         }
 
