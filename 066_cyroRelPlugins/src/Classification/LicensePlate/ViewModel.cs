@@ -85,6 +85,7 @@ namespace cyroRel.Plugins.Classification.LicensePlate
             // Image.FromFile keeps its file open and may have a pixel format that
             // Graphics.FromImage does not accept.
             Bitmap resultImage = new Bitmap(plateImage.Width, plateImage.Height);
+            using (plateImage)
             using (Graphics graphics = Graphics.FromImage(resultImage))
             {
                 graphics.DrawImage(plateImage, 0, 0);
@@ -98,6 +99,7 @@ namespace cyroRel.Plugins.Classification.LicensePlate
             }
 
             ViewControl viewControl = new ViewControl();
+            using (resultImage)
             using (MemoryStream stream = new MemoryStream())
             {
                 // The plate is written to the stream as BMP so WPF's BitmapImage can decode it
