@@ -605,7 +605,7 @@ public class AssignMailboxViewModel : BindableBase, IDisposable
 				// Only rights of principal type UserOrGroup are matched, and Find removes at most
 				// the first one per id.
 				var right = extendedAcl.PrincipalRights.Find(x => x.GroupId == oneItem && x.PrincipalType == AclPrincipalType.UserOrGroup);
-				if (right != null)
+				if (right != null && !assignedInfos.Any(a => a.PrincipalInfo is GroupDetails g && g.Id == oneItem))
 				{
 					extendedAcl.PrincipalRights.Remove(right);
 				}
@@ -617,7 +617,7 @@ public class AssignMailboxViewModel : BindableBase, IDisposable
 			foreach (var oneItem in removedUsers)
 			{
 				var right = extendedAcl.PrincipalRights.Find(x => x.UserId == oneItem && x.PrincipalType == AclPrincipalType.UserOrGroup);
-				if (right != null)
+				if (right != null && !assignedInfos.Any(a => a.PrincipalInfo is UserDetails u && u.Id == oneItem))
 				{
 					extendedAcl.PrincipalRights.Remove(right);
 				}
