@@ -63,8 +63,8 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
         private IHierarchyProvider _hierarchyProvider;
         private ElementFormat _elementFormat;
         /// <summary>
-        /// Static, so one pending subscription is shared by every instance; a second create before
-        /// the first event arrives replaces the token of the first.
+        /// Static, so it holds the token of the latest pending subscription of every instance; each
+        /// handler removes its own subscription.
         /// </summary>
         private static SubscriptionToken s_itemCreatedEventToken;
 
@@ -209,6 +209,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 
             // The link from the new copy back to the original is made when the created event
             // arrives, and the handler then unsubscribes so it runs only once.
+            SubscriptionToken itemCreatedEventToken = null;
             var itemCreatedEventSubscriber = new Action<ItemURI>((newDocItemUri) =>
             {
                 try
@@ -221,13 +222,17 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
                 finally
                 {
                     // unsubscribe from created event
-                    _eventAggregator.GetEvent<HierarchyItemCreatedEvent>().Unsubscribe(s_itemCreatedEventToken);
-                    s_itemCreatedEventToken = null;
+                    _eventAggregator.GetEvent<HierarchyItemCreatedEvent>().Unsubscribe(itemCreatedEventToken);
+                    if (s_itemCreatedEventToken == itemCreatedEventToken)
+                    {
+                        s_itemCreatedEventToken = null;
+                    }
                 }
             });
 
             // subscribe to created event
-            s_itemCreatedEventToken = _eventAggregator.GetEvent<HierarchyItemCreatedEvent>().Subscribe(itemCreatedEventSubscriber, true);
+            itemCreatedEventToken = _eventAggregator.GetEvent<HierarchyItemCreatedEvent>().Subscribe(itemCreatedEventSubscriber, true);
+            s_itemCreatedEventToken = itemCreatedEventToken;
 
             // Recalculates the duplicate with the original's WebDAV name so the copy gets a name
             // derived from it.
