@@ -38,6 +38,8 @@ public class RevisioningConfigWindowViewModel : BindableBase
 
     private RevisionConfig _revisionConfig;
 
+    private bool _flowStepsSaved;
+
     public Action CloseWindow { get; set; }
     public Action CloseWindowOK { get; set; }
     public ICommand btnSaveConfig
@@ -47,6 +49,11 @@ public class RevisioningConfigWindowViewModel : BindableBase
             return new DelegateCommand(() =>
             {
                 CreateFlowSteps();
+                if (!_flowStepsSaved)
+                {
+                    System.Windows.MessageBox.Show("Could not save the revision configuration!", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
+                }
                 CloseWindowOK.Invoke();
             });
         }
@@ -192,7 +199,7 @@ public class RevisioningConfigWindowViewModel : BindableBase
         }
         else // use the existing one
         {
-            _revisionConfig = new RevisionConfig(getPluginInfo().PluginConfig);
+            _revisionConfig = new RevisionConfig(revInfo.PluginConfig);
         }
     }
     /// <summary>
@@ -202,6 +209,7 @@ public class RevisioningConfigWindowViewModel : BindableBase
     protected void CreateFlowSteps()
     {
         _log.DebugFunc(() => $"CreateFlowSteps()");
+        _flowStepsSaved = false;
 
         var revisioningSetting = elementFormat.GetSetting(DocumentField.RevisionStatus) as DocumentFieldViewSettings;
         if (revisioningSetting == null)
@@ -445,7 +453,8 @@ public class RevisioningConfigWindowViewModel : BindableBase
         getPluginInfo().PluginConfig = flowStepConfig.ConvertToPluginConfig();
 
         // Only an Error result is reported; the window still closes afterwards because the save
-        // command always calls CloseWindowOK.
+        // command calls CloseWindowOK once the format has been sent.
+        _flowStepsSaved = true;
         var resoltElementFormatUpdate = AsyncHelpers.RunSync(() => provider.ElementFormat_ModifyAsync(elementFormat));
         if (resoltElementFormatUpdate.OperationResult == HierarchyProviderOperationResult.Error)
         {
