@@ -373,8 +373,8 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
           ? "Saving XML package"
           : "Saving package");
         ProcessingText = caption + "...";
-        await SavePackage(PackageFileName, package, caption,
-          XmlFormat == true);
+        if (!await SavePackage(PackageFileName, package, caption,
+          XmlFormat == true)) return;
 
         processingStep.Invoke(8);
         // Leaves the full progress bar visible briefly before the dialog closes.
@@ -599,7 +599,8 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
         if (_uiStateInstance.SelectedElementFormat?.Id != 0)
         {
           ElementFormat currentFormat = _uiStateInstance.SelectedElementFormat;
-          if (currentFormat != null)
+          if (currentFormat != null &&
+            !package.Formats.Exists(pkgef => pkgef.Id.Equals(currentFormat.Id)))
           {
             _log.Debug($"Adding current element format: {currentFormat}");
             package.Formats.Add(currentFormat);
