@@ -107,13 +107,13 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
             var changed = false;
 
             // A zero id means keep the original hierarchy or site.
-            if (hierarchyDetails.HierarchyId != 0 && hierarchyDetails.HierarchyId != originalHierarchyId)
+            if (hierarchyDetails.HierarchyId != null && hierarchyDetails.HierarchyId != 0 && hierarchyDetails.HierarchyId != originalHierarchyId)
             {
                 originalItemUri.HierarchyID = hierarchyDetails.HierarchyId.Value;
                 changed = true;
             }
 
-            if (hierarchyDetails.SiteId != 0 && hierarchyDetails.SiteId != originalSiteId)
+            if (hierarchyDetails.SiteId != null && hierarchyDetails.SiteId != 0 && hierarchyDetails.SiteId != originalSiteId)
             {
                 // The site id is taken as the first primary key of the first hierarchy level.
                 originalItemUri.Hierarchy.Levels[0].PrimaryKeys[0].Value = $"{hierarchyDetails.SiteId}";
