@@ -343,7 +343,13 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                         return null;
                     }
 
-                    targetElement.FormatId = await Import_CreateOrUpdateFormat(createdTarget, pkgFormat, caption);
+                    var createdFormatId = await Import_CreateOrUpdateFormat(createdTarget, pkgFormat, caption);
+                    if (createdFormatId == -1)
+                    {
+                        return null;
+                    }
+
+                    targetElement.FormatId = createdFormatId;
                     var modifyResult = await _provider.Element_ModifyAsync(targetElement);
                     if (CheckAndShowErrorMessage(modifyResult, caption, () =>
                         $"assign element format {Package.GlobalSiteSettings.FormatCaption.FormatValue()}" +
@@ -1269,7 +1275,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
             if (allSearchFormsTask.OperationResult != HierarchyProviderOperationResult.Ok || allSearchFormsTask.Result == null)
             {
                 Show.Error("Unable to get the search forms", caption);
-                return (true, false);
+                return (null, false);
             }
 
             var created = 0;
@@ -1306,7 +1312,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                     if (existingSearchForm != null)
                     {
                         Show.Error("A search form with name " + sf.Header.FormatValue() + " already exists", caption);
-                        return (true, false);
+                        return (null, false);
                     }
                 }
 
@@ -1322,7 +1328,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                 if ((await _provider.Search_CreateFormAsync(sf)).OperationResult != HierarchyProviderOperationResult.Ok)
                 {
                     Show.Error($"Unable to create the search form {sf.Header.FormatValue()}", caption);
-                    return (true, false);
+                    return (null, false);
                 }
 
                 created++;
