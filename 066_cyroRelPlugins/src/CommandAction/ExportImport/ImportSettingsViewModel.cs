@@ -326,6 +326,11 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                 }
 
                 targetElement.FormatId = await Import_CreateOrUpdateFormat(createdTarget, pkgFormat, caption);
+                if (targetElement.FormatId == -1)
+                {
+                    return null;
+                }
+
                 var setFormatResult = await _provider.Element_ModifyAsync(targetElement);
                 if (this.CheckAndShowErrorMessage(setFormatResult, caption, () => $"assign element format {Package.GlobalSiteSettings.FormatCaption.FormatValue()} (#{targetElement.FormatId}]) to the GlobalSite {targetElementName}") != null)
                 {
@@ -1192,7 +1197,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
             if (allSearchForms.IsFailure || allSearchForms.Result == null)
             {
                 Show.Error($"Unable to get the search forms", caption);
-                return (true, false);
+                return (null, false);
             }
 
             var created = 0;
@@ -1225,7 +1230,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                 if (allSearchForms.Result.FirstOrDefault(asf => asf.Header.Equals(sf.Header, StringComparison.InvariantCultureIgnoreCase)) != null)
                 {
                     Show.Error($"A search form with name " + sf.Header.FormatValue() + " already exists", caption);
-                    return (true, false);
+                    return (null, false);
                 }
 
                 bool? result = await FixAttributes(form, package, caption, forceWithoutLocalization).ConfigureAwait(false);
@@ -1240,7 +1245,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                 if (createFormResult.IsFailure)
                 {
                     Show.Error($"Unable to create the search form " + sf.Header.FormatValue(), caption);
-                    return (true, false);
+                    return (null, false);
                 }
 
                 ++created;
