@@ -49,11 +49,12 @@ public partial class ItemsSelectionCombo : UserControl {
     private void SelectItems(ObservableCollection<ItemSelectionVisual> values) {
         var items = values?
             .Select(visual => cbList.Items.FirstOrDefault(item => item.Data == visual))
+            .Where(item => item != null)
             .ToArray();
 
-        // Only the counts are compared. When cbList already holds as many selected items as
-        // requested, the selection is not reassigned.
-        if ((cbList.SelectedItems?.Count ?? 0) == (items?.Length ?? 0)) {
+        // When cbList already holds exactly the requested items, the selection is not reassigned.
+        if ((cbList.SelectedItems?.Count ?? 0) == (items?.Length ?? 0)
+            && (items == null || items.All(a => cbList.SelectedItems!.Cast<object>().Contains(a!.Data)))) {
             return;
         }
 
