@@ -320,11 +320,11 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                 catch (Exception ex)
                 {
                     _log.Error($"Error in initialization.", ex);
-                    // On failure the window is closed through CloseOK, not Close, so the caller
-                    // sees the same exit as on success; the finally block still re-enables the
+                    // On failure the window is closed through Close, not CloseOK, so the caller
+                    // sees the same exit as on cancel; the finally block still re-enables the
                     // controls.
                     Show.Error("Error initializing window! See logs for details.", null);
-                    DispatcherHelper.InvokeUi(CloseOK);
+                    DispatcherHelper.InvokeUi(Close);
                 }
                 finally
                 {
