@@ -106,6 +106,6 @@ public static class FolderTemplateHelper
         FolderTemplateCurrentElementScope currentScope = new FolderTemplateCurrentElementScope(uiStateInstance, provider);
         List<FolderTemplate> templates = uiLoader.GetTemplates(currentScope, owner);
         FolderTemplate[] folderTemplatesSameSiteAndHierarchy = templates?.Where(a => folderTemplateUtils.IsSameSiteAndHierarchy(a, currentScope)).ToArray();
-        return (currentScope, templates, folderTemplatesSameSiteAndHierarchy.Select(a => a.Name).ToArray());
+        return (currentScope, templates, folderTemplatesSameSiteAndHierarchy?.Select(a => a.Name).ToArray() ?? Array.Empty<string>());
     }
 }
