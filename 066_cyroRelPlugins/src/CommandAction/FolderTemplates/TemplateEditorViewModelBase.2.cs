@@ -227,8 +227,8 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
         private void UpdateAvailableTargetsUI(PrincipalSearchResult cachedUsers, bool includeDeleted)
         {
             List<UserOrGroupVisual> available =
-                cachedUsers.Users.Select(a => new UserOrGroupVisual(a, false))
-                    .Concat(cachedUsers.Groups.Select(a => new UserOrGroupVisual(a, false)))
+                (cachedUsers?.Users?.Select(a => new UserOrGroupVisual(a, false)) ?? Enumerable.Empty<UserOrGroupVisual>())
+                    .Concat(cachedUsers?.Groups?.Select(a => new UserOrGroupVisual(a, false)) ?? Enumerable.Empty<UserOrGroupVisual>())
                     .ToList();
             List<UserOrGroupVisual> filteredAvailable;
             List<UserOrGroupVisual> filteredOutDeleted;
