@@ -208,7 +208,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
         /// </summary>
         private void UpdateAvailableTargetsUI(PrincipalSearchResult cachedUsers, bool includeDeleted)
         {
-            var all = cachedUsers.Users.Select(a => new UserOrGroupVisual(a, false)).Concat(cachedUsers.Groups.Select(a => new UserOrGroupVisual(a, false))).ToList();
+            var all = (cachedUsers.Users?.Select(a => new UserOrGroupVisual(a, false)) ?? Enumerable.Empty<UserOrGroupVisual>()).Concat(cachedUsers.Groups?.Select(a => new UserOrGroupVisual(a, false)) ?? Enumerable.Empty<UserOrGroupVisual>()).ToList();
             List<UserOrGroupVisual> everFoundTargets;
             List<UserOrGroupVisual> deletedTargets;
             if (includeDeleted)
