@@ -131,7 +131,7 @@ namespace cyroRel.Plugins.CommandAction.PurgeRequest
 					Name = "Description",
 					DataSourceName = "PurgeRequest",
 					Config = new EditorControl.TextEditorControl.TextEditorControlConfig(),
-					IsReadonlyExpression = expFalse,
+					IsReadonlyExpression = expTrue,
 					IsRequiredExpression = expFalse
 				},
 				new ExtraAttributeDefinition()
