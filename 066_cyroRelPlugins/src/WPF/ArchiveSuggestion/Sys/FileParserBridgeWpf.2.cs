@@ -160,11 +160,16 @@ namespace cyroRel.Plugins.WPF.ArchiveSuggestion.Sys
 		/// <summary>
 		/// Takes the first 44 hex characters, the 22-byte header shared by a thread, and returns it
 		/// as Base64; e.g. 44 hex chars become 22 bytes and then a 32-character string. A shorter
-		/// index makes Substring throw.
+		/// or missing index yields null.
 		/// </summary>
 		private String calculateConversationIndex(MailItem mailItem)
 		{
-			String parentString = mailItem.ConversationIndex.Substring(0, 44);
+			String conversationIndex = mailItem.ConversationIndex;
+			if (conversationIndex == null || conversationIndex.Length < 44)
+			{
+				return null;
+			}
+			String parentString = conversationIndex.Substring(0, 44);
 			byte[] parentBytes = new byte[parentString.Length / 2];
 			for (int i = 0; i < parentBytes.Length; i++)
 			{
