@@ -110,7 +110,7 @@ public class ViewModelWPF : ClassificationWpfBase, IDocAttributesUI
                     // raised as "Doc." plus its name (for example "Doc.Number"), which matches the
                     // keys built in GetConfigWindow.
                     lastDocFieldsChanged.Where(a => !String.IsNullOrEmpty(a)).Foreach((_) => { this.Base.RaisePropertyChanged(() => new PropertyChangedEventArgs("Doc." + _)); });
-                });
+                }, true);
         }
 
         return null;
