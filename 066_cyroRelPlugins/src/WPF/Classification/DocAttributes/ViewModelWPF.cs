@@ -72,7 +72,7 @@ public class ViewModelWPF : ClassificationWpfBase, IDocAttributesUI
                 // raised so bindings to those document fields refresh.
                 lastDocFieldsChanged.Where(a => !string.IsNullOrEmpty(a))
                     .Foreach(@_ => { Base.RaisePropertyChanged(() => new PropertyChangedEventArgs("Doc." + @_)); });
-            }); 
+            }, true); 
 
         return null;
     }
