@@ -46,6 +46,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
         protected GridEditorControlConfig gridConfig;
         protected EmbeddedGridColumnFactory gridFactory;
         protected bool throttling;
+        private bool refreshPending;
 
         private DelegateCommand ButtonDelete;
         private DelegateCommand ButtonEmail;
@@ -237,17 +238,26 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
         private void invalidateCommands(string source = null)
         {
             // At most one refresh every 3 seconds. Events that come in during that window are
-            // dropped, not queued, so command states can lag until the next event after it ends.
+            // folded into a single refresh that runs when the window ends.
             if (throttling)
             {
+                refreshPending = true;
                 return;
             }
 
             throttling = true;
 
-            // The flag is reset on a thread-pool continuation, not on the UI thread.
+            // The flag is reset on the UI thread, which then runs any refresh held back meanwhile.
             Task.Delay(TimeSpan.FromMilliseconds(3000))
-                .ContinueWith(_ => throttling = false);
+                .ContinueWith(_ =>
+                {
+                    throttling = false;
+                    if (refreshPending)
+                    {
+                        refreshPending = false;
+                        invalidateCommands(source);
+                    }
+                }, TaskScheduler.FromCurrentSynchronizationContext());
 
             _log.DebugFunc(() => "invalidateCommands(" + ((object)source).ToStringEx() + ")");
 
