@@ -28,12 +28,25 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
 
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
     {
-      return value != null ? ComboEditorConverter.TypeConverter.ConvertTo(value, this.To) : (object) null;
+      return value != null ? ComboEditorConverter.ConvertValue(value, this.To) : (object) null;
+    }
+
+    private static object ConvertValue(object value, Type type)
+    {
+      if (type.IsInstanceOfType(value))
+        return value;
+      var source = TypeDescriptor.GetConverter(value.GetType());
+      if (source.CanConvertTo(type))
+        return source.ConvertTo(value, type);
+      var target = TypeDescriptor.GetConverter(type);
+      if (target.CanConvertFrom(value.GetType()))
+        return target.ConvertFrom(value);
+      return ComboEditorConverter.TypeConverter.ConvertTo(value, type);
     }
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
     {
-      return value != null ? ComboEditorConverter.TypeConverter.ConvertTo(value, this.From) : (object) null;
+      return value != null ? ComboEditorConverter.ConvertValue(value, this.From) : (object) null;
     }
   }
 }
