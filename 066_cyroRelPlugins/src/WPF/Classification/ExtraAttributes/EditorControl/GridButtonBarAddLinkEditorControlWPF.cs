@@ -17,7 +17,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
 {
     [cyroRel.API.Plugins.ExportExtraAttributeEditorControlWpf(typeof(cyroRel.Plugins.Classification.ExtraAttributes.EditorControl.GridButtonBarAddLinkEditorControl))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class GridButtonBarAddLinkEditorControlWPF : BaseEditorControlWpf
+    public partial class GridButtonBarAddLinkEditorControlWPF : BaseEditorControlWpf
     {
         /// <summary>
         /// Overwritten on every GetFactoryControl call. selectionChanged reads whichever list was
