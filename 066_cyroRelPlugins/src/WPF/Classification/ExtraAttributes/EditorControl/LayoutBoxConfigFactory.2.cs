@@ -87,7 +87,8 @@ public class LayoutBoxConfigFactory : Curion.WPF.Controls.Form.BaseColumnFactory
         {
             // Deselecting first makes the check below see a hidden tab as unselected, so a visible
             // tab gets selected instead.
-            tab.IsSelected = false;
+            if (tab.Visibility != Visibility.Visible)
+                tab.IsSelected = false;
             var parentTab = tab.Parent as TabControl;
             bool anyVisibleChildTabs = parentTab.Items.Cast<TabItem>().Where(child => child.Visibility == Visibility.Visible).Any();
             bool anyVisibleSelectedChildTabs = parentTab.Items.Cast<TabItem>().Where(child => child.Visibility == Visibility.Visible).Where(a => a.IsSelected == true).Any();
@@ -96,8 +97,8 @@ public class LayoutBoxConfigFactory : Curion.WPF.Controls.Form.BaseColumnFactory
             // select the first on in the list!
             if (anyVisibleChildTabs && !anyVisibleSelectedChildTabs)
             {
-                // This selects the first tab in the list even if that tab itself is collapsed.
-                parentTab.Items.Cast<TabItem>().First().IsSelected = true;
+                // This selects the first visible tab in the list.
+                parentTab.Items.Cast<TabItem>().First(child => child.Visibility == Visibility.Visible).IsSelected = true;
             }
 
             // The whole tab control is collapsed when none of its tabs remain visible.
