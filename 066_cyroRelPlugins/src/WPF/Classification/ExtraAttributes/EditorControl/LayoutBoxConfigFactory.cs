@@ -90,7 +90,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
       bool flag1 = parent.Items.Cast<TabItem>().Where<TabItem>((child => child.Visibility == Visibility.Visible)).Any();
       bool flag2 = ((IEnumerable<TabItem>) parent.Items.Cast<TabItem>().Where<TabItem>((child => child.Visibility == Visibility.Visible)).Where<TabItem>((a => a.IsSelected))).Any();
       if (flag1 && !flag2)
-        parent.Items.Cast<TabItem>().First().IsSelected = true;
+        parent.Items.Cast<TabItem>().First<TabItem>((child => child.Visibility == Visibility.Visible)).IsSelected = true;
       // When no tab is visible, the whole TabControl collapses.
       parent.Visibility = flag1 ? Visibility.Visible : Visibility.Collapsed;
     }
