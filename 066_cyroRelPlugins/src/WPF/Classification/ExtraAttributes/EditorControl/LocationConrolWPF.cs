@@ -282,9 +282,9 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
                 url = LocationServicesMapUrl[Config.ServiceType];
             }
             // The template receives {0} the whole text, {1} the part before the first comma and
-            // {2} the part after it; text without a comma throws on s[1].
+            // {2} the part after it, which is empty when the text has no comma.
             string[] s = loc.Split(',');
-            url = string.Format(url, loc, s[0], s[1]);
+            url = string.Format(url, loc, s[0], s.Length > 1 ? s[1] : string.Empty);
             ProcessHelper.StartURL(url);
         }
 
@@ -303,7 +303,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
         {
             if (Config.ServiceType == LocationEditorControl.LocationService.OSM)
             {
-                var points = loc.Split(';');
+                var points = loc.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                 var o = new
                 {
                     type = "FeatureCollection",
