@@ -313,8 +313,8 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
             var coords = loc.Split(',');
             // Placeholders are {0} for the whole value, {1} for the first coordinate and {2} for
             // the second. For "48.2,16.3", {1} is "48.2" and {2} is "16.3". A value without a
-            // comma throws at coords[1].
-            locUrl = string.Format(locUrl, loc, coords[0], coords[1]);
+            // comma leaves {2} empty.
+            locUrl = string.Format(locUrl, loc, coords[0], coords.Length > 1 ? coords[1] : string.Empty);
             ProcessHelper.StartURL(locUrl);
         }
 
@@ -334,7 +334,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
             // Only Google has a shape view. Each ';' entry must be a "lat,long" pair.
             if (Config.ServiceType == LocationService.GoogleMaps)
             {
-                var coords = loc.Split(';');    
+                var coords = loc.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);    
                 var json = JsonConvert.SerializeObject(new
                                                         {
                                                             type = "FeatureCollection",
