@@ -519,7 +519,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
                 var config = Base.GetMyConfig(definition);
                 // Only the first Lookup_Combo that names this attribute as its parent is used; any
                 // further children of the same parent are not cascaded.
-                if (config != null && config.ParentLookupCommonName.Equals(lookupAttribute.Name))
+                if (config != null && string.Equals(config.ParentLookupCommonName, lookupAttribute.Name))
                 {
                     return definition;
                 }
