@@ -543,7 +543,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
             foreach (var attr in _otherLookupDefinitions)
             {
                 var cfg_src = Base.GetMyConfig(attr);
-                if (cfg_src != null && cfg_src.ParentLookupCommonName.Equals(lookupAttribute.Name))
+                if (cfg_src != null && string.Equals(cfg_src.ParentLookupCommonName, lookupAttribute.Name))
                 {
                     return attr;
                 }
