@@ -394,10 +394,10 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
 
         public override ValidationResult Validate(object value, CultureInfo cultureInfo)
         {
-            // A null value passes this check, so the required rule handles emptiness. A non-null
-            // value that is not a string, or an empty string, fails here.
+            // A null value or an empty string passes this check, so the required rule handles
+            // emptiness. A non-null value that is not a string fails here.
             string text = value as string;
-            if (value == null)
+            if (value == null || text == string.Empty)
             {
                 return ValidationResult.ValidResult;
             }
