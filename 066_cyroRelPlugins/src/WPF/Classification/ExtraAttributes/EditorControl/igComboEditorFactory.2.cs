@@ -195,9 +195,18 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
             if (value == null)
                 return null;
 
-            // The base TypeConverter mostly handles conversion to string and may throw for other
-            // target types.
-            return TypeConverter.ConvertTo(value, this.To);
+            // Uses the target type's own converter, falling back to IConvertible conversion.
+            return ChangeType(value, this.To, culture);
+        }
+
+        private static object ChangeType(object value, Type type, System.Globalization.CultureInfo culture)
+        {
+            if (type.IsInstanceOfType(value))
+                return value;
+            var converter = System.ComponentModel.TypeDescriptor.GetConverter(type);
+            if (converter.CanConvertFrom(value.GetType()))
+                return converter.ConvertFrom(null, culture, value);
+            return System.Convert.ChangeType(value, Nullable.GetUnderlyingType(type) ?? type, culture);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
@@ -205,7 +214,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
             if (value == null)
                 return null;
 
-            return TypeConverter.ConvertTo(value, this.From);
+            return ChangeType(value, this.From, culture);
         }
     }
 }
