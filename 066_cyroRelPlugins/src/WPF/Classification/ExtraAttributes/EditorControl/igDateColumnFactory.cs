@@ -170,7 +170,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
 
             // The required message is formatted with Title, which CreateControl fills with the
             // binding Path.
-            return new ValidationResult(true, string.Format(mGlobal.Defaults["Form.Validator.Required"] as string ?? string.Empty, Title));
+            return new ValidationResult(valid && hasvalue, string.Format(mGlobal.Defaults["Form.Validator.Required"] as string ?? string.Empty, Title));
         }
     }
 }
