@@ -25,8 +25,8 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
     public class JobQueueViewModel : ClassificationWpfBase, IJobQueueUI, IClassificationWpf
     {
         /// <summary>
-        /// Static, so the item and config seen by the click handler are those of the most recent
-        /// CreateButton call on any instance.
+        /// Static, so every instance shares these; each CreateButton call overwrites them and each
+        /// button's start command sets them back to the item and config of its own call.
         /// </summary>
         protected static HierarchyItem _currentHierarchyItem;
         public static Config CurrentConfig;
@@ -41,8 +41,8 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
         public object CreateButton(ElementFormat elementFormat, HierarchyItem hierarchyItem)
         {
             _currentHierarchyItem = hierarchyItem;
-            // Replaces the shared config on every call; a button created earlier uses these values
-            // when clicked.
+            // Replaces the shared config on every call; a button created earlier restores its own
+            // values when clicked.
             CurrentConfig = new Config(Form.GetPluginInfo<ViewModel>(elementFormat).PluginConfig);
             if (CurrentConfig != null)
             {
@@ -124,8 +124,12 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
                 // it clickable.
                 if (btn.IsEnabled)
                 {
+                    var buttonItem = hierarchyItem;
+                    var buttonConfig = CurrentConfig;
                     btn.Command = new cyroRel.Common.WPF.DelegateCommand<Button>(async btnRef =>
                     {
+                        _currentHierarchyItem = buttonItem;
+                        CurrentConfig = buttonConfig;
                         await btn_StartJob(btnRef);
                     });
                 }
@@ -136,21 +140,24 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
 
         protected async Task btn_StartJob(Button btnRef)
         {
-            if (MessageBox.Show(CurrentConfig.ConfirmationText, string.Empty, MessageBoxButton.YesNo, MessageBoxImage.Warning) != MessageBoxResult.Yes)
+            var item = _currentHierarchyItem;
+            var config = CurrentConfig;
+            if (MessageBox.Show(config.ConfirmationText, string.Empty, MessageBoxButton.YesNo, MessageBoxImage.Warning) != MessageBoxResult.Yes)
             {
                 return;
             }
 
             // Each line names one subfolder path; blank lines are skipped. The first failing entry
             // stops the loop and the job is not queued.
-            if (!string.IsNullOrEmpty(CurrentConfig.DeleteNamedSubFolders))
+            if (!string.IsNullOrEmpty(config.DeleteNamedSubFolders))
             {
-                var deleteFolders = CurrentConfig.DeleteNamedSubFolders.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+                var deleteFolders = config.DeleteNamedSubFolders.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
                 bool success = true;
                 foreach (var deleteFolder in deleteFolders)
                 {
                     if (!string.IsNullOrEmpty(deleteFolder))
                     {
+                        _currentHierarchyItem = item;
                         if (!await this.CleanupSubfolder(deleteFolder))
                         {
                             success = false;
@@ -172,14 +179,14 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
 
             RelocationJobSetting relocationSetting = new RelocationJobSetting
             {
-                RetentionTimeMonths = CurrentConfig.RetentionTimeMonths,
-                StorageSchemeId = CurrentConfig.StorageSchemeId,
-                KeepVersions = CurrentConfig.KeepVersions
+                RetentionTimeMonths = config.RetentionTimeMonths,
+                StorageSchemeId = config.StorageSchemeId,
+                KeepVersions = config.KeepVersions
             };
 
             var jobResult = await Provider.JobQueue_AddAsync(
-                CurrentConfig.JobType,
-                _currentHierarchyItem.ItemUri,
+                config.JobType,
+                item.ItemUri,
                 SerializationHelper.WriteSettingsXML(relocationSetting));
             // On failure the button stays enabled with the error text, so the user can try again.
             if (jobResult.OperationResult == cyroRel.API.HierarchyProviderOperationResult.Exception)
@@ -189,7 +196,7 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
             }
             else
             {
-                btnRef.Content = CurrentConfig.StatusText_Queued;
+                btnRef.Content = config.StatusText_Queued;
                 btnRef.IsEnabled = false;
             }
         }
@@ -247,7 +254,7 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
                 return false;
             }
 
-            if (partialSubfolderName.Last().Equals("*", StringComparison.InvariantCultureIgnoreCase))
+            if (partialSubfolderName.Last(s => s != string.Empty).Equals("*", StringComparison.InvariantCultureIgnoreCase))
             {
                 var deleteResult = await Provider.Element_ClearContentsAsync(partialSubfolder.ItemUri);
                 if (deleteResult.OperationResult == cyroRel.API.HierarchyProviderOperationResult.Exception)
