@@ -28,8 +28,8 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
         private static readonly ILogger log = Log.ForContext<JobQueueViewModel>();
 
         /// <summary>
-        /// Static, so every instance shares these; each CreateButton call overwrites them and the
-        /// start command then uses the item and config of the latest call.
+        /// Static, so every instance shares these; each CreateButton call overwrites them and each
+        /// button's start command sets them back to the item and config of its own call.
         /// </summary>
         protected static HierarchyItem _currentHierarchyItem;
         public static Config CurrentConfig;
@@ -119,7 +119,17 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
                 // Only enabled buttons get a command, so queued, running or failed-lookup states
                 // cannot start a job.
                 if (btn.IsEnabled)
-                    btn.Command = new DelegateCommand<Button>(async btnRef => await btn_StartJob(btnRef));                
+                {
+                    // The start command restores the item and config of the call that created this button.
+                    var item = _currentHierarchyItem;
+                    var config = CurrentConfig;
+                    btn.Command = new DelegateCommand<Button>(async btnRef =>
+                    {
+                        _currentHierarchyItem = item;
+                        CurrentConfig = config;
+                        await btn_StartJob(btnRef);
+                    });
+                }
 
                 return btn;
             }
@@ -127,18 +137,21 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
         }
         protected async Task btn_StartJob(Button btnRef)
         {
-            if (MessageBox.Show(CurrentConfig.ConfirmationText, string.Empty, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
+            var item = _currentHierarchyItem;
+            var config = CurrentConfig;
+            if (MessageBox.Show(config.ConfirmationText, string.Empty, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {
-                if (!string.IsNullOrEmpty(CurrentConfig.DeleteNamedSubFolders))
+                if (!string.IsNullOrEmpty(config.DeleteNamedSubFolders))
                 {
                     // "\r\n" is listed before "\n" so CRLF lines don't keep a trailing '\r'; blank
                     // lines are skipped below.
-                    var subfolderNames = CurrentConfig.DeleteNamedSubFolders.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
+                    var subfolderNames = config.DeleteNamedSubFolders.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
                     var success = true;
                     foreach (var subfolderName in subfolderNames)
                     {
                         if (!string.IsNullOrEmpty(subfolderName))
                         {
+                            _currentHierarchyItem = item;
                             if(!await CleanupSubfolder(subfolderName))
                             {
                                 success = false;
@@ -162,13 +175,13 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
 
                 var jobSettings = new RelocationJobSetting()
                 {
-                    RetentionTimeMonths = CurrentConfig.RetentionTimeMonths,
-                    StorageSchemeId = CurrentConfig.StorageSchemeId,
-                    KeepVersions = CurrentConfig.KeepVersions
+                    RetentionTimeMonths = config.RetentionTimeMonths,
+                    StorageSchemeId = config.StorageSchemeId,
+                    KeepVersions = config.KeepVersions
                 };
 
                 // The settings travel with the job as XML.
-                var result = await Provider.JobQueue_AddAsync(CurrentConfig.JobType, _currentHierarchyItem.ItemUri, jobSettings.WriteSettingsXML());
+                var result = await Provider.JobQueue_AddAsync(config.JobType, item.ItemUri, jobSettings.WriteSettingsXML());
                 if (result.IsFailure)
                 {
                     log.Error(result.Exception, "While adding job to JobQueue");
@@ -176,7 +189,7 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
                 }
                 else
                 {
-                    btnRef.Content = CurrentConfig.StatusText_Queued;
+                    btnRef.Content = config.StatusText_Queued;
                     btnRef.IsEnabled = false;
                 }
             }
@@ -230,7 +243,7 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
 
             // A trailing "*" empties the folder but keeps it; otherwise the folder itself is
             // deleted.
-            if (partialSubfolderName.Last().Equals("*", StringComparison.InvariantCultureIgnoreCase))
+            if (partialSubfolderName.Last(s => s != string.Empty).Equals("*", StringComparison.InvariantCultureIgnoreCase))
             {
                 //means we just delete all the contents of the folder.
                 var clearResult = await Provider.Element_ClearContentsAsync(partialSubfolder.ItemUri);
