@@ -56,12 +56,12 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
                 {
                     while (true)
                     {
-                        // Once the dialog reports pending cancellation this branch runs again on
-                        // every pass, with no sleep, until the next check sees the token
-                        // cancelled.
+                        // Once the dialog reports pending cancellation the token is cancelled and
+                        // the loop ends.
                         if (ctx.CheckCancellationPending())
                         {
                             cts.Cancel();
+                            break;
                         }
                         else if (cts.IsCancellationRequested)
                         {
@@ -87,61 +87,68 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
                 };
             }
 
-            createProgress.Current = 10;
-
-            // The create call takes no token, so a cancel during this step only takes effect in
-            // the download.
-            var (createdDocName, createdDocHandle, errors) = await createDocumentFromTemplate(owner, templateId, targetDocumentName, targetElementItemUri, detailedErrorMessages).ConfigureAwait(false);
-            // Warnings stop the flow just like errors; the caller gets the list back and no file.
-            if (errors?.HasErrors == true || errors?.HasWarnings == true)
+            try
             {
-                return (null, null, errors);
-            }
+                createProgress.Current = 10;
 
-            if (createdDocName == null && createdDocHandle == null)
+                // The create call takes no token, so a cancel during this step only takes effect in
+                // the download.
+                var (createdDocName, createdDocHandle, errors) = await createDocumentFromTemplate(owner, templateId, targetDocumentName, targetElementItemUri, detailedErrorMessages).ConfigureAwait(false);
+                // Warnings stop the flow just like errors; the caller gets the list back and no file.
+                if (errors?.HasErrors == true || errors?.HasWarnings == true)
+                {
+                    return (null, null, errors);
+                }
+
+                if (createdDocName == null && createdDocHandle == null)
+                {
+                    return (null, null, errors);
+                }
+                // A handle without a name is also treated as failure, since the local file name is
+                // derived from the name.
+                if (createdDocName == null)
+                {
+                    return (null, null, errors);
+                }
+
+                // prepare download path
+                var localTempDir = Nornenia.Unify.Common.TempFileManagers.GlobalTempFileManager.Instance.CreateTempDir();
+                // The server-supplied name is cleaned against the fresh temp folder before anything is
+                // written there.
+                var cleanedTargetFileName = _pathReducer.CleanupFileName(localTempDir, createdDocName);
+
+                createProgress.Current = 90;
+
+                downloadDocument.Current = 0;
+
+                var suggestedTargetFilePath = _pathReducer.ReducePath(cleanedTargetFileName);
+
+                // Maps the download's own 0..100 onto 10..90 of the download slice, i.e. overall
+                // roughly 28 to 92.
+                var downloadFileProgress = downloadDocument.GetProgress(10, 90, 0, 100);
+
+                var downloadedFilePath = await downloadCreatedDocument(
+                    owner, createdDocHandle, suggestedTargetFilePath, downloadFileProgress, cts.Token).ConfigureAwait(false);
+
+                // Releases the cancellation poller; without this its loop would keep running after the
+                // method returns.
+                cts.Cancel();
+
+                // A null path means the download failed and a message was already shown, so no
+                // separate error is added.
+                if (downloadedFilePath == null)
+                {
+                    return (null, null, errors);
+                }
+
+                downloadDocument.Current = 100;
+
+                return (downloadedFilePath, cleanedTargetFileName.FileName, errors);
+            }
+            finally
             {
-                return (null, null, errors);
+                cts.Cancel();
             }
-            // A handle without a name is also treated as failure, since the local file name is
-            // derived from the name.
-            if (createdDocName == null)
-            {
-                return (null, null, errors);
-            }
-
-            // prepare download path
-            var localTempDir = Nornenia.Unify.Common.TempFileManagers.GlobalTempFileManager.Instance.CreateTempDir();
-            // The server-supplied name is cleaned against the fresh temp folder before anything is
-            // written there.
-            var cleanedTargetFileName = _pathReducer.CleanupFileName(localTempDir, createdDocName);
-
-            createProgress.Current = 90;
-
-            downloadDocument.Current = 0;
-
-            var suggestedTargetFilePath = _pathReducer.ReducePath(cleanedTargetFileName);
-
-            // Maps the download's own 0..100 onto 10..90 of the download slice, i.e. overall
-            // roughly 28 to 92.
-            var downloadFileProgress = downloadDocument.GetProgress(10, 90, 0, 100);
-
-            var downloadedFilePath = await downloadCreatedDocument(
-                owner, createdDocHandle, suggestedTargetFilePath, downloadFileProgress, cts.Token).ConfigureAwait(false);
-
-            // Releases the cancellation poller; without this its loop would keep running after the
-            // method returns.
-            cts.Cancel();
-
-            // A null path means the download failed and a message was already shown, so no
-            // separate error is added.
-            if (downloadedFilePath == null)
-            {
-                return (null, null, errors);
-            }
-
-            downloadDocument.Current = 100;
-
-            return (downloadedFilePath, cleanedTargetFileName.FileName, errors);
         }
 
         private async Task<(string createdDocName, NorneniaFileHandle createdDocHandle, ErrorValuesList errors)> createDocumentFromTemplate(
