@@ -380,14 +380,14 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
         }
 
         /// <summary>
-        /// async void because it is a command handler; the awaited call uses ConfigureAwait(false),
-        /// so the code after it may not run on the UI thread.
+        /// async void because it is a command handler; the awaited call resumes on the captured
+        /// context, so the code after it runs on the UI thread.
         /// </summary>
         private async void PreviewExecute()
         {
             IAutoIdGenerator autoIdGenerator = new AutoIdGeneratorFactory(_hierarchyProvider).Create();
             DocumentFromTemplateCreator c = new DocumentFromTemplateCreator(_hierarchyProvider, autoIdGenerator, new PathReducer());
-            (string renderedTemplatePath, string renderedDocPath, ErrorValuesList oErrorValuesList) = await c.createDocAsync(_window, null, Template.Id, Template.DocumentName, TargetElementItemUri, true).ConfigureAwait(false);
+            (string renderedTemplatePath, string renderedDocPath, ErrorValuesList oErrorValuesList) = await c.createDocAsync(_window, null, Template.Id, Template.DocumentName, TargetElementItemUri, true).ConfigureAwait(true);
             // Warnings alone also abort the preview; all messages are written to a temp text file
             // and opened, as they can be longer than a message box holds.
             if (oErrorValuesList?.HasErrors == true || oErrorValuesList?.HasWarnings == true)
