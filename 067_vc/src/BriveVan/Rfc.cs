@@ -90,7 +90,7 @@ namespace BriveVan
 		}
 
 		/// <summary>
-		/// This constructor does not set bAppl, so it keeps its default of false; router and trace
+		/// This constructor sets bAppl to true for an application-server login; router and trace
 		/// stay null.
 		/// </summary>
 		public unsafe Rfc(string sapServer, string sapSysNr, string sapClient, string sapUser, string sapPass, string sapLang)
@@ -102,6 +102,7 @@ namespace BriveVan
 			this.sapUser = sapUser;
 			this.sapPass = sapPass;
 			this.sapLang = sapLang;
+			bAppl = true;
 		}
 
 		private void ReleaseConnection()
