@@ -41,6 +41,10 @@ namespace Infragistics.Controls.Charts
             if (this.Count == 0 && e.Action == NotifyCollectionChangedAction.Reset)
                 return;
 
+            // Without a diagram, changes are only stored; nothing is reparented or rebuilt.
+            if (this.Diagram == null)
+                return;
+
             if (e.NewItems != null)
             {
                 foreach (ConnectionPointDefinition item in e.NewItems)
@@ -81,6 +85,9 @@ namespace Infragistics.Controls.Charts
             base.OnCollectionChanged(e);
 
             if (this.Count == 0 && e.Action == NotifyCollectionChangedAction.Reset)
+                return;
+
+            if (this.Diagram == null)
                 return;
 
             if (e.NewItems != null)
