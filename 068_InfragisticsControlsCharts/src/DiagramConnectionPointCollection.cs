@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -23,8 +24,13 @@ namespace Infragistics.Controls.Charts
         /// </summary>
         /// <param name="collection">Collection used to create initial content of this instance.</param>
         public DiagramConnectionPointCollection(IEnumerable<DiagramConnectionPoint> collection)
-            : base(collection)
-        { }
+            : base()
+        {
+            if (collection == null)
+                throw new ArgumentNullException("collection");
+            foreach (DiagramConnectionPoint item in collection)
+                this.Add(item);
+        }
 
         #endregion
 
@@ -88,6 +94,16 @@ namespace Infragistics.Controls.Charts
             // Without this, a removed point would keep notifying the owner node.
             this[index].PropertyChanged -= Item_PropertyChanged;
             base.RemoveItem(index);
+        }
+
+        protected override void ClearItems()
+        {
+            foreach (DiagramConnectionPoint item in this)
+            {
+                if (item != null)
+                    item.PropertyChanged -= Item_PropertyChanged;
+            }
+            base.ClearItems();
         }
         #endregion
 
