@@ -447,6 +447,7 @@ namespace Infragistics.Controls.Charts.DraggingControllers
 					// Set only after the notification was not cancelled, so a fully cancelled
 					// gesture raises no connected notification.
 					_connection.SideChangingInfo.IsChanged = true;
+                    _connection.StartNode = null;
                     _connection.StartPosition = point;
                     _connection.StartNodeConnectionPointName = null;
                     break;
@@ -459,6 +460,7 @@ namespace Infragistics.Controls.Charts.DraggingControllers
 						return;
 
 					_connection.SideChangingInfo.IsChanged = true;
+                    _connection.EndNode = null;
                     _connection.EndPosition = point;
                     _connection.EndNodeConnectionPointName = null;
                     break;
@@ -557,7 +559,7 @@ namespace Infragistics.Controls.Charts.DraggingControllers
             {
                 if (_connectionSide == DiagramConnectionHandleType.Start)
                 {
-					if (null == _connection.StartNode.Content)
+					if (null == _connection.StartNode.Content || null == node.Content)
 						return false;
 
                     // For Children, the target's content type must be assignable from the start
@@ -579,7 +581,7 @@ namespace Infragistics.Controls.Charts.DraggingControllers
                 }
                 else if (_connectionSide == DiagramConnectionHandleType.End)
                 {
-					if (null == _connection.EndNode.Content)
+					if (null == _connection.EndNode.Content || null == node.Content)
 						return false;
 
 					if (!_diagram.CheckIfNodeChildrenSupportAddRemove(_connection.StartNode))
