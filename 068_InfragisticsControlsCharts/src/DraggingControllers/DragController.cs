@@ -339,6 +339,11 @@ namespace Infragistics.Controls.Charts.DraggingControllers
                 }
             }
 
+            else
+            {
+                Mouse.OverrideCursor = null;
+            }
+
             _wasMoved = false;
         }
         #endregion //OnMouseLeftButtonUp
