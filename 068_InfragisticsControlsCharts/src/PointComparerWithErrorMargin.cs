@@ -19,7 +19,8 @@ namespace Infragistics.Controls.Charts
 
         public int GetHashCode(Point obj)
         {
-            return obj.X.GetHashCode() ^ obj.Y.GetHashCode();
+            // Equality uses a tolerance, so all points share one hash code to stay consistent with Equals.
+            return 0;
         }
     }
 }
