@@ -89,9 +89,9 @@ namespace Infragistics.Controls.Charts.Primitives
 
 		private void EditableTextBoxTextChanged(object sender, TextChangedEventArgs e)
 		{
-			// A value is recorded only while the binding has no error. This makes it the fallback
-			// that UpdateDataSource restores.
-			if (this.TextBindingExpression != null && this.TextBindingExpression.ValidationError == null && this.TextBindingExpression.HasError == false)
+			// A value is recorded only while the binding has no error and no unpushed edit. This makes
+			// it the fallback that UpdateDataSource restores.
+			if (this.TextBindingExpression != null && this.TextBindingExpression.ValidationError == null && this.TextBindingExpression.HasError == false && this.TextBindingExpression.IsDirty == false)
 				_lastValidValue = this.GetValue(ComboBox.TextProperty);
 		}
 
@@ -112,12 +112,12 @@ namespace Infragistics.Controls.Charts.Primitives
 		{
 			if (this.TextBindingExpression != null)
 			{
-				// Pushes the value to the source only when validation has passed.
+				this.TextBindingExpression.UpdateSource();
+
+				// Records the value as valid only when validation has passed.
 				if (this.TextBindingExpression.ValidationError == null && this.TextBindingExpression.HasError == false)
 				{
 					_lastValidValue = this.GetValue(ComboBox.TextProperty);
-
-					this.TextBindingExpression.UpdateSource();
 				}
 				else if (_lastValidValue != null && this.EditableTextBox.Text != (_lastValidValue as String))
 				{
