@@ -661,6 +661,9 @@ namespace Infragistics.Controls.Charts
 				DiagramNode node = current.Node;
 				TreeLayoutNodeInfo info = this.nodeInfos[node];
 
+				// A node queued twice before it was placed keeps its first position.
+				if (info.IsArranged) continue;
+
 				Rect available = new Rect(current.X, current.Y, info.TotalSubtreeWidth, info.TotalSubtreeHeight);
 				double nodeWidth = node.DesiredSize.Width;
 				double nodeHeight = node.DesiredSize.Height;
@@ -698,11 +701,15 @@ namespace Infragistics.Controls.Charts
 
 				Rect final = new Rect(nodeX, nodeY, nodeWidth, nodeHeight);
 				node.Position = final.TopLeft;
+				info.IsArranged = true;
 
 				if (info.Children.Count > 0)
 				{
 					foreach (DiagramNode child in info.Children)
 					{
+						// A child already placed through another parent keeps its position.
+						if (this.nodeInfos[child].IsArranged) continue;
+
 						double childY;
 						double childX;
 
