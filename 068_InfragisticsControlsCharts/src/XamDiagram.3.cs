@@ -1160,14 +1160,14 @@ namespace Infragistics.Controls.Charts
         {
             // The hidden check runs before a switch to Hidden, so a change that touches Hidden
             // updates the presenters only once.
-            if (DiagramConnectionPointsDisplayMode.Hidden == oldValue)
+            if (DiagramConnectionPointsDisplayMode.Hidden == newValue)
             {
                 foreach (DiagramNode item in this.Items.OfType<DiagramNode>())
                 {
                     item.HideConnectionPointPresenters();
                 }
             }
-            else if (DiagramConnectionPointsDisplayMode.Hidden == newValue)
+            else if (DiagramConnectionPointsDisplayMode.Hidden == oldValue)
             {
                 this.ShowConnectionPointPresenters();
             }
