@@ -165,12 +165,15 @@ namespace Infragistics.Controls.Charts
 			if (args.PropertyName == node.NodeDefinition.ChildrenMemberPath)
 			{
 				// remove all the children
-				FastItemsSource childrenItemsSource = _nodeChildrenItemsSourcesReverse[node];
-				// Removes the nodes of the old children collection and forgets it before the new
-				// collection is read and registered.
-				RemoveNodes(childrenItemsSource, childrenItemsSource);
-				_nodeChildrenItemsSourcesReverse.Remove(node);
-				_nodeChildrenItemsSourcesForward.Remove(childrenItemsSource);
+				if (_nodeChildrenItemsSourcesReverse.ContainsKey(node))
+				{
+					FastItemsSource childrenItemsSource = _nodeChildrenItemsSourcesReverse[node];
+					// Removes the nodes of the old children collection and forgets it before the new
+					// collection is read and registered.
+					RemoveNodes(childrenItemsSource, childrenItemsSource);
+					_nodeChildrenItemsSourcesReverse.Remove(node);
+					_nodeChildrenItemsSourcesForward.Remove(childrenItemsSource);
+				}
 
 				var newValue = new FastReflectionHelper(false, args.PropertyName).GetPropertyValue(sender);
 				IEnumerable newValueEnumerable = newValue as IEnumerable;
@@ -180,10 +183,13 @@ namespace Infragistics.Controls.Charts
 			else if (args.PropertyName == node.NodeDefinition.ChildKeysMemberPath)
 			{
 				// remove all the children
-				FastItemsSource childKeysCollection = _nodeChildKeysCollectionsReverse[node];
-				RemoveChildNodesByKeys(node, childKeysCollection);
-				_nodeChildKeysCollectionsReverse.Remove(node);
-				_nodeChildKeysCollectionsForward.Remove(childKeysCollection);
+				if (_nodeChildKeysCollectionsReverse.ContainsKey(node))
+				{
+					FastItemsSource childKeysCollection = _nodeChildKeysCollectionsReverse[node];
+					RemoveChildNodesByKeys(node, childKeysCollection);
+					_nodeChildKeysCollectionsReverse.Remove(node);
+					_nodeChildKeysCollectionsForward.Remove(childKeysCollection);
+				}
 
 				var newValue = new FastReflectionHelper(false, args.PropertyName).GetPropertyValue(sender);
 				IEnumerable newValueEnumerable = newValue as IEnumerable;
@@ -734,9 +740,9 @@ namespace Infragistics.Controls.Charts
 						}
 
 						node.ConnectionPoints.Add(connectionPoint);
-						// Each data item can back only one connection point, since Add throws on a
-						// repeated item.
-						_createdConnectionPoints.Add(item, connectionPoint);
+						// Each data item maps to one connection point; a repeated item maps to the
+						// latest one created for it.
+						_createdConnectionPoints[item] = connectionPoint;
 					}
 				}
 			}
