@@ -212,6 +212,10 @@ namespace Infragistics.Controls.Charts
         {
             var connection = _createdConnections[sender];
             var definition = (ConnectionSourceDefinition)connection.ConnectionDefinition;
+            if (definition == null)
+            {
+                return;
+            }
             // Unlike the initial assignment, a node value that matches no created node clears the
             // link to null here, so the connection follows the data when a reference is removed.
             if (args.PropertyName == definition.StartNodeMemberPath)
