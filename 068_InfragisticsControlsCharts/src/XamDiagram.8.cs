@@ -63,10 +63,10 @@ private static void OnPasteCommandCanExecute(object sender, CanExecuteRoutedEven
 private static void OnPasteCommandExecuted(object sender, ExecutedRoutedEventArgs e) { XamDiagram diagram = sender as XamDiagram; if (diagram == null) { return; }
  DiagramCommandExecutingEventArgs executingArgs = new DiagramCommandExecutingEventArgs(e.Command, e.Parameter); diagram.RaiseCommandExecuting(executingArgs); if (executingArgs.Cancel) { return; }
  // Copies that came from Copy are shifted by MinimumNodeSpacing on each paste, so repeated pastes
- // step away from the source instead of stacking. After a Cut, the flag is cleared on the first
- // item, so only that item keeps its place and later items in the same paste are still shifted.
+ // step away from the source instead of stacking. After a Cut, the flag is cleared on the last
+ // item, so every item in that paste keeps its place.
  Infragistics.Undo.UndoTransaction undoTransaction = diagram.StartUndoTransaction(GetString("PasteAction"), GetString("PasteActionLongDescription")); diagram.SelectedItems.BeginSelectionChange(); diagram.SelectedItems.Clear(); for (int i = 0; i < diagram.CopiedItems.Count; i++) { if (!diagram.IsCutCommandExecuted) { diagram.CopiedItems[i].Move(MinimumNodeSpacing, MinimumNodeSpacing); }
- else { diagram.IsCutCommandExecuted = false; }
+ else if (i == diagram.CopiedItems.Count - 1) { diagram.IsCutCommandExecuted = false; }
  // Each pasted clone is assumed to be appended at the end of Items, so the last item is the one
  // selected here.
  var diagramItem = diagram.CopiedItems[i].Clone(); diagram.AddDiagramItem(diagramItem); diagram.Items[diagram.Items.Count - 1].IsSelected = true; }
@@ -93,7 +93,7 @@ private static void OnCutCommandExecuted(object sender, ExecutedRoutedEventArgs 
  // deselected before removal.
  diagram.SelectedItems.BeginSelectionChange(); for (int i = diagram.SelectedItems.Count - 1; i >= 0; i--) { DiagramItem selectedDiagramItem = diagram.SelectedItems[i]; if (selectedDiagramItem != null) { selectedDiagramItem.IsSelected = !selectedDiagramItem.AllowDeleteResolved; diagram.RemoveDiagramItem(selectedDiagramItem); }
  }
- // Setting this flag makes the next paste skip the offset for its first item.
+ // Setting this flag makes the next paste skip the offset for all of its items.
  diagram.SelectedItems.EndSelectionChange(); diagram.IsCutCommandExecuted = true; if (undoTransaction != null) { undoTransaction.Commit(); }
  DiagramCommandExecutedEventArgs executedArgs = new DiagramCommandExecutedEventArgs(e.Command, e.Parameter); diagram.RaiseCommandExecuted(executedArgs); }
 private static void OnDeleteCommandCanExecute(object sender, CanExecuteRoutedEventArgs e) { XamDiagram diagram = sender as XamDiagram; if (diagram != null) { e.CanExecute = diagram.SelectedItems.Any(i => i.AllowDeleteResolved) && !diagram.EditHelper.IsDragging; }
