@@ -368,7 +368,7 @@ namespace Infragistics.Controls.Charts
 
 			// The header content is exported through ToString, so non-text content gives its type
 			// or its own string form.
-			data.Title = this.Header.ToString();
+			data.Title = this.Header != null ? this.Header.ToString() : null;
 
 			try
 			{
