@@ -171,11 +171,17 @@ namespace Infragistics.Controls.Editors
         #region RemoveAdornmentLayer
 
         /// <summary>
-        /// Only the visual child is removed; the dictionary entry stays, so a later add with the
-        /// same info is ignored and VerifyLayers will not put it back.
+        /// The visual child and its dictionary entry are removed, so a later add with the same
+        /// info, or VerifyLayers, can put it back.
         /// </summary>
         internal void RemoveAdornmentLayer(AdornmentLayer adornmentLayerToRemove)
         {
+            AdornmentLayer registeredLayer;
+            if (this.Layers.TryGetValue(adornmentLayerToRemove.AdornmentLayerInfo, out registeredLayer) && registeredLayer == adornmentLayerToRemove)
+            {
+                this.Layers.Remove(adornmentLayerToRemove.AdornmentLayerInfo);
+            }
+
             if (this._viewTextArea.Children.Contains(adornmentLayerToRemove))
             {
                 this._viewTextArea.Children.Remove(adornmentLayerToRemove);
@@ -187,12 +193,13 @@ namespace Infragistics.Controls.Editors
         #region RemoveAllAdornmentLayers
 
         /// <summary>
-        /// Clears every child of the text area but leaves the dictionary full, so VerifyLayers
-        /// cannot add the default layers again afterwards.
+        /// Clears every child of the text area and the dictionary, so VerifyLayers can add the
+        /// default layers again afterwards.
         /// </summary>
         internal void RemoveAllAdornmentLayers()
         {
             this._viewTextArea.Children.Clear();
+            this.Layers.Clear();
         }
 
         #endregion // RemoveAllAdornmentLayers
