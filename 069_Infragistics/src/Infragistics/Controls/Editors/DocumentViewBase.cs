@@ -432,7 +432,8 @@ namespace Infragistics.Controls.Editors
 			// is kept.
 			if (this.GetIsLineInView(lineIndex, true))
 			{
-				((EditorDocumentView)this).Caret.SetSnapshotPoint(new TextLocation(lineIndex, location.Character), true);
+				if (this is EditorDocumentView)
+					((EditorDocumentView)this).Caret.SetSnapshotPoint(new TextLocation(lineIndex, location.Character), true);
 				return;
 			}
 
