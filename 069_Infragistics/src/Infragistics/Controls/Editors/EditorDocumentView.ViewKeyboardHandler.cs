@@ -278,6 +278,9 @@ namespace Infragistics.Controls.Editors
                         var shift = Infragistics.Controls.PresentationUtilities.IsModifierPressed(ModifierKeys.Shift);
                         var ctrlShift = Infragistics.Controls.PresentationUtilities.IsModifierPressed(ModifierKeys.Control | ModifierKeys.Shift);
 
+                        if (document == null)
+                            break;
+
                         TextDocumentSnapshot snapshot = document.CurrentSnapshot;
 
                         if (ctrl)
