@@ -726,8 +726,8 @@ namespace Infragistics.Controls.Editors.Primitives
             // Get root visual.
             var source = PresentationSource.FromVisual(this);
             // FromVisual gives null when this element is not connected to a presentation source.
-            // Reading source.RootVisual at that point throws.
-            Visual root = source.RootVisual;
+            // The root is then treated as null and the default rectangle is returned.
+            Visual root = source != null ? source.RootVisual : null;
 
             if (null != root)
             {
