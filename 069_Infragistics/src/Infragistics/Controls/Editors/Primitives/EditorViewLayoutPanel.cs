@@ -559,6 +559,12 @@ namespace Infragistics.Controls.Editors.Primitives
                 _syntaxEditor.SplitStatusInternal = EditorDocumentViewSplitStatus.NotSplit;
             }
 
+            if (_dragOperationOrientation == Orientation.Horizontal && HorizontalSplitterPosition <= MIN_SPLITTER_PERCENTAGE)
+            {
+                HorizontalSplitterPosition = 0.0;
+                _syntaxEditor.SplitStatusInternal = EditorDocumentViewSplitStatus.NotSplit;
+            }
+
             // Collapse only on an exact 0.0. A split left open at a small nonzero position keeps
             // its splitter visible.
             if (_dragOperationOrientation == Orientation.Vertical && VerticalSplitterPosition == 0.0)
