@@ -124,8 +124,8 @@ namespace Infragistics.Controls.Editors
             if (!_adornmentsInitialized)
                 return;
 
-            // Only SelectionEnd changes are handled here.
-            if (e.PropertyName == "SelectionEnd")
+            // Only SelectionStart and SelectionEnd changes are handled here.
+            if (e.PropertyName == "SelectionEnd" || e.PropertyName == "SelectionStart")
             {
                 // A collapsed selection hides the path but keeps its old geometry.
                 if (_selectionManager.SelectionStart == _selectionManager.SelectionEnd)
