@@ -468,7 +468,7 @@ namespace Infragistics.Controls.Editors
 				// DragEnter and Drop events.
 				if (this._dragOverReceived == false)
 				{
-					EditorDocumentView activeView = _activeDocumentView;
+					EditorDocumentView activeView = _activeDocumentView ?? _syntaxEditor.ActiveDocumentView;
 					activeView.SelectionManager.CancelCurrentSelection(true);
 
 					Point overPoint = TransformSyntaxEditorPointToTextAreaPoint(pointInSyntaxEditorCoordinates, activeView.Presenter.TextArea);
