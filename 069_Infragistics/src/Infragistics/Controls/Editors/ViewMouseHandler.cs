@@ -117,7 +117,8 @@ namespace Infragistics.Controls.Editors
                 // so that the behavior is consistent in word wrap mode.
                 if (!mouseDownOriginatedInLineNumberMargin &&
                     !dragManager.IsDragInProgress &&
-                    PresentationUtilities.IsModifierPressed(ModifierKeys.Shift))
+                    PresentationUtilities.IsModifierPressed(ModifierKeys.Shift) &&
+                    !PresentationUtilities.IsModifierPressed(ModifierKeys.Control))
                 {
                     var snapshotPoint = documentView.SnapshotPointFromScreenPoint(_mouseDownPointInTextAreaCoordinates);
                     documentView.SelectionManager.SelectionEnd = snapshotPoint;
@@ -127,7 +128,8 @@ namespace Infragistics.Controls.Editors
                         && !dragManager.IsDragInProgress
                         // A ctrl+mouse down inside the selection is left to selection dragging.
                         && !ViewSelectionManager.GetIsTextAreaPointInSelection(_mouseDownPointInTextAreaCoordinates, documentView)
-                        && PresentationUtilities.IsModifierPressed(ModifierKeys.Control))
+                        && PresentationUtilities.IsModifierPressed(ModifierKeys.Control)
+                        && !PresentationUtilities.IsModifierPressed(ModifierKeys.Shift))
                 {
                     var tl = documentView.TextLocationFromScreenPoint(_mouseDownPointInTextAreaCoordinates);
 
@@ -250,11 +252,11 @@ namespace Infragistics.Controls.Editors
                 }
             }
 
-            // A drag still in progress when an ordinary move arrives is cancelled here, so the
-            // cursor and selection updates below always see no active drag.
+            // A drag still in progress handles its own moves, so the cursor and selection
+            // updates below are skipped while it is active.
             if (dragManager.IsDragInProgress)
             {
-                dragManager.CancelDrag();
+                return;
             }
 
             // Arrow over the selection signals that it can be dragged; IBeam elsewhere signals
