@@ -2275,8 +2275,8 @@ namespace Infragistics.Controls.Editors
 
 		/// <summary>
 		/// Makes the number of views match SplitStatus: two views when split, one when not, none
-		/// when there is no Document. New views are inserted at index 0, and surplus views are also
-		/// removed from index 0. For example, with one view A, splitting inserts B to give [B, A];
+		/// when there is no Document. New views are inserted at index 0, and surplus views are
+		/// removed starting with a view that is not active. For example, with one view A, splitting inserts B to give [B, A];
 		/// B copies its state from A and becomes UpperOrLeft, and A becomes LowerOrRight.
 		/// Unsplitting then removes B and moves A back to Center.
 		/// </summary>
@@ -2306,9 +2306,8 @@ namespace Infragistics.Controls.Editors
 				// Remove views we no longer need.
 				while (initializedViews.Count > requiredNumberViews)
 				{
-					// Index 0 holds the most recently inserted view, so unsplitting removes the
-					// newer view and keeps the older one.
-					DocumentViewBase incorrectView = initializedViews[0];
+					// A view that is not active is removed, so unsplitting keeps the active view.
+					DocumentViewBase incorrectView = initializedViews[0] != this.ActiveDocumentView ? initializedViews[0] : initializedViews[initializedViews.Count - 1];
 					this.RemoveView(incorrectView);
 					// ViewUnloaded is raised only after the view has left the panel and the Views
 					// collection.
