@@ -98,6 +98,8 @@ namespace Infragistics.Controls.Timelines
 			double height = finalSize.Height;
 			
 			TimelineAxis axis = this.Timeline.Axis;
+			if (null == axis || null == axis.Timeline || false == axis.IsValid)
+				return finalSize;
 
 			foreach (Mark mark in this.Children)
 			{
