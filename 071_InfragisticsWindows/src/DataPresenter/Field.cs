@@ -341,7 +341,7 @@ namespace Infragistics.Windows.DataPresenter
                 // gives flag 0x8.
                 long editorPropFlag = 0x00000001L << editorPropIndex;
 
-                if (!this.GetIsEditorPropSet(editorPropFlag))
+                if ((propertiesLeft & editorPropFlag) == 0)
                     continue;
 
                 //Clear from working bits so we know we've done this. No more reason to look here'
