@@ -46,7 +46,7 @@ namespace Infragistics.Controls
 
         private Brush ApplyOpacity(Brush brushToModify)
         {
-            if (Node.IsPresentationNode())
+            if (Node != null && Node.IsPresentationNode())
             {
                 var node = (SVGPresentationNode)Node;
                 // NaN marks an opacity the element never set. Only Fill and Stroke take an
