@@ -57,7 +57,7 @@ namespace Infragistics.Documents.Core.DORMELIA.Properties
 					yield return keyValuePair;
 				}
 			}
-			else if ( !this._isOrderRequired )
+			else if ( !this._isOrderRequired && 1 < values.Length )
 			{
 				foreach ( var permutation in PermuteValues( values ) )
 				{
@@ -78,7 +78,7 @@ namespace Infragistics.Documents.Core.DORMELIA.Properties
 		/// <summary>
 		/// Yields each of the n! orderings by inserting items one at a time at positions chosen by
 		/// p mod m. Aggregate needs at least one element, so a single item throws; that case never
-		/// reaches here because the ordered match already accepts it.
+		/// reaches here because the caller only permutes two or more values.
 		/// </summary>
 		private static IEnumerable<IEnumerable<T>> PermuteValues<T>( IEnumerable<T> items )
 		{
