@@ -40,10 +40,10 @@ namespace Infragistics.Documents.Core.DORMELIA.Selectors
                 string name;
                 HtmlUtilities.ParsePrefixedName(attribute.Name, out prefix, out name);
 
-                // The prefix part from ParsePrefixedName is compared with AttributeName, and the
-                // name part with NamespacePrefix. Only the current culture, ignoring case, is used
+                // The name part from ParsePrefixedName is compared with AttributeName, and the
+                // prefix part with NamespacePrefix. Only the current culture, ignoring case, is used
                 // here, unlike IsEquivalentTo.
-                if (string.Equals(prefix, this.AttributeName, StringComparison.CurrentCultureIgnoreCase))
+                if (string.Equals(name, this.AttributeName, StringComparison.CurrentCultureIgnoreCase))
                 {
                     if (namespaceUri == string.Empty)
                     {
@@ -52,7 +52,7 @@ namespace Infragistics.Documents.Core.DORMELIA.Selectors
                     }
                     else if (namespaceUri != "*")
                     {
-                        if (!string.Equals(name, this.NamespacePrefix))
+                        if (!string.Equals(prefix, this.NamespacePrefix))
                             continue;
                     }
 
