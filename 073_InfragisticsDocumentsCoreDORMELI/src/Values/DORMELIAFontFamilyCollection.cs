@@ -139,7 +139,7 @@ namespace Infragistics.Documents.Core.DORMELIA.Values
 		private const string FontFamilyGenericCursive = "Comic Sans MS";
 		private const string FontFamilyGenericFantasy = "Impact";
 		private const string FontFamilyGenericMonospace = "Courier New";
-		private const string FontFamilyGenericSansSerif = "Helvetica";
+		private const string FontFamilyGenericSansSerif = "Arial";
 		private const string FontFamilyGenericSerif = "Times New Roman";
 
 		#endregion //Private Constants
