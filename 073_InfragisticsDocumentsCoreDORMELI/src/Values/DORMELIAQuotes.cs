@@ -80,9 +80,8 @@ namespace Infragistics.Documents.Core.DORMELIA.Values
             if (_quotePairs.Length == 0)
                 return "none";
 
-            // This overload of string.Concat concatenates both arguments, so the separator string
-            // becomes one of the items rather than a delimiter.
-            return string.Concat(_quotePairs, " ");
+            // The symbols are joined with a single space between each pair of items.
+            return string.Join(" ", _quotePairs);
         }
 
         /// <summary>
