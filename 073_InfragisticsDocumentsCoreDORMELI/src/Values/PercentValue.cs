@@ -38,9 +38,8 @@ namespace Infragistics.Documents.Core.DORMELIA.Values
         /// <include file='DORMELIADocComments.xml' path='DORMELIADoc/Overrides[@name="ToString"]/*'/>
         public override string ToString()
         {
-            // "R" uses the current culture here, unlike DimensionValue.ToString, which uses the
-            // invariant culture.
-            return this.Value.ToString("R") + "%";
+            // "R" uses the invariant culture here, like DimensionValue.ToString.
+            return this.Value.ToString("R", System.Globalization.CultureInfo.InvariantCulture) + "%";
         }
 
         /// <summary>
