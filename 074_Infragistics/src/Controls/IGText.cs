@@ -433,7 +433,11 @@ namespace Infragistics.Controls
             GlyphTypeface gtf;
             Typeface tf = _runProperties.Typeface;
 
-            tf.TryGetGlyphTypeface(out gtf);
+            if (!tf.TryGetGlyphTypeface(out gtf))
+            {
+                bottom = bounds.Top;
+                return;
+            }
 
             Point pt = new Point();
             double fontSize = _runProperties.FontRenderingEmSize;
@@ -459,7 +463,7 @@ namespace Infragistics.Controls
                     case IGVerticalTextAlignment.Top:
                         {
                             // y position is at baseline
-                            pt.Y += lineBase;
+                            pt.Y += bounds.Top + lineBase;
                                 
                             break;
                         }
@@ -483,7 +487,7 @@ namespace Infragistics.Controls
                         }
                     case MS.TextAlignment.Left:
                     case MS.TextAlignment.Justify:
-                        pt.X = 0;
+                        pt.X = bounds.Left;
                         break;
                     case MS.TextAlignment.Right:
                         pt.X = bounds.Right - _width;
