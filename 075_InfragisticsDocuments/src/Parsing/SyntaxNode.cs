@@ -556,7 +556,7 @@ namespace Infragistics.Documents.Parsing
 
 				// After the loop this is either the child that contains the offset or the last
 				// child when the offset is at or beyond the end. The descent continues from there.
-				if (nodeMatchCondition(childNodeInRange.NodeInternal, oldNode.NodeInternal))
+				if (nodeMatchCondition(oldNode.NodeInternal, childNodeInRange.NodeInternal))
 					return childNodeInRange;
 
 				node = childNodeInRange;
