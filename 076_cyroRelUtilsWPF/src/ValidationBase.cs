@@ -15,11 +15,13 @@ namespace cyroRel.Utils.WPF {
     protected readonly ValueValidator<string> AllowString;
 
     /// <summary>
-    /// Static per closed generic type, so every subclass sharing one TViewModel shares these maps,
-    /// built from whichever subclass is constructed first; later subclasses reuse them.
+    /// Built once per subclass type and cached in the static maps below; each instance uses the
+    /// maps of its own subclass.
     /// </summary>
-    private static Dictionary<string, MethodInfo> _validators;
-    private static Dictionary<Regex, MethodInfo> _matchValidators;
+    private static readonly ConcurrentDictionary<Type, Dictionary<string, MethodInfo>> _validatorsByType = new ConcurrentDictionary<Type, Dictionary<string, MethodInfo>>();
+    private static readonly ConcurrentDictionary<Type, Dictionary<Regex, MethodInfo>> _matchValidatorsByType = new ConcurrentDictionary<Type, Dictionary<Regex, MethodInfo>>();
+    private Dictionary<string, MethodInfo> _validators;
+    private Dictionary<Regex, MethodInfo> _matchValidators;
     internal readonly TViewModel _model;
     private bool _disposed;
 
@@ -29,32 +31,34 @@ namespace cyroRel.Utils.WPF {
       _model = model ?? throw new ArgumentNullException(nameof(model));
       _model.PropertyChanged += Model_PropertyChanged;
       initialize(GetType(), LogError);
+      _validators = _validatorsByType[GetType()];
+      _matchValidators = _matchValidatorsByType[GetType()];
     }
 
     protected abstract void LogError(Func<string> message, Exception exception = null);
 
     private static void initialize(Type instanceType, Action<Func<string>, Exception> logError) {
-      // Filled only once per TViewModel; the null checks are not synchronized, so concurrent first
+      // Filled only once per subclass type; the checks are not synchronized, so concurrent first
       // constructions may each scan and assign.
-      if (_validators == null) {
+      if (!_validatorsByType.ContainsKey(instanceType)) {
         var byNameValidations = findByNameValidations(instanceType);
 
         warnDuplicateHandlers(false, byNameValidations, logError);
 
         // When several methods name the same property, the first one found wins;
         // warnDuplicateHandlers has already logged the ones ignored.
-        _validators = byNameValidations.ToDictionary(a => a.Key, a => a.Value.First());
+        _validatorsByType[instanceType] = byNameValidations.ToDictionary(a => a.Key, a => a.Value.First());
       }
 
-      // Checked separately from _validators, so each map is built only if it is still null.
-      if (_matchValidators != null)
+      // Checked separately from the name map, so each map is built only if it is still missing.
+      if (_matchValidatorsByType.ContainsKey(instanceType))
         return;
 
       var byNameMatchValidations = findByNameMatchValidations(instanceType, logError);
 
       warnDuplicateHandlers(true, byNameMatchValidations, logError);
 
-      _matchValidators = byNameMatchValidations.ToDictionary(a => a.Key, a => a.Value.First());
+      _matchValidatorsByType[instanceType] = byNameMatchValidations.ToDictionary(a => a.Key, a => a.Value.First());
     }
 
     private static void warnDuplicateHandlers<TKey>(bool forMatchAttribute, KeyValuePair<TKey, MethodInfo[]>[] byNameValidations, Action<Func<string>, Exception> logError) {
@@ -126,7 +130,7 @@ namespace cyroRel.Utils.WPF {
       }
 
       // A null key is only a marker for the Where filter that follows; it never reaches
-      // _matchValidators.
+      // the match validator maps.
       return new KeyValuePair<Regex, MethodInfo[]>(regex, methods);
     }
 
