@@ -153,8 +153,8 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
     }
 
     /// <summary>
-    /// Marks a date as required only visually: it paints the border and always reports the value as
-    /// valid, so it never blocks the binding from updating.
+    /// Marks a date as required: it paints the border and reports an empty value or a non-date as
+    /// invalid.
     /// </summary>
     public class MyDateRequired : ValidationRule
     {
@@ -190,9 +190,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
                 Border.BorderBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Red);
             }
             
-            // The first argument true means valid; the message is filled in but not shown as an
-            // error.
-            return new ValidationResult(true, string.Format(mGlobal.Defaults["Form.Validator.Required"] as string, Title));
+            return new ValidationResult(dateTimeNulbale.HasValue, string.Format(mGlobal.Defaults["Form.Validator.Required"] as string, Title));
         }
     }
 }
