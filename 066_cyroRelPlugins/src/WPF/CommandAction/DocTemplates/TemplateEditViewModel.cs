@@ -455,13 +455,13 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
 		#region Preview Template
 
 		/// <summary>
-		/// async void: exceptions thrown after the await are not caught here. After
-		/// ConfigureAwait(false) the rest of this method may run off the UI thread.
+		/// async void: exceptions thrown after the await are not caught here. The await resumes on
+		/// the captured context, so the rest of this method runs on the UI thread.
 		/// </summary>
 		private async void PreviewExecute()
 		{
 			var g = new AutoIdGeneratorFactory(_hierarchyProvider).Create();
-			var (firstFilepath, firstOutputName, errorValues) = await new DocumentFromTemplateCreator(_hierarchyProvider, g, new PathReducer()).createDocAsync(_window, null, Template.Id, Template.DocumentName, TargetElementItemUri, true).ConfigureAwait(false);
+			var (firstFilepath, firstOutputName, errorValues) = await new DocumentFromTemplateCreator(_hierarchyProvider, g, new PathReducer()).createDocAsync(_window, null, Template.Id, Template.DocumentName, TargetElementItemUri, true).ConfigureAwait(true);
 
 			// Since there are errror or warnings, we dont show the rendered template, but the problems
 			if (errorValues?.HasErrors == true || errorValues?.HasWarnings == true)
