@@ -41,13 +41,14 @@ namespace cyroRel.Plugins.Classification.AttributeFlow
         public Config ConfigData
         {
             get { return currentConfig; }
-            // Steps are rebuilt only when the config has a step list; otherwise the previous list
-            // stays. Targets resolve against AvailableTargets, which the constructor fills first.
+            // A config without a step list gets an empty one. Targets resolve against
+            // AvailableTargets, which the constructor fills first.
             set
             {
                 currentConfig = value;
-                if (currentConfig.FlowSteps != null)
-                    FlowSteps = new ConfigFlowStepVisualList(currentConfig.FlowSteps, AvailableTargets);
+                if (currentConfig.FlowSteps == null)
+                    currentConfig.FlowSteps = new List<FlowStep>();
+                FlowSteps = new ConfigFlowStepVisualList(currentConfig.FlowSteps, AvailableTargets);
             }
         }
 
