@@ -136,6 +136,12 @@ public partial class ConfigBooleanExpression : UserControl, INotifyPropertyChang
         get => booleanExpressionChoice == BooleanExpressionChoice.Yes;
         set
         {
+            // A false value, as from an unchecked radio button, is ignored.
+            if (!value)
+            {
+                return;
+            }
+
             booleanExpressionChoice = BooleanExpressionChoice.Yes;
             // The string "true" is what bool.TryParse accepts on reload, so the control reopens on
             // Yes.
@@ -153,6 +159,11 @@ public partial class ConfigBooleanExpression : UserControl, INotifyPropertyChang
         get => booleanExpressionChoice == BooleanExpressionChoice.No;
         set
         {
+            if (!value)
+            {
+                return;
+            }
+
             booleanExpressionChoice = BooleanExpressionChoice.No;
             booleanExpression.Value = "false";
 
@@ -212,6 +223,11 @@ public partial class ConfigBooleanExpression : UserControl, INotifyPropertyChang
         get => booleanExpressionChoice == BooleanExpressionChoice.Custom;
         set
         {
+            if (!value)
+            {
+                return;
+            }
+
             // Keeps the current expression text so it can be edited as written.
             booleanExpressionChoice = BooleanExpressionChoice.Custom;
 
@@ -293,7 +309,9 @@ public partial class ConfigBooleanExpression : UserControl, INotifyPropertyChang
             if (propInfo != null)
             {
                 prop = propInfo;
-                booleanExpression = prop.Value as ExtraAttributeDefinitionBooleanExpression;
+                // A value of any other type is replaced by an empty definition and ends up as
+                // Custom below.
+                booleanExpression = prop.Value as ExtraAttributeDefinitionBooleanExpression ?? new ExtraAttributeDefinitionBooleanExpression();
 
                 // "true" and "false" are tested first, then the secure pattern. Any other text
                 // counts as Custom.
@@ -339,12 +357,17 @@ public partial class ConfigBooleanExpression : UserControl, INotifyPropertyChang
     /// </summary>
     private bool parseSecureExpression(string expr)
     {
+        if (expr == null)
+        {
+            return false;
+        }
+
         var m = System.Text.RegularExpressions.Regex.Match(expr, regex, System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Compiled);
         if (m.Success)
         {
             Targets.Clear();
 
-            _isSecureNot = m.Groups[1]?.Value?.StartsWith("NOT") == true;
+            _isSecureNot = m.Groups[1]?.Value?.StartsWith("NOT", StringComparison.OrdinalIgnoreCase) == true;
             OnPropertyChanged("IsSecureNotChecked");
 
             string[] userGroupIds = m.Groups[2].Value.Split(',');
