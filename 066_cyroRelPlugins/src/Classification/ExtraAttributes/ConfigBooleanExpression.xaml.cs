@@ -107,8 +107,10 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
             get { return booleanExpressionChoice == BooleanExpressionChoice.Yes; }
             set 
             {
-                // The assigned value is not read. Any assignment selects Yes and stores the
-                // literal "true", which OnPropertyChanged reads back as Yes.
+                // A false assignment, as from an unchecked radio button, is ignored. True selects
+                // Yes and stores the literal "true", which OnPropertyChanged reads back as Yes.
+                if (!value)
+                    return;
                 booleanExpressionChoice = BooleanExpressionChoice.Yes;
                 // This writes the definition directly rather than going through Expression, so
                 // prop.Value is not reassigned and no "Expression" change is raised.
@@ -125,8 +127,9 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
             get { return booleanExpressionChoice == BooleanExpressionChoice.No; }
             set 
             {
-                // The assigned value is not read. Any assignment selects No and stores the literal
-                // "false".
+                // A false assignment is ignored. True selects No and stores the literal "false".
+                if (!value)
+                    return;
                 booleanExpressionChoice = BooleanExpressionChoice.No;
                 booleanExpression.Value = "false";
                 OnPropertyChanged("IsYesChecked");
@@ -183,8 +186,10 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
             get { return booleanExpressionChoice == BooleanExpressionChoice.Custom; }
             set 
             {
-                // The formula is kept as it was, so the last Yes, No or Secured formula becomes
-                // the starting text for editing.
+                // A false assignment is ignored. The formula is kept as it was, so the last Yes,
+                // No or Secured formula becomes the starting text for editing.
+                if (!value)
+                    return;
                 booleanExpressionChoice = BooleanExpressionChoice.Custom;
                 OnPropertyChanged("IsYesChecked");
                 OnPropertyChanged("IsNoChecked");
@@ -313,8 +318,9 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
                 else if (DataContext is PropertyGridPropertyItem)
                 {
                     prop = (PropertyGridPropertyItem)DataContext;
-                    // A value of any other type becomes null here and ends up as Custom below.
-                    booleanExpression = prop.Value as ExtraAttributeDefinitionBooleanExpression;
+                    // A value of any other type is replaced by an empty definition here and ends up
+                    // as Custom below.
+                    booleanExpression = prop.Value as ExtraAttributeDefinitionBooleanExpression ?? new ExtraAttributeDefinitionBooleanExpression();
 
                     // Detection order matters. "true" or "false" (case-insensitive) comes first,
                     // then the secure pattern, and anything else is Custom. A secure match also
@@ -359,7 +365,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
                 // reparse.
                 Targets.Clear();
 
-                _isSecureNot = m.Groups[1]?.Value.StartsWith("NOT") == true;
+                _isSecureNot = m.Groups[1]?.Value.StartsWith("NOT", StringComparison.OrdinalIgnoreCase) == true;
                 OnPropertyChanged("IsSecureNotChecked");
 
                 foreach (string targetId in m.Groups[2].Value.Split(','))
