@@ -115,8 +115,12 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
             }
             set
             {
-                // Ignores the assigned value; any set selects Yes. All four flags are raised so
-                // the other radio buttons update.
+                // A false value, as from an unchecked radio button, is ignored; true selects Yes.
+                // All four flags are raised so the other radio buttons update.
+                if (!value)
+                {
+                    return;
+                }
                 booleanExpressionChoice = BooleanExpressionChoice.Yes;
                 booleanExpression.Value = "true";
                 OnPropertyChanged("IsYesChecked");
@@ -133,6 +137,10 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
             }
             set
             {
+                if (!value)
+                {
+                    return;
+                }
                 booleanExpressionChoice = BooleanExpressionChoice.No;
                 booleanExpression.Value = "false";
                 OnPropertyChanged("IsYesChecked");
@@ -200,6 +208,10 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
             set
             {
                 // Switching to Custom keeps whatever expression text is already there.
+                if (!value)
+                {
+                    return;
+                }
                 booleanExpressionChoice = BooleanExpressionChoice.Custom;
                 OnPropertyChanged("IsYesChecked");
                 OnPropertyChanged("IsNoChecked");
@@ -318,7 +330,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
                 else if (this.DataContext is Infragistics.Controls.Editors.PropertyGridPropertyItem)
                 {
                     prop = (Infragistics.Controls.Editors.PropertyGridPropertyItem)this.DataContext;
-                    booleanExpression = prop.Value as ExtraAttributeDefinitionBooleanExpression;
+                    booleanExpression = prop.Value as ExtraAttributeDefinitionBooleanExpression ?? new ExtraAttributeDefinitionBooleanExpression();
 
                     // Plain "true"/"false" (any case) maps to Yes/No. Any other text that is not
                     // in the secured shape, including null, is treated as Custom.
@@ -368,7 +380,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
             {
                 Targets.Clear();
                 // If matches NOT -> Secure not checkbox is checked
-                _isSecureNot = match.Groups[1]?.Value?.StartsWith("NOT") == true;
+                _isSecureNot = match.Groups[1]?.Value?.StartsWith("NOT", StringComparison.OrdinalIgnoreCase) == true;
                 this.OnPropertyChanged("IsSecureNotChecked");
 
                 // E.g. convert({user.ingroup.58},'System.Boolean')
