@@ -49,7 +49,7 @@ namespace cyroRel.Plugins.Classification.LayoutEditor.Node
 				group.Children.Add(toolbox);
 
 				group.Children.Add(rectgeometry);
-				return rectgeometry;
+				return group;
 			}
 		}
 
