@@ -502,8 +502,8 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
 
         /// <summary>
         /// Shows a placeholder with the dragged node's size at its start position. It is rebuilt
-        /// only when a different node starts moving: dragging the node tagged "A" creates
-        /// "shadow_A" and removes any earlier placeholder.
+        /// when a drag starts or a different node starts moving: dragging the node tagged "A"
+        /// creates "shadow_A" and removes any earlier placeholder.
         /// </summary>
         private void diagChild_NodeMoving(object sender, DiagramNodeMovingEventArgs e)
         {
