@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -12,12 +13,13 @@ namespace cyroRel.Utils.WPF;
 
 public abstract class ValidationBase<TViewModel> : IValidateBase, IDisposable where TViewModel : class, INotifyDataErrorInfo, INotifyDataErrorInfoHandler, INotifyPropertyChanged {
     /// <summary>
-    /// Both maps are static in a generic class, so there is one cache per TViewModel, not per
-    /// derived type. It is filled from whichever derived type is constructed first, and later
-    /// instances with the same TViewModel reuse it.
+    /// Built once per derived type and cached in the static maps below; each instance uses the
+    /// maps of its own derived type.
     /// </summary>
-    private static Dictionary<string, MethodInfo>? _validators;
-    private static Dictionary<Regex, MethodInfo>? _matchValidators;
+    private static readonly ConcurrentDictionary<Type, Dictionary<string, MethodInfo>> _validatorsByType = new();
+    private static readonly ConcurrentDictionary<Type, Dictionary<Regex, MethodInfo>> _matchValidatorsByType = new();
+    private readonly Dictionary<string, MethodInfo>? _validators;
+    private readonly Dictionary<Regex, MethodInfo>? _matchValidators;
 
     internal readonly TViewModel _model;
     private bool _disposed;
@@ -32,24 +34,26 @@ public abstract class ValidationBase<TViewModel> : IValidateBase, IDisposable wh
         _model = model ?? throw new ArgumentNullException(nameof(model));
         _model.PropertyChanged += Model_PropertyChanged;
 
-        // Runs after the subscription. Scanning only happens while a map is still null, so later
-        // constructions skip the reflection.
+        // Runs after the subscription. Scanning only happens while a map of this derived type is
+        // still missing, so later constructions skip the reflection.
         initialize(GetType(), LogError);
+        _validators = _validatorsByType[GetType()];
+        _matchValidators = _matchValidatorsByType[GetType()];
     }
 
     private static void initialize(Type instanceType, Action<Func<string>, Exception?> logError) {
-        if (_validators == null) {
+        if (!_validatorsByType.ContainsKey(instanceType)) {
             var byNameValidations = findByNameValidations(instanceType);
             warnDuplicateHandlers(false, byNameValidations, logError);
             // When several methods claim one property, only the first one is kept; the others are
             // just logged.
-            _validators = byNameValidations.ToDictionary(a => a.Key, a => a.Value.First());
+            _validatorsByType[instanceType] = byNameValidations.ToDictionary(a => a.Key, a => a.Value.First());
         }
 
-        if (_matchValidators == null) {
+        if (!_matchValidatorsByType.ContainsKey(instanceType)) {
             var byNameValidations = FindByNameMatchValidations(instanceType, logError);
             warnDuplicateHandlers(true, byNameValidations, logError);
-            _matchValidators = byNameValidations.ToDictionary(a => a.Key, a => a.Value.First());
+            _matchValidatorsByType[instanceType] = byNameValidations.ToDictionary(a => a.Key, a => a.Value.First());
         }
     }
 
