@@ -53,7 +53,50 @@ public class ValidationTests
         protected override void LogError(Func<string> message, Exception exception = null) { }
     }
 
+    public sealed class TitleModel : ValidatingViewModelBase
+    {
+        private string _title;
+        public string Title { get => _title; set { _title = value; RaisePropertyChanged(nameof(Title)); } }
+    }
+
+    // Two validators of one view-model type, each with its own rule for the same property.
+    private sealed class RequiredTitleValidator : ValidationBase<TitleModel>
+    {
+        public RequiredTitleValidator(TitleModel model) : base(model) { }
+
+        [ValidationMethod(nameof(TitleModel.Title))]
+        private void ValidateTitle(string propertyName) =>
+            ValidateAndSetErrors(propertyName, Model.Title, NotNullOrWhiteSpace);
+
+        protected override void LogError(Func<string> message, Exception exception = null) { }
+    }
+
+    private sealed class PlainTitleValidator : ValidationBase<TitleModel>
+    {
+        public PlainTitleValidator(TitleModel model) : base(model) { }
+
+        [ValidationMethod(nameof(TitleModel.Title))]
+        private void ValidateTitle(string propertyName) =>
+            ValidateAndSetErrors(propertyName, Model.Title, LetterOrDigit);
+
+        protected override void LogError(Func<string> message, Exception exception = null) { }
+    }
+
     public ValidationTests() => DispatcherHelper.UpdateUIDispatcher(new InlineDispatcher());
+
+    [Fact]
+    public void Each_validator_of_one_view_model_type_runs_its_own_rules()
+    {
+        using var required = new RequiredTitleValidator(new TitleModel());
+        var model = new TitleModel();
+        using var plain = new PlainTitleValidator(model);
+
+        model.Title = "";
+        Assert.False(plain.HasErrors);
+
+        model.Title = "a b";
+        Assert.True(plain.HasErrors);
+    }
 
     [Fact]
     public void Validate_of_all_properties_gives_pattern_validators_the_property_name()
