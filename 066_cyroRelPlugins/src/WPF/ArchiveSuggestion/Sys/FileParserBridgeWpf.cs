@@ -70,8 +70,7 @@ namespace cyroRel.Plugins.WPF.ArchiveSuggestion.Sys
             sourceProperties.Add(CommonSourceProperties._Mail.Body, mailItem.Body);
             // The count is stored as a string, but ReceivedTime is stored as the DateTime itself.
             sourceProperties.Add(CommonSourceProperties._Mail.AttachmentCount, mailItem.Attachments.Count.ToString());
-            // Throws when ConversationIndex is shorter than 44 characters, and the exception
-            // leaves this method.
+            // A ConversationIndex shorter than 44 characters, or none, is stored as null.
             sourceProperties.Add(CommonSourceProperties._Mail.ConversationIndex, calculateConversationIndex(mailItem));
             sourceProperties.Add(CommonSourceProperties._Mail.ReceivedTime, mailItem.ReceivedTime);
 
@@ -168,7 +167,11 @@ namespace cyroRel.Plugins.WPF.ArchiveSuggestion.Sys
         {
             // 44 hex characters give 22 bytes, which encode to 32 Base64 characters ending in
             // "==". Non-hex text makes Convert.ToByte throw FormatException.
-            var hex = mailItem.ConversationIndex.Substring(0, 44); // Looks like first 22 bytes are always unchanged. Don't know about exact MS logic
+            var conversationIndex = mailItem.ConversationIndex;
+            if (conversationIndex == null || conversationIndex.Length < 44)
+                return null;
+
+            var hex = conversationIndex.Substring(0, 44); // Looks like first 22 bytes are always unchanged. Don't know about exact MS logic
 
             var bytes = new byte[hex.Length / 2];
             for (int index = 0; index < bytes.Length; ++index)
