@@ -36,6 +36,7 @@ public class ButtonBarFactory : BaseColumnFactory {
     protected GridEditorControlConfig gridConfig;
     protected EmbeddedGridColumnFactory gridFactory;
     protected Boolean throttling = false;
+    private Boolean refreshPending = false;
 
     public List<ExtraAttributeDefinition> Attributes {
         get; set;
@@ -211,17 +212,23 @@ public class ButtonBarFactory : BaseColumnFactory {
     #region Helper Methods
 
     /// <summary>
-    /// Runs at most once every 3 seconds. Calls inside that window are dropped, not queued, so
-    /// button states can stay stale until the next trigger. The flag is reset on a task
-    /// continuation.
+    /// Runs at most once every 3 seconds. Calls inside that window are folded into a single
+    /// refresh that runs on the UI thread when the window ends.
     /// </summary>
     private void invalidateCommands(String source = null) {
         if (throttling) {
+            refreshPending = true;
             return;
         }
         throttling = true;
         Task.Delay(TimeSpan.FromMilliseconds(3000))
-            .ContinueWith((_) => throttling = false);
+            .ContinueWith((_) => {
+                throttling = false;
+                if (refreshPending) {
+                    refreshPending = false;
+                    invalidateCommands(source);
+                }
+            }, TaskScheduler.FromCurrentSynchronizationContext());
 
         _log.Debug("invalidateCommands({Source})", source);
         this.ButtonAddCommand.RaiseCanExecuteChanged();
