@@ -28,6 +28,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl {
     protected GridEditorControlConfig gridConfig;
     protected EmbeddedGridColumnFactory gridFactory;
     protected bool throttling;
+    private bool refreshPending;
 
     private DelegateCommand ButtonDelete;
     private DelegateCommand ButtonEmail;
@@ -193,13 +194,20 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl {
 
     private void invalidateCommands(string source = null) {
       if (throttling) {
+        refreshPending = true;
         return;
       }
       throttling = true;
-      // Only the first call in each 3-second window refreshes the Add, Delete and Email buttons.
-      // Later calls in that window return before raising CanExecuteChanged, so their state changes
-      // are not shown until a later event arrives after the window.
-      Task.Delay(TimeSpan.FromMilliseconds(3000)).ContinueWith(_ => throttling = false);
+      // At most one refresh of the Add, Delete and Email buttons runs in each 3-second window.
+      // Later calls in that window are folded into a single refresh that runs on the UI thread
+      // when the window ends.
+      Task.Delay(TimeSpan.FromMilliseconds(3000)).ContinueWith(_ => {
+        throttling = false;
+        if (refreshPending) {
+          refreshPending = false;
+          invalidateCommands(source);
+        }
+      }, TaskScheduler.FromCurrentSynchronizationContext());
 
       _log.DebugFunc(() => $"invalidateCommands({source.ToStringEx()})");
       ButtonAddCommand.RaiseCanExecuteChanged();
