@@ -38,6 +38,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 		private ObservableCollection<ConfigureRevisionStepVisual> _revisionStepsVisual;
 		private ObservableCollection<UserOrGroupVisual> _availableTargets;
 		private RevisionConfig _revisionConfig;
+		private bool _flowStepsSaved;
 		public Action CloseWindow { get; set; }
 		public Action CloseWindowOK { get; set; }
 		public ICommand btnSaveConfig
@@ -46,9 +47,14 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 			{
 				return new DelegateCommand(() =>
 				{
-					// CloseWindowOK runs whenever CreateFlowSteps returns, including after its
-					// logged early exits and after a failed save.
+					// CloseWindowOK runs once the format has been sent, also after a failed save. After
+					// a logged early exit nothing is sent and the window stays open.
 					CreateFlowSteps();
+					if (!_flowStepsSaved)
+					{
+						MessageBox.Show("Could not save the revision configuration!", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+						return;
+					}
 					CloseWindowOK();
 				});
 			}
@@ -201,6 +207,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 		protected void CreateFlowSteps()
 		{
 			_log.Debug("CreateFlowSteps()");
+			_flowStepsSaved = false;
 
 			#region add DocInfo-Field RevisionStatus
 			var docStatusInfo = elementFormat.GetSetting(DocumentField.RevisionStatus);
@@ -453,6 +460,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 
 			// The save is synchronous. On failure the error is logged and shown, and the caller
 			// still closes the window.
+			_flowStepsSaved = true;
 			var task = AsyncHelpers.RunSync(() => provider.ElementFormat_ModifyAsync(elementFormat));
 			if (task.IsFailure)
 			{
