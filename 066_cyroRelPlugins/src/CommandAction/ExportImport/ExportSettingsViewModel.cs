@@ -344,7 +344,8 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                     ? "Saving XML package"
                     : "Saving package";
                 ProcessingText = $"{caption}...";
-                await SavePackage(PackageFileName, package, caption, XmlFormat == true);
+                if (!await SavePackage(PackageFileName, package, caption, XmlFormat == true))
+                    return;
                 
                 processingStep(8);
                 // Holds the full progress bar for half a second before the panel is hidden.
