@@ -138,7 +138,7 @@ namespace cyroRel.Plugins.CommandAction.PurgeRequest
                     Config = new TextEditorControlConfig
                     {
                     },
-                    IsReadonlyExpression = expression,
+                    IsReadonlyExpression = readonlyExpression,
                     IsRequiredExpression = expression
                 },
                 new ExtraAttributeDefinition
