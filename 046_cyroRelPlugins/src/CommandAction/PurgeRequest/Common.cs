@@ -148,7 +148,7 @@ namespace cyroRel.Plugins.CommandAction.PurgeRequest
                     Config = new TextEditorControlConfig
                     {
                     },
-                    IsReadonlyExpression = isNotReadonly,
+                    IsReadonlyExpression = isReadonly,
                     IsRequiredExpression = isNotReadonly,
                 },
                 new ExtraAttributeDefinition
