@@ -30,9 +30,8 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
         private IHierarchyProvider _hierarchyProvider;
         private Nornenia.Unify.Common.ElementFormat _elementFormat;
         /// <summary>
-        /// Static, so only one pending link subscription exists across all instances. A second
-        /// working copy created before the first item-created event arrives replaces the token of
-        /// the first one.
+        /// Static, so it holds the token of the latest pending link subscription across all
+        /// instances; each handler removes its own subscription.
         /// </summary>
         private static Prism.Events.SubscriptionToken itemCreatedEventToken;
 
@@ -255,11 +254,13 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
                         await _hierarchyProvider.Concurrency_LockRequestAsync((string)newDocItemUri.ReturnValue);
 
                         //create link after document serialized
-                        itemCreatedEventToken = _eventAggregator.GetEvent<HierarchyItemCreatedEvent>().Subscribe(createdItemUri =>
+                        Prism.Events.SubscriptionToken token = null;
+                        token = itemCreatedEventToken = _eventAggregator.GetEvent<HierarchyItemCreatedEvent>().Subscribe(createdItemUri =>
                         {
                             _hierarchyProvider.ItemLink_CreateAsync(document.WebDavName, (string)createdItemUri, originalDocItemUri, ItemLinkType.SystemGenerated);
-                            _eventAggregator.GetEvent<HierarchyItemCreatedEvent>().Unsubscribe(itemCreatedEventToken);
-                            itemCreatedEventToken = null;
+                            _eventAggregator.GetEvent<HierarchyItemCreatedEvent>().Unsubscribe(token);
+                            if (itemCreatedEventToken == token)
+                                itemCreatedEventToken = null;
                         });
                     }
 
