@@ -19,6 +19,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
     {
         private IHierarchyProvider provider;
         private ElementFormat      elementFormat;
+        private bool               _flowStepsSaved;
 
         public Action CloseWindow { get; set; }
         public Action CloseWindowOK { get; set; }
@@ -28,6 +29,10 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
                 // Save writes everything to the server before closing with the OK action.
                 return new DelegateCommand(() => {
                     CreateFlowSteps();
+                    if (!_flowStepsSaved) {
+                        MessageBox.Show("Could not save the revision configuration!", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                        return;
+                    }
                     CloseWindowOK();
                 });
             }
@@ -156,13 +161,13 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 
         protected void CreateFlowSteps() {
             _log.DebugFunc(() => { return "CreateFlowSteps()"; });
+            _flowStepsSaved = false;
 
             //Setup RevisionStatus Setting
             var RevisionStatusSetting = elementFormat.GetSetting(DocumentField.RevisionStatus);
             if (RevisionStatusSetting == null) {
                 _log.Error("Could not find a DocumentField.RevisionStatus in current ElementFormat!");
-                // Without a RevisionStatus field nothing is saved; the error is only logged and
-                // the window still closes.
+                // Without a RevisionStatus field nothing is saved; the window stays open.
                 return;
             }
 
@@ -388,6 +393,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 
             // This blocks the UI thread until the server call returns. Only a Failed result is
             // reported, and the dialog closes either way.
+            _flowStepsSaved = true;
             var result = AsyncHelpers.RunSync(() => provider.ElementFormat_ModifyAsync(elementFormat));
             if (result.OperationResult == HierarchyProviderOperationResult.Failed) {
                 _log.Exception(result.Exception);
