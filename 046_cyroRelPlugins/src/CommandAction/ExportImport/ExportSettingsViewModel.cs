@@ -575,7 +575,8 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
 
                 caption = (XmlFormat == true ? "Saving XML package" : "Saving package");
                 ProcessingText = caption + "...";
-                await SavePackage(PackageFileName, package, caption, XmlFormat == true);
+                if (!await SavePackage(PackageFileName, package, caption, XmlFormat == true))
+                    return;
 
                 ProcessingStep(8);
                 // Leaves the full progress bar on screen for 500 ms before the panel is hidden.
