@@ -364,7 +364,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                 || allSearchForms.Result == null)
             {
                 ShowError("Unable to get the search forms", caption);
-                return (true, false);
+                return (null, false);
             }
 
             var created = 0;
@@ -398,7 +398,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                 if (allSearchForms.Result.FirstOrDefault(asf => asf.Header.Equals(sf.Header, StringComparison.InvariantCultureIgnoreCase)) != null)
                 {
                     ShowError($"A search form with name {sf.Header.FormatValue()} already exists", caption);
-                    return (true, false);
+                    return (null, false);
                 }
 
                 var fix = await FixAttributes(form, package, caption, forceWithoutLocalization);
@@ -411,7 +411,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                 if ((await _provider.Search_CreateFormAsync(sf)).OperationResult != HierarchyProviderOperationResult.OK)
                 {
                     ShowError("Unable to create the search form " + sf.Header.FormatValue(), caption);
-                    return (true, false);
+                    return (null, false);
                 }
 
                 created++;
@@ -715,6 +715,10 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                     return null;
                 }
                 targetGlobalSite.FormatId = await CreateOrUpdateFormat(target.SiteId, target.HierarchyId, globalSiteFormat, caption);
+                if (targetGlobalSite.FormatId == -1)
+                {
+                    return null;
+                }
 
                 var setGlobalSiteFormatResult = await _provider.Element_ModifyAsync(targetGlobalSite, null);
                 error = CheckAndShowErrorMessage(setGlobalSiteFormatResult, caption, () => $"assign element format {Package.GlobalSiteSettings.FormatCaption.FormatValue()} (#{targetGlobalSite.FormatId}]) to the GlobalSite {targetElementName}");
