@@ -61,11 +61,12 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
 			var comboEditorItems = values?.Select(visual =>
 				cbList.Items
 					.FirstOrDefault(item => item.Data==visual))
+				.Where(item => item!=null)
 				.ToArray();
 
-			// Only the counts are compared, so a new collection of the same size as the current
-			// selection leaves the editor unchanged.
-			if((cbList.SelectedItems?.Count??0)==(comboEditorItems?.Length??0))
+			// A new collection holding exactly the current selection leaves the editor unchanged.
+			if((cbList.SelectedItems?.Count??0)==(comboEditorItems?.Length??0)
+				&&(comboEditorItems==null||comboEditorItems.All(a => cbList.SelectedItems.Cast<object>().Contains(a.Data))))
 				return;
 			cbList.SelectedItems=
 				comboEditorItems?.Select(a => a.Data).Cast<object>().ToObservableOrDefault()
