@@ -88,8 +88,9 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates {
             }
 
             // Users come before groups, and GetSelected keeps that order for the selected lists.
-            var targets = cachedUsers.Users.Select(a => new UserOrGroupVisual(a)).ToList();
-            targets.AddRange(cachedUsers.Groups.Select(a => new UserOrGroupVisual(a)));
+            var targets = cachedUsers.Users?.Select(a => new UserOrGroupVisual(a)).ToList() ?? new List<UserOrGroupVisual>();
+            if (cachedUsers.Groups != null)
+                targets.AddRange(cachedUsers.Groups.Select(a => new UserOrGroupVisual(a)));
 
             DispatcherHelper.InvokeUi(() => AvailableTargets = targets.ToObservableOrDefault());
 
