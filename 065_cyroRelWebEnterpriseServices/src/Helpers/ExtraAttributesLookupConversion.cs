@@ -381,7 +381,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
 				var attrConfig = getConfig(attr);
 				// The first attribute naming this one as its parent wins. Only a single chain of
 				// children is followed, not a tree.
-				if (attrConfig != null && attrConfig.ParentLookupCommonName.Equals(lookup.Name, StringComparison.OrdinalIgnoreCase))
+				if (attrConfig != null && string.Equals(attrConfig.ParentLookupCommonName, lookup.Name, StringComparison.OrdinalIgnoreCase))
 				{
 					return attr;
 				}
@@ -399,7 +399,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
 
 			foreach (var attr in attributes)
 			{
-				if (lookupConfig.ParentLookupCommonName.Equals(attr.Name, StringComparison.OrdinalIgnoreCase))
+				if (string.Equals(lookupConfig.ParentLookupCommonName, attr.Name, StringComparison.OrdinalIgnoreCase))
 				{
 					return attr;
 				}
