@@ -25,8 +25,8 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
     public class JobQueueViewModel : ClassificationWpfBase, IJobQueueUI, IClassificationWpf
     {
         /// <summary>
-        /// Static, so every instance shares these; each CreateButton call overwrites them and each
-        /// button's start command sets them back to the item and config of its own call.
+        /// Static, so every instance shares these; each CreateButton call overwrites them, so each
+        /// button's start command is handed the item and config of its own call.
         /// </summary>
         protected static HierarchyItem _currentHierarchyItem;
         public static Config CurrentConfig;
@@ -126,22 +126,15 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
                 {
                     var buttonItem = hierarchyItem;
                     var buttonConfig = CurrentConfig;
-                    btn.Command = new cyroRel.Common.WPF.DelegateCommand<Button>(async btnRef =>
-                    {
-                        _currentHierarchyItem = buttonItem;
-                        CurrentConfig = buttonConfig;
-                        await btn_StartJob(btnRef);
-                    });
+                    btn.Command = new cyroRel.Common.WPF.DelegateCommand<Button>(async btnRef => await btn_StartJob(btnRef, buttonItem, buttonConfig));
                 }
                 return btn;
             }
             return null;
         }
 
-        protected async Task btn_StartJob(Button btnRef)
+        protected async Task btn_StartJob(Button btnRef, HierarchyItem item, Config config)
         {
-            var item = _currentHierarchyItem;
-            var config = CurrentConfig;
             if (MessageBox.Show(config.ConfirmationText, string.Empty, MessageBoxButton.YesNo, MessageBoxImage.Warning) != MessageBoxResult.Yes)
             {
                 return;
@@ -157,8 +150,7 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
                 {
                     if (!string.IsNullOrEmpty(deleteFolder))
                     {
-                        _currentHierarchyItem = item;
-                        if (!await this.CleanupSubfolder(deleteFolder))
+                        if (!await this.CleanupSubfolder(item, deleteFolder))
                         {
                             success = false;
                             break;
@@ -201,13 +193,13 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
             }
         }
 
-        private async Task<bool> CleanupSubfolder(string subfolderName)
+        private async Task<bool> CleanupSubfolder(HierarchyItem item, string subfolderName)
         {
             var partialSubfolderName = subfolderName.Split('\\', '/');
-            var children = await Provider.Element_GetChildsWithLinksAsync(_currentHierarchyItem.ItemUri);
+            var children = await Provider.Element_GetChildsWithLinksAsync(item.ItemUri);
             if (children.OperationResult == cyroRel.API.HierarchyProviderOperationResult.Exception)
             {
-                log.Exception(children.Exception, "While getting children of itemURI=" + _currentHierarchyItem.ItemUri);
+                log.Exception(children.Exception, "While getting children of itemURI=" + item.ItemUri);
                 return false;
             }
 

@@ -28,8 +28,8 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
         private static readonly ILogger log = Log.ForContext<JobQueueViewModel>();
 
         /// <summary>
-        /// Static, so every instance shares these; each CreateButton call overwrites them and each
-        /// button's start command sets them back to the item and config of its own call.
+        /// Static, so every instance shares these; each CreateButton call overwrites them, so each
+        /// button's start command is handed the item and config of its own call.
         /// </summary>
         protected static HierarchyItem _currentHierarchyItem;
         public static Config CurrentConfig;
@@ -120,25 +120,18 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
                 // cannot start a job.
                 if (btn.IsEnabled)
                 {
-                    // The start command restores the item and config of the call that created this button.
+                    // The start command uses the item and config of the call that created this button.
                     var item = _currentHierarchyItem;
                     var config = CurrentConfig;
-                    btn.Command = new DelegateCommand<Button>(async btnRef =>
-                    {
-                        _currentHierarchyItem = item;
-                        CurrentConfig = config;
-                        await btn_StartJob(btnRef);
-                    });
+                    btn.Command = new DelegateCommand<Button>(async btnRef => await btn_StartJob(btnRef, item, config));
                 }
 
                 return btn;
             }
             return null;
         }
-        protected async Task btn_StartJob(Button btnRef)
+        protected async Task btn_StartJob(Button btnRef, HierarchyItem item, Config config)
         {
-            var item = _currentHierarchyItem;
-            var config = CurrentConfig;
             if (MessageBox.Show(config.ConfirmationText, string.Empty, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {
                 if (!string.IsNullOrEmpty(config.DeleteNamedSubFolders))
@@ -151,8 +144,7 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
                     {
                         if (!string.IsNullOrEmpty(subfolderName))
                         {
-                            _currentHierarchyItem = item;
-                            if(!await CleanupSubfolder(subfolderName))
+                            if(!await CleanupSubfolder(item, subfolderName))
                             {
                                 success = false;
                                 // The first failing entry stops the rest; entries already cleaned
@@ -195,14 +187,14 @@ namespace cyroRel.Plugins.WPF.Classification.JobQueue
             }
         }
 
-        private async Task<bool> CleanupSubfolder(string subfolderName)
+        private async Task<bool> CleanupSubfolder(HierarchyItem item, string subfolderName)
         {
             var partialSubfolderName = subfolderName.Split(new char[] { '\\', '/' });
 
-            var result = await Provider.Element_GetChildsWithLinksAsync(_currentHierarchyItem.ItemUri);
+            var result = await Provider.Element_GetChildsWithLinksAsync(item.ItemUri);
             if(result.IsFailure)
             {
-                log.Error(result.Exception, "While getting children of itemURI={Uri}", _currentHierarchyItem.ItemUri);
+                log.Error(result.Exception, "While getting children of itemURI={Uri}", item.ItemUri);
                 return false;
             }
 
