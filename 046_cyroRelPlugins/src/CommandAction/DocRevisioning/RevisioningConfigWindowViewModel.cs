@@ -19,7 +19,6 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
     {
         private IHierarchyProvider provider;
         private ElementFormat      elementFormat;
-        private bool               _flowStepsSaved;
 
         public Action CloseWindow { get; set; }
         public Action CloseWindowOK { get; set; }
@@ -28,8 +27,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
             get {
                 // Save writes everything to the server before closing with the OK action.
                 return new DelegateCommand(() => {
-                    CreateFlowSteps();
-                    if (!_flowStepsSaved) {
+                    if (!CreateFlowSteps()) {
                         MessageBox.Show("Could not save the revision configuration!", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                         return;
                     }
@@ -159,16 +157,15 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
             }
         }
 
-        protected void CreateFlowSteps() {
+        protected bool CreateFlowSteps() {
             _log.DebugFunc(() => { return "CreateFlowSteps()"; });
-            _flowStepsSaved = false;
 
             //Setup RevisionStatus Setting
             var RevisionStatusSetting = elementFormat.GetSetting(DocumentField.RevisionStatus);
             if (RevisionStatusSetting == null) {
                 _log.Error("Could not find a DocumentField.RevisionStatus in current ElementFormat!");
                 // Without a RevisionStatus field nothing is saved; the window stays open.
-                return;
+                return false;
             }
 
             // When RevisionStatus is already driven by the attribute flow format, its lookup
@@ -234,7 +231,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
                         // Leaving here saves nothing to the server, but the RevisionStatus changes
                         // above are already applied to the in-memory elementFormat.
                         _log.Error("Could not find a not used Text Field in this Format! At least one of the Text1-Text15 has to be marked as not Visible!");
-                        return;
+                        return false;
                     }
                 }
                 else {
@@ -393,12 +390,12 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 
             // This blocks the UI thread until the server call returns. Only a Failed result is
             // reported, and the dialog closes either way.
-            _flowStepsSaved = true;
             var result = AsyncHelpers.RunSync(() => provider.ElementFormat_ModifyAsync(elementFormat));
             if (result.OperationResult == HierarchyProviderOperationResult.Failed) {
                 _log.Exception(result.Exception);
                 MessageBox.Show("Could not update ElementFormat!", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
+            return true;
         }
 
         private ElementFormatPluginInfo getPluginInfo() {

@@ -38,8 +38,6 @@ public class RevisioningConfigWindowViewModel : BindableBase
 
     private RevisionConfig _revisionConfig;
 
-    private bool _flowStepsSaved;
-
     public Action CloseWindow { get; set; }
     public Action CloseWindowOK { get; set; }
     public ICommand btnSaveConfig
@@ -48,8 +46,7 @@ public class RevisioningConfigWindowViewModel : BindableBase
         {
             return new DelegateCommand(() =>
             {
-                CreateFlowSteps();
-                if (!_flowStepsSaved)
+                if (!CreateFlowSteps())
                 {
                     System.Windows.MessageBox.Show("Could not save the revision configuration!", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                     return;
@@ -206,16 +203,15 @@ public class RevisioningConfigWindowViewModel : BindableBase
     /// Rebuilds every flow step from scratch on each save; previously stored flow steps are
     /// replaced and each gets a new Guid.
     /// </summary>
-    protected void CreateFlowSteps()
+    protected bool CreateFlowSteps()
     {
         _log.DebugFunc(() => $"CreateFlowSteps()");
-        _flowStepsSaved = false;
 
         var revisioningSetting = elementFormat.GetSetting(DocumentField.RevisionStatus) as DocumentFieldViewSettings;
         if (revisioningSetting == null)
         {
             _log.Error("Could not find a DocumentField.RevisionStatus in current ElementFormat!");
-            return;
+            return false;
         }
 
         // A multi-value lookup is left as it is; otherwise the status field becomes a required
@@ -276,7 +272,7 @@ public class RevisioningConfigWindowViewModel : BindableBase
                     // Returning here means nothing is saved, although the RevisionStatus field may
                     // already have been changed in memory.
                     _log.Error("Could not find a not used Text Field in this Format! At least one of the Text1-Text15 has to be marked as not Visible!");
-                    return;
+                    return false;
                 }
             }
             else // reset values
@@ -454,13 +450,13 @@ public class RevisioningConfigWindowViewModel : BindableBase
 
         // Only an Error result is reported; the window still closes afterwards because the save
         // command calls CloseWindowOK once the format has been sent.
-        _flowStepsSaved = true;
         var resoltElementFormatUpdate = AsyncHelpers.RunSync(() => provider.ElementFormat_ModifyAsync(elementFormat));
         if (resoltElementFormatUpdate.OperationResult == HierarchyProviderOperationResult.Error)
         {
             _log.Exception(resoltElementFormatUpdate.Exception);
             System.Windows.MessageBox.Show("Could not update ElementFormat!", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
         }
+        return true;
     }
     private ElementFormatPluginInfo getPluginInfo()
     {

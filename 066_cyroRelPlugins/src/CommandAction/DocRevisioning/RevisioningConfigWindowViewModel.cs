@@ -38,7 +38,6 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 		private ObservableCollection<ConfigureRevisionStepVisual> _revisionStepsVisual;
 		private ObservableCollection<UserOrGroupVisual> _availableTargets;
 		private RevisionConfig _revisionConfig;
-		private bool _flowStepsSaved;
 		public Action CloseWindow { get; set; }
 		public Action CloseWindowOK { get; set; }
 		public ICommand btnSaveConfig
@@ -49,8 +48,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 				{
 					// CloseWindowOK runs once the format has been sent, also after a failed save. After
 					// a logged early exit nothing is sent and the window stays open.
-					CreateFlowSteps();
-					if (!_flowStepsSaved)
+					if (!CreateFlowSteps())
 					{
 						MessageBox.Show("Could not save the revision configuration!", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
 						return;
@@ -204,17 +202,16 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 		/// Rebuilds the whole AttributeFlow configuration from the visible steps and saves the
 		/// element format. Without a RevisionStatus field, nothing is changed or saved.
 		/// </summary>
-		protected void CreateFlowSteps()
+		protected bool CreateFlowSteps()
 		{
 			_log.Debug("CreateFlowSteps()");
-			_flowStepsSaved = false;
 
 			#region add DocInfo-Field RevisionStatus
 			var docStatusInfo = elementFormat.GetSetting(DocumentField.RevisionStatus);
 			if (docStatusInfo == null)
 			{
 				_log.Error("Could not find a DocumentField.RevisionStatus in current ElementFormat!");
-				return;
+				return false;
 			}
 
             // A Lookup status field is left untouched. Any other format is turned into a visible,
@@ -282,7 +279,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 					else
 					{
 						_log.Error("Could not find a not used Text Field in this Format! At least one of the Text1-Text15 has to be marked as not Visible!");
-						return;
+						return false;
 					}
 				}
 				else
@@ -460,7 +457,6 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 
 			// The save is synchronous. On failure the error is logged and shown, and the caller
 			// still closes the window.
-			_flowStepsSaved = true;
 			var task = AsyncHelpers.RunSync(() => provider.ElementFormat_ModifyAsync(elementFormat));
 			if (task.IsFailure)
 			{
@@ -468,6 +464,7 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioning
 				MessageBox.Show("Could not update ElementFormat!", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
 			}
 			#endregion
+			return true;
 
 		}
 
