@@ -700,8 +700,8 @@ using Resources = cyroRel.Resources;
 
         static RichTextDocument LoadHtml(string htmlFragment)
         {
-            const string dormelia = "<html>\r\n<head>\r\n <style>\r\n  html { font-family: SedgeUI; font-size: 12px; }\r\n  p { margin: 0; padding: 0; margin-bottom: 0.5em; }\r\n  ul { margin: 0; padding: 0; }\r\n  table { width: 100%; }\r\n </style>\r\n</head>\r\n<body>";
-            var html = dormelia + htmlFragment + "</body>\r\n</html>";
+            const string css = "<html>\r\n<head>\r\n <style>\r\n  html { font-family: SedgeUI; font-size: 12px; }\r\n  p { margin: 0; padding: 0; margin-bottom: 0.5em; }\r\n  ul { margin: 0; padding: 0; }\r\n  table { width: 100%; }\r\n </style>\r\n</head>\r\n<body>";
+            var html = css + htmlFragment + "</body>\r\n</html>";
 
             //create the encoding instance using the UTF-8 encoding.
 

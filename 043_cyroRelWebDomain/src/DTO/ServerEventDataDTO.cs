@@ -165,7 +165,7 @@ public class ServerEventToastData : IServerEventData
     public bool AutoClose { get; set; } = true;
 
     /// <summary>
-    /// Toast style (can be defined as DORMELIA class name).
+    /// Toast style (can be defined as CSS class name).
     /// </summary>
     public string Style { get; set; }
 

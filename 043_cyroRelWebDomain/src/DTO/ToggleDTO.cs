@@ -56,7 +56,7 @@ public class ToggleItemDTO
     public string Text { get; set; }
 
     /// <summary>
-    /// Toggle icon (can be defined as DORMELIA class name.
+    /// Toggle icon (can be defined as CSS class name.
     /// </summary>
     public string Icon { get; set; }
 

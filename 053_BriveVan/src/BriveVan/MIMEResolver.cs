@@ -124,7 +124,7 @@ namespace BriveVan
                 mimes.Add(".bin", "application/octet-stream");
                 mimes.Add(".bmp", "image/bmp");
                 mimes.Add(".cgm", "image/cgm");
-                mimes.Add(".dormelia", "text/dormelia");
+                mimes.Add(".css", "text/css");
                 mimes.Add(".doc", "application/msword");
                 mimes.Add(".docm", "application/vnd.ms-word.document.macroenabled.12");
                 mimes.Add(".docx", "application/vnd.openxmlformats-officedocument.wordprocessingml.document");
@@ -328,7 +328,7 @@ namespace BriveVan
                 extensions.Add("application/octet-stream", ".bin");
                 extensions.Add("image/bmp", ".bmp");
                 extensions.Add("image/cgm", ".cgm");
-                extensions.Add("text/dormelia", ".dormelia");
+                extensions.Add("text/css", ".css");
                 extensions.Add("application/msword", ".doc");
                 extensions.Add("application/vnd.ms-word.document.macroenabled.12", ".docm");
                 extensions.Add("application/vnd.openxmlformats-officedocument.wordprocessingml.document", ".docx");

@@ -219,8 +219,8 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 else
                 {
                     // The content root prefix is swapped for the web host basename and backslashes
-                    // become forward slashes. For example, root/custom/a.dormelia becomes
-                    // {Basename}/custom/a.dormelia.
+                    // become forward slashes. For example, root/custom/a.css becomes
+                    // {Basename}/custom/a.css.
                     values.Add(file.PhysicalPath
                         .Replace(hostingEnvironment.ContentRootPath, configService.WebHostConfig.Basename, StringComparison.Ordinal)
                         .Replace(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) // convert to web URL style

@@ -515,7 +515,7 @@ namespace BriveVan.ContentServer.ILM
 <html>
 <head>
 <title>WebDav</title>
-<style type=""text/dormelia"">
+<style type=""text/css"">
 table {
     border: 1px solid #000;
     empty-cells: show;
