@@ -529,7 +529,7 @@ namespace cyroRel.Forms.Controls.Tree
                 // misses as warnings.
                 if (new ItemURI((string)itemURI).HasLink)
                 {
-                    // We have a linked raw or something(like Treppenhaus-Raw) that we cannot find in the  hierarchy tree - See Ticket 48788.
+                    // We have a linked raw or something(like Treppenhaus-Raw) that we cannot find in the  hierarchy tree.
                     _log.Error("Finding link-node {ItemURI} in browse tree is  not implemented (See ticket 48788)", itemURI);
                 }
                 else
