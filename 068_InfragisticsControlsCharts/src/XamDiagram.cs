@@ -181,17 +181,17 @@ namespace Infragistics.Controls.Charts
         /// exception while reading a resource surfaces as a TypeInitializationException on first
         /// use of the type, not where the cursor is used.
         /// </summary>
-        private static readonly Cursor s_simpleCrossCursor; // loaded in the static constructor (XamDiagram.2.cs)
+        private static readonly Cursor s_simpleCrossCursor; // loaded in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
-        private static readonly Cursor s_magnifierCursor; // loaded in the static constructor (XamDiagram.2.cs)
+        private static readonly Cursor s_magnifierCursor; // loaded in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
-        internal static readonly Cursor s_connectionDrawCursor; // loaded in the static constructor (XamDiagram.2.cs)
+        internal static readonly Cursor s_connectionDrawCursor; // loaded in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         internal static readonly string s_assemblyName = "Infragistics.WPF.Controls.Charts.XamDiagram";
 
         #endregion //Cursors and Masks
 
-#if XAMDIAGRAM_BUBBLE_ROUTED_EVENTS // the routed events as Bubble events with custom delegates; the product's handlers match the Direct EventHandler<T> events of XamDiagram.2.cs
+#if XAMDIAGRAM_BUBBLE_ROUTED_EVENTS // the routed events as Bubble events with custom delegates; the product's handlers match the Direct EventHandler<T> events of XamDiagram.ConstructionAndEvents.cs
         #region Routed Events
 
         #region ItemAdding
@@ -447,7 +447,7 @@ namespace Infragistics.Controls.Charts
 
         #endregion // Routed Events
 #else
-        // XamDiagram.2.cs declares and registers the routed events (Direct, EventHandler<T>); these six are declared here only.
+        // XamDiagram.ConstructionAndEvents.cs declares and registers the routed events (Direct, EventHandler<T>); these six are declared here only.
         public static readonly RoutedEvent EditModeEnteringEvent;
         public static readonly RoutedEvent EditModeEnteredEvent;
         public static readonly RoutedEvent EditModeExitingEvent;
@@ -558,7 +558,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="ItemsSource"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty ItemsSourceProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty ItemsSourceProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // ItemsSource
 
@@ -572,7 +572,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="ConnectionsSource"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty ConnectionsSourceProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty ConnectionsSourceProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // ConnectionsSource
 
@@ -586,7 +586,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="NodeDefinitions"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty NodeDefinitionsProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty NodeDefinitionsProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
         #endregion // NodeDefinitions
 
         #region ConnectionDefinitions
@@ -599,7 +599,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="ConnectionDefinitions"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty ConnectionDefinitionsProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty ConnectionDefinitionsProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // ConnectionDefinitions
 
@@ -613,7 +613,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="ConnectionPointDefinitions"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty ConnectionPointDefinitionsProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty ConnectionPointDefinitionsProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // ConnectionPointDefinitions
 
@@ -625,7 +625,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="Layout"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty LayoutProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty LayoutProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // Layout
 
@@ -637,7 +637,7 @@ namespace Infragistics.Controls.Charts
         /// Read-only: only code holding this key can set WorldRect. Its change callback is the
         /// static OnWorldRectChanged, unlike the instance lambdas used by the other properties.
         /// </summary>
-        private static readonly DependencyPropertyKey WorldRectPropertyKey; // registered in the static constructor (XamDiagram.2.cs)
+        private static readonly DependencyPropertyKey WorldRectPropertyKey; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         /// <summary>
         /// Identifies the <see cref="WorldRect"/> WPF dependency property.
@@ -645,7 +645,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="WorldRect"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty WorldRectProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty WorldRectProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
         #endregion // WorldRect
 
         #region WindowRect
@@ -658,7 +658,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="WindowRect"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty WindowRectProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty WindowRectProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // WindowRect
 
@@ -672,7 +672,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="PreviewRect"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty PreviewRectProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty PreviewRectProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
         #endregion // PreviewRect
 
         #region ViewportRect
@@ -695,7 +695,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="NavigationPaneHorizontalAlignment"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty NavigationPaneHorizontalAlignmentProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty NavigationPaneHorizontalAlignmentProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // NavigationPaneHorizontalAlignment
 
@@ -707,7 +707,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="NavigationPaneVerticalAlignment"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty NavigationPaneVerticalAlignmentProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty NavigationPaneVerticalAlignmentProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // NavigationPaneVerticalAlignment
 
@@ -719,7 +719,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="NavigationPaneVisibility"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty NavigationPaneVisibilityProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty NavigationPaneVisibilityProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // NavigationPaneVisibility
 
@@ -733,7 +733,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="OptionsPaneVisibility"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty OptionsPaneVisibilityProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty OptionsPaneVisibilityProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // OptionsPaneVisibility
 
@@ -747,7 +747,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="OptionsPanePlacement"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty OptionsPanePlacementProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty OptionsPanePlacementProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // OptionsPanePlacement
 
@@ -764,7 +764,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="SelectedDataItems"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty SelectedDataItemsProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty SelectedDataItemsProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
         #endregion // SelectedDataItems
 
         #region SelectionMode
@@ -777,7 +777,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="SelectionMode"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty SelectionModeProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty SelectionModeProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // SelectionMode
 
@@ -791,7 +791,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="DefaultDragInteraction"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty DefaultDragInteractionProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty DefaultDragInteractionProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // DefaultDragInteraction
 
@@ -805,7 +805,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="Tool"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty ToolProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty ToolProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // Tool
 
@@ -819,7 +819,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="ConnectionPointsDisplayMode"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty ConnectionPointsDisplayModeProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty ConnectionPointsDisplayModeProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // ConnectionPointsDisplayMode
 
@@ -833,7 +833,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="UndoManager"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty UndoManagerProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty UndoManagerProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // UndoManager
 
@@ -847,7 +847,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="IsUndoEnabled"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty IsUndoEnabledProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty IsUndoEnabledProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // IsUndoEnabled
 
@@ -858,7 +858,7 @@ namespace Infragistics.Controls.Charts
         /// Registered with no metadata, so the default is false, the default of bool, and no change
         /// callback runs.
         /// </summary>
-        private static readonly DependencyPropertyKey IsDraggingPropertyKey; // registered in the static constructor (XamDiagram.2.cs)
+        private static readonly DependencyPropertyKey IsDraggingPropertyKey; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         /// <summary>
         /// Identifies the <see cref="IsDragging"/> WPF dependency property. 
@@ -866,7 +866,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="IsDragging"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty IsDraggingProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty IsDraggingProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // IsDragging
 
@@ -880,7 +880,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="AllowEdit"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty AllowEditProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty AllowEditProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // AllowEdit
 
@@ -894,7 +894,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="AllowDelete"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty AllowDeleteProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty AllowDeleteProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // AllowDelete
 
@@ -908,7 +908,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="AllowResize"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty AllowResizeProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty AllowResizeProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // AllowResize
 
@@ -922,7 +922,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="EnterKeyBehavior"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty EnterKeyBehaviorProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty EnterKeyBehaviorProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion //EnterKeyBehavior
 
@@ -936,7 +936,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="ConnectionLineJumps"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty ConnectionLineJumpsProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty ConnectionLineJumpsProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // ConnectionLineJumps
 
@@ -950,7 +950,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="SupportDataErrorInfo"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty SupportDataErrorInfoProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty SupportDataErrorInfoProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
         #endregion // SupportDataErrorInfo
 
         #region Control
@@ -959,7 +959,7 @@ namespace Infragistics.Controls.Charts
         /// Attached and internal. Plain PropertyMetadata carries no Inherits option, so the value
         /// is seen only on the element it is set on, not on its descendants.
         /// </summary>
-        internal static readonly DependencyProperty ControlProperty; // registered in the static constructor (XamDiagram.2.cs)
+        internal static readonly DependencyProperty ControlProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // Control
 
@@ -973,7 +973,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="MinimumZoomLevel"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty MinimumZoomLevelProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty MinimumZoomLevelProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // MinimumZoomLevel
 
@@ -987,7 +987,7 @@ namespace Infragistics.Controls.Charts
         /// <value>
         /// The identifier for the <see cref="MaximumZoomLevel"/> dependency property.
         /// </value>
-        public static readonly DependencyProperty MaximumZoomLevelProperty; // registered in the static constructor (XamDiagram.2.cs)
+        public static readonly DependencyProperty MaximumZoomLevelProperty; // registered in the static constructor (XamDiagram.ConstructionAndEvents.cs)
 
         #endregion // MaximumZoomLevel
 
