@@ -32,9 +32,9 @@ public partial record RepositoryApi
             // returned map then also holds entries from additional-type key to generated prefix.
             namespaces = new Dictionary<string, string>(namespaces);
 
-            foreach (var at in additionalTypes)
+            foreach (var additionalType in additionalTypes)
             {
-                var addNamespaces = at.GetNamespaces();
+                var addNamespaces = additionalType.GetNamespaces();
                 foreach (var addNamespace in addNamespaces)
                 {
                     // A namespace key already present is skipped, so each key is declared at most
@@ -156,9 +156,9 @@ public partial record RepositoryApi
                 // Secondary types come only from cmis:secondaryObjectTypeIds, read as a known
                 // property that yields a string sequence. Without it, the list stays empty and
                 // every unknown element is dropped from the result.
-                if (props.TryGetValue("cmis:secondaryObjectTypeIds", out var val))
+                if (props.TryGetValue("cmis:secondaryObjectTypeIds", out var secondaryTypeIdsValue))
                 {
-                    if (val is IEnumerable<string> secondaryTypeIds)
+                    if (secondaryTypeIdsValue is IEnumerable<string> secondaryTypeIds)
                     {
                         var fetchedSecondaryTypes = fetchSecondaryTypes?.Invoke(secondaryTypeIds);
                         if (fetchedSecondaryTypes is not null)

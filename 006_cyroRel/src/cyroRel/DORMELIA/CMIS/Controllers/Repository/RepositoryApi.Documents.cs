@@ -37,7 +37,7 @@ public partial record RepositoryApi
         }
         WriteDocumentVersionCallback writeDocument = writeDocumentFile ?? throw new ArgumentNullException(nameof(writeDocumentFile));
         using DatabaseCtx dbCtx = repDb.CreateDbContext(dbCtxShared, startTransaction: true);
-        List<TypeDefinition> iEnumerableSecTypes;
+        List<TypeDefinition> secondaryTypes;
         // Without DocRowData, the stored data is fully deserialized and re-serialized. With it,
         // only the changed properties are serialized, as a delta.
         if (doc.DocRowData == null)
@@ -49,10 +49,10 @@ public partial record RepositoryApi
         }
         else
         {
-            iEnumerableSecTypes = FetchSecondaryTypes(doc.DocRowData, repDb, dbCtx);
+            secondaryTypes = FetchSecondaryTypes(doc.DocRowData, repDb, dbCtx);
             doc.DocRowData["cmis:checkinComment"] = checkinComment;
             doc.SetExistingProperty("cmis:checkinComment", checkinComment);
-            doc.DocRow.Data = DataSerialize(doc.DocRowData, doc.TypeDefinition, null, iEnumerableSecTypes, ignoreUntyped: true);
+            doc.DocRow.Data = DataSerialize(doc.DocRowData, doc.TypeDefinition, null, secondaryTypes, ignoreUntyped: true);
         }
         // The WebDAV name is passed to the writer only when the row has one.
         Dictionary<string, object> webdavDict = new Dictionary<string, object>();
@@ -118,7 +118,7 @@ public partial record RepositoryApi
         }
         var (list, totalCount) = repDb.FindFolderDocuments(objIdLng, skip, count, sort, dbCtx, fetchTotalCount);
         // Rows without a stored EID get one built from their Docid.
-        IEnumerable<CmisObject> source = list.Select((CmisDocumentDetailRow x) => RowToObject(repDb, x.Eid ?? repDb.CreateEid(x.Docid), x, objectDetails, dbCtx));
+        IEnumerable<CmisObject> source = list.Select(row => RowToObject(repDb, row.Eid ?? repDb.CreateEid(row.Docid), row, objectDetails, dbCtx));
         // ToList must run here, inside the using block: the Select is lazy and RowToObject uses
         // dbCtx, which is disposed when this method returns.
         return (objects: source.ToList(), totalCount: totalCount);
@@ -254,7 +254,7 @@ public partial record RepositoryApi
                             {
                                 DataMerge(dict, doc.DeltaProps, results.TypeDefinition, false, () => secondaryTypes ?? new List<TypeDefinition>());
                             }
-                            string str = DataSerialize(dict, results.TypeDefinition, null, secondaryTypes, true);
+                            string serializedData = DataSerialize(dict, results.TypeDefinition, null, secondaryTypes, true);
                             if (docRow == null)
                             {
                                 docRow = doc;
@@ -266,7 +266,7 @@ public partial record RepositoryApi
                                     docRow.Webdavname = doc.Webdavname;
                                 }
                                 docRow.HasContent = doc.HasContent;
-                                docRow.Data = str;
+                                docRow.Data = serializedData;
                             }
                             results.SetDocData(docRow, dict);
                         }
@@ -286,7 +286,7 @@ public partial record RepositoryApi
                         cmisEIDPwcOrg = new CmisEID(docRow.Eid ?? objectId.Eid, true, docRow.Version);
                     }
                 }
-                catch (IOException ex3) when (ex3 is FileNotFoundException || ex3 is DirectoryNotFoundException)
+                catch (IOException ex) when (ex is FileNotFoundException || ex is DirectoryNotFoundException)
                 {
                     throw new CmisException(CmisErrorType.objectNotFound, $"Unable to find the document with id '{objectId}'.");
                 }

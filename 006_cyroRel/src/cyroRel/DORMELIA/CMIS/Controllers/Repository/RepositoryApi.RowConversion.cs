@@ -151,11 +151,11 @@ public partial record RepositoryApi
 			return;
 		foreach (var p in type.PropertyDefinitions)
 		{
-			var vObj = props.GetValueOrDefault(p.Key);
+			var value = props.GetValueOrDefault(p.Key);
 			// Missing multi-valued properties become an empty array rather than null.
-			if (p.Value.Cardinality == Cardinality.multi && vObj == null)
-				vObj = new string[0];
-			cmisProperties[p.Key] = vObj;
+			if (p.Value.Cardinality == Cardinality.multi && value == null)
+				value = new string[0];
+			cmisProperties[p.Key] = value;
 		}
 	}
 

@@ -173,29 +173,29 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
         /// <returns>values from the form</returns>
         private Dictionary<string, IReadOnlyList<string>> GetValuesFromForm()
         {
-            var keys = Request.Form;
+            var form = Request.Form;
             var result = new Dictionary<string, IReadOnlyList<string>>();
-            foreach (var key in keys.Keys)
+            foreach (var key in form.Keys)
             {
                 // Only "propertyId[n]" entries define properties, and the prefix check ignores
                 // case. The matching values are looked up by taking the same suffix with
                 // "propertyValue[" in front of it.
                 if (key.StartsWith("propertyId[", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    var keyVal = keys[key].GetFirstValue();
+                    var propertyId = form[key].GetFirstValue();
                     // A propertyId with an empty name is skipped, so it never appears as an empty
                     // key in the result.
-                    if (string.IsNullOrEmpty(keyVal)) continue;
+                    if (string.IsNullOrEmpty(propertyId)) continue;
                     // For example, "propertyId[0]" becomes "propertyValue[0]", built from the
                     // suffix "0]" of the id key.
-                    var keyVal_1 = string.Concat("propertyValue[", key.AsSpan("propertyId[".Length));
+                    var valueKey = string.Concat("propertyValue[", key.AsSpan("propertyId[".Length));
                     // A single-valued property is posted under the exact value key. If that key
                     // exists, all of its values are taken as they are.
-                    if (keys.TryGetValue(keyVal_1, out var multiValues))
+                    if (form.TryGetValue(valueKey, out var postedValues))
                     {
                         // When two propertyId entries name the same property, the later one
                         // overwrites the earlier one.
-                        result[keyVal] = multiValues.ToList();
+                        result[propertyId] = postedValues.ToList();
                     }
                     else
                     {
@@ -203,17 +203,17 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
                         // "propertyValue[0][1]" and so on. Those keys share the prefix
                         // "propertyValue[0]", so every value key with that prefix is collected in
                         // form order.
-                        var multiValues2 = new List<string>();
-                        foreach (string multiKeys in keys.Keys.Where(k => k.StartsWith(keyVal_1, StringComparison.InvariantCultureIgnoreCase)))
+                        var collectedValues = new List<string>();
+                        foreach (string multiValueKey in form.Keys.Where(k => k.StartsWith(valueKey, StringComparison.InvariantCultureIgnoreCase)))
                         {
-                            if (keys.TryGetValue(multiKeys, out var multiKey2ValuePair))
+                            if (form.TryGetValue(multiValueKey, out var keyValues))
                             {
-                                multiValues2.AddRange(multiKey2ValuePair);
+                                collectedValues.AddRange(keyValues);
                             }
                         }
                         // If no value key matches, the property is still stored with an empty
                         // list, so the caller sees it as sent without a value.
-                        result[keyVal] = multiValues2;
+                        result[propertyId] = collectedValues;
                     }
                 }
             }
@@ -480,7 +480,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
                 // passed.
                 var webdavname = nameField == "NAME" ? name : null;
                 var description = documentProps.GetSingleValue("cmis:description", null);
-                using var read = content?.OpenReadStream();
+                using var contentStream = content?.OpenReadStream();
                 var metadata = new Dictionary<string, object?> { { nameField, name } };
                 // The description is added only when it is not empty, so no blank value is written
                 // to the description field.
@@ -492,7 +492,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
                 // Without content an empty stream with length 0 is uploaded, which gives a
                 // document with no file. The new item URI is read from the "$ItemUri" result
                 // value, with "" when it is absent.
-                return (await coreApi.Docs.CreateDocAsync(repInfo.ItemUri, null, repInfo.UserName, true, "$ItemUri", metadata, read ?? new MemoryStream(), webdavname, content?.Length ?? 0).ConfigureAwait(false))!.GetAndConvertValue("$ItemUri", "");
+                return (await coreApi.Docs.CreateDocAsync(repInfo.ItemUri, null, repInfo.UserName, true, "$ItemUri", metadata, contentStream ?? new MemoryStream(), webdavname, content?.Length ?? 0).ConfigureAwait(false))!.GetAndConvertValue("$ItemUri", "");
             }, dbCtx).ConfigureAwait(false);
 
             // The document is read back in the same transaction before Commit, so the response

@@ -188,7 +188,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
 
                 // --- 1) Funkce ---
                 // Použití $""" ... """, které umožňuje {} vkládání variabilních částí
-                var sql1 = $"""
+                var functionSql = $"""
 IF OBJECT_ID('{dbScheme}.{functionName}', 'FN') IS NULL
 EXEC('
 CREATE FUNCTION {dbScheme}.{functionName}(@xml xml)
@@ -205,7 +205,7 @@ END
 """;
 
                 // --- 2) Computed sloupec ---
-                var sql2 = $"""
+                var computedColumnSql = $"""
 IF COL_LENGTH('{dbScheme}.{tableName}', '{computedColumnName}') IS NULL
 BEGIN
     ALTER TABLE {dbScheme}.{tableName}
@@ -214,7 +214,7 @@ END;
 """;
 
                 // --- 3) Index ---
-                var sql3 = $"""
+                var indexSql = $"""
 IF NOT EXISTS (
     SELECT 1 FROM sys.indexes 
     WHERE name = '{indexName}'
@@ -227,7 +227,7 @@ END;
 """;
 
                 // --- Finální SQL ---
-                return string.Join(Environment.NewLine, sql1, sql2, sql3);
+                return string.Join(Environment.NewLine, functionSql, computedColumnSql, indexSql);
             }
 
             /// <summary>

@@ -32,12 +32,12 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
         {
             // Log the error
             var errorResult = ex.CreateErrorStatus();
-            int rt = (int)ex.ErrorType.ToHttpStatusCode();
-            _logger.LogError(ex, "{Repository}: {Method:l}: Error calling: {Url} -> {StatusCode}", repositoryId, method, Request.GetDisplayUrl(), rt);
+            int statusCode = (int)ex.ErrorType.ToHttpStatusCode();
+            _logger.LogError(ex, "{Repository}: {Method:l}: Error calling: {Url} -> {StatusCode}", repositoryId, method, Request.GetDisplayUrl(), statusCode);
 
             // Return an object result object, we can't use .NotFound() with custom objects
             var result = new ObjectResult(errorResult);
-            result.StatusCode = rt;
+            result.StatusCode = statusCode;
             return result;
         }
 
@@ -427,10 +427,10 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
                     result.Add(node);
 
                     string? obId = item.GetValue<string>("cmis:objectId", "") ?? "";
-                    var tmp = GetDocumentsTreeLevel(repositoryId, obId, filter, includeRelationships, renditionFilter, includeAllowableActions, includePathSegment, repInfo, repDb, depthInt - 1, dbCtx, resultFilter);
-                    if (tmp.Value != null)
+                    var childLevel = GetDocumentsTreeLevel(repositoryId, obId, filter, includeRelationships, renditionFilter, includeAllowableActions, includePathSegment, repInfo, repDb, depthInt - 1, dbCtx, resultFilter);
+                    if (childLevel.Value != null)
                     {
-                        node.Children = tmp.Value;
+                        node.Children = childLevel.Value;
                     }
 
                     // create the children list
