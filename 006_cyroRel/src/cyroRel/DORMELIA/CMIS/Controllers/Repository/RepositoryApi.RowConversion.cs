@@ -220,7 +220,7 @@ public partial record RepositoryApi
 						if (fs is not null)
 						{
 							var pwcDocument = 
-								(PwcDocument?)System.Text.Json.JsonSerializer.Deserialize<PwcDocument>(
+								System.Text.Json.JsonSerializer.Deserialize<PwcDocument>(
 									fs, jsonOptions.JsonSerializerOptions) ?? 
 								throw new CmisException(
 									CmisErrorType.objectNotFound, 
@@ -395,8 +395,7 @@ public partial record RepositoryApi
 			{
 				foreach (var prop in pwcDocument.DeltaProps)
 				{
-					var val = prop.Value;
-					props[prop.Key] = val;
+					props[prop.Key] = prop.Value;
 				}
 			}
 			var objId = objectId.ToString();

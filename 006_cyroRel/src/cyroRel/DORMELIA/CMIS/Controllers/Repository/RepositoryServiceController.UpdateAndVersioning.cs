@@ -224,7 +224,7 @@ namespace cyroRel.DORMELIA.CMIS.Controllers.Repository
                 repInfo.MoveObject(repDb, objectId, targetFolderId, sourceFolderId, db);
 
                 var eid = CmisEID.TryParse(objectId);
-                var result = eid == null ? (CmisObject)repInfo.GetFolder(repDb, objectId, objDetails, db) : repInfo.GetDocument(repDb, eid, objDetails, false, db);
+                var result = eid == null ? repInfo.GetFolder(repDb, objectId, objDetails, db) : repInfo.GetDocument(repDb, eid, objDetails, false, db);
 
                 db.Commit();
                 return result;
