@@ -436,7 +436,7 @@ namespace Nornenia.DB
                 return name.Length > max ? name.Substring(0, max) : name;
             }
 
-            // ScriptExecutionMode (DBAccess.8.cs) and ScriptExecuteMode (DBAccess.DBConnectionLogger.cs) are one
+            // ScriptExecutionMode (DBAccess.DBConnectionLogger.Ddl.cs) and ScriptExecuteMode (DBAccess.DBConnectionLogger.cs) are one
             // concept from two passes; these hand the one on to the other.
             private static ScriptExecuteMode ToExecuteMode(ScriptExecutionMode mode) => mode == ScriptExecutionMode.Record ? ScriptExecuteMode.RecordOnly : ScriptExecuteMode.ExecuteOnly;
             private static ScriptExecutionMode ToExecutionMode(ScriptExecuteMode mode) => mode == ScriptExecuteMode.RecordOnly ? ScriptExecutionMode.Record : ScriptExecutionMode.Execute;

@@ -1,6 +1,6 @@
 namespace Nornenia.DB
 {
-    /// <summary>Messages of the type mapping (DBAccess.2.cs).</summary>
+    /// <summary>Messages of the type mapping (DBAccess.FieldTypeMapping.cs).</summary>
     internal static class Messages
     {
         public const string CG99999 = "Unknown column type: {0}";
