@@ -64,13 +64,13 @@ namespace Nornenia.DB
                     // name the schema that owns set_nornenia_context.
                     using (NorneniaDBCommand cmd = CreateCommand((IDbTransaction)null))
                     {
-                        string value1 = ToString(key);
+                        string keyName = ToString(key);
                         cmd.CommandText = dbSchema + ".set_nornenia_context";
                         cmd.CommandType = CommandType.StoredProcedure;
                         // Parameter names are passed as written, without the provider prefix, to
                         // match the procedure's pname and pvalue arguments.
                         cmd.AutoParamPrefix = false;
-                        string param = cmd.AddParameterIn("pname", DbType.AnsiString, value1);
+                        string param = cmd.AddParameterIn("pname", DbType.AnsiString, keyName);
                         param = cmd.AddParameterIn("pvalue", DbType.AnsiString, value);
                         cmd.ExecuteNonQuery();
                     }
