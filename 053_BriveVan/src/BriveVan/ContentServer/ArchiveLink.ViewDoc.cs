@@ -741,7 +741,7 @@ namespace BriveVan.ContentServer {
             ;
           context.Response.Write(
                                  "<title> BriveVan.ContentServer</title></head>");
-          context.Response.Write("<style type=\"text/dormelia\">");
+          context.Response.Write("<style type=\"text/css\">");
           context.Response.Write("td {overflow-wrap: anywhere;}");
           context.Response.Write("</style>");
           context.Response.Write("<body scroll=\"auto\">");
