@@ -19,7 +19,7 @@ namespace Nornenia.DB
             [Obsolete("Will be removed after 2023.1!", true)]
             public void SetNorneniaContext(string dbSchema, NorneniaContextVariable key, string value)
             {
-                if (c7187447aa0ccade730d46448d738bb6c.IsMSSQL())
+                if (_TypeOfDb.IsMSSQL())
                 {
                     using (CreateCommand((IDbTransaction)null))
                     {
@@ -99,7 +99,7 @@ namespace Nornenia.DB
 
             public void BulkInsert(IDbTransaction dbTran, string fullTableName, List<ColumnInfo> columnInfos, List<object[]> rows, int? timeOutSeconds = null)
             {
-                using NorneniaStopWatch sw = NorneniaStopWatch.Create(c32bc6ec5fb0eb743930fd11d85233f33, nameof(BulkInsert), c7187447aa0ccade730d46448d738bb6c, fullTableName, rows?.Count);
+                using NorneniaStopWatch sw = NorneniaStopWatch.Create(c32bc6ec5fb0eb743930fd11d85233f33, nameof(BulkInsert), _TypeOfDb, fullTableName, rows?.Count);
                 if (string.IsNullOrEmpty(fullTableName)) { throw new ArgumentNullException(nameof(fullTableName), "fullTableName is null or empty"); }
                 if (columnInfos == null) { throw new ArgumentNullException(nameof(columnInfos), $"columnInfos is null"); }
                 if (rows == null || rows.Count == 0) { throw new ArgumentNullException(nameof(rows), "rows is null or empty"); }
@@ -112,8 +112,8 @@ namespace Nornenia.DB
                 }
                 try
                 {
-                    c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("BulkInsert into type {DatabaseType}, database {fullTableName}", c7187447aa0ccade730d46448d738bb6c, fullTableName);
-                    switch (c7187447aa0ccade730d46448d738bb6c)
+                    c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("BulkInsert into type {DatabaseType}, database {fullTableName}", _TypeOfDb, fullTableName);
+                    switch (_TypeOfDb)
                     {
                         case DatabaseType.SQLSERVER:
                             BulkInsertSqlServer(dbTran, fullTableName, columnInfos, rows, timeOutSeconds);
@@ -247,14 +247,14 @@ namespace Nornenia.DB
                 SqlBulkCopyOptions sqlBulkCopyOptions = dbTran == null
                     ? SqlBulkCopyOptions.CheckConstraints | SqlBulkCopyOptions.FireTriggers | SqlBulkCopyOptions.UseInternalTransaction
                     : SqlBulkCopyOptions.CheckConstraints | SqlBulkCopyOptions.FireTriggers;
-                using (var sqlBulkCopy = new SqlBulkCopy((SqlConnection)c6558827dadd368007d5467cc7b0bae5f, sqlBulkCopyOptions, (SqlTransaction)dbTran))
+                using (var sqlBulkCopy = new SqlBulkCopy((SqlConnection)Connection, sqlBulkCopyOptions, (SqlTransaction)dbTran))
                 {
                     // A batch size equal to the row count sends everything as a single batch, so
                     // with the internal transaction the load is all or nothing.
                     sqlBulkCopy.BatchSize = rows.Count;
                     sqlBulkCopy.DestinationTableName = fullTableName;
                     // A null timeout falls back to the connection's default value.
-                    sqlBulkCopy.BulkCopyTimeout = timeOutSeconds ?? ce797f7793f4e76babfa3d9d41feed09e;
+                    sqlBulkCopy.BulkCopyTimeout = timeOutSeconds ?? _commandTimeout;
 
                     DataTable table = BuildDataTableFromList(columnInfos, rows);
                     // Explicit ordinal-to-name mappings let the table's column order differ from
@@ -273,12 +273,12 @@ namespace Nornenia.DB
             {
                 // Only Oracle connections save a thread culture, so only they put it back and
                 // clear the saved one so it is restored once at most.
-                if (c7187447aa0ccade730d46448d738bb6c.IsOracle())
+                if (_TypeOfDb.IsOracle())
                 {
-                    if (c1a30dbbc6bf29af3fefb72c69e841e92 != null)
+                    if (_currentCulture != null)
                     {
-                        System.Threading.Thread.CurrentThread.CurrentCulture = c1a30dbbc6bf29af3fefb72c69e841e92;
-                        this.c1a30dbbc6bf29af3fefb72c69e841e92 = null;
+                        System.Threading.Thread.CurrentThread.CurrentCulture = _currentCulture;
+                        this._currentCulture = null;
                     }
                 }
             }
@@ -288,7 +288,7 @@ namespace Nornenia.DB
             {
                 // The wrapped connection is set to null once the wrapper is disposed, so a null
                 // here means the wrapper can no longer be used.
-                if (this.c6558827dadd368007d5467cc7b0bae5f == null) { throw new InvalidOperationException("Connection is null!"); }
+                if (this.Connection == null) { throw new InvalidOperationException("Connection is null!"); }
             }
             ~NorneniaDBConnection()
             {

@@ -310,19 +310,19 @@ namespace Nornenia.DB
             public virtual IDbTransaction BeginTransaction()
             {
                 ThrowIfNotOpen();
-                return c6558827dadd368007d5467cc7b0bae5f.BeginTransaction();
+                return Connection.BeginTransaction();
             }
 
             public virtual IDbTransaction BeginTransaction(IsolationLevel il)
             {
                 ThrowIfNotOpen();
-                return c6558827dadd368007d5467cc7b0bae5f.BeginTransaction(il);
+                return Connection.BeginTransaction(il);
             }
 
             public virtual void ChangeDatabase(string databaseName)
             {
                 ThrowIfNotOpen();
-                c6558827dadd368007d5467cc7b0bae5f.ChangeDatabase(databaseName);
+                Connection.ChangeDatabase(databaseName);
             }
 
             public void ChangeUserPassword(string userName, string oldPassword, string newPassword)
@@ -357,21 +357,21 @@ namespace Nornenia.DB
             public virtual void Close()
             {
                 // Close on a connection that was never created, or already disposed, does nothing.
-                if (c6558827dadd368007d5467cc7b0bae5f == null)
+                if (Connection == null)
                     return;
 
-                c6558827dadd368007d5467cc7b0bae5f.Close();
+                Connection.Close();
             }
 
             public virtual string ConnectionString
             {
-                get { return c6558827dadd368007d5467cc7b0bae5f?.ConnectionString; }
+                get { return Connection?.ConnectionString; }
                 set
                 {
                     // Setting the string before the first connect creates the underlying object
                     // first, so the assignment below always has a target.
-                    if (c6558827dadd368007d5467cc7b0bae5f == null)
-                        c6558827dadd368007d5467cc7b0bae5f = Connect(null, TypeOfDb);
+                    if (Connection == null)
+                        Connection = Connect(null, TypeOfDb);
 
 					// Parsing runs before anything is assigned. If the mode value is invalid, the
 					// exception leaves the connection string, timeout and mode exactly as they
@@ -385,16 +385,16 @@ namespace Nornenia.DB
 
 					// Only the stripped string reaches the driver, because both custom keys have
 					// already been removed from it.
-					c6558827dadd368007d5467cc7b0bae5f.ConnectionString = connString;
+					Connection.ConnectionString = connString;
 					// The timeout taken from the connection string becomes the command timeout
 					// that every later command is created with, not the connection's own
 					// ConnectionTimeout.
-					ce797f7793f4e76babfa3d9d41feed09e = ctmo;
+					_commandTimeout = ctmo;
                     DatabaseMode = dbMode;
                     // Keeps the mode exactly as parsed, including NotSet. DatabaseMode above gets
                     // the fallback instead, so this field still shows whether the connection
                     // string named a mode at all.
-                    c9976c451bebcad35b97e34b4c6c4d444 = conAndMode.dbMode;
+                    _connStringDbMode = conAndMode.dbMode;
                 }
             }
 
@@ -495,20 +495,20 @@ namespace Nornenia.DB
             /// <summary>
             /// Returns 0 when nothing has been created yet, instead of throwing.
             /// </summary>
-            public virtual int ConnectionTimeout => c6558827dadd368007d5467cc7b0bae5f?.ConnectionTimeout ?? 0;
+            public virtual int ConnectionTimeout => Connection?.ConnectionTimeout ?? 0;
 
             public int CommandTimeout
             {
-                get => ce797f7793f4e76babfa3d9d41feed09e;
-                set => ce797f7793f4e76babfa3d9d41feed09e = value;
+                get => _commandTimeout;
+                set => _commandTimeout = value;
             }
 
 			public void EnsureCommandTimeout(int commandTimeout)
 			{
 				// This only ever raises the timeout. A smaller request leaves a longer timeout
 				// that is already set in place.
-				if (commandTimeout > ce797f7793f4e76babfa3d9d41feed09e)
-					ce797f7793f4e76babfa3d9d41feed09e = commandTimeout;
+				if (commandTimeout > _commandTimeout)
+					_commandTimeout = commandTimeout;
 			}
 
 
@@ -517,43 +517,43 @@ namespace Nornenia.DB
                 ThrowIfNotOpen();
                 // Every command gets the current command timeout copied in at creation. Changing
                 // CommandTimeout later does not affect commands created earlier.
-                NorneniaDBCommand createCommand = new NorneniaDBCommand(c6558827dadd368007d5467cc7b0bae5f.CreateCommand(), c7187447aa0ccade730d46448d738bb6c, this is DBConnectionLogger)
+                NorneniaDBCommand createCommand = new NorneniaDBCommand(Connection.CreateCommand(), _TypeOfDb, this is DBConnectionLogger)
                 {
-                    CommandTimeout = ce797f7793f4e76babfa3d9d41feed09e 
+                    CommandTimeout = _commandTimeout 
                 };
 
                 return createCommand;
             }
 
-            public virtual string DataSource => c6558827dadd368007d5467cc7b0bae5f?.DataSource ?? String.Empty;
+            public virtual string DataSource => Connection?.DataSource ?? String.Empty;
 
             public virtual string Database
             {
-                get { return c6558827dadd368007d5467cc7b0bae5f == null ? string.Empty : c6558827dadd368007d5467cc7b0bae5f.Database; }
+                get { return Connection == null ? string.Empty : Connection.Database; }
             }
 
             public virtual void Open()
             {
                 ThrowIfNotOpen();
-                c6558827dadd368007d5467cc7b0bae5f.Open();
+                Connection.Open();
             }
 
             public virtual ConnectionState State
             {
                 // Closed is reported when the underlying object is null, including after Dispose.
-                get { return c6558827dadd368007d5467cc7b0bae5f?.State ?? ConnectionState.Closed; }
+                get { return Connection?.State ?? ConnectionState.Closed; }
             }
 
             public virtual void Dispose()
             {
                 ThrowIfDisposed();
 
-                if (c6558827dadd368007d5467cc7b0bae5f != null)
+                if (Connection != null)
                 {
-                    c6558827dadd368007d5467cc7b0bae5f.Dispose();
+                    Connection.Dispose();
                     // Setting the field to null makes Close and the null-checking getters act as
                     // if no connection exists.
-                    c6558827dadd368007d5467cc7b0bae5f = null;
+                    Connection = null;
 
                     GC.SuppressFinalize(this);
                 }
@@ -562,19 +562,19 @@ namespace Nornenia.DB
             public DataTable GetSchema()
             {
                 ThrowIfNotOpen();
-                return c6558827dadd368007d5467cc7b0bae5f.GetSchema();
+                return Connection.GetSchema();
             }
 
             public virtual DataTable GetSchema(string collectionName)
             {
                 ThrowIfNotOpen();
-                return c6558827dadd368007d5467cc7b0bae5f.GetSchema(collectionName);
+                return Connection.GetSchema(collectionName);
             }
 
             public virtual DataTable GetSchema(string collectionName, string[] restrictionValues)
             {
                 ThrowIfNotOpen();
-                return c6558827dadd368007d5467cc7b0bae5f.GetSchema(collectionName, restrictionValues);
+                return Connection.GetSchema(collectionName, restrictionValues);
             }
 
 			#endregion IDbConnection implementation
@@ -605,7 +605,7 @@ namespace Nornenia.DB
             [Obsolete("Will be removed after 2023.1!", true)]
             public string GetNorneniaContext(string dbSchema, NorneniaContextVariable key)
             {
-                if (c7187447aa0ccade730d46448d738bb6c.IsMSSQL())
+                if (_TypeOfDb.IsMSSQL())
                 {
                     using (var trans = this.CreateCommand())
                     {
@@ -655,7 +655,7 @@ namespace Nornenia.DB
             [Obsolete("Will be removed after 2023.1!", true)]
             public void SetNorneniaContextAll(string dbSchema, int? userid = null, string userLanguage = null, bool? fulltextTriggerDisable = null)
             {
-                if (c7187447aa0ccade730d46448d738bb6c.IsMSSQL())
+                if (_TypeOfDb.IsMSSQL())
                 {
                     using (var trans = this.CreateCommand())
                     {
@@ -745,7 +745,7 @@ END
             /// <param name="dbSchema">Database schema (not for MS SQL).</param>
             public void ClearNorneniaContext(string dbSchema)
             {
-                if (c7187447aa0ccade730d46448d738bb6c.IsMSSQL())
+                if (_TypeOfDb.IsMSSQL())
                 {
                     using (var trans = this.CreateCommand())
                     {

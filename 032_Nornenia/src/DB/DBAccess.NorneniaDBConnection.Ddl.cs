@@ -26,10 +26,10 @@ namespace Nornenia.DB {
 
                 // Both the table and the column name are validated before they are formatted into
                 // the ALTER TABLE text, because neither can be sent as a parameter.
-                if (!CheckDbFullObjectName(fullTableName, c7187447aa0ccade730d46448d738bb6c))
+                if (!CheckDbFullObjectName(fullTableName, _TypeOfDb))
                     throw new ArgumentException(Lang.UnbekannterSpaltenname + fullTableName + Lang.Keine, Lang.Adresse_nEntdeckt);
 
-                if (!CheckDbOjectName(columnInfo.Name, c7187447aa0ccade730d46448d738bb6c))
+                if (!CheckDbOjectName(columnInfo.Name, _TypeOfDb))
                     throw new ArgumentException(Lang.Sie_nDieseUeberpruefung + columnInfo.Name + Lang.Keine, Lang.Adresse_ne);
 
                 using (NorneniaDBCommand dbComm = CreateCommand(tr)) {
@@ -49,10 +49,10 @@ namespace Nornenia.DB {
             /// </summary>
             public virtual void RemoveTableColumn(IDbTransaction tr, string fullTableName, string columnName) {
                 CheckIfDdlIsAllowed();
-                if (!CheckDbFullObjectName(fullTableName, c7187447aa0ccade730d46448d738bb6c))
+                if (!CheckDbFullObjectName(fullTableName, _TypeOfDb))
                     throw new ArgumentException(Lang.UnbekannterSpaltenname + fullTableName + Lang.Keine, Lang.Adresse_nEntdeckt);
 
-                if (!CheckDbOjectName(columnName, c7187447aa0ccade730d46448d738bb6c))
+                if (!CheckDbOjectName(columnName, _TypeOfDb))
                     throw new ArgumentException(Lang.Sie_nDieseUeberpruefung + columnName + Lang.Keine, Lang.Adresse_ne);
 
                 string sql;
@@ -354,8 +354,8 @@ namespace Nornenia.DB {
 
             #endregion
 
-            public bool IsMSSQL { get { return c7187447aa0ccade730d46448d738bb6c.IsMSSQL(); } }
-            public bool IsOracle { get { return c7187447aa0ccade730d46448d738bb6c.IsOracle(); } }
+            public bool IsMSSQL { get { return _TypeOfDb.IsMSSQL(); } }
+            public bool IsOracle { get { return _TypeOfDb.IsOracle(); } }
 
             public string SqlConcatOperator {
                 get {
@@ -397,13 +397,13 @@ namespace Nornenia.DB {
             /// </summary>
             public string[] TablePrimaryKeyColumnsEx(IDbTransaction dbTrans, string scheme, string tableName) {
                 if (!CheckDbOjectName(scheme)) throw new ArgumentException(Lang.UnbekannterSchemenname + scheme + Lang.Keine, Lang.Schemename);
-                if (!CheckDbOjectName(tableName, c7187447aa0ccade730d46448d738bb6c)) throw new ArgumentException(Lang.UnbekannterTabellenname + tableName + Lang.Keine, Lang.Tabellenname);
+                if (!CheckDbOjectName(tableName, _TypeOfDb)) throw new ArgumentException(Lang.UnbekannterTabellenname + tableName + Lang.Keine, Lang.Tabellenname);
 
                 List<string> pkCols = new List<string>();
                 using (DBAccess.NorneniaDBCommand cmd = CreateCommand(dbTrans)) {
 
 
-                    if (c7187447aa0ccade730d46448d738bb6c == DatabaseType.SQLSERVER) {
+                    if (_TypeOfDb == DatabaseType.SQLSERVER) {
                         cmd.CommandText = Lang.sp_pkeys;
                         string tabParamName = cmd.AddParameterInValue("table_name", tableName);
                         string ownerParamName = cmd.AddParameterInValue("table_owner", scheme);
@@ -437,7 +437,7 @@ namespace Nornenia.DB {
             /// </summary>
             public virtual void RenameColumn(IDbTransaction dbTrans, string fullTableName, string oldColumnName, string newColumnName) {
                 CheckIfDdlIsAllowed();
-                if (!CheckDbFullObjectName(fullTableName, c7187447aa0ccade730d46448d738bb6c))
+                if (!CheckDbFullObjectName(fullTableName, _TypeOfDb))
                     throw new ArgumentException(Lang.UnbekannterTabellenname + fullTableName + Lang.Keine, Lang.Adresse_nEntdeckt);
 
                 if (!CheckDbOjectName(newColumnName))

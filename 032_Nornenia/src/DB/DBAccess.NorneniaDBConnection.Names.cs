@@ -22,13 +22,6 @@ namespace Nornenia.DB
 
         public partial class NorneniaDBConnection
         {
-            private DbConnection c6558827dadd368007d5467cc7b0bae5f { get => Connection; set => Connection = value; }
-            private DatabaseType c7187447aa0ccade730d46448d738bb6c => _TypeOfDb;
-            private int ce797f7793f4e76babfa3d9d41feed09e { get => _commandTimeout; set => _commandTimeout = value; }
-            private int c14519bb586a73c59f307c57041585607 => _commandTimeout;
-            private DbMode c9976c451bebcad35b97e34b4c6c4d444 { get => _connStringDbMode; set => _connStringDbMode = value; }
-            private CultureInfo c1a30dbbc6bf29af3fefb72c69e841e92 { get => _currentCulture; set => _currentCulture = value; }
-
             /// <summary>The provider connection.</summary>
             internal DbConnection UnderlyingDbConnection() => Connection;
 

@@ -209,7 +209,7 @@ namespace Nornenia.DB
 						cmd.InitialLONGFetchSize = -1;
                     }
 
-                    cmd.CommandTimeout = c14519bb586a73c59f307c57041585607;
+                    cmd.CommandTimeout = _commandTimeout;
 
                     cmd.CommandText = sSql;
                     using (IDataReader rd = cmd.ExecuteReader())
