@@ -62,15 +62,6 @@ namespace Nornenia.DB
 
         public partial class NorneniaDBDataAdapter
         {
-            private DbDataAdapter c3d65b810857efb87c080fb9373c505cd { get => dataAdapter; set => dataAdapter = value; }
-            private string cb2467ef5a7f3c23f38b863f00a1fd4e6 { get => dataTable; set => dataTable = value; }
-            private DatabaseType c94f128f7cbcd7d1e4a414399bcda4667 => dbType;
-            private NorneniaDBCommand cc134c8c67dc4cd55126da1f05f07288e { get => _selectCommand; set => _selectCommand = value; }
-            private NorneniaDBCommand ca973af402b11f5de8f777504ee8dc1bc { get => _insertCommand; set => _insertCommand = value; }
-            private NorneniaDBCommand c74c8a6c034af028f476e11370cf193c2 { get => _updateCommand; set => _updateCommand = value; }
-            private NorneniaDBCommand ca0606cc45feff2341bdb4238bc697c87 { get => _deleteCommand; set => _deleteCommand = value; }
-            private bool cc73c3b81652efc1c3ee48955223c156c { get => selectCommandIsInternal; set => selectCommandIsInternal = value; }
-
             private void InitOracleDataAdapter() => InitAdapter();
 
             private void InitOracleDataAdapter(string connStr, NorneniaDBConnection conn) => InitAdapter(connStr, conn);

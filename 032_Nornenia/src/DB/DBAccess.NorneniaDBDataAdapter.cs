@@ -46,25 +46,25 @@ namespace Nornenia.DB {
 			public int Fill(DataSet dataSet) {
 				// Reuses the last source table name given to a named Fill, so a later unnamed Fill
 				// writes to the same table.
-				return Fill(dataSet, cb2467ef5a7f3c23f38b863f00a1fd4e6);
+				return Fill(dataSet, dataTable);
 			}
 
 			public int Fill(DataTable tbl) {
-				return c3d65b810857efb87c080fb9373c505cd.Fill(tbl);
+				return dataAdapter.Fill(tbl);
 			}
 			public int Fill(DataSet dataSet, string srctable) {
 				// The name is kept in a field, so it persists into later calls of the one-argument
 				// Fill.
-				cb2467ef5a7f3c23f38b863f00a1fd4e6 = srctable;
-				return c3d65b810857efb87c080fb9373c505cd.Fill(dataSet, cb2467ef5a7f3c23f38b863f00a1fd4e6);
+				dataTable = srctable;
+				return dataAdapter.Fill(dataSet, dataTable);
 			}
 			/// <summary>
 			/// startRecord is zero-based and maxRecords limits the rows added; the source table
 			/// name is remembered as in the other named Fill.
 			/// </summary>
 			public int Fill(DataSet dataSet, int startRecord, int maxRecords, string srctable) {
-				cb2467ef5a7f3c23f38b863f00a1fd4e6 = srctable;
-				return c3d65b810857efb87c080fb9373c505cd.Fill(dataSet, startRecord, maxRecords, cb2467ef5a7f3c23f38b863f00a1fd4e6);
+				dataTable = srctable;
+				return dataAdapter.Fill(dataSet, startRecord, maxRecords, dataTable);
 			}
 
 			/// <summary>
@@ -72,53 +72,53 @@ namespace Nornenia.DB {
 			/// if that connection is not an OracleConnection.
 			/// </summary>
 			private void InitAdapter(string connStr, NorneniaDBConnection conn) {
-				c3d65b810857efb87c080fb9373c505cd = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(connStr, conn.GetConnection() as Oracle.ManagedDataAccess.Client.OracleConnection);
+				dataAdapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(connStr, conn.GetConnection() as Oracle.ManagedDataAccess.Client.OracleConnection);
 			}
 			private void InitAdapter() {
-				c3d65b810857efb87c080fb9373c505cd = new Oracle.ManagedDataAccess.Client.OracleDataAdapter();
+				dataAdapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter();
 			}
 			public NorneniaDBCommand SelectCommand {
-				get { return cc134c8c67dc4cd55126da1f05f07288e; }
+				get { return _selectCommand; }
 				set {
 					// Only a command built for the same database type as this adapter may be
 					// attached; any other type throws before the inner adapter or the stored
 					// command is touched.
-					if(value.TypeOfDb != c94f128f7cbcd7d1e4a414399bcda4667) throw new ArgumentOutOfRangeException();
+					if(value.TypeOfDb != dbType) throw new ArgumentOutOfRangeException();
 					// The previous select command is released first, and the flag is then cleared
 					// so a command supplied from outside is never disposed by this adapter.
 					_ClearSelCmd();
-					cc73c3b81652efc1c3ee48955223c156c = false;
-					c3d65b810857efb87c080fb9373c505cd.SelectCommand = value.InnerObject;
-					cc134c8c67dc4cd55126da1f05f07288e = value;
+					selectCommandIsInternal = false;
+					dataAdapter.SelectCommand = value.InnerObject;
+					_selectCommand = value;
 				}
 			}
 
 			public NorneniaDBCommand InsertCommand {
-				get { return ca973af402b11f5de8f777504ee8dc1bc; }
+				get { return _insertCommand; }
 				set { 
 					// Same database type check as the select command; the insert command is handed
 					// over without any ownership flag, so this adapter never disposes it.
-					if(value.TypeOfDb != c94f128f7cbcd7d1e4a414399bcda4667) throw new ArgumentOutOfRangeException();
-					c3d65b810857efb87c080fb9373c505cd.InsertCommand = value.InnerObject;
-					ca973af402b11f5de8f777504ee8dc1bc = value;
+					if(value.TypeOfDb != dbType) throw new ArgumentOutOfRangeException();
+					dataAdapter.InsertCommand = value.InnerObject;
+					_insertCommand = value;
 				}
 			}
 
 			public NorneniaDBCommand UpdateCommand {
-				get { return c74c8a6c034af028f476e11370cf193c2; }
+				get { return _updateCommand; }
 				set { 
-					if(value.TypeOfDb != c94f128f7cbcd7d1e4a414399bcda4667) throw new ArgumentOutOfRangeException();
-					c3d65b810857efb87c080fb9373c505cd.UpdateCommand = value.InnerObject;
-					c74c8a6c034af028f476e11370cf193c2 = value;
+					if(value.TypeOfDb != dbType) throw new ArgumentOutOfRangeException();
+					dataAdapter.UpdateCommand = value.InnerObject;
+					_updateCommand = value;
 				}
 			}
 
 			public NorneniaDBCommand DeleteCommand {
-				get { return ca0606cc45feff2341bdb4238bc697c87; }
+				get { return _deleteCommand; }
 				set { 
-					if(value.TypeOfDb != c94f128f7cbcd7d1e4a414399bcda4667) throw new ArgumentOutOfRangeException();
-					c3d65b810857efb87c080fb9373c505cd.DeleteCommand = value.InnerObject;
-					ca0606cc45feff2341bdb4238bc697c87 = value;
+					if(value.TypeOfDb != dbType) throw new ArgumentOutOfRangeException();
+					dataAdapter.DeleteCommand = value.InnerObject;
+					_deleteCommand = value;
 				}
 			}
 
@@ -127,54 +127,54 @@ namespace Nornenia.DB {
 			/// is the number of rows affected.
 			/// </summary>
 			public int Update(DataSet dataSet){
-				return c3d65b810857efb87c080fb9373c505cd.Update(dataSet);
+				return dataAdapter.Update(dataSet);
 			}
 
 			public int Update(DataSet dataSet, string tableName){
-				return c3d65b810857efb87c080fb9373c505cd.Update(dataSet, tableName);
+				return dataAdapter.Update(dataSet, tableName);
 			}
 
 			public int Update(DataTable dataTable){
-				return c3d65b810857efb87c080fb9373c505cd.Update(dataTable);
+				return dataAdapter.Update(dataTable);
 			}
 			public IDataParameter[] GetFillParameters() {
-				return c3d65b810857efb87c080fb9373c505cd.GetFillParameters();
+				return dataAdapter.GetFillParameters();
 			}
 
 			public DataTable[] FillSchema(DataSet dataSet, SchemaType schemaType) {
-				return c3d65b810857efb87c080fb9373c505cd.FillSchema(dataSet, schemaType);
+				return dataAdapter.FillSchema(dataSet, schemaType);
 			}
 
 
 			public ITableMappingCollection TableMappings {
 				get { 
-					return c3d65b810857efb87c080fb9373c505cd.TableMappings;
+					return dataAdapter.TableMappings;
 				}
 			}
 
 			public MissingSchemaAction MissingSchemaAction {
 				get {
-					return c3d65b810857efb87c080fb9373c505cd.MissingSchemaAction;
+					return dataAdapter.MissingSchemaAction;
 				}
 				set {
-					c3d65b810857efb87c080fb9373c505cd.MissingSchemaAction = value;
+					dataAdapter.MissingSchemaAction = value;
 				}
 			}
 
 			public MissingMappingAction MissingMappingAction {
 				get {
-					return c3d65b810857efb87c080fb9373c505cd.MissingMappingAction;
+					return dataAdapter.MissingMappingAction;
 				}
 				set {
-					c3d65b810857efb87c080fb9373c505cd.MissingMappingAction = value;
+					dataAdapter.MissingMappingAction = value;
 				}
 			}
 			public bool AcceptChangesDuringFill {
 				get {
-					return c3d65b810857efb87c080fb9373c505cd.AcceptChangesDuringFill;
+					return dataAdapter.AcceptChangesDuringFill;
 				}
 				set {
-					c3d65b810857efb87c080fb9373c505cd.AcceptChangesDuringFill = value; 
+					dataAdapter.AcceptChangesDuringFill = value; 
 				}
 			}
 
@@ -183,10 +183,10 @@ namespace Nornenia.DB {
 			/// adapter; the reference is dropped in either case.
 			/// </summary>
 			private void _ClearSelCmd() {
-				if(cc73c3b81652efc1c3ee48955223c156c) {
-					if(cc134c8c67dc4cd55126da1f05f07288e != null) cc134c8c67dc4cd55126da1f05f07288e.Dispose();
+				if(selectCommandIsInternal) {
+					if(_selectCommand != null) _selectCommand.Dispose();
 				} 
-				cc134c8c67dc4cd55126da1f05f07288e = null;
+				_selectCommand = null;
 			}
 
 			/// <summary>
@@ -194,9 +194,9 @@ namespace Nornenia.DB {
 			/// select command is then cleared by its ownership rule.
 			/// </summary>
 			public void Dispose() {
-				if(c3d65b810857efb87c080fb9373c505cd != null) {
-					c3d65b810857efb87c080fb9373c505cd.Dispose();
-					c3d65b810857efb87c080fb9373c505cd = null;
+				if(dataAdapter != null) {
+					dataAdapter.Dispose();
+					dataAdapter = null;
 				}
 				_ClearSelCmd();
 			}
