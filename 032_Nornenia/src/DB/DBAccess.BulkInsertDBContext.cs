@@ -99,7 +99,7 @@ namespace Nornenia.DB
 
             public void BulkInsert(IDbTransaction dbTran, string fullTableName, List<ColumnInfo> columnInfos, List<object[]> rows, int? timeOutSeconds = null)
             {
-                using NorneniaStopWatch sw = NorneniaStopWatch.Create(c32bc6ec5fb0eb743930fd11d85233f33, nameof(BulkInsert), _TypeOfDb, fullTableName, rows?.Count);
+                using NorneniaStopWatch sw = NorneniaStopWatch.Create(SwLogger, nameof(BulkInsert), _TypeOfDb, fullTableName, rows?.Count);
                 if (string.IsNullOrEmpty(fullTableName)) { throw new ArgumentNullException(nameof(fullTableName), "fullTableName is null or empty"); }
                 if (columnInfos == null) { throw new ArgumentNullException(nameof(columnInfos), $"columnInfos is null"); }
                 if (rows == null || rows.Count == 0) { throw new ArgumentNullException(nameof(rows), "rows is null or empty"); }
@@ -112,7 +112,7 @@ namespace Nornenia.DB
                 }
                 try
                 {
-                    c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat("BulkInsert into type {DatabaseType}, database {fullTableName}", _TypeOfDb, fullTableName);
+                    Logger.InfoFormat("BulkInsert into type {DatabaseType}, database {fullTableName}", _TypeOfDb, fullTableName);
                     switch (_TypeOfDb)
                     {
                         case DatabaseType.SQLSERVER:
@@ -130,7 +130,7 @@ namespace Nornenia.DB
                 {
                     string cs = ReplacePasswordConnectionString(ConnectionString);
                     string dbName = $"Table:{fullTableName} at ";
-                    c97b7c7fd22f323b66c62cfa0180ce662.WarnFormat("catch: {methodname} host {connectionstring} dbname {dbname} message {message}", "BulkInsert", cs, dbName, ex.Message);
+                    Logger.WarnFormat("catch: {methodname} host {connectionstring} dbname {dbname} message {message}", "BulkInsert", cs, dbName, ex.Message);
                     // Argument errors fall through without being rethrown, so a caller passing an
                     // unsupported database type gets no exception; every other failure is wrapped
                     // with the table name and a password-free connection string.

@@ -473,7 +473,7 @@ namespace Nornenia.DB
                 string globalDbModeString = Environment.GetEnvironmentVariable(DBGLOBAL_ACCESS_PARAMETER_NAME, EnvironmentVariableTarget.Machine);
                 if (!string.IsNullOrWhiteSpace(globalDbModeString))
                 {
-                    c97b7c7fd22f323b66c62cfa0180ce662.Debug("GetGlobalDbMode({envVar})",
+                    Logger.Debug("GetGlobalDbMode({envVar})",
                                globalDbModeString);
 
                     // The same strict parse as in the connection string applies: case sensitive,

@@ -10,15 +10,6 @@ namespace Nornenia.DB
 {
     public partial class DBAccess
     {
-        /// <summary>The class logger (DBAccess.cs Logger).</summary>
-        private static ILogger c97b7c7fd22f323b66c62cfa0180ce662 => Logger;
-
-        /// <summary>The class stop-watch log (DBAccess.cs SwLogger).</summary>
-        private static NorneniaStopWatch.SwLog c32bc6ec5fb0eb743930fd11d85233f33 => SwLogger;
-
-        /// <summary>Oracle reserved words: a bind variable with such a name gets a suffix.</summary>
-        private static HashSet<string> c6a5068a202ca0547b54fa0babf503c8f => ReservedWords.Oracle;
-
         /// <summary>The connection string without credentials (FilterForLogging).</summary>
         internal static string DatabaseConnection(string connectionString) => FilterForLogging(connectionString);
 

@@ -356,7 +356,7 @@ namespace Nornenia.DB
                 }
                 catch (Exception ex)
                 {
-                    c97b7c7fd22f323b66c62cfa0180ce662.Error("CreateExecutableSqlStatement()でエラーが発生しました。commandtext：" + c341e68cb9c87377d105e185057de8732.CommandText + "。以下エラー詳細", ex);
+                    Logger.Error("CreateExecutableSqlStatement()でエラーが発生しました。commandtext：" + c341e68cb9c87377d105e185057de8732.CommandText + "。以下エラー詳細", ex);
                     throw;
                 }
             }

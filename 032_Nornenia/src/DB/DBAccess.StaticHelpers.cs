@@ -36,14 +36,14 @@ namespace Nornenia.DB {
 		/// out of here and no connection is handed back.
 		/// </summary>
 		public static DbConnection Connect (string connectionString, DatabaseType typeOfDb) {
-			if (c97b7c7fd22f323b66c62cfa0180ce662.IsEnabled(Serilog.Events.LogEventLevel.Information)) {
-				c97b7c7fd22f323b66c62cfa0180ce662.InfoFormat(Strings.IDMSG_CONNSTRING, FilterForLogging(connectionString), typeOfDb);
+			if (Logger.IsEnabled(Serilog.Events.LogEventLevel.Information)) {
+				Logger.InfoFormat(Strings.IDMSG_CONNSTRING, FilterForLogging(connectionString), typeOfDb);
 			}
 
 			if (String.IsNullOrEmpty(connectionString)) {
 				// The same log text is used for the timing, and the connection string is filtered
 				// only when that logger is enabled, which avoids the filtering cost otherwise.
-				using (NorneniaStopWatch.NorneniaStopWatch.Create(c32bc6ec5fb0eb743930fd11d85233f33, Strings.IDMSG_CONNSTRING, c32bc6ec5fb0eb743930fd11d85233f33.Enabled() ? FilterForLogging(connectionString) : String.Empty, typeOfDb)) {
+				using (NorneniaStopWatch.NorneniaStopWatch.Create(SwLogger, Strings.IDMSG_CONNSTRING, SwLogger.Enabled() ? FilterForLogging(connectionString) : String.Empty, typeOfDb)) {
 					switch (typeOfDb) {
 					case DatabaseType.SQLSERVER:
 						return new SqlConnection();
@@ -61,7 +61,7 @@ namespace Nornenia.DB {
 					}
 				}
 			} else {
-				using (NorneniaStopWatch.NorneniaStopWatch.Create(c32bc6ec5fb0eb743930fd11d85233f33, Strings.IDMSG_CONNSTRING, c32bc6ec5fb0eb743930fd11d85233f33.Enabled() ? FilterForLogging(connectionString) : String.Empty, typeOfDb)) {
+				using (NorneniaStopWatch.NorneniaStopWatch.Create(SwLogger, Strings.IDMSG_CONNSTRING, SwLogger.Enabled() ? FilterForLogging(connectionString) : String.Empty, typeOfDb)) {
 					DbConnection connection;
 
 
@@ -116,7 +116,7 @@ namespace Nornenia.DB {
 					if (!name.StartsWith(Strings.IDS_DBVAREXPRPARAMPREFIX)) {
 						// Names found in this list get a suffix as well as the prefix, so that the
 						// bind variable is not taken for a reserved word.
-						if (c6a5068a202ca0547b54fa0babf503c8f.Contains(name))
+						if (ReservedWords.Oracle.Contains(name))
 							name = Strings.IDS_DBVAREXPRPARAMPREFIX + name + Strings.IDS_DBVAREXPRRESERVEDSUFFIX;
 						else 
 							name = Strings.IDS_DBVAREXPRPARAMPREFIX + name;
@@ -200,7 +200,7 @@ namespace Nornenia.DB {
 			case DatabaseType.MS_ORACLE:
 			case DatabaseType.ORA_ORACLE:
 			case DatabaseType.ORACLE:
-				return (forStoredProc ? Strings.IDS_DBSTPARAMPREFIX : Strings.IDS_DBVAREXPRPARAMPREFIX) + (c6a5068a202ca0547b54fa0babf503c8f.Contains(name) ? name + Strings.IDS_DBVAREXPRRESERVEDSUFFIX : name);
+				return (forStoredProc ? Strings.IDS_DBSTPARAMPREFIX : Strings.IDS_DBVAREXPRPARAMPREFIX) + (ReservedWords.Oracle.Contains(name) ? name + Strings.IDS_DBVAREXPRRESERVEDSUFFIX : name);
 			case DatabaseType.OLEDB:
 				// OLE DB uses positional '?' markers, so the name is dropped and parameters must
 				// be added in the order they appear in the statement.
