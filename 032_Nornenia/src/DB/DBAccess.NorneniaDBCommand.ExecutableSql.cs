@@ -262,26 +262,26 @@ namespace Nornenia.DB
             /// <returns></returns>
             public string CreateScriptForCommand()
             {
-                if (c341e68cb9c87377d105e185057de8732 == null)
+                if (dbComm == null)
                     return string.Empty;
                 try
                 {
                     var sb = new StringBuilder();
                     if (IsMSSQL)
                     {
-                        foreach (IDbDataParameter param in c341e68cb9c87377d105e185057de8732.Parameters)
+                        foreach (IDbDataParameter param in dbComm.Parameters)
                         {
                             sb.AppendLine(CreateParamDeclaration(param));
                         }
-                        sb.AppendLine(c341e68cb9c87377d105e185057de8732.CommandText);
+                        sb.AppendLine(dbComm.CommandText);
                     }
                     else
                     {
-                        string cmd = c341e68cb9c87377d105e185057de8732.CommandText;
+                        string cmd = dbComm.CommandText;
                         // Only text that is already an anonymous block gets declare/begin/end
                         // wrapping; a plain statement is emitted after the declarations as it is.
                         bool bCheck = cmd.StartsWith("begin ", StringComparison.InvariantCultureIgnoreCase);
-                        string paramH = c341e68cb9c87377d105e185057de8732.CommandType == CommandType.StoredProcedure ? "p" : "null";//固定名であれば分かりやすいが、":"を含まないパラメータを確認するためダミー委も追加
+                        string paramH = dbComm.CommandType == CommandType.StoredProcedure ? "p" : "null";//固定名であれば分かりやすいが、":"を含まないパラメータを確認するためダミー委も追加
                         // Replaces every "@" that is not directly after ":" with ":" plus the
                         // prefix and "_", so that SQL Server style names line up with the prefixed
                         // Oracle variables.
@@ -294,7 +294,7 @@ namespace Nornenia.DB
                         }
                         sb.AppendLine("/****************** パラメータ宣言 *******************/");
                         StringBuilder sbOrical;
-                        foreach (IDbDataParameter param in c341e68cb9c87377d105e185057de8732.Parameters)
+                        foreach (IDbDataParameter param in dbComm.Parameters)
                         {
                             sb.AppendLine(CreateParamDeclaration(param, out sbOrical, false, paramH));
                         }
@@ -319,7 +319,7 @@ namespace Nornenia.DB
                 }
                 catch (Exception)
                 {
-                    return c341e68cb9c87377d105e185057de8732.CommandText;
+                    return dbComm.CommandText;
                 }
 
             }
@@ -341,22 +341,22 @@ namespace Nornenia.DB
             /// <exception cref="NotSupportedException"></exception>
             internal string CreateExecutableSqlStatement(bool useDeclare = false)
             {
-                if (c341e68cb9c87377d105e185057de8732 == null)
+                if (dbComm == null)
                     return string.Empty;
                 try
                 {
-                    switch (c341e68cb9c87377d105e185057de8732.CommandType)
+                    switch (dbComm.CommandType)
                     {
                         case CommandType.Text:
                         case CommandType.StoredProcedure:
                             return ExeSqlStatement();
                         default:
-                            throw new NotSupportedException($"CommandType:{c341e68cb9c87377d105e185057de8732.CommandType} はサポートされていません。");
+                            throw new NotSupportedException($"CommandType:{dbComm.CommandType} はサポートされていません。");
                     }
                 }
                 catch (Exception ex)
                 {
-                    Logger.Error("CreateExecutableSqlStatement()でエラーが発生しました。commandtext：" + c341e68cb9c87377d105e185057de8732.CommandText + "。以下エラー詳細", ex);
+                    Logger.Error("CreateExecutableSqlStatement()でエラーが発生しました。commandtext：" + dbComm.CommandText + "。以下エラー詳細", ex);
                     throw;
                 }
             }
@@ -372,7 +372,7 @@ namespace Nornenia.DB
                 StringBuilder sbSP = null;
                 StringBuilder sbO = null;
                 // With no parameters, no declare/begin/end wrapper and no trailing ";" is added.
-                bool bParam = c341e68cb9c87377d105e185057de8732.Parameters?.Count > 0;
+                bool bParam = dbComm.Parameters?.Count > 0;
                 string cmd;
                 if (bParam)
                 {
@@ -381,7 +381,7 @@ namespace Nornenia.DB
                         sb.AppendLine("declare");
                     }
 
-                    foreach (IDbDataParameter param in c341e68cb9c87377d105e185057de8732.Parameters)
+                    foreach (IDbDataParameter param in dbComm.Parameters)
                     {
                         if (IsMSSQL)
                         {
@@ -403,7 +403,7 @@ namespace Nornenia.DB
                         // for Oracle and "@name=@value" for SQL Server. Oracle values use the ":p"
                         // prefix, and SQL Server marks output, in-out and return parameters with
                         // "output".
-                        if (c341e68cb9c87377d105e185057de8732.CommandType == CommandType.StoredProcedure)
+                        if (dbComm.CommandType == CommandType.StoredProcedure)
                         {
                             if (sbSP == null)
                             {
@@ -437,7 +437,7 @@ namespace Nornenia.DB
 
                     }
                 }
-                cmd = c341e68cb9c87377d105e185057de8732.CommandText;
+                cmd = dbComm.CommandText;
                 if (IsOracle)
                 {
                     if (bParam)
@@ -459,7 +459,7 @@ namespace Nornenia.DB
                     }
 
                 }
-                if (c341e68cb9c87377d105e185057de8732.CommandType == CommandType.StoredProcedure)
+                if (dbComm.CommandType == CommandType.StoredProcedure)
                 {
                     if (IsMSSQL)
                     {
@@ -467,7 +467,7 @@ namespace Nornenia.DB
                     }
                 }
                 _ = sb.Append(cmd);
-                if (c341e68cb9c87377d105e185057de8732.CommandType == CommandType.StoredProcedure)
+                if (dbComm.CommandType == CommandType.StoredProcedure)
                 {
                     // For Oracle, "(" is appended after the procedure name and ")" after the
                     // argument list; SQL Server puts the argument list after EXEC on a new line.

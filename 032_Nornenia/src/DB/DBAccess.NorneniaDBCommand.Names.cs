@@ -15,7 +15,6 @@ namespace Nornenia.DB
             private IDbCommand _cmd { get => dbComm; set => dbComm = value; }
             private IDbCommand command { get => dbComm; set => dbComm = value; }
             private IDbCommand sqlCommand => dbComm;
-            private IDbCommand c341e68cb9c87377d105e185057de8732 => dbComm;
             internal IDbCommand oc => dbComm;
             /// <summary>The provider command, for data adapters.</summary>
             internal System.Data.Common.DbCommand InnerObject => dbCommandCommon;
