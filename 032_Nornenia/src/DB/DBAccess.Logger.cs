@@ -15,69 +15,69 @@ namespace Nornenia.DB {
 		public partial class DBCommandLogger: System.IDisposable {
 
 			public string AddParameterIn(string name, ColumnInfo info, object? value) {
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.AddParameterIn(name, info, value);
+				return _dbCommand.AddParameterIn(name, info, value);
 			}
 
 			public string AddParameterInValue(string name, object? value) {
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.AddParameterInValue(name, value);
+				return _dbCommand.AddParameterInValue(name, value);
 			}
 
 			public string AddParameterIn(string name, DbType dbType, object? value, int maxLen) {
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.AddParameterIn(name, dbType, value, maxLen);
+				return _dbCommand.AddParameterIn(name, dbType, value, maxLen);
 			}
 
 			public string AddParameterIn(string name, DbType dbType, object? value, byte scale, byte precision) {
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.AddParameterIn(name, dbType, value, scale, precision);
+				return _dbCommand.AddParameterIn(name, dbType, value, scale, precision);
 			}
 
 			public string AddParameterInType(string name, DbType dbType) {
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.AddParameterInType(name, dbType);
+				return _dbCommand.AddParameterInType(name, dbType);
 			}
 
 			public string AddParameterInType(string name, DbType dbType, int maxLength) {
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.AddParameterInType(name, dbType, maxLength);
+				return _dbCommand.AddParameterInType(name, dbType, maxLength);
 			}
 
 			public string AddParameterIn(string name, DbType dbType, object? value) {
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.AddParameterIn(name, dbType, value);
+				return _dbCommand.AddParameterIn(name, dbType, value);
 			}
 
 
 			public string AddParameterOut(string name, DbType dbType) {
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.AddParameterOut(name, dbType);
+				return _dbCommand.AddParameterOut(name, dbType);
 			}
 
 			public string AddParameterOut(string name, DbType dbType, int maxLen) {
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.AddParameterOut(name, dbType, maxLen);
+				return _dbCommand.AddParameterOut(name, dbType, maxLen);
 			}
 
 			public string AddParameterOut(string name, DbType dbType, byte scale, byte precision) {
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.AddParameterOut(name, dbType, scale, precision);
+				return _dbCommand.AddParameterOut(name, dbType, scale, precision);
 			}
 
 			public string AddParameterArrayOra<T>(string paramName, string fullTypeName, DbType dbType, T[] data) {
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.AddParameterArrayOra<T>(paramName, fullTypeName, dbType, data);
+				return _dbCommand.AddParameterArrayOra<T>(paramName, fullTypeName, dbType, data);
 			}
 
 			public void SetParamValue(int idx, object? value) {
-				ce63a9efc5a0edc6097d0babcaa03a9f2.SetParamValue(idx, value);
+				_dbCommand.SetParamValue(idx, value);
 			}
 
 			public void SetParamValue(string name, object? value) {
-				ce63a9efc5a0edc6097d0babcaa03a9f2.SetParamValue(name, value);
+				_dbCommand.SetParamValue(name, value);
 			}
 
 			public string BuildParamName(string name) {
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.BuildParamName(name);
+				return _dbCommand.BuildParamName(name);
 			}
 
 			public void Cancel() {
-				ce63a9efc5a0edc6097d0babcaa03a9f2.Cancel();
+				_dbCommand.Cancel();
 			}
 
 			public string CommandText {
-				get => ce63a9efc5a0edc6097d0babcaa03a9f2.CommandText;
-				set => ce63a9efc5a0edc6097d0babcaa03a9f2.CommandText = value;
+				get => _dbCommand.CommandText;
+				set => _dbCommand.CommandText = value;
 			}
 
 			public void FormatCommandText(string? format, params object?[]? args) {
@@ -87,13 +87,13 @@ namespace Nornenia.DB {
 			}
 
 			public virtual int CommandTimeout {
-				get => ce63a9efc5a0edc6097d0babcaa03a9f2.CommandTimeout;
-				set => ce63a9efc5a0edc6097d0babcaa03a9f2.CommandTimeout = value;
+				get => _dbCommand.CommandTimeout;
+				set => _dbCommand.CommandTimeout = value;
 			}
 
 			public virtual CommandType CommandType {
-				get => ce63a9efc5a0edc6097d0babcaa03a9f2.CommandType;
-				set => ce63a9efc5a0edc6097d0babcaa03a9f2.CommandType = value;
+				get => _dbCommand.CommandType;
+				set => _dbCommand.CommandType = value;
 			}
 
 
@@ -101,44 +101,44 @@ namespace Nornenia.DB {
 				get {
 					// Returns an empty string when no connection is attached; otherwise the
 					// connection string is reduced so credentials never reach logs.
-					return (cf5a249d49ad5af36d309e28d7f7ad624 == null) ? string.Empty : GetConnectionNameWoCredentials(cf5a249d49ad5af36d309e28d7f7ad624.ConnectionString);
+					return (_Connection == null) ? string.Empty : GetConnectionNameWoCredentials(_Connection.ConnectionString);
 				}
 			}
 
 
 			public virtual IDbDataParameter CreateParameter() {
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.CreateParameter();
+				return _dbCommand.CreateParameter();
 			}
 
 			public virtual IDataParameterCollection Parameters {
 				get {
-					return ce63a9efc5a0edc6097d0babcaa03a9f2.Parameters;
+					return _dbCommand.Parameters;
 				}
 			}
 
 			public virtual void Prepare() {
-				ce63a9efc5a0edc6097d0babcaa03a9f2.Prepare();
+				_dbCommand.Prepare();
 			}
 
 			public virtual IDbTransaction Transaction {
-				get => ce63a9efc5a0edc6097d0babcaa03a9f2.Transaction;
+				get => _dbCommand.Transaction;
 				set {
-					ce63a9efc5a0edc6097d0babcaa03a9f2.Transaction = value;
+					_dbCommand.Transaction = value;
 				}
 			}
 
 			public virtual UpdateRowSource UpdatedRowSource {
-				get => ce63a9efc5a0edc6097d0babcaa03a9f2.UpdatedRowSource;
-				set => ce63a9efc5a0edc6097d0babcaa03a9f2.UpdatedRowSource = value;
+				get => _dbCommand.UpdatedRowSource;
+				set => _dbCommand.UpdatedRowSource = value;
 			}
 
 			/// <summary>
 			/// Nulling the field makes a second Dispose a no-op.
 			/// </summary>
 			public virtual void Dispose() {
-				if(ce63a9efc5a0edc6097d0babcaa03a9f2 != null) {
-					ce63a9efc5a0edc6097d0babcaa03a9f2.Dispose();
-					ce63a9efc5a0edc6097d0babcaa03a9f2 = null!;
+				if(_dbCommand != null) {
+					_dbCommand.Dispose();
+					_dbCommand = null!;
 				}
 
 				// just to be sure
@@ -169,20 +169,20 @@ namespace Nornenia.DB {
 			}
 
 			public string AddParameter(string name, ColumnInfo info, ParameterDirection direction) {
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.AddParameter(name, info, direction);
+				return _dbCommand.AddParameter(name, info, direction);
 			}
 
 			public string GetParameterValue(string name) {
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.GetParameterValue(name);
+				return _dbCommand.GetParameterValue(name);
 			}
 
 			public object? GetParameterValueEx(string name) {
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.GetParameterValueEx(name);
+				return _dbCommand.GetParameterValueEx(name);
 			}
 
 
 			public object? GetParameterValueEx(int index) {
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.GetParameterValueEx(index);
+				return _dbCommand.GetParameterValueEx(index);
 			}
 
 
@@ -192,10 +192,10 @@ namespace Nornenia.DB {
 			public string CreateExecutableSqlStatement() {
 				// After Dispose the wrapped command is gone, so this returns an empty string
 				// instead of throwing.
-				if(ce63a9efc5a0edc6097d0babcaa03a9f2 == null) {
+				if(_dbCommand == null) {
 					return string.Empty;
 				}
-				return ce63a9efc5a0edc6097d0babcaa03a9f2.CreateExecutableSqlStatement(false);
+				return _dbCommand.CreateExecutableSqlStatement(false);
 			}
 		}
 

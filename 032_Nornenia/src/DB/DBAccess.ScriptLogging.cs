@@ -161,9 +161,6 @@ namespace Nornenia.DB
 
         public partial class DBCommandLogger
         {
-            private NorneniaDBCommand ce63a9efc5a0edc6097d0babcaa03a9f2 { get => _dbCommand; set => _dbCommand = value; }
-            private DBConnectionLogger cf5a249d49ad5af36d309e28d7f7ad624 => _Connection;
-
             /// <summary>Runs the statement and records it (or its failure) in the script details.</summary>
             public int ExecuteNonQuery()
             {
