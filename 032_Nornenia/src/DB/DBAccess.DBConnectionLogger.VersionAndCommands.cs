@@ -22,7 +22,7 @@ namespace Nornenia.DB
       {
         (SetupVersion callingAssemblySetupVersion, SetupVersion assemblyPropertySetupVersion) = GetSetupVersionFromPrmAssemblyAndFromAssemblyProperty(callingAssembly, versionRevision, versionBuild, versionMinor, versionMajor);
         string lower = callingAssembly.ManifestModule.Name.ToLower();
-        (bool flag1, bool flag2, bool flag3) = IsNorneniaAssembly(c838dfdfed8fd8b57ad805a1ae997942b, lower);
+        (bool flag1, bool flag2, bool flag3) = IsNorneniaAssembly(callingAssemblyName, lower);
         // The ownership and mode rule: with ownership, DbNoDdl is rejected; without ownership,
         // Default is rejected. Every other combination goes on.
         if (!this.HasNoDatabaseOwnership())
@@ -40,10 +40,10 @@ namespace Nornenia.DB
         // When they differ, the version comes from the calling assembly or from the database
         // further down. CommitSetupVersion tests the same condition, so both places must change
         // together.
-        this.c28932cb44d3b21a3d72a05f65ff9f831 = flag1 && flag2 || !flag1 && !flag2;
-        if (this.c28932cb44d3b21a3d72a05f65ff9f831)
+        this.useConstantSetupVersion = flag1 && flag2 || !flag1 && !flag2;
+        if (this.useConstantSetupVersion)
         {
-          this.SetupVersion = this.GetScrInitialSetupVersion(c838dfdfed8fd8b57ad805a1ae997942b, callingAssemblySetupVersion.Major, callingAssemblySetupVersion.Minor, callingAssemblySetupVersion.Build, callingAssemblySetupVersion.Revision, callingAssembly);
+          this.SetupVersion = this.GetScrInitialSetupVersion(callingAssemblyName, callingAssemblySetupVersion.Major, callingAssemblySetupVersion.Minor, callingAssemblySetupVersion.Build, callingAssemblySetupVersion.Revision, callingAssembly);
         }
         else
         {
@@ -73,7 +73,7 @@ namespace Nornenia.DB
       internal void EnsureSetupVersionIsInDb()
       {
 
-        if (DatabaseMode != DbMode.DbSaveDdl || c28932cb44d3b21a3d72a05f65ff9f831)
+        if (DatabaseMode != DbMode.DbSaveDdl || useConstantSetupVersion)
           return;
         SetupVersion setupVersionfromDb = GetLastSetupVersionFromDB(null, null);
 
@@ -143,7 +143,7 @@ namespace Nornenia.DB
         {
           int ScriptIdAtOldVersionScript = 0;
           string lower = callingAssembly.ManifestModule.Name.ToLower();
-          (bool flag1, bool flag2, bool flag3) = IsNorneniaAssembly(c838dfdfed8fd8b57ad805a1ae997942b, lower);
+          (bool flag1, bool flag2, bool flag3) = IsNorneniaAssembly(callingAssemblyName, lower);
           if ((flag1 && flag2) || (!flag1 && !flag2))
           {
             DBAccess.SetupModificationsVersionLogger modificationsVersionLogger = Factory.GetSetupModificationsVersionLogger(callingAssembly);
@@ -162,7 +162,7 @@ namespace Nornenia.DB
             }
             return (null, null);
           }
-          throw new UnauthorizedAccessException("Cannot save assembly '" + c838dfdfed8fd8b57ad805a1ae997942b + "' version, Tha assembly is Security check required assembly");
+          throw new UnauthorizedAccessException("Cannot save assembly '" + callingAssemblyName + "' version, Tha assembly is Security check required assembly");
         }
         catch (Exception ex)
         {
@@ -199,13 +199,13 @@ namespace Nornenia.DB
       /// The new transaction is kept in a field as well as returned, so the connection tracks the
       /// most recent one.
       /// </summary>
-      public override IDbTransaction BeginTransaction() => this.c2c3e5f929f50393dcd3da786170bf354 = base.BeginTransaction();
+      public override IDbTransaction BeginTransaction() => this.transaction = base.BeginTransaction();
 
       /// <summary>
       /// This overload opens the transaction on the owning connection rather than through the base
       /// class.
       /// </summary>
-      public override IDbTransaction BeginTransaction(IsolationLevel il) => this.c2c3e5f929f50393dcd3da786170bf354 = GetOwningConnection().BeginTransaction(il);
+      public override IDbTransaction BeginTransaction(IsolationLevel il) => this.transaction = GetOwningConnection().BeginTransaction(il);
 
       internal void SetScriptLogger(ScriptLogger scriptLogger)
       {

@@ -85,7 +85,7 @@ namespace Nornenia.DB
               + ", " + this.SetupVersionTab.REVISION
               + ", " + this.SetupVersionTab.STATUS
               + " FROM " + this.SetupVersionTab.TableName
-              + " WHERE " + this.SetupVersionTab.SETUP_TYPE + " = " + dbCmd.AddParameterIn(this.SetupVersionTab.SETUP_TYPE, c838dfdfed8fd8b57ad805a1ae997942b));
+              + " WHERE " + this.SetupVersionTab.SETUP_TYPE + " = " + dbCmd.AddParameterIn(this.SetupVersionTab.SETUP_TYPE, callingAssemblyName));
           if (status != null)
           {
             sql.Append(" AND " + this.SetupVersionTab.STATUS + " IN (");
@@ -134,7 +134,7 @@ namespace Nornenia.DB
               var build = ReadNumeric(reader, 3, 0);
               var revision = ReadNumeric(reader, 4, 0);
               var status1 = (ComponentStatus)ReadNumeric(reader, 5, 0);
-              var result = new SetupVersion(c838dfdfed8fd8b57ad805a1ae997942b, major, minor, build, revision, status1);
+              var result = new SetupVersion(callingAssemblyName, major, minor, build, revision, status1);
               result.SetVersionId(versionId);
               return result;
             }

@@ -24,8 +24,8 @@ namespace Nornenia.DB
 					// Creates the factory on first access and reuses it after that. The module
 					// name passed in is the calling assembly's manifest module, so it depends on
 					// who touches the property first.
-					LoggerFactory castedValue =  ccd81d708809b64c49e0ef8079ed95540 ?? (ccd81d708809b64c49e0ef8079ed95540 = new LoggerFactory(this, Assembly.GetCallingAssembly().ManifestModule.Name));
-					ccd81d708809b64c49e0ef8079ed95540 = castedValue;
+					LoggerFactory castedValue =  loggerFactory ?? (loggerFactory = new LoggerFactory(this, Assembly.GetCallingAssembly().ManifestModule.Name));
+					loggerFactory = castedValue;
 					return castedValue;
 				}
 			}

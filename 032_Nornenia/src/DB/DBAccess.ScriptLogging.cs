@@ -201,13 +201,6 @@ namespace Nornenia.DB
         /// </summary>
         public partial class DBConnectionLogger
         {
-            // hashed fields with a readable twin in DBAccess.Logger.cs
-            private LoggerFactory ccd81d708809b64c49e0ef8079ed95540 { get => loggerFactory; set => loggerFactory = value; }
-            private bool c28932cb44d3b21a3d72a05f65ff9f831 { get => useConstantSetupVersion; set => useConstantSetupVersion = value; }
-            private IDbTransaction c2c3e5f929f50393dcd3da786170bf354 { get => transaction; set => transaction = value; }
-            /// <summary>The setup type this connection logs for (the lowered calling-assembly/setup name).</summary>
-            private string c838dfdfed8fd8b57ad805a1ae997942b => callingAssemblyName;
-
             // hashed fields without a readable twin
             /// <summary>Set while a setup version is stored but not committed.</summary>
             private bool cf4f3dda1baea76d3651ca77aa2d22569;
