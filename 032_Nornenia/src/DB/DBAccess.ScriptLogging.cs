@@ -112,9 +112,6 @@ namespace Nornenia.DB
 
         public partial class SetupInitialScriptLogger
         {
-            /// <summary>The assembly whose setup this script belongs to (callingAssembly).</summary>
-            private Assembly c843c849d63f3d48a3d287bed2c1e1fcb => callingAssembly;
-
             /// <summary>Runs the stored setup-initial history (the delayed script) in the log transaction.</summary>
             private void StoredScriptHist()
             {

@@ -111,7 +111,7 @@ namespace Nornenia.DB
 				ConnectionLogger.GetSetupInitialUpdateScript(out List<string> updateScript);
 				StoredScriptHist();
 
-				CheckSetupVersionsState(c843c849d63f3d48a3d287bed2c1e1fcb, ConnectionLogger, ConnectionLogger.LogTransaction, false);
+				CheckSetupVersionsState(callingAssembly, ConnectionLogger, ConnectionLogger.LogTransaction, false);
 
 				(int componentStatusId, string componentUpdateScript) = StoreComponentStatus();
 				// The new component status id becomes the version id, linking the setup version to
