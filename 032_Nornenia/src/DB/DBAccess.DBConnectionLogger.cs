@@ -152,7 +152,7 @@ namespace Nornenia.DB
       {
         // The flag makes a second Dispose call a no-op, so the script check and the base dispose
         // run at most once.
-        if (!this.c79fac5d09086447e806ace66077f33d4)
+        if (!this.disposed)
         {
           if (disposing)
           { //Dispose managed state (managed objects).
@@ -162,7 +162,7 @@ namespace Nornenia.DB
               DBAccess.ScriptLogger.CheckScriptState(this, LogTransaction, null, false, false);
             base.Dispose();
           }
-          this.c79fac5d09086447e806ace66077f33d4 = true;
+          this.disposed = true;
         }
       }
 

@@ -34,9 +34,6 @@ namespace Nornenia.DB
                 return BeginScript();
             }
 
-            /// <summary>Dispose guard (the readable "disposed" field).</summary>
-            private bool c79fac5d09086447e806ace66077f33d4 { get => disposed; set => disposed = value; }
-
             private bool loggedStatements;
 
             /// <summary>Marks that statements of this script were written to the script details.</summary>
@@ -202,7 +199,7 @@ namespace Nornenia.DB
             /// <summary>Set while a setup version is stored but not committed.</summary>
             private bool cf4f3dda1baea76d3651ca77aa2d22569;
             /// <summary>Dispose guard.</summary>
-            private bool c79fac5d09086447e806ace66077f33d4;
+            private bool disposed;
             /// <summary>Nesting depth of SetSystemStatementType.</summary>
             private int c4c9555c5decbc115df8f977711a6ae34;
 

@@ -579,7 +579,7 @@ namespace Nornenia.DB
             /// <param name="disposing">true if being called from a dispose method, false if being called from a finalizer</param>
             protected virtual void Dispose(bool disposing)
             {
-                if (!c79fac5d09086447e806ace66077f33d4)
+                if (!disposed)
                 {
                     if (disposing)
                     {
@@ -592,7 +592,7 @@ namespace Nornenia.DB
                         }
                     }
 
-                    c79fac5d09086447e806ace66077f33d4 = true;
+                    disposed = true;
                 }
             }
 
