@@ -31,8 +31,8 @@ namespace Nornenia.DB
             throw new DBAccess.InvalidDbModeException("Can modify the database structure only if the User the '" + this.DefaultSchema + "' has ownership to database. Maybe the database mode should be changed.");
           // With ownership, a pending uncommitted state held in this field is reset before the
           // version is chosen.
-          if (this.cf4f3dda1baea76d3651ca77aa2d22569)
-            this.cf4f3dda1baea76d3651ca77aa2d22569 = false;
+          if (this.hasUncommittedSetupVersion)
+            this.hasUncommittedSetupVersion = false;
         }
         else if (this.DatabaseMode == DbMode.Default)
           throw new DBAccess.InvalidDbModeException("Can't modify the database structure if the User '" + this.DefaultSchema + "' has no ownership to database. Maybe the database mode should be changed.");
@@ -134,7 +134,7 @@ namespace Nornenia.DB
       public (int? mainVersionId, int? prerequisiteVersionId) CommitSetupVersion()
       {
         // A new version can't be committed while this field still marks an earlier one as open.
-        if (cf4f3dda1baea76d3651ca77aa2d22569)
+        if (hasUncommittedSetupVersion)
           throw new NotSupportedException("Cannot commit new setup version when the existing one has not been committed yet.");
         // The caller's assembly decides which version logger is used, so this must be called
         // directly from that assembly.
@@ -230,7 +230,7 @@ namespace Nornenia.DB
         // the matching outermost UnsetSystemStatementType clears it. For example, set, set, unset
         // leaves the type in place, and a second unset clears it. Every set needs exactly one
         // unset, or the type sticks or is cleared too early.
-        if (++this.c4c9555c5decbc115df8f977711a6ae34 != 1)
+        if (++this.systemStatementTypeDepth != 1)
           return;
         this.SystemStatementType = new Nornenia.DB.StatementType?(statementType);
       }
@@ -239,7 +239,7 @@ namespace Nornenia.DB
       {
         // Clears only when the depth returns to 0. An extra unset pushes the depth below 0, and
         // later sets then never reach 1.
-        if (--this.c4c9555c5decbc115df8f977711a6ae34 != 0)
+        if (--this.systemStatementTypeDepth != 0)
           return;
         this.SystemStatementType = new Nornenia.DB.StatementType?();
       }

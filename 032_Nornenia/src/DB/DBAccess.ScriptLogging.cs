@@ -195,13 +195,12 @@ namespace Nornenia.DB
         /// </summary>
         public partial class DBConnectionLogger
         {
-            // hashed fields without a readable twin
             /// <summary>Set while a setup version is stored but not committed.</summary>
-            private bool cf4f3dda1baea76d3651ca77aa2d22569;
+            private bool hasUncommittedSetupVersion;
             /// <summary>Dispose guard.</summary>
             private bool disposed;
             /// <summary>Nesting depth of SetSystemStatementType.</summary>
-            private int c4c9555c5decbc115df8f977711a6ae34;
+            private int systemStatementTypeDepth;
 
             private StatementType? currentStatementType;
             private bool scriptLoggedInDB;
