@@ -66,7 +66,7 @@ namespace Nornenia.DB
         internal const string ResourceFile = "Nornenia.DB.Errors";
 
         /// <summary>View names that updates may target (filled on first use, see SetViewNames).</summary>
-        private static HashSet<string> c29eec7ddce2907fe89bd5e00a3a3b0b7;
+        private static HashSet<string> _setViewNames;
 
         /// <summary>Column names left out of Excel tuples (filled on first use, see excludeTupleNamesExcel).</summary>
         private static HashSet<string> _excludeTupleNamesExcel;

@@ -21,13 +21,13 @@ namespace Nornenia.DB
             get
             {
                 //Wird von Update in NorneniaDBOleDBCommand verwendet. Nur Views, welche genannt sind dürfen updatet werden, es sei denn, es heißt "XX-View".
-                if (null == c29eec7ddce2907fe89bd5e00a3a3b0b7)
+                if (null == _setViewNames)
                 {
                     // Built once on first read and cached in a static field; the unsynchronized
                     // null check means two threads arriving together may each build a set, and
                     // whichever assignment lands last is kept. The content is identical either
                     // way, so callers see the same answer.
-                    c29eec7ddce2907fe89bd5e00a3a3b0b7 = new HashSet<string>(StringComparer.InvariantCultureIgnoreCase)
+                    _setViewNames = new HashSet<string>(StringComparer.InvariantCultureIgnoreCase)
                     {
                         "NIAOTransporterView",
                         "NIMessagesView",
@@ -216,7 +216,7 @@ namespace Nornenia.DB
                 // Returns the shared instance itself, not a copy; anything that adds or removes
                 // entries through this property changes the rule for every later caller in the
                 // process.
-                return c29eec7ddce2907fe89bd5e00a3a3b0b7;
+                return _setViewNames;
             }
         }
         public partial class DBCommandLogger : IDisposable
