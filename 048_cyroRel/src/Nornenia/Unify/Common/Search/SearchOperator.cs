@@ -135,7 +135,7 @@ namespace Nornenia.Unify.Common.Search
         Script = 20,
         [EnumMember]
         None = 0,
-        // members cyroRel.Forms (003) names (DisplayContextorDDViewModel, DisplayDateViewModel, DisplayTextBoxViewModel, DisplayViewModelBase.2, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, SearchQueryFormatter)
+        // members cyroRel.Forms (003) names (DisplayContextorDDViewModel, DisplayDateViewModel, DisplayTextBoxViewModel, DisplayViewModelBase.NonGeneric, SearchFormAttributeViewModel, SearchFormAttributeWizardViewModel, SearchQueryFormatter)
         [EnumMember]
         Contains = 103,
         [EnumMember]
