@@ -231,7 +231,7 @@ namespace cyroRel.API
     }
 
     /// <summary>
-    /// Ensures one lookup repository of the purge module (src/HierarchyProvider.7.cs PurgeRequest_EnsureLookupsAsync calls it),
+    /// Ensures one lookup repository of the purge module (src/HierarchyProvider.Lookup.cs PurgeRequest_EnsureLookupsAsync calls it),
     /// as src/HierarchyProviderInternal.cs PurgeRequest_EnsureLookupsAsync (not built) does: the tenant's repository named
     /// definitionUri is looked up; if none, it is created as a view over viewUri. Failures are logged and rethrown.
     /// </summary>
@@ -809,7 +809,7 @@ namespace cyroRel.API
     /// Creates the document below the parent element, the mirror of Document_ModifyContentAndAttributesAsync / Document_MoveAsync:
     /// uploads the file, describes the document with one content that points at the upload and creates it (gRPC DocumentCreate,
     /// else NorneniaWCF DocumentCreate) with the archive options of the server settings. rawMode is the archive options' RawMode:
-    /// the element image that HierarchyProvider.2.cs resizes itself is stored as it is (true); user files go through the server's
+    /// the element image that HierarchyProvider.ElementModifyAndGlobalSite.cs resizes itself is stored as it is (true); user files go through the server's
     /// normal processing (false).
     /// </summary>
     public async Task<HierarchyProviderResult<CreateDocumentResult>> Document_CreateAsync(HierarchyDocument document, string filepath, HierarchyElement parentElement,

@@ -240,7 +240,7 @@ namespace cyroRel.API
             return result;
         }
 
-#if HIERARCHYPROVIDER_OLDER_GENERATION // UserNote over WCF/gRPC: ItemNotesFixForWcfRead/Write (the 'special way' null extras travel), GrpcSerializers.ItemNotes*Request, gRPC ItemNotes_Read/ModifyAsync(request) and string.FromString() exist nowhere; built instead: HierarchyProvider.Misc.cs (UserNote_Read/Modify, UnifyWCF ItemNotes_Read/Modify, as src/HierarchyProviderInternal.cs) (the other version, src/HierarchyProvider.6.cs under OLDER_VERSION_OF_ITEMNOTES_MODIFY, needs the same helpers plus CurrentLogin)
+#if HIERARCHYPROVIDER_OLDER_GENERATION // UserNote over WCF/gRPC: ItemNotesFixForWcfRead/Write (the 'special way' null extras travel), GrpcSerializers.ItemNotes*Request, gRPC ItemNotes_Read/ModifyAsync(request) and string.FromString() exist nowhere; built instead: HierarchyProvider.Misc.cs (UserNote_Read/Modify, UnifyWCF ItemNotes_Read/Modify, as src/HierarchyProviderInternal.cs) (the other version, src/HierarchyProvider.ArchiveOptionsAndItemNotes.cs under OLDER_VERSION_OF_ITEMNOTES_MODIFY, needs the same helpers plus CurrentLogin)
         public async Task<HierarchyProviderResult<UserNote>> ItemNotes_ModifyAsync(string itemUri,
             UserNote toModifyUserNote)
         {

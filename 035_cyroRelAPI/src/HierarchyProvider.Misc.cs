@@ -98,7 +98,7 @@ namespace cyroRel.API
       }
     }
 
-    // The UserNote bodies of src/HierarchyProvider.6.cs (Create) and src/HierarchyProvider.ItemNotes.cs (Read/Modify) stay fenced:
+    // The UserNote bodies of src/HierarchyProvider.ArchiveOptionsAndItemNotes.cs (Create) and src/HierarchyProvider.ItemNotes.cs (Read/Modify) stay fenced:
     // their ItemNotesFixForWcfWrite/Read helpers (how null extras travel) exist nowhere; these follow src/HierarchyProviderInternal.cs.
     [Obsolete("Migrate to use ItemNote: Use ItemNotes_CreateAsync(ItemNote), Will be removed 2026.1")]
     public async Task<HierarchyProviderResult<UserNote>> ItemNotes_CreateAsync(string itemUri, UserNote newUserNote)

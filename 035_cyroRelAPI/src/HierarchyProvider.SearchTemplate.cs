@@ -195,7 +195,7 @@ namespace cyroRel.API
     }
 
     /// <summary>
-    /// Applies one key/value pair of Search_ConvertUri (HierarchyProvider.8.cs) to <paramref name="searchQuery"/>; throws naming
+    /// Applies one key/value pair of Search_ConvertUri (HierarchyProvider.SearchUriAndRights.cs) to <paramref name="searchQuery"/>; throws naming
     /// <paramref name="label"/> when the pair cannot be applied, which Search_ConvertUri turns into a failed result. The keys are those
     /// of 065's SearchSuggestionProvider.defaultSearchSuggestionProvider, which builds the same one-hit query from the same kind of
     /// filters: "SearchText", "AdvancedSearchText" and "&lt;searchType&gt;.&lt;FieldCommonName&gt;[.&lt;TypeEnum&gt;]", the field resolved through

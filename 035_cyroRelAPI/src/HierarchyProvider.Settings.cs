@@ -332,7 +332,7 @@ namespace cyroRel.API
         a => a?.Groups?.Select(g => g.ToUnifyGroup()).ToList() ?? new List<UnifyGroup>(), res.Parameters);
     }
 
-    /// <summary>The active group with its active member users (HierarchyProvider.11.cs UserGroup_GetGroupsAndUsersByGroupIdGrpc).</summary>
+    /// <summary>The active group with its active member users (HierarchyProvider.UserResourcesAndBreadcrumb.cs UserGroup_GetGroupsAndUsersByGroupIdGrpc).</summary>
     public async Task<HierarchyProviderResult<UnifyGroup>> UserGroup_GetGroupsAndUsersByGroupIdAsync(int id)
     {
       Func<NameValueCollectionEx> parameters = () => new NameValueCollectionEx(() => id);
@@ -411,7 +411,7 @@ namespace cyroRel.API
     }
 
     // The synchronous Active Directory administration (003 AdminUserTabViewModel, ADSearchViewModel): each returns the
-    // *CompletedEventArgs of HierarchyProviderEventArgs.2.cs (Result Success/Failure, Exception set).
+    // *CompletedEventArgs of HierarchyProviderCompletedEventArgs.cs (Result Success/Failure, Exception set).
     private static T ToEventArgs<T>(TaskResult taskResult, T args, Func<NameValueCollectionEx> parameters, string callerMemberName)
       where T : HierarchyProviderEventArgs
     {

@@ -7,7 +7,7 @@ namespace cyroRel.API;
 using NorneniaStopWatch = Nornenia.Unify.Common.NorneniaStopWatch; // the global namespace NorneniaStopWatch (032) hides the type
 public partial class HierarchyProvider
 {
-#if HIERARCHYPROVIDER_OLDER_GENERATION // the other version of .11.cs ShellExtension_GetTreeItemsAndDocumentAsync(path) (same result, built over GetTreeItemsDownToItemWithDocument); its WebDavGetRepositoryItemsFromPath and PropertyBag exist nowhere; not an interface member, no caller
+#if HIERARCHYPROVIDER_OLDER_GENERATION // the other version of .UserResourcesAndBreadcrumb.cs ShellExtension_GetTreeItemsAndDocumentAsync(path) (same result, built over GetTreeItemsDownToItemWithDocument); its WebDavGetRepositoryItemsFromPath and PropertyBag exist nowhere; not an interface member, no caller
     public async Task<HierarchyProviderResult<Tuple<List<TreeItem>, HierarchyDocument>>> Treeitem_GetRepositoryItemsFromPathAsync(string path)
     {
         using NorneniaStopWatch psw = StartStopWatch("Treeitem_GetRepositoryItemsFromPathAsync");

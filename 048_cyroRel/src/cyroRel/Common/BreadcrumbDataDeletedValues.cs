@@ -24,6 +24,6 @@ namespace cyroRel.Common
         Recycled_Element_DegradePrepared = 5,
         [EnumMember]
         DeletedFromRecycler = 6,
-        // names 035 BreadcrumbBuilder (HierarchyProvider.11.cs) uses
+        // names 035 BreadcrumbBuilder (HierarchyProvider.UserResourcesAndBreadcrumb.cs) uses
     }
 }

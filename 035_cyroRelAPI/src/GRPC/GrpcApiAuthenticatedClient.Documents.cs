@@ -149,7 +149,7 @@ namespace cyroRel.API.GRPC
             var handler = GrpcClientFactory.CreateGrpcService<IGrpcApiAuthenticatedClient>(Channel);
             var header = CreateCallCredentials(state);
             var context = CreateCallContext(cancellationToken: state?.CancellationToken ?? CancellationToken.None, headers: header);
-            return await DocumentCleanupVersion(state, documentItemUri, keepVersions); // the contract takes a DocumentCleanupVersionRequest (see .8.cs)
+            return await DocumentCleanupVersion(state, documentItemUri, keepVersions); // the contract takes a DocumentCleanupVersionRequest (see .StateFirst.cs)
         }
 
         /// <summary>
@@ -290,7 +290,7 @@ namespace cyroRel.API.GRPC
             var handler = GrpcClientFactory.CreateGrpcService<IGrpcApiAuthenticatedClient>(Channel);
             var header = CreateCallCredentials(state);
             var context = CreateCallContext(cancellationToken: state?.CancellationToken ?? CancellationToken.None, headers: header);
-            return await DocumentRetrieveAsPdf(state, textItemUri, continueId); // the contract takes a RetrieveAsPdfRequest (see .8.cs)
+            return await DocumentRetrieveAsPdf(state, textItemUri, continueId); // the contract takes a RetrieveAsPdfRequest (see .StateFirst.cs)
         }
 
         [Obsolete("find a new implementation without NorneniaDocument!")]

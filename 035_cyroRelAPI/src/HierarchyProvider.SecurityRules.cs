@@ -137,7 +137,7 @@ namespace cyroRel.API
         /// This takes only an ACL id and no item URI, so the logged parameters hold nothing but
         /// that id.
         /// </summary>
-#if HIERARCHYPROVIDER_OLDER_GENERATION // the other version of .10.cs Security_RepositoryGetAssignedRightsAsync(aclId) (same shape; no operation Security_RepositoryGetAclRulesRights exists on gRPC or NorneniaWCF, RepositoryGetAssignedRights is the one over an ACL id); not an interface member, no caller
+#if HIERARCHYPROVIDER_OLDER_GENERATION // the other version of .SecurityAcl.cs Security_RepositoryGetAssignedRightsAsync(aclId) (same shape; no operation Security_RepositoryGetAclRulesRights exists on gRPC or NorneniaWCF, RepositoryGetAssignedRights is the one over an ACL id); not an interface member, no caller
         public async Task<HierarchyProviderResult<List<AssignedRights>>> Security_RepositoryGetAclRulesRightsAsync(int aclId)
         {
             NameValueCollectionEx parameters() => new() { { "aclId", aclId } };
