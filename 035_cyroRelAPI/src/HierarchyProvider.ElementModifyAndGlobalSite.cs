@@ -64,7 +64,7 @@ namespace cyroRel.API
                     return result.SetFailed(ex);
                 }
 
-                TaskResult<string> repositoryModifyItemResult = await RepositoryModifyItem((string)itemUri, modifiedElement, parameters);
+                TaskResult<string> repositoryModifyItemResult = await RepositoryModifyItem(itemUri, modifiedElement, parameters);
                 if (repositoryModifyItemResult.IsSuccess)
                 {
                     string newUri = repositoryModifyItemResult.Result;
@@ -116,7 +116,7 @@ namespace cyroRel.API
                                 // The element is written a second time so that it stores the EID
                                 // of the newly created image document. This write uses the URI
                                 // from before the first modify, not newUri.
-                                repositoryModifyItemResult = await RepositoryModifyItem((string)itemUri, modifiedElement, parameters);
+                                repositoryModifyItemResult = await RepositoryModifyItem(itemUri, modifiedElement, parameters);
                                 if (repositoryModifyItemResult.IsSuccess && !string.IsNullOrEmpty(repositoryModifyItemResult.Result))
                                 {
                                     result.SetSuccess(modifiedElement);

@@ -88,11 +88,11 @@ namespace cyroRel.API
         // request. Both branches must return the same shape, since one conversion below handles
         // both.
         TaskResult<List<Dictionary<string, object>>> taskResult = gRpcActive
-          ? await GrpcAsync<List<Dictionary<string, object>>>(a => a.DocListGetPageWithLinks(request, State), parameters, "DocListGetPageWithLinksAsync")
-          : await WcfUnifyAsync<List<Dictionary<string, object>>>(a => (Task<List<Dictionary<string, object>>>)a.DocListGetPageWithLinksAsync(request), parameters, "DocListGetPageWithLinksAsync");
+          ? await GrpcAsync<List<Dictionary<string, object>>>(client => client.DocListGetPageWithLinks(request, State), parameters, "DocListGetPageWithLinksAsync")
+          : await WcfUnifyAsync<List<Dictionary<string, object>>>(wcfClient => wcfClient.DocListGetPageWithLinksAsync(request), parameters, "DocListGetPageWithLinksAsync");
         // A null page from either channel becomes an empty list, so callers never get a null
         // Result on success.
-        HierarchyProviderResult<List<Dictionary<string, object>>> result = taskResult.ToHierarchyProviderResultNotNull<List<Dictionary<string, object>>, List<Dictionary<string, object>>>(a => a ?? new List<Dictionary<string, object>>(), parameters());
+        HierarchyProviderResult<List<Dictionary<string, object>>> result = taskResult.ToHierarchyProviderResultNotNull<List<Dictionary<string, object>>, List<Dictionary<string, object>>>(rows => rows ?? new List<Dictionary<string, object>>(), parameters());
         _log.MyDebug(() => result, "", "DocListGetPageWithLinksAsync");
         return result;
       }
@@ -114,8 +114,8 @@ namespace cyroRel.API
         using NorneniaStopWatch psw = StartStopWatch(_provider, "DocListGetCountAsync");
         _log.MyDebug(parameters, "", "DocListGetCountAsync");
         TaskResult<int> taskResult = gRpcActive
-          ? await GrpcAsync<int>(a => a.DocListGetCount(uri, filter, State), parameters, "DocListGetCountAsync")
-          : await WcfUnifyAsync<int>(a => a.DocListGetCountAsync((object)uri, filter), parameters, "DocListGetCountAsync");
+          ? await GrpcAsync<int>(client => client.DocListGetCount(uri, filter, State), parameters, "DocListGetCountAsync")
+          : await WcfUnifyAsync<int>(wcfClient => wcfClient.DocListGetCountAsync(uri, filter), parameters, "DocListGetCountAsync");
         HierarchyProviderResult<int> result = taskResult.ToHierarchyProviderResult<int>((Collection<NameValue>)parameters());
         // Raised after every count, including failed ones, with the caller's own filter list, so
         // listeners see the same filter instance and must check the result for errors.
@@ -138,8 +138,8 @@ namespace cyroRel.API
         using NorneniaStopWatch psw = StartStopWatch(_provider, "DocListGetSchemaAsync");
         _log.MyDebug(parameters, "", "DocListGetSchemaAsync");
         TaskResult<DocListSchema> taskResult = gRpcActive
-          ? await GrpcAsync<DocListSchema>(a => a.GetDocListSchema(uri, desiredProperties, State), parameters, "DocListGetSchemaAsync")
-          : await WcfUnifyAsync<DocListSchema>(a => a.DocListGetSchemaAsync((object)uri, desiredProperties), parameters, "DocListGetSchemaAsync");
+          ? await GrpcAsync<DocListSchema>(client => client.GetDocListSchema(uri, desiredProperties, State), parameters, "DocListGetSchemaAsync")
+          : await WcfUnifyAsync<DocListSchema>(wcfClient => wcfClient.DocListGetSchemaAsync(uri, desiredProperties), parameters, "DocListGetSchemaAsync");
         HierarchyProviderResult<DocListSchema> result = taskResult.ToHierarchyProviderResult<DocListSchema>((Collection<NameValue>)parameters());
         _log.MyDebug(() => result, "", "DocListGetSchemaAsync");
         return result;
@@ -158,8 +158,8 @@ namespace cyroRel.API
         using NorneniaStopWatch psw = StartStopWatch(_provider, "DocListGetPositionForSelectAsync");
         _log.MyDebug(parameters, "", "DocListGetPositionForSelectAsync");
         TaskResult<int> taskResult = gRpcActive
-          ? await GrpcAsync<int>(a => a.DocListGetPositionForSelect(request, selectUri, State), parameters, "DocListGetPositionForSelectAsync")
-          : await WcfUnifyAsync<int>(a => a.DocListGetPositionForSelectAsync(request, (object)selectUri), parameters, "DocListGetPositionForSelectAsync");
+          ? await GrpcAsync<int>(client => client.DocListGetPositionForSelect(request, selectUri, State), parameters, "DocListGetPositionForSelectAsync")
+          : await WcfUnifyAsync<int>(wcfClient => wcfClient.DocListGetPositionForSelectAsync(request, selectUri), parameters, "DocListGetPositionForSelectAsync");
         HierarchyProviderResult<int> result = taskResult.ToHierarchyProviderResult<int>((Collection<NameValue>)parameters());
         _log.MyDebug(() => result, "", "DocListGetPositionForSelectAsync");
         return result;
@@ -176,8 +176,8 @@ namespace cyroRel.API
         using NorneniaStopWatch psw = StartStopWatch(_provider, "DocListGetPostionForJumpToAsync");
         _log.MyDebug(parameters, "", "DocListGetPostionForJumpToAsync");
         TaskResult<int> taskResult = gRpcActive
-          ? await GrpcAsync<int>(a => a.DocListGetPostionForJumpTo(request, nameValue, State), parameters, "DocListGetPostionForJumpToAsync")
-          : await WcfUnifyAsync<int>(a => a.DocListGetPostionForJumpToAsync(request, nameValue), parameters, "DocListGetPostionForJumpToAsync");
+          ? await GrpcAsync<int>(client => client.DocListGetPostionForJumpTo(request, nameValue, State), parameters, "DocListGetPostionForJumpToAsync")
+          : await WcfUnifyAsync<int>(wcfClient => wcfClient.DocListGetPostionForJumpToAsync(request, nameValue), parameters, "DocListGetPostionForJumpToAsync");
         HierarchyProviderResult<int> result = taskResult.ToHierarchyProviderResult<int>((Collection<NameValue>)parameters());
         _log.MyDebug(() => result, "", "DocListGetPostionForJumpToAsync");
         return result;
@@ -383,20 +383,20 @@ namespace cyroRel.API
     /// </summary>
     internal static string FormatHeaderEntry(Metadata.Entry entry)
     {
-      string obj = "\t";
+      string indent = "\t";
       string key = entry.Key;
-      string text = ": ";
-      string text2;
+      string separator = ": ";
+      string value;
       if (!entry.IsBinary)
       {
-        text2 = entry.Value;
+        value = entry.Value;
       }
       else
       {
-        int? num = entry.ValueBytes?.Length;
-        text2 = $"{num} bytes";
+        int? byteCount = entry.ValueBytes?.Length;
+        value = $"{byteCount} bytes";
       }
-      return obj + key + text + text2;
+      return indent + key + separator + value;
     }
 
     /// <summary>
@@ -404,20 +404,20 @@ namespace cyroRel.API
     /// </summary>
     internal static string FormatTrailerEntry(Metadata.Entry entry)
     {
-      string obj = "\t";
+      string indent = "\t";
       string key = entry.Key;
-      string text = ": ";
-      string text2;
+      string separator = ": ";
+      string value;
       if (!entry.IsBinary)
       {
-        text2 = entry.Value;
+        value = entry.Value;
       }
       else
       {
-        int? num = entry.ValueBytes?.Length;
-        text2 = $"{num} bytes";
+        int? byteCount = entry.ValueBytes?.Length;
+        value = $"{byteCount} bytes";
       }
-      return obj + key + text + text2;
+      return indent + key + separator + value;
     }
 
     /// <summary>

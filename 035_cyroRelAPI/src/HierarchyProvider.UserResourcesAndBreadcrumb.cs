@@ -324,15 +324,15 @@ namespace cyroRel.API
             }
         }
 
-        private BreadcrumbDataDeletedValues CalculateBreadcrumbDeleted(BreadcrumbItem p1)
+        private BreadcrumbDataDeletedValues CalculateBreadcrumbDeleted(BreadcrumbItem item)
         {
             // Deleted takes precedence over AnyParentDeleted.
-            if (p1.Deleted)
+            if (item.Deleted)
             {
                 return BreadcrumbDataDeletedValues.DIRECTLY_DELETED;
             }
 
-            if (p1.AnyParentDeleted)
+            if (item.AnyParentDeleted)
             {
                 return BreadcrumbDataDeletedValues.INDIRECTLY_DELETED;
             }
