@@ -40,8 +40,7 @@ namespace cyroRel.API.GRPC
             // Calls made without a state cannot be cancelled by the caller, because the token
             // falls back to CancellationToken.None.
             var callContext = CreateCallContext(callCredentials: callCredentials, cancellationToken: state?.CancellationToken ?? CancellationToken.None);
-            var result = await grpcClient.UserNote_Modify(new ModifyUserNoteRequest { ItemUri = itemUri, UserNote = userNote }, callContext);
-            return result;
+            return await grpcClient.UserNote_Modify(new ModifyUserNoteRequest { ItemUri = itemUri, UserNote = userNote }, callContext);
         }
 
         /// <summary>
@@ -53,8 +52,7 @@ namespace cyroRel.API.GRPC
             var grpcClient = Channel.CreateGrpcService<IGrpcApiAuthenticated>();
             var callCredentials = CreateCallCredentials(state);
             var callContext = CreateCallContext(callCredentials: callCredentials, cancellationToken: state?.CancellationToken ?? CancellationToken.None);
-            var result = await grpcClient.ItemNote_Create(new CreateItemNoteRequest { ItemUri = itemUri, ItemNote = itemNote }, callContext);
-            return result;
+            return await grpcClient.ItemNote_Create(new CreateItemNoteRequest { ItemUri = itemUri, ItemNote = itemNote }, callContext);
         }
 
         public async Task<ListItemNotesResult> ItemNotes_List(ListItemNotesRequest noteRequest, IHierarchyProviderState state)
@@ -62,8 +60,7 @@ namespace cyroRel.API.GRPC
             var grpcClient = Channel.CreateGrpcService<IGrpcApiAuthenticated>();
             var callCredentials = CreateCallCredentials(state);
             var callContext = CreateCallContext(callCredentials: callCredentials, cancellationToken: state?.CancellationToken ?? CancellationToken.None);
-            var result = await grpcClient.ItemNotes_List(noteRequest, callContext);
-            return result;
+            return await grpcClient.ItemNotes_List(noteRequest, callContext);
         }
 
         public async Task<ItemNote> ItemNotes_Modify(string itemUri, ItemNote userNote,
@@ -72,8 +69,7 @@ namespace cyroRel.API.GRPC
             var grpcClient = Channel.CreateGrpcService<IGrpcApiAuthenticated>();
             var callCredentials = CreateCallCredentials(state);
             var callContext = CreateCallContext(callCredentials: callCredentials, cancellationToken: state?.CancellationToken ?? CancellationToken.None);
-            var result = await grpcClient.ItemNote_Modify(new ModifyItemNoteRequest { ItemUri = itemUri, ItemNote = userNote }, callContext);
-            return result;
+            return await grpcClient.ItemNote_Modify(new ModifyItemNoteRequest { ItemUri = itemUri, ItemNote = userNote }, callContext);
         }
 
         /// <summary>
@@ -85,8 +81,7 @@ namespace cyroRel.API.GRPC
             var grpcClient = Channel.CreateGrpcService<IGrpcApiAuthenticated>();
             var callCredentials = CreateCallCredentials(state);
             var callContext = CreateCallContext(callCredentials: callCredentials, cancellationToken: state?.CancellationToken ?? CancellationToken.None);
-            var result = await grpcClient.ItemNote_Delete(new DeleteItemNoteRequest { CommentId = commentId, ItemUri = itemUri }, callContext);
-            return result;
+            return await grpcClient.ItemNote_Delete(new DeleteItemNoteRequest { CommentId = commentId, ItemUri = itemUri }, callContext);
         }
 
         /// <summary>
@@ -109,8 +104,7 @@ namespace cyroRel.API.GRPC
             var grpcClient = Channel.CreateGrpcService<IGrpcApiAuthenticated>();
             var callCredentials = CreateCallCredentials(state);
             var callContext = CreateCallContext(callCredentials: callCredentials, cancellationToken: state?.CancellationToken ?? CancellationToken.None);
-            var result = await grpcClient.Layout_GetForItemUri(itemUri, callContext);
-            return result;
+            return await grpcClient.Layout_GetForItemUri(itemUri, callContext);
         }
 
         /// <summary>
@@ -191,8 +185,7 @@ namespace cyroRel.API.GRPC
             };
 
             // seqIds may be null and is sent unchanged; no empty-list substitution is done here.
-            var result = await grpcClient.LookupDeleteRows(lookupDeleteRows, callContext);
-            return result;
+            return await grpcClient.LookupDeleteRows(lookupDeleteRows, callContext);
         }
 
         public async Task<List<HierarchyCommon.RepositoryField>> LookupGetFields(int repositoryId, IHierarchyProviderState state)
@@ -200,8 +193,7 @@ namespace cyroRel.API.GRPC
             var grpcClient = Channel.CreateGrpcService<IGrpcApiAuthenticated>();
             var callCredentials = CreateCallCredentials(state);
             var callContext = CreateCallContext(callCredentials: callCredentials, cancellationToken: state?.CancellationToken ?? CancellationToken.None);
-            var result = await grpcClient.LookupGetFields(repositoryId, callContext);
-            return result;
+            return await grpcClient.LookupGetFields(repositoryId, callContext);
         }
 
         public async Task<List<Dictionary<string, object>>> LookupGetRowsFiltered(int repositoryId, LookupOptionsWithFilters lookupOptions, IHierarchyProviderState state)
@@ -266,8 +258,7 @@ namespace cyroRel.API.GRPC
             var grpcClient = Channel.CreateGrpcService<IGrpcApiAuthenticated>();
             var callCredentials = CreateCallCredentials(bearerToken);
             var callContext = CreateCallContext(callCredentials: callCredentials, cancellationToken: cancellationToken);
-            var result = await grpcClient.Bundle_InitProvider(new BundleInitProviderRequest { Slim = slim }, callContext);
-            return result;
+            return await grpcClient.Bundle_InitProvider(new BundleInitProviderRequest { Slim = slim }, callContext);
         }
 
         /// <summary>
@@ -291,14 +282,13 @@ namespace cyroRel.API.GRPC
             var grpcClient = Channel.CreateGrpcService<IGrpcApiAuthenticated>();
             var callCredentials = CreateCallCredentials(state);
             var callContext = CreateCallContext(callCredentials: callCredentials, cancellationToken: state?.CancellationToken ?? CancellationToken.None);
-            var result = await grpcClient.GetMyUserResources(new GetMyUserResourcesRequest
+            return await grpcClient.GetMyUserResources(new GetMyUserResourcesRequest
             {
                 ResourceItems = resourceItems ?? new List<MyUserResourceItem>(),
                 ResourceTypes = resourceTypes ?? new List<MyUserResourceType>(),
                 IncludeImages = includeImages,
                 IncludeSearchCounts = includeSearchCounts
             }, callContext);
-            return result;
         }
 
         public async Task<UserResourcesQueryResult> GetUserResources(UserResourcesQueryRequest request, IHierarchyProviderState state)
@@ -323,8 +313,7 @@ namespace cyroRel.API.GRPC
             var grpcClient = Channel.CreateGrpcService<IGrpcApiAuthenticated>();
             var callCredentials = CreateCallCredentials(state);
             var callContext = CreateCallContext(callCredentials: callCredentials, cancellationToken: state?.CancellationToken ?? CancellationToken.None);
-            var result = await grpcClient.CreateReminderNotificationMessage(followupEntry, callContext);
-            return result;
+            return await grpcClient.CreateReminderNotificationMessage(followupEntry, callContext);
         }
 
         public async Task<Guid> CreateNotificationMessageRecipientsById(NotificationMessage message, IHierarchyProviderState state)
@@ -332,8 +321,7 @@ namespace cyroRel.API.GRPC
             var grpcClient = Channel.CreateGrpcService<IGrpcApiAuthenticated>();
             var callCredentials = CreateCallCredentials(state);
             var callContext = CreateCallContext(callCredentials: callCredentials, cancellationToken: state?.CancellationToken ?? CancellationToken.None);
-            var result = await grpcClient.CreateNotificationMessageRecipientsById(message, callContext);
-            return result;
+            return await grpcClient.CreateNotificationMessageRecipientsById(message, callContext);
         }
 
         /// <summary>
@@ -344,7 +332,7 @@ namespace cyroRel.API.GRPC
             var grpcClient = Channel.CreateGrpcService<IGrpcApiAuthenticated>();
             var callCredentials = CreateCallCredentials(state);
             var callContext = CreateCallContext(callCredentials: callCredentials, cancellationToken: state?.CancellationToken ?? CancellationToken.None);
-            var result = await grpcClient.NotificationSendEmailWithAttachmentDocument(new NotificationSendEmailWithAttachmentDocumentRequest
+            return await grpcClient.NotificationSendEmailWithAttachmentDocument(new NotificationSendEmailWithAttachmentDocumentRequest
             {
                 SenderName = senderName,
                 SenderAddress = senderAddress,
@@ -355,7 +343,6 @@ namespace cyroRel.API.GRPC
                 TextItemUris = textItemUris,
                 SendPdfExtension = sendPdfExtension
             }, callContext);
-            return result;
         }
 
         public async Task UserClearPublicData(string key, IHierarchyProviderState state)

@@ -35,8 +35,7 @@ namespace cyroRel.API.GRPC
             // The ?. and ?? pair lets a null state through without throwing here. Whether
             // CreateCallCredentials accepts null depends on its own code.
             var requestContext = CreateCallContext(null, cancellationToken: state?.CancellationToken ?? CancellationToken.None, callCredentials: callCredentials);
-            var result = await client.GetPluginInfosForVersion(fileVersion, requestContext);
-            return result;
+            return await client.GetPluginInfosForVersion(fileVersion, requestContext);
         }
 
         public async Task<PrincipalSearchResult> UserListPrincipals(PrincipalSearchOptions searchOptions, IHierarchyProviderState state)
@@ -45,8 +44,7 @@ namespace cyroRel.API.GRPC
             var callCredentials = CreateCallCredentials(state);
 
             var requestContext = CreateCallContext(null, cancellationToken: state?.CancellationToken ?? CancellationToken.None, callCredentials: callCredentials);
-            var result = await client.UserListPrincipals(searchOptions, requestContext);
-            return result;
+            return await client.UserListPrincipals(searchOptions, requestContext);
         }
 
         public async Task<UserDetails> UserGetById(int id, IHierarchyProviderState state)
@@ -55,8 +53,7 @@ namespace cyroRel.API.GRPC
             var callCredentials = CreateCallCredentials(state);
 
             var requestContext = CreateCallContext(null, cancellationToken: state?.CancellationToken ?? CancellationToken.None, callCredentials: callCredentials);
-            var result = await client.UserGetById(id, requestContext);
-            return result;
+            return await client.UserGetById(id, requestContext);
         }
 
         public async Task<UserDetails> UserGetByName(string name, IHierarchyProviderState state)
@@ -65,8 +62,7 @@ namespace cyroRel.API.GRPC
             var callCredentials = CreateCallCredentials(state);
 
             var requestContext = CreateCallContext(null, cancellationToken: state?.CancellationToken ?? CancellationToken.None, callCredentials: callCredentials);
-            var result = await client.UserGetByName(name, requestContext);
-            return result;
+            return await client.UserGetByName(name, requestContext);
         }
 
         public async Task<GroupDetails> GroupGetById(int id, IHierarchyProviderState state)
@@ -75,8 +71,7 @@ namespace cyroRel.API.GRPC
             var callCredentials = CreateCallCredentials(state);
 
             var requestContext = CreateCallContext(null, cancellationToken: state?.CancellationToken ?? CancellationToken.None, callCredentials: callCredentials);
-            var result = await client.GroupGetById(id, requestContext);
-            return result;
+            return await client.GroupGetById(id, requestContext);
         }
 
         /// <summary>
@@ -95,8 +90,7 @@ namespace cyroRel.API.GRPC
                 GroupId = groupId
             };
 
-            var result = await client.UserGroup_IsUserInGroup(request, requestContext);
-            return result;
+            return await client.UserGroup_IsUserInGroup(request, requestContext);
         }
 
         /// <summary>
@@ -116,8 +110,7 @@ namespace cyroRel.API.GRPC
                 Name = name
             };
 
-            var result = await client.User_AddExternal(request, requestContext);
-            return result;
+            return await client.User_AddExternal(request, requestContext);
         }
 
         /// <summary>
@@ -135,8 +128,7 @@ namespace cyroRel.API.GRPC
                 Email = email
             };
 
-            var result = await client.UserIsEmailUniqueForCreate(request, requestContext);
-            return result;
+            return await client.UserIsEmailUniqueForCreate(request, requestContext);
         }
 
         /// <summary>
@@ -282,8 +274,7 @@ namespace cyroRel.API.GRPC
                 ItemIncludeSubtree = itemIncludeSubtree,
             };
 
-            var result = await client.GetRemindersCount(request, requestContext);
-            return result;
+            return await client.GetRemindersCount(request, requestContext);
         }
 
         /// <summary>
@@ -318,8 +309,7 @@ namespace cyroRel.API.GRPC
             var callCredentials = CreateCallCredentials(state);
 
             var requestContext = CreateCallContext(null, cancellationToken: state?.CancellationToken ?? CancellationToken.None, callCredentials: callCredentials);
-            var result = await client.CreateUpdateReminder(toCreateUpdate, requestContext);
-            return result;
+            return await client.CreateUpdateReminder(toCreateUpdate, requestContext);
         }
 
         /// <summary>
@@ -347,8 +337,7 @@ namespace cyroRel.API.GRPC
                 SearchQuery = seachQuery,
             };
 
-            var result = await client.BuildToken(request, requestContext);
-            return result;
+            return await client.BuildToken(request, requestContext);
         }
 
         /// <summary>
@@ -360,8 +349,7 @@ namespace cyroRel.API.GRPC
             var callCredentials = CreateCallCredentials(state);
 
             var requestContext = CreateCallContext(null, cancellationToken: state?.CancellationToken ?? CancellationToken.None, callCredentials: callCredentials);
-            var result = await client.CreateForm(form, requestContext);
-            return result;
+            return await client.CreateForm(form, requestContext);
         }
 
         public async Task DeleteForm(int formID, IHierarchyProviderState state)
@@ -379,8 +367,7 @@ namespace cyroRel.API.GRPC
             var callCredentials = CreateCallCredentials(state);
 
             var requestContext = CreateCallContext(null, cancellationToken: state?.CancellationToken ?? CancellationToken.None, callCredentials: callCredentials);
-            var result = await client.GetSearchForm(searchFormId, requestContext);
-            return result;
+            return await client.GetSearchForm(searchFormId, requestContext);
         }
 
         public async Task<List<Nornenia.Unify.Common.FormField>> GetFormFields(IHierarchyProviderState state)
@@ -389,8 +376,7 @@ namespace cyroRel.API.GRPC
             var callCredentials = CreateCallCredentials(state);
 
             var requestContext = CreateCallContext(null, cancellationToken: state?.CancellationToken ?? CancellationToken.None, callCredentials: callCredentials);
-            var result = await client.GetFormFields(requestContext);
-            return result;
+            return await client.GetFormFields(requestContext);
         }
 
         public async Task<List<Nornenia.Unify.Common.SearchFormInfo>> ListSearchFormInfos(IHierarchyProviderState state)
@@ -399,8 +385,7 @@ namespace cyroRel.API.GRPC
             var callCredentials = CreateCallCredentials(state);
 
             var requestContext = CreateCallContext(null, cancellationToken: state?.CancellationToken ?? CancellationToken.None, callCredentials: callCredentials);
-            var result = await client.ListSearchFormInfos(requestContext);
-            return result;
+            return await client.ListSearchFormInfos(requestContext);
         }
 
         public async Task UpdateForm(SearchBoxCommon.BasicForm form, IHierarchyProviderState state)
@@ -422,8 +407,7 @@ namespace cyroRel.API.GRPC
             var callCredentials = CreateCallCredentials(state);
 
             var requestContext = CreateCallContext(null, cancellationToken: state?.CancellationToken ?? CancellationToken.None, callCredentials: callCredentials);
-            var result = await client.SearchFreeText(query, requestContext);
-            return result;
+            return await client.SearchFreeText(query, requestContext);
         }
 
         /// <summary>
@@ -441,8 +425,7 @@ namespace cyroRel.API.GRPC
                 Fields = fields
             };
 
-            var result = await client.SearchTermsAggregation(request, requestContext);
-            return result;
+            return await client.SearchTermsAggregation(request, requestContext);
         }
 
         /// <summary>
@@ -460,8 +443,7 @@ namespace cyroRel.API.GRPC
                 Level = level
             };
 
-            var result = await client.SearchFreeTextLevel(request, requestContext);
-            return result;
+            return await client.SearchFreeTextLevel(request, requestContext);
         }
 
         public async Task<List<Nornenia.Unify.Common.Search.SearchResultFormat>> SearchFreeTextFormats(Nornenia.Unify.Common.Search.SearchQuery query, IHierarchyProviderState state)
@@ -470,8 +452,7 @@ namespace cyroRel.API.GRPC
             var callCredentials = CreateCallCredentials(state);
 
             var requestContext = CreateCallContext(null, cancellationToken: state?.CancellationToken ?? CancellationToken.None, callCredentials: callCredentials);
-            var result = await client.SearchFreeTextFormats(query, requestContext);
-            return result;
+            return await client.SearchFreeTextFormats(query, requestContext);
         }
 
         /// <summary>
@@ -490,8 +471,7 @@ namespace cyroRel.API.GRPC
                 Names = names
             };
 
-            var result = await client.SearchFreeTextCustom(request, requestContext);
-            return result;
+            return await client.SearchFreeTextCustom(request, requestContext);
         }
     }
 }
