@@ -73,19 +73,19 @@ namespace cyroRel.Forms.CommandAction
 				Dictionary<int, string> items = new Dictionary<int, string>();
 				// Expected form is id,title pairs separated by semicolons; entries without a comma
 				// after at least one character are skipped.
-				string[] array = fieldValue?.Split(';');
-				foreach (string text in array ?? Array.Empty<string>())
+				string[] entries = fieldValue?.Split(';');
+				foreach (string entry in entries ?? Array.Empty<string>())
 				{
-					if (!string.IsNullOrEmpty(text))
+					if (!string.IsNullOrEmpty(entry))
 					{
-						int num = text.IndexOf(',');
-						if (num > 0)
+						int commaIndex = entry.IndexOf(',');
+						if (commaIndex > 0)
 						{
-							string text2 = text.Substring(0, num);
-							string value = text.Substring(num + 1);
+							string idText = entry.Substring(0, commaIndex);
+							string value = entry.Substring(commaIndex + 1);
 							// A later duplicate id overwrites the earlier title; a non-numeric id
 							// throws and the whole menu becomes null.
-							items[Convert.ToInt32(text2)] = value;
+							items[Convert.ToInt32(idText)] = value;
 						}
 					}
 				}

@@ -140,17 +140,17 @@ public class FieldSelectionViewModel_DocumentCommandsHelper : FieldSelectionView
 	{
 		// Assumes upCommand_CanExecute passed: a selection exists and is not at index 0.
 		FieldViewSettings setting = SelectedFieldViewSetting.Setting;
-		int num = setting.Order;
-		int num2 = FieldViewSettingsCollection.IndexOf(SelectedFieldViewSetting);
-		int index = num2 - 1;
-		FieldViewSettings setting2 = FieldViewSettingsCollection.ElementAt(index).Setting;
-		int num3 = setting2.Order;
+		int selectedOrder = setting.Order;
+		int selectedIndex = FieldViewSettingsCollection.IndexOf(SelectedFieldViewSetting);
+		int index = selectedIndex - 1;
+		FieldViewSettings neighbourSetting = FieldViewSettingsCollection.ElementAt(index).Setting;
+		int neighbourOrder = neighbourSetting.Order;
 		// Swapping the Order values, not just the list positions, keeps the stored order in step
 		// with what is shown. Example: orders 3 and 5 at indices 2 and 1 become 5 and 3 after the
 		// move.
-		FieldViewSettingsCollection.Move(num2, index);
-		setting.Order = num3;
-		setting2.Order = num;
+		FieldViewSettingsCollection.Move(selectedIndex, index);
+		setting.Order = neighbourOrder;
+		neighbourSetting.Order = selectedOrder;
 		SetHasChanged();
 		ViewModel.HasChangedDocumentField = true;
 		// Refreshes both buttons, since the new position can enable or disable either direction.
@@ -170,14 +170,14 @@ public class FieldSelectionViewModel_DocumentCommandsHelper : FieldSelectionView
 	protected override void downCommand_Execute()
 	{
 		FieldViewSettings setting = SelectedFieldViewSetting.Setting;
-		int num = setting.Order;
-		int num2 = FieldViewSettingsCollection.IndexOf(SelectedFieldViewSetting);
-		int index = num2 + 1;
-		FieldViewSettings setting2 = FieldViewSettingsCollection.ElementAt(index).Setting;
-		int num3 = setting2.Order;
-		FieldViewSettingsCollection.Move(num2, index);
-		setting.Order = num3;
-		setting2.Order = num;
+		int selectedOrder = setting.Order;
+		int selectedIndex = FieldViewSettingsCollection.IndexOf(SelectedFieldViewSetting);
+		int index = selectedIndex + 1;
+		FieldViewSettings neighbourSetting = FieldViewSettingsCollection.ElementAt(index).Setting;
+		int neighbourOrder = neighbourSetting.Order;
+		FieldViewSettingsCollection.Move(selectedIndex, index);
+		setting.Order = neighbourOrder;
+		neighbourSetting.Order = selectedOrder;
 		SetHasChanged();
 		ViewModel.HasChangedDocumentField = true;
 		FieldViewSettingsButtonsViewModel.RaiseCanExecuteChangedForUpDown();
@@ -187,11 +187,11 @@ public class FieldSelectionViewModel_DocumentCommandsHelper : FieldSelectionView
 	{
 		// The parameter is the field type name; anything that is not a string disables the
 		// command.
-		if (!(param is string text))
+		if (!(param is string fieldType))
 		{
 			return false;
 		}
-		switch (text)
+		switch (fieldType)
 		{
 		case "Text":
 			// Caps follow the numbered slots: Text and Number each have 15, Date has 10. The count
@@ -209,8 +209,8 @@ public class FieldSelectionViewModel_DocumentCommandsHelper : FieldSelectionView
 		case "Date":
 			if (FieldViewSettingsCollection.Count(delegate(DocumentFieldViewSettingsVisual x)
 			{
-				DocumentField field2 = x.Field;
-				return field2.ToString().StartsWith("Date");
+				DocumentField field = x.Field;
+				return field.ToString().StartsWith("Date");
 			}) < 10)
 			{
 				return true;
@@ -219,8 +219,8 @@ public class FieldSelectionViewModel_DocumentCommandsHelper : FieldSelectionView
 		case "Number":
 			if (FieldViewSettingsCollection.Count(delegate(DocumentFieldViewSettingsVisual x)
 			{
-				DocumentField field3 = x.Field;
-				return field3.ToString().StartsWith("Number");
+				DocumentField field = x.Field;
+				return field.ToString().StartsWith("Number");
 			}) < 15)
 			{
 				return true;
@@ -232,16 +232,16 @@ public class FieldSelectionViewModel_DocumentCommandsHelper : FieldSelectionView
 
 	protected override void addFieldCommand_Execute(object param)
 	{
-		if (!(param is string text))
+		if (!(param is string fieldType))
 		{
 			return;
 		}
-		DocumentFieldViewSettings documentFieldViewSettings = null;
-		List<DocumentFieldViewSettings> documentFieldViewSettings2 = SelectedElementFormat.DocumentFieldViewSettings;
+		DocumentFieldViewSettings addedSetting = null;
+		List<DocumentFieldViewSettings> formatFieldSettings = SelectedElementFormat.DocumentFieldViewSettings;
 		// Declared outside the loops because the lambdas capture it; each check must run inside
 		// the same iteration that sets it.
 		int i;
-		switch (text)
+		switch (fieldType)
 		{
 		case "Text":
 		{
@@ -253,8 +253,8 @@ public class FieldSelectionViewModel_DocumentCommandsHelper : FieldSelectionView
 				{
 					// First throws when the format has no setting for that slot, so every numbered
 					// slot must exist in SelectedElementFormat.
-					documentFieldViewSettings = documentFieldViewSettings2.First((DocumentFieldViewSettings x) => x.Field.ToString().Equals("Text" + i));
-					if (documentFieldViewSettings != null)
+					addedSetting = formatFieldSettings.First((DocumentFieldViewSettings x) => x.Field.ToString().Equals("Text" + i));
+					if (addedSetting != null)
 					{
 						break;
 					}
@@ -268,8 +268,8 @@ public class FieldSelectionViewModel_DocumentCommandsHelper : FieldSelectionView
 			{
 				if (!FieldViewSettingsCollection.Any((DocumentFieldViewSettingsVisual x) => x.Field.ToString().Equals("Date" + i)))
 				{
-					documentFieldViewSettings = documentFieldViewSettings2.First((DocumentFieldViewSettings x) => x.Field.ToString().Equals("Date" + i));
-					if (documentFieldViewSettings != null)
+					addedSetting = formatFieldSettings.First((DocumentFieldViewSettings x) => x.Field.ToString().Equals("Date" + i));
+					if (addedSetting != null)
 					{
 						break;
 					}
@@ -283,8 +283,8 @@ public class FieldSelectionViewModel_DocumentCommandsHelper : FieldSelectionView
 			{
 				if (!FieldViewSettingsCollection.Any((DocumentFieldViewSettingsVisual x) => x.Field.ToString().Equals("Number" + i)))
 				{
-					documentFieldViewSettings = documentFieldViewSettings2.First((DocumentFieldViewSettings x) => x.Field.ToString().Equals("Number" + i));
-					if (documentFieldViewSettings != null)
+					addedSetting = formatFieldSettings.First((DocumentFieldViewSettings x) => x.Field.ToString().Equals("Number" + i));
+					if (addedSetting != null)
 					{
 						break;
 					}
@@ -294,14 +294,14 @@ public class FieldSelectionViewModel_DocumentCommandsHelper : FieldSelectionView
 		}
 		}
 		// When every slot is already shown, nothing changes and no dirty flag is set.
-		if (documentFieldViewSettings != null)
+		if (addedSetting != null)
 		{
 			SetHasChanged();
 			ViewModel.HasChangedDocumentField = true;
 			// Visibility is reset to its default so an added field does not keep whatever state it
 			// had when it was removed.
-			documentFieldViewSettings.SetDefaultVisibility();
-			SelectedFieldViewSetting = ViewModel.AddSettings(documentFieldViewSettings);
+			addedSetting.SetDefaultVisibility();
+			SelectedFieldViewSetting = ViewModel.AddSettings(addedSetting);
 		}
 	}
 
