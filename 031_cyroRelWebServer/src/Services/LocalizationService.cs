@@ -34,8 +34,8 @@ namespace cyroRel.Web.Server.Services
 			// safety: only two letters
 			if(language.Contains('-'))
 			{
-				var lang2 = language.Split('-')[0];
-				if(texts.TryGetValue(lang2, out var text2)) return text2;
+				var twoLetterLanguage = language.Split('-')[0];
+				if(texts.TryGetValue(twoLetterLanguage, out var textTwoLetter)) return textTwoLetter;
 			}
 
 			// default
