@@ -387,18 +387,18 @@ namespace cyroRel.API.Cache
         /// <summary>
         /// Used to update a given value in the cache
         /// </summary>
-        /// <param name="arg1"></param>
-        /// <param name="arg2"></param>
+        /// <param name="key"></param>
+        /// <param name="existingValue"></param>
         /// <returns></returns>
-        private PageCacheItem updatePageValueFactory(string arg1, PageCacheItem arg2) { return arg2; }
+        private PageCacheItem updatePageValueFactory(string key, PageCacheItem existingValue) { return existingValue; }
 
         /// <summary>
         /// Used to update a given value in the cache
         /// </summary>
-        /// <param name="arg1"></param>
-        /// <param name="arg2"></param>
+        /// <param name="key"></param>
+        /// <param name="existingValue"></param>
         /// <returns></returns>
-        private DocCacheItem updateDocValueFactory(ItemURI arg1, DocCacheItem arg2) { return arg2; }
+        private DocCacheItem updateDocValueFactory(ItemURI key, DocCacheItem existingValue) { return existingValue; }
 
         /// <summary>
         ///     Convert a stream in to a different stream
