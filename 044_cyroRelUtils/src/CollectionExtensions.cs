@@ -420,23 +420,23 @@ namespace cyroRel.Utils
       if (left == null || right == null)
         return false;
 
-      var ie1 = left.GetEnumerator();
-      var ie2 = right.GetEnumerator();
+      var leftEnumerator = left.GetEnumerator();
+      var rightEnumerator = right.GetEnumerator();
 
       while (true)
       {
         // Both enumerators are advanced together. Sequences of different length are unequal, and
         // so are sequences with any unequal pair.
-        var flag1 = ie1.MoveNext();
-        var flag2 = ie2.MoveNext();
+        var leftHasItem = leftEnumerator.MoveNext();
+        var rightHasItem = rightEnumerator.MoveNext();
 
-        if (!flag1 && !flag2)
+        if (!leftHasItem && !rightHasItem)
           return true;
 
-        if (!flag1 || !flag2)
+        if (!leftHasItem || !rightHasItem)
           return false;
 
-        if (!IsEqual(ie1.Current, ie2.Current, comparer))
+        if (!IsEqual(leftEnumerator.Current, rightEnumerator.Current, comparer))
           break;
       }
 

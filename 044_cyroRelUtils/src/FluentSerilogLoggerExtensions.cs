@@ -65,8 +65,8 @@ namespace cyroRel.Utils
                         // Placeholders are matched to values strictly by position; names inside
                         // braces only become keys. For "{A} and {B}" with 1 and 2 the result is "1
                         // and 2" with keys A and B.
-                        int num1 = format.IndexOf('{', startIndex);
-                        if (num1 == -1)
+                        int openBraceIndex = format.IndexOf('{', startIndex);
+                        if (openBraceIndex == -1)
                         {
                             // Extra values are dropped after a warning; the text built so far plus
                             // the rest of the format still forms the result.
@@ -75,18 +75,18 @@ namespace cyroRel.Utils
                         }
 
                         // Searches from startIndex + 1, so a '}' at startIndex itself is skipped.
-                        int num2 = format.IndexOf('}', startIndex + 1);
-                        if (num2 == -1)
+                        int closeBraceIndex = format.IndexOf('}', startIndex + 1);
+                        if (closeBraceIndex == -1)
                         {
                             TraceError(format, values, $"Missing }} after position {startIndex + 1}");
                             break;
                         }
 
-                        string key = format.Substring(num1 + 1, num2 - num1 - 1);
+                        string key = format.Substring(openBraceIndex + 1, closeBraceIndex - openBraceIndex - 1);
                         _items.Add(new KeyValuePair<string, object>(key, value));
-                        str.Append(format.Substring(startIndex, num1 - startIndex));
+                        str.Append(format.Substring(startIndex, openBraceIndex - startIndex));
                         str.Append(value);
-                        startIndex = num2 + 1;
+                        startIndex = closeBraceIndex + 1;
                     }
 
                     // Appends the tail after the last consumed placeholder; unmatched placeholders
