@@ -161,7 +161,7 @@ namespace cyroRel.Common
 
 			DebugMsg(false, "AssemblyResolve: {0,-15}", args.Name);
 			string name;
-			string text = null;
+			string cultureName = null;
 			// A full display name such as "Foo, Version=..., Culture=..." is parsed to get the
 			// simple name and culture; anything else is treated as a file name and its extension
 			// is removed.
@@ -169,7 +169,7 @@ namespace cyroRel.Common
 			{
 				AssemblyName assemblyName = new AssemblyName(args.Name);
 				name = assemblyName.Name;
-				text = assemblyName.CultureName;
+				cultureName = assemblyName.CultureName;
 			}
 			else
 			{
@@ -178,23 +178,23 @@ namespace cyroRel.Common
 
 			foreach (string assemblyPath in AssemblyPaths)
 			{
-				string text2 = (!string.IsNullOrEmpty(text)
-					? Path.Combine(assemblyPath, text, name + ".dll")
+				string candidatePath = (!string.IsNullOrEmpty(cultureName)
+					? Path.Combine(assemblyPath, cultureName, name + ".dll")
 					: Path.Combine(assemblyPath, name + ".dll"));
-				if (File.Exists(text2))
+				if (File.Exists(candidatePath))
 				{
-					Assembly assembly = Assembly.LoadFrom(text2);
+					Assembly assembly = Assembly.LoadFrom(candidatePath);
 					if (assembly != null)
 					{
-						DebugMsg(false, "AssemblyResolve: {0,-15} - {1} => {2}", args.Name, text2, "loaded successfully");
+						DebugMsg(false, "AssemblyResolve: {0,-15} - {1} => {2}", args.Name, candidatePath, "loaded successfully");
 						return assembly;
 					}
 
-					DebugMsg(error: true, "AssemblyResolve: {0,-15} - {1} => {2}", args.Name, text2, "loading failed");
+					DebugMsg(error: true, "AssemblyResolve: {0,-15} - {1} => {2}", args.Name, candidatePath, "loading failed");
 				}
 				else
 				{
-					DebugMsg(error: true, "AssemblyResolve: {0,-15} - {1} => {2}", args.Name, text2, "file not found");
+					DebugMsg(error: true, "AssemblyResolve: {0,-15} - {1} => {2}", args.Name, candidatePath, "file not found");
 				}
 			}
 

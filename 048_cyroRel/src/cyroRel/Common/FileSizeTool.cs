@@ -37,24 +37,24 @@ namespace cyroRel.Common
 				return fileSize;
 			}
 
-			decimal num = Convert.ToDecimal(fileSize);
-			int num2 = 0;
-			decimal num3 = 1m;
-			if (num < 0m)
+			decimal amount = Convert.ToDecimal(fileSize);
+			int unitIndex = 0;
+			decimal sign = 1m;
+			if (amount < 0m)
 			{
-				num3 = -1m;
-				num = 0m - num;
+				sign = -1m;
+				amount = 0m - amount;
 			}
 
 			// Compares the value rounded to one decimal, so 1023.96 moves up to "1 kB" instead of
 			// printing "1,024 B".
-			while (Math.Round(num, 1) >= 1024m && num2 + 1 < units.Length)
+			while (Math.Round(amount, 1) >= 1024m && unitIndex + 1 < units.Length)
 			{
-				num /= 1024m;
-				num2++;
+				amount /= 1024m;
+				unitIndex++;
 			}
 
-			return string.Format(culture, "{0:#,##0.#} {1}", num3 * num, units[num2]);
+			return string.Format(culture, "{0:#,##0.#} {1}", sign * amount, units[unitIndex]);
 		}
 
 		/// <summary>
@@ -69,25 +69,25 @@ namespace cyroRel.Common
 				return 0m;
 			}
 
-			string[] array = fileSize.Trim().Split(' ');
-			if (array.Length != 1 && array.Length != 2)
+			string[] parts = fileSize.Trim().Split(' ');
+			if (parts.Length != 1 && parts.Length != 2)
 			{
 				throw new FormatException("The file size '" + fileSize + "' has an unknown suffix");
 			}
 
-			decimal num = decimal.Parse(array[0], culture);
-			int num2 = ((array.Length == 2) ? Array.IndexOf(units, array[1]) : 0);
-			if (num2 == -1)
+			decimal amount = decimal.Parse(parts[0], culture);
+			int unitIndex = ((parts.Length == 2) ? Array.IndexOf(units, parts[1]) : 0);
+			if (unitIndex == -1)
 			{
-				throw new FormatException($"The file size '{fileSize}' has an unknown suffix '{array[1]}'");
+				throw new FormatException($"The file size '{fileSize}' has an unknown suffix '{parts[1]}'");
 			}
 
-			while (num2-- > 0)
+			while (unitIndex-- > 0)
 			{
-				num *= 1024m;
+				amount *= 1024m;
 			}
 
-			return num;
+			return amount;
 		}
 	}
 }

@@ -61,32 +61,32 @@ namespace cyroRel.Common
 				throw new ArgumentException("file.maxLength must be positive", "maxLength");
 			}
 
-			int num = int.MaxValue;
+			int allowedLength = int.MaxValue;
 			if (maxLengthWithoutExtension.HasValue)
 			{
-				num = Math.Min(num, maxLengthWithoutExtension.Value);
+				allowedLength = Math.Min(allowedLength, maxLengthWithoutExtension.Value);
 			}
 
 			if (maxLength.HasValue)
 			{
-				int num2 = maxLength.Value - file.Extension.Length;
-				if (num2 < 0)
+				int lengthLeftForName = maxLength.Value - file.Extension.Length;
+				if (lengthLeftForName < 0)
 				{
 					throw new ArgumentException(
 						$"Cannot reduce {nameof(file)}.{"FileNameWithoutExtension"}: The extension '{file.Extension}' is longer than the specified maxLength {maxLength}",
 						"maxLength");
 				}
 
-				num = Math.Min(num, num2);
+				allowedLength = Math.Min(allowedLength, lengthLeftForName);
 			}
 
-			num = Math.Max(0, num);
-			if (file.FileNameWithoutExtension.Length <= num)
+			allowedLength = Math.Max(0, allowedLength);
+			if (file.FileNameWithoutExtension.Length <= allowedLength)
 			{
 				return file;
 			}
 
-			return FileDetails.Create(file.Directory, file.FileNameWithoutExtension.Substring(0, Math.Max(0, num)),
+			return FileDetails.Create(file.Directory, file.FileNameWithoutExtension.Substring(0, Math.Max(0, allowedLength)),
 				file.Extension);
 		}
 
@@ -111,13 +111,13 @@ namespace cyroRel.Common
 				throw new ArgumentException("file.Directory cannot be empty", "file");
 			}
 
-			FileDetails file2 = _pathReducer.CleanupFileName(file.Directory, file.FileName);
+			FileDetails cleanedFile = _pathReducer.CleanupFileName(file.Directory, file.FileName);
 			string reducedPath;
 			int reducedFileNameLength;
 			if (!maxPathLength.HasValue && !MaxPathLength.HasValue)
 			{
 				_log.Debug("Calculating maximum path length...");
-				(reducedPath, reducedFileNameLength, MaxPathLength) = calculateAndReducePath(file2);
+				(reducedPath, reducedFileNameLength, MaxPathLength) = calculateAndReducePath(cleanedFile);
 				if (MaxPathLength.HasValue)
 				{
 					_log.Information("Calculated maximum path length: {MaxPathLength}", MaxPathLength);
@@ -129,33 +129,33 @@ namespace cyroRel.Common
 			}
 			else
 			{
-				(reducedPath, reducedFileNameLength) = reducePath(file2,
+				(reducedPath, reducedFileNameLength) = reducePath(cleanedFile,
 					maxPathLength ?? MaxPathLength.GetValueOrDefault(int.MaxValue));
 			}
 
-			if (reducedFileNameLength != file2.FileNameWithoutExtension.Length)
+			if (reducedFileNameLength != cleanedFile.FileNameWithoutExtension.Length)
 			{
 				_log.Debug("Reduced path {Path} to {ReducedPath}", file.Path, reducedPath);
 				return reducedPath;
 			}
 
-			return file2.Path;
+			return cleanedFile.Path;
 		}
 
 		private static (string reducedFile, int reducedFileNameLength) reducePath(FileDetails file, int maxPathLength)
 		{
-			int num = file.FileNameWithoutExtension.Length;
+			int fileNameLength = file.FileNameWithoutExtension.Length;
 			if (file.Path.Length <= maxPathLength)
 			{
-				return (reducedFile: file.Path, reducedFileNameLength: num);
+				return (reducedFile: file.Path, reducedFileNameLength: fileNameLength);
 			}
 
 			// Room for the file name is the limit minus the directory length and one separator.
 			string fileName = PathHelper.CreateValidFileName(file.FileNameWithoutExtension,
 				maxPathLength - file.Directory.Length - 1, file.Extension);
-			string text = Path.Combine(file.Directory, fileName);
-			num = Path.GetFileNameWithoutExtension(text).Length;
-			return (reducedFile: text, reducedFileNameLength: num);
+			string reducedFilePath = Path.Combine(file.Directory, fileName);
+			fileNameLength = Path.GetFileNameWithoutExtension(reducedFilePath).Length;
+			return (reducedFile: reducedFilePath, reducedFileNameLength: fileNameLength);
 		}
 
 		/// <summary>
@@ -166,13 +166,13 @@ namespace cyroRel.Common
 		private static (string reducedPath, int reducedFileNameLength, int? maxPathLength) calculateAndReducePath(
 			FileDetails file)
 		{
-			int num = file.FileNameWithoutExtension.Length;
-			string text = null;
-			bool flag = false;
-			while (text == null)
+			int fileNameLength = file.FileNameWithoutExtension.Length;
+			string candidatePath = null;
+			bool anyAttemptFailed = false;
+			while (candidatePath == null)
 			{
 				// Every length has been tried without success, so the name cannot be made to fit.
-				if (num == 0)
+				if (fileNameLength == 0)
 				{
 					throw new PathTooLongException(
 						$"Cannot reduce file '{file.FileNameWithoutExtension}' in direcory '{file.Directory}' to a path shorter than 249 characters");
@@ -180,52 +180,52 @@ namespace cyroRel.Common
 
 				try
 				{
-					text = Path.GetFullPath(Path.Combine(file.Directory,
-						file.FileNameWithoutExtension.Substring(0, num--) + file.Extension));
+					candidatePath = Path.GetFullPath(Path.Combine(file.Directory,
+						file.FileNameWithoutExtension.Substring(0, fileNameLength--) + file.Extension));
 					try
 					{
-						if (!File.Exists(text))
+						if (!File.Exists(candidatePath))
 						{
-							File.Create(text).Dispose();
-							File.Delete(text);
+							File.Create(candidatePath).Dispose();
+							File.Delete(candidatePath);
 						}
 					}
 					catch (DirectoryNotFoundException)
 					{
-						text = null;
-						flag = true;
+						candidatePath = null;
+						anyAttemptFailed = true;
 					}
 				}
 				catch (PathTooLongException)
 				{
-					text = null;
-					flag = true;
+					candidatePath = null;
+					anyAttemptFailed = true;
 				}
 			}
 
 			int? maxPathLength;
-			if (!flag)
+			if (!anyAttemptFailed)
 			{
 				maxPathLength = null;
 			}
 			else
 			{
-				maxPathLength = text.Length;
+				maxPathLength = candidatePath.Length;
 			}
 
-			// num was already decremented after its last use, so num + 1 is the length that
-			// worked.
-			return (reducedPath: text, reducedFileNameLength: num + 1, maxPathLength: maxPathLength);
+			// fileNameLength was already decremented after its last use, so fileNameLength + 1 is the
+			// length that worked.
+			return (reducedPath: candidatePath, reducedFileNameLength: fileNameLength + 1, maxPathLength: maxPathLength);
 		}
 
 		public FileDetails CleanupFileName(string directory, string fileNameWithExtension)
 		{
-			string text = cleanupFileName(fileNameWithExtension);
-			bool flag = string.Equals(text, fileNameWithExtension);
-			FileDetails result = FileDetails.Create(directory, text);
-			if (!flag)
+			string cleanedName = cleanupFileName(fileNameWithExtension);
+			bool nameUnchanged = string.Equals(cleanedName, fileNameWithExtension);
+			FileDetails result = FileDetails.Create(directory, cleanedName);
+			if (!nameUnchanged)
 			{
-				_log.Debug("Cleaned up file name {FileNameWithExtension} to {Cleaned}", fileNameWithExtension, text);
+				_log.Debug("Cleaned up file name {FileNameWithExtension} to {Cleaned}", fileNameWithExtension, cleanedName);
 			}
 
 			return result;
@@ -233,20 +233,20 @@ namespace cyroRel.Common
 
 		public FileDetails CleanupFileName(string directory, string fileNameWithoutExtension, string extension)
 		{
-			string text = cleanupFileName(fileNameWithoutExtension);
-			string text2 = cleanupFileName(extension);
-			bool flag = string.Equals(text, fileNameWithoutExtension);
-			bool flag2 = string.Equals(text2, extension);
-			FileDetails result = FileDetails.Create(directory, text, text2);
-			if (!flag)
+			string cleanedName = cleanupFileName(fileNameWithoutExtension);
+			string cleanedExtension = cleanupFileName(extension);
+			bool nameUnchanged = string.Equals(cleanedName, fileNameWithoutExtension);
+			bool extensionUnchanged = string.Equals(cleanedExtension, extension);
+			FileDetails result = FileDetails.Create(directory, cleanedName, cleanedExtension);
+			if (!nameUnchanged)
 			{
 				_log.Debug("Cleaned up file name {FileNameWithoutExtension} to {CleanedFile}", fileNameWithoutExtension,
-					text);
+					cleanedName);
 			}
 
-			if (!flag2)
+			if (!extensionUnchanged)
 			{
-				_log.Debug("Cleaned up extension {Extension} to {CleanedExt}", extension, text2);
+				_log.Debug("Cleaned up extension {Extension} to {CleanedExt}", extension, cleanedExtension);
 			}
 
 			return result;
@@ -263,14 +263,14 @@ namespace cyroRel.Common
 				return name;
 			}
 
-			string text = name;
+			string cleanedName = name;
 			char[] invalidFileNameChars = Path.GetInvalidFileNameChars();
 			foreach (char c in invalidFileNameChars)
 			{
-				text = text.Replace(c, '_');
+				cleanedName = cleanedName.Replace(c, '_');
 			}
 
-			return text;
+			return cleanedName;
 		}
 	}
 }
