@@ -69,15 +69,15 @@ namespace cyroRel.Sync
       // Only args[1] is examined; any further arguments are ignored. The /restart flags only widen
       // the semaphore further down, while /cleanup and unknown link paths end the process here.
       if(args.Length > 1) {
-        var arg1 = args[1];
-        Log.Debug("  startup with command line argument[1]: {Arg1:p}", arg1.FormatValue());
-        if(string.Equals(arg1, "/restart", StringComparison.InvariantCultureIgnoreCase)) {
+        var commandLineArgument = args[1];
+        Log.Debug("  startup with command line argument[1]: {Arg1:p}", commandLineArgument.FormatValue());
+        if(string.Equals(commandLineArgument, "/restart", StringComparison.InvariantCultureIgnoreCase)) {
           restart = true;
-        } else if(string.Equals(arg1, "/restartFailure", StringComparison.InvariantCultureIgnoreCase)) {
+        } else if(string.Equals(commandLineArgument, "/restartFailure", StringComparison.InvariantCultureIgnoreCase)) {
           restartFailure = true;
-        } else if(string.Equals(arg1, "/restartOutlook", StringComparison.InvariantCultureIgnoreCase)) {
+        } else if(string.Equals(commandLineArgument, "/restartOutlook", StringComparison.InvariantCultureIgnoreCase)) {
           OutlookFunctions.RestartOutlook();
-        } else if(string.Equals(arg1, "/cleanup", StringComparison.InvariantCultureIgnoreCase)) {
+        } else if(string.Equals(commandLineArgument, "/cleanup", StringComparison.InvariantCultureIgnoreCase)) {
           // /cleanup only writes a batch file into %temp% and exits; it never deletes the folders
           // itself. Any earlier file is deleted first so that old commands are not kept.
           var file = Path.Combine(Environment.ExpandEnvironmentVariables("%temp%"), "cyroRel.Cleanup.bat");
@@ -114,12 +114,12 @@ namespace cyroRel.Sync
           // This ends the process before the single-instance check, so a cleanup run never stops
           // an instance that is already running.
           Environment.Exit(0);
-        } else if(arg1.StartsWith("cyrorel:", StringComparison.InvariantCultureIgnoreCase)) {
+        } else if(commandLineArgument.StartsWith("cyrorel:", StringComparison.InvariantCultureIgnoreCase)) {
           CyroRelUriInfo cyroRelUriInfo;
           try {
             // ParseCyroRelUri already exits the process on a malformed URI; this catch handles
             // failures inside CyroRelUriInfo itself.
-            cyroRelUriInfo = new CyroRelUriInfo(ParseCyroRelUri(arg1));
+            cyroRelUriInfo = new CyroRelUriInfo(ParseCyroRelUri(commandLineArgument));
           } catch(Exception e) {
             Log.Error(e, "Could not parse uri.Query: {EnvArgs}", args);
             Console.WriteLine("Could not parse uri.Query: " + args.FormatValue());
