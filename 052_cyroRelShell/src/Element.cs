@@ -1204,9 +1204,9 @@ namespace cyroRel.Shell
                 return comparable.CompareTo(b);
             }
 
-            var text1 = a.ToString();
-            var text2 = b.ToString();
-            return text1.CompareTo(text2);
+            var aText = a.ToString();
+            var bText = b.ToString();
+            return aText.CompareTo(bText);
         }
 
         /// <summary>
