@@ -103,34 +103,34 @@ namespace Nornenia.Plugins
                 {
                     string a = itemx.SubItems[_column].Text;
                     string b = itemy.SubItems[_column].Text;
-                    int num = 0;
+                    int result = 0;
                     try
                     {
                         // Numeric cells compare by value, so "9" sorts before "10"; mixed cells
                         // compare as text.
                         if (IsNumber(a) && IsNumber(b))
                         {
-                            int num2 = Convert.ToInt32(a);
-                            int num3 = Convert.ToInt32(b);
+                            int aNumber = Convert.ToInt32(a);
+                            int bNumber = Convert.ToInt32(b);
                             // Example: "12" against "30" gives -18; only the sign is used by the
                             // sort.
-                            num = num2 - num3;
+                            result = aNumber - bNumber;
                         }
                         else
                         {
-                            num = String.Compare(a, b);
+                            result = String.Compare(a, b);
                         }
                     }
                     catch (Exception)
                     {
                         // Values too large for Int32 throw here and are then ordered as text.
-                        num = String.Compare(a, b);
+                        result = String.Compare(a, b);
                     }
                     if (_reversed)
                     {
-                        return -num;
+                        return -result;
                     }
-                    return num;
+                    return result;
                 }
             }
             return 0;
