@@ -78,21 +78,21 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
     {
       LayoutBoxConfigFactory._log.Debug("Setting Visibility for box named {BoxName}", (object) box.Name);
       ctrl.Visibility = (this.BooleanTokenParser((string) box.Name, box.IsVisibleExpression, "BoxConfig.IsVisibleExpression") ? Visibility.Visible : Visibility.Collapsed);
-      // Hidden tab items are deselected before the checks below, so flag2 is only true when a
-      // visible tab is selected.
+      // Hidden tab items are deselected before the checks below, so visibleTabSelected is only true
+      // when a visible tab is selected.
       if (!(ctrl is TabItem))
         return;
       if (ctrl.Visibility != Visibility.Visible)
         ((TabItem) ctrl).IsSelected = false;
       TabControl parent = ((TabItem) ctrl).Parent as TabControl;
-      // flag1 is true if any tab in the control is visible. flag2 is true if a visible tab is also
-      // selected.
-      bool flag1 = parent.Items.Cast<TabItem>().Where<TabItem>((child => child.Visibility == Visibility.Visible)).Any();
-      bool flag2 = ((IEnumerable<TabItem>) parent.Items.Cast<TabItem>().Where<TabItem>((child => child.Visibility == Visibility.Visible)).Where<TabItem>((a => a.IsSelected))).Any();
-      if (flag1 && !flag2)
+      // anyTabVisible is true if any tab in the control is visible. visibleTabSelected is true if a
+      // visible tab is also selected.
+      bool anyTabVisible = parent.Items.Cast<TabItem>().Where<TabItem>((child => child.Visibility == Visibility.Visible)).Any();
+      bool visibleTabSelected = ((IEnumerable<TabItem>) parent.Items.Cast<TabItem>().Where<TabItem>((child => child.Visibility == Visibility.Visible)).Where<TabItem>((a => a.IsSelected))).Any();
+      if (anyTabVisible && !visibleTabSelected)
         parent.Items.Cast<TabItem>().First<TabItem>((child => child.Visibility == Visibility.Visible)).IsSelected = true;
       // When no tab is visible, the whole TabControl collapses.
-      parent.Visibility = flag1 ? Visibility.Visible : Visibility.Collapsed;
+      parent.Visibility = anyTabVisible ? Visibility.Visible : Visibility.Collapsed;
     }
   }
 }
