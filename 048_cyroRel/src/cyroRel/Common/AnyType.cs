@@ -169,10 +169,10 @@ namespace cyroRel.Common
         [ProtoMember(1018)]
         public MyDbNull? TDbNull
         {
-            get { return Values is DBNull ? MyDbNull.Null : (MyDbNull?)null; }
+            get { return Values is DBNull ? MyDbNull.Null : null; }
             // Setting null stores a null DBNull and so clears Values, unlike the Set-based
             // properties, which ignore defaults.
-            set { Values = value == MyDbNull.Null ? DBNull.Value : (DBNull)null; }
+            set { Values = value == MyDbNull.Null ? DBNull.Value : null; }
         }
         public enum MyDbNull { Null = 0 }
         #endregion singles

@@ -741,7 +741,7 @@ namespace cyroRel.Common
                 var nextItemUri = ItemURI.Parent;
                 // A parent equal to the URI itself means it cannot climb further, so the result
                 // keeps only the text.
-                if (ItemURI.Equals((object)nextItemUri))
+                if (ItemURI.Equals(nextItemUri))
                 {
                     if (nextBreadcrumbText == null)
                     {

@@ -491,12 +491,12 @@ namespace cyroRel.Common
 
     private void showNoRight(FolderRights folderRight)
     {
-      _callbacks.ShowNoRight(folderRight, (string)null, _payload);
+      _callbacks.ShowNoRight(folderRight, null, _payload);
     }
 
     private void showNoRight(DocumentRights documentRight)
     {
-      _callbacks.ShowNoRight(documentRight, (string)null, _payload);
+      _callbacks.ShowNoRight(documentRight, null, _payload);
     }
   }
 }

@@ -116,6 +116,6 @@ public class ContextorFilter
     {
         // Plain XOR means identical FieldName and Term values cancel out, and swapping two fields'
         // values gives the same hash.
-        return cyroRel.Utils.CommonHelper.SafeHashCodeIfNotNull((object)FieldName) ^ cyroRel.Utils.CommonHelper.SafeHashCodeIfNotNull((object)Term) ^ cyroRel.Utils.CommonHelper.SafeHashCodeIfNotNull((object)FieldCommonName);
+        return cyroRel.Utils.CommonHelper.SafeHashCodeIfNotNull(FieldName) ^ cyroRel.Utils.CommonHelper.SafeHashCodeIfNotNull(Term) ^ cyroRel.Utils.CommonHelper.SafeHashCodeIfNotNull(FieldCommonName);
     }
 }

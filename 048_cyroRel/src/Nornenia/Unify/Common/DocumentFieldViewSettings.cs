@@ -30,7 +30,7 @@ namespace Nornenia.Unify.Common {
         /// Field and Visibility must match, and then every base member. Equals(object) returns
         /// false for a plain FieldViewSettings or any other subtype.
         /// </summary>
-        public          bool Equals(DocumentFieldViewSettings toCompare) { if (toCompare == null) { return false; } return Field == toCompare.Field && Visibility == toCompare.Visibility && base.Equals((FieldViewSettings) toCompare); }
+        public          bool Equals(DocumentFieldViewSettings toCompare) { if (toCompare == null) { return false; } return Field == toCompare.Field && Visibility == toCompare.Visibility && base.Equals(toCompare); }
         public override int  GetHashCode() { return base.GetHashCode() ^ Field.GetHashCode() ^ Visibility.GetHashCode(); }
 
         public static bool operator ==(DocumentFieldViewSettings emp1, DocumentFieldViewSettings emp2) {

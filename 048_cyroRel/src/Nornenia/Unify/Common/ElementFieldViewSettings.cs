@@ -29,7 +29,7 @@ namespace Nornenia.Unify.Common {
         /// Equals(object) casts with as, so a plain FieldViewSettings or another subtype compares
         /// unequal here.
         /// </summary>
-        public          bool Equals(ElementFieldViewSettings toCompare) { if (toCompare == null) { return false; } return Field == toCompare.Field && Visibility == toCompare.Visibility && base.Equals((FieldViewSettings) toCompare); }
+        public          bool Equals(ElementFieldViewSettings toCompare) { if (toCompare == null) { return false; } return Field == toCompare.Field && Visibility == toCompare.Visibility && base.Equals(toCompare); }
         public override int  GetHashCode() { return base.GetHashCode() ^ Field.GetHashCode() ^ Visibility.GetHashCode(); }
 
         public static bool operator ==(ElementFieldViewSettings emp1, ElementFieldViewSettings emp2) {

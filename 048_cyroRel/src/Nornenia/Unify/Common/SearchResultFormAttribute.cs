@@ -49,7 +49,7 @@ public class SearchResultFormAttribute : IEquatable<SearchResultFormAttribute>
     {
         // Each field's hash is rotated by a different amount before XOR, so the same value in two
         // fields does not cancel out.
-        return CommonHelper.ROL(IsVisible.GetHashCode(), 0) ^ CommonHelper.ROL(cyroRel.Utils.CommonHelper.SafeHashCodeIfNotNull((object)Caption), 1) ^ CommonHelper.ROL(cyroRel.Utils.CommonHelper.SafeHashCodeIfNotNull((object)FieldCommonName), 2) ^ CommonHelper.ROL(FieldType.GetHashCode(), 3) ^ CommonHelper.ROL(Order.GetHashCode(), 4);
+        return CommonHelper.ROL(IsVisible.GetHashCode(), 0) ^ CommonHelper.ROL(cyroRel.Utils.CommonHelper.SafeHashCodeIfNotNull(Caption), 1) ^ CommonHelper.ROL(cyroRel.Utils.CommonHelper.SafeHashCodeIfNotNull(FieldCommonName), 2) ^ CommonHelper.ROL(FieldType.GetHashCode(), 3) ^ CommonHelper.ROL(Order.GetHashCode(), 4);
     }
 
     /// <summary>

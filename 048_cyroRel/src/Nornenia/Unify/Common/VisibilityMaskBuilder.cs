@@ -37,7 +37,7 @@ namespace Nornenia.Unify.Common
         {
             // Throws if settings is null or Field has no value, because the null result cannot be
             // cast to the enum.
-            return (ElementVisibility)Build(settings.Field);
+            return Build(settings.Field);
         }
 
         private static ElementVisibility? Build(ElementField? field)
@@ -69,7 +69,7 @@ namespace Nornenia.Unify.Common
 
         public static DocumentVisibility BuildNotNull(DocumentFieldViewSettings settings)
         {
-            return (DocumentVisibility)Build(settings.Field);
+            return Build(settings.Field);
         }
 
         private static DocumentVisibility? Build(DocumentField? field)
@@ -113,7 +113,7 @@ namespace Nornenia.Unify.Common
 
         public static MailVisibility BuildNotNull(MailFieldViewSettings settings)
         {
-            return (MailVisibility)Build(settings.Field);
+            return Build(settings.Field);
         }
 
         private static MailVisibility? Build(MailField? field)
@@ -152,7 +152,7 @@ namespace Nornenia.Unify.Common
         {
             // The column name is parsed case-insensitively. A null, unknown or numeric column name
             // that does not parse falls through to the final mask.
-            DocumentField? documentField = Enum.TryParse((columnName ?? ""), true, out DocumentField documentFieldValue) ? documentFieldValue : (DocumentField?)null;
+            DocumentField? documentField = Enum.TryParse((columnName ?? ""), true, out DocumentField documentFieldValue) ? documentFieldValue : null;
 
             if (documentField is DocumentField field)
             {

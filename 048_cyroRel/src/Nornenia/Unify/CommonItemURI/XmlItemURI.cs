@@ -83,7 +83,7 @@ namespace Nornenia.Unify.CommonItemURI
                         break;
                     case 3:
                         if (AttributeItem.Length == 2 && AttributeItem[0] == "archiveunit")
-                            archiveUnit = (string)AttributeItem[1];
+                            archiveUnit = AttributeItem[1];
                         else
                             throw new Exception("XmlItemURI.load >> Invalid path format");
                         break;
@@ -100,14 +100,14 @@ namespace Nornenia.Unify.CommonItemURI
                             // appended to the list.
                             string[] xmlLevelList = AttributeItem[1].Split(',');
                             foreach (string s in xmlLevelList)
-                                xmlLevelPages.Add((int)Convert.ToInt32(s));
+                                xmlLevelPages.Add(Convert.ToInt32(s));
                         }
                         else
                             throw new Exception("XmlItemURI.load >> Invalid path format");
                         break;
                     case 6:
                         if (AttributeItem.Length == 2 && AttributeItem[0] == "xpathprefix")
-                            xPathPrefix = (string)AttributeItem[1];
+                            xPathPrefix = AttributeItem[1];
                         else
                             throw new Exception("XmlItemURI.load >> Invalid path format");
                         break;
@@ -318,7 +318,7 @@ namespace Nornenia.Unify.CommonItemURI
                         break;
                     case 3:
                         if (AttributeItem.Length == 2 && AttributeItem[0] == "archiveunit")
-                            archiveUnit = (string)AttributeItem[1];
+                            archiveUnit = AttributeItem[1];
                         else
                             throw new Exception("XmlItemURI.load >> Invalid path format");
                         break;
@@ -333,14 +333,14 @@ namespace Nornenia.Unify.CommonItemURI
                         {
                             string[] xmlLevelList = AttributeItem[1].Split(',');
                             foreach (string s in xmlLevelList)
-                                xmlLevelPages.Add((int)Convert.ToInt32(s));
+                                xmlLevelPages.Add(Convert.ToInt32(s));
                         }
                         else
                             throw new Exception("XmlItemURI.load >> Invalid path format");
                         break;
                     case 6:
                         if (AttributeItem.Length == 2 && AttributeItem[0] == "xpathprefix")
-                            xPathPrefix = (string)AttributeItem[1];
+                            xPathPrefix = AttributeItem[1];
                         else
                             throw new Exception("XmlItemURI.load >> Invalid path format");
                         break;
@@ -360,7 +360,7 @@ namespace Nornenia.Unify.CommonItemURI
         public void AddNewXmlLevelPage()
         {
             // A new level starts on page 1, the same value an empty list is written as.
-            xmlLevelPages.Add((int)1);
+            xmlLevelPages.Add(1);
         }
 
         public int GetLastXmlLevelPage()
@@ -372,7 +372,7 @@ namespace Nornenia.Unify.CommonItemURI
 
         public void ChangeLastXmlLevelPage(int levelPageNumber)
         {
-            xmlLevelPages[xmlLevelPages.Count - 1] = (int)levelPageNumber;
+            xmlLevelPages[xmlLevelPages.Count - 1] = levelPageNumber;
         }
 
         public void RemoveLastXmlLevelPage()

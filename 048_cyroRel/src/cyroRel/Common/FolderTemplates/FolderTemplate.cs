@@ -129,7 +129,7 @@ public class FolderTemplate : IFolderTemplateVisual
         if (x == null || y == null) return false;
 
         // The cast selects the base element comparison; children are compared separately below.
-        if (!x.Equals((HierarchyElement)y)) return false;
+        if (!x.Equals(y)) return false;
         if (!IsEqual(x.Children, y.Children)) return false;
 
         return true;

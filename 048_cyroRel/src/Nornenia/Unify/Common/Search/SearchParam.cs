@@ -97,7 +97,7 @@ namespace Nornenia.Unify.Common.Search
 
     public override string ToString()
       {
-          return $"{nameof (SearchParam)}: {nameof (CommonName)}='{CommonName.ToStringEx()}', {nameof (NodeType)}='{(object) NodeType}', {nameof (Values)}='{Values.ToStringEx()}'" + $", {nameof (ValType)}='{(object) ValType}', {nameof (Occurance)}='{(object) Occurance}', {nameof (Operator)}='{(object) Operator}', {nameof (BoostLeafNode)}='{BoostLeafNode.ToStringEx()}'";
+          return $"{nameof (SearchParam)}: {nameof (CommonName)}='{CommonName.ToStringEx()}', {nameof (NodeType)}='{NodeType}', {nameof (Values)}='{Values.ToStringEx()}'" + $", {nameof (ValType)}='{ValType}', {nameof (Occurance)}='{Occurance}', {nameof (Operator)}='{Operator}', {nameof (BoostLeafNode)}='{BoostLeafNode.ToStringEx()}'";
       }
 
     public bool Equals(SearchParam other)
@@ -147,7 +147,7 @@ namespace Nornenia.Unify.Common.Search
     /// </summary>
     public override int GetHashCode()
     {
-      return CommonHelper.SafeHashCodeIfNotNull((object) CommonName) ^ NodeType.GetHashCode() ^ CommonHelper.SafeHashCodeIfNotNull(Values) ^ ValType.GetHashCode() ^ Occurance.GetHashCode() ^ Operator.GetHashCode() ^ CommonHelper.SafeHashCodeIfNotNull((object) BoostLeafNode);
+      return CommonHelper.SafeHashCodeIfNotNull(CommonName) ^ NodeType.GetHashCode() ^ CommonHelper.SafeHashCodeIfNotNull(Values) ^ ValType.GetHashCode() ^ Occurance.GetHashCode() ^ Operator.GetHashCode() ^ CommonHelper.SafeHashCodeIfNotNull(BoostLeafNode);
     }
 
     /// <summary>
@@ -210,7 +210,7 @@ namespace Nornenia.Unify.Common.Search
           break;
         default:
           // NotSet has no case here, so it throws as well.
-          throw new ArgumentException($"The predefined size '{(object) size}' is invalid!");
+          throw new ArgumentException($"The predefined size '{size}' is invalid!");
       }
     }
 
@@ -223,7 +223,7 @@ namespace Nornenia.Unify.Common.Search
       int num = (int) (dt.DayOfWeek - 1);
       if (num < 0)
         num += 7;
-      return dt.AddDays((double) (-1 * num)).Date;
+      return dt.AddDays(-1 * num).Date;
     }
 
     /// <summary>
@@ -241,7 +241,7 @@ namespace Nornenia.Unify.Common.Search
     public static SearchParam CreateItemTypeParam(ItemType type) => new SearchParam()
     {
       CommonName = "ItemType",
-      Values = (object) type,
+      Values = type,
       Occurance = SearchOccurance.Must,
       Operator = SearchOperator.Equal,
       ValType = ValueType.ItemType
@@ -250,7 +250,7 @@ namespace Nornenia.Unify.Common.Search
     public static SearchParam CreateModifiedAtParam(RelativeDate date) => new SearchParam()
     {
       CommonName = "Geaendert_am",
-      Values = (object) date,
+      Values = date,
       Occurance = SearchOccurance.Must,
       Operator = SearchOperator.Equal,
       ValType = ValueType.RelativeDate
@@ -259,7 +259,7 @@ namespace Nornenia.Unify.Common.Search
     public static SearchParam CreateCreatedAtParam(RelativeDate date) => new SearchParam()
     {
       CommonName = "Erstellt_am",
-      Values = (object) date,
+      Values = date,
       Occurance = SearchOccurance.Must,
       Operator = SearchOperator.Equal,
       ValType = ValueType.RelativeDate
@@ -268,7 +268,7 @@ namespace Nornenia.Unify.Common.Search
     public static SearchParam CreateFileSizeParam(FileSize size) => new SearchParam()
     {
       CommonName = "Groesse",
-      Values = (object) size,
+      Values = size,
       Occurance = SearchOccurance.Must,
       Operator = SearchOperator.Equal,
       ValType = ValueType.FileSize
@@ -333,7 +333,7 @@ namespace Nornenia.Unify.Common.Search
           a = dateTime5.AddYears(-1);
           break;
         default:
-          throw new ArgumentException($"The predefined size '{(object) relativeDate}' is invalid!");
+          throw new ArgumentException($"The predefined size '{relativeDate}' is invalid!");
       }
       Operator = SearchOperator.Between;
       // Between is treated as inclusive at both ends, so the exclusive upper bound is pulled back
@@ -350,7 +350,7 @@ namespace Nornenia.Unify.Common.Search
     public IEnumerable<object> GetValueAsEnumerable()
     {
       if (Values == null)
-        return (IEnumerable<object>) new List<object>();
+        return new List<object>();
       if (!(Values is IList valueList))
         throw new ArgumentException("The value parameter must be a list (" + Values.ToStringEx() + ")!");
       List<object> valueAsEnumerable = new List<object>(valueList.Count);
@@ -359,17 +359,17 @@ namespace Nornenia.Unify.Common.Search
         case TypeEnum.String:
         case TypeEnum.StringFieldOnly:
           foreach (object obj in valueList)
-            valueAsEnumerable.Add((object) Convert.ToString(obj));
-          return (IEnumerable<object>) valueAsEnumerable;
+            valueAsEnumerable.Add(Convert.ToString(obj));
+          return valueAsEnumerable;
         case TypeEnum.DateTime:
           foreach (object obj in valueList)
-            valueAsEnumerable.Add((object) Convert.ToDateTime(obj));
-          return (IEnumerable<object>) valueAsEnumerable;
+            valueAsEnumerable.Add(Convert.ToDateTime(obj));
+          return valueAsEnumerable;
         case TypeEnum.Decimal:
         case TypeEnum.DecimalFieldOnly:
           foreach (object obj in valueList)
-            valueAsEnumerable.Add((object) Convert.ToDecimal(obj));
-          return (IEnumerable<object>) valueAsEnumerable;
+            valueAsEnumerable.Add(Convert.ToDecimal(obj));
+          return valueAsEnumerable;
         default:
           return valueList.Cast<object>();
       }
@@ -390,12 +390,12 @@ namespace Nornenia.Unify.Common.Search
           IList values = Values as IList;
           if (values == null || values.Count != 2)
             throw new ArgumentException("The value parameter must be a pair (list of two values: " + Values.ToStringEx() + ", with conversion)!");
-          objList = (IList<T>) new List<T>()
+          objList = new List<T>()
           {
             (T) Convert.ChangeType(values[0], typeof (T)),
             (T) Convert.ChangeType(values[1], typeof (T))
           };
-          Values = (object) objList;
+          Values = objList;
         }
       }
       else if (objList == null)
@@ -404,7 +404,7 @@ namespace Nornenia.Unify.Common.Search
           throw new ArgumentException("The value parameter must be a pair (list of two values: " + Values.ToStringEx() + ")!");
         if (values.Count != 2)
           throw new ArgumentException("The value parameter must be a pair (list of two values: " + Values.ToStringEx() + ")!");
-        return (IList<T>) new List<T>()
+        return new List<T>()
         {
           (T) Convert.ChangeType(values[0], typeof (T)),
           (T) Convert.ChangeType(values[1], typeof (T))
@@ -544,27 +544,27 @@ namespace Nornenia.Unify.Common.Search
         return string.Empty;
       GeoCircle values1 = Values as GeoCircle;
       if (values1 != null)
-        return $"{{{(object) CommonName}={(object) this.GetValuesCombinedForView()}}}";
+        return $"{{{CommonName}={this.GetValuesCombinedForView()}}}";
       GeoPointValue values2 = Values as GeoPointValue;
       if (values2 != null)
-        return $"{{{(object) CommonName}={(object) this.GetValuesCombinedForView()}}}";
+        return $"{{{CommonName}={this.GetValuesCombinedForView()}}}";
       GeoShape values3 = Values as GeoShape;
       if (values3 != null)
-        return $"{{{(object) CommonName}={(object) this.GetValuesCombinedForView()}}}";
+        return $"{{{CommonName}={this.GetValuesCombinedForView()}}}";
       if (Values is List<decimal>)
-        return $"{{{(object) CommonName}={(object) this.GetValuesCombinedForView()}}}";
+        return $"{{{CommonName}={this.GetValuesCombinedForView()}}}";
       if (Values is List<DateTime>)
-        return $"{{{(object) CommonName}={(object) this.GetValuesCombinedForView()}}}";
+        return $"{{{CommonName}={this.GetValuesCombinedForView()}}}";
       if (Values is IList)
-        return $"{{{(object) CommonName}={(object) this.GetValuesCombinedForView()}}}";
+        return $"{{{CommonName}={this.GetValuesCombinedForView()}}}";
       if (Values is decimal)
-        return $"{{{(object) CommonName}={(object) this.GetValuesCombinedForView()}}}";
+        return $"{{{CommonName}={this.GetValuesCombinedForView()}}}";
       if (Values is DateTime)
-        return $"{{{(object) CommonName}={(object) this.GetValuesCombinedForView()}}}";
+        return $"{{{CommonName}={this.GetValuesCombinedForView()}}}";
       SearchLookupValue values4 = Values as SearchLookupValue;
       if (values4 != null)
-        return $"{{{(object) CommonName}={values4.Values}}}";
-      return $"{{{(object) CommonName}={Values}}}";
+        return $"{{{CommonName}={values4.Values}}}";
+      return $"{{{CommonName}={Values}}}";
     }
 
     public string GetValuesCombinedForView()
@@ -580,25 +580,25 @@ namespace Nornenia.Unify.Common.Search
       if ((object) values3 != null)
       {
         int? count = values3.Coordinates?.Count;
-        return $"{(object) count} Coordinates";
+        return $"{count} Coordinates";
       }
       // List<decimal> and List<DateTime> also match IList, so they must be checked first to get
       // invariant formatting.
       if (Values is List<decimal> values4)
-        return string.Join(";", values4.Select<decimal, string>((Func<decimal, string>) (v => v.ToString((IFormatProvider) CultureInfo.InvariantCulture)))) ?? "";
+        return string.Join(";", values4.Select<decimal, string>(v => v.ToString(CultureInfo.InvariantCulture))) ?? "";
       // View dates use the invariant general format, unlike the UTC round-trip form used for
       // saving.
       if (Values is List<DateTime> values5)
-        return string.Join(";", values5.Select<DateTime, string>((Func<DateTime, string>) (v => v.ToString((IFormatProvider) CultureInfo.InvariantCulture)))) ?? "";
+        return string.Join(";", values5.Select<DateTime, string>(v => v.ToString(CultureInfo.InvariantCulture))) ?? "";
       IList values6 = Values as IList;
       if (values6 != null)
         return values6.ToStringJoin(";") ?? "";
       object obj = Values;
       if (obj is decimal num)
-        return num.ToString((IFormatProvider) CultureInfo.InvariantCulture) ?? "";
+        return num.ToString(CultureInfo.InvariantCulture) ?? "";
       obj = Values;
       if (obj is DateTime dateTime)
-        return dateTime.ToString((IFormatProvider) CultureInfo.InvariantCulture) ?? "";
+        return dateTime.ToString(CultureInfo.InvariantCulture) ?? "";
       SearchLookupValue values7 = Values as SearchLookupValue;
       if (values7 != null)
         return $"{{{CommonName}={values7.Values}}}";
@@ -636,7 +636,7 @@ namespace Nornenia.Unify.Common.Search
             List<decimal> values4 = Values as List<decimal>;
             if (values4 != null)
             {
-              strValues = string.Join(";", values4.Select<decimal, string>((Func<decimal, string>) (v => v.ToString((IFormatProvider) CultureInfo.InvariantCulture))));
+              strValues = string.Join(";", values4.Select<decimal, string>(v => v.ToString(CultureInfo.InvariantCulture)));
             }
             else
             {
@@ -645,7 +645,7 @@ namespace Nornenia.Unify.Common.Search
               {
                 // Dates are written as UTC round-trip text ending in "Z". ParseDateTime looks for
                 // that "Z" to read them as UTC and convert them to local time.
-                strValues = string.Join(";", values5.Select<DateTime, string>((Func<DateTime, string>) (v => v.ToUniversalTime().ToString("o"))));
+                strValues = string.Join(";", values5.Select<DateTime, string>(v => v.ToUniversalTime().ToString("o")));
               }
               else
               {
@@ -661,7 +661,7 @@ namespace Nornenia.Unify.Common.Search
                   if (obj is decimal num)
                   {
                     result1 = num;
-                    strValues = result1.ToString((IFormatProvider) CultureInfo.InvariantCulture);
+                    strValues = result1.ToString(CultureInfo.InvariantCulture);
                   }
                   else
                   {
@@ -801,7 +801,7 @@ namespace Nornenia.Unify.Common.Search
       return new SearchParam()
       {
         CommonName = strLeft,
-        Values = (object) strValue,
+        Values = strValue,
         ValType = ValueType.String,
         Occurance = SearchOccurance.Must,
         Operator = SearchOperator.Equal
@@ -811,7 +811,7 @@ namespace Nornenia.Unify.Common.Search
     private static object ParseDecimal(string values)
     {
       if (values == null || string.IsNullOrEmpty(values))
-        return (object) null;
+        return null;
       // Items are read with the invariant culture and NumberStyles.Number, so ',' counts as a
       // thousands separator: "1,000;2.5" gives 1000 and 2.5. Unparsable items are dropped, and if
       // none remain the result is null. A single value yields a scalar decimal, not a list.
@@ -821,25 +821,25 @@ namespace Nornenia.Unify.Common.Search
         foreach (string s in values.ExtractFromSemicolonSeperated())
         {
           decimal result;
-          if (decimal.TryParse(s, NumberStyles.Number, (IFormatProvider) CultureInfo.InvariantCulture, out result))
+          if (decimal.TryParse(s, NumberStyles.Number, CultureInfo.InvariantCulture, out result))
             valuesDecimal.Add(result);
         }
         if (valuesDecimal.Count > 0)
-          return (object) valuesDecimal;
+          return valuesDecimal;
       }
       else
       {
         decimal result;
-        if (decimal.TryParse(values, NumberStyles.Number, (IFormatProvider) CultureInfo.InvariantCulture, out result))
-          return (object) result;
+        if (decimal.TryParse(values, NumberStyles.Number, CultureInfo.InvariantCulture, out result))
+          return result;
       }
-      return (object) null;
+      return null;
     }
 
     private static object ParseDateTime(string values)
     {
       if (values == null || string.IsNullOrEmpty(values))
-        return (object) null;
+        return null;
       if (values.Contains(';'))
       {
         List<DateTime> valuesDates = new List<DateTime>();
@@ -849,26 +849,26 @@ namespace Nornenia.Unify.Common.Search
           // The "Z" test looks at the whole text, so in a list the last item decides the style for
           // every item. Unparsable items are skipped; if none parse, the method falls through to
           // the RelativeDate name check.
-          if (DateTime.TryParse(s, (IFormatProvider) CultureInfo.InvariantCulture, values.EndsWith("Z") ? DateTimeStyles.RoundtripKind : DateTimeStyles.AssumeLocal, out result))
+          if (DateTime.TryParse(s, CultureInfo.InvariantCulture, values.EndsWith("Z") ? DateTimeStyles.RoundtripKind : DateTimeStyles.AssumeLocal, out result))
             valuesDates.Add(result.ToLocalTime());
         }
         if (valuesDates.Count > 0)
-          return (object) valuesDates;
+          return valuesDates;
       }
       else
       {
         DateTime result;
-        if (DateTime.TryParse(values, (IFormatProvider) CultureInfo.InvariantCulture, values.EndsWith("Z") ? DateTimeStyles.RoundtripKind : DateTimeStyles.AssumeLocal, out result))
-          return (object) result.ToLocalTime();
+        if (DateTime.TryParse(values, CultureInfo.InvariantCulture, values.EndsWith("Z") ? DateTimeStyles.RoundtripKind : DateTimeStyles.AssumeLocal, out result))
+          return result.ToLocalTime();
       }
       RelativeDate result1;
-      return Enum.TryParse<RelativeDate>(values, out result1) ? (object) result1 : (object) null;
+      return Enum.TryParse<RelativeDate>(values, out result1) ? result1 : null;
     }
 
     private static object ParseString(string values)
     {
       if (values == null || string.IsNullOrEmpty(values))
-        return (object) null;
+        return null;
       if (values.Contains(';'))
       {
         List<string> valuesString = new List<string>();
@@ -880,25 +880,25 @@ namespace Nornenia.Unify.Common.Search
             valuesString.Add(s);
         }
         if (valuesString.Count > 0)
-          return (object) valuesString;
+          return valuesString;
       }
-      return (object) values;
+      return values;
     }
 
     private static object ParseGeoValue(string values)
     {
       if (values == null || string.IsNullOrEmpty(values))
-        return (object) null;
+        return null;
       // The shape is told apart by its separators. Any ';' means a shape, exactly one ',' means a
       // point "lat,lon", and anything else is read as "lat,lon,radius", the way GetCombinedForSave
       // writes a circle. The radius must be an integer or int.Parse throws.
       if (values.Contains(';'))
-        return (object) GeoShape.FromInvariantString(values);
-      if (values.Count<char>((Func<char, bool>) (c => c.Equals(','))) == 1)
-        return (object) GeoPointValue.FromInvariantString(values);
+        return GeoShape.FromInvariantString(values);
+      if (values.Count<char>(c => c.Equals(',')) == 1)
+        return GeoPointValue.FromInvariantString(values);
       string[] strArray = values.Split(',');
       GeoPointValue geoPointValue = GeoPointValue.FromInvariantString(strArray[0] + "," + strArray[1]);
-      return (object) new GeoCircle()
+      return new GeoCircle()
       {
         Latitude = geoPointValue.Latitude,
         Longitude = geoPointValue.Longitude,
