@@ -243,7 +243,7 @@ namespace cyroRel.Utils
 
                 // TimeDateStamp counts seconds since 1970-01-01 UTC, e.g. 86400 gives 1970-01-02
                 // 00:00 UTC.
-                var epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc) + new TimeSpan((long)header.Value.TimeDateStamp * TimeSpan.TicksPerSecond);
+                var epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc) + new TimeSpan(header.Value.TimeDateStamp * TimeSpan.TicksPerSecond);
                 return TimeZoneInfo.ConvertTime(epoch, TimeZoneInfo.Local);
             }
             finally

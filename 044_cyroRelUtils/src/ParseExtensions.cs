@@ -76,7 +76,7 @@ namespace cyroRel.Utils
             => string.IsNullOrEmpty(value)
                 ? empty
                 : Enum.TryParse(value, ignoreCase, out T result)
-                    ? (T?)result
+                    ? result
                     : error;
     }
 }
