@@ -399,7 +399,7 @@ public class ButtonCommandBuilder : DelegateCommandBuilderBase<ButtonCommand>
             ButtonType.iLeft or ButtonType.iRight or ButtonType.iEdit or ButtonType.iCheck or
             ButtonType.iRefresh or ButtonType.iRetry
             or ButtonType.iSettings or ButtonType.iActions => UtilsWpfCommonResources.Instance.defaultButtonMinHeight,
-            _ => (double?)null,
+            _ => null,
         }
         : null;
     }
@@ -422,7 +422,7 @@ public class ButtonCommandBuilder : DelegateCommandBuilderBase<ButtonCommand>
             ButtonType.iLeft or ButtonType.iRight or ButtonType.iEdit or ButtonType.iCheck or
             ButtonType.iRefresh or ButtonType.iRetry
             or ButtonType.iSettings or ButtonType.iActions => new Thickness(0),
-            _ => (Thickness?)null,
+            _ => null,
         }
         : null;
     }
