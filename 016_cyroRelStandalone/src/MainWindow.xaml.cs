@@ -194,7 +194,7 @@ namespace cyroRel.Standalone
 							catch (Exception ex)
 							{
 								_log.Error(ex, "Could not parse command line arguments {Arg} as ItemURI - ignoring", b);
-								return (Arg: b, Uri: (ItemURI?)null);
+								return (Arg: b, Uri: null);
 							}
 						}).Where(b => null != b.Uri).ToArray();
 						startUpItemUris = itemUrisRaw.Select(b => b.Uri!.ShortUrl).ToArray();
