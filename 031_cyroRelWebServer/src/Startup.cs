@@ -85,10 +85,10 @@ namespace cyroRel.Web.Server
 
             // Log configuration
             _logger.LogInformation("Identity Authority: " + configService.AuthConfig.Authority);
-            _logger.LogInformation("Self hosting on: " + ((UrlsConfig)configService.UrlsConfig).cyroRelWeb?.ToString());
+            _logger.LogInformation("Self hosting on: " + configService.UrlsConfig.cyroRelWeb?.ToString());
             _logger.LogInformation("Behind Proxy: " + configService.WebHostConfig.UseProxy.ToString());
             _logger.LogInformation("Basename: " + (string.IsNullOrEmpty(configService.WebHostConfig.Basename) ? "(root)" : configService.WebHostConfig.Basename));
-            _logger.LogInformation("API at: " + ((GeneralConfig)configService.GeneralConfig).Api);
+            _logger.LogInformation("API at: " + configService.GeneralConfig.Api);
             _logger.LogInformation("Temp Upload: " + Environment.ExpandEnvironmentVariables(configService.GeneralConfig.UploadTemp));
 
             // Forwarded headers are configured only behind a proxy; otherwise any client could set
@@ -232,7 +232,7 @@ namespace cyroRel.Web.Server
             services.AddAntiforgery(options =>
             {
                 // Only set this option for embedded mode to attempt workaround for Defect 7991
-                if (((GeneralConfig)configService.GeneralConfig).AllowEmbedding)
+                if (configService.GeneralConfig.AllowEmbedding)
                 {
                     // Embedded mode runs inside a third-party frame, so the antiforgery cookie
                     // must be SameSite=None, and browsers accept that only on Secure cookies.
@@ -257,7 +257,7 @@ namespace cyroRel.Web.Server
 
             services.AddSecureParamsHandler(options =>
             {
-                options.Secret = ((GeneralConfig)configService.GeneralConfig).SecureParamsSecret;
+                options.Secret = configService.GeneralConfig.SecureParamsSecret;
             });
 
             services.AddSingleton<IOnlineClientStore, InMemoryOnlineClientStore>();
