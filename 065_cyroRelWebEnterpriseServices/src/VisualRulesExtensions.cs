@@ -349,7 +349,7 @@ public static class VisualRulesExtensions
     {
         // Each embedded grid row is read as a List<object>, with entry i belonging to
         // grid.Columns[i].
-        return ((List<object>)grid.Rows[rowId]).Select(g => getComparable(g));
+        return grid.Rows[rowId].Select(g => getComparable(g));
     }
 
     private static VisualRuleSetConfigDTO getRuleSet(VisualRuleConfigDTO visualRule, IEnumerable<string> names,

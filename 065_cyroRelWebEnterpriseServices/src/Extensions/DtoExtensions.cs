@@ -596,7 +596,7 @@ public static class DtoExtensions
     {
         // The filter value is cast to JToken, so a value of any other non-null type throws
         // InvalidCastException.
-        return ToILookupValue((JToken?)(object?)searchFilter?.Value);
+        return ToILookupValue((JToken?)searchFilter?.Value);
     }
 
     public static ILookupValue? ToILookupValue(this JToken? token)

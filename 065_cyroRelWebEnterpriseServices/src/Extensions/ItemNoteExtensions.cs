@@ -121,7 +121,7 @@ namespace cyroRel.Web.EnterpriseServices.Extensions
                                 ? JsonConvert.DeserializeObject<List<IPdfShape>>(shapes.ToString())
                                 : null
                         },
-                    _ => (IItemNoteExtras)new ItemNoteExtrasDictionary(extras),
+                    _ => new ItemNoteExtrasDictionary(extras),
                 };
             }
             catch (Exception)

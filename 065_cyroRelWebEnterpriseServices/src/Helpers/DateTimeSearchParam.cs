@@ -29,7 +29,7 @@ public class DateTimeSearchParam : SearchParamConversionBase
     public override SearchParam CreateSearchParam(SearchFilterDTO filter)
     {
         {
-            var searchParam = base.CreateSearchParam(filter) as SearchParam;
+            var searchParam = base.CreateSearchParam(filter);
             if (searchParam is null)
             {
                 return null;

@@ -110,7 +110,7 @@ public class ExtraAttributesCurrencyConversion : IExtraAttributesFieldConversion
             }
 
             // Values that are neither numeric nor symbol-free strings pass through unchanged.
-            returnValue = ValueTask.FromResult(returnDoubleToReturn is not null ? (object)returnDoubleToReturn : attributeValue);
+            returnValue = ValueTask.FromResult(returnDoubleToReturn is not null ? returnDoubleToReturn : attributeValue);
         }
 
         return returnValue;

@@ -120,7 +120,7 @@ public class ExtraAttributesNumberConversion : IExtraAttributesFieldConversion
         var config = getConfig(attributeDefinition);
         var dictionary = new Dictionary<string, object>();
         // An empty mask is sent as null so the client sees "no mask" in one form only.
-        dictionary["mask"] = (object)(string.IsNullOrEmpty(config?.Mask) ? null : config?.Mask);
+        dictionary["mask"] = (string.IsNullOrEmpty(config?.Mask) ? null : config?.Mask);
         return dictionary;
     }
 

@@ -50,10 +50,10 @@ public class ExtraAttributesTextConversion : IExtraAttributesFieldConversion
     {
         var config = getConfig(attributeDefinition);
         var dictionary = new Dictionary<string, object>();
-        dictionary["mask"] = (object)(string.IsNullOrEmpty(config?.Mask) ? null : config?.Mask);
+        dictionary["mask"] = (string.IsNullOrEmpty(config?.Mask) ? null : config?.Mask);
         // A MaxLength of zero, negative or unset means "no limit configured" and is reported to
         // the client as 65000.
-        dictionary["max"] = (object)(config?.MaxLength > 0 ? config?.MaxLength : 65000);
+        dictionary["max"] = (config?.MaxLength > 0 ? config?.MaxLength : 65000);
         return dictionary;
     }
 

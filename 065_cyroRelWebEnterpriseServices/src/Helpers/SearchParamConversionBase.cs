@@ -102,9 +102,9 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
       // Hidden and Multiple are set only when true. Otherwise they stay null instead of false.
       var item = new SearchFieldDefinitionDTO()
       {
-        Hidden = !attribute.IsVisible ? (bool?)true : null,
+        Hidden = !attribute.IsVisible ? true : null,
         Header = attribute.Caption,
-        Multiple = !attribute.AllowMultipleValuesField ? (bool?)null : true,
+        Multiple = !attribute.AllowMultipleValuesField ? null : true,
         Name = attribute.SearchFormAttributeType == SearchFormAttributeType.FieldAttribute ? attribute.FieldCommonName : "$SEARCHTEXT$",
         Id = attribute.Order,
         ValueType = attribute.FieldType.ToSearchValueTypeEnum().ToDto(),

@@ -139,12 +139,12 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
 					// type instead of failing.
 					if (keyAsString.Length != 3 || string.IsNullOrEmpty(keyAsString[2].Trim()) || !Enum.TryParse(keyAsString[2].Trim(), out TypeEnum typeEnum))
 					{
-						typeEnum = ((ElementFormatFieldDescription)formField.FieldDescriptions.First()).FieldType;
+						typeEnum = formField.FieldDescriptions.First().FieldType;
 					    _logger.LogInformation("FieldType{status}. Default to {default}",
 					        keyAsString.Length != 3 ? " not set" : $"='{keyAsString[2].Trim()}' not found", typeEnum);
 					}
 					var param = new SearchParam {
-						CommonName = fieldCommonName, Occurance = SearchOccurance.Must, Operator = SearchOperator.Equal, ValType = SearchParam.FromTypeEnum(typeEnum), Values = (object)valueAsString,
+						CommonName = fieldCommonName, Occurance = SearchOccurance.Must, Operator = SearchOperator.Equal, ValType = SearchParam.FromTypeEnum(typeEnum), Values = valueAsString,
 						NodeType = searchType.Equals("AllNodes", StringComparison.OrdinalIgnoreCase) ? SearchNodeType.AllNodes : SearchNodeType.Store
 					};
 					if (typeEnum == TypeEnum.Decimal)
@@ -153,7 +153,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
 						// every other type stays a string.
 						if (decimal.TryParse(valueAsString, out var decimalValue))
 						{
-							param.Values = (object)decimalValue;
+							param.Values = decimalValue;
 						}
 						else
 						{
@@ -166,7 +166,7 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
 						// server's locale.
 						if (DateTime.TryParse(valueAsString, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dateTimeValue))
 						{
-							param.Values = (object)dateTimeValue;
+							param.Values = dateTimeValue;
 						}
 						else
 						{
@@ -179,18 +179,18 @@ namespace cyroRel.Web.EnterpriseServices.Helpers
 						var documentOnlyParam = new SearchParam() {
 							CommonName = "ItemType", Occurance = SearchOccurance.Must, Operator = SearchOperator.Equal, ValType = Nornenia.Unify.Common.Search.ValueType.Numeric, Values = ItemType.Document
 						};
-						_logger.LogDebug("Add SearchParam='" + ((object)documentOnlyParam).ToStringEx() + "' to SearchQuery");
+						_logger.LogDebug("Add SearchParam='" + documentOnlyParam.ToStringEx() + "' to SearchQuery");
 						searchQuery.AddSearchParam(documentOnlyParam);
 						wasDocOnlyAdded = true;
 					}
-					_logger.LogDebug("Add SearchParam='" + ((object)param).ToStringEx() + "' to SearchQuery");
+					_logger.LogDebug("Add SearchParam='" + param.ToStringEx() + "' to SearchQuery");
 					searchQuery.AddSearchParam(param);
 				}
 				else
 				{
 					// A key that is neither a known name nor dotted, including a null key, is
 					// rejected.
-					throw new ApiException("Unknown key='" + ((object)key).ToStringEx() + "'", LoggingEvents.ERROR_EXPECTED, 500);
+					throw new ApiException("Unknown key='" + key.ToStringEx() + "'", LoggingEvents.ERROR_EXPECTED, 500);
 				}
 			}
 			HierarchyProviderResult<SearchResult> result = await _provider.Search_FreeTextAsync(searchQuery);

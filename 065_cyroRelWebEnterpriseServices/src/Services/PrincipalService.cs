@@ -34,7 +34,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
         {
             // A group is returned only on Success with a non-null result; any other outcome gives
             // null.
-            var hierarchyProviderResult = await ((IUserGroupProvider)provider.U).UserGroup_GetGroupByIdAsync(groupId);
+            var hierarchyProviderResult = await provider.U.UserGroup_GetGroupByIdAsync(groupId);
             if (hierarchyProviderResult.OperationResult == HierarchyProviderOperationResult.Success &&
                 hierarchyProviderResult.Result != null)
             {
@@ -55,7 +55,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
         /// </summary>
         public async Task<IEnumerable<UserPrincipalDTO>> GetPrincipalsSummaryByUserIds(IEnumerable<int> userIds, CancellationToken cancellationToken = default)
         {
-            var hierarchyProviderResult = await ((IUserGroupProvider)provider.U).UserGroup_ListAsync(new PrincipalSearchOptions()
+            var hierarchyProviderResult = await provider.U.UserGroup_ListAsync(new PrincipalSearchOptions()
             {
                 IDs = userIds.ToList(),
                 IncludeUsers = true,
@@ -71,7 +71,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
         public async Task<IEnumerable<GroupPrincipalDTO>> GetGroupsSummaryByGroupIds(IEnumerable<int> groupIds, CancellationToken cancellationToken = default)
         {
-            var hierarchyProviderResult = await ((IUserGroupProvider)provider.U).UserGroup_ListAsync(new PrincipalSearchOptions()
+            var hierarchyProviderResult = await provider.U.UserGroup_ListAsync(new PrincipalSearchOptions()
             {
                 IDs = groupIds.ToList(),
                 IncludeGroups = true,
@@ -107,7 +107,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
             if (userId <= 0)
                 return null;
 
-            var hierarchyProviderResult = await ((IUserGroupProvider)provider.U).UserGroup_ListAsync(new PrincipalSearchOptions
+            var hierarchyProviderResult = await provider.U.UserGroup_ListAsync(new PrincipalSearchOptions
             {
                 DeletedStates = [UserDeletionState.Active],
                 IDs = [userId],
@@ -123,7 +123,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
 
         private async Task<UserDetails> getUserDetails(string searchCriteria, PrincipalSearchScope scope = PrincipalSearchScope.DisplayName)
         {
-            var hierarchyProviderResult = await ((IUserGroupProvider)provider.U).UserGroup_ListAsync(new PrincipalSearchOptions
+            var hierarchyProviderResult = await provider.U.UserGroup_ListAsync(new PrincipalSearchOptions
             {
                 DeletedStates = [UserDeletionState.Active],
                 SearchCriteria = searchCriteria,
@@ -150,7 +150,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
                 {
                     // Every group is checked one at a time, and the first failed or negative check
                     // returns false without checking the rest.
-                    var hierarchyProviderResult = await ((IUserGroupProvider)userProvider).UserGroup_IsUserInGroup((await userProvider.GetCurrentUserId()).Value, groupId);
+                    var hierarchyProviderResult = await userProvider.UserGroup_IsUserInGroup((await userProvider.GetCurrentUserId()).Value, groupId);
                     if (hierarchyProviderResult.OperationResult == HierarchyProviderOperationResult.Failure)
                     {
                         return false;

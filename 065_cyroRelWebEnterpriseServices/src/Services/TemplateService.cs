@@ -84,7 +84,7 @@ namespace cyroRel.Web.EnterpriseServices.Services
       var itemFlowsConfigDTO = new ItemFlowsConfigDTO();
 
       // get config template with user actions
-      var element = await provider.U.GetFolder(itemUri) as HierarchyElement;
+      var element = await provider.U.GetFolder(itemUri);
 
       // Flows from the general config are merged with the built-in defaults for the same
       // direction, after the defaults pass through the new-folder plugin handling, which needs the

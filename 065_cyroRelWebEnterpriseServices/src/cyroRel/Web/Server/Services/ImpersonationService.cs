@@ -174,7 +174,7 @@ public class ImpersonationService : IImpersonationService
             }
 
             // we must have a dedicated SecureParams signing secret configured
-            if (string.IsNullOrEmpty(((GeneralConfig)configService.GeneralConfig).SecureParamsSecret))
+            if (string.IsNullOrEmpty(configService.GeneralConfig.SecureParamsSecret))
             {
                 logger.LogError(@"SecureParamsImpersonation requires a appsettings/General/SecureParamsSecret");
                 return null;
