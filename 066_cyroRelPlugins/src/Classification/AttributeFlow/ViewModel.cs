@@ -297,9 +297,9 @@ namespace cyroRel.Plugins.Classification.AttributeFlow
         {
             if(flowStep.StepActions == null) return;
             foreach(var stepAction in flowStep.StepActions) {
-                ICommandActionBase stepACmdAction = (ICommandActionBase)commandActionLoader.GetCommandAction(stepAction.StepActionName);
+                ICommandActionBase stepACmdAction = commandActionLoader.GetCommandAction(stepAction.StepActionName);
                 // This cast sits outside the try, so a failure here stops the remaining actions.
-                stepACmdAction.CommandParam = (Dictionary<string, object>) stepAction.ActionParams;
+                stepACmdAction.CommandParam = stepAction.ActionParams;
                 IStepCommandAction stepAction1 = stepACmdAction as IStepCommandAction;
                 _log.Information("AttributeFlow Step: {StepActionName}", stepAction.StepActionName);
                 try

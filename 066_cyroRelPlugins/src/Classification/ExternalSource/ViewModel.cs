@@ -413,13 +413,13 @@ namespace cyroRel.Plugins.Classification.ExternalSource
             {
                 object row = list.Rows[0];
                 _log.Debug("GetRow: Found single row: {Row}" , row);
-                return (object)row;
+                return row;
             }
             else if (list.Rows.Count > 1)
             {
                 object row = list.Rows[0];
                 _log.Debug("GetRow: Found multiple rows - returning first: {Row}", row);
-                return (object)row;
+                return row;
             }
             _log.Debug("GetRow: Found no rows - retuning null!");
             return null;

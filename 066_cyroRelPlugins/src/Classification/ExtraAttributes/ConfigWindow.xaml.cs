@@ -368,7 +368,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes
             var grid = d as ConfigWindow;
             if (grid != null)
             {
-                (grid as ConfigWindow).OnNameFilterChanged(e);
+                grid.OnNameFilterChanged(e);
             }
         }
 

@@ -139,7 +139,7 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
 
 
 
-        public DesignAttributes Attributes { get { return activeDesign.designAttributes as DesignAttributes; } }
+        public DesignAttributes Attributes { get { return activeDesign.designAttributes; } }
 
         public void ItemAdded(XamDiagram sourceDiagram, DiagramNode node, XamDiagram rootDiag, DataTemplate displayTemplate, DesignerControlType key)
         {
@@ -306,7 +306,7 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
             // The string may be a bare layout element or a wrapper holding one; a child named
             // layout inside the root takes precedence over the root.
             if (root.Name.ToLower() == "layout")
-                layout = (XmlNode)root;
+                layout = root;
 
 
 

@@ -114,8 +114,8 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
                 if (xamDiagram != null)
                 {
                     foreach (DiagramNode item in xamDiagram.Items)
-                        ((DiagramItem)item).IsSelected = false;
-                    ((DiagramItem)key).IsSelected = false;
+                        item.IsSelected = false;
+                    key.IsSelected = false;
                 }
             }
         }
@@ -134,10 +134,10 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
             // dropdown as they are.
             if (e.AddedItems.Length != 1)
                 return;
-            string guid = NodeManager.GetGuid((Control)e.AddedItems[0]);
+            string guid = NodeManager.GetGuid(e.AddedItems[0]);
             this.propGrid.SelectedObject = this.controller.activeDesign.nManager.GetProperties(guid);
             // Matched by reference; Find yields null when no visual holds this node.
-            NodeVisual nodeVisual = this.controller.activeDesign.nManager.FlatNodevisuals.Find(x => (object)x.Node == (object)e.AddedItems[0]);
+            NodeVisual nodeVisual = this.controller.activeDesign.nManager.FlatNodevisuals.Find(x => x.Node == e.AddedItems[0]);
             this.SelectedNode = nodeVisual;
         }
 
@@ -186,7 +186,7 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
             diagramToolboxItem.Title = nodeTitle;
             DiagramNode diagramNode = new DiagramNode();
             diagramNode.Geometry = checkboxNode.ToolboxGeometry;
-            diagramNode.Content = (object)nodeTitle;
+            diagramNode.Content = nodeTitle;
             diagramNode.ToolTip = nodeTitle;
             diagramToolboxItem.Item = diagramNode;
             cat.Items.Add(diagramToolboxItem);
@@ -528,7 +528,7 @@ namespace cyroRel.Plugins.Classification.LayoutEditor
             // The sender of the event will be the diagram on which the items reside.
             // You can use the diagram to access and modify it's layout at will.
             DiagramItemsCollection items = xamDiagram.Items;
-            ((DiagonalLayout)xamDiagram.Layout).ArrangeLayout(Enumerable.Cast<DiagramNode>((IEnumerable)items), node.Tag.ToString());
+            ((DiagonalLayout)xamDiagram.Layout).ArrangeLayout(Enumerable.Cast<DiagramNode>(items), node.Tag.ToString());
         }
     }
 }

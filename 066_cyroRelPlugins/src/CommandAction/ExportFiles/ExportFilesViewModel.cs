@@ -506,7 +506,7 @@ namespace cyroRel.Plugins.CommandAction.ExportFiles
                     _log.Error($"Cant open>{itemUri}");
                     return;
                 }
-                WindowTitle = Localization.ExportFiles_WindowTitle.Format((sourceEleTask.Result as HierarchyItem).WebDavName);
+                WindowTitle = Localization.ExportFiles_WindowTitle.Format(sourceEleTask.Result.WebDavName);
                 
                 Progress.IsIndeterminate = true;
 

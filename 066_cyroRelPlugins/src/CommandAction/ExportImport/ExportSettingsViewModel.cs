@@ -870,7 +870,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                         {
                             case MessageBoxResult.Yes:
                                 // Abort
-                                return ((bool?) hasErrors, hasLocErrors);
+                                return (hasErrors, hasLocErrors);
                             case MessageBoxResult.No:
                                 ignoreNoPath = true;
                                 break;
@@ -986,7 +986,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                                                     if (!AllowInvalidLocalizations)
                                                     {
                                                         Func<string> msgFor = string.IsNullOrEmpty(folderPathError.Item1)
-                                                            ? (Func<string>) (() => $@"Cannot get WebDavPath for format.{cancelInfo}{scope}")
+                                                            ? (() => $@"Cannot get WebDavPath for format.{cancelInfo}{scope}")
                                                             : () => $@"Cannot get WebDavPath for format: {folderPathError.Item1}{cancelInfo}{scope}";
 
                                                         switch (LogAndShow.WarnYesNoCancel(msgFor, caption, folderPathError.Item2, !ignoreInvalidPath).Item1)
@@ -1010,7 +1010,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                 }
                 selectedSearchForms.Add(fullSearchForm);
             }
-            return ((bool?) hasErrors, hasLocErrors);
+            return (hasErrors, hasLocErrors);
         }
 
         /// <summary>

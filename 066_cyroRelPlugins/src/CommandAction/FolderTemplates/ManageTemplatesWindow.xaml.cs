@@ -89,7 +89,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
         .ObservesProperty(() => IsProcessingVisible);
       Button_Cancel = new DelegateCommand(CancelExecute);
       InitializeComponent();
-      _settings = new WindowSettings((Window)this, GetType().Name, (ICustomSettingAccessor)null);
+      _settings = new WindowSettings(this, GetType().Name, null);
       if (_newFolderTemplateApi)
         return;
       Title += " [ Using old FolderTemplate API ]";
@@ -134,19 +134,19 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
         if (_newFolderTemplateApi)
         {
           string[] strArray = array;
-          editorViewModelBase = (TemplateEditorViewModelBase)new NewTemplateEditorViewModel(_provider, (cyroRel.Common.FolderTemplates.FolderTemplate)selectedTemplate, strArray);
+          editorViewModelBase = new NewTemplateEditorViewModel(_provider, (cyroRel.Common.FolderTemplates.FolderTemplate)selectedTemplate, strArray);
         }
         else
         {
           string[] existingNames = array;
-          editorViewModelBase = (TemplateEditorViewModelBase)new OldTemplateEditorViewModel(_provider, (FolderTemplate)selectedTemplate, existingNames);
+          editorViewModelBase = new OldTemplateEditorViewModel(_provider, (FolderTemplate)selectedTemplate, existingNames);
         }
         TemplateEditorViewModelBase viewModel = editorViewModelBase;
         // This method runs on a thread-pool thread, so the editor is created and shown through the
         // dispatcher.
         TemplateEditor templateEditor = DispatcherHelper.InvokeUi((() => new TemplateEditor(false, viewModel)
         {
-          Owner = (Window) this
+          Owner = this
         }));
         if (DispatcherHelper.InvokeUi((() => templateEditor.ShowDialog())).GetValueOrDefault())
         {
@@ -345,7 +345,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
       PropertyChangedEventHandler propertyChanged = PropertyChanged;
       if (propertyChanged == null)
         return;
-      propertyChanged((object) this, new PropertyChangedEventArgs(propertyName));
+      propertyChanged(this, new PropertyChangedEventArgs(propertyName));
     }
 
     protected bool SetProperty<TValue>(
@@ -386,7 +386,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
         // The message is cleared only if it is still ours, so a message set by a nested or outer
         // step is kept.
         if (ProgressMessage == Localization.FolderTemplates_Loading)
-          ProgressMessage = (string) null;
+          ProgressMessage = null;
         SetProcessing(false);
       }
     }
@@ -400,7 +400,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
       {
         // Sorted by name, then element type, so same-named templates for different element types
         // stay in a stable order.
-        ObservableCollection<IFolderTemplateVisual> toObservableOrDefault = ((IEnumerable<cyroRel.Common.FolderTemplates.FolderTemplate>) allTemplates).OrderBy((a => a.Name)).ThenBy((a => a.ElementType)).Cast<IFolderTemplateVisual>().ToObservableOrDefault();
+        ObservableCollection<IFolderTemplateVisual> toObservableOrDefault = allTemplates.OrderBy((a => a.Name)).ThenBy((a => a.ElementType)).Cast<IFolderTemplateVisual>().ToObservableOrDefault();
         ICollectionView defaultView = CollectionViewSource.GetDefaultView(toObservableOrDefault);
         // The view hides templates the current user may not edit or delete in the current scope,
         // but AllTemplates keeps them all.
@@ -433,7 +433,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
         if (ProgressBarValue == -1)
           ProgressBarValue = 0;
         if (ProgressMessage == "Updating template...")
-          ProgressMessage = (string) null;
+          ProgressMessage = null;
         SetProcessing(false);
       }
     }
@@ -466,7 +466,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
         if (ProgressBarValue == -1)
           ProgressBarValue = 0;
         if (ProgressMessage == "Deleting template...")
-          ProgressMessage = (string) null;
+          ProgressMessage = null;
         SetProcessing(false);
       }
       return deletedTemplate;
@@ -528,7 +528,7 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
         if (ProgressBarValue == -1)
           ProgressBarValue = 0;
         if (ProgressMessage == Localization.FolderTemplates_Saving)
-          ProgressMessage = (string) null;
+          ProgressMessage = null;
         SetProcessing(false);
       }
     }

@@ -13,6 +13,6 @@ public static class WpfForm
         if (string.IsNullOrEmpty(layout)) return new MakeSimpleForm();
         return layout.StartsWith("<layout>", System.StringComparison.InvariantCultureIgnoreCase)
             ? new MakeXmlForm { LayoutXML = layout }
-            : (IMakeForm)new MakeCsvForm { LayoutText = layout };
+            : new MakeCsvForm { LayoutText = layout };
     }
 }

@@ -38,7 +38,7 @@ namespace cyroRel.Plugins.Classification.ExtraAttributes.EditorControl
         /// Created lazily on first read. Scope must also implement IInitializeScope, or the cast
         /// throws.
         /// </summary>
-        public IImageUtilsWPF ImageUtilsWPF => _imageUtilsWpf ?? (_imageUtilsWpf = new ImageUtilsWPF(((IInitializeScope)Scope).Provider));
+        public IImageUtilsWPF ImageUtilsWPF => _imageUtilsWpf ?? (_imageUtilsWpf = new ImageUtilsWPF(Scope.Provider));
 
         public abstract object GetFactoryControl(ExtraAttributeDefinition attributeDefinition);
 

@@ -868,7 +868,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes
                     // does an unsaved new row (negative id). A server-side row with a positive id
                     // stays visible and is only recorded in AuditLog.DeletedIds, so
                     // grid_LoadingRow can mark it.
-                    var seqid = serverSideData ? getSeqId(item as CaseInsensitiveExpando) : -1;
+                    var seqid = serverSideData ? getSeqId(item) : -1;
                     if (seqid < 0)
                     {
                         data.Remove(item);

@@ -317,18 +317,18 @@ public class ViewModelWPF : ClassificationWpfBase, IViewModelWPF
 
 
                     // add form notifications
-                    foreach (string key in ((ObservableDictionary<string, object>)Scope.FormDict).Keys)
+                    foreach (string key in Scope.FormDict.Keys)
                     {
                         // Collection-valued entries report edits through CollectionChanged instead
                         // of PropertyChanged, so they are hooked separately. Only collections
                         // present at build time are wired.
-                        if (((ObservableDictionary<string, object>)Scope.FormDict)[key] is INotifyCollectionChanged collection)
+                        if (Scope.FormDict[key] is INotifyCollectionChanged collection)
                         {
                             collection.CollectionChanged += (_, _) => { FormDictPropertyChanged(key); };
                         }
                     }
 
-                    ((INotifyPropertyChanged)(ObservableDictionary<string, object>)Scope.FormDict).PropertyChanged +=
+                    ((INotifyPropertyChanged)Scope.FormDict).PropertyChanged +=
                         (_, e) => { FormDictPropertyChanged(e.PropertyName); };
 
 
@@ -359,11 +359,11 @@ public class ViewModelWPF : ClassificationWpfBase, IViewModelWPF
                     {
                         ViewControl.ctlForm.HeaderMaker = new MakeSimpleHeader();
                         ViewControl.ctlForm.ColumnMaker = cols;
-                        ViewControl.ctlForm.DataContext = (ObservableDictionary<string, object>)Scope.FormDict;
+                        ViewControl.ctlForm.DataContext = Scope.FormDict;
 
                         // save unedited form
                         SavedForm = new ObservableDictionary<string, object>(
-                            (ObservableDictionary<string, object>)Scope.FormDict,
+                            Scope.FormDict,
                             StringComparer.OrdinalIgnoreCase);
 
                         if (!string.IsNullOrEmpty(Scope.CurrentConfig.FormTitle))
@@ -590,7 +590,7 @@ public class ViewModelWPF : ClassificationWpfBase, IViewModelWPF
         {
             string path = attribute.Format == ExtraAttributeFormat.Button.ToString()
                 ? attribute.Name
-                : mSupport.GetPath((ObservableDictionary<string, object>)Scope.FormDict, attribute.Name);
+                : mSupport.GetPath(Scope.FormDict, attribute.Name);
 
             return ItemForm.GetControl(path);
         }
@@ -632,7 +632,7 @@ public class ViewModelWPF : ClassificationWpfBase, IViewModelWPF
             {
                 string path = attribute.Format == ExtraAttributeFormat.Button.ToString()
                     ? attribute.Name
-                    : mSupport.GetPath((ObservableDictionary<string, object>)Scope.FormDict, attribute.Name);
+                    : mSupport.GetPath(Scope.FormDict, attribute.Name);
 
                 c = ViewControl.ctlForm.GetControl(path);
             }

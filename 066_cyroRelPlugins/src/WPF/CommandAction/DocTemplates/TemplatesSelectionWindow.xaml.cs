@@ -169,7 +169,7 @@ namespace cyroRel.Plugins.WPF.CommandAction.DocTemplates
             {
                 try
                 {
-                    TargetDocumentName = AsyncHelpers.RunSync(() => _parentCommand.CalculateTargetDocumentName(SelectedTemplate as DocTemplate));
+                    TargetDocumentName = AsyncHelpers.RunSync(() => _parentCommand.CalculateTargetDocumentName(SelectedTemplate));
                 }
                 catch (AggregateException ex)
                 {

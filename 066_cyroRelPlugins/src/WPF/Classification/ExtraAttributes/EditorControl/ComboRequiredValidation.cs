@@ -21,7 +21,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
     {
       // Only null counts as missing. The message format from Form.Validator.Required receives the
       // title as {0}.
-      return value != null ? ValidationResult.ValidResult : new ValidationResult(false, string.Format(mGlobal.Defaults["Form.Validator.Required"] as string, (object) this.Title));
+      return value != null ? ValidationResult.ValidResult : new ValidationResult(false, string.Format(mGlobal.Defaults["Form.Validator.Required"] as string, this.Title));
     }
   }
 }

@@ -145,7 +145,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
             {
                 // FormDict must be an ObservableDictionary<string, object>, or this cast throws
                 // when the control is created.
-                Binding.ValidationRules.Add(new Plugins.Classification.ExtraAttributes.EAValidation.GenericValidationRule(this.ViewModel.ValidationRulesLoader, (ObservableDictionary<string, object>)this.ViewModel.FormDict, ValidationRule, ValidationRuleParam));
+                Binding.ValidationRules.Add(new Plugins.Classification.ExtraAttributes.EAValidation.GenericValidationRule(this.ViewModel.ValidationRulesLoader, this.ViewModel.FormDict, ValidationRule, ValidationRuleParam));
             }
 
             // Error notification is only switched on when at least one rule exists.

@@ -45,7 +45,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
                 var localHeader = string.IsNullOrEmpty(attributeDefinition.Header) ? header.CamelToName() : attributeDefinition.Header;
 
                 // return configured igDateColumnFactory
-                return new igDateColumnFactory(this.Scope.ValidationRulesLoader, (ObservableDictionary<string, object>)this.Scope.FormDict)
+                return new igDateColumnFactory(this.Scope.ValidationRulesLoader, this.Scope.FormDict)
                 {
                     Path = obj.GetPath(propName),
                     SuppressHeading = string.IsNullOrEmpty(localHeader.Trim()),

@@ -88,7 +88,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
             Path = Path.Replace("[", string.Empty).Replace("]", string.Empty);
 
             // Create the control
-            ctl = new EmbeddedGrid(Scope, IsReadonly, Scope.CurrentConfig.Attributes, ((IInitializeScope)Scope).CurrentHierarchyItem)
+            ctl = new EmbeddedGrid(Scope, IsReadonly, Scope.CurrentConfig.Attributes, Scope.CurrentHierarchyItem)
             {
                 AuditLog = AuditLog,
                 EmailAction = EmailAction,

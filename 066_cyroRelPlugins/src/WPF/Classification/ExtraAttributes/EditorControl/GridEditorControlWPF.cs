@@ -24,7 +24,7 @@ internal class GridEditorControlWPF : BaseEditorControlWpf {
 
     public override Object GetFactoryControl(ExtraAttributeDefinition attributeDefinition) {
 
-        var config = ((BaseEditorControl)Base).GetConfig(attributeDefinition) as GridEditorControlConfig;
+        var config = Base.GetConfig(attributeDefinition) as GridEditorControlConfig;
 
         // Each call of the delegate builds a new grid factory. The header is left empty and the
         // heading is suppressed.

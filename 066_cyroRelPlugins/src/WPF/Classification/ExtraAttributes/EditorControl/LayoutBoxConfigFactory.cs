@@ -77,7 +77,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
     private void SetVisibility(LayoutBoxConfigEditorControl.BoxConfig box, FrameworkElement ctrl)
     {
       LayoutBoxConfigFactory._log.Debug("Setting Visibility for box named {BoxName}", (object) box.Name);
-      ctrl.Visibility = (this.BooleanTokenParser((string) box.Name, box.IsVisibleExpression, "BoxConfig.IsVisibleExpression") ? Visibility.Visible : Visibility.Collapsed);
+      ctrl.Visibility = (this.BooleanTokenParser(box.Name, box.IsVisibleExpression, "BoxConfig.IsVisibleExpression") ? Visibility.Visible : Visibility.Collapsed);
       // Hidden tab items are deselected before the checks below, so visibleTabSelected is only true
       // when a visible tab is selected.
       if (!(ctrl is TabItem))
@@ -88,7 +88,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
       // anyTabVisible is true if any tab in the control is visible. visibleTabSelected is true if a
       // visible tab is also selected.
       bool anyTabVisible = parent.Items.Cast<TabItem>().Where<TabItem>((child => child.Visibility == Visibility.Visible)).Any();
-      bool visibleTabSelected = ((IEnumerable<TabItem>) parent.Items.Cast<TabItem>().Where<TabItem>((child => child.Visibility == Visibility.Visible)).Where<TabItem>((a => a.IsSelected))).Any();
+      bool visibleTabSelected = parent.Items.Cast<TabItem>().Where<TabItem>((child => child.Visibility == Visibility.Visible)).Where<TabItem>((a => a.IsSelected)).Any();
       if (anyTabVisible && !visibleTabSelected)
         parent.Items.Cast<TabItem>().First<TabItem>((child => child.Visibility == Visibility.Visible)).IsSelected = true;
       // When no tab is visible, the whole TabControl collapses.

@@ -30,7 +30,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
       this.Height = (double) mGlobal.Defaults["Form.Column.TextBox.Height"];
       // The default is unboxed as int first, because unboxing a boxed int straight to double
       // throws InvalidCastException.
-      this.Width = (double) (int) mGlobal.Defaults["Form.Column.TextBox.Width"];
+      this.Width = (int) mGlobal.Defaults["Form.Column.TextBox.Width"];
       this.SuppressHeading = (bool) mGlobal.Defaults["Form.Column.TextBox.SuppressHeading"];
       this.Stretch = (bool) mGlobal.Defaults["Form.Column.TextBox.Stretch"];
       this.IsRequired = (bool) mGlobal.Defaults["Form.Column.TextBox.IsRequired"];
@@ -42,7 +42,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
       TextBlock addParent = new TextBlock();
       Hyperlink target = new Hyperlink()
       {
-        Style = form.TryFindResource((object) "hyperLinkStyle") as Style
+        Style = form.TryFindResource("hyperLinkStyle") as Style
       };
       target.Command = new DelegateCommand<string>((uri =>
       {
@@ -71,14 +71,14 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
       }));
       TextBlock textBlock = new TextBlock()
       {
-        Style = form.TryFindResource((object) "hyperLinkTextBlockStyle") as Style
+        Style = form.TryFindResource("hyperLinkTextBlockStyle") as Style
       };
       target.Inlines.Add(textBlock);
-      addParent.Inlines.Add((Inline) target);
+      addParent.Inlines.Add(target);
       addParent.IsHitTestVisible = true;
       if (!string.IsNullOrEmpty(this.StyleName))
       {
-        object obj = form.TryFindResource((object) this.StyleName);
+        object obj = form.TryFindResource(this.StyleName);
         addParent.Style = obj as Style;
       }
       addParent.Visibility = Visibility.Visible;
@@ -96,18 +96,18 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
           binding.ValidatesOnDataErrors = true;
           binding.NotifyOnValidationError = true;
         }
-        target.SetBinding(Hyperlink.CommandParameterProperty, (BindingBase) binding);
+        target.SetBinding(Hyperlink.CommandParameterProperty, binding);
         addParent.Tag = binding;
       }
       else
-        target.CommandParameter = (object) this.PredefinedUri;
+        target.CommandParameter = this.PredefinedUri;
       addParent.HorizontalAlignment = HorizontalAlignment.Left;
       addParent.VerticalAlignment = VerticalAlignment.Top;
       addParent.Margin = new Thickness(5.0, 3.0, 0.0, 0.0);
       addParent.Width = this.Width;
       addParent.MaxWidth = this.MaxWidth;
       addParent.Height = this.Height;
-      return (FrameworkElement) addParent;
+      return addParent;
     }
   }
 }

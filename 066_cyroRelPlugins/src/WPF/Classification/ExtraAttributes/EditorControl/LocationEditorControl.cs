@@ -193,7 +193,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
             {
                 // Scope.FormDict must be an ObservableDictionary<string, object>; any other type
                 // makes this cast throw.
-                binding.ValidationRules.Add(new cyroRel.Plugins.Classification.ExtraAttributes.EAValidation.GenericValidationRule(Scope.ValidationRulesLoader, (ObservableDictionary<string, object>)Scope.FormDict, ValidationRule, ValidationRuleParam));
+                binding.ValidationRules.Add(new cyroRel.Plugins.Classification.ExtraAttributes.EAValidation.GenericValidationRule(Scope.ValidationRulesLoader, Scope.FormDict, ValidationRule, ValidationRuleParam));
             }
 
             // Error notification is switched on only when at least one rule exists.

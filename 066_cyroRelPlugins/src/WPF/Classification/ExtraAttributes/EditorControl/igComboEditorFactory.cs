@@ -35,7 +35,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
     {
       this.StyleName = mGlobal.Defaults["Form.Column.ComboBox.StyleName"] as string;
       this.Height = (double) mGlobal.Defaults["Form.Column.ComboBox.Height"];
-      this.Width = (double) (int) mGlobal.Defaults["Form.Column.ComboBox.Width"];
+      this.Width = (int) mGlobal.Defaults["Form.Column.ComboBox.Width"];
       this.SuppressHeading = (bool) mGlobal.Defaults["Form.Column.ComboBox.SuppressHeading"];
       this.Stretch = (bool) mGlobal.Defaults["Form.Column.ComboBox.Stretch"];
       this.IsRequired = (bool) mGlobal.Defaults["Form.Column.ComboBox.IsRequired"];
@@ -53,7 +53,7 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
       element.CheckBoxVisibility = this.IsMultiple ? Visibility.Visible : Visibility.Collapsed;
       element.SelectionChanged += new EventHandler<SelectionChangedEventArgs>(this.ctl_SelectionChanged);
       if (form.ShowTooltips)
-        element.ToolTip = (object) this.Header;
+        element.ToolTip = this.Header;
       // A read-only column or read-only form disables the editor completely, including focus and
       // hit testing.
       if (this.IsReadonly || form.IsReadOnly)
@@ -78,10 +78,10 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
       }
       // Multi-select binds the collection of selected values, and single-select binds one value.
       // The bound property has to match that shape.
-      element.SetBinding(this.IsMultiple ? XamComboEditor.SelectedValuesProperty : XamComboEditor.SelectedValueProperty, (BindingBase) binding);
+      element.SetBinding(this.IsMultiple ? XamComboEditor.SelectedValuesProperty : XamComboEditor.SelectedValueProperty, binding);
       if (!string.IsNullOrEmpty(this.StyleName))
       {
-        object obj = form.TryFindResource((object) this.StyleName);
+        object obj = form.TryFindResource(this.StyleName);
         element.Style = obj as Style;
       }
       // The editor stretches only when no MaxWidth is set. Width then acts as a minimum. Otherwise
@@ -110,22 +110,22 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
         {
           FieldName = this.DisplayPath
         };
-        fi.Conditions.Add((IFilterCondition) new ComparisonCondition()
+        fi.Conditions.Add(new ComparisonCondition()
         {
           CaseSensitive = new bool?(false),
           Operator = ComparisonOperator.Contains
         });
         element.ItemFilters.Add(fi);
       }
-      element.Foreground = (System.Windows.Media.Brush) SystemColors.ControlTextBrush;
+      element.Foreground = SystemColors.ControlTextBrush;
       element.Height = this.Height;
-      element.Tag = (object) binding;
+      element.Tag = binding;
       WpfStuff.SetIGBorderStyle(element, "borderEditMode");
       // Invoked last, so the callback receives a fully configured editor.
       Action<XamComboEditor> controlCreated = this.ControlCreated;
       if (controlCreated != null)
         controlCreated(element);
-      return (FrameworkElement) element;
+      return element;
     }
 
     /// <summary>
