@@ -26,7 +26,7 @@ namespace cyroRel.Configuration
 
         public void Save()
         {
-            ((System.Configuration.SettingsBase)_settings).Save();
+            _settings.Save();
         }
 
         public double? topSetting { get; set; }

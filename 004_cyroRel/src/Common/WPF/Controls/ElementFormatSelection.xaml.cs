@@ -23,7 +23,7 @@ namespace cyroRel.Common.WPF.Controls
                 typeof(GridLength),
                 typeof(ElementFormatSelection),
                 new FrameworkPropertyMetadata(
-                    (GridLength)(GridLength.Auto),
+                    GridLength.Auto,
                     FrameworkPropertyMetadataOptions.AffectsMeasure |
                     FrameworkPropertyMetadataOptions.AffectsArrange |
                     FrameworkPropertyMetadataOptions.AffectsParentMeasure |
@@ -41,7 +41,7 @@ namespace cyroRel.Common.WPF.Controls
                 typeof(ElementFormatInfoVisual[]),
                 typeof(ElementFormatSelection),
                 new FrameworkPropertyMetadata(
-                    (ElementFormatInfoVisual[])(null),
+                    null,
                     new PropertyChangedCallback(allElementFormatsChanged)));
         public ElementFormatInfoVisual[] AllElementFormats
         {
@@ -64,7 +64,7 @@ namespace cyroRel.Common.WPF.Controls
                 typeof(ElementTypeVisual[]),
                 typeof(ElementFormatSelection),
                 new FrameworkPropertyMetadata(
-                    (ElementTypeVisual[])ElementFormatHelper.GetElementTypeVisuals(ElementType.Plate),
+                    ElementFormatHelper.GetElementTypeVisuals(ElementType.Plate),
                     new PropertyChangedCallback(elementTypesChanged)));
         public ElementTypeVisual[] ElementTypes
         {
@@ -169,7 +169,7 @@ namespace cyroRel.Common.WPF.Controls
                 // Only categories that have at least one format are offered, once each, in enum
                 // order. For example formats of types 3, 1, 3 yield categories 1, 3.
                 var elementTypes =
-                    newValue.Select(a => (ElementType?)a?.ElementFormatInfo?.ElementType).
+                    newValue.Select(a => a?.ElementFormatInfo?.ElementType).
                     Where(a => a.HasValue).
                     Select(a => a.Value).
                     Distinct().

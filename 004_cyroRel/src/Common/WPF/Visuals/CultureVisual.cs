@@ -54,8 +54,8 @@ namespace cyroRel.Common.WPF.Visuals
         public CultureVisual(CultureData cultureData)
         {
             CultureData = cultureData;
-            this.Name = ((CultureData)CultureData).Name; 
-            this.Culture = ((CultureData)CultureData).CultureInfo;
+            this.Name = CultureData.Name; 
+            this.Culture = CultureData.CultureInfo;
 
             var native = Culture.DisplayName;
             var English = Culture.EnglishName;

@@ -63,7 +63,7 @@ namespace cyroRel.Common.WPF.Services.ContextMenuManager
         [Obsolete("Use overload with argument (which can be null) to ensure the right sub items are created", true)]
         public void ActivateLoadSubItems()
         {
-            this.ActivateLoadSubItems((object)null);
+            this.ActivateLoadSubItems(null);
         }
 
         private DelayedAction _callGetItems;

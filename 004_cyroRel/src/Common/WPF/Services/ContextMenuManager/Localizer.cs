@@ -119,7 +119,7 @@ namespace cyroRel.Common.WPF.Services.ContextMenuManager
 					continue;
 				if (!resourceName.EndsWith(".resources"))
 				{
-					result.Add(_log.WithDebug((string)null)
+					result.Add(_log.WithDebug(null)
 						.Message(publicMethod + " " + logPrefix + ": ignoring satellite resource {ResourceName} of assembly {Assembly}" + logSuffix)
 						.Args(() => new object[] {resourceName, assembly}));
 					continue;
@@ -132,7 +132,7 @@ namespace cyroRel.Common.WPF.Services.ContextMenuManager
 				// manager carries over.
 				if (result.HasResult)
 				{
-					result.Add(_log.With(found, (Func<string>)null)
+					result.Add(_log.With(found, null)
 						.Message(publicMethod + " " + logPrefix + ": localized as {Localized} by satellite resource {ResourceName} of assembly {Assembly}" + logSuffix)
 						.Args(() => new object[] {result.Result, resourceName, assembly}));
 					return true;
