@@ -134,7 +134,7 @@ namespace cyroRel.API
             }
 
             // Unknown verbs report false, which leaves the command disabled.
-            return handler != null ? (Func<bool>) handler.CanExecute : () => false;
+            return handler != null ? handler.CanExecute : () => false;
         }
 
         public static Func<object, bool> GetCanExecuteHandlerWithArgument(string verb)
@@ -164,7 +164,7 @@ namespace cyroRel.API
                 return () => type.ShouldBeVisible(argument);
             }
 
-            return handler != null ? (Func<bool>) handler.ShouldBeVisible : () => false;
+            return handler != null ? handler.ShouldBeVisible : () => false;
         }
 
         public static Func<object, bool> GetShouldBeVisibleHandlerWithArgument(string verb)

@@ -39,7 +39,7 @@ namespace cyroRel.API
         TaskResult<int> taskResult = gRpcActive
           ? await GrpcAsync(a => a.ElementListGetCount(uri, filter, State), parameters, "ElementListGetCountAsync")
           : await WcfUnifyAsync(a => a.ElementListGetCountAsync(uri, filter), parameters, "ElementListGetCountAsync");
-        HierarchyProviderResult<int> result = taskResult.ToHierarchyProviderResult<int>((Collection<NameValue>)parameters());
+        HierarchyProviderResult<int> result = taskResult.ToHierarchyProviderResult<int>(parameters());
         CountChanged?.Invoke(this, (filter, result));
         return result;
       }

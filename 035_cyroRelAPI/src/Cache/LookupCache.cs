@@ -86,7 +86,7 @@ namespace cyroRel.API.Cache
 				// Filters must really be a Dictionary<string, List<object>>, or this cast throws.
 				// Key order follows the dictionary's enumeration, so equal filters added in
 				// another order can give a different key.
-				words.Add("[" + string.Join("/",((Dictionary<string, List<object>>)lookupOptions.Filters).Select(Format)) + "]");
+				words.Add("[" + string.Join("/",lookupOptions.Filters.Select(Format)) + "]");
 			}
 
 			if (lookupOptions.SearchOptions != null)

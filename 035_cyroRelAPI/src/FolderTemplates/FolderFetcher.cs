@@ -55,7 +55,7 @@ namespace cyroRel.API.FolderTemplates
 			// The provider must also implement IElementProvider, or this cast throws
 			// InvalidCastException. A failed listing yields null, unlike the security lookups,
 			// which throw.
-			var result = await ((IElementProvider)_provider).Element_GetChildsWithLinksAsync(folderItemUri, null, null);
+			var result = await _provider.Element_GetChildsWithLinksAsync(folderItemUri, null, null);
 			if (result.IsFailure) return null;
 
 			return result.Result;

@@ -154,7 +154,7 @@ namespace cyroRel.API.GRPC
             // Entries that are not maps yield null dictionaries inside the list rather than being
             // dropped. The fallback to an empty list only applies if the Select chain itself is
             // null.
-            return result.FromListValue().Select(a =>a.FromMapValue()?.ToDictionary(k=>k.Key, v=>(object)v.Value?.Values))?.ToList() ?? new List<Dictionary<string, object>>();
+            return result.FromListValue().Select(a =>a.FromMapValue()?.ToDictionary(k=>k.Key, v=>v.Value?.Values))?.ToList() ?? new List<Dictionary<string, object>>();
 
         }
 

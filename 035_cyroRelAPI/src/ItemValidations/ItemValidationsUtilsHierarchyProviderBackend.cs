@@ -36,19 +36,19 @@ namespace cyroRel.API.ItemValidations
             // InvalidCastException. The same holds for IItemLinkProvider,
             // IDocument_GetByItemUriAsync, IElementFormatProvider and IElementProvider in the
             // methods below.
-            return ((ISecurityProvider)_hierarchyProvider).Security_IsAllowed(docUriOrLink, right);
+            return _hierarchyProvider.Security_IsAllowed(docUriOrLink, right);
         }
 
         public bool Security_IsAllowed(string itemUri, Nornenia.Security.FolderRights right)
         {
-            return ((ISecurityProvider)_hierarchyProvider).Security_IsAllowed(itemUri, right);
+            return _hierarchyProvider.Security_IsAllowed(itemUri, right);
         }
 
         public async Task<(List<ItemLink>, Exception)> ItemLinks_GetLinksInFolder(ItemURI targetFolderItemUriOrLink)
         {
             // ConfigureAwait(false) lets the continuation run without the captured context, for
             // example off the UI thread. Only this method and ItemLink_CreateAsync do so.
-            HierarchyProviderResult<List<ItemLink>> itemLinks = await ((IItemLinkProvider)_hierarchyProvider).ItemLinks_GetLinksInFolder(targetFolderItemUriOrLink).ConfigureAwait(false);
+            HierarchyProviderResult<List<ItemLink>> itemLinks = await _hierarchyProvider.ItemLinks_GetLinksInFolder(targetFolderItemUriOrLink).ConfigureAwait(false);
             if (itemLinks.IsSuccess)
             {
                 return (itemLinks.Result, default);
@@ -110,7 +110,7 @@ namespace cyroRel.API.ItemValidations
 
         public async Task<(HierarchyDocument Result, Exception Exception)> Document_GetByItemUriAsync(string documentItemUri, bool returnDeleted = false)
         {
-            HierarchyProviderResult<HierarchyDocument> sourceDocument = await ((IDocument_GetByItemUriAsync)_hierarchyProvider).Document_GetByItemUriAsync(documentItemUri, returnDeleted);
+            HierarchyProviderResult<HierarchyDocument> sourceDocument = await _hierarchyProvider.Document_GetByItemUriAsync(documentItemUri, returnDeleted);
             if (sourceDocument.IsSuccess)
             {
                 return (sourceDocument.Result, default);
@@ -132,7 +132,7 @@ namespace cyroRel.API.ItemValidations
 
         public async Task<(ElementFormat Result, Exception Exception)> ElementFormat_GetByIdAsync(int ownerFormatId)
         {
-            HierarchyProviderResult<ElementFormat> targetFolderFormat = await ((IElementFormatProvider)_hierarchyProvider).ElementFormat_GetByIdAsync(ownerFormatId);
+            HierarchyProviderResult<ElementFormat> targetFolderFormat = await _hierarchyProvider.ElementFormat_GetByIdAsync(ownerFormatId);
             if (targetFolderFormat.IsSuccess)
             {
                 return (targetFolderFormat.Result, default);
@@ -194,7 +194,7 @@ namespace cyroRel.API.ItemValidations
 		{
 			// The transfer type is passed through unchanged, and null fills the provider's fourth
 			// parameter.
-			var authorizeForMoveResult = await ((IElementProvider)_hierarchyProvider).AuthorizeForTransfer(sourceUri, targetUri, transferType, null);
+			var authorizeForMoveResult = await _hierarchyProvider.AuthorizeForTransfer(sourceUri, targetUri, transferType, null);
 			if (authorizeForMoveResult.IsSuccess)
 			{
 				return (authorizeForMoveResult.Result, default);

@@ -56,7 +56,7 @@ public sealed class IdentityUtils : IIdentityUtils, IIdentityUtilsInternal, IDis
         // With no duration given, discovery documents are cached for 24 hours.
         this.DiscoveryCacheDuration = discoveryCacheDuration ?? TimeSpan.FromHours(24);
         this._discoveryCaches = new Dictionary<string, DiscoveryCache>();
-        this._meInternal = meInternal ?? (IIdentityUtilsInternal)this;
+        this._meInternal = meInternal ?? this;
     }
 
     public DiscoveryPolicy DiscoveryPolicy { get; }
