@@ -152,7 +152,7 @@ namespace cyroRel.Plugins.ArchiveSuggestion.Match
                     // Same 0-100 scaling as the search suggestions: two rules for one folder and
                     // one for another give 100 and 50.
                     foreach (ArchiveSuggestionTarget target in targets)
-                        target.RelativeScore = (int)Math.Round((decimal)((float)target.RelativeScore / (float)max) * 100);
+                        target.RelativeScore = (int)Math.Round((decimal)(target.RelativeScore / (float)max) * 100);
                 }
             }
             catch (OperationCanceledException) { throw; }

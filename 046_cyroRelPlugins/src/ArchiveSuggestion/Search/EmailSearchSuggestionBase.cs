@@ -67,7 +67,7 @@ namespace cyroRel.Plugins.ArchiveSuggestion.Search
             if (keywords.Count == 0)
                 return null;
 
-            using (new PerfLogScope((Serilog.ILogger)null, "RunSearch() waiting...", "runSearch"))
+            using (new PerfLogScope(null, "RunSearch() waiting...", "runSearch"))
                 return await _searchHelper.RunSearch(string.Join(" ", keywords.Distinct()), _UIStateInstance);
         }
 
@@ -152,7 +152,7 @@ namespace cyroRel.Plugins.ArchiveSuggestion.Search
             int max = targets.Max((ArchiveSuggestionTarget t) => t.RelativeScore);
 
             foreach (ArchiveSuggestionTarget target in targets)
-                target.RelativeScore = (int)Math.Round((decimal)((float)target.RelativeScore / (float)max) * 100);
+                target.RelativeScore = (int)Math.Round((decimal)(target.RelativeScore / (float)max) * 100);
         }
         #endregion
     }

@@ -344,7 +344,7 @@ public class GridRepositoryDataProvider : BaseDataProvider, IExtraAttributeDataR
         /// <summary>
         /// Passed by ref to the Repository getter and setter, which share this field between calls.
         /// </summary>
-        internal KeyValuePair<int, string>? _lastRepository = (KeyValuePair<int, string>?)null; 
+        internal KeyValuePair<int, string>? _lastRepository = null; 
 
 
         [PropertySortOrder(2)]
