@@ -201,7 +201,7 @@ internal class IPCHandler
 						CommonService.MessageBoxHelper.ShowFailureUI(Localization.Failure_OpenDocumentSync);
 						break;
 					}
-					var searchResult = await ((ISearchProvider)HierarchyProviderService.Instance.HierarchyProvider).Search_FreeTextAsync(searchQueryResult.Result);
+					var searchResult = await HierarchyProviderService.Instance.HierarchyProvider.Search_FreeTextAsync(searchQueryResult.Result);
 					if (searchResult.IsFailure)
 					{
 						Log.Error("Failure while searching with SearchQuery={SearchQueryResult}", searchQueryResult.Result);
@@ -274,7 +274,7 @@ internal class IPCHandler
 								{
 									var wfportalwindow = new WFPortalWindow(url) as Window;
 									cyroRel.Forms.Helper.SetWindowCloseHandler(wfportalwindow);
-									((Window)wfportalwindow).Show();
+									wfportalwindow.Show();
 									return new WeakReference<Window>(wfportalwindow);
 								},
 								(key, existingRef) =>
@@ -291,7 +291,7 @@ internal class IPCHandler
 									}
 									var wfportalwindow = new WFPortalWindow(url) as Window;
 									cyroRel.Forms.Helper.SetWindowCloseHandler(wfportalwindow);
-									((Window)wfportalwindow).Show();
+									wfportalwindow.Show();
 									return new WeakReference<Window>(wfportalwindow);
 								});
 							success++;

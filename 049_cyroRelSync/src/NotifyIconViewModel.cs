@@ -13,8 +13,8 @@ namespace cyroRel.Sync
                 {
                     // Shutdown is queued on the dispatcher so the command handler returns before
                     // the application starts closing.
-                    System.Windows.Application.Current.Dispatcher.BeginInvoke((System.Action)(() =>
-                       System.Windows.Application.Current.Shutdown()));
+                    System.Windows.Application.Current.Dispatcher.BeginInvoke(() =>
+                       System.Windows.Application.Current.Shutdown());
                 });
             }
         }

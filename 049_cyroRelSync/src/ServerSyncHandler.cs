@@ -286,13 +286,13 @@ namespace cyroRel.Sync
 
                         // Metadata written under a different environment refers to another server
                         // and is not checked here.
-                        if (!((BaseMetadata)mirrorMetadata).EnvironmentName.Equals(
+                        if (!mirrorMetadata.EnvironmentName.Equals(
                                 Worker.HierarchyProvider.Configuration.EnvironmentName))
                         {
                             continue;
                         }
 
-                        ItemURI itemUri = new ItemURI(((BaseMetadata)mirrorMetadata).ItemUri);
+                        ItemURI itemUri = new ItemURI(mirrorMetadata.ItemUri);
                         HierarchyDocument serverdoc = null;
 
                         // Only item URIs with an Eid are looked up; others leave serverdoc null
@@ -300,7 +300,7 @@ namespace cyroRel.Sync
                         if (itemUri.HasEid)
                         {
                             var r1 = await Worker.HierarchyProvider.Document_GetByItemUriAsync(
-                                ((BaseMetadata)mirrorMetadata).ItemUri);
+                                mirrorMetadata.ItemUri);
                             if (r1.IsSuccess)
                             {
                                 if (r1.Result != null)
@@ -395,7 +395,7 @@ namespace cyroRel.Sync
             {
                 // The check passes at 10% or more free, e.g. 50 GB free on 500 GB is exactly 0.1
                 // and passes.
-                return (double)curDrive.TotalFreeSpace / (double)curDrive.TotalSize >= 0.1;
+                return curDrive.TotalFreeSpace / (double)curDrive.TotalSize >= 0.1;
             }
 
             return false;

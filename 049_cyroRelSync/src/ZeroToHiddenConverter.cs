@@ -15,7 +15,7 @@ public class ZeroToHiddenConverter : IValueConverter
     {
         int value2 = (int)value;
 
-        return value2 <= 0 ? Visibility.Hidden : (object)Visibility.Visible;
+        return value2 <= 0 ? Visibility.Hidden : Visibility.Visible;
     }
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotImplementedException();
