@@ -36,7 +36,7 @@ namespace cyroRel.Shell
     IHierarchyProvider HierarchyProvider => CommonWorker.HierarchyProvider;
 
     public ItemType TypeOfItem => ItemType.Root;
-    public byte SerializeVersion => (byte)1;
+    public byte SerializeVersion => 1;
 
     /// <summary>
     /// register this shell extension

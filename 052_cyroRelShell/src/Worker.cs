@@ -258,7 +258,7 @@ public sealed class Worker : Common.Worker
             // The event args constructor is not public, so it is created through reflection with
             // the parent set to null and the relative display path.
             var getChildFromDisplayNameEventArgs = (GetChildFromDisplayNameEventArgs)Activator.CreateInstance(typeof(GetChildFromDisplayNameEventArgs),
-                bindingFlags, null, (object[])new object[] { null, folderMirrorPath, false }, culture);
+                bindingFlags, null, new object[] { null, folderMirrorPath, false }, culture);
 
             // Only a folder Element is refreshed; if nothing matches, or the match is not an
             // Element, nothing happens.
@@ -296,7 +296,7 @@ public sealed class Worker : Common.Worker
             var bindingFlags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
             var culture = (System.Globalization.CultureInfo)null;
             var getChildFromDisplayNameEventArgs = (GetChildFromDisplayNameEventArgs)Activator.CreateInstance(typeof(GetChildFromDisplayNameEventArgs),
-                bindingFlags, null, (object[])new object[] { null, documentMirrorPath, false }, culture);
+                bindingFlags, null, new object[] { null, documentMirrorPath, false }, culture);
 
             // Only Document items are notified; any other match is ignored.
             if (root.GetChildFromDisplayNameEx(getChildFromDisplayNameEventArgs) is Document document)
