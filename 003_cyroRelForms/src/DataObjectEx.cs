@@ -986,7 +986,7 @@ namespace cyroRel.Forms
                         cbSize = (uint)Marshal.SizeOf(typeof(OBJECTDESCRIPTOR)),
                         clsid = Guid.Empty,
                         dwStatus = 2,
-                        dwDrawAspect = (DVASPECT)0,
+                        dwDrawAspect = 0,
                         dwFullUserTypeName = 0,
                         dwSrcOfCopy = 0,
                     };

@@ -17,7 +17,7 @@ namespace cyroRel.Forms
         protected override void OnAttached()
         {
             base.OnAttached();
-            ((UIElement)base.AssociatedObject).AddHandler(ButtonBase.ClickEvent, (Delegate)new RoutedEventHandler(AssociatedObject_Click), true);
+            base.AssociatedObject.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(AssociatedObject_Click), true);
         }
 
         private void AssociatedObject_Click(object sender, RoutedEventArgs e)
@@ -27,7 +27,7 @@ namespace cyroRel.Forms
             // handler while it is still open.
             if (button != null && button.ContextMenu != null && !isContextMenuOpen)
             {
-                ((UIElement)(object)button.ContextMenu).AddHandler(ContextMenu.ClosedEvent, (Delegate)new RoutedEventHandler(ContextMenu_Closed), true);
+                ((UIElement)(object)button.ContextMenu).AddHandler(ContextMenu.ClosedEvent, new RoutedEventHandler(ContextMenu_Closed), true);
                 // Placement is set on each open, so the menu stays anchored under this button even
                 // if it was placed elsewhere before.
                 button.ContextMenu.PlacementTarget = (UIElement)(object)button;
@@ -40,7 +40,7 @@ namespace cyroRel.Forms
         protected override void OnDetaching()
         {
             base.OnDetaching();
-            ((UIElement)base.AssociatedObject).RemoveHandler(ButtonBase.ClickEvent, (Delegate)new RoutedEventHandler(AssociatedObject_Click));
+            base.AssociatedObject.RemoveHandler(ButtonBase.ClickEvent, new RoutedEventHandler(AssociatedObject_Click));
         }
 
         private void ContextMenu_Closed(object sender, RoutedEventArgs e)
@@ -51,7 +51,7 @@ namespace cyroRel.Forms
             ContextMenu contextMenu = sender as ContextMenu;
             if (contextMenu != null)
             {
-                ((UIElement)contextMenu).RemoveHandler(ContextMenu.ClosedEvent, (Delegate)new RoutedEventHandler(ContextMenu_Closed));
+                contextMenu.RemoveHandler(ContextMenu.ClosedEvent, new RoutedEventHandler(ContextMenu_Closed));
             }
         }
     }

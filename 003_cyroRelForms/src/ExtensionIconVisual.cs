@@ -26,7 +26,7 @@ namespace cyroRel.Forms
                 // notification is raised.
                 if (value != null && ((System.Windows.Threading.DispatcherObject)(object)value).Dispatcher != null)
                 {
-                    ((System.Windows.Threading.DispatcherObject)(object)value).Dispatcher.Invoke((Action)((System.Windows.Freezable)(object)value).Freeze);
+                    ((System.Windows.Threading.DispatcherObject)(object)value).Dispatcher.Invoke(((System.Windows.Freezable)(object)value).Freeze);
                 }
             }
         }

@@ -35,7 +35,7 @@ namespace cyroRel.Forms
         public ItemStatusIcons()
         {
             // Zero has no flags set, so every icon starts hidden and NumberOfIconsShown is 0.
-            updateFlagsFromItemStatuses((ItemStatuses)0);
+            updateFlagsFromItemStatuses(0);
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace cyroRel.Forms
             _isReminder = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.Reminder);
             _isShare = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.Share);
             _isRelation = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.Relation);
-            _isPDF = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.PDF);
+            _isPDF = itemStatus.HasFlag(ItemStatuses.PDF);
             _isWFReport = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.WFReport);
             _isNote = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.Note);
             _isLink = ((System.Enum)itemStatus).HasFlag((System.Enum)ItemStatuses.Link);
@@ -74,7 +74,7 @@ namespace cyroRel.Forms
         /// This property raises no change notification of its own, so bindings to it do not refresh
         /// when a setter runs.
         /// </summary>
-        public int NumberOfIconsShown => ((System.Collections.Generic.IEnumerable<bool>)new bool[11] { IsReminder, IsWFReport, IsRelation, IsShare, IsPDF, IsNote, IsLink, IsMailHasAttachment, IsMailReplied, IsMailForwarded, IsTemplate }).Select(delegate(bool isSet)
+        public int NumberOfIconsShown => (new bool[11] { IsReminder, IsWFReport, IsRelation, IsShare, IsPDF, IsNote, IsLink, IsMailHasAttachment, IsMailReplied, IsMailForwarded, IsTemplate }).Select(delegate(bool isSet)
         {
             return (!isSet) ? 0 : 1;
         }).Sum();

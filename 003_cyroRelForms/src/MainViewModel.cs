@@ -1599,7 +1599,7 @@ namespace cyroRel.Forms
                                 .Subscribe(e =>
                                 {
                                     //Document
-                                    var importWindow = new ImportWindow(e.ItemUri, (List<KeyValuePair<string, object>>)e.DefaultAttributeValues);
+                                    var importWindow = new ImportWindow(e.ItemUri, e.DefaultAttributeValues);
                                     if (e.OnClosed != null)
                                         importWindow.Closed += e.OnClosed;
                                     importWindow.Handle(e.FilePath);

@@ -54,7 +54,7 @@ namespace cyroRel.Forms.CommandAction
 
       string question = docItemUris.Count == 1
         ? Localization.Delete_DocumentDefinitelyMessages
-        : string.Format(Localization.Delete_DocumentsDefinitelyMessages, (object)docItemUris.Count);
+        : string.Format(Localization.Delete_DocumentsDefinitelyMessages, docItemUris.Count);
       if ( !Helper.ShowMessageBoxOkCancel(Localization.Delete_TitleDocumentDefinitely, question) )
         return;
 

@@ -49,13 +49,13 @@ public class DateGridConverter : IValueConverter
 		// argument is passed the same way for built-in dates.
 		string FormatExtraField(DateTimeExtraField extraField)
 		{
-			return Nornenia.Unify.Common.CustomFormatsExtensions.FormattedValue(((FieldViewSettings)setting)
+			return Nornenia.Unify.Common.CustomFormatsExtensions.FormattedValue(setting
 				.Format, extraField.Value, true, culture);
 		}
 
 		string FormatDate(object dateValue)
 		{
-			return Nornenia.Unify.Common.CustomFormatsExtensions.FormattedValue(((FieldViewSettings)setting)
+			return Nornenia.Unify.Common.CustomFormatsExtensions.FormattedValue(setting
 				.Format, dateValue, true, culture);
 		}
 

@@ -442,7 +442,7 @@ namespace cyroRel.Forms.Controls.Admin
 
             // A command is offered only if no loaded menu action links to its verb. A separator
             // verb "-" is never counted as used, so separators can always be inserted again.
-            AvailableCommandActions = new ObservableCollection<CommandActionVisual>(_allActions.Where(a => !menusResult.Result.Exists(m => m is not null && (a is not null) && a.Verb != (string)"-" && m.Link == a.Verb)));
+            AvailableCommandActions = new ObservableCollection<CommandActionVisual>(_allActions.Where(a => !menusResult.Result.Exists(m => m is not null && (a is not null) && a.Verb != "-" && m.Link == a.Verb)));
         }
 
         /// <summary>

@@ -186,7 +186,7 @@ namespace cyroRel.Forms.Controls.Archive
     {
       string filePath;
       var int32 = 1;
-      do { filePath = string.Format("{0}.{1}", (object)rootFolder, (object)int32++); }
+      do { filePath = string.Format("{0}.{1}", rootFolder, int32++); }
       while (Directory.Exists(filePath));
       Directory.CreateDirectory(filePath);
       _tempFolders.Add(filePath);

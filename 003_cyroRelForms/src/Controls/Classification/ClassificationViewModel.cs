@@ -676,7 +676,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
     {
         if (((Visibility)p == Visibility.Visible) && _shouldbeExecuted)
         {
-            ((DelegateCommandBase)_mainViewModel.OkCommand).Execute(null);
+            _mainViewModel.OkCommand.Execute(null);
         }
     }
 
@@ -2202,8 +2202,8 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
     // Property changed events from the plugins are not transfered to the Viewmodel so do that at this point
     private void RegisterPropertyChangedForElement(IClassification plugin)
     {
-        ((INotifyPropertyChanged)plugin).PropertyChanged -= PropertyChangedForElement;
-        ((INotifyPropertyChanged)plugin).PropertyChanged += PropertyChangedForElement;
+        plugin.PropertyChanged -= PropertyChangedForElement;
+        plugin.PropertyChanged += PropertyChangedForElement;
     }
 
     private void PropertyChangedForElement(object s, PropertyChangedEventArgs e)
@@ -2219,7 +2219,7 @@ public class ClassificationViewModel : ViewModelBase, IChangesGetter
     private void RegisterPropertyChangedForDocument(IClassification plugin, ElementFormat elementFormat, bool raiseClassificationTitleChanged = false,
                                                     bool setClassificationDocumentViewModelDirty = true)
     {
-        ((INotifyPropertyChanged)plugin).PropertyChanged += (s, e) =>
+        plugin.PropertyChanged += (s, e) =>
                                                        {
                                                            if (e.PropertyName == "IsDirty")
                                                            {

@@ -328,7 +328,7 @@ namespace cyroRel.Forms.Controls.Classification
                 message = string.Format(Localization.Classification_AbortChanges, docName);
             }
 
-            if (CommonService.MessageBoxHelper.QueryYesNoUI((System.Windows.Window)Window, message))
+            if (CommonService.MessageBoxHelper.QueryYesNoUI(Window, message))
             {
                 return true;
             }

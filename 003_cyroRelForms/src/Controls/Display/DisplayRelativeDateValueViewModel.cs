@@ -44,7 +44,7 @@ namespace cyroRel.Forms.Controls.Display
             _fieldName = fieldName;
             _fieldCommonName = fieldCommonName;
             _op = op;
-            _relativeDateValue = (RelativeDate)value;
+            _relativeDateValue = value;
             _displayType = dsType;
             this.RelativeDateVM = ComboBoxViewModel.FromIEnumerable(
                 ListValidator,

@@ -199,7 +199,7 @@ namespace cyroRel.Forms.Controls.DocPreview
 		private PagePreviewResult GetPagePreviewResult()
 		{
 			int number = 0;
-			PagePreviewResponse status = (PagePreviewResponse)0;
+			PagePreviewResponse status = 0;
 			HttpWebResponse response;
 			try
 			{

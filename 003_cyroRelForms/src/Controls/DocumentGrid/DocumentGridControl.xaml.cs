@@ -162,7 +162,7 @@ namespace cyroRel.Forms.Controls.DocumentGrid
             // Takes the documents currently visible after filtering and grouping; every data item
             // is expected to be a HierarchyDocumentVisual whose HierarchyDocument is a
             // HierarchyItem, otherwise the cast throws.
-            return GetDocumentItemsCurrentView().Select(x => new ItemURI(((HierarchyItem)x.HierarchyDocument).ItemUri)).ToList();
+            return GetDocumentItemsCurrentView().Select(x => new ItemURI(x.HierarchyDocument.ItemUri)).ToList();
         }
 
         /// <summary>

@@ -174,7 +174,7 @@ public class ElementTreeMailBoxViewModel : ElementTreeBaseViewModel
             ICommandAction commandAction = CommandActionManager.GetCommandAction("AssignMailbox");
             if (commandAction != null)
             {
-                ((ICommandActionBase)commandAction).CommandParam = new Func<object>(SelectUserOrGroup);
+                commandAction.CommandParam = new Func<object>(SelectUserOrGroup);
                 CommandActionManager.Register(commandAction);
             }
         }

@@ -301,7 +301,7 @@ public class ElementTreeRecycleBinViewModel : ElementTreeBaseViewModel
             var rootUri = openData.RootFolderUri == "recycleddocuments"
                 ? "recycleddocuments"
                 : (string) new ItemURI(openData.RootFolderUri).GetLinkedItemUri();
-            var uri = (ItemURI) new ItemURI(openData.FolderUri).GetLinkedItemUri();
+            var uri = new ItemURI(openData.FolderUri).GetLinkedItemUri();
             // A descent below the root only happens when the target folder differs from the root.
             // The recycled-documents folder is always selected directly.
             var updateRootFolder = openData.RootFolderUri != "recycleddocuments" && rootUri != (string) uri;

@@ -262,7 +262,7 @@ using Resources = cyroRel.Resources;
                 // current and total are both int, so the division truncates: progress stays 0
                 // until the last format, then becomes 1 (e.g. 3/5 gives 0). With an empty id array
                 // the loop does not run, so there is no division by zero.
-                progress.Current = (double)(current / total);
+                progress.Current = (current / total);
                 scope.CancelToken.ThrowIfCancellationRequested();
             }
         }

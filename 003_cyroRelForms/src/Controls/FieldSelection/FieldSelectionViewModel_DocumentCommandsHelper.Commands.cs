@@ -321,7 +321,7 @@ public class FieldSelectionViewModel_DocumentCommandsHelper : FieldSelectionView
 		{
 			// Clears only the visibility bits from the mask built for this setting and leaves all
 			// other bits as they are.
-			viewSettings.DocumentSetting.SetVisibility(viewSettings.DocumentSetting.GetVisibility() & (DocumentVisibility)(~(int)VisibilityMaskBuilder.Build(viewSettings.DocumentSetting).Value));
+			viewSettings.DocumentSetting.SetVisibility(viewSettings.DocumentSetting.GetVisibility() & (~VisibilityMaskBuilder.Build(viewSettings.DocumentSetting).Value));
 			// The caption goes back to the default format's name; that format must contain this
 			// field, or First throws.
 			viewSettings.Setting.CommonName = DefaultElementFormat.DocumentFieldViewSettings.First((DocumentFieldViewSettings x) => x.Field == viewSettings.Field).CommonName;

@@ -261,7 +261,7 @@ namespace cyroRel.Forms.Controls.FieldSelection
             Enum mask = VisibilityMaskBuilder.Build(setting);
             // With neither setting selected the value falls back to DocumentVisibility.None, which
             // keeps the FlagsModel constructor from receiving a null enum.
-            Enum visibilityValue = _selectedElementSetting != null ? (Enum)_selectedElementSetting.Visibility : _selectedDocumentSetting != null ? _selectedDocumentSetting.Visibility : DocumentVisibility.None;
+            Enum visibilityValue = _selectedElementSetting != null ? _selectedElementSetting.Visibility : _selectedDocumentSetting != null ? _selectedDocumentSetting.Visibility : DocumentVisibility.None;
 
             // On first call VisibilityWithMask is still null, so a new model is always built
             // during Initialize.

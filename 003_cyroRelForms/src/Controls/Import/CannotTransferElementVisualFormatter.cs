@@ -38,7 +38,7 @@ namespace cyroRel.Forms.Controls.Import
             Provider = provider;
             // Without a supplied builder, Provider is cast to the breadcrumb provider type; a
             // provider not implementing it throws InvalidCastException here.
-            BreadcrumbBuilderEx = breadcrumbBuilderEx ?? new cyroRel.API.Breadcrumb.BreadcrumbBuilderEx((cyroRel.API.Breadcrumb.IBreadcrumbProviderEx)Provider);
+            BreadcrumbBuilderEx = breadcrumbBuilderEx ?? new cyroRel.API.Breadcrumb.BreadcrumbBuilderEx(Provider);
             Builder = builder ?? throw new ArgumentNullException(nameof(builder));
             // Calls go through Me rather than this so a test double can intercept them; in normal
             // use Me is this instance.

@@ -131,7 +131,7 @@ public class PreviewCacheItem(
                 // Turns the failed result into a user-facing reason, using the missing ViewContent
                 // right as the fallback message.
                 var reason = await HierarchyProvider.VerifyCheckOutError(docResult,
-                    (HierarchyDocument)null,
+                    null,
                     string.Format(Localization.Preview_Failure_GetDocument, ItemUri),
                     null,
                     () => { return string.Format(Localization.DocumentRights_NoRight, Localizations.ValueFromDocumentRight(DocumentRights.ViewContents)); });

@@ -428,7 +428,7 @@ namespace cyroRel.Forms.Controls.Preview
         var newCmd = MainViewModel.GetPluginByName(cmd.CommandVerb + "CommandAction");
         if (newCmd != null)
         {
-          newCmd.Initialize(HierarchyProviderService.Instance.HierarchyProvider, (IUIStateService)_stateContext, EventAggregatorService.Instance.EventAggregator);
+          newCmd.Initialize(HierarchyProviderService.Instance.HierarchyProvider, _stateContext, EventAggregatorService.Instance.EventAggregator);
           cmd.Command = new DelegateCommand(() =>
           {
             // The plugin command may open dialogs that deactivate this window. The flag is raised

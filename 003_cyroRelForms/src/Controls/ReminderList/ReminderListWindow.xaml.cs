@@ -89,7 +89,7 @@ namespace cyroRel.Forms.Controls.ReminderList
         /// </summary>
         void vm_FilterAddRequired(RecordFilter filter)
         {
-            Helper.CurrentDispatcher.Invoke((Action)delegate
+            Helper.CurrentDispatcher.Invoke(delegate
             {
                 FollowUpGrid.FieldLayouts[0].RecordFilters.Clear();
                 FollowUpGrid.FieldLayouts[0].RecordFilters.Add(filter);

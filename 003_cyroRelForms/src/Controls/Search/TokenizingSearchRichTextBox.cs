@@ -188,10 +188,10 @@ new FrameworkPropertyMetadata("", FrameworkPropertyMetadataOptions.AffectsMeasur
 			}
 			var butts = Helper.FindChild<Button>(this, "deleteTokenButton");
 			if (butts != null && butts.Count > 0) {
-				Point p = ((Visual)sender).PointToScreen(((MouseEventArgs)e).GetPosition((UIElement)sender));
+				Point p = ((Visual)sender).PointToScreen(e.GetPosition((UIElement)sender));
 				foreach (Button t in butts) {
-					Point p1 = ((Visual)t).PointToScreen(new Point(0, 0));
-					Point p2 = ((Visual)t).PointToScreen(new Point(t.ActualWidth, t.ActualHeight));
+					Point p1 = t.PointToScreen(new Point(0, 0));
+					Point p2 = t.PointToScreen(new Point(t.ActualWidth, t.ActualHeight));
 					if (p.X > p1.X && p.X < p2.X && p.Y > p1.Y && p.Y < p2.Y) {
 						t.Command.Execute(null);
 					}

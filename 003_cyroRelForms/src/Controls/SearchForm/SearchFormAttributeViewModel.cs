@@ -477,8 +477,8 @@ namespace cyroRel.Forms.Controls.SearchForm
       // "@user.name" must be replaced before "@user", because "@user" is its prefix. In the other
       // order, "@user.name" would become the display name followed by ".name". defaultValue must
       // not be null here, since Replace is called on it.
-      defaultValue = defaultValue.Replace("@user.name", ((PrincipalInfo)_hierarchyProvider.GetCurrentUserDetailsSync()).Name);
-      defaultValue = defaultValue.Replace("@user", ((PrincipalInfo)_hierarchyProvider.GetCurrentUserDetailsSync()).DisplayName);
+      defaultValue = defaultValue.Replace("@user.name", _hierarchyProvider.GetCurrentUserDetailsSync().Name);
+      defaultValue = defaultValue.Replace("@user", _hierarchyProvider.GetCurrentUserDetailsSync().DisplayName);
       return defaultValue;
     }
 

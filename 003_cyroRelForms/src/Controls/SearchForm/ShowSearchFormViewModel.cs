@@ -62,7 +62,7 @@ namespace cyroRel.Forms.Controls.SearchForm
             }
             else
             {
-                ((ISearchProvider)_hierarchyProvider).Search_GetFormAsync(payLoad.FormID)
+                _hierarchyProvider.Search_GetFormAsync(payLoad.FormID)
                     .ContinueWith(resTask =>
                     {
                         // This continuation can run off the UI thread. SearchFormReceived marshals

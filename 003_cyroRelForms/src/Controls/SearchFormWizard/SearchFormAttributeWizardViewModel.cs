@@ -533,7 +533,7 @@ namespace cyroRel.Forms.Controls.SearchFormWizard
                 if (_fieldTypes != null && _fieldTypes.Count > 0)
                 {
                     var selIndex = _lookups.FirstOrDefault(kv => kv.Key == _selectedLookup);
-                    var typesVM = DropDownViewModel.FromIEnumerable(_lookups, ft => new MicroItem((string)ft.Value, (int)ft.Key), selIndex);
+                    var typesVM = DropDownViewModel.FromIEnumerable(_lookups, ft => new MicroItem(ft.Value, ft.Key), selIndex);
                     var noneMicroItem = new MicroItem("<none>", 0);
                     typesVM.DDItems.Insert(0, noneMicroItem);
                     typesVM.OnValueChanged((newVal) =>

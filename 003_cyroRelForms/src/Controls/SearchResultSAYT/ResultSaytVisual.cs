@@ -71,7 +71,7 @@ namespace cyroRel.Forms.Controls.SearchResultSAYT
         {
             // TotalCount must be set first; when it is 0 the double division gives infinity or NaN
             // before the int cast.
-            get { return (int)Math.Round((double)Count / (double)TotalCount * 100, 0); }
+            get { return (int)Math.Round(Count / (double)TotalCount * 100, 0); }
             set { }
         }
     }

@@ -78,8 +78,8 @@ namespace cyroRel.Forms.Controls.Tree
                 return 0;
 
             // A null node or target counts as type 0.
-            var type1 = (ArchiveSuggestionTargetType)(x?.Target?.TargetType ?? 0);
-            var type2 = (ArchiveSuggestionTargetType)(y?.Target?.TargetType ?? 0);
+            var type1 = x?.Target?.TargetType ?? 0;
+            var type2 = y?.Target?.TargetType ?? 0;
             if (type1 != type2)
                 return -((int)type1 - (int)type2);
             // A missing score counts as -1, so it sorts after every non-negative score.

@@ -172,7 +172,7 @@ namespace cyroRel.Forms.Controls.WorkflowList
             foreach (WorkflowStartNew win in Application.Current.Windows.OfType<WorkflowStartNew>())
             {
                 isActive = true;
-                ((Microsoft.Web.WebView2.Wpf.WebView2)win.WorkflowStartNewWebBrowser).Source = new Uri(startLink);
+                win.WorkflowStartNewWebBrowser.Source = new Uri(startLink);
                 if (win.IsVisible)
                     win.Activate();
                 else
@@ -183,7 +183,7 @@ namespace cyroRel.Forms.Controls.WorkflowList
             if (!isActive)
             {
                 curWindow = new WorkflowStartNew();
-                ((Microsoft.Web.WebView2.Wpf.WebView2)curWindow.WorkflowStartNewWebBrowser).Source = new Uri(startLink);
+                curWindow.WorkflowStartNewWebBrowser.Source = new Uri(startLink);
                 Helper.SetWindowCloseHandler(curWindow);
                 curWindow.Show();
             }

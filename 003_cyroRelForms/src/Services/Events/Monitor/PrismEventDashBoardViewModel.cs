@@ -506,7 +506,7 @@ namespace cyroRel.Forms.Services.Events.Monitor
                         // total 2 then 5, and average 2.7 then 2.5. ElapsedTotal and
                         // ElapsedAverage raise no change notification; only ExecuteCounter does.
                         item.ElapsedTotal = item.ElapsedTotal + (long)args.Elapsed;
-                        item.ElapsedAverage = (double)item.ElapsedTotal / (double)item.ExecuteCounter;
+                        item.ElapsedAverage = item.ElapsedTotal / (double)item.ExecuteCounter;
                     }
                     else
                     {

@@ -485,7 +485,7 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.ItemNotes
                 if (SetProperty(ref _newComment, value))
                 {
                     //Refresh the reply commands of all notes
-                    Notes.Foreach(a => ((Common.WPF.DelegateCommandBase)a.Reply).RaiseCanExecuteChanged());
+                    Notes.Foreach(a => a.Reply.RaiseCanExecuteChanged());
                 }
             }
         }
