@@ -19,6 +19,15 @@ public class EidTests
     }
 
     [Fact]
+    public void Text_form_writes_the_unit_in_decimal_and_reads_it_back()
+    {
+        var text = new EID(0x180, 0xa00, 19, DocId).TextEid;
+
+        Assert.Equal("00000180-a00-019-" + DocId, text);
+        Assert.Equal(19, new EID(text).ArchiveUnit);
+    }
+
+    [Fact]
     public void TryParse_reads_the_compact_form_and_rejects_bad_input()
     {
         var eid = EID.TryParse("00000180a00019" + DocId);

@@ -297,7 +297,7 @@ namespace Nornenia.Archive
         public string Prefix()
         {
             // Same first three parts as ToString, so Prefix plus "-" plus DocID equals ToString.
-            return string.Format("{0:x8}-{1:x3}-{2:x3}", Location, Archive, ArchiveUnit);
+            return string.Format("{0:x8}-{1:x3}-{2:d3}", Location, Archive, ArchiveUnit);
         }
 
         /// <summary>
@@ -306,10 +306,10 @@ namespace Nornenia.Archive
         /// <returns>String representation of EID document: 2d54f80e-a00-000-0000000000000031</returns>
         public override string ToString()
         {
-            // x8 and x3 pad with zeros; an archive above 0xfff cannot occur after the range
-            // checks, so the width stays fixed. The unit is printed with x3 while parsing reads it
-            // as decimal, so round-trip holds only for units 0 through 9.
-            return string.Format("{0:x8}-{1:x3}-{2:x3}-{3}", Location, Archive, ArchiveUnit, DocID ?? string.Empty);
+            // x8, x3 and d3 pad with zeros; an archive above 0xfff or a unit above 999 cannot occur
+            // after the range checks, so the width stays fixed. The unit is printed in decimal, as
+            // parsing reads it.
+            return string.Format("{0:x8}-{1:x3}-{2:d3}-{3}", Location, Archive, ArchiveUnit, DocID ?? string.Empty);
         }
 
         /// <summary>
