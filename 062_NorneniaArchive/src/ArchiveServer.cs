@@ -134,9 +134,10 @@ namespace Nornenia.Archive
 
         protected static Dictionary<IPAddress, string> ClientNameToIp(string[] allowedClients)
         {
+            // "*" alone lets every address in (null); an empty list lets none in.
             if (allowedClients.Length == 1 && allowedClients[0] == "*")
             {
-                return new Dictionary<IPAddress, string>(0);
+                return null;
             }
             Dictionary<IPAddress, string> dictionary = new Dictionary<IPAddress, string>(allowedClients.Length);
             foreach (string text in allowedClients)
@@ -276,7 +277,7 @@ namespace Nornenia.Archive
                 if (endPoint.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork || endPoint.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6)
                 {
 					IPEndPoint ipEndPoint = (IPEndPoint)endPoint;
-					if (allowedClients.Count == 0)
+					if (allowedClients == null)
 					{
 						logger.InfoFormat("accept connection from [{0}]: everyone allowed", ipEndPoint.Address.ToString());
 						return true;
