@@ -211,6 +211,7 @@ namespace cyroRel.Web.Server
             services.AddFeatureToggles(Configuration);
 
             services.AddSingleton<Microsoft.Extensions.Hosting.IHostedService, Services.WebHookManagerService>();
+            services.AddScoped(sp => new cyroRel.Web.Hooks.Client.WebHookVerifySignatureFilter(sp.GetRequiredService<IConfigService>().GeneralConfig.WebHookSecret));
 
             services.AddHttpClient();
 

@@ -3,6 +3,7 @@ using System.Security.Claims;
 using cyroRel.Web.Domain;
 using cyroRel.Web.Domain.Services;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace cyroRel.Web.Server.Tests;
@@ -101,5 +102,28 @@ public class WorkflowWebHookTests
 
         Assert.Equal(HttpStatusCode.OK, accepted.StatusCode);
         Assert.False(refused.IsSuccessStatusCode);
+    }
+
+    [Fact]
+    public async Task Workflow_change_is_checked_against_the_configured_secret()
+    {
+        var data = "{\"WorkflowId\":\"w1\",\"Event\":\"Started\"}";
+        var body = Newtonsoft.Json.JsonConvert.SerializeObject(new { id = "e2", @event = "IPWF.Change", attempt = 1, jsonData = data });
+        var configuration = server.Host.Services.GetRequiredService<IConfiguration>();
+        var configService = server.Host.Services.GetRequiredService<IConfigService>();
+        configService.Reload(new ConfigurationBuilder().AddConfiguration(configuration)
+            .AddInMemoryCollection(new Dictionary<string, string?> { ["General:WebHookSecret"] = "rotatedsecret" }).Build());
+        try
+        {
+            var accepted = await Post(body, "rotatedsecret");
+            var refused = await Post(body, "mysecret");
+
+            Assert.Equal(HttpStatusCode.OK, accepted.StatusCode);
+            Assert.False(refused.IsSuccessStatusCode);
+        }
+        finally
+        {
+            configService.Reload(configuration);
+        }
     }
 }

@@ -35,11 +35,11 @@ public class WebHookController : Controller
     }
 
     /// <summary>
-    /// The signature filter rejects requests whose signature doesn't match the given secret before
+    /// The signature filter rejects requests whose signature doesn't match the configured secret before
     /// this action runs.
     /// </summary>
     [HttpPost("ipwf", Name = nameof(WorkflowWebHookReceiver))]
-    [WebHookVerifySignatureFilter("mysecret")]
+    [ServiceFilter(typeof(WebHookVerifySignatureFilter))]
     [SuppressMessage("Minor Code Smell", "S6967:ModelState.IsValid should be called in controller actions", Justification = "<Pending>")]
     // Unable to properly specify POST body (WebHookPayload<WorkflowChangeWebHookData>, so just wildcard in your workflow event subscription.
     public async Task<IActionResult> WorkflowWebHookReceiver([ModelBinder(BinderType = typeof(WebHookPayloadDataBinder))] WebHookPayload<WorkflowChangeWebHookData> payload)

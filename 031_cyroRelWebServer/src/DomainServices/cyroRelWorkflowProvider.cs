@@ -47,7 +47,7 @@ public class cyroRelWorkflowProvider(IWfApiClients wfApiClients, IConfigService 
             logger.Error(result.Exception, "Error while subscribing to cyroRel.WF WebHook. Retrying in {ts}", ts);
         });
 
-    public const string Secret = "mysecret";
+    public string Secret => configService.GeneralConfig.WebHookSecret;
 
     private const string webHookSubscriptionId = "19bb71ab-cadb-48b4-952a-4f163c6d8349";
     private const string webHookReceiverPath = "__api/WebHook/ipwf";

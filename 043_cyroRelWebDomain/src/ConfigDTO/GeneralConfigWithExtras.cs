@@ -31,6 +31,9 @@ namespace cyroRel.Web.Domain.ConfigDTO
 
     public bool UploadSkipAmsiTest { get; set; }
 
+    /// Secret that signs the workflow webhook calls: sent with the subscription and checked on receipt
+    public string WebHookSecret { get; set; }
+
     /// <summary>
     /// Stored as the enum name, so valid values are Any, Uppy and Sync.
     /// </summary>
