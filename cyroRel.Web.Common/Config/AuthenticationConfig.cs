@@ -147,6 +147,8 @@ namespace cyroRel.Web.Common.Config
   {
     public bool Enabled { get; set; }
     public string ClientId { get; set; } = "cyroRel.WF";
+    /// <summary>The client's secret; the default is the one cyroRel.WF sends when none is configured there.</summary>
+    public string ClientSecret { get; set; } = "cyroRel.WF";
     public int AccessTokenLifetime { get; set; } = 3600;
     public Uri RedirectUrl { get; set; }
 

@@ -59,6 +59,18 @@ public class IdentityServerTests : IClassFixture<ServerFixture>
         Assert.Equal(HttpStatusCode.Unauthorized, bad.StatusCode);
     }
 
+    [Fact]
+    public async Task Workflow_client_is_known_by_its_configured_secret_only()
+    {
+        using var client = server.CreateClient();
+        // The client passes authentication and is then refused the grant it does not have.
+        var known = await json(await token(client, ("grant_type", "client_credentials"), ("client_id", "cyroRel.WF"), ("client_secret", ServerFixture.WfSecret)));
+        Assert.Equal("unauthorized_client", known.GetProperty("error").GetString());
+
+        var byId = await token(client, ("grant_type", "client_credentials"), ("client_id", "cyroRel.WF"), ("client_secret", "cyroRel.WF"));
+        Assert.Equal(HttpStatusCode.Unauthorized, byId.StatusCode);
+    }
+
     private static string antiforgery(string html) =>
         Regex.Match(html, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
 

@@ -16,6 +16,7 @@ public sealed class ServerFixture : IAsyncLifetime
 {
     public const string AdminClient = "test.admin", AdminSecret = "admin-secret";
     public const string ImpClient = "test.impersonation", ImpSecret = "imp-secret";
+    public const string WfSecret = "wf-secret";
     public const string Password = "Right-Pass1";
 
     public FakeAdminRepository Repository { get; } = new();
@@ -46,6 +47,7 @@ public sealed class ServerFixture : IAsyncLifetime
             $"--Authentication:HttpImpersonation:ClientId={ImpClient}",
             $"--Authentication:HttpImpersonation:ClientSecret={ImpSecret}",
             "--Authentication:HttpImpersonation:AllowIPs:0=127.0.0.1",
+            $"--Authentication:IPWorkflow:ClientSecret={WfSecret}",
         };
         Host = Program.CreateHostBuilder(args)
             .ConfigureServices(s => s.AddSingleton<IAdminRepository>(Repository))

@@ -155,7 +155,7 @@ namespace cyroRel.Web.IdentityServer.Config
                            {
                                ClientId = _configService.AuthConfig.IPWorkflow.ClientId,
                                ClientName = "cyroRel.WF UI login",
-                               ClientSecrets = { new Secret(_configService.AuthConfig.IPWorkflow.ClientId.Sha256()) },
+                               ClientSecrets = { new Secret(_configService.AuthConfig.IPWorkflow.ClientSecret.Sha256()) },
                                RequireConsent = false,
                                AllowedGrantTypes = GrantTypes.Code,
                                AccessTokenLifetime = _configService.AuthConfig.IPWorkflow.AccessTokenLifetime,
