@@ -31,7 +31,9 @@ namespace cyroRel.Web.Domain.ConfigDTO
 
     public bool UploadSkipAmsiTest { get; set; }
 
-    /// Secret that signs the workflow webhook calls: sent with the subscription and checked on receipt
+    /// <summary>
+    /// Secret that signs the workflow webhook calls: sent with the subscription and checked on receipt.
+    /// </summary>
     public string WebHookSecret { get; set; }
 
     /// <summary>
