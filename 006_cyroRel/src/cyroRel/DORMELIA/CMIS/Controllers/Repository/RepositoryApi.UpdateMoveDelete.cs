@@ -147,7 +147,7 @@ public  partial record RepositoryApi
         if (eid == null)
             throw new ArgumentNullException(nameof(eid));
 
-        using var dbCtx = repDb.CreateDbContext(dbCtxShared, startTransaction: false);
+        using var dbCtx = repDb.CreateDbContext(dbCtxShared, startTransaction: true);
 
         if (documentProps == null)
         {
