@@ -48,9 +48,12 @@ namespace cyroRel.API
                 ? await Setting_GetServerSettingsAsync()
                 : await Setting_GetServerSettingsCachedAsync();
                 
+            // A failed settings lookup is returned as a failed result.
+            if (!serverSettings.IsSuccess)
+                return TaskResultTools.NewFailedHierarchyProviderResult<Nornenia.Unify.Common.ServerSettings.ArchiveOptions>(serverSettings.Exception);
+
             // The archive options entry is chosen by matching the parsed item URI against the
-            // server settings. No success check is made on serverSettings before its Result is
-            // read.
+            // server settings.
             var globalSiteArchiveOptions = serverSettings.Result.ServerSettings.ArchiveOptionFind(new ItemURI(itemUri));
             // The lookup result is always wrapped as a success, whatever ArchiveOptionFind
             // returned.

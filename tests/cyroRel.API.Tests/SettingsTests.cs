@@ -74,6 +74,18 @@ public class SettingsTests
     }
 
     [Fact]
+    public async Task GlobalSite_FindArchiveOptionsAsync_fails_when_the_server_settings_cannot_be_read()
+    {
+        // nothing listens on the port: the settings call fails
+        using var provider = new HierarchyProvider(Config(FreePort()), allowFactoryCache: false);
+
+        var result = await provider.GlobalSite_FindArchiveOptionsAsync("nornenia-item://hierarchy=1@path=", refresh: true);
+
+        Assert.False(result.IsSuccess);
+        Assert.NotNull(result.Exception);
+    }
+
+    [Fact]
     public void Convert_gives_the_default_for_a_stored_value_that_is_not_a_number()
     {
         var settings = new SettingsProvider(null, SettingsLevel.User, new[] { SettingsName.SearchResultPageSize }, initialize: false);
