@@ -215,19 +215,24 @@ namespace cyroRel.API.Cache
             );
             _docCache = new ConcurrentDictionary<ItemURI, DocCacheItem>();
             _pageCache = new ConcurrentDictionary<string, PageCacheItem>();
-            // The work pass takes every page still in ToLoad, most recently accessed first, so the
-            // newest requests are fetched before older ones.
-            _workerTask = new Task(
+            // The worker runs one pass after another. Each pass takes every page still in ToLoad,
+            // most recently accessed first, so the newest requests are fetched before older ones.
+            _workerTask = Task.Run(
                 () =>
                 {
-                    // The query is materialised with ToList, so pages added to the cache during
-                    // the pass are left for a later pass.
-                    var toWorkOn =
-                        _pageCache.Values
-                            .Where(x => x.State == PageState.ToLoad)
-                            .OrderByDescending(x => x.LastAccessed)
-                            .ToList();
-                    DoWork(toWorkOn);
+                    while (true)
+                    {
+                        // The query is materialised with ToList, so pages added to the cache during
+                        // the pass are left for a later pass.
+                        var toWorkOn =
+                            _pageCache.Values
+                                .Where(x => x.State == PageState.ToLoad)
+                                .OrderByDescending(x => x.LastAccessed)
+                                .ToList();
+                        DoWork(toWorkOn);
+                        // With nothing to load the worker waits briefly before the next pass.
+                        if (toWorkOn.Count == 0) Thread.Sleep(100);
+                    }
                 }
             );
             
