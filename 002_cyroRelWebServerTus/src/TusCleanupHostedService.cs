@@ -109,7 +109,7 @@ namespace cyroRel.Web.Server.Tus
 
         /// <summary>
         /// Removes completed uploads that were never turned into documents, judged by file age on
-        /// disk rather than by tus expiration.
+        /// disk and, since that can carry the client's file time, by the upload's tus expiration.
         /// </summary>
         private async Task PurgeNotArchivedFiles(CancellationToken cancellationToken)
         {
@@ -140,6 +140,10 @@ namespace cyroRel.Web.Server.Tus
 
                         try
                         {
+                            // The write time may carry the client's own file time, so an upload
+                            // whose sliding expiration has not passed yet is still in use.
+                            if (await store!.GetExpirationAsync(file.Name, cancellationToken) > DateTimeOffset.UtcNow) { continue; }
+
                             logger.LogInformation($"UploadTemp: Deleting file: {file.Name}, Last Modified: {file.LastWriteTime}");
                             var tusFile = await store!.GetFileAsync(file.Name, cancellationToken);
                             await store.DeleteFileAsync(tusFile.Id, cancellationToken);

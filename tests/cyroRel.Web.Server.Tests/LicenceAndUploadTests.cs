@@ -1,4 +1,5 @@
 using System.Net;
+using System.Reflection;
 using System.Security.Claims;
 using cyroRel.Web.Domain.DTO;
 using cyroRel.Web.Domain.Services;
@@ -6,6 +7,7 @@ using cyroRel.Web.EnterpriseServices.Services;
 using cyroRel.Web.Server.Services;
 using cyroRel.Web.Server.Tus;
 using cyroRel.Web.Server.Tus.Abstractions;
+using cyroRel.Web.Server.Tus.Extensions;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server;
@@ -15,6 +17,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using tusdotnet;
 using tusdotnet.Models.Configuration;
+using tusdotnet.Stores;
 
 namespace cyroRel.Web.Server.Tests;
 
@@ -111,6 +114,22 @@ public sealed class LicenceAndUploadTests : IAsyncLifetime
         await new DefaultHttpContext { RequestServices = second.ServiceProvider }.UseTusConfiguration();
 
         Assert.Same(first.ServiceProvider.GetRequiredService<ITusWorker>(), firstConfiguration.Events.OnAuthorizeAsync.Target);
+    }
+
+    [Fact]
+    public async Task A_finished_upload_of_an_old_file_is_kept_by_the_cleanup_while_it_is_being_archived()
+    {
+        var configuration = app.Services.GetRequiredService<TusConfiguration>();
+        var store = (TusDiskStore)configuration.Store;
+        var fileId = await store.CreateFileAsync(5, "name " + Convert.ToBase64String("a.txt"u8.ToArray()), default);
+        await store.SetExpirationAsync(fileId, DateTimeOffset.UtcNow.Add(configuration.Expiration.Timeout), default);
+        await store.AppendDataAsync(fileId, new MemoryStream("hello"u8.ToArray()), default);
+        (await store.GetFileAsync(fileId, default)).UpdateLastModified(configuration, fileId, DateTime.Now.AddYears(-1));
+
+        var purge = typeof(TusCleanupHostedService).GetMethod("PurgeNotArchivedFiles", BindingFlags.NonPublic | BindingFlags.Instance)!;
+        await (Task)purge.Invoke(new TusCleanupHostedService(configuration), new object[] { CancellationToken.None })!;
+
+        Assert.True(await store.FileExistAsync(fileId, default));
     }
 
     [Fact]

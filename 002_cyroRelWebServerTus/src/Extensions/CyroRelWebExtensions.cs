@@ -39,8 +39,8 @@ namespace cyroRel.Web.Server.Tus.Extensions
             var baseFileName = Path.Combine(tusConfiguration.TusOptions.TusTempDir, fileId);
             if (File.Exists(baseFileName) && lastModified.HasValue)
             {
-                // The local and the UTC write are the same instant; the timestamp drives the age
-                // check in the cleanup job.
+                // The local and the UTC write are the same instant; the cleanup job judges the
+                // upload's age by its expiration as well, so an older time does not expire it.
                 File.SetLastWriteTime(baseFileName, lastModified.Value);
                 File.SetLastWriteTimeUtc(baseFileName, lastModified.Value.ToUniversalTime());
             }
