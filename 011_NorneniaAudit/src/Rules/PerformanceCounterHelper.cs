@@ -65,9 +65,13 @@ namespace Nornenia.Audit.Rules
 
                 }
 
-                // Categories are created as MultiInstance so that actions can write to separate
-                // instances through InstanceName.
-                PerformanceCounterCategory.Create(performanceCounterCategoryName, string.Empty, PerformanceCounterCategoryType.MultiInstance, ccdc); 
+                // Categories whose actions name an InstanceName are created as MultiInstance so
+                // that they can write to separate instances; the others are SingleInstance, as a
+                // counter without an instance name cannot be written in a MultiInstance category.
+                PerformanceCounterCategoryType categoryType = configEnumerator[Id].Exists(c => c.Parameters.Contains("InstanceName"))
+                                                                  ? PerformanceCounterCategoryType.MultiInstance
+                                                                  : PerformanceCounterCategoryType.SingleInstance;
+                PerformanceCounterCategory.Create(performanceCounterCategoryName, string.Empty, categoryType, ccdc); 
                 
                 LogHelper.MyDebug(_log, delegate { return "Performance Category: " + performanceCounterCategoryName + " created successfully"; });
             }
