@@ -1067,7 +1067,7 @@ namespace BriveVan.ContentServer
 
         /// <summary>
         /// Posts the same system description offered by the getxml download to the /sld/ds endpoint
-        /// on the entered host and port, over plain HTTP.
+        /// on the entered host and port, over HTTPS.
         /// </summary>
         protected void btnSldSendToSap_Click(object sender, EventArgs e)
         {
@@ -1086,7 +1086,7 @@ namespace BriveVan.ContentServer
             try
             {
                 // create the HttpWebRequest to the endpoint address
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://" + server + ":" + port + "/sld/ds");
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create("https://" + server + ":" + port + "/sld/ds");
                 request.Method = "POST";
                 request.Headers.Add("dsxmlversion", "2.0");
                 request.Headers.Add("UserAgent", "SLD Data Supplier sldreg");
