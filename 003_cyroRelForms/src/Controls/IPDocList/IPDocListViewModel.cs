@@ -429,7 +429,8 @@ namespace cyroRel.Forms.Controls.IPDocList
             }
 
             // Special folders and "hierarchy=0@sf=" uris have no virtualization setting, so it is
-            // off. The _loaded* ids are kept, and only _loadedItemUri changes.
+            // off. The _loaded* ids are kept, and only _loadedItemUri is cleared, so the next
+            // folder reads its setting again.
             if (string.IsNullOrEmpty(itemUri) ||
                 itemUri.Equals("shareddocuments") ||
                 itemUri.Equals("favorites") ||
@@ -438,7 +439,7 @@ namespace cyroRel.Forms.Controls.IPDocList
                 itemUri.StartsWith("nornenia-item://hierarchy=0@sf="))
             {
                 IsVirtualizationEnabled = false;
-                _loadedItemUri = itemUri;
+                _loadedItemUri = null;
                 return;
             }
             else
@@ -474,10 +475,12 @@ namespace cyroRel.Forms.Controls.IPDocList
                     }
 
                     // If no format is found, virtualization is turned off and the _loaded* ids
-                    // stay unchanged, so the next call compares against the previous folder.
+                    // stay unchanged; _loadedItemUri is cleared so the next folder reads its
+                    // setting again.
                     if (eifResult.IsFailure || eifResult.Result == null)
                     {
                         IsVirtualizationEnabled = false;
+                        _loadedItemUri = null;
                         return;
                     }
                     else
@@ -487,8 +490,8 @@ namespace cyroRel.Forms.Controls.IPDocList
                 }
 
                 // The setting is read only when the format, hierarchy or site changes, or on the
-                // first uri after a special folder. Moving between folders with the same ids keeps
-                // the current value.
+                // first uri after a special folder or a folder without format. Moving between
+                // folders with the same ids keeps the current value.
                 if (_loadedFormatId != newFormatId ||
                     _loadedHierarchyId != newHierarchyId ||
                     _loadedSiteId != newSiteTypeId ||
