@@ -258,17 +258,14 @@ namespace cyroRel.Forms.Controls.Preview
         }
 
         /// <summary>
-        /// Closing through code skips SaveNotes; the Closing handler below still runs on Close and
-        /// saves again.
+        /// Closing through code skips SaveNotes; the Closing handler below still runs on Close,
+        /// saves again, and disposes the viewers only once the close is certain.
         /// </summary>
         public void CloseWindow()
         {
             if (!_wasClosePressed)
             {
-                _wasClosePressed = true;
                 _viewModel.SaveSettings();
-                _webBrowser?.Dispose();
-                _imageViewer?.Dispose();
                 this.Close();
             }
         }
