@@ -218,15 +218,21 @@ public class DisplayViewModelBase : ViewModelBase, IDisplayViewModel
     #region PrefillLogic
     /// <summary>
     /// For each operator, this gives the order in which to try operators when prefilling a date
-    /// field; the first entry is tried first. Between is never first, not even for itself: a
-    /// Between source tries EqualTo first and keeps Between as the last choice.
+    /// or number field; the first entry is tried first. Between is never first, not even for
+    /// itself: a Between source tries EqualTo first and keeps Between as the last choice. The
+    /// less and greater operators take only their own parameters.
     /// </summary>
     protected static readonly Dictionary<SearchOperator, List<SearchOperator>> _datePrefillOperatorPrecedenceMap = new Dictionary<SearchOperator, List<SearchOperator>>
             {
                 { SearchOperator.Equal, new List<SearchOperator> { SearchOperator.Equal, SearchOperator.GreaterOrEqual, SearchOperator.SelectPresets, SearchOperator.Between } },
                 { SearchOperator.GreaterOrEqual, new List<SearchOperator> { SearchOperator.GreaterOrEqual, SearchOperator.Equal, SearchOperator.SelectPresets, SearchOperator.Between } },
                 { SearchOperator.SelectPresets, new List<SearchOperator> { SearchOperator.SelectPresets, SearchOperator.Equal, SearchOperator.GreaterOrEqual, SearchOperator.Between } },
-                { SearchOperator.Between, new List<SearchOperator> { SearchOperator.Equal, SearchOperator.GreaterOrEqual, SearchOperator.SelectPresets, SearchOperator.Between } }
+                { SearchOperator.Between, new List<SearchOperator> { SearchOperator.Equal, SearchOperator.GreaterOrEqual, SearchOperator.SelectPresets, SearchOperator.Between } },
+                { SearchOperator.LessOrEqual, new List<SearchOperator> { SearchOperator.LessOrEqual } },
+                { SearchOperator.Less, new List<SearchOperator> { SearchOperator.Less } },
+                { SearchOperator.Greater, new List<SearchOperator> { SearchOperator.Greater } },
+                { SearchOperator.LessThanTime, new List<SearchOperator> { SearchOperator.LessThanTime } },
+                { SearchOperator.GreaterThanTime, new List<SearchOperator> { SearchOperator.GreaterThanTime } }
             };
     #endregion
 }

@@ -40,6 +40,11 @@ namespace cyroRel.Forms.Controls.SearchForm
       {SearchFormFieldDisplayTypeEnum.Text_EqualsTS, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Search}},
       {SearchFormFieldDisplayTypeEnum.Text_Like, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Search}},
       {SearchFormFieldDisplayTypeEnum.Text_Search, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Search}},
+      {SearchFormFieldDisplayTypeEnum.Number_Equal, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Equal}},
+      {SearchFormFieldDisplayTypeEnum.Number_LessThan, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Less}},
+      {SearchFormFieldDisplayTypeEnum.Number_GreaterThan, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.Greater}},
+      {SearchFormFieldDisplayTypeEnum.LessOrEqual, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.LessOrEqual}},
+      {SearchFormFieldDisplayTypeEnum.GreaterOrEqual, new List<SearchOperator> {Nornenia.Unify.Common.Search.SearchOperator.GreaterOrEqual}},
     };
 
     private CurrentSearchQueryViewModel _searchQueryVM;
