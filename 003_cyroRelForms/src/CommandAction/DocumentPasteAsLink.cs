@@ -110,10 +110,10 @@ namespace cyroRel.Forms.CommandAction
 
                             _log.Information("Execute: Created shortcut with LinkID {LinkId}", id);
                         }
-                        catch (ItemOperationsException<ItemValidationsErrorType> ex) when (ex.ErrorType == ItemValidationsErrorType.LinkAlreadyExists)
+                        catch (Exception ex)
                         {
-                            // Only the "already exists" error is caught here. Any other exception
-                            // leaves the loop.
+                            // Any failure is reported for this item, and the loop goes on with the
+                            // next one.
                             HandleLinkCreationError(p, i, items.Length, item.FileName, ex);
                         }
                     }
@@ -143,7 +143,7 @@ namespace cyroRel.Forms.CommandAction
                 report?.Invoke(ex.Message);
                 return false;
             }
-            catch (ItemOperationsException<ItemValidationsErrorType> ex) when (ex.ErrorType == ItemValidationsErrorType.LinkAlreadyExists)
+            catch (ItemOperationsException<ItemValidationsErrorType> ex) when (ex.ErrorType == ItemValidationsErrorType.LinkAlreadyExists || ex.ErrorType == ItemValidationsErrorType.NameAlreadyInUse)
             {
                 report?.Invoke(ex.Message);
                 return false;
