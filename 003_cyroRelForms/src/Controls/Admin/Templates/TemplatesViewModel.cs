@@ -423,6 +423,7 @@ namespace cyroRel.Forms.Controls.Admin.Templates
                 {
                     return AvailableTemplates.Remove(_loadedTemplate.Id);
                 });
+                _isNew = false;
                 IsDirty = false;
             }
         }
