@@ -30,10 +30,10 @@ namespace cyroRel.Forms.Controls.Archive
                 // Subscribed before Show so that an early close still releases the wait.
                 w.Closed += (s, e) => signal.Release();
                 DispatcherHelper.InvokeUi(() => w.Show());
+                await signal.WaitAsync();
             }
             finally
             {
-                await signal.WaitAsync();
                 signal.Dispose();
             }
 
