@@ -142,7 +142,15 @@ public class KidsViewModel : DocListViewModelBase
             // is skipped, so a burst of navigations causes just one load.
             if (_itemUriProcessingQueue.Count == 0)
             {
-                CheckVirtualization(itemUri);
+                try
+                {
+                    CheckVirtualization(itemUri);
+                }
+                catch (NotImplementedException e)
+                {
+                    _log.Error(e, "ItemUriProcessingQueue skipped itemUri={ItemUri}", itemUri);
+                    continue;
+                }
 
                 // If we're already for the last ItemUri, just raise the refresh action and continue the loop.
                 if (CurrentItemUri == itemUri)
@@ -254,7 +262,7 @@ public class KidsViewModel : DocListViewModelBase
     private void CheckVirtualization(string itemUri)
     {
         // Special list names and hierarchy-0 sf= URIs are rejected by throwing. The processing
-        // loop then catches the exception and logs it, which stops the queue.
+        // loop then logs the exception and skips this request; later requests are still loaded.
         if (string.IsNullOrEmpty(itemUri)
             || itemUri.Equals("shareddocuments")
             || itemUri.Equals("favorites")
