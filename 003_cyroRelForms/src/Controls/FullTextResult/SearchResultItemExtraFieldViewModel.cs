@@ -80,8 +80,8 @@ namespace cyroRel.Forms.Controls.FullTextResult {
             Visible = sResField.Visible;
             Order = sResField.Order;
             if (DocumentField.HasValue) {
-                // A Date document field is formatted with the FileSize format, not its own Format.
-                if (DocumentField.Value == Nornenia.Unify.Common.DocumentField.Date) {
+                // A FileSize document field is formatted with the FileSize format, not its own Format.
+                if (DocumentField.Value == Nornenia.Unify.Common.DocumentField.FileSize) {
                     FormattedValue = CustomFormats.System_Number_FileSize.FormattedValue(Value);
                     return;
                 }
