@@ -352,7 +352,7 @@ namespace Nornenia.Archive.Jobs {
     #region JobInfo
     public class JobInfo : MarshalByRefObject {
       private const int deleteLogOlderThenDays = 7;
-      public CancellationTokenSource ScheduleCancellationToken { get; internal set; }
+      public CancellationTokenSource ScheduleCancellationToken { get; internal set; } = new CancellationTokenSource();
       public Job job;
       public IJobProgress jobProgress;
       public Process workerProcess;
