@@ -39,11 +39,10 @@ namespace Nornenia.Archive
                 {
                     NorneniaArchiveConfigSection.DBConnectionSettings currDBConnection = null;
                     // The current connection settings are captured before the configuration is
-                    // replaced, so they can be compared with the new ones below. They are only
-                    // captured when a compiled output transform exists for the current output
-                    // format; otherwise currDBConnection stays null and the comparison at the end
-                    // runs against null.
-                    if (sharedConfig != null && sharedConfig.TransOutXslCompiled.ContainsKey((int)sharedConfig.OutTransFormat))
+                    // replaced, so they can be compared with the new ones below. On the first
+                    // load there is no configuration yet, currDBConnection stays null and the
+                    // comparison at the end runs against null.
+                    if (sharedConfig != null)
                         currDBConnection = sharedConfig.NewDBConnection();
 
                     // Must be locked to prevent threads inside RECAPTURE overlapping PLUG INs
