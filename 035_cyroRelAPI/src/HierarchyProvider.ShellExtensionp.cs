@@ -55,9 +55,8 @@ public partial class HierarchyProvider
                     _siteItems = null;
                     siteItem = (await GetSiteItems()).Find((SiteItem s) => (s.HierarchyId == uri.HierarchyID));
                 }
-                // Count >= 0 always holds; indexing segments[0] and segments[1] requires at least
-                // two segments.
-                if (siteItem != null && siteItem.SiteType == HierarchySiteType.GlobalSites && pathOnDisk && segments.Count >= 0)
+                // Indexing segments[0] and segments[1] requires at least two segments.
+                if (siteItem != null && siteItem.SiteType == HierarchySiteType.GlobalSites && pathOnDisk && segments.Count >= 2)
                 {
                     segments[0] = "GLOBALSITE";   // Global
                     if (!"GLOBALSITE".Equals(siteItem.WebDavName, StringComparison.InvariantCultureIgnoreCase))
