@@ -356,7 +356,7 @@ namespace cyroRel.API
 
 
 		/// <summary>
-		/// Deletes the older versions of a document. keepVersions is not sent on either transport.
+		/// Deletes the older versions of a document, keeping the versions listed in keepVersions.
 		/// </summary>
 		async Task<HierarchyProviderResult<Nornenia.WCF.DocumentDeleteResult.FailedPurgedItem>> Document_DeleteVersionsAsync(string itemUri, List<int> keepVersions)
 		{
@@ -375,7 +375,7 @@ namespace cyroRel.API
 				{
 					// The item URI is parsed into its strong form before sending, so a malformed
 					// URI fails inside the gRPC wrapper.
-					var res = await grpcClient.Document_DeleteVersionsAsync(new() { Quid = ItemUris.BuildItemUriStrong(itemUri) });
+					var res = await grpcClient.Document_DeleteVersionsAsync(new() { Quid = ItemUris.BuildItemUriStrong(itemUri), KeepVersions = keepVersions });
 
 					// The gRPC response is wrapped in the WCF DocumentDeleteResult shape, so both
 					// branches convert through the same ToHierarchyProviderResult.
@@ -389,7 +389,7 @@ namespace cyroRel.API
 			{
 				var taskResult = await WcfAsync(w =>
 				{
-					return w.Document_DeleteVersionsAsync(itemUri);
+					return w.Document_DeleteVersionsAsync(itemUri, keepVersions);
 				}, parameters, "Document_DeleteVersionsAsync");
 
 				result = taskResult.ToHierarchyProviderResult(parameters());
