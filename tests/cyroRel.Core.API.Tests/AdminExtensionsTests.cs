@@ -55,6 +55,18 @@ public class AdminExtensionsTests
     }
 
     [Fact]
+    public async Task ServiceJobs_Defaults_AreReadAsTheImpersonatedUser()
+    {
+        using var server = new LocalHttpServer(_ => (200, "{}"));
+        var config = new Admin.Client.Configuration { BasePath = server.BaseUrl, AccessToken = "fresh" };
+        var api = new Admin.Extensions.Access.ServiceJobsApi(NullLogger.Instance, config, new FakeFetcher(), impersonationUser: "jdoe");
+
+        await api.AdminServiceJobsGetDefaultsAsync("job-1");
+
+        Assert.Equal("jdoe", Assert.Single(server.Requests).Impersonation);
+    }
+
+    [Fact]
     public void ServiceJobConverter_MapsFilterSortAndPage()
     {
         var from = new DateTime(2024, 1, 1);

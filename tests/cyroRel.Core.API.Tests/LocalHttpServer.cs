@@ -10,7 +10,7 @@ namespace cyroRel.Core.API.Tests;
 /// </summary>
 internal sealed class LocalHttpServer : IDisposable
 {
-    public record Seen(string Method, string PathAndQuery, string Authorization, string Body);
+    public record Seen(string Method, string PathAndQuery, string Authorization, string Body, string Impersonation);
 
     private readonly HttpListener _listener = new();
     private readonly Func<Seen, (int Status, string Json)> _handler;
@@ -40,7 +40,7 @@ internal sealed class LocalHttpServer : IDisposable
             catch { return; }
             string body;
             using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = await reader.ReadToEndAsync();
-            var seen = new Seen(ctx.Request.HttpMethod, ctx.Request.Url!.PathAndQuery, ctx.Request.Headers["Authorization"], body);
+            var seen = new Seen(ctx.Request.HttpMethod, ctx.Request.Url!.PathAndQuery, ctx.Request.Headers["Authorization"], body, ctx.Request.Headers["X-Impersonation"]);
             lock (Requests) Requests.Add(seen);
             var (status, json) = _handler(seen);
             var bytes = Encoding.UTF8.GetBytes(json ?? "");

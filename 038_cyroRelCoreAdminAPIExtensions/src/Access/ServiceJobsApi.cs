@@ -91,13 +91,9 @@ namespace cyroRel.Core.AdminAPI.Extensions.Access
             return WithApi(() => _api.AdminServiceJobsDeleteLogsAsync(jobId, ImpersonationUser));
         }
 
-        /// <summary>
-        /// This is the only call in this class that sends no ImpersonationUser, so it always runs
-        /// under the current caller.
-        /// </summary>
         public Task<ServiceJobDefaults> AdminServiceJobsGetDefaultsAsync(string jobId)
         {
-            return WithApi(() => _api.AdminServiceJobsGetDefaultsAsync(jobId));
+            return WithApi(() => _api.AdminServiceJobsGetDefaultsAsync(jobId, ImpersonationUser));
         }
     }
 }
