@@ -187,10 +187,12 @@ namespace HierarchyCommon
                     else
                     {
                         // Covers types with no precision, or a null or negative Scale; the length
-                        // is copied into DataPrecision before Max is chosen.
+                        // is copied into DataPrecision, which is passed on as the length below.
                         DataPrecision = DataLength;
                         lenType = LenType.len;
                     }
+
+                    len = DataPrecision;
                 }
 
                 if (Type.Equals("NVARCHAR", StringComparison.InvariantCultureIgnoreCase)
