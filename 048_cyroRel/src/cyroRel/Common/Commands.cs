@@ -13,8 +13,7 @@ namespace cyroRel.Common
         public Dictionary<string, object> SearchFields { get; set; }
 
         /// <summary>
-        /// Shares member number 1 with SearchQuery; the dictionary travels as a map of AnyType
-        /// values and is converted back when read.
+        /// The dictionary travels as a map of AnyType values and is converted back when read.
         /// </summary>
         [ProtoMember(1)]
         internal MapValue<string, AnyType> SearchFieldsGrpc
@@ -24,7 +23,7 @@ namespace cyroRel.Common
             set => SearchFields = value.FromMapValue(a => a.FromAnyType(null));
         }
 
-        [ProtoMember(1)]
+        [ProtoMember(2)]
         public SearchQuery SearchQuery { get; set; }
     }
 
