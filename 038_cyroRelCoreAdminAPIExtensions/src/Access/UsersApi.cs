@@ -145,9 +145,7 @@ public class UsersApi : BaseAPI<Api.IUsersApi>, IUsersApi
 
     public Task<List<string>> AdminFetchUserUPNs(int tenantId)
     {
-        // This call passes no ImpersonationUser, so it always runs as the caller, unlike every
-        // other method in this class.
-        return WithApi(() => _api.AdminFetchUserUPNsAsync(tenantId) , nameof(AdminFetchUserUPNs));
+        return WithApi(() => _api.AdminFetchUserUPNsAsync(tenantId, ImpersonationUser) , nameof(AdminFetchUserUPNs));
     }
 
     /// <inheritdoc />
