@@ -95,8 +95,7 @@ namespace cyroRel.CloudSync.DB
             }
             else if (!string.IsNullOrEmpty(EncryptedPassWord))
             {
-                // This value is inserted exactly as stored, without decryption.
-                return string.Format(ConnectionString, EncryptedPassWord);
+                return string.Format(ConnectionString, Cryptography.Crypter.decrypt(EncryptedPassWord));
             }
 
             return ConnectionString;

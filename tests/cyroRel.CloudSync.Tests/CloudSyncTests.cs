@@ -59,6 +59,14 @@ public class CloudSyncTests
     }
 
     [Fact]
+    public void A_database_password_set_only_encrypted_goes_into_the_connection_string_decrypted()
+    {
+        var config = new DBConfig { ConnectionString = "Data Source=db;Password={0}", EncryptedPassWord = Cryptography.Crypter.encrypt("secret") };
+
+        Assert.Equal("Data Source=db;Password=secret", config.CreateConnectionString());
+    }
+
+    [Fact]
     public void Config_AddsCloudAndSubscription_AndRejectsAMissingArgument()
     {
         using var env = new TestEnvironment();
