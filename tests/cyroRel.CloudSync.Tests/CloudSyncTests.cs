@@ -205,6 +205,38 @@ public class CloudSyncTests
         Assert.Equal(22, await service.FindUserByMail(2, "ann@example.com"));
     }
 
+    [Fact]
+    public async Task Listing_a_folder_reports_the_subfolders_of_every_page_with_their_drive()
+    {
+        // A Graph stand-in answering only the selected fields, the subfolders on two pages.
+        var builder = WebApplication.CreateSlimBuilder();
+        builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, 0));
+        await using var graphHost = builder.Build();
+        graphHost.MapGet("/drives/d1/items/i1/children", (HttpRequest request) =>
+        {
+            var select = request.Query["$select"].ToString().Split(',');
+            var page = request.Query.ContainsKey("$skiptoken") ? 2 : 1;
+            var item = new Dictionary<string, object> { ["id"] = "f" + page, ["name"] = "folder" + page, ["folder"] = new { childCount = 0 } };
+            if (select.Contains("parentReference", StringComparer.OrdinalIgnoreCase))
+                item["parentReference"] = new { driveId = "d1" };
+            var body = new Dictionary<string, object> { ["value"] = new[] { item } };
+            if (page == 1)
+                body["@odata.nextLink"] = $"{request.Scheme}://{request.Host}{request.Path}?$select={request.Query["$select"]}&$skiptoken=2";
+            return Results.Json(body);
+        });
+        await graphHost.StartAsync();
+        var graphUrl = graphHost.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First();
+
+        var service = new GraphService(NullLogger<GraphService>.Instance, Options.Create(new AppSettings()));
+        typeof(GraphService).GetField("_graphClient", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
+            .SetValue(service, new Microsoft.Graph.GraphServiceClient(new HttpClient(), new Microsoft.Kiota.Abstractions.Authentication.AnonymousAuthenticationProvider(), graphUrl));
+
+        var folders = new List<DriveItemFolder>();
+        await service.ListFolder("d1", "i1", folders.Add, CancellationToken.None);
+
+        Assert.Equal(new[] { ("d1", "f1"), ("d1", "f2") }, folders.Select(f => (f.DriveId, f.FolderId)));
+    }
+
     private static async Task<SubscriptionO365Dto> WaitFor(TestEnvironment env, int subId, Func<SubscriptionO365Dto, bool> condition)
     {
         for (var i = 0; i < 100; i++)

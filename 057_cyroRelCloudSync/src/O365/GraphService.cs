@@ -472,7 +472,7 @@ public class GraphService : IGraphService
 
     private static void GetFolderChildrenSelect(RequestConfiguration<ChildrenRequestBuilder.ChildrenRequestBuilderGetQueryParameters> request)
     {
-        request.QueryParameters.Select = "childCount,name,LastModifiedDateTime,folder,id,etag,ctag".Split(',');
+        request.QueryParameters.Select = "childCount,name,LastModifiedDateTime,folder,id,etag,ctag,parentReference".Split(',');
     }
 
     /// <summary>
