@@ -112,10 +112,9 @@ namespace cyroRel.Plugins.Classification.AttributeFlow.StepAction
             }
             catch (Exception ex)
             {
-                // Execute is async void, so this rethrow goes to the synchronization context, not
-                // to the caller of Execute.
+                // Execute is async void, so nothing is rethrown: a rethrow would go to the
+                // synchronization context (or the thread pool), not to the caller of Execute.
                 _log.Error($"{nameof(Execute)}: Failed to execute!", ex);
-                throw;
             }
         }
 
