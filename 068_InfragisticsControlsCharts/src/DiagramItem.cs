@@ -1384,9 +1384,9 @@ namespace Infragistics.Controls.Charts
 			ContentPanel.Visibility = Visibility.Collapsed;
 			EditPanel.Visibility = Visibility.Visible;
 
-			// In Hover mode the connection points are left alone while editing. EndEdit shows them
-			// again only in that mode.
-			if (Diagram.ConnectionPointsDisplayMode != DiagramConnectionPointsDisplayMode.MouseOver)
+			// In Hover mode the connection points are hidden while editing, and EndEdit shows them
+			// again; in the other modes they are left alone.
+			if (Diagram.ConnectionPointsDisplayMode == DiagramConnectionPointsDisplayMode.MouseOver)
 				HideConnectionPointPresenters();
 
 			DiagramEditModeEnteredEventArgs argsEntered =
