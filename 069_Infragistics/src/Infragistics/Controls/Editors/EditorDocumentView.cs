@@ -117,9 +117,9 @@ namespace Infragistics.Controls.Editors
 			{
 				case TextChangeSource.Indentation:
 				case TextChangeSource.Outdent:
-					// The signal is set when the change source and the undo unit disagree: an
-					// Indentation source with a non-indent unit, or an Outdent source with an
-					// indent unit.
+					// The signal is set when the change source and the undo unit agree: an
+					// Indentation source with an indent unit, or an Outdent source with an
+					// outdent unit.
 					var undoItem = this.Document.UndoManager.CurrentHistoryItem;
 					var indentOutdentUnit = undoItem != null ? undoItem.Unit as IndentOutdentUndoUnit : null;
 					if (indentOutdentUnit != null)
@@ -127,9 +127,9 @@ namespace Infragistics.Controls.Editors
 						// Indentation/Outdent text change source is also used for formatting. We need to
 						// determine if this was really indent/outdent operation or a document reformat.
 						if (e.Source == TextChangeSource.Indentation)
-							isLineIndentingSignal = indentOutdentUnit.IsIndentOperation == false;
-						else
 							isLineIndentingSignal = indentOutdentUnit.IsIndentOperation == true;
+						else
+							isLineIndentingSignal = indentOutdentUnit.IsIndentOperation == false;
 					}
 					break;
 			}
