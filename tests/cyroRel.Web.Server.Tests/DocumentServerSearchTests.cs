@@ -102,6 +102,16 @@ public class DocumentServerSearchTests
     }
 
     [Fact]
+    public async Task A_shape_filter_finds_the_documents_whose_point_lies_within_the_shape_it_carries()
+    {
+        Task<JsonElement> within(string op) =>
+            Search(new { pageNum = 0, filters = new[] { new { name = "TEXT3", valueType = "GeoPolygon", op, value = "38,-10;39.5,-10;39.5,-8;38,-8" } } });
+
+        Assert.Equal("Memo", Assert.Single(Titles(await within("GeoShape"))));
+        Assert.Equal("Memo", Assert.Single(Titles(await within("GeoShapeBbox"))));
+    }
+
+    [Fact]
     public async Task The_user_home_lists_a_favourite_until_it_is_removed()
     {
         Assert.True((await Send(server.Client, HttpMethod.Put, "/__api/User/fav", new { itemUri = Templates, name = "Templates" })).GetBoolean());

@@ -30,11 +30,11 @@ public class GeoSearchParam : SearchParamConversionBase {
 
 		switch (filter.Op){
 			case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.GeoRadius:
-			case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.GeoShapeBbox:
-			case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.GeoShape:
-				// These three operators all expect "lat,lon,radius" text, not shape text.
+				// The radius operator expects "lat,lon,radius" text, not shape text.
 				return parseRadius(searchParam, filter.Value?.ToString());
 
+			case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.GeoShapeBbox:
+			case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.GeoShape:
 			case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.GeoPoint:
 			case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.GeoPolygon:
 			case SearchFilterDTO.SearchFormFieldDisplayTypeEnumDTO.GeoShapePolygon:
