@@ -1,6 +1,10 @@
 using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
+using cyroRel.Web.Domain.ConfigDTO;
+using cyroRel.Web.Domain.DTO;
+using cyroRel.Web.EnterpriseServices.Helpers;
+using Nornenia.Unify.Common;
 
 namespace cyroRel.Web.Server.Tests;
 
@@ -109,6 +113,19 @@ public class DocumentServerSearchTests
 
         Assert.Equal("Memo", Assert.Single(Titles(await within("GeoShape"))));
         Assert.Equal("Memo", Assert.Single(Titles(await within("GeoShapeBbox"))));
+    }
+
+    [Fact]
+    public void Recent_and_favourite_searches_of_the_user_home_become_cards_of_their_own_kind()
+    {
+        var cards = new CardItemConversion(new List<SiteItem>()).ConvertToListOfResultDTO(new List<MyUserResource>
+        {
+            new() { Key = "recent-7", ID = 7, ResourceItem = MyUserResourceItem.Recent, ResourceType = MyUserResourceType.Search, Search = "{\"SearchText\":\"invoice\"}" },
+            new() { Key = "favorite-8", ID = 8, ResourceItem = MyUserResourceItem.Favorite, ResourceType = MyUserResourceType.Search, Search = "{\"SearchText\":\"plan\"}", Name = "Plans" },
+        });
+
+        Assert.Equal(new[] { (CardType.Rec, "invoice", SearchItemType.Recent), (CardType.Fav, "Plans", SearchItemType.Favorite) },
+            cards.Select(c => (c.Type, c.SearchItem.Name, c.SearchItem.SearchType)));
     }
 
     [Fact]

@@ -96,6 +96,8 @@ public class CardItemConversion
     private CardType ConvertToCardType(MyUserResourceItem resourceItem)
         => resourceItem switch
         {
+            MyUserResourceItem.Recent => CardType.Rec,
+            MyUserResourceItem.Favorite => CardType.Fav,
             MyUserResourceItem.Document => CardType.Document,
             MyUserResourceItem.Collection => CardType.Folder,
             MyUserResourceItem.Annotation => CardType.Annotation,
