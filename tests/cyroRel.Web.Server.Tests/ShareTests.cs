@@ -25,8 +25,10 @@ public class ShareTests
     public class ShareProvider : UserProviderStandIn
     {
         public List<DocumentShareInfo> Created = new();
+        public ItemContextResponseDTO Context = new();
         protected override object Answer(MethodInfo targetMethod, object[] args) => targetMethod.Name switch
         {
+            "GetContextForShare" => Task.FromResult(Context),
             "GetPrincipal" => Task.FromResult<UserPrincipalDTO?>(new UserPrincipalDTO { Id = 5 }),
             "GetCurrentUser" => Task.FromResult(new UnifyUser(5, "alice")),
             "InvalidateDocCache" => null,
@@ -64,5 +66,22 @@ public class ShareTests
         // Delete is not among the ACLs the user's rights allow (View, Edit): refused, nothing created
         Assert.False(await share.AddShare(linkShare(ShareAccessControlListType.Delete)));
         Assert.Single(hierarchy.Created);
+    }
+
+    [Fact]
+    public async Task Sharing_through_the_web_is_offered_only_where_external_web_access_is_allowed_and_the_eml_download_stays()
+    {
+        using var scope = server.RequestScope();
+        var (provider, _) = UserProviderStandIn.Create<ShareProvider>();
+        var context = DispatchProxy.Create<IItemContextService, ShareProvider>();
+        var share = ActivatorUtilities.CreateInstance<ShareService>(scope.ServiceProvider, provider, DispatchProxy.Create<IPrincipalService, ShareProvider>(), context);
+
+        ((ShareProvider)(object)context).Context = new ItemContextResponseDTO { [ItemContextKey.ShareExternalWeb] = false };
+        var withoutWeb = (await share.GetShareContext(new[] { Doc }, null)).AllowedActions;
+        ((ShareProvider)(object)context).Context = new ItemContextResponseDTO { [ItemContextKey.ShareExternalWeb] = true };
+        var withWeb = (await share.GetShareContext(new[] { Doc }, null)).AllowedActions;
+
+        Assert.Equal((false, true), (withoutWeb.HasFlag(AllowedShareAction.Web), withoutWeb.HasFlag(AllowedShareAction.DownloadAsEml)));
+        Assert.Equal((true, true), (withWeb.HasFlag(AllowedShareAction.Web), withWeb.HasFlag(AllowedShareAction.DownloadAsEml)));
     }
 }

@@ -477,10 +477,10 @@ public class ShareService : IShareService
             allowedActions &= ~(AllowedShareAction.Link | AllowedShareAction.Attachment | AllowedShareAction.Pdf);
         }
 
-        // When external web access is allowed, download as .eml is removed from the choices.
-        if (isCyroRelWebAllowed)
+        // Without external web access, sharing through the web is removed from the choices.
+        if (!isCyroRelWebAllowed)
         {
-            allowedActions &= ~AllowedShareAction.DownloadAsEml;
+            allowedActions &= ~AllowedShareAction.Web;
         }
 
         // Sharing by external user e-mail or link is never offered by this context.
