@@ -42,12 +42,8 @@ namespace cyroRel.Shell.Common
         {
             var result = new ItemSerializeHeader();
             result.TypeOfItem = (ItemType)reader.ReadInt16();
-            // The version byte is only read for Element, Document and Root, while WriteHeader
-            // always writes it; other types have Version 0.
-            if (result.TypeOfItem == ItemType.Element || result.TypeOfItem == ItemType.Document || result.TypeOfItem == ItemType.Root)
-            {
-                result.Version = reader.ReadByte();
-            }
+            // WriteHeader always writes the version byte, whatever the type.
+            result.Version = reader.ReadByte();
 
             return result;
         }

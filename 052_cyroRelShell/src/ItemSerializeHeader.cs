@@ -44,12 +44,8 @@ namespace cyroRel.Shell
 			var header = new ItemSerializeHeader();
 
 			header.TypeOfItem = (ItemType)reader.ReadInt16();
-			// Only these three types carry a version byte; for any other type the byte is not
-			// consumed and Version stays 0.
-			if (header.TypeOfItem == ItemType.Element || header.TypeOfItem == ItemType.Document || header.TypeOfItem == ItemType.Root)
-			{
-				header.Version = reader.ReadByte();
-			}
+			// WriteHeader always writes the version byte, whatever the type.
+			header.Version = reader.ReadByte();
 			return header;
 		}
 
