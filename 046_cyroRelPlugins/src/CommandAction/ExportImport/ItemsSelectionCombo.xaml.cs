@@ -42,7 +42,7 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
 				"SelectedItems",
 				typeof(ObservableCollection<ItemSelectionVisual>),
 				typeof(ItemsSelectionCombo),
-				new PropertyMetadata(new ObservableCollection<ItemSelectionVisual>(),SelectedItemsPropertyChanged));
+				new PropertyMetadata(null,SelectedItemsPropertyChanged));
 
 		/// <summary>
 		/// Runs only when a different collection is assigned, not when items are added to or

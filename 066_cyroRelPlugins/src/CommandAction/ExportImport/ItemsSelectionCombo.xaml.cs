@@ -24,7 +24,7 @@ public partial class ItemsSelectionCombo : UserControl {
     public static readonly DependencyProperty SelectedItemsProperty = DependencyProperty.Register(nameof(SelectedItems),
         typeof(ObservableCollection<ItemSelectionVisual>),
         typeof(ItemsSelectionCombo),
-        new PropertyMetadata(defaultValue: new ObservableCollection<ItemSelectionVisual>(), SelectedItemsPropertyChanged));
+        new PropertyMetadata(defaultValue: null, SelectedItemsPropertyChanged));
 
     public ItemsSelectionCombo() {
         InitializeComponent();
