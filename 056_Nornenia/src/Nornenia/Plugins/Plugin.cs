@@ -1065,7 +1065,9 @@ namespace Nornenia.Plugins
 		private void ClearSingleStopAutomatonThreadDelayedStop(object pluginRef)
 		{
 			System.Threading.Thread.Sleep(1000);
-			Stop();
+			// A plugin that a call has restarted since the change already runs the new files
+			// and is left running.
+			if (status == PluginStatus.ShutDown) Stop();
 			lock (this)
 			{
 				// Cleared only after Stop has finished, so events raised during the stop reuse
