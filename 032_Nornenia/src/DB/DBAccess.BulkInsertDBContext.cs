@@ -112,7 +112,7 @@ namespace Nornenia.DB
                 }
                 try
                 {
-                    Logger.InfoFormat("BulkInsert into type {DatabaseType}, database {fullTableName}", _TypeOfDb, fullTableName);
+                    Logger.InfoFormat("BulkInsert into type {0}, database {1}", _TypeOfDb, fullTableName);
                     switch (_TypeOfDb)
                     {
                         case DatabaseType.SQLSERVER:
@@ -130,10 +130,10 @@ namespace Nornenia.DB
                 {
                     string cs = ReplacePasswordConnectionString(ConnectionString);
                     string dbName = $"Table:{fullTableName} at ";
-                    Logger.WarnFormat("catch: {methodname} host {connectionstring} dbname {dbname} message {message}", "BulkInsert", cs, dbName, ex.Message);
-                    // Argument errors fall through without being rethrown, so a caller passing an
-                    // unsupported database type gets no exception; every other failure is wrapped
-                    // with the table name and a password-free connection string.
+                    Logger.WarnFormat("catch: {0} host {1} dbname {2} message {3}", "BulkInsert", cs, dbName, ex.Message);
+                    // Argument errors, such as an unsupported database type, are rethrown as they
+                    // are; every other failure is wrapped with the table name and a password-free
+                    // connection string.
                     if (ex is not ArgumentException)
                     {
                         // A busy-resource error is raised as its own exception type so callers can
@@ -144,6 +144,7 @@ namespace Nornenia.DB
                         }
                         throw new NorneniaDBException(this, ex, dbName, cs, TypeOfDb);
                     }
+                    throw;
                 }
             }
 
