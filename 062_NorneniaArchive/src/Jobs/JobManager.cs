@@ -578,7 +578,7 @@ namespace Nornenia.Archive.Jobs {
         }
       }
       private void JobThreadFuncInternal(JobInfo jobInfo) {
-        JobDescription jobDescLocal = jobInfo.job.JobDesc;
+        JobDescription jobDescLocal = jobInfo.job.JobDesc ?? jobInfo.JobDescLocal;
         DateTime lastRunTime;
 
         void cleanLogsIfNesessary() {
@@ -614,7 +614,7 @@ namespace Nornenia.Archive.Jobs {
 
                 var runWithCheck = RunWithCheck(ScheduleCancellationToken.Token);
                 bool jobFinished = runWithCheck.Item2;
-                jobDescLocal = runWithCheck.Item1;
+                jobDescLocal = runWithCheck.Item1 ?? jobDescLocal;
                 if (jobInfo.Removed) {
                   CloseJobRun(jobInfo);
                   return;
@@ -646,7 +646,7 @@ namespace Nornenia.Archive.Jobs {
             } else if (!jobDescLocal.HasSchedule()) {
               // No schedule at all: run now
               log.DebugFormat("JobId: {0} Run without schedule: force run", jobDescLocal.JobId);
-              jobDescLocal = RunWithCheck(ScheduleCancellationToken.Token).Item1;
+              jobDescLocal = RunWithCheck(ScheduleCancellationToken.Token).Item1 ?? jobDescLocal;
               if (jobInfo.Removed) {
                 CloseJobRun(jobInfo);
                 return;
