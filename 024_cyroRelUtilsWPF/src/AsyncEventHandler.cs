@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 
@@ -78,11 +79,23 @@ namespace cyroRel.Utils.WPF
             }
 
             /// <summary>
-            /// Blocks the calling thread until the async handler's task completes.
+            /// Blocks the calling thread until the async handler's task completes. A SameThread
+            /// handler starts here without the caller's synchronization context, so what follows
+            /// its awaits does not wait for this blocked thread.
             /// </summary>
             public void Invoke(object sender, T eventArgs)
             {
-                InvokeAsync(sender, eventArgs).Wait();
+                var context = SynchronizationContext.Current;
+                if (_options == AsyncEventHandlerActionOption.SameThread)
+                    SynchronizationContext.SetSynchronizationContext(null);
+                try
+                {
+                    InvokeAsync(sender, eventArgs).Wait();
+                }
+                finally
+                {
+                    SynchronizationContext.SetSynchronizationContext(context);
+                }
             }
 
             public async Task InvokeAsync(object sender, T eventArgs)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace cyroRel.Utils.WPF
@@ -253,8 +254,20 @@ namespace cyroRel.Utils.WPF
             public void Invoke(object sender, T eventArgs)
             {
                 // Blocks until the async handler's task completes. Failures surface as an
-                // AggregateException from Wait.
-                InvokeAsync(sender, eventArgs).Wait();
+                // AggregateException from Wait. A SameThread handler starts here without the
+                // caller's synchronization context, so what follows its awaits does not wait for
+                // this blocked thread.
+                var context = SynchronizationContext.Current;
+                if (_options == AsyncEventHandlerActionOptions.SameThread)
+                    SynchronizationContext.SetSynchronizationContext(null);
+                try
+                {
+                    InvokeAsync(sender, eventArgs).Wait();
+                }
+                finally
+                {
+                    SynchronizationContext.SetSynchronizationContext(context);
+                }
             }
 
             public async Task InvokeAsync(object sender, T eventArgs)
