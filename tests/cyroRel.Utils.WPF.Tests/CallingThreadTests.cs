@@ -36,4 +36,19 @@ public class CallingThreadTests
         Assert.True(thread.Join(TimeSpan.FromSeconds(10)));
         Assert.True(done);
     }
+
+    [Fact]
+    public void Execute_not_in_background_runs_the_delegate_in_the_calling_thread()
+    {
+        var executedOn = -1;
+        var command = new DelegateCommandBuilder<TestCommand, object>()
+            .WithExecuteInBackground(false)
+            .WithDisableOnExecute(false)
+            .WithExecute(() => { executedOn = Environment.CurrentManagedThreadId; return Task.CompletedTask; })
+            .Build();
+
+        command.Execute(new TestCommand(), null);
+
+        Assert.Equal(Environment.CurrentManagedThreadId, executedOn);
+    }
 }

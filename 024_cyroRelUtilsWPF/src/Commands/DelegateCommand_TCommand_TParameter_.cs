@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using cyroRel.Utils.WPF.ButtonCommands;
@@ -275,16 +276,24 @@ namespace cyroRel.Utils.WPF.Commands
 
         private void DoExecute(TCommand command, TParameter parameter)
         {
+            var callerContext = SynchronizationContext.Current;
             try
             {
-                // The delegate's task is awaited via Wait. This blocks the calling thread and
-                // wraps failures in AggregateException, which ExecuteActionErrorEventArgs unwraps
-                // when there is a single inner exception.
-                var task = System.Threading.Tasks.Task.Run(() =>
+                // The delegate runs in the calling thread and its task is awaited via Wait. This
+                // blocks the calling thread, so the delegate starts without the caller's
+                // synchronization context and what follows its awaits does not wait for this
+                // thread. Wait wraps failures in AggregateException, which
+                // ExecuteActionErrorEventArgs unwraps when there is a single inner exception.
+                SynchronizationContext.SetSynchronizationContext(null);
+                try
                 {
-                    return ExecuteActions.Execute(command, parameter);
-                });
-                task.Wait();
+                    var task = ExecuteActions.Execute(command, parameter);
+                    task.Wait();
+                }
+                finally
+                {
+                    SynchronizationContext.SetSynchronizationContext(callerContext);
+                }
             }
             catch (Exception error)
             {
