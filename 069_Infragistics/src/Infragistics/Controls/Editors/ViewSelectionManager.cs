@@ -147,9 +147,9 @@ namespace Infragistics.Controls.Editors
 						DocumentViewLine viewLineFromLineIndex = documentView.ViewLineFromLineIndex(newTextLocation.Line);
 
 						// If the target line has no laid-out view line the caret cannot be placed
-						// yet. The line is scrolled in, and the rest of the work, including the
-						// selection changed event, waits for the next layout pass. Meanwhile the
-						// caret position is not updated in that branch.
+						// yet. The line is scrolled in, and the rest of the work waits for the next
+						// layout pass: the caret is then placed at the selection end as it stands,
+						// and the selection changed event is raised.
 						if (viewLineFromLineIndex == null)
 						{
 							documentView.BringLineIntoView(newTextLocation.Line, true);
@@ -159,6 +159,7 @@ namespace Infragistics.Controls.Editors
 							// so each setter call that scrolls adds exactly one pending handler.
 							layoutChanged = delegate (object sender, DocumentViewLayoutChangedEventArgs args)
 							{
+								documentView.Caret.SetSnapshotPoint(SyntaxEditorUtilities.EnsureTextLocationIsValid(this.SyntaxEditor.Document.CurrentSnapshot, this._selectionEnd.GetTextLocation()), false);
 								this.EnsureSelectionEndCharacterIsInView();
 
 								// Unsubscribe from the event after all operations are complete
@@ -1468,9 +1469,12 @@ namespace Infragistics.Controls.Editors
 
 				if (previous == false)
 				{
-					// Forward delete removes one character. A line ending made of two characters
-					// is not removed as a whole here.
-					SyntaxEditorUtilities.ReplaceTextHelper(documentView, document, caret.SnapshotPoint, "", Math.Max(0, lineFromIndex.OverallOffset + caret.TextLocation.Character), 1);
+					// Forward delete removes one character. At the end of a line it removes the
+					// whole line ending, one or two characters as the lexer counted them, so a
+					// two-character break never splits.
+					Token eolToken = lineFromIndex.GetTokenAtIndex(lineFromIndex.TokenCount - 1, true);
+					int deleteLength = lineFromIndex.OverallOffset + caret.TextLocation.Character == eolToken.OverallOffset ? Math.Max(1, eolToken.LexerToken.NewLineCharCount) : 1;
+					SyntaxEditorUtilities.ReplaceTextHelper(documentView, document, caret.SnapshotPoint, "", Math.Max(0, lineFromIndex.OverallOffset + caret.TextLocation.Character), deleteLength);
 				}
 				else
 				{
