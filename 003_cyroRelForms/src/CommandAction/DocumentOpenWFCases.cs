@@ -121,10 +121,11 @@ namespace cyroRel.Forms.CommandAction
         private void OpenBrowser(int caseId)
         {
             var wfPortaladdress = MainViewModel.MainSettingsProvider[Nornenia.Unify.Common.SettingsName.WFPortal];
+            // The ws path is switched to the pro path before the trailing slash that may close it is removed.
+            wfPortaladdress = wfPortaladdress?.Replace("/ws/", "/pro/");
             // One trailing slash is removed before the path is appended, so the URL does not get a
             // double slash.
             wfPortaladdress = wfPortaladdress?.EndsWith("/") == true ? (wfPortaladdress.Substring(0, wfPortaladdress.Length - 1)) : wfPortaladdress;
-            wfPortaladdress = wfPortaladdress?.Replace("/ws/", "/pro/");
             var urlToOpen = wfPortaladdress + "/15886BA3641F5369/" + "OpenCaseDetails.ivp" + "?" + "caseId" + "=" + caseId;
 
             // Port -1 makes UriBuilder drop the port from the URL it produces.

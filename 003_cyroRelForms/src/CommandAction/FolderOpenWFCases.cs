@@ -118,14 +118,15 @@ namespace cyroRel.Forms.CommandAction
 		private void OpenBrowser(int caseId)
 		{
 			string url = MainViewModel.MainSettingsProvider[SettingsName.WFPortal];
+			// The portal URL is switched from the ws path to the pro path, before the trailing
+			// slash that may close the ws segment is removed.
+			url = url?.Replace("/ws/", "/pro/");
 			// Only one trailing slash is removed, so the fixed path segment joins without a double
 			// slash.
 			if (url?.EndsWith("/") ?? false)
 			{
 				url = url.Substring(0, url.Length - 1);
 			}
-			// The portal URL is switched from the ws path to the pro path.
-			url = url?.Replace("/ws/", "/pro/");
 			url = $"{url}{"/15886BA3641F5369/OpenCaseDetails.ivp?caseId="}{caseId}";
 			// Port -1 drops any explicit port from the resulting URL.
 			UriBuilder openUrl = new UriBuilder(url)

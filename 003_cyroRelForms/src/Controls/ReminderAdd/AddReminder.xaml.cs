@@ -548,13 +548,14 @@ namespace cyroRel.Forms.Controls.ReminderAdd
                     // calendar and mail notifications currently can not be updated
 
                     // delete old outlook and mail entries and let's handle that below
+                    Task deleteNotificationsTask = Task.CompletedTask;
                     if (reminder.IsDBEntry && reminder.IsDirty)
                     {
                         // For a stored reminder that has been edited, the old Outlook and mail
                         // entries are removed. CreateTaskCalendarNotification inside the save task
-                        // then recreates them from the current values. The two tasks run
-                        // independently, and nothing here orders the delete before the recreate.
-                        var task = Task.Run(() =>
+                        // then recreates them from the current values. The save task awaits this
+                        // delete first, so the delete never removes the recreated entries.
+                        var task = deleteNotificationsTask = Task.Run(() =>
                         {
                             return _hierarchyProvider.Reminder_DeleteTaskCalendarNotificationAsync(reminder.GetReminder());
                         });
@@ -569,6 +570,7 @@ namespace cyroRel.Forms.Controls.ReminderAdd
                     var saveTask = Task.Run(async () =>
                     {
                         _log.Debug("Create/update reminder #{ReminderID}...", reminder.ReminderID);
+                        await deleteNotificationsTask;
                         await CreateTaskCalendarNotification(reminder);
 
                         var reminderToCreateUpdate = reminder.GetReminder();
@@ -594,12 +596,14 @@ namespace cyroRel.Forms.Controls.ReminderAdd
                         }
 
                         // Blocks the pool thread until the server call returns. If the call fails,
-                        // the error is logged and result.Result is still returned as the new ID.
+                        // the error is logged and the save task faults, so ApplyChanges reports a
+                        // failed save and the row keeps its ID and dirty state.
                         var result = AsyncHelpers.RunSync(() => _hierarchyProvider.Reminder_CreateUpdateAsync(reminderToCreateUpdate));
 
                         if (result.IsFailure)
                         {
                             _log.Error("Failed to create/update reminder #{ReminderID}", reminder.ReminderID);
+                            throw new InvalidOperationException("Error while creating/updating the reminder.", result.Exception);
                         }
 
                         _log.Debug("Finished create/update reminder #{ReminderID}...", reminder.ReminderID);

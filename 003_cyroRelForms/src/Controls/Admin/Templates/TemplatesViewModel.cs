@@ -606,11 +606,11 @@ namespace cyroRel.Forms.Controls.Admin.Templates
         /// <summary>
         /// Header and footer fragments of the mail template are not complete MJML documents. The
         /// missing closing or opening tags are added so each fragment renders alone. Content
-        /// without "&lt;mjml&gt;" is returned unchanged.
+        /// without "&lt;mjml&gt;" or "&lt;/mjml&gt;" is returned unchanged.
         /// </summary>
         internal static string WrapGlobalMailTemplateForPreview(string templateId, string content)
         {
-            if (!content.Contains("<mjml>", StringComparison.OrdinalIgnoreCase))
+            if (!content.Contains("<mjml>", StringComparison.OrdinalIgnoreCase) && !content.Contains("</mjml>", StringComparison.OrdinalIgnoreCase))
             {
                 return content;
             }

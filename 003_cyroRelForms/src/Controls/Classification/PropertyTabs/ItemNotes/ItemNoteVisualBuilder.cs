@@ -3,6 +3,7 @@ using cyroRel.Utils;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace cyroRel.Forms.Controls.Classification.PropertyTabs.ItemNotes
 {
@@ -16,9 +17,9 @@ namespace cyroRel.Forms.Controls.Classification.PropertyTabs.ItemNotes
         {
             // A null note yields a null entry, which is still passed to InsertOrdered; the
             // comparer ranks null lowest.
-            var newNoteVisual = newItemNote == null ? null : new ItemNoteVisual(parentModel, newItemNote, currentUser, owner);
-            // The new visual always has reply level 0 and no parent note, whatever the note's
-            // ParentId.
+            // A reply (ParentId set) takes the listed note it answers as parent, one reply level below it.
+            var parentNote = newItemNote?.ParentId > 0 ? notes.FirstOrDefault(n => n?.ItemNote.Id == newItemNote.ParentId) : null;
+            var newNoteVisual = newItemNote == null ? null : new ItemNoteVisual(parentModel, newItemNote, currentUser, owner, (parentNote?.ReplyLevel ?? -1) + 1, parentNote);
             notes.InsertOrdered(Comparer, newNoteVisual);
         }
     }
