@@ -19,7 +19,7 @@ namespace cyroRel.WF.API.Api
         /// </summary>
        /// <param name="apiVersion">service version</param>
         /// <param name="terms">Lucene raw query</param>
-        /// <param name="status"> (optional, default to 0)</param>
+        /// <param name="status"> (optional)</param>
         /// <param name="type">workflow subject type</param>
         /// <param name="createdFrom">workflow create start date</param>
         /// <param name="createdTo">workflow create end date</param>
@@ -27,14 +27,14 @@ namespace cyroRel.WF.API.Api
         /// <param name="take">take n items</param>
         /// <param name="impersonationUid">License impersonation uid</param>
         /// <returns>WorkflowSearchResultPageDTO</returns>
-        WorkflowSearchResultPageDTO SearchWorkflows(string terms = null, WorkflowCoreStatusDTO status = default(WorkflowCoreStatusDTO), string type = null, DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = null, string impersonationUid = null);
+        WorkflowSearchResultPageDTO SearchWorkflows(string terms = null, WorkflowCoreStatusDTO? status = default(WorkflowCoreStatusDTO?), string type = null, DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = null, string impersonationUid = null);
 
         /// <summary>
         /// search 
         /// </summary>
        /// <param name="apiVersion">service version</param>
         /// <param name="terms">Lucene raw query</param>
-        /// <param name="status"> (optional, default to 0)</param>
+        /// <param name="status"> (optional)</param>
         /// <param name="type">workflow subject type</param>
         /// <param name="createdFrom">workflow create start date</param>
         /// <param name="createdTo">workflow create end date</param>
@@ -42,7 +42,7 @@ namespace cyroRel.WF.API.Api
         /// <param name="take">take n items</param>
         /// <param name="impersonationUid">License impersonation uid</param>
         /// <returns>ApiResponse of WorkflowSearchResultPageDTO</returns>
-        ApiResponse<WorkflowSearchResultPageDTO> SearchWorkflowsWithHttpInfo(string terms = null, WorkflowCoreStatusDTO status = default(WorkflowCoreStatusDTO), string type = null, DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = null, string impersonationUid = null);
+        ApiResponse<WorkflowSearchResultPageDTO> SearchWorkflowsWithHttpInfo(string terms = null, WorkflowCoreStatusDTO? status = default(WorkflowCoreStatusDTO?), string type = null, DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = null, string impersonationUid = null);
 
         #endregion Synchronous Operations
     }
@@ -57,7 +57,7 @@ namespace cyroRel.WF.API.Api
         /// search 
         /// </summary>
         /// <param name="terms">Lucene raw query</param>
-        /// <param name="status"> (optional, default to 0)</param>
+        /// <param name="status"> (optional)</param>
         /// <param name="type">workflow subject type</param>
         /// <param name="createdFrom">workflow create start date</param>
         /// <param name="createdTo">workflow create end date</param>
@@ -68,13 +68,13 @@ namespace cyroRel.WF.API.Api
         /// <param name="impersonationUid">License impersonation uid</param>
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <returns>Task of WorkflowSearchResultPageDTO</returns>
-        System.Threading.Tasks.Task<WorkflowSearchResultPageDTO> SearchWorkflowsWithConfigAsync(string terms = null, WorkflowCoreStatusDTO status = default(WorkflowCoreStatusDTO), string type = null, DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = null, Action<Configuration> configuration = null, string impersonationUid = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<WorkflowSearchResultPageDTO> SearchWorkflowsWithConfigAsync(string terms = null, WorkflowCoreStatusDTO? status = default(WorkflowCoreStatusDTO?), string type = null, DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = null, Action<Configuration> configuration = null, string impersonationUid = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <summary>
         /// search 
         /// </summary>
         /// <param name="terms">Lucene raw query</param>
-        /// <param name="status"> (optional, default to 0)</param>
+        /// <param name="status"> (optional)</param>
         /// <param name="type">workflow subject type</param>
         /// <param name="createdFrom">workflow create start date</param>
         /// <param name="createdTo">workflow create end date</param>
@@ -85,14 +85,14 @@ namespace cyroRel.WF.API.Api
         /// <param name="impersonationUid">License impersonation uid</param>
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <returns>Task of ApiResponse (WorkflowSearchResultPageDTO)</returns>
-        System.Threading.Tasks.Task<ApiResponse<WorkflowSearchResultPageDTO>> SearchWorkflowsWithHttpInfoWithConfigAsync(string terms = null, WorkflowCoreStatusDTO status = default(WorkflowCoreStatusDTO), string type = null, DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = null, Action<Configuration> configuration = null, string impersonationUid = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ApiResponse<WorkflowSearchResultPageDTO>> SearchWorkflowsWithHttpInfoWithConfigAsync(string terms = null, WorkflowCoreStatusDTO? status = default(WorkflowCoreStatusDTO?), string type = null, DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = null, Action<Configuration> configuration = null, string impersonationUid = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <summary>
         /// search 
         /// </summary>
        /// <param name="apiVersion">service version</param>
         /// <param name="terms">Lucene raw query</param>
-        /// <param name="status"> (optional, default to 0)</param>
+        /// <param name="status"> (optional)</param>
         /// <param name="type">workflow subject type</param>
         /// <param name="createdFrom">workflow create start date</param>
         /// <param name="createdTo">workflow create end date</param>
@@ -101,14 +101,14 @@ namespace cyroRel.WF.API.Api
         /// <param name="impersonationUid">License impersonation uid</param>
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <returns>Task of WorkflowSearchResultPageDTO</returns>
-        System.Threading.Tasks.Task<WorkflowSearchResultPageDTO> SearchWorkflowsAsync(string terms = null, WorkflowCoreStatusDTO status = default(WorkflowCoreStatusDTO), string type = null, DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = null, string impersonationUid = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<WorkflowSearchResultPageDTO> SearchWorkflowsAsync(string terms = null, WorkflowCoreStatusDTO? status = default(WorkflowCoreStatusDTO?), string type = null, DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = null, string impersonationUid = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <summary>
         /// search 
         /// </summary>
        /// <param name="apiVersion">service version</param>
         /// <param name="terms">Lucene raw query</param>
-        /// <param name="status"> (optional, default to 0)</param>
+        /// <param name="status"> (optional)</param>
         /// <param name="type">workflow subject type</param>
         /// <param name="createdFrom">workflow create start date</param>
         /// <param name="createdTo">workflow create end date</param>
@@ -117,7 +117,7 @@ namespace cyroRel.WF.API.Api
         /// <param name="impersonationUid">License impersonation uid</param>
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <returns>Task of ApiResponse (WorkflowSearchResultPageDTO)</returns>
-        System.Threading.Tasks.Task<ApiResponse<WorkflowSearchResultPageDTO>> SearchWorkflowsWithHttpInfoAsync(string terms = null, WorkflowCoreStatusDTO status = default(WorkflowCoreStatusDTO), string type = null, DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = null, string impersonationUid = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ApiResponse<WorkflowSearchResultPageDTO>> SearchWorkflowsWithHttpInfoAsync(string terms = null, WorkflowCoreStatusDTO? status = default(WorkflowCoreStatusDTO?), string type = null, DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = null, string impersonationUid = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
         #endregion Asynchronous Operations
     }    
 }

@@ -163,7 +163,7 @@ namespace cyroRel.WF.API.Api
         /// <param name="apiVersion">Specify the version we want to use (optional)</param>
         /// <param name="impersonationUid">The principal to execute this operation as (optional)</param>
         /// <returns>WorkflowSearchResultPageDTO</returns>
-        public WorkflowSearchResultPageDTO SearchWorkflows(string terms = default(string), WorkflowCoreStatusDTO status = default(WorkflowCoreStatusDTO), string type = default(string), DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = default(string), string impersonationUid = default(string))
+        public WorkflowSearchResultPageDTO SearchWorkflows(string terms = default(string), WorkflowCoreStatusDTO? status = default(WorkflowCoreStatusDTO?), string type = default(string), DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = default(string), string impersonationUid = default(string))
         {
             // Returns only the body; status code and headers are dropped, and error handling is
             // left to SearchWorkflowsWithHttpInfo.
@@ -185,7 +185,7 @@ namespace cyroRel.WF.API.Api
         /// <param name="apiVersion">Specify the version we want to use (optional)</param>
         /// <param name="impersonationUid">The principal to execute this operation as (optional)</param>
         /// <returns>ApiResponse of WorkflowSearchResultPageDTO</returns>
-        public cyroRel.WF.API.Client.ApiResponse<WorkflowSearchResultPageDTO> SearchWorkflowsWithHttpInfo(string terms = default(string), WorkflowCoreStatusDTO status = default(WorkflowCoreStatusDTO), string type = default(string), DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = default(string), string impersonationUid = default(string))
+        public cyroRel.WF.API.Client.ApiResponse<WorkflowSearchResultPageDTO> SearchWorkflowsWithHttpInfo(string terms = default(string), WorkflowCoreStatusDTO? status = default(WorkflowCoreStatusDTO?), string type = default(string), DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = default(string), string impersonationUid = default(string))
         {
             cyroRel.WF.API.Client.RequestOptions localVarRequestOptions = new cyroRel.WF.API.Client.RequestOptions();
 
@@ -221,9 +221,7 @@ namespace cyroRel.WF.API.Api
             // Null filters are left out of the query entirely so the service applies its own
             // defaults instead of receiving empty values.
             if (terms != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "terms", terms));
-            // Status has no null check, so it is always sent; when omitted it goes out as the
-            // enum's default member, which still filters the search.
-            localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "status", status));
+            if (status != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "status", status));
             if (type != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "type", type));
             if (createdFrom != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "createdFrom", createdFrom));
             if (createdTo != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "createdTo", createdTo));
@@ -273,7 +271,7 @@ namespace cyroRel.WF.API.Api
         /// <param name="impersonationUid">The principal to execute this operation as (optional)</param>
         /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
         /// <returns>Task of WorkflowSearchResultPageDTO</returns>
-        public System.Threading.Tasks.Task<WorkflowSearchResultPageDTO> SearchWorkflowsAsync(string terms = default(string), WorkflowCoreStatusDTO status = default(WorkflowCoreStatusDTO), string type = default(string), DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = default(string), string impersonationUid = default(string), System.Threading.CancellationToken cancellationToken = default(CancellationToken))
+        public System.Threading.Tasks.Task<WorkflowSearchResultPageDTO> SearchWorkflowsAsync(string terms = default(string), WorkflowCoreStatusDTO? status = default(WorkflowCoreStatusDTO?), string type = default(string), DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = default(string), string impersonationUid = default(string), System.Threading.CancellationToken cancellationToken = default(CancellationToken))
         {
             // Passes null for the configuration action, so the shared configuration is used
             // without cloning.
@@ -296,7 +294,7 @@ namespace cyroRel.WF.API.Api
         /// <param name="impersonationUid">The principal to execute this operation as (optional)</param>
         /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
         /// <returns>Task of WorkflowSearchResultPageDTO</returns>
-        public async System.Threading.Tasks.Task<WorkflowSearchResultPageDTO> SearchWorkflowsWithConfigAsync(string terms = default(string), WorkflowCoreStatusDTO status = default(WorkflowCoreStatusDTO), string type = default(string), DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = default(string), System.Action<cyroRel.WF.API.Client.Configuration> configuration = default(System.Action<cyroRel.WF.API.Client.Configuration>), string impersonationUid = default(string), System.Threading.CancellationToken cancellationToken = default(CancellationToken))
+        public async System.Threading.Tasks.Task<WorkflowSearchResultPageDTO> SearchWorkflowsWithConfigAsync(string terms = default(string), WorkflowCoreStatusDTO? status = default(WorkflowCoreStatusDTO?), string type = default(string), DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = default(string), System.Action<cyroRel.WF.API.Client.Configuration> configuration = default(System.Action<cyroRel.WF.API.Client.Configuration>), string impersonationUid = default(string), System.Threading.CancellationToken cancellationToken = default(CancellationToken))
         {
 
             // ConfigureAwait(false) avoids resuming on the caller's synchronization context, which
@@ -321,7 +319,7 @@ namespace cyroRel.WF.API.Api
         /// <param name="impersonationUid">The principal to execute this operation as (optional)</param>
         /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
         /// <returns>Task of ApiResponse (WorkflowSearchResultPageDTO)</returns>
-        public System.Threading.Tasks.Task<cyroRel.WF.API.Client.ApiResponse<WorkflowSearchResultPageDTO>> SearchWorkflowsWithHttpInfoAsync(string terms = default(string), WorkflowCoreStatusDTO status = default(WorkflowCoreStatusDTO), string type = default(string), DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = default(string), string impersonationUid = default(string), System.Threading.CancellationToken cancellationToken = default(CancellationToken))
+        public System.Threading.Tasks.Task<cyroRel.WF.API.Client.ApiResponse<WorkflowSearchResultPageDTO>> SearchWorkflowsWithHttpInfoAsync(string terms = default(string), WorkflowCoreStatusDTO? status = default(WorkflowCoreStatusDTO?), string type = default(string), DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = default(string), string impersonationUid = default(string), System.Threading.CancellationToken cancellationToken = default(CancellationToken))
         {
             // Same as the plain async call but keeps the whole ApiResponse.
             return SearchWorkflowsWithHttpInfoWithConfigAsync(terms, status, type, createdFrom, createdTo, skip, take, apiVersion, null, impersonationUid, cancellationToken);
@@ -343,7 +341,7 @@ namespace cyroRel.WF.API.Api
         /// <param name="impersonationUid">The principal to execute this operation as (optional)</param>
         /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
         /// <returns>Task of ApiResponse (WorkflowSearchResultPageDTO)</returns>
-        public async System.Threading.Tasks.Task<cyroRel.WF.API.Client.ApiResponse<WorkflowSearchResultPageDTO>> SearchWorkflowsWithHttpInfoWithConfigAsync(string terms = default(string), WorkflowCoreStatusDTO status = default(WorkflowCoreStatusDTO), string type = default(string), DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = default(string), System.Action<cyroRel.WF.API.Client.Configuration> configuration = default(System.Action<cyroRel.WF.API.Client.Configuration>), string impersonationUid = default(string), System.Threading.CancellationToken cancellationToken = default(CancellationToken))
+        public async System.Threading.Tasks.Task<cyroRel.WF.API.Client.ApiResponse<WorkflowSearchResultPageDTO>> SearchWorkflowsWithHttpInfoWithConfigAsync(string terms = default(string), WorkflowCoreStatusDTO? status = default(WorkflowCoreStatusDTO?), string type = default(string), DateTime? createdFrom = default(DateTime?), DateTime? createdTo = default(DateTime?), int? skip = default(int?), int? take = default(int?), string apiVersion = default(string), System.Action<cyroRel.WF.API.Client.Configuration> configuration = default(System.Action<cyroRel.WF.API.Client.Configuration>), string impersonationUid = default(string), System.Threading.CancellationToken cancellationToken = default(CancellationToken))
         {
             // A per-call configuration action is applied only when Configuration is the concrete
             // Configuration class; otherwise the action is ignored and the shared settings are
@@ -390,8 +388,7 @@ namespace cyroRel.WF.API.Api
 
 
             if (terms != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "terms", terms));
-            // Status is always sent here too, including the enum default when the caller omits it.
-            localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "status", status));
+            if (status != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "status", status));
             if (type != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "type", type));
             if (createdFrom != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "createdFrom", createdFrom));
             if (createdTo != null) localVarRequestOptions.QueryParameters.Add(cyroRel.WF.API.Client.ClientUtils.ParameterToMultiMap("", "createdTo", createdTo));

@@ -86,6 +86,21 @@ public class WfApiTests
     }
 
     [Fact]
+    public async Task SearchWithoutStatus_SendsNoStatusFilter()
+    {
+        using var server = new OneShotServer(200, "{}");
+        using var asyncServer = new OneShotServer(200, "{}");
+
+        Clients(server.BaseUrl).RawSearch.SearchWorkflows("invoice");
+        await Clients(asyncServer.BaseUrl).RawSearch.SearchWorkflowsAsync("invoice");
+        await Task.WhenAll(server.Served, asyncServer.Served);
+
+        Assert.Equal("invoice", server.Request!.QueryString["terms"]);
+        Assert.Null(server.Request.QueryString["status"]);
+        Assert.Null(asyncServer.Request!.QueryString["status"]);
+    }
+
+    [Fact]
     public async Task ErrorStatus_BecomesApiException()
     {
         using var server = new OneShotServer(404, "{\"title\":\"Not Found\"}");
