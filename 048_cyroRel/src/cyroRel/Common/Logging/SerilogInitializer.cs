@@ -234,11 +234,11 @@ public static class SerilogInitializer
             yield return Path.GetDirectoryName(asmLocation);
         }
 
-        // 4. CodeBase fallback (older frameworks may not have Location)
-        var asmCodeBase = new Uri(Assembly.GetExecutingAssembly().CodeBase ?? string.Empty).LocalPath;
-        if (asmCodeBase != null && !string.IsNullOrEmpty(asmCodeBase))
+        // 4. Base directory of the application (single-file deployments have no Location)
+        var baseDirectory = AppContext.BaseDirectory;
+        if (baseDirectory != null && !string.IsNullOrEmpty(baseDirectory))
         {
-            yield return Path.GetDirectoryName(asmCodeBase);
+            yield return Path.GetDirectoryName(baseDirectory);
         }
     }
 
