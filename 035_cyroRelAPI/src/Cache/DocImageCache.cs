@@ -282,6 +282,7 @@ namespace cyroRel.API.Cache
                 // state, including Processing.
                 MemoryStream stream = new MemoryStream();
                 CopyStream(response.GetResponseStream(), stream);
+                stream.Position = 0;
                 page.ImageStream = stream;
                 response.Close();
                 response.Dispose();
