@@ -60,9 +60,9 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioningConfigure
         {
             if (CanExecute())
             {
-                // The ManageWorkflows right is checked only at execution, so the command can still
+                // The Modify right is checked only at execution, so the command can still
                 // be visible to users who lack it.
-                bool rights = _hierarchyProvider.Security_IsAllowed(_uiStateInstance.SelectedHierarchyElementItemURI.ToString(), Nornenia.Security.FolderRights.ManageWorkflows);
+                bool rights = _hierarchyProvider.Security_IsAllowed(_uiStateInstance.SelectedHierarchyElementItemURI.ToString(), Nornenia.Security.FolderRights.Modify);
                 if (!rights)
                 {
                     System.Windows.MessageBox.Show("You do not have the Right to configure this Plugin on this Folder!", "cyroRel", MessageBoxButton.OK, MessageBoxImage.Warning);

@@ -69,9 +69,9 @@ namespace cyroRel.Plugins.CommandAction.DocRevisioningConfigure
         {
             if (CanExecute())
             {
-                // The ChangeOwner right is checked only on execution, so users without it still
+                // The Modify right is checked only on execution, so users without it still
                 // see the command and get this warning.
-                if (!_hierarchyProvider.Security_IsAllowed(_uiStateInstance.SelectedHierarchyElementItemURI.ToString(),FolderRights.ChangePermissions))
+                if (!_hierarchyProvider.Security_IsAllowed(_uiStateInstance.SelectedHierarchyElementItemURI.ToString(),FolderRights.Modify))
                 {
                     MessageBox.Show("You do not have the Right to configure this Plugin on this Folder!","cyroRel", MessageBoxButton.OK, MessageBoxImage.Warning );
                     return;
