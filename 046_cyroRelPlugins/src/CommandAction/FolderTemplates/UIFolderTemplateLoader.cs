@@ -86,8 +86,9 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
 				}
 				catch (Exception e)
 				{
-					// A save failure is only logged; the caller gets no signal that saving failed.
+					// A save failure is logged and rethrown, so the progress dialog shows it.
 					if (_log.IsWarnEnabled) _log.Warn($"Saving {templates.Count} templates failed.", e);
+					throw;
 				}
 			});
 			// As with loading, cancelling stops the wait but the save may still complete

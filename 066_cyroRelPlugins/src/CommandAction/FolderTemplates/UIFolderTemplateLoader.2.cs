@@ -103,11 +103,11 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
         {
           if (_log.IsWarnEnabled)
             _log.Warn($"Saving {templates.Count} templates failed.", ex);
+          throw;
         }
       });
 
-      // Cancelling only stops the waiting. The save may still finish later, and save errors are
-      // only logged.
+      // Cancelling only stops the waiting. The save may still finish later.
       while (!task.Wait(250))
       {
         if (p.CheckCancellationPending())

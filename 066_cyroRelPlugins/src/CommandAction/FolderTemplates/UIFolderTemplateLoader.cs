@@ -94,9 +94,9 @@ namespace cyroRel.Plugins.CommandAction.FolderTemplates
 				}
 				catch (Exception ex)
 				{
-					// Errors are logged and not rethrown, so SaveTemplates returns the same way on
-					// failure as on success.
+					// Errors are logged and rethrown, so the progress dialog shows them.
 					_log.Warning(ex, "Saving {Count} templates failed.", templates.Count);
+					throw;
 				}
 			});
 
