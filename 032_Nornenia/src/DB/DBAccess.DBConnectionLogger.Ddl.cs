@@ -49,7 +49,8 @@ namespace Nornenia.DB
                     }
                     else
                     {
-                        string sql = string.Format("BEGIN DBMS_UTILITY.COMPILE_SCHEMA(SCHEMA => '{0}', COMPILE_ALL=>FALSE);END;", fullTableName, columnName, spName);
+                        DBAccess.SplitObjectName(fullTableName, out string schema, out string tableName);
+                        string sql = string.Format("BEGIN DBMS_UTILITY.COMPILE_SCHEMA(SCHEMA => {0}, COMPILE_ALL=>FALSE);END;", command.AddParameterInValue("P_schema", schema));
                         command.CommandText = sql;
                         int affectedRows = command.ExecuteNonQuery();
                     }
