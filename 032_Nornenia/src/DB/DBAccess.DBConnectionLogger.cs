@@ -298,6 +298,7 @@ namespace Nornenia.DB
         if (TableExists(table.FullName, transaction))
         {  // ez csak adatbázisból jöhet mert ezen a ponton semmilyen leíró kiegészítő osztály nem létezik még javított szerkezettel de meglehet a felépítés
           List<ColumnInfo> colInfos = ReadTableColums(transaction, table.FullName);
+          bool keyColumnAdded = false;
           foreach (DBColumn column in table.Columns)
           {
             ColumnInfo colInfo = colInfos.Find(delegate (ColumnInfo ci)
@@ -309,8 +310,8 @@ namespace Nornenia.DB
             if (colInfo == null)
             { // nem található az oszlop
               isModified = true;
-              // A missing primary key column is added with its own single-column primary key
-              // constraint.
+              // A missing primary key column is added here; the key constraint follows once all
+              // columns are in.
               if (column.IsPrimaryKey)
               {
                 // At most one identity column is allowed; a second one throws.
@@ -330,7 +331,7 @@ namespace Nornenia.DB
                 }
                 string addColumn = "ALTER TABLE " + table.FullName + " ADD " + column.ToSqlDefinition(this) + " " + autoGenStartWith;
                 this.ExecMode(transaction, addColumn, ref scriptList, executeMode);
-                AddTablePrimaryKey(transaction, table.FullName, new List<string>() { column.ColumnName }, executeMode, ref scriptList, table.ConstraintName);
+                keyColumnAdded = true;
                 if (column.IsIdentity)
                 { /* autogenerálódjon Identityre az oszlop értéke */
                   if (IsOracle && (!isScript || tableCasCha))
@@ -362,6 +363,12 @@ namespace Nornenia.DB
                 }
               }
             }
+          }
+          // A table that has no primary key yet gets one over all key columns, as a new table
+          // does; an existing key is kept as it is.
+          if (keyColumnAdded && TablePrimaryKeyColumnsEx(transaction, table.Owner, table.TableName).Length == 0)
+          {
+            AddTablePrimaryKey(transaction, table.FullName, table.PrimaryKeys.Select(x => x.ColumnName).ToList(), executeMode, ref scriptList, table.ConstraintName);
           }
           // Foreign keys and indexes are passed on for every existing table, even when no column
           // changed.
