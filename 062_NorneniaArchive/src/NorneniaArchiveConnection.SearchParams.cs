@@ -60,7 +60,7 @@ namespace Nornenia.Archive
                     {
                         search = new StringBuilder();
                         // A positive size switches to the paged head. Firebird gets ROWS (size+1)
-                        // TO the count; other databases get OFFSET with a bound size+1, e.g. size
+                        // TO the count; other databases get TOP with a bound size+1, e.g. size
                         // 50 binds 51.
                         if (c550afbdefcaeda81cf3062d5df3dc867 > 0)
                         {
@@ -77,7 +77,7 @@ c15f9fd737ae7f4ecffa4fcae968991e7.db_searchParam.SortColumn.Desc);
                             }
                             else
                             {
-                                search.AppendFormat(@"OFFSET {2} ROWS",
+                                search.AppendFormat(@"SELECT TOP ({2}) {1} FROM {0}",
                                     c8cc1ac30fff860e3a038dc3838adcb38 ? "RESULT.PAGE-1" : c15f9fd737ae7f4ecffa4fcae968991e7.db_searchParam.TableName,
                                     c15f9fd737ae7f4ecffa4fcae968991e7.db_searchParam.SortColumn.Desc,
                                     c450e901f6d2b22a2bd8338c7406ba7c6.AddParameterIn("PagingRows", DbType.Int32, c550afbdefcaeda81cf3062d5df3dc867 + 1));
