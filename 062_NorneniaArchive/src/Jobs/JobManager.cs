@@ -700,7 +700,7 @@ namespace Nornenia.Archive.Jobs {
 
       private void CloseJobRun(JobInfo jobInfo) {
         try {
-          jobExec.RemoveJob(jobInfo.JobId);
+          jobExec.RemoveJob(jobInfo);
         } catch (ThreadAbortException) {
           // Ignoring this, because .NET magically rethrow.
         } catch (Exception ex) {
@@ -2340,8 +2340,10 @@ namespace Nornenia.Archive.Jobs {
       }
     }
 
-    internal void RemoveJob(string jobId) {
-      jobs.RemoveAll(j => j.JobId == jobId);
+    internal void RemoveJob(JobInfo job) {
+      lock (jobsLock) {
+        jobs.Remove(job);
+      }
     }
 
     public void JobFileAdd(string jobId, string name, byte[] data, long offset) {
