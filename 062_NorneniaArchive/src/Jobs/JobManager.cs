@@ -1305,15 +1305,11 @@ namespace Nornenia.Archive.Jobs {
           job.CanContinue = false;
 
         // Step 1: graceful shutdown with timeout
-        if (waitHandles.Length == 0) {
-          // Without WaitAll(0) blocks!
-          return;
-        }
-
         var waitTimeout = TimeSpan.FromMinutes(2);
         var waitStart = DateTime.UtcNow;
         try {
-          bool allFinished = WaitHandle.WaitAll(waitHandles, waitTimeout);
+          // Without WaitAll(0) blocks!
+          bool allFinished = waitHandles.Length == 0 || WaitHandle.WaitAll(waitHandles, waitTimeout);
         } catch (Exception ex) {
           log.Warn($"Timed-out waiting for jobs finish ({waitHandles.Length})", ex);
 
