@@ -56,15 +56,17 @@ namespace Nornenia.Archive
                         NorneniaConfigSection newNorneniaConfigSection;
                         if (watch)
                         {
-                            // The loader and its ConfigChanged subscription are created only once,
-                            // so repeated watched reloads do not attach the handler again.
+                            // The loader is created only once, so repeated watched reloads reuse it.
+                            // The ConfigChanged handler is removed before it is attached, so the
+                            // loader holds it once, also one left by a reload without watching.
                             if (configLoader == null)
                             {
                                 // Create new ConfigLoader
                                 configLoader = new NorneniaConfigLoader();
-                                // Register an event so I can reload the configuration when the config file changes
-                                configLoader.ConfigChanged += OnConfigModified;
                             }
+                            // Register an event so I can reload the configuration when the config file changes
+                            configLoader.ConfigChanged -= OnConfigModified;
+                            configLoader.ConfigChanged += OnConfigModified;
                             newNorneniaConfigSection = configLoader.LoadAndWatch(fileName);
                         }
                         else
