@@ -348,7 +348,7 @@ namespace Nornenia.Archive
 			{
 				var result = EmlFile.RestoreAttachments(primaryFile.File, (int j)=>
 				                                        {
-				                                        	var f = GetFile(id.Attachments[j].File);
+				                                        	var f = GetFile(id.Attachments.First(c => c.AttachmentIndex == j).File);
 				                                        	return f.File;
 				                                        });
 				return result;
@@ -368,8 +368,8 @@ namespace Nornenia.Archive
 				{
 					result = RestoreAttachmentsMsg(primaryFile.File, (j)=>
 					                                                                {
-					                                                                	var f = GetFile(id.Attachments[j].File);
-					                                                                	return f;
+					                                                                	var a = id.Attachments.FirstOrDefault(c => c.AttachmentIndex == j);
+					                                                                	return a == null ? default(FileOut) : GetFile(a.File);
 					                                                                });
 				}
 				
