@@ -1264,9 +1264,10 @@ namespace cyroRel.Forms.Controls.Share
 
                   if (false == IsForeverChecked)
                   {
-                     // Only the date part is compared, so choosing today is allowed. When
-                     // IsForeverChecked is null or true, no date check is done.
-                     if (SelectedDate.Value.Date < DateTime.Now.Date)
+                     // Only the date part is compared, so choosing today is allowed; a cleared
+                     // date counts as past. When IsForeverChecked is null or true, no date check
+                     // is done.
+                     if (SelectedDate.GetValueOrDefault().Date < DateTime.Now.Date)
                      {
                         result = Localization.Share_SelectedDate_Past;
                      }
