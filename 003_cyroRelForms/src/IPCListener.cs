@@ -176,8 +176,8 @@ namespace cyroRel.Forms
         }
 
         /// <summary>
-        /// Entries come in key/value pairs; an odd count leaves a key with no value, and reading it
-        /// throws.
+        /// Entries come in key/value pairs; an odd count leaves a key with no value, which is
+        /// reported like the other errors.
         /// </summary>
         private bool ParseCommonSearchValues(SearchQuery searchQuery, List<string> data, ParseKeywordAction parser = null)
         {
@@ -185,6 +185,11 @@ namespace cyroRel.Forms
             for (int i = 0; i < data.Count; )
             {
                 var keyword = data[i++];
+                if (i >= data.Count)
+                {
+                    CommonService.MessageBoxHelper.ShowFailure($"Search with {keyword} can not be executed: {keyword} value is missing.");
+                    return false;
+                }
                 var val = data[i++];
 
                 switch (keyword?.ToLowerInvariant())
