@@ -119,11 +119,12 @@ namespace cyroRel.Common.WPF.Services.ContextMenuManager {
 							CommandParameter = argument
 						};
 						if (citem is CommandActionItemWithArguments citemWithArguments) {
-							// A missing Execute becomes a no-op and a missing CanExecute becomes
-							// always false, so such an item shows but stays disabled.
-							cmItem.Command = new DelegateCommand<object>(citemWithArguments.Execute ?? (_ => { }), citemWithArguments.CanExecute ?? (_ => false));
+							// A missing Execute becomes a no-op. A missing CanExecute allows the item
+							// exactly when it has an Execute, so an item without one shows but stays
+							// disabled.
+							cmItem.Command = new DelegateCommand<object>(citemWithArguments.Execute ?? (_ => { }), citemWithArguments.CanExecute ?? (_ => citemWithArguments.Execute != null));
 						} else if (citem is CommandActionItem citemPlain) {
-							cmItem.Command = new DelegateCommand(citemPlain.Execute ?? (() => { }), citemPlain.CanExecute ?? (() => false));
+							cmItem.Command = new DelegateCommand(citemPlain.Execute ?? (() => { }), citemPlain.CanExecute ?? (() => citemPlain.Execute != null));
 						}
 						if (item.Items == null) {
 							item.Items = new ObservableCollection<ContextMenuItemVisual>();
