@@ -24,7 +24,7 @@ namespace cyroRel.Forms.Controls.Display
     using cyroRel.API;
     using SearchOccurance = Nornenia.Unify.Common.Search.SearchOccurance;
 
-    public class DisplayContextorDDViewModel : ValidatingDisplayViewModelBase<List<SearchParam>>
+    public class DisplayContextorDDViewModel : ValidatingDisplayViewModelBase<List<SearchParam>>, IDisposable
     {
         #region Fields
 
@@ -110,8 +110,7 @@ namespace cyroRel.Forms.Controls.Display
             OnCallbackAdded = CallbackAdded;
 
             _log.Debug("Starting up LoadSeachContextorsLoop...");
-            // The consumer loop starts once per instance and runs for the rest of its life on a
-            // pool thread.
+            // The consumer loop starts once per instance and runs on a pool thread until Dispose.
             Task.Run(() => LoadSeachContextorsLoop());
         }
 
@@ -645,6 +644,15 @@ namespace cyroRel.Forms.Controls.Display
             {
                 _log.Error(ex, "LoadSeachContextorsLoop: Failed!");
             }
+        }
+
+        /// <summary>
+        /// Stops a pending fetch and ends the request loop, which frees its pool thread.
+        /// </summary>
+        public void Dispose()
+        {
+            _SAYTDelayContextor.Stop();
+            _contextorRequests.CompleteAdding();
         }
 
         async Task LoadSearchContextors(SearchQuery searchQuery)

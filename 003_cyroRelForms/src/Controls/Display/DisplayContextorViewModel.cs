@@ -9,7 +9,7 @@ namespace cyroRel.Forms.Controls.Display
 	/// Wraps a contextor dropdown behind an operator label, and forwards its value, clear button,
 	/// prefill and popup state so the group acts as one field.
 	/// </summary>
-	public class DisplayContextorViewModel : DisplayMultipleFieldViewModelSA
+	public class DisplayContextorViewModel : DisplayMultipleFieldViewModelSA, System.IDisposable
 	{
 		private DisplayContextorDDViewModel _contextorDD;
 
@@ -38,6 +38,7 @@ namespace cyroRel.Forms.Controls.Display
 		}
 
 		public override void Prefill(List<SearchParam> prefill, out List<SearchParam> processed) { _contextorDD.Prefill(prefill, out processed); }
+		public void Dispose() { _contextorDD.Dispose(); }
 		public bool PopupIsOpen
 		{
 			get => _contextorDD.PopupIsOpen;

@@ -338,6 +338,7 @@ namespace cyroRel.Forms.Controls.SearchForm
         _log.Debug("selected DS Type has Value");
         // Choosing a type makes it permanent. Clearing the stored original stops a later empty
         // hover from restoring the old input.
+        ((_originalDisplayVM ?? DisplayVM) as IDisposable)?.Dispose();
         _originalDisplayVM = null;
         DisplayVM = DisplayTypeToVM((SearchFormFieldDisplayTypeEnum)dType);
         PrefillDisplayVM(DisplayVM, _searchQueryVM.CurrentSearchQuery, out var _);

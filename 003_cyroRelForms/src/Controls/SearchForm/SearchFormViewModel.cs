@@ -249,6 +249,7 @@ namespace cyroRel.Forms.Controls.SearchForm
         /// </summary>
         public void Dispose()
         {
+            Attributes.ForEach(a => (a.DisplayVM as IDisposable)?.Dispose());
             _currentSearchVM.Dispose();
             _disposed = true;
         }
