@@ -745,7 +745,7 @@ namespace cyroRel.Forms.Controls.Admin.Templates
                 !IsLoading &&
                 _loadedTemplate != null &&
                 !_isNew &&
-                (_loadedTemplate.IsDefault || _loadedTemplate.AvailableCultures.Contains(_selectedCulture.Name + "-default"));
+                (_loadedTemplate.IsDefault || _loadedTemplate.AvailableCultures?.Contains(_selectedCulture.Name + "-default") == true);
         }
 
         public void Button_Delete_Execute()
