@@ -101,6 +101,16 @@ namespace cyroRel.CloudSync.DB
     }
 
     /// <summary>
+    /// Keys the cached model on the context's schema too, so contexts of one type that name
+    /// different schemas each get their own model.
+    /// </summary>
+    public class DbSchemaAwareModelCacheKeyFactory : IModelCacheKeyFactory
+    {
+        public object Create(DbContext context, bool designTime)
+            => (context.GetType(), (context as IDbContextSchema)?.Schema, designTime);
+    }
+
+    /// <summary>
     /// The context supports three providers; the DBConfig may come from a constructor argument or
     /// from a DBConfigContextExtension in the options.
     /// </summary>
@@ -147,24 +157,27 @@ namespace cyroRel.CloudSync.DB
 
         /// <summary>
         /// Each provider also swaps in the schema-aware migrations assembly, so migrations receive
-        /// the context's schema.
+        /// the context's schema, and the schema-aware model cache key.
         /// </summary>
         public static void UseSqlite(DBConfig db, DbContextOptionsBuilder builder)
         {
             builder.UseSqlite(db.CreateConnectionString(), options => options.MigrationsHistoryTable(CloudSyncDbContext.History_Table, db.Scheme));
             builder.ReplaceService<IMigrationsAssembly, DbSchemaAwareMigrationAssembly>();
+            builder.ReplaceService<IModelCacheKeyFactory, DbSchemaAwareModelCacheKeyFactory>();
         }
 
         public static void UseSqlServer(DBConfig db, DbContextOptionsBuilder builder)
         {
             builder.UseSqlServer(db.CreateConnectionString(), options => options.MigrationsHistoryTable(History_Table, db.Scheme));
             builder.ReplaceService<IMigrationsAssembly, DbSchemaAwareMigrationAssembly>();
+            builder.ReplaceService<IModelCacheKeyFactory, DbSchemaAwareModelCacheKeyFactory>();
         }
 
         public static void UseOracle(DBConfig db, DbContextOptionsBuilder builder)
         {
             builder.UseOracle(db.CreateConnectionString(), options => options.MigrationsHistoryTable(History_Table, db.Scheme));
             builder.ReplaceService<IMigrationsAssembly, DbSchemaAwareMigrationAssembly>();
+            builder.ReplaceService<IModelCacheKeyFactory, DbSchemaAwareModelCacheKeyFactory>();
         }
 
         private void ConfigureOptions(DbContextOptions<CloudSyncDbContext> options)

@@ -8,6 +8,7 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.Http;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -64,6 +65,17 @@ public class CloudSyncTests
         var config = new DBConfig { ConnectionString = "Data Source=db;Password={0}", EncryptedPassWord = Cryptography.Crypter.encrypt("secret") };
 
         Assert.Equal("Data Source=db;Password=secret", config.CreateConnectionString());
+    }
+
+    [Fact]
+    public void Two_contexts_naming_different_schemas_each_map_their_tables_into_their_own_schema()
+    {
+        var factory = new DbContextFactory();
+        using var first = factory.CreateDbContext(new DBConfig { Type = DatabaseType.Sqlite, Scheme = "s1", ConnectionString = "Data Source=:memory:" });
+        using var second = factory.CreateDbContext(new DBConfig { Type = DatabaseType.Sqlite, Scheme = "s2", ConnectionString = "Data Source=:memory:" });
+
+        Assert.Equal("s1", first.Model.FindEntityType(typeof(TabCloud))!.GetSchema());
+        Assert.Equal("s2", second.Model.FindEntityType(typeof(TabCloud))!.GetSchema());
     }
 
     [Fact]
