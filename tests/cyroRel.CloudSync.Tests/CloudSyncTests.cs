@@ -198,6 +198,32 @@ public class CloudSyncTests
     }
 
     [Fact]
+    public void The_hourly_refresh_renews_the_other_subscriptions_when_the_path_of_one_cannot_be_resolved()
+    {
+        using var env = new TestEnvironment(o365Disabled: false);
+        Assert.Equal(0, Program.Main(new[] { "/dbUpgrade" }));
+        int subId;
+        using (var context = env.CreateContext())
+        {
+            var store = new SubscriptionStoreDB(NullLogger<SubscriptionStoreDB>.Instance, context);
+            var cloudId = store.AddCloud(new CloudDto { Type = CloudType.O365, Name = "c1", TenantCloud = "t" });
+            // The Graph double cannot look up a resource given by URL.
+            store.AddSubscription(cloudId, new SubscriptionO365Dto { SubscriptionId = "s1", Resource = "https://contoso.sharepoint.com/sites/a", Settings = new(), Expiration = DateTime.UtcNow.AddHours(2) });
+            subId = store.AddSubscription(cloudId, new SubscriptionO365Dto { SubscriptionId = "s2", Resource = "/drives/d/root", Settings = new(), Expiration = DateTime.UtcNow.AddHours(2) });
+        }
+
+        using var host = Program.CreateHostBuilder(Array.Empty<string>())
+            .ConfigureServices(s => s.AddScoped<IGraphService>(_ => new FakeGraphService()))
+            .Build();
+        var worker = host.Services.GetServices<IHostedService>().OfType<BackgroundSyncService>().Single();
+        worker.ExecuteTask(new SyncRequest(SyncType.SyncRefreshExpired), CancellationToken.None);
+
+        using var check = env.CreateContext();
+        var sub = new SubscriptionStoreDB(NullLogger<SubscriptionStoreDB>.Instance, check).ListSubscription(1).Single(s => s.Id == subId);
+        Assert.Equal("graph-sub-1", sub.SubscriptionId);
+    }
+
+    [Fact]
     public async Task FindUserByMail_AsksEachTenant()
     {
         // The admin API knows the mail in tenant 1 as user 11 and in tenant 2 as user 22.

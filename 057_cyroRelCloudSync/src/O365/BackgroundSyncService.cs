@@ -304,11 +304,9 @@ namespace cyroRel.CloudSync.O365
 				{
 					string subId = sub.SubscriptionId;
 					string tenant = cloud.TenantCloud;
-					// This runs before the try, so a failure resolving the path is not caught per
-					// subscription and ends the whole refresh loop.
-					EnsureResourcePath(client, sub);
 					try
 					{
+						EnsureResourcePath(client, sub);
 						sub.Expiration = DateTime.UtcNow.AddHours(24);
 						// The returned id replaces the stored one, since a renewal may return a
 						// different subscription id.
