@@ -275,6 +275,28 @@ public class CloudSyncTests
         Assert.Equal(new[] { ("d1", "f1"), ("d1", "f2") }, folders.Select(f => (f.DriveId, f.FolderId)));
     }
 
+    [Fact]
+    public async Task A_download_answered_with_an_error_status_fails_instead_of_returning_the_error_as_content()
+    {
+        // A Graph stand-in whose file points to a download address that answers 404.
+        var builder = WebApplication.CreateSlimBuilder();
+        builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, 0));
+        await using var graphHost = builder.Build();
+        graphHost.MapGet("/drives/d1/items/f1", (HttpRequest request) => Results.Json(new Dictionary<string, object>
+        {
+            ["id"] = "f1", ["size"] = 9, ["file"] = new { }, ["@microsoft.graph.downloadUrl"] = $"{request.Scheme}://{request.Host}/download/f1",
+        }));
+        graphHost.MapGet("/download/f1", () => Results.NotFound("not found"));
+        await graphHost.StartAsync();
+        var graphUrl = graphHost.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First();
+
+        var service = new GraphService(NullLogger<GraphService>.Instance, Options.Create(new AppSettings()));
+        typeof(GraphService).GetField("_graphClient", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
+            .SetValue(service, new Microsoft.Graph.GraphServiceClient(new HttpClient(), new Microsoft.Kiota.Abstractions.Authentication.AnonymousAuthenticationProvider(), graphUrl));
+
+        await Assert.ThrowsAsync<HttpRequestException>(() => service.GetStreamAsync("d1", "f1", CancellationToken.None));
+    }
+
     private static async Task<SubscriptionO365Dto> WaitFor(TestEnvironment env, int subId, Func<SubscriptionO365Dto, bool> condition)
     {
         for (var i = 0; i < 100; i++)

@@ -331,6 +331,7 @@ public class GraphService : IGraphService
         // ResponseHeadersRead returns as soon as headers arrive, so the body is streamed instead
         // of buffered in memory.
         var response = await httpClient.SendAsync(requestDownload, HttpCompletionOption.ResponseHeadersRead).ConfigureAwait(false);
+        response.EnsureSuccessStatusCode();
         var stream = await response.Content.ReadAsStreamAsync(cancellationToken).ConfigureAwait(false);
         // The caller owns the returned stream. A missing size becomes 0.
         return new FileDownload(
