@@ -1191,6 +1191,13 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                     existingTemplate.Icon = folderTemplate.Icon;
                     existingTemplate.Folder = _formatMap.MapToNew(folderTemplate.Folder, currentTarget);
                     existingTemplate.Name = folderTemplate.Name;
+                    var updateResult = await _provider.UpdateFolderTemplate(existingTemplate);
+                    if (!updateResult.IsSuccess || updateResult.Result.Status != FolderTemplateResultStatus.Updated)
+                    {
+                        LogAndShow.Error(() => "Could not update folder template " + existingTemplate.Name + ". See log for details!",
+                                         caption, updateResult.Exception);
+                        return true;
+                    }
                     continue;
                 }
                 var newTemplate = MapFolderTemplate(_formatMap, folderTemplate, currentTarget);

@@ -1111,6 +1111,13 @@ namespace cyroRel.Plugins.CommandAction.ExportImport
                     clone.Icon = folderTemplate.Icon;
                     clone.Folder = _formatMap.MapToNew(folderTemplate.Folder, currentTarget);
                     clone.Name = folderTemplate.Name;
+
+                    var updateResult = await _provider.UpdateFolderTemplate(clone);
+                    if (!updateResult.IsSuccess || updateResult.Result.Status != cyroRel.Common.FolderTemplates.FolderTemplateResultStatus.Updated)
+                    {
+                        LogAndShow.Error(() => $"Could not update folder template {clone.Name}. See log for details!", caption, updateResult.Exception);
+                        return true;
+                    }
                 }
                 else
                 {
