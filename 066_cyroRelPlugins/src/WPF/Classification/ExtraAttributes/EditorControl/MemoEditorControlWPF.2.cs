@@ -41,13 +41,15 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
                     string heading = string.IsNullOrEmpty(attributeDefinition.Header) ? mSupport.CamelToName(header) : attributeDefinition.Header;
                     bool isRequired = IsRequired(attributeDefinition);
                     bool isReadonly = IsReadonly(attributeDefinition);
-                    // Only a read-only, non-required field uses MyMemoColumnFactory, which also
-                    // applies the read-only rendering; every other combination gets the plain
-                    // MemoColumnFactory.
-                    if(isReadonly && !isRequired)
+                    // Only a read-only, required field gets the plain MemoColumnFactory; every other
+                    // combination uses MyMemoColumnFactory, which applies the configured validation
+                    // rule and, for a read-only field, the read-only rendering.
+                    if(!isReadonly || !isRequired)
                     {
                         return new MyMemoColumnFactory()
                         {
+                            ValidationRule = attributeDefinition.ValidationRule,
+                            ValidationRuleParam = attributeDefinition.ValidationRuleParam,
                             Path = mSupport.GetPath(obj, propName),
                             SuppressHeading = string.IsNullOrEmpty(heading.Trim()),
                             Header = heading,

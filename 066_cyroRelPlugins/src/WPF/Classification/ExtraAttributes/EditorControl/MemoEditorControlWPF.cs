@@ -29,12 +29,13 @@ namespace cyroRel.Plugins.WPF.Classification.ExtraAttributes.EditorControl
 				bool isRequired = IsRequired(attributeDefinition);
 				bool isReadonly = IsReadonly(attributeDefinition);
 
-				// Only read-only, non-required memos go through MyMemoColumnFactory, which applies
-				// the shared read-only rendering; every other combination uses the plain factory.
+				// Only read-only, required memos use the plain factory; every other combination goes
+				// through MyMemoColumnFactory, which applies the configured validation rule and, for
+				// read-only memos, the shared read-only rendering.
 				// In both, config.Height is a minimum height, so wrapped text can grow the box.
-				if (isReadonly && !isRequired)
+				if (!isReadonly || !isRequired)
 				{
-					return new MyMemoColumnFactory(Scope)
+					return new MyMemoColumnFactory(Scope, attributeDefinition.ValidationRule, attributeDefinition.ValidationRuleParam)
 					{
 						Path = mSupport.GetPath(obj, propName),
 						SuppressHeading = string.IsNullOrEmpty(headerValue.Trim()),
