@@ -41,6 +41,7 @@ namespace Infragistics.Controls.Editors
 		private Point _lastMouseMovePointInTextAreaCoordinates;
 
 		private SnapshotPoint _lastEventSnapshotPoint;
+		private SnapshotPoint _lastEventSelectionStart;
 
 		#endregion Member Variables
 
@@ -1314,14 +1315,14 @@ namespace Infragistics.Controls.Editors
 
 		internal void RaiseSelectionChangedEvents()
 		{
-			// Listeners are notified only when the end point has moved since the last
-			// notification. Repeated raises for the same end, for example while the start alone
-			// changes, are dropped.
-			if (this.SelectionEnd != this._lastEventSnapshotPoint)
+			// Listeners are notified only when the start or end point has moved since the last
+			// notification. Repeated raises for the same selection are dropped.
+			if (this.SelectionEnd != this._lastEventSnapshotPoint || this.SelectionStart != this._lastEventSelectionStart)
 			{
 				this.DocumentView.RaiseSelectionChanged(new SyntaxEditorSelectionChangedEventArgs(this.DocumentView));
 				this.SyntaxEditor.RaiseSelectionChanged(new SyntaxEditorSelectionChangedEventArgs(this.DocumentView));
 				this._lastEventSnapshotPoint = this.SelectionEnd;
+				this._lastEventSelectionStart = this.SelectionStart;
 			}
 		}
 
